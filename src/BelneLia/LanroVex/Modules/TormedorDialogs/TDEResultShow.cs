@@ -1,0 +1,10 @@
+namespace BelneLia.LanroVex.Modules.TormedorDialogs
+{
+    public enum TDEResultShow
+    {
+        /// <summary>
+        /// PURESHOW is 0 and so is the default value.
+        /// </summary>
+        PURESHOW = 0, MIXSHOW
+    }
+}

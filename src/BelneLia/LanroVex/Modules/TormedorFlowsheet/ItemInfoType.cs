@@ -1,0 +1,10 @@
+namespace BelneLia.LanroVex.Modules.TormedorFlowsheet
+{
+    public enum ItemInfoType
+    {
+        /// <summary>
+        /// Implicit ordinals from 0, so Flowsheet is the default value.
+        /// </summary>
+        Flowsheet, Block, Stream, Connection
+    }
+}

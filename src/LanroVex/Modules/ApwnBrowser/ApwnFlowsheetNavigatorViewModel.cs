@@ -1,0 +1,60 @@
+using System;
+using BelneLia.AspenCxs.CxsViewModel;
+using BelneLia.LanroVex.Infrastructure;
+using BelneLia.LanroVex.Infrastructure.Events;
+using Microsoft.Practices.Unity;
+
+namespace LanroVex.Modules.ApwnBrowser
+{
+    /// <summary>
+    /// APW flowsheet navigator view model.
+    /// </summary>
+    public class ApwnFlowsheetNavigatorViewModel : ApwnNavigatorViewModel
+    {
+        /// <summary>
+        /// Initializes a new instance of the FlowsheetNavigatorViewModel class.
+        /// </summary>
+        /// <param name="container">The dependency injection container.</param>
+        /// <param name="application">The LanroVex application object.</param>
+        /// <param name="browserMetaData">Metadata catalog for the browser.</param>
+        public ApwnFlowsheetNavigatorViewModel(IUnityContainer container, IApwnApplication application, IApwnBrowserMetadataCatalog browserMetaData)
+            : base(container, application, browserMetaData)
+        {
+            RootNode = new ApwnFlowsheetNavigatorRoot(container, application, browserMetaData, this);
+            // Only this handler is attached, and it is never detached in this class, so the view
+            // model stays referenced by the application.
+            application.ActiveDocumentChanged += new EventHandler(application_ActiveDocumentChanged);
+        }
+
+        /// <summary>
+        /// Handles the ActiveDocumentChanged event of the application.
+        /// </summary>
+        /// <param name="sender">The object that sends this event.</param>
+        /// <param name="e">The event data.</param>
+        private void application_ActiveDocumentChanged(object sender, EventArgs e)
+        {
+            // When this event occurs, validate the selection.
+            OnPropertyChanged("Children");
+        }
+
+        /// <summary>
+        /// Creates the event args that report a change in the ViewFilterOption.
+        /// </summary>
+        /// <param name="oldOption">The old ViewFilterOption.</param>
+        /// <param name="newOption">The new ViewFilterOption.</param>
+        /// <returns>The event args.</returns>
+        protected override ViewFilterChangedEventArgs CreateViewFilterChangedEventArgs(ViewsFilterOption oldOption, ViewsFilterOption newOption)
+        {
+            // The Simulation group key identifies which navigator's filter changed.
+            return new ViewFilterChangedEventArgs(NavigationGroupKeys.SimulationGroup, oldOption, newOption);
+        }
+
+        /// <summary>
+        /// Select the customized default node.
+        /// </summary>
+        public override void SelectDefaultNode()
+        {
+            // APW doesn't need to auto-expand nor select default node.
+        }
+    }
+}
