@@ -1,12 +1,10 @@
 using System;
 using System.Resources;
 using System.Windows;
-using BelneLia.Visualisation.CommonImages.Wpf.PlatformImageApplicationSetup;
 using Microsoft.Practices.Unity;
 using Microsoft.Practices.Composite.Presentation.Events;
 using Microsoft.Practices.Composite.Events;
 
-using BelneLia.LanroVex.Localization;
 using System.Runtime.InteropServices;
 [assembly: CLSCompliant(true)]
 [assembly: ComVisible(false)]

@@ -1,6 +1,5 @@
 using CommonShellExt = BelneLia.Engineering.CommonShellExtensions.Compability;
 using AP_Compability = BelneLia.Engineering.CommonShellExtensions.Compability;
-using BelneLia.HtmlHelp.HelpInfrastructure;
 using Microsoft.Practices.Composite.Logging;
 using Microsoft.Practices.Composite.Modularity;
 using Microsoft.Practices.Composite.Presentation.Events;

@@ -1,0 +1,13 @@
+// Stand-in for the activation dashboard infrastructure library (BelneLia.ActivationDashboard.Infrastructure).
+using Microsoft.Practices.Composite.Modularity;
+
+namespace BelneLia.ActivationDashboard.Infrastructure
+{
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class Module : IModule
+    {
+        public void Initialize()
+        {
+        }
+    }
+}

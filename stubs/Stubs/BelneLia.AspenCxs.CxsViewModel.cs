@@ -1,0 +1,13 @@
+// Stand-in for the simulation case view-model library (BelneLia.AspenCxs.CxsViewModel).
+using Microsoft.Practices.Composite.Modularity;
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class CxsViewModelModule : IModule
+    {
+        public void Initialize()
+        {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the equipment analysis (PSV) user interface library (BelneLia.EquipmentAnalysis.UserInterface).
+using Microsoft.Practices.Composite.Modularity;
+
+namespace BelneLia.EquipmentAnalysis.UserInterface
+{
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class PSVPlusModule : IModule
+    {
+        public void Initialize()
+        {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the HTML help integration library (BelneLia.HtmlHelp.HelpIntegration).
+using Microsoft.Practices.Composite.Modularity;
+
+namespace BelneLia.HtmlHelp.HelpIntegration
+{
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class HtmlHelpIntegrationModule : IModule
+    {
+        public void Initialize()
+        {
+        }
+    }
+}
