@@ -17,7 +17,8 @@ namespace ValvoTec
             var app = new App();
             var bootstrapper = new ValvoTecBootstrapper(new TextLogger());
             bootstrapper.Run();
-            app.Run(Application.Current.MainWindow);
+            bootstrapper.ShowMainWindow();
+            app.Run(app.MainWindow);
         }
     }
 }

@@ -28,7 +28,7 @@ namespace BelneLia.Visualisation.CommonShell
         }
 
         /// <summary>The shell window comes from the shell application when it is shown, not at start.</summary>
-        protected override DependencyObject CreateShell()
+        protected override object CreateShell()
         {
             return null;
         }

@@ -2,7 +2,6 @@
 // container helper and the Unity bootstrapper's start sequence (logger, container, base
 // registrations, module catalog, shell, modules).
 using System;
-using System.Windows;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Logging;
 using Microsoft.Practices.Composite.Modularity;
@@ -95,7 +94,7 @@ namespace Microsoft.Practices.Composite.UnityExtensions
             return new ModuleCatalog();
         }
 
-        protected abstract DependencyObject CreateShell();
+        protected abstract object CreateShell();
 
         protected virtual void InitializeModules()
         {
