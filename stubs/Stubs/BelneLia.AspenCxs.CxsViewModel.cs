@@ -1,5 +1,6 @@
 // Stand-in for the simulation case view-model library (BelneLia.AspenCxs.CxsViewModel).
 using Microsoft.Practices.Composite.Modularity;
+using Microsoft.Practices.Unity;
 
 namespace BelneLia.AspenCxs.CxsViewModel
 {
@@ -8,6 +9,15 @@ namespace BelneLia.AspenCxs.CxsViewModel
     {
         public void Initialize()
         {
+        }
+    }
+
+    public static partial class CxvUnityContainerExtensions
+    {
+        /// <summary>The object the container gives for T, or default(T) where it gives none.</summary>
+        public static T TryResolve<T>(this IUnityContainer container)
+        {
+            return Microsoft.Practices.Composite.UnityExtensions.UnityContainerHelper.TryResolve<T>(container);
         }
     }
 }

@@ -18,9 +18,16 @@ namespace Microsoft.Practices.Composite.UnityExtensions
         }
 
         /// <summary>The object the container gives for T, or default(T) where it gives none.</summary>
-        public static T TryResolve<T>(IUnityContainer container)
+        public static T TryResolve<T>(this IUnityContainer container)
         {
-            return container.TryResolve<T>();
+            try
+            {
+                return container.Resolve<T>();
+            }
+            catch (ResolutionFailedException)
+            {
+                return default(T);
+            }
         }
     }
 

@@ -399,18 +399,5 @@ namespace Microsoft.Practices.Unity
         {
             return container.IsRegistered(typeToCheck, null);
         }
-
-        /// <summary>The object registered or buildable for T, or default(T) where resolving fails.</summary>
-        public static T TryResolve<T>(this IUnityContainer container)
-        {
-            try
-            {
-                return container.Resolve<T>();
-            }
-            catch (ResolutionFailedException)
-            {
-                return default(T);
-            }
-        }
     }
 }
