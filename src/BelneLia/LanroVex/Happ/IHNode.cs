@@ -1,0 +1,16 @@
+namespace BelneLia.LanroVex.Happ
+{
+    /// <summary>
+    /// A node of the simulation engine's data tree, as handed out by the "HappNode" custom action.
+    /// </summary>
+    public interface IHNode
+    {
+        /// <summary>Reads an attribute of the node; location picks an element where the attribute has several.</summary>
+        object get_AttributeValue(short attrNumber, object location);
+
+        void set_AttributeValue(short attrNumber, object location, object value);
+
+        /// <summary>Reconciles the node's values with the given reconcile code.</summary>
+        void Reconcile(int code);
+    }
+}
