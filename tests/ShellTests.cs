@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using BelneLia.LanroVex;
 using Xunit;
 
@@ -16,6 +18,17 @@ namespace Tests
             Assert.Equal(string.Empty, history.Down());
             history.Add("c = 3");
             Assert.Equal("c = 3", history.Up());
+        }
+
+        [Fact]
+        public void FindObjectResultsSortNumberRunsByValueWithinOneParent()
+        {
+            // The find-object dialog sorts its results with this (internal) comparer.
+            var comparer = (IComparer<string>)Activator.CreateInstance(
+                typeof(CommandHistory).Assembly.GetType("BelneLia.LanroVex.StringComparer", true), true);
+            var names = new List<string> { "Blocks.B10", "Blocks.B2", "Blocks.B1a", "Blocks.B1", "Streams.S1" };
+            names.Sort(comparer);
+            Assert.Equal(new[] { "Blocks.B1", "Blocks.B1a", "Blocks.B2", "Blocks.B10", "Streams.S1" }, names);
         }
     }
 }

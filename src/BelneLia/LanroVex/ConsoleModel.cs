@@ -115,7 +115,7 @@ namespace BelneLia.LanroVex
             string pythonVersion = _scriptEngine.LanguageVersion.ToString();
             CommandOutput = "IronPython Console: Python " + pythonVersion + Environment.NewLine;
             // Relies on sys having been imported by Config.py or by the default startup code.
-            source = _scriptEngine.CreateScriptSourceFromString("print sys.copyright");
+            source = _scriptEngine.CreateScriptSourceFromString("print(sys.copyright)");
             source.Execute(_scope);
         }
 
