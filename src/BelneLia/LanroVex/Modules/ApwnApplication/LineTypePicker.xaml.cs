@@ -1,5 +1,3 @@
-using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Unity;
 using System;
 using System.ComponentModel;
 using System.Windows;

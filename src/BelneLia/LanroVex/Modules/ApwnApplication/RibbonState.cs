@@ -1,5 +1,4 @@
 using System.Windows;
-using BelneLia.LanroVex.MMControls.CompositeEvents;
 
 namespace BelneLia.LanroVex.Modules.ApwnApplication
 {
