@@ -9,3 +9,43 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     {
     }
 }
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    public partial class SimulationRunStartedEvent : CompositePresentationEvent<SimulationRunStartedEventArgs> { }
+    public partial class SimulationRunStartedEventArgs : EventArgs { }
+
+    public partial class SimulationReinitializedEvent : CompositePresentationEvent<SimulationReinitializedEventArgs> { }
+    public partial class SimulationReinitializedEventArgs : EventArgs { }
+
+    public partial class SimulationIntegrationStepEvent : CompositePresentationEvent<SimulationIntegrationStepEventArgs> { }
+    public partial class SimulationIntegrationStepEventArgs : EventArgs { }
+
+    public partial class SimulationRunCompletedEvent : CompositePresentationEvent<SimulationRunCompletedEventArgs> { }
+    public partial class SimulationRunCompletedEventArgs : EventArgs { }
+
+    public partial class SimulationRunFailedEvent : CompositePresentationEvent<SimulationRunFailedEventArgs> { }
+    public partial class SimulationRunFailedEventArgs : EventArgs { }
+
+    /// <summary>The displays are to be refreshed from the case.</summary>
+    public partial class UpdateDisplayEvent : CompositePresentationEvent<UpdateDisplayEventArgs> { }
+    public partial class UpdateDisplayEventArgs : EventArgs { }
+
+    /// <summary>The global unit set of the case changed.</summary>
+    public partial class AplusGlobalUnitSetChangedEvent : CompositePresentationEvent<AplusGlobalUnitSetChangedEventArgs> { }
+
+    public partial class AplusGlobalUnitSetChangedEventArgs : EventArgs
+    {
+        public AplusGlobalUnitSetChangedEventArgs(string oldUnitSet, string newUnitSet)
+        {
+            OldUnitSet = oldUnitSet;
+            NewUnitSet = newUnitSet;
+        }
+
+        public string OldUnitSet { get; private set; }
+
+        public string NewUnitSet { get; private set; }
+    }
+}

@@ -1,6 +1,7 @@
 // Stand-in for the maker's model-manager controls (BelneLia.LanroVex.MMControls): view models and
 // controls shared by the screens. Only the members the program calls.
 using System.ComponentModel;
+using BelneLia.Adb.Interfaces;
 
 namespace BelneLia.LanroVex.MMControls
 {
@@ -15,5 +16,11 @@ namespace BelneLia.LanroVex.MMControls
             if (handler != null)
                 handler(this, new PropertyChangedEventArgs(propertyName));
         }
+    }
+
+    /// <summary>Gives the data-base root of the active document.</summary>
+    public partial interface IAdbTopProvider
+    {
+        IAdbTop GetActiveAdbTop();
     }
 }

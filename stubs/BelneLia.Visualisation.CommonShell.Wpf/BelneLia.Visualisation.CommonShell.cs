@@ -30,3 +30,25 @@ namespace BelneLia.Visualisation.CommonShell
         }
     }
 }
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    /// <summary>A screen of the shell: a content control with a header, made for a subject.</summary>
+    public partial class ScreenContentControl : System.Windows.Controls.ContentControl
+    {
+        public object Header { get; set; }
+
+        public Microsoft.Practices.Unity.IUnityContainer UnityContainer { get; set; }
+
+        public ScreenSubject ScreenSubject { get; set; }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    /// <summary>A subject that is a plain string.</summary>
+    public partial class StringScreenSubject : ScreenSubject
+    {
+        public string subject { get; set; }
+    }
+}

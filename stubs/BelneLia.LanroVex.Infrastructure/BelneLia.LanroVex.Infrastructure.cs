@@ -1,0 +1,61 @@
+// Stand-in for the maker's program infrastructure (BelneLia.LanroVex.Infrastructure): the
+// contracts between the shell, the document and the modules. Only the members the program calls.
+using System;
+using BelneLia.AspenCxs;
+using BelneLia.Visualisation.CommonShell;
+using Microsoft.Practices.Composite.Logging;
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    public partial interface IApwnDocument
+    {
+        CxsCase Case { get; }
+    }
+
+    public partial interface IApwnApplication
+    {
+        IApwnDocument ActiveDocument { get; }
+    }
+
+    /// <summary>The exchanger design application, made on first use.</summary>
+    public partial interface IAplusBJACWrapper
+    {
+        object BJACApp { get; }
+        Type ComType { get; }
+        bool IsInitialized { get; }
+        string CompatibleExchangerVersionString { get; }
+    }
+
+    /// <summary>A screen that shows part of the open document.</summary>
+    public partial class ApwnDocumentControl : ScreenContentControl
+    {
+    }
+
+    public static partial class SystemEnvironment
+    {
+        public static string CompatibleExchangerVersionString { get; set; }
+
+        public static ILoggerFacade Logger { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    /// <summary>The document's global unit set changed.</summary>
+    public partial class GlobalUnitSetChangedEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
+    {
+    }
+
+    public partial class GlobalUnitSetChangedEventArgs : EventArgs
+    {
+        public GlobalUnitSetChangedEventArgs(string oldUnitSet, string newUnitSet)
+        {
+            OldUnitSet = oldUnitSet;
+            NewUnitSet = newUnitSet;
+        }
+
+        public string OldUnitSet { get; private set; }
+
+        public string NewUnitSet { get; private set; }
+    }
+}

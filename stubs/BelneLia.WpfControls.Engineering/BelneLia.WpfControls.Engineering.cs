@@ -1,0 +1,31 @@
+// Stand-in for the maker's engineering WPF controls (BelneLia.WpfControls.Engineering).
+// Only the members the program calls.
+namespace BelneLia.WpfControls.Engineering
+{
+    /// <summary>Keeps the simulator's run state for the controls that show it.</summary>
+    public partial class SimulatorStatusHelperForControls
+    {
+        private static readonly SimulatorStatusHelperForControls _default = new SimulatorStatusHelperForControls();
+
+        public static SimulatorStatusHelperForControls Default
+        {
+            get { return _default; }
+        }
+
+        public bool IsRunning { get; private set; }
+
+        public bool IsCompleted { get; private set; }
+
+        public bool IsFailed { get; private set; }
+
+        public bool IsPaused { get; private set; }
+
+        public void UpdateStatuses(bool isRunning, bool isCompleted, bool isFailed, bool isPaused)
+        {
+            IsRunning = isRunning;
+            IsCompleted = isCompleted;
+            IsFailed = isFailed;
+            IsPaused = isPaused;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+// Stand-in for the maker's activation dashboard contracts
+// (BelneLia.ActivationDashboard.Infrastructure.Contracts): the handlers of a document's side files.
+namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
+{
+    /// <summary>Keeps a document's side files in step when it is saved, recovered or closed.</summary>
+    public partial interface IAuxiliaryFilesProvider
+    {
+        string[] CreateRecoveryFiles(string casepath, string recoverycasepath);
+        void DeleteRecoveryFiles(string casepath, string recoverycasepath);
+        string[] RestoreRecoveryFiles(string casepath, string recoverycasepath);
+        void OnSave(string casepath);
+        void OnSaveAs(string casepath, string newcasepath);
+        void OnQuit(string casepath);
+        void DeleteRecoveredFiles(string casepath);
+    }
+
+    /// <summary>Holds the side-file handlers and calls them for the document.</summary>
+    public partial interface IAuxiliaryFileManager
+    {
+        void RegisterHandler(IAuxiliaryFilesProvider handler);
+    }
+}

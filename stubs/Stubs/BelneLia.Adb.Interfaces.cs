@@ -1,0 +1,8 @@
+// Stand-in for the maker's data-base contracts (BelneLia.Adb.Interfaces).
+namespace BelneLia.Adb.Interfaces
+{
+    /// <summary>The root of a document's data base.</summary>
+    public partial interface IAdbTop
+    {
+    }
+}
