@@ -1,12 +1,22 @@
-// Stand-in for the maker's program infrastructure (BelneLia.LanroVex.Infrastructure): the
-// contracts between the shell, the document and the modules. Only the members the program calls.
-using System;
-using BelneLia.AspenCxs;
+// Stand-in for the maker's LanroVex infrastructure library (BelneLia.LanroVex.Infrastructure):
+// the types the program's views and modules use from it.
 using BelneLia.Visualisation.CommonShell;
-using Microsoft.Practices.Composite.Logging;
 
 namespace BelneLia.LanroVex.Infrastructure
 {
+    /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
+    public partial class ApwnDocumentControl : ScreenContentControl
+    {
+        public string Header { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+
     public partial interface IApwnDocument
     {
         CxsCase Case { get; }
@@ -26,11 +36,6 @@ namespace BelneLia.LanroVex.Infrastructure
         string CompatibleExchangerVersionString { get; }
     }
 
-    /// <summary>A screen that shows part of the open document.</summary>
-    public partial class ApwnDocumentControl : ScreenContentControl
-    {
-    }
-
     public static partial class SystemEnvironment
     {
         public static string CompatibleExchangerVersionString { get; set; }
@@ -41,6 +46,8 @@ namespace BelneLia.LanroVex.Infrastructure
 
 namespace BelneLia.LanroVex.Infrastructure.Events
 {
+    using System;
+
     /// <summary>The document's global unit set changed.</summary>
     public partial class GlobalUnitSetChangedEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
     {
@@ -57,15 +64,5 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public string OldUnitSet { get; private set; }
 
         public string NewUnitSet { get; private set; }
-// Stand-in for the maker's LanroVex infrastructure library (BelneLia.LanroVex.Infrastructure):
-// the types the program's views and modules use from it.
-using BelneLia.Visualisation.CommonShell;
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
-    public partial class ApwnDocumentControl : ScreenContentControl
-    {
-        public string Header { get; set; }
     }
 }

@@ -1,4 +1,3 @@
-// Stand-in for Prism 2's logging contract (Microsoft.Practices.Composite.Logging).
 // Stand-in for Prism 2's logging (Microsoft.Practices.Composite.Logging): the logger interface,
 // its category and priority, and a logger that writes to a text writer.
 using System;

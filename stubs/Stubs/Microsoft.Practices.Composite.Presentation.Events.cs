@@ -1,7 +1,3 @@
-// Stand-in for Prism 2's CompositePresentationEvent (Microsoft.Practices.Composite.Presentation.Events):
-// keeps its subscribers and calls each on Publish, on the publishing thread.
-using System;
-using System.Collections.Generic;
 // Stand-in for Prism 2's presentation events (Microsoft.Practices.Composite.Presentation.Events):
 // the event aggregator and the typed event with subscribe, filter, thread option, weak or strong
 // subscriber references, unsubscribe and publish.
@@ -14,28 +10,6 @@ using Microsoft.Practices.Composite.Events;
 
 namespace Microsoft.Practices.Composite.Presentation.Events
 {
-    public partial class CompositePresentationEvent<TPayload> : EventBase
-    {
-        private readonly List<Action<TPayload>> _subscribers = new List<Action<TPayload>>();
-
-        public void Subscribe(Action<TPayload> action)
-        {
-            lock (_subscribers) _subscribers.Add(action);
-        }
-
-        public void Subscribe(Action<TPayload> action, ThreadOption threadOption, bool keepSubscriberReferenceAlive)
-        {
-            Subscribe(action);
-        }
-
-        public void Unsubscribe(Action<TPayload> action)
-        {
-            lock (_subscribers) _subscribers.Remove(action);
-        }
-
-        public bool Contains(Action<TPayload> action)
-        {
-            lock (_subscribers) return _subscribers.Contains(action);
     /// <summary>Hands out one instance of each event type.</summary>
     public partial class EventAggregator : IEventAggregator
     {
@@ -190,10 +164,6 @@ namespace Microsoft.Practices.Composite.Presentation.Events
 
         public virtual void Publish(TPayload payload)
         {
-            Action<TPayload>[] current;
-            lock (_subscribers) current = _subscribers.ToArray();
-            foreach (Action<TPayload> action in current)
-                action(payload);
             InternalPublish(payload);
         }
 

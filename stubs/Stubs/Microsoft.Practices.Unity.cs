@@ -1,8 +1,3 @@
-// Stand-in for the old Unity container contracts (Microsoft.Practices.Unity): the container
-// interface, its lifetime managers and the generic helpers over it.
-using System;
-using System.Collections.Generic;
-using System.Linq;
 // Stand-in for the old Unity container (Microsoft.Practices.Unity): a small working container with
 // the members the program calls. Register and resolve by type and name, constructor injection
 // ([InjectionConstructor] or the greediest constructor), [Dependency] property injection,
@@ -17,54 +12,6 @@ namespace Microsoft.Practices.Unity
 {
     public partial interface IUnityContainer : IDisposable
     {
-        IUnityContainer RegisterType(Type from, Type to, string name, LifetimeManager lifetimeManager);
-        IUnityContainer RegisterInstance(Type type, string name, object instance, LifetimeManager lifetimeManager);
-        object Resolve(Type type, string name, params ResolverOverride[] resolverOverrides);
-        IEnumerable<object> ResolveAll(Type type, params ResolverOverride[] resolverOverrides);
-        IUnityContainer CreateChildContainer();
-    }
-
-    public abstract partial class LifetimeManager
-    {
-    }
-
-    public partial class ContainerControlledLifetimeManager : LifetimeManager
-    {
-    }
-
-    public partial class ExternallyControlledLifetimeManager : LifetimeManager
-    {
-    }
-
-    public abstract partial class ResolverOverride
-    {
-    }
-
-    public static partial class UnityContainerExtensions
-    {
-        public static IUnityContainer RegisterType<TFrom, TTo>(this IUnityContainer container) where TTo : TFrom
-        {
-            return container.RegisterType(typeof(TFrom), typeof(TTo), null, null);
-        }
-
-        public static IUnityContainer RegisterType<TFrom, TTo>(this IUnityContainer container, LifetimeManager lifetimeManager) where TTo : TFrom
-        {
-            return container.RegisterType(typeof(TFrom), typeof(TTo), null, lifetimeManager);
-        }
-
-        public static IUnityContainer RegisterType<TFrom, TTo>(this IUnityContainer container, string name) where TTo : TFrom
-        {
-            return container.RegisterType(typeof(TFrom), typeof(TTo), name, null);
-        }
-
-        public static IUnityContainer RegisterType<TFrom, TTo>(this IUnityContainer container, string name, LifetimeManager lifetimeManager) where TTo : TFrom
-        {
-            return container.RegisterType(typeof(TFrom), typeof(TTo), name, lifetimeManager);
-        }
-
-        public static IUnityContainer RegisterType<T>(this IUnityContainer container, LifetimeManager lifetimeManager)
-        {
-            return container.RegisterType(typeof(T), typeof(T), null, lifetimeManager);
         IUnityContainer Parent { get; }
         IUnityContainer RegisterType(Type from, Type to, string name, LifetimeManager lifetimeManager, params InjectionMember[] injectionMembers);
         IUnityContainer RegisterInstance(Type t, string name, object instance, LifetimeManager lifetime);
@@ -390,7 +337,6 @@ namespace Microsoft.Practices.Unity
 
         public static IUnityContainer RegisterInstance<TInterface>(this IUnityContainer container, TInterface instance)
         {
-            return container.RegisterInstance(typeof(TInterface), null, instance, new ContainerControlledLifetimeManager());
             return container.RegisterInstance(typeof(TInterface), null, instance, null);
         }
 
@@ -429,17 +375,6 @@ namespace Microsoft.Practices.Unity
             return (T)container.Resolve(typeof(T), name, overrides);
         }
 
-        public static object Resolve(this IUnityContainer container, Type type, params ResolverOverride[] overrides)
-        {
-            return container.Resolve(type, null, overrides);
-        }
-
-        public static IEnumerable<T> ResolveAll<T>(this IUnityContainer container, params ResolverOverride[] overrides)
-        {
-            return container.ResolveAll(typeof(T), overrides).Cast<T>();
-        }
-
-        /// <summary>The registered T, or default(T) where resolving fails.</summary>
         public static object Resolve(this IUnityContainer container, Type t, params ResolverOverride[] overrides)
         {
             return container.Resolve(t, null, overrides);
@@ -470,9 +405,6 @@ namespace Microsoft.Practices.Unity
         {
             try
             {
-                return (T)container.Resolve(typeof(T), null);
-            }
-            catch (Exception)
                 return container.Resolve<T>();
             }
             catch (ResolutionFailedException)
