@@ -66,3 +66,91 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public string NewUnitSet { get; private set; }
     }
 }
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+
+    public enum MMMessageBoxButton
+    {
+        OK = 0,
+        OKCancel = 1,
+        YesNoCancel = 3,
+        YesNo = 4,
+        RetryCancel = 5,
+        Ok = OK,
+        MMMB_OK = OK,
+        MMMB_OKCANCEL = OKCancel,
+        MMMB_YESNOCANCEL = YesNoCancel,
+        MMMB_YESNO = YesNo
+    }
+
+    public enum MMMessageBoxImage
+    {
+        None = 0,
+        Error = 16,
+        Hand = 16,
+        Question = 32,
+        Warning = 48,
+        Exclamation = 48,
+        Information = 64,
+        Asterisk = 64,
+        MMMB_None = None,
+        MMMB_IconError = Error,
+        MMMB_IconQuestion = Question,
+        MMMB_IconWarning = Warning,
+        MMMB_Information = Information
+    }
+
+    public enum MMMessageBoxResult
+    {
+        None = 0,
+        OK = 1,
+        Cancel = 2,
+        Abort = 3,
+        Retry = 4,
+        Ignore = 5,
+        Yes = 6,
+        No = 7,
+        MMMB_None = None,
+        MMMB_OK = OK,
+        MMMB_CANCEL = Cancel,
+        MMMB_ABORT = Abort,
+        MMMB_RETRY = Retry,
+        MMMB_IGNORE = Ignore,
+        MMMB_YES = Yes,
+        MMMB_NO = No
+    }
+
+    /// <summary>The program's message box: shown here as the standard WPF one; help links are not shown.</summary>
+    public static partial class MMMessageBox
+    {
+        public static MMMessageBoxResult Show(string message)
+        {
+            return Show(null, message, string.Empty, MMMessageBoxButton.OK, MMMessageBoxImage.None);
+        }
+
+        public static MMMessageBoxResult Show(string message, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
+            bool flag = false, int helpType = 0, string helpFile = null, int helpId = -1)
+        {
+            return Show(null, message, caption, button, image, flag, helpType, helpFile, helpId);
+        }
+
+        public static MMMessageBoxResult Show(Window owner, string message, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
+            bool flag = false, int helpType = 0, string helpFile = null, int helpId = -1)
+        {
+            MessageBoxButton buttons = button == MMMessageBoxButton.RetryCancel ? MessageBoxButton.OKCancel : (MessageBoxButton)button;
+            MessageBoxResult result = owner != null
+                ? MessageBox.Show(owner, message, caption, buttons, (MessageBoxImage)image)
+                : MessageBox.Show(message, caption, buttons, (MessageBoxImage)image);
+            if (button == MMMessageBoxButton.RetryCancel && result == MessageBoxResult.OK)
+                return MMMessageBoxResult.Retry;
+            return (MMMessageBoxResult)result;
+        }
+    }
+
+    public static partial class SystemEnvironment
+    {
+        public static string ApplicationName { get; set; }
+    }
+}

@@ -8,4 +8,11 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     {
         public static IAdbTop GetActiveDocAdbTop() { return null; }
     }
+
+    /// <summary>The engine's cost evaluation of a case.</summary>
+    public partial class EconomicAnalysisHelp
+    {
+        /// <summary>Writes the results of one block to a file and gives its path; null without an engine.</summary>
+        public string GenerateBlockResults(string blockId) { return null; }
+    }
 }
