@@ -463,3 +463,30 @@ namespace BelneLia.Visualisation.CommonShell
         }
     }
 }
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    public partial class ScreenState
+    {
+        public bool IsRestoreFromSavedLayout { get; set; }
+    }
+
+    /// <summary>A subject that is a plain string.</summary>
+    public partial class StringScreenSubject : ScreenSubject
+    {
+        public string subject { get; set; }
+    }
+
+    /// <summary>An event that can be published on the UI thread from any thread.</summary>
+    public partial class RoutedCompositePresentationEvent<TPayload> : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<TPayload>
+    {
+        public void DispatcherPublish(TPayload payload)
+        {
+            Application application = Application.Current;
+            if (application != null && !application.Dispatcher.CheckAccess())
+                application.Dispatcher.Invoke(new Action(() => Publish(payload)));
+            else
+                Publish(payload);
+        }
+    }
+}
