@@ -1,8 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Tormedor.CommonControls;
-using Tormedor.UnitSystem;
 
 namespace BelneLia.LanroVex.Modules.TormedorDialogs
 {

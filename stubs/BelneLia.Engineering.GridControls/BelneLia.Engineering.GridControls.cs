@@ -1,0 +1,9 @@
+// Stand-in for the maker's BelneLia.Engineering.GridControls library: the grid control the dialogs show.
+using System.Windows.Controls;
+
+namespace BelneLia.Engineering.GridControls
+{
+    public partial class GridControl : Control
+    {
+    }
+}
