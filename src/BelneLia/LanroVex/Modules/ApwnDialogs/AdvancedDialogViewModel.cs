@@ -17,6 +17,7 @@ using System.IO;
 using ValvoTec;
 using BelneLia.InContextGuidance.CfsNet;
 using BelneLia.InContextGuidance.Services;
+using BelneLia.LanroVex.Modules.TormedorDialogs;
 
 namespace BelneLia.LanroVex.Modules.ApwnDialogs
 {

@@ -6,6 +6,7 @@ using BelneLia.LanroVex.Localization;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.Shell.Infrastructure;
 using Microsoft.Practices.Unity;
+using BelneLia.LanroVex.Modules.TormedorDialogs;
 
 namespace BelneLia.LanroVex.Modules.ApwnDialogs
 {

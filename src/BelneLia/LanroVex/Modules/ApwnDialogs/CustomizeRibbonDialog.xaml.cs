@@ -1,14 +1,7 @@
-using BelneLia.Client;
-using BelneLia.Client.Interfaces;
-using BelneLia.Core;
 using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Practices.Unity;
-using Visualisation.CommonShell.Infrastructure;
-using BelneLia.LanroVex.Modules.LanroVexDocument;
-using Visualisation.CommonShell.Infrastructure.Wpf;
-using WpfControls = Visualisation.CommonShell.Wpf;
 
 namespace BelneLia.LanroVex.Modules.ApwnDialogs
 {

@@ -15,6 +15,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
 
 
     using BelneLia.LanroVex.Infrastructure;
+    using BelneLia.LanroVex.Modules.TormedorDialogs;
 
     /// <summary>
     /// CustomizeRibbonDialogViewModel class is the view model for

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Practices.Unity;
 using System.Runtime.InteropServices;
-using BelneLia.CommonShell.Controls.Startup;
 
 
 namespace BelneLia.LanroVex.Modules.ApwnDialogs

@@ -19,6 +19,7 @@ using System.Windows.Threading;
 using System.Text.RegularExpressions;
 using System.Text;
 using BelneLia.LanroVex.Localization;
+using BelneLia.LanroVex.Modules.TormedorDialogs;
 
 namespace BelneLia.LanroVex.Modules.ApwnDialogs
 {

@@ -14,6 +14,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
 using BelneLia.LanroVex.Localization;
+using BelneLia.LanroVex.Modules.TormedorDialogs;
 
 namespace BelneLia.LanroVex.Modules.ApwnDialogs
 {

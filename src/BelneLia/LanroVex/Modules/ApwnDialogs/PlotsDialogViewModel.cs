@@ -10,6 +10,7 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Input;
+using BelneLia.LanroVex.Modules.TormedorDialogs;
 
 namespace BelneLia.LanroVex.Modules.ApwnDialogs
 {

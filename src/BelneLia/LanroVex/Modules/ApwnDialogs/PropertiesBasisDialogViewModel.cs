@@ -18,6 +18,7 @@ using BelneLia.LanroVex.Services.ElementView;
 using BelneLia.LanroVex.Localization;
 using Microsoft.Practices.Composite.Presentation.Commands;
 using Microsoft.Practices.Unity;
+using BelneLia.LanroVex.Modules.TormedorDialogs;
 
 namespace BelneLia.LanroVex.Modules.ApwnDialogs
 {

@@ -1,7 +1,6 @@
 using System.Runtime.InteropServices;
 using System.Windows;
 using Microsoft.Practices.Unity;
-using BelneLia.Visualisation.CommonShell.Infrastructure.Wpf.Interface;
 
 namespace BelneLia.LanroVex.Modules.ApwnDialogs
 {

@@ -11,6 +11,7 @@ using BelneLia.LanroVex.Modules.ApwnApplication;
 using BelneLia.LanroVex.Services.ElementView;
 using BelneLia.LanroVex.Localization;
 using Microsoft.Practices.Composite.Presentation.Commands;
+using BelneLia.LanroVex.Modules.TormedorDialogs;
 
 namespace BelneLia.LanroVex.Modules.ApwnDialogs
 {

@@ -14,6 +14,7 @@ using Microsoft.Practices.Composite.Presentation.Commands;
 using System.Windows.Forms;
 using BelneLia.LanroVex.Modules.ApwnApplication;
 using BelneLia.LanroVex.WpfSimdll;
+using BelneLia.LanroVex.Modules.TormedorDialogs;
 using Microsoft.Win32;
 using Application = BelneLia.LanroVex.WpfSimdll.Application;
 

@@ -4,6 +4,7 @@ using BelneLia.LanroVex.Infrastructure.Events;
 using BelneLia.LanroVex.MMControls;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
+using BelneLia.LanroVex.Modules.TormedorDialogs;
 
 namespace BelneLia.LanroVex.Modules.ApwnDialogs
 {

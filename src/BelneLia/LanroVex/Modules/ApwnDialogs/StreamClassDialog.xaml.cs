@@ -17,6 +17,7 @@ using System.Collections.Generic;
 using BelneLia.LanroVex.Localization;
 using BelneLia.AspenCxs;
 using System.Collections.ObjectModel;
+using BelneLia.LanroVex.Modules.TormedorDialogs;
 
 namespace BelneLia.LanroVex.Modules.ApwnDialogs
 {

@@ -4,11 +4,6 @@ using BelneLia.LanroVex.Infrastructure;
 namespace BelneLia.LanroVex.Modules.ApwnDialogs
 {
     /// <summary>
-    /// 标识渲染标志，并创建相应的screen
-    /// </summary>
-    public enum TDEResultShow { Default=0, ResultShow=1}
-
-    /// <summary>
     /// 继承自screensubject
     /// </summary>
     public class TDEResultViewScreenSubject : BelneLia.Visualisation.CommonShell.ScreenSubject

@@ -25,8 +25,6 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
     /// </summary>
     public partial class TDEResultView : ApwnDocumentControl, INotifyPropertyChanged, IRibbonEmbeddable
     {
-        // 版本号
-        public string TDEVersion {  get; set; }
         /// <summary>
         /// 获取版本号
         /// </summary>

@@ -11,6 +11,7 @@ using BelneLia.LanroVex.Modules.ApwnApplication;
 using BelneLia.AspenCxs;
 using BelneLia.AspenCxs.CxsViewModel;
 using Microsoft.Practices.Unity;
+using BelneLia.LanroVex.Modules.TormedorDialogs;
 
 namespace BelneLia.LanroVex.Modules.ApwnDialogs
 {

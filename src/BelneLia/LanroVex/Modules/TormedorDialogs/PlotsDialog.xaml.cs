@@ -1,9 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
-using BelneLia.CompositeDoc;
 using Microsoft.Practices.Unity;
 
-namespace BelneLia.LanroVex.Modules.TormedorDialogs
+namespace BelneLia.LanroVex.Modules.ApwnDialogs
 {
     /// <summary>
     /// Interaction logic for PlotsDialog.xaml

@@ -1,4 +1,4 @@
-namespace BelneLia.LanroVex.Modules.TormedorDialogs
+namespace BelneLia.LanroVex.Modules.ApwnDialogs
 {
     public enum TDEResultShow
     {
