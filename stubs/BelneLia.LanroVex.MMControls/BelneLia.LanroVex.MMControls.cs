@@ -1,4 +1,5 @@
 // Stand-in for the maker's BelneLia.LanroVex.MMControls library: only the members the program calls.
+// Stand-in for the maker's BelneLia.LanroVex.MMControls library: the form controls (value edits, pickers, scroll areas).
 using System.Windows.Controls;
 
 namespace BelneLia.LanroVex.MMControls
@@ -18,6 +19,28 @@ namespace BelneLia.LanroVex.MMControls
         }
 
         public TextBox SearchTextBox { get; }
+    public partial class NumericSpinBox : Control
+    {
+    }
+
+    public partial class MMValueEdit : Control
+    {
+    }
+
+    public partial class MMScrollArea : Control
+    {
+    }
+
+    public partial class LineWeightPicker : Control
+    {
+    }
+
+    public partial class LineStylePicker : Control
+    {
+    }
+
+    public partial class ColorPicker : Control
+    {
 // Stand-in for the maker's MM controls library (BelneLia.LanroVex.MMControls): its module, the
 // forms manager and the in-context guidance attached properties.
 using System.Windows;
