@@ -1,7 +1,3 @@
-using BelneLia.LanroVexCLR.MMTypeSystem;
-using BelneLia.LanroVex.Plotting;
-using BelneLia.LanroVex.Plotting.Data;
-
 namespace BelneLia.LanroVex.Modules.SpecChemPlot
 {
     internal enum AdsProfileDataType

@@ -1,5 +1,4 @@
 using BelneLia.LanroVex.MMControls.Plotting;
-using BelneLia.LanroVex.MMEditorHelpers;
 
 namespace BelneLia.LanroVex.Modules.SpecChemPlot
 {

@@ -1,5 +1,3 @@
-using BelneLia.Adb.Acs;
-
 namespace BelneLia.LanroVex.Modules.TormedorFlowsheet
 {
     // ItemType info.  For BLOCK, Info1 is first input stream id.  Info2 is first output stream id.
