@@ -1,0 +1,56 @@
+// Stand-in for the maker's model-access library (BelneLia.AspenCxs): the case object through which
+// the program reads and writes the simulation model. No model is loaded here, so reads give
+// nothing and writes are dropped.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+
+namespace BelneLia.AspenCxs
+{
+    public partial class CxsCase
+    {
+        public virtual object BatchGet(string path, string attribute)
+        {
+            return null;
+        }
+
+        public virtual void BatchSet(string path, string attribute, object value)
+        {
+        }
+
+        public virtual object InvokeAction(string path, string action, params object[] args)
+        {
+            return null;
+        }
+    }
+
+    /// <summary>Turns values read from the model into plain types.</summary>
+    public static partial class CxsConverter
+    {
+        public static string ValueToString(object value)
+        {
+            return value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture);
+        }
+
+        public static int? ValueToInt32(object value)
+        {
+            if (value is int)
+            {
+                return (int)value;
+            }
+            int result;
+            return int.TryParse(ValueToString(value), NumberStyles.Integer, CultureInfo.InvariantCulture, out result) ? result : (int?)null;
+        }
+
+        public static IList<string> ValueToStringCollection(object value)
+        {
+            var values = value as System.Collections.IEnumerable;
+            if (values == null || value is string)
+            {
+                return value == null ? new List<string>() : new List<string> { ValueToString(value) };
+            }
+            return values.Cast<object>().Select(ValueToString).ToList();
+        }
+    }
+}
