@@ -1,8 +1,12 @@
 // Stand-in for the maker's plotting controls (BelneLia.LanroVex.MMControls.Plotting): only the
 // members the program calls. Settings are kept and written as XML text; nothing is drawn.
 using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Globalization;
+using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Media;
 using System.Xml;
 using System.Xml.Linq;
@@ -322,5 +326,332 @@ namespace BelneLia.LanroVex.MMControls.Plotting
                 return current;
             }
         }
+    }
+
+    /// <summary>The plot control: keeps its data and attributes; draws nothing.</summary>
+    public partial class SpecPlotControl : UserControl
+    {
+        public SpecPlotControl()
+        {
+            PlotData = new SpecPlotData();
+            PlotAttributes = new SpecPlotAttributes();
+            PlotZoomer = new SpecPlotZoomer(PlotData);
+            Printer = new SpecPlotPrinter();
+            InternalGridControl = new SpecPlotZoomableControl();
+            InternalFacePlateControl = new SpecPlotZoomableControl();
+        }
+
+        public SpecPlotData PlotData { get; private set; }
+
+        public SpecPlotAttributes PlotAttributes { get; private set; }
+
+        public SpecPlotZoomer PlotZoomer { get; private set; }
+
+        public SpecPlotPrinter Printer { get; private set; }
+
+        public SpecPlotZoomableControl InternalGridControl { get; private set; }
+
+        public SpecPlotZoomableControl InternalFacePlateControl { get; private set; }
+
+        public SpecPlotDisplayMode DisplayMode { get; set; }
+
+        public bool SuppressDataVirtualization { get; set; }
+
+        public event EventHandler<SpecPlotXAxisDataQueryEventArgs> XAxisDataQueried;
+
+        public event EventHandler<SpecPlotPointDataQueryEventArgs> PointDataQueried;
+
+        public event EventHandler PlotGraphRefreshed;
+
+        public event EventHandler<SpecPlotContextMenuEventArgs> DefaultContextMenuOpening;
+
+        public void InvalidateLegend()
+        {
+        }
+    }
+
+    /// <summary>The data of a plot: records, series, title and the shown range.</summary>
+    public partial class SpecPlotData : DependencyObject
+    {
+        public SpecPlotData()
+        {
+            DataSeriesCollection = new ObservableCollection<SpecPlotDataSeries>();
+        }
+
+        public ObservableCollection<SpecPlotDataSeries> DataSeriesCollection { get; private set; }
+
+        public string PlotTitle { get; set; }
+
+        public string YAxisTitle { get; set; }
+
+        public string XAxisTitle { get; set; }
+
+        public int RecordsCount { get; set; }
+
+        public double MinWindowSize { get; set; }
+
+        public SpecPlotValueRange ZoomRange { get; set; }
+
+        public SpecPlotValueRange ExtentRange { get; set; }
+
+        public double GetXAxisValue(int recordIndex)
+        {
+            return double.NaN;
+        }
+
+        public void InvalidateData()
+        {
+        }
+
+        public void ClearValuesInCache()
+        {
+        }
+    }
+
+    public partial class SpecPlotZoomer
+    {
+        private readonly SpecPlotData _data;
+
+        public SpecPlotZoomer(SpecPlotData data)
+        {
+            _data = data;
+        }
+
+        /// <summary>Shows the whole extent of the data.</summary>
+        public void ZoomToFull()
+        {
+            _data.ZoomRange = _data.ExtentRange;
+        }
+    }
+
+    /// <summary>Printing of the plot: not available in the stand-in.</summary>
+    public partial class SpecPlotPrinter
+    {
+        public bool CanPrint
+        {
+            get { return false; }
+        }
+
+        public bool CanPrintPreview
+        {
+            get { return false; }
+        }
+
+        public IEnumerable<FrameworkElement> GeneratePrintPages(Size availablePrintSize)
+        {
+            return Enumerable.Empty<FrameworkElement>();
+        }
+
+        public bool DoCustomPrintPreview()
+        {
+            return false;
+        }
+
+        public bool DoCustomPrint()
+        {
+            return false;
+        }
+
+        public bool DoCustomPrintSetup()
+        {
+            return false;
+        }
+    }
+
+    public partial class SpecPlotZoomableControl : Control
+    {
+        public double ZoomFactor { get; set; } = 1.0;
+    }
+
+    public partial class SpecPlotAttributes : DependencyObject
+    {
+        public SpecPlotAttributes()
+        {
+            TitleFontAttributes = new SpecPlotFontAttributes();
+            LegendFontAttributes = new SpecPlotFontAttributes();
+            XAxisTitleFontAttributes = new SpecPlotFontAttributes();
+            YAxisTitleFontAttributes = new SpecPlotFontAttributes();
+            XAxisScalesFontAttributes = new SpecPlotFontAttributes();
+            YAxisScalesFontAttributes = new SpecPlotFontAttributes();
+        }
+
+        public SpecPlotFontAttributes TitleFontAttributes { get; private set; }
+
+        public SpecPlotFontAttributes LegendFontAttributes { get; private set; }
+
+        public SpecPlotFontAttributes XAxisTitleFontAttributes { get; private set; }
+
+        public SpecPlotFontAttributes YAxisTitleFontAttributes { get; private set; }
+
+        public SpecPlotFontAttributes XAxisScalesFontAttributes { get; private set; }
+
+        public SpecPlotFontAttributes YAxisScalesFontAttributes { get; private set; }
+
+        public bool ShowMultipleYAxes { get; set; }
+
+        public ScrollBarVisibility ScrollBarVisibility { get; set; }
+
+        public Color XAxisEdgeColor { get; set; }
+
+        public Color YAxisEdgeColor { get; set; }
+
+        public bool ShowXAxisGridLines { get; set; }
+
+        public bool ShowXAxisTicks { get; set; }
+
+        public bool ShowXAxisLabels { get; set; }
+
+        public bool ShowYAxisGridLines { get; set; }
+
+        public bool ShowYAxisTicks { get; set; }
+
+        public bool ShowYAxisLabels { get; set; }
+    }
+
+    /// <summary>The font of one kind of text on the plot, written as XML text.</summary>
+    public partial class SpecPlotFontAttributes : DependencyObject
+    {
+        public FontFamily FontFamily { get; set; } = new FontFamily("Segoe UI");
+
+        public FontWeight FontWeight { get; set; } = FontWeights.Normal;
+
+        public FontStyle FontStyle { get; set; } = FontStyles.Normal;
+
+        public TextDecorationCollection TextDecorations { get; set; }
+
+        public double FontSize { get; set; } = 12.0;
+
+        public string Save()
+        {
+            return ToXml().ToString(SaveOptions.DisableFormatting);
+        }
+
+        public void TryParse(string text)
+        {
+            XElement xml = SpecPlotCurveFormat.TryParseXElement(text);
+            if (xml == null)
+            {
+                return;
+            }
+            var family = (string)xml.Attribute("FontFamily");
+            if (!string.IsNullOrWhiteSpace(family))
+            {
+                FontFamily = new FontFamily(family);
+            }
+            FontWeight = (bool?)xml.Attribute("Bold") == true ? FontWeights.Bold : FontWeights.Normal;
+            FontStyle = (bool?)xml.Attribute("Italic") == true ? FontStyles.Italic : FontStyles.Normal;
+            TextDecorations = (bool?)xml.Attribute("Underline") == true ? System.Windows.TextDecorations.Underline : null;
+            FontSize = SpecPlotEqualMethods.GetDoubleValue(xml.Attribute("FontSize"), CultureInfo.InvariantCulture) ?? FontSize;
+        }
+
+        public bool EqualsToSettings(string settings)
+        {
+            XElement xml = SpecPlotCurveFormat.TryParseXElement(settings);
+            return xml != null && XNode.DeepEquals(xml, ToXml());
+        }
+
+        private XElement ToXml()
+        {
+            var xml = new XElement("SpecPlotFontAttributes");
+            xml.SetAttributeValue("FontFamily", FontFamily == null ? null : FontFamily.Source);
+            xml.SetAttributeValue("Bold", FontWeight == FontWeights.Bold);
+            xml.SetAttributeValue("Italic", FontStyle == FontStyles.Italic);
+            xml.SetAttributeValue("Underline", TextDecorations == System.Windows.TextDecorations.Underline);
+            xml.SetAttributeValue("FontSize", FontSize.ToString("R", CultureInfo.InvariantCulture));
+            return xml;
+        }
+    }
+
+    /// <summary>One curve of the plot.</summary>
+    public partial class SpecPlotDataSeries : DependencyObject
+    {
+        public static readonly DependencyProperty NameProperty =
+            DependencyProperty.Register("Name", typeof(string), typeof(SpecPlotDataSeries));
+        public static readonly DependencyProperty AxisGroupProperty =
+            DependencyProperty.Register("AxisGroup", typeof(string), typeof(SpecPlotDataSeries));
+        public static readonly DependencyProperty AutoAdjustRangeProperty =
+            DependencyProperty.Register("AutoAdjustRange", typeof(bool), typeof(SpecPlotDataSeries), new PropertyMetadata(true));
+        public static readonly DependencyProperty YAxisRangeProperty =
+            DependencyProperty.Register("YAxisRange", typeof(SpecPlotValueRange), typeof(SpecPlotDataSeries));
+        public static readonly DependencyProperty AxisTypeProperty =
+            DependencyProperty.Register("AxisType", typeof(SpecPlotAxisType), typeof(SpecPlotDataSeries), new PropertyMetadata(SpecPlotAxisType.Linear));
+
+        public string Name
+        {
+            get { return (string)GetValue(NameProperty); }
+            set { SetValue(NameProperty, value); }
+        }
+
+        public object Tag { get; set; }
+
+        public SpecPlotCurveFormat CurveFormat { get; set; }
+    }
+
+    /// <summary>Hands out curve colours, preferring ones not yet used.</summary>
+    public partial class SpecPlotColorGenerator
+    {
+        private static readonly Color[] Palette =
+        {
+            Colors.Blue, Colors.Red, Colors.Green, Colors.Orange, Colors.Purple,
+            Colors.Brown, Colors.Magenta, Colors.Teal, Colors.Olive, Colors.Navy
+        };
+
+        private int _next;
+
+        public Color Next(IEnumerable<Color> usedColors)
+        {
+            var used = usedColors == null ? new HashSet<Color>() : new HashSet<Color>(usedColors);
+            var free = Palette.Where(c => !used.Contains(c)).ToList();
+            if (free.Count > 0)
+            {
+                return free[0];
+            }
+            return Palette[_next++ % Palette.Length];
+        }
+    }
+
+    public partial class SpecPlotXAxisDataQueryEventArgs : EventArgs
+    {
+        public int RecordIndex { get; set; }
+
+        public double Value { get; set; }
+    }
+
+    public partial class SpecPlotPointDataQueryEventArgs : EventArgs
+    {
+        public SpecPlotDataSeries DataSeries { get; set; }
+
+        public int RecordIndex { get; set; }
+
+        public double XAxisValue { get; set; }
+
+        public double? Value { get; set; }
+    }
+
+    public partial class SpecPlotContextMenuEventArgs : EventArgs
+    {
+        public ContextMenu ContextMenu { get; set; }
+    }
+
+    public partial class SpecPlotLineWeightComboBox : ComboBox
+    {
+        public static readonly DependencyProperty LineWeightsProperty =
+            DependencyProperty.Register("LineWeights", typeof(IEnumerable<double>), typeof(SpecPlotLineWeightComboBox));
+        public static readonly DependencyProperty SelectedLineWeightProperty =
+            DependencyProperty.Register("SelectedLineWeight", typeof(double), typeof(SpecPlotLineWeightComboBox));
+    }
+
+    public partial class SpecPlotLineStyleComboBox : ComboBox
+    {
+        public static readonly DependencyProperty AvoidNoneItemProperty =
+            DependencyProperty.Register("AvoidNoneItem", typeof(bool), typeof(SpecPlotLineStyleComboBox));
+        public static readonly DependencyProperty SelectedLineStyleProperty =
+            DependencyProperty.Register("SelectedLineStyle", typeof(SpecPlotLineStyle), typeof(SpecPlotLineStyleComboBox));
+    }
+
+    public partial class SpecPlotSymbolStyleComboBox : ComboBox
+    {
+        public static readonly DependencyProperty SelectedSymbolStyleProperty =
+            DependencyProperty.Register("SelectedSymbolStyle", typeof(SpecPlotSymbolStyle), typeof(SpecPlotSymbolStyleComboBox));
     }
 }
