@@ -25,7 +25,8 @@ namespace BelneLia.LanroVex.MMControls.Plotting
         Solid,
         Dash,
         Dot,
-        DashDot
+        DashDot,
+        DashDotDot
     }
 
     public enum SpecPlotSymbolStyle
@@ -40,7 +41,8 @@ namespace BelneLia.LanroVex.MMControls.Plotting
 
     public enum SpecPlotDisplayMode
     {
-        Plot,
+        PlotMode,
+        GridMode,
         Table,
         SummaryTable
     }

@@ -163,13 +163,13 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
         }
 
         /// <summary>
-        /// Only in online mode. For example a range of 100 to 400 gives a minimum window of 300. A
+        /// Only in strip chart mode. For example a range of 100 to 400 gives a minimum window of 300. A
         /// full timeline with at most one record uses the display-time value of 3600 so a single
         /// point still has a visible window, and zero otherwise.
         /// </summary>
         public void UpdateMinWindowSize()
         {
-            if (_parentControl.Mode != SpecChemPlotControl.PlotRuntimeMode.Online)
+            if (_parentControl.Mode != SpecChemPlotMode.StripChart)
                 return;
             var data = _parentControl.plotControl.PlotData;
             if (ShowFixedTimespan)
@@ -201,7 +201,7 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
         {
             if (this.SuppressUpdateParent)
                 return;
-            if (_parentControl.Mode != SpecChemPlotControl.PlotRuntimeMode.Online)
+            if (_parentControl.Mode != SpecChemPlotMode.StripChart)
                 return;
             this.UpdateMinWindowSize();
             var data = _parentControl.plotControl.PlotData;

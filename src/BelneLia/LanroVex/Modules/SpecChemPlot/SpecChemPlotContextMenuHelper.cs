@@ -714,12 +714,12 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
                 cxsCase.BatchSet(pathTitle, "value", _helper._owner.plotControl.PlotData.PlotTitle);
 
                 // Plot Mode Type
-                string valueTYPE = _helper._owner.Mode == SpecChemPlotMode.StaticPlot ? "0" : "1";
+                string valueTYPE = _helper._owner.Mode == SpecChemPlotMode.StripChart ? "0" : "1";
                 string pathTYPE = SpecChemPlotScreenHelper.GetPathTYPE(path, _helper._owner.IsBatchSep);
                 cxsCase.BatchSet(pathTYPE, "value", valueTYPE);
 
                 // Variables
-                if (_helper._owner.Mode == SpecChemPlotMode.StaticPlot)
+                if (_helper._owner.Mode == SpecChemPlotMode.StripChart)
                 {
                     string pathPLOTVARS = SpecChemPlotScreenHelper.GetPathPLOTVARS(path, _helper._owner.IsBatchSep);
                     StringBuilder sb = new StringBuilder();

@@ -263,9 +263,9 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
             SpecChemPlotControl pc = this.PlotControl;
             if (pc != null)
             {
-                // Curves are listed only in result and profile modes. In any other mode, or with
-                // no plot control, the menu stays empty after the Clear above.
-                if (pc.Mode == SpecChemPlotMode.ResultPlot || pc.Mode == SpecChemPlotMode.ProfilePlot)
+                // Curves are listed in strip chart and profile modes. With no plot control the
+                // menu stays empty after the Clear above.
+                if (pc.Mode == SpecChemPlotMode.StripChart || pc.Mode == SpecChemPlotMode.ProfilePlot)
                 {
                     foreach (var curve in pc.AllCurves)
                     {

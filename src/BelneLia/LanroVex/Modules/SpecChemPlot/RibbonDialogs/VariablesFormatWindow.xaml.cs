@@ -103,7 +103,7 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot.RibbonDialogs
 			// Both modes currently apply the same rule: every row needs a name that is not empty
 			// or whitespace. The first bad row shows a message and stops the update, leaving every
 			// curve unchanged.
-			if (this.PlotControl.Mode == PlotControlMode.SpecChemPlot)
+			if (this.PlotControl.Mode == SpecChemPlotMode.StripChart)
 			{
 				foreach (VariablesFormatDataItem current in items)
 				{

@@ -424,10 +424,10 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot.RibbonDialogs
                     // Each curve is removed and then added again so the plot rebuilds its axes
                     // from the new AxisGroup values. All removals happen before any additions, so
                     // every curve is re-added under the new mapping.
-                    if (PlotControl.Mode == DisplayMode.Variable)
+                    if (PlotControl.Mode == SpecChemPlotMode.StripChart)
                     {
-                        // The foreach casts each curve to SpecChemPlotVariable. In Variable mode
-                        // every moved curve must be a SpecChemPlotVariable, or the cast throws
+                        // The foreach casts each curve to SpecChemPlotVariable. In strip chart
+                        // mode every moved curve must be a SpecChemPlotVariable, or the cast throws
                         // InvalidCastException.
                         foreach (SpecChemPlotVariable var in movedCurves)
                         {
