@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using Microsoft.Practices.Unity;
 
 namespace BelneLia.AspenCxs
 {
@@ -52,11 +53,8 @@ namespace BelneLia.AspenCxs
             }
             return values.Cast<object>().Select(ValueToString).ToList();
         }
-// Stand-in for the simulation case library (BelneLia.AspenCxs).
-using Microsoft.Practices.Unity;
+    }
 
-namespace BelneLia.AspenCxs
-{
     /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
     public static partial class AVCAEntryPoint
     {
