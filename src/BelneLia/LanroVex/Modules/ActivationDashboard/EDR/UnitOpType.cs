@@ -1,7 +1,3 @@
-using Tormedor.UnitSystem;
-using BelneLia.LanroVex.Modules.TormedorDialogs;
-using Tormedor.CommonControls;
-
 namespace BelneLia.LanroVex.Modules.ActivationDashboard.EDR
 {
     /// <summary>
