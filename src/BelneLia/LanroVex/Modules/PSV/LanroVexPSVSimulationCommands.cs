@@ -8,7 +8,6 @@ using PSVSizingEngine;
 
 using BelneLia.AspenCxs;
 using BelneLia.EquipmentAnalysis.PSVModelLibrary;
-using BelneLia.EquipmentAnalysis.Resources;
 
 namespace BelneLia.LanroVex.Modules.PSV
 {

@@ -1,0 +1,186 @@
+// Stand-in for the maker's case data access library (BelneLia.AspenCxs): the case, the shared
+// data provider, batch requests and value conversions the program uses. No simulation engine is
+// behind it: reads give no value and writes are not kept.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using BelneLia.AspenCxs.CxsViewModel;
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>One read or write of a case variable.</summary>
+    public partial class CxsBatchRequest
+    {
+        public CxsBatchRequest(string path, string type, string units)
+            : this(path, type, units, null)
+        {
+        }
+
+        public CxsBatchRequest(string path, string type, string units, object value)
+        {
+            Path = path;
+            Type = type;
+            Units = units;
+            Value = value;
+        }
+
+        public string Path { get; private set; }
+
+        public string Type { get; private set; }
+
+        public string Units { get; private set; }
+
+        public object Value { get; private set; }
+    }
+
+    /// <summary>A list of requests sent to the case in one batch.</summary>
+    public partial class CxsBatchRequestData
+    {
+        private readonly List<CxsBatchRequest> _requests = new List<CxsBatchRequest>();
+
+        public CxsBatchRequestData()
+        {
+        }
+
+        public CxsBatchRequestData(IEnumerable<CxsBatchRequest> requests)
+        {
+            _requests.AddRange(requests);
+        }
+
+        public IList<CxsBatchRequest> Requests
+        {
+            get { return _requests; }
+        }
+
+        public void AddRequest(CxsBatchRequest request)
+        {
+            _requests.Add(request);
+        }
+
+        public void AddRequest(string path, string type, string units = null, object value = null)
+        {
+            _requests.Add(new CxsBatchRequest(path, type, units, value));
+        }
+    }
+
+    /// <summary>Gives the data provider of the active case.</summary>
+    public static partial class CxsCaseHelper
+    {
+        private static CxsDataProvider _myDataProvider = new CxsDataProvider();
+
+        public static CxsDataProvider MyDataProvider
+        {
+            get { return _myDataProvider; }
+            set { _myDataProvider = value; }
+        }
+    }
+
+    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
+    public static partial class CxsConverter
+    {
+        public static string ValueToString(object value)
+        {
+            return value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture);
+        }
+
+        public static int? ValueToInt32(object value)
+        {
+            if (value == null)
+                return null;
+            if (value is string s)
+                return int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) ? i : (int?)null;
+            try
+            {
+                return Convert.ToInt32(value, CultureInfo.InvariantCulture);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        public static double? ValueToDouble(object value)
+        {
+            if (value == null)
+                return null;
+            if (value is string s)
+                return double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : (double?)null;
+            try
+            {
+                return Convert.ToDouble(value, CultureInfo.InvariantCulture);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        public static bool ValueToBoolean(object value)
+        {
+            if (value is bool b)
+                return b;
+            int? i = ValueToInt32(value);
+            return i.HasValue && i.Value != 0;
+        }
+
+        public static string[] ValueToStringArray(object value)
+        {
+            if (value == null)
+                return null;
+            if (value is string s)
+                return new[] { s };
+            if (value is System.Collections.IEnumerable items)
+                return items.Cast<object>().Select(ValueToString).ToArray();
+            return new[] { ValueToString(value) };
+        }
+
+        public static List<string> ValueToStringCollection(object value)
+        {
+            var array = ValueToStringArray(value);
+            return array == null ? null : array.ToList();
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>The outcome of an action invoked on a case node.</summary>
+    public partial class CxvActionResult
+    {
+        public bool Succeeded { get; set; }
+
+        public string Error { get; set; }
+
+        public object Value { get; set; }
+    }
+
+    /// <summary>Reads, writes and invokes actions on the case.</summary>
+    public partial class CxsDataProvider
+    {
+        public virtual object BatchGet(string path, string type = "value", string units = null)
+        {
+            return null;
+        }
+
+        public virtual object[] BatchGet(CxsBatchRequestData data)
+        {
+            return new object[data.Requests.Count];
+        }
+
+        public virtual bool BatchSet(string path, string type = "value", object value = null, string units = null)
+        {
+            return false;
+        }
+
+        public virtual bool BatchSet(CxsBatchRequestData data)
+        {
+            return false;
+        }
+
+        public virtual CxvActionResult InvokeAction(string path, string action, bool refresh, params object[] args)
+        {
+            return new CxvActionResult { Succeeded = false };
+        }
+    }
+}

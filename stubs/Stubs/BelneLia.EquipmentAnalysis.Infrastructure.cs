@@ -1,0 +1,31 @@
+// Stand-in for the maker's equipment-analysis (pressure relief) infrastructure library
+// (BelneLia.EquipmentAnalysis.Infrastructure): the contracts the program implements for it.
+namespace BelneLia.EquipmentAnalysis.Infrastructure
+{
+    /// <summary>The string tables and commands the relief-sizing tool uses to talk to the host case.</summary>
+    public partial interface ISimMsgDictionary
+    {
+    }
+
+    public partial interface ISimPSVNavigationStrings
+    {
+    }
+
+    public partial interface ISimPSVPropertyStrings
+    {
+    }
+
+    public partial interface ISimUnitStrings
+    {
+    }
+
+    public partial interface ISimPSVCommands
+    {
+    }
+
+    /// <summary>The host side of the relief-sizing tool: dialogs and navigation it asks the host for.</summary>
+    public partial interface IPSVMessager
+    {
+        string ShowSelectReferenceStreamDialog(string plantStreamsPath);
+    }
+}
