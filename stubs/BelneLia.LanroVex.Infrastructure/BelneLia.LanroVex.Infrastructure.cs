@@ -84,8 +84,6 @@ namespace BelneLia.LanroVex.Infrastructure
     public static partial class SystemEnvironment
     {
         public static string CompatibleExchangerVersionString { get; set; }
-
-        public static ILoggerFacade Logger { get; set; }
     }
 }
 

@@ -1,6 +1,3 @@
-// Stand-in for the maker's plotting contracts of the model-manager controls
-// (BelneLia.LanroVex.MMControls.Plotting). Only the members the program calls.
-using System;
 // Stand-in for the maker's plotting controls (BelneLia.LanroVex.MMControls.Plotting): only the
 // members the program calls. Settings are kept and written as XML text; nothing is drawn.
 using System;
@@ -16,17 +13,6 @@ using System.Xml.Linq;
 
 namespace BelneLia.LanroVex.MMControls.Plotting
 {
-    /// <summary>The values of one plot: its points, variables and titles.</summary>
-    public partial interface IPlotValue
-    {
-        string Save();
-    }
-
-    public partial class PlotValue
-    {
-        /// <summary>Reads a plot value written by Save; null when the text holds none.</summary>
-        public static IPlotValue TryParse(string text)
-        {
     public enum SpecPlotAxisType
     {
         Linear,
@@ -212,23 +198,6 @@ namespace BelneLia.LanroVex.MMControls.Plotting
         }
     }
 
-    /// <summary>A plot the user makes up from chosen variables.</summary>
-    public partial interface IAdhocPlot
-    {
-    }
-
-    /// <summary>One variable of a plot.</summary>
-    public partial class PlotVariableDescriptor
-    {
-    }
-
-    public static partial class XmlTextExtensions
-    {
-        /// <summary>The element the text holds; null when it is empty or not well-formed XML.</summary>
-        public static XElement TryParseXElement(this string text)
-        {
-            if (string.IsNullOrEmpty(text))
-                return null;
     /// <summary>How one curve is drawn.</summary>
     public partial class SpecPlotCurveFormat : DependencyObject
     {
@@ -326,7 +295,6 @@ namespace BelneLia.LanroVex.MMControls.Plotting
             {
                 return XElement.Parse(text);
             }
-            catch (System.Xml.XmlException)
             catch (XmlException)
             {
                 return null;
@@ -687,5 +655,51 @@ namespace BelneLia.LanroVex.MMControls.Plotting
     {
         public static readonly DependencyProperty SelectedSymbolStyleProperty =
             DependencyProperty.Register("SelectedSymbolStyle", typeof(SpecPlotSymbolStyle), typeof(SpecPlotSymbolStyleComboBox));
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls.Plotting
+{
+    /// <summary>The values of one plot: its points, variables and titles.</summary>
+    public partial interface IPlotValue
+    {
+        string Save();
+    }
+
+    public partial class PlotValue
+    {
+        /// <summary>Reads a plot value written by Save; null when the text holds none.</summary>
+        public static IPlotValue TryParse(string text)
+        {
+            return null;
+        }
+    }
+
+    /// <summary>A plot the user makes up from chosen variables.</summary>
+    public partial interface IAdhocPlot
+    {
+    }
+
+    /// <summary>One variable of a plot.</summary>
+    public partial class PlotVariableDescriptor
+    {
+    }
+
+    public static partial class XmlTextExtensions
+    {
+        /// <summary>The element the text holds; null when it is empty or not well-formed XML.</summary>
+        public static XElement TryParseXElement(this string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return null;
+            try
+            {
+                return XElement.Parse(text);
+            }
+            catch (System.Xml.XmlException)
+            {
+                return null;
+            }
+        }
     }
 }

@@ -1,50 +1,10 @@
-// Stand-in for the maker's BelneLia.LanroVex.MMControls library: only the members the program calls.
-// Stand-in for the maker's BelneLia.LanroVex.MMControls library: the form controls (value edits, pickers, scroll areas).
-using System.Windows.Controls;
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A search field: a text box that reports each change of its text.</summary>
-    public partial class SearchBox : UserControl
-    {
-        public delegate void SearchBoxTextChangedHandler(string strNewText);
-
-        public event SearchBoxTextChangedHandler SearchBoxTextChangedEvent;
-
-        public SearchBox()
-        {
-            SearchTextBox = new TextBox();
-            SearchTextBox.TextChanged += (s, e) => SearchBoxTextChangedEvent?.Invoke(SearchTextBox.Text);
-            Content = SearchTextBox;
-        }
-
-        public TextBox SearchTextBox { get; }
-    public partial class NumericSpinBox : Control
-    {
-    }
-
-    public partial class MMValueEdit : Control
-    {
-    }
-
-    public partial class MMScrollArea : Control
-    {
-    }
-
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
-    {
 // Stand-in for the maker's MM controls library (BelneLia.LanroVex.MMControls): its module, the
 // forms manager and the in-context guidance attached properties.
 using System.Windows;
 using Microsoft.Practices.Composite.Modularity;
+using System.Windows.Controls;
+using System.ComponentModel;
+using BelneLia.Adb.Interfaces;
 
 namespace BelneLia.LanroVex.MMControls
 {
@@ -94,10 +54,35 @@ namespace BelneLia.LanroVex.MMControls
 
         public static bool GetUsedInTemplate(DependencyObject element) { return (bool)element.GetValue(UsedInTemplateProperty); }
         public static void SetUsedInTemplate(DependencyObject element, bool value) { element.SetValue(UsedInTemplateProperty, value); }
-// Stand-in for the maker's model-manager controls (BelneLia.LanroVex.MMControls): view models and
-// controls shared by the screens. Only the members the program calls.
-using System.ComponentModel;
-using BelneLia.Adb.Interfaces;
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    public partial class NumericSpinBox : Control
+    {
+    }
+
+    public partial class MMValueEdit : Control
+    {
+    }
+
+    public partial class MMScrollArea : Control
+    {
+    }
+
+    public partial class LineWeightPicker : Control
+    {
+    }
+
+    public partial class LineStylePicker : Control
+    {
+    }
+
+    public partial class ColorPicker : Control
+    {
+    }
+}
 
 namespace BelneLia.LanroVex.MMControls
 {
@@ -118,5 +103,25 @@ namespace BelneLia.LanroVex.MMControls
     public partial interface IAdbTopProvider
     {
         IAdbTop GetActiveAdbTop();
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>A search field: a text box that reports each change of its text.</summary>
+    public partial class SearchBox : UserControl
+    {
+        public delegate void SearchBoxTextChangedHandler(string strNewText);
+
+        public event SearchBoxTextChangedHandler SearchBoxTextChangedEvent;
+
+        public SearchBox()
+        {
+            SearchTextBox = new TextBox();
+            SearchTextBox.TextChanged += (s, e) => SearchBoxTextChangedEvent?.Invoke(SearchTextBox.Text);
+            Content = SearchTextBox;
+        }
+
+        public TextBox SearchTextBox { get; }
     }
 }

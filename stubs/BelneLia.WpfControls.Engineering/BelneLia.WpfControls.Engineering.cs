@@ -1,5 +1,21 @@
-// Stand-in for the maker's engineering WPF controls (BelneLia.WpfControls.Engineering).
-// Only the members the program calls.
+// Stand-in for the maker's BelneLia.WpfControls.Engineering library: engineering value edits, spin boxes and list pickers.
+using System.Windows.Controls;
+
+namespace BelneLia.WpfControls.Engineering
+{
+    public partial class AesListPicker : Control
+    {
+    }
+
+    public partial class AesXamValueEdit : Control
+    {
+    }
+
+    public partial class AesSpinBox : Control
+    {
+    }
+}
+
 namespace BelneLia.WpfControls.Engineering
 {
     /// <summary>Keeps the simulator's run state for the controls that show it.</summary>
@@ -27,20 +43,5 @@ namespace BelneLia.WpfControls.Engineering
             IsFailed = isFailed;
             IsPaused = isPaused;
         }
-// Stand-in for the maker's BelneLia.WpfControls.Engineering library: engineering value edits, spin boxes and list pickers.
-using System.Windows.Controls;
-
-namespace BelneLia.WpfControls.Engineering
-{
-    public partial class AesListPicker : Control
-    {
-    }
-
-    public partial class AesXamValueEdit : Control
-    {
-    }
-
-    public partial class AesSpinBox : Control
-    {
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the simulation case view-model library (BelneLia.AspenCxs.CxsViewModel).
 using Microsoft.Practices.Composite.Modularity;
+using System.Collections.ObjectModel;
 
 namespace BelneLia.AspenCxs.CxsViewModel
 {
@@ -9,9 +10,8 @@ namespace BelneLia.AspenCxs.CxsViewModel
         public void Initialize()
         {
         }
-// Stand-in for the maker's form view-model library (BelneLia.AspenCxs.CxsViewModel): the cases,
-// parameters and variables that the forms show. Only the members the program calls.
-using System.Collections.ObjectModel;
+    }
+}
 
 namespace BelneLia.AspenCxs.CxsViewModel
 {

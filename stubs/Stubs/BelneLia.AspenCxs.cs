@@ -1,6 +1,3 @@
-// Stand-in for the maker's model-access library (BelneLia.AspenCxs): the case object through which
-// the program reads and writes the simulation model. No model is loaded here, so reads give
-// nothing and writes are dropped.
 // Stand-in for the maker's case data access library (BelneLia.AspenCxs): the case, the shared
 // data provider, batch requests and value conversions the program uses. No simulation engine is
 // behind it: reads give no value and writes are not kept.
@@ -8,29 +5,8 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using Microsoft.Practices.Unity;
-
-namespace BelneLia.AspenCxs
-{
-    public partial class CxsCase
-    {
-        public virtual object BatchGet(string path, string attribute)
-        {
-            return null;
-        }
-
-        public virtual void BatchSet(string path, string attribute, object value)
-        {
-        }
-
-        public virtual object InvokeAction(string path, string action, params object[] args)
-        {
-            return null;
-        }
-    }
-
-    /// <summary>Turns values read from the model into plain types.</summary>
 using BelneLia.AspenCxs.CxsViewModel;
+using Microsoft.Practices.Unity;
 
 namespace BelneLia.AspenCxs
 {
@@ -111,44 +87,6 @@ namespace BelneLia.AspenCxs
 
         public static int? ValueToInt32(object value)
         {
-            if (value is int)
-            {
-                return (int)value;
-            }
-            int result;
-            return int.TryParse(ValueToString(value), NumberStyles.Integer, CultureInfo.InvariantCulture, out result) ? result : (int?)null;
-        }
-
-        public static IList<string> ValueToStringCollection(object value)
-        {
-            var values = value as System.Collections.IEnumerable;
-            if (values == null || value is string)
-            {
-                return value == null ? new List<string>() : new List<string> { ValueToString(value) };
-            }
-            return values.Cast<object>().Select(ValueToString).ToList();
-        }
-    }
-
-    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
-    public static partial class AVCAEntryPoint
-    {
-        public static bool IsAvcaAvailable
-        {
-            get { return false; }
-        }
-
-        public static void DoInitialization(IUnityContainer container)
-        {
-        }
-// Stand-in for the maker's case data access (BelneLia.AspenCxs): the open case and its values.
-namespace BelneLia.AspenCxs
-{
-    /// <summary>The data of an open case, read and written by path.</summary>
-    public partial class CxsCase
-    {
-        /// <summary>The value of the attribute at the path; null without an engine.</summary>
-        public object BatchGet(string path, string attribute) { return null; }
             if (value == null)
                 return null;
             if (value is string s)
@@ -244,6 +182,39 @@ namespace BelneLia.AspenCxs.CxsViewModel
         public virtual CxvActionResult InvokeAction(string path, string action, bool refresh, params object[] args)
         {
             return new CxvActionResult { Succeeded = false };
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    public partial class CxsCase
+    {
+        public virtual object BatchGet(string path, string attribute)
+        {
+            return null;
+        }
+
+        public virtual void BatchSet(string path, string attribute, object value)
+        {
+        }
+
+        public virtual object InvokeAction(string path, string action, params object[] args)
+        {
+            return null;
+        }
+    }
+
+    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
+    public static partial class AVCAEntryPoint
+    {
+        public static bool IsAvcaAvailable
+        {
+            get { return false; }
+        }
+
+        public static void DoInitialization(IUnityContainer container)
+        {
         }
     }
 }
