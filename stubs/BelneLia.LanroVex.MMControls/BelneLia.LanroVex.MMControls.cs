@@ -1,33 +1,7 @@
-// Stand-in for the maker's BelneLia.LanroVex.MMControls library: the form controls (value edits, pickers, scroll areas).
-using System.Windows.Controls;
-
-namespace BelneLia.LanroVex.MMControls
-{
-    public partial class NumericSpinBox : Control
-    {
-    }
-
-    public partial class MMValueEdit : Control
-    {
-    }
-
-    public partial class MMScrollArea : Control
-    {
-    }
-
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
-    {
 // Stand-in for the maker's MM controls library (BelneLia.LanroVex.MMControls): its module, the
 // forms manager and the in-context guidance attached properties.
 using System.Windows;
+using System.Windows.Controls;
 using Microsoft.Practices.Composite.Modularity;
 
 namespace BelneLia.LanroVex.MMControls
@@ -78,5 +52,29 @@ namespace BelneLia.LanroVex.MMControls
 
         public static bool GetUsedInTemplate(DependencyObject element) { return (bool)element.GetValue(UsedInTemplateProperty); }
         public static void SetUsedInTemplate(DependencyObject element, bool value) { element.SetValue(UsedInTemplateProperty, value); }
+    }
+
+    public partial class NumericSpinBox : Control
+    {
+    }
+
+    public partial class MMValueEdit : Control
+    {
+    }
+
+    public partial class MMScrollArea : Control
+    {
+    }
+
+    public partial class LineWeightPicker : Control
+    {
+    }
+
+    public partial class LineStylePicker : Control
+    {
+    }
+
+    public partial class ColorPicker : Control
+    {
     }
 }
