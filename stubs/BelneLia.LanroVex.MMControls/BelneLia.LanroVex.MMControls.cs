@@ -1,6 +1,7 @@
 // Stand-in for the maker's MM controls library (BelneLia.LanroVex.MMControls): its module, the
 // forms manager and the in-context guidance attached properties.
 using System.Windows;
+using System.Windows.Controls;
 using Microsoft.Practices.Composite.Modularity;
 using System.Windows.Controls;
 using System.ComponentModel;
@@ -54,6 +55,30 @@ namespace BelneLia.LanroVex.MMControls
 
         public static bool GetUsedInTemplate(DependencyObject element) { return (bool)element.GetValue(UsedInTemplateProperty); }
         public static void SetUsedInTemplate(DependencyObject element, bool value) { element.SetValue(UsedInTemplateProperty, value); }
+    }
+
+    public partial class NumericSpinBox : Control
+    {
+    }
+
+    public partial class MMValueEdit : Control
+    {
+    }
+
+    public partial class MMScrollArea : Control
+    {
+    }
+
+    public partial class LineWeightPicker : Control
+    {
+    }
+
+    public partial class LineStylePicker : Control
+    {
+    }
+
+    public partial class ColorPicker : Control
+    {
     }
 }
 
