@@ -1,6 +1,7 @@
 // Stand-in for the simulation case view-model library (BelneLia.AspenCxs.CxsViewModel).
 using Microsoft.Practices.Composite.Modularity;
 using Microsoft.Practices.Unity;
+using System.Collections.ObjectModel;
 
 namespace BelneLia.AspenCxs.CxsViewModel
 {
@@ -10,9 +11,8 @@ namespace BelneLia.AspenCxs.CxsViewModel
         public void Initialize()
         {
         }
-// Stand-in for the maker's form view-model library (BelneLia.AspenCxs.CxsViewModel): the cases,
-// parameters and variables that the forms show. Only the members the program calls.
-using System.Collections.ObjectModel;
+    }
+}
 
 namespace BelneLia.AspenCxs.CxsViewModel
 {
