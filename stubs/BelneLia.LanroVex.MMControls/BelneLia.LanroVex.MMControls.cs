@@ -1,26 +1,7 @@
-// Stand-in for the maker's BelneLia.LanroVex.MMControls library: only the members the program calls.
-using System.Windows.Controls;
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A search field: a text box that reports each change of its text.</summary>
-    public partial class SearchBox : UserControl
-    {
-        public delegate void SearchBoxTextChangedHandler(string strNewText);
-
-        public event SearchBoxTextChangedHandler SearchBoxTextChangedEvent;
-
-        public SearchBox()
-        {
-            SearchTextBox = new TextBox();
-            SearchTextBox.TextChanged += (s, e) => SearchBoxTextChangedEvent?.Invoke(SearchTextBox.Text);
-            Content = SearchTextBox;
-        }
-
-        public TextBox SearchTextBox { get; }
 // Stand-in for the maker's MM controls library (BelneLia.LanroVex.MMControls): its module, the
 // forms manager and the in-context guidance attached properties.
 using System.Windows;
+using System.Windows.Controls;
 using Microsoft.Practices.Composite.Modularity;
 
 namespace BelneLia.LanroVex.MMControls
@@ -71,5 +52,22 @@ namespace BelneLia.LanroVex.MMControls
 
         public static bool GetUsedInTemplate(DependencyObject element) { return (bool)element.GetValue(UsedInTemplateProperty); }
         public static void SetUsedInTemplate(DependencyObject element, bool value) { element.SetValue(UsedInTemplateProperty, value); }
+    }
+
+    /// <summary>A search field: a text box that reports each change of its text.</summary>
+    public partial class SearchBox : UserControl
+    {
+        public delegate void SearchBoxTextChangedHandler(string strNewText);
+
+        public event SearchBoxTextChangedHandler SearchBoxTextChangedEvent;
+
+        public SearchBox()
+        {
+            SearchTextBox = new TextBox();
+            SearchTextBox.TextChanged += (s, e) => SearchBoxTextChangedEvent?.Invoke(SearchTextBox.Text);
+            Content = SearchTextBox;
+        }
+
+        public TextBox SearchTextBox { get; }
     }
 }
