@@ -3,6 +3,9 @@
 using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Practices.Composite.Modularity;
+using System.Windows.Controls;
+using System.ComponentModel;
+using BelneLia.Adb.Interfaces;
 
 namespace BelneLia.LanroVex.MMControls
 {
@@ -54,6 +57,82 @@ namespace BelneLia.LanroVex.MMControls
         public static void SetUsedInTemplate(DependencyObject element, bool value) { element.SetValue(UsedInTemplateProperty, value); }
     }
 
+    public partial class NumericSpinBox : Control
+    {
+    }
+
+    public partial class MMValueEdit : Control
+    {
+    }
+
+    public partial class MMScrollArea : Control
+    {
+    }
+
+    public partial class LineWeightPicker : Control
+    {
+    }
+
+    public partial class LineStylePicker : Control
+    {
+    }
+
+    public partial class ColorPicker : Control
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    public partial class NumericSpinBox : Control
+    {
+    }
+
+    public partial class MMValueEdit : Control
+    {
+    }
+
+    public partial class MMScrollArea : Control
+    {
+    }
+
+    public partial class LineWeightPicker : Control
+    {
+    }
+
+    public partial class LineStylePicker : Control
+    {
+    }
+
+    public partial class ColorPicker : Control
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
+    public partial class MMViewModel : INotifyPropertyChanged
+    {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected void OnPropertyChanged(string propertyName)
+        {
+            PropertyChangedEventHandler handler = PropertyChanged;
+            if (handler != null)
+                handler(this, new PropertyChangedEventArgs(propertyName));
+        }
+    }
+
+    /// <summary>Gives the data-base root of the active document.</summary>
+    public partial interface IAdbTopProvider
+    {
+        IAdbTop GetActiveAdbTop();
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
     /// <summary>A search field: a text box that reports each change of its text.</summary>
     public partial class SearchBox : UserControl
     {

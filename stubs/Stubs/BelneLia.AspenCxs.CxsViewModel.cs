@@ -1,5 +1,6 @@
 // Stand-in for the simulation case view-model library (BelneLia.AspenCxs.CxsViewModel).
 using Microsoft.Practices.Composite.Modularity;
+using System.Collections.ObjectModel;
 
 namespace BelneLia.AspenCxs.CxsViewModel
 {
@@ -9,5 +10,17 @@ namespace BelneLia.AspenCxs.CxsViewModel
         public void Initialize()
         {
         }
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>One named parameter of a form.</summary>
+    public partial class CxvParameter
+    {
+    }
+
+    public partial class CxvParameterCollection : Collection<CxvParameter>
+    {
     }
 }
