@@ -1,0 +1,23 @@
+// Stand-in for the maker's plot support controls (BelneLia.Visualisation.Controls.Support).
+using System;
+using System.Windows.Controls;
+using System.Windows.Media;
+
+namespace BelneLia.Visualisation.Controls.Support
+{
+    /// <summary>A button that drops down a colour palette and keeps the colour chosen.</summary>
+    public partial class ColourPaletteButton : Button
+    {
+        public Color SelectedColour { get; set; }
+
+        public event EventHandler DropDownClosed;
+
+        protected override void OnClick()
+        {
+            base.OnClick();
+            EventHandler handler = DropDownClosed;
+            if (handler != null)
+                handler(this, EventArgs.Empty);
+        }
+    }
+}

@@ -1,0 +1,240 @@
+// Stand-in for the Infragistics ribbon (Infragistics.Windows.Ribbon): the ribbon, its tabs, groups
+// and tools as plain WPF controls of the nearest kind, with the members the program uses.
+using System;
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Markup;
+using System.Windows.Media;
+
+[assembly: XmlnsDefinition("http://infragistics.com/Ribbon", "Infragistics.Windows.Ribbon")]
+
+namespace Infragistics.Windows.Ribbon
+{
+    public partial class XamRibbon : Control
+    {
+        private readonly ObservableCollection<RibbonTabItem> _tabs = new ObservableCollection<RibbonTabItem>();
+        private readonly ObservableCollection<ContextualTabGroup> _contextualTabGroups = new ObservableCollection<ContextualTabGroup>();
+
+        public ObservableCollection<RibbonTabItem> Tabs { get { return _tabs; } }
+
+        public ObservableCollection<ContextualTabGroup> ContextualTabGroups { get { return _contextualTabGroups; } }
+    }
+
+    [ContentProperty("RibbonGroups")]
+    public partial class RibbonTabItem : TabItem
+    {
+        private readonly ObservableCollection<RibbonGroup> _ribbonGroups = new ObservableCollection<RibbonGroup>();
+
+        public ObservableCollection<RibbonGroup> RibbonGroups { get { return _ribbonGroups; } }
+    }
+
+    [ContentProperty("Tabs")]
+    public partial class ContextualTabGroup : FrameworkElement
+    {
+        private readonly ObservableCollection<RibbonTabItem> _tabs = new ObservableCollection<RibbonTabItem>();
+
+        public string Key { get; set; }
+
+        public object Caption { get; set; }
+
+        public ObservableCollection<RibbonTabItem> Tabs { get { return _tabs; } }
+    }
+
+    public partial class RibbonGroup : ItemsControl
+    {
+        public string Caption { get; set; }
+
+        public string Id { get; set; }
+    }
+
+    public partial class ToolVerticalWrapPanel : WrapPanel
+    {
+        public ToolVerticalWrapPanel() { Orientation = Orientation.Vertical; }
+    }
+
+    public partial class ToolHorizontalWrapPanel : WrapPanel
+    {
+    }
+
+    public partial class ButtonGroup : ItemsControl
+    {
+    }
+
+    public partial class ButtonTool : Button
+    {
+        public string Caption { get; set; }
+        public string Id { get; set; }
+        public ImageSource SmallImage { get; set; }
+        public ImageSource LargeImage { get; set; }
+    }
+
+    public partial class CheckBoxTool : CheckBox
+    {
+        public string Caption { get; set; }
+        public string Id { get; set; }
+    }
+
+    public partial class ToggleButtonTool : ToggleButton
+    {
+        public string Caption { get; set; }
+        public string Id { get; set; }
+        public ImageSource SmallImage { get; set; }
+        public ImageSource LargeImage { get; set; }
+    }
+
+    public partial class RadioButtonTool : RadioButton
+    {
+        public string Caption { get; set; }
+        public string Id { get; set; }
+    }
+
+    public partial class LabelTool : Label
+    {
+        public string Caption { get; set; }
+        public string Id { get; set; }
+    }
+
+    public partial class SeparatorTool : Separator
+    {
+    }
+
+    /// <summary>A combo box of the ribbon; its value is the chosen item's value.</summary>
+    public partial class ComboEditorTool : ComboBox
+    {
+        public string Caption { get; set; }
+        public string Id { get; set; }
+        public object Value { get; set; }
+        public Infragistics.Windows.Editors.ComboBoxItemsProvider ItemsProvider { get; set; }
+        public string DisplayText { get { return Text; } }
+        public bool IsInEditMode { get; set; }
+        public Infragistics.Windows.Controls.PopupResizeMode DropDownResizeMode { get; set; }
+
+        public event RoutedPropertyChangedEventHandler<object> SelectedItemChanged;
+        public new event EventHandler<RoutedEventArgs> DropDownOpened;
+        public new event EventHandler<RoutedEventArgs> DropDownClosed;
+
+        protected override void OnSelectionChanged(SelectionChangedEventArgs e)
+        {
+            base.OnSelectionChanged(e);
+            object oldItem = e.RemovedItems.Count > 0 ? e.RemovedItems[0] : null;
+            RoutedPropertyChangedEventHandler<object> handler = SelectedItemChanged;
+            if (handler != null)
+                handler(this, new RoutedPropertyChangedEventArgs<object>(oldItem, SelectedItem));
+        }
+
+        protected override void OnDropDownOpened(EventArgs e)
+        {
+            base.OnDropDownOpened(e);
+            EventHandler<RoutedEventArgs> handler = DropDownOpened;
+            if (handler != null)
+                handler(this, new RoutedEventArgs());
+        }
+
+        protected override void OnDropDownClosed(EventArgs e)
+        {
+            base.OnDropDownClosed(e);
+            EventHandler<RoutedEventArgs> handler = DropDownClosed;
+            if (handler != null)
+                handler(this, new RoutedEventArgs());
+        }
+    }
+
+    public partial class MenuTool : MenuItem
+    {
+        public string Caption { get; set; }
+        public string Id { get; set; }
+        public ImageSource SmallImage { get; set; }
+        public ImageSource LargeImage { get; set; }
+        public bool ShouldDisplayGalleryPreview { get; set; }
+
+        public event RoutedEventHandler Opened;
+        public event RoutedEventHandler Closed;
+        public event EventHandler<Infragistics.Windows.Ribbon.Events.ToolOpeningEventArgs> Opening;
+
+        protected override void OnSubmenuOpened(RoutedEventArgs e)
+        {
+            base.OnSubmenuOpened(e);
+            EventHandler<Infragistics.Windows.Ribbon.Events.ToolOpeningEventArgs> opening = Opening;
+            if (opening != null)
+                opening(this, new Infragistics.Windows.Ribbon.Events.ToolOpeningEventArgs());
+            RoutedEventHandler opened = Opened;
+            if (opened != null)
+                opened(this, e);
+        }
+
+        protected override void OnSubmenuClosed(RoutedEventArgs e)
+        {
+            base.OnSubmenuClosed(e);
+            RoutedEventHandler closed = Closed;
+            if (closed != null)
+                closed(this, e);
+        }
+    }
+
+    public partial class ToolMenuItem : MenuItem
+    {
+    }
+
+    public enum GalleryToolItemBehavior
+    {
+        Button,
+        StateButton
+    }
+
+    public partial class GalleryItemSettings
+    {
+    }
+
+    public partial class GalleryItem : DependencyObject
+    {
+        public string Key { get; set; }
+        public string Text { get; set; }
+        public ImageSource Image { get; set; }
+        public GalleryItemSettings Settings { get; set; }
+        public object Tag { get; set; }
+    }
+
+    /// <summary>A gallery of items; clicking one raises ItemClicked.</summary>
+    public partial class GalleryTool : Control
+    {
+        private readonly ObservableCollection<GalleryItem> _items = new ObservableCollection<GalleryItem>();
+
+        public string Caption { get; set; }
+        public string Id { get; set; }
+        public ObservableCollection<GalleryItem> Items { get { return _items; } }
+        public GalleryToolItemBehavior ItemBehavior { get; set; }
+        public GalleryItemSettings ItemSettings { get; set; }
+        public int MaxPreviewColumns { get; set; }
+
+        public event EventHandler<Infragistics.Windows.Ribbon.Events.GalleryItemEventArgs> ItemClicked;
+
+        public void RaiseItemClicked(GalleryItem item)
+        {
+            EventHandler<Infragistics.Windows.Ribbon.Events.GalleryItemEventArgs> handler = ItemClicked;
+            if (handler != null)
+                handler(this, new Infragistics.Windows.Ribbon.Events.GalleryItemEventArgs(this, item));
+        }
+    }
+}
+
+namespace Infragistics.Windows.Ribbon.Events
+{
+    public partial class ToolOpeningEventArgs : RoutedEventArgs
+    {
+    }
+
+    public partial class GalleryItemEventArgs : RoutedEventArgs
+    {
+        public GalleryItemEventArgs(GalleryTool galleryTool, GalleryItem item)
+        {
+            GalleryTool = galleryTool;
+            Item = item;
+        }
+
+        public GalleryTool GalleryTool { get; private set; }
+
+        public GalleryItem Item { get; private set; }
+    }
+}
