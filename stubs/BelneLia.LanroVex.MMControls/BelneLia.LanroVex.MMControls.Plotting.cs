@@ -1,6 +1,17 @@
 // Stand-in for the maker's plotting contracts of the model-manager controls
 // (BelneLia.LanroVex.MMControls.Plotting). Only the members the program calls.
 using System;
+// Stand-in for the maker's plotting controls (BelneLia.LanroVex.MMControls.Plotting): only the
+// members the program calls. Settings are kept and written as XML text; nothing is drawn.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Xml;
 using System.Xml.Linq;
 
 namespace BelneLia.LanroVex.MMControls.Plotting
@@ -16,6 +27,187 @@ namespace BelneLia.LanroVex.MMControls.Plotting
         /// <summary>Reads a plot value written by Save; null when the text holds none.</summary>
         public static IPlotValue TryParse(string text)
         {
+    public enum SpecPlotAxisType
+    {
+        Linear,
+        Logarithmic
+    }
+
+    public enum SpecPlotLineStyle
+    {
+        None,
+        Solid,
+        Dash,
+        Dot,
+        DashDot,
+        DashDotDot
+    }
+
+    public enum SpecPlotSymbolStyle
+    {
+        None,
+        Circle,
+        Square,
+        Triangle,
+        Diamond,
+        Cross
+    }
+
+    public enum SpecPlotDisplayMode
+    {
+        PlotMode,
+        GridMode,
+        Table,
+        SummaryTable
+    }
+
+    /// <summary>A closed range of values, written as "left;right" in invariant culture.</summary>
+    public partial class SpecPlotValueRange
+    {
+        public SpecPlotValueRange(double left, double right)
+        {
+            Left = left;
+            Right = right;
+        }
+
+        public double Left { get; private set; }
+
+        public double Right { get; private set; }
+
+        public double Length
+        {
+            get { return Right - Left; }
+        }
+
+        public bool IsValid
+        {
+            get { return !double.IsNaN(Left) && !double.IsNaN(Right) && !double.IsInfinity(Left) && !double.IsInfinity(Right); }
+        }
+
+        public double FractionToPoint(double fraction)
+        {
+            return Left + fraction * Length;
+        }
+
+        public double PointToFraction(double point)
+        {
+            return Length == 0 ? 0 : (point - Left) / Length;
+        }
+
+        public override string ToString()
+        {
+            return Left.ToString("R", CultureInfo.InvariantCulture) + ";" + Right.ToString("R", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>Returns the range the text holds, or null when it holds none.</summary>
+        public static SpecPlotValueRange TryParse(string text)
+        {
+            if (string.IsNullOrWhiteSpace(text))
+            {
+                return null;
+            }
+            var parts = text.Split(';');
+            double left, right;
+            if (parts.Length == 2
+                && double.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out left)
+                && double.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out right))
+            {
+                return new SpecPlotValueRange(left, right);
+            }
+            return null;
+        }
+
+        public override bool Equals(object obj)
+        {
+            var other = obj as SpecPlotValueRange;
+            return other != null && other.Left.Equals(Left) && other.Right.Equals(Right);
+        }
+
+        public override int GetHashCode()
+        {
+            return Left.GetHashCode() ^ Right.GetHashCode();
+        }
+    }
+
+    /// <summary>Compares kept settings with their saved XML form.</summary>
+    public static partial class SpecPlotEqualMethods
+    {
+        public static bool EqualsEx(bool value, XAttribute attribute)
+        {
+            return EqualsEx(value, attribute == null ? null : attribute.Value);
+        }
+
+        public static bool EqualsEx(bool value, XElement element)
+        {
+            return EqualsEx(value, element == null ? null : element.Value);
+        }
+
+        public static bool EqualsEx(string value, XAttribute attribute, StringComparison comparison)
+        {
+            return attribute == null ? value == null : string.Equals(value, attribute.Value, comparison);
+        }
+
+        public static bool EqualsEx(string value, XElement element, StringComparison comparison)
+        {
+            return element == null ? value == null : string.Equals(value, element.Value, comparison);
+        }
+
+        public static bool EqualsEx(double value, XAttribute attribute, IFormatProvider provider)
+        {
+            var saved = GetDoubleValue(attribute, provider);
+            return saved.HasValue && saved.Value.Equals(value);
+        }
+
+        public static bool EqualsEx(double value, XElement element, IFormatProvider provider)
+        {
+            var saved = GetDoubleValue(element, provider);
+            return saved.HasValue && saved.Value.Equals(value);
+        }
+
+        public static bool EqualsEx(SpecPlotValueRange value, string text)
+        {
+            return value == null ? string.IsNullOrWhiteSpace(text) : value.Equals(SpecPlotValueRange.TryParse(text));
+        }
+
+        public static bool EnumEquals(object value, string text)
+        {
+            if (value == null || text == null)
+            {
+                return value == null && text == null;
+            }
+            try
+            {
+                return Enum.Parse(value.GetType(), text).Equals(value);
+            }
+            catch (ArgumentException)
+            {
+                return false;
+            }
+        }
+
+        public static double? GetDoubleValue(XAttribute attribute, IFormatProvider provider)
+        {
+            return attribute == null ? null : ParseDouble(attribute.Value, provider);
+        }
+
+        public static double? GetDoubleValue(XElement element, IFormatProvider provider)
+        {
+            return element == null ? null : ParseDouble(element.Value, provider);
+        }
+
+        private static bool EqualsEx(bool value, string text)
+        {
+            bool saved;
+            return text != null && bool.TryParse(text, out saved) && saved == value;
+        }
+
+        private static double? ParseDouble(string text, IFormatProvider provider)
+        {
+            double value;
+            if (double.TryParse(text, NumberStyles.Float, provider, out value))
+            {
+                return value;
+            }
             return null;
         }
     }
@@ -37,14 +229,463 @@ namespace BelneLia.LanroVex.MMControls.Plotting
         {
             if (string.IsNullOrEmpty(text))
                 return null;
+    /// <summary>How one curve is drawn.</summary>
+    public partial class SpecPlotCurveFormat : DependencyObject
+    {
+        public static readonly DependencyProperty LineColorProperty =
+            DependencyProperty.Register("LineColor", typeof(Color?), typeof(SpecPlotCurveFormat));
+        public static readonly DependencyProperty LineStyleProperty =
+            DependencyProperty.Register("LineStyle", typeof(SpecPlotLineStyle), typeof(SpecPlotCurveFormat), new PropertyMetadata(SpecPlotLineStyle.Solid));
+        public static readonly DependencyProperty LineWidthProperty =
+            DependencyProperty.Register("LineWidth", typeof(double), typeof(SpecPlotCurveFormat), new PropertyMetadata(1.0));
+        public static readonly DependencyProperty SymbolColorProperty =
+            DependencyProperty.Register("SymbolColor", typeof(Color?), typeof(SpecPlotCurveFormat));
+        public static readonly DependencyProperty SymbolScaleProperty =
+            DependencyProperty.Register("SymbolScale", typeof(double), typeof(SpecPlotCurveFormat), new PropertyMetadata(1.0));
+        public static readonly DependencyProperty SymbolStyleProperty =
+            DependencyProperty.Register("SymbolStyle", typeof(SpecPlotSymbolStyle), typeof(SpecPlotCurveFormat), new PropertyMetadata(SpecPlotSymbolStyle.None));
+
+        public Color? LineColor
+        {
+            get { return (Color?)GetValue(LineColorProperty); }
+            set { SetValue(LineColorProperty, value); }
+        }
+
+        public SpecPlotLineStyle LineStyle
+        {
+            get { return (SpecPlotLineStyle)GetValue(LineStyleProperty); }
+            set { SetValue(LineStyleProperty, value); }
+        }
+
+        public double LineWidth
+        {
+            get { return (double)GetValue(LineWidthProperty); }
+            set { SetValue(LineWidthProperty, value); }
+        }
+
+        public Color? SymbolColor
+        {
+            get { return (Color?)GetValue(SymbolColorProperty); }
+            set { SetValue(SymbolColorProperty, value); }
+        }
+
+        public double SymbolScale
+        {
+            get { return (double)GetValue(SymbolScaleProperty); }
+            set { SetValue(SymbolScaleProperty, value); }
+        }
+
+        public SpecPlotSymbolStyle SymbolStyle
+        {
+            get { return (SpecPlotSymbolStyle)GetValue(SymbolStyleProperty); }
+            set { SetValue(SymbolStyleProperty, value); }
+        }
+
+        public string Save()
+        {
+            return ToXml().ToString(SaveOptions.DisableFormatting);
+        }
+
+        public void TryParse(string text)
+        {
+            XElement xml = TryParseXElement(text);
+            if (xml == null)
+            {
+                return;
+            }
+            LineColor = ParseColor((string)xml.Attribute("LineColor"), LineColor);
+            SymbolColor = ParseColor((string)xml.Attribute("SymbolColor"), SymbolColor);
+            LineWidth = SpecPlotEqualMethods.GetDoubleValue(xml.Attribute("LineWidth"), CultureInfo.InvariantCulture) ?? LineWidth;
+            SymbolScale = SpecPlotEqualMethods.GetDoubleValue(xml.Attribute("SymbolScale"), CultureInfo.InvariantCulture) ?? SymbolScale;
+            SpecPlotLineStyle lineStyle;
+            if (Enum.TryParse((string)xml.Attribute("LineStyle"), out lineStyle))
+            {
+                LineStyle = lineStyle;
+            }
+            SpecPlotSymbolStyle symbolStyle;
+            if (Enum.TryParse((string)xml.Attribute("SymbolStyle"), out symbolStyle))
+            {
+                SymbolStyle = symbolStyle;
+            }
+        }
+
+        public bool EqualsToSettings(string settings)
+        {
+            XElement xml = TryParseXElement(settings);
+            return xml != null && XNode.DeepEquals(xml, ToXml());
+        }
+
+        /// <summary>Returns the XML the text holds, or null when it is no XML.</summary>
+        public static XElement TryParseXElement(string text)
+        {
+            if (string.IsNullOrWhiteSpace(text))
+            {
+                return null;
+            }
             try
             {
                 return XElement.Parse(text);
             }
             catch (System.Xml.XmlException)
+            catch (XmlException)
             {
                 return null;
             }
         }
+
+        private XElement ToXml()
+        {
+            var xml = new XElement("SpecPlotCurveFormat");
+            xml.SetAttributeValue("LineColor", LineColor);
+            xml.SetAttributeValue("LineStyle", LineStyle);
+            xml.SetAttributeValue("LineWidth", LineWidth.ToString("R", CultureInfo.InvariantCulture));
+            xml.SetAttributeValue("SymbolColor", SymbolColor);
+            xml.SetAttributeValue("SymbolScale", SymbolScale.ToString("R", CultureInfo.InvariantCulture));
+            xml.SetAttributeValue("SymbolStyle", SymbolStyle);
+            return xml;
+        }
+
+        private static Color? ParseColor(string text, Color? current)
+        {
+            if (string.IsNullOrWhiteSpace(text))
+            {
+                return current;
+            }
+            try
+            {
+                return (Color)ColorConverter.ConvertFromString(text);
+            }
+            catch (FormatException)
+            {
+                return current;
+            }
+        }
+    }
+
+    /// <summary>The plot control: keeps its data and attributes; draws nothing.</summary>
+    public partial class SpecPlotControl : UserControl
+    {
+        public SpecPlotControl()
+        {
+            PlotData = new SpecPlotData();
+            PlotAttributes = new SpecPlotAttributes();
+            PlotZoomer = new SpecPlotZoomer(PlotData);
+            Printer = new SpecPlotPrinter();
+            InternalGridControl = new SpecPlotZoomableControl();
+            InternalFacePlateControl = new SpecPlotZoomableControl();
+        }
+
+        public SpecPlotData PlotData { get; private set; }
+
+        public SpecPlotAttributes PlotAttributes { get; private set; }
+
+        public SpecPlotZoomer PlotZoomer { get; private set; }
+
+        public SpecPlotPrinter Printer { get; private set; }
+
+        public SpecPlotZoomableControl InternalGridControl { get; private set; }
+
+        public SpecPlotZoomableControl InternalFacePlateControl { get; private set; }
+
+        public SpecPlotDisplayMode DisplayMode { get; set; }
+
+        public bool SuppressDataVirtualization { get; set; }
+
+        public event EventHandler<SpecPlotXAxisDataQueryEventArgs> XAxisDataQueried;
+
+        public event EventHandler<SpecPlotPointDataQueryEventArgs> PointDataQueried;
+
+        public event EventHandler PlotGraphRefreshed;
+
+        public event EventHandler<SpecPlotContextMenuEventArgs> DefaultContextMenuOpening;
+
+        public void InvalidateLegend()
+        {
+        }
+    }
+
+    /// <summary>The data of a plot: records, series, title and the shown range.</summary>
+    public partial class SpecPlotData : DependencyObject
+    {
+        public SpecPlotData()
+        {
+            DataSeriesCollection = new ObservableCollection<SpecPlotDataSeries>();
+        }
+
+        public ObservableCollection<SpecPlotDataSeries> DataSeriesCollection { get; private set; }
+
+        public string PlotTitle { get; set; }
+
+        public string YAxisTitle { get; set; }
+
+        public string XAxisTitle { get; set; }
+
+        public int RecordsCount { get; set; }
+
+        public double MinWindowSize { get; set; }
+
+        public SpecPlotValueRange ZoomRange { get; set; }
+
+        public SpecPlotValueRange ExtentRange { get; set; }
+
+        public double GetXAxisValue(int recordIndex)
+        {
+            return double.NaN;
+        }
+
+        public void InvalidateData()
+        {
+        }
+
+        public void ClearValuesInCache()
+        {
+        }
+    }
+
+    public partial class SpecPlotZoomer
+    {
+        private readonly SpecPlotData _data;
+
+        public SpecPlotZoomer(SpecPlotData data)
+        {
+            _data = data;
+        }
+
+        /// <summary>Shows the whole extent of the data.</summary>
+        public void ZoomToFull()
+        {
+            _data.ZoomRange = _data.ExtentRange;
+        }
+    }
+
+    /// <summary>Printing of the plot: not available in the stand-in.</summary>
+    public partial class SpecPlotPrinter
+    {
+        public bool CanPrint
+        {
+            get { return false; }
+        }
+
+        public bool CanPrintPreview
+        {
+            get { return false; }
+        }
+
+        public IEnumerable<FrameworkElement> GeneratePrintPages(Size availablePrintSize)
+        {
+            return Enumerable.Empty<FrameworkElement>();
+        }
+
+        public bool DoCustomPrintPreview()
+        {
+            return false;
+        }
+
+        public bool DoCustomPrint()
+        {
+            return false;
+        }
+
+        public bool DoCustomPrintSetup()
+        {
+            return false;
+        }
+    }
+
+    public partial class SpecPlotZoomableControl : Control
+    {
+        public double ZoomFactor { get; set; } = 1.0;
+    }
+
+    public partial class SpecPlotAttributes : DependencyObject
+    {
+        public SpecPlotAttributes()
+        {
+            TitleFontAttributes = new SpecPlotFontAttributes();
+            LegendFontAttributes = new SpecPlotFontAttributes();
+            XAxisTitleFontAttributes = new SpecPlotFontAttributes();
+            YAxisTitleFontAttributes = new SpecPlotFontAttributes();
+            XAxisScalesFontAttributes = new SpecPlotFontAttributes();
+            YAxisScalesFontAttributes = new SpecPlotFontAttributes();
+        }
+
+        public SpecPlotFontAttributes TitleFontAttributes { get; private set; }
+
+        public SpecPlotFontAttributes LegendFontAttributes { get; private set; }
+
+        public SpecPlotFontAttributes XAxisTitleFontAttributes { get; private set; }
+
+        public SpecPlotFontAttributes YAxisTitleFontAttributes { get; private set; }
+
+        public SpecPlotFontAttributes XAxisScalesFontAttributes { get; private set; }
+
+        public SpecPlotFontAttributes YAxisScalesFontAttributes { get; private set; }
+
+        public bool ShowMultipleYAxes { get; set; }
+
+        public ScrollBarVisibility ScrollBarVisibility { get; set; }
+
+        public Color XAxisEdgeColor { get; set; }
+
+        public Color YAxisEdgeColor { get; set; }
+
+        public bool ShowXAxisGridLines { get; set; }
+
+        public bool ShowXAxisTicks { get; set; }
+
+        public bool ShowXAxisLabels { get; set; }
+
+        public bool ShowYAxisGridLines { get; set; }
+
+        public bool ShowYAxisTicks { get; set; }
+
+        public bool ShowYAxisLabels { get; set; }
+    }
+
+    /// <summary>The font of one kind of text on the plot, written as XML text.</summary>
+    public partial class SpecPlotFontAttributes : DependencyObject
+    {
+        public FontFamily FontFamily { get; set; } = new FontFamily("Segoe UI");
+
+        public FontWeight FontWeight { get; set; } = FontWeights.Normal;
+
+        public FontStyle FontStyle { get; set; } = FontStyles.Normal;
+
+        public TextDecorationCollection TextDecorations { get; set; }
+
+        public double FontSize { get; set; } = 12.0;
+
+        public string Save()
+        {
+            return ToXml().ToString(SaveOptions.DisableFormatting);
+        }
+
+        public void TryParse(string text)
+        {
+            XElement xml = SpecPlotCurveFormat.TryParseXElement(text);
+            if (xml == null)
+            {
+                return;
+            }
+            var family = (string)xml.Attribute("FontFamily");
+            if (!string.IsNullOrWhiteSpace(family))
+            {
+                FontFamily = new FontFamily(family);
+            }
+            FontWeight = (bool?)xml.Attribute("Bold") == true ? FontWeights.Bold : FontWeights.Normal;
+            FontStyle = (bool?)xml.Attribute("Italic") == true ? FontStyles.Italic : FontStyles.Normal;
+            TextDecorations = (bool?)xml.Attribute("Underline") == true ? System.Windows.TextDecorations.Underline : null;
+            FontSize = SpecPlotEqualMethods.GetDoubleValue(xml.Attribute("FontSize"), CultureInfo.InvariantCulture) ?? FontSize;
+        }
+
+        public bool EqualsToSettings(string settings)
+        {
+            XElement xml = SpecPlotCurveFormat.TryParseXElement(settings);
+            return xml != null && XNode.DeepEquals(xml, ToXml());
+        }
+
+        private XElement ToXml()
+        {
+            var xml = new XElement("SpecPlotFontAttributes");
+            xml.SetAttributeValue("FontFamily", FontFamily == null ? null : FontFamily.Source);
+            xml.SetAttributeValue("Bold", FontWeight == FontWeights.Bold);
+            xml.SetAttributeValue("Italic", FontStyle == FontStyles.Italic);
+            xml.SetAttributeValue("Underline", TextDecorations == System.Windows.TextDecorations.Underline);
+            xml.SetAttributeValue("FontSize", FontSize.ToString("R", CultureInfo.InvariantCulture));
+            return xml;
+        }
+    }
+
+    /// <summary>One curve of the plot.</summary>
+    public partial class SpecPlotDataSeries : DependencyObject
+    {
+        public static readonly DependencyProperty NameProperty =
+            DependencyProperty.Register("Name", typeof(string), typeof(SpecPlotDataSeries));
+        public static readonly DependencyProperty AxisGroupProperty =
+            DependencyProperty.Register("AxisGroup", typeof(string), typeof(SpecPlotDataSeries));
+        public static readonly DependencyProperty AutoAdjustRangeProperty =
+            DependencyProperty.Register("AutoAdjustRange", typeof(bool), typeof(SpecPlotDataSeries), new PropertyMetadata(true));
+        public static readonly DependencyProperty YAxisRangeProperty =
+            DependencyProperty.Register("YAxisRange", typeof(SpecPlotValueRange), typeof(SpecPlotDataSeries));
+        public static readonly DependencyProperty AxisTypeProperty =
+            DependencyProperty.Register("AxisType", typeof(SpecPlotAxisType), typeof(SpecPlotDataSeries), new PropertyMetadata(SpecPlotAxisType.Linear));
+
+        public string Name
+        {
+            get { return (string)GetValue(NameProperty); }
+            set { SetValue(NameProperty, value); }
+        }
+
+        public object Tag { get; set; }
+
+        public SpecPlotCurveFormat CurveFormat { get; set; }
+    }
+
+    /// <summary>Hands out curve colours, preferring ones not yet used.</summary>
+    public partial class SpecPlotColorGenerator
+    {
+        private static readonly Color[] Palette =
+        {
+            Colors.Blue, Colors.Red, Colors.Green, Colors.Orange, Colors.Purple,
+            Colors.Brown, Colors.Magenta, Colors.Teal, Colors.Olive, Colors.Navy
+        };
+
+        private int _next;
+
+        public Color Next(IEnumerable<Color> usedColors)
+        {
+            var used = usedColors == null ? new HashSet<Color>() : new HashSet<Color>(usedColors);
+            var free = Palette.Where(c => !used.Contains(c)).ToList();
+            if (free.Count > 0)
+            {
+                return free[0];
+            }
+            return Palette[_next++ % Palette.Length];
+        }
+    }
+
+    public partial class SpecPlotXAxisDataQueryEventArgs : EventArgs
+    {
+        public int RecordIndex { get; set; }
+
+        public double Value { get; set; }
+    }
+
+    public partial class SpecPlotPointDataQueryEventArgs : EventArgs
+    {
+        public SpecPlotDataSeries DataSeries { get; set; }
+
+        public int RecordIndex { get; set; }
+
+        public double XAxisValue { get; set; }
+
+        public double? Value { get; set; }
+    }
+
+    public partial class SpecPlotContextMenuEventArgs : EventArgs
+    {
+        public ContextMenu ContextMenu { get; set; }
+    }
+
+    public partial class SpecPlotLineWeightComboBox : ComboBox
+    {
+        public static readonly DependencyProperty LineWeightsProperty =
+            DependencyProperty.Register("LineWeights", typeof(IEnumerable<double>), typeof(SpecPlotLineWeightComboBox));
+        public static readonly DependencyProperty SelectedLineWeightProperty =
+            DependencyProperty.Register("SelectedLineWeight", typeof(double), typeof(SpecPlotLineWeightComboBox));
+    }
+
+    public partial class SpecPlotLineStyleComboBox : ComboBox
+    {
+        public static readonly DependencyProperty AvoidNoneItemProperty =
+            DependencyProperty.Register("AvoidNoneItem", typeof(bool), typeof(SpecPlotLineStyleComboBox));
+        public static readonly DependencyProperty SelectedLineStyleProperty =
+            DependencyProperty.Register("SelectedLineStyle", typeof(SpecPlotLineStyle), typeof(SpecPlotLineStyleComboBox));
+    }
+
+    public partial class SpecPlotSymbolStyleComboBox : ComboBox
+    {
+        public static readonly DependencyProperty SelectedSymbolStyleProperty =
+            DependencyProperty.Register("SelectedSymbolStyle", typeof(SpecPlotSymbolStyle), typeof(SpecPlotSymbolStyleComboBox));
     }
 }
