@@ -10,6 +10,12 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial class ApwnDocumentControl : ScreenContentControl
     {
         public string Header { get; set; }
+
+        /// <summary>Whether the open model has a node at this path; no model is open in the stand-in.</summary>
+        public static bool IsMainNodeExisting(Microsoft.Practices.Unity.IUnityContainer container, string path)
+        {
+            return false;
+        }
     }
 
     /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>

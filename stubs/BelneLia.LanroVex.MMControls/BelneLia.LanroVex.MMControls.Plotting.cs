@@ -75,6 +75,11 @@ namespace BelneLia.LanroVex.MMControls.Plotting
             return Left + fraction * Length;
         }
 
+        public bool Contains(double value)
+        {
+            return value >= Math.Min(Left, Right) && value <= Math.Max(Left, Right);
+        }
+
         public double PointToFraction(double point)
         {
             return Length == 0 ? 0 : (point - Left) / Length;
@@ -118,41 +123,46 @@ namespace BelneLia.LanroVex.MMControls.Plotting
     /// <summary>Compares kept settings with their saved XML form.</summary>
     public static partial class SpecPlotEqualMethods
     {
-        public static bool EqualsEx(bool value, XAttribute attribute)
+        public static bool EqualsEx(this bool value, XAttribute attribute)
         {
             return EqualsEx(value, attribute == null ? null : attribute.Value);
         }
 
-        public static bool EqualsEx(bool value, XElement element)
+        public static bool EqualsEx(this bool value, XElement element)
         {
             return EqualsEx(value, element == null ? null : element.Value);
         }
 
-        public static bool EqualsEx(string value, XAttribute attribute, StringComparison comparison)
+        public static bool EqualsEx(this string value, XAttribute attribute, StringComparison comparison)
         {
             return attribute == null ? value == null : string.Equals(value, attribute.Value, comparison);
         }
 
-        public static bool EqualsEx(string value, XElement element, StringComparison comparison)
+        public static bool EqualsEx(this string value, XElement element, StringComparison comparison)
         {
             return element == null ? value == null : string.Equals(value, element.Value, comparison);
         }
 
-        public static bool EqualsEx(double value, XAttribute attribute, IFormatProvider provider)
+        public static bool EqualsEx(this double value, XAttribute attribute, IFormatProvider provider)
         {
             var saved = GetDoubleValue(attribute, provider);
             return saved.HasValue && saved.Value.Equals(value);
         }
 
-        public static bool EqualsEx(double value, XElement element, IFormatProvider provider)
+        public static bool EqualsEx(this double value, XElement element, IFormatProvider provider)
         {
             var saved = GetDoubleValue(element, provider);
             return saved.HasValue && saved.Value.Equals(value);
         }
 
-        public static bool EqualsEx(SpecPlotValueRange value, string text)
+        public static bool EqualsEx(this SpecPlotValueRange value, string text)
         {
             return value == null ? string.IsNullOrWhiteSpace(text) : value.Equals(SpecPlotValueRange.TryParse(text));
+        }
+
+        public static bool EqualsEx(this bool? value, XAttribute attribute)
+        {
+            return value.HasValue ? EqualsEx(value.Value, attribute) : attribute == null;
         }
 
         public static bool EnumEquals(object value, string text)
@@ -402,6 +412,10 @@ namespace BelneLia.LanroVex.MMControls.Plotting
         }
 
         public void InvalidateData()
+        {
+        }
+
+        public void InvalidateData(int? firstRecordIndex, int? lastRecordIndex, bool keepZoomRange)
         {
         }
 

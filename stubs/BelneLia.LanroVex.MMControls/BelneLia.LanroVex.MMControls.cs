@@ -52,4 +52,20 @@ namespace BelneLia.LanroVex.MMControls
         public static bool GetUsedInTemplate(DependencyObject element) { return (bool)element.GetValue(UsedInTemplateProperty); }
         public static void SetUsedInTemplate(DependencyObject element, bool value) { element.SetValue(UsedInTemplateProperty, value); }
     }
+
+    /// <summary>The units of the open model: display units and conversions of each quantity.</summary>
+    public partial interface IAdbUnitsProvider
+    {
+        string GetSIUnits(object unitType);
+
+        string GetDefaultDisplayUnits(object unitType);
+
+        System.Collections.Generic.IEnumerable<string> GetUnitsList(object unitType);
+
+        double? Convert(object unitType, double valueFrom, string unitsFrom, string unitsTo);
+
+        double? ConvertFromSI(object unitsType, double sSIValue, string unitsTo);
+
+        string GetUnitsRowName(int unitsrow);
+    }
 }

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Xml.Linq;
+using BelneLia.Adb.AdsAccessor;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.MMControls.Plotting;
 using Microsoft.Practices.Composite.Events;

@@ -1,7 +1,6 @@
 namespace BelneLia.LanroVex.Modules.SpecChemPlot
 {
     using System.Collections.Generic;
-    using BelneLia.LanroVex.Modules.SpecChemPlot.SpecChemProfilePlot;
 
     /// <summary>
     /// Content Factory Provider for Spec Chem Profile Plot

@@ -7,6 +7,7 @@ using System.Windows.Media;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.MMControls.Plotting;
 using Microsoft.Practices.Composite.UnityExtensions;
+using Microsoft.Practices.Unity;
 
 namespace BelneLia.LanroVex.Modules.SpecChemPlot
 {

@@ -2,6 +2,7 @@ using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.MMControls.Plotting;
 using FimmtopForManaged;
 using Microsoft.Practices.Composite.UnityExtensions;
+using Microsoft.Practices.Unity;
 using System;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;

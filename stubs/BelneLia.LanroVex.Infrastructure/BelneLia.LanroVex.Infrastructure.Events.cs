@@ -1,0 +1,97 @@
+// Stand-in for the events of the maker's LanroVex infrastructure library
+// (BelneLia.LanroVex.Infrastructure.Events): the event payloads the program publishes and reads.
+using System;
+using System.Collections.Generic;
+using Microsoft.Practices.Composite.Presentation.Events;
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    /// <summary>An object of the model was renamed.</summary>
+    public partial class ObjectRenameEventArgs : EventArgs
+    {
+        public ObjectRenameEventArgs(string objectType, string oldName, string newName, object data)
+        {
+            ObjectType = objectType;
+            OldName = oldName;
+            NewName = newName;
+            Data = data;
+        }
+
+        public string ObjectType { get; private set; }
+
+        public string OldName { get; private set; }
+
+        public string NewName { get; private set; }
+
+        public object Data { get; private set; }
+
+        public object Sender { get; set; }
+    }
+
+    /// <summary>An object of the model was deleted.</summary>
+    public partial class ObjectDeleteEventArgs : EventArgs
+    {
+        public ObjectDeleteEventArgs(string objectType, string name)
+        {
+            ObjectType = objectType;
+            Name = name;
+        }
+
+        public string ObjectType { get; private set; }
+
+        public string Name { get; private set; }
+
+        public object Sender { get; set; }
+    }
+
+    /// <summary>Blocks and streams of the flowsheet were moved into another hierarchy.</summary>
+    public partial class MoveSelectionEventArgs : EventArgs
+    {
+        public MoveSelectionEventArgs(Dictionary<string, bool> movedBlocks, List<string> movedStreams, string targetHierarchy, int hierarchyType)
+        {
+            MovedBlocks = movedBlocks;
+            MovedStreams = movedStreams;
+            TargetHierarchy = targetHierarchy;
+            HierarchyType = hierarchyType;
+        }
+
+        /// <summary>The moved blocks' old paths, each with whether it had children.</summary>
+        public Dictionary<string, bool> MovedBlocks { get; private set; }
+
+        public List<string> MovedStreams { get; private set; }
+
+        public string TargetHierarchy { get; private set; }
+
+        public int HierarchyType { get; private set; }
+    }
+
+    /// <summary>The global unit set changed from one set to another.</summary>
+    public partial class GlobalUnitSetChangedEventArgs : EventArgs
+    {
+        public GlobalUnitSetChangedEventArgs(string oldUnitSet, string newUnitSet)
+        {
+            OldUnitSet = oldUnitSet;
+            NewUnitSet = newUnitSet;
+        }
+
+        public string OldUnitSet { get; private set; }
+
+        public string NewUnitSet { get; private set; }
+    }
+
+    public partial class ObjectRenameEvent : CompositePresentationEvent<ObjectRenameEventArgs>
+    {
+    }
+
+    public partial class ObjectDeleteEvent : CompositePresentationEvent<ObjectDeleteEventArgs>
+    {
+    }
+
+    public partial class MoveSelectionEvent : CompositePresentationEvent<MoveSelectionEventArgs>
+    {
+    }
+
+    public partial class GlobalUnitSetChangedEvent : CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
+    {
+    }
+}
