@@ -28,7 +28,7 @@ namespace BelneLia.Visualisation.CommonShell
         }
 
         /// <summary>The shell window comes from the shell application when it is shown, not at start.</summary>
-        protected override DependencyObject CreateShell()
+        protected override object CreateShell()
         {
             return null;
         }
@@ -460,6 +460,33 @@ namespace BelneLia.Visualisation.CommonShell
             if (factory == null)
                 throw new ArgumentNullException("factory");
             _factories[factory.Key] = factory;
+        }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    public partial class ScreenState
+    {
+        public bool IsRestoreFromSavedLayout { get; set; }
+    }
+
+    /// <summary>A subject that is a plain string.</summary>
+    public partial class StringScreenSubject : ScreenSubject
+    {
+        public string subject { get; set; }
+    }
+
+    /// <summary>An event that can be published on the UI thread from any thread.</summary>
+    public partial class RoutedCompositePresentationEvent<TPayload> : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<TPayload>
+    {
+        public void DispatcherPublish(TPayload payload)
+        {
+            Application application = Application.Current;
+            if (application != null && !application.Dispatcher.CheckAccess())
+                application.Dispatcher.Invoke(new Action(() => Publish(payload)));
+            else
+                Publish(payload);
         }
     }
 }
