@@ -129,6 +129,22 @@ namespace BelneLia.LanroVex.MMControls
     {
         IAdbTop GetActiveAdbTop();
     }
+
+    /// <summary>The units of the open model: display units and conversions of each quantity.</summary>
+    public partial interface IAdbUnitsProvider
+    {
+        string GetSIUnits(object unitType);
+
+        string GetDefaultDisplayUnits(object unitType);
+
+        System.Collections.Generic.IEnumerable<string> GetUnitsList(object unitType);
+
+        double? Convert(object unitType, double valueFrom, string unitsFrom, string unitsTo);
+
+        double? ConvertFromSI(object unitsType, double sSIValue, string unitsTo);
+
+        string GetUnitsRowName(int unitsrow);
+    }
 }
 
 namespace BelneLia.LanroVex.MMControls
