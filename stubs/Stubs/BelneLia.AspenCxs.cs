@@ -1,10 +1,8 @@
-// Stand-in for the maker's case data access library (BelneLia.AspenCxs): the case, the shared
-// data provider, batch requests and value conversions the program uses. No simulation engine is
-// behind it: reads give no value and writes are not kept.
+// Stand-in for the maker's case data access library (BelneLia.AspenCxs): the shared data
+// provider, batch requests and value conversions the program uses.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Linq;
 using BelneLia.AspenCxs.CxsViewModel;
 
 namespace BelneLia.AspenCxs
@@ -98,89 +96,6 @@ namespace BelneLia.AspenCxs
             {
                 return null;
             }
-        }
-
-        public static double? ValueToDouble(object value)
-        {
-            if (value == null)
-                return null;
-            if (value is string s)
-                return double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : (double?)null;
-            try
-            {
-                return Convert.ToDouble(value, CultureInfo.InvariantCulture);
-            }
-            catch (Exception)
-            {
-                return null;
-            }
-        }
-
-        public static bool ValueToBoolean(object value)
-        {
-            if (value is bool b)
-                return b;
-            int? i = ValueToInt32(value);
-            return i.HasValue && i.Value != 0;
-        }
-
-        public static string[] ValueToStringArray(object value)
-        {
-            if (value == null)
-                return null;
-            if (value is string s)
-                return new[] { s };
-            if (value is System.Collections.IEnumerable items)
-                return items.Cast<object>().Select(ValueToString).ToArray();
-            return new[] { ValueToString(value) };
-        }
-
-        public static List<string> ValueToStringCollection(object value)
-        {
-            var array = ValueToStringArray(value);
-            return array == null ? null : array.ToList();
-        }
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>The outcome of an action invoked on a case node.</summary>
-    public partial class CxvActionResult
-    {
-        public bool Succeeded { get; set; }
-
-        public string Error { get; set; }
-
-        public object Value { get; set; }
-    }
-
-    /// <summary>Reads, writes and invokes actions on the case.</summary>
-    public partial class CxsDataProvider
-    {
-        public virtual object BatchGet(string path, string type = "value", string units = null)
-        {
-            return null;
-        }
-
-        public virtual object[] BatchGet(CxsBatchRequestData data)
-        {
-            return new object[data.Requests.Count];
-        }
-
-        public virtual bool BatchSet(string path, string type = "value", object value = null, string units = null)
-        {
-            return false;
-        }
-
-        public virtual bool BatchSet(CxsBatchRequestData data)
-        {
-            return false;
-        }
-
-        public virtual CxvActionResult InvokeAction(string path, string action, bool refresh, params object[] args)
-        {
-            return new CxvActionResult { Succeeded = false };
         }
     }
 }

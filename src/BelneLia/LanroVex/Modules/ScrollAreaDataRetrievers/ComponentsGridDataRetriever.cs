@@ -8,7 +8,6 @@ using BelneLia.LanroVex.UnmanagedWrapper;
 using BelneLia.Engineering.GridControls.Bindings;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
-using Microsoft.Practices.Unity.Utility;
 using ComponentSpecificationWrapper = BelneLia.LanroVex.UnmanagedWrapper.ComponentSpecificationWrapper;
 
 namespace BelneLia.LanroVex.Modules.ScrollAreaDataRetrievers
@@ -263,7 +262,7 @@ namespace BelneLia.LanroVex.Modules.ScrollAreaDataRetrievers
 
         private void PublishUpdateDisplayEvent()
         {
-            _container.TryResolve<IEventAggregator>()?.GetEvent<CompositeEvents.UpdateDisplayEvent>().Publish(CompositeEvents.UpdateDisplayEventArgs.Empty);
+            _container.TryResolve<IEventAggregator>()?.GetEvent<MMControls.CompositeEvents.UpdateDisplayEvent>().Publish(MMControls.CompositeEvents.UpdateDisplayEventArgs.Empty);
         }
 
         /// <summary>

@@ -1,0 +1,55 @@
+// Stand-in for the simulation engine wrapper (BelneLia.LanroVex.UnmanagedWrapper): the calls into
+// the native engine. No engine here: each call returns the default.
+using System.Collections.Generic;
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    public static partial class HelperFuncs
+    {
+        /// <summary>The units row of a unit type name; 0 when the engine knows none.</summary>
+        public static int Fnduntrow(string unitType) { return 0; }
+
+        public static string MMGRInqSIUnit(int unitsRow) { return null; }
+
+        public static string GetUserUnit(int unitsRow) { return null; }
+
+        public static string GetUnitList(int unitsRow) { return null; }
+
+        public static string GetUnitRowName(int unitsRow) { return null; }
+
+        public static int ConvertValue(int unitsRow, double valueFrom, string unitsFrom, string unitsTo, out double valueTo)
+        {
+            valueTo = 0;
+            return 0;
+        }
+
+        public static double ConvertValueSIToName(int unitsRow, string unitsTo, double siValue) { return 0; }
+    }
+
+    /// <summary>The component list of the case's component specification.</summary>
+    public static partial class ComponentSpecificationWrapper
+    {
+        public static bool IsReady { get { return false; } }
+
+        public static string GetComponentID(int row) { return null; }
+        public static string GetComponentType(int row) { return null; }
+        public static string GetComponentName(int row) { return null; }
+        public static string GetComponentAlias(int row) { return null; }
+        public static string GetComponentCASN(int row) { return null; }
+
+        public static bool IsDefaultedComponentID(int row) { return false; }
+        public static bool IsDefaultedComponentType(int row) { return false; }
+        public static bool IsDefaultedComponentName(int row) { return false; }
+        public static bool IsDefaultedComponentAlias(int row) { return false; }
+        public static bool IsDefaultedComponentCASN(int row) { return false; }
+
+        public static bool UpdateComponentID(int row, string value, ref string errorMessage) { return false; }
+        public static bool UpdateComponentID(int row, string value, bool fromGrid, ref string errorMessage) { return false; }
+        public static bool UpdateComponentType(int row, string value, ref string errorMessage) { return false; }
+        public static bool UpdateComponentName(int row, string value, ref string errorMessage) { return false; }
+        public static bool UpdateComponentAlias(int row, string value, ref string errorMessage) { return false; }
+        public static bool UpdateComponentCASN(int row, string value, ref string errorMessage) { return false; }
+
+        public static bool DeleteComponents(IEnumerable<int> rows, ref string errorMessage) { return false; }
+    }
+}
