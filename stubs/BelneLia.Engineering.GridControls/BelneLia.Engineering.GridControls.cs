@@ -8,3 +8,10 @@ namespace BelneLia.Engineering.GridControls
         public object DataSource { get; set; }
     }
 }
+
+namespace BelneLia.Engineering.GridControls
+{
+    public partial class GridControl : Control
+    {
+    }
+}

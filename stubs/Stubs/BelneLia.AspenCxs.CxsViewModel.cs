@@ -1,6 +1,7 @@
 // Stand-in for the maker's case view-model library (BelneLia.AspenCxs.CxsViewModel): the data
 // provider of the active case. No simulation engine is behind it: reads give no value and writes
 // are not kept.
+using Microsoft.Practices.Composite.Modularity;
 
 namespace BelneLia.AspenCxs.CxsViewModel
 {
@@ -41,5 +42,29 @@ namespace BelneLia.AspenCxs.CxsViewModel
         {
             return new CxvActionResult { Succeeded = false };
         }
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class CxsViewModelModule : IModule
+    {
+        public void Initialize()
+        {
+        }
+// Stand-in for the maker's form view-model library (BelneLia.AspenCxs.CxsViewModel): the cases,
+// parameters and variables that the forms show. Only the members the program calls.
+using System.Collections.ObjectModel;
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>One named parameter of a form.</summary>
+    public partial class CxvParameter
+    {
+    }
+
+    public partial class CxvParameterCollection : Collection<CxvParameter>
+    {
     }
 }
