@@ -68,15 +68,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     /// <summary>The global unit set changed from one set to another.</summary>
     public partial class GlobalUnitSetChangedEventArgs : EventArgs
     {
-        public GlobalUnitSetChangedEventArgs(string oldUnitSet, string newUnitSet)
-        {
-            OldUnitSet = oldUnitSet;
-            NewUnitSet = newUnitSet;
-        }
-
-        public string OldUnitSet { get; private set; }
-
-        public string NewUnitSet { get; private set; }
     }
 
     public partial class ObjectRenameEvent : CompositePresentationEvent<ObjectRenameEventArgs>

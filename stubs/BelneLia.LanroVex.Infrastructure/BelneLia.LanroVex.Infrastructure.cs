@@ -209,17 +209,8 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>The program's name, version and folders.</summary>
     public static partial class SystemEnvironment
     {
-        public static string ApplicationName
-        {
-            get { return "ValvoTec"; }
-        }
 
         public static string ApplicationNameWithVersion
-        {
-            get { return "ValvoTec"; }
-        }
-
-        public static string ApplicationNameWithPathVersion
         {
             get { return "ValvoTec"; }
         }

@@ -1,100 +1,12 @@
-// Stand-in for the maker's LanroVex controls library (BelneLia.LanroVex.MMControls): the controls,
-// services and contracts the program uses from it.
-using System.Collections.Generic;
-using System.Windows.Controls;
-using BelneLia.Engineering.GridControls;
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Units of measure: names, lists and conversions by unit type.</summary>
-    public partial interface IAdbUnitsProvider
-    {
-        string GetSIUnits(object unitType);
-
-        string GetDefaultDisplayUnits(object unitType);
-
-        IEnumerable<string> GetUnitsList(object unitType);
-
-        double? Convert(object unitType, double valueFrom, string unitsFrom, string unitsTo);
-
-        double? ConvertFromSI(object unitsType, double sSIValue, string unitsTo);
-
-        string GetUnitsRowName(int unitsrow);
-    }
-
-    /// <summary>Supplies and takes the values of a scroll area's grid; registered under the scroll area's name.</summary>
-    public partial interface IMMScrollAreaMSDataRetriever
-    {
-    }
-
-    public partial interface IDataRetrieverServiceRowsRemover
-    {
-    }
-
-    public partial interface IDataRetrieverServiceCellValueEditor
-    {
-    }
-
-    /// <summary>A retriever that is told which scroll area it serves.</summary>
-    public partial interface IDataRetrieverServiceViewHost
-    {
-        MMScrollAreaMS ScrollAreaOwner { get; set; }
-    }
-
-    /// <summary>A scroll area of a form, showing a vector property in a grid.</summary>
-    public partial class MMScrollAreaMS : Control
-    {
-        public GridControl DataGrid { get; set; }
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A search field: a text box that reports each change of its text.</summary>
-    public partial class SearchBox : UserControl
-    {
-        public delegate void SearchBoxTextChangedHandler(string strNewText);
-
-        public event SearchBoxTextChangedHandler SearchBoxTextChangedEvent;
-
-        public SearchBox()
-        {
-            SearchTextBox = new TextBox();
-            SearchTextBox.TextChanged += (s, e) => SearchBoxTextChangedEvent?.Invoke(SearchTextBox.Text);
-            Content = SearchTextBox;
-        }
-
-        public TextBox SearchTextBox { get; }
-    public partial class NumericSpinBox : Control
-    {
-    }
-
-    public partial class MMValueEdit : Control
-    {
-    }
-
-    public partial class MMScrollArea : Control
-    {
-    }
-
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
-    {
 // Stand-in for the maker's MM controls library (BelneLia.LanroVex.MMControls): its module, the
 // forms manager and the in-context guidance attached properties.
 using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Practices.Composite.Modularity;
-using System.Windows.Controls;
 using System.ComponentModel;
 using BelneLia.Adb.Interfaces;
+using System.Collections.Generic;
+using BelneLia.Engineering.GridControls;
 
 namespace BelneLia.LanroVex.MMControls
 {
@@ -203,6 +115,12 @@ namespace BelneLia.LanroVex.MMControls
     /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
     public partial class MMViewModel : INotifyPropertyChanged
     {
+        /// <summary>Reads an attribute at a data path of the model.</summary>
+        public virtual object ExpandDataPathAndGet(string path, string attribute)
+        {
+            return null;
+        }
+
         public event PropertyChangedEventHandler PropertyChanged;
 
         protected void OnPropertyChanged(string propertyName)
@@ -253,5 +171,74 @@ namespace BelneLia.LanroVex.MMControls
         }
 
         public TextBox SearchTextBox { get; }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>Units of measure: names, lists and conversions by unit type.</summary>
+    public partial interface IAdbUnitsProvider
+    {
+    }
+
+    /// <summary>Supplies and takes the values of a scroll area's grid; registered under the scroll area's name.</summary>
+    public partial interface IMMScrollAreaMSDataRetriever
+    {
+    }
+
+    public partial interface IDataRetrieverServiceRowsRemover
+    {
+    }
+
+    public partial interface IDataRetrieverServiceCellValueEditor
+    {
+    }
+
+    /// <summary>A retriever that is told which scroll area it serves.</summary>
+    public partial interface IDataRetrieverServiceViewHost
+    {
+        MMScrollAreaMS ScrollAreaOwner { get; set; }
+    }
+
+    /// <summary>A scroll area of a form, showing a vector property in a grid.</summary>
+    public partial class MMScrollAreaMS : Control
+    {
+        public GridControl DataGrid { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class MMControlsModule : IModule
+    {
+    }
+
+    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
+    public static partial class FormsManager
+    {
+    }
+
+    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
+    public static partial class MMInContextGuidance
+    {
+    }
+
+    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
+    public partial class MMInContextGuidanceButton
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
+    public partial class MMViewModel : INotifyPropertyChanged
+    {
+    }
+
+    /// <summary>Gives the data-base root of the active document.</summary>
+    public partial interface IAdbTopProvider
+    {
     }
 }

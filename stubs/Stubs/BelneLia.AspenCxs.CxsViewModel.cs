@@ -69,12 +69,4 @@ namespace BelneLia.AspenCxs.CxsViewModel
     {
     }
 
-    public static partial class CxvUnityContainerExtensions
-    {
-        /// <summary>The object the container gives for T, or default(T) where it gives none.</summary>
-        public static T TryResolve<T>(this IUnityContainer container)
-        {
-            return Microsoft.Practices.Composite.UnityExtensions.UnityContainerHelper.TryResolve<T>(container);
-        }
-    }
 }

@@ -6,14 +6,6 @@ using System.Linq;
 
 namespace BelneLia.CydaRa.CxsViewModel
 {
-    public partial class MMViewModel
-    {
-        /// <summary>Reads an attribute at a data path of the model.</summary>
-        public virtual object ExpandDataPathAndGet(string path, string attribute)
-        {
-            return null;
-        }
-    }
 }
 
 namespace BelneLia.CydaRa.CxsViewModel

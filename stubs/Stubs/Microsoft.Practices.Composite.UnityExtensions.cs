@@ -18,7 +18,7 @@ namespace Microsoft.Practices.Composite.UnityExtensions
         }
 
         /// <summary>The object the container gives for T, or default(T) where it gives none.</summary>
-        public static T TryResolve<T>(this IUnityContainer container)
+        public static T TryResolve<T>(IUnityContainer container)
         {
             try
             {

@@ -290,6 +290,12 @@ namespace Microsoft.Practices.Unity
     /// <summary>The generic and shorter forms of the container's calls.</summary>
     public static partial class UnityContainerExtensions
     {
+        /// <summary>The object the container gives for T, or default(T) where it gives none.</summary>
+        public static T TryResolve<T>(this IUnityContainer container)
+        {
+            return Microsoft.Practices.Composite.UnityExtensions.UnityContainerHelper.TryResolve<T>(container);
+        }
+
         public static IUnityContainer RegisterType<TFrom, TTo>(this IUnityContainer container, params InjectionMember[] injectionMembers) where TTo : TFrom
         {
             return container.RegisterType(typeof(TFrom), typeof(TTo), null, null, injectionMembers);
