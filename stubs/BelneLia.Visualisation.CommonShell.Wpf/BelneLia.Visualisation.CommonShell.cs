@@ -50,8 +50,51 @@ namespace BelneLia.Visualisation.CommonShell
         Window CreateMainWindow();
     }
 
+    /// <summary>The screens' layout saved for a navigation group.</summary>
+    public partial class ShellWorkspace
+    {
+        public string NavigationGroupToSelect { get; set; }
+    }
+
+    /// <summary>The shell's saved settings: the current workspace and one per navigation group.</summary>
     public partial class CommonShellSettings
     {
+        private List<ShellWorkspace> _navigatorGroupWorkspaces = new List<ShellWorkspace>();
+
+        public ShellWorkspace CurrentWorkspace { get; set; }
+
+        public List<ShellWorkspace> NavigatorGroupWorkspaces
+        {
+            get { return _navigatorGroupWorkspaces; }
+            set { _navigatorGroupWorkspaces = value; }
+        }
+    }
+
+    /// <summary>One navigation group of the shell's navigator bar.</summary>
+    public partial class NavigatorView : UserControl
+    {
+        public ShellWorkspace DefaultWorkspace { get; set; }
+    }
+
+    /// <summary>The shell's navigator bar with its navigation groups.</summary>
+    public partial class NavigatorBar : Control
+    {
+        private readonly System.Collections.ObjectModel.ObservableCollection<NavigatorView> _navigatorViews = new System.Collections.ObjectModel.ObservableCollection<NavigatorView>();
+
+        public System.Collections.ObjectModel.ObservableCollection<NavigatorView> NavigatorViews
+        {
+            get { return _navigatorViews; }
+        }
+    }
+
+    public partial class SelectedNavigationGroupChangingEventArgs : CancelEventArgs
+    {
+        public bool IsFromScreenSynchronization { get; set; }
+    }
+
+    public partial class RestoringScreenLayoutFromWorkspaceEventArgs : CancelEventArgs
+    {
+        public ShellWorkspace Workspace { get; set; }
     }
 
     /// <summary>Creates the program's main windows (of ShellMainWindowType) and tracks the active one.</summary>
@@ -201,6 +244,33 @@ namespace BelneLia.Visualisation.CommonShell
         }
 
         protected virtual void OnScreenClosed(ScreenContentControl screen)
+        {
+        }
+
+        public NavigatorBar NavigatorBar { get; protected set; }
+
+        protected virtual void OnSelectedNavigationGroupChanging(SelectedNavigationGroupChangingEventArgs args)
+        {
+        }
+
+        protected virtual void OnSelectedNavigationGroupChanged(NavigatorView oldGroup, NavigatorView newGroup)
+        {
+        }
+
+        protected virtual void OnRestoringScreenLayoutFromWorkspace(RestoringScreenLayoutFromWorkspaceEventArgs eventArgs)
+        {
+        }
+
+        public virtual bool CanSynchronizeNavigationBar()
+        {
+            return true;
+        }
+
+        protected virtual void CustomizeRibbonPostTabContent(StackPanel panel)
+        {
+        }
+
+        protected virtual void SaveQATCustomization()
         {
         }
     }
