@@ -10,6 +10,12 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial class ApwnDocumentControl : ScreenContentControl
     {
         public string Header { get; set; }
+
+        /// <summary>Whether the open model has a node at this path; no model is open in the stand-in.</summary>
+        public static bool IsMainNodeExisting(Microsoft.Practices.Unity.IUnityContainer container, string path)
+        {
+            return false;
+        }
     }
 
     /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
@@ -195,5 +201,27 @@ namespace BelneLia.LanroVex.Infrastructure
     public static partial class SystemEnvironment
     {
         public static string ApplicationName { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>The program's name, version and folders.</summary>
+    public static partial class SystemEnvironment
+    {
+        public static string ApplicationName
+        {
+            get { return "ValvoTec"; }
+        }
+
+        public static string ApplicationNameWithVersion
+        {
+            get { return "ValvoTec"; }
+        }
+
+        public static string ApplicationNameWithPathVersion
+        {
+            get { return "ValvoTec"; }
+        }
     }
 }
