@@ -1,4 +1,7 @@
-using System.Linq;
+using System.Collections;
+using System.Drawing;
+using System.IO;
+using System.Resources;
 using BelneLia.LanroVex.Localization;
 using Xunit;
 
@@ -20,6 +23,27 @@ namespace Tests
 
             // The flowsheet's continuous-direction prompt rewrites this phrase of the batch message.
             Assert.Contains("batch child hierarchies", ApwnResources.BatchProcessDataLossDialogMessage);
+        }
+
+        [Fact]
+        public void CatalogueIconIsAResourceOfTheShellAssembly()
+        {
+            // ImageResources asks for "pack://application:,,,/<assembly>;component/Images/apw.ico";
+            // WPF keeps that part in <assembly>.g.resources under its lowercased path, and the sized
+            // overload hands the stream to System.Drawing's Icon.
+            var assembly = typeof(ApwnResources).Assembly;
+            using (var stream = assembly.GetManifestResourceStream("ValvoTec.g.resources"))
+            using (var reader = new ResourceReader(stream))
+            {
+                Stream icon = null;
+                foreach (DictionaryEntry entry in reader)
+                {
+                    if ((string)entry.Key == "images/apw.ico")
+                        icon = (Stream)entry.Value;
+                }
+                Assert.NotNull(icon);
+                Assert.Equal(16, new Icon(icon, new Size(16, 16)).Width);
+            }
         }
     }
 }
