@@ -22,6 +22,7 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
         private const int TimeQuantityClass = 24;
 
         internal readonly SpecPlotControl plotControl;
+        private readonly TimeSliderWidget _timeSlider;
         private readonly ObservableCollection<SpecChemPlotVariable> _variables = new ObservableCollection<SpecChemPlotVariable>();
         private readonly SpecPlotColorGenerator _colorGenerator = new SpecPlotColorGenerator();
         private readonly PlotWindowDraggingMonitor _draggingMonitor;
@@ -30,7 +31,13 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
         public SpecChemPlotControl()
         {
             plotControl = new SpecPlotControl();
-            Content = plotControl;
+            _timeSlider = new TimeSliderWidget { Height = 60 };
+            _timeSlider.TimeWindowChanged += TimeSlider_TimeWindowChanged;
+            var panel = new DockPanel();
+            DockPanel.SetDock(_timeSlider, Dock.Bottom);
+            panel.Children.Add(_timeSlider);
+            panel.Children.Add(plotControl);
+            Content = panel;
 
             ChartUpdateBehavior = new RuntimeChartUpdateBehavior(this);
             _draggingMonitor = new PlotWindowDraggingMonitor(this);
@@ -211,7 +218,7 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
         /// </summary>
         public SpecPlotValueRange ProfilePlotTimesRange
         {
-            get { return plotControl.PlotData.RecordsCount > 0 ? plotControl.PlotData.ExtentRange : null; }
+            get { return _timeSlider.PlotRecordsCount > 0 ? plotControl.PlotData.ExtentRange : null; }
         }
 
         #endregion
@@ -235,6 +242,7 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
             {
                 variable.UnityContainer = container;
             }
+            _timeSlider.Visibility = Mode == SpecChemPlotMode.StripChart ? Visibility.Visible : Visibility.Collapsed;
         }
 
         public void AddVariable(SpecChemPlotVariable variable)
@@ -245,6 +253,7 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
             }
             variable.UnityContainer = UnityContainer;
             _variables.Add(variable);
+            _timeSlider.Variables.Add(variable);
             RefreshPlottingCurves();
         }
 
@@ -257,6 +266,7 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
             {
                 return;
             }
+            _timeSlider.Variables.Remove(variable);
             RefreshPlottingCurves();
             if (markUnsaved)
             {
@@ -267,6 +277,7 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
         public void ClearVariables()
         {
             _variables.Clear();
+            _timeSlider.Variables.Clear();
             RefreshPlottingCurves();
         }
 
@@ -361,6 +372,7 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
                 return;
             }
             plotControl.PlotData.InvalidateData();
+            _timeSlider.InvalidateData();
         }
 
         public void OnClosed()
@@ -452,6 +464,14 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
         private void ProfileContent_YAxisVectorsChanged(object sender, EventArgs e)
         {
             UpdateProfilePlotDataSeries();
+        }
+
+        private void TimeSlider_TimeWindowChanged(object sender, TimeSliderTimeWindowChangedEventArgs e)
+        {
+            if (e.NewTimeWindow != null && e.NewTimeWindow.IsValid)
+            {
+                plotControl.PlotData.ZoomRange = e.NewTimeWindow;
+            }
         }
 
         #endregion
