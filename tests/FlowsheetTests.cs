@@ -14,6 +14,16 @@ namespace Tests
         }
 
         [Fact]
+        public void PlottedVariablePathSplitsIntoRecordAndVariable()
+        {
+            const string path = "Cxs:Top.appModelV8.Blocks.H.Data.Blocks.B1.Input.TEMP";
+            Assert.Equal("H.B1", CxsAndAdsPathConverter.GetRecordPath(path));
+            Assert.Equal("TEMP", CxsAndAdsPathConverter.GetVariableName(path));
+            Assert.Equal("PUMP", CxsAndAdsPathConverter.GetRecordPath("!EO Flowsheet!PUMP.BLK.PP"));
+            Assert.Equal("S1", CxsAndAdsPathConverter.GetRecordPath("Top.appModel.Streams.S1.Output.MASSFLOW"));
+        }
+
+        [Fact]
         public void TimeSliderLabelsStartAtTheSmallerTimeAndStayInsideTheRange()
         {
             var labels = TimeSliderLabelHelper.CalculateSliderLabels(100, 0, 500, 60);
