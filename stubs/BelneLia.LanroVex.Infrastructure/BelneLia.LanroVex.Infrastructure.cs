@@ -197,3 +197,61 @@ namespace BelneLia.LanroVex.Infrastructure
         public static string ApplicationName { get; set; }
     }
 }
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>The ribbon manager of a plot wizard module.</summary>
+    public partial interface IRibbonPlotWizardMgr
+    {
+    }
+
+    /// <summary>The ribbon manager of the ad hoc plot module.</summary>
+    public partial interface IRibbonAdhocPlotMgr
+    {
+    }
+
+    /// <summary>The ribbon manager of the ADS ad hoc plot module.</summary>
+    public partial interface IRibbonAdsAdhocPlotMgr
+    {
+    }
+
+    /// <summary>Marks a plot module: the name its ad hoc plot ribbon manager is found by, and the manager's type.</summary>
+    [System.AttributeUsage(System.AttributeTargets.Class)]
+    public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
+    {
+        public RibbonAdhocPlotMgrAttribute(string name, System.Type managerType)
+        {
+            Name = name;
+            ManagerType = managerType;
+        }
+
+        public string Name { get; private set; }
+
+        public System.Type ManagerType { get; private set; }
+    }
+
+    /// <summary>Marks a plot wizard module: the name its ribbon manager is found by, and the manager's type.</summary>
+    [System.AttributeUsage(System.AttributeTargets.Class)]
+    public partial class RibbonPlotWizardMgrAttribute : System.Attribute
+    {
+        public RibbonPlotWizardMgrAttribute(string name, System.Type managerType)
+        {
+            Name = name;
+            ManagerType = managerType;
+        }
+
+        public string Name { get; private set; }
+
+        public System.Type ManagerType { get; private set; }
+    }
+
+    /// <summary>Finds the ribbon manager registered under a key.</summary>
+    public partial interface IRibbonPlotResolver
+    {
+        IRibbonPlotWizardMgr ResolveRibbonPlotWizardMgr(string key);
+
+        IRibbonAdhocPlotMgr ResolveRibbonAdhocPlotMgr(string key);
+
+        IRibbonAdsAdhocPlotMgr ResolveRibbonAdsAdhocPlotMgr(string key);
+    }
+}

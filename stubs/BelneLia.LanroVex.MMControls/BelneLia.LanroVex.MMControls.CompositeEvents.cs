@@ -49,3 +49,27 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public string NewUnitSet { get; private set; }
     }
 }
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System.Windows;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>A prompt to show in the prompt view; owner is the element that asks for it.</summary>
+    public partial class DisplayPromptEvent : CompositePresentationEvent<DisplayPromptEventArgs> { }
+
+    public partial class DisplayPromptEventArgs : EventArgs
+    {
+        public string Prompt { get; set; }
+
+        public FrameworkElement owner { get; set; }
+    }
+
+    /// <summary>Clears the prompt that owner (or an element inside it) showed.</summary>
+    public partial class ClearPromptEvent : CompositePresentationEvent<ClearPromptEventArgs> { }
+
+    public partial class ClearPromptEventArgs : EventArgs
+    {
+        public FrameworkElement owner { get; set; }
+    }
+}

@@ -150,3 +150,45 @@ namespace BelneLia.LanroVex.MMControls
         public TextBox SearchTextBox { get; }
     }
 }
+
+namespace BelneLia.LanroVex.MMControls.Scripting
+{
+    using System.Collections.Generic;
+
+    /// <summary>One named value that a script hands to the dialog it drives.</summary>
+    public partial class DialogArg
+    {
+        public DialogArg(string name, object value)
+        {
+            Name = name;
+            Value = value;
+        }
+
+        public string Name { get; private set; }
+
+        public object Value { get; set; }
+    }
+
+    /// <summary>The values a script hands to a dialog; Find gives the index of a name, or -1.</summary>
+    public partial class DialogArgList : List<DialogArg>
+    {
+        public int Find(string name)
+        {
+            return FindIndex(arg => arg.Name == name);
+        }
+    }
+
+    /// <summary>The scripting state the forms and dialogs consult while a script drives them.</summary>
+    public static partial class ScriptingSupport
+    {
+        public static bool Enabled { get; set; }
+
+        public static bool ScriptRunning { get; set; }
+
+        public static bool IsModalForm { get; set; }
+
+        public static DialogArgList DialogArgs { get; set; } = new DialogArgList();
+
+        public static object Result { get; set; }
+    }
+}

@@ -190,7 +190,7 @@ namespace BelneLia.AspenCxs
 {
     public partial class CxsCase
     {
-        public virtual object BatchGet(string path, string attribute)
+        public virtual object BatchGet(string path, string attribute, string units = null)
         {
             return null;
         }

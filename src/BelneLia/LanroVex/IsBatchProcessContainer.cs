@@ -1,4 +1,4 @@
-using BelneLia.BravilioCxs;
+using BelneLia.AspenCxs;
 using Microsoft.Practices.Unity;
 using System;
 using System.Collections.Generic;
