@@ -1,5 +1,17 @@
-// Stand-in for the maker's localization library (BelneLia.LanroVex.Localization): the engine's
-// status strings looked up by number. The strings themselves are in SorResources.
+// Stand-in for the localization library's module (BelneLia.LanroVex.Localization).
+using Microsoft.Practices.Composite.Modularity;
+
+namespace BelneLia.LanroVex.Localization
+{
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class LocalizationModule : IModule
+    {
+        public void Initialize()
+        {
+        }
+    }
+}
+
 namespace BelneLia.LanroVex.Localization
 {
     public partial class SORRes
