@@ -238,3 +238,16 @@ namespace Infragistics.Windows.Ribbon.Events
         public GalleryItem Item { get; private set; }
     }
 }
+
+namespace Infragistics.Windows.Ribbon
+{
+    /// <summary>The ribbon groups of one tab, as RibbonResources.xaml keeps them.</summary>
+    public partial class RibbonGroupCollection : ObservableCollection<RibbonGroup>
+    {
+    }
+
+    /// <summary>A quick-access toolbar entry that stands for a ribbon tool.</summary>
+    public partial class QatPlaceholderTool : Control
+    {
+    }
+}
