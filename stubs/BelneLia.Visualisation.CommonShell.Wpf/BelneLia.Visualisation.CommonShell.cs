@@ -490,3 +490,12 @@ namespace BelneLia.Visualisation.CommonShell
         }
     }
 }
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    /// <summary>A module's addition to the shell's ribbon, registered by name in the container.</summary>
+    public partial interface IShellRibbonAddIn
+    {
+        void AddContentToRibbon(IShellMainWindow window, Infragistics.Windows.Ribbon.XamRibbon ribbon);
+    }
+}

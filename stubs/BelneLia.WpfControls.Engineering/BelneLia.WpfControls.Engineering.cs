@@ -45,3 +45,11 @@ namespace BelneLia.WpfControls.Engineering
         }
     }
 }
+
+namespace BelneLia.WpfControls.Engineering
+{
+    /// <summary>A label of the engineering forms: shows its text.</summary>
+    public partial class AesLabel : System.Windows.Controls.TextBlock
+    {
+    }
+}

@@ -9,6 +9,7 @@ using System.Windows.Markup;
 using System.Windows.Media;
 
 [assembly: XmlnsDefinition("http://infragistics.com/Ribbon", "Infragistics.Windows.Ribbon")]
+[assembly: XmlnsDefinition("http://schemas.infragistics.com/xaml", "Infragistics.Windows.Ribbon")]
 
 namespace Infragistics.Windows.Ribbon
 {
@@ -28,6 +29,14 @@ namespace Infragistics.Windows.Ribbon
         private readonly ObservableCollection<RibbonGroup> _ribbonGroups = new ObservableCollection<RibbonGroup>();
 
         public ObservableCollection<RibbonGroup> RibbonGroups { get { return _ribbonGroups; } }
+
+        public ObservableCollection<RibbonGroup> Groups { get { return _ribbonGroups; } }
+
+        public string Key { get; set; }
+
+        public string Caption { get; set; }
+
+        public string ContextualTabGroupKey { get; set; }
     }
 
     [ContentProperty("Tabs")]
@@ -39,12 +48,38 @@ namespace Infragistics.Windows.Ribbon
 
         public object Caption { get; set; }
 
+        public object Header { get; set; }
+
         public ObservableCollection<RibbonTabItem> Tabs { get { return _tabs; } }
+    }
+
+    public enum RibbonGroupResizingMode
+    {
+        DropDown,
+        CollapseGroup
+    }
+
+    public enum CollapseButtonBehavior
+    {
+        Never,
+        WhenGroupResizable
+    }
+
+    /// <summary>How a tool bound to a toolbar key shows itself.</summary>
+    public enum ToolbarKeyDisplayMode
+    {
+        IconAndText,
+        IconOnly,
+        TextOnly
     }
 
     public partial class RibbonGroup : ItemsControl
     {
         public string Caption { get; set; }
+
+        public RibbonGroupResizingMode ResizingMode { get; set; }
+
+        public ItemCollection Tools { get { return Items; } }
 
         public string Id { get; set; }
     }
@@ -56,6 +91,7 @@ namespace Infragistics.Windows.Ribbon
 
     public partial class ToolHorizontalWrapPanel : WrapPanel
     {
+        public CollapseButtonBehavior CollapseButtonBehavior { get; set; }
     }
 
     public partial class ButtonGroup : ItemsControl
@@ -64,6 +100,9 @@ namespace Infragistics.Windows.Ribbon
 
     public partial class ButtonTool : Button
     {
+        public string ToolbarKeyMap { get; set; }
+        public ToolbarKeyDisplayMode ToolbarKeyDisplayMode { get; set; }
+        public Style CollapsedDropDownStyle { get; set; }
         public string Caption { get; set; }
         public string Id { get; set; }
         public ImageSource SmallImage { get; set; }
@@ -74,6 +113,29 @@ namespace Infragistics.Windows.Ribbon
     {
         public string Caption { get; set; }
         public string Id { get; set; }
+    }
+
+    public partial class CheckboxTool : CheckBox
+    {
+        public string ToolbarKeyMap { get; set; }
+        public ToolbarKeyDisplayMode ToolbarKeyDisplayMode { get; set; }
+    }
+
+    /// <summary>A tool that drops down a gallery of items drawn by PopupItemTemplate.</summary>
+    public partial class PopupGalleryTool : Control
+    {
+        public static readonly DependencyProperty PopupGalleryContentStyleProperty =
+            DependencyProperty.Register("PopupGalleryContentStyle", typeof(Style), typeof(PopupGalleryTool));
+
+        public Style PopupGalleryContentStyle
+        {
+            get { return (Style)GetValue(PopupGalleryContentStyleProperty); }
+            set { SetValue(PopupGalleryContentStyleProperty, value); }
+        }
+
+        public string ToolbarKeyMap { get; set; }
+        public ToolbarKeyDisplayMode ToolbarKeyDisplayMode { get; set; }
+        public DataTemplate PopupItemTemplate { get; set; }
     }
 
     public partial class ToggleButtonTool : ToggleButton

@@ -12,5 +12,14 @@ namespace BelneLia.LanroVex.Happ
 
         /// <summary>Reconciles the node's values with the given reconcile code.</summary>
         void Reconcile(int code);
+
+        /// <summary>The node at the path below this one ("Input/VARY_VARTYPE", "Output/1").</summary>
+        IHNode FindNode(string path);
+
+        /// <summary>The node's elements, one a row of a list attribute.</summary>
+        System.Collections.Generic.IList<IHNode> Elements { get; }
+
+        /// <summary>The node's value as text.</summary>
+        string Value { get; }
     }
 }
