@@ -274,3 +274,12 @@ namespace BelneLia.LanroVex.Infrastructure
         IRibbonAdsAdhocPlotMgr ResolveRibbonAdsAdhocPlotMgr(string key);
     }
 }
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>A screen subject that names the navigator node its screen shows.</summary>
+    public partial interface IPathNavigatorScreenSubject
+    {
+        string NavigatorPath { get; }
+    }
+}
