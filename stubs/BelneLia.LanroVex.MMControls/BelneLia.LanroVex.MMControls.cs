@@ -121,6 +121,20 @@ namespace BelneLia.LanroVex.MMControls
             return null;
         }
 
+        private readonly BelneLia.AspenCxs.CxsViewModel.CxvParameterCollection _parameters = new BelneLia.AspenCxs.CxsViewModel.CxvParameterCollection();
+
+        /// <summary>The named parameters the view model works with.</summary>
+        public BelneLia.AspenCxs.CxsViewModel.CxvParameterCollection Parameters
+        {
+            get { return _parameters; }
+        }
+
+        /// <summary>Adds or removes a variable of the variable group named by the "main" parameter; no engine is loaded in the stand-in, so nothing is added.</summary>
+        public virtual bool SMVariableAccessingParse2(string cxsPath, BelneLia.LanroVex.UnmanagedWrapper.VarAcessType accessType, ref bool showMessage, ref string definedVariableId)
+        {
+            return false;
+        }
+
         public event PropertyChangedEventHandler PropertyChanged;
 
         protected void OnPropertyChanged(string propertyName)
@@ -282,5 +296,37 @@ namespace BelneLia.LanroVex.MMControls.Scripting
         public static DialogArgList DialogArgs { get; set; } = new DialogArgList();
 
         public static object Result { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>Reads and writes the spec plot's records in the simulation's result data; no results are loaded in the stand-in.</summary>
+    public partial class SpecChemPlotDataProvider
+    {
+        public virtual void RemoveDefineVariableFromAds(string definedVariableId)
+        {
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
+{
+    using BelneLia.AspenCxs;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Unity;
+
+    public static partial class UnityContainerExtensions
+    {
+        /// <summary>The case of the active document of the registered application; null when there is none.</summary>
+        public static CxsCase GetActiveCxsCase(this IUnityContainer container)
+        {
+            if (container == null || !container.IsRegistered<IApwnApplication>())
+            {
+                return null;
+            }
+            var document = container.Resolve<IApwnApplication>().ActiveDocument;
+            return document == null ? null : document.Case;
+        }
     }
 }

@@ -15,6 +15,9 @@ namespace BelneLia.AspenCxs.CxsViewModel
         public string Error { get; set; }
 
         public object Value { get; set; }
+
+        /// <summary>What the action returned.</summary>
+        public object Result { get; set; }
     }
 
     /// <summary>Reads, writes and invokes actions on the case.</summary>
@@ -63,6 +66,9 @@ namespace BelneLia.AspenCxs.CxsViewModel
     /// <summary>One named parameter of a form.</summary>
     public partial class CxvParameter
     {
+        public string Name { get; set; }
+
+        public object Value { get; set; }
     }
 
     public partial class CxvParameterCollection : Collection<CxvParameter>

@@ -68,4 +68,21 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         /// <summary>Writes the results of one block to a file and gives its path; null without an engine.</summary>
         public string GenerateBlockResults(string blockId) { return null; }
     }
+
+    /// <summary>How a variable is accessed in a variable group.</summary>
+    public enum VarAcessType
+    {
+        ADD,
+        DELETE
+    }
+
+    /// <summary>The engine's model-editing helpers; no engine is loaded in the stand-in.</summary>
+    public static partial class SmgeHelper
+    {
+        /// <summary>The one-based row of the definition removed from the plot variable group; 0 when none was found.</summary>
+        public static int RemoveDefineFromPLOTVG(string definedVariableId)
+        {
+            return 0;
+        }
+    }
 }
