@@ -163,6 +163,7 @@ namespace BelneLia.Visualisation.CommonShell
         ScreenContentControl ActiveDocumentScreen { get; }
         IEventAggregator EventAggregator { get; }
         IEnumerable<ScreenContentControl> SelectScreens(Func<ScreenContentControl, bool> predicate);
+        ScreenContentControl ShowScreen(ShowScreenEventArgs args);
     }
 
     /// <summary>The shell's main window: its container, application and open screens.</summary>
@@ -183,8 +184,46 @@ namespace BelneLia.Visualisation.CommonShell
             };
         }
 
+        private IUnityContainer _container;
+
+        /// <summary>The window's container; once it is set the window shows the screens that ShowScreenEvent asks for.</summary>
         [Dependency]
-        public IUnityContainer Container { get; set; }
+        public IUnityContainer Container
+        {
+            get { return _container; }
+            set
+            {
+                _container = value;
+                if (value != null)
+                    EventAggregator.GetEvent<ShowScreenEvent>().Subscribe(OnShowScreenEvent);
+            }
+        }
+
+        private void OnShowScreenEvent(ShowScreenEventArgs args)
+        {
+            ShowScreen(args);
+        }
+
+        /// <summary>
+        /// Activates the open screen that satisfies the key and subject, or (when there is none, or a
+        /// new tab is asked for) creates one through the screen factory catalog; null where no
+        /// screen can be made.
+        /// </summary>
+        public ScreenContentControl ShowScreen(ShowScreenEventArgs args)
+        {
+            if (args == null)
+                throw new ArgumentNullException("args");
+            var screen = args.CreateNewTab ? null : _screens.FirstOrDefault(s => s.SatisfiesScreenRequirements(args.ScreenFactoryKey, args.ScreenSubject));
+            if (screen == null)
+            {
+                screen = Container.Resolve<IScreenFactoryCatalog>().CreateScreen(Container, args.ScreenFactoryKey, args.ScreenSubject, args.ScreenState);
+                if (screen == null)
+                    return null;
+                _screens.Add(screen);
+            }
+            ActiveDocumentScreen = screen;
+            return screen;
+        }
 
         public IShellApplication Application { get; set; }
 
@@ -558,5 +597,46 @@ namespace BelneLia.Visualisation.CommonShell
             else
                 Publish(payload);
         }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    /// <summary>Where the shell places a screen.</summary>
+    public enum ScreenLocation
+    {
+        Default,
+        BottomDockArea,
+        BottomPane,
+        Center,
+        DocumentContentHost,
+        DocumentHost,
+        Float,
+        Floating,
+        Left,
+        LeftTop,
+        MainTabControlRight,
+        NewTabBesideActiveTab,
+        Popup,
+        Top,
+        TradDoc
+    }
+
+    /// <summary>Which screen to show, for what subject, and where.</summary>
+    public partial class ShowScreenEventArgs : System.EventArgs
+    {
+        public string ScreenFactoryKey { get; set; }
+        public string PaneName { get; set; }
+        public ScreenSubject ScreenSubject { get; set; }
+        public ScreenState ScreenState { get; set; }
+        public bool CreateNewTab { get; set; }
+        public ScreenLocation InitialLocation { get; set; }
+        public System.Windows.Size InitialSize { get; set; }
+        public bool IsSuppressed { get; set; }
+    }
+
+    /// <summary>Asks the shell window to show a screen.</summary>
+    public partial class ShowScreenEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<ShowScreenEventArgs>
+    {
     }
 }
