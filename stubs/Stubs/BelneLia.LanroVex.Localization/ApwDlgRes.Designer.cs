@@ -597,7 +597,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to RRSB.
+        ///   Looks up a localized string similar to Rrsb.
         /// </summary>
         public static string RRSB {
             get {

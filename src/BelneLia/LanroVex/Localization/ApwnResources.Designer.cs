@@ -137,7 +137,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to A property online documentation content.
+        ///   Looks up a localized string similar to Online documentation content.
         /// </summary>
         public static string APropOnlineDocumentationContent {
             get {
@@ -146,7 +146,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to A property shell settings options content.
+        ///   Looks up a localized string similar to Shell settings options content.
         /// </summary>
         public static string APropShellSettingsOptionsContent {
             get {
@@ -155,7 +155,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to A property shell variable explorer content.
+        ///   Looks up a localized string similar to Shell variable explorer content.
         /// </summary>
         public static string APropShellVariableExplorerContent {
             get {
@@ -4484,7 +4484,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to File.
+        ///   Looks up a localized string similar to Properties backup file.
         /// </summary>
         public static string FileType_Aspen_Properties_Backup_File {
             get {
@@ -4493,7 +4493,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Files.
+        ///   Looks up a localized string similar to Properties backup files.
         /// </summary>
         public static string FileType_Aspen_Properties_Backup_Files {
             get {
@@ -4502,7 +4502,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Document.
+        ///   Looks up a localized string similar to Properties document.
         /// </summary>
         public static string FileType_Aspen_Properties_Document {
             get {
@@ -4511,7 +4511,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Documents.
+        ///   Looks up a localized string similar to Properties documents.
         /// </summary>
         public static string FileType_Aspen_Properties_Documents {
             get {
@@ -4520,7 +4520,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Files.
+        ///   Looks up a localized string similar to Properties files.
         /// </summary>
         public static string FileType_Aspen_Properties_Files {
             get {
@@ -4529,7 +4529,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Files.
+        ///   Looks up a localized string similar to Properties input files.
         /// </summary>
         public static string FileType_Aspen_Properties_Input_Files {
             get {
@@ -4538,7 +4538,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to File.
+        ///   Looks up a localized string similar to Properties problem definition file.
         /// </summary>
         public static string FileType_Aspen_Properties_Problem_Definition_File {
             get {
@@ -4547,7 +4547,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Files.
+        ///   Looks up a localized string similar to Properties report files.
         /// </summary>
         public static string FileType_Aspen_Properties_Report_Files {
             get {
@@ -4556,7 +4556,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Files.
+        ///   Looks up a localized string similar to Properties summary files.
         /// </summary>
         public static string FileType_Aspen_Properties_Summary_Files {
             get {
@@ -4565,7 +4565,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to File.
+        ///   Looks up a localized string similar to Backup file.
         /// </summary>
         public static string FileType_Backup_File {
             get {
@@ -4574,7 +4574,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Files.
+        ///   Looks up a localized string similar to Backup files.
         /// </summary>
         public static string FileType_Backup_Files {
             get {
@@ -4583,7 +4583,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to File.
+        ///   Looks up a localized string similar to Compound file.
         /// </summary>
         public static string FileType_Compound_File {
             get {
@@ -4592,7 +4592,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Files.
+        ///   Looks up a localized string similar to Compound files.
         /// </summary>
         public static string FileType_Compound_Files {
             get {
@@ -4601,7 +4601,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to File.
+        ///   Looks up a localized string similar to Create dump file.
         /// </summary>
         public static string FileType_Create_Dump_File {
             get {
@@ -4610,7 +4610,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to File.
+        ///   Looks up a localized string similar to DMO solver active bounds report file.
         /// </summary>
         public static string FileType_DMO_Solver_Active_Bounds_Report_File {
             get {
@@ -4619,7 +4619,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Files.
+        ///   Looks up a localized string similar to EDR input files.
         /// </summary>
         public static string FileType_EDR_Input_Files {
             get {
@@ -4628,7 +4628,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Files.
+        ///   Looks up a localized string similar to EDR template files.
         /// </summary>
         public static string FileType_EDR_Template_Files {
             get {
@@ -4637,7 +4637,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to File.
+        ///   Looks up a localized string similar to EO solver report file.
         /// </summary>
         public static string FileType_EO_Solver_Report_File {
             get {
@@ -4646,7 +4646,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to File.
+        ///   Looks up a localized string similar to History file.
         /// </summary>
         public static string FileType_History_File {
             get {
@@ -4655,7 +4655,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Files.
+        ///   Looks up a localized string similar to IK CAPE files.
         /// </summary>
         public static string FileType_IK_CAPE_Files {
             get {
@@ -4664,7 +4664,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to File.
+        ///   Looks up a localized string similar to Input file.
         /// </summary>
         public static string FileType_Input_File {
             get {
@@ -4673,7 +4673,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Graphics.
+        ///   Looks up a localized string similar to Input file without graphics.
         /// </summary>
         public static string FileType_Input_File_Without_Graphics {
             get {
@@ -4682,7 +4682,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Files.
+        ///   Looks up a localized string similar to Input files.
         /// </summary>
         public static string FileType_Input_Files {
             get {
@@ -4691,7 +4691,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Graphics.
+        ///   Looks up a localized string similar to Input files with graphics.
         /// </summary>
         public static string FileType_Input_Files_With_Graphics {
             get {
@@ -4700,7 +4700,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to File.
+        ///   Looks up a localized string similar to LanroVex backup file.
         /// </summary>
         public static string FileType_LanroVex_Backup_File {
             get {
@@ -4709,7 +4709,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Files.
+        ///   Looks up a localized string similar to LanroVex backup files.
         /// </summary>
         public static string FileType_LanroVex_Backup_Files {
             get {
@@ -4718,7 +4718,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Document.
+        ///   Looks up a localized string similar to LanroVex document.
         /// </summary>
         public static string FileType_LanroVex_Document {
             get {
@@ -4727,7 +4727,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Documents.
+        ///   Looks up a localized string similar to LanroVex documents.
         /// </summary>
         public static string FileType_LanroVex_Documents {
             get {
@@ -4736,7 +4736,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Files.
+        ///   Looks up a localized string similar to LanroVex files.
         /// </summary>
         public static string FileType_LanroVex_Files {
             get {
@@ -4745,7 +4745,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Library.
+        ///   Looks up a localized string similar to LanroVex model library.
         /// </summary>
         public static string FileType_LanroVex_Model_Library {
             get {
@@ -4754,7 +4754,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to File.
+        ///   Looks up a localized string similar to Optimization diagnostic information file.
         /// </summary>
         public static string FileType_Optimization_Diagnostic_Information_File {
             get {
@@ -4763,7 +4763,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to File.
+        ///   Looks up a localized string similar to Problem definition file.
         /// </summary>
         public static string FileType_Problem_Definition_File {
             get {
@@ -4772,7 +4772,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to File.
+        ///   Looks up a localized string similar to Report file.
         /// </summary>
         public static string FileType_Report_File {
             get {
@@ -4781,7 +4781,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Files.
+        ///   Looks up a localized string similar to Report files.
         /// </summary>
         public static string FileType_Report_Files {
             get {
@@ -4790,7 +4790,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Messages.
+        ///   Looks up a localized string similar to Run messages.
         /// </summary>
         public static string FileType_Run_Messages {
             get {
@@ -4799,7 +4799,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to File.
+        ///   Looks up a localized string similar to Summary file.
         /// </summary>
         public static string FileType_Summary_File {
             get {
@@ -4808,7 +4808,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Files.
+        ///   Looks up a localized string similar to Summary files.
         /// </summary>
         public static string FileType_Summary_Files {
             get {
@@ -4826,7 +4826,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Exports.
+        ///   Looks up a localized string similar to User defined exports.
         /// </summary>
         public static string FileType_User_Defined_Exports {
             get {
@@ -4835,7 +4835,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Files.
+        ///   Looks up a localized string similar to XML files.
         /// </summary>
         public static string FileType_XML_Files {
             get {
@@ -4844,7 +4844,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to File.
+        ///   Looks up a localized string similar to XML results file.
         /// </summary>
         public static string FileType_XML_Results_File {
             get {
@@ -5006,7 +5006,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT ADA INPUT complete.
+        ///   Looks up a localized string similar to Next ADA input complete.
         /// </summary>
         public static string IDS_NEXT_ADA_INPUT_COMPLETE {
             get {
@@ -5015,7 +5015,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT ADA result ERROR.
+        ///   Looks up a localized string similar to Next ADA result error.
         /// </summary>
         public static string IDS_NEXT_ADA_RESULT_ERROR {
             get {
@@ -5024,7 +5024,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT ADA result FINE.
+        ///   Looks up a localized string similar to Next ADA result fine.
         /// </summary>
         public static string IDS_NEXT_ADA_RESULT_FINE {
             get {
@@ -5033,7 +5033,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT ADA result warning.
+        ///   Looks up a localized string similar to Next ADA result warning.
         /// </summary>
         public static string IDS_NEXT_ADA_RESULT_WARNING {
             get {
@@ -5042,7 +5042,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT COST INPUT complete.
+        ///   Looks up a localized string similar to Next cost input complete.
         /// </summary>
         public static string IDS_NEXT_COST_INPUT_COMPLETE {
             get {
@@ -5051,7 +5051,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT COST result ERROR.
+        ///   Looks up a localized string similar to Next cost result error.
         /// </summary>
         public static string IDS_NEXT_COST_RESULT_ERROR {
             get {
@@ -5060,7 +5060,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT COST result FINE.
+        ///   Looks up a localized string similar to Next cost result fine.
         /// </summary>
         public static string IDS_NEXT_COST_RESULT_FINE {
             get {
@@ -5069,7 +5069,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT COST result warning.
+        ///   Looks up a localized string similar to Next cost result warning.
         /// </summary>
         public static string IDS_NEXT_COST_RESULT_WARNING {
             get {
@@ -5078,7 +5078,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT DRS INPUT complete.
+        ///   Looks up a localized string similar to Next DRS input complete.
         /// </summary>
         public static string IDS_NEXT_DRS_INPUT_COMPLETE {
             get {
@@ -5087,7 +5087,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT DRS result ERROR.
+        ///   Looks up a localized string similar to Next DRS result error.
         /// </summary>
         public static string IDS_NEXT_DRS_RESULT_ERROR {
             get {
@@ -5096,7 +5096,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT DRS result FINE.
+        ///   Looks up a localized string similar to Next DRS result fine.
         /// </summary>
         public static string IDS_NEXT_DRS_RESULT_FINE {
             get {
@@ -5105,7 +5105,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT DRS result warning.
+        ///   Looks up a localized string similar to Next DRS result warning.
         /// </summary>
         public static string IDS_NEXT_DRS_RESULT_WARNING {
             get {
@@ -5114,7 +5114,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT flowsheet definition.
+        ///   Looks up a localized string similar to Next flowsheet definition.
         /// </summary>
         public static string IDS_NEXT_FLOWSHEET_DEFINITION {
             get {
@@ -5123,7 +5123,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT flowsheet INPUT complete.
+        ///   Looks up a localized string similar to Next flowsheet input complete.
         /// </summary>
         public static string IDS_NEXT_FLOWSHEET_INPUT_COMPLETE {
             get {
@@ -5132,7 +5132,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT flowsheet result dsbound.
+        ///   Looks up a localized string similar to Next flowsheet result dsbound.
         /// </summary>
         public static string IDS_NEXT_FLOWSHEET_RESULT_DSBOUND {
             get {
@@ -5141,7 +5141,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT flowsheet result ERROR.
+        ///   Looks up a localized string similar to Next flowsheet result error.
         /// </summary>
         public static string IDS_NEXT_FLOWSHEET_RESULT_ERROR {
             get {
@@ -5150,7 +5150,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT flowsheet result FINE.
+        ///   Looks up a localized string similar to Next flowsheet result fine.
         /// </summary>
         public static string IDS_NEXT_FLOWSHEET_RESULT_FINE {
             get {
@@ -5159,7 +5159,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT flowsheet result warning.
+        ///   Looks up a localized string similar to Next flowsheet result warning.
         /// </summary>
         public static string IDS_NEXT_FLOWSHEET_RESULT_WARNING {
             get {
@@ -5168,7 +5168,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT fortran ERROR.
+        ///   Looks up a localized string similar to Next fortran error.
         /// </summary>
         public static string IDS_NEXT_FORTRAN_ERROR {
             get {
@@ -5177,7 +5177,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT iterror.
+        ///   Looks up a localized string similar to Next iterror.
         /// </summary>
         public static string IDS_NEXT_ITERROR {
             get {
@@ -5186,7 +5186,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT itsystem ERROR.
+        ///   Looks up a localized string similar to Next itsystem error.
         /// </summary>
         public static string IDS_NEXT_ITSYSTEM_ERROR {
             get {
@@ -5195,7 +5195,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT missproperties.
+        ///   Looks up a localized string similar to Next missproperties.
         /// </summary>
         public static string IDS_NEXT_MISSPROPERTIES {
             get {
@@ -5204,7 +5204,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT PCES result ERROR.
+        ///   Looks up a localized string similar to Next pces result error.
         /// </summary>
         public static string IDS_NEXT_PCES_RESULT_ERROR {
             get {
@@ -5213,7 +5213,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT PCES result FINE.
+        ///   Looks up a localized string similar to Next pces result fine.
         /// </summary>
         public static string IDS_NEXT_PCES_RESULT_FINE {
             get {
@@ -5222,7 +5222,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT PCES result warning.
+        ///   Looks up a localized string similar to Next pces result warning.
         /// </summary>
         public static string IDS_NEXT_PCES_RESULT_WARNING {
             get {
@@ -5231,7 +5231,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT PROP result FINE.
+        ///   Looks up a localized string similar to Next property result fine.
         /// </summary>
         public static string IDS_NEXT_PROP_RESULT_FINE {
             get {
@@ -5240,7 +5240,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT spsystem ERROR.
+        ///   Looks up a localized string similar to Next spsystem error.
         /// </summary>
         public static string IDS_NEXT_SPSYSTEM_ERROR {
             get {
@@ -5249,7 +5249,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT TGS INPUT complete.
+        ///   Looks up a localized string similar to Next TGS input complete.
         /// </summary>
         public static string IDS_NEXT_TGS_INPUT_COMPLETE {
             get {
@@ -5258,7 +5258,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT TGS result ERROR.
+        ///   Looks up a localized string similar to Next TGS result error.
         /// </summary>
         public static string IDS_NEXT_TGS_RESULT_ERROR {
             get {
@@ -5267,7 +5267,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT TGS result FINE.
+        ///   Looks up a localized string similar to Next TGS result fine.
         /// </summary>
         public static string IDS_NEXT_TGS_RESULT_FINE {
             get {
@@ -5276,7 +5276,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT TGS result warning.
+        ///   Looks up a localized string similar to Next TGS result warning.
         /// </summary>
         public static string IDS_NEXT_TGS_RESULT_WARNING {
             get {
@@ -5285,7 +5285,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to NEXT unknown ERROR.
+        ///   Looks up a localized string similar to Next unknown error.
         /// </summary>
         public static string IDS_NEXT_UNKNOWN_ERROR {
             get {
@@ -5384,7 +5384,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to LanroVex common action.
+        ///   Looks up a localized string similar to Action.
         /// </summary>
         public static string LanroVex_Common_Action {
             get {
@@ -5393,7 +5393,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to LanroVex common actions.
+        ///   Looks up a localized string similar to Actions.
         /// </summary>
         public static string LanroVex_Common_Actions {
             get {
@@ -5411,7 +5411,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to LanroVex common cancel.
+        ///   Looks up a localized string similar to Cancel.
         /// </summary>
         public static string LanroVex_Common_Cancel {
             get {
@@ -5420,7 +5420,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to LanroVex common redo.
+        ///   Looks up a localized string similar to Redo.
         /// </summary>
         public static string LanroVex_Common_Redo {
             get {
@@ -5429,7 +5429,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to LanroVex common undo.
+        ///   Looks up a localized string similar to Undo.
         /// </summary>
         public static string LanroVex_Common_Undo {
             get {
@@ -6140,7 +6140,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to O sdefaultbehavior.
+        ///   Looks up a localized string similar to OS default behavior.
         /// </summary>
         public static string OSdefaultbehavior {
             get {
@@ -7517,7 +7517,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to 1.
+        ///   Looks up a localized string similar to Chk content 1.
         /// </summary>
         public static string TDEResultSave_ChkContent_1 {
             get {
@@ -7526,7 +7526,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to 7.
+        ///   Looks up a localized string similar to Field label 7.
         /// </summary>
         public static string TDEResultSave_FieldLabel_7 {
             get {
@@ -7535,7 +7535,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to 8.
+        ///   Looks up a localized string similar to Field label 8.
         /// </summary>
         public static string TDEResultSave_FieldLabel_8 {
             get {
