@@ -313,3 +313,114 @@ namespace Infragistics.Windows.Ribbon
     {
     }
 }
+
+namespace Infragistics.Windows.Ribbon
+{
+    using Infragistics.Windows.Ribbon.Events;
+
+    public enum ApplicationMenuMode
+    {
+        Office2007,
+        Office2010
+    }
+
+    public enum MenuToolButtonType
+    {
+        DropDown,
+        Segmented,
+        SegmentedState
+    }
+
+    public partial class XamRibbon
+    {
+        private RibbonTabItem _selectedTab;
+
+        public ApplicationMenu2010 ApplicationMenu2010 { get; set; }
+
+        public ApplicationMenu ApplicationMenu { get; set; }
+
+        public QuickAccessToolbar QuickAccessToolbar { get; set; }
+
+        public ApplicationMenuMode ApplicationMenuMode { get; set; }
+
+        /// <summary>The selected tab; setting another one selects it and raises RibbonTabItemSelected.</summary>
+        public RibbonTabItem SelectedTab
+        {
+            get { return _selectedTab; }
+            set
+            {
+                if (_selectedTab == value)
+                    return;
+                RibbonTabItem previous = _selectedTab;
+                _selectedTab = value;
+                if (previous != null)
+                    previous.IsSelected = false;
+                if (value != null)
+                    value.IsSelected = true;
+                EventHandler<RibbonTabItemSelectedEventArgs> handler = RibbonTabItemSelected;
+                if (handler != null)
+                    handler(this, new RibbonTabItemSelectedEventArgs(value, previous));
+            }
+        }
+
+        public event EventHandler<RibbonTabItemSelectedEventArgs> RibbonTabItemSelected;
+    }
+
+    public partial class RibbonTabItem
+    {
+        public ContextualTabGroup ContextualTabGroup { get; set; }
+    }
+
+    public partial class ButtonTool
+    {
+        public string KeyTip { get; set; }
+    }
+
+    public partial class MenuTool
+    {
+        public string KeyTip { get; set; }
+
+        public MenuToolButtonType ButtonType { get; set; }
+    }
+
+    /// <summary>The file menu of the Office 2010 style: a list of items, one of them shown.</summary>
+    public partial class ApplicationMenu2010 : ItemsControl
+    {
+        public bool IsOpen { get; set; }
+
+        public object SelectedTabItem { get; set; }
+    }
+
+    public partial class ApplicationMenu2010Item : MenuItem
+    {
+        public string KeyTip { get; set; }
+    }
+
+    /// <summary>The file menu of the Office 2007 style, with its list of recent files.</summary>
+    public partial class ApplicationMenu : MenuTool
+    {
+        private readonly ObservableCollection<object> _recentItems = new ObservableCollection<object>();
+
+        public ObservableCollection<object> RecentItems { get { return _recentItems; } }
+    }
+
+    public partial class QuickAccessToolbar : ItemsControl
+    {
+    }
+}
+
+namespace Infragistics.Windows.Ribbon.Events
+{
+    public partial class RibbonTabItemSelectedEventArgs : RoutedEventArgs
+    {
+        public RibbonTabItemSelectedEventArgs(RibbonTabItem newSelectedRibbonTabItem, RibbonTabItem previousSelectedRibbonTabItem)
+        {
+            NewSelectedRibbonTabItem = newSelectedRibbonTabItem;
+            PreviousSelectedRibbonTabItem = previousSelectedRibbonTabItem;
+        }
+
+        public RibbonTabItem NewSelectedRibbonTabItem { get; private set; }
+
+        public RibbonTabItem PreviousSelectedRibbonTabItem { get; private set; }
+    }
+}
