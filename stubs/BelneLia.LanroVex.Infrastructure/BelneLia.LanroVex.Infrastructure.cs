@@ -90,6 +90,9 @@ namespace BelneLia.LanroVex.Infrastructure
     public static partial class SystemEnvironment
     {
         public static string CompatibleExchangerVersionString { get; set; }
+
+        /// <summary>Folder of the installed exchanger design program; none is installed here.</summary>
+        public static string CompatibleExchangerPath { get; set; }
     }
 }
 
@@ -213,6 +216,132 @@ namespace BelneLia.LanroVex.Infrastructure
         public static string ApplicationNameWithVersion
         {
             get { return "ValvoTec"; }
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>The navigator's filters; the order is that of the filter texts the navigator lists.</summary>
+    public enum ViewsFilterOption
+    {
+        None,
+        Inputs,
+        Results,
+        NoInternallyGenerated
+    }
+
+    public static partial class NavigationGroupKeys
+    {
+        public const string SimulationGroup = "Simulation";
+        public const string PropertiesGroup = "Properties";
+    }
+
+    public partial interface IApwnApplication
+    {
+        event System.EventHandler ActiveDocumentChanged;
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>A navigator's filter changed from one option to another.</summary>
+    public partial class ViewFilterChangedEventArgs : EventArgs
+    {
+        public ViewFilterChangedEventArgs(string navigationGroupKey, ViewsFilterOption oldOption, ViewsFilterOption newOption)
+        {
+            NavigationGroupKey = navigationGroupKey;
+            OldOption = oldOption;
+            NewOption = newOption;
+        }
+
+        public string NavigationGroupKey { get; private set; }
+
+        public ViewsFilterOption OldOption { get; private set; }
+
+        public ViewsFilterOption NewOption { get; private set; }
+    }
+
+    public partial class ViewFilterChangedEvent : CompositePresentationEvent<ViewFilterChangedEventArgs>
+    {
+    }
+
+    /// <summary>A request to open a form: which form, on which data, under which header.</summary>
+    public partial class ShowFormEventArgs : EventArgs
+    {
+        public ShowFormEventArgs()
+        {
+            Parameters = new System.Collections.Generic.Dictionary<string, object>();
+        }
+
+        public ShowFormEventArgs(System.Collections.Generic.IDictionary<string, object> parameters)
+        {
+            Parameters = new System.Collections.Generic.Dictionary<string, object>(parameters ?? new System.Collections.Generic.Dictionary<string, object>());
+        }
+
+        public Type FormType { get; set; }
+
+        public string FormProgId { get; set; }
+
+        public string FormKey { get; set; }
+
+        public string Header { get; set; }
+
+        public string PathKey { get; set; }
+
+        public bool ResultsOnly { get; set; }
+
+        public bool CloseContentOnUnload { get; set; }
+
+        public System.Collections.Generic.Dictionary<string, object> Parameters { get; private set; }
+    }
+
+    public partial class ShowFormEvent : CompositePresentationEvent<ShowFormEventArgs>
+    {
+    }
+
+    public partial class DocumentClosedEventArgs : EventArgs
+    {
+    }
+
+    public partial class DocumentClosedEvent : CompositePresentationEvent<DocumentClosedEventArgs>
+    {
+    }
+
+    public partial class ColumnInternalsInvoked : CompositePresentationEvent<object>
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using BelneLia.Visualisation.CommonShell;
+    using Microsoft.Practices.Composite.Logging;
+    using Microsoft.Practices.Unity;
+
+    /// <summary>Opens and closes the column analysis screens; present only where column analysis is installed.</summary>
+    public partial interface IColumnAnalysisPresenter
+    {
+        void ShowHydraulicPlotsScreen(IUnityContainer container, string columnOptionPath, string header, ShowScreenOptions options);
+
+        void CloseHydraulicPlotsScreen(IUnityContainer container, string columnOptionPath);
+    }
+
+    /// <summary>Writes an exception to the program's log.</summary>
+    public static partial class ExceptionHelper
+    {
+        public static void Log(Exception exception, IUnityContainer container, string applicationName, string location, bool showMessage)
+        {
+            SystemEnvironment.Logger.Log(applicationName + ": " + location + ": " + exception, Category.Exception, Priority.High);
+            if (showMessage)
+            {
+                MMMessageBox.Show(exception.Message, applicationName, MMMessageBoxButton.OK, MMMessageBoxImage.Error);
+            }
         }
     }
 }

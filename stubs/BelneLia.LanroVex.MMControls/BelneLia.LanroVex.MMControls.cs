@@ -242,3 +242,17 @@ namespace BelneLia.LanroVex.MMControls
     {
     }
 }
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System;
+
+    /// <summary>The catalog of the program's form controls by prog id; the stand-in holds no forms.</summary>
+    public partial class MMFormsCatalog
+    {
+        public virtual Type LookupControlType(string progId)
+        {
+            return null;
+        }
+    }
+}

@@ -560,3 +560,449 @@ namespace BelneLia.Visualisation.CommonShell
         }
     }
 }
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+
+    public partial class ScreenSubject
+    {
+        public string NavigationGroupKey { get; set; }
+    }
+
+    public partial class ScreenContentControl
+    {
+        public string NavigationGroupKey { get; set; }
+
+        /// <summary>Brings the screen forward and gives it the focus.</summary>
+        public void Activate()
+        {
+            Focus();
+        }
+    }
+
+    public partial interface IShellMainWindow
+    {
+        void ShowScreen(ShowScreenEventArgs args);
+    }
+
+    public partial class CommonShellWindow
+    {
+        /// <summary>
+        /// Shows the screen a request asks for: an open screen of the same factory whose subject
+        /// satisfies the request is brought forward, unless a new tab is asked for; else the
+        /// factory of the key makes a new one.
+        /// </summary>
+        public virtual void ShowScreen(ShowScreenEventArgs args)
+        {
+            if (args == null)
+                return;
+            if (!args.CreateNewTab)
+            {
+                var open = _screens.FirstOrDefault(s => s.ScreenFactoryKey == args.ScreenFactoryKey
+                    && (args.ScreenSubject == null ? s.ScreenSubject == null : args.ScreenSubject.SatisfiesScreenRequirements(s.ScreenSubject)));
+                if (open != null)
+                {
+                    ActiveDocumentScreen = open;
+                    open.Activate();
+                    return;
+                }
+            }
+            var screen = Container.Resolve<IScreenFactoryCatalog>().CreateScreen(Container, args.ScreenFactoryKey, args.ScreenSubject, new ScreenState());
+            if (screen != null)
+                AddScreen(screen);
+        }
+    }
+
+    /// <summary>
+    /// A node of a navigator tree. Its children are built on first use by RefreshChildren and
+    /// built again by ResetChildren.
+    /// </summary>
+    public partial class NavigatorTreeNode : INotifyPropertyChanged
+    {
+        private string _text;
+        private ImageSource _image;
+        private string _tooltip;
+        private bool _isExpanded;
+        private bool _isSelected;
+        private bool _isVisible = true;
+        private NavigatorTreeNodeCollection _children;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected virtual void OnPropertyChanged(string propertyName)
+        {
+            var handler = PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
+
+        public NavigatorTreeNode Parent { get; set; }
+
+        public string NavigationGroupKey { get; set; }
+
+        public ScreenSubject ScreenSubject { get; set; }
+
+        public virtual string Text
+        {
+            get { return _text; }
+            set { _text = value; OnPropertyChanged("Text"); OnPropertyChanged("TextReadOnly"); }
+        }
+
+        public virtual string TextReadOnly
+        {
+            get { return Text; }
+        }
+
+        public virtual string KeyReadOnly
+        {
+            get { return TextReadOnly; }
+        }
+
+        public virtual ImageSource Image
+        {
+            get { return _image; }
+            set { _image = value; OnPropertyChanged("Image"); OnPropertyChanged("ImageReadOnly"); }
+        }
+
+        public virtual ImageSource ImageReadOnly
+        {
+            get { return Image; }
+        }
+
+        public virtual string Tooltip
+        {
+            get { return _tooltip; }
+            set { _tooltip = value; OnPropertyChanged("Tooltip"); OnPropertyChanged("TooltipReadOnly"); }
+        }
+
+        public virtual string TooltipReadOnly
+        {
+            get { return Tooltip; }
+        }
+
+        public virtual bool IsExpanded
+        {
+            get { return _isExpanded; }
+            set { _isExpanded = value; OnPropertyChanged("IsExpanded"); }
+        }
+
+        public bool IsVisible
+        {
+            get { return _isVisible; }
+            set { _isVisible = value; OnPropertyChanged("IsVisible"); }
+        }
+
+        /// <summary>Selecting a node shows its screen.</summary>
+        public virtual bool IsSelected
+        {
+            get { return _isSelected; }
+            set
+            {
+                SetSelectedWithoutSideEffects(value);
+                if (value && HasScreenToShow())
+                {
+                    ExecuteShowScreen(null);
+                }
+            }
+        }
+
+        public void SetSelectedWithoutSideEffects(bool value)
+        {
+            _isSelected = value;
+            OnPropertyChanged("IsSelected");
+        }
+
+        /// <summary>Whether the children have been built yet.</summary>
+        protected bool ChildrenCreated
+        {
+            get { return _children != null; }
+        }
+
+        public virtual NavigatorTreeNodeCollection Children
+        {
+            get
+            {
+                if (_children == null)
+                {
+                    _children = CreateChildrenCollection();
+                    RefreshChildren(_children);
+                }
+                return _children;
+            }
+        }
+
+        protected virtual NavigatorTreeNodeCollection CreateChildrenCollection()
+        {
+            return new NavigatorTreeNodeCollection();
+        }
+
+        protected virtual void RefreshChildren(NavigatorTreeNodeCollection children)
+        {
+        }
+
+        /// <summary>Drops the children built so far and builds them again.</summary>
+        public void ResetChildren()
+        {
+            if (_children == null)
+            {
+                return;
+            }
+            foreach (var child in _children.OfType<IDisposable>().ToList())
+            {
+                child.Dispose();
+            }
+            _children.Clear();
+            RefreshChildren(_children);
+            OnPropertyChanged("Children");
+        }
+
+        public virtual bool HasScreenToShow()
+        {
+            return false;
+        }
+
+        public virtual ScreenSubject CreateScreenSubject()
+        {
+            return null;
+        }
+
+        public void ExecuteShowScreen(ShowScreenOptions options)
+        {
+            InternalExecuteShowScreen(options);
+        }
+
+        protected virtual void InternalExecuteShowScreen(ShowScreenOptions options)
+        {
+        }
+    }
+
+    public partial class NavigatorTreeNodeCollection : ObservableCollection<NavigatorTreeNode>
+    {
+        public NavigatorTreeNodeCollection()
+        {
+        }
+
+        public NavigatorTreeNodeCollection(TreeNavigatorViewModel owner)
+        {
+            Owner = owner;
+        }
+
+        public TreeNavigatorViewModel Owner { get; private set; }
+    }
+
+    /// <summary>A node that takes a view filter by name.</summary>
+    public partial class SimpleNavigatorTreeNode : NavigatorTreeNode
+    {
+        public string ViewFilter { get; private set; }
+
+        public virtual void ApplyViewFilter(string filter)
+        {
+            ViewFilter = filter;
+        }
+    }
+
+    /// <summary>The view model of a navigator tree: its top nodes and its filter.</summary>
+    public abstract partial class TreeNavigatorViewModel : INotifyPropertyChanged
+    {
+        private string _selectedFilter;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected virtual void OnPropertyChanged(string propertyName)
+        {
+            var handler = PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
+
+        public abstract NavigatorTreeNodeCollection Children { get; }
+
+        public ObservableCollection<string> FilterOptions { get; } = new ObservableCollection<string>();
+
+        public bool IsFilterVisible { get; set; }
+
+        public string SelectedFilter
+        {
+            get { return _selectedFilter; }
+            set
+            {
+                string old = _selectedFilter;
+                if (old != value)
+                {
+                    _selectedFilter = value;
+                    OnSelectedFilterChanged(old, value);
+                }
+            }
+        }
+
+        protected virtual void OnSelectedFilterChanged(string oldValue, string newValue)
+        {
+            OnPropertyChanged("SelectedFilter");
+        }
+
+        /// <summary>Selects the node whose screen subject the screen shows.</summary>
+        public virtual bool SynchronizeWithScreen(ScreenContentControl screen)
+        {
+            var node = Find(Children, n => n.ScreenSubject != null && screen.ScreenSubject != null && n.ScreenSubject.SatisfiesScreenRequirements(screen.ScreenSubject));
+            if (node == null)
+            {
+                return false;
+            }
+            node.SetSelectedWithoutSideEffects(true);
+            return true;
+        }
+
+        public virtual void NavigateTo(string navigationPath, ShowScreenOptions options)
+        {
+        }
+
+        public virtual void SelectDefaultNode()
+        {
+        }
+
+        private static NavigatorTreeNode Find(NavigatorTreeNodeCollection nodes, Func<NavigatorTreeNode, bool> match)
+        {
+            if (nodes == null)
+            {
+                return null;
+            }
+            foreach (var node in nodes)
+            {
+                if (match(node))
+                {
+                    return node;
+                }
+                var found = node.IsExpanded ? Find(node.Children, match) : null;
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+    }
+
+    public abstract partial class SimpleTreeNavigatorViewModel : TreeNavigatorViewModel
+    {
+    }
+
+    /// <summary>A navigator pane group that shows a tree.</summary>
+    public partial class TreeNavigatorView : NavigatorView
+    {
+        public TreeNavigatorViewModel ViewModel
+        {
+            get { return DataContext as TreeNavigatorViewModel; }
+            set { DataContext = value; }
+        }
+    }
+
+    public partial class TreeNavigatorViewTreeViewItem : TreeViewItem
+    {
+    }
+
+    /// <summary>A group of the navigator pane.</summary>
+    public partial class NavigatorView : UserControl
+    {
+        public string Key { get; set; }
+
+        public object Header { get; set; }
+
+        public bool IsFavoritesAllowed { get; set; }
+
+        public ImageSource SmallImage { get; set; }
+
+        public ImageSource LargeImage { get; set; }
+    }
+
+    /// <summary>A screen subject that names its node by a navigator path.</summary>
+    public partial interface IPathNavigatorScreenSubject
+    {
+        string NavigatorPath { get; }
+    }
+
+    public enum ScreenLocation
+    {
+        Default,
+        DocumentHost,
+        Top,
+        Bottom,
+        Left,
+        Right,
+        Floating
+    }
+
+    public enum ShowScreenReuseOptions
+    {
+        ReuseExisting,
+        AlwaysReuse,
+        FocusIfOpen,
+        SameParametes,
+        NeverReuse
+    }
+
+    /// <summary>How a node's screen is to be shown; unset values keep the request's own.</summary>
+    public partial class ShowScreenOptions
+    {
+        public ShowScreenReuseOptions? ReuseExisting { get; set; }
+
+        public string PaneName { get; set; }
+
+        public ScreenLocation? InitialLocation { get; set; }
+
+        public bool? CreateNewTab { get; set; }
+
+        public bool? CreateNewWindow { get; set; }
+    }
+
+    /// <summary>A request to the shell to show a screen made by a screen factory.</summary>
+    public partial class ShowScreenEventArgs : EventArgs
+    {
+        public string ScreenFactoryKey { get; set; }
+
+        public ScreenSubject ScreenSubject { get; set; }
+
+        public string PaneName { get; set; }
+
+        public ScreenLocation InitialLocation { get; set; }
+
+        public ShowScreenReuseOptions ReuseExisting { get; set; }
+
+        public bool CreateNewTab { get; set; }
+
+        public bool CreateNewWindow { get; set; }
+
+        public void ApplyShowScreenOptions(ShowScreenOptions options)
+        {
+            if (options == null)
+            {
+                return;
+            }
+            if (options.ReuseExisting.HasValue) ReuseExisting = options.ReuseExisting.Value;
+            if (options.PaneName != null) PaneName = options.PaneName;
+            if (options.InitialLocation.HasValue) InitialLocation = options.InitialLocation.Value;
+            if (options.CreateNewTab.HasValue) CreateNewTab = options.CreateNewTab.Value;
+            if (options.CreateNewWindow.HasValue) CreateNewWindow = options.CreateNewWindow.Value;
+        }
+    }
+
+    public partial class ShowScreenEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<ShowScreenEventArgs>
+    {
+    }
+
+    /// <summary>Keeps the views each region of the shell shows.</summary>
+    public partial interface ICommonShellViewRegistry
+    {
+        void RegisterViewWithRegion(string regionName, Type viewType);
+    }
+
+    public static partial class CommonShellRegions
+    {
+        public const string NavigatorRegion = "NavigatorRegion";
+    }
+}

@@ -20,3 +20,11 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
         void RegisterHandler(IAuxiliaryFilesProvider handler);
     }
 }
+
+namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
+{
+    /// <summary>Turns the exchanger design activation on for the open case.</summary>
+    public partial interface IEdrActivationAgent
+    {
+    }
+}

@@ -15,6 +15,9 @@ namespace BelneLia.AspenCxs.CxsViewModel
         public string Error { get; set; }
 
         public object Value { get; set; }
+
+        /// <summary>What the action handed back.</summary>
+        public object Result { get; set; }
     }
 
     /// <summary>Reads, writes and invokes actions on the case.</summary>

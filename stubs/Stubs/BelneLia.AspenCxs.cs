@@ -108,6 +108,47 @@ namespace BelneLia.AspenCxs
                 return null;
             }
         }
+
+        public static double? ValueToDouble(object value)
+        {
+            if (value == null)
+                return null;
+            if (value is string s)
+                return double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : (double?)null;
+            try
+            {
+                return Convert.ToDouble(value, CultureInfo.InvariantCulture);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        public static bool? ValueToBoolean(object value)
+        {
+            if (value is bool b)
+                return b;
+            int? i = ValueToInt32(value);
+            return i.HasValue ? i.Value != 0 : (bool?)null;
+        }
+
+        public static string[] ValueToStringArray(object value)
+        {
+            if (value == null)
+                return null;
+            if (value is string s)
+                return new[] { s };
+            if (value is System.Collections.IEnumerable items)
+                return items.Cast<object>().Select(ValueToString).ToArray();
+            return new[] { ValueToString(value) };
+        }
+
+        public static List<string> ValueToStringCollection(object value)
+        {
+            var array = ValueToStringArray(value);
+            return array == null ? null : array.ToList();
+        }
     }
 }
 
@@ -140,6 +181,126 @@ namespace BelneLia.AspenCxs
 
         public static void DoInitialization(IUnityContainer container)
         {
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
+    public static partial class CxsPath
+    {
+        public static string LeafId(string path)
+        {
+            if (path == null)
+                return null;
+            int dot = path.LastIndexOf('.');
+            return dot < 0 ? path : path.Substring(dot + 1);
+        }
+
+        public static string ParentPath(string path)
+        {
+            if (path == null)
+                return null;
+            int dot = path.LastIndexOf('.');
+            return dot < 0 ? string.Empty : path.Substring(0, dot);
+        }
+
+        public static string CombinePaths(string path, string relativePath)
+        {
+            if (string.IsNullOrEmpty(path))
+                return relativePath;
+            if (string.IsNullOrEmpty(relativePath))
+                return path;
+            return path + "." + relativePath;
+        }
+
+        public static string CombinePathAndId(string path, string id)
+        {
+            return CombinePaths(path, id);
+        }
+    }
+
+    public partial class CxsException : Exception
+    {
+        public CxsException()
+        {
+        }
+
+        public CxsException(string message)
+            : base(message)
+        {
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
+    public partial interface ICxsDataWatch
+    {
+        event EventHandler ValuesChanged;
+
+        object[] Values { get; }
+
+        void AddWatch(string path, string attribute);
+
+        void Unload();
+    }
+
+    public partial class CxsDataProvider
+    {
+        public virtual ICxsDataWatch CreateWatch()
+        {
+            return new CxsDataWatch(this);
+        }
+
+        /// <summary>Reads the case again; without an engine there is nothing to read.</summary>
+        public virtual void UpdateDataCache()
+        {
+        }
+
+        public virtual void PurgeDataCache()
+        {
+        }
+    }
+
+    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
+    internal partial class CxsDataWatch : ICxsDataWatch
+    {
+        private readonly CxsDataProvider _provider;
+        private readonly List<KeyValuePair<string, string>> _watches = new List<KeyValuePair<string, string>>();
+
+        public CxsDataWatch(CxsDataProvider provider)
+        {
+            _provider = provider;
+        }
+
+        public event EventHandler ValuesChanged;
+
+        public object[] Values
+        {
+            get { return _watches.Select(w => _provider.BatchGet(w.Key, w.Value)).ToArray(); }
+        }
+
+        public void AddWatch(string path, string attribute)
+        {
+            _watches.Add(new KeyValuePair<string, string>(path, attribute));
+        }
+
+        public void Unload()
+        {
+            _watches.Clear();
+            ValuesChanged = null;
+        }
+    }
+
+    /// <summary>The case's view model; data paths it is given are already complete.</summary>
+    public partial class CxvViewModel
+    {
+        public virtual string ExpandDataPath(string path)
+        {
+            return path;
         }
     }
 }

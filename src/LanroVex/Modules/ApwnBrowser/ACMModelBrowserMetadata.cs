@@ -1,10 +1,7 @@
 namespace LanroVex.Modules.ApwnBrowser
 {
     using BelneLia.LanroVex.Localization;
-    using BelneLia.LanroVex.Models;
-    using BelneLia.LanroVex.RunTime;
     using BelneLia.Visualisation.CommonShell;
-    using BelneLia.Visualisation.CommonShell.WpfControls.CommonShellCommands;
     using Microsoft.Practices.Unity;
     using System;
     using System.Collections.ObjectModel;

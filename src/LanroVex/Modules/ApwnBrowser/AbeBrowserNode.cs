@@ -4,7 +4,6 @@ using BelneLia.AspenCxs;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.CommonImages.Wpf;
 
 using Microsoft.Practices.Composite.Presentation.Events;
 using Microsoft.Practices.Unity;

@@ -1,10 +1,7 @@
 using System;
 using BelneLia.AspenCxs;
 using BelneLia.AspenCxs.CxsViewModel;
-using BelneLia.LanroVex.Happ;
 using BelneLia.LanroVex.MMControls;
-using BelneLia.LanroVex.UnmanagedWrapper;
-using BelneLia.Visualisation.CommonImages.Wpf;
 using Microsoft.Practices.Unity;
 using Microsoft.Practices.Composite.Presentation.Events;
 using LanroVex.Modules.ApwnBrowser;

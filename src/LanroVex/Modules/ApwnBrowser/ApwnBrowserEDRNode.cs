@@ -6,12 +6,8 @@ using BelneLia.AspenCxs;
 using BelneLia.AspenCxs.CxsViewModel;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.Infrastructure;
-using BelneLia.Engineering.GridControls;
-using BelneLia.Engineering.GridControls.Editors;
-using BelneLia.Visualisation.CommonImages.Wpf;
 using BelneLia.Visualisation.CommonShell;
 using Microsoft.Practices.Unity;
-using ValvoTec.Infrastructure;
 
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
 using Belnelia.ExchangerDesign.Infrastructure;

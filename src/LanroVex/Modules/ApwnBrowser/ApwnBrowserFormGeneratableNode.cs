@@ -2,16 +2,12 @@ using System;
 using System.Windows.Forms;
 using BelneLia.AspenCxs;
 using BelneLia.AspenCxs.CxsViewModel;
-using BelneLia.LanroVex.Happ;
 using BelneLia.LanroVex.MMControls;
-using BelneLia.LanroVex.UnmanagedWrapper;
-using BelneLia.Visualisation.CommonImages.Wpf;
 using BelneLia.Visualisation.CommonShell;
 using Microsoft.Practices.Unity;
 using Microsoft.Practices.Composite.Presentation.Events;
 using LanroVex.Modules.ApwnBrowser;
 using BelneLia.LanroVex.Infrastructure;
-using ValvoTec.Infrastructure;
 
 namespace LanroVex.Modules.ApwnBrowser
 {
@@ -40,7 +36,7 @@ namespace LanroVex.Modules.ApwnBrowser
         {
             // NodeMetadata is dereferenced without a check, so it must be set before visibility is
             // computed.
-            if (NodeMetadata.FormFilter == BrowserNodeMetadata.FormFilterOption.IfRecordIsInput && DataPathResolved != null)
+            if (NodeMetadata.FormFilter == BrowserFormType.Input && DataPathResolved != null)
             {
                 if (CxsPath.LeafId(this.DataPathResolved).StartsWith("$"))
                 {

@@ -3,11 +3,9 @@ using BelneLia.AspenCxs;
 using BelneLia.AspenCxs.CxsViewModel;
 using BelneLia.LanroVex.Happ;
 using BelneLia.LanroVex.MMControls;
-using BelneLia.Visualisation.CommonImages.Wpf;
 using Microsoft.Practices.Unity;
 using Microsoft.Practices.Composite.Presentation.Events;
 using BelneLia.LanroVex.Infrastructure;
-using BelneLia.LanroVex.UnmanagedWrapper;
 using System.Windows.Forms;
 using LanroVex.Modules.ApwnBrowser;
 
@@ -55,7 +53,7 @@ namespace LanroVex.Modules.ApwnBrowser
             // Nodes without a HAPP node keep their current status code.
             if (HappNode != null)
             {
-                StatusCode = HappNode.AttributeValue[BelneLia.LanroVex.Happ.eResultsAttribute.InvStatus];
+                StatusCode = HappNode.get_AttributeValue((short)BelneLia.LanroVex.Happ.eResultsAttribute.InvStatus, null);
             }
             base.UpdateImage();
         }

@@ -7,7 +7,6 @@ using ValvoTec;
 using ValvoTec.Images;
 using System.Windows;
 using System.Windows.Controls;
-using Infragistics.Windows;
 
 
 namespace LanroVex.Modules.ApwnBrowser

@@ -6,7 +6,6 @@ namespace LanroVex.Modules.ApwnBrowser
     using BelneLia.LanroVex.Infrastructure;
     using BelneLia.LanroVex.MMControls.CompositeEvents;
     using BelneLia.LanroVex.Infrastructure.Events;
-    using BelneLia.ColumnAnalysis.UserInterfaces.Screens;
     using BelneLia.Visualisation.CommonShell;
     using Microsoft.Practices.Composite.Events;
 

@@ -235,7 +235,7 @@ namespace LanroVex.Modules.ApwnBrowser
                     // Plots after the root prefix and ".Subobjects" are removed.
                     var columnOptionKey = subject.ColumnOptionKey + ".Hydraulic Plots";
                     var pathElements = columnOptionKey.Replace("Top.appModelV8.", "").Replace(".Subobjects", "").Split('.');
-                    var targetNode = RootNode;
+                    ApwnBrowserNode targetNode = RootNode;
                     for (int i = 0; i < pathElements.Length; i++)
                     {
                         targetNode = targetNode.FindChild(pathElements[i]);

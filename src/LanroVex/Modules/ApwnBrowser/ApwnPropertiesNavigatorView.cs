@@ -4,7 +4,6 @@ using BelneLia.LanroVex.Modules.ApwnApplication;
 using BelneLia.Visualisation.CommonShell;
 using ValvoTec;
 using ValvoTec.Images;
-using Infragistics.Windows;
 using Microsoft.Practices.Unity;
 using System.Windows;
 using System.Windows.Controls;

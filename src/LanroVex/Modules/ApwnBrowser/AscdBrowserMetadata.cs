@@ -1,7 +1,6 @@
 namespace LanroVex.Modules.ApwnBrowser
 {
     using BelneLia.LanroVex.Localization;
-    using BelneLia.Visualisation.CommonShell.WpfControls.CommonShellCommands;
     using Microsoft.Practices.Unity;
     using System.Collections.ObjectModel;
     using System.Windows;

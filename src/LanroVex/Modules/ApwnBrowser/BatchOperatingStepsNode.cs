@@ -1,5 +1,4 @@
 using BelneLia.AspenCxs.CxsViewModel;
-using ValvoTec.Infrastructure;
 using BelneLia.AspenCxs;
 using Microsoft.Practices.Unity;
 using LanroVex.Modules.ApwnBrowser;

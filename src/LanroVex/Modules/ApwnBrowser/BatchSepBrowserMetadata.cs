@@ -1,13 +1,6 @@
 using BelneLia.AspenCxs.CxsViewModel;
-using BelneLia.LanroVex.Ascendant.Modules.BlkAcs;
-using BelneLia.LanroVex.ApwnConstants;
-using BelneLia.LanroVex.ApwnContracts;
-using BelneLia.LanroVex.ApwnViewApi;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Localization;
-using BelneLia.LanroVex.UserInterface;
-using BelneLia.UnifiedData;
-using BelneLia.UnifiedData.Elevations;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

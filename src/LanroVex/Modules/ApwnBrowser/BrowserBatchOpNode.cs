@@ -1,6 +1,5 @@
 using BelneLia.AspenCxs;
 using BelneLia.LanroVex.Localization;
-using BelneLia.LanroVex.Metadata;
 using Microsoft.Practices.Unity;
 using System;
 

@@ -1,7 +1,6 @@
 using System;
 using BelneLia.AspenCxs;
 using BelneLia.LanroVex.Localization;
-using BelneLia.LanroVex.Metadata;
 using Microsoft.Practices.Unity;
 
 namespace LanroVex.Modules.ApwnBrowser

@@ -103,7 +103,7 @@ namespace LanroVex.Modules.ApwnBrowser {
 
       // The group key is compared ignoring case, using the invariant culture.
       if (string.Equals(targetNode.NavigationGroupKey, BelneLia.LanroVex.Infrastructure.NavigationGroupKeys.PropertiesGroup, StringComparison.InvariantCultureIgnoreCase)) {
-        if (this.PropertyNodeOwner == PropertyNodeOwnerOption.EitherApplication) return true;
+        if (this.PropertyNodeOwner == PropertyNodeOwnerOption.Both) return true;
         if (this.PropertyNodeOwner == PropertyNodeOwnerOption.AspenPropertiesOnly){
           return BelneLia.LanroVex.Infrastructure.SystemEnvironment.IsAspenProperties;
         }

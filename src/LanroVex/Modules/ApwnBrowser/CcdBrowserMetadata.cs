@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BelneLia.LanroVex.Localization;
-using BelneLia.Visualisation.Common.Infrastructure.ViewModelBase;
 using System.Collections.ObjectModel;
 
 namespace LanroVex.Modules.ApwnBrowser

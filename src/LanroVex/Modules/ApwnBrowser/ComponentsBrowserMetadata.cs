@@ -83,7 +83,7 @@ namespace LanroVex.Modules.ApwnBrowser
                 FormFilter=BrowserFormType.Input, DefaultFormProgId = "MMPROP_MOST.MMPROP_MOST_INPUT"});
 
             //- Assay/Blend
-            var assayBlendNode = new BrowserRunclassNodeMetadata(id: node.NodeId + ".Assay/Blend")
+            var assayBlendNode = new BrowserRunclassNodeMetadata(nodeId: node.NodeId + ".Assay/Blend")
             {
                 Ordinal = 2, DisplayText = ApwnResources.BrowserAssayBlend,
                 ExtraFormParameters = new System.Collections.Generic.Dictionary<string, object>
@@ -113,8 +113,8 @@ namespace LanroVex.Modules.ApwnBrowser
             BlendBrowserMetadata.Register(catalog);
             // Here the id argument is the Components node id, so this form hangs directly under
             // Components at Ordinal 3. It is not placed inside Assay/Blend.
-            catalog.RegisterMetadata(new BrowserRunclassFormNodeMetadata(id: node.NodeId, name: "LightEndProperties",
-                description: ApwnResources.BrowserLEProperties1)
+            catalog.RegisterMetadata(new BrowserRunclassFormNodeMetadata(parentNodeId: node.NodeId, formLocalId: "LightEndProperties",
+                displayName: ApwnResources.BrowserLEProperties1)
             {
                 Ordinal=3, DisplayText = ApwnResources.BrowserLEProperties, FormFilter = BrowserFormType.Input,
                 DefaultFormProgId = "MMASSAY.MMLEPROP_SPECIF", CCPaths = new System.Collections.ObjectModel.Collection<string>{"CPLEPROP"},
@@ -122,7 +122,7 @@ namespace LanroVex.Modules.ApwnBrowser
                 PropertyNodeOwner = PropertyNodeOwnerOption.Both, DisableNewInContextMenu = true
             });
             // - PetroCharacterization
-            var nodePC = new BrowserRunclassNodeMetadata(id: node.NodeId + ".PetroCharacterization")
+            var nodePC = new BrowserRunclassNodeMetadata(nodeId: node.NodeId + ".PetroCharacterization")
             {
                 Ordinal = 4, DisplayText = ApwnResources.BrowserPetroChar, DefaultFormProgId = "MMGENERIC.MMGENERIC_LIST2D",
                 DefaultFormRelativePath = "Generation", FormFilter = BrowserFormType.Mixed,
@@ -214,7 +214,7 @@ namespace LanroVex.Modules.ApwnBrowser
             // The Results form uses the Results filter, so it is kept apart from the Input forms
             // of this subtree. Its plot-wizard rule is non-hierarchical and scoped to the
             // ".PetroCharacterization" context path.
-            catalog.RegisterMetadata(new BrowserFormNodeMetadata(name: "Results", parentNodeId: nodePC.NodeId, description: ApwnResources.BrowserResults)
+            catalog.RegisterMetadata(new BrowserFormNodeMetadata(formLocalId: "Results", parentNodeId: nodePC.NodeId, displayName: ApwnResources.BrowserResults)
             {
                 Ordinal=4, DisplayText=ApwnResources.BrowserResults, FormFilter=BrowserFormType.Results, DefaultFormProgId = "MMADASET.MMPCCALC_RESULT",
                 PlotwizardRules = new ApwnPlotwizardRule{IsHierarchy = false, ProgId = { "WpfPLRESULTS.RibbonPlotWizardMgr" }, ContextPath = ".PetroCharacterization"}
@@ -222,8 +222,8 @@ namespace LanroVex.Modules.ApwnBrowser
             // The CCPaths collect data from Specifications and several Properties entries through
             // "@parent." paths. Every path must stay valid under the parent's data, otherwise that
             // piece of data is not reached.
-            catalog.RegisterMetadata(new BrowserRunclassFormNodeMetadata(id: node.NodeId, name: "Pseudocomponents",
-                description: ApwnResources.BrowserPseudocomponents)
+            catalog.RegisterMetadata(new BrowserRunclassFormNodeMetadata(parentNodeId: node.NodeId, formLocalId: "Pseudocomponents",
+                displayName: ApwnResources.BrowserPseudocomponents)
             {
                 Ordinal=5,
                 DefaultFormProgId="MMPSEUDO.MMPSEUDO_INPUT", FormFilter = BrowserFormType.Input,
@@ -234,7 +234,7 @@ namespace LanroVex.Modules.ApwnBrowser
             });
             // DisableNewInContextMenu is set on this form and on the other single forms under
             // Components: LightEndProperties, Pseudocomponents, UNIFAC-Groups and Polymers.
-            catalog.RegisterMetadata(new BrowserRunclassFormNodeMetadata(id: node.NodeId, name: "Attr-Comps",description: ApwnResources.BrowserAttrComps)
+            catalog.RegisterMetadata(new BrowserRunclassFormNodeMetadata(parentNodeId: node.NodeId, formLocalId: "Attr-Comps",displayName: ApwnResources.BrowserAttrComps)
             {
                 FormFilter = BrowserFormType.Input, Ordinal=6, DisplayText=ApwnResources.BrowserAttrComps,
                 DefaultFormProgId="MMCOMPATTR.MMCOMPATTR_INPUT", RelativeDataPath = "Attr-Comps",
@@ -277,7 +277,7 @@ namespace LanroVex.Modules.ApwnBrowser
             });
 
             // Ordinal 9 leaves 8 free between Henry-Comps (7) and UNIFAC-Groups.
-            catalog.RegisterMetadata(new BrowserFormNodeMetadata(name: "UNIFAC-Groups", parentNodeId: node.NodeId, description: ApwnResources.BrowserUNIFACGroups1)
+            catalog.RegisterMetadata(new BrowserFormNodeMetadata(formLocalId: "UNIFAC-Groups", parentNodeId: node.NodeId, displayName: ApwnResources.BrowserUNIFACGroups1)
             {
                 Ordinal=9, DisplayText=ApwnResources.BrowserUNIFACGroups, FormFilter=BrowserFormType.Input,
                 DefaultFormProgId = "MMCOMPUNI.MMCOMPUNI_INPUT", RelativeDataPath="UNIFAC-Groups",

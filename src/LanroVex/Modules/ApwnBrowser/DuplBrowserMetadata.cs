@@ -1,11 +1,8 @@
 using System.Collections.ObjectModel;
 using System.IO;
 using BelneLia.AspenCxs.CxsViewModel;
-using BelneLia.LanroVex.ApwnConstants;
-using BelneLia.LanroVex.ApwnContracts;
 using BelneLia.LanroVex.Localization;
 
-using BelneLia.UnifiedData;
 
 namespace LanroVex.Modules.ApwnBrowser
 {

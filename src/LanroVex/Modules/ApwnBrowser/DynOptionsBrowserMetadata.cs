@@ -1,4 +1,3 @@
-using LanroVex.Modules.ValvoTec;
 
 using BelneLia.LanroVex.Localization;
 

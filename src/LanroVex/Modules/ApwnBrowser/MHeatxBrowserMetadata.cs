@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BelneLia.LanroVex.Localization;
-using BelneLia.CommonShell.Controls.TreeView;
 
 namespace LanroVex.Modules.ApwnBrowser
 {

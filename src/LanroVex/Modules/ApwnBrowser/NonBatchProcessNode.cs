@@ -3,7 +3,6 @@ using BelneLia.AspenCxs;
 using BelneLia.AspenCxs.CxsViewModel;
 using BelneLia.LanroVex;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
-using ValvoTec.Infrastructure;
 using Microsoft.Practices.Unity;
 using BelneLia.LanroVex.Infrastructure;
 

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using BelneLia.LanroVex.Infrastructure.Browser;
 using BelneLia.LanroVex.Localization;
-using BelneLia.LanroVex.Models;
 
 namespace LanroVex.Modules.ApwnBrowser
 {

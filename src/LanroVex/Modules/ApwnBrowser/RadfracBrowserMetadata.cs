@@ -1,8 +1,6 @@
 using BelneLia.AspenCxs.CxsViewModel;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Localization;
-using BelneLia.LanroVex.Modules.ValvoTec;
-using BelneLia.CommonShell.Controls.Startup;
 using BelneLia.Visualisation.CommonShell;
 using Microsoft.Practices.Unity;
 using System;

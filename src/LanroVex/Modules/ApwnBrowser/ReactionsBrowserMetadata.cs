@@ -1,10 +1,5 @@
 using BelneLia.LanroVex.Infrastructure;
-using BelneLia.LanroVex.Infrastructure.Browser;
-using BelneLia.LanroVex.Infrastructure.PropertyParameter;
 using BelneLia.LanroVex.Localization;
-using BelneLia.LanroVex.Models;
-using BelneLia.LanroVex.Models.Extensions;
-using BelneLia.LanroVex.Models.Reactions;
 
 namespace LanroVex.Modules.ApwnBrowser
 {

@@ -44,10 +44,10 @@ namespace BelneLia.LanroVex.Modules.ApwnBrowser
 
             if (rhsTokens.Length > lhsTokens.Length)
             {
-                return 1;
+                return -1;
             }
 
-            return -1;
+            return 1;
         }
 
         #endregion

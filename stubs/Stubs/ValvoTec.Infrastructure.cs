@@ -1,0 +1,13 @@
+// Stand-in for ValvoTec.Infrastructure, the maker's shared keys of the program's screens.
+namespace ValvoTec.Infrastructure
+{
+    /// <summary>The keys under which the program's screen factories are registered.</summary>
+    public static partial class ScreenFactoryKeys
+    {
+        public const string ApwnFormContentFactory = "ApwnFormContentFactory";
+        public const string AnalysisScreenFactory = "AnalysisScreenFactory";
+        public const string ControlPanelScreenFactory = "ControlPanelScreenFactory";
+        public const string FlowsheetScreenFactory = "FlowsheetScreenFactory";
+        public const string SpecChemPlotScreenFactory = "SpecChemPlotScreenFactory";
+    }
+}
