@@ -17,6 +17,7 @@ namespace BelneLia.AspenCxs.CxsViewModel
         public object Value { get; set; }
 
         /// <summary>What the action returned.</summary>
+        /// <summary>What the action handed back.</summary>
         public object Result { get; set; }
     }
 
