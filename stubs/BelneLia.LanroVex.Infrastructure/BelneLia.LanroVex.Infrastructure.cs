@@ -55,3 +55,62 @@ namespace BelneLia.LanroVex.Infrastructure
         }
     }
 }
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+
+    public enum MMMessageBoxButton { OK = 0, OKCancel = 1, YesNoCancel = 3, YesNo = 4 }
+
+    public enum MMMessageBoxImage { None = 0, Hand = 16, Error = 16, Stop = 16, Question = 32, Exclamation = 48, Warning = 48, Asterisk = 64, Information = 64 }
+
+    public enum MMMessageBoxResult { None = 0, OK = 1, Cancel = 2, Yes = 6, No = 7 }
+
+    /// <summary>The program's message box: shows the text with WPF's message box (the help arguments have no help viewer here).</summary>
+    public static partial class MMMessageBox
+    {
+        public static MMMessageBoxResult Show(string text, string caption)
+        {
+            return Show(null, text, caption, MMMessageBoxButton.OK, MMMessageBoxImage.None);
+        }
+
+        public static MMMessageBoxResult Show(string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
+            bool dontShowAgain = false, int helpType = 0, string helpFile = null, int helpId = -1)
+        {
+            return Show(null, text, caption, button, image, dontShowAgain, helpType, helpFile, helpId);
+        }
+
+        public static MMMessageBoxResult Show(Window owner, string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
+            bool dontShowAgain = false, int helpType = 0, string helpFile = null, int helpId = -1)
+        {
+            MessageBoxResult result = owner != null
+                ? MessageBox.Show(owner, text, caption, (MessageBoxButton)button, (MessageBoxImage)image)
+                : MessageBox.Show(text, caption, (MessageBoxButton)button, (MessageBoxImage)image);
+            return (MMMessageBoxResult)result;
+        }
+    }
+
+    public static partial class SystemEnvironment
+    {
+        public static string ApplicationName
+        {
+            get { return "ValvoTec"; }
+        }
+
+        public static string ApplicationNameWithVersion
+        {
+            get { return "ValvoTec"; }
+        }
+
+        public static string ExecutablePath
+        {
+            get { return System.AppDomain.CurrentDomain.BaseDirectory; }
+        }
+
+        /// <summary>The engine's top folder; the stand-in knows none.</summary>
+        public static string MMTOPDir
+        {
+            get { return string.Empty; }
+        }
+    }
+}

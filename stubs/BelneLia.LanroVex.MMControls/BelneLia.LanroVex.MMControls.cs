@@ -56,6 +56,11 @@ namespace BelneLia.LanroVex.MMControls
 
     public partial class NumericSpinBox : Control
     {
+        public int? Value { get; set; }
+
+        public int LowerLimit { get; set; }
+
+        public int UpperLimit { get; set; }
     }
 
     public partial class MMValueEdit : Control
@@ -76,5 +81,14 @@ namespace BelneLia.LanroVex.MMControls
 
     public partial class ColorPicker : Control
     {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>Base of the screens' view models; keeps the view it serves.</summary>
+    public partial class MMViewModel : BelneLia.AspenCxs.CxsViewModel.CxvViewModel
+    {
+        public object View { get; set; }
     }
 }

@@ -9,9 +9,17 @@ namespace BelneLia.WpfControls.Engineering
 
     public partial class AesXamValueEdit : Control
     {
+        public object Value { get; set; }
     }
 
     public partial class AesSpinBox : Control
+    {
+    }
+}
+
+namespace BelneLia.WpfControls.Engineering
+{
+    public partial class AesXamComboEdit : System.Windows.Controls.ComboBox
     {
     }
 }

@@ -11,3 +11,223 @@ namespace BelneLia.AspenCxs.CxsViewModel
         }
     }
 }
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    public partial class CxvPropertyDeclaration
+    {
+    }
+
+    public partial class CxvPropertyWatch
+    {
+    }
+
+    public partial class CxvDelegateCommand<T>
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel.ViewData
+{
+    public partial class CxvManualListData
+    {
+    }
+
+    public partial class CxvManualVariableData
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>Gives the forms access to the open case's data.</summary>
+    public partial class CxsDataProvider
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using Microsoft.Practices.Unity;
+
+    /// <summary>
+    /// Base of the form view models: reads and writes case data by path through its data provider,
+    /// and raises PropertyChanged. Without an engine the provider keeps what was set.
+    /// </summary>
+    public partial class CxvViewModel : INotifyPropertyChanged
+    {
+        private readonly Dictionary<string, string> _parameters = new Dictionary<string, string>();
+        private CxsDataProvider _resolvedCxsProvider;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public IUnityContainer UnityContainer { get; set; }
+
+        public CxsDataProvider ResolvedCxsProvider
+        {
+            get { return _resolvedCxsProvider ?? (_resolvedCxsProvider = new CxsDataProvider()); }
+            set { _resolvedCxsProvider = value; }
+        }
+
+        protected void OnPropertyChanged(string propertyName)
+        {
+            PropertyChangedEventHandler handler = PropertyChanged;
+            if (handler != null)
+                handler(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        /// <summary>The form's parameter of this name (the y, x, ... that its data paths name).</summary>
+        public void ResolveUpdateParameter(string name, string value)
+        {
+            _parameters[name] = value;
+        }
+
+        public object ExpandDataPathAndGet(string path, string attribute)
+        {
+            return ResolvedCxsProvider.BatchGet(path, attribute);
+        }
+
+        public void ExpandDataPathAndSet(string path, string attribute, object value)
+        {
+            ResolvedCxsProvider.BatchSet(path, attribute, value);
+        }
+
+        public object InvokeAction(string path, string action, params object[] args)
+        {
+            return null;
+        }
+
+        public void AddChild(string path, int position)
+        {
+        }
+
+        public void DeleteChild(string path, int position)
+        {
+        }
+
+        /// <summary>Asks for the id of a new child; no engine here, so nothing is added.</summary>
+        public bool? ShowAddChildDialog(string path, out string childId, bool showCopyFrom)
+        {
+            childId = null;
+            return false;
+        }
+
+        public string GetProductName()
+        {
+            return "ValvoTec";
+        }
+
+        public void UpdateDisplay(object arg)
+        {
+        }
+
+        public void Run()
+        {
+        }
+    }
+
+    /// <summary>The case data the forms read and write; the stand-in keeps what was set.</summary>
+    public partial class CxsDataProvider
+    {
+        private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
+
+        public object BatchGet(string path, string attribute)
+        {
+            object value;
+            return _values.TryGetValue(path + "|" + attribute, out value) ? value : null;
+        }
+
+        public void BatchSet(string path, string attribute, object value)
+        {
+            _values[path + "|" + attribute] = value;
+        }
+
+        public void BatchSet(CxsBatchRequestData data)
+        {
+        }
+
+        public void BatchSetNoRefresh(CxsBatchRequestData data)
+        {
+        }
+
+        public void UpdateDataCache()
+        {
+        }
+
+        public void UpdateDataCache(string path)
+        {
+        }
+
+        public void PurgeDataCache()
+        {
+        }
+    }
+
+    /// <summary>A batch of requests sent to the case at once.</summary>
+    public partial class CxsBatchRequestData : List<CxsBatchRequest>
+    {
+        public void AddRequest(string path, string attribute, string units = null, object value = null)
+        {
+            Add(new CxsBatchRequest(path, attribute, units, value));
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
+
+    public enum CxvVariableTypeCode { Default, List_manual }
+
+    /// <summary>How a view model property is bound to case data.</summary>
+    public partial class CxvVariableProperty
+    {
+        public string DataPath { get; set; }
+
+        public CxvVariableTypeCode ExposeAs { get; set; }
+
+        public bool AllowSort { get; set; }
+    }
+
+    public partial class CxvPropertyDeclaration
+    {
+        public string Name { get; private set; }
+
+        public Type OwnerType { get; private set; }
+
+        public CxvVariableProperty Property { get; private set; }
+
+        public static CxvPropertyDeclaration Register(string name, Type ownerType, CxvVariableProperty property)
+        {
+            return new CxvPropertyDeclaration { Name = name, OwnerType = ownerType, Property = property };
+        }
+    }
+
+    /// <summary>Watches case paths and tells when their data changes; without an engine nothing changes.</summary>
+    public partial class CxvPropertyWatch
+    {
+        public event EventHandler PropertyDependencyChanged;
+
+        public bool IsEmpty
+        {
+            get { return true; }
+        }
+
+        public void Clear()
+        {
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel.ViewData
+{
+    public partial class CxvManualVariableData
+    {
+        public bool IsReadOnly { get; set; }
+
+        public bool IsEntered { get; set; }
+    }
+}

@@ -16,3 +16,97 @@ namespace BelneLia.AspenCxs
         }
     }
 }
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
+    public partial class CxsCase
+    {
+        private readonly System.Collections.Generic.Dictionary<string, object> _values = new System.Collections.Generic.Dictionary<string, object>();
+
+        /// <summary>The value last set at the path and attribute; null when none was set.</summary>
+        public object BatchGet(string path, string attribute)
+        {
+            object value;
+            return _values.TryGetValue(path + "|" + attribute, out value) ? value : null;
+        }
+
+        public void BatchSet(string path, string attribute, object value)
+        {
+            _values[path + "|" + attribute] = value;
+        }
+    }
+
+    /// <summary>One request of a batch sent to the case: a path, an attribute and a value.</summary>
+    public partial class CxsBatchRequest
+    {
+        public CxsBatchRequest(string path, string attribute, string units = null, object value = null)
+        {
+            Path = path;
+            Attribute = attribute;
+            Units = units;
+            Value = value;
+        }
+
+        public string Path { get; private set; }
+
+        public string Attribute { get; private set; }
+
+        public string Units { get; private set; }
+
+        public object Value { get; private set; }
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+
+    /// <summary>Converts the values the case hands out; null stays null (an empty list for the list forms).</summary>
+    public static partial class CxsConverter
+    {
+        public static string ValueToString(object value)
+        {
+            return value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture);
+        }
+
+        public static int? ValueToInt32(object value)
+        {
+            return value == null ? (int?)null : Convert.ToInt32(value, CultureInfo.InvariantCulture);
+        }
+
+        public static double? ValueToDouble(object value)
+        {
+            return value == null ? (double?)null : Convert.ToDouble(value, CultureInfo.InvariantCulture);
+        }
+
+        public static bool? ValueToBoolean(object value)
+        {
+            return value == null ? (bool?)null : Convert.ToBoolean(value, CultureInfo.InvariantCulture);
+        }
+
+        public static string[] ValueToStringArray(object value)
+        {
+            if (value == null)
+                return new string[0];
+            string text = value as string;
+            if (text != null)
+                return new[] { text };
+            return ((IEnumerable)value).Cast<object>().Select(ValueToString).ToArray();
+        }
+
+        public static Collection<string> ValueToStringCollection(object value)
+        {
+            return new Collection<string>(ValueToStringArray(value).ToList());
+        }
+    }
+
+    /// <summary>A failure reported by the case.</summary>
+    public partial class CxsException : Exception
+    {
+    }
+}

@@ -11,3 +11,12 @@ namespace FimmtopForManaged
         }
     }
 }
+
+namespace FimmtopForManaged
+{
+    /// <summary>Rewrites a complex case path before the native side reads it.</summary>
+    public partial interface IComplexCxsPathPreprocessor
+    {
+        string Preprocess(string cxsPath);
+    }
+}

@@ -29,6 +29,28 @@ namespace Infragistics.Windows.DataPresenter
         public FieldSettings FieldSettings { get; set; }
 
         public Collection<FieldLayout> FieldLayouts { get; } = new Collection<FieldLayout>();
+
+        public SelectedItemHolder SelectedItems { get; } = new SelectedItemHolder();
+    }
+
+    /// <summary>The selected records of a grid.</summary>
+    public partial class SelectedItemHolder : System.Collections.Generic.IEnumerable<Record>
+    {
+        public Collection<Record> Records { get; } = new Collection<Record>();
+
+        public System.Collections.Generic.IEnumerator<Record> GetEnumerator() { return Records.GetEnumerator(); }
+
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+    }
+
+    public partial class Record
+    {
+    }
+
+    /// <summary>A record that shows one item of the data source.</summary>
+    public partial class DataRecord : Record
+    {
+        public object DataItem { get; set; }
     }
 
     public partial class FieldLayoutSettings

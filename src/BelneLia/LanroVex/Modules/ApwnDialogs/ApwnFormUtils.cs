@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 using BelneLia.LanroVex.Localization;
 using BelneLia.LanroVex.MMControls;
-using BelneLia.LanroVex.Shell.Infrastructure;
 using Microsoft.Practices.Unity;
 using BelneLia.LanroVex.Modules.TormedorDialogs;
 

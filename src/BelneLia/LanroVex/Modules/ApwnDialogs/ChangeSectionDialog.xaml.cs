@@ -5,7 +5,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
 	using System.Windows;
 	using System.Windows.Controls;
 	using Microsoft.Practices.Unity;
-	using BelneLia.CydaRa;
+	using BelneLia.AspenCxs;
 	using BelneLia.LanroVex.Aosapfs;
 	using ValvoTec;
 	using BelneLia.LanroVex.Modules.ApwnApplication;

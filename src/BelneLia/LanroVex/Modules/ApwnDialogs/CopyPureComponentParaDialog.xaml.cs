@@ -7,7 +7,6 @@ using System.Windows.Input;
 using System.Windows.Controls;
 using BelneLia.Engineering.GridControls.EventArgs;
 using System.ComponentModel;
-using BelneLia.LanroVex.ApwModels;
 using System.Linq;
 using System.Collections.Generic;
 using System.Windows.Data;

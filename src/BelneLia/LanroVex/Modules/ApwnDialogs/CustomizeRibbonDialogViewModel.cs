@@ -1,8 +1,8 @@
 namespace BelneLia.LanroVex.Modules.ApwnDialogs
 {
     using BelneLia.LanroVex.Modules.ApwnApplication;
-    using BelneLia.CydaRa;
-    using BelneLia.CydaRa.CxsViewModel;
+    using BelneLia.AspenCxs;
+    using BelneLia.AspenCxs.CxsViewModel;
     using BelneLia.CydaRa.CxsViewModel.Helpers;
     using Microsoft.Practices.Unity;
     using ValvoTec;

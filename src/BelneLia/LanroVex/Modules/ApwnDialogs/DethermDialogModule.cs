@@ -1,8 +1,4 @@
-using BelneLia.LanroVex.MMControls.Infrastructure;
-using BelneLia.LanroVex.MMControls.ManagedForms;
 using BelneLia.LanroVex.UnmanagedWrapper;
-using BelneLia.SimApplication.Common.Infrastructure.Selector;
-using BelneLia.SimApplication.Core.Infrastructure;
 using Microsoft.Practices.Unity;
 using System.Collections;
 using System.Collections.Generic;

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using BelneLia.LanroVex.Localization;
-using BelneLia.CydaRa;
+using BelneLia.AspenCxs;
 using Microsoft.Practices.Unity;
 using BelneLia.LanroVex.Infrastructure;
 using ValvoTec;

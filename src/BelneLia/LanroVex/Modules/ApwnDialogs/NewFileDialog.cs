@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Microsoft.Practices.Unity;
-using BelneLia.LanroVex.ViewModels.ViewModels;
 using BelneLia.AspenCxs.CxsViewModel;
 
 namespace BelneLia.LanroVex.Modules.ApwnDialogs

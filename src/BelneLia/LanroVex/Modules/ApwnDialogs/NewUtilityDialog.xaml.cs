@@ -5,7 +5,7 @@ using System.Windows.Controls;
 using System.Collections.Generic;
 using System.Xml.Linq;
 
-using BelneLia.CydaRa;
+using BelneLia.AspenCxs;
 using BelneLia.LanroVex.Localization;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.UnmanagedWrapper;

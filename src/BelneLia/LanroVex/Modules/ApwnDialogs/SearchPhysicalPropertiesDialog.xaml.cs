@@ -1,6 +1,4 @@
 using BelneLia.LanroVex.UnmanagedWrapper;
-using Infragistics.Windows.DataPresenter.Events;
-using Infragistics.Windows.Selection;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

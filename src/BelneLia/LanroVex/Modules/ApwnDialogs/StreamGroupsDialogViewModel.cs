@@ -11,8 +11,8 @@ using Microsoft.Practices.Composite.Presentation.Commands;
 using Microsoft.Practices.Unity;
 using System.Diagnostics;
 
-using BelneLia.CydaRa.CxsViewModel;
-using BelneLia.CydaRa;
+using BelneLia.AspenCxs.CxsViewModel;
+using BelneLia.AspenCxs;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.UnmanagedWrapper;
 using BelneLia.LanroVex.Infrastructure;

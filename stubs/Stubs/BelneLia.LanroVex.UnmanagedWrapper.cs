@@ -1,0 +1,137 @@
+// Stand-in for the simulation engine wrapper (BelneLia.LanroVex.UnmanagedWrapper): the calls into
+// the native engine. No engine here: each call returns the default.
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+
+    /// <summary>The product's name and version as the engine reports them.</summary>
+    public static partial class MMVersionHelper
+    {
+        public static string MVGetI18nProductNameM() { return "ValvoTec"; }
+    }
+
+    /// <summary>The engine's summary grid calls: evaluate and size equipment. No engine: nothing is done.</summary>
+    public static partial class SummaryGridWrapper
+    {
+        public static bool EvaluateEquipment(List<string> equipments, IntPtr callback, IntPtr window, out string errorMessage)
+        {
+            errorMessage = null;
+            return false;
+        }
+
+        public static bool SizeEquipment(List<string> equipments, IntPtr callback, IntPtr window, out string errorMessage)
+        {
+            errorMessage = null;
+            return false;
+        }
+    }
+
+    /// <summary>The property packages the engine can import and export. No engine: none.</summary>
+    public static partial class ImportPackageHelp
+    {
+        public static bool CheckPackageName(string name) { return false; }
+        public static void ExportCapeOpen(string name, string description) { }
+        public static ObservableCollection<PackageDetailCompItem> GetComponents() { return new ObservableCollection<PackageDetailCompItem>(); }
+        public static ObservableCollection<PackageDetailCompItem> GetProperties() { return new ObservableCollection<PackageDetailCompItem>(); }
+        public static ObservableCollection<PackageDetailCompItem> GetProperties1() { return new ObservableCollection<PackageDetailCompItem>(); }
+        public static ObservableCollection<PackageDetailCompItem> GetPhases() { return new ObservableCollection<PackageDetailCompItem>(); }
+        public static ObservableCollection<PackageTreeNodes> LoadThermoSystemData(string kind) { return new ObservableCollection<PackageTreeNodes>(); }
+        public static string GetProIdFromStr(string clsid) { return null; }
+        public static void GetDatasFromInterface(string package, string thermoSystem, string path) { }
+        public static void GetDatasFromInterface1(string package, string thermoSystem, string path) { }
+    }
+
+    /// <summary>A component or property of a property package.</summary>
+    public partial class PackageDetailCompItem
+    {
+        public string Name { get; set; }
+    }
+
+    /// <summary>A node of the property package tree: a package, a thermo system or a folder.</summary>
+    public partial class PackageTreeNodes
+    {
+        private readonly ObservableCollection<PackageTreeNodes> _children = new ObservableCollection<PackageTreeNodes>();
+
+        public string Name { get; set; }
+        public string PackName { get; set; }
+        public string Path { get; set; }
+        public string Character { get; set; }
+        public string HelpURL { get; set; }
+        public string COVersion { get; set; }
+        public string m_CLSID;
+        public PackageTreeNodes Parent { get; set; }
+        public ObservableCollection<PackageTreeNodes> Children { get { return _children; } }
+    }
+
+    /// <summary>A physical property the engine knows: its engine name and its description.</summary>
+    public partial class StreamPropertyInfo
+    {
+        public string EngineName { get; set; }
+        public string DisplayName { get; set; }
+    }
+
+    /// <summary>A component of the case as the engine lists it.</summary>
+    public partial class ComponentItem
+    {
+    }
+
+    /// <summary>The engine's object lists and settings.</summary>
+    public static partial class MmgSor
+    {
+        public static List<ComponentItem> GetComponentInfoM() { return new List<ComponentItem>(); }
+        public static int MMinqcpt() { return 0; }
+        public static int MMinqpgc() { return 0; }
+        public static int MMinqnec() { return 0; }
+        public static void MMsetcpt(int value) { }
+        public static void MMsetpgc(int value) { }
+        public static void MMsetnec(int value) { }
+    }
+
+    /// <summary>The engine's parameter data calls. No engine: reads give nothing, writes do nothing.</summary>
+    public static partial class SmgeHelper
+    {
+        public static int Load_estimation_result_M { get; set; }
+        public static int Load_reg_result_M { get; set; }
+        public static int Load_retrieved_result_M { get; set; }
+        public static int Purge_incomplete_params_M { get; set; }
+
+        public static void MMLSfixsmg() { }
+        public static void SuspendMessageBox(int state) { }
+        public static void SMCreateRecordM(int kind, string name, ref string id) { }
+        public static string GetScalarValue(string field, string name, string component, int setno, int element, int attribute, int type) { return null; }
+        public static void SetScalarValue(string field, string name, string component, string value, int setno, int element, int count, int attribute, int type) { }
+        public static string GetPureComponentValue(string parameter, string field, string row, string component) { return null; }
+        public static bool CheckRowIsEmpty(string parameter, string row, string component) { return true; }
+        public static void SetPureComponentValue(string parameter, string field, string row, string component, string value, bool overwrite, int paramSet) { }
+        public static void SetRegressionDBValue(string regression, string parameter, string componentI, string componentJ, string[] values) { }
+    }
+
+    /// <summary>The engine's helpers: profile strings and object lists.</summary>
+    public static partial class HelperFuncs
+    {
+        public static string GetProfileStringValue(string section, string key, string defaultValue) { return defaultValue; }
+        public static Dictionary<string, string> MMGetListAllObjectsOfaGivenType(int type) { return new Dictionary<string, string>(); }
+    }
+
+    /// <summary>One row of the save-to-database tree.</summary>
+    public partial class TdeSaveItemData : System.ComponentModel.INotifyPropertyChanged
+    {
+        private bool _save;
+
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+        public bool Save
+        {
+            get { return _save; }
+            set
+            {
+                _save = value;
+                var handler = PropertyChanged;
+                if (handler != null)
+                    handler(this, new System.ComponentModel.PropertyChangedEventArgs("Save"));
+            }
+        }
+    }
+}
