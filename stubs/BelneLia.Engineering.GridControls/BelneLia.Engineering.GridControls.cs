@@ -122,3 +122,18 @@ namespace BelneLia.Engineering.GridControls.EventArgs
         public DataColumn Column { get; set; }
     }
 }
+
+namespace BelneLia.Engineering.GridControls
+{
+    public partial class GridControl : Control
+    {
+        public object DataSource { get; set; }
+    }
+}
+
+namespace BelneLia.Engineering.GridControls
+{
+    public partial class GridControl : Control
+    {
+    }
+}

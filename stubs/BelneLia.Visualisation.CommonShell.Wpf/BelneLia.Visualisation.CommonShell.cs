@@ -50,8 +50,51 @@ namespace BelneLia.Visualisation.CommonShell
         Window CreateMainWindow();
     }
 
+    /// <summary>The screens' layout saved for a navigation group.</summary>
+    public partial class ShellWorkspace
+    {
+        public string NavigationGroupToSelect { get; set; }
+    }
+
+    /// <summary>The shell's saved settings: the current workspace and one per navigation group.</summary>
     public partial class CommonShellSettings
     {
+        private List<ShellWorkspace> _navigatorGroupWorkspaces = new List<ShellWorkspace>();
+
+        public ShellWorkspace CurrentWorkspace { get; set; }
+
+        public List<ShellWorkspace> NavigatorGroupWorkspaces
+        {
+            get { return _navigatorGroupWorkspaces; }
+            set { _navigatorGroupWorkspaces = value; }
+        }
+    }
+
+    /// <summary>One navigation group of the shell's navigator bar.</summary>
+    public partial class NavigatorView : UserControl
+    {
+        public ShellWorkspace DefaultWorkspace { get; set; }
+    }
+
+    /// <summary>The shell's navigator bar with its navigation groups.</summary>
+    public partial class NavigatorBar : Control
+    {
+        private readonly System.Collections.ObjectModel.ObservableCollection<NavigatorView> _navigatorViews = new System.Collections.ObjectModel.ObservableCollection<NavigatorView>();
+
+        public System.Collections.ObjectModel.ObservableCollection<NavigatorView> NavigatorViews
+        {
+            get { return _navigatorViews; }
+        }
+    }
+
+    public partial class SelectedNavigationGroupChangingEventArgs : CancelEventArgs
+    {
+        public bool IsFromScreenSynchronization { get; set; }
+    }
+
+    public partial class RestoringScreenLayoutFromWorkspaceEventArgs : CancelEventArgs
+    {
+        public ShellWorkspace Workspace { get; set; }
     }
 
     /// <summary>Creates the program's main windows (of ShellMainWindowType) and tracks the active one.</summary>
@@ -120,6 +163,7 @@ namespace BelneLia.Visualisation.CommonShell
         ScreenContentControl ActiveDocumentScreen { get; }
         IEventAggregator EventAggregator { get; }
         IEnumerable<ScreenContentControl> SelectScreens(Func<ScreenContentControl, bool> predicate);
+        ScreenContentControl ShowScreen(ShowScreenEventArgs args);
     }
 
     /// <summary>The shell's main window: its container, application and open screens.</summary>
@@ -140,8 +184,46 @@ namespace BelneLia.Visualisation.CommonShell
             };
         }
 
+        private IUnityContainer _container;
+
+        /// <summary>The window's container; once it is set the window shows the screens that ShowScreenEvent asks for.</summary>
         [Dependency]
-        public IUnityContainer Container { get; set; }
+        public IUnityContainer Container
+        {
+            get { return _container; }
+            set
+            {
+                _container = value;
+                if (value != null)
+                    EventAggregator.GetEvent<ShowScreenEvent>().Subscribe(OnShowScreenEvent);
+            }
+        }
+
+        private void OnShowScreenEvent(ShowScreenEventArgs args)
+        {
+            ShowScreen(args);
+        }
+
+        /// <summary>
+        /// Activates the open screen that satisfies the key and subject, or (when there is none, or a
+        /// new tab is asked for) creates one through the screen factory catalog; null where no
+        /// screen can be made.
+        /// </summary>
+        public ScreenContentControl ShowScreen(ShowScreenEventArgs args)
+        {
+            if (args == null)
+                throw new ArgumentNullException("args");
+            var screen = args.CreateNewTab ? null : _screens.FirstOrDefault(s => s.SatisfiesScreenRequirements(args.ScreenFactoryKey, args.ScreenSubject));
+            if (screen == null)
+            {
+                screen = Container.Resolve<IScreenFactoryCatalog>().CreateScreen(Container, args.ScreenFactoryKey, args.ScreenSubject, args.ScreenState);
+                if (screen == null)
+                    return null;
+                _screens.Add(screen);
+            }
+            ActiveDocumentScreen = screen;
+            return screen;
+        }
 
         public IShellApplication Application { get; set; }
 
@@ -201,6 +283,33 @@ namespace BelneLia.Visualisation.CommonShell
         }
 
         protected virtual void OnScreenClosed(ScreenContentControl screen)
+        {
+        }
+
+        public NavigatorBar NavigatorBar { get; protected set; }
+
+        protected virtual void OnSelectedNavigationGroupChanging(SelectedNavigationGroupChangingEventArgs args)
+        {
+        }
+
+        protected virtual void OnSelectedNavigationGroupChanged(NavigatorView oldGroup, NavigatorView newGroup)
+        {
+        }
+
+        protected virtual void OnRestoringScreenLayoutFromWorkspace(RestoringScreenLayoutFromWorkspaceEventArgs eventArgs)
+        {
+        }
+
+        public virtual bool CanSynchronizeNavigationBar()
+        {
+            return true;
+        }
+
+        protected virtual void CustomizeRibbonPostTabContent(StackPanel panel)
+        {
+        }
+
+        protected virtual void SaveQATCustomization()
         {
         }
     }
@@ -461,5 +570,192 @@ namespace BelneLia.Visualisation.CommonShell
                 throw new ArgumentNullException("factory");
             _factories[factory.Key] = factory;
         }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    public partial class ScreenState
+    {
+        public bool IsRestoreFromSavedLayout { get; set; }
+    }
+
+    /// <summary>A subject that is a plain string.</summary>
+    public partial class StringScreenSubject : ScreenSubject
+    {
+        public string subject { get; set; }
+    }
+
+    /// <summary>An event that can be published on the UI thread from any thread.</summary>
+    public partial class RoutedCompositePresentationEvent<TPayload> : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<TPayload>
+    {
+        public void DispatcherPublish(TPayload payload)
+        {
+            Application application = Application.Current;
+            if (application != null && !application.Dispatcher.CheckAccess())
+                application.Dispatcher.Invoke(new Action(() => Publish(payload)));
+            else
+                Publish(payload);
+        }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    /// <summary>Where the shell places a screen.</summary>
+    public enum ScreenLocation
+    {
+        Default,
+        BottomDockArea,
+        BottomPane,
+        Center,
+        DocumentContentHost,
+        DocumentHost,
+        Float,
+        Floating,
+        Left,
+        LeftTop,
+        MainTabControlRight,
+        NewTabBesideActiveTab,
+        Popup,
+        Top,
+        TradDoc
+    }
+
+    /// <summary>Which screen to show, for what subject, and where.</summary>
+    public partial class ShowScreenEventArgs : System.EventArgs
+    {
+        public string ScreenFactoryKey { get; set; }
+        public string PaneName { get; set; }
+        public ScreenSubject ScreenSubject { get; set; }
+        public ScreenState ScreenState { get; set; }
+        public bool CreateNewTab { get; set; }
+        public ScreenLocation InitialLocation { get; set; }
+        public System.Windows.Size InitialSize { get; set; }
+        public bool IsSuppressed { get; set; }
+    }
+
+    /// <summary>Asks the shell window to show a screen.</summary>
+    public partial class ShowScreenEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<ShowScreenEventArgs>
+    {
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    /// <summary>
+    /// The Unity bootstrapper of a CommonShell program: registers the shell services where the
+    /// program has not, and shows the shell application's main window on request.
+    /// </summary>
+    public abstract partial class CommonShellBootstrapper : UnityBootstrapper
+    {
+    }
+
+    public partial interface IShellApplication
+    {
+    }
+
+    /// <summary>The screens' layout saved for a navigation group.</summary>
+    public partial class ShellWorkspace
+    {
+    }
+
+    /// <summary>The shell's saved settings: the current workspace and one per navigation group.</summary>
+    public partial class CommonShellSettings
+    {
+    }
+
+    /// <summary>One navigation group of the shell's navigator bar.</summary>
+    public partial class NavigatorView : UserControl
+    {
+    }
+
+    /// <summary>The shell's navigator bar with its navigation groups.</summary>
+    public partial class NavigatorBar : Control
+    {
+    }
+
+    public partial class SelectedNavigationGroupChangingEventArgs : CancelEventArgs
+    {
+    }
+
+    public partial class RestoringScreenLayoutFromWorkspaceEventArgs : CancelEventArgs
+    {
+    }
+
+    /// <summary>Creates the program's main windows (of ShellMainWindowType) and tracks the active one.</summary>
+    public abstract partial class CommonShellApplication : IShellApplication
+    {
+    }
+
+    public partial interface IShellMainWindow
+    {
+    }
+
+    /// <summary>The shell's main window: its container, application and open screens.</summary>
+    public partial class CommonShellWindow : Window, IShellMainWindow
+    {
+    }
+
+    public partial class ScreenSubject
+    {
+    }
+
+    public partial class ScreenState
+    {
+    }
+
+    /// <summary>The content of one screen of the shell, with its subject, zoom, print and close hooks.</summary>
+    public partial class ScreenContentControl : UserControl
+    {
+    }
+
+    /// <summary>A screen shown in the shell's document area.</summary>
+    public partial class ScreenDocumentControl : ScreenContentControl
+    {
+    }
+
+    public partial interface IScreenFactory
+    {
+    }
+
+    /// <summary>A screen factory that calls the given function.</summary>
+    public partial class DelegateScreenFactory : IScreenFactory
+    {
+    }
+
+    public partial interface IScreenFactoryCatalog
+    {
+    }
+
+    /// <summary>The screen factories by key; creating a screen asks the factory of its key.</summary>
+    public partial class ScreenFactoryCatalog : IScreenFactoryCatalog
+    {
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    public partial class ScreenState
+    {
+    }
+
+    /// <summary>A subject that is a plain string.</summary>
+    public partial class StringScreenSubject : ScreenSubject
+    {
+    }
+
+    /// <summary>An event that can be published on the UI thread from any thread.</summary>
+    public partial class RoutedCompositePresentationEvent<TPayload> : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<TPayload>
+    {
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    /// <summary>A module's addition to the shell's ribbon, registered by name in the container.</summary>
+    public partial interface IShellRibbonAddIn
+    {
+        void AddContentToRibbon(IShellMainWindow window, Infragistics.Windows.Ribbon.XamRibbon ribbon);
     }
 }

@@ -20,6 +20,38 @@ namespace BelneLia.WpfControls.Engineering
 namespace BelneLia.WpfControls.Engineering
 {
     public partial class AesXamComboEdit : System.Windows.Controls.ComboBox
+    /// <summary>Keeps the simulator's run state for the controls that show it.</summary>
+    public partial class SimulatorStatusHelperForControls
+    {
+        private static readonly SimulatorStatusHelperForControls _default = new SimulatorStatusHelperForControls();
+
+        public static SimulatorStatusHelperForControls Default
+        {
+            get { return _default; }
+        }
+
+        public bool IsRunning { get; private set; }
+
+        public bool IsCompleted { get; private set; }
+
+        public bool IsFailed { get; private set; }
+
+        public bool IsPaused { get; private set; }
+
+        public void UpdateStatuses(bool isRunning, bool isCompleted, bool isFailed, bool isPaused)
+        {
+            IsRunning = isRunning;
+            IsCompleted = isCompleted;
+            IsFailed = isFailed;
+            IsPaused = isPaused;
+        }
+    }
+}
+
+namespace BelneLia.WpfControls.Engineering
+{
+    /// <summary>A label of the engineering forms: shows its text.</summary>
+    public partial class AesLabel : System.Windows.Controls.TextBlock
     {
     }
 }
