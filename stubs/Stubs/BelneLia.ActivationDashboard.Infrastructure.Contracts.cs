@@ -1,5 +1,17 @@
-// Stand-in for the maker's activation dashboard contracts
-// (BelneLia.ActivationDashboard.Infrastructure.Contracts): the handlers of a document's side files.
+// Stand-in for the maker's activation dashboard contracts (BelneLia.ActivationDashboard.Infrastructure.Contracts).
+namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
+{
+    /// <summary>The economics overlay of the flowsheet: how many items it highlights and by which category.</summary>
+    public partial interface IEconomicsOverlay
+    {
+        bool Initialize();
+        int GetEENumOverlayItems();
+        string GetEEOverlayCategory();
+        void SetEENumOverlayItems(int val);
+        void SetEEOverlayCategory(string s);
+    }
+}
+
 namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 {
     /// <summary>Keeps a document's side files in step when it is saved, recovered or closed.</summary>
