@@ -120,7 +120,6 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
     public partial class ApwnDocumentControl : ScreenContentControl
     {
-        public string Header { get; set; }
 
         /// <summary>Whether the open model has a node at this path; no model is open in the stand-in.</summary>
         public static bool IsMainNodeExisting(Microsoft.Practices.Unity.IUnityContainer container, string path)
@@ -132,44 +131,11 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
     public partial class InfrastructureModule : IModule
     {
-        public void Initialize()
-        {
-        }
     }
 
     /// <summary>The program's environment: its variant, folders and logger.</summary>
     public static partial class SystemEnvironment
     {
-        private static ILoggerFacade _logger = new TextLogger();
-
-        /// <summary>Whether this is the properties-only variant of the program; the stand-in is the full program.</summary>
-        public static bool IsAspenProperties
-        {
-            get { return false; }
-        }
-
-        public static string ApplicationNameWithPathVersion
-        {
-            get { return "ValvoTec"; }
-        }
-
-        /// <summary>The shared plug-ins folder; the stand-in knows none.</summary>
-        public static string BelneLiaSharedPluginsFolder
-        {
-            get { return string.Empty; }
-        }
-
-        /// <summary>The common executables folder; the stand-in knows none.</summary>
-        public static string CommonXeq
-        {
-            get { return string.Empty; }
-        }
-
-        public static ILoggerFacade Logger
-        {
-            get { return _logger; }
-            set { _logger = value; }
-        }
     }
 }
 
@@ -231,57 +197,6 @@ namespace BelneLia.LanroVex.Infrastructure
 {
     using System.Windows;
 
-    public enum MMMessageBoxButton
-    {
-        OK = 0,
-        OKCancel = 1,
-        YesNoCancel = 3,
-        YesNo = 4,
-        RetryCancel = 5,
-        Ok = OK,
-        MMMB_OK = OK,
-        MMMB_OKCANCEL = OKCancel,
-        MMMB_YESNOCANCEL = YesNoCancel,
-        MMMB_YESNO = YesNo
-    }
-
-    public enum MMMessageBoxImage
-    {
-        None = 0,
-        Error = 16,
-        Hand = 16,
-        Question = 32,
-        Warning = 48,
-        Exclamation = 48,
-        Information = 64,
-        Asterisk = 64,
-        MMMB_None = None,
-        MMMB_IconError = Error,
-        MMMB_IconQuestion = Question,
-        MMMB_IconWarning = Warning,
-        MMMB_Information = Information
-    }
-
-    public enum MMMessageBoxResult
-    {
-        None = 0,
-        OK = 1,
-        Cancel = 2,
-        Abort = 3,
-        Retry = 4,
-        Ignore = 5,
-        Yes = 6,
-        No = 7,
-        MMMB_None = None,
-        MMMB_OK = OK,
-        MMMB_CANCEL = Cancel,
-        MMMB_ABORT = Abort,
-        MMMB_RETRY = Retry,
-        MMMB_IGNORE = Ignore,
-        MMMB_YES = Yes,
-        MMMB_NO = No
-    }
-
     /// <summary>The program's message box: shown here as the standard WPF one; help links are not shown.</summary>
     public static partial class MMMessageBox
     {
@@ -289,29 +204,10 @@ namespace BelneLia.LanroVex.Infrastructure
         {
             return Show(null, message, string.Empty, MMMessageBoxButton.OK, MMMessageBoxImage.None);
         }
-
-        public static MMMessageBoxResult Show(string message, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
-            bool flag = false, int helpType = 0, string helpFile = null, int helpId = -1)
-        {
-            return Show(null, message, caption, button, image, flag, helpType, helpFile, helpId);
-        }
-
-        public static MMMessageBoxResult Show(Window owner, string message, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
-            bool flag = false, int helpType = 0, string helpFile = null, int helpId = -1)
-        {
-            MessageBoxButton buttons = button == MMMessageBoxButton.RetryCancel ? MessageBoxButton.OKCancel : (MessageBoxButton)button;
-            MessageBoxResult result = owner != null
-                ? MessageBox.Show(owner, message, caption, buttons, (MessageBoxImage)image)
-                : MessageBox.Show(message, caption, buttons, (MessageBoxImage)image);
-            if (button == MMMessageBoxButton.RetryCancel && result == MessageBoxResult.OK)
-                return MMMessageBoxResult.Retry;
-            return (MMMessageBoxResult)result;
-        }
     }
 
     public static partial class SystemEnvironment
     {
-        public static string ApplicationName { get; set; }
     }
 }
 
@@ -320,11 +216,6 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>The program's name, version and folders.</summary>
     public static partial class SystemEnvironment
     {
-
-        public static string ApplicationNameWithVersion
-        {
-            get { return "ValvoTec"; }
-        }
     }
 }
 
@@ -388,11 +279,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
 namespace BelneLia.LanroVex.Infrastructure
 {
-    /// <summary>A screen subject that names the navigator node its screen shows.</summary>
-    public partial interface IPathNavigatorScreenSubject
-    {
-        string NavigatorPath { get; }
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
@@ -400,56 +286,16 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
     public partial class ApwnDocumentControl : ScreenContentControl
     {
-        public string Header { get; set; }
-
-        /// <summary>Whether the open model has a node at this path; no model is open in the stand-in.</summary>
-        public static bool IsMainNodeExisting(Microsoft.Practices.Unity.IUnityContainer container, string path)
-        {
-            return false;
-        }
     }
 
     /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
     public partial class InfrastructureModule : IModule
     {
-        public void Initialize()
-        {
-        }
     }
 
     /// <summary>The program's environment: its variant, folders and logger.</summary>
     public static partial class SystemEnvironment
     {
-        private static ILoggerFacade _logger = new TextLogger();
-
-        /// <summary>Whether this is the properties-only variant of the program; the stand-in is the full program.</summary>
-        public static bool IsAspenProperties
-        {
-            get { return false; }
-        }
-
-        public static string ApplicationNameWithPathVersion
-        {
-            get { return "ValvoTec"; }
-        }
-
-        /// <summary>The shared plug-ins folder; the stand-in knows none.</summary>
-        public static string BelneLiaSharedPluginsFolder
-        {
-            get { return string.Empty; }
-        }
-
-        /// <summary>The common executables folder; the stand-in knows none.</summary>
-        public static string CommonXeq
-        {
-            get { return string.Empty; }
-        }
-
-        public static ILoggerFacade Logger
-        {
-            get { return _logger; }
-            set { _logger = value; }
-        }
     }
 }
 
@@ -461,26 +307,19 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public partial interface IApwnDocument
     {
-        CxsCase Case { get; }
     }
 
     public partial interface IApwnApplication
     {
-        IApwnDocument ActiveDocument { get; }
     }
 
     /// <summary>The exchanger design application, made on first use.</summary>
     public partial interface IAplusBJACWrapper
     {
-        object BJACApp { get; }
-        Type ComType { get; }
-        bool IsInitialized { get; }
-        string CompatibleExchangerVersionString { get; }
     }
 
     public static partial class SystemEnvironment
     {
-        public static string CompatibleExchangerVersionString { get; set; }
     }
 }
 
@@ -495,15 +334,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
     public partial class GlobalUnitSetChangedEventArgs : EventArgs
     {
-        public GlobalUnitSetChangedEventArgs(string oldUnitSet, string newUnitSet)
-        {
-            OldUnitSet = oldUnitSet;
-            NewUnitSet = newUnitSet;
-        }
-
-        public string OldUnitSet { get; private set; }
-
-        public string NewUnitSet { get; private set; }
     }
 }
 
@@ -511,87 +341,13 @@ namespace BelneLia.LanroVex.Infrastructure
 {
     using System.Windows;
 
-    public enum MMMessageBoxButton
-    {
-        OK = 0,
-        OKCancel = 1,
-        YesNoCancel = 3,
-        YesNo = 4,
-        RetryCancel = 5,
-        Ok = OK,
-        MMMB_OK = OK,
-        MMMB_OKCANCEL = OKCancel,
-        MMMB_YESNOCANCEL = YesNoCancel,
-        MMMB_YESNO = YesNo
-    }
-
-    public enum MMMessageBoxImage
-    {
-        None = 0,
-        Error = 16,
-        Hand = 16,
-        Question = 32,
-        Warning = 48,
-        Exclamation = 48,
-        Information = 64,
-        Asterisk = 64,
-        MMMB_None = None,
-        MMMB_IconError = Error,
-        MMMB_IconQuestion = Question,
-        MMMB_IconWarning = Warning,
-        MMMB_Information = Information
-    }
-
-    public enum MMMessageBoxResult
-    {
-        None = 0,
-        OK = 1,
-        Cancel = 2,
-        Abort = 3,
-        Retry = 4,
-        Ignore = 5,
-        Yes = 6,
-        No = 7,
-        MMMB_None = None,
-        MMMB_OK = OK,
-        MMMB_CANCEL = Cancel,
-        MMMB_ABORT = Abort,
-        MMMB_RETRY = Retry,
-        MMMB_IGNORE = Ignore,
-        MMMB_YES = Yes,
-        MMMB_NO = No
-    }
-
     /// <summary>The program's message box: shown here as the standard WPF one; help links are not shown.</summary>
     public static partial class MMMessageBox
     {
-        public static MMMessageBoxResult Show(string message)
-        {
-            return Show(null, message, string.Empty, MMMessageBoxButton.OK, MMMessageBoxImage.None);
-        }
-
-        public static MMMessageBoxResult Show(string message, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
-            bool flag = false, int helpType = 0, string helpFile = null, int helpId = -1)
-        {
-            return Show(null, message, caption, button, image, flag, helpType, helpFile, helpId);
-        }
-
-        public static MMMessageBoxResult Show(Window owner, string message, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
-            bool flag = false, int helpType = 0, string helpFile = null, int helpId = -1)
-        {
-            MessageBoxButton buttons = button == MMMessageBoxButton.RetryCancel ? MessageBoxButton.OKCancel : (MessageBoxButton)button;
-            MessageBoxResult result = owner != null
-                ? MessageBox.Show(owner, message, caption, buttons, (MessageBoxImage)image)
-                : MessageBox.Show(message, caption, buttons, (MessageBoxImage)image);
-            if (button == MMMessageBoxButton.RetryCancel && result == MessageBoxResult.OK)
-                return MMMessageBoxResult.Retry;
-            return (MMMessageBoxResult)result;
-        }
     }
 
     public static partial class SystemEnvironment
     {
-        public static string ApplicationName { get; set; }
     }
 }
 
@@ -600,11 +356,6 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>The program's name, version and folders.</summary>
     public static partial class SystemEnvironment
     {
-
-        public static string ApplicationNameWithVersion
-        {
-            get { return "ValvoTec"; }
-        }
     }
 }
 
@@ -624,45 +375,16 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial interface IRibbonAdsAdhocPlotMgr
     {
     }
-
-    /// <summary>Marks a plot module: the name its ad hoc plot ribbon manager is found by, and the manager's type.</summary>
-    [System.AttributeUsage(System.AttributeTargets.Class)]
     public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
     {
-        public RibbonAdhocPlotMgrAttribute(string name, System.Type managerType)
-        {
-            Name = name;
-            ManagerType = managerType;
-        }
-
-        public string Name { get; private set; }
-
-        public System.Type ManagerType { get; private set; }
     }
-
-    /// <summary>Marks a plot wizard module: the name its ribbon manager is found by, and the manager's type.</summary>
-    [System.AttributeUsage(System.AttributeTargets.Class)]
     public partial class RibbonPlotWizardMgrAttribute : System.Attribute
     {
-        public RibbonPlotWizardMgrAttribute(string name, System.Type managerType)
-        {
-            Name = name;
-            ManagerType = managerType;
-        }
-
-        public string Name { get; private set; }
-
-        public System.Type ManagerType { get; private set; }
     }
 
     /// <summary>Finds the ribbon manager registered under a key.</summary>
     public partial interface IRibbonPlotResolver
     {
-        IRibbonPlotWizardMgr ResolveRibbonPlotWizardMgr(string key);
-
-        IRibbonAdhocPlotMgr ResolveRibbonAdhocPlotMgr(string key);
-
-        IRibbonAdsAdhocPlotMgr ResolveRibbonAdsAdhocPlotMgr(string key);
     }
 }
 

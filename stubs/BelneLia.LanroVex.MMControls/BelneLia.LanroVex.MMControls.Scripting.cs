@@ -7,13 +7,6 @@ namespace BelneLia.LanroVex.MMControls.Scripting
     public static partial class ScriptingSupport
     {
         private static readonly DialogArgumentList _dialogArgs = new DialogArgumentList();
-
-        public static bool Enabled { get; set; }
-
-        public static DialogArgumentList DialogArgs
-        {
-            get { return _dialogArgs; }
-        }
     }
 
     /// <summary>The named arguments a script hands a dialog.</summary>

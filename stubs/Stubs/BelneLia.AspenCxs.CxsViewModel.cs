@@ -155,27 +155,11 @@ namespace BelneLia.AspenCxs.CxsViewModel
         {
         }
 
-        public void UpdateDataCache()
-        {
-        }
-
         public void UpdateDataCache(string path)
         {
         }
-
-        public void PurgeDataCache()
-        {
-        }
     }
 
-    /// <summary>A batch of requests sent to the case at once.</summary>
-    public partial class CxsBatchRequestData : List<CxsBatchRequest>
-    {
-        public void AddRequest(string path, string attribute, string units = null, object value = null)
-        {
-            Add(new CxsBatchRequest(path, attribute, units, value));
-        }
-    }
 }
 
 namespace BelneLia.AspenCxs.CxsViewModel
@@ -268,11 +252,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
             return false;
         }
 
-        public virtual bool BatchSet(CxsBatchRequestData data)
-        {
-            return false;
-        }
-
         public virtual CxvActionResult InvokeAction(string path, string action, bool refresh, params object[] args)
         {
             return new CxvActionResult { Succeeded = false };
@@ -285,9 +264,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
     /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
     public partial class CxsViewModelModule : IModule
     {
-        public void Initialize()
-        {
-        }
     }
 }
 
