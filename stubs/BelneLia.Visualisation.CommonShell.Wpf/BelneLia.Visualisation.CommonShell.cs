@@ -286,7 +286,37 @@ namespace BelneLia.Visualisation.CommonShell
         {
         }
 
-        public NavigatorBar NavigatorBar { get; protected set; }
+        private NavigatorBar _navigatorBar = new NavigatorBar();
+
+        /// <summary>The window's navigator bar; an empty one until the window sets its own.</summary>
+        public NavigatorBar NavigatorBar
+        {
+            get { return _navigatorBar; }
+            protected set { _navigatorBar = value; }
+        }
+
+        /// <summary>The ribbon of the window's content.</summary>
+        public Infragistics.Windows.Ribbon.XamRibbon Ribbon
+        {
+            get { return FindLogicalChild<Infragistics.Windows.Ribbon.XamRibbon>(this); }
+        }
+
+        private static T FindLogicalChild<T>(DependencyObject parent) where T : DependencyObject
+        {
+            foreach (var child in LogicalTreeHelper.GetChildren(parent).OfType<DependencyObject>())
+            {
+                var found = child as T ?? FindLogicalChild<T>(child);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary>The quick access toolbar placeholder for a tool id; the base knows no tools.</summary>
+        protected virtual Infragistics.Windows.Ribbon.QatPlaceholderTool GetQATToolPlaceholderFromToolId(string toolId)
+        {
+            return null;
+        }
 
         protected virtual void OnSelectedNavigationGroupChanging(SelectedNavigationGroupChangingEventArgs args)
         {
