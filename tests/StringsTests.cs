@@ -26,6 +26,15 @@ namespace Tests
         }
 
         [Fact]
+        public void CostingStatusFromTheEngineIsTranslatedThroughTheResources()
+        {
+            // The shell's status bar shows the costing engine's English status through this map;
+            // building it reads every EconomicAnalysisResouce string once.
+            Assert.Equal(EconomicAnalysisResouce.costActivated, BelneLia.LanroVex.CostStringsFromIcarus.LocalizateCostString("Costing: Activated"));
+            Assert.Equal(string.Empty, BelneLia.LanroVex.CostStringsFromIcarus.LocalizateCostString(null));
+        }
+
+        [Fact]
         public void CatalogueIconIsAResourceOfTheShellAssembly()
         {
             // ImageResources asks for "pack://application:,,,/<assembly>;component/Images/apw.ico";
