@@ -10,12 +10,6 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial class ApwnDocumentControl : ScreenContentControl
     {
         public string Header { get; set; }
-
-        /// <summary>Whether the open model has a node at this path; no model is open in the stand-in.</summary>
-        public static bool IsMainNodeExisting(Microsoft.Practices.Unity.IUnityContainer container, string path)
-        {
-            return false;
-        }
     }
 
     /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
@@ -59,6 +53,89 @@ namespace BelneLia.LanroVex.Infrastructure
             get { return _logger; }
             set { _logger = value; }
         }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+
+    public enum MMMessageBoxButton { OK = 0, OKCancel = 1, YesNoCancel = 3, YesNo = 4 }
+
+    public enum MMMessageBoxImage { None = 0, Hand = 16, Error = 16, Stop = 16, Question = 32, Exclamation = 48, Warning = 48, Asterisk = 64, Information = 64 }
+
+    public enum MMMessageBoxResult { None = 0, OK = 1, Cancel = 2, Yes = 6, No = 7 }
+
+    /// <summary>The program's message box: shows the text with WPF's message box (the help arguments have no help viewer here).</summary>
+    public static partial class MMMessageBox
+    {
+        public static MMMessageBoxResult Show(string text, string caption)
+        {
+            return Show(null, text, caption, MMMessageBoxButton.OK, MMMessageBoxImage.None);
+        }
+
+        public static MMMessageBoxResult Show(string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
+            bool dontShowAgain = false, int helpType = 0, string helpFile = null, int helpId = -1)
+        {
+            return Show(null, text, caption, button, image, dontShowAgain, helpType, helpFile, helpId);
+        }
+
+        public static MMMessageBoxResult Show(Window owner, string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
+            bool dontShowAgain = false, int helpType = 0, string helpFile = null, int helpId = -1)
+        {
+            MessageBoxResult result = owner != null
+                ? MessageBox.Show(owner, text, caption, (MessageBoxButton)button, (MessageBoxImage)image)
+                : MessageBox.Show(text, caption, (MessageBoxButton)button, (MessageBoxImage)image);
+            return (MMMessageBoxResult)result;
+        }
+    }
+
+    public static partial class SystemEnvironment
+    {
+        public static string ApplicationName
+        {
+            get { return "ValvoTec"; }
+        }
+
+        public static string ApplicationNameWithVersion
+        {
+            get { return "ValvoTec"; }
+        }
+
+        public static string ExecutablePath
+        {
+            get { return System.AppDomain.CurrentDomain.BaseDirectory; }
+        }
+
+        /// <summary>The engine's top folder; the stand-in knows none.</summary>
+        public static string MMTOPDir
+        {
+            get { return string.Empty; }
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
+    public partial class ApwnDocumentControl : ScreenContentControl
+    {
+
+        /// <summary>Whether the open model has a node at this path; no model is open in the stand-in.</summary>
+        public static bool IsMainNodeExisting(Microsoft.Practices.Unity.IUnityContainer container, string path)
+        {
+            return false;
+        }
+    }
+
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class InfrastructureModule : IModule
+    {
+    }
+
+    /// <summary>The program's environment: its variant, folders and logger.</summary>
+    public static partial class SystemEnvironment
+    {
     }
 }
 
@@ -120,57 +197,6 @@ namespace BelneLia.LanroVex.Infrastructure
 {
     using System.Windows;
 
-    public enum MMMessageBoxButton
-    {
-        OK = 0,
-        OKCancel = 1,
-        YesNoCancel = 3,
-        YesNo = 4,
-        RetryCancel = 5,
-        Ok = OK,
-        MMMB_OK = OK,
-        MMMB_OKCANCEL = OKCancel,
-        MMMB_YESNOCANCEL = YesNoCancel,
-        MMMB_YESNO = YesNo
-    }
-
-    public enum MMMessageBoxImage
-    {
-        None = 0,
-        Error = 16,
-        Hand = 16,
-        Question = 32,
-        Warning = 48,
-        Exclamation = 48,
-        Information = 64,
-        Asterisk = 64,
-        MMMB_None = None,
-        MMMB_IconError = Error,
-        MMMB_IconQuestion = Question,
-        MMMB_IconWarning = Warning,
-        MMMB_Information = Information
-    }
-
-    public enum MMMessageBoxResult
-    {
-        None = 0,
-        OK = 1,
-        Cancel = 2,
-        Abort = 3,
-        Retry = 4,
-        Ignore = 5,
-        Yes = 6,
-        No = 7,
-        MMMB_None = None,
-        MMMB_OK = OK,
-        MMMB_CANCEL = Cancel,
-        MMMB_ABORT = Abort,
-        MMMB_RETRY = Retry,
-        MMMB_IGNORE = Ignore,
-        MMMB_YES = Yes,
-        MMMB_NO = No
-    }
-
     /// <summary>The program's message box: shown here as the standard WPF one; help links are not shown.</summary>
     public static partial class MMMessageBox
     {
@@ -178,29 +204,10 @@ namespace BelneLia.LanroVex.Infrastructure
         {
             return Show(null, message, string.Empty, MMMessageBoxButton.OK, MMMessageBoxImage.None);
         }
-
-        public static MMMessageBoxResult Show(string message, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
-            bool flag = false, int helpType = 0, string helpFile = null, int helpId = -1)
-        {
-            return Show(null, message, caption, button, image, flag, helpType, helpFile, helpId);
-        }
-
-        public static MMMessageBoxResult Show(Window owner, string message, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
-            bool flag = false, int helpType = 0, string helpFile = null, int helpId = -1)
-        {
-            MessageBoxButton buttons = button == MMMessageBoxButton.RetryCancel ? MessageBoxButton.OKCancel : (MessageBoxButton)button;
-            MessageBoxResult result = owner != null
-                ? MessageBox.Show(owner, message, caption, buttons, (MessageBoxImage)image)
-                : MessageBox.Show(message, caption, buttons, (MessageBoxImage)image);
-            if (button == MMMessageBoxButton.RetryCancel && result == MessageBoxResult.OK)
-                return MMMessageBoxResult.Retry;
-            return (MMMessageBoxResult)result;
-        }
     }
 
     public static partial class SystemEnvironment
     {
-        public static string ApplicationName { get; set; }
     }
 }
 
@@ -209,10 +216,381 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>The program's name, version and folders.</summary>
     public static partial class SystemEnvironment
     {
+    }
+}
 
-        public static string ApplicationNameWithVersion
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>The ribbon manager of a plot wizard module.</summary>
+    public partial interface IRibbonPlotWizardMgr
+    {
+    }
+
+    /// <summary>The ribbon manager of the ad hoc plot module.</summary>
+    public partial interface IRibbonAdhocPlotMgr
+    {
+    }
+
+    /// <summary>The ribbon manager of the ADS ad hoc plot module.</summary>
+    public partial interface IRibbonAdsAdhocPlotMgr
+    {
+    }
+
+    /// <summary>Marks a plot module: the name its ad hoc plot ribbon manager is found by, and the manager's type.</summary>
+    [System.AttributeUsage(System.AttributeTargets.Class)]
+    public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
+    {
+        public RibbonAdhocPlotMgrAttribute(string name, System.Type managerType)
         {
-            get { return "ValvoTec"; }
+            Name = name;
+            ManagerType = managerType;
+        }
+
+        public string Name { get; private set; }
+
+        public System.Type ManagerType { get; private set; }
+    }
+
+    /// <summary>Marks a plot wizard module: the name its ribbon manager is found by, and the manager's type.</summary>
+    [System.AttributeUsage(System.AttributeTargets.Class)]
+    public partial class RibbonPlotWizardMgrAttribute : System.Attribute
+    {
+        public RibbonPlotWizardMgrAttribute(string name, System.Type managerType)
+        {
+            Name = name;
+            ManagerType = managerType;
+        }
+
+        public string Name { get; private set; }
+
+        public System.Type ManagerType { get; private set; }
+    }
+
+    /// <summary>Finds the ribbon manager registered under a key.</summary>
+    public partial interface IRibbonPlotResolver
+    {
+        IRibbonPlotWizardMgr ResolveRibbonPlotWizardMgr(string key);
+
+        IRibbonAdhocPlotMgr ResolveRibbonAdhocPlotMgr(string key);
+
+        IRibbonAdsAdhocPlotMgr ResolveRibbonAdsAdhocPlotMgr(string key);
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
+    public partial class ApwnDocumentControl : ScreenContentControl
+    {
+    }
+
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class InfrastructureModule : IModule
+    {
+    }
+
+    /// <summary>The program's environment: its variant, folders and logger.</summary>
+    public static partial class SystemEnvironment
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+
+    public partial interface IApwnDocument
+    {
+    }
+
+    public partial interface IApwnApplication
+    {
+    }
+
+    /// <summary>The exchanger design application, made on first use.</summary>
+    public partial interface IAplusBJACWrapper
+    {
+    }
+
+    public static partial class SystemEnvironment
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+
+    /// <summary>The document's global unit set changed.</summary>
+    public partial class GlobalUnitSetChangedEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
+    {
+    }
+
+    public partial class GlobalUnitSetChangedEventArgs : EventArgs
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+
+    /// <summary>The program's message box: shown here as the standard WPF one; help links are not shown.</summary>
+    public static partial class MMMessageBox
+    {
+    }
+
+    public static partial class SystemEnvironment
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>The program's name, version and folders.</summary>
+    public static partial class SystemEnvironment
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>The ribbon manager of a plot wizard module.</summary>
+    public partial interface IRibbonPlotWizardMgr
+    {
+    }
+
+    /// <summary>The ribbon manager of the ad hoc plot module.</summary>
+    public partial interface IRibbonAdhocPlotMgr
+    {
+    }
+
+    /// <summary>The ribbon manager of the ADS ad hoc plot module.</summary>
+    public partial interface IRibbonAdsAdhocPlotMgr
+    {
+    }
+    public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
+    {
+    }
+    public partial class RibbonPlotWizardMgrAttribute : System.Attribute
+    {
+    }
+
+    /// <summary>Finds the ribbon manager registered under a key.</summary>
+    public partial interface IRibbonPlotResolver
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
+    public partial class ApwnDocumentControl : ScreenContentControl
+    {
+    }
+
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class InfrastructureModule : IModule
+    {
+    }
+
+    /// <summary>The program's environment: its variant, folders and logger.</summary>
+    public static partial class SystemEnvironment
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+
+    public partial interface IApwnDocument
+    {
+    }
+
+    public partial interface IApwnApplication
+    {
+    }
+
+    /// <summary>The exchanger design application, made on first use.</summary>
+    public partial interface IAplusBJACWrapper
+    {
+    }
+
+    public static partial class SystemEnvironment
+    {
+
+        /// <summary>Folder of the installed exchanger design program; none is installed here.</summary>
+        public static string CompatibleExchangerPath { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+
+    /// <summary>The document's global unit set changed.</summary>
+    public partial class GlobalUnitSetChangedEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
+    {
+    }
+
+    public partial class GlobalUnitSetChangedEventArgs : EventArgs
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+
+    /// <summary>The program's message box: shown here as the standard WPF one; help links are not shown.</summary>
+    public static partial class MMMessageBox
+    {
+    }
+
+    public static partial class SystemEnvironment
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>The program's name, version and folders.</summary>
+    public static partial class SystemEnvironment
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>The navigator's filters; the order is that of the filter texts the navigator lists.</summary>
+    public enum ViewsFilterOption
+    {
+        None,
+        Inputs,
+        Results,
+        NoInternallyGenerated
+    }
+
+    public static partial class NavigationGroupKeys
+    {
+        public const string SimulationGroup = "Simulation";
+        public const string PropertiesGroup = "Properties";
+    }
+
+    public partial interface IApwnApplication
+    {
+        event System.EventHandler ActiveDocumentChanged;
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>A navigator's filter changed from one option to another.</summary>
+    public partial class ViewFilterChangedEventArgs : EventArgs
+    {
+        public ViewFilterChangedEventArgs(string navigationGroupKey, ViewsFilterOption oldOption, ViewsFilterOption newOption)
+        {
+            NavigationGroupKey = navigationGroupKey;
+            OldOption = oldOption;
+            NewOption = newOption;
+        }
+
+        public string NavigationGroupKey { get; private set; }
+
+        public ViewsFilterOption OldOption { get; private set; }
+
+        public ViewsFilterOption NewOption { get; private set; }
+    }
+
+    public partial class ViewFilterChangedEvent : CompositePresentationEvent<ViewFilterChangedEventArgs>
+    {
+    }
+
+    /// <summary>A request to open a form: which form, on which data, under which header.</summary>
+    public partial class ShowFormEventArgs : EventArgs
+    {
+        public ShowFormEventArgs()
+        {
+            Parameters = new System.Collections.Generic.Dictionary<string, object>();
+        }
+
+        public ShowFormEventArgs(System.Collections.Generic.IDictionary<string, object> parameters)
+        {
+            Parameters = new System.Collections.Generic.Dictionary<string, object>(parameters ?? new System.Collections.Generic.Dictionary<string, object>());
+        }
+
+        public Type FormType { get; set; }
+
+        public string FormProgId { get; set; }
+
+        public string FormKey { get; set; }
+
+        public string Header { get; set; }
+
+        public string PathKey { get; set; }
+
+        public bool ResultsOnly { get; set; }
+
+        public bool CloseContentOnUnload { get; set; }
+
+        public System.Collections.Generic.Dictionary<string, object> Parameters { get; private set; }
+    }
+
+    public partial class ShowFormEvent : CompositePresentationEvent<ShowFormEventArgs>
+    {
+    }
+
+    public partial class DocumentClosedEventArgs : EventArgs
+    {
+    }
+
+    public partial class DocumentClosedEvent : CompositePresentationEvent<DocumentClosedEventArgs>
+    {
+    }
+
+    public partial class ColumnInternalsInvoked : CompositePresentationEvent<object>
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using BelneLia.Visualisation.CommonShell;
+    using Microsoft.Practices.Composite.Logging;
+    using Microsoft.Practices.Unity;
+
+    /// <summary>Opens and closes the column analysis screens; present only where column analysis is installed.</summary>
+    public partial interface IColumnAnalysisPresenter
+    {
+        void ShowHydraulicPlotsScreen(IUnityContainer container, string columnOptionPath, string header, ShowScreenOptions options);
+
+        void CloseHydraulicPlotsScreen(IUnityContainer container, string columnOptionPath);
+    }
+
+    /// <summary>Writes an exception to the program's log.</summary>
+    public static partial class ExceptionHelper
+    {
+        public static void Log(Exception exception, IUnityContainer container, string applicationName, string location, bool showMessage)
+        {
+            SystemEnvironment.Logger.Log(applicationName + ": " + location + ": " + exception, Category.Exception, Priority.High);
+            if (showMessage)
+            {
+                MMMessageBox.Show(exception.Message, applicationName, MMMessageBoxButton.OK, MMMessageBoxImage.Error);
+            }
         }
     }
 }

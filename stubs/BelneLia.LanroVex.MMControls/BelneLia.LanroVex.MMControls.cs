@@ -60,6 +60,67 @@ namespace BelneLia.LanroVex.MMControls
 
     public partial class NumericSpinBox : Control
     {
+        public int? Value { get; set; }
+
+        public int LowerLimit { get; set; }
+
+        public int UpperLimit { get; set; }
+    }
+
+    public partial class MMValueEdit : Control
+    {
+    }
+
+    public partial class MMScrollArea : Control
+    {
+    }
+
+    public partial class LineWeightPicker : Control
+    {
+    }
+
+    public partial class LineStylePicker : Control
+    {
+    }
+
+    public partial class ColorPicker : Control
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>Base of the screens' view models; keeps the view it serves.</summary>
+    public partial class MMViewModel : BelneLia.AspenCxs.CxsViewModel.CxvViewModel
+    {
+        public object View { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class MMControlsModule : IModule
+    {
+    }
+
+    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
+    public static partial class FormsManager
+    {
+    }
+
+    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
+    public static partial class MMInContextGuidance
+    {
+    }
+
+    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
+    public partial class MMInContextGuidanceButton
+    {
+    }
+
+    public partial class NumericSpinBox : Control
+    {
     }
 
     public partial class MMValueEdit : Control
@@ -119,6 +180,20 @@ namespace BelneLia.LanroVex.MMControls
         public virtual object ExpandDataPathAndGet(string path, string attribute)
         {
             return null;
+        }
+
+        private readonly BelneLia.AspenCxs.CxsViewModel.CxvParameterCollection _parameters = new BelneLia.AspenCxs.CxsViewModel.CxvParameterCollection();
+
+        /// <summary>The named parameters the view model works with.</summary>
+        public BelneLia.AspenCxs.CxsViewModel.CxvParameterCollection Parameters
+        {
+            get { return _parameters; }
+        }
+
+        /// <summary>Adds or removes a variable of the variable group named by the "main" parameter; no engine is loaded in the stand-in, so nothing is added.</summary>
+        public virtual bool SMVariableAccessingParse2(string cxsPath, BelneLia.LanroVex.UnmanagedWrapper.VarAcessType accessType, ref bool showMessage, ref string definedVariableId)
+        {
+            return false;
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -240,5 +315,447 @@ namespace BelneLia.LanroVex.MMControls
     /// <summary>Gives the data-base root of the active document.</summary>
     public partial interface IAdbTopProvider
     {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls.Scripting
+{
+    using System.Collections.Generic;
+
+    /// <summary>One named value that a script hands to the dialog it drives.</summary>
+    public partial class DialogArg
+    {
+        public DialogArg(string name, object value)
+        {
+            Name = name;
+            Value = value;
+        }
+
+        public string Name { get; private set; }
+
+        public object Value { get; set; }
+    }
+
+    /// <summary>The values a script hands to a dialog; Find gives the index of a name, or -1.</summary>
+    public partial class DialogArgList : List<DialogArg>
+    {
+        public int Find(string name)
+        {
+            return FindIndex(arg => arg.Name == name);
+        }
+    }
+
+    /// <summary>The scripting state the forms and dialogs consult while a script drives them.</summary>
+    public static partial class ScriptingSupport
+    {
+        public static bool Enabled { get; set; }
+
+        public static bool ScriptRunning { get; set; }
+
+        public static bool IsModalForm { get; set; }
+
+        public static DialogArgList DialogArgs { get; set; } = new DialogArgList();
+
+        public static object Result { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>Reads and writes the spec plot's records in the simulation's result data; no results are loaded in the stand-in.</summary>
+    public partial class SpecChemPlotDataProvider
+    {
+        public virtual void RemoveDefineVariableFromAds(string definedVariableId)
+        {
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
+{
+    using BelneLia.AspenCxs;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Unity;
+
+    public static partial class UnityContainerExtensions
+    {
+        /// <summary>The case of the active document of the registered application; null when there is none.</summary>
+        public static CxsCase GetActiveCxsCase(this IUnityContainer container)
+        {
+            if (container == null || !container.IsRegistered<IApwnApplication>())
+            {
+                return null;
+            }
+            var document = container.Resolve<IApwnApplication>().ActiveDocument;
+            return document == null ? null : document.Case;
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class MMControlsModule : IModule
+    {
+    }
+
+    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
+    public static partial class FormsManager
+    {
+    }
+
+    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
+    public static partial class MMInContextGuidance
+    {
+    }
+
+    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
+    public partial class MMInContextGuidanceButton
+    {
+    }
+
+    public partial class NumericSpinBox : Control
+    {
+    }
+
+    public partial class MMValueEdit : Control
+    {
+    }
+
+    public partial class MMScrollArea : Control
+    {
+    }
+
+    public partial class LineWeightPicker : Control
+    {
+    }
+
+    public partial class LineStylePicker : Control
+    {
+    }
+
+    public partial class ColorPicker : Control
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    public partial class NumericSpinBox : Control
+    {
+    }
+
+    public partial class MMValueEdit : Control
+    {
+    }
+
+    public partial class MMScrollArea : Control
+    {
+    }
+
+    public partial class LineWeightPicker : Control
+    {
+    }
+
+    public partial class LineStylePicker : Control
+    {
+    }
+
+    public partial class ColorPicker : Control
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
+    public partial class MMViewModel : INotifyPropertyChanged
+    {
+    }
+
+    /// <summary>Gives the data-base root of the active document.</summary>
+    public partial interface IAdbTopProvider
+    {
+    }
+
+    /// <summary>The units of the open model: display units and conversions of each quantity.</summary>
+    public partial interface IAdbUnitsProvider
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>A search field: a text box that reports each change of its text.</summary>
+    public partial class SearchBox : UserControl
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>Units of measure: names, lists and conversions by unit type.</summary>
+    public partial interface IAdbUnitsProvider
+    {
+    }
+
+    /// <summary>Supplies and takes the values of a scroll area's grid; registered under the scroll area's name.</summary>
+    public partial interface IMMScrollAreaMSDataRetriever
+    {
+    }
+
+    public partial interface IDataRetrieverServiceRowsRemover
+    {
+    }
+
+    public partial interface IDataRetrieverServiceCellValueEditor
+    {
+    }
+
+    /// <summary>A retriever that is told which scroll area it serves.</summary>
+    public partial interface IDataRetrieverServiceViewHost
+    {
+    }
+
+    /// <summary>A scroll area of a form, showing a vector property in a grid.</summary>
+    public partial class MMScrollAreaMS : Control
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class MMControlsModule : IModule
+    {
+    }
+
+    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
+    public static partial class FormsManager
+    {
+    }
+
+    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
+    public static partial class MMInContextGuidance
+    {
+    }
+
+    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
+    public partial class MMInContextGuidanceButton
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
+    public partial class MMViewModel : INotifyPropertyChanged
+    {
+    }
+
+    /// <summary>Gives the data-base root of the active document.</summary>
+    public partial interface IAdbTopProvider
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls.Scripting
+{
+    using System.Collections.Generic;
+
+    /// <summary>One named value that a script hands to the dialog it drives.</summary>
+    public partial class DialogArg
+    {
+    }
+
+    /// <summary>The values a script hands to a dialog; Find gives the index of a name, or -1.</summary>
+    public partial class DialogArgList : List<DialogArg>
+    {
+    }
+
+    /// <summary>The scripting state the forms and dialogs consult while a script drives them.</summary>
+    public static partial class ScriptingSupport
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class MMControlsModule : IModule
+    {
+    }
+
+    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
+    public static partial class FormsManager
+    {
+    }
+
+    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
+    public static partial class MMInContextGuidance
+    {
+    }
+
+    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
+    public partial class MMInContextGuidanceButton
+    {
+    }
+
+    public partial class NumericSpinBox : Control
+    {
+    }
+
+    public partial class MMValueEdit : Control
+    {
+    }
+
+    public partial class MMScrollArea : Control
+    {
+    }
+
+    public partial class LineWeightPicker : Control
+    {
+    }
+
+    public partial class LineStylePicker : Control
+    {
+    }
+
+    public partial class ColorPicker : Control
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    public partial class NumericSpinBox : Control
+    {
+    }
+
+    public partial class MMValueEdit : Control
+    {
+    }
+
+    public partial class MMScrollArea : Control
+    {
+    }
+
+    public partial class LineWeightPicker : Control
+    {
+    }
+
+    public partial class LineStylePicker : Control
+    {
+    }
+
+    public partial class ColorPicker : Control
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
+    public partial class MMViewModel : INotifyPropertyChanged
+    {
+    }
+
+    /// <summary>Gives the data-base root of the active document.</summary>
+    public partial interface IAdbTopProvider
+    {
+    }
+
+    /// <summary>The units of the open model: display units and conversions of each quantity.</summary>
+    public partial interface IAdbUnitsProvider
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>A search field: a text box that reports each change of its text.</summary>
+    public partial class SearchBox : UserControl
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>Units of measure: names, lists and conversions by unit type.</summary>
+    public partial interface IAdbUnitsProvider
+    {
+    }
+
+    /// <summary>Supplies and takes the values of a scroll area's grid; registered under the scroll area's name.</summary>
+    public partial interface IMMScrollAreaMSDataRetriever
+    {
+    }
+
+    public partial interface IDataRetrieverServiceRowsRemover
+    {
+    }
+
+    public partial interface IDataRetrieverServiceCellValueEditor
+    {
+    }
+
+    /// <summary>A retriever that is told which scroll area it serves.</summary>
+    public partial interface IDataRetrieverServiceViewHost
+    {
+    }
+
+    /// <summary>A scroll area of a form, showing a vector property in a grid.</summary>
+    public partial class MMScrollAreaMS : Control
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class MMControlsModule : IModule
+    {
+    }
+
+    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
+    public static partial class FormsManager
+    {
+    }
+
+    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
+    public static partial class MMInContextGuidance
+    {
+    }
+
+    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
+    public partial class MMInContextGuidanceButton
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
+    public partial class MMViewModel : INotifyPropertyChanged
+    {
+    }
+
+    /// <summary>Gives the data-base root of the active document.</summary>
+    public partial interface IAdbTopProvider
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System;
+
+    /// <summary>The catalog of the program's form controls by prog id; the stand-in holds no forms.</summary>
+    public partial class MMFormsCatalog
+    {
+        public virtual Type LookupControlType(string progId)
+        {
+            return null;
+        }
     }
 }

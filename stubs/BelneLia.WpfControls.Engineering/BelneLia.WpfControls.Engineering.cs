@@ -9,6 +9,7 @@ namespace BelneLia.WpfControls.Engineering
 
     public partial class AesXamValueEdit : Control
     {
+        public object Value { get; set; }
     }
 
     public partial class AesSpinBox : Control
@@ -18,6 +19,10 @@ namespace BelneLia.WpfControls.Engineering
 
 namespace BelneLia.WpfControls.Engineering
 {
+    public partial class AesXamComboEdit : System.Windows.Controls.ComboBox
+    {
+    }
+
     /// <summary>Keeps the simulator's run state for the controls that show it.</summary>
     public partial class SimulatorStatusHelperForControls
     {
@@ -43,5 +48,13 @@ namespace BelneLia.WpfControls.Engineering
             IsFailed = isFailed;
             IsPaused = isPaused;
         }
+    }
+}
+
+namespace BelneLia.WpfControls.Engineering
+{
+    /// <summary>A label of the engineering forms: shows its text.</summary>
+    public partial class AesLabel : System.Windows.Controls.TextBlock
+    {
     }
 }

@@ -3,15 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-// Stand-in for the maker's model-access library (BelneLia.AspenCxs): the case object through which
-// the program reads and writes the simulation model. No model is loaded here, so reads give
-// nothing and writes are dropped.
-// Stand-in for the maker's case data access library (BelneLia.AspenCxs): the case, the shared
-// data provider, batch requests and value conversions the program uses. No simulation engine is
-// behind it: reads give no value and writes are not kept.
-using System;
-using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using BelneLia.AspenCxs.CxsViewModel;
 using Microsoft.Practices.Unity;
@@ -108,6 +99,47 @@ namespace BelneLia.AspenCxs
                 return null;
             }
         }
+
+        public static double? ValueToDouble(object value)
+        {
+            if (value == null)
+                return null;
+            if (value is string s)
+                return double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : (double?)null;
+            try
+            {
+                return Convert.ToDouble(value, CultureInfo.InvariantCulture);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        public static bool? ValueToBoolean(object value)
+        {
+            if (value is bool b)
+                return b;
+            int? i = ValueToInt32(value);
+            return i.HasValue ? i.Value != 0 : (bool?)null;
+        }
+
+        public static string[] ValueToStringArray(object value)
+        {
+            if (value == null)
+                return null;
+            if (value is string s)
+                return new[] { s };
+            if (value is System.Collections.IEnumerable items)
+                return items.Cast<object>().Select(ValueToString).ToArray();
+            return new[] { ValueToString(value) };
+        }
+
+        public static List<string> ValueToStringCollection(object value)
+        {
+            var array = ValueToStringArray(value);
+            return array == null ? null : array.ToList();
+        }
     }
 }
 
@@ -115,7 +147,7 @@ namespace BelneLia.AspenCxs
 {
     public partial class CxsCase
     {
-        public virtual object BatchGet(string path, string attribute)
+        public virtual object BatchGet(string path, string attribute, string units = null)
         {
             return null;
         }
@@ -141,5 +173,202 @@ namespace BelneLia.AspenCxs
         public static void DoInitialization(IUnityContainer container)
         {
         }
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
+    public static partial class CxsPath
+    {
+        public static string LeafId(string path)
+        {
+            if (path == null)
+                return null;
+            int dot = path.LastIndexOf('.');
+            return dot < 0 ? path : path.Substring(dot + 1);
+        }
+
+        public static string ParentPath(string path)
+        {
+            if (path == null)
+                return null;
+            int dot = path.LastIndexOf('.');
+            return dot < 0 ? string.Empty : path.Substring(0, dot);
+        }
+
+        public static string CombinePaths(string path, string relativePath)
+        {
+            if (string.IsNullOrEmpty(path))
+                return relativePath;
+            if (string.IsNullOrEmpty(relativePath))
+                return path;
+            return path + "." + relativePath;
+        }
+
+        public static string CombinePathAndId(string path, string id)
+        {
+            return CombinePaths(path, id);
+        }
+    }
+
+    public partial class CxsException : Exception
+    {
+        public CxsException()
+        {
+        }
+
+        public CxsException(string message)
+            : base(message)
+        {
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
+    public partial interface ICxsDataWatch
+    {
+        event EventHandler ValuesChanged;
+
+        object[] Values { get; }
+
+        void AddWatch(string path, string attribute);
+
+        void Unload();
+    }
+
+    public partial class CxsDataProvider
+    {
+        public virtual ICxsDataWatch CreateWatch()
+        {
+            return new CxsDataWatch(this);
+        }
+
+        /// <summary>Reads the case again; without an engine there is nothing to read.</summary>
+        public virtual void UpdateDataCache()
+        {
+        }
+
+        public virtual void PurgeDataCache()
+        {
+        }
+    }
+
+    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
+    internal partial class CxsDataWatch : ICxsDataWatch
+    {
+        private readonly CxsDataProvider _provider;
+        private readonly List<KeyValuePair<string, string>> _watches = new List<KeyValuePair<string, string>>();
+
+        public CxsDataWatch(CxsDataProvider provider)
+        {
+            _provider = provider;
+        }
+
+        public event EventHandler ValuesChanged;
+
+        public object[] Values
+        {
+            get { return _watches.Select(w => _provider.BatchGet(w.Key, w.Value)).ToArray(); }
+        }
+
+        public void AddWatch(string path, string attribute)
+        {
+            _watches.Add(new KeyValuePair<string, string>(path, attribute));
+        }
+
+        public void Unload()
+        {
+            _watches.Clear();
+            ValuesChanged = null;
+        }
+    }
+
+    /// <summary>The case's view model; data paths it is given are already complete.</summary>
+    public partial class CxvViewModel
+    {
+        public virtual string ExpandDataPath(string path)
+        {
+            return path;
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>One read or write of a case variable.</summary>
+    public partial class CxsBatchRequest
+    {
+    }
+
+    /// <summary>A list of requests sent to the case in one batch.</summary>
+    public partial class CxsBatchRequestData
+    {
+    }
+
+    /// <summary>Gives the data provider of the active case.</summary>
+    public static partial class CxsCaseHelper
+    {
+    }
+
+    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
+    public static partial class CxsConverter
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    public partial class CxsCase
+    {
+    }
+
+    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
+    public static partial class AVCAEntryPoint
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
+    public partial class CxsCase
+    {
+        private readonly System.Collections.Generic.Dictionary<string, object> _values = new System.Collections.Generic.Dictionary<string, object>();
+
+        /// <summary>The value last set at the path and attribute; null when none was set.</summary>
+        public object BatchGet(string path, string attribute)
+        {
+            object value;
+            return _values.TryGetValue(path + "|" + attribute, out value) ? value : null;
+        }
+    }
+
+    /// <summary>One request of a batch sent to the case: a path, an attribute and a value.</summary>
+    public partial class CxsBatchRequest
+    {
+
+        public string Attribute { get; private set; }
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+
+    /// <summary>Converts the values the case hands out; null stays null (an empty list for the list forms).</summary>
+    public static partial class CxsConverter
+    {
+    }
+
+    /// <summary>A failure reported by the case.</summary>
+    public partial class CxsException : Exception
+    {
     }
 }

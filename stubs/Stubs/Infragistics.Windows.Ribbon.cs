@@ -9,6 +9,7 @@ using System.Windows.Markup;
 using System.Windows.Media;
 
 [assembly: XmlnsDefinition("http://infragistics.com/Ribbon", "Infragistics.Windows.Ribbon")]
+[assembly: XmlnsDefinition("http://schemas.infragistics.com/xaml", "Infragistics.Windows.Ribbon")]
 
 namespace Infragistics.Windows.Ribbon
 {
@@ -28,6 +29,14 @@ namespace Infragistics.Windows.Ribbon
         private readonly ObservableCollection<RibbonGroup> _ribbonGroups = new ObservableCollection<RibbonGroup>();
 
         public ObservableCollection<RibbonGroup> RibbonGroups { get { return _ribbonGroups; } }
+
+        public ObservableCollection<RibbonGroup> Groups { get { return _ribbonGroups; } }
+
+        public string Key { get; set; }
+
+        public string Caption { get; set; }
+
+        public string ContextualTabGroupKey { get; set; }
     }
 
     [ContentProperty("Tabs")]
@@ -39,12 +48,38 @@ namespace Infragistics.Windows.Ribbon
 
         public object Caption { get; set; }
 
+        public object Header { get; set; }
+
         public ObservableCollection<RibbonTabItem> Tabs { get { return _tabs; } }
+    }
+
+    public enum RibbonGroupResizingMode
+    {
+        DropDown,
+        CollapseGroup
+    }
+
+    public enum CollapseButtonBehavior
+    {
+        Never,
+        WhenGroupResizable
+    }
+
+    /// <summary>How a tool bound to a toolbar key shows itself.</summary>
+    public enum ToolbarKeyDisplayMode
+    {
+        IconAndText,
+        IconOnly,
+        TextOnly
     }
 
     public partial class RibbonGroup : ItemsControl
     {
         public string Caption { get; set; }
+
+        public RibbonGroupResizingMode ResizingMode { get; set; }
+
+        public ItemCollection Tools { get { return Items; } }
 
         public string Id { get; set; }
     }
@@ -56,6 +91,7 @@ namespace Infragistics.Windows.Ribbon
 
     public partial class ToolHorizontalWrapPanel : WrapPanel
     {
+        public CollapseButtonBehavior CollapseButtonBehavior { get; set; }
     }
 
     public partial class ButtonGroup : ItemsControl
@@ -64,6 +100,9 @@ namespace Infragistics.Windows.Ribbon
 
     public partial class ButtonTool : Button
     {
+        public string ToolbarKeyMap { get; set; }
+        public ToolbarKeyDisplayMode ToolbarKeyDisplayMode { get; set; }
+        public Style CollapsedDropDownStyle { get; set; }
         public string Caption { get; set; }
         public string Id { get; set; }
         public ImageSource SmallImage { get; set; }
@@ -74,6 +113,29 @@ namespace Infragistics.Windows.Ribbon
     {
         public string Caption { get; set; }
         public string Id { get; set; }
+    }
+
+    public partial class CheckboxTool : CheckBox
+    {
+        public string ToolbarKeyMap { get; set; }
+        public ToolbarKeyDisplayMode ToolbarKeyDisplayMode { get; set; }
+    }
+
+    /// <summary>A tool that drops down a gallery of items drawn by PopupItemTemplate.</summary>
+    public partial class PopupGalleryTool : Control
+    {
+        public static readonly DependencyProperty PopupGalleryContentStyleProperty =
+            DependencyProperty.Register("PopupGalleryContentStyle", typeof(Style), typeof(PopupGalleryTool));
+
+        public Style PopupGalleryContentStyle
+        {
+            get { return (Style)GetValue(PopupGalleryContentStyleProperty); }
+            set { SetValue(PopupGalleryContentStyleProperty, value); }
+        }
+
+        public string ToolbarKeyMap { get; set; }
+        public ToolbarKeyDisplayMode ToolbarKeyDisplayMode { get; set; }
+        public DataTemplate PopupItemTemplate { get; set; }
     }
 
     public partial class ToggleButtonTool : ToggleButton
@@ -249,5 +311,116 @@ namespace Infragistics.Windows.Ribbon
     /// <summary>A quick-access toolbar entry that stands for a ribbon tool.</summary>
     public partial class QatPlaceholderTool : Control
     {
+    }
+}
+
+namespace Infragistics.Windows.Ribbon
+{
+    using Infragistics.Windows.Ribbon.Events;
+
+    public enum ApplicationMenuMode
+    {
+        Office2007,
+        Office2010
+    }
+
+    public enum MenuToolButtonType
+    {
+        DropDown,
+        Segmented,
+        SegmentedState
+    }
+
+    public partial class XamRibbon
+    {
+        private RibbonTabItem _selectedTab;
+
+        public ApplicationMenu2010 ApplicationMenu2010 { get; set; }
+
+        public ApplicationMenu ApplicationMenu { get; set; }
+
+        public QuickAccessToolbar QuickAccessToolbar { get; set; }
+
+        public ApplicationMenuMode ApplicationMenuMode { get; set; }
+
+        /// <summary>The selected tab; setting another one selects it and raises RibbonTabItemSelected.</summary>
+        public RibbonTabItem SelectedTab
+        {
+            get { return _selectedTab; }
+            set
+            {
+                if (_selectedTab == value)
+                    return;
+                RibbonTabItem previous = _selectedTab;
+                _selectedTab = value;
+                if (previous != null)
+                    previous.IsSelected = false;
+                if (value != null)
+                    value.IsSelected = true;
+                EventHandler<RibbonTabItemSelectedEventArgs> handler = RibbonTabItemSelected;
+                if (handler != null)
+                    handler(this, new RibbonTabItemSelectedEventArgs(value, previous));
+            }
+        }
+
+        public event EventHandler<RibbonTabItemSelectedEventArgs> RibbonTabItemSelected;
+    }
+
+    public partial class RibbonTabItem
+    {
+        public ContextualTabGroup ContextualTabGroup { get; set; }
+    }
+
+    public partial class ButtonTool
+    {
+        public string KeyTip { get; set; }
+    }
+
+    public partial class MenuTool
+    {
+        public string KeyTip { get; set; }
+
+        public MenuToolButtonType ButtonType { get; set; }
+    }
+
+    /// <summary>The file menu of the Office 2010 style: a list of items, one of them shown.</summary>
+    public partial class ApplicationMenu2010 : ItemsControl
+    {
+        public bool IsOpen { get; set; }
+
+        public object SelectedTabItem { get; set; }
+    }
+
+    public partial class ApplicationMenu2010Item : MenuItem
+    {
+        public string KeyTip { get; set; }
+    }
+
+    /// <summary>The file menu of the Office 2007 style, with its list of recent files.</summary>
+    public partial class ApplicationMenu : MenuTool
+    {
+        private readonly ObservableCollection<object> _recentItems = new ObservableCollection<object>();
+
+        public ObservableCollection<object> RecentItems { get { return _recentItems; } }
+    }
+
+    public partial class QuickAccessToolbar : ItemsControl
+    {
+    }
+}
+
+namespace Infragistics.Windows.Ribbon.Events
+{
+    public partial class RibbonTabItemSelectedEventArgs : RoutedEventArgs
+    {
+        public RibbonTabItemSelectedEventArgs(RibbonTabItem newSelectedRibbonTabItem, RibbonTabItem previousSelectedRibbonTabItem)
+        {
+            NewSelectedRibbonTabItem = newSelectedRibbonTabItem;
+            PreviousSelectedRibbonTabItem = previousSelectedRibbonTabItem;
+        }
+
+        public RibbonTabItem NewSelectedRibbonTabItem { get; private set; }
+
+        public RibbonTabItem PreviousSelectedRibbonTabItem { get; private set; }
     }
 }
