@@ -569,3 +569,17 @@ namespace BelneLia.Visualisation.CommonShell
         void AddContentToRibbon(IShellMainWindow window, Infragistics.Windows.Ribbon.XamRibbon ribbon);
     }
 }
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using Infragistics.Windows.Ribbon;
+
+    public partial class CommonShellWindow
+    {
+        /// <summary>The quick access toolbar placeholder of a ribbon tool; the base knows none.</summary>
+        protected virtual QatPlaceholderTool GetQATToolPlaceholderFromToolId(string toolId)
+        {
+            return null;
+        }
+    }
+}
