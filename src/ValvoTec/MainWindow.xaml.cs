@@ -7,6 +7,7 @@ using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Presentation.Commands;
 using Microsoft.Practices.Composite.Presentation.Regions;
 using Microsoft.Practices.Unity;
+using BelneLia.Visualisation.CommonShell;
 
 using BelneLia.LanroVex.Modules.ApwnApplication;
 using BelneLia.LanroVex.Infrastructure;

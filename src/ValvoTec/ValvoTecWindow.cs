@@ -397,7 +397,96 @@ namespace ValvoTec
                 new PropertyMetadata(null, OnCurrentSelectionPropertyChanged));
 
         private ApwnCurrentObject _lastSelection;
+
+        public ApwnCurrentObject CurrentSelection
+        {
+            get { return (ApwnCurrentObject)GetValue(CurrentSelectionProperty); }
+            set { SetValue(CurrentSelectionProperty, value); }
+        }
+
+        /// <summary>
+        /// Keeps the selection that was replaced.
+        /// </summary>
+        private static void OnCurrentSelectionPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var window = d as ValvoTecWindow;
+            if (window != null)
+            {
+                window._lastSelection = e.OldValue as ApwnCurrentObject;
+            }
+        }
+
+        /// <summary>
+        /// An object selected on a flowsheet becomes the window's current selection.
+        /// </summary>
+        private void OnObjectSelected(BelneLia.LanroVex.Infrastructure.Events.ObjectSelectedEventArgs args)
+        {
+            CurrentSelection = new ApwnCurrentObject()
+            {
+                ModelType = args.ModelType,
+                ObjectName = args.ObjectName,
+                ObjectType = args.ObjectType,
+                ObjectNavigatorPath = args.ObjectNavigatorPath
+            };
+        }
         #endregion CurrentSelection
+
+        /// <summary>
+        /// F1 on an element shows the help topic set on it (or on its parents) with MMHelp, in
+        /// the window that holds it.
+        /// </summary>
+        private static void OnHelpExecuted(object sender, ExecutedRoutedEventArgs args)
+        {
+            var sourceObject = args.OriginalSource as DependencyObject ?? sender as DependencyObject;
+            var activeWindow = Window.GetWindow(sourceObject) as ValvoTecWindow;
+            string helpFile = MMHelp.GetHelpFile(sourceObject);
+            int helpId = MMHelp.GetHelpId(sourceObject);
+            if (!ProcessLanroVexHelps(sourceObject, activeWindow, ref helpFile, ref helpId) && activeWindow != null)
+            {
+                activeWindow.OnShowHtmlHelp(helpFile, helpId);
+            }
+            args.Handled = true;
+        }
+
+        /// <summary>
+        /// Shows a unit set read from the case in the unit set combos of the ribbon.
+        /// </summary>
+        private static void OnUnitsValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var window = d as ValvoTecWindow;
+            if (window == null)
+            {
+                return;
+            }
+            if (window._comboUnits != null)
+            {
+                window._comboUnits.SelectedItem = e.NewValue;
+            }
+            if (window._comboUnits1 != null)
+            {
+                window._comboUnits1.SelectedItem = e.NewValue;
+            }
+        }
+
+        /// <summary>
+        /// A new active mode of the document lays out the screens for that mode.
+        /// </summary>
+        private static void DocumentActiveModeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var window = d as ValvoTecWindow;
+            if (window != null)
+            {
+                window.SetupForActiveMode();
+            }
+        }
+
+        /// <summary>
+        /// The review parameters menu item retrieves the parameters, as the ribbon command does.
+        /// </summary>
+        private void OnReviewParameterMenuItem(ReviewParameterMenuItemEventArgs args)
+        {
+            ExecuteRetrieveParametersCommand(args);
+        }
 
         public static readonly RoutedUICommand ModelLibraiesCommand = new RoutedUICommand(Localization.ModelLibraiesCommand, Localization.ModelLibraiesCommand, typeof(ValvoTecWindow));
         public static readonly RoutedUICommand ManageACMLibrariesCommand = new RoutedUICommand(Localization.ManageACMLibrariesCommand, Localization.ManageACMLibrariesCommand, typeof(ValvoTecWindow));
@@ -587,10 +676,10 @@ namespace ValvoTec
 
         /// <summary>
         /// Starts true, meaning no multicase project is being created;
-        /// OnNotCreatingMulticaseProjectChanged runs on each change.
+        /// OnCreatingMulticaseChanged runs on each change.
         /// </summary>
         public static readonly DependencyProperty NotCreatingMulticaseProjectProperty =
-            DependencyProperty.Register("NotCreatingMulticaseProject", typeof(bool), typeof(ValvoTecWindow), new UIPropertyMetadata(true, OnNotCreatingMulticaseProjectChanged));
+            DependencyProperty.Register("NotCreatingMulticaseProject", typeof(bool), typeof(ValvoTecWindow), new UIPropertyMetadata(true, OnCreatingMulticaseChanged));
 
         public static readonly DependencyProperty MultiCaseImageProperty =
             DependencyProperty.Register("MultiCaseImage", typeof(System.Drawing.Bitmap), typeof(ValvoTecWindow), new UIPropertyMetadata(null, null));
