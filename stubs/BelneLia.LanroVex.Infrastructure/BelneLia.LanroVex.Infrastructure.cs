@@ -197,3 +197,54 @@ namespace BelneLia.LanroVex.Infrastructure
         public static string ApplicationName { get; set; }
     }
 }
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>Constants shared with the native model manager.</summary>
+    public static partial class MMNativeConstants
+    {
+        [System.Flags]
+        public enum MM_FONTSTYLEMASK
+        {
+            MMBOLD = 1,
+            MMITALIC = 2,
+            MMUNDERSCORE = 4
+        }
+
+        /// <summary>How a plot variable is drawn: line only, or markers with the line off.</summary>
+        public enum MM_PLOTTYPE
+        {
+            MMPLOTLINE = 0,
+            MMPLOTLINEONOFFY = 1
+        }
+    }
+
+    /// <summary>A plot view whose data can be copied out as text.</summary>
+    public partial interface IPlotInfoExportable
+    {
+        string ExportPlotInfo();
+    }
+
+    public static partial class SystemEnvironment
+    {
+        /// <summary>Whether the key is switched on in the program's ini file; no ini file here, so false.</summary>
+        public static bool IsMmgIniKeyOpen(string key)
+        {
+            return false;
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>Settings shared by the plots.</summary>
+    public static partial class GlobalPlotSetting
+    {
+        /// <summary>How a plot variable is drawn, as the plot control numbers it.</summary>
+        public enum VariableLineDisplayEnum
+        {
+            LineOnly = 0,
+            MarkerOnly = 1
+        }
+    }
+}

@@ -1,7 +1,9 @@
-// Stand-in for the Infragistics editors (Infragistics.Windows.Editors): text and masked editors
-// as text boxes whose value is their text, and the items of an editor's combo.
+// Stand-in for the Infragistics editors (Infragistics.Windows.Editors): the value editors as text
+// boxes whose value is their text (converted to ValueType), the combo editor as a combo box, and
+// the items of an editor's combo.
 using System;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
@@ -10,9 +12,15 @@ using System.Windows.Markup;
 
 namespace Infragistics.Windows.Editors
 {
-    /// <summary>A text editor; Value is its text, ValueChanged follows it.</summary>
-    public partial class XamTextEditor : TextBox
+    /// <summary>An editor of one value, shown as text; ValueChanged follows the text.</summary>
+    public partial class ValueEditor : TextBox
     {
+        private object _lastValue;
+
+        public Type ValueType { get; set; }
+
+        public string DisplayText { get { return Text; } }
+
         public object Value
         {
             get
@@ -21,21 +29,15 @@ namespace Infragistics.Windows.Editors
                     return Text;
                 try
                 {
-                    return Convert.ChangeType(Text, ValueType, System.Globalization.CultureInfo.CurrentCulture);
+                    return Convert.ChangeType(Text, ValueType, CultureInfo.CurrentCulture);
                 }
                 catch (FormatException)
                 {
                     return null;
                 }
             }
-            set { Text = value == null ? string.Empty : Convert.ToString(value, System.Globalization.CultureInfo.CurrentCulture); }
+            set { Text = value == null ? string.Empty : Convert.ToString(value, CultureInfo.CurrentCulture); }
         }
-
-        public Type ValueType { get; set; }
-
-        public string DisplayText { get { return Text; } }
-
-        private object _lastValue;
 
         public event RoutedPropertyChangedEventHandler<object> ValueChanged;
 
@@ -43,14 +45,81 @@ namespace Infragistics.Windows.Editors
         {
             base.OnTextChanged(e);
             RoutedPropertyChangedEventHandler<object> handler = ValueChanged;
+            object oldValue = _lastValue;
+            _lastValue = Value;
             if (handler != null)
-                handler(this, new RoutedPropertyChangedEventArgs<object>(_lastValue, _lastValue = Value));
+                handler(this, new RoutedPropertyChangedEventArgs<object>(oldValue, _lastValue));
         }
     }
 
-    public partial class XamMaskedEditor : XamTextEditor
+    public partial class TextEditorBase : ValueEditor
+    {
+    }
+
+    public partial class XamTextEditor : TextEditorBase
+    {
+    }
+
+    public partial class XamMaskedEditor : TextEditorBase
     {
         public string Mask { get; set; }
+    }
+
+    /// <summary>
+    /// A combo editor: an editor whose value is chosen from ItemsSource or the ItemsProvider's
+    /// items. Choosing an item sets the text and raises SelectedItemChanged.
+    /// </summary>
+    public partial class XamComboEditor : TextEditorBase
+    {
+        private object _selectedItem;
+
+        public ComboBoxItemsProvider ItemsProvider { get; set; }
+        public System.Collections.IEnumerable ItemsSource { get; set; }
+        public bool IsEditable { get; set; }
+        public bool IsInEditMode { get; set; }
+        public Infragistics.Windows.Controls.PopupResizeMode DropDownResizeMode { get; set; }
+
+        public event RoutedPropertyChangedEventHandler<object> SelectedItemChanged;
+        public event EventHandler<RoutedEventArgs> DropDownOpened;
+        public event EventHandler<RoutedEventArgs> DropDownClosed;
+
+        private System.Collections.Generic.List<object> ItemList
+        {
+            get
+            {
+                var list = new System.Collections.Generic.List<object>();
+                System.Collections.IEnumerable items = ItemsSource ?? (ItemsProvider == null ? null : ItemsProvider.Items);
+                if (items != null)
+                    foreach (object item in items)
+                        list.Add(item);
+                return list;
+            }
+        }
+
+        public object SelectedItem
+        {
+            get { return _selectedItem; }
+            set
+            {
+                object oldItem = _selectedItem;
+                _selectedItem = value;
+                ComboBoxDataItem dataItem = value as ComboBoxDataItem;
+                Text = dataItem != null ? dataItem.DisplayText : (value == null ? string.Empty : value.ToString());
+                RoutedPropertyChangedEventHandler<object> handler = SelectedItemChanged;
+                if (handler != null && !Equals(oldItem, value))
+                    handler(this, new RoutedPropertyChangedEventArgs<object>(oldItem, value));
+            }
+        }
+
+        public int SelectedIndex
+        {
+            get { return _selectedItem == null ? -1 : ItemList.IndexOf(_selectedItem); }
+            set
+            {
+                var items = ItemList;
+                SelectedItem = value >= 0 && value < items.Count ? items[value] : null;
+            }
+        }
     }
 
     public partial class ComboBoxDataItem

@@ -32,8 +32,6 @@ namespace Infragistics.Windows.Ribbon
 
         public ObservableCollection<RibbonGroup> Groups { get { return _ribbonGroups; } }
 
-        public string Key { get; set; }
-
         public string Caption { get; set; }
 
         public string ContextualTabGroupKey { get; set; }
@@ -162,48 +160,14 @@ namespace Infragistics.Windows.Ribbon
     {
     }
 
-    /// <summary>A combo box of the ribbon; its value is the chosen item's value.</summary>
-    public partial class ComboEditorTool : ComboBox
+    /// <summary>A combo box of the ribbon.</summary>
+    public partial class ComboEditorTool : Infragistics.Windows.Editors.XamComboEditor
     {
         public string Caption { get; set; }
         public string Id { get; set; }
-        public object Value { get; set; }
-        public Infragistics.Windows.Editors.ComboBoxItemsProvider ItemsProvider { get; set; }
-        public string DisplayText { get { return Text; } }
-        public bool IsInEditMode { get; set; }
-        public Infragistics.Windows.Controls.PopupResizeMode DropDownResizeMode { get; set; }
-
-        public event RoutedPropertyChangedEventHandler<object> SelectedItemChanged;
-        public new event EventHandler<RoutedEventArgs> DropDownOpened;
-        public new event EventHandler<RoutedEventArgs> DropDownClosed;
-
-        protected override void OnSelectionChanged(SelectionChangedEventArgs e)
-        {
-            base.OnSelectionChanged(e);
-            object oldItem = e.RemovedItems.Count > 0 ? e.RemovedItems[0] : null;
-            RoutedPropertyChangedEventHandler<object> handler = SelectedItemChanged;
-            if (handler != null)
-                handler(this, new RoutedPropertyChangedEventArgs<object>(oldItem, SelectedItem));
-        }
-
-        protected override void OnDropDownOpened(EventArgs e)
-        {
-            base.OnDropDownOpened(e);
-            EventHandler<RoutedEventArgs> handler = DropDownOpened;
-            if (handler != null)
-                handler(this, new RoutedEventArgs());
-        }
-
-        protected override void OnDropDownClosed(EventArgs e)
-        {
-            base.OnDropDownClosed(e);
-            EventHandler<RoutedEventArgs> handler = DropDownClosed;
-            if (handler != null)
-                handler(this, new RoutedEventArgs());
-        }
     }
 
-    public partial class MenuTool : MenuItem
+    public partial class MenuTool : MenuToolBase
     {
         public string Caption { get; set; }
         public string Id { get; set; }
@@ -211,6 +175,11 @@ namespace Infragistics.Windows.Ribbon
         public ImageSource LargeImage { get; set; }
         public bool ShouldDisplayGalleryPreview { get; set; }
 
+    }
+
+    /// <summary>The base of the ribbon's menu tools: raises Opening, Opened and Closed with its submenu.</summary>
+    public partial class MenuToolBase : MenuItem
+    {
         public event RoutedEventHandler Opened;
         public event RoutedEventHandler Closed;
         public event EventHandler<Infragistics.Windows.Ribbon.Events.ToolOpeningEventArgs> Opening;
@@ -234,6 +203,7 @@ namespace Infragistics.Windows.Ribbon
                 closed(this, e);
         }
     }
+
 
     public partial class ToolMenuItem : MenuItem
     {

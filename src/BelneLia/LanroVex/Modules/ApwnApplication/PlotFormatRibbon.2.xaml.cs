@@ -3,21 +3,11 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Forms;
-using BelneLia.LanroVex.Core.WorkflowManager;
-using BelneLia.LanroVex.WpfUserControls;
-using BelneLia.Aspen.WorkflowDriver.Infrastructure;
 using Infragistics.Windows.DataPresenter;
 using Infragistics.Windows.Editors;
 using Infragistics.Windows.Ribbon;
 using Infragistics.Windows.Ribbon.Events;
-using Infragistics.Windows.Editors.Events;
-using BelneLia.Aspen.RunControlLib;
-using BelneLia.Aspen.Extensions;
-using BelneLia.Aspen.PFSAUTOMATIONLib;
 using System.Runtime.InteropServices;
-using BelneLia.CommonShell.Controls;
-using BelneLia.LanroVex.Utilities;
-using BelneLia.LanroVex.Modules.ApApplication;
 
 
 

@@ -9,7 +9,6 @@ using Microsoft.Scripting.Hosting;
 using IronPython;
 using IronPython.Hosting;
 using BelneLia.LanroVex.Localization;
-using BelneLia.LanroVex.Localization.WpfPlotWizards;
 using BelneLia.LanroVex.Infrastructure;
 
 namespace BelneLia.LanroVex.Modules.ApwnApplication

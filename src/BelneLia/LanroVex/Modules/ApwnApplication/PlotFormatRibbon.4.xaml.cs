@@ -7,7 +7,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Localization;
-using BelneLia.LanroVex.Modules.ApwnApplication.ViewModel;
 using Infragistics.Windows.Editors;
 using Infragistics.Windows.Ribbon;
 using Infragistics.Windows.Ribbon.Events;
@@ -394,7 +393,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 // set the line marker picker color
                 Color color = GetLineColorFromIndex(this.miLineColor);
                 // The marker preview is redrawn in the new colour so it matches the line colour.
-                BitmapImage markerInPicker = this.ToBitmapImage(CreateBitmap(this.miLineMarker, color));
+                BitmapImage markerInPicker = ToBitmapImage(CreateBitmap(this.miLineMarker, color));
                 ImageBrush selectedBackgroundBrush = new ImageBrush();
                 selectedBackgroundBrush.ImageSource = markerInPicker;
                 this.lblLineMarkerP.Background = selectedBackgroundBrush;

@@ -1,6 +1,4 @@
 using BelneLia.LanroVex.UnmanagedWrapper;
-using BelneLia.Visualisation.CommonShell.Wpf.Infragistics.Ribbon;
-using BelneLia.Visualisation.CommonShell.Wpf.Infragistics.Wpf;
 using Infragistics.Windows.Ribbon;
 using Microsoft.Practices.Composite.Presentation.Events;
 using System.Collections.ObjectModel;

@@ -6,7 +6,6 @@ using Infragistics.Windows.Ribbon;
 using System.Windows.Forms;
 using Infragistics.Windows.Controls;
 using System.Drawing.Drawing2D;
-using BelneLia.LanroVex.WpfCommonControls;
 using BelneLia.WpfControls.Engineering;
 using Localization = BelneLia.LanroVex.Localization;
 
@@ -27,12 +26,12 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         {
             iSelection = 0;
             iPlotType = 0;
-            if ( !(_plot.PlotType == AxPFSPlotLib.EplotType.plotXY) )
+            if ( !(_plot.PlotType == (short)AxPFSPlotLib.EplotType.plotXY) )
             {
                 iPlotType = _plot.PlotType;
                 // The triangular/cartesian radio buttons only mean something for non-XY plots, so
                 // they are set only here.
-                if ( _plot.PlotType == AxPFSPlotLib.EplotType.plotTernary )
+                if ( _plot.PlotType == (short)AxPFSPlotLib.EplotType.plotTernary )
                     nTernaryBtn1Triangular.IsChecked = true;
                 else
                     nTernaryBtn2Cartesian.IsChecked = true;
@@ -550,7 +549,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             iobj = Convert.ToInt16((ObjListComboU.Value).ToString());
             short isize = 0;
             short iStyle = 0;
-            string strFont = _plot.GetFont(iobj, out isize, out iStyle);
+            string strFont = _plot.GetFont(iobj, ref isize, ref iStyle);
 
             //set bold
             short bold = (short)(iStyle & (short)AxPFSPlotLib.EfontStyle.fontStyleBold);

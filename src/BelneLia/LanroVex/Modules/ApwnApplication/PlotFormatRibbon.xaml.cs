@@ -5,24 +5,14 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Shapes;
-using BelneLia.LanroVexXPlot;
-using BelneLia.AspenXPlot;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
-using Infragistics.Collections;
-using Infragistics.Controls.Menus;
 using Infragistics.Windows.Editors;
 using Infragistics.Windows.Ribbon;
-using Infragistics.Windows.OutlookBar;
-using Infragistics.Windows.Docking;
-using InfragisticsWPF;
 using BelneLia.LanroVex.Infrastructure;
-using BelneLia.LanroVex.APModuleInterfaces;
-using BelneLia.LanroVex.Plot;
 using Localization = BelneLia.LanroVex.Localization;
 using BelneLia.LanroVex.Localization;
 using BelneLia.LanroVex.UnmanagedWrapper;
-using BelneLia.MessageService;
 
 namespace BelneLia.LanroVex.Modules.ApwnApplication
 {

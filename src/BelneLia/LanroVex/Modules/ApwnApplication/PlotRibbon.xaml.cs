@@ -9,10 +9,8 @@ using Microsoft.Practices.Unity;
 using System.Windows.Forms.Integration;
 using System.Windows.Forms;
 using Infragistics.Windows.Controls;
-using BelneLia.LanroVex.ModuleInterfaces;
 using Microsoft.Win32;
 using Infragistics.Windows;
-using Infragistics.Windows.Resizing;
 
 namespace BelneLia.LanroVex.Modules.ApwnApplication
 {

@@ -2,16 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using Aspen.VisualizationManaged;
-using BelneLia.LanroVex.UIManaged;
-using BelneLia.LanroVex.WpfComponents.Shell.MessageManager;
-using BelneLia.LanroVex.WpfComponents.Shell.Ribbon;
-using BelneLia.LanroVex.WpfComponents.Shell.Tabs;
-using BelneLia.LanroVex.WpfComponents.Shell.Workbench.ViewModels;
-using BelneLia.Util.BindableCommands;
 using Infragistics.Windows.Editors;
-using TimePlotExtendedComObject;
-using APPLICATION = BelneLia.LanroVex.Infrastructure.ViewModel.APPLICATION;
 
 namespace BelneLia.LanroVex.Modules.ApwnApplication
 {

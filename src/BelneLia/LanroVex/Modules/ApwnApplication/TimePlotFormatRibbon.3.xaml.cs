@@ -553,7 +553,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             // the menu. For example, 4 axes produce 3 entries.
             if (_plot.PlotType != 0 && nAxes >= 3)
             {
-                nAxes = nAxes - 1;
+                nAxes = (short)(nAxes - 1);
             }
             var ivarVisible = (short) 0;
 

@@ -38,20 +38,6 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
     /// </summary>
     public partial class TimePlotFormatRibbon : RibbonTabItem
     {
-        public ObservableCollection<UIElement> TextColorItemsP { get; set; }
-
-        public ObservableCollection<UIElement> LineColorItems { get; set; }
-        public ObservableCollection<UIElement> LineMarkerItems { get; set; }
-        public ObservableCollection<UIElement> LineLineItems { get; set; }
-
-        public ObservableCollection<UIElement> AxisLabelColorItems { get; set; }
-        public ObservableCollection<UIElement> AxisScaleColorItems { get; set; }
-
-        /// <summary>
-        /// Static, so installed fonts are enumerated once per process and shared by every ribbon
-        /// instance. Fonts installed later are not picked up.
-        /// </summary>
-        private static System.Drawing.Text.InstalledFontCollection FontNameList = new System.Drawing.Text.InstalledFontCollection();
 
         /// <summary>
         /// Registration runs once in the static initializer. Registering the same name again on the
@@ -59,27 +45,27 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         /// </summary>
         public static readonly DependencyProperty PlotTextColorItemsProperty =
                     DependencyProperty.Register("TextColorItemsP", typeof(ObservableCollection<UIElement>),
-                    typeof(PlotFormatRibbon));
+                    typeof(TimePlotFormatRibbon));
 
         public static readonly DependencyProperty PlotLineColorItemsProperty =
                     DependencyProperty.Register("LineColorItems", typeof(ObservableCollection<UIElement>),
-                    typeof(PlotFormatRibbon));
+                    typeof(TimePlotFormatRibbon));
 
         public static readonly DependencyProperty PlotLineMarkerItemsProperty =
                     DependencyProperty.Register("LineMarkerItems", typeof(ObservableCollection<UIElement>),
-                    typeof(PlotFormatRibbon));
+                    typeof(TimePlotFormatRibbon));
 
         public static readonly DependencyProperty PlotLineLineItemsProperty =
                     DependencyProperty.Register("LineLineItems", typeof(ObservableCollection<UIElement>),
-                    typeof(PlotFormatRibbon));
+                    typeof(TimePlotFormatRibbon));
 
         public static readonly DependencyProperty PlotAxisLabelColorItemsProperty =
                     DependencyProperty.Register("AxisLabelColorItems", typeof(ObservableCollection<UIElement>),
-                    typeof(PlotFormatRibbon));
+                    typeof(TimePlotFormatRibbon));
 
         public static readonly DependencyProperty PlotAxisScaleColorItemsProperty =
                     DependencyProperty.Register("AxisScaleColorItems", typeof(ObservableCollection<UIElement>),
-                    typeof(PlotFormatRibbon));
+                    typeof(TimePlotFormatRibbon));
 
         /// <summary>
         /// A bindable double for an axis limit. It starts at 0.0 unless a value is passed in.

@@ -1,9 +1,5 @@
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Localization;
-using BelneLia.LanroVex.Modules.CommonControls;
-using BelneLia.LanroVex.OleServer.Core.Apwn;
-using BelneLia.LanroVex.WpfClient.Shared;
-using AxINPUT3Lib;
 using Infragistics.Windows.Editors;
 using Infragistics.Windows.Ribbon;
 using Microsoft.Practices.Composite.Events;

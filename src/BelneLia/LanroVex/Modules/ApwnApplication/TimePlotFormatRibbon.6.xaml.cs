@@ -7,9 +7,8 @@ using System.Collections.Generic;
 using System.Drawing.Text;
 using System.Windows;
 using System.Windows.Media;
-using BelneLia.LanroVex.Templates.TormedorDiagUtils;
 
-namespace BelneLia.LanroVex.Modules.TormedorApplication
+namespace BelneLia.LanroVex.Modules.ApwnApplication
 {
     /// <summary>
     /// Interaction logic for TimePlotFormatRibbon.xaml

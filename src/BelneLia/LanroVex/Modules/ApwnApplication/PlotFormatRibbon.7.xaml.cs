@@ -11,20 +11,8 @@ using System.Drawing.Text;
 using System.Reflection;
 using System.Diagnostics.CodeAnalysis;
 using Microsoft.Practices.Unity;
-using BelneLia.Costing.Utilities;
-using BelneLia.LanroVex.Infrastructure.Utilities;
-using BelneLia.LanroVex.Infrastructure.Localisation;
-using BelneLia.LanroVex.Localization.TormedorApplication;
-using BelneLia.LanroVex.Localization.TormedorApplication.PlotFormat;
-using BelneLia.LanroVex.Localization.WpfPlotWizards;
-using BelneLia.Visualisation.CommonShell.Wpf.Interfaces;
-using BelneLia.Visualisation.CommonShell.Wpf.Messages;
-using Microsoft.Practices.Composite.Regions;
-using BelneLia.Visualisation.Ribbon;
-using BelneLia.Visualisation.Ribbon.Tools;
-using BelneLia.Visualisation.Ribbon.Wpf;
 
-namespace BelneLia.LanroVex.Modules.TormedorApplication
+namespace BelneLia.LanroVex.Modules.ApwnApplication
 {
     /// <summary>
     /// Interaction logic for PlotFormatRibbon.xaml
@@ -121,35 +109,6 @@ namespace BelneLia.LanroVex.Modules.TormedorApplication
             iSelection = 0;
             this.bIsCreated = false;
             isVarLineTabInit = false;
-        }
-
-        /// <summary>
-        /// This is a bindable double that starts as NaN, so an edit box bound to it has no number
-        /// until a value is set. Every set raises PropertyChanged, even when the value does not
-        /// change.
-        /// </summary>
-        public class DoubleLimit : INotifyPropertyChanged
-        {
-            private double theValue = double.NaN;
-            public double Value
-            {
-                get { return theValue; }
-                set
-                {
-                    theValue = value;
-                    OnPropertyChanged("Value");
-                }
-            }
-
-            public event PropertyChangedEventHandler PropertyChanged;
-
-            private void OnPropertyChanged(string info)
-            {
-                if (PropertyChanged != null)
-                {
-                    PropertyChanged(this, new PropertyChangedEventArgs(info));
-                }
-            }
         }
 
         public DoubleLimit mDXMinLimitU = new DoubleLimit();
@@ -316,11 +275,6 @@ namespace BelneLia.LanroVex.Modules.TormedorApplication
             TextFontSizeCombo.ItemsSource = sizeList;
         }
 
-        /// <summary>
-        /// This field is initialised when the type is first used, so it is ready before any
-        /// constructor call reaches InitializeFontList.
-        /// </summary>
-        private static InstalledFontCollection FontNameList = new InstalledFontCollection();
 
         /// <summary>
         /// Link to plot.
