@@ -1,6 +1,5 @@
-// Stand-in for the maker's case data access library (BelneLia.AspenCxs): the case, the shared
-// data provider, batch requests and value conversions the program uses. No simulation engine is
-// behind it: reads give no value and writes are not kept.
+// Stand-in for the maker's case data access library (BelneLia.AspenCxs): the shared data
+// provider, batch requests and value conversions the program uses.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -117,12 +116,12 @@ namespace BelneLia.AspenCxs
             }
         }
 
-        public static bool ValueToBoolean(object value)
+        public static bool? ValueToBoolean(object value)
         {
             if (value is bool b)
                 return b;
             int? i = ValueToInt32(value);
-            return i.HasValue && i.Value != 0;
+            return i.HasValue ? i.Value != 0 : (bool?)null;
         }
 
         public static string[] ValueToStringArray(object value)
@@ -144,53 +143,11 @@ namespace BelneLia.AspenCxs
     }
 }
 
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>The outcome of an action invoked on a case node.</summary>
-    public partial class CxvActionResult
-    {
-        public bool Succeeded { get; set; }
-
-        public string Error { get; set; }
-
-        public object Value { get; set; }
-    }
-
-    /// <summary>Reads, writes and invokes actions on the case.</summary>
-    public partial class CxsDataProvider
-    {
-        public virtual object BatchGet(string path, string type = "value", string units = null)
-        {
-            return null;
-        }
-
-        public virtual object[] BatchGet(CxsBatchRequestData data)
-        {
-            return new object[data.Requests.Count];
-        }
-
-        public virtual bool BatchSet(string path, string type = "value", object value = null, string units = null)
-        {
-            return false;
-        }
-
-        public virtual bool BatchSet(CxsBatchRequestData data)
-        {
-            return false;
-        }
-
-        public virtual CxvActionResult InvokeAction(string path, string action, bool refresh, params object[] args)
-        {
-            return new CxvActionResult { Succeeded = false };
-        }
-    }
-}
-
 namespace BelneLia.AspenCxs
 {
     public partial class CxsCase
     {
-        public virtual object BatchGet(string path, string attribute)
+        public virtual object BatchGet(string path, string attribute, string units = null)
         {
             return null;
         }
@@ -216,5 +173,202 @@ namespace BelneLia.AspenCxs
         public static void DoInitialization(IUnityContainer container)
         {
         }
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
+    public static partial class CxsPath
+    {
+        public static string LeafId(string path)
+        {
+            if (path == null)
+                return null;
+            int dot = path.LastIndexOf('.');
+            return dot < 0 ? path : path.Substring(dot + 1);
+        }
+
+        public static string ParentPath(string path)
+        {
+            if (path == null)
+                return null;
+            int dot = path.LastIndexOf('.');
+            return dot < 0 ? string.Empty : path.Substring(0, dot);
+        }
+
+        public static string CombinePaths(string path, string relativePath)
+        {
+            if (string.IsNullOrEmpty(path))
+                return relativePath;
+            if (string.IsNullOrEmpty(relativePath))
+                return path;
+            return path + "." + relativePath;
+        }
+
+        public static string CombinePathAndId(string path, string id)
+        {
+            return CombinePaths(path, id);
+        }
+    }
+
+    public partial class CxsException : Exception
+    {
+        public CxsException()
+        {
+        }
+
+        public CxsException(string message)
+            : base(message)
+        {
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
+    public partial interface ICxsDataWatch
+    {
+        event EventHandler ValuesChanged;
+
+        object[] Values { get; }
+
+        void AddWatch(string path, string attribute);
+
+        void Unload();
+    }
+
+    public partial class CxsDataProvider
+    {
+        public virtual ICxsDataWatch CreateWatch()
+        {
+            return new CxsDataWatch(this);
+        }
+
+        /// <summary>Reads the case again; without an engine there is nothing to read.</summary>
+        public virtual void UpdateDataCache()
+        {
+        }
+
+        public virtual void PurgeDataCache()
+        {
+        }
+    }
+
+    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
+    internal partial class CxsDataWatch : ICxsDataWatch
+    {
+        private readonly CxsDataProvider _provider;
+        private readonly List<KeyValuePair<string, string>> _watches = new List<KeyValuePair<string, string>>();
+
+        public CxsDataWatch(CxsDataProvider provider)
+        {
+            _provider = provider;
+        }
+
+        public event EventHandler ValuesChanged;
+
+        public object[] Values
+        {
+            get { return _watches.Select(w => _provider.BatchGet(w.Key, w.Value)).ToArray(); }
+        }
+
+        public void AddWatch(string path, string attribute)
+        {
+            _watches.Add(new KeyValuePair<string, string>(path, attribute));
+        }
+
+        public void Unload()
+        {
+            _watches.Clear();
+            ValuesChanged = null;
+        }
+    }
+
+    /// <summary>The case's view model; data paths it is given are already complete.</summary>
+    public partial class CxvViewModel
+    {
+        public virtual string ExpandDataPath(string path)
+        {
+            return path;
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>One read or write of a case variable.</summary>
+    public partial class CxsBatchRequest
+    {
+    }
+
+    /// <summary>A list of requests sent to the case in one batch.</summary>
+    public partial class CxsBatchRequestData
+    {
+    }
+
+    /// <summary>Gives the data provider of the active case.</summary>
+    public static partial class CxsCaseHelper
+    {
+    }
+
+    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
+    public static partial class CxsConverter
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    public partial class CxsCase
+    {
+    }
+
+    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
+    public static partial class AVCAEntryPoint
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
+    public partial class CxsCase
+    {
+        private readonly System.Collections.Generic.Dictionary<string, object> _values = new System.Collections.Generic.Dictionary<string, object>();
+
+        /// <summary>The value last set at the path and attribute; null when none was set.</summary>
+        public object BatchGet(string path, string attribute)
+        {
+            object value;
+            return _values.TryGetValue(path + "|" + attribute, out value) ? value : null;
+        }
+    }
+
+    /// <summary>One request of a batch sent to the case: a path, an attribute and a value.</summary>
+    public partial class CxsBatchRequest
+    {
+
+        public string Attribute { get; private set; }
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+
+    /// <summary>Converts the values the case hands out; null stays null (an empty list for the list forms).</summary>
+    public static partial class CxsConverter
+    {
+    }
+
+    /// <summary>A failure reported by the case.</summary>
+    public partial class CxsException : Exception
+    {
     }
 }

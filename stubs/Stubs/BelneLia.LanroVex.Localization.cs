@@ -11,3 +11,14 @@ namespace BelneLia.LanroVex.Localization
         }
     }
 }
+
+namespace BelneLia.LanroVex.Localization
+{
+    public partial class SORRes
+    {
+        public string GetString(uint id)
+        {
+            return SorResources.ResourceManager.GetString("_" + id, SorResources.Culture);
+        }
+    }
+}
