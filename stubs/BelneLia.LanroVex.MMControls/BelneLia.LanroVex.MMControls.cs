@@ -465,3 +465,22 @@ namespace BelneLia.LanroVex.MMControls
         }
     }
 }
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System.Windows;
+    using System.Windows.Controls;
+
+    /// <summary>The maker's flat button with rounded corners.</summary>
+    public partial class MMFlatButton : Button
+    {
+        public static readonly DependencyProperty CornerRadiusProperty =
+            DependencyProperty.Register("CornerRadius", typeof(CornerRadius), typeof(MMFlatButton), new PropertyMetadata(default(CornerRadius)));
+
+        public CornerRadius CornerRadius
+        {
+            get { return (CornerRadius)GetValue(CornerRadiusProperty); }
+            set { SetValue(CornerRadiusProperty, value); }
+        }
+    }
+}
