@@ -304,3 +304,53 @@ namespace BelneLia.AspenCxs.CxsViewModel
         }
     }
 }
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>Kinds of the messages the engine sends while it works.</summary>
+    public enum CxsMessageType
+    {
+        Information,
+        Content,
+        Error,
+        Procedure,
+        SystemMessage,
+        StartDisplayCalculationBar,
+        StopDisplayCalculationBar,
+        StopDisplayCalculationBarException,
+        KillDisplayCalculationBar
+    }
+
+    /// <summary>One message of the engine: its kind, number, text and data items.</summary>
+    public partial class CxsMessage
+    {
+        public CxsMessageType MessageType { get; set; }
+
+        public int Number { get; set; }
+
+        public string Text { get; set; }
+
+        public object[] MessageData { get; set; }
+
+        public int MessageDataCount
+        {
+            get { return MessageData == null ? 0 : MessageData.Length; }
+        }
+    }
+
+    public partial class CxsMessageEventArgs : EventArgs
+    {
+        public CxsMessageEventArgs(IEnumerable<CxsMessage> messages)
+        {
+            Messages = new List<CxsMessage>(messages);
+        }
+
+        public IList<CxsMessage> Messages { get; private set; }
+    }
+
+    public partial class CxsCase
+    {
+        /// <summary>Raised with the messages the engine sends for this case; no engine runs here.</summary>
+        public event EventHandler<CxsMessageEventArgs> Message;
+    }
+}

@@ -1,10 +1,8 @@
 using System;
-using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
-using BelneLia.CommonShell.Controls.Startup;
 using Microsoft.Practices.Unity;
 
 namespace BelneLia.LanroVex.Modules.ApwnSimulation

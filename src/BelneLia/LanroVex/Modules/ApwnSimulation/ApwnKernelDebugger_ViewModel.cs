@@ -11,7 +11,6 @@ using System.Windows.Threading;
 using BelneLia.AspenCxs;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.UnmanagedWrapper;
-using BelneLia.LanroVex.View.ViewBlockResult;
 using BelneLia.LanroVex.ViewModels;
 using Microsoft.Practices.Unity;
 using System.Drawing.Text;
