@@ -481,3 +481,50 @@ namespace BelneLia.LanroVex.Infrastructure
         }
     }
 }
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows.Media;
+
+    /// <summary>The control panel's view model: the run's message log and its control sequence.</summary>
+    public partial interface IApwnSimulationViewModel
+    {
+        void Initialize(string strLoad, IApwnDocument document);
+
+        void Load(object view);
+
+        void Unload(object view);
+
+        void Clear();
+
+        string Save();
+
+        string Messages();
+
+        void WriteLine(string text);
+
+        void OnSimStopped();
+    }
+
+    /// <summary>The run, step, stop and reinitialize commands of the active document.</summary>
+    public partial interface IApwnSimulationCommands
+    {
+        IApwnDocument Document { get; set; }
+
+        void RefreshRunCommands();
+    }
+
+    /// <summary>A node of the control panel's sequence tree: its text, image, tooltip and state.</summary>
+    public abstract partial class SimualationSequenceNode
+    {
+        public virtual ImageSource Image { get; set; }
+
+        public virtual string Text { get; set; }
+
+        public virtual string Tooltip { get; set; }
+
+        public virtual bool IsSelected { get; set; }
+
+        public virtual bool IsExpanded { get; set; }
+    }
+}

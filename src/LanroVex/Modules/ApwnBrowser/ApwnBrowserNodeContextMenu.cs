@@ -1,6 +1,5 @@
 using BelneLia.AspenCxs;
 using BelneLia.AspenCxs.CxsViewModel;
-using BelneLia.LanroVex.ColumnAnalysisIntegration.Contracts;
 using BelneLia.LanroVex.Happ;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Infrastructure.Events;

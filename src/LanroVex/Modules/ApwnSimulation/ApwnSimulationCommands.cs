@@ -9,9 +9,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using LanroVex.Infrastructure;
 using LanroVex.Infrastructure.Events;
-using LanroVex.Infrastructure.UserManagement;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
-using BelneLia.ActivationDashboard.Infrastructure.Events;
 using BelneLia.AspenCxs;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Infrastructure.Events;
@@ -23,17 +21,10 @@ using BelneLia.LanroVex.Modules.SpecChemPlot;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
 using BelneLia.LanroVex.UnmanagedWrapper;
 using BelneLia.LanroVex.WpfSimdll;
-using BelneLia.CommonShell.Controls;
-using BelneLia.CommonShell.Controls.Support;
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.CommonShell.Conductivity;
-using BelneLia.Visualisation.Controls.Support.Commands;
 using ValvoTec;
 using ValvoTec.Infrastructure;
-using Belnelia.EnergyAnalysis.UserInterface;
-using BelneLia.LanroVex.ColumnAnalysisIntegration.Contracts;
 using BelneLia.AspenCxs.CxsViewModel;
-using Belnelia.EnergyAnalysis.ClassLibrary;
 using BelneLia.LanroVex.Modules.ActivationDashboard;
 
 namespace LanroVex.Modules.ApwnSimulation
