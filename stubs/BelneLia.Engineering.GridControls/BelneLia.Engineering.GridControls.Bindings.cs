@@ -2,7 +2,7 @@
 namespace BelneLia.Engineering.GridControls.Bindings
 {
     /// <summary>A grid's data source over a list of items.</summary>
-    public partial class BindingDataTable
+    public partial class BindingDataTable : DataTable
     {
         public object ItemsSource { get; set; }
     }

@@ -54,6 +54,11 @@ namespace BelneLia.Engineering.GridControls
     {
         private readonly System.Collections.Generic.List<DataRow> _rows = new System.Collections.Generic.List<DataRow>();
 
+        public DataTable()
+            : this(new System.Collections.Generic.List<DataColumn>())
+        {
+        }
+
         public DataTable(System.Collections.Generic.List<DataColumn> columns)
         {
             Columns = columns;
@@ -123,13 +128,6 @@ namespace BelneLia.Engineering.GridControls.EventArgs
     }
 }
 
-namespace BelneLia.Engineering.GridControls
-{
-    public partial class GridControl : Control
-    {
-        public object DataSource { get; set; }
-    }
-}
 
 namespace BelneLia.Engineering.GridControls
 {

@@ -60,95 +60,6 @@ namespace BelneLia.LanroVex.MMControls
 
     public partial class NumericSpinBox : Control
     {
-        public int? Value { get; set; }
-
-        public int LowerLimit { get; set; }
-
-        public int UpperLimit { get; set; }
-    }
-
-    public partial class MMValueEdit : Control
-    {
-    }
-
-    public partial class MMScrollArea : Control
-    {
-    }
-
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Base of the screens' view models; keeps the view it serves.</summary>
-    public partial class MMViewModel : BelneLia.AspenCxs.CxsViewModel.CxvViewModel
-    {
-        public object View { get; set; }
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class MMControlsModule : IModule
-    {
-        public void Initialize()
-        {
-        }
-    }
-
-    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
-    public static partial class FormsManager
-    {
-        public static string FormsFolder { get; private set; }
-        public static string FormsListFile { get; private set; }
-        public static string FormsAssemblyFileFilter { get; private set; }
-
-        public static void Initialize(string formsFolder, string formsListFile, string AssemblyFileFilter)
-        {
-            FormsFolder = formsFolder;
-            FormsListFile = formsListFile;
-            FormsAssemblyFileFilter = AssemblyFileFilter;
-        }
-    }
-
-    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
-    public static partial class MMInContextGuidance
-    {
-        public static readonly DependencyProperty HelpFileProperty =
-            DependencyProperty.RegisterAttached("HelpFile", typeof(string), typeof(MMInContextGuidance), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits));
-
-        public static readonly DependencyProperty HelpIdProperty =
-            DependencyProperty.RegisterAttached("HelpId", typeof(int), typeof(MMInContextGuidance), new FrameworkPropertyMetadata(0, FrameworkPropertyMetadataOptions.Inherits));
-
-        public static string GetHelpFile(DependencyObject element) { return (string)element.GetValue(HelpFileProperty); }
-        public static void SetHelpFile(DependencyObject element, string value) { element.SetValue(HelpFileProperty, value); }
-        public static int GetHelpId(DependencyObject element) { return (int)element.GetValue(HelpIdProperty); }
-        public static void SetHelpId(DependencyObject element, int value) { element.SetValue(HelpIdProperty, value); }
-    }
-
-    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
-    public partial class MMInContextGuidanceButton
-    {
-        public static readonly DependencyProperty UsedInTemplateProperty =
-            DependencyProperty.RegisterAttached("UsedInTemplate", typeof(bool), typeof(MMInContextGuidanceButton), new PropertyMetadata(false));
-
-        public static bool GetUsedInTemplate(DependencyObject element) { return (bool)element.GetValue(UsedInTemplateProperty); }
-        public static void SetUsedInTemplate(DependencyObject element, bool value) { element.SetValue(UsedInTemplateProperty, value); }
-    }
-
-    public partial class NumericSpinBox : Control
-    {
     }
 
     public partial class MMValueEdit : Control
@@ -204,20 +115,6 @@ namespace BelneLia.LanroVex.MMControls
     /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
     public partial class MMViewModel : INotifyPropertyChanged
     {
-        /// <summary>Reads an attribute at a data path of the model.</summary>
-        public virtual object ExpandDataPathAndGet(string path, string attribute)
-        {
-            return null;
-        }
-
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected void OnPropertyChanged(string propertyName)
-        {
-            PropertyChangedEventHandler handler = PropertyChanged;
-            if (handler != null)
-                handler(this, new PropertyChangedEventArgs(propertyName));
-        }
     }
 
     /// <summary>Gives the data-base root of the active document.</summary>
@@ -371,6 +268,210 @@ namespace BelneLia.LanroVex.MMControls.Scripting
         public static DialogArgList DialogArgs { get; set; } = new DialogArgList();
 
         public static object Result { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class MMControlsModule : IModule
+    {
+    }
+
+    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
+    public static partial class FormsManager
+    {
+
+    }
+
+    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
+    public static partial class MMInContextGuidance
+    {
+
+    }
+
+    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
+    public partial class MMInContextGuidanceButton
+    {
+
+    }
+
+    public partial class NumericSpinBox : Control
+    {
+    }
+
+    public partial class MMValueEdit : Control
+    {
+    }
+
+    public partial class MMScrollArea : Control
+    {
+    }
+
+    public partial class LineWeightPicker : Control
+    {
+    }
+
+    public partial class LineStylePicker : Control
+    {
+    }
+
+    public partial class ColorPicker : Control
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    public partial class NumericSpinBox : Control
+    {
+    }
+
+    public partial class MMValueEdit : Control
+    {
+    }
+
+    public partial class MMScrollArea : Control
+    {
+    }
+
+    public partial class LineWeightPicker : Control
+    {
+    }
+
+    public partial class LineStylePicker : Control
+    {
+    }
+
+    public partial class ColorPicker : Control
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
+    public partial class MMViewModel : INotifyPropertyChanged
+    {
+    }
+
+    /// <summary>Gives the data-base root of the active document.</summary>
+    public partial interface IAdbTopProvider
+    {
+    }
+
+    /// <summary>The units of the open model: display units and conversions of each quantity.</summary>
+    public partial interface IAdbUnitsProvider
+    {
+
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>A search field: a text box that reports each change of its text.</summary>
+    public partial class SearchBox : UserControl
+    {
+
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>Units of measure: names, lists and conversions by unit type.</summary>
+    public partial interface IAdbUnitsProvider
+    {
+    }
+
+    /// <summary>Supplies and takes the values of a scroll area's grid; registered under the scroll area's name.</summary>
+    public partial interface IMMScrollAreaMSDataRetriever
+    {
+    }
+
+    public partial interface IDataRetrieverServiceRowsRemover
+    {
+    }
+
+    public partial interface IDataRetrieverServiceCellValueEditor
+    {
+    }
+
+    /// <summary>A retriever that is told which scroll area it serves.</summary>
+    public partial interface IDataRetrieverServiceViewHost
+    {
+    }
+
+    /// <summary>A scroll area of a form, showing a vector property in a grid.</summary>
+    public partial class MMScrollAreaMS : Control
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class MMControlsModule : IModule
+    {
+    }
+
+    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
+    public static partial class FormsManager
+    {
+    }
+
+    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
+    public static partial class MMInContextGuidance
+    {
+    }
+
+    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
+    public partial class MMInContextGuidanceButton
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
+    public partial class MMViewModel : INotifyPropertyChanged
+    {
+    }
+
+    /// <summary>Gives the data-base root of the active document.</summary>
+    public partial interface IAdbTopProvider
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System;
+
+    /// <summary>The catalog of the program's form controls by prog id; the stand-in holds no forms.</summary>
+    public partial class MMFormsCatalog
+    {
+        public virtual Type LookupControlType(string progId)
+        {
+            return null;
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>The view models read and write case data through their base and keep the view they serve.</summary>
+    public partial class MMViewModel : BelneLia.AspenCxs.CxsViewModel.CxvViewModel
+    {
+        public object View { get; set; }
+    }
+
+    public partial class NumericSpinBox : Control
+    {
+        public int? Value { get; set; }
+
+        public int LowerLimit { get; set; }
+
+        public int UpperLimit { get; set; }
     }
 }
 
@@ -548,9 +649,5 @@ namespace BelneLia.LanroVex.MMControls
     /// <summary>The catalog of the program's form controls by prog id; the stand-in holds no forms.</summary>
     public partial class MMFormsCatalog
     {
-        public virtual Type LookupControlType(string progId)
-        {
-            return null;
-        }
     }
 }

@@ -20,6 +20,9 @@ namespace BelneLia.WpfControls.Engineering
 namespace BelneLia.WpfControls.Engineering
 {
     public partial class AesXamComboEdit : System.Windows.Controls.ComboBox
+    {
+    }
+
     /// <summary>Keeps the simulator's run state for the controls that show it.</summary>
     public partial class SimulatorStatusHelperForControls
     {

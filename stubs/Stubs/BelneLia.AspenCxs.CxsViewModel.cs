@@ -87,7 +87,7 @@ namespace BelneLia.AspenCxs.CxsViewModel
             _parameters[name] = value;
         }
 
-        public object ExpandDataPathAndGet(string path, string attribute)
+        public virtual object ExpandDataPathAndGet(string path, string attribute)
         {
             return ResolvedCxsProvider.BatchGet(path, attribute);
         }
@@ -131,50 +131,18 @@ namespace BelneLia.AspenCxs.CxsViewModel
         }
     }
 
-    /// <summary>The case data the forms read and write; the stand-in keeps what was set.</summary>
+    /// <summary>The case data the forms read and write: refreshes of its cache.</summary>
     public partial class CxsDataProvider
     {
-        private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
-
-        public object BatchGet(string path, string attribute)
-        {
-            object value;
-            return _values.TryGetValue(path + "|" + attribute, out value) ? value : null;
-        }
-
-        public void BatchSet(string path, string attribute, object value)
-        {
-            _values[path + "|" + attribute] = value;
-        }
-
-        public void BatchSet(CxsBatchRequestData data)
-        {
-        }
-
         public void BatchSetNoRefresh(CxsBatchRequestData data)
         {
         }
 
-        public void UpdateDataCache()
-        {
-        }
 
         public void UpdateDataCache(string path)
         {
         }
 
-        public void PurgeDataCache()
-        {
-        }
-    }
-
-    /// <summary>A batch of requests sent to the case at once.</summary>
-    public partial class CxsBatchRequestData : List<CxsBatchRequest>
-    {
-        public void AddRequest(string path, string attribute, string units = null, object value = null)
-        {
-            Add(new CxsBatchRequest(path, attribute, units, value));
-        }
     }
 }
 
@@ -275,17 +243,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
         public virtual CxvActionResult InvokeAction(string path, string action, bool refresh, params object[] args)
         {
             return new CxvActionResult { Succeeded = false };
-        }
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class CxsViewModelModule : IModule
-    {
-        public void Initialize()
-        {
         }
     }
 }
