@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using BelneLia.AspenCxs;
+using BelneLia.LanroVex.Infrastructure.Events;
+using BelneLia.LanroVex.Modules.ApwnDialogs;
+using Microsoft.Practices.Composite.Events;
+using Microsoft.Practices.Composite.Presentation.Events;
+using Microsoft.Practices.Unity;
+using Xunit;
+
+namespace Tests
+{
+    public class DialogsTests
+    {
+        /// <summary>A case that keeps what is written to it.</summary>
+        private class KeepingCase : CxsCase
+        {
+            public readonly Dictionary<string, object> Values = new Dictionary<string, object>();
+
+            public override object BatchGet(string path, string attribute, string units = null)
+            {
+                object value;
+                return Values.TryGetValue(path, out value) ? value : null;
+            }
+
+            public override void BatchSet(string path, string attribute, object value)
+            {
+                Values[path] = value;
+            }
+        }
+
+        private const string Settings = "Top.appModelV8.Settings.";
+
+        private static IUnityContainer Container(KeepingCase cxsCase)
+        {
+            cxsCase.Values[Settings + "myrssnewsalias"] = "News";
+            cxsCase.Values[Settings + "mynewsurl"] = "feed";
+            cxsCase.Values[Settings + "UserSpecRSSRefRate"] = 1;
+            cxsCase.Values[Settings + "RSSRefeshRate"] = 60;
+            IUnityContainer container = new UnityContainer();
+            container.RegisterInstance<CxsCase>(cxsCase);
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            return container;
+        }
+
+        [Fact]
+        public void StartupOptionsSaveOnlyTheEditedValueAndTellTheStartPage()
+        {
+            var cxsCase = new KeepingCase();
+            IUnityContainer container = Container(cxsCase);
+            int published = 0;
+            container.Resolve<IEventAggregator>().GetEvent<StartupDialogParametersChangedEvent>()
+                .Subscribe(e => published++, ThreadOption.PublisherThread, true);
+            var viewModel = new StartupDialogViewModel(container);
+            cxsCase.Values.Remove(Settings + "mynewsurl");
+
+            viewModel.DOWNLOADMINUTES = 15;
+            viewModel.SaveValues();
+
+            Assert.Equal(15, cxsCase.Values[Settings + "RSSRefeshRate"]);
+            Assert.False(cxsCase.Values.ContainsKey(Settings + "mynewsurl"));
+            Assert.False(viewModel.Changed);
+            Assert.Equal(1, published);
+        }
+    }
+}
