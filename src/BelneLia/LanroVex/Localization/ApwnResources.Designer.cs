@@ -1973,7 +1973,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Ratebased distillation setup.
+        ///   Looks up a localized string similar to Rate-based distillation setup.
         /// </summary>
         public static string BrowserRatebasedDistillationSetup {
             get {
@@ -4979,7 +4979,8 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Idealgasheatcapacity message.
+        ///   Looks up a localized string similar to 
+        ///    Ideal gas heat capacity.
         /// </summary>
         public static string IdealgasheatcapacityMsg {
             get {
@@ -5195,7 +5196,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Next missproperties.
+        ///   Looks up a localized string similar to Next: missing properties.
         /// </summary>
         public static string IDS_NEXT_MISSPROPERTIES {
             get {
@@ -5519,7 +5520,8 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Liquidvolume message.
+        ///   Looks up a localized string similar to 
+        ///    Liquid volume.
         /// </summary>
         public static string LiquidvolumeMsg {
             get {
@@ -5609,7 +5611,8 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Molecularstructure message.
+        ///   Looks up a localized string similar to 
+        ///    Molecular structure.
         /// </summary>
         public static string MolecularstructureMsg {
             get {
@@ -5618,7 +5621,8 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Molecularweight message.
+        ///   Looks up a localized string similar to 
+        ///    Molecular weight.
         /// </summary>
         public static string MolecularweightMsg {
             get {
@@ -5978,7 +5982,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to TD epurepropertyevaluation message 1.
+        ///   Looks up a localized string similar to These data will be sent to NIST TDE for pure property evaluation:.
         /// </summary>
         public static string NIST_TDEpurepropertyevaluationMsg1 {
             get {
@@ -5987,7 +5991,9 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to TD epurepropertyevaluation message 2.
+        ///   Looks up a localized string similar to 
+        ///
+        ///Do you want to continue?.
         /// </summary>
         public static string NIST_TDEpurepropertyevaluationMsg2 {
             get {
@@ -5996,7 +6002,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to TD epurepropertyevaluation message title.
+        ///   Looks up a localized string similar to NIST TDE pure property evaluation.
         /// </summary>
         public static string NIST_TDEpurepropertyevaluationMsgTitle {
             get {
@@ -6059,7 +6065,8 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Normalboilingpoint message.
+        ///   Looks up a localized string similar to 
+        ///    Normal boiling point.
         /// </summary>
         public static string NormalboilingpointMsg {
             get {
@@ -6077,7 +6084,9 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Notsendingfollowingdatato TDE message.
+        ///   Looks up a localized string similar to 
+        ///
+        ///These data are not sent to TDE:.
         /// </summary>
         public static string NotsendingfollowingdatatoTDEMsg {
             get {
@@ -7382,7 +7391,8 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Specificgravityat 60 deg f message.
+        ///   Looks up a localized string similar to 
+        ///    Specific gravity at 60 deg F.
         /// </summary>
         public static string Specificgravityat60degFMsg {
             get {
@@ -7391,7 +7401,8 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Standardenthalpyofformation message.
+        ///   Looks up a localized string similar to 
+        ///    Standard enthalpy of formation.
         /// </summary>
         public static string StandardenthalpyofformationMsg {
             get {
@@ -7400,7 +7411,8 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Standard gibbsenergyofformation message.
+        ///   Looks up a localized string similar to 
+        ///    Standard Gibbs energy of formation.
         /// </summary>
         public static string StandardGibbsenergyofformationMsg {
             get {
@@ -8120,7 +8132,8 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Vaporpressure message.
+        ///   Looks up a localized string similar to 
+        ///    Vapor pressure.
         /// </summary>
         public static string VaporpressureMsg {
             get {
