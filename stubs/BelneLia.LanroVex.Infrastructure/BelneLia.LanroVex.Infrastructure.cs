@@ -645,3 +645,48 @@ namespace BelneLia.LanroVex.Infrastructure
         }
     }
 }
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>Asks whether a node can be reconciled; the handler sets CanReconcile.</summary>
+    public partial class CanNodeReconcileEvent : CompositePresentationEvent<CanNodeReconcileEventArgs> { }
+
+    public partial class CanNodeReconcileEventArgs : EventArgs
+    {
+        public string Path { get; set; }
+
+        public bool CanReconcile { get; set; }
+    }
+
+    /// <summary>A node is to be reconciled.</summary>
+    public partial class DoReconcileEvent : CompositePresentationEvent<DoReconcileEventArgs> { }
+
+    public partial class DoReconcileEventArgs : EventArgs
+    {
+        public string Path { get; set; }
+    }
+
+    /// <summary>The help of a model of the model library is to be shown.</summary>
+    public partial class ShowACMModelHelpEvent : CompositePresentationEvent<ShowACMModelHelpEventArg> { }
+
+    public partial class ShowACMModelHelpEventArg : EventArgs
+    {
+        public string ModelType { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>The review parameters menu item was clicked.</summary>
+    public partial class ReviewParameterMenuItemEvent : CompositePresentationEvent<ReviewParameterMenuItemEventArgs> { }
+
+    public partial class ReviewParameterMenuItemEventArgs : EventArgs
+    {
+    }
+}

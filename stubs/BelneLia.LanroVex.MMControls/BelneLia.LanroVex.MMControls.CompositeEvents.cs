@@ -106,3 +106,137 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public FrameworkElement owner { get; set; }
     }
 }
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System.Collections.Generic;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>A block of the flowsheet is to be activated or deactivated.</summary>
+    public partial class ActivateOrDeactivateBlockNodeEvent : CompositePresentationEvent<ActivateOrDeactivateBlockNodeEventArgs> { }
+
+    public partial class ActivateOrDeactivateBlockNodeEventArgs : EventArgs
+    {
+        public string CxsPath { get; set; }
+
+        public bool IsActivate { get; set; }
+    }
+
+    /// <summary>The pause button of the batch separation flowsheet was clicked.</summary>
+    public partial class BatchSepFlowSheetPauseButtonClickedEvent : CompositePresentationEvent<BatchSepFlowSheetPauseButtonClickedEventArgs> { }
+
+    public partial class BatchSepFlowSheetPauseButtonClickedEventArgs : EventArgs
+    {
+        public bool IsPaused { get; set; }
+    }
+
+    /// <summary>Asks whether the flowsheet context menu may find an object; the handler sets CanExecute.</summary>
+    public partial class ContextMenuFindObjectCanExecuteEvent : CompositePresentationEvent<ContextMenuFindObjectCanExecuteEventArgs> { }
+
+    public partial class ContextMenuFindObjectCanExecuteEventArgs : EventArgs
+    {
+        public bool CanExecute { get; set; }
+    }
+
+    /// <summary>The exchange is to be shown for a purpose.</summary>
+    public partial class DisplayAspenExchangeEvent : CompositePresentationEvent<DisplayAspenExchangeEventArgs> { }
+
+    public partial class DisplayAspenExchangeEventArgs : EventArgs
+    {
+        public string PurposeDisplayName { get; set; }
+    }
+
+    /// <summary>A page of the exchange is to be shown.</summary>
+    public partial class DisplayAspenExchangePageEvent : CompositePresentationEvent<DisplayAspenExchangePageEventArgs> { }
+
+    public partial class DisplayAspenExchangePageEventArgs : EventArgs
+    {
+        public string url { get; set; }
+    }
+
+    /// <summary>Asks whether a data path is a batch process container; the handler sets the answer.</summary>
+    public partial class GetIsBatchContainerEvent : CompositePresentationEvent<GetIsBatchContainerEventArgs> { }
+
+    public partial class GetIsBatchContainerEventArgs : EventArgs
+    {
+        public string DataPath { get; set; }
+
+        public bool IsBatchContainer { get; set; }
+    }
+
+    /// <summary>Asks whether a data path lies inside a batch process; the handler sets the answer.</summary>
+    public partial class GetIsInBatchContainerEvent : CompositePresentationEvent<GetIsInBatchContainerEventArgs> { }
+
+    public partial class GetIsInBatchContainerEventArgs : EventArgs
+    {
+        public string DataPath { get; set; }
+
+        public bool IsInBatchContainer { get; set; }
+    }
+
+    /// <summary>The find properties dialog is to be opened at a path.</summary>
+    public partial class FindPropertiesEvent : CompositePresentationEvent<FindPropertiesEventArgs> { }
+
+    public partial class FindPropertiesEventArgs : EventArgs
+    {
+        public string Path { get; set; }
+    }
+
+    /// <summary>The variable finder is to be opened at a path.</summary>
+    public partial class FindVariablesEvent : CompositePresentationEvent<FindVariablesEventArgs> { }
+
+    public partial class FindVariablesEventArgs : EventArgs
+    {
+        public string Path { get; set; }
+
+        public bool AllowMultipleSeletion { get; set; }
+
+        public bool InputOnly { get; set; }
+    }
+
+    /// <summary>The parameters of a regression are to be updated.</summary>
+    public partial class RegressionUpdataParametersEvent : CompositePresentationEvent<RegressionUpdataParametersEventArgs> { }
+
+    public partial class RegressionUpdataParametersEventArgs : EventArgs
+    {
+        public string CurrentRegName { get; set; }
+    }
+
+    /// <summary>The named regressions are to be run.</summary>
+    public partial class RunRegressionEvent : CompositePresentationEvent<RunRegressionEventArgs> { }
+
+    public partial class RunRegressionEventArgs : EventArgs
+    {
+        public List<string> RegressionNameList { get; set; }
+    }
+
+    /// <summary>The reorder components dialog is to be opened with a component selected.</summary>
+    public partial class OpenReorderComponentsDialogEvent : CompositePresentationEvent<OpenReorderComponentsDialogEventArgs> { }
+
+    public partial class OpenReorderComponentsDialogEventArgs : EventArgs
+    {
+        public string InitialSelectedComponent { get; set; }
+    }
+
+    /// <summary>Asks the model category of a block; the handler fills ModelCategory and Succeeded.</summary>
+    public partial class GetModelCategoryByBlockNameEvent : CompositePresentationEvent<GetModelCategoryByBlockNameEventArgs> { }
+
+    public partial class GetModelCategoryByBlockNameEventArgs : EventArgs
+    {
+        public string FullBlockName { get; set; }
+
+        public int ModelCategory { get; set; }
+
+        public bool Succeeded { get; set; }
+    }
+
+    /// <summary>Stream properties analysis is enabled or not for the named object.</summary>
+    public partial class StreamPropertiesAnalysisEvent : CompositePresentationEvent<StreamPropertiesAnalysisEventArgs> { }
+
+    public partial class StreamPropertiesAnalysisEventArgs : EventArgs
+    {
+        public string ObjectName { get; set; }
+
+        public bool Enabled { get; set; }
+    }
+}
