@@ -27,7 +27,7 @@ namespace BelneLia.Engineering.GridControls
     public enum CellUIType { Simple, TextBox, CheckBox, CheckBoxCell }
 
     /// <summary>A column of a grid's data: its header, width and the type of its values.</summary>
-    public partial class DataColumn
+    public partial class DataColumn : Column
     {
         public DataColumn()
         {
@@ -38,11 +38,15 @@ namespace BelneLia.Engineering.GridControls
             Header = header;
         }
 
+        public System.Type DefaultDataType { get; set; }
+    }
+
+    /// <summary>A column as the grid shows it: header, place and width.</summary>
+    public partial class Column
+    {
         public object Header { get; set; }
 
         public double Width { get; set; }
-
-        public System.Type DefaultDataType { get; set; }
 
         public System.Windows.DataTemplate HeaderContentTemplate { get; set; }
 
@@ -59,11 +63,11 @@ namespace BelneLia.Engineering.GridControls
         {
         }
 
-        public DataTable(System.Collections.Generic.List<DataColumn> columns)
+        public DataTable(System.Collections.Generic.IEnumerable<DataColumn> columns)
         {
-            Columns = columns;
-            for (int i = 0; i < columns.Count; i++)
-                columns[i].DisplayIndex = i;
+            Columns = new System.Collections.Generic.List<DataColumn>(columns);
+            for (int i = 0; i < Columns.Count; i++)
+                Columns[i].DisplayIndex = i;
         }
 
         public System.Collections.Generic.List<DataColumn> Columns { get; private set; }
@@ -114,7 +118,7 @@ namespace BelneLia.Engineering.GridControls.EventArgs
     {
         public DataRow Row { get; set; }
 
-        public DataColumn Column { get; set; }
+        public Column Column { get; set; }
 
         public DataCell Data { get; set; }
     }

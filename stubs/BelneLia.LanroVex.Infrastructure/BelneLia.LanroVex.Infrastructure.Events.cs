@@ -131,3 +131,44 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     {
     }
 }
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>A thermodynamic data consistency test started or finished.</summary>
+    public partial class TDEConsistencyCheckEvent : CompositePresentationEvent<TDEConsistencyCheckEventArgs> { }
+
+    public partial class TDEConsistencyCheckEventArgs : EventArgs
+    {
+        public TDEConsistencyCheckEventArgs(bool runConsistencyCompleted)
+        {
+            RunConsistencyCompleted = runConsistencyCompleted;
+        }
+
+        public bool RunConsistencyCompleted { get; private set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>A help topic is to be shown.</summary>
+    public partial class ShowHtmlHelpEvent : CompositePresentationEvent<ShowHtmlHelpEventArgs> { }
+
+    public partial class ShowHtmlHelpEventArgs : EventArgs
+    {
+        public ShowHtmlHelpEventArgs(string topicPath, int topicId)
+        {
+            TopicPath = topicPath;
+            TopicId = topicId;
+        }
+
+        public string TopicPath { get; private set; }
+
+        public int TopicId { get; private set; }
+    }
+}

@@ -506,3 +506,20 @@ namespace BelneLia.LanroVex.Infrastructure
         }
     }
 }
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    public static partial class SystemEnvironment
+    {
+        /// <summary>The version as the product shows it; the stand-in's.</summary>
+        public static string ExternalVersionString
+        {
+            get { return "1.0"; }
+        }
+
+        public static string InternalVersionString
+        {
+            get { return "1.0"; }
+        }
+    }
+}

@@ -24,8 +24,36 @@ namespace BelneLia.AspenCxs.CxsViewModel
     {
     }
 
-    public partial class CxvDelegateCommand<T>
+    /// <summary>A command that runs a delegate, when its optional condition allows.</summary>
+    public partial class CxvDelegateCommand<T> : System.Windows.Input.ICommand
     {
+        private readonly System.Action<T> _execute;
+        private readonly System.Func<T, bool> _canExecute;
+
+        public CxvDelegateCommand(System.Action<T> execute, System.Func<T, bool> canExecute = null)
+        {
+            _execute = execute;
+            _canExecute = canExecute;
+        }
+
+        public event System.EventHandler CanExecuteChanged;
+
+        public bool CanExecute(object parameter)
+        {
+            return _canExecute == null || _canExecute((T)parameter);
+        }
+
+        public void Execute(object parameter)
+        {
+            _execute((T)parameter);
+        }
+
+        public void RaiseCanExecuteChanged()
+        {
+            var handler = CanExecuteChanged;
+            if (handler != null)
+                handler(this, System.EventArgs.Empty);
+        }
     }
 }
 
@@ -92,9 +120,25 @@ namespace BelneLia.AspenCxs.CxsViewModel
             return ResolvedCxsProvider.BatchGet(path, attribute);
         }
 
+        public object ExpandDataPathAndGet(string path, string attribute, string units, CxvPropertyWatch watch = null)
+        {
+            return ResolvedCxsProvider.BatchGet(path, attribute, units);
+        }
+
         public void ExpandDataPathAndSet(string path, string attribute, object value)
         {
             ResolvedCxsProvider.BatchSet(path, attribute, value);
+        }
+
+        public void ExpandDataPathAndSet(string path, string attribute, string units, object value)
+        {
+            ResolvedCxsProvider.BatchSet(path, attribute, value, units);
+        }
+
+        /// <summary>The value of a declared property: the value at its data path.</summary>
+        public object GetValue(CxvPropertyDeclaration property)
+        {
+            return ExpandDataPathAndGet(property.Property.DataPath, "value");
         }
 
         public object InvokeAction(string path, string action, params object[] args)
@@ -150,7 +194,7 @@ namespace BelneLia.AspenCxs.CxsViewModel
 {
     using System;
 
-    public enum CxvVariableTypeCode { Default, List_manual }
+    public enum CxvVariableTypeCode { Default, List_manual, NS_REAL_10 }
 
     /// <summary>How a view model property is bound to case data.</summary>
     public partial class CxvVariableProperty

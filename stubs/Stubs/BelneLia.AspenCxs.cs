@@ -63,6 +63,11 @@ namespace BelneLia.AspenCxs
             get { return _requests; }
         }
 
+        public int RequestsCount
+        {
+            get { return _requests.Count; }
+        }
+
         public void AddRequest(CxsBatchRequest request)
         {
             _requests.Add(request);
@@ -164,6 +169,12 @@ namespace BelneLia.AspenCxs
 
         public virtual void BatchSet(string path, string attribute, object value)
         {
+        }
+
+        /// <summary>The values of a batch of reads, in order; null without an engine.</summary>
+        public virtual object[] BatchGet(CxsBatchRequestData requests)
+        {
+            return null;
         }
 
         public virtual object InvokeAction(string path, string action, params object[] args)

@@ -93,7 +93,7 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     }
 
     /// <summary>The engine's parameter data calls. No engine: reads give nothing, writes do nothing.</summary>
-    public static partial class SmgeHelper
+    public partial class SmgeHelper
     {
         public static int Load_estimation_result_M { get; set; }
         public static int Load_reg_result_M { get; set; }
@@ -109,6 +109,77 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static bool CheckRowIsEmpty(string parameter, string row, string component) { return true; }
         public static void SetPureComponentValue(string parameter, string field, string row, string component, string value, bool overwrite, int paramSet) { }
         public static void SetRegressionDBValue(string regression, string parameter, string componentI, string componentJ, string[] values) { }
+
+        public IList<StreamPropertyInfo> GetAllPhysicalProperties() { return new List<StreamPropertyInfo>(); }
+        public IList<string> GetPropertyAllowedComponents(StreamPropertyInfo property) { return new List<string>(); }
+        public IList<string> GetPropertyAllowedSubstreams(StreamPropertyInfo property) { return new List<string>(); }
+        public IList<string> GetPropertyAllowedPhases(StreamPropertyInfo property) { return new List<string>(); }
+        public IList<string> GetPropertyAllowedBaseComponents(StreamPropertyInfo property) { return new List<string>(); }
+        public IList<string> GetPropertyAllowedBasis(StreamPropertyInfo property) { return new List<string>(); }
+        public IList<string> GetPressureUnitsList() { return new List<string>(); }
+        public IList<string> GetTemperatureUnitsList() { return new List<string>(); }
+        public string GetDefaultPressureUnits() { return null; }
+        public string GetDefaultTemperatureUnits() { return null; }
+
+        /// <summary>Creates (or updates) the property set for global data; no engine, so none is made and the id stays.</summary>
+        public string CreatePropSetForGlobalData(string propSetId, string property, string component, string substream, string phase,
+            string waterBasis, string baseComponent, string liquid2Component, double? temperature, string temperatureUnits,
+            double? pressure, string pressureUnits)
+        {
+            return propSetId;
+        }
+
+        public void SMSetGlobalPropsetM() { }
+    }
+
+    /// <summary>The engine's thermodynamic data engine (TDE) calls. No engine: nothing is loaded or found.</summary>
+    public static partial class TDEDialogHelp
+    {
+        public static bool IsTDEdllSetUp() { return false; }
+        public static bool LoadTDE() { return false; }
+        public static bool InitTDEFunctions() { return false; }
+        public static void RetrieveTDEVersion(out string version, out string build) { version = null; build = null; }
+
+        public static int GetComponentInfos(ref int seek, out string name, out string alias, out string casn)
+        {
+            name = null;
+            alias = null;
+            casn = null;
+            return 0;
+        }
+
+        public static bool GetValueFromTDE(string name, string alias, string casn, int i1, int i2, int i3, int i4, int i5, int i6, int i7,
+            string s1, int i8, string s2, string s3, string s4, int i9, int i10, int i11, string s5, string s6, string s7,
+            int i12, int i13, int i14, string s8, string s9, string s10)
+        {
+            return false;
+        }
+
+        public static bool GetValueStatus() { return false; }
+
+        public static bool GetMixValueFromTDE(ref string name1, string alias1, ref string casn1, ref string name2, string alias2, ref string casn2, string s1, string s2)
+        {
+            return false;
+        }
+
+        public static bool GetMixValueStatus() { return false; }
+
+        public static bool GetTernaryValueFromTDE(ref string name1, string alias1, ref string casn1, ref string name2, string alias2, ref string casn2,
+            ref string name3, string alias3, ref string casn3, string s1, string s2)
+        {
+            return false;
+        }
+
+        public static bool GetTernaryValueStatus() { return false; }
+
+        public static void GetMolefileFromVaribaleExplorer(string component, ref string molefileName) { }
+    }
+
+    /// <summary>The engine's property database helpers.</summary>
+    public static partial class APEDHelpers
+    {
+        /// <summary>Which database the registry key names; 0 when none is installed.</summary>
+        public static int GetAspenDB(string registryPath) { return 0; }
     }
 
     /// <summary>The engine's helpers: profile strings and object lists.</summary>

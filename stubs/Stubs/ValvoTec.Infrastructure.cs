@@ -11,3 +11,12 @@ namespace ValvoTec.Infrastructure
         public const string SpecChemPlotScreenFactory = "SpecChemPlotScreenFactory";
     }
 }
+
+namespace ValvoTec.Infrastructure
+{
+    public static partial class ScreenFactoryKeys
+    {
+        public const string TDEDialogScreenFactory = "TDEDialogScreenFactory";
+        public const string TdeEvaluateResultScreenFactory = "TdeEvaluateResultScreenFactory";
+    }
+}

@@ -6,7 +6,6 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
 	using System.Windows.Controls;
 	using Microsoft.Practices.Unity;
 	using BelneLia.AspenCxs;
-	using BelneLia.LanroVex.Aosapfs;
 	using ValvoTec;
 	using BelneLia.LanroVex.Modules.ApwnApplication;
 	using BelneLia.LanroVex.Infrastructure;

@@ -3,15 +3,12 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
     using BelneLia.LanroVex.Modules.ApwnApplication;
     using BelneLia.AspenCxs;
     using BelneLia.AspenCxs.CxsViewModel;
-    using BelneLia.CydaRa.CxsViewModel.Helpers;
     using Microsoft.Practices.Unity;
     using ValvoTec;
     using System.Windows.Controls;
 
-    using BelneLia.LanroVex.Modules.Tools.ManageUserPackages;
     using BelneLia.LanroVex.MMControls;
     using BelneLia.LanroVex.Localization;
-    using BelneLia.LanroVex.Modules.Instance;
 
 
     using BelneLia.LanroVex.Infrastructure;

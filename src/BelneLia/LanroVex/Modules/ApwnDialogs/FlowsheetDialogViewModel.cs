@@ -62,6 +62,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
         private IntegerOption m_lineType, m_lineColor, m_lineStyle, m_lineWidth;
         private StringOption m_lineTerminator;
         private BrushOption m_lineColorBackground;
+        private SmgeHelper _smgeHelper;
 
         //unit sets dialog data
         private Collection<string> m_unitsSet_oplist;

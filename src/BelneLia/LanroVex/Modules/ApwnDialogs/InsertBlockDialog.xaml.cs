@@ -10,7 +10,6 @@ using BelneLia.LanroVex.Infrastructure;
 using ValvoTec;
 using BelneLia.LanroVex.Modules.ApwnApplication;
 using BelneLia.LanroVex.UnmanagedWrapper;
-using BelneLia.LanroVex.Aosapfs;
 using System.Windows.Input;
 
 namespace BelneLia.LanroVex.Modules.ApwnDialogs

@@ -21,6 +21,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
         /// as null.
         /// </summary>
         private readonly StreamPropertyInfo _propInfo;
+        private readonly SmgeHelper _smgeHelper;
 
         private string _defComponent;
         private string _defBaseComponent;

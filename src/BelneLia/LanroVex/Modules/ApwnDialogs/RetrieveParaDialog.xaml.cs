@@ -2,10 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using BelneLia.LanroVex.ModelManagement;
 using BelneLia.LanroVex.Localization;
-using ValvoTec = BelneLia.CommonShell.Controls.Startup.ValvoTec;
-using BelneLia.CommonShell.Controls.Startup;
 using BelneLia.LanroVex.AddInContracts;
 using Microsoft.Win32;
 

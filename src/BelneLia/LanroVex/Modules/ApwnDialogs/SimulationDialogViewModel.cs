@@ -16,7 +16,6 @@ using BelneLia.LanroVex.Modules.ApwnApplication;
 using BelneLia.LanroVex.WpfSimdll;
 using BelneLia.LanroVex.Modules.TormedorDialogs;
 using Microsoft.Win32;
-using Application = BelneLia.LanroVex.WpfSimdll.Application;
 
 namespace BelneLia.LanroVex.Modules.ApwnDialogs
 {

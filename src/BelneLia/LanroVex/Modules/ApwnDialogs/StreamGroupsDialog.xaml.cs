@@ -4,25 +4,17 @@ using System.Windows.Controls;
 using System.Windows.Input;
 
 using BelneLia.LanroVex.Localization;
-using BelneLia.LanroVex.Modules.ApwnDialogs.PublicInterface;
 
 using BelneLia.LanroVex.UnmanagedWrapper;
 using BelneLia.LanroVex.MMForms;
 using BelneLia.Visualisation.CommonShell;
 
-using BelneLia.LanroVex.MMForms.Controls;
-using BelneLia.LanroVex.MMForms.CustomForms;
 using BelneLia.LanroVex.MMForms.GridForms;
 using BelneLia.LanroVex.MMForms.SummaryGrid;
-using BelneLia.LanroVex.ThreadMessenging;
 using Microsoft.Practices.Unity;
 using BelneLia.LanroVex.Modules.ApwnDialogs;
-using BelneLia.Visualisation.CommonShell.Infrastructure.Wpf.Controls;
 using Microsoft.Practices.Composite.Modularity;
 using ValvoTec.Infrastructure;
-using BelneLia.LanroVex.Modules.ApwnDialogs.Dialogs;
-using BelneLia.Visualisation.CommonImages.Wpf;
-using BelneLia.Visualisation.CommonResourceDictionary;
 
 namespace BelneLia.LanroVex.Modules.ApwnDialogs
 {

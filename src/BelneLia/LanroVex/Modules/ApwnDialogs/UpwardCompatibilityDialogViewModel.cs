@@ -1,11 +1,6 @@
 using System.Windows;
-using BelneLia.LanroVex.Common;
 using BelneLia.LanroVex.Infrastructure;
-using BelneLia.ExchangerAPI.Infrastructure;
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.CommonShell.Infrastructure;
-using BelneLia.Visualisation.CommonShell.Infrastructure.Compatibility;
-using BelneLia.Visualisation.CommonShell.PropertiesManagement;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.Modules.ApwnApplication;
 using BelneLia.AspenCxs;
