@@ -645,3 +645,292 @@ namespace BelneLia.LanroVex.Infrastructure
         }
     }
 }
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>The document's modes (simulation, properties, safety, energy analysis, ...), by every name the program uses.</summary>
+    public enum ProblemModes
+    {
+        APE,
+        APWN_PROPERTY,
+        ApwnModeData,
+        ApwnModeRun,
+        BCHSCHSTATUS,
+        Batch,
+        Blocks,
+        Check,
+        ColumnAnalysis,
+        DISTILLATIONMODE,
+        Default,
+        Dynamic,
+        EDR,
+        EO,
+        EnergyAnalysis,
+        EnergyAnalysisMode,
+        EquationOriented,
+        Evolution,
+        FLOWSHEETINGMODE,
+        Flowsheet,
+        Generate,
+        Input,
+        InputMode,
+        Inputs,
+        Internal_EnergyAnalysis,
+        Internal_Properties,
+        Internal_Safety,
+        Internal_Simulation,
+        Normal,
+        Optimization,
+        PP,
+        PROBLEM_INIT,
+        PROPERTYMODE,
+        PSV,
+        PSVExcelMode,
+        PSVMODE,
+        PSVPlus,
+        PlantData,
+        PlotWizard,
+        Plus,
+        Prop,
+        Properties,
+        PropertiesMode,
+        PropertiesTab,
+        Property,
+        PropertyMode,
+        PropertySetMode,
+        PsPlotting,
+        Psv,
+        PsvMode,
+        Results,
+        Run,
+        SA,
+        SIMULATION,
+        SIMULATIONMODE,
+        STANDALONEC,
+        Safety,
+        Sim,
+        Simulation,
+        SimulationMode,
+        SimulationWizard,
+        Sizeup,
+        Standard,
+        Steady_State,
+        Synthesis,
+        UM,
+        UserModel,
+        pmACMTool,
+        pmDesignSpecFunc,
+        pmMS,
+        pmProperties
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Windows;
+    using System.Windows.Input;
+
+    /// <summary>
+    /// A command of the program's menus: runs its delegate, asks its can-execute delegate, and
+    /// binds its key gesture on the target element where one is given.
+    /// </summary>
+    public partial class ApwnCommand<T> : ICommand
+    {
+        private readonly Action<T> _execute;
+        private readonly Func<T, bool> _canExecute;
+
+        public ApwnCommand(Action<T> execute, Func<T, bool> canExecute)
+        {
+            _execute = execute;
+            _canExecute = canExecute;
+        }
+
+        public ApwnCommand(Action<T> execute, Func<T, bool> canExecute, UIElement target, KeyGesture gesture)
+            : this(execute, canExecute)
+        {
+            if (target != null && gesture != null)
+                target.InputBindings.Add(new KeyBinding(this, gesture));
+        }
+
+        public event EventHandler CanExecuteChanged;
+
+        public bool CanExecute(object parameter)
+        {
+            return _canExecute == null || _canExecute(parameter is T ? (T)parameter : default(T));
+        }
+
+        public void Execute(object parameter)
+        {
+            if (_execute != null)
+                _execute(parameter is T ? (T)parameter : default(T));
+        }
+
+        public void RaiseCanExecuteChanged()
+        {
+            EventHandler handler = CanExecuteChanged;
+            if (handler != null)
+                handler(this, EventArgs.Empty);
+        }
+    }
+
+    /// <summary>One stream group of the flowsheet: its name, template, selection and display priority.</summary>
+    public partial class StreamGroupInfo
+    {
+        public StreamGroupInfo(string name, string description, string template, bool isConditional, bool isOnProperty,
+            string lineStyle, bool isBuiltIn, bool isActive, int priority)
+        {
+            Name = name;
+            Description = description;
+            Template = template;
+            IsConditional = isConditional;
+            IsOnProperty = isOnProperty;
+            LineStyle = lineStyle;
+            IsBuiltIn = isBuiltIn;
+            IsActive = isActive;
+            Priority = priority;
+        }
+
+        public string Name { get; private set; }
+        public string Description { get; private set; }
+        public string Template { get; private set; }
+        public bool IsConditional { get; private set; }
+        public bool IsOnProperty { get; private set; }
+        public string LineStyle { get; private set; }
+        public bool IsBuiltIn { get; private set; }
+        public bool IsActive { get; private set; }
+        public int Priority { get; private set; }
+    }
+
+    /// <summary>Reads and writes the document's stream groups.</summary>
+    public partial interface IStreamGroupPresenter
+    {
+        IEnumerable<StreamGroupInfo> GetAllUserDefinedGroups();
+        IEnumerable<StreamGroupInfo> GetAllActiveGroupsOrderByPriority();
+        IEnumerable<StreamGroupInfo> GetAllGroupsOrderByPriority();
+        IEnumerable<string> GetSelectedStreams(string userDefinedGroupName);
+        bool SaveUserDefinedGroup(string userDefinedGroupName, IEnumerable<string> streams);
+        string CreateNewUserDefinedGroup(IEnumerable<string> streams);
+        IEnumerable<string> FastQueryAllMaterialStreams();
+        IEnumerable<string> QueryAllMaterialStreams();
+        IEnumerable<string> GetAllSections();
+        string GetStreamGroupTemplate(string groupName);
+        string GetPropertySIUnits(string propertyEngineName);
+    }
+
+    /// <summary>Makes the stream reports of the document.</summary>
+    public partial interface IStreamReportPresenter
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    public partial class ABEIntegrationEvent : CompositePresentationEvent<EventArgs> { }
+    public partial class AOLAfterOpenCompoundFileEvent : CompositePresentationEvent<AOLAfterOpenCompoundFileEventArgs> { }
+    public partial class AOLAfterOpenCompoundFileEventArgs : EventArgs { }
+    public partial class AOLAfterSaveCompoundFileEvent : CompositePresentationEvent<AOLAfterSaveCompoundFileEventArgs> { }
+    public partial class AOLAfterSaveCompoundFileEventArgs : EventArgs { }
+    public partial class AOLBeforeOpenCompoundFileEvent : CompositePresentationEvent<AOLBeforeOpenCompoundFileEventArgs> { }
+    public partial class AOLBeforeOpenCompoundFileEventArgs : EventArgs { }
+    public partial class AOLBeforeSaveCompoundFileEvent : CompositePresentationEvent<AOLBeforeSaveCompoundFileEventArgs> { }
+    public partial class AOLBeforeSaveCompoundFileEventArgs : EventArgs { }
+    public partial class AOLCloseEvent : CompositePresentationEvent<AOLCloseEventArgs> { }
+    public partial class AOLCloseEventArgs : EventArgs { }
+    public partial class AOLSaveAsEvent : CompositePresentationEvent<AOLSaveAsEventArgs> { }
+    public partial class AOLSaveAsEventArgs : EventArgs { }
+    public partial class AOLSaveEvent : CompositePresentationEvent<AOLSaveEventArgs> { }
+    public partial class AOLSaveEventArgs : EventArgs { }
+    public partial class ActiveModeChangedEvent : CompositePresentationEvent<ActiveModeChangedEventArg> { }
+    public partial class ActiveModeChangedEventArg : EventArgs { }
+    public partial class AddFlowsheetSectionEvent : CompositePresentationEvent<AddFlowsheetSectionEventArgs> { }
+    public partial class AddFlowsheetSectionEventArgs : EventArgs { }
+    public partial class AspenProcessManualEvent : CompositePresentationEvent<AspenProcessManualEventArgs> { }
+    public partial class AspenProcessManualEventArgs : EventArgs { }
+    public partial class BatchSetCompletedEvent : CompositePresentationEvent<BatchSetCompletedEventArgs> { }
+    public partial class BatchSetCompletedEventArgs : EventArgs { }
+    public partial class BeforeSavingEvent : CompositePresentationEvent<BeforeSavingEventArgs> { }
+    public partial class BeforeSavingEventArgs : EventArgs { }
+    public partial class BirdcageEvent : CompositePresentationEvent<BirdcageEventArgs> { }
+    public partial class BirdcageEventArgs : EventArgs { }
+    public partial class CancelOpenDocumentEvent : CompositePresentationEvent<CancelOpenDocumentEventArgs> { }
+    public partial class CancelOpenDocumentEventArgs : EventArgs { }
+    public partial class CustomFormDeleteEvent : CompositePresentationEvent<CustomFormDeleteEventArgs> { }
+    public partial class CustomFormDeleteEventArgs : EventArgs { }
+    public partial class CustomFormPlaceOnFlowsheetEvent : CompositePresentationEvent<CustomFormPlaceOnFlowsheetEventArgs> { }
+    public partial class CustomFormPlaceOnFlowsheetEventArgs : EventArgs { }
+    public partial class CustomFormRenameEvent : CompositePresentationEvent<CustomFormRenameEventArgs> { }
+    public partial class CustomFormRenameEventArgs : EventArgs { }
+    public partial class DisposeDataGridCageEvent : CompositePresentationEvent<DisposeDataGridCageEventArgs> { }
+    public partial class DisposeDataGridCageEventArgs : EventArgs { }
+    public partial class EnergyAnalysisAutoCompleteEvent : CompositePresentationEvent<EventArgs> { }
+    public partial class FODFindObjectInFlowsheetEvent : CompositePresentationEvent<FODFindObjectInFlowsheetEventArgs> { }
+    public partial class FODFindObjectInFlowsheetEventArgs : EventArgs { }
+    public partial class FODOpenFormInPSVEvent : CompositePresentationEvent<FODOpenFormInPSVEventArgs> { }
+    public partial class FODOpenFormInPSVEventArgs : EventArgs { }
+    public partial class FODSelectObjectInFlowsheetEvent : CompositePresentationEvent<EventArgs> { }
+    public partial class FlowsheetSectionChangedEvent : CompositePresentationEvent<FlowsheetSectionChangedEventArgs> { }
+    public partial class FlowsheetSectionChangedEventArgs : EventArgs { }
+    public partial class GetAllSectionNamesEvent : CompositePresentationEvent<GetAllSectionNamesEventArgs> { }
+    public partial class GetAllSectionNamesEventArgs : EventArgs { }
+    public partial class GetPropertySIUnitsEvent : CompositePresentationEvent<GetPropertySIUnitsEventArgs> { }
+    public partial class GetPropertySIUnitsEventArgs : EventArgs { }
+    public partial class GetSelectedStreamsInStreamGroupEvent : CompositePresentationEvent<GetSelectedStreamsInStreamGroupEventArgs> { }
+    public partial class GetSelectedStreamsInStreamGroupEventArgs : EventArgs { }
+    public partial class GetStreamSummaryTemplateNamesEvent : CompositePresentationEvent<GetStreamSummaryTemplateNamesEventArgs> { }
+    public partial class GetStreamSummaryTemplateNamesEventArgs : EventArgs { }
+    public partial class HierarchyBlockRenameEvent : CompositePresentationEvent<HierarchyBlockRenameEventArgs> { }
+    public partial class HierarchyBlockRenameEventArgs : EventArgs { }
+    public partial class ImportAssayEvent : CompositePresentationEvent<ImportAssayEventArgs> { }
+    public partial class ImportAssayEventArgs : EventArgs { }
+    public partial class IsIPEInstalledRetrieveEvent : CompositePresentationEvent<IsIPEInstalledRetrieveEventArgs> { }
+    public partial class IsIPEInstalledRetrieveEventArgs : EventArgs { }
+    public partial class IsNormalRunEvent : CompositePresentationEvent<IsNormalRunEventArgs> { }
+    public partial class IsNormalRunEventArgs : EventArgs { }
+    public partial class PFSContextMenuItemBlockTypeRetrieveEvent : CompositePresentationEvent<PFSContextMenuItemBlockTypeRetrieveEventArgs> { }
+    public partial class PFSContextMenuItemBlockTypeRetrieveEventArgs : EventArgs { }
+    public partial class PFSContextMenuItemIconRetrieveEvent : CompositePresentationEvent<PFSContextMenuItemIconRetrieveEventArgs> { }
+    public partial class PFSContextMenuItemIconRetrieveEventArgs : EventArgs { }
+    public partial class PSVDeleteFromTreeViewEvent : CompositePresentationEvent<PSVDeleteFromTreeViewEventArgs> { }
+    public partial class PSVDeleteFromTreeViewEventArgs : EventArgs { }
+    public partial class PSVGetObjectStatusCodeEvent : CompositePresentationEvent<PSVGetObjectStatusCodeEventArgs> { }
+    public partial class PSVGetObjectStatusCodeEventArgs : EventArgs { }
+    public partial class RMBObjectSelectedEvent : CompositePresentationEvent<RMBObjectSelectedEventArgs> { }
+    public partial class RMBObjectSelectedEventArgs : EventArgs { }
+    public partial class RefreshEDRDataEvent : CompositePresentationEvent<RefreshEDRDataEventArgs> { }
+    public partial class RefreshEDRDataEventArgs : EventArgs { }
+    public partial class RefreshPFSStreamEvent : CompositePresentationEvent<EventArgs> { }
+    public partial class RenameFlowsheetSectionEvent : CompositePresentationEvent<RenameFlowsheetSectionEventArgs> { }
+    public partial class RenameFlowsheetSectionEventArgs : EventArgs { }
+    public partial class SelectedModelLibrariesChangedEvent : CompositePresentationEvent<SelectedModelLibrariesChangedEventArgs> { }
+    public partial class SelectedModelLibrariesChangedEventArgs : EventArgs { }
+    public partial class SetDataGridCageEvent : CompositePresentationEvent<SetDataGridCageEventArgs> { }
+    public partial class SetDataGridCageEventArgs : EventArgs { }
+    public partial class SetDocumentOpenedEvent : CompositePresentationEvent<SetDocumentOpenedEventArg> { }
+    public partial class SetDocumentOpenedEventArg : EventArgs { }
+    public partial class SetupDataGridCageEvent : CompositePresentationEvent<SetupDataGridCageEventArgs> { }
+    public partial class SetupDataGridCageEventArgs : EventArgs { }
+    public partial class ShowABEvent : CompositePresentationEvent<ShowABEventArgs> { }
+    public partial class ShowABEventArgs : EventArgs { }
+    public partial class ShowPartialFlowsheetCostBlocksEvent : CompositePresentationEvent<ShowPartialFlowsheetCostBlocksEventArgs> { }
+    public partial class ShowPartialFlowsheetCostBlocksEventArgs : EventArgs { }
+    public partial class StoreValueEvent : CompositePresentationEvent<StoreValueEventArgs> { }
+    public partial class StoreValueEventArgs : EventArgs { }
+    public partial class StreamGroupsPriorityReorderEvent : CompositePresentationEvent<StreamGroupsPriorityReorderEventArgs> { }
+    public partial class StreamGroupsPriorityReorderEventArgs : EventArgs { }
+    public partial class StreamSummaryFormPlaceOnFlowsheetEvent : CompositePresentationEvent<StreamSummaryFormPlaceOnFlowsheetEventArgs> { }
+    public partial class StreamSummaryFormPlaceOnFlowsheetEventArgs : EventArgs { }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    public partial class PrepareForCheckpointEvent : CompositePresentationEvent<PrepareForCheckpointEventArgs> { }
+    public partial class PrepareForCheckpointEventArgs : EventArgs { }
+}

@@ -106,3 +106,29 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public FrameworkElement owner { get; set; }
     }
 }
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    public partial class LocalUnitsChangedEvent : CompositePresentationEvent<LocalUnintsChangedEventArgs> { }
+    public partial class LocalUnintsChangedEventArgs : EventArgs { }
+}
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    public partial class AOLSolutionMethodChangedEvent : CompositePresentationEvent<AOLSolutionMethodChangedEventArgs> { }
+    public partial class AOLSolutionMethodChangedEventArgs : EventArgs { }
+    public partial class CxsCaseDataUpdatedEvent : CompositePresentationEvent<CxsCaseDataUpdatedEventArgs> { }
+    public partial class CxsCaseDataUpdatedEventArgs : EventArgs { }
+    public partial class ViewDataRefreshQueryEvent : CompositePresentationEvent<EventArgs> { }
+    public partial class SimChangedEvent : CompositePresentationEvent<SimChangedEventArgs> { }
+    public partial class SimChangedEventArgs : EventArgs { }
+    public partial class RunEvent : CompositePresentationEvent<RunEventArgs> { }
+    public partial class RunEventArgs : EventArgs { }
+    public partial class EOObjectiveEventArgs : EventArgs { }
+}

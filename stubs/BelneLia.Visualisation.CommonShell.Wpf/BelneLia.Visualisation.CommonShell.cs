@@ -1080,3 +1080,55 @@ namespace BelneLia.Visualisation.CommonShell
         public const string NavigatorRegion = "NavigatorRegion";
     }
 }
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.ComponentModel;
+
+    public abstract partial class CommonShellApplication : INotifyPropertyChanged
+    {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected void OnPropertyChanged(string propertyName)
+        {
+            PropertyChangedEventHandler handler = PropertyChanged;
+            if (handler != null)
+                handler(this, new PropertyChangedEventArgs(propertyName));
+        }
+    }
+
+    /// <summary>The program's application: its title.</summary>
+    public partial interface IApplication
+    {
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure
+{
+    /// <summary>What the shell asks the side-file handlers to do.</summary>
+    public enum AuxFileAction
+    {
+        CreateRecoveryFiles,
+        DeleteRecoveryFiles,
+        RestoreRecoveryFiles,
+        Save,
+        SaveAs,
+        Quit,
+        DeleteRecoveredFiles
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
+{
+    using System.Collections.Generic;
+
+    /// <summary>A saved screen of a workspace layout.</summary>
+    public partial class WorkspaceScreenData
+    {
+    }
+
+    /// <summary>A folder of saved workspaces.</summary>
+    public partial class ShellWorkspaceFolder
+    {
+    }
+}

@@ -29,7 +29,8 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     /// <summary>Holds the side-file handlers and calls them for the document.</summary>
     public partial interface IAuxiliaryFileManager
     {
-        void RegisterHandler(IAuxiliaryFilesProvider handler);
+        int RegisterHandler(IAuxiliaryFilesProvider provider);
+        void Unregisterhandler(int cookie);
     }
 }
 
@@ -37,6 +38,19 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 {
     /// <summary>Turns the exchanger design activation on for the open case.</summary>
     public partial interface IEdrActivationAgent
+    {
+    }
+}
+
+namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
+{
+    /// <summary>The cost evaluation agent of the activation dashboard.</summary>
+    public partial interface IEconomicAnalysisAgent
+    {
+    }
+
+    /// <summary>One equipment item of a cost evaluation.</summary>
+    public partial class EquipmentCostItem
     {
     }
 }

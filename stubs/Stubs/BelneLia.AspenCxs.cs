@@ -372,3 +372,33 @@ namespace BelneLia.AspenCxs
     {
     }
 }
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections.Generic;
+
+    /// <summary>A message the case sends (run status, errors), with its number, text and data.</summary>
+    public partial class CxsMessage
+    {
+        public int Number { get; set; }
+        public string Text { get; set; }
+        public IList<object> MessageData { get; set; }
+        public int MessageDataCount { get { return MessageData == null ? 0 : MessageData.Count; } }
+    }
+
+    public partial class CxsMessageEventArgs : EventArgs
+    {
+        public CxsMessageEventArgs(IEnumerable<CxsMessage> messages)
+        {
+            Messages = new List<CxsMessage>(messages ?? new CxsMessage[0]);
+        }
+
+        public IList<CxsMessage> Messages { get; private set; }
+    }
+
+    public partial class CxsCase
+    {
+        public event EventHandler<CxsMessageEventArgs> Message;
+    }
+}

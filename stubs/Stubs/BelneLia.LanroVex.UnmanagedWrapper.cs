@@ -222,3 +222,36 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         }
     }
 }
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    /// <summary>The engine's flare analysis of a case.</summary>
+    public partial class FlareAnalysisHelp
+    {
+    }
+
+    /// <summary>The engine's energy analysis of a case.</summary>
+    public partial class EnergyAnalysisHelp
+    {
+    }
+
+    /// <summary>The engine's rigorous heat exchanger design of a case.</summary>
+    public partial class EDRHeatExchangerHelp
+    {
+    }
+
+    /// <summary>The engine's export of a case to dynamics.</summary>
+    public partial class DynamcisHelper
+    {
+    }
+
+    /// <summary>The engine's run control: runs the case and reports how it ran.</summary>
+    public partial class ControlPanel
+    {
+    }
+
+    /// <summary>The engine's equation-oriented options.</summary>
+    public partial class EOOptions
+    {
+    }
+}

@@ -774,9 +774,6 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             }
         }
 
-        // Stop point Manager
-        public delegate void OnShowStopPointManger();
-
         /// <summary>
         /// Event that requests showing the stop point manager
         /// </summary>
