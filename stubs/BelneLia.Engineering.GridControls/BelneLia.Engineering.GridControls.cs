@@ -164,12 +164,6 @@ namespace BelneLia.Engineering.GridControls
     /// <summary>The data a grid shows: its columns and its rows.</summary>
     public partial class DataTable
     {
-        private readonly System.Collections.Generic.List<DataRow> _rows = new System.Collections.Generic.List<DataRow>();
-
-        public DataTable()
-            : this(new System.Collections.Generic.List<DataColumn>())
-        {
-        }
 
         public DataTable(System.Collections.Generic.IEnumerable<DataColumn> columns)
         {
@@ -178,12 +172,6 @@ namespace BelneLia.Engineering.GridControls
                 Columns[i].DisplayIndex = i;
         }
 
-        public System.Collections.Generic.List<DataColumn> Columns { get; private set; }
-
-        public System.Collections.Generic.List<DataRow> Rows
-        {
-            get { return _rows; }
-        }
     }
 
     /// <summary>One cell of a row: its value and how it is shown.</summary>
@@ -202,11 +190,7 @@ namespace BelneLia.Engineering.GridControls.EventArgs
     /// <summary>The grid asks for the cell of a row and column.</summary>
     public partial class CellValueQueriedEventArgs : System.EventArgs
     {
-        public DataRow Row { get; set; }
 
-        public Column Column { get; set; }
-
-        public DataCell Data { get; set; }
     }
 
     /// <summary>A cell's value was changed in the grid.</summary>

@@ -284,7 +284,7 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     }
 
     /// <summary>The engine's model-editing helpers; no engine is loaded in the stand-in.</summary>
-    public static partial class SmgeHelper
+    public partial class SmgeHelper
     {
         /// <summary>The one-based row of the definition removed from the plot variable group; 0 when none was found.</summary>
         public static int RemoveDefineFromPLOTVG(string definedVariableId)
