@@ -171,6 +171,7 @@ namespace BelneLia.Engineering.GridControls
             for (int i = 0; i < Columns.Count; i++)
                 Columns[i].DisplayIndex = i;
         }
+
     }
 
     /// <summary>One cell of a row: its value and how it is shown.</summary>
@@ -189,6 +190,7 @@ namespace BelneLia.Engineering.GridControls.EventArgs
     /// <summary>The grid asks for the cell of a row and column.</summary>
     public partial class CellValueQueriedEventArgs : System.EventArgs
     {
+
     }
 
     /// <summary>A cell's value was changed in the grid.</summary>
