@@ -1,4 +1,7 @@
+using BelneLia.Adb.Acs;
+using BelneLia.Adb.Interfaces;
 using BelneLia.LanroVex.Modules.SpecChemPlot;
+using BelneLia.LanroVex.Modules.TormedorFlowsheet;
 using Xunit;
 
 namespace Tests
@@ -35,6 +38,52 @@ namespace Tests
                 Assert.True(labels[i].Y > labels[i - 1].Y && labels[i].Y < 100);
             }
             Assert.Single(TimeSliderLabelHelper.CalculateSliderLabels(5, 5, 500, 60));
+        }
+
+        [Fact]
+        public void PfsLayoutLinesAreReadTokenByToken()
+        {
+            const string header = "# of PFS Objects = 12";
+            int pos = PFSVDataConverter.MatchLine(header, "# of PFS Objects = ");
+            Assert.Equal(12, PFSVDataConverter.GetInt(header, ref pos));
+            const string id = "ID:  \"B 1\" next";
+            pos = PFSVDataConverter.MatchLine(id, "ID:");
+            Assert.Equal("B 1", PFSVDataConverter.GetString(id, ref pos));
+            Assert.Equal("next", PFSVDataConverter.GetString(id, ref pos));
+            Assert.Equal("", PFSVDataConverter.GetString(id, ref pos));
+            Assert.Equal(0, PFSVDataConverter.MatchLine("STREAM", "BLOCK"));
+        }
+
+        [Fact]
+        public void HierarchyPathFindsTheSimulationFlowsheetOfEachLevel()
+        {
+            var main = new AcsFlowsheet();
+            var sub = new AcsFlowsheet();
+            var hierarchy = new AcsBlock { ID = "H1" };
+            hierarchy.SubFlowsheets.Append("Simulation", sub);
+            main.Blocks.Append("H1", hierarchy);
+            sub.Blocks.Append("B1", new AcsBlock { ID = "B1" });
+            var top = new Top(new AcsTopRecord(null) { Flowsheet = main });
+
+            Assert.Same(main, PFSVDataConverter.GetADSFlowsheet(top, ""));
+            Assert.Same(sub, PFSVDataConverter.GetADSFlowsheet(top, "H1"));
+            Assert.Null(PFSVDataConverter.GetADSFlowsheet(top, "H1.B1"));
+            Assert.Null(PFSVDataConverter.GetADSFlowsheet(top, "X.H1"));
+        }
+
+        private class Top : IAdbTop
+        {
+            private readonly object _record;
+
+            public Top(object record)
+            {
+                _record = record;
+            }
+
+            public object TopRecord()
+            {
+                return _record;
+            }
         }
     }
 }

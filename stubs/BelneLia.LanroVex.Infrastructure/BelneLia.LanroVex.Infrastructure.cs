@@ -74,6 +74,11 @@ namespace BelneLia.LanroVex.Infrastructure
             return Show(null, text, caption, MMMessageBoxButton.OK, MMMessageBoxImage.None);
         }
 
+        public static MMMessageBoxResult Show(Window owner, string text)
+        {
+            return Show(owner, text, string.Empty, MMMessageBoxButton.OK, MMMessageBoxImage.None);
+        }
+
         public static MMMessageBoxResult Show(string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
             bool dontShowAgain = false, int helpType = 0, string helpFile = null, int helpId = -1)
         {

@@ -4,5 +4,7 @@ namespace BelneLia.Adb.Interfaces
     /// <summary>The root of a document's data base.</summary>
     public partial interface IAdbTop
     {
+        /// <summary>The data base's top record.</summary>
+        object TopRecord();
     }
 }

@@ -221,4 +221,14 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
             return 0;
         }
     }
+
+    /// <summary>The engine's flowsheet-drawing helpers; no engine is loaded in the stand-in.</summary>
+    public static partial class MMPFSHelper
+    {
+        /// <summary>The stored drawing text of the flowsheet at the hierarchy path; null when there is none.</summary>
+        public static string GetHierarchyModelPFSVData(string hierarchyName)
+        {
+            return null;
+        }
+    }
 }

@@ -380,6 +380,8 @@ namespace BelneLia.LanroVex.Modules.TormedorFlowsheet
             {
                 int index = -1;
                 string blockId;
+                // Each segment must find its own Simulation flowsheet.
+                keepGoing = false;
 
                 // Find the next segment of the hierarchy path
                 index = remainingPath.IndexOf('.');
@@ -408,9 +410,6 @@ namespace BelneLia.LanroVex.Modules.TormedorFlowsheet
                             if (block.SubFlowsheets.IDAtLocation(j) == "Simulation")
                             {
                                 flowsheet = block.SubFlowsheets.ValueAtLocation(j);
-                                // keepGoing is only ever set to true, so a segment that fails
-                                // after an earlier success does not return null. Instead, the
-                                // search continues from the flowsheet already reached.
                                 keepGoing = true;
                                 break;
                             }
@@ -422,7 +421,11 @@ namespace BelneLia.LanroVex.Modules.TormedorFlowsheet
                     }
                 }
 
-                // Start new search if remainingPath is not empty
+                // Start new search if remainingPath is not empty, unless this level was not found
+                if (!keepGoing)
+                {
+                    break;
+                }
             }
 
             if (!keepGoing)
