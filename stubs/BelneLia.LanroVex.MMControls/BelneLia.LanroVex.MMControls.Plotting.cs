@@ -15,8 +15,10 @@ namespace BelneLia.LanroVex.MMControls.Plotting
 {
     public enum SpecPlotAxisType
     {
-        Linear,
-        Logarithmic
+        SpecPlotAxisType_Linear,
+        SpecPlotAxisType_Log,
+        SpecPlotAxisType_Probability,
+        Linear = SpecPlotAxisType_Linear
     }
 
     public enum SpecPlotLineStyle
