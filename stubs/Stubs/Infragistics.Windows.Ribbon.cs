@@ -424,3 +424,27 @@ namespace Infragistics.Windows.Ribbon.Events
         public RibbonTabItem PreviousSelectedRibbonTabItem { get; private set; }
     }
 }
+
+namespace Infragistics.Windows.Ribbon
+{
+    /// <summary>A text editor tool of the ribbon: its text shows its value in its format.</summary>
+    public partial class TextEditorTool : TextBox
+    {
+        private object _value;
+
+        public string Format { get; set; }
+
+        public object Value
+        {
+            get { return _value; }
+            set
+            {
+                _value = value;
+                var formattable = value as IFormattable;
+                Text = value == null ? string.Empty
+                    : formattable != null ? formattable.ToString(Format, System.Globalization.CultureInfo.CurrentCulture)
+                    : value.ToString();
+            }
+        }
+    }
+}
