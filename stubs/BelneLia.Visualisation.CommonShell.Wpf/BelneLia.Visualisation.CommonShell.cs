@@ -1080,3 +1080,22 @@ namespace BelneLia.Visualisation.CommonShell
         public const string NavigatorRegion = "NavigatorRegion";
     }
 }
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    /// <summary>A screen that prints its content itself.</summary>
+    public partial interface IPrintSupport
+    {
+        bool CanPrint { get; }
+
+        bool CanPrintPreview { get; }
+
+        System.Collections.Generic.IEnumerable<System.Windows.FrameworkElement> GeneratePrintPages(System.Windows.Size availablePrintSize);
+
+        bool DoCustomPrintPreview();
+
+        bool DoCustomPrint();
+
+        bool DoCustomPrintSetup();
+    }
+}
