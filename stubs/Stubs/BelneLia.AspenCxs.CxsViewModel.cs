@@ -282,3 +282,119 @@ namespace BelneLia.AspenCxs.CxsViewModel
     }
 
 }
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class CxsViewModelModule : IModule
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    public partial class CxvPropertyDeclaration
+    {
+    }
+
+    public partial class CxvPropertyWatch
+    {
+    }
+
+    public partial class CxvDelegateCommand<T>
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel.ViewData
+{
+    public partial class CxvManualListData
+    {
+    }
+
+    public partial class CxvManualVariableData
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>Gives the forms access to the open case's data.</summary>
+    public partial class CxsDataProvider
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using Microsoft.Practices.Unity;
+
+    /// <summary>
+    /// Base of the form view models: reads and writes case data by path through its data provider,
+    /// and raises PropertyChanged. Without an engine the provider keeps what was set.
+    /// </summary>
+    public partial class CxvViewModel : INotifyPropertyChanged
+    {
+    }
+
+    /// <summary>The case data the forms read and write: refreshes of its cache.</summary>
+    public partial class CxsDataProvider
+    {
+
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
+
+    /// <summary>How a view model property is bound to case data.</summary>
+    public partial class CxvVariableProperty
+    {
+    }
+
+    public partial class CxvPropertyDeclaration
+    {
+    }
+
+    /// <summary>Watches case paths and tells when their data changes; without an engine nothing changes.</summary>
+    public partial class CxvPropertyWatch
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel.ViewData
+{
+    public partial class CxvManualVariableData
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>The outcome of an action invoked on a case node.</summary>
+    public partial class CxvActionResult
+    {
+    }
+
+    /// <summary>Reads, writes and invokes actions on the case.</summary>
+    public partial class CxsDataProvider
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>One named parameter of a form.</summary>
+    public partial class CxvParameter
+    {
+    }
+
+    public partial class CxvParameterCollection : Collection<CxvParameter>
+    {
+    }
+
+}

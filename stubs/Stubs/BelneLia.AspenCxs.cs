@@ -372,3 +372,254 @@ namespace BelneLia.AspenCxs
     {
     }
 }
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>One read or write of a case variable.</summary>
+    public partial class CxsBatchRequest
+    {
+    }
+
+    /// <summary>A list of requests sent to the case in one batch.</summary>
+    public partial class CxsBatchRequestData
+    {
+    }
+
+    /// <summary>Gives the data provider of the active case.</summary>
+    public static partial class CxsCaseHelper
+    {
+    }
+
+    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
+    public static partial class CxsConverter
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    public partial class CxsCase
+    {
+    }
+
+    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
+    public static partial class AVCAEntryPoint
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
+    public static partial class CxsPath
+    {
+    }
+
+    public partial class CxsException : Exception
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
+    public partial interface ICxsDataWatch
+    {
+    }
+
+    public partial class CxsDataProvider
+    {
+    }
+
+    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
+    internal partial class CxsDataWatch : ICxsDataWatch
+    {
+    }
+
+    /// <summary>The case's view model; data paths it is given are already complete.</summary>
+    public partial class CxvViewModel
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>Kinds of the messages the engine sends while it works.</summary>
+    public enum CxsMessageType
+    {
+        Information,
+        Content,
+        Error,
+        Procedure,
+        SystemMessage,
+        StartDisplayCalculationBar,
+        StopDisplayCalculationBar,
+        StopDisplayCalculationBarException,
+        KillDisplayCalculationBar
+    }
+
+    /// <summary>One message of the engine: its kind, number, text and data items.</summary>
+    public partial class CxsMessage
+    {
+        public CxsMessageType MessageType { get; set; }
+
+        public int Number { get; set; }
+
+        public string Text { get; set; }
+
+        public object[] MessageData { get; set; }
+
+        public int MessageDataCount
+        {
+            get { return MessageData == null ? 0 : MessageData.Length; }
+        }
+    }
+
+    public partial class CxsMessageEventArgs : EventArgs
+    {
+        public CxsMessageEventArgs(IEnumerable<CxsMessage> messages)
+        {
+            Messages = new List<CxsMessage>(messages);
+        }
+
+        public IList<CxsMessage> Messages { get; private set; }
+    }
+
+    public partial class CxsCase
+    {
+        /// <summary>Raised with the messages the engine sends for this case; no engine runs here.</summary>
+        public event EventHandler<CxsMessageEventArgs> Message;
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>One read or write of a case variable.</summary>
+    public partial class CxsBatchRequest
+    {
+    }
+
+    /// <summary>A list of requests sent to the case in one batch.</summary>
+    public partial class CxsBatchRequestData
+    {
+    }
+
+    /// <summary>Gives the data provider of the active case.</summary>
+    public static partial class CxsCaseHelper
+    {
+    }
+
+    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
+    public static partial class CxsConverter
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    public partial class CxsCase
+    {
+    }
+
+    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
+    public static partial class AVCAEntryPoint
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
+    public static partial class CxsPath
+    {
+    }
+
+    public partial class CxsException : Exception
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
+    public partial interface ICxsDataWatch
+    {
+    }
+
+    public partial class CxsDataProvider
+    {
+    }
+
+    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
+    internal partial class CxsDataWatch : ICxsDataWatch
+    {
+    }
+
+    /// <summary>The case's view model; data paths it is given are already complete.</summary>
+    public partial class CxvViewModel
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>One read or write of a case variable.</summary>
+    public partial class CxsBatchRequest
+    {
+        public CxsBatchRequest(string path, string type)
+            : this(path, type, null, null)
+        {
+        }
+
+    }
+
+    /// <summary>A list of requests sent to the case in one batch.</summary>
+    public partial class CxsBatchRequestData
+    {
+
+    }
+
+    /// <summary>Gives the data provider of the active case.</summary>
+    public static partial class CxsCaseHelper
+    {
+
+    }
+
+    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
+    public static partial class CxsConverter
+    {
+
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    public partial class CxsCase
+    {
+
+    }
+
+    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
+    public static partial class AVCAEntryPoint
+    {
+
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+
+    /// <summary>A failure reported by the case.</summary>
+    public partial class CxsException : Exception
+    {
+    }
+}
