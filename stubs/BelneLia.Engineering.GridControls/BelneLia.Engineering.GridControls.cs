@@ -27,7 +27,7 @@ namespace BelneLia.Engineering.GridControls
     public enum CellUIType { Simple, TextBox, CheckBox, CheckBoxCell }
 
     /// <summary>A column of a grid's data: its header, width and the type of its values.</summary>
-    public partial class DataColumn
+    public partial class DataColumn : Column
     {
         public DataColumn()
         {
@@ -38,11 +38,15 @@ namespace BelneLia.Engineering.GridControls
             Header = header;
         }
 
+        public System.Type DefaultDataType { get; set; }
+    }
+
+    /// <summary>A column as the grid shows it: header, place and width.</summary>
+    public partial class Column
+    {
         public object Header { get; set; }
 
         public double Width { get; set; }
-
-        public System.Type DefaultDataType { get; set; }
 
         public System.Windows.DataTemplate HeaderContentTemplate { get; set; }
 
@@ -160,6 +164,26 @@ namespace BelneLia.Engineering.GridControls
     /// <summary>The data a grid shows: its columns and its rows.</summary>
     public partial class DataTable
     {
+        private readonly System.Collections.Generic.List<DataRow> _rows = new System.Collections.Generic.List<DataRow>();
+
+        public DataTable()
+            : this(new System.Collections.Generic.List<DataColumn>())
+        {
+        }
+
+        public DataTable(System.Collections.Generic.IEnumerable<DataColumn> columns)
+        {
+            Columns = new System.Collections.Generic.List<DataColumn>(columns);
+            for (int i = 0; i < Columns.Count; i++)
+                Columns[i].DisplayIndex = i;
+        }
+
+        public System.Collections.Generic.List<DataColumn> Columns { get; private set; }
+
+        public System.Collections.Generic.List<DataRow> Rows
+        {
+            get { return _rows; }
+        }
     }
 
     /// <summary>One cell of a row: its value and how it is shown.</summary>
@@ -178,6 +202,11 @@ namespace BelneLia.Engineering.GridControls.EventArgs
     /// <summary>The grid asks for the cell of a row and column.</summary>
     public partial class CellValueQueriedEventArgs : System.EventArgs
     {
+        public DataRow Row { get; set; }
+
+        public Column Column { get; set; }
+
+        public DataCell Data { get; set; }
     }
 
     /// <summary>A cell's value was changed in the grid.</summary>
