@@ -12,7 +12,7 @@ namespace BelneLia.Adb.Acs
     }
 
     /// <summary>A block of the cost data base.</summary>
-    public partial class AcsBlock : AcsBaseRecord
+    public partial class AcsBlock
     {
     }
 }
@@ -20,7 +20,7 @@ namespace BelneLia.Adb.Acs
 namespace BelneLia.Adb.Acs
 {
     /// <summary>Base of the typed records: the data base they belong to.</summary>
-    public partial class AcsRecord
+    public partial class AcsRecord : AcsBaseRecord
     {
         public AcsRecord()
         {
