@@ -147,13 +147,16 @@ namespace BelneLia.AspenCxs
 {
     public partial class CxsCase
     {
+        /// <summary>The value last set at the path and attribute; null when none was set.</summary>
         public virtual object BatchGet(string path, string attribute, string units = null)
         {
-            return null;
+            object value;
+            return _values.TryGetValue(path + "|" + attribute, out value) ? value : null;
         }
 
         public virtual void BatchSet(string path, string attribute, object value)
         {
+            _values[path + "|" + attribute] = value;
         }
 
         public virtual object InvokeAction(string path, string action, params object[] args)
@@ -337,13 +340,6 @@ namespace BelneLia.AspenCxs
     public partial class CxsCase
     {
         private readonly System.Collections.Generic.Dictionary<string, object> _values = new System.Collections.Generic.Dictionary<string, object>();
-
-        /// <summary>The value last set at the path and attribute; null when none was set.</summary>
-        public object BatchGet(string path, string attribute)
-        {
-            object value;
-            return _values.TryGetValue(path + "|" + attribute, out value) ? value : null;
-        }
     }
 
     /// <summary>One request of a batch sent to the case: a path, an attribute and a value.</summary>
