@@ -20,10 +20,7 @@ namespace BelneLia.Engineering.GridControls
 
         public event System.EventHandler<EventArgs.CellValueChangedEventArgs> CellValueChanged;
     }
-}
 
-namespace BelneLia.Engineering.GridControls
-{
     public enum CellUIType { Simple, TextBox, CheckBox, CheckBoxCell }
 
     /// <summary>A column of a grid's data: its header, width and the type of its values.</summary>
@@ -39,6 +36,14 @@ namespace BelneLia.Engineering.GridControls
         }
 
         public System.Type DefaultDataType { get; set; }
+
+        public object Header { get; set; }
+
+        public double Width { get; set; }
+
+        public System.Windows.DataTemplate HeaderContentTemplate { get; set; }
+
+        public int DisplayIndex { get; set; }
     }
 
     /// <summary>A column as the grid shows it: header, place and width.</summary>
@@ -76,146 +81,12 @@ namespace BelneLia.Engineering.GridControls
         {
             get { return _rows; }
         }
-    }
-
-    /// <summary>One cell of a row: its value and how it is shown.</summary>
-    public partial class DataCell
-    {
-        public object Value { get; set; }
-
-        public CellUIType CellUIType { get; set; }
-    }
-
-    /// <summary>A row of a grid's data: one cell per column and a tag for its owner.</summary>
-    public partial class DataRow
-    {
-        private readonly System.Collections.Generic.List<DataCell> _cells = new System.Collections.Generic.List<DataCell>();
-
-        public DataRow(System.Collections.Generic.List<DataColumn> columns)
-        {
-            foreach (DataColumn column in columns)
-                _cells.Add(new DataCell());
-        }
-
-        public object Tag { get; set; }
-
-        public DataCell this[int index]
-        {
-            get { return _cells[index]; }
-        }
-
-        public static DataCell CreateDataCell(object value, bool allowEmpty = true, System.Collections.IEnumerable items = null, CellUIType cellUIType = CellUIType.Simple)
-        {
-            return new DataCell { Value = value, CellUIType = cellUIType };
-        }
-    }
-}
-
-namespace BelneLia.Engineering.GridControls.EventArgs
-{
-    /// <summary>The grid asks for the cell of a row and column.</summary>
-    public partial class CellValueQueriedEventArgs : System.EventArgs
-    {
-        public DataRow Row { get; set; }
-
-        public DataColumn Column { get; set; }
-
-        public DataCell Data { get; set; }
-    }
-
-    /// <summary>A cell's value was changed in the grid.</summary>
-    public partial class CellValueChangedEventArgs : System.EventArgs
-    {
-        public DataRow Row { get; set; }
-
-        public DataColumn Column { get; set; }
-    }
-}
-
-namespace BelneLia.Engineering.GridControls
-{
-    public partial class GridControl : Control
-    {
-    }
-}
-
-namespace BelneLia.Engineering.GridControls
-{
-    public partial class GridControl : Control
-    {
-    }
-}
-
-namespace BelneLia.Engineering.GridControls
-{
-    public partial class GridControl : Control
-    {
-        public DataTable DataSource { get; set; }
-
-        /// <summary>The row whose cell is being edited; none without a grid on screen.</summary>
-        public DataRow CurrentDataRow { get; set; }
-
-        /// <summary>The rows of the data source, in order.</summary>
-        public System.Collections.Generic.IEnumerable<DataRow> BoundRows
-        {
-            get { return DataSource != null ? DataSource.Rows : (System.Collections.Generic.IEnumerable<DataRow>)new DataRow[0]; }
-        }
-
-        public event System.EventHandler<EventArgs.CellValueQueriedEventArgs> CellValueQueried;
-
-        public event System.EventHandler<EventArgs.CellValueChangedEventArgs> CellValueChanged;
-    }
-}
-
-namespace BelneLia.Engineering.GridControls
-{
-    public enum CellUIType { Simple, TextBox, CheckBox, CheckBoxCell }
-
-    /// <summary>A column of a grid's data: its header, width and the type of its values.</summary>
-    public partial class DataColumn
-    {
-        public DataColumn()
-        {
-        }
-
-        public DataColumn(object header)
-        {
-            Header = header;
-        }
-
-        public object Header { get; set; }
-
-        public double Width { get; set; }
-
-        public System.Type DefaultDataType { get; set; }
-
-        public System.Windows.DataTemplate HeaderContentTemplate { get; set; }
-
-        public int DisplayIndex { get; set; }
-    }
-
-    /// <summary>The data a grid shows: its columns and its rows.</summary>
-    public partial class DataTable
-    {
-        private readonly System.Collections.Generic.List<DataRow> _rows = new System.Collections.Generic.List<DataRow>();
-
-        public DataTable()
-            : this(new System.Collections.Generic.List<DataColumn>())
-        {
-        }
 
         public DataTable(System.Collections.Generic.IEnumerable<DataColumn> columns)
         {
             Columns = new System.Collections.Generic.List<DataColumn>(columns);
             for (int i = 0; i < Columns.Count; i++)
                 Columns[i].DisplayIndex = i;
-        }
-
-        public System.Collections.Generic.List<DataColumn> Columns { get; private set; }
-
-        public System.Collections.Generic.List<DataRow> Rows
-        {
-            get { return _rows; }
         }
     }
 
@@ -270,13 +141,5 @@ namespace BelneLia.Engineering.GridControls.EventArgs
         public DataRow Row { get; set; }
 
         public DataColumn Column { get; set; }
-    }
-}
-
-
-namespace BelneLia.Engineering.GridControls
-{
-    public partial class GridControl : Control
-    {
     }
 }

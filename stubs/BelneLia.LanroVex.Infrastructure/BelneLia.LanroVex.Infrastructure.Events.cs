@@ -47,10 +47,7 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
     /// <summary>The flowsheet's animation flag changed.</summary>
     public partial class PFSUpdateAnimateFlagEvent : CompositePresentationEvent<EventArgs> { }
-}
 
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
     /// <summary>An object of the model was renamed.</summary>
     public partial class ObjectRenameEventArgs : EventArgs
     {
@@ -130,12 +127,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     public partial class GlobalUnitSetChangedEvent : CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
     {
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
 
     /// <summary>A thermodynamic data consistency test started or finished.</summary>
     public partial class TDEConsistencyCheckEvent : CompositePresentationEvent<TDEConsistencyCheckEventArgs> { }
@@ -149,12 +140,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public bool RunConsistencyCompleted { get; private set; }
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
 
     /// <summary>A help topic is to be shown.</summary>
     public partial class ShowHtmlHelpEvent : CompositePresentationEvent<ShowHtmlHelpEventArgs> { }

@@ -7,6 +7,7 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 {
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
+    using System.Windows;
 
     /// <summary>A form asks its host window to close with this result.</summary>
     public partial class CloseFormEvent : CompositePresentationEvent<CloseFormEventArgs> { }
@@ -18,10 +19,7 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 
     /// <summary>All open forms are to be refreshed from the case.</summary>
     public partial class UpdateAllEventArgs : EventArgs { }
-}
 
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
     /// <summary>Asks every view to show the case's current values again.</summary>
     public partial class UpdateDisplayEvent : CompositePresentationEvent<UpdateDisplayEventArgs>
     {
@@ -33,37 +31,35 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 
         public object Sender { get; set; }
     }
-}
 
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
     /// <summary>Asks for a plot to be shown.</summary>
     public partial class DisplayPlotEventArgs : EventArgs
     {
     }
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using Microsoft.Practices.Composite.Presentation.Events;
 
     public partial class SimulationRunStartedEvent : CompositePresentationEvent<SimulationRunStartedEventArgs> { }
+
     public partial class SimulationRunStartedEventArgs : EventArgs { }
 
     public partial class SimulationReinitializedEvent : CompositePresentationEvent<SimulationReinitializedEventArgs> { }
+
     public partial class SimulationReinitializedEventArgs : EventArgs { }
 
     public partial class SimulationIntegrationStepEvent : CompositePresentationEvent<SimulationIntegrationStepEventArgs> { }
+
     public partial class SimulationIntegrationStepEventArgs : EventArgs { }
 
     public partial class SimulationRunCompletedEvent : CompositePresentationEvent<SimulationRunCompletedEventArgs> { }
+
     public partial class SimulationRunCompletedEventArgs : EventArgs { }
 
     public partial class SimulationRunFailedEvent : CompositePresentationEvent<SimulationRunFailedEventArgs> { }
+
     public partial class SimulationRunFailedEventArgs : EventArgs { }
 
     /// <summary>The displays are to be refreshed from the case.</summary>
     public partial class UpdateDisplayEvent : CompositePresentationEvent<UpdateDisplayEventArgs> { }
+
     public partial class UpdateDisplayEventArgs : EventArgs { }
 
     /// <summary>The global unit set of the case changed.</summary>
@@ -81,12 +77,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 
         public string NewUnitSet { get; private set; }
     }
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System.Windows;
-    using Microsoft.Practices.Composite.Presentation.Events;
 
     /// <summary>A prompt to show in the prompt view; owner is the element that asks for it.</summary>
     public partial class DisplayPromptEvent : CompositePresentationEvent<DisplayPromptEventArgs> { }

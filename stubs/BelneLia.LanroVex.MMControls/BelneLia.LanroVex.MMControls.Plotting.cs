@@ -213,14 +213,19 @@ namespace BelneLia.LanroVex.MMControls.Plotting
     {
         public static readonly DependencyProperty LineColorProperty =
             DependencyProperty.Register("LineColor", typeof(Color?), typeof(SpecPlotCurveFormat));
+
         public static readonly DependencyProperty LineStyleProperty =
             DependencyProperty.Register("LineStyle", typeof(SpecPlotLineStyle), typeof(SpecPlotCurveFormat), new PropertyMetadata(SpecPlotLineStyle.Solid));
+
         public static readonly DependencyProperty LineWidthProperty =
             DependencyProperty.Register("LineWidth", typeof(double), typeof(SpecPlotCurveFormat), new PropertyMetadata(1.0));
+
         public static readonly DependencyProperty SymbolColorProperty =
             DependencyProperty.Register("SymbolColor", typeof(Color?), typeof(SpecPlotCurveFormat));
+
         public static readonly DependencyProperty SymbolScaleProperty =
             DependencyProperty.Register("SymbolScale", typeof(double), typeof(SpecPlotCurveFormat), new PropertyMetadata(1.0));
+
         public static readonly DependencyProperty SymbolStyleProperty =
             DependencyProperty.Register("SymbolStyle", typeof(SpecPlotSymbolStyle), typeof(SpecPlotCurveFormat), new PropertyMetadata(SpecPlotSymbolStyle.None));
 
@@ -583,12 +588,16 @@ namespace BelneLia.LanroVex.MMControls.Plotting
     {
         public static readonly DependencyProperty NameProperty =
             DependencyProperty.Register("Name", typeof(string), typeof(SpecPlotDataSeries));
+
         public static readonly DependencyProperty AxisGroupProperty =
             DependencyProperty.Register("AxisGroup", typeof(string), typeof(SpecPlotDataSeries));
+
         public static readonly DependencyProperty AutoAdjustRangeProperty =
             DependencyProperty.Register("AutoAdjustRange", typeof(bool), typeof(SpecPlotDataSeries), new PropertyMetadata(true));
+
         public static readonly DependencyProperty YAxisRangeProperty =
             DependencyProperty.Register("YAxisRange", typeof(SpecPlotValueRange), typeof(SpecPlotDataSeries));
+
         public static readonly DependencyProperty AxisTypeProperty =
             DependencyProperty.Register("AxisType", typeof(SpecPlotAxisType), typeof(SpecPlotDataSeries), new PropertyMetadata(SpecPlotAxisType.Linear));
 
@@ -653,6 +662,7 @@ namespace BelneLia.LanroVex.MMControls.Plotting
     {
         public static readonly DependencyProperty LineWeightsProperty =
             DependencyProperty.Register("LineWeights", typeof(IEnumerable<double>), typeof(SpecPlotLineWeightComboBox));
+
         public static readonly DependencyProperty SelectedLineWeightProperty =
             DependencyProperty.Register("SelectedLineWeight", typeof(double), typeof(SpecPlotLineWeightComboBox));
     }
@@ -661,6 +671,7 @@ namespace BelneLia.LanroVex.MMControls.Plotting
     {
         public static readonly DependencyProperty AvoidNoneItemProperty =
             DependencyProperty.Register("AvoidNoneItem", typeof(bool), typeof(SpecPlotLineStyleComboBox));
+
         public static readonly DependencyProperty SelectedLineStyleProperty =
             DependencyProperty.Register("SelectedLineStyle", typeof(SpecPlotLineStyle), typeof(SpecPlotLineStyleComboBox));
     }
@@ -670,10 +681,7 @@ namespace BelneLia.LanroVex.MMControls.Plotting
         public static readonly DependencyProperty SelectedSymbolStyleProperty =
             DependencyProperty.Register("SelectedSymbolStyle", typeof(SpecPlotSymbolStyle), typeof(SpecPlotSymbolStyleComboBox));
     }
-}
 
-namespace BelneLia.LanroVex.MMControls.Plotting
-{
     /// <summary>The values of one plot: its points, variables and titles.</summary>
     public partial interface IPlotValue
     {

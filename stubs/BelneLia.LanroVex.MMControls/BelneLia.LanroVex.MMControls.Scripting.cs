@@ -1,4 +1,5 @@
 // Stand-in for the maker's scripting support of the forms (BelneLia.LanroVex.MMControls.Scripting).
+
 namespace BelneLia.LanroVex.MMControls.Scripting
 {
     using System.Collections.Generic;
