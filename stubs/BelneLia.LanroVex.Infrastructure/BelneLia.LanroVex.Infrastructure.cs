@@ -60,11 +60,11 @@ namespace BelneLia.LanroVex.Infrastructure
 {
     using System.Windows;
 
-    public enum MMMessageBoxButton { OK = 0, OKCancel = 1, YesNoCancel = 3, YesNo = 4 }
+    public enum MMMessageBoxButton { OK = 0, OKCancel = 1, YesNoCancel = 3, YesNo = 4 ,        RetryCancel ,        Ok ,        MMMB_OK ,        MMMB_OKCANCEL ,        MMMB_YESNOCANCEL ,        MMMB_YESNO }
 
-    public enum MMMessageBoxImage { None = 0, Hand = 16, Error = 16, Stop = 16, Question = 32, Exclamation = 48, Warning = 48, Asterisk = 64, Information = 64 }
+    public enum MMMessageBoxImage { None = 0, Hand = 16, Error = 16, Stop = 16, Question = 32, Exclamation = 48, Warning = 48, Asterisk = 64, Information = 64 ,        MMMB_None ,        MMMB_IconError ,        MMMB_IconQuestion ,        MMMB_IconWarning ,        MMMB_Information }
 
-    public enum MMMessageBoxResult { None = 0, OK = 1, Cancel = 2, Yes = 6, No = 7 }
+    public enum MMMessageBoxResult { None = 0, OK = 1, Cancel = 2, Yes = 6, No = 7 ,        Abort ,        Retry ,        Ignore ,        MMMB_None ,        MMMB_OK ,        MMMB_CANCEL ,        MMMB_ABORT ,        MMMB_RETRY ,        MMMB_IGNORE ,        MMMB_YES ,        MMMB_NO }
 
     /// <summary>The program's message box: shows the text with WPF's message box (the help arguments have no help viewer here).</summary>
     public static partial class MMMessageBox
@@ -1117,203 +1117,34 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
     public partial class ApwnDocumentControl : ScreenContentControl
     {
-        public string Header { get; set; }
-
-        /// <summary>Whether the open model has a node at this path; no model is open in the stand-in.</summary>
-        public static bool IsMainNodeExisting(Microsoft.Practices.Unity.IUnityContainer container, string path)
-        {
-            return false;
-        }
     }
 
     /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
     public partial class InfrastructureModule : IModule
     {
-        public void Initialize()
-        {
-        }
     }
 
     /// <summary>The program's environment: its variant, folders and logger.</summary>
     public static partial class SystemEnvironment
     {
-        private static ILoggerFacade _logger = new TextLogger();
-
-        /// <summary>Whether this is the properties-only variant of the program; the stand-in is the full program.</summary>
-        public static bool IsAspenProperties
-        {
-            get { return false; }
-        }
-
-        public static string ApplicationNameWithPathVersion
-        {
-            get { return "ValvoTec"; }
-        }
-
-        /// <summary>The shared plug-ins folder; the stand-in knows none.</summary>
-        public static string BelneLiaSharedPluginsFolder
-        {
-            get { return string.Empty; }
-        }
-
-        /// <summary>The common executables folder; the stand-in knows none.</summary>
-        public static string CommonXeq
-        {
-            get { return string.Empty; }
-        }
-
-        public static ILoggerFacade Logger
-        {
-            get { return _logger; }
-            set { _logger = value; }
-        }
-
-        public static string ApplicationNameWithVersion
-        {
-            get { return "ValvoTec"; }
-        }
-
-        public static string ExecutablePath
-        {
-            get { return System.AppDomain.CurrentDomain.BaseDirectory; }
-        }
-
-        /// <summary>The engine's top folder; the stand-in knows none.</summary>
-        public static string MMTOPDir
-        {
-            get { return string.Empty; }
-        }
-
-        public static string CompatibleExchangerVersionString { get; set; }
-
-        /// <summary>Folder of the installed exchanger design program; none is installed here.</summary>
-        public static string CompatibleExchangerPath { get; set; }
-
-        /// <summary>Whether the key is switched on in the program's ini file; no ini file here, so false.</summary>
-        public static bool IsMmgIniKeyOpen(string key)
-        {
-            return false;
-        }
-
-        public static string ApplicationName { get; set; }
-
-        /// <summary>The version as the product shows it; the stand-in's.</summary>
-        public static string ExternalVersionString
-        {
-            get { return "1.0"; }
-        }
-
-        public static string InternalVersionString
-        {
-            get { return "1.0"; }
-        }
-    }
-
-    public enum MMMessageBoxButton
-    {
-        OK = 0,
-        OKCancel = 1,
-        YesNoCancel = 3,
-        YesNo = 4,
-        RetryCancel = 5,
-        Ok = OK,
-        MMMB_OK = OK,
-        MMMB_OKCANCEL = OKCancel,
-        MMMB_YESNOCANCEL = YesNoCancel,
-        MMMB_YESNO = YesNo
-    }
-
-    public enum MMMessageBoxImage
-    {
-        None = 0,
-        Error = 16,
-        Hand = 16,
-        Question = 32,
-        Warning = 48,
-        Exclamation = 48,
-        Information = 64,
-        Asterisk = 64,
-        MMMB_None = None,
-        MMMB_IconError = Error,
-        MMMB_IconQuestion = Question,
-        MMMB_IconWarning = Warning,
-        MMMB_Information = Information
-    }
-
-    public enum MMMessageBoxResult
-    {
-        None = 0,
-        OK = 1,
-        Cancel = 2,
-        Abort = 3,
-        Retry = 4,
-        Ignore = 5,
-        Yes = 6,
-        No = 7,
-        MMMB_None = None,
-        MMMB_OK = OK,
-        MMMB_CANCEL = Cancel,
-        MMMB_ABORT = Abort,
-        MMMB_RETRY = Retry,
-        MMMB_IGNORE = Ignore,
-        MMMB_YES = Yes,
-        MMMB_NO = No
     }
 
     /// <summary>The program's message box: shows the text with WPF's message box (the help arguments have no help viewer here).</summary>
     public static partial class MMMessageBox
     {
-        public static MMMessageBoxResult Show(string text, string caption)
-        {
-            return Show(null, text, caption, MMMessageBoxButton.OK, MMMessageBoxImage.None);
-        }
-
-        public static MMMessageBoxResult Show(string message)
-        {
-            return Show(null, message, string.Empty, MMMessageBoxButton.OK, MMMessageBoxImage.None);
-        }
-
-        public static MMMessageBoxResult Show(string message, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
-            bool flag = false, int helpType = 0, string helpFile = null, int helpId = -1)
-        {
-            return Show(null, message, caption, button, image, flag, helpType, helpFile, helpId);
-        }
-
-        public static MMMessageBoxResult Show(Window owner, string message, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
-            bool flag = false, int helpType = 0, string helpFile = null, int helpId = -1)
-        {
-            MessageBoxButton buttons = button == MMMessageBoxButton.RetryCancel ? MessageBoxButton.OKCancel : (MessageBoxButton)button;
-            MessageBoxResult result = owner != null
-                ? MessageBox.Show(owner, message, caption, buttons, (MessageBoxImage)image)
-                : MessageBox.Show(message, caption, buttons, (MessageBoxImage)image);
-            if (button == MMMessageBoxButton.RetryCancel && result == MessageBoxResult.OK)
-                return MMMessageBoxResult.Retry;
-            return (MMMessageBoxResult)result;
-        }
     }
 
     public partial interface IApwnDocument
     {
-        CxsCase Case { get; }
     }
 
     public partial interface IApwnApplication
     {
-        IApwnDocument ActiveDocument { get; }
-
-        event System.EventHandler ActiveDocumentChanged;
     }
 
     /// <summary>The exchanger design application, made on first use.</summary>
     public partial interface IAplusBJACWrapper
     {
-        object BJACApp { get; }
-
-        Type ComType { get; }
-
-        bool IsInitialized { get; }
-
-        string CompatibleExchangerVersionString { get; }
     }
 
     /// <summary>The ribbon manager of a plot wizard module.</summary>
@@ -1330,160 +1161,60 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial interface IRibbonAdsAdhocPlotMgr
     {
     }
-
-    /// <summary>Marks a plot module: the name its ad hoc plot ribbon manager is found by, and the manager's type.</summary>
-    [System.AttributeUsage(System.AttributeTargets.Class)]
     public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
     {
-        public RibbonAdhocPlotMgrAttribute(string name, System.Type managerType)
-        {
-            Name = name;
-            ManagerType = managerType;
-        }
-
-        public string Name { get; private set; }
-
-        public System.Type ManagerType { get; private set; }
     }
-
-    /// <summary>Marks a plot wizard module: the name its ribbon manager is found by, and the manager's type.</summary>
-    [System.AttributeUsage(System.AttributeTargets.Class)]
     public partial class RibbonPlotWizardMgrAttribute : System.Attribute
     {
-        public RibbonPlotWizardMgrAttribute(string name, System.Type managerType)
-        {
-            Name = name;
-            ManagerType = managerType;
-        }
-
-        public string Name { get; private set; }
-
-        public System.Type ManagerType { get; private set; }
     }
 
     /// <summary>Finds the ribbon manager registered under a key.</summary>
     public partial interface IRibbonPlotResolver
     {
-        IRibbonPlotWizardMgr ResolveRibbonPlotWizardMgr(string key);
-
-        IRibbonAdhocPlotMgr ResolveRibbonAdhocPlotMgr(string key);
-
-        IRibbonAdsAdhocPlotMgr ResolveRibbonAdsAdhocPlotMgr(string key);
-    }
-
-    /// <summary>The navigator's filters; the order is that of the filter texts the navigator lists.</summary>
-    public enum ViewsFilterOption
-    {
-        None,
-        Inputs,
-        Results,
-        NoInternallyGenerated
     }
 
     public static partial class NavigationGroupKeys
     {
-        public const string SimulationGroup = "Simulation";
-
-        public const string PropertiesGroup = "Properties";
     }
 
     /// <summary>Opens and closes the column analysis screens; present only where column analysis is installed.</summary>
     public partial interface IColumnAnalysisPresenter
     {
-        void ShowHydraulicPlotsScreen(IUnityContainer container, string columnOptionPath, string header, ShowScreenOptions options);
-
-        void CloseHydraulicPlotsScreen(IUnityContainer container, string columnOptionPath);
     }
 
     /// <summary>Writes an exception to the program's log.</summary>
     public static partial class ExceptionHelper
     {
-        public static void Log(Exception exception, IUnityContainer container, string applicationName, string location, bool showMessage)
-        {
-            SystemEnvironment.Logger.Log(applicationName + ": " + location + ": " + exception, Category.Exception, Priority.High);
-            if (showMessage)
-            {
-                MMMessageBox.Show(exception.Message, applicationName, MMMessageBoxButton.OK, MMMessageBoxImage.Error);
-            }
-        }
     }
 
     /// <summary>Constants shared with the native model manager.</summary>
     public static partial class MMNativeConstants
     {
-        [System.Flags]
-        public enum MM_FONTSTYLEMASK
-        {
-            MMBOLD = 1,
-            MMITALIC = 2,
-            MMUNDERSCORE = 4
-        }
-
-        /// <summary>How a plot variable is drawn: line only, or markers with the line off.</summary>
-        public enum MM_PLOTTYPE
-        {
-            MMPLOTLINE = 0,
-            MMPLOTLINEONOFFY = 1
-        }
     }
 
     /// <summary>A plot view whose data can be copied out as text.</summary>
     public partial interface IPlotInfoExportable
     {
-        string ExportPlotInfo();
     }
 
     /// <summary>Settings shared by the plots.</summary>
     public static partial class GlobalPlotSetting
     {
-        /// <summary>How a plot variable is drawn, as the plot control numbers it.</summary>
-        public enum VariableLineDisplayEnum
-        {
-            LineOnly = 0,
-            MarkerOnly = 1
-        }
     }
 
     /// <summary>The control panel's view model: the run's message log and its control sequence.</summary>
     public partial interface IApwnSimulationViewModel
     {
-        void Initialize(string strLoad, IApwnDocument document);
-
-        void Load(object view);
-
-        void Unload(object view);
-
-        void Clear();
-
-        string Save();
-
-        string Messages();
-
-        void WriteLine(string text);
-
-        void OnSimStopped();
     }
 
     /// <summary>The run, step, stop and reinitialize commands of the active document.</summary>
     public partial interface IApwnSimulationCommands
     {
-        IApwnDocument Document { get; set; }
-
-        void RefreshRunCommands();
     }
 
     /// <summary>A node of the control panel's sequence tree: its text, image, tooltip and state.</summary>
     public abstract partial class SimualationSequenceNode
     {
-        public virtual ImageSource Image { get; set; }
-
-        public virtual string Text { get; set; }
-
-        public virtual string Tooltip { get; set; }
-
-        public virtual bool IsSelected { get; set; }
-
-        public virtual bool IsExpanded { get; set; }
     }
 }
 
@@ -1500,32 +1231,11 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
     public partial class GlobalUnitSetChangedEventArgs : EventArgs
     {
-        public GlobalUnitSetChangedEventArgs(string oldUnitSet, string newUnitSet)
-        {
-            OldUnitSet = oldUnitSet;
-            NewUnitSet = newUnitSet;
-        }
-
-        public string OldUnitSet { get; private set; }
-
-        public string NewUnitSet { get; private set; }
     }
 
     /// <summary>A navigator's filter changed from one option to another.</summary>
     public partial class ViewFilterChangedEventArgs : EventArgs
     {
-        public ViewFilterChangedEventArgs(string navigationGroupKey, ViewsFilterOption oldOption, ViewsFilterOption newOption)
-        {
-            NavigationGroupKey = navigationGroupKey;
-            OldOption = oldOption;
-            NewOption = newOption;
-        }
-
-        public string NavigationGroupKey { get; private set; }
-
-        public ViewsFilterOption OldOption { get; private set; }
-
-        public ViewsFilterOption NewOption { get; private set; }
     }
 
     public partial class ViewFilterChangedEvent : CompositePresentationEvent<ViewFilterChangedEventArgs>
@@ -1535,31 +1245,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     /// <summary>A request to open a form: which form, on which data, under which header.</summary>
     public partial class ShowFormEventArgs : EventArgs
     {
-        public ShowFormEventArgs()
-        {
-            Parameters = new System.Collections.Generic.Dictionary<string, object>();
-        }
-
-        public ShowFormEventArgs(System.Collections.Generic.IDictionary<string, object> parameters)
-        {
-            Parameters = new System.Collections.Generic.Dictionary<string, object>(parameters ?? new System.Collections.Generic.Dictionary<string, object>());
-        }
-
-        public Type FormType { get; set; }
-
-        public string FormProgId { get; set; }
-
-        public string FormKey { get; set; }
-
-        public string Header { get; set; }
-
-        public string PathKey { get; set; }
-
-        public bool ResultsOnly { get; set; }
-
-        public bool CloseContentOnUnload { get; set; }
-
-        public System.Collections.Generic.Dictionary<string, object> Parameters { get; private set; }
     }
 
     public partial class ShowFormEvent : CompositePresentationEvent<ShowFormEventArgs>

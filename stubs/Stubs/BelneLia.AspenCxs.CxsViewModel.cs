@@ -931,108 +931,25 @@ namespace BelneLia.AspenCxs.CxsViewModel
     /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
     public partial class CxsViewModelModule : IModule
     {
-        public void Initialize()
-        {
-        }
     }
 
     public partial class CxvPropertyDeclaration
     {
-        public string Name { get; private set; }
-
-        public Type OwnerType { get; private set; }
-
-        public CxvVariableProperty Property { get; private set; }
-
-        public static CxvPropertyDeclaration Register(string name, Type ownerType, CxvVariableProperty property)
-        {
-            return new CxvPropertyDeclaration { Name = name, OwnerType = ownerType, Property = property };
-        }
     }
 
     /// <summary>Watches case paths and tells when their data changes; without an engine nothing changes.</summary>
     public partial class CxvPropertyWatch
     {
-        public event EventHandler PropertyDependencyChanged;
-
-        public bool IsEmpty
-        {
-            get { return true; }
-        }
-
-        public void Clear()
-        {
-        }
     }
 
     /// <summary>A command that runs a delegate, when its optional condition allows.</summary>
     public partial class CxvDelegateCommand<T> : System.Windows.Input.ICommand
     {
-        private readonly System.Action<T> _execute;
-
-        private readonly System.Func<T, bool> _canExecute;
-
-        public CxvDelegateCommand(System.Action<T> execute, System.Func<T, bool> canExecute = null)
-        {
-            _execute = execute;
-            _canExecute = canExecute;
-        }
-
-        public event System.EventHandler CanExecuteChanged;
-
-        public bool CanExecute(object parameter)
-        {
-            return _canExecute == null || _canExecute((T)parameter);
-        }
-
-        public void Execute(object parameter)
-        {
-            _execute((T)parameter);
-        }
-
-        public void RaiseCanExecuteChanged()
-        {
-            var handler = CanExecuteChanged;
-            if (handler != null)
-                handler(this, System.EventArgs.Empty);
-        }
     }
 
     /// <summary>Gives the forms access to the open case's data.</summary>
     public partial class CxsDataProvider
     {
-        public void BatchSetNoRefresh(CxsBatchRequestData data)
-        {
-        }
-
-        public void UpdateDataCache(string path)
-        {
-        }
-
-        public virtual object BatchGet(string path, string type = "value", string units = null)
-        {
-            return null;
-        }
-
-        public virtual object[] BatchGet(CxsBatchRequestData data)
-        {
-            return new object[data.Requests.Count];
-        }
-
-        public virtual bool BatchSet(string path, string type = "value", object value = null, string units = null)
-        {
-            return false;
-        }
-
-        public virtual CxvActionResult InvokeAction(string path, string action, bool refresh, params object[] args)
-        {
-            return new CxvActionResult { Succeeded = false };
-        }
-
-        public virtual bool BatchSet(CxsBatchRequestData data)
-        {
-            return false;
-        }
     }
 
     /// <summary>
@@ -1041,125 +958,21 @@ namespace BelneLia.AspenCxs.CxsViewModel
     /// </summary>
     public partial class CxvViewModel : INotifyPropertyChanged
     {
-        private readonly Dictionary<string, string> _parameters = new Dictionary<string, string>();
-
-        private CxsDataProvider _resolvedCxsProvider;
-
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        public IUnityContainer UnityContainer { get; set; }
-
-        public CxsDataProvider ResolvedCxsProvider
-        {
-            get { return _resolvedCxsProvider ?? (_resolvedCxsProvider = new CxsDataProvider()); }
-            set { _resolvedCxsProvider = value; }
-        }
-
-        protected void OnPropertyChanged(string propertyName)
-        {
-            PropertyChangedEventHandler handler = PropertyChanged;
-            if (handler != null)
-                handler(this, new PropertyChangedEventArgs(propertyName));
-        }
-
-        /// <summary>The form's parameter of this name (the y, x, ... that its data paths name).</summary>
-        public void ResolveUpdateParameter(string name, string value)
-        {
-            _parameters[name] = value;
-        }
-
-        public virtual object ExpandDataPathAndGet(string path, string attribute)
-        {
-            return ResolvedCxsProvider.BatchGet(path, attribute);
-        }
-
-        public void ExpandDataPathAndSet(string path, string attribute, object value)
-        {
-            ResolvedCxsProvider.BatchSet(path, attribute, value);
-        }
-
-        public object InvokeAction(string path, string action, params object[] args)
-        {
-            return null;
-        }
-
-        public void AddChild(string path, int position)
-        {
-        }
-
-        public void DeleteChild(string path, int position)
-        {
-        }
-
-        /// <summary>Asks for the id of a new child; no engine here, so nothing is added.</summary>
-        public bool? ShowAddChildDialog(string path, out string childId, bool showCopyFrom)
-        {
-            childId = null;
-            return false;
-        }
-
-        public string GetProductName()
-        {
-            return "ValvoTec";
-        }
-
-        public void UpdateDisplay(object arg)
-        {
-        }
-
-        public void Run()
-        {
-        }
-
-        public object ExpandDataPathAndGet(string path, string attribute, string units, CxvPropertyWatch watch = null)
-        {
-            return ResolvedCxsProvider.BatchGet(path, attribute, units);
-        }
-
-        public void ExpandDataPathAndSet(string path, string attribute, string units, object value)
-        {
-            ResolvedCxsProvider.BatchSet(path, attribute, value, units);
-        }
-
-        /// <summary>The value of a declared property: the value at its data path.</summary>
-        public object GetValue(CxvPropertyDeclaration property)
-        {
-            return ExpandDataPathAndGet(property.Property.DataPath, "value");
-        }
     }
-
-    public enum CxvVariableTypeCode { Default, List_manual, NS_REAL_10 }
 
     /// <summary>How a view model property is bound to case data.</summary>
     public partial class CxvVariableProperty
     {
-        public string DataPath { get; set; }
-
-        public CxvVariableTypeCode ExposeAs { get; set; }
-
-        public bool AllowSort { get; set; }
     }
 
     /// <summary>The outcome of an action invoked on a case node.</summary>
     public partial class CxvActionResult
     {
-        public bool Succeeded { get; set; }
-
-        public string Error { get; set; }
-
-        public object Value { get; set; }
-
-        /// <summary>What the action returned.</summary>
-        /// <summary>What the action handed back.</summary>
-        public object Result { get; set; }
     }
 
     /// <summary>One named parameter of a form.</summary>
     public partial class CxvParameter
     {
-        public string Name { get; set; }
-
-        public object Value { get; set; }
     }
 
     public partial class CxvParameterCollection : Collection<CxvParameter>
@@ -1175,8 +988,5 @@ namespace BelneLia.AspenCxs.CxsViewModel.ViewData
 
     public partial class CxvManualVariableData
     {
-        public bool IsReadOnly { get; set; }
-
-        public bool IsEntered { get; set; }
     }
 }

@@ -346,85 +346,31 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The product's name and version as the engine reports them.</summary>
     public static partial class MMVersionHelper
     {
-        public static string MVGetI18nProductNameM() { return "ValvoTec"; }
     }
 
     /// <summary>The engine's summary grid calls: evaluate and size equipment. No engine: nothing is done.</summary>
     public static partial class SummaryGridWrapper
     {
-        public static bool EvaluateEquipment(List<string> equipments, IntPtr callback, IntPtr window, out string errorMessage)
-        {
-            errorMessage = null;
-            return false;
-        }
-
-        public static bool SizeEquipment(List<string> equipments, IntPtr callback, IntPtr window, out string errorMessage)
-        {
-            errorMessage = null;
-            return false;
-        }
     }
 
     /// <summary>The property packages the engine can import and export. No engine: none.</summary>
     public static partial class ImportPackageHelp
     {
-        public static bool CheckPackageName(string name) { return false; }
-
-        public static void ExportCapeOpen(string name, string description) { }
-
-        public static ObservableCollection<PackageDetailCompItem> GetComponents() { return new ObservableCollection<PackageDetailCompItem>(); }
-
-        public static ObservableCollection<PackageDetailCompItem> GetProperties() { return new ObservableCollection<PackageDetailCompItem>(); }
-
-        public static ObservableCollection<PackageDetailCompItem> GetProperties1() { return new ObservableCollection<PackageDetailCompItem>(); }
-
-        public static ObservableCollection<PackageDetailCompItem> GetPhases() { return new ObservableCollection<PackageDetailCompItem>(); }
-
-        public static ObservableCollection<PackageTreeNodes> LoadThermoSystemData(string kind) { return new ObservableCollection<PackageTreeNodes>(); }
-
-        public static string GetProIdFromStr(string clsid) { return null; }
-
-        public static void GetDatasFromInterface(string package, string thermoSystem, string path) { }
-
-        public static void GetDatasFromInterface1(string package, string thermoSystem, string path) { }
     }
 
     /// <summary>A component or property of a property package.</summary>
     public partial class PackageDetailCompItem
     {
-        public string Name { get; set; }
     }
 
     /// <summary>A node of the property package tree: a package, a thermo system or a folder.</summary>
     public partial class PackageTreeNodes
     {
-        private readonly ObservableCollection<PackageTreeNodes> _children = new ObservableCollection<PackageTreeNodes>();
-
-        public string Name { get; set; }
-
-        public string PackName { get; set; }
-
-        public string Path { get; set; }
-
-        public string Character { get; set; }
-
-        public string HelpURL { get; set; }
-
-        public string COVersion { get; set; }
-
-        public string m_CLSID;
-
-        public PackageTreeNodes Parent { get; set; }
-
-        public ObservableCollection<PackageTreeNodes> Children { get { return _children; } }
     }
 
     /// <summary>A physical property the engine knows: its engine name and its description.</summary>
     public partial class StreamPropertyInfo
     {
-        public string EngineName { get; set; }
-
-        public string DisplayName { get; set; }
     }
 
     /// <summary>A component of the case as the engine lists it.</summary>
@@ -435,240 +381,40 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The engine's object lists and settings.</summary>
     public static partial class MmgSor
     {
-        public static List<ComponentItem> GetComponentInfoM() { return new List<ComponentItem>(); }
-
-        public static int MMinqcpt() { return 0; }
-
-        public static int MMinqpgc() { return 0; }
-
-        public static int MMinqnec() { return 0; }
-
-        public static void MMsetcpt(int value) { }
-
-        public static void MMsetpgc(int value) { }
-
-        public static void MMsetnec(int value) { }
-
-        public static IAdbTop GetActiveDocAdbTop() { return null; }
     }
 
     /// <summary>The engine's parameter data calls. No engine: reads give nothing, writes do nothing.</summary>
     public partial class SmgeHelper
     {
-        public static int Load_estimation_result_M { get; set; }
-
-        public static int Load_reg_result_M { get; set; }
-
-        public static int Load_retrieved_result_M { get; set; }
-
-        public static int Purge_incomplete_params_M { get; set; }
-
-        public static void MMLSfixsmg() { }
-
-        public static void SuspendMessageBox(int state) { }
-
-        public static void SMCreateRecordM(int kind, string name, ref string id) { }
-
-        public static string GetScalarValue(string field, string name, string component, int setno, int element, int attribute, int type) { return null; }
-
-        public static void SetScalarValue(string field, string name, string component, string value, int setno, int element, int count, int attribute, int type) { }
-
-        public static string GetPureComponentValue(string parameter, string field, string row, string component) { return null; }
-
-        public static bool CheckRowIsEmpty(string parameter, string row, string component) { return true; }
-
-        public static void SetPureComponentValue(string parameter, string field, string row, string component, string value, bool overwrite, int paramSet) { }
-
-        public static void SetRegressionDBValue(string regression, string parameter, string componentI, string componentJ, string[] values) { }
-
-        public IList<StreamPropertyInfo> GetAllPhysicalProperties() { return new List<StreamPropertyInfo>(); }
-
-        public IList<string> GetPropertyAllowedComponents(StreamPropertyInfo property) { return new List<string>(); }
-
-        public IList<string> GetPropertyAllowedSubstreams(StreamPropertyInfo property) { return new List<string>(); }
-
-        public IList<string> GetPropertyAllowedPhases(StreamPropertyInfo property) { return new List<string>(); }
-
-        public IList<string> GetPropertyAllowedBaseComponents(StreamPropertyInfo property) { return new List<string>(); }
-
-        public IList<string> GetPropertyAllowedBasis(StreamPropertyInfo property) { return new List<string>(); }
-
-        public IList<string> GetPressureUnitsList() { return new List<string>(); }
-
-        public IList<string> GetTemperatureUnitsList() { return new List<string>(); }
-
-        public string GetDefaultPressureUnits() { return null; }
-
-        public string GetDefaultTemperatureUnits() { return null; }
-
-        /// <summary>Creates (or updates) the property set for global data; no engine, so none is made and the id stays.</summary>
-        public string CreatePropSetForGlobalData(string propSetId, string property, string component, string substream, string phase,
-            string waterBasis, string baseComponent, string liquid2Component, double? temperature, string temperatureUnits,
-            double? pressure, string pressureUnits)
-        {
-            return propSetId;
-        }
-
-        public void SMSetGlobalPropsetM() { }
-
-        /// <summary>The one-based row of the definition removed from the plot variable group; 0 when none was found.</summary>
-        public static int RemoveDefineFromPLOTVG(string definedVariableId)
-        {
-            return 0;
-        }
     }
 
     /// <summary>The engine's thermodynamic data engine (TDE) calls. No engine: nothing is loaded or found.</summary>
     public static partial class TDEDialogHelp
     {
-        public static bool IsTDEdllSetUp() { return false; }
-
-        public static bool LoadTDE() { return false; }
-
-        public static bool InitTDEFunctions() { return false; }
-
-        public static void RetrieveTDEVersion(out string version, out string build) { version = null; build = null; }
-
-        public static int GetComponentInfos(ref int seek, out string name, out string alias, out string casn)
-        {
-            name = null;
-            alias = null;
-            casn = null;
-            return 0;
-        }
-
-        public static bool GetValueFromTDE(string name, string alias, string casn, int i1, int i2, int i3, int i4, int i5, int i6, int i7,
-            string s1, int i8, string s2, string s3, string s4, int i9, int i10, int i11, string s5, string s6, string s7,
-            int i12, int i13, int i14, string s8, string s9, string s10)
-        {
-            return false;
-        }
-
-        public static bool GetValueStatus() { return false; }
-
-        public static bool GetMixValueFromTDE(ref string name1, string alias1, ref string casn1, ref string name2, string alias2, ref string casn2, string s1, string s2)
-        {
-            return false;
-        }
-
-        public static bool GetMixValueStatus() { return false; }
-
-        public static bool GetTernaryValueFromTDE(ref string name1, string alias1, ref string casn1, ref string name2, string alias2, ref string casn2,
-            ref string name3, string alias3, ref string casn3, string s1, string s2)
-        {
-            return false;
-        }
-
-        public static bool GetTernaryValueStatus() { return false; }
-
-        public static void GetMolefileFromVaribaleExplorer(string component, ref string molefileName) { }
     }
 
     /// <summary>The engine's property database helpers.</summary>
     public static partial class APEDHelpers
     {
-        /// <summary>Which database the registry key names; 0 when none is installed.</summary>
-        public static int GetAspenDB(string registryPath) { return 0; }
     }
 
     /// <summary>The engine's helpers: profile strings and object lists.</summary>
     public static partial class HelperFuncs
     {
-        public static string GetProfileStringValue(string section, string key, string defaultValue) { return defaultValue; }
-
-        public static Dictionary<string, string> MMGetListAllObjectsOfaGivenType(int type) { return new Dictionary<string, string>(); }
-
-        /// <summary>The units row of a unit type name; 0 when the engine knows none.</summary>
-        public static int Fnduntrow(string unitType) { return 0; }
-
-        public static string MMGRInqSIUnit(int unitsRow) { return null; }
-
-        public static string GetUserUnit(int unitsRow) { return null; }
-
-        public static string GetUnitList(int unitsRow) { return null; }
-
-        public static string GetUnitRowName(int unitsRow) { return null; }
-
-        public static int ConvertValue(int unitsRow, double valueFrom, string unitsFrom, string unitsTo, out double valueTo)
-        {
-            valueTo = 0;
-            return 0;
-        }
-
-        public static double ConvertValueSIToName(int unitsRow, string unitsTo, double siValue) { return 0; }
     }
 
     /// <summary>One row of the save-to-database tree.</summary>
     public partial class TdeSaveItemData : System.ComponentModel.INotifyPropertyChanged
     {
-        private bool _save;
-
-        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
-
-        public bool Save
-        {
-            get { return _save; }
-            set
-            {
-                _save = value;
-                var handler = PropertyChanged;
-                if (handler != null)
-                    handler(this, new System.ComponentModel.PropertyChangedEventArgs("Save"));
-            }
-        }
     }
 
     /// <summary>The component list of the case's component specification.</summary>
     public static partial class ComponentSpecificationWrapper
     {
-        public static bool IsReady { get { return false; } }
-
-        public static string GetComponentID(int row) { return null; }
-
-        public static string GetComponentType(int row) { return null; }
-
-        public static string GetComponentName(int row) { return null; }
-
-        public static string GetComponentAlias(int row) { return null; }
-
-        public static string GetComponentCASN(int row) { return null; }
-
-        public static bool IsDefaultedComponentID(int row) { return false; }
-
-        public static bool IsDefaultedComponentType(int row) { return false; }
-
-        public static bool IsDefaultedComponentName(int row) { return false; }
-
-        public static bool IsDefaultedComponentAlias(int row) { return false; }
-
-        public static bool IsDefaultedComponentCASN(int row) { return false; }
-
-        public static bool UpdateComponentID(int row, string value, ref string errorMessage) { return false; }
-
-        public static bool UpdateComponentID(int row, string value, bool fromGrid, ref string errorMessage) { return false; }
-
-        public static bool UpdateComponentType(int row, string value, ref string errorMessage) { return false; }
-
-        public static bool UpdateComponentName(int row, string value, ref string errorMessage) { return false; }
-
-        public static bool UpdateComponentAlias(int row, string value, ref string errorMessage) { return false; }
-
-        public static bool UpdateComponentCASN(int row, string value, ref string errorMessage) { return false; }
-
-        public static bool DeleteComponents(IEnumerable<int> rows, ref string errorMessage) { return false; }
     }
 
     /// <summary>The engine's cost evaluation of a case.</summary>
     public partial class EconomicAnalysisHelp
     {
-        /// <summary>Writes the results of one block to a file and gives its path; null without an engine.</summary>
-        public string GenerateBlockResults(string blockId) { return null; }
-    }
-
-    /// <summary>How a variable is accessed in a variable group.</summary>
-    public enum VarAcessType
-    {
-        ADD,
-        DELETE
     }
 }
