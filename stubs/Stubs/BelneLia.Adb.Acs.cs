@@ -1,4 +1,6 @@
-// Stand-in for the maker's cost data-base records (BelneLia.Adb.Acs).
+// Stand-in for the maker's data-base records library (BelneLia.Adb.Acs): typed records of the
+// simulation's and the cost data base (flowsheet, blocks, streams and their drawing data). The
+// records keep what is set on them; no data base is behind them, so a top record has no flowsheet.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,14 +21,13 @@ namespace BelneLia.Adb.Acs
 
 namespace BelneLia.Adb.Acs
 {
-    /// <summary>Base of the typed records: the data base they belong to.</summary>
-    public partial class AcsRecord
+    public partial class AcsBaseRecord
     {
-        public AcsRecord()
+        public AcsBaseRecord()
         {
         }
 
-        public AcsRecord(IAdbTop top)
+        public AcsBaseRecord(IAdbTop top)
         {
             Top = top;
         }
@@ -68,7 +69,7 @@ namespace BelneLia.Adb.Acs
     }
 
     /// <summary>The top record of a data base.</summary>
-    public partial class AcsTopRecord : AcsRecord
+    public partial class AcsTopRecord : AcsBaseRecord
     {
         public AcsTopRecord(object topRecord)
         {
@@ -79,7 +80,7 @@ namespace BelneLia.Adb.Acs
         public AcsFlowsheet Flowsheet { get; set; }
     }
 
-    public partial class AcsFlowsheet : AcsRecord
+    public partial class AcsFlowsheet : AcsBaseRecord
     {
         public AcsFlowsheet()
         {
@@ -92,7 +93,7 @@ namespace BelneLia.Adb.Acs
         public AcsRecordList<AcsStream> Streams { get; private set; }
     }
 
-    public partial class AcsBlock : AcsRecord
+    public partial class AcsBlock : AcsBaseRecord
     {
         public AcsBlock()
         {
@@ -115,12 +116,12 @@ namespace BelneLia.Adb.Acs
     /// <summary>One end of a stream: the record it connects to and the port there.</summary>
     public partial class AcsStreamEnd
     {
-        public AcsRecord Record { get; set; }
+        public AcsBaseRecord Record { get; set; }
 
         public string PortName { get; set; }
     }
 
-    public partial class AcsStream : AcsRecord
+    public partial class AcsStream : AcsBaseRecord
     {
         public AcsStream()
         {
@@ -136,7 +137,7 @@ namespace BelneLia.Adb.Acs
         public AcsPfsStream PfsStream { get; set; }
     }
 
-    public partial class AcsCoordinate : AcsRecord
+    public partial class AcsCoordinate : AcsBaseRecord
     {
         public AcsCoordinate(IAdbTop top) : base(top)
         {
@@ -147,7 +148,7 @@ namespace BelneLia.Adb.Acs
         public double Y { get; set; }
     }
 
-    public partial class AcsIcon : AcsRecord
+    public partial class AcsIcon : AcsBaseRecord
     {
         public AcsIcon(IAdbTop top) : base(top)
         {
@@ -166,7 +167,7 @@ namespace BelneLia.Adb.Acs
         public int Modifier { get; set; }
     }
 
-    public partial class AcsRoute : AcsRecord
+    public partial class AcsRoute : AcsBaseRecord
     {
         public AcsRoute(IAdbTop top) : base(top)
         {
@@ -176,7 +177,7 @@ namespace BelneLia.Adb.Acs
         public AcsRecordList<AcsCoordinate> Points { get; private set; }
     }
 
-    public partial class AcsPfsConnection : AcsRecord
+    public partial class AcsPfsConnection : AcsBaseRecord
     {
         public AcsPfsConnection(IAdbTop top) : base(top)
         {
@@ -190,7 +191,7 @@ namespace BelneLia.Adb.Acs
     }
 
     /// <summary>The drawing of a block; Record is the drawing's record, null while it has none.</summary>
-    public partial class AcsPfsBlock : AcsRecord
+    public partial class AcsPfsBlock : AcsBaseRecord
     {
         public AcsPfsBlock()
         {
@@ -201,7 +202,7 @@ namespace BelneLia.Adb.Acs
             Record = this;
         }
 
-        public AcsRecord Record { get; private set; }
+        public AcsBaseRecord Record { get; private set; }
 
         public AcsCoordinate Position { get; set; }
 
@@ -211,7 +212,7 @@ namespace BelneLia.Adb.Acs
     }
 
     /// <summary>The drawing of a stream; Record is the drawing's record, null while it has none.</summary>
-    public partial class AcsPfsStream : AcsRecord
+    public partial class AcsPfsStream : AcsBaseRecord
     {
         public AcsPfsStream()
         {
@@ -222,7 +223,7 @@ namespace BelneLia.Adb.Acs
             Record = this;
         }
 
-        public AcsRecord Record { get; private set; }
+        public AcsBaseRecord Record { get; private set; }
 
         public AcsCoordinate Position { get; set; }
 
@@ -259,16 +260,16 @@ namespace BelneLia.Adb.Acs
     public partial class AcsNotifyRequest
     {
         private readonly Action<IAcsNotificationHolder> _callback;
-        private readonly List<KeyValuePair<AcsRecord, object>> _records = new List<KeyValuePair<AcsRecord, object>>();
+        private readonly List<KeyValuePair<AcsBaseRecord, object>> _records = new List<KeyValuePair<AcsBaseRecord, object>>();
 
         public AcsNotifyRequest(IAdbTop top, Action<IAcsNotificationHolder> callback)
         {
             _callback = callback;
         }
 
-        public void AddNotify(AcsRecord record, object tag)
+        public void AddNotify(AcsBaseRecord record, object tag)
         {
-            _records.Add(new KeyValuePair<AcsRecord, object>(record, tag));
+            _records.Add(new KeyValuePair<AcsBaseRecord, object>(record, tag));
         }
     }
 }
