@@ -93,29 +93,6 @@ namespace BelneLia.LanroVex.Infrastructure
     }
 }
 
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System;
-
-    /// <summary>The document's global unit set changed.</summary>
-    public partial class GlobalUnitSetChangedEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
-    {
-    }
-
-    public partial class GlobalUnitSetChangedEventArgs : EventArgs
-    {
-        public GlobalUnitSetChangedEventArgs(string oldUnitSet, string newUnitSet)
-        {
-            OldUnitSet = oldUnitSet;
-            NewUnitSet = newUnitSet;
-        }
-
-        public string OldUnitSet { get; private set; }
-
-        public string NewUnitSet { get; private set; }
-    }
-}
-
 namespace BelneLia.LanroVex.Infrastructure
 {
     using System.Windows;
@@ -201,5 +178,17 @@ namespace BelneLia.LanroVex.Infrastructure
     public static partial class SystemEnvironment
     {
         public static string ApplicationName { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>The program's name, version and folders.</summary>
+    public static partial class SystemEnvironment
+    {
+        public static string ApplicationNameWithVersion
+        {
+            get { return "ValvoTec"; }
+        }
     }
 }

@@ -8,7 +8,7 @@ using BelneLia.LanroVex.UnmanagedWrapper;
 using BelneLia.Engineering.GridControls.Bindings;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
-using Microsoft.Practices.Unity.Utility;
+using Microsoft.Practices.Composite.UnityExtensions;
 using ComponentSpecificationWrapper = BelneLia.LanroVex.UnmanagedWrapper.ComponentSpecificationWrapper;
 
 namespace BelneLia.LanroVex.Modules.ScrollAreaDataRetrievers
@@ -263,7 +263,7 @@ namespace BelneLia.LanroVex.Modules.ScrollAreaDataRetrievers
 
         private void PublishUpdateDisplayEvent()
         {
-            _container.TryResolve<IEventAggregator>()?.GetEvent<CompositeEvents.UpdateDisplayEvent>().Publish(CompositeEvents.UpdateDisplayEventArgs.Empty);
+            _container.TryResolve<IEventAggregator>()?.GetEvent<MMControls.CompositeEvents.UpdateDisplayEvent>().Publish(MMControls.CompositeEvents.UpdateDisplayEventArgs.Empty);
         }
 
         /// <summary>
