@@ -190,5 +190,24 @@ namespace BelneLia.LanroVex.Infrastructure
         {
             get { return "ValvoTec"; }
         }
+
+        public static string InternalVersionString
+        {
+            get { return string.Empty; }
+        }
+
+        private static readonly ApplicationSettings _applicationSettings = new ApplicationSettings();
+
+        /// <summary>The user's settings of the program.</summary>
+        public static ApplicationSettings ApplicationSettings
+        {
+            get { return _applicationSettings; }
+        }
+    }
+
+    /// <summary>The user's settings of the program, kept for the session.</summary>
+    public partial class ApplicationSettings
+    {
+        public bool HideInContextGuidanceButtons { get; set; }
     }
 }

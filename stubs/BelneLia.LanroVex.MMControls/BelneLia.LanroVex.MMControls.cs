@@ -7,6 +7,11 @@ using System.Windows;
 using Microsoft.Practices.Composite.Modularity;
 using System.ComponentModel;
 using BelneLia.Adb.Interfaces;
+using System;
+using System.Windows.Media;
+using BelneLia.InContextGuidance.CfsNet;
+using Infragistics.Windows.Controls;
+
 namespace BelneLia.LanroVex.MMControls
 {
     /// <summary>Units of measure: names, lists and conversions by unit type.</summary>
@@ -127,16 +132,22 @@ namespace BelneLia.LanroVex.MMControls
             DependencyProperty.RegisterAttached("HelpFile", typeof(string), typeof(MMInContextGuidance), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits));
 
         public static readonly DependencyProperty HelpIdProperty =
-            DependencyProperty.RegisterAttached("HelpId", typeof(int), typeof(MMInContextGuidance), new FrameworkPropertyMetadata(0, FrameworkPropertyMetadataOptions.Inherits));
+            DependencyProperty.RegisterAttached("HelpId", typeof(int?), typeof(MMInContextGuidance), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits));
+
+        /// <summary>Which guidance the help id belongs to (for example equipment or energy analysis).</summary>
+        public static readonly DependencyProperty HelpContextProperty =
+            DependencyProperty.RegisterAttached("HelpContext", typeof(object), typeof(MMInContextGuidance), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits));
 
         public static string GetHelpFile(DependencyObject element) { return (string)element.GetValue(HelpFileProperty); }
         public static void SetHelpFile(DependencyObject element, string value) { element.SetValue(HelpFileProperty, value); }
-        public static int GetHelpId(DependencyObject element) { return (int)element.GetValue(HelpIdProperty); }
-        public static void SetHelpId(DependencyObject element, int value) { element.SetValue(HelpIdProperty, value); }
+        public static int? GetHelpId(DependencyObject element) { return (int?)element.GetValue(HelpIdProperty); }
+        public static void SetHelpId(DependencyObject element, int? value) { element.SetValue(HelpIdProperty, value); }
+        public static object GetHelpContext(DependencyObject element) { return element.GetValue(HelpContextProperty); }
+        public static void SetHelpContext(DependencyObject element, object value) { element.SetValue(HelpContextProperty, value); }
     }
 
     /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
-    public partial class MMInContextGuidanceButton
+    public partial class MMInContextGuidanceButton : Control
     {
         public static readonly DependencyProperty UsedInTemplateProperty =
             DependencyProperty.RegisterAttached("UsedInTemplate", typeof(bool), typeof(MMInContextGuidanceButton), new PropertyMetadata(false));
@@ -222,5 +233,99 @@ namespace BelneLia.LanroVex.MMControls
     public partial interface IAdbTopProvider
     {
         IAdbTop GetActiveAdbTop();
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>The help file and help id that an element's F1 help opens.</summary>
+    public static partial class MMHelp
+    {
+        public static readonly DependencyProperty HelpFileProperty =
+            DependencyProperty.RegisterAttached("HelpFile", typeof(string), typeof(MMHelp), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits));
+
+        public static readonly DependencyProperty HelpIdProperty =
+            DependencyProperty.RegisterAttached("HelpId", typeof(int?), typeof(MMHelp), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits));
+
+        public static string GetHelpFile(DependencyObject element) { return (string)element.GetValue(HelpFileProperty); }
+        public static void SetHelpFile(DependencyObject element, string value) { element.SetValue(HelpFileProperty, value); }
+        public static int? GetHelpId(DependencyObject element) { return (int?)element.GetValue(HelpIdProperty); }
+        public static void SetHelpId(DependencyObject element, int? value) { element.SetValue(HelpIdProperty, value); }
+    }
+
+    /// <summary>Where guidance buttons go: the content types they may be put into, and lookups in the element tree.</summary>
+    public partial class MMInContextGuidanceButton
+    {
+        private static readonly HashSet<Type> _injectableContentControls = new HashSet<Type>();
+
+        public static readonly DependencyProperty SuppressAutoInjectionProperty =
+            DependencyProperty.RegisterAttached("SuppressAutoInjection", typeof(bool), typeof(MMInContextGuidanceButton), new PropertyMetadata(false));
+
+        public static bool GetSuppressAutoInjection(DependencyObject element) { return (bool)element.GetValue(SuppressAutoInjectionProperty); }
+        public static void SetSuppressAutoInjection(DependencyObject element, bool value) { element.SetValue(SuppressAutoInjectionProperty, value); }
+
+        public static void RegisterContentControlToAllowInjection(Type contentControlType)
+        {
+            _injectableContentControls.Add(contentControlType);
+        }
+
+        /// <summary>Puts a guidance button into the tab control's header; the stand-in draws none.</summary>
+        public static void InjectIntoXamTabControl(XamTabControl tabControl)
+        {
+        }
+
+        /// <summary>The first element below the root (breadth first, at most maxDepth levels down) that matches.</summary>
+        public static DependencyObject FindDescendantElement(DependencyObject root, Func<DependencyObject, bool> match, int maxDepth)
+        {
+            var level = new List<DependencyObject> { root };
+            for (int depth = 0; depth < maxDepth && level.Count > 0; depth++)
+            {
+                var next = new List<DependencyObject>();
+                foreach (var parent in level)
+                {
+                    for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
+                    {
+                        var child = VisualTreeHelper.GetChild(parent, i);
+                        if (match(child))
+                            return child;
+                        next.Add(child);
+                    }
+                }
+                level = next;
+            }
+            return null;
+        }
+
+        /// <summary>The nearest element above the start that matches, looking no higher than stopAt.</summary>
+        public static DependencyObject FindAncestorElement(DependencyObject start, Func<DependencyObject, bool> match, DependencyObject stopAt)
+        {
+            for (var element = VisualTreeHelper.GetParent(start); element != null; element = VisualTreeHelper.GetParent(element))
+            {
+                if (match(element))
+                    return element;
+                if (element == stopAt)
+                    break;
+            }
+            return null;
+        }
+    }
+
+    /// <summary>The guidance search box: the product it searches and the context it starts from.</summary>
+    public partial class SearchBox
+    {
+        public static readonly DependencyProperty IsPopupSuppressedProperty =
+            DependencyProperty.Register("IsPopupSuppressed", typeof(bool), typeof(SearchBox), new PropertyMetadata(false));
+
+        public bool IsPopupSuppressed
+        {
+            get { return (bool)GetValue(IsPopupSuppressedProperty); }
+            set { SetValue(IsPopupSuppressedProperty, value); }
+        }
+
+        public string ContextId { get; set; }
+
+        public CfsProductName ProductName { get; set; }
+
+        public CfsProductVersion ProductVersion { get; set; }
     }
 }

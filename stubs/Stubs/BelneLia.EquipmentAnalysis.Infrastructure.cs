@@ -1,5 +1,8 @@
 // Stand-in for the maker's equipment-analysis (pressure relief) infrastructure library
 // (BelneLia.EquipmentAnalysis.Infrastructure): the contracts the program implements for it.
+using System.Windows;
+using System.Windows.Controls;
+
 namespace BelneLia.EquipmentAnalysis.Infrastructure
 {
     /// <summary>The string tables and commands the relief-sizing tool uses to talk to the host case.</summary>
@@ -27,5 +30,13 @@ namespace BelneLia.EquipmentAnalysis.Infrastructure
     public partial interface IPSVMessager
     {
         string ShowSelectReferenceStreamDialog(string plantStreamsPath);
+    }
+
+    /// <summary>What the relief-sizing tool asks the host for to show in-context guidance in its views.</summary>
+    public partial interface IEquipmentAnalysisInContextGuidanceAgent
+    {
+        UIElement CreateInContextGuidanceButtonForTabControl(TabControl target);
+
+        void SetHelpId(UIElement element, int helpId);
     }
 }

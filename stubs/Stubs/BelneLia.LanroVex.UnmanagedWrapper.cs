@@ -25,6 +25,12 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         }
 
         public static double ConvertValueSIToName(int unitsRow, string unitsTo, double siValue) { return 0; }
+
+        /// <summary>The web-help address of a help id of a help file; null without the engine's help map.</summary>
+        public static void GetHtml5HelpMapUrlMM(string helpFileName, string helpId, out string fullUrl)
+        {
+            fullUrl = null;
+        }
     }
 
     /// <summary>The component list of the case's component specification.</summary>
