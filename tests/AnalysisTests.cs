@@ -1,7 +1,9 @@
 using System.Globalization;
+using System.IO;
 using System.Threading;
 using BelneLia.LanroVex.Modules.PSV;
 using BelneLia.LanroVex.Modules.UnitsProvider;
+using Microsoft.Practices.Unity;
 using Xunit;
 
 namespace Tests
@@ -44,6 +46,29 @@ namespace Tests
             var strings = new LanroVexPSVNavigationStrings();
             Assert.Equal("Top.A.Streams.S1.B", strings.ExtractPsvNodeKey("Top.A.Streams.S1.B.Streams.S2"));
             Assert.Equal("Top.A", strings.ExtractPsvNodeKey("Top.A"));
+        }
+
+        [Fact]
+        public void RecoveredReliefDataBaseGoesBesideTheCase()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            try
+            {
+                string recovered = Path.Combine(folder, "rec.mdb");
+                File.WriteAllText(recovered, "relief data");
+                var provider = new PSVAuxiliaryFilesProvider(new UnityContainer());
+
+                var restored = provider.RestoreRecoveryFiles(Path.Combine(folder, "case.bkp"), Path.Combine(folder, "rec.bkp"));
+
+                Assert.Equal(new[] { Path.Combine(folder, "case.mdb") }, restored);
+                Assert.Equal("relief data", File.ReadAllText(Path.Combine(folder, "case.mdb")));
+                Assert.False(File.Exists(recovered));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
         }
     }
 }

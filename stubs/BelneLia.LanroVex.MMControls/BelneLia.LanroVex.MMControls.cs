@@ -222,6 +222,9 @@ namespace BelneLia.LanroVex.MMControls
                 handler(this, new PropertyChangedEventArgs(propertyName));
         }
 
+        /// <summary>The view that shows this view model.</summary>
+        public object View { get; set; }
+
         /// <summary>Reads an attribute at a data path of the model; null, as no model is loaded.</summary>
         public virtual object ExpandDataPathAndGet(string path, string attribute)
         {

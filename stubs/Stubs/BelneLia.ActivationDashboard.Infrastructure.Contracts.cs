@@ -19,4 +19,10 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     {
         void RegisterHandler(IAuxiliaryFilesProvider handler);
     }
+
+    /// <summary>The conversion of heat exchangers between the simple and the rigorous exchanger design model.</summary>
+    public partial interface IEdrActivationAgent
+    {
+        void ShowHelp(int helpId);
+    }
 }

@@ -10,4 +10,9 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
         {
         }
     }
+
+    /// <summary>The relief-sizing tool's application object, resolved from the container.</summary>
+    public partial class PSVApplication
+    {
+    }
 }

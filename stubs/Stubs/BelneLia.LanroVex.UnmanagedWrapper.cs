@@ -63,6 +63,13 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
 namespace BelneLia.LanroVex.UnmanagedWrapper
 {
+    /// <summary>The engine's flowsheet helpers.</summary>
+    public static partial class MMPFSHelper
+    {
+        /// <summary>The user's favourites folder of the file dialogs; null without the engine.</summary>
+        public static string GetFavoritesPath() { return null; }
+    }
+
     public static partial class MmgSor
     {
         public static IAdbTop GetActiveDocAdbTop() { return null; }

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Input;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.CommonShell.Infrastructure.Wpf;
 using Microsoft.Practices.Composite.UnityExtensions;
 using System;
 namespace BelneLia.LanroVex.Modules.ActivationDashboard.EDR

@@ -11,7 +11,6 @@ using BelneLia.Visualisation.Controls.Support.Commands;
 using BelneLia.AspenCxs.CxsViewModel;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.Localization;
-using BelneLia.AspenCxs.CxsDataExchange;
 
 // read and write file
 using System.Xml.Linq;
@@ -29,15 +28,6 @@ using System.Xml.Schema;
 
 namespace BelneLia.LanroVex.Modules.ActivationDashboard.EDR
 {
-    /// <summary>
-    /// The command parameter is parsed as an int and cast to this enum, so the members must stay 0
-    /// for sizing and 1 for geometry.
-    /// </summary>
-    public enum ConvertMethodCatalogEnum
-    {
-        SizeExchchanger,
-        SpecifyExcahngerGeometry
-    }
     public class EdrConvertRigorousViewModel : MMViewModel
     {
         Window _owner;
@@ -67,7 +57,7 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard.EDR
             SizeExchangerIsEnabled = true;
             SpecifyExcahngerGeometryIsEnabled = false;
             // The full dialog shows both methods and keeps sizing selected by default.
-            if (dialogType == EdrConvertRigorousDialogType.ConvertRigorous)
+            if (dialogType == EdrConvertRigorousDialogType.All)
             {
                 ShowAll = Visibility.Visible;
                 ShowOnlySizeExchanger = Visibility.Visible;
