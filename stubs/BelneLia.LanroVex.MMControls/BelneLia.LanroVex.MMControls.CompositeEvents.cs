@@ -1,7 +1,24 @@
-// Stand-in for the events of the maker's LanroVex controls library
-// (BelneLia.LanroVex.MMControls.CompositeEvents), published through the event aggregator.
+// Stand-in for the maker's shell events of the model-manager controls
+// (BelneLia.LanroVex.MMControls.CompositeEvents): event types and their payloads.
 using System;
 using Microsoft.Practices.Composite.Presentation.Events;
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>A form asks its host window to close with this result.</summary>
+    public partial class CloseFormEvent : CompositePresentationEvent<CloseFormEventArgs> { }
+
+    public partial class CloseFormEventArgs : EventArgs
+    {
+        public bool? DialogResult { get; set; }
+    }
+
+    /// <summary>All open forms are to be refreshed from the case.</summary>
+    public partial class UpdateAllEventArgs : EventArgs { }
+}
 
 namespace BelneLia.LanroVex.MMControls.CompositeEvents
 {
@@ -63,5 +80,29 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public string OldUnitSet { get; private set; }
 
         public string NewUnitSet { get; private set; }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System.Windows;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>A prompt to show in the prompt view; owner is the element that asks for it.</summary>
+    public partial class DisplayPromptEvent : CompositePresentationEvent<DisplayPromptEventArgs> { }
+
+    public partial class DisplayPromptEventArgs : EventArgs
+    {
+        public string Prompt { get; set; }
+
+        public FrameworkElement owner { get; set; }
+    }
+
+    /// <summary>Clears the prompt that owner (or an element inside it) showed.</summary>
+    public partial class ClearPromptEvent : CompositePresentationEvent<ClearPromptEventArgs> { }
+
+    public partial class ClearPromptEventArgs : EventArgs
+    {
+        public FrameworkElement owner { get; set; }
     }
 }

@@ -50,8 +50,51 @@ namespace BelneLia.Visualisation.CommonShell
         Window CreateMainWindow();
     }
 
+    /// <summary>The screens' layout saved for a navigation group.</summary>
+    public partial class ShellWorkspace
+    {
+        public string NavigationGroupToSelect { get; set; }
+    }
+
+    /// <summary>The shell's saved settings: the current workspace and one per navigation group.</summary>
     public partial class CommonShellSettings
     {
+        private List<ShellWorkspace> _navigatorGroupWorkspaces = new List<ShellWorkspace>();
+
+        public ShellWorkspace CurrentWorkspace { get; set; }
+
+        public List<ShellWorkspace> NavigatorGroupWorkspaces
+        {
+            get { return _navigatorGroupWorkspaces; }
+            set { _navigatorGroupWorkspaces = value; }
+        }
+    }
+
+    /// <summary>One navigation group of the shell's navigator bar.</summary>
+    public partial class NavigatorView : UserControl
+    {
+        public ShellWorkspace DefaultWorkspace { get; set; }
+    }
+
+    /// <summary>The shell's navigator bar with its navigation groups.</summary>
+    public partial class NavigatorBar : Control
+    {
+        private readonly System.Collections.ObjectModel.ObservableCollection<NavigatorView> _navigatorViews = new System.Collections.ObjectModel.ObservableCollection<NavigatorView>();
+
+        public System.Collections.ObjectModel.ObservableCollection<NavigatorView> NavigatorViews
+        {
+            get { return _navigatorViews; }
+        }
+    }
+
+    public partial class SelectedNavigationGroupChangingEventArgs : CancelEventArgs
+    {
+        public bool IsFromScreenSynchronization { get; set; }
+    }
+
+    public partial class RestoringScreenLayoutFromWorkspaceEventArgs : CancelEventArgs
+    {
+        public ShellWorkspace Workspace { get; set; }
     }
 
     /// <summary>Creates the program's main windows (of ShellMainWindowType) and tracks the active one.</summary>
@@ -120,6 +163,7 @@ namespace BelneLia.Visualisation.CommonShell
         ScreenContentControl ActiveDocumentScreen { get; }
         IEventAggregator EventAggregator { get; }
         IEnumerable<ScreenContentControl> SelectScreens(Func<ScreenContentControl, bool> predicate);
+        ScreenContentControl ShowScreen(ShowScreenEventArgs args);
     }
 
     /// <summary>The shell's main window: its container, application and open screens.</summary>
@@ -140,8 +184,46 @@ namespace BelneLia.Visualisation.CommonShell
             };
         }
 
+        private IUnityContainer _container;
+
+        /// <summary>The window's container; once it is set the window shows the screens that ShowScreenEvent asks for.</summary>
         [Dependency]
-        public IUnityContainer Container { get; set; }
+        public IUnityContainer Container
+        {
+            get { return _container; }
+            set
+            {
+                _container = value;
+                if (value != null)
+                    EventAggregator.GetEvent<ShowScreenEvent>().Subscribe(OnShowScreenEvent);
+            }
+        }
+
+        private void OnShowScreenEvent(ShowScreenEventArgs args)
+        {
+            ShowScreen(args);
+        }
+
+        /// <summary>
+        /// Activates the open screen that satisfies the key and subject, or (when there is none, or a
+        /// new tab is asked for) creates one through the screen factory catalog; null where no
+        /// screen can be made.
+        /// </summary>
+        public ScreenContentControl ShowScreen(ShowScreenEventArgs args)
+        {
+            if (args == null)
+                throw new ArgumentNullException("args");
+            var screen = args.CreateNewTab ? null : _screens.FirstOrDefault(s => s.SatisfiesScreenRequirements(args.ScreenFactoryKey, args.ScreenSubject));
+            if (screen == null)
+            {
+                screen = Container.Resolve<IScreenFactoryCatalog>().CreateScreen(Container, args.ScreenFactoryKey, args.ScreenSubject, args.ScreenState);
+                if (screen == null)
+                    return null;
+                _screens.Add(screen);
+            }
+            ActiveDocumentScreen = screen;
+            return screen;
+        }
 
         public IShellApplication Application { get; set; }
 
@@ -201,6 +283,63 @@ namespace BelneLia.Visualisation.CommonShell
         }
 
         protected virtual void OnScreenClosed(ScreenContentControl screen)
+        {
+        }
+
+        private NavigatorBar _navigatorBar = new NavigatorBar();
+
+        /// <summary>The window's navigator bar; an empty one until the window sets its own.</summary>
+        public NavigatorBar NavigatorBar
+        {
+            get { return _navigatorBar; }
+            protected set { _navigatorBar = value; }
+        }
+
+        /// <summary>The ribbon of the window's content.</summary>
+        public Infragistics.Windows.Ribbon.XamRibbon Ribbon
+        {
+            get { return FindLogicalChild<Infragistics.Windows.Ribbon.XamRibbon>(this); }
+        }
+
+        private static T FindLogicalChild<T>(DependencyObject parent) where T : DependencyObject
+        {
+            foreach (var child in LogicalTreeHelper.GetChildren(parent).OfType<DependencyObject>())
+            {
+                var found = child as T ?? FindLogicalChild<T>(child);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary>The quick access toolbar placeholder for a tool id; the base knows no tools.</summary>
+        protected virtual Infragistics.Windows.Ribbon.QatPlaceholderTool GetQATToolPlaceholderFromToolId(string toolId)
+        {
+            return null;
+        }
+
+        protected virtual void OnSelectedNavigationGroupChanging(SelectedNavigationGroupChangingEventArgs args)
+        {
+        }
+
+        protected virtual void OnSelectedNavigationGroupChanged(NavigatorView oldGroup, NavigatorView newGroup)
+        {
+        }
+
+        protected virtual void OnRestoringScreenLayoutFromWorkspace(RestoringScreenLayoutFromWorkspaceEventArgs eventArgs)
+        {
+        }
+
+        public virtual bool CanSynchronizeNavigationBar()
+        {
+            return true;
+        }
+
+        protected virtual void CustomizeRibbonPostTabContent(StackPanel panel)
+        {
+        }
+
+        protected virtual void SaveQATCustomization()
         {
         }
     }
@@ -488,5 +627,456 @@ namespace BelneLia.Visualisation.CommonShell
             else
                 Publish(payload);
         }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    /// <summary>Where the shell places a screen.</summary>
+    public enum ScreenLocation
+    {
+        Default,
+        BottomDockArea,
+        BottomPane,
+        Center,
+        DocumentContentHost,
+        DocumentHost,
+        Float,
+        Floating,
+        Left,
+        LeftTop,
+        MainTabControlRight,
+        NewTabBesideActiveTab,
+        Popup,
+        Top,
+        TradDoc
+    }
+
+    /// <summary>Which screen to show, for what subject, and where.</summary>
+    public partial class ShowScreenEventArgs : System.EventArgs
+    {
+        public string ScreenFactoryKey { get; set; }
+        public string PaneName { get; set; }
+        public ScreenSubject ScreenSubject { get; set; }
+        public ScreenState ScreenState { get; set; }
+        public bool CreateNewTab { get; set; }
+        public ScreenLocation InitialLocation { get; set; }
+        public System.Windows.Size InitialSize { get; set; }
+        public bool IsSuppressed { get; set; }
+    }
+
+    /// <summary>Asks the shell window to show a screen.</summary>
+    public partial class ShowScreenEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<ShowScreenEventArgs>
+    {
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    /// <summary>A module's addition to the shell's ribbon, registered by name in the container.</summary>
+    public partial interface IShellRibbonAddIn
+    {
+        void AddContentToRibbon(IShellMainWindow window, Infragistics.Windows.Ribbon.XamRibbon ribbon);
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+
+    public partial class ScreenSubject
+    {
+        public string NavigationGroupKey { get; set; }
+    }
+
+    public partial class ScreenContentControl
+    {
+        public string NavigationGroupKey { get; set; }
+
+        /// <summary>Brings the screen forward and gives it the focus.</summary>
+        public void Activate()
+        {
+            Focus();
+        }
+    }
+
+    public partial interface IShellMainWindow
+    {
+    }
+
+    public partial class CommonShellWindow
+    {
+    }
+
+    /// <summary>
+    /// A node of a navigator tree. Its children are built on first use by RefreshChildren and
+    /// built again by ResetChildren.
+    /// </summary>
+    public partial class NavigatorTreeNode : INotifyPropertyChanged
+    {
+        private string _text;
+        private ImageSource _image;
+        private string _tooltip;
+        private bool _isExpanded;
+        private bool _isSelected;
+        private bool _isVisible = true;
+        private NavigatorTreeNodeCollection _children;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected virtual void OnPropertyChanged(string propertyName)
+        {
+            var handler = PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
+
+        public NavigatorTreeNode Parent { get; set; }
+
+        public string NavigationGroupKey { get; set; }
+
+        public ScreenSubject ScreenSubject { get; set; }
+
+        public virtual string Text
+        {
+            get { return _text; }
+            set { _text = value; OnPropertyChanged("Text"); OnPropertyChanged("TextReadOnly"); }
+        }
+
+        public virtual string TextReadOnly
+        {
+            get { return Text; }
+        }
+
+        public virtual string KeyReadOnly
+        {
+            get { return TextReadOnly; }
+        }
+
+        public virtual ImageSource Image
+        {
+            get { return _image; }
+            set { _image = value; OnPropertyChanged("Image"); OnPropertyChanged("ImageReadOnly"); }
+        }
+
+        public virtual ImageSource ImageReadOnly
+        {
+            get { return Image; }
+        }
+
+        public virtual string Tooltip
+        {
+            get { return _tooltip; }
+            set { _tooltip = value; OnPropertyChanged("Tooltip"); OnPropertyChanged("TooltipReadOnly"); }
+        }
+
+        public virtual string TooltipReadOnly
+        {
+            get { return Tooltip; }
+        }
+
+        public virtual bool IsExpanded
+        {
+            get { return _isExpanded; }
+            set { _isExpanded = value; OnPropertyChanged("IsExpanded"); }
+        }
+
+        public bool IsVisible
+        {
+            get { return _isVisible; }
+            set { _isVisible = value; OnPropertyChanged("IsVisible"); }
+        }
+
+        /// <summary>Selecting a node shows its screen.</summary>
+        public virtual bool IsSelected
+        {
+            get { return _isSelected; }
+            set
+            {
+                SetSelectedWithoutSideEffects(value);
+                if (value && HasScreenToShow())
+                {
+                    ExecuteShowScreen(null);
+                }
+            }
+        }
+
+        public void SetSelectedWithoutSideEffects(bool value)
+        {
+            _isSelected = value;
+            OnPropertyChanged("IsSelected");
+        }
+
+        /// <summary>Whether the children have been built yet.</summary>
+        protected bool ChildrenCreated
+        {
+            get { return _children != null; }
+        }
+
+        public virtual NavigatorTreeNodeCollection Children
+        {
+            get
+            {
+                if (_children == null)
+                {
+                    _children = CreateChildrenCollection();
+                    RefreshChildren(_children);
+                }
+                return _children;
+            }
+        }
+
+        protected virtual NavigatorTreeNodeCollection CreateChildrenCollection()
+        {
+            return new NavigatorTreeNodeCollection();
+        }
+
+        protected virtual void RefreshChildren(NavigatorTreeNodeCollection children)
+        {
+        }
+
+        /// <summary>Drops the children built so far and builds them again.</summary>
+        public void ResetChildren()
+        {
+            if (_children == null)
+            {
+                return;
+            }
+            foreach (var child in _children.OfType<IDisposable>().ToList())
+            {
+                child.Dispose();
+            }
+            _children.Clear();
+            RefreshChildren(_children);
+            OnPropertyChanged("Children");
+        }
+
+        public virtual bool HasScreenToShow()
+        {
+            return false;
+        }
+
+        public virtual ScreenSubject CreateScreenSubject()
+        {
+            return null;
+        }
+
+        public void ExecuteShowScreen(ShowScreenOptions options)
+        {
+            InternalExecuteShowScreen(options);
+        }
+
+        protected virtual void InternalExecuteShowScreen(ShowScreenOptions options)
+        {
+        }
+    }
+
+    public partial class NavigatorTreeNodeCollection : ObservableCollection<NavigatorTreeNode>
+    {
+        public NavigatorTreeNodeCollection()
+        {
+        }
+
+        public NavigatorTreeNodeCollection(TreeNavigatorViewModel owner)
+        {
+            Owner = owner;
+        }
+
+        public TreeNavigatorViewModel Owner { get; private set; }
+    }
+
+    /// <summary>A node that takes a view filter by name.</summary>
+    public partial class SimpleNavigatorTreeNode : NavigatorTreeNode
+    {
+        public string ViewFilter { get; private set; }
+
+        public virtual void ApplyViewFilter(string filter)
+        {
+            ViewFilter = filter;
+        }
+    }
+
+    /// <summary>The view model of a navigator tree: its top nodes and its filter.</summary>
+    public abstract partial class TreeNavigatorViewModel : INotifyPropertyChanged
+    {
+        private string _selectedFilter;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected virtual void OnPropertyChanged(string propertyName)
+        {
+            var handler = PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
+
+        public abstract NavigatorTreeNodeCollection Children { get; }
+
+        public ObservableCollection<string> FilterOptions { get; } = new ObservableCollection<string>();
+
+        public bool IsFilterVisible { get; set; }
+
+        public string SelectedFilter
+        {
+            get { return _selectedFilter; }
+            set
+            {
+                string old = _selectedFilter;
+                if (old != value)
+                {
+                    _selectedFilter = value;
+                    OnSelectedFilterChanged(old, value);
+                }
+            }
+        }
+
+        protected virtual void OnSelectedFilterChanged(string oldValue, string newValue)
+        {
+            OnPropertyChanged("SelectedFilter");
+        }
+
+        /// <summary>Selects the node whose screen subject the screen shows.</summary>
+        public virtual bool SynchronizeWithScreen(ScreenContentControl screen)
+        {
+            var node = Find(Children, n => n.ScreenSubject != null && screen.ScreenSubject != null && n.ScreenSubject.SatisfiesScreenRequirements(screen.ScreenSubject));
+            if (node == null)
+            {
+                return false;
+            }
+            node.SetSelectedWithoutSideEffects(true);
+            return true;
+        }
+
+        public virtual void NavigateTo(string navigationPath, ShowScreenOptions options)
+        {
+        }
+
+        public virtual void SelectDefaultNode()
+        {
+        }
+
+        private static NavigatorTreeNode Find(NavigatorTreeNodeCollection nodes, Func<NavigatorTreeNode, bool> match)
+        {
+            if (nodes == null)
+            {
+                return null;
+            }
+            foreach (var node in nodes)
+            {
+                if (match(node))
+                {
+                    return node;
+                }
+                var found = node.IsExpanded ? Find(node.Children, match) : null;
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+    }
+
+    public abstract partial class SimpleTreeNavigatorViewModel : TreeNavigatorViewModel
+    {
+    }
+
+    /// <summary>A navigator pane group that shows a tree.</summary>
+    public partial class TreeNavigatorView : NavigatorView
+    {
+        public TreeNavigatorViewModel ViewModel
+        {
+            get { return DataContext as TreeNavigatorViewModel; }
+            set { DataContext = value; }
+        }
+    }
+
+    public partial class TreeNavigatorViewTreeViewItem : TreeViewItem
+    {
+    }
+
+    /// <summary>A group of the navigator pane.</summary>
+    public partial class NavigatorView : UserControl
+    {
+        public string Key { get; set; }
+
+        public object Header { get; set; }
+
+        public bool IsFavoritesAllowed { get; set; }
+
+        public ImageSource SmallImage { get; set; }
+
+        public ImageSource LargeImage { get; set; }
+    }
+
+    /// <summary>A screen subject that names its node by a navigator path.</summary>
+    public partial interface IPathNavigatorScreenSubject
+    {
+        string NavigatorPath { get; }
+    }
+
+    public enum ShowScreenReuseOptions
+    {
+        ReuseExisting,
+        AlwaysReuse,
+        FocusIfOpen,
+        SameParametes,
+        NeverReuse
+    }
+
+    /// <summary>How a node's screen is to be shown; unset values keep the request's own.</summary>
+    public partial class ShowScreenOptions
+    {
+        public ShowScreenReuseOptions? ReuseExisting { get; set; }
+
+        public string PaneName { get; set; }
+
+        public ScreenLocation? InitialLocation { get; set; }
+
+        public bool? CreateNewTab { get; set; }
+
+        public bool? CreateNewWindow { get; set; }
+    }
+
+    /// <summary>A request to the shell to show a screen made by a screen factory.</summary>
+    public partial class ShowScreenEventArgs : EventArgs
+    {
+
+        public ShowScreenReuseOptions ReuseExisting { get; set; }
+
+        public bool CreateNewWindow { get; set; }
+
+        public void ApplyShowScreenOptions(ShowScreenOptions options)
+        {
+            if (options == null)
+            {
+                return;
+            }
+            if (options.ReuseExisting.HasValue) ReuseExisting = options.ReuseExisting.Value;
+            if (options.PaneName != null) PaneName = options.PaneName;
+            if (options.InitialLocation.HasValue) InitialLocation = options.InitialLocation.Value;
+            if (options.CreateNewTab.HasValue) CreateNewTab = options.CreateNewTab.Value;
+            if (options.CreateNewWindow.HasValue) CreateNewWindow = options.CreateNewWindow.Value;
+        }
+    }
+
+    public partial class ShowScreenEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<ShowScreenEventArgs>
+    {
+    }
+
+    /// <summary>Keeps the views each region of the shell shows.</summary>
+    public partial interface ICommonShellViewRegistry
+    {
+        void RegisterViewWithRegion(string regionName, Type viewType);
+    }
+
+    public static partial class CommonShellRegions
+    {
+        public const string NavigatorRegion = "NavigatorRegion";
     }
 }

@@ -3,6 +3,7 @@ using System.Windows.Input;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
 using BelneLia.Visualisation.CommonShell;
 using Microsoft.Practices.Composite.UnityExtensions;
+using Microsoft.Practices.Unity;
 using System;
 namespace BelneLia.LanroVex.Modules.ActivationDashboard.EDR
 {
