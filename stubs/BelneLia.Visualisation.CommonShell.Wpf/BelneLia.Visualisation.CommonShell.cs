@@ -163,7 +163,6 @@ namespace BelneLia.Visualisation.CommonShell
         ScreenContentControl ActiveDocumentScreen { get; }
         IEventAggregator EventAggregator { get; }
         IEnumerable<ScreenContentControl> SelectScreens(Func<ScreenContentControl, bool> predicate);
-        ScreenContentControl ShowScreen(ShowScreenEventArgs args);
     }
 
     /// <summary>The shell's main window: its container, application and open screens.</summary>
@@ -184,46 +183,8 @@ namespace BelneLia.Visualisation.CommonShell
             };
         }
 
-        private IUnityContainer _container;
-
-        /// <summary>The window's container; once it is set the window shows the screens that ShowScreenEvent asks for.</summary>
         [Dependency]
-        public IUnityContainer Container
-        {
-            get { return _container; }
-            set
-            {
-                _container = value;
-                if (value != null)
-                    EventAggregator.GetEvent<ShowScreenEvent>().Subscribe(OnShowScreenEvent);
-            }
-        }
-
-        private void OnShowScreenEvent(ShowScreenEventArgs args)
-        {
-            ShowScreen(args);
-        }
-
-        /// <summary>
-        /// Activates the open screen that satisfies the key and subject, or (when there is none, or a
-        /// new tab is asked for) creates one through the screen factory catalog; null where no
-        /// screen can be made.
-        /// </summary>
-        public ScreenContentControl ShowScreen(ShowScreenEventArgs args)
-        {
-            if (args == null)
-                throw new ArgumentNullException("args");
-            var screen = args.CreateNewTab ? null : _screens.FirstOrDefault(s => s.SatisfiesScreenRequirements(args.ScreenFactoryKey, args.ScreenSubject));
-            if (screen == null)
-            {
-                screen = Container.Resolve<IScreenFactoryCatalog>().CreateScreen(Container, args.ScreenFactoryKey, args.ScreenSubject, args.ScreenState);
-                if (screen == null)
-                    return null;
-                _screens.Add(screen);
-            }
-            ActiveDocumentScreen = screen;
-            return screen;
-        }
+        public IUnityContainer Container { get; set; }
 
         public IShellApplication Application { get; set; }
 
@@ -286,37 +247,7 @@ namespace BelneLia.Visualisation.CommonShell
         {
         }
 
-        private NavigatorBar _navigatorBar = new NavigatorBar();
-
-        /// <summary>The window's navigator bar; an empty one until the window sets its own.</summary>
-        public NavigatorBar NavigatorBar
-        {
-            get { return _navigatorBar; }
-            protected set { _navigatorBar = value; }
-        }
-
-        /// <summary>The ribbon of the window's content.</summary>
-        public Infragistics.Windows.Ribbon.XamRibbon Ribbon
-        {
-            get { return FindLogicalChild<Infragistics.Windows.Ribbon.XamRibbon>(this); }
-        }
-
-        private static T FindLogicalChild<T>(DependencyObject parent) where T : DependencyObject
-        {
-            foreach (var child in LogicalTreeHelper.GetChildren(parent).OfType<DependencyObject>())
-            {
-                var found = child as T ?? FindLogicalChild<T>(child);
-                if (found != null)
-                    return found;
-            }
-            return null;
-        }
-
-        /// <summary>The quick access toolbar placeholder for a tool id; the base knows no tools.</summary>
-        protected virtual Infragistics.Windows.Ribbon.QatPlaceholderTool GetQATToolPlaceholderFromToolId(string toolId)
-        {
-            return null;
-        }
+        public NavigatorBar NavigatorBar { get; protected set; }
 
         protected virtual void OnSelectedNavigationGroupChanging(SelectedNavigationGroupChangingEventArgs args)
         {
@@ -632,6 +563,187 @@ namespace BelneLia.Visualisation.CommonShell
 
 namespace BelneLia.Visualisation.CommonShell
 {
+    /// <summary>A module's addition to the shell's ribbon, registered by name in the container.</summary>
+    public partial interface IShellRibbonAddIn
+    {
+        void AddContentToRibbon(IShellMainWindow window, Infragistics.Windows.Ribbon.XamRibbon ribbon);
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using Infragistics.Windows.Ribbon;
+
+    public partial class CommonShellWindow
+    {
+        /// <summary>The quick access toolbar placeholder of a ribbon tool; the base knows none.</summary>
+        protected virtual QatPlaceholderTool GetQATToolPlaceholderFromToolId(string toolId)
+        {
+            return null;
+        }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    /// <summary>
+    /// The Unity bootstrapper of a CommonShell program: registers the shell services where the
+    /// program has not, and shows the shell application's main window on request.
+    /// </summary>
+    public abstract partial class CommonShellBootstrapper : UnityBootstrapper
+    {
+    }
+
+    public partial interface IShellApplication
+    {
+    }
+
+    /// <summary>The screens' layout saved for a navigation group.</summary>
+    public partial class ShellWorkspace
+    {
+    }
+
+    /// <summary>The shell's saved settings: the current workspace and one per navigation group.</summary>
+    public partial class CommonShellSettings
+    {
+    }
+
+    /// <summary>One navigation group of the shell's navigator bar.</summary>
+    public partial class NavigatorView : UserControl
+    {
+    }
+
+    /// <summary>The shell's navigator bar with its navigation groups.</summary>
+    public partial class NavigatorBar : Control
+    {
+    }
+
+    public partial class SelectedNavigationGroupChangingEventArgs : CancelEventArgs
+    {
+    }
+
+    public partial class RestoringScreenLayoutFromWorkspaceEventArgs : CancelEventArgs
+    {
+    }
+
+    /// <summary>Creates the program's main windows (of ShellMainWindowType) and tracks the active one.</summary>
+    public abstract partial class CommonShellApplication : IShellApplication
+    {
+    }
+
+    public partial interface IShellMainWindow
+    {
+        ScreenContentControl ShowScreen(ShowScreenEventArgs args);
+    }
+
+    /// <summary>The shell's main window: its container, application and open screens.</summary>
+    public partial class CommonShellWindow : Window, IShellMainWindow
+    {
+
+        private IUnityContainer _container;
+
+        private void OnShowScreenEvent(ShowScreenEventArgs args)
+        {
+            ShowScreen(args);
+        }
+
+        /// <summary>
+        /// Activates the open screen that satisfies the key and subject, or (when there is none, or a
+        /// new tab is asked for) creates one through the screen factory catalog; null where no
+        /// screen can be made.
+        /// </summary>
+        public ScreenContentControl ShowScreen(ShowScreenEventArgs args)
+        {
+            if (args == null)
+                throw new ArgumentNullException("args");
+            var screen = args.CreateNewTab ? null : _screens.FirstOrDefault(s => s.SatisfiesScreenRequirements(args.ScreenFactoryKey, args.ScreenSubject));
+            if (screen == null)
+            {
+                screen = Container.Resolve<IScreenFactoryCatalog>().CreateScreen(Container, args.ScreenFactoryKey, args.ScreenSubject, args.ScreenState);
+                if (screen == null)
+                    return null;
+                _screens.Add(screen);
+            }
+            ActiveDocumentScreen = screen;
+            return screen;
+        }
+
+        private NavigatorBar _navigatorBar = new NavigatorBar();
+
+        /// <summary>The ribbon of the window's content.</summary>
+        public Infragistics.Windows.Ribbon.XamRibbon Ribbon
+        {
+            get { return FindLogicalChild<Infragistics.Windows.Ribbon.XamRibbon>(this); }
+        }
+
+        private static T FindLogicalChild<T>(DependencyObject parent) where T : DependencyObject
+        {
+            foreach (var child in LogicalTreeHelper.GetChildren(parent).OfType<DependencyObject>())
+            {
+                var found = child as T ?? FindLogicalChild<T>(child);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+    }
+
+    public partial class ScreenSubject
+    {
+    }
+
+    public partial class ScreenState
+    {
+    }
+
+    /// <summary>The content of one screen of the shell, with its subject, zoom, print and close hooks.</summary>
+    public partial class ScreenContentControl : UserControl
+    {
+    }
+
+    /// <summary>A screen shown in the shell's document area.</summary>
+    public partial class ScreenDocumentControl : ScreenContentControl
+    {
+    }
+
+    public partial interface IScreenFactory
+    {
+    }
+
+    /// <summary>A screen factory that calls the given function.</summary>
+    public partial class DelegateScreenFactory : IScreenFactory
+    {
+    }
+
+    public partial interface IScreenFactoryCatalog
+    {
+    }
+
+    /// <summary>The screen factories by key; creating a screen asks the factory of its key.</summary>
+    public partial class ScreenFactoryCatalog : IScreenFactoryCatalog
+    {
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    public partial class ScreenState
+    {
+    }
+
+    /// <summary>A subject that is a plain string.</summary>
+    public partial class StringScreenSubject : ScreenSubject
+    {
+    }
+
+    /// <summary>An event that can be published on the UI thread from any thread.</summary>
+    public partial class RoutedCompositePresentationEvent<TPayload> : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<TPayload>
+    {
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
     /// <summary>Where the shell places a screen.</summary>
     public enum ScreenLocation
     {
@@ -676,7 +788,6 @@ namespace BelneLia.Visualisation.CommonShell
     /// <summary>A module's addition to the shell's ribbon, registered by name in the container.</summary>
     public partial interface IShellRibbonAddIn
     {
-        void AddContentToRibbon(IShellMainWindow window, Infragistics.Windows.Ribbon.XamRibbon ribbon);
     }
 }
 
