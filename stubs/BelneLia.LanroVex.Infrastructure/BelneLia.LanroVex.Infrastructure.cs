@@ -670,3 +670,18 @@ namespace BelneLia.LanroVex.Infrastructure
         public bool HideInContextGuidanceButtons { get; set; }
     }
 }
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>The application of the batch-process (Tormedor) variant: its active document.</summary>
+    public partial interface ITormedorApplication
+    {
+        IApwnDocument ActiveDocument { get; }
+    }
+
+    /// <summary>The batch-process variant's simulation control panel.</summary>
+    public partial interface ITormedorSimulationViewModel
+    {
+        void WriteLine(string text);
+    }
+}

@@ -863,3 +863,12 @@ namespace BelneLia.LanroVex.MMControls
         public CfsProductVersion ProductVersion { get; set; }
     }
 }
+
+namespace BelneLia.LanroVex.MMControls
+{
+    public partial class MMViewModel
+    {
+        /// <summary>The data path that variable paths given to the view model are read relative to.</summary>
+        public string SpecifiedMainPath { get; set; }
+    }
+}

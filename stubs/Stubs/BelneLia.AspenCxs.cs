@@ -372,3 +372,17 @@ namespace BelneLia.AspenCxs
     {
     }
 }
+
+namespace BelneLia.AspenCxs
+{
+    public partial class CxsCase
+    {
+        /// <summary>The file the case was opened from; null when it has none.</summary>
+        public string CaseFileName { get; set; }
+
+        /// <summary>Writes the value, given in the units named, to the attribute at the path; dropped without an engine.</summary>
+        public virtual void BatchSet(string path, string attribute, string units, object value)
+        {
+        }
+    }
+}

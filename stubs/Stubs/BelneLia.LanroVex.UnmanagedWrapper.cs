@@ -222,7 +222,8 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     public enum VarAcessType
     {
         ADD,
-        DELETE
+        DELETE,
+        Accessible
     }
 
     /// <summary>The engine's model-editing helpers; no engine is loaded in the stand-in.</summary>
@@ -230,6 +231,39 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     {
         /// <summary>The one-based row of the definition removed from the plot variable group; 0 when none was found.</summary>
         public static int RemoveDefineFromPLOTVG(string definedVariableId)
+        {
+            return 0;
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    public static partial class HelperFuncs
+    {
+        /// <summary>The current date and time as a compact text, for names that must be unique per run.</summary>
+        public static string GenerateDateString()
+        {
+            return System.DateTime.Now.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
+        }
+    }
+
+    /// <summary>The engine's simulation calls.</summary>
+    public static partial class SimHelper
+    {
+        public static void SimBndopt(int option)
+        {
+        }
+
+        public static void SimReportSum()
+        {
+        }
+    }
+
+    /// <summary>Reads the status a batch run of the engine left in its status file; 0 without the engine.</summary>
+    public static partial class JobStatus
+    {
+        public static int GetAPRunStatus(string statusFilePath)
         {
             return 0;
         }

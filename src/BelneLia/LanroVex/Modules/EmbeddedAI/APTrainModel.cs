@@ -5,7 +5,6 @@ using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Localization;
 using BelneLia.LanroVex.Modules.ApwnApplication;
 using BelneLia.LanroVex.MMControls;
-using BelneLia.LanroVex.MMControls.ViewModelExtensions;
 using BelneLia.LanroVex.UnmanagedWrapper;
 using BelneLia.EquipmentAnalysis.Infrastructure;
 using BelneLia.Visualisation.CommonShell;
