@@ -685,3 +685,46 @@ namespace BelneLia.LanroVex.Infrastructure
         void WriteLine(string text);
     }
 }
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>Settings kept with the case file.</summary>
+    public partial class CaseFileSettings
+    {
+        private static readonly CaseFileSettings _default = new CaseFileSettings();
+
+        public static CaseFileSettings Default
+        {
+            get { return _default; }
+        }
+
+        public string AOLTempFolderPath { get; set; }
+
+        public string AOLTempProjectName { get; set; }
+    }
+
+    /// <summary>The exchange (model library) control a market place screen shows.</summary>
+    public partial interface IMarketPlaceControl
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    public partial class ApwnDocumentControl
+    {
+        private readonly System.Collections.Generic.List<Infragistics.Windows.Ribbon.XamRibbon> _contextualRibbons = new System.Collections.Generic.List<Infragistics.Windows.Ribbon.XamRibbon>();
+
+        /// <summary>The ribbons the shell shows while this screen is active.</summary>
+        public System.Collections.Generic.IList<Infragistics.Windows.Ribbon.XamRibbon> ContextualRibbons
+        {
+            get { return _contextualRibbons; }
+        }
+    }
+
+    public static partial class SystemEnvironment
+    {
+        /// <summary>The files the user opened last, newest first.</summary>
+        public static System.Collections.Specialized.StringCollection MostRecentlyUsedFiles { get; set; }
+    }
+}

@@ -106,3 +106,15 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public FrameworkElement owner { get; set; }
     }
 }
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    /// <summary>Asks the model library palette to read its models again.</summary>
+    public partial class RefreshModelLibraryEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<RefreshModelLibraryEventArgs>
+    {
+    }
+
+    public partial class RefreshModelLibraryEventArgs : System.EventArgs
+    {
+    }
+}

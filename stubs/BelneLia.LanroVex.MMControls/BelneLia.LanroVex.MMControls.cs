@@ -872,3 +872,14 @@ namespace BelneLia.LanroVex.MMControls
         public string SpecifiedMainPath { get; set; }
     }
 }
+
+namespace BelneLia.LanroVex.MMControls
+{
+    public partial class MMViewModel
+    {
+        /// <summary>Reads every value of the view again from the case; nothing to read without an engine.</summary>
+        public void UpdateAll()
+        {
+        }
+    }
+}

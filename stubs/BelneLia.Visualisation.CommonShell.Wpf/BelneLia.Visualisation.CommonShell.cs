@@ -1191,3 +1191,43 @@ namespace BelneLia.Visualisation.CommonShell
         public const string NavigatorRegion = "NavigatorRegion";
     }
 }
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    public partial interface IShellMainWindow
+    {
+        IShellApplication Application { get; }
+
+        void ShowStartupDialog(BelneLia.CommonShell.Controls.Startup.StartupDialogOptions options, bool activate);
+
+        void CloseStartupDialog();
+    }
+
+    public partial class CommonShellWindow
+    {
+        /// <summary>The options of the start-up dialog shown, or null when none is shown; the stand-in draws no dialog.</summary>
+        public BelneLia.CommonShell.Controls.Startup.StartupDialogOptions StartupDialogOptions { get; private set; }
+
+        public void ShowStartupDialog(BelneLia.CommonShell.Controls.Startup.StartupDialogOptions options, bool activate)
+        {
+            StartupDialogOptions = options;
+        }
+
+        public void CloseStartupDialog()
+        {
+            StartupDialogOptions = null;
+        }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    /// <summary>Helpers of the shell's screens.</summary>
+    public static partial class ShellHelpers
+    {
+        /// <summary>Scales the screen's content with the shell's zoom; the stand-in has no zoom.</summary>
+        public static void BindScreenZoomToScaleTransform(ScreenContentControl screen)
+        {
+        }
+    }
+}

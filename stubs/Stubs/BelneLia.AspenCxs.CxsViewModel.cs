@@ -147,8 +147,10 @@ namespace BelneLia.AspenCxs.CxsViewModel
             _values[path + "|" + attribute] = value;
         }
 
-        public void BatchSet(CxsBatchRequestData data)
+        /// <summary>Writes all the requests; false, as no case takes them.</summary>
+        public bool BatchSet(CxsBatchRequestData data)
         {
+            return false;
         }
 
         public void BatchSetNoRefresh(CxsBatchRequestData data)

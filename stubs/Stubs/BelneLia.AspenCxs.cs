@@ -386,3 +386,38 @@ namespace BelneLia.AspenCxs
         }
     }
 }
+
+namespace BelneLia.AspenCxs
+{
+    public enum CxsMessageType
+    {
+        CalcFully
+    }
+
+    /// <summary>A notice the case sends about a change or a calculation.</summary>
+    public partial class CxsMessage
+    {
+        public CxsMessageType MessageType { get; set; }
+
+        public string Text { get; set; }
+    }
+
+    public partial class CxsMessageEventArgs : EventArgs
+    {
+        private readonly List<CxsMessage> _messages = new List<CxsMessage>();
+
+        public IList<CxsMessage> Messages
+        {
+            get { return _messages; }
+        }
+    }
+
+    public partial class CxsCase
+    {
+        /// <summary>Raised with the notices the case sends.</summary>
+        public event EventHandler<CxsMessageEventArgs> Message;
+
+        /// <summary>The full path of the case's file; null when it has none.</summary>
+        public string CaseFullFilePath { get; set; }
+    }
+}

@@ -185,3 +185,24 @@ namespace BelneLia.LanroVex.AddInContracts
         public bool IsLicensed { get; private set; }
     }
 }
+
+namespace BelneLia.LanroVex.AddInContracts
+{
+    /// <summary>What the safety add-in asks the host about the simulation.</summary>
+    public partial interface IABEIntegration
+    {
+    }
+
+    /// <summary>What the online (plant data) add-in asks the host for.</summary>
+    public partial interface IAOLContract
+    {
+    }
+
+    /// <summary>A measurement of the plant: its tag and its description in the model.</summary>
+    public partial class MeasurementInfo
+    {
+        public string TagName { get; set; }
+
+        public string DescriptionInModel { get; set; }
+    }
+}

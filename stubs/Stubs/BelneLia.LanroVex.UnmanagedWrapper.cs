@@ -13,6 +13,9 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     public static partial class MMVersionHelper
     {
         public static string MVGetI18nProductNameM() { return "ValvoTec"; }
+
+        /// <summary>Whether this is the properties-only variant; the stand-in is the full program.</summary>
+        public static bool MVIsAspenProperties() { return false; }
     }
 
     /// <summary>The engine's summary grid calls: evaluate and size equipment. No engine: nothing is done.</summary>
@@ -267,5 +270,28 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         {
             return 0;
         }
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    public static partial class MmgSor
+    {
+        public static int MMinqrsl() { return 0; }
+        public static int MMinqgpd() { return 0; }
+        public static void MMsetrsl(int value) { }
+        public static int MMGetVisibleSuppressM() { return 0; }
+        public static void MMSetVisibleSuppressM(int value) { }
+    }
+
+    public static partial class HelperFuncs
+    {
+        public static string GetACEString() { return null; }
+        public static void SetACEString(string value) { }
+        public static int MMGRGetEmerBkpDlgOption() { return 0; }
+        public static void MMRunFromPlantData(bool isRunFromPlantData) { }
+
+        /// <summary>A new temporary file name; the stand-in takes it from the system.</summary>
+        public static string GetTempName() { return System.IO.Path.GetFileNameWithoutExtension(System.IO.Path.GetRandomFileName()); }
     }
 }

@@ -9,5 +9,7 @@ namespace ValvoTec.Infrastructure
         public const string ControlPanelScreenFactory = "ControlPanelScreenFactory";
         public const string FlowsheetScreenFactory = "FlowsheetScreenFactory";
         public const string SpecChemPlotScreenFactory = "SpecChemPlotScreenFactory";
+        public const string BrowserScreenFactory = "BrowserScreenFactory";
+        public const string AspenMarketPlaceScreenFactory = "AspenMarketPlaceScreenFactory";
     }
 }

@@ -1,5 +1,4 @@
 using ValvoTec.Infrastructure;
-using BelneLia.EquipmentAnalysis.Infrastructure.ViewModels;
 using Microsoft.Practices.Composite.Modularity;
 using Microsoft.Practices.Unity;
 using BelneLia.Visualisation.CommonShell;

@@ -9,7 +9,6 @@ using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.UnmanagedWrapper;
 using BelneLia.LanroVex.Modules.ApwnApplication;
 
-using AdbTableName = BelneLia.Adb.Interfaces.AdbTableName;
 
 using System.IO;
 using BelneLia.LanroVex.Infrastructure.Flowsheeting;

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Collections.Generic;
-using BelneLia.AspenCxs.CxsSchema;
 using BelneLia.AspenCxs.CxsViewModel;
 using BelneLia.AspenCxs;
 using Microsoft.Practices.Unity;
@@ -14,7 +13,6 @@ using BelneLia.LanroVex.WpfSimdll;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.Infrastructure.Events;
 using BelneLia.LanroVex.Modules.ApwnApplication;
-using BelneLia.LanroVex.Modules.PlantView.ViewModel;
 
 namespace BelneLia.LanroVex.Modules.ScreenAddIn
 {

@@ -14,7 +14,6 @@ namespace BelneLia.LanroVex.Modules.StartPage
 
     // CommonShell references.
     using BelneLia.CommonShell.Controls.Startup;
-    using BelneLia.CommonShell.Controls.Startup.Primitive;
 
     // Visualisation references.
     using BelneLia.Visualisation.CommonShell;
