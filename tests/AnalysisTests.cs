@@ -2,6 +2,7 @@ using System.Globalization;
 using System.IO;
 using System.Threading;
 using BelneLia.LanroVex.Modules.PSV;
+using BelneLia.LanroVex.Modules.TurboStart;
 using BelneLia.LanroVex.Modules.UnitsProvider;
 using Microsoft.Practices.Unity;
 using Xunit;
@@ -68,6 +69,26 @@ namespace Tests
             finally
             {
                 Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void TurboOpenTakesTheFirstPendingCaseUntilTheFileIsDeleted()
+        {
+            string path = TurboStartHelper.GetTurboOpenTempFilePath();
+            string saved = File.Exists(path) ? File.ReadAllText(path) : null;
+            try
+            {
+                File.WriteAllLines(path, new[] { @"C:\cases\first.bkp", @"C:\cases\second.bkp" });
+                Assert.Equal(@"C:\cases\first.bkp", TurboStartHelper.GetCaseFileNameInPending());
+
+                TurboStartHelper.DeleteTurboOpenTempFile();
+                Assert.Null(TurboStartHelper.GetCaseFileNameInPending());
+            }
+            finally
+            {
+                if (saved != null)
+                    File.WriteAllText(path, saved);
             }
         }
     }
