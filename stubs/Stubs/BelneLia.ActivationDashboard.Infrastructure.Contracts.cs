@@ -32,6 +32,12 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
         int RegisterHandler(IAuxiliaryFilesProvider provider);
         void Unregisterhandler(int cookie);
     }
+
+    /// <summary>The conversion of heat exchangers between the simple and the rigorous exchanger design model.</summary>
+    public partial interface IEdrActivationAgent
+    {
+        void ShowHelp(int helpId);
+    }
 }
 
 namespace BelneLia.ActivationDashboard.Infrastructure.Contracts

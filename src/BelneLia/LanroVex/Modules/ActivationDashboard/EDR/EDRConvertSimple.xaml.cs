@@ -2,8 +2,8 @@ using System.Windows;
 using System.Windows.Input;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.CommonShell.Infrastructure.Wpf;
 using Microsoft.Practices.Composite.UnityExtensions;
+using Microsoft.Practices.Unity;
 using System;
 namespace BelneLia.LanroVex.Modules.ActivationDashboard.EDR
 {
