@@ -267,7 +267,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 
     public partial class CloseFormEventArgs : EventArgs
     {
-        public bool? DialogResult { get; set; }
     }
 
     /// <summary>All open forms are to be refreshed from the case.</summary>
@@ -283,9 +282,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 
     public partial class UpdateDisplayEventArgs : EventArgs
     {
-        public static new readonly UpdateDisplayEventArgs Empty = new UpdateDisplayEventArgs();
-
-        public object Sender { get; set; }
     }
 }
 
@@ -325,15 +321,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 
     public partial class AplusGlobalUnitSetChangedEventArgs : EventArgs
     {
-        public AplusGlobalUnitSetChangedEventArgs(string oldUnitSet, string newUnitSet)
-        {
-            OldUnitSet = oldUnitSet;
-            NewUnitSet = newUnitSet;
-        }
-
-        public string OldUnitSet { get; private set; }
-
-        public string NewUnitSet { get; private set; }
     }
 }
 
@@ -347,9 +334,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 
     public partial class DisplayPromptEventArgs : EventArgs
     {
-        public string Prompt { get; set; }
-
-        public FrameworkElement owner { get; set; }
     }
 
     /// <summary>Clears the prompt that owner (or an element inside it) showed.</summary>
@@ -357,7 +341,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 
     public partial class ClearPromptEventArgs : EventArgs
     {
-        public FrameworkElement owner { get; set; }
     }
 }
 

@@ -1486,42 +1486,20 @@ namespace BelneLia.LanroVex.MMControls
     /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
     public partial class MMControlsModule : IModule
     {
-        public void Initialize()
-        {
-        }
     }
 
     /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
     public static partial class FormsManager
     {
-        public static string FormsFolder { get; private set; }
-        public static string FormsListFile { get; private set; }
-        public static string FormsAssemblyFileFilter { get; private set; }
-
-        public static void Initialize(string formsFolder, string formsListFile, string AssemblyFileFilter)
-        {
-            FormsFolder = formsFolder;
-            FormsListFile = formsListFile;
-            FormsAssemblyFileFilter = AssemblyFileFilter;
-        }
     }
 
     /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
     public static partial class MMInContextGuidance
     {
-        public static readonly DependencyProperty HelpFileProperty =
-            DependencyProperty.RegisterAttached("HelpFile", typeof(string), typeof(MMInContextGuidance), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits));
-
-        public static readonly DependencyProperty HelpIdProperty =
-            DependencyProperty.RegisterAttached("HelpId", typeof(int?), typeof(MMInContextGuidance), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits));
 
         /// <summary>Which guidance the help id belongs to (for example equipment or energy analysis).</summary>
         public static readonly DependencyProperty HelpContextProperty =
             DependencyProperty.RegisterAttached("HelpContext", typeof(object), typeof(MMInContextGuidance), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits));
-
-        public static string GetHelpFile(DependencyObject element) { return (string)element.GetValue(HelpFileProperty); }
-        public static void SetHelpFile(DependencyObject element, string value) { element.SetValue(HelpFileProperty, value); }
-        public static int? GetHelpId(DependencyObject element) { return (int?)element.GetValue(HelpIdProperty); }
         public static void SetHelpId(DependencyObject element, int? value) { element.SetValue(HelpIdProperty, value); }
         public static object GetHelpContext(DependencyObject element) { return element.GetValue(HelpContextProperty); }
         public static void SetHelpContext(DependencyObject element, object value) { element.SetValue(HelpContextProperty, value); }
@@ -1530,20 +1508,10 @@ namespace BelneLia.LanroVex.MMControls
     /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
     public partial class MMInContextGuidanceButton : Control
     {
-        public static readonly DependencyProperty UsedInTemplateProperty =
-            DependencyProperty.RegisterAttached("UsedInTemplate", typeof(bool), typeof(MMInContextGuidanceButton), new PropertyMetadata(false));
-
-        public static bool GetUsedInTemplate(DependencyObject element) { return (bool)element.GetValue(UsedInTemplateProperty); }
-        public static void SetUsedInTemplate(DependencyObject element, bool value) { element.SetValue(UsedInTemplateProperty, value); }
     }
 
     public partial class NumericSpinBox : Control
     {
-        public int? Value { get; set; }
-
-        public int LowerLimit { get; set; }
-
-        public int UpperLimit { get; set; }
     }
 
     public partial class MMValueEdit : Control
@@ -1572,7 +1540,6 @@ namespace BelneLia.LanroVex.MMControls
     /// <summary>Base of the screens' view models; keeps the view it serves.</summary>
     public partial class MMViewModel : BelneLia.AspenCxs.CxsViewModel.CxvViewModel
     {
-        public object View { get; set; }
     }
 }
 
@@ -1655,56 +1622,16 @@ namespace BelneLia.LanroVex.MMControls
     /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
     public partial class MMViewModel : INotifyPropertyChanged
     {
-        /// <summary>Reads an attribute at a data path of the model.</summary>
-        public virtual object ExpandDataPathAndGet(string path, string attribute)
-        {
-            return null;
-        }
-
-        private readonly BelneLia.AspenCxs.CxsViewModel.CxvParameterCollection _parameters = new BelneLia.AspenCxs.CxsViewModel.CxvParameterCollection();
-
-        /// <summary>The named parameters the view model works with.</summary>
-        public BelneLia.AspenCxs.CxsViewModel.CxvParameterCollection Parameters
-        {
-            get { return _parameters; }
-        }
-
-        /// <summary>Adds or removes a variable of the variable group named by the "main" parameter; no engine is loaded in the stand-in, so nothing is added.</summary>
-        public virtual bool SMVariableAccessingParse2(string cxsPath, BelneLia.LanroVex.UnmanagedWrapper.VarAcessType accessType, ref bool showMessage, ref string definedVariableId)
-        {
-            return false;
-        }
-
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected void OnPropertyChanged(string propertyName)
-        {
-            PropertyChangedEventHandler handler = PropertyChanged;
-            if (handler != null)
-                handler(this, new PropertyChangedEventArgs(propertyName));
-        }
     }
 
     /// <summary>Gives the data-base root of the active document.</summary>
     public partial interface IAdbTopProvider
     {
-        IAdbTop GetActiveAdbTop();
     }
 
     /// <summary>The units of the open model: display units and conversions of each quantity.</summary>
     public partial interface IAdbUnitsProvider
     {
-        string GetSIUnits(object unitType);
-
-        string GetDefaultDisplayUnits(object unitType);
-
-        System.Collections.Generic.IEnumerable<string> GetUnitsList(object unitType);
-
-        double? Convert(object unitType, double valueFrom, string unitsFrom, string unitsTo);
-
-        double? ConvertFromSI(object unitsType, double sSIValue, string unitsTo);
-
-        string GetUnitsRowName(int unitsrow);
     }
 }
 
@@ -1713,18 +1640,6 @@ namespace BelneLia.LanroVex.MMControls
     /// <summary>A search field: a text box that reports each change of its text.</summary>
     public partial class SearchBox : UserControl
     {
-        public delegate void SearchBoxTextChangedHandler(string strNewText);
-
-        public event SearchBoxTextChangedHandler SearchBoxTextChangedEvent;
-
-        public SearchBox()
-        {
-            SearchTextBox = new TextBox();
-            SearchTextBox.TextChanged += (s, e) => SearchBoxTextChangedEvent?.Invoke(SearchTextBox.Text);
-            Content = SearchTextBox;
-        }
-
-        public TextBox SearchTextBox { get; }
     }
 }
 
@@ -1751,13 +1666,11 @@ namespace BelneLia.LanroVex.MMControls
     /// <summary>A retriever that is told which scroll area it serves.</summary>
     public partial interface IDataRetrieverServiceViewHost
     {
-        MMScrollAreaMS ScrollAreaOwner { get; set; }
     }
 
     /// <summary>A scroll area of a form, showing a vector property in a grid.</summary>
     public partial class MMScrollAreaMS : Control
     {
-        public GridControl DataGrid { get; set; }
     }
 }
 
@@ -1804,38 +1717,16 @@ namespace BelneLia.LanroVex.MMControls.Scripting
     /// <summary>One named value that a script hands to the dialog it drives.</summary>
     public partial class DialogArg
     {
-        public DialogArg(string name, object value)
-        {
-            Name = name;
-            Value = value;
-        }
-
-        public string Name { get; private set; }
-
-        public object Value { get; set; }
     }
 
     /// <summary>The values a script hands to a dialog; Find gives the index of a name, or -1.</summary>
     public partial class DialogArgList : List<DialogArg>
     {
-        public int Find(string name)
-        {
-            return FindIndex(arg => arg.Name == name);
-        }
     }
 
     /// <summary>The scripting state the forms and dialogs consult while a script drives them.</summary>
     public static partial class ScriptingSupport
     {
-        public static bool Enabled { get; set; }
-
-        public static bool ScriptRunning { get; set; }
-
-        public static bool IsModalForm { get; set; }
-
-        public static DialogArgList DialogArgs { get; set; } = new DialogArgList();
-
-        public static object Result { get; set; }
     }
 }
 
@@ -1844,9 +1735,6 @@ namespace BelneLia.LanroVex.MMControls
     /// <summary>Reads and writes the spec plot's records in the simulation's result data; no results are loaded in the stand-in.</summary>
     public partial class SpecChemPlotDataProvider
     {
-        public virtual void RemoveDefineVariableFromAds(string definedVariableId)
-        {
-        }
     }
 }
 
@@ -1858,16 +1746,6 @@ namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
 
     public static partial class UnityContainerExtensions
     {
-        /// <summary>The case of the active document of the registered application; null when there is none.</summary>
-        public static CxsCase GetActiveCxsCase(this IUnityContainer container)
-        {
-            if (container == null || !container.IsRegistered<IApwnApplication>())
-            {
-                return null;
-            }
-            var document = container.Resolve<IApwnApplication>().ActiveDocument;
-            return document == null ? null : document.Case;
-        }
     }
 }
 
@@ -2232,10 +2110,6 @@ namespace BelneLia.LanroVex.MMControls
     /// <summary>The catalog of the program's form controls by prog id; the stand-in holds no forms.</summary>
     public partial class MMFormsCatalog
     {
-        public virtual Type LookupControlType(string progId)
-        {
-            return null;
-        }
     }
 }
 
