@@ -95,7 +95,7 @@ namespace BelneLia.LanroVex
                 _pythonRuntime.IO.SetErrorOutput(te, _writer);
             }
 
-            var sRegKey = "SOFTWARE\\BelneLia\\Aprsystem\\" + ApwnApplication.InternalVersionString + "\\mm";
+            var sRegKey = "SOFTWARE\\BelneLia\\Aprsystem\\" + Modules.ApwnApplication.ApwnApplication.InternalVersionString + "\\mm";
             var LocalRegKey = Registry.LocalMachine.OpenSubKey(sRegKey,false);
             if (LocalRegKey != null)
             {
