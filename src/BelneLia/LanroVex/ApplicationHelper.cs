@@ -184,7 +184,7 @@ namespace BelneLia.LanroVex
                             // Input generation runs without a main window and quits as soon as it
                             // finishes.
                             var app = bootstrapper.Container.Resolve<IApwnApplication>();
-                            var realApp = app as ApwnApplication;
+                            var realApp = app as Modules.ApwnApplication.ApwnApplication;
                             realApp.GenerateInput();
                             realApp.Quit();
                         }
@@ -204,7 +204,7 @@ namespace BelneLia.LanroVex
             else
             {
                 var app = bootstrapper.Container.Resolve<IApwnApplication>();
-                (app as ApwnApplication).RunAutomation();
+                (app as Modules.ApwnApplication.ApwnApplication).RunAutomation();
             }
 
             // Makes the bootstrapper resolvable from the container after start-up; this is skipped

@@ -73,7 +73,7 @@ namespace BelneLia.LanroVex.Scripting
         MMTabPage pageFormParent;
         #endregion
 
-        ApwnApplication App { get => _shell.Application as ApwnApplication; }
+        Modules.ApwnApplication.ApwnApplication App { get => _shell.Application as Modules.ApwnApplication.ApwnApplication; }
         ApwnDocument Doc { get => App.ActiveDocument as ApwnDocument; }
 
         /// <summary>
@@ -1006,7 +1006,7 @@ namespace BelneLia.LanroVex.Scripting
 
         public string Version
         {
-            get { return ApwnApplication.ExternalVersionString + " Build " + ApwnApplication.InternalVersionString + "." + MMVersionHelper.MVGetBuildNumberM(); }
+            get { return Modules.ApwnApplication.ApwnApplication.ExternalVersionString + " Build " + Modules.ApwnApplication.ApwnApplication.InternalVersionString + "." + MMVersionHelper.MVGetBuildNumberM(); }
         }
 
         public string FilePath
