@@ -54,3 +54,14 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     {
     }
 }
+
+namespace BelneLia.ActivationDashboard.EconomicAnalysis
+{
+    /// <summary>The window that shows the cost of the chosen flowsheet blocks.</summary>
+    public partial class EquipmentCostWindow : System.Windows.Window
+    {
+        public EquipmentCostWindow(bool partialFlowsheet, Microsoft.Practices.Unity.IUnityContainer container, object blocksToCost)
+        {
+        }
+    }
+}
