@@ -60,11 +60,11 @@ namespace BelneLia.LanroVex.Infrastructure
 {
     using System.Windows;
 
-    public enum MMMessageBoxButton { OK = 0, OKCancel = 1, YesNoCancel = 3, YesNo = 4 }
+    public enum MMMessageBoxButton { OK = 0, OKCancel = 1, YesNoCancel = 3, YesNo = 4 ,        RetryCancel ,        Ok ,        MMMB_OK ,        MMMB_OKCANCEL ,        MMMB_YESNOCANCEL ,        MMMB_YESNO }
 
-    public enum MMMessageBoxImage { None = 0, Hand = 16, Error = 16, Stop = 16, Question = 32, Exclamation = 48, Warning = 48, Asterisk = 64, Information = 64 }
+    public enum MMMessageBoxImage { None = 0, Hand = 16, Error = 16, Stop = 16, Question = 32, Exclamation = 48, Warning = 48, Asterisk = 64, Information = 64 ,        MMMB_None ,        MMMB_IconError ,        MMMB_IconQuestion ,        MMMB_IconWarning ,        MMMB_Information }
 
-    public enum MMMessageBoxResult { None = 0, OK = 1, Cancel = 2, Yes = 6, No = 7 }
+    public enum MMMessageBoxResult { None = 0, OK = 1, Cancel = 2, Yes = 6, No = 7 ,        Abort ,        Retry ,        Ignore ,        MMMB_None ,        MMMB_OK ,        MMMB_CANCEL ,        MMMB_ABORT ,        MMMB_RETRY ,        MMMB_IGNORE ,        MMMB_YES ,        MMMB_NO }
 
     /// <summary>The program's message box: shows the text with WPF's message box (the help arguments have no help viewer here).</summary>
     public static partial class MMMessageBox
@@ -72,6 +72,11 @@ namespace BelneLia.LanroVex.Infrastructure
         public static MMMessageBoxResult Show(string text, string caption)
         {
             return Show(null, text, caption, MMMessageBoxButton.OK, MMMessageBoxImage.None);
+        }
+
+        public static MMMessageBoxResult Show(Window owner, string text)
+        {
+            return Show(owner, text, string.Empty, MMMessageBoxButton.OK, MMMessageBoxImage.None);
         }
 
         public static MMMessageBoxResult Show(string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
@@ -1096,5 +1101,165 @@ namespace BelneLia.LanroVex.Infrastructure
         {
             get { return "1.0"; }
         }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+    using BelneLia.Visualisation.CommonShell;
+    using Microsoft.Practices.Unity;
+    using System.Windows.Media;
+
+    /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
+    public partial class ApwnDocumentControl : ScreenContentControl
+    {
+    }
+
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class InfrastructureModule : IModule
+    {
+    }
+
+    /// <summary>The program's environment: its variant, folders and logger.</summary>
+    public static partial class SystemEnvironment
+    {
+    }
+
+    /// <summary>The program's message box: shows the text with WPF's message box (the help arguments have no help viewer here).</summary>
+    public static partial class MMMessageBox
+    {
+    }
+
+    public partial interface IApwnDocument
+    {
+    }
+
+    public partial interface IApwnApplication
+    {
+    }
+
+    /// <summary>The exchanger design application, made on first use.</summary>
+    public partial interface IAplusBJACWrapper
+    {
+    }
+
+    /// <summary>The ribbon manager of a plot wizard module.</summary>
+    public partial interface IRibbonPlotWizardMgr
+    {
+    }
+
+    /// <summary>The ribbon manager of the ad hoc plot module.</summary>
+    public partial interface IRibbonAdhocPlotMgr
+    {
+    }
+
+    /// <summary>The ribbon manager of the ADS ad hoc plot module.</summary>
+    public partial interface IRibbonAdsAdhocPlotMgr
+    {
+    }
+    public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
+    {
+    }
+    public partial class RibbonPlotWizardMgrAttribute : System.Attribute
+    {
+    }
+
+    /// <summary>Finds the ribbon manager registered under a key.</summary>
+    public partial interface IRibbonPlotResolver
+    {
+    }
+
+    public static partial class NavigationGroupKeys
+    {
+    }
+
+    /// <summary>Opens and closes the column analysis screens; present only where column analysis is installed.</summary>
+    public partial interface IColumnAnalysisPresenter
+    {
+    }
+
+    /// <summary>Writes an exception to the program's log.</summary>
+    public static partial class ExceptionHelper
+    {
+    }
+
+    /// <summary>Constants shared with the native model manager.</summary>
+    public static partial class MMNativeConstants
+    {
+    }
+
+    /// <summary>A plot view whose data can be copied out as text.</summary>
+    public partial interface IPlotInfoExportable
+    {
+    }
+
+    /// <summary>Settings shared by the plots.</summary>
+    public static partial class GlobalPlotSetting
+    {
+    }
+
+    /// <summary>The control panel's view model: the run's message log and its control sequence.</summary>
+    public partial interface IApwnSimulationViewModel
+    {
+    }
+
+    /// <summary>The run, step, stop and reinitialize commands of the active document.</summary>
+    public partial interface IApwnSimulationCommands
+    {
+    }
+
+    /// <summary>A node of the control panel's sequence tree: its text, image, tooltip and state.</summary>
+    public abstract partial class SimualationSequenceNode
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>The document's global unit set changed.</summary>
+    public partial class GlobalUnitSetChangedEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
+    {
+    }
+
+    public partial class GlobalUnitSetChangedEventArgs : EventArgs
+    {
+    }
+
+    /// <summary>A navigator's filter changed from one option to another.</summary>
+    public partial class ViewFilterChangedEventArgs : EventArgs
+    {
+    }
+
+    public partial class ViewFilterChangedEvent : CompositePresentationEvent<ViewFilterChangedEventArgs>
+    {
+    }
+
+    /// <summary>A request to open a form: which form, on which data, under which header.</summary>
+    public partial class ShowFormEventArgs : EventArgs
+    {
+    }
+
+    public partial class ShowFormEvent : CompositePresentationEvent<ShowFormEventArgs>
+    {
+    }
+
+    public partial class DocumentClosedEventArgs : EventArgs
+    {
+    }
+
+    public partial class DocumentClosedEvent : CompositePresentationEvent<DocumentClosedEventArgs>
+    {
+    }
+
+    public partial class ColumnInternalsInvoked : CompositePresentationEvent<object>
+    {
     }
 }

@@ -285,6 +285,530 @@ namespace BelneLia.AspenCxs.CxsViewModel
 
 namespace BelneLia.AspenCxs.CxsViewModel
 {
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class CxsViewModelModule : IModule
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    public partial class CxvPropertyDeclaration
+    {
+    }
+
+    public partial class CxvPropertyWatch
+    {
+    }
+
+    public partial class CxvDelegateCommand<T>
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel.ViewData
+{
+    public partial class CxvManualListData
+    {
+    }
+
+    public partial class CxvManualVariableData
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>Gives the forms access to the open case's data.</summary>
+    public partial class CxsDataProvider
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using Microsoft.Practices.Unity;
+
+    /// <summary>
+    /// Base of the form view models: reads and writes case data by path through its data provider,
+    /// and raises PropertyChanged. Without an engine the provider keeps what was set.
+    /// </summary>
+    public partial class CxvViewModel : INotifyPropertyChanged
+    {
+    }
+
+    /// <summary>The case data the forms read and write: refreshes of its cache.</summary>
+    public partial class CxsDataProvider
+    {
+
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
+
+    /// <summary>How a view model property is bound to case data.</summary>
+    public partial class CxvVariableProperty
+    {
+    }
+
+    public partial class CxvPropertyDeclaration
+    {
+    }
+
+    /// <summary>Watches case paths and tells when their data changes; without an engine nothing changes.</summary>
+    public partial class CxvPropertyWatch
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel.ViewData
+{
+    public partial class CxvManualVariableData
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>The outcome of an action invoked on a case node.</summary>
+    public partial class CxvActionResult
+    {
+    }
+
+    /// <summary>Reads, writes and invokes actions on the case.</summary>
+    public partial class CxsDataProvider
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>One named parameter of a form.</summary>
+    public partial class CxvParameter
+    {
+    }
+
+    public partial class CxvParameterCollection : Collection<CxvParameter>
+    {
+    }
+
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class CxsViewModelModule : IModule
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    public partial class CxvPropertyDeclaration
+    {
+    }
+
+    public partial class CxvPropertyWatch
+    {
+    }
+
+    /// <summary>A command that runs a delegate, when its optional condition allows.</summary>
+    public partial class CxvDelegateCommand<T> : System.Windows.Input.ICommand
+    {
+        private readonly System.Action<T> _execute;
+        private readonly System.Func<T, bool> _canExecute;
+
+        public CxvDelegateCommand(System.Action<T> execute, System.Func<T, bool> canExecute = null)
+        {
+            _execute = execute;
+            _canExecute = canExecute;
+        }
+
+        public event System.EventHandler CanExecuteChanged;
+
+        public bool CanExecute(object parameter)
+        {
+            return _canExecute == null || _canExecute((T)parameter);
+        }
+
+        public void Execute(object parameter)
+        {
+            _execute((T)parameter);
+        }
+
+        public void RaiseCanExecuteChanged()
+        {
+            var handler = CanExecuteChanged;
+            if (handler != null)
+                handler(this, System.EventArgs.Empty);
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel.ViewData
+{
+    public partial class CxvManualListData
+    {
+    }
+
+    public partial class CxvManualVariableData
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>Gives the forms access to the open case's data.</summary>
+    public partial class CxsDataProvider
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using Microsoft.Practices.Unity;
+
+    /// <summary>
+    /// Base of the form view models: reads and writes case data by path through its data provider,
+    /// and raises PropertyChanged. Without an engine the provider keeps what was set.
+    /// </summary>
+    public partial class CxvViewModel : INotifyPropertyChanged
+    {
+    }
+
+    /// <summary>The case data the forms read and write; the stand-in keeps what was set.</summary>
+    public partial class CxsDataProvider
+    {
+    }
+
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
+
+    /// <summary>How a view model property is bound to case data.</summary>
+    public partial class CxvVariableProperty
+    {
+    }
+
+    public partial class CxvPropertyDeclaration
+    {
+    }
+
+    /// <summary>Watches case paths and tells when their data changes; without an engine nothing changes.</summary>
+    public partial class CxvPropertyWatch
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel.ViewData
+{
+    public partial class CxvManualVariableData
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>The outcome of an action invoked on a case node.</summary>
+    public partial class CxvActionResult
+    {
+    }
+
+    /// <summary>Reads, writes and invokes actions on the case.</summary>
+    public partial class CxsDataProvider
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class CxsViewModelModule : IModule
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>One named parameter of a form.</summary>
+    public partial class CxvParameter
+    {
+    }
+
+    public partial class CxvParameterCollection : Collection<CxvParameter>
+    {
+    }
+
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class CxsViewModelModule : IModule
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    public partial class CxvPropertyDeclaration
+    {
+    }
+
+    public partial class CxvPropertyWatch
+    {
+    }
+
+    public partial class CxvDelegateCommand<T>
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel.ViewData
+{
+    public partial class CxvManualListData
+    {
+    }
+
+    public partial class CxvManualVariableData
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>Gives the forms access to the open case's data.</summary>
+    public partial class CxsDataProvider
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using Microsoft.Practices.Unity;
+
+    /// <summary>
+    /// Base of the form view models: reads and writes case data by path through its data provider,
+    /// and raises PropertyChanged. Without an engine the provider keeps what was set.
+    /// </summary>
+    public partial class CxvViewModel : INotifyPropertyChanged
+    {
+
+        public object ExpandDataPathAndGet(string path, string attribute, string units, CxvPropertyWatch watch = null)
+        {
+            return ResolvedCxsProvider.BatchGet(path, attribute, units);
+        }
+
+        public void ExpandDataPathAndSet(string path, string attribute, string units, object value)
+        {
+            ResolvedCxsProvider.BatchSet(path, attribute, value, units);
+        }
+
+        /// <summary>The value of a declared property: the value at its data path.</summary>
+        public object GetValue(CxvPropertyDeclaration property)
+        {
+            return ExpandDataPathAndGet(property.Property.DataPath, "value");
+        }
+    }
+
+    /// <summary>The case data the forms read and write: refreshes of its cache.</summary>
+    public partial class CxsDataProvider
+    {
+
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
+
+    /// <summary>How a view model property is bound to case data.</summary>
+    public partial class CxvVariableProperty
+    {
+    }
+
+    public partial class CxvPropertyDeclaration
+    {
+    }
+
+    /// <summary>Watches case paths and tells when their data changes; without an engine nothing changes.</summary>
+    public partial class CxvPropertyWatch
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel.ViewData
+{
+    public partial class CxvManualVariableData
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>The outcome of an action invoked on a case node.</summary>
+    public partial class CxvActionResult
+    {
+    }
+
+    /// <summary>Reads, writes and invokes actions on the case.</summary>
+    public partial class CxsDataProvider
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>One named parameter of a form.</summary>
+    public partial class CxvParameter
+    {
+    }
+
+    public partial class CxvParameterCollection : Collection<CxvParameter>
+    {
+    }
+
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class CxsViewModelModule : IModule
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    public partial class CxvPropertyDeclaration
+    {
+    }
+
+    public partial class CxvPropertyWatch
+    {
+    }
+
+    public partial class CxvDelegateCommand<T>
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel.ViewData
+{
+    public partial class CxvManualListData
+    {
+    }
+
+    public partial class CxvManualVariableData
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>Gives the forms access to the open case's data.</summary>
+    public partial class CxsDataProvider
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using Microsoft.Practices.Unity;
+
+    /// <summary>
+    /// Base of the form view models: reads and writes case data by path through its data provider,
+    /// and raises PropertyChanged. Without an engine the provider keeps what was set.
+    /// </summary>
+    public partial class CxvViewModel : INotifyPropertyChanged
+    {
+    }
+
+    /// <summary>The case data the forms read and write; the stand-in keeps what was set.</summary>
+    public partial class CxsDataProvider
+    {
+    }
+
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
+
+    /// <summary>How a view model property is bound to case data.</summary>
+    public partial class CxvVariableProperty
+    {
+    }
+
+    public partial class CxvPropertyDeclaration
+    {
+    }
+
+    /// <summary>Watches case paths and tells when their data changes; without an engine nothing changes.</summary>
+    public partial class CxvPropertyWatch
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel.ViewData
+{
+    public partial class CxvManualVariableData
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>The outcome of an action invoked on a case node.</summary>
+    public partial class CxvActionResult
+    {
+    }
+
+    /// <summary>Reads, writes and invokes actions on the case.</summary>
+    public partial class CxsDataProvider
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class CxsViewModelModule : IModule
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>One named parameter of a form.</summary>
+    public partial class CxvParameter
+    {
+    }
+
+    public partial class CxvParameterCollection : Collection<CxvParameter>
+    {
+    }
+
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -370,33 +894,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
     /// <summary>A command that runs a delegate, when its optional condition allows.</summary>
     public partial class CxvDelegateCommand<T> : System.Windows.Input.ICommand
     {
-        private readonly System.Action<T> _execute;
-        private readonly System.Func<T, bool> _canExecute;
-
-        public CxvDelegateCommand(System.Action<T> execute, System.Func<T, bool> canExecute = null)
-        {
-            _execute = execute;
-            _canExecute = canExecute;
-        }
-
-        public event System.EventHandler CanExecuteChanged;
-
-        public bool CanExecute(object parameter)
-        {
-            return _canExecute == null || _canExecute((T)parameter);
-        }
-
-        public void Execute(object parameter)
-        {
-            _execute((T)parameter);
-        }
-
-        public void RaiseCanExecuteChanged()
-        {
-            var handler = CanExecuteChanged;
-            if (handler != null)
-                handler(this, System.EventArgs.Empty);
-        }
     }
 }
 
@@ -414,22 +911,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
     public partial class CxvViewModel : INotifyPropertyChanged
     {
 
-        public object ExpandDataPathAndGet(string path, string attribute, string units, CxvPropertyWatch watch = null)
-        {
-            return ResolvedCxsProvider.BatchGet(path, attribute, units);
-        }
-
-        public void ExpandDataPathAndSet(string path, string attribute, string units, object value)
-        {
-            ResolvedCxsProvider.BatchSet(path, attribute, value, units);
-        }
-
-        /// <summary>The value of a declared property: the value at its data path.</summary>
-        public object GetValue(CxvPropertyDeclaration property)
-        {
-            return ExpandDataPathAndGet(property.Property.DataPath, "value");
-        }
-
     }
 
     /// <summary>The case data the forms read and write: refreshes of its cache.</summary>
@@ -440,3 +921,72 @@ namespace BelneLia.AspenCxs.CxsViewModel
     }
 }
 
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using Microsoft.Practices.Unity;
+
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class CxsViewModelModule : IModule
+    {
+    }
+
+    public partial class CxvPropertyDeclaration
+    {
+    }
+
+    /// <summary>Watches case paths and tells when their data changes; without an engine nothing changes.</summary>
+    public partial class CxvPropertyWatch
+    {
+    }
+
+    /// <summary>A command that runs a delegate, when its optional condition allows.</summary>
+    public partial class CxvDelegateCommand<T> : System.Windows.Input.ICommand
+    {
+    }
+
+    /// <summary>Gives the forms access to the open case's data.</summary>
+    public partial class CxsDataProvider
+    {
+    }
+
+    /// <summary>
+    /// Base of the form view models: reads and writes case data by path through its data provider,
+    /// and raises PropertyChanged. Without an engine the provider keeps what was set.
+    /// </summary>
+    public partial class CxvViewModel : INotifyPropertyChanged
+    {
+    }
+
+    /// <summary>How a view model property is bound to case data.</summary>
+    public partial class CxvVariableProperty
+    {
+    }
+
+    /// <summary>The outcome of an action invoked on a case node.</summary>
+    public partial class CxvActionResult
+    {
+    }
+
+    /// <summary>One named parameter of a form.</summary>
+    public partial class CxvParameter
+    {
+    }
+
+    public partial class CxvParameterCollection : Collection<CxvParameter>
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel.ViewData
+{
+    public partial class CxvManualListData
+    {
+    }
+
+    public partial class CxvManualVariableData
+    {
+    }
+}

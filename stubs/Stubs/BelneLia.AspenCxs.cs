@@ -147,16 +147,13 @@ namespace BelneLia.AspenCxs
 {
     public partial class CxsCase
     {
-        /// <summary>The value last set at the path and attribute; null when none was set.</summary>
         public virtual object BatchGet(string path, string attribute, string units = null)
         {
-            object value;
-            return _values.TryGetValue(path + "|" + attribute, out value) ? value : null;
+            return null;
         }
 
         public virtual void BatchSet(string path, string attribute, object value)
         {
-            _values[path + "|" + attribute] = value;
         }
 
         public virtual object InvokeAction(string path, string action, params object[] args)
@@ -336,12 +333,6 @@ namespace BelneLia.AspenCxs
 
 namespace BelneLia.AspenCxs
 {
-    /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
-    public partial class CxsCase
-    {
-        private readonly System.Collections.Generic.Dictionary<string, object> _values = new System.Collections.Generic.Dictionary<string, object>();
-    }
-
     /// <summary>One request of a batch sent to the case: a path, an attribute and a value.</summary>
     public partial class CxsBatchRequest
     {
@@ -371,31 +362,36 @@ namespace BelneLia.AspenCxs
 
 namespace BelneLia.AspenCxs
 {
-    using System;
-    using System.Collections.Generic;
-
-    /// <summary>A message the case sends (run status, errors), with its number, text and data.</summary>
-    public partial class CxsMessage
+    /// <summary>One read or write of a case variable.</summary>
+    public partial class CxsBatchRequest
     {
-        public int Number { get; set; }
-        public string Text { get; set; }
-        public IList<object> MessageData { get; set; }
-        public int MessageDataCount { get { return MessageData == null ? 0 : MessageData.Count; } }
     }
 
-    public partial class CxsMessageEventArgs : EventArgs
+    /// <summary>A list of requests sent to the case in one batch.</summary>
+    public partial class CxsBatchRequestData
     {
-        public CxsMessageEventArgs(IEnumerable<CxsMessage> messages)
-        {
-            Messages = new List<CxsMessage>(messages ?? new CxsMessage[0]);
-        }
-
-        public IList<CxsMessage> Messages { get; private set; }
     }
 
+    /// <summary>Gives the data provider of the active case.</summary>
+    public static partial class CxsCaseHelper
+    {
+    }
+
+    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
+    public static partial class CxsConverter
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
     public partial class CxsCase
     {
-        public event EventHandler<CxsMessageEventArgs> Message;
+    }
+
+    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
+    public static partial class AVCAEntryPoint
+    {
     }
 }
 
@@ -454,6 +450,719 @@ namespace BelneLia.AspenCxs
     {
         public CxsMessageType MessageType { get; set; }
 
+        public int Number { get; set; }
+
+        public string Text { get; set; }
+
+        public object[] MessageData { get; set; }
+
+        public int MessageDataCount
+        {
+            get { return MessageData == null ? 0 : MessageData.Length; }
+        }
+    }
+
+    public partial class CxsMessageEventArgs : EventArgs
+    {
+        public CxsMessageEventArgs(IEnumerable<CxsMessage> messages)
+        {
+            Messages = new List<CxsMessage>(messages);
+        }
+
+        public IList<CxsMessage> Messages { get; private set; }
+    }
+
+    public partial class CxsCase
+    {
+        /// <summary>Raised with the messages the engine sends for this case; no engine runs here.</summary>
+        public event EventHandler<CxsMessageEventArgs> Message;
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>One read or write of a case variable.</summary>
+    public partial class CxsBatchRequest
+    {
+    }
+
+    /// <summary>A list of requests sent to the case in one batch.</summary>
+    public partial class CxsBatchRequestData
+    {
+    }
+
+    /// <summary>Gives the data provider of the active case.</summary>
+    public static partial class CxsCaseHelper
+    {
+    }
+
+    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
+    public static partial class CxsConverter
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    public partial class CxsCase
+    {
+    }
+
+    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
+    public static partial class AVCAEntryPoint
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
+    public static partial class CxsPath
+    {
+    }
+
+    public partial class CxsException : Exception
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
+    public partial interface ICxsDataWatch
+    {
+    }
+
+    public partial class CxsDataProvider
+    {
+    }
+
+    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
+    internal partial class CxsDataWatch : ICxsDataWatch
+    {
+    }
+
+    /// <summary>The case's view model; data paths it is given are already complete.</summary>
+    public partial class CxvViewModel
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>One read or write of a case variable.</summary>
+    public partial class CxsBatchRequest
+    {
+        public CxsBatchRequest(string path, string type)
+            : this(path, type, null, null)
+        {
+        }
+
+    }
+
+    /// <summary>A list of requests sent to the case in one batch.</summary>
+    public partial class CxsBatchRequestData
+    {
+
+    }
+
+    /// <summary>Gives the data provider of the active case.</summary>
+    public static partial class CxsCaseHelper
+    {
+
+    }
+
+    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
+    public static partial class CxsConverter
+    {
+
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    public partial class CxsCase
+    {
+
+    }
+
+    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
+    public static partial class AVCAEntryPoint
+    {
+
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+
+    /// <summary>A failure reported by the case.</summary>
+    public partial class CxsException : Exception
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>One read or write of a case variable.</summary>
+    public partial class CxsBatchRequest
+    {
+    }
+
+    /// <summary>A list of requests sent to the case in one batch.</summary>
+    public partial class CxsBatchRequestData
+    {
+
+        public int RequestsCount
+        {
+            get { return _requests.Count; }
+        }
+    }
+
+    /// <summary>Gives the data provider of the active case.</summary>
+    public static partial class CxsCaseHelper
+    {
+    }
+
+    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
+    public static partial class CxsConverter
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    public partial class CxsCase
+    {
+    }
+
+    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
+    public static partial class AVCAEntryPoint
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
+    public static partial class CxsPath
+    {
+    }
+
+    public partial class CxsException : Exception
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
+    public partial interface ICxsDataWatch
+    {
+    }
+
+    public partial class CxsDataProvider
+    {
+    }
+
+    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
+    internal partial class CxsDataWatch : ICxsDataWatch
+    {
+    }
+
+    /// <summary>The case's view model; data paths it is given are already complete.</summary>
+    public partial class CxvViewModel
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>One read or write of a case variable.</summary>
+    public partial class CxsBatchRequest
+    {
+    }
+
+    /// <summary>A list of requests sent to the case in one batch.</summary>
+    public partial class CxsBatchRequestData
+    {
+    }
+
+    /// <summary>Gives the data provider of the active case.</summary>
+    public static partial class CxsCaseHelper
+    {
+    }
+
+    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
+    public static partial class CxsConverter
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    public partial class CxsCase
+    {
+    }
+
+    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
+    public static partial class AVCAEntryPoint
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
+    public partial class CxsCase
+    {
+    }
+
+    /// <summary>One request of a batch sent to the case: a path, an attribute and a value.</summary>
+    public partial class CxsBatchRequest
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+
+    /// <summary>Converts the values the case hands out; null stays null (an empty list for the list forms).</summary>
+    public static partial class CxsConverter
+    {
+    }
+
+    /// <summary>A failure reported by the case.</summary>
+    public partial class CxsException : Exception
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>One read or write of a case variable.</summary>
+    public partial class CxsBatchRequest
+    {
+    }
+
+    /// <summary>A list of requests sent to the case in one batch.</summary>
+    public partial class CxsBatchRequestData
+    {
+    }
+
+    /// <summary>Gives the data provider of the active case.</summary>
+    public static partial class CxsCaseHelper
+    {
+    }
+
+    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
+    public static partial class CxsConverter
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    public partial class CxsCase
+    {
+    }
+
+    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
+    public static partial class AVCAEntryPoint
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
+    public static partial class CxsPath
+    {
+    }
+
+    public partial class CxsException : Exception
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
+    public partial interface ICxsDataWatch
+    {
+    }
+
+    public partial class CxsDataProvider
+    {
+    }
+
+    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
+    internal partial class CxsDataWatch : ICxsDataWatch
+    {
+    }
+
+    /// <summary>The case's view model; data paths it is given are already complete.</summary>
+    public partial class CxvViewModel
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+
+    /// <summary>One message of the engine: its kind, number, text and data items.</summary>
+    public partial class CxsMessage
+    {
+    }
+
+    public partial class CxsMessageEventArgs : EventArgs
+    {
+    }
+
+    public partial class CxsCase
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>One read or write of a case variable.</summary>
+    public partial class CxsBatchRequest
+    {
+    }
+
+    /// <summary>A list of requests sent to the case in one batch.</summary>
+    public partial class CxsBatchRequestData
+    {
+    }
+
+    /// <summary>Gives the data provider of the active case.</summary>
+    public static partial class CxsCaseHelper
+    {
+    }
+
+    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
+    public static partial class CxsConverter
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    public partial class CxsCase
+    {
+
+        /// <summary>The values of a batch of reads, in order; null without an engine.</summary>
+        public virtual object[] BatchGet(CxsBatchRequestData requests)
+        {
+            return null;
+        }
+    }
+
+    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
+    public static partial class AVCAEntryPoint
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
+    public static partial class CxsPath
+    {
+    }
+
+    public partial class CxsException : Exception
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
+    public partial interface ICxsDataWatch
+    {
+    }
+
+    public partial class CxsDataProvider
+    {
+    }
+
+    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
+    internal partial class CxsDataWatch : ICxsDataWatch
+    {
+    }
+
+    /// <summary>The case's view model; data paths it is given are already complete.</summary>
+    public partial class CxvViewModel
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>One read or write of a case variable.</summary>
+    public partial class CxsBatchRequest
+    {
+
+    }
+
+    /// <summary>A list of requests sent to the case in one batch.</summary>
+    public partial class CxsBatchRequestData
+    {
+
+    }
+
+    /// <summary>Gives the data provider of the active case.</summary>
+    public static partial class CxsCaseHelper
+    {
+
+    }
+
+    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
+    public static partial class CxsConverter
+    {
+
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    public partial class CxsCase
+    {
+
+    }
+
+    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
+    public static partial class AVCAEntryPoint
+    {
+
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+
+    /// <summary>A failure reported by the case.</summary>
+    public partial class CxsException : Exception
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>One read or write of a case variable.</summary>
+    public partial class CxsBatchRequest
+    {
+    }
+
+    /// <summary>A list of requests sent to the case in one batch.</summary>
+    public partial class CxsBatchRequestData
+    {
+    }
+
+    /// <summary>Gives the data provider of the active case.</summary>
+    public static partial class CxsCaseHelper
+    {
+    }
+
+    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
+    public static partial class CxsConverter
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    public partial class CxsCase
+    {
+    }
+
+    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
+    public static partial class AVCAEntryPoint
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
+    public static partial class CxsPath
+    {
+    }
+
+    public partial class CxsException : Exception
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
+    public partial interface ICxsDataWatch
+    {
+    }
+
+    public partial class CxsDataProvider
+    {
+    }
+
+    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
+    internal partial class CxsDataWatch : ICxsDataWatch
+    {
+    }
+
+    /// <summary>The case's view model; data paths it is given are already complete.</summary>
+    public partial class CxvViewModel
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>One read or write of a case variable.</summary>
+    public partial class CxsBatchRequest
+    {
+    }
+
+    /// <summary>A list of requests sent to the case in one batch.</summary>
+    public partial class CxsBatchRequestData
+    {
+    }
+
+    /// <summary>Gives the data provider of the active case.</summary>
+    public static partial class CxsCaseHelper
+    {
+    }
+
+    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
+    public static partial class CxsConverter
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    public partial class CxsCase
+    {
+    }
+
+    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
+    public static partial class AVCAEntryPoint
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>One request of a batch sent to the case: a path, an attribute and a value.</summary>
+    public partial class CxsBatchRequest
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+
+    /// <summary>Converts the values the case hands out; null stays null (an empty list for the list forms).</summary>
+    public static partial class CxsConverter
+    {
+    }
+
+    /// <summary>A failure reported by the case.</summary>
+    public partial class CxsException : Exception
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections.Generic;
+
+    /// <summary>A message the case sends (run status, errors), with its number, text and data.</summary>
+    public partial class CxsMessage
+    {
+    }
+
+    public partial class CxsMessageEventArgs : EventArgs
+    {
+    }
+
+    public partial class CxsCase
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
+    public static partial class CxsPath
+    {
+    }
+
+    public partial class CxsException : Exception
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
+    public partial interface ICxsDataWatch
+    {
+    }
+
+    public partial class CxsDataProvider
+    {
+    }
+
+    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
+    internal partial class CxsDataWatch : ICxsDataWatch
+    {
+    }
+
+    /// <summary>The case's view model; data paths it is given are already complete.</summary>
+    public partial class CxvViewModel
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+
+    /// <summary>One message of the engine: its kind, number, text and data items.</summary>
+    public partial class CxsMessage
+    {
+
     }
 
     public partial class CxsMessageEventArgs : EventArgs
@@ -471,10 +1180,6 @@ namespace BelneLia.AspenCxs
     /// <summary>One read or write of a case variable.</summary>
     public partial class CxsBatchRequest
     {
-        public CxsBatchRequest(string path, string type)
-            : this(path, type, null, null)
-        {
-        }
 
     }
 
@@ -527,10 +1232,299 @@ namespace BelneLia.AspenCxs
     public partial class CxsBatchRequestData
     {
 
-        public int RequestsCount
-        {
-            get { return _requests.Count; }
-        }
+    }
+
+    /// <summary>Gives the data provider of the active case.</summary>
+    public static partial class CxsCaseHelper
+    {
+
+    }
+
+    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
+    public static partial class CxsConverter
+    {
+
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    public partial class CxsCase
+    {
+
+    }
+
+    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
+    public static partial class AVCAEntryPoint
+    {
+
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>One read or write of a case variable.</summary>
+    public partial class CxsBatchRequest
+    {
+    }
+
+    /// <summary>A list of requests sent to the case in one batch.</summary>
+    public partial class CxsBatchRequestData
+    {
+    }
+
+    /// <summary>Gives the data provider of the active case.</summary>
+    public static partial class CxsCaseHelper
+    {
+    }
+
+    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
+    public static partial class CxsConverter
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    public partial class CxsCase
+    {
+    }
+
+    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
+    public static partial class AVCAEntryPoint
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
+    public static partial class CxsPath
+    {
+    }
+
+    public partial class CxsException : Exception
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
+    public partial interface ICxsDataWatch
+    {
+    }
+
+    public partial class CxsDataProvider
+    {
+    }
+
+    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
+    internal partial class CxsDataWatch : ICxsDataWatch
+    {
+    }
+
+    /// <summary>The case's view model; data paths it is given are already complete.</summary>
+    public partial class CxvViewModel
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>One read or write of a case variable.</summary>
+    public partial class CxsBatchRequest
+    {
+    }
+
+    /// <summary>A list of requests sent to the case in one batch.</summary>
+    public partial class CxsBatchRequestData
+    {
+    }
+
+    /// <summary>Gives the data provider of the active case.</summary>
+    public static partial class CxsCaseHelper
+    {
+    }
+
+    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
+    public static partial class CxsConverter
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    public partial class CxsCase
+    {
+    }
+
+    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
+    public static partial class AVCAEntryPoint
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
+    public partial class CxsCase
+    {
+    }
+
+    /// <summary>One request of a batch sent to the case: a path, an attribute and a value.</summary>
+    public partial class CxsBatchRequest
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+
+    /// <summary>Converts the values the case hands out; null stays null (an empty list for the list forms).</summary>
+    public static partial class CxsConverter
+    {
+    }
+
+    /// <summary>A failure reported by the case.</summary>
+    public partial class CxsException : Exception
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections.Generic;
+
+    /// <summary>A message the case sends (run status, errors), with its number, text and data.</summary>
+    public partial class CxsMessage
+    {
+    }
+
+    public partial class CxsMessageEventArgs : EventArgs
+    {
+    }
+
+    public partial class CxsCase
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
+    public static partial class CxsPath
+    {
+    }
+
+    public partial class CxsException : Exception
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
+    public partial interface ICxsDataWatch
+    {
+    }
+
+    public partial class CxsDataProvider
+    {
+    }
+
+    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
+    internal partial class CxsDataWatch : ICxsDataWatch
+    {
+    }
+
+    /// <summary>The case's view model; data paths it is given are already complete.</summary>
+    public partial class CxvViewModel
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+
+    /// <summary>One message of the engine: its kind, number, text and data items.</summary>
+    public partial class CxsMessage
+    {
+
+    }
+
+    public partial class CxsMessageEventArgs : EventArgs
+    {
+
+    }
+
+    public partial class CxsCase
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>One read or write of a case variable.</summary>
+    public partial class CxsBatchRequest
+    {
+
+    }
+
+    /// <summary>A list of requests sent to the case in one batch.</summary>
+    public partial class CxsBatchRequestData
+    {
+
+    }
+
+    /// <summary>Gives the data provider of the active case.</summary>
+    public static partial class CxsCaseHelper
+    {
+
+    }
+
+    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
+    public static partial class CxsConverter
+    {
+
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+
+    /// <summary>A failure reported by the case.</summary>
+    public partial class CxsException : Exception
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>One read or write of a case variable.</summary>
+    public partial class CxsBatchRequest
+    {
+
+    }
+
+    /// <summary>A list of requests sent to the case in one batch.</summary>
+    public partial class CxsBatchRequestData
+    {
 
     }
 
@@ -552,12 +1546,6 @@ namespace BelneLia.AspenCxs
     public partial class CxsCase
     {
 
-        /// <summary>The values of a batch of reads, in order; null without an engine.</summary>
-        public virtual object[] BatchGet(CxsBatchRequestData requests)
-        {
-            return null;
-        }
-
     }
 
     /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
@@ -567,3 +1555,82 @@ namespace BelneLia.AspenCxs
     }
 }
 
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+
+    /// <summary>One read or write of a case variable.</summary>
+    public partial class CxsBatchRequest
+    {
+    }
+
+    /// <summary>A list of requests sent to the case in one batch.</summary>
+    public partial class CxsBatchRequestData
+    {
+    }
+
+    /// <summary>Gives the data provider of the active case.</summary>
+    public static partial class CxsCaseHelper
+    {
+    }
+
+    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
+    public static partial class CxsConverter
+    {
+    }
+
+    /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
+    public partial class CxsCase
+    {
+    }
+
+    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
+    public static partial class AVCAEntryPoint
+    {
+    }
+
+    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
+    public static partial class CxsPath
+    {
+    }
+
+    /// <summary>A failure reported by the case.</summary>
+    public partial class CxsException : Exception
+    {
+    }
+
+    /// <summary>One message of the engine: its kind, number, text and data items.</summary>
+    public partial class CxsMessage
+    {
+    }
+
+    public partial class CxsMessageEventArgs : EventArgs
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
+    public partial interface ICxsDataWatch
+    {
+    }
+
+    public partial class CxsDataProvider
+    {
+    }
+
+    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
+    internal partial class CxsDataWatch : ICxsDataWatch
+    {
+    }
+
+    /// <summary>The case's view model; data paths it is given are already complete.</summary>
+    public partial class CxvViewModel
+    {
+    }
+}

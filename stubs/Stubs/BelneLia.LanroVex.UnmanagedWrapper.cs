@@ -292,6 +292,16 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
             return 0;
         }
     }
+
+    /// <summary>The engine's flowsheet-drawing helpers; no engine is loaded in the stand-in.</summary>
+    public static partial class MMPFSHelper
+    {
+        /// <summary>The stored drawing text of the flowsheet at the hierarchy path; null when there is none.</summary>
+        public static string GetHierarchyModelPFSVData(string hierarchyName)
+        {
+            return null;
+        }
+    }
 }
 
 namespace BelneLia.LanroVex.UnmanagedWrapper
@@ -323,6 +333,88 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
     /// <summary>The engine's equation-oriented options.</summary>
     public partial class EOOptions
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+
+    /// <summary>The product's name and version as the engine reports them.</summary>
+    public static partial class MMVersionHelper
+    {
+    }
+
+    /// <summary>The engine's summary grid calls: evaluate and size equipment. No engine: nothing is done.</summary>
+    public static partial class SummaryGridWrapper
+    {
+    }
+
+    /// <summary>The property packages the engine can import and export. No engine: none.</summary>
+    public static partial class ImportPackageHelp
+    {
+    }
+
+    /// <summary>A component or property of a property package.</summary>
+    public partial class PackageDetailCompItem
+    {
+    }
+
+    /// <summary>A node of the property package tree: a package, a thermo system or a folder.</summary>
+    public partial class PackageTreeNodes
+    {
+    }
+
+    /// <summary>A physical property the engine knows: its engine name and its description.</summary>
+    public partial class StreamPropertyInfo
+    {
+    }
+
+    /// <summary>A component of the case as the engine lists it.</summary>
+    public partial class ComponentItem
+    {
+    }
+
+    /// <summary>The engine's object lists and settings.</summary>
+    public static partial class MmgSor
+    {
+    }
+
+    /// <summary>The engine's parameter data calls. No engine: reads give nothing, writes do nothing.</summary>
+    public partial class SmgeHelper
+    {
+    }
+
+    /// <summary>The engine's thermodynamic data engine (TDE) calls. No engine: nothing is loaded or found.</summary>
+    public static partial class TDEDialogHelp
+    {
+    }
+
+    /// <summary>The engine's property database helpers.</summary>
+    public static partial class APEDHelpers
+    {
+    }
+
+    /// <summary>The engine's helpers: profile strings and object lists.</summary>
+    public static partial class HelperFuncs
+    {
+    }
+
+    /// <summary>One row of the save-to-database tree.</summary>
+    public partial class TdeSaveItemData : System.ComponentModel.INotifyPropertyChanged
+    {
+    }
+
+    /// <summary>The component list of the case's component specification.</summary>
+    public static partial class ComponentSpecificationWrapper
+    {
+    }
+
+    /// <summary>The engine's cost evaluation of a case.</summary>
+    public partial class EconomicAnalysisHelp
     {
     }
 }
