@@ -1,3 +1,5 @@
+using Microsoft.Practices.Composite.Events;
+using Microsoft.Practices.Unity;
 using System;
 using System.ComponentModel;
 using System.Windows;

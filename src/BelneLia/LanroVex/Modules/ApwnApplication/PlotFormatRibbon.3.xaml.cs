@@ -10,6 +10,7 @@ using IronPython;
 using IronPython.Hosting;
 using BelneLia.LanroVex.Localization;
 using BelneLia.LanroVex.Infrastructure;
+using BelneLia.LanroVex.Localization.WpfPlotWizards;
 
 namespace BelneLia.LanroVex.Modules.ApwnApplication
 

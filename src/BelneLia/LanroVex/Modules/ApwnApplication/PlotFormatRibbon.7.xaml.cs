@@ -11,6 +11,7 @@ using System.Drawing.Text;
 using System.Reflection;
 using System.Diagnostics.CodeAnalysis;
 using Microsoft.Practices.Unity;
+using BelneLia.LanroVex.Localization.WpfPlotWizards;
 
 namespace BelneLia.LanroVex.Modules.ApwnApplication
 {

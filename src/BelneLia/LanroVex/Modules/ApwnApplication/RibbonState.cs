@@ -1,4 +1,5 @@
 using System.Windows;
+using BelneLia.LanroVex.MMControls.CompositeEvents;
 
 namespace BelneLia.LanroVex.Modules.ApwnApplication
 {
