@@ -139,32 +139,6 @@ namespace BelneLia.Engineering.GridControls.EventArgs
 
 namespace BelneLia.Engineering.GridControls
 {
-    public partial class GridControl : Control
-    {
-    }
-}
-
-namespace BelneLia.Engineering.GridControls
-{
-    public partial class GridControl : Control
-    {
-    }
-}
-
-namespace BelneLia.Engineering.GridControls
-{
-    public partial class GridControl : Control
-    {
-    }
-}
-
-namespace BelneLia.Engineering.GridControls
-{
-
-    /// <summary>A column of a grid's data: its header, width and the type of its values.</summary>
-    public partial class DataColumn
-    {
-    }
 
     /// <summary>The data a grid shows: its columns and its rows.</summary>
     public partial class DataTable
@@ -177,29 +151,5 @@ namespace BelneLia.Engineering.GridControls
                 Columns[i].DisplayIndex = i;
         }
 
-    }
-
-    /// <summary>One cell of a row: its value and how it is shown.</summary>
-    public partial class DataCell
-    {
-    }
-
-    /// <summary>A row of a grid's data: one cell per column and a tag for its owner.</summary>
-    public partial class DataRow
-    {
-    }
-}
-
-namespace BelneLia.Engineering.GridControls.EventArgs
-{
-    /// <summary>The grid asks for the cell of a row and column.</summary>
-    public partial class CellValueQueriedEventArgs : System.EventArgs
-    {
-
-    }
-
-    /// <summary>A cell's value was changed in the grid.</summary>
-    public partial class CellValueChangedEventArgs : System.EventArgs
-    {
     }
 }

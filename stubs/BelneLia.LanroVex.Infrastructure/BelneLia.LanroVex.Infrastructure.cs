@@ -132,16 +132,6 @@ namespace BelneLia.LanroVex.Infrastructure
             return false;
         }
     }
-
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class InfrastructureModule : IModule
-    {
-    }
-
-    /// <summary>The program's environment: its variant, folders and logger.</summary>
-    public static partial class SystemEnvironment
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
@@ -210,18 +200,6 @@ namespace BelneLia.LanroVex.Infrastructure
             return Show(null, message, string.Empty, MMMessageBoxButton.OK, MMMessageBoxImage.None);
         }
     }
-
-    public static partial class SystemEnvironment
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    /// <summary>The program's name, version and folders.</summary>
-    public static partial class SystemEnvironment
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
@@ -284,105 +262,19 @@ namespace BelneLia.LanroVex.Infrastructure
 
 namespace BelneLia.LanroVex.Infrastructure
 {
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
-    public partial class ApwnDocumentControl : ScreenContentControl
-    {
-    }
-
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class InfrastructureModule : IModule
-    {
-    }
-
-    /// <summary>The program's environment: its variant, folders and logger.</summary>
-    public static partial class SystemEnvironment
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
     using System;
     using BelneLia.AspenCxs;
     using Microsoft.Practices.Composite.Logging;
-
-    public partial interface IApwnDocument
-    {
-    }
-
-    public partial interface IApwnApplication
-    {
-    }
-
-    /// <summary>The exchanger design application, made on first use.</summary>
-    public partial interface IAplusBJACWrapper
-    {
-    }
-
-    public static partial class SystemEnvironment
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure.Events
 {
     using System;
-
-    /// <summary>The document's global unit set changed.</summary>
-    public partial class GlobalUnitSetChangedEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
-    {
-    }
-
-    public partial class GlobalUnitSetChangedEventArgs : EventArgs
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
 {
     using System.Windows;
-
-    /// <summary>The program's message box: shown here as the standard WPF one; help links are not shown.</summary>
-    public static partial class MMMessageBox
-    {
-    }
-
-    public static partial class SystemEnvironment
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    /// <summary>The ribbon manager of a plot wizard module.</summary>
-    public partial interface IRibbonPlotWizardMgr
-    {
-    }
-
-    /// <summary>The ribbon manager of the ad hoc plot module.</summary>
-    public partial interface IRibbonAdhocPlotMgr
-    {
-    }
-
-    /// <summary>The ribbon manager of the ADS ad hoc plot module.</summary>
-    public partial interface IRibbonAdsAdhocPlotMgr
-    {
-    }
-    public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
-    {
-    }
-    public partial class RibbonPlotWizardMgrAttribute : System.Attribute
-    {
-    }
-
-    /// <summary>Finds the ribbon manager registered under a key.</summary>
-    public partial interface IRibbonPlotResolver
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
@@ -390,19 +282,6 @@ namespace BelneLia.LanroVex.Infrastructure
     using System;
     using BelneLia.AspenCxs;
     using Microsoft.Practices.Composite.Logging;
-
-    public partial interface IApwnDocument
-    {
-    }
-
-    public partial interface IApwnApplication
-    {
-    }
-
-    /// <summary>The exchanger design application, made on first use.</summary>
-    public partial interface IAplusBJACWrapper
-    {
-    }
 
     public static partial class SystemEnvironment
     {
@@ -878,53 +757,11 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     public partial class PrepareForCheckpointEventArgs : EventArgs { }
 }
 
-namespace BelneLia.LanroVex.Infrastructure
-{
-
-    public static partial class NavigationGroupKeys
-    {
-    }
-
-    public partial interface IApwnApplication
-    {
-    }
-}
-
 namespace BelneLia.LanroVex.Infrastructure.Events
 {
     using System;
     using BelneLia.LanroVex.Infrastructure;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>A navigator's filter changed from one option to another.</summary>
-    public partial class ViewFilterChangedEventArgs : EventArgs
-    {
-    }
-
-    public partial class ViewFilterChangedEvent : CompositePresentationEvent<ViewFilterChangedEventArgs>
-    {
-    }
-
-    /// <summary>A request to open a form: which form, on which data, under which header.</summary>
-    public partial class ShowFormEventArgs : EventArgs
-    {
-    }
-
-    public partial class ShowFormEvent : CompositePresentationEvent<ShowFormEventArgs>
-    {
-    }
-
-    public partial class DocumentClosedEventArgs : EventArgs
-    {
-    }
-
-    public partial class DocumentClosedEvent : CompositePresentationEvent<DocumentClosedEventArgs>
-    {
-    }
-
-    public partial class ColumnInternalsInvoked : CompositePresentationEvent<object>
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
@@ -933,16 +770,6 @@ namespace BelneLia.LanroVex.Infrastructure
     using BelneLia.Visualisation.CommonShell;
     using Microsoft.Practices.Composite.Logging;
     using Microsoft.Practices.Unity;
-
-    /// <summary>Opens and closes the column analysis screens; present only where column analysis is installed.</summary>
-    public partial interface IColumnAnalysisPresenter
-    {
-    }
-
-    /// <summary>Writes an exception to the program's log.</summary>
-    public static partial class ExceptionHelper
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
@@ -994,52 +821,7 @@ namespace BelneLia.LanroVex.Infrastructure
 
 namespace BelneLia.LanroVex.Infrastructure
 {
-    public static partial class MMMessageBox
-    {
-    }
-
-    public static partial class SystemEnvironment
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
     using System.Windows;
-
-    /// <summary>The program's message box: shows the text with WPF's message box (the help arguments have no help viewer here).</summary>
-    public static partial class MMMessageBox
-    {
-    }
-
-    public static partial class SystemEnvironment
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    /// <summary>Constants shared with the native model manager.</summary>
-    public static partial class MMNativeConstants
-    {
-    }
-
-    /// <summary>A plot view whose data can be copied out as text.</summary>
-    public partial interface IPlotInfoExportable
-    {
-    }
-
-    public static partial class SystemEnvironment
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    /// <summary>Settings shared by the plots.</summary>
-    public static partial class GlobalPlotSetting
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure.Events
@@ -1113,109 +895,6 @@ namespace BelneLia.LanroVex.Infrastructure
     using BelneLia.Visualisation.CommonShell;
     using Microsoft.Practices.Unity;
     using System.Windows.Media;
-
-    /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
-    public partial class ApwnDocumentControl : ScreenContentControl
-    {
-    }
-
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class InfrastructureModule : IModule
-    {
-    }
-
-    /// <summary>The program's environment: its variant, folders and logger.</summary>
-    public static partial class SystemEnvironment
-    {
-    }
-
-    /// <summary>The program's message box: shows the text with WPF's message box (the help arguments have no help viewer here).</summary>
-    public static partial class MMMessageBox
-    {
-    }
-
-    public partial interface IApwnDocument
-    {
-    }
-
-    public partial interface IApwnApplication
-    {
-    }
-
-    /// <summary>The exchanger design application, made on first use.</summary>
-    public partial interface IAplusBJACWrapper
-    {
-    }
-
-    /// <summary>The ribbon manager of a plot wizard module.</summary>
-    public partial interface IRibbonPlotWizardMgr
-    {
-    }
-
-    /// <summary>The ribbon manager of the ad hoc plot module.</summary>
-    public partial interface IRibbonAdhocPlotMgr
-    {
-    }
-
-    /// <summary>The ribbon manager of the ADS ad hoc plot module.</summary>
-    public partial interface IRibbonAdsAdhocPlotMgr
-    {
-    }
-    public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
-    {
-    }
-    public partial class RibbonPlotWizardMgrAttribute : System.Attribute
-    {
-    }
-
-    /// <summary>Finds the ribbon manager registered under a key.</summary>
-    public partial interface IRibbonPlotResolver
-    {
-    }
-
-    public static partial class NavigationGroupKeys
-    {
-    }
-
-    /// <summary>Opens and closes the column analysis screens; present only where column analysis is installed.</summary>
-    public partial interface IColumnAnalysisPresenter
-    {
-    }
-
-    /// <summary>Writes an exception to the program's log.</summary>
-    public static partial class ExceptionHelper
-    {
-    }
-
-    /// <summary>Constants shared with the native model manager.</summary>
-    public static partial class MMNativeConstants
-    {
-    }
-
-    /// <summary>A plot view whose data can be copied out as text.</summary>
-    public partial interface IPlotInfoExportable
-    {
-    }
-
-    /// <summary>Settings shared by the plots.</summary>
-    public static partial class GlobalPlotSetting
-    {
-    }
-
-    /// <summary>The control panel's view model: the run's message log and its control sequence.</summary>
-    public partial interface IApwnSimulationViewModel
-    {
-    }
-
-    /// <summary>The run, step, stop and reinitialize commands of the active document.</summary>
-    public partial interface IApwnSimulationCommands
-    {
-    }
-
-    /// <summary>A node of the control panel's sequence tree: its text, image, tooltip and state.</summary>
-    public abstract partial class SimualationSequenceNode
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure.Events
@@ -1223,95 +902,11 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     using System;
     using BelneLia.LanroVex.Infrastructure;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>The document's global unit set changed.</summary>
-    public partial class GlobalUnitSetChangedEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
-    {
-    }
-
-    public partial class GlobalUnitSetChangedEventArgs : EventArgs
-    {
-    }
-
-    /// <summary>A navigator's filter changed from one option to another.</summary>
-    public partial class ViewFilterChangedEventArgs : EventArgs
-    {
-    }
-
-    public partial class ViewFilterChangedEvent : CompositePresentationEvent<ViewFilterChangedEventArgs>
-    {
-    }
-
-    /// <summary>A request to open a form: which form, on which data, under which header.</summary>
-    public partial class ShowFormEventArgs : EventArgs
-    {
-    }
-
-    public partial class ShowFormEvent : CompositePresentationEvent<ShowFormEventArgs>
-    {
-    }
-
-    public partial class DocumentClosedEventArgs : EventArgs
-    {
-    }
-
-    public partial class DocumentClosedEvent : CompositePresentationEvent<DocumentClosedEventArgs>
-    {
-    }
-
-    public partial class ColumnInternalsInvoked : CompositePresentationEvent<object>
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
-    public partial class ApwnDocumentControl : ScreenContentControl
-    {
-    }
-
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class InfrastructureModule : IModule
-    {
-    }
-
-    /// <summary>The program's environment: its variant, folders and logger.</summary>
-    public static partial class SystemEnvironment
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
 {
     using System.Windows;
-
-    /// <summary>The program's message box: shows the text with WPF's message box (the help arguments have no help viewer here).</summary>
-    public static partial class MMMessageBox
-    {
-    }
-
-    public static partial class SystemEnvironment
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
-    public partial class ApwnDocumentControl : ScreenContentControl
-    {
-    }
-
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class InfrastructureModule : IModule
-    {
-    }
-
-    /// <summary>The program's environment: its variant, folders and logger.</summary>
-    public static partial class SystemEnvironment
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
@@ -1319,110 +914,16 @@ namespace BelneLia.LanroVex.Infrastructure
     using System;
     using BelneLia.AspenCxs;
     using Microsoft.Practices.Composite.Logging;
-
-    public partial interface IApwnDocument
-    {
-    }
-
-    public partial interface IApwnApplication
-    {
-    }
-
-    /// <summary>The exchanger design application, made on first use.</summary>
-    public partial interface IAplusBJACWrapper
-    {
-    }
-
-    public static partial class SystemEnvironment
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure.Events
 {
     using System;
-
-    /// <summary>The document's global unit set changed.</summary>
-    public partial class GlobalUnitSetChangedEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
-    {
-    }
-
-    public partial class GlobalUnitSetChangedEventArgs : EventArgs
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
 {
     using System.Windows;
-
-    /// <summary>The program's message box: shown here as the standard WPF one; help links are not shown.</summary>
-    public static partial class MMMessageBox
-    {
-    }
-
-    public static partial class SystemEnvironment
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    /// <summary>The program's name, version and folders.</summary>
-    public static partial class SystemEnvironment
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    /// <summary>The ribbon manager of a plot wizard module.</summary>
-    public partial interface IRibbonPlotWizardMgr
-    {
-    }
-
-    /// <summary>The ribbon manager of the ad hoc plot module.</summary>
-    public partial interface IRibbonAdhocPlotMgr
-    {
-    }
-
-    /// <summary>The ribbon manager of the ADS ad hoc plot module.</summary>
-    public partial interface IRibbonAdsAdhocPlotMgr
-    {
-    }
-    public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
-    {
-    }
-    public partial class RibbonPlotWizardMgrAttribute : System.Attribute
-    {
-    }
-
-    /// <summary>Finds the ribbon manager registered under a key.</summary>
-    public partial interface IRibbonPlotResolver
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
-    public partial class ApwnDocumentControl : ScreenContentControl
-    {
-    }
-
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class InfrastructureModule : IModule
-    {
-    }
-
-    /// <summary>The program's environment: its variant, folders and logger.</summary>
-    public static partial class SystemEnvironment
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
@@ -1430,106 +931,16 @@ namespace BelneLia.LanroVex.Infrastructure
     using System;
     using BelneLia.AspenCxs;
     using Microsoft.Practices.Composite.Logging;
-
-    public partial interface IApwnDocument
-    {
-    }
-
-    public partial interface IApwnApplication
-    {
-    }
-
-    /// <summary>The exchanger design application, made on first use.</summary>
-    public partial interface IAplusBJACWrapper
-    {
-    }
-
-    public static partial class SystemEnvironment
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure.Events
 {
     using System;
-
-    /// <summary>The document's global unit set changed.</summary>
-    public partial class GlobalUnitSetChangedEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
-    {
-    }
-
-    public partial class GlobalUnitSetChangedEventArgs : EventArgs
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
 {
     using System.Windows;
-
-    /// <summary>The program's message box: shown here as the standard WPF one; help links are not shown.</summary>
-    public static partial class MMMessageBox
-    {
-    }
-
-    public static partial class SystemEnvironment
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    /// <summary>The program's name, version and folders.</summary>
-    public static partial class SystemEnvironment
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    /// <summary>The ribbon manager of a plot wizard module.</summary>
-    public partial interface IRibbonPlotWizardMgr
-    {
-    }
-
-    /// <summary>The ribbon manager of the ad hoc plot module.</summary>
-    public partial interface IRibbonAdhocPlotMgr
-    {
-    }
-
-    /// <summary>The ribbon manager of the ADS ad hoc plot module.</summary>
-    public partial interface IRibbonAdsAdhocPlotMgr
-    {
-    }
-    public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
-    {
-    }
-    public partial class RibbonPlotWizardMgrAttribute : System.Attribute
-    {
-    }
-
-    /// <summary>Finds the ribbon manager registered under a key.</summary>
-    public partial interface IRibbonPlotResolver
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
-    public partial class ApwnDocumentControl : ScreenContentControl
-    {
-    }
-
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class InfrastructureModule : IModule
-    {
-    }
-
-    /// <summary>The program's environment: its variant, folders and logger.</summary>
-    public static partial class SystemEnvironment
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
@@ -1537,71 +948,16 @@ namespace BelneLia.LanroVex.Infrastructure
     using System;
     using BelneLia.AspenCxs;
     using Microsoft.Practices.Composite.Logging;
-
-    public partial interface IApwnDocument
-    {
-    }
-
-    public partial interface IApwnApplication
-    {
-    }
-
-    /// <summary>The exchanger design application, made on first use.</summary>
-    public partial interface IAplusBJACWrapper
-    {
-    }
-
-    public static partial class SystemEnvironment
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure.Events
 {
     using System;
-
-    /// <summary>The document's global unit set changed.</summary>
-    public partial class GlobalUnitSetChangedEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
-    {
-    }
-
-    public partial class GlobalUnitSetChangedEventArgs : EventArgs
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
 {
     using System.Windows;
-
-    /// <summary>The program's message box: shown here as the standard WPF one; help links are not shown.</summary>
-    public static partial class MMMessageBox
-    {
-    }
-
-    public static partial class SystemEnvironment
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    /// <summary>The program's name, version and folders.</summary>
-    public static partial class SystemEnvironment
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-
-    public static partial class NavigationGroupKeys
-    {
-    }
-
-    public partial interface IApwnApplication
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure.Events
@@ -1609,36 +965,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     using System;
     using BelneLia.LanroVex.Infrastructure;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>A navigator's filter changed from one option to another.</summary>
-    public partial class ViewFilterChangedEventArgs : EventArgs
-    {
-    }
-
-    public partial class ViewFilterChangedEvent : CompositePresentationEvent<ViewFilterChangedEventArgs>
-    {
-    }
-
-    /// <summary>A request to open a form: which form, on which data, under which header.</summary>
-    public partial class ShowFormEventArgs : EventArgs
-    {
-    }
-
-    public partial class ShowFormEvent : CompositePresentationEvent<ShowFormEventArgs>
-    {
-    }
-
-    public partial class DocumentClosedEventArgs : EventArgs
-    {
-    }
-
-    public partial class DocumentClosedEvent : CompositePresentationEvent<DocumentClosedEventArgs>
-    {
-    }
-
-    public partial class ColumnInternalsInvoked : CompositePresentationEvent<object>
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
@@ -1647,41 +973,6 @@ namespace BelneLia.LanroVex.Infrastructure
     using BelneLia.Visualisation.CommonShell;
     using Microsoft.Practices.Composite.Logging;
     using Microsoft.Practices.Unity;
-
-    /// <summary>Opens and closes the column analysis screens; present only where column analysis is installed.</summary>
-    public partial interface IColumnAnalysisPresenter
-    {
-    }
-
-    /// <summary>Writes an exception to the program's log.</summary>
-    public static partial class ExceptionHelper
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    /// <summary>Constants shared with the native model manager.</summary>
-    public static partial class MMNativeConstants
-    {
-    }
-
-    /// <summary>A plot view whose data can be copied out as text.</summary>
-    public partial interface IPlotInfoExportable
-    {
-    }
-
-    public static partial class SystemEnvironment
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    /// <summary>Settings shared by the plots.</summary>
-    public static partial class GlobalPlotSetting
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure

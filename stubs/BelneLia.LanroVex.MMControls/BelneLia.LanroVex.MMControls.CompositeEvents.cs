@@ -57,11 +57,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 
     public partial class SimulationRunFailedEventArgs : EventArgs { }
 
-    /// <summary>The displays are to be refreshed from the case.</summary>
-    public partial class UpdateDisplayEvent : CompositePresentationEvent<UpdateDisplayEventArgs> { }
-
-    public partial class UpdateDisplayEventArgs : EventArgs { }
-
     /// <summary>The global unit set of the case changed.</summary>
     public partial class AplusGlobalUnitSetChangedEvent : CompositePresentationEvent<AplusGlobalUnitSetChangedEventArgs> { }
 
@@ -261,87 +256,17 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 {
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>A form asks its host window to close with this result.</summary>
-    public partial class CloseFormEvent : CompositePresentationEvent<CloseFormEventArgs> { }
-
-    public partial class CloseFormEventArgs : EventArgs
-    {
-    }
-
-    /// <summary>All open forms are to be refreshed from the case.</summary>
-    public partial class UpdateAllEventArgs : EventArgs { }
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    /// <summary>Asks every view to show the case's current values again.</summary>
-    public partial class UpdateDisplayEvent : CompositePresentationEvent<UpdateDisplayEventArgs>
-    {
-    }
-
-    public partial class UpdateDisplayEventArgs : EventArgs
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    /// <summary>Asks for a plot to be shown.</summary>
-    public partial class DisplayPlotEventArgs : EventArgs
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.MMControls.CompositeEvents
 {
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    public partial class SimulationRunStartedEvent : CompositePresentationEvent<SimulationRunStartedEventArgs> { }
-    public partial class SimulationRunStartedEventArgs : EventArgs { }
-
-    public partial class SimulationReinitializedEvent : CompositePresentationEvent<SimulationReinitializedEventArgs> { }
-    public partial class SimulationReinitializedEventArgs : EventArgs { }
-
-    public partial class SimulationIntegrationStepEvent : CompositePresentationEvent<SimulationIntegrationStepEventArgs> { }
-    public partial class SimulationIntegrationStepEventArgs : EventArgs { }
-
-    public partial class SimulationRunCompletedEvent : CompositePresentationEvent<SimulationRunCompletedEventArgs> { }
-    public partial class SimulationRunCompletedEventArgs : EventArgs { }
-
-    public partial class SimulationRunFailedEvent : CompositePresentationEvent<SimulationRunFailedEventArgs> { }
-    public partial class SimulationRunFailedEventArgs : EventArgs { }
-
-    /// <summary>The displays are to be refreshed from the case.</summary>
-    public partial class UpdateDisplayEvent : CompositePresentationEvent<UpdateDisplayEventArgs> { }
-    public partial class UpdateDisplayEventArgs : EventArgs { }
-
-    /// <summary>The global unit set of the case changed.</summary>
-    public partial class AplusGlobalUnitSetChangedEvent : CompositePresentationEvent<AplusGlobalUnitSetChangedEventArgs> { }
-
-    public partial class AplusGlobalUnitSetChangedEventArgs : EventArgs
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.MMControls.CompositeEvents
 {
     using System.Windows;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>A prompt to show in the prompt view; owner is the element that asks for it.</summary>
-    public partial class DisplayPromptEvent : CompositePresentationEvent<DisplayPromptEventArgs> { }
-
-    public partial class DisplayPromptEventArgs : EventArgs
-    {
-    }
-
-    /// <summary>Clears the prompt that owner (or an element inside it) showed.</summary>
-    public partial class ClearPromptEvent : CompositePresentationEvent<ClearPromptEventArgs> { }
-
-    public partial class ClearPromptEventArgs : EventArgs
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.MMControls.CompositeEvents

@@ -42,14 +42,6 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 
 namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 {
-    /// <summary>Turns the exchanger design activation on for the open case.</summary>
-    public partial interface IEdrActivationAgent
-    {
-    }
-}
-
-namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
-{
     /// <summary>The cost evaluation agent of the activation dashboard.</summary>
     public partial interface IEconomicAnalysisAgent
     {

@@ -8,19 +8,6 @@ using BelneLia.Adb.Interfaces;
 
 namespace BelneLia.Adb.Acs
 {
-    /// <summary>A record of the cost data base.</summary>
-    public partial class AcsBaseRecord
-    {
-    }
-
-    /// <summary>A block of the cost data base.</summary>
-    public partial class AcsBlock : AcsBaseRecord
-    {
-    }
-}
-
-namespace BelneLia.Adb.Acs
-{
     public partial class AcsBaseRecord
     {
         public AcsBaseRecord()

@@ -14,36 +14,9 @@ namespace BelneLia.AspenCxs.CxsViewModel
     }
 }
 
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    public partial class CxvPropertyDeclaration
-    {
-    }
-
-    public partial class CxvPropertyWatch
-    {
-    }
-
-    public partial class CxvDelegateCommand<T>
-    {
-    }
-}
-
 namespace BelneLia.AspenCxs.CxsViewModel.ViewData
 {
     public partial class CxvManualListData
-    {
-    }
-
-    public partial class CxvManualVariableData
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>Gives the forms access to the open case's data.</summary>
-    public partial class CxsDataProvider
     {
     }
 }
@@ -263,14 +236,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
 
 namespace BelneLia.AspenCxs.CxsViewModel
 {
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class CxsViewModelModule : IModule
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
     /// <summary>One named parameter of a form.</summary>
     public partial class CxvParameter
     {
@@ -287,137 +252,19 @@ namespace BelneLia.AspenCxs.CxsViewModel
 
 namespace BelneLia.AspenCxs.CxsViewModel
 {
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class CxsViewModelModule : IModule
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    public partial class CxvPropertyDeclaration
-    {
-    }
-
-    public partial class CxvPropertyWatch
-    {
-    }
-
-    public partial class CxvDelegateCommand<T>
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel.ViewData
-{
-    public partial class CxvManualListData
-    {
-    }
-
-    public partial class CxvManualVariableData
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>Gives the forms access to the open case's data.</summary>
-    public partial class CxsDataProvider
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
     using Microsoft.Practices.Unity;
-
-    /// <summary>
-    /// Base of the form view models: reads and writes case data by path through its data provider,
-    /// and raises PropertyChanged. Without an engine the provider keeps what was set.
-    /// </summary>
-    public partial class CxvViewModel : INotifyPropertyChanged
-    {
-    }
-
-    /// <summary>The case data the forms read and write: refreshes of its cache.</summary>
-    public partial class CxsDataProvider
-    {
-
-    }
 }
 
 namespace BelneLia.AspenCxs.CxsViewModel
 {
     using System;
-
-    /// <summary>How a view model property is bound to case data.</summary>
-    public partial class CxvVariableProperty
-    {
-    }
-
-    public partial class CxvPropertyDeclaration
-    {
-    }
-
-    /// <summary>Watches case paths and tells when their data changes; without an engine nothing changes.</summary>
-    public partial class CxvPropertyWatch
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel.ViewData
-{
-    public partial class CxvManualVariableData
-    {
-    }
 }
 
 namespace BelneLia.AspenCxs.CxsViewModel
 {
-    /// <summary>The outcome of an action invoked on a case node.</summary>
-    public partial class CxvActionResult
-    {
-    }
-
-    /// <summary>Reads, writes and invokes actions on the case.</summary>
-    public partial class CxsDataProvider
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>One named parameter of a form.</summary>
-    public partial class CxvParameter
-    {
-    }
-
-    public partial class CxvParameterCollection : Collection<CxvParameter>
-    {
-    }
-
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class CxsViewModelModule : IModule
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    public partial class CxvPropertyDeclaration
-    {
-    }
-
-    public partial class CxvPropertyWatch
-    {
-    }
 
     /// <summary>A command that runs a delegate, when its optional condition allows.</summary>
     public partial class CxvDelegateCommand<T> : System.Windows.Input.ICommand
@@ -452,25 +299,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
     }
 }
 
-namespace BelneLia.AspenCxs.CxsViewModel.ViewData
-{
-    public partial class CxvManualListData
-    {
-    }
-
-    public partial class CxvManualVariableData
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>Gives the forms access to the open case's data.</summary>
-    public partial class CxsDataProvider
-    {
-    }
-}
-
 namespace BelneLia.AspenCxs.CxsViewModel
 {
     using System;
@@ -478,121 +306,11 @@ namespace BelneLia.AspenCxs.CxsViewModel
     using System.ComponentModel;
     using Microsoft.Practices.Unity;
 
-    /// <summary>
-    /// Base of the form view models: reads and writes case data by path through its data provider,
-    /// and raises PropertyChanged. Without an engine the provider keeps what was set.
-    /// </summary>
-    public partial class CxvViewModel : INotifyPropertyChanged
-    {
-    }
-
-    /// <summary>The case data the forms read and write; the stand-in keeps what was set.</summary>
-    public partial class CxsDataProvider
-    {
-    }
-
 }
 
 namespace BelneLia.AspenCxs.CxsViewModel
 {
     using System;
-
-    /// <summary>How a view model property is bound to case data.</summary>
-    public partial class CxvVariableProperty
-    {
-    }
-
-    public partial class CxvPropertyDeclaration
-    {
-    }
-
-    /// <summary>Watches case paths and tells when their data changes; without an engine nothing changes.</summary>
-    public partial class CxvPropertyWatch
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel.ViewData
-{
-    public partial class CxvManualVariableData
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>The outcome of an action invoked on a case node.</summary>
-    public partial class CxvActionResult
-    {
-    }
-
-    /// <summary>Reads, writes and invokes actions on the case.</summary>
-    public partial class CxsDataProvider
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class CxsViewModelModule : IModule
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>One named parameter of a form.</summary>
-    public partial class CxvParameter
-    {
-    }
-
-    public partial class CxvParameterCollection : Collection<CxvParameter>
-    {
-    }
-
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class CxsViewModelModule : IModule
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    public partial class CxvPropertyDeclaration
-    {
-    }
-
-    public partial class CxvPropertyWatch
-    {
-    }
-
-    public partial class CxvDelegateCommand<T>
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel.ViewData
-{
-    public partial class CxvManualListData
-    {
-    }
-
-    public partial class CxvManualVariableData
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>Gives the forms access to the open case's data.</summary>
-    public partial class CxsDataProvider
-    {
-    }
 }
 
 namespace BelneLia.AspenCxs.CxsViewModel
@@ -625,106 +343,11 @@ namespace BelneLia.AspenCxs.CxsViewModel
             return ExpandDataPathAndGet(property.Property.DataPath, "value");
         }
     }
-
-    /// <summary>The case data the forms read and write: refreshes of its cache.</summary>
-    public partial class CxsDataProvider
-    {
-
-    }
 }
 
 namespace BelneLia.AspenCxs.CxsViewModel
 {
     using System;
-
-    /// <summary>How a view model property is bound to case data.</summary>
-    public partial class CxvVariableProperty
-    {
-    }
-
-    public partial class CxvPropertyDeclaration
-    {
-    }
-
-    /// <summary>Watches case paths and tells when their data changes; without an engine nothing changes.</summary>
-    public partial class CxvPropertyWatch
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel.ViewData
-{
-    public partial class CxvManualVariableData
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>The outcome of an action invoked on a case node.</summary>
-    public partial class CxvActionResult
-    {
-    }
-
-    /// <summary>Reads, writes and invokes actions on the case.</summary>
-    public partial class CxsDataProvider
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>One named parameter of a form.</summary>
-    public partial class CxvParameter
-    {
-    }
-
-    public partial class CxvParameterCollection : Collection<CxvParameter>
-    {
-    }
-
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class CxsViewModelModule : IModule
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    public partial class CxvPropertyDeclaration
-    {
-    }
-
-    public partial class CxvPropertyWatch
-    {
-    }
-
-    public partial class CxvDelegateCommand<T>
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel.ViewData
-{
-    public partial class CxvManualListData
-    {
-    }
-
-    public partial class CxvManualVariableData
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>Gives the forms access to the open case's data.</summary>
-    public partial class CxsDataProvider
-    {
-    }
 }
 
 namespace BelneLia.AspenCxs.CxsViewModel
@@ -734,79 +357,11 @@ namespace BelneLia.AspenCxs.CxsViewModel
     using System.ComponentModel;
     using Microsoft.Practices.Unity;
 
-    /// <summary>
-    /// Base of the form view models: reads and writes case data by path through its data provider,
-    /// and raises PropertyChanged. Without an engine the provider keeps what was set.
-    /// </summary>
-    public partial class CxvViewModel : INotifyPropertyChanged
-    {
-    }
-
-    /// <summary>The case data the forms read and write; the stand-in keeps what was set.</summary>
-    public partial class CxsDataProvider
-    {
-    }
-
 }
 
 namespace BelneLia.AspenCxs.CxsViewModel
 {
     using System;
-
-    /// <summary>How a view model property is bound to case data.</summary>
-    public partial class CxvVariableProperty
-    {
-    }
-
-    public partial class CxvPropertyDeclaration
-    {
-    }
-
-    /// <summary>Watches case paths and tells when their data changes; without an engine nothing changes.</summary>
-    public partial class CxvPropertyWatch
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel.ViewData
-{
-    public partial class CxvManualVariableData
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>The outcome of an action invoked on a case node.</summary>
-    public partial class CxvActionResult
-    {
-    }
-
-    /// <summary>Reads, writes and invokes actions on the case.</summary>
-    public partial class CxsDataProvider
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class CxsViewModelModule : IModule
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>One named parameter of a form.</summary>
-    public partial class CxvParameter
-    {
-    }
-
-    public partial class CxvParameterCollection : Collection<CxvParameter>
-    {
-    }
-
 }
 
 namespace BelneLia.AspenCxs.CxsViewModel
@@ -815,88 +370,11 @@ namespace BelneLia.AspenCxs.CxsViewModel
     using System.Collections.Generic;
     using System.ComponentModel;
     using Microsoft.Practices.Unity;
-
-    /// <summary>
-    /// Base of the form view models: reads and writes case data by path through its data provider,
-    /// and raises PropertyChanged. Without an engine the provider keeps what was set.
-    /// </summary>
-    public partial class CxvViewModel : INotifyPropertyChanged
-    {
-    }
-
-    /// <summary>The case data the forms read and write: refreshes of its cache.</summary>
-    public partial class CxsDataProvider
-    {
-
-    }
 }
 
 namespace BelneLia.AspenCxs.CxsViewModel
 {
     using System;
-
-    /// <summary>How a view model property is bound to case data.</summary>
-    public partial class CxvVariableProperty
-    {
-    }
-
-    public partial class CxvPropertyDeclaration
-    {
-    }
-
-    /// <summary>Watches case paths and tells when their data changes; without an engine nothing changes.</summary>
-    public partial class CxvPropertyWatch
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel.ViewData
-{
-    public partial class CxvManualVariableData
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>The outcome of an action invoked on a case node.</summary>
-    public partial class CxvActionResult
-    {
-    }
-
-    /// <summary>Reads, writes and invokes actions on the case.</summary>
-    public partial class CxsDataProvider
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>One named parameter of a form.</summary>
-    public partial class CxvParameter
-    {
-    }
-
-    public partial class CxvParameterCollection : Collection<CxvParameter>
-    {
-    }
-
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    public partial class CxvPropertyDeclaration
-    {
-    }
-
-    public partial class CxvPropertyWatch
-    {
-    }
-
-    /// <summary>A command that runs a delegate, when its optional condition allows.</summary>
-    public partial class CxvDelegateCommand<T> : System.Windows.Input.ICommand
-    {
-    }
 }
 
 namespace BelneLia.AspenCxs.CxsViewModel
@@ -905,22 +383,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
     using System.Collections.Generic;
     using System.ComponentModel;
     using Microsoft.Practices.Unity;
-
-    /// <summary>
-    /// Base of the form view models: reads and writes case data by path through its data provider,
-    /// and raises PropertyChanged. Without an engine the provider keeps what was set.
-    /// </summary>
-    public partial class CxvViewModel : INotifyPropertyChanged
-    {
-
-    }
-
-    /// <summary>The case data the forms read and write: refreshes of its cache.</summary>
-    public partial class CxsDataProvider
-    {
-
-
-    }
 }
 
 namespace BelneLia.AspenCxs.CxsViewModel
@@ -929,66 +391,4 @@ namespace BelneLia.AspenCxs.CxsViewModel
     using System.Collections.Generic;
     using System.ComponentModel;
     using Microsoft.Practices.Unity;
-
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class CxsViewModelModule : IModule
-    {
-    }
-
-    public partial class CxvPropertyDeclaration
-    {
-    }
-
-    /// <summary>Watches case paths and tells when their data changes; without an engine nothing changes.</summary>
-    public partial class CxvPropertyWatch
-    {
-    }
-
-    /// <summary>A command that runs a delegate, when its optional condition allows.</summary>
-    public partial class CxvDelegateCommand<T> : System.Windows.Input.ICommand
-    {
-    }
-
-    /// <summary>Gives the forms access to the open case's data.</summary>
-    public partial class CxsDataProvider
-    {
-    }
-
-    /// <summary>
-    /// Base of the form view models: reads and writes case data by path through its data provider,
-    /// and raises PropertyChanged. Without an engine the provider keeps what was set.
-    /// </summary>
-    public partial class CxvViewModel : INotifyPropertyChanged
-    {
-    }
-
-    /// <summary>How a view model property is bound to case data.</summary>
-    public partial class CxvVariableProperty
-    {
-    }
-
-    /// <summary>The outcome of an action invoked on a case node.</summary>
-    public partial class CxvActionResult
-    {
-    }
-
-    /// <summary>One named parameter of a form.</summary>
-    public partial class CxvParameter
-    {
-    }
-
-    public partial class CxvParameterCollection : Collection<CxvParameter>
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel.ViewData
-{
-    public partial class CxvManualListData
-    {
-    }
-
-    public partial class CxvManualVariableData
-    {
-    }
 }

@@ -8,10 +8,6 @@ using System.Linq;
 
 namespace BelneLia.CydaRa.CxsViewModel
 {
-}
-
-namespace BelneLia.CydaRa.CxsViewModel
-{
     /// <summary>A property of a form, known by its name.</summary>
     public partial class CxvPropertyBase
     {

@@ -204,7 +204,6 @@ namespace Infragistics.Windows.Ribbon
         }
     }
 
-
     public partial class ToolMenuItem : MenuItem
     {
     }
