@@ -3018,3 +3018,85 @@ namespace BelneLia.Visualisation.CommonShell
     {
     }
 }
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System;
+    using System.Linq;
+    using System.Windows;
+    using System.Windows.Input;
+    using System.Windows.Media;
+
+    public partial class CommonShellWindow
+    {
+        /// <summary>The text of the status bar and its colours.</summary>
+        public string StatusText { get; set; }
+
+        public Brush StatusTextBackground { get; set; }
+
+        public Brush StatusTextForeground { get; set; }
+
+        public Visibility CloseDocumentButtonVisibility { get; set; }
+
+        /// <summary>The command behind the close button of the document area.</summary>
+        public ICommand CloseDocumentCommand { get; set; }
+
+        /// <summary>The element that lays out the screens; none until the window sets one.</summary>
+        public FrameworkElement ScreenManager { get; protected set; }
+
+        /// <summary>Run when the window first shows its screens.</summary>
+        public Action InitialScreenDisplayAction { get; set; }
+
+        public bool AutoSynchronizeNavigationBar { get; set; }
+
+        public bool SynchronizingNavigationBarWithActiveScreen { get; protected set; }
+
+        /// <summary>Brings the navigator bar in line with the active screen; the stand-in's bar has nothing to follow.</summary>
+        public void SynchronizeNavigationBar()
+        {
+        }
+
+        /// <summary>The first open screen that matches, or the first open screen at all.</summary>
+        public ScreenContentControl FindScreen(Func<ScreenContentControl, bool> predicate = null)
+        {
+            return SelectScreens(predicate ?? (screen => true)).FirstOrDefault();
+        }
+
+        /// <summary>The open screen made by the screen factory of that key.</summary>
+        public ScreenContentControl FindNamedPaneScreen(string paneName)
+        {
+            return FindScreen(screen => screen.ScreenFactoryKey == paneName);
+        }
+
+        public void ForEachScreen(Action<ScreenContentControl> action)
+        {
+            foreach (var screen in SelectScreens(s => true))
+                action(screen);
+        }
+
+        public void CloseScreens(Func<ScreenContentControl, bool> predicate)
+        {
+            foreach (var screen in SelectScreens(predicate))
+                CloseScreen(screen);
+        }
+
+        public void CloseAllScreens()
+        {
+            CloseScreens(screen => true);
+        }
+
+        public void CloseNamedPane(string paneName)
+        {
+            var screen = FindNamedPaneScreen(paneName);
+            if (screen != null)
+                CloseScreen(screen);
+        }
+
+        /// <summary>Makes an open screen the active document screen.</summary>
+        public void ActivateScreen(ScreenContentControl screen)
+        {
+            if (screen != null && SelectScreens(s => s == screen).Any())
+                ActiveDocumentScreen = screen;
+        }
+    }
+}

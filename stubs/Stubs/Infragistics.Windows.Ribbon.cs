@@ -418,3 +418,14 @@ namespace Infragistics.Windows.Ribbon
         }
     }
 }
+
+namespace Infragistics.Windows.Ribbon
+{
+    public partial class XamRibbon
+    {
+        private readonly ObservableCollection<object> _toolsNotInRibbon = new ObservableCollection<object>();
+
+        /// <summary>Tools the ribbon knows that stand on none of its tabs.</summary>
+        public ObservableCollection<object> ToolsNotInRibbon { get { return _toolsNotInRibbon; } }
+    }
+}
