@@ -1263,3 +1263,502 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     {
     }
 }
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
+    public partial class ApwnDocumentControl : ScreenContentControl
+    {
+    }
+
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class InfrastructureModule : IModule
+    {
+    }
+
+    /// <summary>The program's environment: its variant, folders and logger.</summary>
+    public static partial class SystemEnvironment
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+
+    /// <summary>The program's message box: shows the text with WPF's message box (the help arguments have no help viewer here).</summary>
+    public static partial class MMMessageBox
+    {
+    }
+
+    public static partial class SystemEnvironment
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
+    public partial class ApwnDocumentControl : ScreenContentControl
+    {
+    }
+
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class InfrastructureModule : IModule
+    {
+    }
+
+    /// <summary>The program's environment: its variant, folders and logger.</summary>
+    public static partial class SystemEnvironment
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+
+    public partial interface IApwnDocument
+    {
+    }
+
+    public partial interface IApwnApplication
+    {
+    }
+
+    /// <summary>The exchanger design application, made on first use.</summary>
+    public partial interface IAplusBJACWrapper
+    {
+    }
+
+    public static partial class SystemEnvironment
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+
+    /// <summary>The document's global unit set changed.</summary>
+    public partial class GlobalUnitSetChangedEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
+    {
+    }
+
+    public partial class GlobalUnitSetChangedEventArgs : EventArgs
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+
+    /// <summary>The program's message box: shown here as the standard WPF one; help links are not shown.</summary>
+    public static partial class MMMessageBox
+    {
+    }
+
+    public static partial class SystemEnvironment
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>The program's name, version and folders.</summary>
+    public static partial class SystemEnvironment
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>The ribbon manager of a plot wizard module.</summary>
+    public partial interface IRibbonPlotWizardMgr
+    {
+    }
+
+    /// <summary>The ribbon manager of the ad hoc plot module.</summary>
+    public partial interface IRibbonAdhocPlotMgr
+    {
+    }
+
+    /// <summary>The ribbon manager of the ADS ad hoc plot module.</summary>
+    public partial interface IRibbonAdsAdhocPlotMgr
+    {
+    }
+    public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
+    {
+    }
+    public partial class RibbonPlotWizardMgrAttribute : System.Attribute
+    {
+    }
+
+    /// <summary>Finds the ribbon manager registered under a key.</summary>
+    public partial interface IRibbonPlotResolver
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
+    public partial class ApwnDocumentControl : ScreenContentControl
+    {
+    }
+
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class InfrastructureModule : IModule
+    {
+    }
+
+    /// <summary>The program's environment: its variant, folders and logger.</summary>
+    public static partial class SystemEnvironment
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+
+    public partial interface IApwnDocument
+    {
+    }
+
+    public partial interface IApwnApplication
+    {
+    }
+
+    /// <summary>The exchanger design application, made on first use.</summary>
+    public partial interface IAplusBJACWrapper
+    {
+    }
+
+    public static partial class SystemEnvironment
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+
+    /// <summary>The document's global unit set changed.</summary>
+    public partial class GlobalUnitSetChangedEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
+    {
+    }
+
+    public partial class GlobalUnitSetChangedEventArgs : EventArgs
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+
+    /// <summary>The program's message box: shown here as the standard WPF one; help links are not shown.</summary>
+    public static partial class MMMessageBox
+    {
+    }
+
+    public static partial class SystemEnvironment
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>The program's name, version and folders.</summary>
+    public static partial class SystemEnvironment
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>The ribbon manager of a plot wizard module.</summary>
+    public partial interface IRibbonPlotWizardMgr
+    {
+    }
+
+    /// <summary>The ribbon manager of the ad hoc plot module.</summary>
+    public partial interface IRibbonAdhocPlotMgr
+    {
+    }
+
+    /// <summary>The ribbon manager of the ADS ad hoc plot module.</summary>
+    public partial interface IRibbonAdsAdhocPlotMgr
+    {
+    }
+    public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
+    {
+    }
+    public partial class RibbonPlotWizardMgrAttribute : System.Attribute
+    {
+    }
+
+    /// <summary>Finds the ribbon manager registered under a key.</summary>
+    public partial interface IRibbonPlotResolver
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
+    public partial class ApwnDocumentControl : ScreenContentControl
+    {
+    }
+
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class InfrastructureModule : IModule
+    {
+    }
+
+    /// <summary>The program's environment: its variant, folders and logger.</summary>
+    public static partial class SystemEnvironment
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+
+    public partial interface IApwnDocument
+    {
+    }
+
+    public partial interface IApwnApplication
+    {
+    }
+
+    /// <summary>The exchanger design application, made on first use.</summary>
+    public partial interface IAplusBJACWrapper
+    {
+    }
+
+    public static partial class SystemEnvironment
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+
+    /// <summary>The document's global unit set changed.</summary>
+    public partial class GlobalUnitSetChangedEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
+    {
+    }
+
+    public partial class GlobalUnitSetChangedEventArgs : EventArgs
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+
+    /// <summary>The program's message box: shown here as the standard WPF one; help links are not shown.</summary>
+    public static partial class MMMessageBox
+    {
+    }
+
+    public static partial class SystemEnvironment
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>The program's name, version and folders.</summary>
+    public static partial class SystemEnvironment
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+
+    public static partial class NavigationGroupKeys
+    {
+    }
+
+    public partial interface IApwnApplication
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>A navigator's filter changed from one option to another.</summary>
+    public partial class ViewFilterChangedEventArgs : EventArgs
+    {
+    }
+
+    public partial class ViewFilterChangedEvent : CompositePresentationEvent<ViewFilterChangedEventArgs>
+    {
+    }
+
+    /// <summary>A request to open a form: which form, on which data, under which header.</summary>
+    public partial class ShowFormEventArgs : EventArgs
+    {
+    }
+
+    public partial class ShowFormEvent : CompositePresentationEvent<ShowFormEventArgs>
+    {
+    }
+
+    public partial class DocumentClosedEventArgs : EventArgs
+    {
+    }
+
+    public partial class DocumentClosedEvent : CompositePresentationEvent<DocumentClosedEventArgs>
+    {
+    }
+
+    public partial class ColumnInternalsInvoked : CompositePresentationEvent<object>
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using BelneLia.Visualisation.CommonShell;
+    using Microsoft.Practices.Composite.Logging;
+    using Microsoft.Practices.Unity;
+
+    /// <summary>Opens and closes the column analysis screens; present only where column analysis is installed.</summary>
+    public partial interface IColumnAnalysisPresenter
+    {
+    }
+
+    /// <summary>Writes an exception to the program's log.</summary>
+    public static partial class ExceptionHelper
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>Constants shared with the native model manager.</summary>
+    public static partial class MMNativeConstants
+    {
+    }
+
+    /// <summary>A plot view whose data can be copied out as text.</summary>
+    public partial interface IPlotInfoExportable
+    {
+    }
+
+    public static partial class SystemEnvironment
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>Settings shared by the plots.</summary>
+    public static partial class GlobalPlotSetting
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    public static partial class SystemEnvironment
+    {
+
+        private static readonly ApplicationSettings _applicationSettings = new ApplicationSettings();
+
+        /// <summary>The user's settings of the program.</summary>
+        public static ApplicationSettings ApplicationSettings
+        {
+            get { return _applicationSettings; }
+        }
+    }
+
+    /// <summary>The user's settings of the program, kept for the session.</summary>
+    public partial class ApplicationSettings
+    {
+        public bool HideInContextGuidanceButtons { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>The application of the batch-process (Tormedor) variant: its active document.</summary>
+    public partial interface ITormedorApplication
+    {
+        IApwnDocument ActiveDocument { get; }
+    }
+
+    /// <summary>The batch-process variant's simulation control panel.</summary>
+    public partial interface ITormedorSimulationViewModel
+    {
+        void WriteLine(string text);
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>Settings kept with the case file.</summary>
+    public partial class CaseFileSettings
+    {
+        private static readonly CaseFileSettings _default = new CaseFileSettings();
+
+        public static CaseFileSettings Default
+        {
+            get { return _default; }
+        }
+
+        public string AOLTempFolderPath { get; set; }
+
+        public string AOLTempProjectName { get; set; }
+    }
+
+    /// <summary>The exchange (model library) control a market place screen shows.</summary>
+    public partial interface IMarketPlaceControl
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    public partial class ApwnDocumentControl
+    {
+        private readonly System.Collections.Generic.List<Infragistics.Windows.Ribbon.XamRibbon> _contextualRibbons = new System.Collections.Generic.List<Infragistics.Windows.Ribbon.XamRibbon>();
+
+        /// <summary>The ribbons the shell shows while this screen is active.</summary>
+        public System.Collections.Generic.IList<Infragistics.Windows.Ribbon.XamRibbon> ContextualRibbons
+        {
+            get { return _contextualRibbons; }
+        }
+    }
+
+    public static partial class SystemEnvironment
+    {
+        /// <summary>The files the user opened last, newest first.</summary>
+        public static System.Collections.Specialized.StringCollection MostRecentlyUsedFiles { get; set; }
+    }
+}

@@ -13,6 +13,9 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     public static partial class MMVersionHelper
     {
         public static string MVGetI18nProductNameM() { return "ValvoTec"; }
+
+        /// <summary>Whether this is the properties-only variant; the stand-in is the full program.</summary>
+        public static bool MVIsAspenProperties() { return false; }
     }
 
     /// <summary>The engine's summary grid calls: evaluate and size equipment. No engine: nothing is done.</summary>
@@ -232,6 +235,12 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         }
 
         public static double ConvertValueSIToName(int unitsRow, string unitsTo, double siValue) { return 0; }
+
+        /// <summary>The web-help address of a help id of a help file; null without the engine's help map.</summary>
+        public static void GetHtml5HelpMapUrlMM(string helpFileName, string helpId, out string fullUrl)
+        {
+            fullUrl = null;
+        }
     }
 
     /// <summary>The component list of the case's component specification.</summary>
@@ -264,6 +273,13 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
 namespace BelneLia.LanroVex.UnmanagedWrapper
 {
+    /// <summary>The engine's flowsheet helpers.</summary>
+    public static partial class MMPFSHelper
+    {
+        /// <summary>The user's favourites folder of the file dialogs; null without the engine.</summary>
+        public static string GetFavoritesPath() { return null; }
+    }
+
     public static partial class MmgSor
     {
         public static IAdbTop GetActiveDocAdbTop() { return null; }
@@ -280,7 +296,8 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     public enum VarAcessType
     {
         ADD,
-        DELETE
+        DELETE,
+        Accessible
     }
 
     /// <summary>The engine's model-editing helpers; no engine is loaded in the stand-in.</summary>
@@ -416,5 +433,61 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The engine's cost evaluation of a case.</summary>
     public partial class EconomicAnalysisHelp
     {
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    public static partial class HelperFuncs
+    {
+        /// <summary>The current date and time as a compact text, for names that must be unique per run.</summary>
+        public static string GenerateDateString()
+        {
+            return System.DateTime.Now.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
+        }
+    }
+
+    /// <summary>The engine's simulation calls.</summary>
+    public static partial class SimHelper
+    {
+        public static void SimBndopt(int option)
+        {
+        }
+
+        public static void SimReportSum()
+        {
+        }
+    }
+
+    /// <summary>Reads the status a batch run of the engine left in its status file; 0 without the engine.</summary>
+    public static partial class JobStatus
+    {
+        public static int GetAPRunStatus(string statusFilePath)
+        {
+            return 0;
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    public static partial class MmgSor
+    {
+        public static int MMinqrsl() { return 0; }
+        public static int MMinqgpd() { return 0; }
+        public static void MMsetrsl(int value) { }
+        public static int MMGetVisibleSuppressM() { return 0; }
+        public static void MMSetVisibleSuppressM(int value) { }
+    }
+
+    public static partial class HelperFuncs
+    {
+        public static string GetACEString() { return null; }
+        public static void SetACEString(string value) { }
+        public static int MMGRGetEmerBkpDlgOption() { return 0; }
+        public static void MMRunFromPlantData(bool isRunFromPlantData) { }
+
+        /// <summary>A new temporary file name; the stand-in takes it from the system.</summary>
+        public static string GetTempName() { return System.IO.Path.GetFileNameWithoutExtension(System.IO.Path.GetRandomFileName()); }
     }
 }

@@ -8,6 +8,7 @@ using BelneLia.LanroVex.UnmanagedWrapper;
 using BelneLia.Engineering.GridControls.Bindings;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
+using Microsoft.Practices.Composite.UnityExtensions;
 using ComponentSpecificationWrapper = BelneLia.LanroVex.UnmanagedWrapper.ComponentSpecificationWrapper;
 
 namespace BelneLia.LanroVex.Modules.ScrollAreaDataRetrievers
