@@ -1053,3 +1053,13 @@ namespace BelneLia.LanroVex.Infrastructure
         public static System.Collections.Specialized.StringCollection MostRecentlyUsedFiles { get; set; }
     }
 }
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>A context menu is to be shown for a flowsheet or plot object.</summary>
+    public partial class PFSContextMenuShowEvent : CompositePresentationEvent<PFSContextMenuShowEventArgs> { }
+    public partial class PFSContextMenuShowEventArgs : EventArgs { }
+}

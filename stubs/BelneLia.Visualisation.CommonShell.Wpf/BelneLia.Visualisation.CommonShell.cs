@@ -7741,3 +7741,17 @@ namespace BelneLia.Visualisation.CommonShell
         }
     }
 }
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>A screen of the shell was closed.</summary>
+    public partial class ScreenClosedEvent : CompositePresentationEvent<ScreenClosedEventArgs> { }
+    public partial class ScreenClosedEventArgs : EventArgs { }
+
+    /// <summary>Another screen of the shell became the active one.</summary>
+    public partial class ActiveScreenChangedEvent : CompositePresentationEvent<ActiveScreenChangedEventArgs> { }
+    public partial class ActiveScreenChangedEventArgs : EventArgs { }
+}

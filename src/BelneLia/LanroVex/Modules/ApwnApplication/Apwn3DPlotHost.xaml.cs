@@ -17,7 +17,6 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using BelneLia.LanroVex.Modules.EOInterface;
 using BelneLia.LanroVex.Localization;
-using BelneLia.LanroVex.Infrastructure.SystemEnvironment;
 using BelneLia.LanroVex.Infrastructure;
 using Microsoft.Practices.Composite.Logging;
 using Microsoft.Practices.Composite.Events;
