@@ -30,14 +30,14 @@ namespace BelneLia.Engineering.GridControls
         {
         }
 
-        public DataColumn(object header)
+        public DataColumn(string header)
         {
             Header = header;
         }
 
         public System.Type DefaultDataType { get; set; }
 
-        public object Header { get; set; }
+        public string Header { get; set; }
 
         public double Width { get; set; }
 
@@ -49,7 +49,7 @@ namespace BelneLia.Engineering.GridControls
     /// <summary>A column as the grid shows it: header, place and width.</summary>
     public partial class Column
     {
-        public object Header { get; set; }
+        public string Header { get; set; }
 
         public double Width { get; set; }
 

@@ -25,3 +25,39 @@ namespace BelneLia.Adb.AdsAccessor
         }
     }
 }
+
+namespace BelneLia.Adb.AdsAccessor
+{
+    /// <summary>Walks the result tree: a node by path or by index below another, and a node's child count.</summary>
+    public partial interface IAccessor
+    {
+        AccessorElement ObjectAtPath(AccessorElement parent, string path);
+
+        AccessorElement ObjectAt(AccessorElement parent, int index);
+
+        int NumberOfChildren(AccessorElement element);
+    }
+
+    /// <summary>The accessor of a document's result tree; with no results loaded it finds no node.</summary>
+    public partial class Accessor : IAccessor
+    {
+        public Accessor(object adbTop)
+        {
+        }
+
+        public AccessorElement ObjectAtPath(AccessorElement parent, string path)
+        {
+            return null;
+        }
+
+        public AccessorElement ObjectAt(AccessorElement parent, int index)
+        {
+            return null;
+        }
+
+        public int NumberOfChildren(AccessorElement element)
+        {
+            return 0;
+        }
+    }
+}

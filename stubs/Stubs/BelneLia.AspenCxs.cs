@@ -1742,19 +1742,6 @@ namespace BelneLia.AspenCxs
 
 namespace BelneLia.AspenCxs
 {
-    /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
-    public partial class CxsCase
-    {
-        private readonly System.Collections.Generic.Dictionary<string, object> _values = new System.Collections.Generic.Dictionary<string, object>();
-
-        /// <summary>The value last set at the path and attribute; null when none was set.</summary>
-        public object BatchGet(string path, string attribute)
-        {
-            object value;
-            return _values.TryGetValue(path + "|" + attribute, out value) ? value : null;
-        }
-    }
-
     /// <summary>One request of a batch sent to the case: a path, an attribute and a value.</summary>
     public partial class CxsBatchRequest
     {

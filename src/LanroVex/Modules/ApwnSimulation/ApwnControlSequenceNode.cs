@@ -10,6 +10,7 @@ using ValvoTec;
 using ValvoTec.Images;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Localization;
+using BelneLia.Visualisation.CommonImages;
 using Microsoft.Practices.Unity;
 namespace LanroVex.Modules.ApwnSimulation
 {

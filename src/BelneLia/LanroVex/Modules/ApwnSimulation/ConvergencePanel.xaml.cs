@@ -15,8 +15,8 @@ using System.Xml;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
 using BelneLia.Adb.AdsAccessor;
-using BelneLia.CydaRa;
-using BelneLia.CydaRa.CxsViewModel;
+using BelneLia.AspenCxs;
+using BelneLia.AspenCxs.CxsViewModel;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Localization;
 using BelneLia.LanroVex.MMControls;
@@ -24,8 +24,8 @@ using BelneLia.LanroVex.MMControls.Plotting;
 using BelneLia.LanroVex.MMControls.ViewModelExtensions;
 using BelneLia.LanroVex.UnmanagedWrapper;
 using BelneLia.Engineering.GridControls;
-using BelneLia.Engineering.GridControls.Internal;
 using BelneLia.WpfControls.Engineering;
+using CompositeEvents = BelneLia.LanroVex.MMControls.CompositeEvents;
 
 
 namespace BelneLia.LanroVex.Modules.ApwnSimulation

@@ -295,6 +295,35 @@ namespace BelneLia.LanroVex.Modules.ApwnSimulation
             plotCtrl1.Refresh();
         }
 
+        /// <summary>
+        /// With multiple Y axes each series is drawn against an axis of its own (Y1 to Y4, the
+        /// last shared by the fifth series on), titled with the series name; otherwise every
+        /// series shares Y1.
+        /// </summary>
+        private void UpdateYAxes(bool multipleYAxes)
+        {
+            if (_graph == null)
+            {
+                return;
+            }
+            PlotAxisID[] yAxes = { PlotAxisID.Y1, PlotAxisID.Y2, PlotAxisID.Y3, PlotAxisID.Y4 };
+            int index = 0;
+            foreach (IDataSeries series in _seriesDict.Values)
+            {
+                series.YAxis = multipleYAxes ? yAxes[Math.Min(index, yAxes.Length - 1)] : PlotAxisID.Y1;
+                if (multipleYAxes)
+                {
+                    _graph.Axes.GetAxis(series.YAxis).Title = series.Label;
+                }
+                index++;
+            }
+            if (!multipleYAxes)
+            {
+                _graph.Axes.GetAxis(PlotAxisID.Y1).Title = "Convergence";
+            }
+            Refresh();
+        }
+
         private LineStyle ConvertIntToLineStyle(int style)
         {
             // Values outside 0 to 4 give Solid.
