@@ -172,6 +172,10 @@ namespace BelneLia.AspenCxs
         {
         }
 
+        public virtual void BatchSet(string path, string attribute, string units, object value)
+        {
+        }
+
         public virtual object InvokeAction(string path, string action, params object[] args)
         {
             return null;
