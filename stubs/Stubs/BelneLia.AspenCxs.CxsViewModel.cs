@@ -5,11 +5,6 @@ using System.Collections.ObjectModel;
 
 namespace BelneLia.AspenCxs.CxsViewModel
 {
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel;
-    using Microsoft.Practices.Unity;
-
     /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
     public partial class CxsViewModelModule : IModule
     {
@@ -17,105 +12,48 @@ namespace BelneLia.AspenCxs.CxsViewModel
         {
         }
     }
+}
 
+namespace BelneLia.AspenCxs.CxsViewModel
+{
     public partial class CxvPropertyDeclaration
     {
-        public string Name { get; private set; }
-
-        public Type OwnerType { get; private set; }
-
-        public CxvVariableProperty Property { get; private set; }
-
-        public static CxvPropertyDeclaration Register(string name, Type ownerType, CxvVariableProperty property)
-        {
-            return new CxvPropertyDeclaration { Name = name, OwnerType = ownerType, Property = property };
-        }
     }
 
-    /// <summary>Watches case paths and tells when their data changes; without an engine nothing changes.</summary>
     public partial class CxvPropertyWatch
     {
-        public event EventHandler PropertyDependencyChanged;
-
-        public bool IsEmpty
-        {
-            get { return true; }
-        }
-
-        public void Clear()
-        {
-        }
     }
 
-    /// <summary>A command that runs a delegate, when its optional condition allows.</summary>
-    public partial class CxvDelegateCommand<T> : System.Windows.Input.ICommand
+    public partial class CxvDelegateCommand<T>
     {
-        private readonly System.Action<T> _execute;
+    }
+}
 
-        private readonly System.Func<T, bool> _canExecute;
-
-        public CxvDelegateCommand(System.Action<T> execute, System.Func<T, bool> canExecute = null)
-        {
-            _execute = execute;
-            _canExecute = canExecute;
-        }
-
-        public event System.EventHandler CanExecuteChanged;
-
-        public bool CanExecute(object parameter)
-        {
-            return _canExecute == null || _canExecute((T)parameter);
-        }
-
-        public void Execute(object parameter)
-        {
-            _execute((T)parameter);
-        }
-
-        public void RaiseCanExecuteChanged()
-        {
-            var handler = CanExecuteChanged;
-            if (handler != null)
-                handler(this, System.EventArgs.Empty);
-        }
+namespace BelneLia.AspenCxs.CxsViewModel.ViewData
+{
+    public partial class CxvManualListData
+    {
     }
 
+    public partial class CxvManualVariableData
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
     /// <summary>Gives the forms access to the open case's data.</summary>
     public partial class CxsDataProvider
     {
-        public void BatchSetNoRefresh(CxsBatchRequestData data)
-        {
-        }
-
-        public void UpdateDataCache(string path)
-        {
-        }
-
-        public virtual object BatchGet(string path, string type = "value", string units = null)
-        {
-            return null;
-        }
-
-        public virtual object[] BatchGet(CxsBatchRequestData data)
-        {
-            return new object[data.Requests.Count];
-        }
-
-        public virtual bool BatchSet(string path, string type = "value", object value = null, string units = null)
-        {
-            return false;
-        }
-
-        public virtual CxvActionResult InvokeAction(string path, string action, bool refresh, params object[] args)
-        {
-            return new CxvActionResult { Succeeded = false };
-        }
-
-        public virtual bool BatchSet(CxsBatchRequestData data)
-        {
-            return false;
-        }
     }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using Microsoft.Practices.Unity;
 
     /// <summary>
     /// Base of the form view models: reads and writes case data by path through its data provider,
@@ -124,7 +62,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
     public partial class CxvViewModel : INotifyPropertyChanged
     {
         private readonly Dictionary<string, string> _parameters = new Dictionary<string, string>();
-
         private CxsDataProvider _resolvedCxsProvider;
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -150,7 +87,7 @@ namespace BelneLia.AspenCxs.CxsViewModel
             _parameters[name] = value;
         }
 
-        public virtual object ExpandDataPathAndGet(string path, string attribute)
+        public object ExpandDataPathAndGet(string path, string attribute)
         {
             return ResolvedCxsProvider.BatchGet(path, attribute);
         }
@@ -192,6 +129,485 @@ namespace BelneLia.AspenCxs.CxsViewModel
         public void Run()
         {
         }
+    }
+
+    /// <summary>The case data the forms read and write; the stand-in keeps what was set.</summary>
+    public partial class CxsDataProvider
+    {
+        private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
+
+        public object BatchGet(string path, string attribute)
+        {
+            object value;
+            return _values.TryGetValue(path + "|" + attribute, out value) ? value : null;
+        }
+
+        public void BatchSet(string path, string attribute, object value)
+        {
+            _values[path + "|" + attribute] = value;
+        }
+
+        /// <summary>Writes all the requests; false, as no case takes them.</summary>
+        public bool BatchSet(CxsBatchRequestData data)
+        {
+            return false;
+        }
+
+        public void BatchSetNoRefresh(CxsBatchRequestData data)
+        {
+        }
+
+        public void UpdateDataCache(string path)
+        {
+        }
+    }
+
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
+
+    public enum CxvVariableTypeCode { Default, List_manual, NS_REAL_10 }
+
+    /// <summary>How a view model property is bound to case data.</summary>
+    public partial class CxvVariableProperty
+    {
+        public string DataPath { get; set; }
+
+        public CxvVariableTypeCode ExposeAs { get; set; }
+
+        public bool AllowSort { get; set; }
+    }
+
+    public partial class CxvPropertyDeclaration
+    {
+        public string Name { get; private set; }
+
+        public Type OwnerType { get; private set; }
+
+        public CxvVariableProperty Property { get; private set; }
+
+        public static CxvPropertyDeclaration Register(string name, Type ownerType, CxvVariableProperty property)
+        {
+            return new CxvPropertyDeclaration { Name = name, OwnerType = ownerType, Property = property };
+        }
+    }
+
+    /// <summary>Watches case paths and tells when their data changes; without an engine nothing changes.</summary>
+    public partial class CxvPropertyWatch
+    {
+        public event EventHandler PropertyDependencyChanged;
+
+        public bool IsEmpty
+        {
+            get { return true; }
+        }
+
+        public void Clear()
+        {
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel.ViewData
+{
+    public partial class CxvManualVariableData
+    {
+        public bool IsReadOnly { get; set; }
+
+        public bool IsEntered { get; set; }
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>The outcome of an action invoked on a case node.</summary>
+    public partial class CxvActionResult
+    {
+        public bool Succeeded { get; set; }
+
+        public string Error { get; set; }
+
+        public object Value { get; set; }
+
+        /// <summary>What the action returned.</summary>
+        /// <summary>What the action handed back.</summary>
+        public object Result { get; set; }
+    }
+
+    /// <summary>Reads, writes and invokes actions on the case.</summary>
+    public partial class CxsDataProvider
+    {
+        public virtual object BatchGet(string path, string type = "value", string units = null)
+        {
+            return null;
+        }
+
+        public virtual object[] BatchGet(CxsBatchRequestData data)
+        {
+            return new object[data.Requests.Count];
+        }
+
+        public virtual bool BatchSet(string path, string type = "value", object value = null, string units = null)
+        {
+            return false;
+        }
+
+        public virtual CxvActionResult InvokeAction(string path, string action, bool refresh, params object[] args)
+        {
+            return new CxvActionResult { Succeeded = false };
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class CxsViewModelModule : IModule
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>One named parameter of a form.</summary>
+    public partial class CxvParameter
+    {
+        public string Name { get; set; }
+
+        public object Value { get; set; }
+    }
+
+    public partial class CxvParameterCollection : Collection<CxvParameter>
+    {
+    }
+
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class CxsViewModelModule : IModule
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    public partial class CxvPropertyDeclaration
+    {
+    }
+
+    public partial class CxvPropertyWatch
+    {
+    }
+
+    public partial class CxvDelegateCommand<T>
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel.ViewData
+{
+    public partial class CxvManualListData
+    {
+    }
+
+    public partial class CxvManualVariableData
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>Gives the forms access to the open case's data.</summary>
+    public partial class CxsDataProvider
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using Microsoft.Practices.Unity;
+
+    /// <summary>
+    /// Base of the form view models: reads and writes case data by path through its data provider,
+    /// and raises PropertyChanged. Without an engine the provider keeps what was set.
+    /// </summary>
+    public partial class CxvViewModel : INotifyPropertyChanged
+    {
+    }
+
+    /// <summary>The case data the forms read and write: refreshes of its cache.</summary>
+    public partial class CxsDataProvider
+    {
+
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
+
+    /// <summary>How a view model property is bound to case data.</summary>
+    public partial class CxvVariableProperty
+    {
+    }
+
+    public partial class CxvPropertyDeclaration
+    {
+    }
+
+    /// <summary>Watches case paths and tells when their data changes; without an engine nothing changes.</summary>
+    public partial class CxvPropertyWatch
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel.ViewData
+{
+    public partial class CxvManualVariableData
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>The outcome of an action invoked on a case node.</summary>
+    public partial class CxvActionResult
+    {
+    }
+
+    /// <summary>Reads, writes and invokes actions on the case.</summary>
+    public partial class CxsDataProvider
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>One named parameter of a form.</summary>
+    public partial class CxvParameter
+    {
+    }
+
+    public partial class CxvParameterCollection : Collection<CxvParameter>
+    {
+    }
+
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class CxsViewModelModule : IModule
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    public partial class CxvPropertyDeclaration
+    {
+    }
+
+    public partial class CxvPropertyWatch
+    {
+    }
+
+    /// <summary>A command that runs a delegate, when its optional condition allows.</summary>
+    public partial class CxvDelegateCommand<T> : System.Windows.Input.ICommand
+    {
+        private readonly System.Action<T> _execute;
+        private readonly System.Func<T, bool> _canExecute;
+
+        public CxvDelegateCommand(System.Action<T> execute, System.Func<T, bool> canExecute = null)
+        {
+            _execute = execute;
+            _canExecute = canExecute;
+        }
+
+        public event System.EventHandler CanExecuteChanged;
+
+        public bool CanExecute(object parameter)
+        {
+            return _canExecute == null || _canExecute((T)parameter);
+        }
+
+        public void Execute(object parameter)
+        {
+            _execute((T)parameter);
+        }
+
+        public void RaiseCanExecuteChanged()
+        {
+            var handler = CanExecuteChanged;
+            if (handler != null)
+                handler(this, System.EventArgs.Empty);
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel.ViewData
+{
+    public partial class CxvManualListData
+    {
+    }
+
+    public partial class CxvManualVariableData
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>Gives the forms access to the open case's data.</summary>
+    public partial class CxsDataProvider
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using Microsoft.Practices.Unity;
+
+    /// <summary>
+    /// Base of the form view models: reads and writes case data by path through its data provider,
+    /// and raises PropertyChanged. Without an engine the provider keeps what was set.
+    /// </summary>
+    public partial class CxvViewModel : INotifyPropertyChanged
+    {
+    }
+
+    /// <summary>The case data the forms read and write; the stand-in keeps what was set.</summary>
+    public partial class CxsDataProvider
+    {
+    }
+
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
+
+    /// <summary>How a view model property is bound to case data.</summary>
+    public partial class CxvVariableProperty
+    {
+    }
+
+    public partial class CxvPropertyDeclaration
+    {
+    }
+
+    /// <summary>Watches case paths and tells when their data changes; without an engine nothing changes.</summary>
+    public partial class CxvPropertyWatch
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel.ViewData
+{
+    public partial class CxvManualVariableData
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>The outcome of an action invoked on a case node.</summary>
+    public partial class CxvActionResult
+    {
+    }
+
+    /// <summary>Reads, writes and invokes actions on the case.</summary>
+    public partial class CxsDataProvider
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class CxsViewModelModule : IModule
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>One named parameter of a form.</summary>
+    public partial class CxvParameter
+    {
+    }
+
+    public partial class CxvParameterCollection : Collection<CxvParameter>
+    {
+    }
+
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class CxsViewModelModule : IModule
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    public partial class CxvPropertyDeclaration
+    {
+    }
+
+    public partial class CxvPropertyWatch
+    {
+    }
+
+    public partial class CxvDelegateCommand<T>
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel.ViewData
+{
+    public partial class CxvManualListData
+    {
+    }
+
+    public partial class CxvManualVariableData
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>Gives the forms access to the open case's data.</summary>
+    public partial class CxsDataProvider
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using Microsoft.Practices.Unity;
+
+    /// <summary>
+    /// Base of the form view models: reads and writes case data by path through its data provider,
+    /// and raises PropertyChanged. Without an engine the provider keeps what was set.
+    /// </summary>
+    public partial class CxvViewModel : INotifyPropertyChanged
+    {
 
         public object ExpandDataPathAndGet(string path, string attribute, string units, CxvPropertyWatch watch = null)
         {
@@ -210,38 +626,355 @@ namespace BelneLia.AspenCxs.CxsViewModel
         }
     }
 
-    public enum CxvVariableTypeCode { Default, List_manual, NS_REAL_10 }
+    /// <summary>The case data the forms read and write: refreshes of its cache.</summary>
+    public partial class CxsDataProvider
+    {
+
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
 
     /// <summary>How a view model property is bound to case data.</summary>
     public partial class CxvVariableProperty
     {
-        public string DataPath { get; set; }
+    }
 
-        public CxvVariableTypeCode ExposeAs { get; set; }
+    public partial class CxvPropertyDeclaration
+    {
+    }
 
-        public bool AllowSort { get; set; }
+    /// <summary>Watches case paths and tells when their data changes; without an engine nothing changes.</summary>
+    public partial class CxvPropertyWatch
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel.ViewData
+{
+    public partial class CxvManualVariableData
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>The outcome of an action invoked on a case node.</summary>
+    public partial class CxvActionResult
+    {
+    }
+
+    /// <summary>Reads, writes and invokes actions on the case.</summary>
+    public partial class CxsDataProvider
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>One named parameter of a form.</summary>
+    public partial class CxvParameter
+    {
+    }
+
+    public partial class CxvParameterCollection : Collection<CxvParameter>
+    {
+    }
+
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class CxsViewModelModule : IModule
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    public partial class CxvPropertyDeclaration
+    {
+    }
+
+    public partial class CxvPropertyWatch
+    {
+    }
+
+    public partial class CxvDelegateCommand<T>
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel.ViewData
+{
+    public partial class CxvManualListData
+    {
+    }
+
+    public partial class CxvManualVariableData
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>Gives the forms access to the open case's data.</summary>
+    public partial class CxsDataProvider
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using Microsoft.Practices.Unity;
+
+    /// <summary>
+    /// Base of the form view models: reads and writes case data by path through its data provider,
+    /// and raises PropertyChanged. Without an engine the provider keeps what was set.
+    /// </summary>
+    public partial class CxvViewModel : INotifyPropertyChanged
+    {
+    }
+
+    /// <summary>The case data the forms read and write; the stand-in keeps what was set.</summary>
+    public partial class CxsDataProvider
+    {
+    }
+
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
+
+    /// <summary>How a view model property is bound to case data.</summary>
+    public partial class CxvVariableProperty
+    {
+    }
+
+    public partial class CxvPropertyDeclaration
+    {
+    }
+
+    /// <summary>Watches case paths and tells when their data changes; without an engine nothing changes.</summary>
+    public partial class CxvPropertyWatch
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel.ViewData
+{
+    public partial class CxvManualVariableData
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>The outcome of an action invoked on a case node.</summary>
+    public partial class CxvActionResult
+    {
+    }
+
+    /// <summary>Reads, writes and invokes actions on the case.</summary>
+    public partial class CxsDataProvider
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class CxsViewModelModule : IModule
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>One named parameter of a form.</summary>
+    public partial class CxvParameter
+    {
+    }
+
+    public partial class CxvParameterCollection : Collection<CxvParameter>
+    {
+    }
+
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using Microsoft.Practices.Unity;
+
+    /// <summary>
+    /// Base of the form view models: reads and writes case data by path through its data provider,
+    /// and raises PropertyChanged. Without an engine the provider keeps what was set.
+    /// </summary>
+    public partial class CxvViewModel : INotifyPropertyChanged
+    {
+    }
+
+    /// <summary>The case data the forms read and write: refreshes of its cache.</summary>
+    public partial class CxsDataProvider
+    {
+
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
+
+    /// <summary>How a view model property is bound to case data.</summary>
+    public partial class CxvVariableProperty
+    {
+    }
+
+    public partial class CxvPropertyDeclaration
+    {
+    }
+
+    /// <summary>Watches case paths and tells when their data changes; without an engine nothing changes.</summary>
+    public partial class CxvPropertyWatch
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel.ViewData
+{
+    public partial class CxvManualVariableData
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>The outcome of an action invoked on a case node.</summary>
+    public partial class CxvActionResult
+    {
+    }
+
+    /// <summary>Reads, writes and invokes actions on the case.</summary>
+    public partial class CxsDataProvider
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>One named parameter of a form.</summary>
+    public partial class CxvParameter
+    {
+    }
+
+    public partial class CxvParameterCollection : Collection<CxvParameter>
+    {
+    }
+
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    public partial class CxvPropertyDeclaration
+    {
+    }
+
+    public partial class CxvPropertyWatch
+    {
+    }
+
+    /// <summary>A command that runs a delegate, when its optional condition allows.</summary>
+    public partial class CxvDelegateCommand<T> : System.Windows.Input.ICommand
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using Microsoft.Practices.Unity;
+
+    /// <summary>
+    /// Base of the form view models: reads and writes case data by path through its data provider,
+    /// and raises PropertyChanged. Without an engine the provider keeps what was set.
+    /// </summary>
+    public partial class CxvViewModel : INotifyPropertyChanged
+    {
+
+    }
+
+    /// <summary>The case data the forms read and write: refreshes of its cache.</summary>
+    public partial class CxsDataProvider
+    {
+
+
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using Microsoft.Practices.Unity;
+
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class CxsViewModelModule : IModule
+    {
+    }
+
+    public partial class CxvPropertyDeclaration
+    {
+    }
+
+    /// <summary>Watches case paths and tells when their data changes; without an engine nothing changes.</summary>
+    public partial class CxvPropertyWatch
+    {
+    }
+
+    /// <summary>A command that runs a delegate, when its optional condition allows.</summary>
+    public partial class CxvDelegateCommand<T> : System.Windows.Input.ICommand
+    {
+    }
+
+    /// <summary>Gives the forms access to the open case's data.</summary>
+    public partial class CxsDataProvider
+    {
+    }
+
+    /// <summary>
+    /// Base of the form view models: reads and writes case data by path through its data provider,
+    /// and raises PropertyChanged. Without an engine the provider keeps what was set.
+    /// </summary>
+    public partial class CxvViewModel : INotifyPropertyChanged
+    {
+    }
+
+    /// <summary>How a view model property is bound to case data.</summary>
+    public partial class CxvVariableProperty
+    {
     }
 
     /// <summary>The outcome of an action invoked on a case node.</summary>
     public partial class CxvActionResult
     {
-        public bool Succeeded { get; set; }
-
-        public string Error { get; set; }
-
-        public object Value { get; set; }
-
-        /// <summary>What the action returned.</summary>
-        /// <summary>What the action handed back.</summary>
-        public object Result { get; set; }
     }
 
     /// <summary>One named parameter of a form.</summary>
     public partial class CxvParameter
     {
-        public string Name { get; set; }
-
-        public object Value { get; set; }
     }
 
     public partial class CxvParameterCollection : Collection<CxvParameter>
@@ -257,8 +990,5 @@ namespace BelneLia.AspenCxs.CxsViewModel.ViewData
 
     public partial class CxvManualVariableData
     {
-        public bool IsReadOnly { get; set; }
-
-        public bool IsEntered { get; set; }
     }
 }

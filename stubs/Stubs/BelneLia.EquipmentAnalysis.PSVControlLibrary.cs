@@ -1,4 +1,6 @@
 // Stand-in for the maker's relief valve control library (BelneLia.EquipmentAnalysis.PSVControlLibrary).
+using System.Windows.Controls;
+
 namespace BelneLia.EquipmentAnalysis.PSVControlLibrary
 {
     /// <summary>The relief scenario control's view model: the path helpers the dialogs call.</summary>
@@ -9,5 +11,13 @@ namespace BelneLia.EquipmentAnalysis.PSVControlLibrary
         {
             return null;
         }
+    }
+}
+
+namespace BelneLia.EquipmentAnalysis.PSVControlLibrary
+{
+    /// <summary>The base of the relief-sizing tool's views.</summary>
+    public partial class BaseUserControl : UserControl
+    {
     }
 }

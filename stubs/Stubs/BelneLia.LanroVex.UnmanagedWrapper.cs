@@ -13,6 +13,9 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     public static partial class MMVersionHelper
     {
         public static string MVGetI18nProductNameM() { return "ValvoTec"; }
+
+        /// <summary>Whether this is the properties-only variant; the stand-in is the full program.</summary>
+        public static bool MVIsAspenProperties() { return false; }
     }
 
     /// <summary>The engine's summary grid calls: evaluate and size equipment. No engine: nothing is done.</summary>
@@ -35,23 +38,14 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     public static partial class ImportPackageHelp
     {
         public static bool CheckPackageName(string name) { return false; }
-
         public static void ExportCapeOpen(string name, string description) { }
-
         public static ObservableCollection<PackageDetailCompItem> GetComponents() { return new ObservableCollection<PackageDetailCompItem>(); }
-
         public static ObservableCollection<PackageDetailCompItem> GetProperties() { return new ObservableCollection<PackageDetailCompItem>(); }
-
         public static ObservableCollection<PackageDetailCompItem> GetProperties1() { return new ObservableCollection<PackageDetailCompItem>(); }
-
         public static ObservableCollection<PackageDetailCompItem> GetPhases() { return new ObservableCollection<PackageDetailCompItem>(); }
-
         public static ObservableCollection<PackageTreeNodes> LoadThermoSystemData(string kind) { return new ObservableCollection<PackageTreeNodes>(); }
-
         public static string GetProIdFromStr(string clsid) { return null; }
-
         public static void GetDatasFromInterface(string package, string thermoSystem, string path) { }
-
         public static void GetDatasFromInterface1(string package, string thermoSystem, string path) { }
     }
 
@@ -67,21 +61,13 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         private readonly ObservableCollection<PackageTreeNodes> _children = new ObservableCollection<PackageTreeNodes>();
 
         public string Name { get; set; }
-
         public string PackName { get; set; }
-
         public string Path { get; set; }
-
         public string Character { get; set; }
-
         public string HelpURL { get; set; }
-
         public string COVersion { get; set; }
-
         public string m_CLSID;
-
         public PackageTreeNodes Parent { get; set; }
-
         public ObservableCollection<PackageTreeNodes> Children { get { return _children; } }
     }
 
@@ -89,7 +75,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     public partial class StreamPropertyInfo
     {
         public string EngineName { get; set; }
-
         public string DisplayName { get; set; }
     }
 
@@ -102,69 +87,41 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     public static partial class MmgSor
     {
         public static List<ComponentItem> GetComponentInfoM() { return new List<ComponentItem>(); }
-
         public static int MMinqcpt() { return 0; }
-
         public static int MMinqpgc() { return 0; }
-
         public static int MMinqnec() { return 0; }
-
         public static void MMsetcpt(int value) { }
-
         public static void MMsetpgc(int value) { }
-
         public static void MMsetnec(int value) { }
-
-        public static IAdbTop GetActiveDocAdbTop() { return null; }
     }
 
     /// <summary>The engine's parameter data calls. No engine: reads give nothing, writes do nothing.</summary>
     public partial class SmgeHelper
     {
         public static int Load_estimation_result_M { get; set; }
-
         public static int Load_reg_result_M { get; set; }
-
         public static int Load_retrieved_result_M { get; set; }
-
         public static int Purge_incomplete_params_M { get; set; }
 
         public static void MMLSfixsmg() { }
-
         public static void SuspendMessageBox(int state) { }
-
         public static void SMCreateRecordM(int kind, string name, ref string id) { }
-
         public static string GetScalarValue(string field, string name, string component, int setno, int element, int attribute, int type) { return null; }
-
         public static void SetScalarValue(string field, string name, string component, string value, int setno, int element, int count, int attribute, int type) { }
-
         public static string GetPureComponentValue(string parameter, string field, string row, string component) { return null; }
-
         public static bool CheckRowIsEmpty(string parameter, string row, string component) { return true; }
-
         public static void SetPureComponentValue(string parameter, string field, string row, string component, string value, bool overwrite, int paramSet) { }
-
         public static void SetRegressionDBValue(string regression, string parameter, string componentI, string componentJ, string[] values) { }
 
         public IList<StreamPropertyInfo> GetAllPhysicalProperties() { return new List<StreamPropertyInfo>(); }
-
         public IList<string> GetPropertyAllowedComponents(StreamPropertyInfo property) { return new List<string>(); }
-
         public IList<string> GetPropertyAllowedSubstreams(StreamPropertyInfo property) { return new List<string>(); }
-
         public IList<string> GetPropertyAllowedPhases(StreamPropertyInfo property) { return new List<string>(); }
-
         public IList<string> GetPropertyAllowedBaseComponents(StreamPropertyInfo property) { return new List<string>(); }
-
         public IList<string> GetPropertyAllowedBasis(StreamPropertyInfo property) { return new List<string>(); }
-
         public IList<string> GetPressureUnitsList() { return new List<string>(); }
-
         public IList<string> GetTemperatureUnitsList() { return new List<string>(); }
-
         public string GetDefaultPressureUnits() { return null; }
-
         public string GetDefaultTemperatureUnits() { return null; }
 
         /// <summary>Creates (or updates) the property set for global data; no engine, so none is made and the id stays.</summary>
@@ -176,23 +133,14 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         }
 
         public void SMSetGlobalPropsetM() { }
-
-        /// <summary>The one-based row of the definition removed from the plot variable group; 0 when none was found.</summary>
-        public static int RemoveDefineFromPLOTVG(string definedVariableId)
-        {
-            return 0;
-        }
     }
 
     /// <summary>The engine's thermodynamic data engine (TDE) calls. No engine: nothing is loaded or found.</summary>
     public static partial class TDEDialogHelp
     {
         public static bool IsTDEdllSetUp() { return false; }
-
         public static bool LoadTDE() { return false; }
-
         public static bool InitTDEFunctions() { return false; }
-
         public static void RetrieveTDEVersion(out string version, out string build) { version = null; build = null; }
 
         public static int GetComponentInfos(ref int seek, out string name, out string alias, out string casn)
@@ -241,27 +189,7 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     public static partial class HelperFuncs
     {
         public static string GetProfileStringValue(string section, string key, string defaultValue) { return defaultValue; }
-
         public static Dictionary<string, string> MMGetListAllObjectsOfaGivenType(int type) { return new Dictionary<string, string>(); }
-
-        /// <summary>The units row of a unit type name; 0 when the engine knows none.</summary>
-        public static int Fnduntrow(string unitType) { return 0; }
-
-        public static string MMGRInqSIUnit(int unitsRow) { return null; }
-
-        public static string GetUserUnit(int unitsRow) { return null; }
-
-        public static string GetUnitList(int unitsRow) { return null; }
-
-        public static string GetUnitRowName(int unitsRow) { return null; }
-
-        public static int ConvertValue(int unitsRow, double valueFrom, string unitsFrom, string unitsTo, out double valueTo)
-        {
-            valueTo = 0;
-            return 0;
-        }
-
-        public static double ConvertValueSIToName(int unitsRow, string unitsTo, double siValue) { return 0; }
     }
 
     /// <summary>One row of the save-to-database tree.</summary>
@@ -283,6 +211,37 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
             }
         }
     }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    public static partial class HelperFuncs
+    {
+        /// <summary>The units row of a unit type name; 0 when the engine knows none.</summary>
+        public static int Fnduntrow(string unitType) { return 0; }
+
+        public static string MMGRInqSIUnit(int unitsRow) { return null; }
+
+        public static string GetUserUnit(int unitsRow) { return null; }
+
+        public static string GetUnitList(int unitsRow) { return null; }
+
+        public static string GetUnitRowName(int unitsRow) { return null; }
+
+        public static int ConvertValue(int unitsRow, double valueFrom, string unitsFrom, string unitsTo, out double valueTo)
+        {
+            valueTo = 0;
+            return 0;
+        }
+
+        public static double ConvertValueSIToName(int unitsRow, string unitsTo, double siValue) { return 0; }
+
+        /// <summary>The web-help address of a help id of a help file; null without the engine's help map.</summary>
+        public static void GetHtml5HelpMapUrlMM(string helpFileName, string helpId, out string fullUrl)
+        {
+            fullUrl = null;
+        }
+    }
 
     /// <summary>The component list of the case's component specification.</summary>
     public static partial class ComponentSpecificationWrapper
@@ -290,38 +249,40 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static bool IsReady { get { return false; } }
 
         public static string GetComponentID(int row) { return null; }
-
         public static string GetComponentType(int row) { return null; }
-
         public static string GetComponentName(int row) { return null; }
-
         public static string GetComponentAlias(int row) { return null; }
-
         public static string GetComponentCASN(int row) { return null; }
 
         public static bool IsDefaultedComponentID(int row) { return false; }
-
         public static bool IsDefaultedComponentType(int row) { return false; }
-
         public static bool IsDefaultedComponentName(int row) { return false; }
-
         public static bool IsDefaultedComponentAlias(int row) { return false; }
-
         public static bool IsDefaultedComponentCASN(int row) { return false; }
 
         public static bool UpdateComponentID(int row, string value, ref string errorMessage) { return false; }
-
         public static bool UpdateComponentID(int row, string value, bool fromGrid, ref string errorMessage) { return false; }
-
         public static bool UpdateComponentType(int row, string value, ref string errorMessage) { return false; }
-
         public static bool UpdateComponentName(int row, string value, ref string errorMessage) { return false; }
-
         public static bool UpdateComponentAlias(int row, string value, ref string errorMessage) { return false; }
-
         public static bool UpdateComponentCASN(int row, string value, ref string errorMessage) { return false; }
 
         public static bool DeleteComponents(IEnumerable<int> rows, ref string errorMessage) { return false; }
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    /// <summary>The engine's flowsheet helpers.</summary>
+    public static partial class MMPFSHelper
+    {
+        /// <summary>The user's favourites folder of the file dialogs; null without the engine.</summary>
+        public static string GetFavoritesPath() { return null; }
+    }
+
+    public static partial class MmgSor
+    {
+        public static IAdbTop GetActiveDocAdbTop() { return null; }
     }
 
     /// <summary>The engine's cost evaluation of a case.</summary>
@@ -335,6 +296,198 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     public enum VarAcessType
     {
         ADD,
-        DELETE
+        DELETE,
+        Accessible
+    }
+
+    /// <summary>The engine's model-editing helpers; no engine is loaded in the stand-in.</summary>
+    public partial class SmgeHelper
+    {
+        /// <summary>The one-based row of the definition removed from the plot variable group; 0 when none was found.</summary>
+        public static int RemoveDefineFromPLOTVG(string definedVariableId)
+        {
+            return 0;
+        }
+    }
+
+    /// <summary>The engine's flowsheet-drawing helpers; no engine is loaded in the stand-in.</summary>
+    public static partial class MMPFSHelper
+    {
+        /// <summary>The stored drawing text of the flowsheet at the hierarchy path; null when there is none.</summary>
+        public static string GetHierarchyModelPFSVData(string hierarchyName)
+        {
+            return null;
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    /// <summary>The engine's flare analysis of a case.</summary>
+    public partial class FlareAnalysisHelp
+    {
+    }
+
+    /// <summary>The engine's energy analysis of a case.</summary>
+    public partial class EnergyAnalysisHelp
+    {
+    }
+
+    /// <summary>The engine's rigorous heat exchanger design of a case.</summary>
+    public partial class EDRHeatExchangerHelp
+    {
+    }
+
+    /// <summary>The engine's export of a case to dynamics.</summary>
+    public partial class DynamcisHelper
+    {
+    }
+
+    /// <summary>The engine's run control: runs the case and reports how it ran.</summary>
+    public partial class ControlPanel
+    {
+    }
+
+    /// <summary>The engine's equation-oriented options.</summary>
+    public partial class EOOptions
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+
+    /// <summary>The product's name and version as the engine reports them.</summary>
+    public static partial class MMVersionHelper
+    {
+    }
+
+    /// <summary>The engine's summary grid calls: evaluate and size equipment. No engine: nothing is done.</summary>
+    public static partial class SummaryGridWrapper
+    {
+    }
+
+    /// <summary>The property packages the engine can import and export. No engine: none.</summary>
+    public static partial class ImportPackageHelp
+    {
+    }
+
+    /// <summary>A component or property of a property package.</summary>
+    public partial class PackageDetailCompItem
+    {
+    }
+
+    /// <summary>A node of the property package tree: a package, a thermo system or a folder.</summary>
+    public partial class PackageTreeNodes
+    {
+    }
+
+    /// <summary>A physical property the engine knows: its engine name and its description.</summary>
+    public partial class StreamPropertyInfo
+    {
+    }
+
+    /// <summary>A component of the case as the engine lists it.</summary>
+    public partial class ComponentItem
+    {
+    }
+
+    /// <summary>The engine's object lists and settings.</summary>
+    public static partial class MmgSor
+    {
+    }
+
+    /// <summary>The engine's parameter data calls. No engine: reads give nothing, writes do nothing.</summary>
+    public partial class SmgeHelper
+    {
+    }
+
+    /// <summary>The engine's thermodynamic data engine (TDE) calls. No engine: nothing is loaded or found.</summary>
+    public static partial class TDEDialogHelp
+    {
+    }
+
+    /// <summary>The engine's property database helpers.</summary>
+    public static partial class APEDHelpers
+    {
+    }
+
+    /// <summary>The engine's helpers: profile strings and object lists.</summary>
+    public static partial class HelperFuncs
+    {
+    }
+
+    /// <summary>One row of the save-to-database tree.</summary>
+    public partial class TdeSaveItemData : System.ComponentModel.INotifyPropertyChanged
+    {
+    }
+
+    /// <summary>The component list of the case's component specification.</summary>
+    public static partial class ComponentSpecificationWrapper
+    {
+    }
+
+    /// <summary>The engine's cost evaluation of a case.</summary>
+    public partial class EconomicAnalysisHelp
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    public static partial class HelperFuncs
+    {
+        /// <summary>The current date and time as a compact text, for names that must be unique per run.</summary>
+        public static string GenerateDateString()
+        {
+            return System.DateTime.Now.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
+        }
+    }
+
+    /// <summary>The engine's simulation calls.</summary>
+    public static partial class SimHelper
+    {
+        public static void SimBndopt(int option)
+        {
+        }
+
+        public static void SimReportSum()
+        {
+        }
+    }
+
+    /// <summary>Reads the status a batch run of the engine left in its status file; 0 without the engine.</summary>
+    public static partial class JobStatus
+    {
+        public static int GetAPRunStatus(string statusFilePath)
+        {
+            return 0;
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    public static partial class MmgSor
+    {
+        public static int MMinqrsl() { return 0; }
+        public static int MMinqgpd() { return 0; }
+        public static void MMsetrsl(int value) { }
+        public static int MMGetVisibleSuppressM() { return 0; }
+        public static void MMSetVisibleSuppressM(int value) { }
+    }
+
+    public static partial class HelperFuncs
+    {
+        public static string GetACEString() { return null; }
+        public static void SetACEString(string value) { }
+        public static int MMGRGetEmerBkpDlgOption() { return 0; }
+        public static void MMRunFromPlantData(bool isRunFromPlantData) { }
+
+        /// <summary>A new temporary file name; the stand-in takes it from the system.</summary>
+        public static string GetTempName() { return System.IO.Path.GetFileNameWithoutExtension(System.IO.Path.GetRandomFileName()); }
     }
 }
