@@ -91,8 +91,11 @@ namespace BelneLia.Engineering.GridControls
     {
         private readonly System.Collections.Generic.List<DataCell> _cells = new System.Collections.Generic.List<DataCell>();
 
+        private readonly System.Collections.Generic.List<DataColumn> _columns;
+
         public DataRow(System.Collections.Generic.List<DataColumn> columns)
         {
+            _columns = columns;
             foreach (DataColumn column in columns)
                 _cells.Add(new DataCell());
         }
@@ -102,6 +105,12 @@ namespace BelneLia.Engineering.GridControls
         public DataCell this[int index]
         {
             get { return _cells[index]; }
+        }
+
+        /// <summary>The cell of the row in the given column.</summary>
+        public DataCell this[DataColumn column]
+        {
+            get { return _cells[_columns.IndexOf(column)]; }
         }
 
         public static DataCell CreateDataCell(object value, bool allowEmpty = true, System.Collections.IEnumerable items = null, CellUIType cellUIType = CellUIType.Simple)
@@ -206,3 +215,55 @@ namespace BelneLia.Engineering.GridControls
     {
     }
 }
+
+namespace BelneLia.Engineering.GridControls.EventArgs
+{
+    /// <summary>A row of the grid is being loaded.</summary>
+    public partial class DataRowEventArgs : System.EventArgs
+    {
+        public DataRow Row { get; set; }
+    }
+
+    /// <summary>The grid's context menu is opening; handlers may add items to it.</summary>
+    public partial class DefaultContextMenuEventArgs : System.EventArgs
+    {
+        public ContextMenu DefaultContextMenu { get; set; }
+
+        public bool IsOpenFromColumnHeader { get; set; }
+
+        public DataColumn SourceColumn { get; set; }
+    }
+}
+
+namespace BelneLia.Engineering.GridControls
+{
+    public partial class GridControl : Control
+    {
+        public event System.EventHandler<EventArgs.DataRowEventArgs> RowLoading;
+
+        public event System.EventHandler<EventArgs.DefaultContextMenuEventArgs> DefaultContextMenuOpening;
+    }
+}
+
+namespace BelneLia.Engineering.GridControls
+{
+    /// <summary>A cell takes bound values (read-only state, background) from its row's item.</summary>
+    public partial class DataCell : System.Windows.DependencyObject
+    {
+        public System.Windows.Data.BindingExpressionBase SetBinding(System.Windows.DependencyProperty property, System.Windows.Data.BindingBase binding)
+        {
+            return System.Windows.Data.BindingOperations.SetBinding(this, property, binding);
+        }
+    }
+
+    /// <summary>The properties a cell carries besides its value.</summary>
+    public static partial class IDataCellHelper
+    {
+        public static readonly System.Windows.DependencyProperty IsReadOnlyProperty =
+            System.Windows.DependencyProperty.RegisterAttached("IsReadOnly", typeof(bool), typeof(IDataCellHelper), new System.Windows.PropertyMetadata(false));
+
+        public static readonly System.Windows.DependencyProperty BackgroundProperty =
+            System.Windows.DependencyProperty.RegisterAttached("Background", typeof(System.Windows.Media.Brush), typeof(IDataCellHelper));
+    }
+}
+

@@ -131,7 +131,7 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot.RibbonDialogs
 
                 // Comparison ignores case, so labels such as "Temp" and "temp" count as
                 // duplicates.
-                if (existingNames.Contains(curAxisGroup, StringComparer.CurrentCultureIgnoreCase))
+                if (existingNames.Contains(curAxisGroup, System.StringComparer.CurrentCultureIgnoreCase))
                 {
                     MMMessageBox.Show(string.Format(ApwnResources.SpecChemPlot_AxesFormat_CheckInput_DuplicatedAxisLabel, curAxisGroup),
                                       SystemEnvironment.ApplicationName, MMMessageBoxButton.OK, MMMessageBoxImage.Error);
