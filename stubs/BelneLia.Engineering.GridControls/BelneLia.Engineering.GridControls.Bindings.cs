@@ -33,6 +33,11 @@ namespace BelneLia.Engineering.GridControls.Bindings
         public System.Windows.HorizontalAlignment CellContentHorizontalAlignment { get; set; }
 
         public System.Collections.IEnumerable CellsItemsSource { get; set; }
+
+        public bool? AllowCellDrag { get; set; }
+
+        /// <summary>The template that draws the column's cells.</summary>
+        public System.Windows.DataTemplate Template { get; set; }
     }
 
     /// <summary>A row that shows one item.</summary>

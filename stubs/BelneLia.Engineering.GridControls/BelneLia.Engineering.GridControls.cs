@@ -256,6 +256,27 @@ namespace BelneLia.Engineering.GridControls
         }
     }
 
+    /// <summary>A cell that shows its value as text.</summary>
+    public partial class DataCellText : DataCell
+    {
+    }
+
+    public partial class DataColumn
+    {
+        public System.Windows.Visibility Visibility { get; set; }
+    }
+
+    public partial class GridControl : Control
+    {
+        private readonly System.Collections.Generic.List<DataRow> _selectedRows = new System.Collections.Generic.List<DataRow>();
+
+        /// <summary>The rows the user has selected.</summary>
+        public System.Collections.Generic.IList<DataRow> SelectedRows
+        {
+            get { return _selectedRows; }
+        }
+    }
+
     /// <summary>The properties a cell carries besides its value.</summary>
     public static partial class IDataCellHelper
     {
