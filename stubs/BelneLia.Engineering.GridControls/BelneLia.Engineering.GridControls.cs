@@ -20,10 +20,7 @@ namespace BelneLia.Engineering.GridControls
 
         public event System.EventHandler<EventArgs.CellValueChangedEventArgs> CellValueChanged;
     }
-}
 
-namespace BelneLia.Engineering.GridControls
-{
     public enum CellUIType { Simple, TextBox, CheckBox, CheckBoxCell }
 
     /// <summary>A column of a grid's data: its header, width and the type of its values.</summary>
@@ -39,6 +36,14 @@ namespace BelneLia.Engineering.GridControls
         }
 
         public System.Type DefaultDataType { get; set; }
+
+        public object Header { get; set; }
+
+        public double Width { get; set; }
+
+        public System.Windows.DataTemplate HeaderContentTemplate { get; set; }
+
+        public int DisplayIndex { get; set; }
     }
 
     /// <summary>A column as the grid shows it: header, place and width.</summary>

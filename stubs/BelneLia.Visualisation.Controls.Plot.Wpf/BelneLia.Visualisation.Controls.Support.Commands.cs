@@ -40,6 +40,11 @@ namespace BelneLia.Visualisation.Controls.Support.Commands
         {
             _execute();
         }
+
+        public void RaiseCanExecuteChanged()
+        {
+            CommandManager.InvalidateRequerySuggested();
+        }
     }
 
     /// <summary>A command that runs an action on its parameter, when its condition (if any) allows.</summary>

@@ -32,6 +32,12 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
         int RegisterHandler(IAuxiliaryFilesProvider provider);
         void Unregisterhandler(int cookie);
     }
+
+    /// <summary>The conversion of heat exchangers between the simple and the rigorous exchanger design model.</summary>
+    public partial interface IEdrActivationAgent
+    {
+        void ShowHelp(int helpId);
+    }
 }
 
 namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
@@ -52,5 +58,16 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     /// <summary>One equipment item of a cost evaluation.</summary>
     public partial class EquipmentCostItem
     {
+    }
+}
+
+namespace BelneLia.ActivationDashboard.EconomicAnalysis
+{
+    /// <summary>The window that shows the cost of the chosen flowsheet blocks.</summary>
+    public partial class EquipmentCostWindow : System.Windows.Window
+    {
+        public EquipmentCostWindow(bool partialFlowsheet, Microsoft.Practices.Unity.IUnityContainer container, object blocksToCost)
+        {
+        }
     }
 }

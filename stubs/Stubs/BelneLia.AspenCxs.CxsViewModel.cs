@@ -147,8 +147,10 @@ namespace BelneLia.AspenCxs.CxsViewModel
             _values[path + "|" + attribute] = value;
         }
 
-        public void BatchSet(CxsBatchRequestData data)
+        /// <summary>Writes all the requests; false, as no case takes them.</summary>
+        public bool BatchSet(CxsBatchRequestData data)
         {
+            return false;
         }
 
         public void BatchSetNoRefresh(CxsBatchRequestData data)
@@ -918,5 +920,75 @@ namespace BelneLia.AspenCxs.CxsViewModel
     {
 
 
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using Microsoft.Practices.Unity;
+
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class CxsViewModelModule : IModule
+    {
+    }
+
+    public partial class CxvPropertyDeclaration
+    {
+    }
+
+    /// <summary>Watches case paths and tells when their data changes; without an engine nothing changes.</summary>
+    public partial class CxvPropertyWatch
+    {
+    }
+
+    /// <summary>A command that runs a delegate, when its optional condition allows.</summary>
+    public partial class CxvDelegateCommand<T> : System.Windows.Input.ICommand
+    {
+    }
+
+    /// <summary>Gives the forms access to the open case's data.</summary>
+    public partial class CxsDataProvider
+    {
+    }
+
+    /// <summary>
+    /// Base of the form view models: reads and writes case data by path through its data provider,
+    /// and raises PropertyChanged. Without an engine the provider keeps what was set.
+    /// </summary>
+    public partial class CxvViewModel : INotifyPropertyChanged
+    {
+    }
+
+    /// <summary>How a view model property is bound to case data.</summary>
+    public partial class CxvVariableProperty
+    {
+    }
+
+    /// <summary>The outcome of an action invoked on a case node.</summary>
+    public partial class CxvActionResult
+    {
+    }
+
+    /// <summary>One named parameter of a form.</summary>
+    public partial class CxvParameter
+    {
+    }
+
+    public partial class CxvParameterCollection : Collection<CxvParameter>
+    {
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel.ViewData
+{
+    public partial class CxvManualListData
+    {
+    }
+
+    public partial class CxvManualVariableData
+    {
     }
 }

@@ -1,3 +1,5 @@
+// Stand-in for the maker's model view-model library (BelneLia.CydaRa.CxsViewModel): the properties
+// and option lists that the forms and grids show. Only the members the program calls.
 // Stand-in for the maker's model view-model (BelneLia.CydaRa.CxsViewModel): the program's
 // access to the open model's data. No model is loaded here, so reads give nothing.
 using System;

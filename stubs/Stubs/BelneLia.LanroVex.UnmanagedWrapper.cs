@@ -13,6 +13,9 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     public static partial class MMVersionHelper
     {
         public static string MVGetI18nProductNameM() { return "ValvoTec"; }
+
+        /// <summary>Whether this is the properties-only variant; the stand-in is the full program.</summary>
+        public static bool MVIsAspenProperties() { return false; }
     }
 
     /// <summary>The engine's summary grid calls: evaluate and size equipment. No engine: nothing is done.</summary>
@@ -232,6 +235,12 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         }
 
         public static double ConvertValueSIToName(int unitsRow, string unitsTo, double siValue) { return 0; }
+
+        /// <summary>The web-help address of a help id of a help file; null without the engine's help map.</summary>
+        public static void GetHtml5HelpMapUrlMM(string helpFileName, string helpId, out string fullUrl)
+        {
+            fullUrl = null;
+        }
     }
 
     /// <summary>The component list of the case's component specification.</summary>
@@ -264,6 +273,13 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
 namespace BelneLia.LanroVex.UnmanagedWrapper
 {
+    /// <summary>The engine's flowsheet helpers.</summary>
+    public static partial class MMPFSHelper
+    {
+        /// <summary>The user's favourites folder of the file dialogs; null without the engine.</summary>
+        public static string GetFavoritesPath() { return null; }
+    }
+
     public static partial class MmgSor
     {
         public static IAdbTop GetActiveDocAdbTop() { return null; }
@@ -280,7 +296,8 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     public enum VarAcessType
     {
         ADD,
-        DELETE
+        DELETE,
+        Accessible
     }
 
     /// <summary>The engine's model-editing helpers; no engine is loaded in the stand-in.</summary>
@@ -334,5 +351,143 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The engine's equation-oriented options.</summary>
     public partial class EOOptions
     {
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+
+    /// <summary>The product's name and version as the engine reports them.</summary>
+    public static partial class MMVersionHelper
+    {
+    }
+
+    /// <summary>The engine's summary grid calls: evaluate and size equipment. No engine: nothing is done.</summary>
+    public static partial class SummaryGridWrapper
+    {
+    }
+
+    /// <summary>The property packages the engine can import and export. No engine: none.</summary>
+    public static partial class ImportPackageHelp
+    {
+    }
+
+    /// <summary>A component or property of a property package.</summary>
+    public partial class PackageDetailCompItem
+    {
+    }
+
+    /// <summary>A node of the property package tree: a package, a thermo system or a folder.</summary>
+    public partial class PackageTreeNodes
+    {
+    }
+
+    /// <summary>A physical property the engine knows: its engine name and its description.</summary>
+    public partial class StreamPropertyInfo
+    {
+    }
+
+    /// <summary>A component of the case as the engine lists it.</summary>
+    public partial class ComponentItem
+    {
+    }
+
+    /// <summary>The engine's object lists and settings.</summary>
+    public static partial class MmgSor
+    {
+    }
+
+    /// <summary>The engine's parameter data calls. No engine: reads give nothing, writes do nothing.</summary>
+    public partial class SmgeHelper
+    {
+    }
+
+    /// <summary>The engine's thermodynamic data engine (TDE) calls. No engine: nothing is loaded or found.</summary>
+    public static partial class TDEDialogHelp
+    {
+    }
+
+    /// <summary>The engine's property database helpers.</summary>
+    public static partial class APEDHelpers
+    {
+    }
+
+    /// <summary>The engine's helpers: profile strings and object lists.</summary>
+    public static partial class HelperFuncs
+    {
+    }
+
+    /// <summary>One row of the save-to-database tree.</summary>
+    public partial class TdeSaveItemData : System.ComponentModel.INotifyPropertyChanged
+    {
+    }
+
+    /// <summary>The component list of the case's component specification.</summary>
+    public static partial class ComponentSpecificationWrapper
+    {
+    }
+
+    /// <summary>The engine's cost evaluation of a case.</summary>
+    public partial class EconomicAnalysisHelp
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    public static partial class HelperFuncs
+    {
+        /// <summary>The current date and time as a compact text, for names that must be unique per run.</summary>
+        public static string GenerateDateString()
+        {
+            return System.DateTime.Now.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
+        }
+    }
+
+    /// <summary>The engine's simulation calls.</summary>
+    public static partial class SimHelper
+    {
+        public static void SimBndopt(int option)
+        {
+        }
+
+        public static void SimReportSum()
+        {
+        }
+    }
+
+    /// <summary>Reads the status a batch run of the engine left in its status file; 0 without the engine.</summary>
+    public static partial class JobStatus
+    {
+        public static int GetAPRunStatus(string statusFilePath)
+        {
+            return 0;
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    public static partial class MmgSor
+    {
+        public static int MMinqrsl() { return 0; }
+        public static int MMinqgpd() { return 0; }
+        public static void MMsetrsl(int value) { }
+        public static int MMGetVisibleSuppressM() { return 0; }
+        public static void MMSetVisibleSuppressM(int value) { }
+    }
+
+    public static partial class HelperFuncs
+    {
+        public static string GetACEString() { return null; }
+        public static void SetACEString(string value) { }
+        public static int MMGRGetEmerBkpDlgOption() { return 0; }
+        public static void MMRunFromPlantData(bool isRunFromPlantData) { }
+
+        /// <summary>A new temporary file name; the stand-in takes it from the system.</summary>
+        public static string GetTempName() { return System.IO.Path.GetFileNameWithoutExtension(System.IO.Path.GetRandomFileName()); }
     }
 }
