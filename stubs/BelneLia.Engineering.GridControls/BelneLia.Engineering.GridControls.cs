@@ -155,20 +155,6 @@ namespace BelneLia.Engineering.GridControls
 
 namespace BelneLia.Engineering.GridControls
 {
-    public partial class GridControl : Control
-    {
-    }
-}
-
-namespace BelneLia.Engineering.GridControls
-{
-    public partial class GridControl : Control
-    {
-    }
-}
-
-namespace BelneLia.Engineering.GridControls
-{
 
     /// <summary>A column of a grid's data: its header, width and the type of its values.</summary>
     public partial class DataColumn
@@ -209,14 +195,6 @@ namespace BelneLia.Engineering.GridControls.EventArgs
 
     /// <summary>A cell's value was changed in the grid.</summary>
     public partial class CellValueChangedEventArgs : System.EventArgs
-    {
-    }
-}
-
-
-namespace BelneLia.Engineering.GridControls
-{
-    public partial class GridControl : Control
     {
     }
 }
@@ -292,4 +270,3 @@ namespace BelneLia.Engineering.GridControls
             System.Windows.DependencyProperty.RegisterAttached("Background", typeof(System.Windows.Media.Brush), typeof(IDataCellHelper));
     }
 }
-
