@@ -1,8 +1,28 @@
 // Stand-in for BelneLia.Visualisation.CommonImages, the maker's shared image library.
+using System.Windows.Media;
+
 namespace BelneLia.Visualisation.CommonImages
 {
     /// <summary>The shared images; the program takes its images from its own catalogue instead.</summary>
     public partial class CommonImages
     {
+    }
+}
+
+namespace BelneLia.Visualisation.CommonImages
+{
+    public partial class CommonImages
+    {
+        private static readonly CommonImages _instance = new CommonImages();
+
+        public static CommonImages Instance
+        {
+            get { return _instance; }
+        }
+
+        public ImageSource Delete_16
+        {
+            get { return null; }
+        }
     }
 }
