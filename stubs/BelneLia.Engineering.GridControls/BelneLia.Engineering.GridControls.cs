@@ -148,18 +148,6 @@ namespace BelneLia.Engineering.GridControls.EventArgs
 
 namespace BelneLia.Engineering.GridControls
 {
-    public partial class GridControl : Control
-    {
-    }
-}
-
-namespace BelneLia.Engineering.GridControls
-{
-
-    /// <summary>A column of a grid's data: its header, width and the type of its values.</summary>
-    public partial class DataColumn
-    {
-    }
 
     /// <summary>The data a grid shows: its columns and its rows.</summary>
     public partial class DataTable

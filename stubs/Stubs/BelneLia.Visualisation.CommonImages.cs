@@ -3,14 +3,6 @@ using System.Windows.Media;
 
 namespace BelneLia.Visualisation.CommonImages
 {
-    /// <summary>The shared images; the program takes its images from its own catalogue instead.</summary>
-    public partial class CommonImages
-    {
-    }
-}
-
-namespace BelneLia.Visualisation.CommonImages
-{
     public partial class CommonImages
     {
         private static readonly CommonImages _instance = new CommonImages();
