@@ -1,5 +1,17 @@
-// Stand-in for the maker's activation dashboard contracts
-// (BelneLia.ActivationDashboard.Infrastructure.Contracts): the handlers of a document's side files.
+// Stand-in for the maker's activation dashboard contracts (BelneLia.ActivationDashboard.Infrastructure.Contracts).
+namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
+{
+    /// <summary>The economics overlay of the flowsheet: how many items it highlights and by which category.</summary>
+    public partial interface IEconomicsOverlay
+    {
+        bool Initialize();
+        int GetEENumOverlayItems();
+        string GetEEOverlayCategory();
+        void SetEENumOverlayItems(int val);
+        void SetEEOverlayCategory(string s);
+    }
+}
+
 namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 {
     /// <summary>Keeps a document's side files in step when it is saved, recovered or closed.</summary>
@@ -17,7 +29,14 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     /// <summary>Holds the side-file handlers and calls them for the document.</summary>
     public partial interface IAuxiliaryFileManager
     {
-        void RegisterHandler(IAuxiliaryFilesProvider handler);
+        int RegisterHandler(IAuxiliaryFilesProvider provider);
+        void Unregisterhandler(int cookie);
+    }
+
+    /// <summary>The conversion of heat exchangers between the simple and the rigorous exchanger design model.</summary>
+    public partial interface IEdrActivationAgent
+    {
+        void ShowHelp(int helpId);
     }
 }
 
@@ -26,5 +45,29 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     /// <summary>Turns the exchanger design activation on for the open case.</summary>
     public partial interface IEdrActivationAgent
     {
+    }
+}
+
+namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
+{
+    /// <summary>The cost evaluation agent of the activation dashboard.</summary>
+    public partial interface IEconomicAnalysisAgent
+    {
+    }
+
+    /// <summary>One equipment item of a cost evaluation.</summary>
+    public partial class EquipmentCostItem
+    {
+    }
+}
+
+namespace BelneLia.ActivationDashboard.EconomicAnalysis
+{
+    /// <summary>The window that shows the cost of the chosen flowsheet blocks.</summary>
+    public partial class EquipmentCostWindow : System.Windows.Window
+    {
+        public EquipmentCostWindow(bool partialFlowsheet, Microsoft.Practices.Unity.IUnityContainer container, object blocksToCost)
+        {
+        }
     }
 }

@@ -9,5 +9,16 @@ namespace ValvoTec.Infrastructure
         public const string ControlPanelScreenFactory = "ControlPanelScreenFactory";
         public const string FlowsheetScreenFactory = "FlowsheetScreenFactory";
         public const string SpecChemPlotScreenFactory = "SpecChemPlotScreenFactory";
+        public const string BrowserScreenFactory = "BrowserScreenFactory";
+        public const string AspenMarketPlaceScreenFactory = "AspenMarketPlaceScreenFactory";
+    }
+}
+
+namespace ValvoTec.Infrastructure
+{
+    public static partial class ScreenFactoryKeys
+    {
+        public const string TDEDialogScreenFactory = "TDEDialogScreenFactory";
+        public const string TdeEvaluateResultScreenFactory = "TdeEvaluateResultScreenFactory";
     }
 }

@@ -9,8 +9,8 @@ using Microsoft.Scripting.Hosting;
 using IronPython;
 using IronPython.Hosting;
 using BelneLia.LanroVex.Localization;
-using BelneLia.LanroVex.Localization.WpfPlotWizards;
 using BelneLia.LanroVex.Infrastructure;
+using BelneLia.LanroVex.Localization.WpfPlotWizards;
 
 namespace BelneLia.LanroVex.Modules.ApwnApplication
 

@@ -5,8 +5,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
 	using System.Windows;
 	using System.Windows.Controls;
 	using Microsoft.Practices.Unity;
-	using BelneLia.CydaRa;
-	using BelneLia.LanroVex.Aosapfs;
+	using BelneLia.AspenCxs;
 	using ValvoTec;
 	using BelneLia.LanroVex.Modules.ApwnApplication;
 	using BelneLia.LanroVex.Infrastructure;

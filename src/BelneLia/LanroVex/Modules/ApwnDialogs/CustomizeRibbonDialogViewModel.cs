@@ -1,17 +1,14 @@
 namespace BelneLia.LanroVex.Modules.ApwnDialogs
 {
     using BelneLia.LanroVex.Modules.ApwnApplication;
-    using BelneLia.CydaRa;
-    using BelneLia.CydaRa.CxsViewModel;
-    using BelneLia.CydaRa.CxsViewModel.Helpers;
+    using BelneLia.AspenCxs;
+    using BelneLia.AspenCxs.CxsViewModel;
     using Microsoft.Practices.Unity;
     using ValvoTec;
     using System.Windows.Controls;
 
-    using BelneLia.LanroVex.Modules.Tools.ManageUserPackages;
     using BelneLia.LanroVex.MMControls;
     using BelneLia.LanroVex.Localization;
-    using BelneLia.LanroVex.Modules.Instance;
 
 
     using BelneLia.LanroVex.Infrastructure;

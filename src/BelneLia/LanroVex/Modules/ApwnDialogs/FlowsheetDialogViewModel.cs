@@ -8,11 +8,9 @@ using Microsoft.Practices.Composite.Presentation.Commands;
 using BelneLia.AspenCxs.CxsViewModel;
 using BelneLia.AspenCxs;
 using BelneLia.LanroVex.Infrastructure;
-using BelneLia.LanroVex.Infrastructure.Actions;
 using BelneLia.LanroVex.UnmanagedWrapper;
 using BelneLia.LanroVex.MMControls;
 using System.Collections.ObjectModel;
-using Infragistics.Controls.Editors;
 using System.Linq;
 using BelneLia.LanroVex.Infrastructure.Events;
 using System.Windows.Threading;
@@ -64,6 +62,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
         private IntegerOption m_lineType, m_lineColor, m_lineStyle, m_lineWidth;
         private StringOption m_lineTerminator;
         private BrushOption m_lineColorBackground;
+        private SmgeHelper _smgeHelper;
 
         //unit sets dialog data
         private Collection<string> m_unitsSet_oplist;

@@ -4,13 +4,12 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using BelneLia.LanroVex.Localization;
-using BelneLia.CydaRa;
+using BelneLia.AspenCxs;
 using Microsoft.Practices.Unity;
 using BelneLia.LanroVex.Infrastructure;
 using ValvoTec;
 using BelneLia.LanroVex.Modules.ApwnApplication;
 using BelneLia.LanroVex.UnmanagedWrapper;
-using BelneLia.LanroVex.Aosapfs;
 using System.Windows.Input;
 
 namespace BelneLia.LanroVex.Modules.ApwnDialogs
