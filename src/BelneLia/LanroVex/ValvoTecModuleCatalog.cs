@@ -148,11 +148,11 @@ namespace BelneLia.LanroVex
             // in the CommonXeq folder.
             LoadModulesInConfiguration(
                 Path.GetDirectoryName(Assembly.GetEntryAssembly().Location),
-                ApwnApplication.CommonXeq);
+                Modules.ApwnApplication.ApwnApplication.CommonXeq);
 
             // Form assemblies come from CommonXeq\WpfForms, and the cached list of them is kept in
             // the writable per-application data folder.
-            var xeqWpfFormsPath = Path.Combine(ApwnApplication.CommonXeq, "WpfForms");
+            var xeqWpfFormsPath = Path.Combine(Modules.ApwnApplication.ApwnApplication.CommonXeq, "WpfForms");
             var wpfFormsList = Path.Combine(WpfFormsCacheFilePath, "WpfFormsList.xml");
             FormsManager.Initialize(xeqWpfFormsPath,
                 wpfFormsList,
