@@ -726,10 +726,6 @@ namespace BelneLia.AspenCxs
 
 namespace BelneLia.AspenCxs
 {
-}
-
-namespace BelneLia.AspenCxs
-{
     using System;
     using System.Collections;
     using System.Collections.ObjectModel;
