@@ -283,19 +283,6 @@ namespace BelneLia.Adb.Acs
 
 namespace BelneLia.Adb.Acs
 {
-    /// <summary>A record of the cost data base.</summary>
-    public partial class AcsBaseRecord
-    {
-    }
-
-    /// <summary>A block of the cost data base.</summary>
-    public partial class AcsBlock : AcsBaseRecord
-    {
-    }
-}
-
-namespace BelneLia.Adb.Acs
-{
     /// <summary>A sensitivity study of the case: its varied and tabulated columns.</summary>
     public partial class AcsSensitivity : AcsBaseRecord
     {
