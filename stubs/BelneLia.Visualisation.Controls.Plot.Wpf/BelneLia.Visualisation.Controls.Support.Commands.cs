@@ -40,6 +40,11 @@ namespace BelneLia.Visualisation.Controls.Support.Commands
         {
             _execute();
         }
+
+        public void RaiseCanExecuteChanged()
+        {
+            CommandManager.InvalidateRequerySuggested();
+        }
     }
 
     /// <summary>A command that runs an action on its parameter, when its condition (if any) allows.</summary>
@@ -75,69 +80,6 @@ namespace BelneLia.Visualisation.Controls.Support.Commands
         public void Execute(object parameter)
         {
             _execute((T)parameter);
-        }
-    }
-}
-
-namespace BelneLia.Visualisation.Controls.Support.Commands
-{
-    /// <summary>A command that runs an action, enabled while its check (if any) says so.</summary>
-    public partial class RelayActionCommand : ICommand
-    {
-        private readonly Action _execute;
-        private readonly Func<bool> _canExecute;
-
-        public RelayActionCommand(Action execute, Func<bool> canExecute = null)
-        {
-            _execute = execute;
-            _canExecute = canExecute;
-        }
-
-        public event EventHandler CanExecuteChanged;
-
-        public bool CanExecute(object parameter)
-        {
-            return _canExecute == null || _canExecute();
-        }
-
-        public void Execute(object parameter)
-        {
-            _execute();
-        }
-
-        public void RaiseCanExecuteChanged()
-        {
-            CanExecuteChanged?.Invoke(this, EventArgs.Empty);
-        }
-    }
-
-    /// <summary>A command that runs an action with the command's parameter.</summary>
-    public partial class RelayActionCommand<T> : ICommand
-    {
-        private readonly Action<T> _execute;
-        private readonly Predicate<T> _canExecute;
-
-        public RelayActionCommand(Action<T> execute, Predicate<T> canExecute = null)
-        {
-            _execute = execute;
-            _canExecute = canExecute;
-        }
-
-        public event EventHandler CanExecuteChanged;
-
-        public bool CanExecute(object parameter)
-        {
-            return _canExecute == null || _canExecute((T)parameter);
-        }
-
-        public void Execute(object parameter)
-        {
-            _execute((T)parameter);
-        }
-
-        public void RaiseCanExecuteChanged()
-        {
-            CanExecuteChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 }

@@ -134,19 +134,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
     /// <summary>The case data the forms read and write; the stand-in keeps what was set.</summary>
     public partial class CxsDataProvider
     {
-        private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
-
-        public object BatchGet(string path, string attribute)
-        {
-            object value;
-            return _values.TryGetValue(path + "|" + attribute, out value) ? value : null;
-        }
-
-        public void BatchSet(string path, string attribute, object value)
-        {
-            _values[path + "|" + attribute] = value;
-        }
-
         /// <summary>Writes all the requests; false, as no case takes them.</summary>
         public bool BatchSet(CxsBatchRequestData data)
         {
