@@ -511,6 +511,11 @@ namespace BelneLia.Visualisation.CommonShell
         }
     }
 
+    /// <summary>A screen shown in the shell's document area.</summary>
+    public partial class ScreenDocumentControl : ScreenContentControl
+    {
+    }
+
     public partial interface IScreenFactory
     {
         string Key { get; }
@@ -656,6 +661,10 @@ namespace BelneLia.Visualisation.CommonShell
         public bool IsSuppressed { get; set; }
     }
 
+    /// <summary>Asks the shell window to show a screen.</summary>
+    public partial class ShowScreenEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<ShowScreenEventArgs>
+    {
+    }
 }
 
 namespace BelneLia.Visualisation.CommonShell
@@ -961,6 +970,10 @@ namespace BelneLia.Visualisation.CommonShell
         }
     }
 
+    public abstract partial class SimpleTreeNavigatorViewModel : TreeNavigatorViewModel
+    {
+    }
+
     /// <summary>A navigator pane group that shows a tree.</summary>
     public partial class TreeNavigatorView : NavigatorView
     {
@@ -969,6 +982,10 @@ namespace BelneLia.Visualisation.CommonShell
             get { return DataContext as TreeNavigatorViewModel; }
             set { DataContext = value; }
         }
+    }
+
+    public partial class TreeNavigatorViewTreeViewItem : TreeViewItem
+    {
     }
 
     /// <summary>A group of the navigator pane.</summary>
@@ -1064,6 +1081,10 @@ namespace BelneLia.Visualisation.CommonShell
         }
     }
 
+    /// <summary>The program's application: its title.</summary>
+    public partial interface IApplication
+    {
+    }
 }
 
 namespace BelneLia.Visualisation.CommonShell.Infrastructure
@@ -1098,35 +1119,6 @@ namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
 
 namespace BelneLia.Visualisation.CommonShell
 {
-
-    /// <summary>A screen shown in the shell's document area.</summary>
-    public partial class ScreenDocumentControl : ScreenContentControl
-    {
-    }
-
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-
-    public abstract partial class SimpleTreeNavigatorViewModel : TreeNavigatorViewModel
-    {
-    }
-
-    public partial class TreeNavigatorViewTreeViewItem : TreeViewItem
-    {
-    }
-
-    public partial class ShowScreenEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<ShowScreenEventArgs>
-    {
-    }
-
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
     /// <summary>A screen that prints its content itself.</summary>
     public partial interface IPrintSupport
     {
@@ -1141,16 +1133,6 @@ namespace BelneLia.Visualisation.CommonShell
         bool DoCustomPrint();
 
         bool DoCustomPrintSetup();
-    }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.ComponentModel;
-
-    /// <summary>The program's application: its title.</summary>
-    public partial interface IApplication
-    {
     }
 }
 
@@ -1193,3 +1175,100 @@ namespace BelneLia.Visualisation.CommonShell
         }
     }
 }
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System;
+    using System.Linq;
+    using System.Windows;
+    using System.Windows.Input;
+    using System.Windows.Media;
+
+    public partial class CommonShellWindow
+    {
+        /// <summary>The text of the status bar and its colours.</summary>
+        public string StatusText { get; set; }
+
+        public Brush StatusTextBackground { get; set; }
+
+        public Brush StatusTextForeground { get; set; }
+
+        public Visibility CloseDocumentButtonVisibility { get; set; }
+
+        /// <summary>The command behind the close button of the document area.</summary>
+        public ICommand CloseDocumentCommand { get; set; }
+
+        /// <summary>The element that lays out the screens; none until the window sets one.</summary>
+        public FrameworkElement ScreenManager { get; protected set; }
+
+        /// <summary>Run when the window first shows its screens.</summary>
+        public Action InitialScreenDisplayAction { get; set; }
+
+        public bool AutoSynchronizeNavigationBar { get; set; }
+
+        public bool SynchronizingNavigationBarWithActiveScreen { get; protected set; }
+
+        /// <summary>Brings the navigator bar in line with the active screen; the stand-in's bar has nothing to follow.</summary>
+        public void SynchronizeNavigationBar()
+        {
+        }
+
+        /// <summary>The first open screen that matches, or the first open screen at all.</summary>
+        public ScreenContentControl FindScreen(Func<ScreenContentControl, bool> predicate = null)
+        {
+            return SelectScreens(predicate ?? (screen => true)).FirstOrDefault();
+        }
+
+        /// <summary>The open screen made by the screen factory of that key.</summary>
+        public ScreenContentControl FindNamedPaneScreen(string paneName)
+        {
+            return FindScreen(screen => screen.ScreenFactoryKey == paneName);
+        }
+
+        public void ForEachScreen(Action<ScreenContentControl> action)
+        {
+            foreach (var screen in SelectScreens(s => true))
+                action(screen);
+        }
+
+        public void CloseScreens(Func<ScreenContentControl, bool> predicate)
+        {
+            foreach (var screen in SelectScreens(predicate))
+                CloseScreen(screen);
+        }
+
+        public void CloseAllScreens()
+        {
+            CloseScreens(screen => true);
+        }
+
+        public void CloseNamedPane(string paneName)
+        {
+            var screen = FindNamedPaneScreen(paneName);
+            if (screen != null)
+                CloseScreen(screen);
+        }
+
+        /// <summary>Makes an open screen the active document screen.</summary>
+        public void ActivateScreen(ScreenContentControl screen)
+        {
+            if (screen != null && SelectScreens(s => s == screen).Any())
+                ActiveDocumentScreen = screen;
+        }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>A screen of the shell was closed.</summary>
+    public partial class ScreenClosedEvent : CompositePresentationEvent<ScreenClosedEventArgs> { }
+    public partial class ScreenClosedEventArgs : EventArgs { }
+
+    /// <summary>Another screen of the shell became the active one.</summary>
+    public partial class ActiveScreenChangedEvent : CompositePresentationEvent<ActiveScreenChangedEventArgs> { }
+    public partial class ActiveScreenChangedEventArgs : EventArgs { }
+}
+

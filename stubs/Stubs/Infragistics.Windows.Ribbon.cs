@@ -204,7 +204,6 @@ namespace Infragistics.Windows.Ribbon
         }
     }
 
-
     public partial class ToolMenuItem : MenuItem
     {
     }
@@ -416,5 +415,16 @@ namespace Infragistics.Windows.Ribbon
                     : value.ToString();
             }
         }
+    }
+}
+
+namespace Infragistics.Windows.Ribbon
+{
+    public partial class XamRibbon
+    {
+        private readonly ObservableCollection<object> _toolsNotInRibbon = new ObservableCollection<object>();
+
+        /// <summary>Tools the ribbon knows that stand on none of its tabs.</summary>
+        public ObservableCollection<object> ToolsNotInRibbon { get { return _toolsNotInRibbon; } }
     }
 }
