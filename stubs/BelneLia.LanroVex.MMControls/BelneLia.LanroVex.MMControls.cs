@@ -151,6 +151,27 @@ namespace BelneLia.LanroVex.MMControls
 
     public partial class MMScrollArea : Control
     {
+        /// <summary>A cell was pressed with the mouse.</summary>
+        public event System.EventHandler<CellMouseEventArgs> CellMouseDown;
+
+        /// <summary>A row was double-clicked.</summary>
+        public event System.EventHandler<RowDoubleClickEventArgs> RowDoubleClick;
+    }
+
+    /// <summary>The row item and cell value under the mouse.</summary>
+    public partial class CellMouseEventArgs : System.EventArgs
+    {
+        public object DataItem { get; set; }
+
+        public object CellValue { get; set; }
+
+        public System.Windows.Input.MouseButtonEventArgs EventArg { get; set; }
+    }
+
+    /// <summary>The row item that was double-clicked.</summary>
+    public partial class RowDoubleClickEventArgs : System.EventArgs
+    {
+        public object DataItem { get; set; }
     }
 
     public partial class LineWeightPicker : Control

@@ -418,3 +418,14 @@ namespace Infragistics.Windows.Ribbon
         }
     }
 }
+
+namespace Infragistics.Windows.Ribbon
+{
+    /// <summary>The screen tip of a ribbon tool: a header, content and footer.</summary>
+    public partial class XamRibbonScreenTip : System.Windows.Controls.ToolTip
+    {
+        public object Header { get; set; }
+
+        public System.Windows.Visibility FooterSeparatorVisibility { get; set; }
+    }
+}
