@@ -30,14 +30,14 @@ namespace BelneLia.Engineering.GridControls
         {
         }
 
-        public DataColumn(object header)
+        public DataColumn(string header)
         {
             Header = header;
         }
 
         public System.Type DefaultDataType { get; set; }
 
-        public object Header { get; set; }
+        public string Header { get; set; }
 
         public double Width { get; set; }
 
@@ -49,7 +49,7 @@ namespace BelneLia.Engineering.GridControls
     /// <summary>A column as the grid shows it: header, place and width.</summary>
     public partial class Column
     {
-        public object Header { get; set; }
+        public string Header { get; set; }
 
         public double Width { get; set; }
 
@@ -96,8 +96,11 @@ namespace BelneLia.Engineering.GridControls
     {
         private readonly System.Collections.Generic.List<DataCell> _cells = new System.Collections.Generic.List<DataCell>();
 
+        private readonly System.Collections.Generic.List<DataColumn> _columns;
+
         public DataRow(System.Collections.Generic.List<DataColumn> columns)
         {
+            _columns = columns;
             foreach (DataColumn column in columns)
                 _cells.Add(new DataCell());
         }
@@ -107,6 +110,12 @@ namespace BelneLia.Engineering.GridControls
         public DataCell this[int index]
         {
             get { return _cells[index]; }
+        }
+
+        /// <summary>The cell of the row in the given column.</summary>
+        public DataCell this[DataColumn column]
+        {
+            get { return _cells[_columns.IndexOf(column)]; }
         }
 
         public static DataCell CreateDataCell(object value, bool allowEmpty = true, System.Collections.IEnumerable items = null, CellUIType cellUIType = CellUIType.Simple)
@@ -139,32 +148,6 @@ namespace BelneLia.Engineering.GridControls.EventArgs
 
 namespace BelneLia.Engineering.GridControls
 {
-    public partial class GridControl : Control
-    {
-    }
-}
-
-namespace BelneLia.Engineering.GridControls
-{
-    public partial class GridControl : Control
-    {
-    }
-}
-
-namespace BelneLia.Engineering.GridControls
-{
-    public partial class GridControl : Control
-    {
-    }
-}
-
-namespace BelneLia.Engineering.GridControls
-{
-
-    /// <summary>A column of a grid's data: its header, width and the type of its values.</summary>
-    public partial class DataColumn
-    {
-    }
 
     /// <summary>The data a grid shows: its columns and its rows.</summary>
     public partial class DataTable
@@ -178,28 +161,76 @@ namespace BelneLia.Engineering.GridControls
         }
 
     }
-
-    /// <summary>One cell of a row: its value and how it is shown.</summary>
-    public partial class DataCell
-    {
-    }
-
-    /// <summary>A row of a grid's data: one cell per column and a tag for its owner.</summary>
-    public partial class DataRow
-    {
-    }
 }
 
 namespace BelneLia.Engineering.GridControls.EventArgs
 {
-    /// <summary>The grid asks for the cell of a row and column.</summary>
-    public partial class CellValueQueriedEventArgs : System.EventArgs
+    /// <summary>A row of the grid is being loaded.</summary>
+    public partial class DataRowEventArgs : System.EventArgs
     {
-
+        public DataRow Row { get; set; }
     }
 
-    /// <summary>A cell's value was changed in the grid.</summary>
-    public partial class CellValueChangedEventArgs : System.EventArgs
+    /// <summary>The grid's context menu is opening; handlers may add items to it.</summary>
+    public partial class DefaultContextMenuEventArgs : System.EventArgs
     {
+        public ContextMenu DefaultContextMenu { get; set; }
+
+        public bool IsOpenFromColumnHeader { get; set; }
+
+        public DataColumn SourceColumn { get; set; }
+    }
+}
+
+namespace BelneLia.Engineering.GridControls
+{
+    public partial class GridControl : Control
+    {
+        public event System.EventHandler<EventArgs.DataRowEventArgs> RowLoading;
+
+        public event System.EventHandler<EventArgs.DefaultContextMenuEventArgs> DefaultContextMenuOpening;
+    }
+}
+
+namespace BelneLia.Engineering.GridControls
+{
+    /// <summary>A cell takes bound values (read-only state, background) from its row's item.</summary>
+    public partial class DataCell : System.Windows.DependencyObject
+    {
+        public System.Windows.Data.BindingExpressionBase SetBinding(System.Windows.DependencyProperty property, System.Windows.Data.BindingBase binding)
+        {
+            return System.Windows.Data.BindingOperations.SetBinding(this, property, binding);
+        }
+    }
+
+    /// <summary>A cell that shows its value as text.</summary>
+    public partial class DataCellText : DataCell
+    {
+    }
+
+    public partial class DataColumn
+    {
+        public System.Windows.Visibility Visibility { get; set; }
+    }
+
+    public partial class GridControl : Control
+    {
+        private readonly System.Collections.Generic.List<DataRow> _selectedRows = new System.Collections.Generic.List<DataRow>();
+
+        /// <summary>The rows the user has selected.</summary>
+        public System.Collections.Generic.IList<DataRow> SelectedRows
+        {
+            get { return _selectedRows; }
+        }
+    }
+
+    /// <summary>The properties a cell carries besides its value.</summary>
+    public static partial class IDataCellHelper
+    {
+        public static readonly System.Windows.DependencyProperty IsReadOnlyProperty =
+            System.Windows.DependencyProperty.RegisterAttached("IsReadOnly", typeof(bool), typeof(IDataCellHelper), new System.Windows.PropertyMetadata(false));
+
+        public static readonly System.Windows.DependencyProperty BackgroundProperty =
+            System.Windows.DependencyProperty.RegisterAttached("Background", typeof(System.Windows.Media.Brush), typeof(IDataCellHelper));
     }
 }

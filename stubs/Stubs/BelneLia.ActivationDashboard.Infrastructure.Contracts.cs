@@ -42,14 +42,6 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 
 namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 {
-    /// <summary>Turns the exchanger design activation on for the open case.</summary>
-    public partial interface IEdrActivationAgent
-    {
-    }
-}
-
-namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
-{
     /// <summary>The cost evaluation agent of the activation dashboard.</summary>
     public partial interface IEconomicAnalysisAgent
     {
@@ -58,5 +50,16 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     /// <summary>One equipment item of a cost evaluation.</summary>
     public partial class EquipmentCostItem
     {
+    }
+}
+
+namespace BelneLia.ActivationDashboard.EconomicAnalysis
+{
+    /// <summary>The window that shows the cost of the chosen flowsheet blocks.</summary>
+    public partial class EquipmentCostWindow : System.Windows.Window
+    {
+        public EquipmentCostWindow(bool partialFlowsheet, Microsoft.Practices.Unity.IUnityContainer container, object blocksToCost)
+        {
+        }
     }
 }

@@ -8,19 +8,6 @@ using BelneLia.Adb.Interfaces;
 
 namespace BelneLia.Adb.Acs
 {
-    /// <summary>A record of the cost data base.</summary>
-    public partial class AcsBaseRecord
-    {
-    }
-
-    /// <summary>A block of the cost data base.</summary>
-    public partial class AcsBlock : AcsBaseRecord
-    {
-    }
-}
-
-namespace BelneLia.Adb.Acs
-{
     public partial class AcsBaseRecord
     {
         public AcsBaseRecord()
@@ -291,5 +278,18 @@ namespace BelneLia.Adb.Acs
 
         /// <summary>Whether the simulation's data was transferred; false without a data base.</summary>
         public bool AbeSimTransfer { get; set; }
+    }
+}
+
+namespace BelneLia.Adb.Acs
+{
+    /// <summary>A sensitivity study of the case: its varied and tabulated columns.</summary>
+    public partial class AcsSensitivity : AcsBaseRecord
+    {
+    }
+
+    /// <summary>The column headers of a sensitivity study's results.</summary>
+    public partial class AcsSensitivityColumnHeaders
+    {
     }
 }
