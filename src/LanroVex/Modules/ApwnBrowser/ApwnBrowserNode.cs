@@ -188,23 +188,25 @@ namespace LanroVex.Modules.ApwnBrowser
         {
             get
             {
-                if (NodeMetadata != null && !string.IsNullOrEmpty(NodeMetadata.DisplayText))
-                {
-                    return NodeMetadata.DisplayText;
-                }
-                return string.IsNullOrEmpty(Text) && DataPathResolved != null ? CxsPath.LeafId(DataPathResolved) : Text;
+                string key = KeyReadOnly;
+                return string.IsNullOrEmpty(key) ? Text : key;
             }
         }
 
+        /// <summary>
+        /// The metadata's display text, where "{id}" stands for the record's own id; without a
+        /// display text, the record's id.
+        /// </summary>
         public override string KeyReadOnly
         {
             get
             {
+                string id = DataPathResolved != null ? CxsPath.LeafId(DataPathResolved) : Text;
                 if (NodeMetadata != null && !string.IsNullOrEmpty(NodeMetadata.DisplayText))
                 {
-                    return NodeMetadata.DisplayText;
+                    return NodeMetadata.DisplayText.Replace("{id}", id);
                 }
-                return DataPathResolved != null ? CxsPath.LeafId(DataPathResolved) : Text;
+                return id;
             }
         }
 
@@ -303,7 +305,7 @@ namespace LanroVex.Modules.ApwnBrowser
                     // Sections of a root without rules are found by their relative data path.
                     if (metadata.RelativeDataPath != null && metadata.NodeId == parentId + "." + CxsPath.LeafId(metadata.RelativeDataPath))
                     {
-                        string path = CxsPath.CombinePaths(DataPathResolved, metadata.RelativeDataPath);
+                        string path = ResolveRelativePath(metadata.RelativeDataPath);
                         if (childPaths.Contains(path))
                         {
                             created.Add(CreateChild(metadata, path));
@@ -315,7 +317,7 @@ namespace LanroVex.Modules.ApwnBrowser
                 {
                     if (rule.MatchMethod == BrowserChildNodeMatchMethod.Always)
                     {
-                        string path = metadata.RelativeDataPath != null ? CxsPath.CombinePaths(DataPathResolved, metadata.RelativeDataPath) : DataPathResolved;
+                        string path = metadata.RelativeDataPath != null ? ResolveRelativePath(metadata.RelativeDataPath) : DataPathResolved;
                         created.Add(CreateChild(metadata, path));
                         continue;
                     }
@@ -335,6 +337,21 @@ namespace LanroVex.Modules.ApwnBrowser
             {
                 children.Add(node);
             }
+        }
+
+        /// <summary>
+        /// A path relative to this node's record; each leading "@parent." steps up one record, so
+        /// "@parent.Properties.X" under "Top.appModelV8.Components" is "Top.appModelV8.Properties.X".
+        /// </summary>
+        private string ResolveRelativePath(string relativePath)
+        {
+            string basePath = DataPathResolved;
+            while (relativePath.StartsWith("@parent."))
+            {
+                relativePath = relativePath.Substring("@parent.".Length);
+                basePath = CxsPath.ParentPath(basePath);
+            }
+            return CxsPath.CombinePaths(basePath, relativePath);
         }
 
         private bool IsMatch(BrowserChildNodeMatchingRule rule, string childPath)
@@ -614,7 +631,31 @@ namespace LanroVex.Modules.ApwnBrowser
             {
                 ShowFormArgs = ShowFormEventArgs,
                 Key = ConstructFullPath(),
-                PlotwizardRule = NodeMetadata != null ? NodeMetadata.PlotwizardRules : null
+                PlotwizardRule = NodeMetadata != null ? ResolvePlotwizardRule(NodeMetadata.PlotwizardRules) : null
+            };
+        }
+
+        /// <summary>
+        /// A copy of the rule whose context path is a data path: "" is this node's record, each
+        /// leading "@parent" steps up one record, and a rest starting with "." is appended.
+        /// </summary>
+        private ApwnPlotwizardRule ResolvePlotwizardRule(ApwnPlotwizardRule rule)
+        {
+            if (rule == null || rule.ContextPath == null || DataPathResolved == null)
+            {
+                return rule;
+            }
+            string basePath = DataPathResolved;
+            string rest = rule.ContextPath;
+            while (rest.StartsWith("@parent"))
+            {
+                rest = rest.Substring("@parent".Length).TrimStart('.');
+                basePath = CxsPath.ParentPath(basePath);
+            }
+            return new ApwnPlotwizardRule(rule.ProgId)
+            {
+                IsHierarchy = rule.IsHierarchy,
+                ContextPath = rest.Length == 0 ? basePath : basePath + (rest.StartsWith(".") ? rest : "." + rest)
             };
         }
 
