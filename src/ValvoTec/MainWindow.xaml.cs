@@ -5,7 +5,6 @@ using System.Windows.Controls; //required for Button
 using System.IO;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Presentation.Commands;
-using Microsoft.Practices.Composite.Presentation.Regions;
 using Microsoft.Practices.Unity;
 using BelneLia.Visualisation.CommonShell;
 
@@ -15,20 +14,11 @@ using BelneLia.LanroVex.MMControls;
 using BelneLia.AspenCxs;
 using BelneLia.AspenCxs.CxsViewModel;
 using BelneLia.LanroVex.Infrastructure.Events;
-using BelneLia.Visualisation.CommonImages.Icons;
-using BelneLia.LanroVex.MMControls.FlowsheetControl;
 using BelneLia.LanroVex.UnmanagedWrapper;
 using System.ComponentModel;
-using BelneLia.LanroVex.MMControls.SummaryGrid;
 using System.Windows.Interop;
-using BelneLia.EconomicsAnalysis.Overlays;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
-using BelneLia.ActivationDashboard.Infrastructure.ViewModels;
-using BelneLia.Engineering.FlowsheetOverlay;
-using ValvoTec.Properties;
-using BelneLia.CompositeDocument;
-using BelneLia.ColumnAnalysis.UserInterfaces.Export;
 using System.Collections.Generic;
 
 namespace ValvoTec

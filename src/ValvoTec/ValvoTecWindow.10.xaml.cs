@@ -18,18 +18,14 @@ using Microsoft.Practices.Unity;
 
 using BelneLia.Visualisation.CommonShell;
 using BelneLia.LanroVex.Infrastructure;
-using BelneLia.Visualisation.Presentation.Navigation;
 using BelneLia.Visualisation.CommonShell.Infrastructure.Wpf;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.Localization;
 using BelneLia.LanroVex.Modules.ApwnApplication;
-using BelneLia.LanroVex.MMControls.HotkeyCommand;
 using BelneLia.LanroVex.UnmanagedWrapper;
 using BelneLia.Visualisation.CommonShell.Infrastructure;
 
 using ValvoTec.Infrastructure;
-using ValvoTec.ViewModels;
-using ValvoTec.Views;
 
 using Microsoft.Practices.Composite.Events;
 using BelneLia.LanroVex.AddInContracts;
@@ -37,20 +33,15 @@ using BelneLia.LanroVex.AddInContracts;
 using BelneLia.AspenCxs;
 using BelneLia.AspenCxs.CxsViewModel;
 
-using Microsoft.Practices.Composite.Presentation.Regions;
 
 using Infragistics.Windows.Ribbon.Events;
 
 using BelneLia.LanroVex.MMForms;
-using BelneLia.LanroVex.WpfControls;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
 using System.Collections.Concurrent;
 using BelneLia.LanroVex.WpfSimdll;
 using BelneLia.LanroVex.WpfFindComponent;
-using BelneLia.ProcessView.SimulationExecution;
 using System.ComponentModel;
-using BelneLia.LanroVex.WpfFindComponent.CreateProperty;
-using BelneLia.LanroVex.WpfSimdll.SimReports;
 
 namespace ValvoTec
 {

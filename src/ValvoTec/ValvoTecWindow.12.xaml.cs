@@ -20,36 +20,22 @@ using BelneLia.LanroVex.UnmanagedWrapper;
 using BelneLia.LanroVex.Infrastructure.Events;
 using BelneLia.LanroVex.Modules.ApwnApplication;
 using BelneLia.LanroVex.MMForms;
-using MM.AlgPkg.Templates.Control;
 using BelneLia.Visualisation.CommonShell;
 using BelneLia.AspenCxs.CxsViewModel;
-using BelneLia.Visualisation.CommonShell.Controls.Output;
 using BelneLia.AspenCxs;
 using BelneLia.LanroVex.MMDialogs;
 using System.ComponentModel;
 using CommandName = BelneLia.LanroVex.Infrastructure.CommandName;
-using BelneLia.ActivationDashboard.UserInterface.Reusable;
 using System.Resources;
 using LanroVex.Modules.ApwnBrowser;
 using BelneLia.LanroVex.WpfSimdll;
-using ValvoTec.PropertiesDataXtra;
-using ValvoTec.ApDataBank;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
-using BelneLia.LanroVex.MMControls.ImageControls;
 using ValvoTec.Infrastructure;
-using MM.AlgPkg.Templates.NameableObject;
-using BelneLia.AspenCxs.Services;
 using LanroVex.Modules.ApwnSimulation;
 using System.Diagnostics;
-using BelneLia.LanroVex.ConfigParamList;
-using BelneLia.SimulationCommon;
-using Microsoft.Practices.ServiceLocation;
 using Microsoft.Practices.Unity;
-using MM.AlgPkg.Templates.Control;
 using BelneLia.LanroVex.Modules.ApwnFlowsheet;
-using Belnelia.EnergyAnalysis.UserInterface;
-using BelneLia.EquipmentSizingCosting.Integration;
 
 namespace ValvoTec
 {

@@ -11,40 +11,27 @@ using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Presentation.Commands;
 
 using BelneLia.LanroVex.Infrastructure;
-using BelneLia.LanroVex.Infrastructure.Jobs;
 using BelneLia.LanroVex.Modules.ApwnApplication;
 using BelneLia.LanroVex.UnmanagedWrapper;
-using BelneLia.LanroVex.Interfaces;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
 using BelneLia.LanroVex.MMDialogs;
 
 using BelneLia.Visualisation.CommonShell;
 using ValvoTec.Infrastructure;
 
-using ApwnPlotAnalysisWf;
-using ApwnPropAnalysisForms;
 using BelneLia.AspenCxs.CxsViewModel;
 using BelneLia.AspenCxs;
-using BelneLia.LanroVex.Regions.NamedExternalModuleToolBar;
-using BelneLia.LanroVex.Module;
 
 
-using BelneLia.LanroVex.Regions.NamedSummaryBar;
-using BelneLia.LanroVex.Regions.NamedExternalMessageBar;
 using BelneLia.LanroVex.MMForms;
 using LanroVex.Modules.ApwnBrowser;
 using BelneLia.Visualisation.CommonShell.Infrastructure.Wpf;
-using BelneLia.Visualisation.CommonShell.Wpf;
 
 using System.Windows.Interop;
 
 using BelneLia.LanroVex.Localization;
-using BelneLia.Visualisation.Controls.Wpf;
-using AdbComInterfaces;
-using BelneLia.LanroVex.Modules.ApwnApplication.Jobs;
 using BelneLia.LanroVex.Infrastructure.Events;
 using System.ComponentModel;
-using BelneLia.LanroVex.Mediator;
 
 namespace ValvoTec
 {

@@ -14,49 +14,25 @@ using System.Windows.Threading;
 using Microsoft.Practices.Unity;
 using Microsoft.Win32;
 
-using apdp = BelneLia.LanroVex.Data.Persistence;
-using apip = BelneLia.LanroVex.Infrastructure.Persistence;
-using apim = BelneLia.LanroVex.Infrastructure.Modeling;
 using ApmsM = BelneLia.LanroVex.Modules.ApwnApplication;
 using ValvoTec.Infrastructure;
 using BelneLia.LanroVex.AddInContracts;
-using BelneLia.LanroVex.DataSourceAccess;
 using BelneLia.LanroVex.Localization;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
-using BelneLia.LanroVex.MMControls.Commands;
-using BelneLia.LanroVex.MMControls.Controls;
-using BelneLia.LanroVex.MMControls.Forms.Grids.Spreadsheet.SpreadsheetControl;
 using BelneLia.LanroVex.MMControls.Scripting;
 using BelneLia.LanroVex.MMDialogs;
 using BelneLia.LanroVex.Modules.ApwnApplication;
 using BelneLia.LanroVex.Modules.ApwnSimulation;
-using BelneLia.LanroVex.Simulation;
 using BelneLia.LanroVex.UnmanagedWrapper;
-using BelneLia.LanroVex.WpfModelExplorer;
-using BelneLia.LanroVex.WpfModelExplorer.ModelExplorerObjects;
-using BelneLia.LanroVex.WpfModelExplorer.ModelExplorerViews;
-using BelneLia.LanroVex.WpfModelExplorer.Models;
-using BelneLia.LanroVex.WpfModelExplorer.ViewModels;
-using BelneLia.LanroVex.WpfModelExplorer.Views;
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.CommonShell.Controls;
 using BelneLia.Visualisation.CommonShell.Infrastructure;
 
-using BelneLia.Visualisation.Common;
-using BelneLia.Visualisation.Common.Contracts;
 using BelneLia.Visualisation.Controls.Support.Commands;
-using BelneLia.Visualisation.CommonShell.Wpf.Controls;
-using BelneLia.Visualisation.UIComponents;
-using BelneLia.Visualisation.Threading.Backgroundworker.Infrastructure;
 
-using ACT.Infrastructure.Wpf;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
 using BelneLia.AspenCxs;
 using BelneLia.AspenCxs.CxsViewModel;
-using BelneLia.AspenCxs.CxsViewModel.CompositeEvents;
-using BelneLia.AspenCxs.UserInterface.Infrastructure;
-using BelneLia.AspenCxs.UserInterface.Infrastructure.Commands;
 
 using BelneLia.CommonShell.Controls;
 using BelneLia.CommonShell.Controls.Startup;
@@ -66,10 +42,8 @@ using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Presentation.Commands;
 
 using System.Windows.Input;
-using BelneLia.LanroVex.MMForms.CustomForms;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.MMForms;
-using BelneLia.LanroVex.Infrastructure.Persistence.Views;
 
 namespace ValvoTec
 {

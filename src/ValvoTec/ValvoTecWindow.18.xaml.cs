@@ -5,8 +5,6 @@ using System.Linq;
 using System.Collections.Generic;
 using Microsoft.Practices.Unity;
 using Belnelia.EnergyAnalysis.ClassLibrary;
-using Belnelia.EnergyAnalysis.ClassLibrary.DataEngine;
-using Belnelia.EnergyAnalysis.UserInterface;
 
 namespace ValvoTec
 {

@@ -20,19 +20,14 @@ using BelneLia.LanroVex;
 using BelneLia.LanroVex.Localization;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Infrastructure.Events;
-using BelneLia.LanroVex.Infrastructure.Binding;
-using BelneLia.LanroVex.Infrastructure.SimulationData;
-using BelneLia.LanroVex.Infrastructure.Model;
 
 using BelneLia.LanroVex.Modules.ApwnFlowsheet;
 using BelneLia.LanroVex.Modules.ApwnApplication;
 using BelneLia.LanroVex.Modules.ApwnDialogs;
 
-using BelneLia.DesignEase;
 using BelneLia.LanroVex.Modules.ApwnBrowser;
 
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.LanroVex.Modules.ApwnRateReactions;
 using BelneLia.LanroVex.UnmanagedWrapper;
 
 using BelneLia.Adb.Acs;
@@ -41,23 +36,14 @@ using BelneLia.AspenCxs.CxsViewModel;
 using LanroVex.Modules.ApwnBrowser;
 using Infragistics.Windows.Ribbon.Events;
 using Infragistics.Windows.Ribbon;
-using BelneLia.Visualisation.CommonImages.Wpf;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Logging;
 using Microsoft.Practices.Unity;
 using BelneLia.WpfControls.Engineering;
 using BelneLia.Engineering.GridControls;
 using BelneLia.LanroVex.MMControls;
-using Belnelia.EnergyAnalysis.ClassLibrary.RetryMechanism;
-using BelneLia.Visualisation.Controls.Plot.Wpf.PopupKeyboard;
 using System.Windows.Media;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
-using BelneLia.LanroVex.MMForms.CustomForms;
-using BelneLia.Engineering.FlowsheetOverlay;
-using BelneLia.LanroVex.ColumnAnalysisIntegration.Contracts;
-using BelneLia.ColumnAnalysis.UserInterfaces.Export;
-using BelneLia.ColumnAnalysis.UserInterfaces.CADataType;
-using BelneLia.ColumnAnalysis.UserInterfaces.Message;
 
 #endregion
 

@@ -19,14 +19,11 @@ using BelneLia.LanroVex.MMControls.CompositeEvents;
 using BelneLia.LanroVex.UnmanagedWrapper;
 using BelneLia.EquipmentAnalysis.Infrastructure;
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.CommonShell.Wpf;
-using Infragistics.Windows.Helpers;
 using Infragistics.Windows.Ribbon;
 using Infragistics.Windows.Ribbon.Events;
 using Microsoft.Practices.Unity;
 using Belnelia.EnergyAnalysis.ClassLibrary;
 using Belnelia.EnergyAnalysis.Integration;
-using Belnelia.EnergyAnalysis.UserInterface;
 using static Belnelia.EnergyAnalysis.UserInterface.EACFormFactory;
 
 namespace ValvoTec

@@ -14,10 +14,8 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Threading;
-using Infragistics.Collections;
 using Infragistics.Windows;
 using Infragistics.Windows.Controls;
-using Infragistics.Windows.Documents.Report.Document;
 using Infragistics.Windows.Ribbon;
 using Microsoft.Practices.Composite;
 using Microsoft.Practices.Composite.Events;
@@ -27,39 +25,19 @@ using Microsoft.Practices.Unity;
 using System.Diagnostics.CodeAnalysis;
 
 using BelneLia.AspenCxs.CxsViewModel;
-using BelneLia.AspenCxs.CxsViewModel.Infrastructure.Events;
 using BelneLia.CommonShell.Controls.Startup;
 
-using BelneLia.LanroVex.DataProvider;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Infrastructure.Events;
-using BelneLia.LanroVex.Infrastructure.Interface;
-using BelneLia.LanroVex.Infrastructure.Logging;
-using BelneLia.LanroVex.Infrastructure.Projects;
-using BelneLia.LanroVex.Infrastructure.Exceptions;
 using BelneLia.LanroVex.Localization;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
 using BelneLia.LanroVex.Modules.ApwnApplication;
 using BelneLia.LanroVex.Modules.ApwnFlowsheet;
-using BelneLia.LanroVex.Modules.ApwnProperty;
-using BelneLia.LanroVex.MMForms.GridForms.Behaviors;
-using BelneLia.LanroVex.Simulation;
 using BelneLia.LanroVex.UnmanagedWrapper;
-using BelneLia.LanroVex.Utilities;
-using BelneLia.LanroVex.Wpf.Components;
-using BelneLia.LanroVex.Wpf.Properties;
 using BelneLia.LanroVex.WpfSimdll;
-using BelneLia.Visualisation.CommonShell.Infrastructure.Wpf.Navigation.Pane;
-using BelneLia.Visualisation.CommonShell.Wpf;
-using BelneLia.Visualisation.Controls.Plot.Wpf;
 using BelneLia.WpfControls.Engineering;
 
-using EnergyAnalysis = Belnelia.EnergyAnalysis.UserInterface.Dialogs.EnergyAnalysis;
 using UnityContainerExtensions = Microsoft.Practices.Unity.UnityContainerExtensions;
-using BelneLia.LanroVex.MMForms.Utilities.Helpers;
-using Belnelia.EnergyAnalysis.UserInterface;
-using Belnelia.EnergyAnalysis.UserInterface.Dialogs;
-using BelneLia.LanroVex.WpfFindComponent.Component;
 
 namespace ValvoTec
 {

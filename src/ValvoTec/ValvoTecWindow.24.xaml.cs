@@ -8,22 +8,17 @@ using System.Linq.Expressions;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.CommonShell.Controls;
 using Infragistics.Windows.Ribbon;
 using Infragistics.Windows.Ribbon.Events;
 using Microsoft.Win32;
 using System.IO;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Modules.ApwnApplication;
-using BelneLia.LanroVex.Modules.Shell;
-using BelneLia.LanroVex.Modules.InputExchanger;
 using BelneLia.LanroVex.UnmanagedWrapper;
 using System.Net;
-using System.Net.Http;
 using System.Net.Sockets;
 using System.Windows.Threading;
 using BelneLia.AspenCxs;
-using BelneLia.AspenCxs.PropertiesPlus;
 using Localization = BelneLia.LanroVex.Localization;
 
 

@@ -12,7 +12,6 @@ using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.Modules.ApwnApplication;
 using BelneLia.LanroVex.Modules.ApwnDialogs;
 using BelneLia.LanroVex.UnmanagedWrapper;
-using BelneLia.Engineering.CommonShellExtensions.Navigation;
 using BelneLia.Visualisation.CommonShell;
 using Microsoft.Practices.Unity;
 

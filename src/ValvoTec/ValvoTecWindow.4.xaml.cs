@@ -8,21 +8,16 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Markup;
 using System.Windows.Threading;
 using Infragistics.Windows;
-using Infragistics.Windows.OutlookBar;
 using Infragistics.Windows.Ribbon;
 using Microsoft.Practices.Unity;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Modules.ApwnApplication;
-using BelneLia.LanroVex.Base.PlugIn;
 using BelneLia.LanroVex.Localization;
 using BelneLia.Engineering;
 using BelneLia.Engineering.CommonShellExtensions;
-using BelneLia.Engineering.CommonShellExtensions.Navigation;
 using BelneLia.Visualisation.CommonShell;
 using BelneLia.Visualisation.Controls.Support.Commands;
 using BelneLia.Visualisation.CommonShell.Infrastructure;
-using BelneLia.LanroVex.RibbonExtensions;
-using Aspen.Visualisation.QuickTour;
 
 namespace ValvoTec
 {

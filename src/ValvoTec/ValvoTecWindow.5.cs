@@ -8,16 +8,12 @@ namespace ValvoTec
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Input;
-    using Aspen.ApLic;
     using BelneLia.LanroVex.AddInContracts;
     using BelneLia.LanroVex.Infrastructure;
     using BelneLia.LanroVex.Modules;
     using BelneLia.LanroVex.Modules.ApwnApplication;
     using BelneLia.LanroVex.Modules.ApwnDialogs;
-    using BelneLia.LanroVex.Modules.HelpModule;
     using BelneLia.LanroVex.Localization;
-    using BelneLia.LanroVex.MMControls.MMMain;
-    using BelneLia.LanroVex.MMControls.SplitterView;
     using BelneLia.LanroVex.Modules.InContextGuidance;
     using BelneLia.LanroVex.UnmanagedWrapper;
     using BelneLia.LanroVex.WpfFindComponent;
@@ -26,7 +22,6 @@ namespace ValvoTec
     using Infragistics.Windows.Ribbon;
     using System.Collections.ObjectModel;
     using Microsoft.Practices.Composite.Presentation.Commands;
-    using Microsoft.Practices.ServiceLocation;
     using Microsoft.Practices.Unity;
     using BelneLia.LanroVex.MMControls.CompositeEvents;
     using BelneLia.AspenCxs.CxsViewModel;

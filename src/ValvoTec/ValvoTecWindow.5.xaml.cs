@@ -15,17 +15,12 @@ using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Modules.ApwnApplication;
 using BelneLia.LanroVex.Modules.ApwnSimulation;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
-using BelneLia.Visualisation.Controls.Plot.Wpf.Common;
-using BelneLia.Visualisation.Controls.Plot.Wpf.Events;
-using BelneLia.Visualisation.Help;
-using Ap.Xty;
 using Infragistics.Windows.Ribbon.Events;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
 using Infragistics.Windows.Ribbon;
 using BelneLia.LanroVex.Modules.ApwnFlowsheet;
 using ValvoTec.Images;
-using BelneLia.LanroVex.RibbonExtensions;
 using System.Windows.Threading;
 using Infragistics.Windows.Editors;
 

@@ -1,44 +1,23 @@
-using BelneLia.LanroVex.RibbonExtensions;
 using BelneLia.LanroVex.UnmanagedWrapper;
 using BelneLia.LanroVex.WpfSimdll;
-using BelneLia.EconomicsAnalysis.Overlays;
-using BelneLia.Engineering.FlowsheetOverlay;
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.CommonShell.Services;
 using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Modules.ApwnApplication;
-using Microsoft.Practices.Composite.Presentation.Regions;
-using BelneLia.LanroVex.Hyprotech.Export;
-using BelneLia.Visualisation.Controls.Base;
 
 namespace ValvoTec
 {
     using System;
     using System.Windows;
     using System.Windows.Controls;
-    using Infragistics.Collections;
     using Infragistics.Windows.Ribbon;
-    using BelneLia.LanroVex.Business;
     using BelneLia.LanroVex.Infrastructure;
     using System.Collections.Generic;
-    using BelneLia.LanroVex.Hyprotech.Export;
-    using ValvoTec.Views;
-    using BelneLia.LanroVex.Exchanger;
-    using BelneLia.LanroVex.Hyprotech.ExchangerDesign;
-    using BelneLia.Aspen21dot3;
-    using BelneLia.LanroVex.Hyprotech.Export.Services;
-    using BelneLia.LanroVex.Hyprotech.VLBurnerDesign;
-    using PFS;
     using BelneLia.LanroVex.MMControls;
-    using BelneLia.LanroVex.AddInContracts.Export;
     using BelneLia.LanroVex.Modules.ApwnApplication;
-    using BelneLia.Visualisation.Controls.Base;
-    using BelneLia.EquipmentAnalysis.Infrastructure.EventsArgs;
-    using BelneLia.EquipmentAnalysis.Infrastructure.Enums; 
     public partial class ValvoTecWindow : CommonShellWindow, IDialogManager
     {
         /// <summary>

@@ -6,24 +6,15 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Shapes;
 using Microsoft.Practices.Composite.Events;
-using Infragistics.Windows.DockManager;
-using Infragistics.Windows.DockManager.Events;
-using Infragistics.Windows.OutlookBar.Events;
 using Infragistics.Windows.Ribbon;
 
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.CommonShell.Controls;
 using ValvoTec;
 using ValvoTec.Infrastructure;
-using BelneLia.Visualisation.CommonShell.Wpf;
-using BelneLia.Visualisation.CommonShell.Wpf.Infrastructure.Events;
-using BelneLia.Visualisation.CommonShell.Wpf.Controls;
 using BelneLia.Visualisation.CommonShell.Infrastructure.Wpf;
 using Microsoft.Practices.Composite.Presentation.Commands;
 using Infragistics.Windows.Editors;
-using Infragistics.Shared;
 using Infragistics.Windows.Controls;
-using Infragistics.Windows.ToolbarsManager.AddIn.Infrastructure;
 
 using BelneLia.LanroVex;
 using BelneLia.LanroVex.Localization;
@@ -32,7 +23,6 @@ using BelneLia.LanroVex.Infrastructure;
 using System.ComponentModel;
 using Microsoft.Practices.Unity;
 using BelneLia.LanroVex.Infrastructure.Events;
-using BelneLia.LanroVex.AddInContracts.Infrastructure;
 using BelneLia.LanroVex.AddInContracts;
 using System.Windows.Interop;
 using System.Windows.Threading;
@@ -45,29 +35,19 @@ using BelneLia.AspenCxs;
 using BelneLia.AspenCxs.CxsViewModel;
 using System.IO;
 using Microsoft.Win32;
-using Belnelia.EnergyAnalysis.UserInterface;
 
 using System.Windows.Resources;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
 using BelneLia.LanroVex.UnmanagedWrapper;
 using System.IO.MemoryMappedFiles;
-using BelneLia.LanroVex.Modules.ApwnPropertyView.Design;
 using BelneLia.ColumnAnalysis.UserInterfaces;
-using BelneLia.Engineering.EconomicsAnalysis.Overlays;
-using BelneLia.Engineering.ColumnStackOverViewPane;
-using BelneLia.LanroVex.AddIn.Fractionation.Design;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.Visualisation.CommonShell.Infrastructure;
-using BelneLia.LanroVex.AddIn.ColumnDiagnostics.Design;
-using IExpPlotControl = BelneLia.AspenCxs.CxsExplorer.IExpPlotControl;
-using BelneLia.Engineering.HeatIntegrationOverlays;
 using BelneLia.InContextGuidance.Widgets;
 using Belnelia.EnergyAnalysis.Integration;
 using BelneLia.LanroVex.MMForms.SummaryGrid;
 using BelneLia.LanroVex.MMForms.GridForms;
-using BelneLia.LanroVex.AddIn.HeatICalculator.Design;
-using BelneLia.LanroVex.MMForms.CustomForms.Splitters;
 
 namespace ValvoTec
 {

@@ -1,28 +1,15 @@
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Infrastructure.Events;
-using BelneLia.LanroVex.Infrastructure.SetupOptions;
 using BelneLia.LanroVex.Localization;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
 using BelneLia.LanroVex.Modules.ApwnApplication;
-using BelneLia.LanroVex.Permissions;
 using BelneLia.LanroVex.UnmanagedWrapper;
-using BelneLia.LanroVex.WpfSim;
 using BelneLia.LanroVex.AddInContracts;
-using BelneLia.CommonShell.Controls.Startup.LoginControl;
-using BelneLia.EquipmentAnalysis.Infrastructure.Contracts;
-using BelneLia.EquipmentAnalysis.Infrastructure.Models;
-using BelneLia.EquipmentAnalysis.Infrastructure.Utils;
 using BelneLia.LanroVex.WpfFindComponent;
-using BelneLia.Engineering.GridControls.Controls;
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.CommonShell.Contracts;
-using BelneLia.Visualisation.CommonShell.Contracts.Constants;
 using BelneLia.Visualisation.CommonShell.Infrastructure;
-using BelneLia.Visualisation.CommonShell.Widgets;
-using BelneLia.Visualisation.CommonShell.Wpf;
 using BelneLia.CompositeDoc;
-using fimmtopCLI;
 using Infragistics.Windows.Ribbon;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Presentation.Events;
@@ -41,20 +28,11 @@ using System.Windows.Threading;
 using System.ComponentModel;
 
 using Belnelia.EnergyAnalysis.Integration;
-using Belnelia.EnergyAnalysis.UserInterface;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
-using BelneLia.Engineering.FlowsheetOverlay;
-using BelneLia.LanroVex.MMForms.CustomForms.WPF;
 using Microsoft.Practices.Composite.Presentation.Commands;
-using Infragistics.Windows.DockManager;
-using BelneLia.Visualisation.Controls.Plot.Wpf.Elements;
-using BelneLia.Visualisation.Controls.Plot.Wpf;
 using BelneLia.AspenCxs.CxsViewModel;
 using System.Windows.Shell;
-using BelneLia.LanroVex.WpfFindComponent.ViewModel;
-using BelneLia.CommonShell.Controls.Startup.Win.ProductActivation;
 using BelneLia.LanroVex.MMForms.GridForms;
-using BelneLia.EconomicsAnalysis.Overlays;
 
 namespace ValvoTec
 {

@@ -19,32 +19,18 @@ using Microsoft.Practices.Composite.Presentation.Events;
 using Microsoft.Practices.Unity;
 
 using BelneLia.AspenCxs.CxsViewModel;
-using BelneLia.LanroVex.AddInMgr;
 using BelneLia.LanroVex.Infrastructure;
-using BelneLia.LanroVex.Infrastructure.Commands;
 using BelneLia.LanroVex.Infrastructure.Events;
-using BelneLia.LanroVex.Infrastructure.Resources;
-using BelneLia.LanroVex.Infrastructure.Spatial;
 using BelneLia.LanroVex.Localization;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
 using BelneLia.LanroVex.Modules.ApwnApplication;
 using BelneLia.LanroVex.Modules.ApwnBrowser;
 using BelneLia.LanroVex.Modules.ApwnFlowsheet;
-using BelneLia.LanroVex.Modules.ApwnMultiCaseManagement;
-using BelneLia.LanroVex.Modules.ApwnReporter;
-using BelneLia.LanroVex.MultiCaseMgr;
-using BelneLia.LanroVex.Remoting.ClientCommon;
-using BelneLia.LanroVex.Remoting.ClientConnection;
 using BelneLia.LanroVex.UnmanagedWrapper;
-using BelneLia.LanroVex.TLCWrapper;
-using BelneLia.LanroVex.Units;
 using BelneLia.LanroVex.WpfFindComponent;
 using BelneLia.LanroVex.WpfSimdll;
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.CommonShell.Events;
 using BelneLia.Visualisation.CommonShell.Infrastructure;
-using BelneLia.Visualisation.Controls.Plot.Wpf;
-using PropertySolutionTestAssistant = BelneLia.LanroVex.Modules.ApwnReporter.PropertySolutionTestAssistant;
 
 namespace ValvoTec
 {

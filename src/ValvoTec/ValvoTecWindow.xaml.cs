@@ -28,34 +28,19 @@ using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
 
 using BelneLia.EquipmentAnalysis.Infrastructure;
-using BelneLia.EconomicsAnalysis.Overlays;
 
-using BelneLia.AspenCxs.CxsViewModel.CompositeEvents;
 using BelneLia.AspenCxs.CxsViewModel;
-using MsgBoxButton = BelneLia.AspenCxs.CxsViewModel.CxsMessageBoxButton;
-using MsgBoxResult = BelneLia.AspenCxs.CxsViewModel.CxsMessageBoxResult;
 
 
 using System.Windows.Forms;
 using BelneLia.ColumnAnalysis.UserInterfaces;
-using BelneLia.ColumnAnalysis.UserInterfaces.CADataType;
-using BelneLia.ColumnAnalysis.UserInterfaces.Message;
-using BelneLia.LanroVex.MMForms.CustomForms;
-using BelneLia.ColumnAnalysis.UserInterfaces.Export;
 
-using BelneLia.ColumnAnalysis.UserInterfaces.ViewModelResources;
 using BelneLia.LanroVex.MMDialogs;
 using BelneLia.LanroVex.MMForms.SummaryGrid;
-using AlertAndTooltip = BelneLia.LanroVex.MMControls.AlertAndTooltip;
 
 using BelneLia.Visualisation.CommonImages;
-using BelneLia.LanroVex.MMControls.Debug1;
 
-using BelneLia.Visualisation.CommonShell.Events;
-using Belnelia.EnergyAnalysis.UserInterface;
 using BelneLia.LanroVex.WpfFindComponent;
-using BelneLia.LanroVex.WpfSimdll.ViewModel;
-using BelneLia.LanroVex.WpfSimdll.View.Help;
 
 using System.Diagnostics.CodeAnalysis;
 using BelneLia.WpfControls.Engineering;
