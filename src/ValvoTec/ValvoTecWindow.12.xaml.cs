@@ -25,7 +25,6 @@ using BelneLia.AspenCxs.CxsViewModel;
 using BelneLia.AspenCxs;
 using BelneLia.LanroVex.MMDialogs;
 using System.ComponentModel;
-using CommandName = BelneLia.LanroVex.Infrastructure.CommandName;
 using System.Resources;
 using LanroVex.Modules.ApwnBrowser;
 using BelneLia.LanroVex.WpfSimdll;

@@ -44,6 +44,7 @@ using Microsoft.Practices.Composite.Presentation.Commands;
 using System.Windows.Input;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.MMForms;
+using BelneLia.AspenCxs.CxsViewModel.CompositeEvents;
 
 namespace ValvoTec
 {

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Collections.Generic;
 using Microsoft.Practices.Unity;
 using Belnelia.EnergyAnalysis.ClassLibrary;
+using Belnelia.EnergyAnalysis.UserInterface;
 
 namespace ValvoTec
 {

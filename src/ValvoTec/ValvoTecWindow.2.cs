@@ -44,6 +44,7 @@ using BelneLia.Engineering.GridControls;
 using BelneLia.LanroVex.MMControls;
 using System.Windows.Media;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
+using BelneLia.ColumnAnalysis.UserInterfaces.Message;
 
 #endregion
 

@@ -24,6 +24,7 @@ using Infragistics.Windows.Ribbon.Events;
 using Microsoft.Practices.Unity;
 using Belnelia.EnergyAnalysis.ClassLibrary;
 using Belnelia.EnergyAnalysis.Integration;
+using Belnelia.EnergyAnalysis.UserInterface;
 using static Belnelia.EnergyAnalysis.UserInterface.EACFormFactory;
 
 namespace ValvoTec

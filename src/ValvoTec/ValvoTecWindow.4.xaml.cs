@@ -18,6 +18,7 @@ using BelneLia.Engineering.CommonShellExtensions;
 using BelneLia.Visualisation.CommonShell;
 using BelneLia.Visualisation.Controls.Support.Commands;
 using BelneLia.Visualisation.CommonShell.Infrastructure;
+using BelneLia.LanroVex.RibbonExtensions;
 
 namespace ValvoTec
 {

@@ -23,6 +23,7 @@ using BelneLia.LanroVex.Modules.ApwnFlowsheet;
 using ValvoTec.Images;
 using System.Windows.Threading;
 using Infragistics.Windows.Editors;
+using BelneLia.LanroVex.RibbonExtensions;
 
 namespace ValvoTec
 {

@@ -18,6 +18,7 @@ namespace ValvoTec
     using System.Collections.Generic;
     using BelneLia.LanroVex.MMControls;
     using BelneLia.LanroVex.Modules.ApwnApplication;
+using BelneLia.LanroVex.RibbonExtensions;
     public partial class ValvoTecWindow : CommonShellWindow, IDialogManager
     {
         /// <summary>

@@ -48,6 +48,7 @@ using BelneLia.InContextGuidance.Widgets;
 using Belnelia.EnergyAnalysis.Integration;
 using BelneLia.LanroVex.MMForms.SummaryGrid;
 using BelneLia.LanroVex.MMForms.GridForms;
+using Belnelia.EnergyAnalysis.UserInterface;
 
 namespace ValvoTec
 {

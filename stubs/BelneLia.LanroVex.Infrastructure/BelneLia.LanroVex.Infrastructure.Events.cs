@@ -157,3 +157,46 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public int TopicId { get; private set; }
     }
 }
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    public partial class CostingStatusUpdatedEvent : CompositePresentationEvent<EventArgs> { }
+    public partial class FileDropEventArg : EventArgs { }
+    public partial class FileDropEvent : CompositePresentationEvent<FileDropEventArg> { }
+    public partial class NavigateToEventArgs : EventArgs { }
+    public partial class NavigateToEvent : CompositePresentationEvent<NavigateToEventArgs> { }
+    public partial class NavigateToResultSummaryEquipmentTabEventArgs : EventArgs { }
+    public partial class NavigateToResultSummaryEquipmentTabEvent : CompositePresentationEvent<NavigateToResultSummaryEquipmentTabEventArgs> { }
+    public partial class ObjectSelectedEventArgs : EventArgs { }
+    public partial class ObjectSelectedEvent : CompositePresentationEvent<ObjectSelectedEventArgs> { }
+    public partial class RequestSaveDataShareEvent : CompositePresentationEvent<EventArgs> { }
+    public partial class ContextMenuFindObjectEventArgs : EventArgs { }
+    public partial class ContextMenuFindObjectEvent : CompositePresentationEvent<ContextMenuFindObjectEventArgs> { }
+    public partial class CopyPureComponentParametersEventArgs : EventArgs { }
+    public partial class CopyPureComponentParametersEvent : CompositePresentationEvent<CopyPureComponentParametersEventArgs> { }
+    public partial class CopyPureScalarParametersEventArgs : EventArgs { }
+    public partial class CopyPureScalarParametersEvent : CompositePresentationEvent<CopyPureScalarParametersEventArgs> { }
+    public partial class ObjectDeletedAnywhereEventArgs : EventArgs { }
+    public partial class ObjectDeletedAnywhereEvent : CompositePresentationEvent<ObjectDeletedAnywhereEventArgs> { }
+    public partial class ObjectRenamedAnywhereEventArgs : EventArgs { }
+    public partial class ObjectRenamedAnywhereEvent : CompositePresentationEvent<ObjectRenamedAnywhereEventArgs> { }
+    public partial class TDEMixDataEventArgs : EventArgs { }
+    public partial class RetrieveTDEMixDataEvent : CompositePresentationEvent<TDEMixDataEventArgs> { }
+    public partial class TDEPureDataEventArgs : EventArgs { }
+    public partial class RetrieveTDEPureDataEvent : CompositePresentationEvent<TDEPureDataEventArgs> { }
+    public partial class TDETernaryDataEventArgs : EventArgs { }
+    public partial class RetrieveTDETernaryDataEvent : CompositePresentationEvent<TDETernaryDataEventArgs> { }
+    public partial class RibbonTabsRequestingEventArgs : EventArgs { }
+    public partial class RibbonTabsRequestingEvent : CompositePresentationEvent<RibbonTabsRequestingEventArgs> { }
+    public partial class StreamTablePrintEventArgs : EventArgs { }
+    public partial class StreamTablePrintEvent : CompositePresentationEvent<StreamTablePrintEventArgs> { }
+    public partial class FlowsheetControlUndoRedoEventArgs : EventArgs { }
+    public partial class FlowsheetControlUndoRedoEvent : CompositePresentationEvent<FlowsheetControlUndoRedoEventArgs> { }
+    public partial class ModelLibraryUndoRedoEventArgs : EventArgs { }
+    public partial class ModelLibraryUndoRedoEvent : CompositePresentationEvent<ModelLibraryUndoRedoEventArgs> { }
+    public partial class PFSContextMenuItemLoadedEventArgs : EventArgs { }
+    public partial class PFSContextMenuItemLoadedEvent : CompositePresentationEvent<PFSContextMenuItemLoadedEventArgs> { }
+}

@@ -1220,3 +1220,21 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     using BelneLia.LanroVex.Infrastructure;
     using Microsoft.Practices.Composite.Presentation.Events;
 }
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>The shell's service that shows the dialogs the modules ask for.</summary>
+    public partial interface IDialogManager { }
+
+    public partial class DriveDialogEventArgs : EventArgs { }
+    public partial class DriveDialogEvent : CompositePresentationEvent<DriveDialogEventArgs> { }
+
+    /// <summary>The plots a batch process offers: the name, title and description of each.</summary>
+    public partial class BatchPlotInfo { }
+
+    /// <summary>Reads the time profiles of the shared data store under a path.</summary>
+    public partial class ADSDataProvider { }
+}

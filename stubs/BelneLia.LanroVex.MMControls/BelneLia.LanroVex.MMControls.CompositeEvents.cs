@@ -288,3 +288,25 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     using System.Windows;
     using System.Collections.Generic;
 }
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    public partial class NextButtonClickedEventArgs : EventArgs { }
+    public partial class NextButtonClickedEvent : CompositePresentationEvent<NextButtonClickedEventArgs> { }
+    public partial class EOObjectiveEvent : CompositePresentationEvent<EOObjectiveEventArgs> { }
+    public partial class EOModeChangedEventArgs : EventArgs { }
+    public partial class EOModeChangedEvent : CompositePresentationEvent<EOModeChangedEventArgs> { }
+    public partial class EOScopeEventArgs : EventArgs { }
+    public partial class EOScopeEvent : CompositePresentationEvent<EOScopeEventArgs> { }
+    public partial class EOVariableListingEventArgs : EventArgs { }
+    public partial class EOVariableListingEvent : CompositePresentationEvent<EOVariableListingEventArgs> { }
+    public partial class EOVariableQueryCanExecuteEventArgs : EventArgs { }
+    public partial class EOVariableQueryCanExecuteEvent : CompositePresentationEvent<EOVariableQueryCanExecuteEventArgs> { }
+    public partial class HybridVariableListingEventArgs : EventArgs { }
+    public partial class HybridVariableListingEvent : CompositePresentationEvent<HybridVariableListingEventArgs> { }
+    public partial class LoadBlockResultsEventArgs : EventArgs { }
+    public partial class LoadBlockResultsEvent : CompositePresentationEvent<LoadBlockResultsEventArgs> { }
+}

@@ -63,3 +63,10 @@ namespace BelneLia.ActivationDashboard.EconomicAnalysis
         }
     }
 }
+
+namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
+{
+
+    /// <summary>The economics item of the activation dashboard.</summary>
+    public partial interface IEconomicDashboardItem { }
+}

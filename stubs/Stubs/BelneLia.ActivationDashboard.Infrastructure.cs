@@ -11,3 +11,10 @@ namespace BelneLia.ActivationDashboard.Infrastructure
         }
     }
 }
+
+namespace BelneLia.ActivationDashboard.Infrastructure
+{
+
+    /// <summary>The activation dashboard panel of the shell.</summary>
+    public partial class DashboardPanel : System.Windows.Controls.UserControl { }
+}

@@ -11,3 +11,10 @@ namespace BelneLia.HtmlHelp.HelpIntegration
         }
     }
 }
+
+namespace BelneLia.HtmlHelp.HelpIntegration
+{
+
+    /// <summary>Opens the help topics.</summary>
+    public partial interface IHtmlHelpHelper { }
+}

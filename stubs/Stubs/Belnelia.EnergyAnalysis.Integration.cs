@@ -11,3 +11,12 @@ namespace Belnelia.EnergyAnalysis.Integration
         }
     }
 }
+
+namespace Belnelia.EnergyAnalysis.Integration
+{
+
+    /// <summary>The energy analysis as the shell drives it.</summary>
+    public partial interface IEnergyAnalysis { }
+
+    public partial class StartEnergyAnalysis : IEnergyAnalysis { }
+}

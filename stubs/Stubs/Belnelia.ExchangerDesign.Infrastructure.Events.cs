@@ -20,3 +20,12 @@ namespace Belnelia.ExchangerDesign.Infrastructure.Events
     {
     }
 }
+
+namespace Belnelia.ExchangerDesign.Infrastructure.Events
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    public partial class ConsoleEventArgs : EventArgs { }
+    public partial class ConsoleEvent : CompositePresentationEvent<ConsoleEventArgs> { }
+}

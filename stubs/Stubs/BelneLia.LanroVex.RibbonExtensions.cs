@@ -1,0 +1,69 @@
+// Stand-in for the maker's ribbon helpers (BelneLia.LanroVex.RibbonExtensions): finding ribbon
+// tools by name and the event payload that wraps a routed event's arguments.
+namespace BelneLia.LanroVex.RibbonExtensions
+{
+    using System;
+    using System.Collections;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Windows;
+
+    /// <summary>Carries the arguments of the event that was handed on.</summary>
+    public partial class DelegateEventArgs<T> : EventArgs
+    {
+        public DelegateEventArgs(T originalEventArgs)
+        {
+            OriginalEventArgs = originalEventArgs;
+        }
+
+        public T OriginalEventArgs { get; private set; }
+    }
+
+    /// <summary>Finds the tools of a ribbon part by their names, through its logical tree.</summary>
+    public static partial class RibbonHelper
+    {
+        public static T FindElementByName<T>(this DependencyObject root, string name) where T : FrameworkElement
+        {
+            Dictionary<string, T> found = FindElementsByNames<T>(root, name);
+            T element;
+            return found.TryGetValue(name, out element) ? element : null;
+        }
+
+        public static Dictionary<string, T> FindElementsByNames<T>(this DependencyObject root, params string[] names) where T : FrameworkElement
+        {
+            var found = new Dictionary<string, T>();
+            Collect(root, names, found);
+            return found;
+        }
+
+        public static Dictionary<string, T> FindElementsByNames<T>(IEnumerable roots, params string[] names) where T : FrameworkElement
+        {
+            var found = new Dictionary<string, T>();
+            if (roots != null)
+            {
+                foreach (DependencyObject root in roots.OfType<DependencyObject>())
+                {
+                    Collect(root, names, found);
+                }
+            }
+            return found;
+        }
+
+        private static void Collect<T>(DependencyObject node, string[] names, Dictionary<string, T> found) where T : FrameworkElement
+        {
+            if (node == null)
+            {
+                return;
+            }
+            T element = node as T;
+            if (element != null && names.Contains(element.Name) && !found.ContainsKey(element.Name))
+            {
+                found.Add(element.Name, element);
+            }
+            foreach (object child in LogicalTreeHelper.GetChildren(node))
+            {
+                Collect(child as DependencyObject, names, found);
+            }
+        }
+    }
+}
