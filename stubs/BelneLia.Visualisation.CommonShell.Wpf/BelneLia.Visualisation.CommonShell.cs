@@ -24,6 +24,7 @@ namespace BelneLia.Visualisation.CommonShell
         protected override void ConfigureContainer()
         {
             RegisterTypeIfMissing(typeof(IScreenFactoryCatalog), typeof(ScreenFactoryCatalog), true);
+            RegisterTypeIfMissing(typeof(ICommonShellViewRegistry), typeof(CommonShellViewRegistry), true);
             base.ConfigureContainer();
         }
 
@@ -180,6 +181,7 @@ namespace BelneLia.Visualisation.CommonShell
                 if (_loaded)
                     return;
                 _loaded = true;
+                AddRegisteredNavigatorViews();
                 OnFirstLoad();
             };
         }
@@ -3404,6 +3406,49 @@ namespace BelneLia.Visualisation.CommonShell
         /// <summary>Scales the screen's content with the shell's zoom; the stand-in has no zoom.</summary>
         public static void BindScreenZoomToScaleTransform(ScreenContentControl screen)
         {
+        }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    /// <summary>Keeps, region by region, the types of the views the modules register.</summary>
+    public partial class CommonShellViewRegistry : ICommonShellViewRegistry
+    {
+        private readonly Dictionary<string, List<Type>> _views = new Dictionary<string, List<Type>>();
+
+        public void RegisterViewWithRegion(string regionName, Type viewType)
+        {
+            List<Type> types;
+            if (!_views.TryGetValue(regionName, out types))
+            {
+                types = new List<Type>();
+                _views[regionName] = types;
+            }
+            types.Add(viewType);
+        }
+
+        public IEnumerable<Type> GetViewTypes(string regionName)
+        {
+            List<Type> types;
+            return _views.TryGetValue(regionName, out types) ? types.ToList() : new List<Type>();
+        }
+    }
+
+    public partial class CommonShellWindow
+    {
+        /// <summary>The navigator pane gets a view, made through the container, of each type registered for its region.</summary>
+        private void AddRegisteredNavigatorViews()
+        {
+            var registry = Container == null ? null : Container.Resolve<ICommonShellViewRegistry>() as CommonShellViewRegistry;
+            if (registry == null)
+                return;
+            foreach (Type viewType in registry.GetViewTypes(CommonShellRegions.NavigatorRegion))
+            {
+                var view = Container.Resolve(viewType) as NavigatorView;
+                if (view != null)
+                    NavigatorBar.NavigatorViews.Add(view);
+            }
         }
     }
 }
