@@ -75,10 +75,6 @@ namespace BelneLia.LanroVex.MMControls
     {
     }
 
-    public partial class MMScrollArea : Control
-    {
-    }
-
     public partial class LineWeightPicker : Control
     {
     }
@@ -98,80 +94,6 @@ namespace BelneLia.LanroVex.MMControls
     public partial class MMViewModel : BelneLia.AspenCxs.CxsViewModel.CxvViewModel
     {
         public object View { get; set; }
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class MMControlsModule : IModule
-    {
-    }
-
-    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
-    public static partial class FormsManager
-    {
-    }
-
-    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
-    public static partial class MMInContextGuidance
-    {
-    }
-
-    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
-    public partial class MMInContextGuidanceButton
-    {
-    }
-
-    public partial class NumericSpinBox : Control
-    {
-    }
-
-    public partial class MMValueEdit : Control
-    {
-    }
-
-    public partial class MMScrollArea : Control
-    {
-    }
-
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    public partial class NumericSpinBox : Control
-    {
-    }
-
-    public partial class MMValueEdit : Control
-    {
-    }
-
-    public partial class MMScrollArea : Control
-    {
-    }
-
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
-    {
     }
 }
 
@@ -255,10 +177,6 @@ namespace BelneLia.LanroVex.MMControls
 
 namespace BelneLia.LanroVex.MMControls
 {
-    /// <summary>Units of measure: names, lists and conversions by unit type.</summary>
-    public partial interface IAdbUnitsProvider
-    {
-    }
 
     /// <summary>Supplies and takes the values of a scroll area's grid; registered under the scroll area's name.</summary>
     public partial interface IMMScrollAreaMSDataRetriever
@@ -283,42 +201,6 @@ namespace BelneLia.LanroVex.MMControls
     public partial class MMScrollAreaMS : Control
     {
         public GridControl DataGrid { get; set; }
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class MMControlsModule : IModule
-    {
-    }
-
-    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
-    public static partial class FormsManager
-    {
-    }
-
-    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
-    public static partial class MMInContextGuidance
-    {
-    }
-
-    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
-    public partial class MMInContextGuidanceButton
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
-    public partial class MMViewModel : INotifyPropertyChanged
-    {
-    }
-
-    /// <summary>Gives the data-base root of the active document.</summary>
-    public partial interface IAdbTopProvider
-    {
     }
 }
 
@@ -396,358 +278,9 @@ namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
     }
 }
 
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class MMControlsModule : IModule
-    {
-    }
-
-    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
-    public static partial class FormsManager
-    {
-    }
-
-    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
-    public static partial class MMInContextGuidance
-    {
-    }
-
-    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
-    public partial class MMInContextGuidanceButton
-    {
-    }
-
-    public partial class NumericSpinBox : Control
-    {
-    }
-
-    public partial class MMValueEdit : Control
-    {
-    }
-
-    public partial class MMScrollArea : Control
-    {
-    }
-
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    public partial class NumericSpinBox : Control
-    {
-    }
-
-    public partial class MMValueEdit : Control
-    {
-    }
-
-    public partial class MMScrollArea : Control
-    {
-    }
-
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
-    public partial class MMViewModel : INotifyPropertyChanged
-    {
-    }
-
-    /// <summary>Gives the data-base root of the active document.</summary>
-    public partial interface IAdbTopProvider
-    {
-    }
-
-    /// <summary>The units of the open model: display units and conversions of each quantity.</summary>
-    public partial interface IAdbUnitsProvider
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A search field: a text box that reports each change of its text.</summary>
-    public partial class SearchBox : UserControl
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Units of measure: names, lists and conversions by unit type.</summary>
-    public partial interface IAdbUnitsProvider
-    {
-    }
-
-    /// <summary>Supplies and takes the values of a scroll area's grid; registered under the scroll area's name.</summary>
-    public partial interface IMMScrollAreaMSDataRetriever
-    {
-    }
-
-    public partial interface IDataRetrieverServiceRowsRemover
-    {
-    }
-
-    public partial interface IDataRetrieverServiceCellValueEditor
-    {
-    }
-
-    /// <summary>A retriever that is told which scroll area it serves.</summary>
-    public partial interface IDataRetrieverServiceViewHost
-    {
-    }
-
-    /// <summary>A scroll area of a form, showing a vector property in a grid.</summary>
-    public partial class MMScrollAreaMS : Control
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class MMControlsModule : IModule
-    {
-    }
-
-    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
-    public static partial class FormsManager
-    {
-    }
-
-    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
-    public static partial class MMInContextGuidance
-    {
-    }
-
-    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
-    public partial class MMInContextGuidanceButton
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
-    public partial class MMViewModel : INotifyPropertyChanged
-    {
-    }
-
-    /// <summary>Gives the data-base root of the active document.</summary>
-    public partial interface IAdbTopProvider
-    {
-    }
-}
-
 namespace BelneLia.LanroVex.MMControls.Scripting
 {
     using System.Collections.Generic;
-
-    /// <summary>One named value that a script hands to the dialog it drives.</summary>
-    public partial class DialogArg
-    {
-    }
-
-    /// <summary>The values a script hands to a dialog; Find gives the index of a name, or -1.</summary>
-    public partial class DialogArgList : List<DialogArg>
-    {
-    }
-
-    /// <summary>The scripting state the forms and dialogs consult while a script drives them.</summary>
-    public static partial class ScriptingSupport
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class MMControlsModule : IModule
-    {
-    }
-
-    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
-    public static partial class FormsManager
-    {
-    }
-
-    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
-    public static partial class MMInContextGuidance
-    {
-    }
-
-    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
-    public partial class MMInContextGuidanceButton
-    {
-    }
-
-    public partial class NumericSpinBox : Control
-    {
-    }
-
-    public partial class MMValueEdit : Control
-    {
-    }
-
-    public partial class MMScrollArea : Control
-    {
-    }
-
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    public partial class NumericSpinBox : Control
-    {
-    }
-
-    public partial class MMValueEdit : Control
-    {
-    }
-
-    public partial class MMScrollArea : Control
-    {
-    }
-
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
-    public partial class MMViewModel : INotifyPropertyChanged
-    {
-    }
-
-    /// <summary>Gives the data-base root of the active document.</summary>
-    public partial interface IAdbTopProvider
-    {
-    }
-
-    /// <summary>The units of the open model: display units and conversions of each quantity.</summary>
-    public partial interface IAdbUnitsProvider
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A search field: a text box that reports each change of its text.</summary>
-    public partial class SearchBox : UserControl
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Units of measure: names, lists and conversions by unit type.</summary>
-    public partial interface IAdbUnitsProvider
-    {
-    }
-
-    /// <summary>Supplies and takes the values of a scroll area's grid; registered under the scroll area's name.</summary>
-    public partial interface IMMScrollAreaMSDataRetriever
-    {
-    }
-
-    public partial interface IDataRetrieverServiceRowsRemover
-    {
-    }
-
-    public partial interface IDataRetrieverServiceCellValueEditor
-    {
-    }
-
-    /// <summary>A retriever that is told which scroll area it serves.</summary>
-    public partial interface IDataRetrieverServiceViewHost
-    {
-    }
-
-    /// <summary>A scroll area of a form, showing a vector property in a grid.</summary>
-    public partial class MMScrollAreaMS : Control
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class MMControlsModule : IModule
-    {
-    }
-
-    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
-    public static partial class FormsManager
-    {
-    }
-
-    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
-    public static partial class MMInContextGuidance
-    {
-    }
-
-    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
-    public partial class MMInContextGuidanceButton
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
-    public partial class MMViewModel : INotifyPropertyChanged
-    {
-    }
-
-    /// <summary>Gives the data-base root of the active document.</summary>
-    public partial interface IAdbTopProvider
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.MMControls
@@ -783,562 +316,19 @@ namespace BelneLia.LanroVex.MMControls
     }
 }
 
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class MMControlsModule : IModule
-    {
-    }
-
-    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
-    public static partial class FormsManager
-    {
-    }
-
-    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
-    public static partial class MMInContextGuidance
-    {
-    }
-
-    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
-    public partial class MMInContextGuidanceButton
-    {
-    }
-
-    public partial class NumericSpinBox : Control
-    {
-    }
-
-    public partial class MMValueEdit : Control
-    {
-    }
-
-    public partial class MMScrollArea : Control
-    {
-    }
-
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    public partial class NumericSpinBox : Control
-    {
-    }
-
-    public partial class MMValueEdit : Control
-    {
-    }
-
-    public partial class MMScrollArea : Control
-    {
-    }
-
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
-    public partial class MMViewModel : INotifyPropertyChanged
-    {
-    }
-
-    /// <summary>Gives the data-base root of the active document.</summary>
-    public partial interface IAdbTopProvider
-    {
-    }
-
-    /// <summary>The units of the open model: display units and conversions of each quantity.</summary>
-    public partial interface IAdbUnitsProvider
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A search field: a text box that reports each change of its text.</summary>
-    public partial class SearchBox : UserControl
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Units of measure: names, lists and conversions by unit type.</summary>
-    public partial interface IAdbUnitsProvider
-    {
-    }
-
-    /// <summary>Supplies and takes the values of a scroll area's grid; registered under the scroll area's name.</summary>
-    public partial interface IMMScrollAreaMSDataRetriever
-    {
-    }
-
-    public partial interface IDataRetrieverServiceRowsRemover
-    {
-    }
-
-    public partial interface IDataRetrieverServiceCellValueEditor
-    {
-    }
-
-    /// <summary>A retriever that is told which scroll area it serves.</summary>
-    public partial interface IDataRetrieverServiceViewHost
-    {
-    }
-
-    /// <summary>A scroll area of a form, showing a vector property in a grid.</summary>
-    public partial class MMScrollAreaMS : Control
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class MMControlsModule : IModule
-    {
-    }
-
-    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
-    public static partial class FormsManager
-    {
-    }
-
-    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
-    public static partial class MMInContextGuidance
-    {
-    }
-
-    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
-    public partial class MMInContextGuidanceButton
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
-    public partial class MMViewModel : INotifyPropertyChanged
-    {
-    }
-
-    /// <summary>Gives the data-base root of the active document.</summary>
-    public partial interface IAdbTopProvider
-    {
-    }
-}
-
 namespace BelneLia.LanroVex.MMControls.Scripting
 {
     using System.Collections.Generic;
-
-    /// <summary>One named value that a script hands to the dialog it drives.</summary>
-    public partial class DialogArg
-    {
-    }
-
-    /// <summary>The values a script hands to a dialog; Find gives the index of a name, or -1.</summary>
-    public partial class DialogArgList : List<DialogArg>
-    {
-    }
-
-    /// <summary>The scripting state the forms and dialogs consult while a script drives them.</summary>
-    public static partial class ScriptingSupport
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class MMControlsModule : IModule
-    {
-    }
-
-    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
-    public static partial class FormsManager
-    {
-
-    }
-
-    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
-    public static partial class MMInContextGuidance
-    {
-
-    }
-
-    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
-    public partial class MMInContextGuidanceButton
-    {
-
-    }
-
-    public partial class NumericSpinBox : Control
-    {
-    }
-
-    public partial class MMValueEdit : Control
-    {
-    }
-
-    public partial class MMScrollArea : Control
-    {
-    }
-
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    public partial class NumericSpinBox : Control
-    {
-    }
-
-    public partial class MMValueEdit : Control
-    {
-    }
-
-    public partial class MMScrollArea : Control
-    {
-    }
-
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
-    public partial class MMViewModel : INotifyPropertyChanged
-    {
-    }
-
-    /// <summary>Gives the data-base root of the active document.</summary>
-    public partial interface IAdbTopProvider
-    {
-    }
-
-    /// <summary>The units of the open model: display units and conversions of each quantity.</summary>
-    public partial interface IAdbUnitsProvider
-    {
-
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A search field: a text box that reports each change of its text.</summary>
-    public partial class SearchBox : UserControl
-    {
-
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Units of measure: names, lists and conversions by unit type.</summary>
-    public partial interface IAdbUnitsProvider
-    {
-    }
-
-    /// <summary>Supplies and takes the values of a scroll area's grid; registered under the scroll area's name.</summary>
-    public partial interface IMMScrollAreaMSDataRetriever
-    {
-    }
-
-    public partial interface IDataRetrieverServiceRowsRemover
-    {
-    }
-
-    public partial interface IDataRetrieverServiceCellValueEditor
-    {
-    }
-
-    /// <summary>A retriever that is told which scroll area it serves.</summary>
-    public partial interface IDataRetrieverServiceViewHost
-    {
-    }
-
-    /// <summary>A scroll area of a form, showing a vector property in a grid.</summary>
-    public partial class MMScrollAreaMS : Control
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class MMControlsModule : IModule
-    {
-    }
-
-    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
-    public static partial class FormsManager
-    {
-    }
-
-    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
-    public static partial class MMInContextGuidance
-    {
-    }
-
-    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
-    public partial class MMInContextGuidanceButton
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
-    public partial class MMViewModel : INotifyPropertyChanged
-    {
-    }
-
-    /// <summary>Gives the data-base root of the active document.</summary>
-    public partial interface IAdbTopProvider
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.MMControls
 {
     using System;
-
-    /// <summary>The catalog of the program's form controls by prog id; the stand-in holds no forms.</summary>
-    public partial class MMFormsCatalog
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>The view models read and write case data through their base and keep the view they serve.</summary>
-    public partial class MMViewModel : BelneLia.AspenCxs.CxsViewModel.CxvViewModel
-    {
-    }
-
-    public partial class NumericSpinBox : Control
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class MMControlsModule : IModule
-    {
-    }
-
-    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
-    public static partial class FormsManager
-    {
-    }
-
-    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
-    public static partial class MMInContextGuidance
-    {
-    }
-
-    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
-    public partial class MMInContextGuidanceButton
-    {
-    }
-
-    public partial class NumericSpinBox : Control
-    {
-    }
-
-    public partial class MMValueEdit : Control
-    {
-    }
-
-    public partial class MMScrollArea : Control
-    {
-    }
-
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    public partial class NumericSpinBox : Control
-    {
-    }
-
-    public partial class MMValueEdit : Control
-    {
-    }
-
-    public partial class MMScrollArea : Control
-    {
-    }
-
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
-    public partial class MMViewModel : INotifyPropertyChanged
-    {
-    }
-
-    /// <summary>Gives the data-base root of the active document.</summary>
-    public partial interface IAdbTopProvider
-    {
-    }
-
-    /// <summary>The units of the open model: display units and conversions of each quantity.</summary>
-    public partial interface IAdbUnitsProvider
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A search field: a text box that reports each change of its text.</summary>
-    public partial class SearchBox : UserControl
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Units of measure: names, lists and conversions by unit type.</summary>
-    public partial interface IAdbUnitsProvider
-    {
-    }
-
-    /// <summary>Supplies and takes the values of a scroll area's grid; registered under the scroll area's name.</summary>
-    public partial interface IMMScrollAreaMSDataRetriever
-    {
-    }
-
-    public partial interface IDataRetrieverServiceRowsRemover
-    {
-    }
-
-    public partial interface IDataRetrieverServiceCellValueEditor
-    {
-    }
-
-    /// <summary>A retriever that is told which scroll area it serves.</summary>
-    public partial interface IDataRetrieverServiceViewHost
-    {
-    }
-
-    /// <summary>A scroll area of a form, showing a vector property in a grid.</summary>
-    public partial class MMScrollAreaMS : Control
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class MMControlsModule : IModule
-    {
-    }
-
-    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
-    public static partial class FormsManager
-    {
-    }
-
-    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
-    public static partial class MMInContextGuidance
-    {
-    }
-
-    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
-    public partial class MMInContextGuidanceButton
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
-    public partial class MMViewModel : INotifyPropertyChanged
-    {
-    }
-
-    /// <summary>Gives the data-base root of the active document.</summary>
-    public partial interface IAdbTopProvider
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.MMControls
 {
     using System;
-
-    /// <summary>The catalog of the program's form controls by prog id; the stand-in holds no forms.</summary>
-    public partial class MMFormsCatalog
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.MMControls
@@ -1346,128 +336,11 @@ namespace BelneLia.LanroVex.MMControls
     using System;
     using System.Windows;
     using System.Windows.Controls;
-
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class MMControlsModule : IModule
-    {
-    }
-
-    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
-    public static partial class FormsManager
-    {
-    }
-
-    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
-    public static partial class MMInContextGuidance
-    {
-    }
-
-    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
-    public partial class MMInContextGuidanceButton
-    {
-    }
-
-    public partial class NumericSpinBox : Control
-    {
-    }
-
-    public partial class MMValueEdit : Control
-    {
-    }
-
-    public partial class MMScrollArea : Control
-    {
-    }
-
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
-    {
-    }
-
-    /// <summary>Base of the screens' view models; keeps the view it serves.</summary>
-    public partial class MMViewModel : BelneLia.AspenCxs.CxsViewModel.CxvViewModel
-    {
-    }
-
-    /// <summary>Gives the data-base root of the active document.</summary>
-    public partial interface IAdbTopProvider
-    {
-    }
-
-    /// <summary>The units of the open model: display units and conversions of each quantity.</summary>
-    public partial interface IAdbUnitsProvider
-    {
-    }
-
-    /// <summary>A search field: a text box that reports each change of its text.</summary>
-    public partial class SearchBox : UserControl
-    {
-    }
-
-    /// <summary>Supplies and takes the values of a scroll area's grid; registered under the scroll area's name.</summary>
-    public partial interface IMMScrollAreaMSDataRetriever
-    {
-    }
-
-    public partial interface IDataRetrieverServiceRowsRemover
-    {
-    }
-
-    public partial interface IDataRetrieverServiceCellValueEditor
-    {
-    }
-
-    /// <summary>A retriever that is told which scroll area it serves.</summary>
-    public partial interface IDataRetrieverServiceViewHost
-    {
-    }
-
-    /// <summary>A scroll area of a form, showing a vector property in a grid.</summary>
-    public partial class MMScrollAreaMS : Control
-    {
-    }
-
-    /// <summary>Reads and writes the spec plot's records in the simulation's result data; no results are loaded in the stand-in.</summary>
-    public partial class SpecChemPlotDataProvider
-    {
-    }
-
-    /// <summary>The catalog of the program's form controls by prog id; the stand-in holds no forms.</summary>
-    public partial class MMFormsCatalog
-    {
-    }
-
-    /// <summary>The maker's flat button with rounded corners.</summary>
-    public partial class MMFlatButton : Button
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.MMControls.Scripting
 {
     using System.Collections.Generic;
-
-    /// <summary>One named value that a script hands to the dialog it drives.</summary>
-    public partial class DialogArg
-    {
-    }
-
-    /// <summary>The values a script hands to a dialog; Find gives the index of a name, or -1.</summary>
-    public partial class DialogArgList : List<DialogArg>
-    {
-    }
-
-    /// <summary>The scripting state the forms and dialogs consult while a script drives them.</summary>
-    public static partial class ScriptingSupport
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
@@ -1475,23 +348,10 @@ namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
     using BelneLia.AspenCxs;
     using BelneLia.LanroVex.Infrastructure;
     using Microsoft.Practices.Unity;
-
-    public static partial class UnityContainerExtensions
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.MMControls
 {
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class MMControlsModule : IModule
-    {
-    }
-
-    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
-    public static partial class FormsManager
-    {
-    }
 
     /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
     public static partial class MMInContextGuidance
@@ -1504,238 +364,11 @@ namespace BelneLia.LanroVex.MMControls
         public static object GetHelpContext(DependencyObject element) { return element.GetValue(HelpContextProperty); }
         public static void SetHelpContext(DependencyObject element, object value) { element.SetValue(HelpContextProperty, value); }
     }
-
-    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
-    public partial class MMInContextGuidanceButton : Control
-    {
-    }
-
-    public partial class NumericSpinBox : Control
-    {
-    }
-
-    public partial class MMValueEdit : Control
-    {
-    }
-
-    public partial class MMScrollArea : Control
-    {
-    }
-
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Base of the screens' view models; keeps the view it serves.</summary>
-    public partial class MMViewModel : BelneLia.AspenCxs.CxsViewModel.CxvViewModel
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class MMControlsModule : IModule
-    {
-    }
-
-    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
-    public static partial class FormsManager
-    {
-    }
-
-    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
-    public static partial class MMInContextGuidance
-    {
-    }
-
-    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
-    public partial class MMInContextGuidanceButton
-    {
-    }
-
-    public partial class NumericSpinBox : Control
-    {
-    }
-
-    public partial class MMValueEdit : Control
-    {
-    }
-
-    public partial class MMScrollArea : Control
-    {
-    }
-
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    public partial class NumericSpinBox : Control
-    {
-    }
-
-    public partial class MMValueEdit : Control
-    {
-    }
-
-    public partial class MMScrollArea : Control
-    {
-    }
-
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
-    public partial class MMViewModel : INotifyPropertyChanged
-    {
-    }
-
-    /// <summary>Gives the data-base root of the active document.</summary>
-    public partial interface IAdbTopProvider
-    {
-    }
-
-    /// <summary>The units of the open model: display units and conversions of each quantity.</summary>
-    public partial interface IAdbUnitsProvider
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A search field: a text box that reports each change of its text.</summary>
-    public partial class SearchBox : UserControl
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Units of measure: names, lists and conversions by unit type.</summary>
-    public partial interface IAdbUnitsProvider
-    {
-    }
-
-    /// <summary>Supplies and takes the values of a scroll area's grid; registered under the scroll area's name.</summary>
-    public partial interface IMMScrollAreaMSDataRetriever
-    {
-    }
-
-    public partial interface IDataRetrieverServiceRowsRemover
-    {
-    }
-
-    public partial interface IDataRetrieverServiceCellValueEditor
-    {
-    }
-
-    /// <summary>A retriever that is told which scroll area it serves.</summary>
-    public partial interface IDataRetrieverServiceViewHost
-    {
-    }
-
-    /// <summary>A scroll area of a form, showing a vector property in a grid.</summary>
-    public partial class MMScrollAreaMS : Control
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class MMControlsModule : IModule
-    {
-    }
-
-    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
-    public static partial class FormsManager
-    {
-    }
-
-    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
-    public static partial class MMInContextGuidance
-    {
-    }
-
-    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
-    public partial class MMInContextGuidanceButton
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
-    public partial class MMViewModel : INotifyPropertyChanged
-    {
-    }
-
-    /// <summary>Gives the data-base root of the active document.</summary>
-    public partial interface IAdbTopProvider
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.MMControls.Scripting
 {
     using System.Collections.Generic;
-
-    /// <summary>One named value that a script hands to the dialog it drives.</summary>
-    public partial class DialogArg
-    {
-    }
-
-    /// <summary>The values a script hands to a dialog; Find gives the index of a name, or -1.</summary>
-    public partial class DialogArgList : List<DialogArg>
-    {
-    }
-
-    /// <summary>The scripting state the forms and dialogs consult while a script drives them.</summary>
-    public static partial class ScriptingSupport
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Reads and writes the spec plot's records in the simulation's result data; no results are loaded in the stand-in.</summary>
-    public partial class SpecChemPlotDataProvider
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
@@ -1743,374 +376,16 @@ namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
     using BelneLia.AspenCxs;
     using BelneLia.LanroVex.Infrastructure;
     using Microsoft.Practices.Unity;
-
-    public static partial class UnityContainerExtensions
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class MMControlsModule : IModule
-    {
-    }
-
-    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
-    public static partial class FormsManager
-    {
-    }
-
-    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
-    public static partial class MMInContextGuidance
-    {
-    }
-
-    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
-    public partial class MMInContextGuidanceButton
-    {
-    }
-
-    public partial class NumericSpinBox : Control
-    {
-    }
-
-    public partial class MMValueEdit : Control
-    {
-    }
-
-    public partial class MMScrollArea : Control
-    {
-    }
-
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    public partial class NumericSpinBox : Control
-    {
-    }
-
-    public partial class MMValueEdit : Control
-    {
-    }
-
-    public partial class MMScrollArea : Control
-    {
-    }
-
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
-    public partial class MMViewModel : INotifyPropertyChanged
-    {
-    }
-
-    /// <summary>Gives the data-base root of the active document.</summary>
-    public partial interface IAdbTopProvider
-    {
-    }
-
-    /// <summary>The units of the open model: display units and conversions of each quantity.</summary>
-    public partial interface IAdbUnitsProvider
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A search field: a text box that reports each change of its text.</summary>
-    public partial class SearchBox : UserControl
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Units of measure: names, lists and conversions by unit type.</summary>
-    public partial interface IAdbUnitsProvider
-    {
-    }
-
-    /// <summary>Supplies and takes the values of a scroll area's grid; registered under the scroll area's name.</summary>
-    public partial interface IMMScrollAreaMSDataRetriever
-    {
-    }
-
-    public partial interface IDataRetrieverServiceRowsRemover
-    {
-    }
-
-    public partial interface IDataRetrieverServiceCellValueEditor
-    {
-    }
-
-    /// <summary>A retriever that is told which scroll area it serves.</summary>
-    public partial interface IDataRetrieverServiceViewHost
-    {
-    }
-
-    /// <summary>A scroll area of a form, showing a vector property in a grid.</summary>
-    public partial class MMScrollAreaMS : Control
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class MMControlsModule : IModule
-    {
-    }
-
-    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
-    public static partial class FormsManager
-    {
-    }
-
-    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
-    public static partial class MMInContextGuidance
-    {
-    }
-
-    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
-    public partial class MMInContextGuidanceButton
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
-    public partial class MMViewModel : INotifyPropertyChanged
-    {
-    }
-
-    /// <summary>Gives the data-base root of the active document.</summary>
-    public partial interface IAdbTopProvider
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.MMControls.Scripting
 {
     using System.Collections.Generic;
-
-    /// <summary>One named value that a script hands to the dialog it drives.</summary>
-    public partial class DialogArg
-    {
-    }
-
-    /// <summary>The values a script hands to a dialog; Find gives the index of a name, or -1.</summary>
-    public partial class DialogArgList : List<DialogArg>
-    {
-    }
-
-    /// <summary>The scripting state the forms and dialogs consult while a script drives them.</summary>
-    public static partial class ScriptingSupport
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class MMControlsModule : IModule
-    {
-    }
-
-    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
-    public static partial class FormsManager
-    {
-    }
-
-    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
-    public static partial class MMInContextGuidance
-    {
-    }
-
-    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
-    public partial class MMInContextGuidanceButton
-    {
-    }
-
-    public partial class NumericSpinBox : Control
-    {
-    }
-
-    public partial class MMValueEdit : Control
-    {
-    }
-
-    public partial class MMScrollArea : Control
-    {
-    }
-
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    public partial class NumericSpinBox : Control
-    {
-    }
-
-    public partial class MMValueEdit : Control
-    {
-    }
-
-    public partial class MMScrollArea : Control
-    {
-    }
-
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
-    public partial class MMViewModel : INotifyPropertyChanged
-    {
-    }
-
-    /// <summary>Gives the data-base root of the active document.</summary>
-    public partial interface IAdbTopProvider
-    {
-    }
-
-    /// <summary>The units of the open model: display units and conversions of each quantity.</summary>
-    public partial interface IAdbUnitsProvider
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A search field: a text box that reports each change of its text.</summary>
-    public partial class SearchBox : UserControl
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Units of measure: names, lists and conversions by unit type.</summary>
-    public partial interface IAdbUnitsProvider
-    {
-    }
-
-    /// <summary>Supplies and takes the values of a scroll area's grid; registered under the scroll area's name.</summary>
-    public partial interface IMMScrollAreaMSDataRetriever
-    {
-    }
-
-    public partial interface IDataRetrieverServiceRowsRemover
-    {
-    }
-
-    public partial interface IDataRetrieverServiceCellValueEditor
-    {
-    }
-
-    /// <summary>A retriever that is told which scroll area it serves.</summary>
-    public partial interface IDataRetrieverServiceViewHost
-    {
-    }
-
-    /// <summary>A scroll area of a form, showing a vector property in a grid.</summary>
-    public partial class MMScrollAreaMS : Control
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class MMControlsModule : IModule
-    {
-    }
-
-    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
-    public static partial class FormsManager
-    {
-    }
-
-    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
-    public static partial class MMInContextGuidance
-    {
-    }
-
-    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
-    public partial class MMInContextGuidanceButton
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
-    public partial class MMViewModel : INotifyPropertyChanged
-    {
-    }
-
-    /// <summary>Gives the data-base root of the active document.</summary>
-    public partial interface IAdbTopProvider
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.MMControls
 {
     using System;
-
-    /// <summary>The catalog of the program's form controls by prog id; the stand-in holds no forms.</summary>
-    public partial class MMFormsCatalog
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.MMControls
@@ -2225,4 +500,250 @@ namespace BelneLia.LanroVex.MMControls
         {
         }
     }
+}
+
+namespace BelneLia.LanroVex.MMControls.Scripting
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
+{
+    using BelneLia.AspenCxs;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Unity;
+}
+
+namespace BelneLia.LanroVex.MMControls.Scripting
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System;
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System.Windows;
+    using System.Windows.Controls;
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System;
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System;
+    using System.Windows;
+    using System.Windows.Controls;
+}
+
+namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
+{
+    using BelneLia.AspenCxs;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Unity;
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System;
+    using System.Windows;
+    using System.Windows.Controls;
+}
+
+namespace BelneLia.LanroVex.MMControls.Scripting
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
+{
+    using BelneLia.AspenCxs;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Unity;
+}
+
+namespace BelneLia.LanroVex.MMControls.Scripting
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
+{
+    using BelneLia.AspenCxs;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Unity;
+}
+
+namespace BelneLia.LanroVex.MMControls.Scripting
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System;
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System.Windows;
+    using System.Windows.Controls;
+}
+
+namespace BelneLia.LanroVex.MMControls.Scripting
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System;
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System;
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System;
+    using System.Windows;
+    using System.Windows.Controls;
+}
+
+namespace BelneLia.LanroVex.MMControls.Scripting
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
+{
+    using BelneLia.AspenCxs;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Unity;
+}
+
+namespace BelneLia.LanroVex.MMControls.Scripting
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
+{
+    using BelneLia.AspenCxs;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Unity;
+}
+
+namespace BelneLia.LanroVex.MMControls.Scripting
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System;
+}
+
+namespace BelneLia.LanroVex.MMControls.Scripting
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
+{
+    using BelneLia.AspenCxs;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Unity;
+}
+
+namespace BelneLia.LanroVex.MMControls.Scripting
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System;
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System.Windows;
+    using System.Windows.Controls;
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System;
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System;
+    using System.Windows;
+    using System.Windows.Controls;
+}
+
+namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
+{
+    using BelneLia.AspenCxs;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Unity;
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System;
+    using System.Windows;
+    using System.Windows.Controls;
+
+    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
+    public partial class MMInContextGuidanceButton : Control
+    {
+    }
+
+    public partial class MMScrollArea : Control
+    {
+        /// <summary>A cell was pressed with the mouse.</summary>
+        public event System.EventHandler<CellMouseEventArgs> CellMouseDown;
+
+        /// <summary>A row was double-clicked.</summary>
+        public event System.EventHandler<RowDoubleClickEventArgs> RowDoubleClick;
+    }
+
+    /// <summary>The row item and cell value under the mouse.</summary>
+    public partial class CellMouseEventArgs : System.EventArgs
+    {
+        public object DataItem { get; set; }
+
+        public object CellValue { get; set; }
+
+        public System.Windows.Input.MouseButtonEventArgs EventArg { get; set; }
+    }
+
+    /// <summary>The row item that was double-clicked.</summary>
+    public partial class RowDoubleClickEventArgs : System.EventArgs
+    {
+        public object DataItem { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls.Scripting
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
+{
+    using BelneLia.AspenCxs;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Unity;
 }

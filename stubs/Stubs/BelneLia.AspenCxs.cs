@@ -298,41 +298,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
 
 namespace BelneLia.AspenCxs
 {
-    /// <summary>One read or write of a case variable.</summary>
-    public partial class CxsBatchRequest
-    {
-    }
-
-    /// <summary>A list of requests sent to the case in one batch.</summary>
-    public partial class CxsBatchRequestData
-    {
-    }
-
-    /// <summary>Gives the data provider of the active case.</summary>
-    public static partial class CxsCaseHelper
-    {
-    }
-
-    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
-    public static partial class CxsConverter
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    public partial class CxsCase
-    {
-    }
-
-    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
-    public static partial class AVCAEntryPoint
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
     /// <summary>One request of a batch sent to the case: a path, an attribute and a value.</summary>
     public partial class CxsBatchRequest
     {
@@ -348,85 +313,6 @@ namespace BelneLia.AspenCxs
     using System.Collections.ObjectModel;
     using System.Globalization;
     using System.Linq;
-
-    /// <summary>Converts the values the case hands out; null stays null (an empty list for the list forms).</summary>
-    public static partial class CxsConverter
-    {
-    }
-
-    /// <summary>A failure reported by the case.</summary>
-    public partial class CxsException : Exception
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>One read or write of a case variable.</summary>
-    public partial class CxsBatchRequest
-    {
-    }
-
-    /// <summary>A list of requests sent to the case in one batch.</summary>
-    public partial class CxsBatchRequestData
-    {
-    }
-
-    /// <summary>Gives the data provider of the active case.</summary>
-    public static partial class CxsCaseHelper
-    {
-    }
-
-    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
-    public static partial class CxsConverter
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    public partial class CxsCase
-    {
-    }
-
-    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
-    public static partial class AVCAEntryPoint
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
-    public static partial class CxsPath
-    {
-    }
-
-    public partial class CxsException : Exception
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
-    public partial interface ICxsDataWatch
-    {
-    }
-
-    public partial class CxsDataProvider
-    {
-    }
-
-    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
-    internal partial class CxsDataWatch : ICxsDataWatch
-    {
-    }
-
-    /// <summary>The case's view model; data paths it is given are already complete.</summary>
-    public partial class CxvViewModel
-    {
-    }
 }
 
 namespace BelneLia.AspenCxs
@@ -485,117 +371,12 @@ namespace BelneLia.AspenCxs
     /// <summary>One read or write of a case variable.</summary>
     public partial class CxsBatchRequest
     {
-    }
-
-    /// <summary>A list of requests sent to the case in one batch.</summary>
-    public partial class CxsBatchRequestData
-    {
-    }
-
-    /// <summary>Gives the data provider of the active case.</summary>
-    public static partial class CxsCaseHelper
-    {
-    }
-
-    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
-    public static partial class CxsConverter
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    public partial class CxsCase
-    {
-    }
-
-    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
-    public static partial class AVCAEntryPoint
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
-    public static partial class CxsPath
-    {
-    }
-
-    public partial class CxsException : Exception
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
-    public partial interface ICxsDataWatch
-    {
-    }
-
-    public partial class CxsDataProvider
-    {
-    }
-
-    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
-    internal partial class CxsDataWatch : ICxsDataWatch
-    {
-    }
-
-    /// <summary>The case's view model; data paths it is given are already complete.</summary>
-    public partial class CxvViewModel
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>One read or write of a case variable.</summary>
-    public partial class CxsBatchRequest
-    {
         public CxsBatchRequest(string path, string type)
             : this(path, type, null, null)
         {
         }
 
     }
-
-    /// <summary>A list of requests sent to the case in one batch.</summary>
-    public partial class CxsBatchRequestData
-    {
-
-    }
-
-    /// <summary>Gives the data provider of the active case.</summary>
-    public static partial class CxsCaseHelper
-    {
-
-    }
-
-    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
-    public static partial class CxsConverter
-    {
-
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    public partial class CxsCase
-    {
-
-    }
-
-    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
-    public static partial class AVCAEntryPoint
-    {
-
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
 }
 
 namespace BelneLia.AspenCxs
@@ -605,19 +386,10 @@ namespace BelneLia.AspenCxs
     using System.Collections.ObjectModel;
     using System.Globalization;
     using System.Linq;
-
-    /// <summary>A failure reported by the case.</summary>
-    public partial class CxsException : Exception
-    {
-    }
 }
 
 namespace BelneLia.AspenCxs
 {
-    /// <summary>One read or write of a case variable.</summary>
-    public partial class CxsBatchRequest
-    {
-    }
 
     /// <summary>A list of requests sent to the case in one batch.</summary>
     public partial class CxsBatchRequestData
@@ -628,110 +400,6 @@ namespace BelneLia.AspenCxs
             get { return _requests.Count; }
         }
     }
-
-    /// <summary>Gives the data provider of the active case.</summary>
-    public static partial class CxsCaseHelper
-    {
-    }
-
-    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
-    public static partial class CxsConverter
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    public partial class CxsCase
-    {
-    }
-
-    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
-    public static partial class AVCAEntryPoint
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
-    public static partial class CxsPath
-    {
-    }
-
-    public partial class CxsException : Exception
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
-    public partial interface ICxsDataWatch
-    {
-    }
-
-    public partial class CxsDataProvider
-    {
-    }
-
-    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
-    internal partial class CxsDataWatch : ICxsDataWatch
-    {
-    }
-
-    /// <summary>The case's view model; data paths it is given are already complete.</summary>
-    public partial class CxvViewModel
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>One read or write of a case variable.</summary>
-    public partial class CxsBatchRequest
-    {
-    }
-
-    /// <summary>A list of requests sent to the case in one batch.</summary>
-    public partial class CxsBatchRequestData
-    {
-    }
-
-    /// <summary>Gives the data provider of the active case.</summary>
-    public static partial class CxsCaseHelper
-    {
-    }
-
-    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
-    public static partial class CxsConverter
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    public partial class CxsCase
-    {
-    }
-
-    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
-    public static partial class AVCAEntryPoint
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
-    public partial class CxsCase
-    {
-    }
-
-    /// <summary>One request of a batch sent to the case: a path, an attribute and a value.</summary>
-    public partial class CxsBatchRequest
-    {
-    }
 }
 
 namespace BelneLia.AspenCxs
@@ -741,125 +409,6 @@ namespace BelneLia.AspenCxs
     using System.Collections.ObjectModel;
     using System.Globalization;
     using System.Linq;
-
-    /// <summary>Converts the values the case hands out; null stays null (an empty list for the list forms).</summary>
-    public static partial class CxsConverter
-    {
-    }
-
-    /// <summary>A failure reported by the case.</summary>
-    public partial class CxsException : Exception
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>One read or write of a case variable.</summary>
-    public partial class CxsBatchRequest
-    {
-    }
-
-    /// <summary>A list of requests sent to the case in one batch.</summary>
-    public partial class CxsBatchRequestData
-    {
-    }
-
-    /// <summary>Gives the data provider of the active case.</summary>
-    public static partial class CxsCaseHelper
-    {
-    }
-
-    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
-    public static partial class CxsConverter
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    public partial class CxsCase
-    {
-    }
-
-    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
-    public static partial class AVCAEntryPoint
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
-    public static partial class CxsPath
-    {
-    }
-
-    public partial class CxsException : Exception
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
-    public partial interface ICxsDataWatch
-    {
-    }
-
-    public partial class CxsDataProvider
-    {
-    }
-
-    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
-    internal partial class CxsDataWatch : ICxsDataWatch
-    {
-    }
-
-    /// <summary>The case's view model; data paths it is given are already complete.</summary>
-    public partial class CxvViewModel
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-
-    /// <summary>One message of the engine: its kind, number, text and data items.</summary>
-    public partial class CxsMessage
-    {
-    }
-
-    public partial class CxsMessageEventArgs : EventArgs
-    {
-    }
-
-    public partial class CxsCase
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>One read or write of a case variable.</summary>
-    public partial class CxsBatchRequest
-    {
-    }
-
-    /// <summary>A list of requests sent to the case in one batch.</summary>
-    public partial class CxsBatchRequestData
-    {
-    }
-
-    /// <summary>Gives the data provider of the active case.</summary>
-    public static partial class CxsCaseHelper
-    {
-    }
-
-    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
-    public static partial class CxsConverter
-    {
-    }
 }
 
 namespace BelneLia.AspenCxs
@@ -873,90 +422,6 @@ namespace BelneLia.AspenCxs
             return null;
         }
     }
-
-    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
-    public static partial class AVCAEntryPoint
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
-    public static partial class CxsPath
-    {
-    }
-
-    public partial class CxsException : Exception
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
-    public partial interface ICxsDataWatch
-    {
-    }
-
-    public partial class CxsDataProvider
-    {
-    }
-
-    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
-    internal partial class CxsDataWatch : ICxsDataWatch
-    {
-    }
-
-    /// <summary>The case's view model; data paths it is given are already complete.</summary>
-    public partial class CxvViewModel
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>One read or write of a case variable.</summary>
-    public partial class CxsBatchRequest
-    {
-
-    }
-
-    /// <summary>A list of requests sent to the case in one batch.</summary>
-    public partial class CxsBatchRequestData
-    {
-
-    }
-
-    /// <summary>Gives the data provider of the active case.</summary>
-    public static partial class CxsCaseHelper
-    {
-
-    }
-
-    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
-    public static partial class CxsConverter
-    {
-
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    public partial class CxsCase
-    {
-
-    }
-
-    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
-    public static partial class AVCAEntryPoint
-    {
-
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
 }
 
 namespace BelneLia.AspenCxs
@@ -966,123 +431,6 @@ namespace BelneLia.AspenCxs
     using System.Collections.ObjectModel;
     using System.Globalization;
     using System.Linq;
-
-    /// <summary>A failure reported by the case.</summary>
-    public partial class CxsException : Exception
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>One read or write of a case variable.</summary>
-    public partial class CxsBatchRequest
-    {
-    }
-
-    /// <summary>A list of requests sent to the case in one batch.</summary>
-    public partial class CxsBatchRequestData
-    {
-    }
-
-    /// <summary>Gives the data provider of the active case.</summary>
-    public static partial class CxsCaseHelper
-    {
-    }
-
-    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
-    public static partial class CxsConverter
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    public partial class CxsCase
-    {
-    }
-
-    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
-    public static partial class AVCAEntryPoint
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
-    public static partial class CxsPath
-    {
-    }
-
-    public partial class CxsException : Exception
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
-    public partial interface ICxsDataWatch
-    {
-    }
-
-    public partial class CxsDataProvider
-    {
-    }
-
-    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
-    internal partial class CxsDataWatch : ICxsDataWatch
-    {
-    }
-
-    /// <summary>The case's view model; data paths it is given are already complete.</summary>
-    public partial class CxvViewModel
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>One read or write of a case variable.</summary>
-    public partial class CxsBatchRequest
-    {
-    }
-
-    /// <summary>A list of requests sent to the case in one batch.</summary>
-    public partial class CxsBatchRequestData
-    {
-    }
-
-    /// <summary>Gives the data provider of the active case.</summary>
-    public static partial class CxsCaseHelper
-    {
-    }
-
-    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
-    public static partial class CxsConverter
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    public partial class CxsCase
-    {
-    }
-
-    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
-    public static partial class AVCAEntryPoint
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>One request of a batch sent to the case: a path, an attribute and a value.</summary>
-    public partial class CxsBatchRequest
-    {
-    }
 }
 
 namespace BelneLia.AspenCxs
@@ -1092,119 +440,12 @@ namespace BelneLia.AspenCxs
     using System.Collections.ObjectModel;
     using System.Globalization;
     using System.Linq;
-
-    /// <summary>Converts the values the case hands out; null stays null (an empty list for the list forms).</summary>
-    public static partial class CxsConverter
-    {
-    }
-
-    /// <summary>A failure reported by the case.</summary>
-    public partial class CxsException : Exception
-    {
-    }
 }
 
 namespace BelneLia.AspenCxs
 {
     using System;
     using System.Collections.Generic;
-
-    /// <summary>A message the case sends (run status, errors), with its number, text and data.</summary>
-    public partial class CxsMessage
-    {
-    }
-
-    public partial class CxsMessageEventArgs : EventArgs
-    {
-    }
-
-    public partial class CxsCase
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
-    public static partial class CxsPath
-    {
-    }
-
-    public partial class CxsException : Exception
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
-    public partial interface ICxsDataWatch
-    {
-    }
-
-    public partial class CxsDataProvider
-    {
-    }
-
-    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
-    internal partial class CxsDataWatch : ICxsDataWatch
-    {
-    }
-
-    /// <summary>The case's view model; data paths it is given are already complete.</summary>
-    public partial class CxvViewModel
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-
-    /// <summary>One message of the engine: its kind, number, text and data items.</summary>
-    public partial class CxsMessage
-    {
-
-    }
-
-    public partial class CxsMessageEventArgs : EventArgs
-    {
-
-    }
-
-    public partial class CxsCase
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>One read or write of a case variable.</summary>
-    public partial class CxsBatchRequest
-    {
-
-    }
-
-    /// <summary>A list of requests sent to the case in one batch.</summary>
-    public partial class CxsBatchRequestData
-    {
-
-    }
-
-    /// <summary>Gives the data provider of the active case.</summary>
-    public static partial class CxsCaseHelper
-    {
-
-    }
-
-    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
-    public static partial class CxsConverter
-    {
-
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
 }
 
 namespace BelneLia.AspenCxs
@@ -1214,169 +455,6 @@ namespace BelneLia.AspenCxs
     using System.Collections.ObjectModel;
     using System.Globalization;
     using System.Linq;
-
-    /// <summary>A failure reported by the case.</summary>
-    public partial class CxsException : Exception
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>One read or write of a case variable.</summary>
-    public partial class CxsBatchRequest
-    {
-
-    }
-
-    /// <summary>A list of requests sent to the case in one batch.</summary>
-    public partial class CxsBatchRequestData
-    {
-
-    }
-
-    /// <summary>Gives the data provider of the active case.</summary>
-    public static partial class CxsCaseHelper
-    {
-
-    }
-
-    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
-    public static partial class CxsConverter
-    {
-
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    public partial class CxsCase
-    {
-
-    }
-
-    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
-    public static partial class AVCAEntryPoint
-    {
-
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>One read or write of a case variable.</summary>
-    public partial class CxsBatchRequest
-    {
-    }
-
-    /// <summary>A list of requests sent to the case in one batch.</summary>
-    public partial class CxsBatchRequestData
-    {
-    }
-
-    /// <summary>Gives the data provider of the active case.</summary>
-    public static partial class CxsCaseHelper
-    {
-    }
-
-    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
-    public static partial class CxsConverter
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    public partial class CxsCase
-    {
-    }
-
-    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
-    public static partial class AVCAEntryPoint
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
-    public static partial class CxsPath
-    {
-    }
-
-    public partial class CxsException : Exception
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
-    public partial interface ICxsDataWatch
-    {
-    }
-
-    public partial class CxsDataProvider
-    {
-    }
-
-    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
-    internal partial class CxsDataWatch : ICxsDataWatch
-    {
-    }
-
-    /// <summary>The case's view model; data paths it is given are already complete.</summary>
-    public partial class CxvViewModel
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>One read or write of a case variable.</summary>
-    public partial class CxsBatchRequest
-    {
-    }
-
-    /// <summary>A list of requests sent to the case in one batch.</summary>
-    public partial class CxsBatchRequestData
-    {
-    }
-
-    /// <summary>Gives the data provider of the active case.</summary>
-    public static partial class CxsCaseHelper
-    {
-    }
-
-    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
-    public static partial class CxsConverter
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    public partial class CxsCase
-    {
-    }
-
-    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
-    public static partial class AVCAEntryPoint
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
-    public partial class CxsCase
-    {
-    }
-
-    /// <summary>One request of a batch sent to the case: a path, an attribute and a value.</summary>
-    public partial class CxsBatchRequest
-    {
-    }
 }
 
 namespace BelneLia.AspenCxs
@@ -1386,119 +464,12 @@ namespace BelneLia.AspenCxs
     using System.Collections.ObjectModel;
     using System.Globalization;
     using System.Linq;
-
-    /// <summary>Converts the values the case hands out; null stays null (an empty list for the list forms).</summary>
-    public static partial class CxsConverter
-    {
-    }
-
-    /// <summary>A failure reported by the case.</summary>
-    public partial class CxsException : Exception
-    {
-    }
 }
 
 namespace BelneLia.AspenCxs
 {
     using System;
     using System.Collections.Generic;
-
-    /// <summary>A message the case sends (run status, errors), with its number, text and data.</summary>
-    public partial class CxsMessage
-    {
-    }
-
-    public partial class CxsMessageEventArgs : EventArgs
-    {
-    }
-
-    public partial class CxsCase
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
-    public static partial class CxsPath
-    {
-    }
-
-    public partial class CxsException : Exception
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
-    public partial interface ICxsDataWatch
-    {
-    }
-
-    public partial class CxsDataProvider
-    {
-    }
-
-    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
-    internal partial class CxsDataWatch : ICxsDataWatch
-    {
-    }
-
-    /// <summary>The case's view model; data paths it is given are already complete.</summary>
-    public partial class CxvViewModel
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-
-    /// <summary>One message of the engine: its kind, number, text and data items.</summary>
-    public partial class CxsMessage
-    {
-
-    }
-
-    public partial class CxsMessageEventArgs : EventArgs
-    {
-
-    }
-
-    public partial class CxsCase
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>One read or write of a case variable.</summary>
-    public partial class CxsBatchRequest
-    {
-
-    }
-
-    /// <summary>A list of requests sent to the case in one batch.</summary>
-    public partial class CxsBatchRequestData
-    {
-
-    }
-
-    /// <summary>Gives the data provider of the active case.</summary>
-    public static partial class CxsCaseHelper
-    {
-
-    }
-
-    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
-    public static partial class CxsConverter
-    {
-
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
 }
 
 namespace BelneLia.AspenCxs
@@ -1508,52 +479,6 @@ namespace BelneLia.AspenCxs
     using System.Collections.ObjectModel;
     using System.Globalization;
     using System.Linq;
-
-    /// <summary>A failure reported by the case.</summary>
-    public partial class CxsException : Exception
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>One read or write of a case variable.</summary>
-    public partial class CxsBatchRequest
-    {
-
-    }
-
-    /// <summary>A list of requests sent to the case in one batch.</summary>
-    public partial class CxsBatchRequestData
-    {
-
-    }
-
-    /// <summary>Gives the data provider of the active case.</summary>
-    public static partial class CxsCaseHelper
-    {
-
-    }
-
-    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
-    public static partial class CxsConverter
-    {
-
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    public partial class CxsCase
-    {
-
-    }
-
-    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
-    public static partial class AVCAEntryPoint
-    {
-
-    }
 }
 
 namespace BelneLia.AspenCxs
@@ -1563,189 +488,6 @@ namespace BelneLia.AspenCxs
     using System.Collections.ObjectModel;
     using System.Globalization;
     using System.Linq;
-
-    /// <summary>One read or write of a case variable.</summary>
-    public partial class CxsBatchRequest
-    {
-    }
-
-    /// <summary>A list of requests sent to the case in one batch.</summary>
-    public partial class CxsBatchRequestData
-    {
-    }
-
-    /// <summary>Gives the data provider of the active case.</summary>
-    public static partial class CxsCaseHelper
-    {
-    }
-
-    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
-    public static partial class CxsConverter
-    {
-    }
-
-    /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
-    public partial class CxsCase
-    {
-    }
-
-    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
-    public static partial class AVCAEntryPoint
-    {
-    }
-
-    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
-    public static partial class CxsPath
-    {
-    }
-
-    /// <summary>A failure reported by the case.</summary>
-    public partial class CxsException : Exception
-    {
-    }
-
-    /// <summary>One message of the engine: its kind, number, text and data items.</summary>
-    public partial class CxsMessage
-    {
-    }
-
-    public partial class CxsMessageEventArgs : EventArgs
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
-    public partial interface ICxsDataWatch
-    {
-    }
-
-    public partial class CxsDataProvider
-    {
-    }
-
-    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
-    internal partial class CxsDataWatch : ICxsDataWatch
-    {
-    }
-
-    /// <summary>The case's view model; data paths it is given are already complete.</summary>
-    public partial class CxvViewModel
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>One read or write of a case variable.</summary>
-    public partial class CxsBatchRequest
-    {
-    }
-
-    /// <summary>A list of requests sent to the case in one batch.</summary>
-    public partial class CxsBatchRequestData
-    {
-    }
-
-    /// <summary>Gives the data provider of the active case.</summary>
-    public static partial class CxsCaseHelper
-    {
-    }
-
-    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
-    public static partial class CxsConverter
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    public partial class CxsCase
-    {
-    }
-
-    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
-    public static partial class AVCAEntryPoint
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
-    public static partial class CxsPath
-    {
-    }
-
-    public partial class CxsException : Exception
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
-    public partial interface ICxsDataWatch
-    {
-    }
-
-    public partial class CxsDataProvider
-    {
-    }
-
-    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
-    internal partial class CxsDataWatch : ICxsDataWatch
-    {
-    }
-
-    /// <summary>The case's view model; data paths it is given are already complete.</summary>
-    public partial class CxvViewModel
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>One read or write of a case variable.</summary>
-    public partial class CxsBatchRequest
-    {
-    }
-
-    /// <summary>A list of requests sent to the case in one batch.</summary>
-    public partial class CxsBatchRequestData
-    {
-    }
-
-    /// <summary>Gives the data provider of the active case.</summary>
-    public static partial class CxsCaseHelper
-    {
-    }
-
-    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
-    public static partial class CxsConverter
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    public partial class CxsCase
-    {
-    }
-
-    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
-    public static partial class AVCAEntryPoint
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>One request of a batch sent to the case: a path, an attribute and a value.</summary>
-    public partial class CxsBatchRequest
-    {
-    }
 }
 
 namespace BelneLia.AspenCxs
@@ -1755,16 +497,6 @@ namespace BelneLia.AspenCxs
     using System.Collections.ObjectModel;
     using System.Globalization;
     using System.Linq;
-
-    /// <summary>Converts the values the case hands out; null stays null (an empty list for the list forms).</summary>
-    public static partial class CxsConverter
-    {
-    }
-
-    /// <summary>A failure reported by the case.</summary>
-    public partial class CxsException : Exception
-    {
-    }
 }
 
 namespace BelneLia.AspenCxs
@@ -1784,11 +516,6 @@ namespace BelneLia.AspenCxs
 namespace BelneLia.AspenCxs
 {
 
-    /// <summary>A notice the case sends about a change or a calculation.</summary>
-    public partial class CxsMessage
-    {
-    }
-
     public partial class CxsMessageEventArgs : EventArgs
     {
         private readonly List<CxsMessage> _messages = new List<CxsMessage>();
@@ -1799,5 +526,319 @@ namespace BelneLia.AspenCxs
 
         /// <summary>The full path of the case's file; null when it has none.</summary>
         public string CaseFullFilePath { get; set; }
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
+    public partial class CxsCase
+    {
+        private readonly System.Collections.Generic.Dictionary<string, object> _values = new System.Collections.Generic.Dictionary<string, object>();
+
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+    using System.Collections.Generic;
+
+    public partial class CxsMessageEventArgs : EventArgs
+    {
+
+        public CxsMessageEventArgs()
+            : this(new CxsMessage[0])
+        {
+        }
     }
 }

@@ -204,7 +204,6 @@ namespace Infragistics.Windows.Ribbon
         }
     }
 
-
     public partial class ToolMenuItem : MenuItem
     {
     }
@@ -416,5 +415,32 @@ namespace Infragistics.Windows.Ribbon
                     : value.ToString();
             }
         }
+    }
+}
+
+namespace Infragistics.Windows.Ribbon
+{
+    /// <summary>The screen tip of a ribbon tool: a header, content and footer.</summary>
+    public partial class XamRibbonScreenTip : System.Windows.Controls.ToolTip
+    {
+        public object Header { get; set; }
+
+        public System.Windows.Visibility FooterSeparatorVisibility { get; set; }
+    }
+}
+
+namespace Infragistics.Windows.Ribbon
+{
+    using Infragistics.Windows.Ribbon.Events;
+}
+
+namespace Infragistics.Windows.Ribbon
+{
+    public partial class XamRibbon
+    {
+        private readonly ObservableCollection<object> _toolsNotInRibbon = new ObservableCollection<object>();
+
+        /// <summary>Tools the ribbon knows that stand on none of its tabs.</summary>
+        public ObservableCollection<object> ToolsNotInRibbon { get { return _toolsNotInRibbon; } }
     }
 }
