@@ -419,3 +419,11 @@ namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
         }
     }
 }
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>A tab of a form.</summary>
+    public partial class MMTabItem : System.Windows.Controls.TabItem
+    {
+    }
+}

@@ -416,3 +416,27 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static string GetTempName() { return System.IO.Path.GetFileNameWithoutExtension(System.IO.Path.GetRandomFileName()); }
     }
 }
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    /// <summary>One row of the TDE result grids: a row index and up to seven column texts.</summary>
+    public partial class TdeConfigItemData
+    {
+        public string RowIndex { get; set; }
+        public string Column1 { get; set; }
+        public string Column2 { get; set; }
+        public string Column3 { get; set; }
+        public string Column4 { get; set; }
+        public string Column5 { get; set; }
+        public string Column6 { get; set; }
+        public string Column7 { get; set; }
+    }
+
+    /// <summary>A node of the TDE mixture trees: its name, level and description.</summary>
+    public partial class MixTureTreeNodes
+    {
+        public string Name { get; set; }
+        public int Level { get; set; }
+        public string About { get; set; }
+    }
+}

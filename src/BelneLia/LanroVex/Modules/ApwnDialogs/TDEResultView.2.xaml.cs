@@ -7,17 +7,9 @@ using System.Windows;
 using System.Windows.Controls;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Localization;
-using BelneLia.LanroVex.Modules.ApwnDialogs.Common;
 using BelneLia.LanroVex.UnmanagedWrapper;
 using BelneLia.LanroVex.MMControls;
 using System.Windows.Input;
-using BelneLia.LanroVex.MMControls.Naming;
-using BelneLia.LanroVex.Modules.ApwnDialogs.TDEResultsView.NISTdatabasessearch;
-using BelneLia.LanroVex.Modules.ApwnDialogs.TDEResultsView.PlotView;
-using BelneLia.LanroVex.Modules.ApwnDialogs.TDEResultsView.Validation;
-using BelneLia.LanroVex.WpfSimdll.Common;
-using BelneLia.LanroVex.Modules.ApwnDialogs.TDEResultsView.PlotTDE;
-using BelneLia.LanroVex.Modules.ApwnDialogs.DataLimitsView;
 using System.ComponentModel;
 using System.Xml.Serialization;
 

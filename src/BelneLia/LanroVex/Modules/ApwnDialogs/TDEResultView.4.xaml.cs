@@ -6,7 +6,6 @@ using System.Collections.Concurrent;
 using System.Windows;
 using System.Windows.Media;
 using BelneLia.LanroVex.Infrastructure;
-using BelneLia.LanroVex.Infrastructure.HotKeys;
 using BelneLia.LanroVex.UnmanagedWrapper;
 using BelneLia.LanroVex.Localization;
 using BelneLia.LanroVex.MMControls;

@@ -6,15 +6,11 @@ using System.Windows.Interop;
 using System.Runtime.InteropServices;
 using System.ComponentModel;
 using BelneLia.LanroVex.Infrastructure;
-using BelneLia.LanroVex.CheckStatemat;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.Engineering.GridControls;
-using BelneLia.LanroVex.Common;
 using BelneLia.LanroVex.WpfFindComponent;
-using BelneLia.LanroVex.MMForms.GridCore;
 using System.Windows.Controls;
 using BelneLia.LanroVex.UnmanagedWrapper;
-using TDEAPI;
 using Microsoft.Practices.Unity;
 using BelneLia.AspenCxs;
 

@@ -11,8 +11,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using LanroVex.Modules.ApwnBrowser;
-using BelneLia.LanroVex.ApwnCommon;
-using BelneLia.LanroVex.Data;
 using BelneLia.LanroVex.Happ;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Infrastructure.Events;
