@@ -921,50 +921,16 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
     public partial class ApwnDocumentControl : ScreenContentControl
     {
-        public string Header { get; set; }
     }
 
     /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
     public partial class InfrastructureModule : IModule
     {
-        public void Initialize()
-        {
-        }
     }
 
     /// <summary>The program's environment: its variant, folders and logger.</summary>
     public static partial class SystemEnvironment
     {
-        private static ILoggerFacade _logger = new TextLogger();
-
-        /// <summary>Whether this is the properties-only variant of the program; the stand-in is the full program.</summary>
-        public static bool IsAspenProperties
-        {
-            get { return false; }
-        }
-
-        public static string ApplicationNameWithPathVersion
-        {
-            get { return "ValvoTec"; }
-        }
-
-        /// <summary>The shared plug-ins folder; the stand-in knows none.</summary>
-        public static string BelneLiaSharedPluginsFolder
-        {
-            get { return string.Empty; }
-        }
-
-        /// <summary>The common executables folder; the stand-in knows none.</summary>
-        public static string CommonXeq
-        {
-            get { return string.Empty; }
-        }
-
-        public static ILoggerFacade Logger
-        {
-            get { return _logger; }
-            set { _logger = value; }
-        }
     }
 }
 
@@ -972,63 +938,13 @@ namespace BelneLia.LanroVex.Infrastructure
 {
     using System.Windows;
 
-    public enum MMMessageBoxButton { OK = 0, OKCancel = 1, YesNoCancel = 3, YesNo = 4 ,        RetryCancel ,        Ok ,        MMMB_OK ,        MMMB_OKCANCEL ,        MMMB_YESNOCANCEL ,        MMMB_YESNO }
-
-    public enum MMMessageBoxImage { None = 0, Hand = 16, Error = 16, Stop = 16, Question = 32, Exclamation = 48, Warning = 48, Asterisk = 64, Information = 64 ,        MMMB_None ,        MMMB_IconError ,        MMMB_IconQuestion ,        MMMB_IconWarning ,        MMMB_Information }
-
-    public enum MMMessageBoxResult { None = 0, OK = 1, Cancel = 2, Yes = 6, No = 7 ,        Abort ,        Retry ,        Ignore ,        MMMB_None ,        MMMB_OK ,        MMMB_CANCEL ,        MMMB_ABORT ,        MMMB_RETRY ,        MMMB_IGNORE ,        MMMB_YES ,        MMMB_NO }
-
     /// <summary>The program's message box: shows the text with WPF's message box (the help arguments have no help viewer here).</summary>
     public static partial class MMMessageBox
     {
-        public static MMMessageBoxResult Show(string text, string caption)
-        {
-            return Show(null, text, caption, MMMessageBoxButton.OK, MMMessageBoxImage.None);
-        }
-
-        public static MMMessageBoxResult Show(Window owner, string text)
-        {
-            return Show(owner, text, string.Empty, MMMessageBoxButton.OK, MMMessageBoxImage.None);
-        }
-
-        public static MMMessageBoxResult Show(string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
-            bool dontShowAgain = false, int helpType = 0, string helpFile = null, int helpId = -1)
-        {
-            return Show(null, text, caption, button, image, dontShowAgain, helpType, helpFile, helpId);
-        }
-
-        public static MMMessageBoxResult Show(Window owner, string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
-            bool dontShowAgain = false, int helpType = 0, string helpFile = null, int helpId = -1)
-        {
-            MessageBoxResult result = owner != null
-                ? MessageBox.Show(owner, text, caption, (MessageBoxButton)button, (MessageBoxImage)image)
-                : MessageBox.Show(text, caption, (MessageBoxButton)button, (MessageBoxImage)image);
-            return (MMMessageBoxResult)result;
-        }
     }
 
     public static partial class SystemEnvironment
     {
-        public static string ApplicationName
-        {
-            get { return "ValvoTec"; }
-        }
-
-        public static string ApplicationNameWithVersion
-        {
-            get { return "ValvoTec"; }
-        }
-
-        public static string ExecutablePath
-        {
-            get { return System.AppDomain.CurrentDomain.BaseDirectory; }
-        }
-
-        /// <summary>The engine's top folder; the stand-in knows none.</summary>
-        public static string MMTOPDir
-        {
-            get { return string.Empty; }
-        }
     }
 }
 
@@ -1037,12 +953,6 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
     public partial class ApwnDocumentControl : ScreenContentControl
     {
-
-        /// <summary>Whether the open model has a node at this path; no model is open in the stand-in.</summary>
-        public static bool IsMainNodeExisting(Microsoft.Practices.Unity.IUnityContainer container, string path)
-        {
-            return false;
-        }
     }
 }
 
@@ -1054,26 +964,19 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public partial interface IApwnDocument
     {
-        CxsCase Case { get; }
     }
 
     public partial interface IApwnApplication
     {
-        IApwnDocument ActiveDocument { get; }
     }
 
     /// <summary>The exchanger design application, made on first use.</summary>
     public partial interface IAplusBJACWrapper
     {
-        object BJACApp { get; }
-        Type ComType { get; }
-        bool IsInitialized { get; }
-        string CompatibleExchangerVersionString { get; }
     }
 
     public static partial class SystemEnvironment
     {
-        public static string CompatibleExchangerVersionString { get; set; }
     }
 }
 
@@ -1081,22 +984,8 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 {
     using System;
 
-    /// <summary>The document's global unit set changed.</summary>
-    public partial class GlobalUnitSetChangedEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
-    {
-    }
-
     public partial class GlobalUnitSetChangedEventArgs : EventArgs
     {
-        public GlobalUnitSetChangedEventArgs(string oldUnitSet, string newUnitSet)
-        {
-            OldUnitSet = oldUnitSet;
-            NewUnitSet = newUnitSet;
-        }
-
-        public string OldUnitSet { get; private set; }
-
-        public string NewUnitSet { get; private set; }
     }
 }
 
@@ -1107,68 +996,21 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>The program's message box: shown here as the standard WPF one; help links are not shown.</summary>
     public static partial class MMMessageBox
     {
-        public static MMMessageBoxResult Show(string message)
-        {
-            return Show(null, message, string.Empty, MMMessageBoxButton.OK, MMMessageBoxImage.None);
-        }
     }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
 {
-    /// <summary>The ribbon manager of a plot wizard module.</summary>
-    public partial interface IRibbonPlotWizardMgr
-    {
-    }
-
-    /// <summary>The ribbon manager of the ad hoc plot module.</summary>
-    public partial interface IRibbonAdhocPlotMgr
-    {
-    }
-
-    /// <summary>The ribbon manager of the ADS ad hoc plot module.</summary>
-    public partial interface IRibbonAdsAdhocPlotMgr
-    {
-    }
-
-    /// <summary>Marks a plot module: the name its ad hoc plot ribbon manager is found by, and the manager's type.</summary>
-    [System.AttributeUsage(System.AttributeTargets.Class)]
     public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
     {
-        public RibbonAdhocPlotMgrAttribute(string name, System.Type managerType)
-        {
-            Name = name;
-            ManagerType = managerType;
-        }
-
-        public string Name { get; private set; }
-
-        public System.Type ManagerType { get; private set; }
     }
-
-    /// <summary>Marks a plot wizard module: the name its ribbon manager is found by, and the manager's type.</summary>
-    [System.AttributeUsage(System.AttributeTargets.Class)]
     public partial class RibbonPlotWizardMgrAttribute : System.Attribute
     {
-        public RibbonPlotWizardMgrAttribute(string name, System.Type managerType)
-        {
-            Name = name;
-            ManagerType = managerType;
-        }
-
-        public string Name { get; private set; }
-
-        public System.Type ManagerType { get; private set; }
     }
 
     /// <summary>Finds the ribbon manager registered under a key.</summary>
     public partial interface IRibbonPlotResolver
     {
-        IRibbonPlotWizardMgr ResolveRibbonPlotWizardMgr(string key);
-
-        IRibbonAdhocPlotMgr ResolveRibbonAdhocPlotMgr(string key);
-
-        IRibbonAdsAdhocPlotMgr ResolveRibbonAdsAdhocPlotMgr(string key);
     }
 }
 
@@ -1197,32 +1039,18 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public static partial class SystemEnvironment
     {
-
-        /// <summary>Folder of the installed exchanger design program; none is installed here.</summary>
-        public static string CompatibleExchangerPath { get; set; }
     }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
 {
-    /// <summary>The navigator's filters; the order is that of the filter texts the navigator lists.</summary>
-    public enum ViewsFilterOption
-    {
-        None,
-        Inputs,
-        Results,
-        NoInternallyGenerated
-    }
 
     public static partial class NavigationGroupKeys
     {
-        public const string SimulationGroup = "Simulation";
-        public const string PropertiesGroup = "Properties";
     }
 
     public partial interface IApwnApplication
     {
-        event System.EventHandler ActiveDocumentChanged;
     }
 }
 
@@ -1235,67 +1063,10 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     /// <summary>A navigator's filter changed from one option to another.</summary>
     public partial class ViewFilterChangedEventArgs : EventArgs
     {
-        public ViewFilterChangedEventArgs(string navigationGroupKey, ViewsFilterOption oldOption, ViewsFilterOption newOption)
-        {
-            NavigationGroupKey = navigationGroupKey;
-            OldOption = oldOption;
-            NewOption = newOption;
-        }
-
-        public string NavigationGroupKey { get; private set; }
-
-        public ViewsFilterOption OldOption { get; private set; }
-
-        public ViewsFilterOption NewOption { get; private set; }
-    }
-
-    public partial class ViewFilterChangedEvent : CompositePresentationEvent<ViewFilterChangedEventArgs>
-    {
     }
 
     /// <summary>A request to open a form: which form, on which data, under which header.</summary>
     public partial class ShowFormEventArgs : EventArgs
-    {
-        public ShowFormEventArgs()
-        {
-            Parameters = new System.Collections.Generic.Dictionary<string, object>();
-        }
-
-        public ShowFormEventArgs(System.Collections.Generic.IDictionary<string, object> parameters)
-        {
-            Parameters = new System.Collections.Generic.Dictionary<string, object>(parameters ?? new System.Collections.Generic.Dictionary<string, object>());
-        }
-
-        public Type FormType { get; set; }
-
-        public string FormProgId { get; set; }
-
-        public string FormKey { get; set; }
-
-        public string Header { get; set; }
-
-        public string PathKey { get; set; }
-
-        public bool ResultsOnly { get; set; }
-
-        public bool CloseContentOnUnload { get; set; }
-
-        public System.Collections.Generic.Dictionary<string, object> Parameters { get; private set; }
-    }
-
-    public partial class ShowFormEvent : CompositePresentationEvent<ShowFormEventArgs>
-    {
-    }
-
-    public partial class DocumentClosedEventArgs : EventArgs
-    {
-    }
-
-    public partial class DocumentClosedEvent : CompositePresentationEvent<DocumentClosedEventArgs>
-    {
-    }
-
-    public partial class ColumnInternalsInvoked : CompositePresentationEvent<object>
     {
     }
 }
@@ -1310,22 +1081,11 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>Opens and closes the column analysis screens; present only where column analysis is installed.</summary>
     public partial interface IColumnAnalysisPresenter
     {
-        void ShowHydraulicPlotsScreen(IUnityContainer container, string columnOptionPath, string header, ShowScreenOptions options);
-
-        void CloseHydraulicPlotsScreen(IUnityContainer container, string columnOptionPath);
     }
 
     /// <summary>Writes an exception to the program's log.</summary>
     public static partial class ExceptionHelper
     {
-        public static void Log(Exception exception, IUnityContainer container, string applicationName, string location, bool showMessage)
-        {
-            SystemEnvironment.Logger.Log(applicationName + ": " + location + ": " + exception, Category.Exception, Priority.High);
-            if (showMessage)
-            {
-                MMMessageBox.Show(exception.Message, applicationName, MMMessageBoxButton.OK, MMMessageBoxImage.Error);
-            }
-        }
     }
 }
 
@@ -1334,35 +1094,15 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>Constants shared with the native model manager.</summary>
     public static partial class MMNativeConstants
     {
-        [System.Flags]
-        public enum MM_FONTSTYLEMASK
-        {
-            MMBOLD = 1,
-            MMITALIC = 2,
-            MMUNDERSCORE = 4
-        }
-
-        /// <summary>How a plot variable is drawn: line only, or markers with the line off.</summary>
-        public enum MM_PLOTTYPE
-        {
-            MMPLOTLINE = 0,
-            MMPLOTLINEONOFFY = 1
-        }
     }
 
     /// <summary>A plot view whose data can be copied out as text.</summary>
     public partial interface IPlotInfoExportable
     {
-        string ExportPlotInfo();
     }
 
     public static partial class SystemEnvironment
     {
-        /// <summary>Whether the key is switched on in the program's ini file; no ini file here, so false.</summary>
-        public static bool IsMmgIniKeyOpen(string key)
-        {
-            return false;
-        }
     }
 }
 
@@ -1371,92 +1111,11 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>Settings shared by the plots.</summary>
     public static partial class GlobalPlotSetting
     {
-        /// <summary>How a plot variable is drawn, as the plot control numbers it.</summary>
-        public enum VariableLineDisplayEnum
-        {
-            LineOnly = 0,
-            MarkerOnly = 1
-        }
     }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
 {
-    /// <summary>The document's modes (simulation, properties, safety, energy analysis, ...), by every name the program uses.</summary>
-    public enum ProblemModes
-    {
-        APE,
-        APWN_PROPERTY,
-        ApwnModeData,
-        ApwnModeRun,
-        BCHSCHSTATUS,
-        Batch,
-        Blocks,
-        Check,
-        ColumnAnalysis,
-        DISTILLATIONMODE,
-        Default,
-        Dynamic,
-        EDR,
-        EO,
-        EnergyAnalysis,
-        EnergyAnalysisMode,
-        EquationOriented,
-        Evolution,
-        FLOWSHEETINGMODE,
-        Flowsheet,
-        Generate,
-        Input,
-        InputMode,
-        Inputs,
-        Internal_EnergyAnalysis,
-        Internal_Properties,
-        Internal_Safety,
-        Internal_Simulation,
-        Normal,
-        Optimization,
-        PP,
-        PROBLEM_INIT,
-        PROPERTYMODE,
-        PSV,
-        PSVExcelMode,
-        PSVMODE,
-        PSVPlus,
-        PlantData,
-        PlotWizard,
-        Plus,
-        Prop,
-        Properties,
-        PropertiesMode,
-        PropertiesTab,
-        Property,
-        PropertyMode,
-        PropertySetMode,
-        PsPlotting,
-        Psv,
-        PsvMode,
-        Results,
-        Run,
-        SA,
-        SIMULATION,
-        SIMULATIONMODE,
-        STANDALONEC,
-        Safety,
-        Sim,
-        Simulation,
-        SimulationMode,
-        SimulationWizard,
-        Sizeup,
-        Standard,
-        Steady_State,
-        Synthesis,
-        UM,
-        UserModel,
-        pmACMTool,
-        pmDesignSpecFunc,
-        pmMS,
-        pmProperties
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
@@ -1472,90 +1131,16 @@ namespace BelneLia.LanroVex.Infrastructure
     /// </summary>
     public partial class ApwnCommand<T> : ICommand
     {
-        private readonly Action<T> _execute;
-        private readonly Func<T, bool> _canExecute;
-
-        public ApwnCommand(Action<T> execute, Func<T, bool> canExecute)
-        {
-            _execute = execute;
-            _canExecute = canExecute;
-        }
-
-        public ApwnCommand(Action<T> execute, Func<T, bool> canExecute, UIElement target, KeyGesture gesture)
-            : this(execute, canExecute)
-        {
-            if (target != null && gesture != null)
-                target.InputBindings.Add(new KeyBinding(this, gesture));
-        }
-
-        public event EventHandler CanExecuteChanged;
-
-        public bool CanExecute(object parameter)
-        {
-            return _canExecute == null || _canExecute(parameter is T ? (T)parameter : default(T));
-        }
-
-        public void Execute(object parameter)
-        {
-            if (_execute != null)
-                _execute(parameter is T ? (T)parameter : default(T));
-        }
-
-        public void RaiseCanExecuteChanged()
-        {
-            EventHandler handler = CanExecuteChanged;
-            if (handler != null)
-                handler(this, EventArgs.Empty);
-        }
     }
 
     /// <summary>One stream group of the flowsheet: its name, template, selection and display priority.</summary>
     public partial class StreamGroupInfo
     {
-        public StreamGroupInfo(string name, string description, string template, bool isConditional, bool isOnProperty,
-            string lineStyle, bool isBuiltIn, bool isActive, int priority)
-        {
-            Name = name;
-            Description = description;
-            Template = template;
-            IsConditional = isConditional;
-            IsOnProperty = isOnProperty;
-            LineStyle = lineStyle;
-            IsBuiltIn = isBuiltIn;
-            IsActive = isActive;
-            Priority = priority;
-        }
-
-        public string Name { get; private set; }
-        public string Description { get; private set; }
-        public string Template { get; private set; }
-        public bool IsConditional { get; private set; }
-        public bool IsOnProperty { get; private set; }
-        public string LineStyle { get; private set; }
-        public bool IsBuiltIn { get; private set; }
-        public bool IsActive { get; private set; }
-        public int Priority { get; private set; }
     }
 
     /// <summary>Reads and writes the document's stream groups.</summary>
     public partial interface IStreamGroupPresenter
     {
-        IEnumerable<StreamGroupInfo> GetAllUserDefinedGroups();
-        IEnumerable<StreamGroupInfo> GetAllActiveGroupsOrderByPriority();
-        IEnumerable<StreamGroupInfo> GetAllGroupsOrderByPriority();
-        IEnumerable<string> GetSelectedStreams(string userDefinedGroupName);
-        bool SaveUserDefinedGroup(string userDefinedGroupName, IEnumerable<string> streams);
-        string CreateNewUserDefinedGroup(IEnumerable<string> streams);
-        IEnumerable<string> FastQueryAllMaterialStreams();
-        IEnumerable<string> QueryAllMaterialStreams();
-        IEnumerable<string> GetAllSections();
-        string GetStreamGroupTemplate(string groupName);
-        string GetPropertySIUnits(string propertyEngineName);
-    }
-
-    /// <summary>Makes the stream reports of the document.</summary>
-    public partial interface IStreamReportPresenter
-    {
     }
 }
 
@@ -1563,110 +1148,12 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 {
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    public partial class ABEIntegrationEvent : CompositePresentationEvent<EventArgs> { }
-    public partial class AOLAfterOpenCompoundFileEvent : CompositePresentationEvent<AOLAfterOpenCompoundFileEventArgs> { }
-    public partial class AOLAfterOpenCompoundFileEventArgs : EventArgs { }
-    public partial class AOLAfterSaveCompoundFileEvent : CompositePresentationEvent<AOLAfterSaveCompoundFileEventArgs> { }
-    public partial class AOLAfterSaveCompoundFileEventArgs : EventArgs { }
-    public partial class AOLBeforeOpenCompoundFileEvent : CompositePresentationEvent<AOLBeforeOpenCompoundFileEventArgs> { }
-    public partial class AOLBeforeOpenCompoundFileEventArgs : EventArgs { }
-    public partial class AOLBeforeSaveCompoundFileEvent : CompositePresentationEvent<AOLBeforeSaveCompoundFileEventArgs> { }
-    public partial class AOLBeforeSaveCompoundFileEventArgs : EventArgs { }
-    public partial class AOLCloseEvent : CompositePresentationEvent<AOLCloseEventArgs> { }
-    public partial class AOLCloseEventArgs : EventArgs { }
-    public partial class AOLSaveAsEvent : CompositePresentationEvent<AOLSaveAsEventArgs> { }
-    public partial class AOLSaveAsEventArgs : EventArgs { }
-    public partial class AOLSaveEvent : CompositePresentationEvent<AOLSaveEventArgs> { }
-    public partial class AOLSaveEventArgs : EventArgs { }
-    public partial class ActiveModeChangedEvent : CompositePresentationEvent<ActiveModeChangedEventArg> { }
-    public partial class ActiveModeChangedEventArg : EventArgs { }
-    public partial class AddFlowsheetSectionEvent : CompositePresentationEvent<AddFlowsheetSectionEventArgs> { }
-    public partial class AddFlowsheetSectionEventArgs : EventArgs { }
-    public partial class AspenProcessManualEvent : CompositePresentationEvent<AspenProcessManualEventArgs> { }
-    public partial class AspenProcessManualEventArgs : EventArgs { }
-    public partial class BatchSetCompletedEvent : CompositePresentationEvent<BatchSetCompletedEventArgs> { }
-    public partial class BatchSetCompletedEventArgs : EventArgs { }
-    public partial class BeforeSavingEvent : CompositePresentationEvent<BeforeSavingEventArgs> { }
-    public partial class BeforeSavingEventArgs : EventArgs { }
-    public partial class BirdcageEvent : CompositePresentationEvent<BirdcageEventArgs> { }
-    public partial class BirdcageEventArgs : EventArgs { }
-    public partial class CancelOpenDocumentEvent : CompositePresentationEvent<CancelOpenDocumentEventArgs> { }
-    public partial class CancelOpenDocumentEventArgs : EventArgs { }
-    public partial class CustomFormDeleteEvent : CompositePresentationEvent<CustomFormDeleteEventArgs> { }
-    public partial class CustomFormDeleteEventArgs : EventArgs { }
-    public partial class CustomFormPlaceOnFlowsheetEvent : CompositePresentationEvent<CustomFormPlaceOnFlowsheetEventArgs> { }
-    public partial class CustomFormPlaceOnFlowsheetEventArgs : EventArgs { }
-    public partial class CustomFormRenameEvent : CompositePresentationEvent<CustomFormRenameEventArgs> { }
-    public partial class CustomFormRenameEventArgs : EventArgs { }
-    public partial class DisposeDataGridCageEvent : CompositePresentationEvent<DisposeDataGridCageEventArgs> { }
-    public partial class DisposeDataGridCageEventArgs : EventArgs { }
-    public partial class EnergyAnalysisAutoCompleteEvent : CompositePresentationEvent<EventArgs> { }
-    public partial class FODFindObjectInFlowsheetEvent : CompositePresentationEvent<FODFindObjectInFlowsheetEventArgs> { }
-    public partial class FODFindObjectInFlowsheetEventArgs : EventArgs { }
-    public partial class FODOpenFormInPSVEvent : CompositePresentationEvent<FODOpenFormInPSVEventArgs> { }
-    public partial class FODOpenFormInPSVEventArgs : EventArgs { }
-    public partial class FODSelectObjectInFlowsheetEvent : CompositePresentationEvent<EventArgs> { }
-    public partial class FlowsheetSectionChangedEvent : CompositePresentationEvent<FlowsheetSectionChangedEventArgs> { }
-    public partial class FlowsheetSectionChangedEventArgs : EventArgs { }
-    public partial class GetAllSectionNamesEvent : CompositePresentationEvent<GetAllSectionNamesEventArgs> { }
-    public partial class GetAllSectionNamesEventArgs : EventArgs { }
-    public partial class GetPropertySIUnitsEvent : CompositePresentationEvent<GetPropertySIUnitsEventArgs> { }
-    public partial class GetPropertySIUnitsEventArgs : EventArgs { }
-    public partial class GetSelectedStreamsInStreamGroupEvent : CompositePresentationEvent<GetSelectedStreamsInStreamGroupEventArgs> { }
-    public partial class GetSelectedStreamsInStreamGroupEventArgs : EventArgs { }
-    public partial class GetStreamSummaryTemplateNamesEvent : CompositePresentationEvent<GetStreamSummaryTemplateNamesEventArgs> { }
-    public partial class GetStreamSummaryTemplateNamesEventArgs : EventArgs { }
-    public partial class HierarchyBlockRenameEvent : CompositePresentationEvent<HierarchyBlockRenameEventArgs> { }
-    public partial class HierarchyBlockRenameEventArgs : EventArgs { }
-    public partial class ImportAssayEvent : CompositePresentationEvent<ImportAssayEventArgs> { }
-    public partial class ImportAssayEventArgs : EventArgs { }
-    public partial class IsIPEInstalledRetrieveEvent : CompositePresentationEvent<IsIPEInstalledRetrieveEventArgs> { }
-    public partial class IsIPEInstalledRetrieveEventArgs : EventArgs { }
-    public partial class IsNormalRunEvent : CompositePresentationEvent<IsNormalRunEventArgs> { }
-    public partial class IsNormalRunEventArgs : EventArgs { }
-    public partial class PFSContextMenuItemBlockTypeRetrieveEvent : CompositePresentationEvent<PFSContextMenuItemBlockTypeRetrieveEventArgs> { }
-    public partial class PFSContextMenuItemBlockTypeRetrieveEventArgs : EventArgs { }
-    public partial class PFSContextMenuItemIconRetrieveEvent : CompositePresentationEvent<PFSContextMenuItemIconRetrieveEventArgs> { }
-    public partial class PFSContextMenuItemIconRetrieveEventArgs : EventArgs { }
-    public partial class PSVDeleteFromTreeViewEvent : CompositePresentationEvent<PSVDeleteFromTreeViewEventArgs> { }
-    public partial class PSVDeleteFromTreeViewEventArgs : EventArgs { }
-    public partial class PSVGetObjectStatusCodeEvent : CompositePresentationEvent<PSVGetObjectStatusCodeEventArgs> { }
-    public partial class PSVGetObjectStatusCodeEventArgs : EventArgs { }
-    public partial class RMBObjectSelectedEvent : CompositePresentationEvent<RMBObjectSelectedEventArgs> { }
-    public partial class RMBObjectSelectedEventArgs : EventArgs { }
-    public partial class RefreshEDRDataEvent : CompositePresentationEvent<RefreshEDRDataEventArgs> { }
-    public partial class RefreshEDRDataEventArgs : EventArgs { }
-    public partial class RefreshPFSStreamEvent : CompositePresentationEvent<EventArgs> { }
-    public partial class RenameFlowsheetSectionEvent : CompositePresentationEvent<RenameFlowsheetSectionEventArgs> { }
-    public partial class RenameFlowsheetSectionEventArgs : EventArgs { }
-    public partial class SelectedModelLibrariesChangedEvent : CompositePresentationEvent<SelectedModelLibrariesChangedEventArgs> { }
-    public partial class SelectedModelLibrariesChangedEventArgs : EventArgs { }
-    public partial class SetDataGridCageEvent : CompositePresentationEvent<SetDataGridCageEventArgs> { }
-    public partial class SetDataGridCageEventArgs : EventArgs { }
-    public partial class SetDocumentOpenedEvent : CompositePresentationEvent<SetDocumentOpenedEventArg> { }
-    public partial class SetDocumentOpenedEventArg : EventArgs { }
-    public partial class SetupDataGridCageEvent : CompositePresentationEvent<SetupDataGridCageEventArgs> { }
-    public partial class SetupDataGridCageEventArgs : EventArgs { }
-    public partial class ShowABEvent : CompositePresentationEvent<ShowABEventArgs> { }
-    public partial class ShowABEventArgs : EventArgs { }
-    public partial class ShowPartialFlowsheetCostBlocksEvent : CompositePresentationEvent<ShowPartialFlowsheetCostBlocksEventArgs> { }
-    public partial class ShowPartialFlowsheetCostBlocksEventArgs : EventArgs { }
-    public partial class StoreValueEvent : CompositePresentationEvent<StoreValueEventArgs> { }
-    public partial class StoreValueEventArgs : EventArgs { }
-    public partial class StreamGroupsPriorityReorderEvent : CompositePresentationEvent<StreamGroupsPriorityReorderEventArgs> { }
-    public partial class StreamGroupsPriorityReorderEventArgs : EventArgs { }
-    public partial class StreamSummaryFormPlaceOnFlowsheetEvent : CompositePresentationEvent<StreamSummaryFormPlaceOnFlowsheetEventArgs> { }
-    public partial class StreamSummaryFormPlaceOnFlowsheetEventArgs : EventArgs { }
 }
 
 namespace BelneLia.LanroVex.Infrastructure.Events
 {
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    public partial class PrepareForCheckpointEvent : CompositePresentationEvent<PrepareForCheckpointEventArgs> { }
-    public partial class PrepareForCheckpointEventArgs : EventArgs { }
 }
 
 namespace BelneLia.LanroVex.Infrastructure.Events
@@ -1691,43 +1178,16 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>The control panel's view model: the run's message log and its control sequence.</summary>
     public partial interface IApwnSimulationViewModel
     {
-        void Initialize(string strLoad, IApwnDocument document);
-
-        void Load(object view);
-
-        void Unload(object view);
-
-        void Clear();
-
-        string Save();
-
-        string Messages();
-
-        void WriteLine(string text);
-
-        void OnSimStopped();
     }
 
     /// <summary>The run, step, stop and reinitialize commands of the active document.</summary>
     public partial interface IApwnSimulationCommands
     {
-        IApwnDocument Document { get; set; }
-
-        void RefreshRunCommands();
     }
 
     /// <summary>A node of the control panel's sequence tree: its text, image, tooltip and state.</summary>
     public abstract partial class SimualationSequenceNode
     {
-        public virtual ImageSource Image { get; set; }
-
-        public virtual string Text { get; set; }
-
-        public virtual string Tooltip { get; set; }
-
-        public virtual bool IsSelected { get; set; }
-
-        public virtual bool IsExpanded { get; set; }
     }
 }
 
@@ -1741,30 +1201,16 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
 
-    /// <summary>Asks whether a node can be reconciled; the handler sets CanReconcile.</summary>
-    public partial class CanNodeReconcileEvent : CompositePresentationEvent<CanNodeReconcileEventArgs> { }
-
     public partial class CanNodeReconcileEventArgs : EventArgs
     {
-        public string Path { get; set; }
-
-        public bool CanReconcile { get; set; }
     }
-
-    /// <summary>A node is to be reconciled.</summary>
-    public partial class DoReconcileEvent : CompositePresentationEvent<DoReconcileEventArgs> { }
 
     public partial class DoReconcileEventArgs : EventArgs
     {
-        public string Path { get; set; }
     }
-
-    /// <summary>The help of a model of the model library is to be shown.</summary>
-    public partial class ShowACMModelHelpEvent : CompositePresentationEvent<ShowACMModelHelpEventArg> { }
 
     public partial class ShowACMModelHelpEventArg : EventArgs
     {
-        public string ModelType { get; set; }
     }
 }
 
@@ -1772,29 +1218,12 @@ namespace BelneLia.LanroVex.Infrastructure
 {
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>The review parameters menu item was clicked.</summary>
-    public partial class ReviewParameterMenuItemEvent : CompositePresentationEvent<ReviewParameterMenuItemEventArgs> { }
-
-    public partial class ReviewParameterMenuItemEventArgs : EventArgs
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
 {
     public static partial class SystemEnvironment
     {
-        /// <summary>The version as the product shows it; the stand-in's.</summary>
-        public static string ExternalVersionString
-        {
-            get { return "1.0"; }
-        }
-
-        public static string InternalVersionString
-        {
-            get { return "1.0"; }
-        }
     }
 }
 
@@ -1891,20 +1320,11 @@ namespace BelneLia.LanroVex.Infrastructure
 {
     public static partial class SystemEnvironment
     {
-
-        private static readonly ApplicationSettings _applicationSettings = new ApplicationSettings();
-
-        /// <summary>The user's settings of the program.</summary>
-        public static ApplicationSettings ApplicationSettings
-        {
-            get { return _applicationSettings; }
-        }
     }
 
     /// <summary>The user's settings of the program, kept for the session.</summary>
     public partial class ApplicationSettings
     {
-        public bool HideInContextGuidanceButtons { get; set; }
     }
 }
 
@@ -1913,13 +1333,11 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>The application of the batch-process (Tormedor) variant: its active document.</summary>
     public partial interface ITormedorApplication
     {
-        IApwnDocument ActiveDocument { get; }
     }
 
     /// <summary>The batch-process variant's simulation control panel.</summary>
     public partial interface ITormedorSimulationViewModel
     {
-        void WriteLine(string text);
     }
 }
 
@@ -1928,21 +1346,6 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>Settings kept with the case file.</summary>
     public partial class CaseFileSettings
     {
-        private static readonly CaseFileSettings _default = new CaseFileSettings();
-
-        public static CaseFileSettings Default
-        {
-            get { return _default; }
-        }
-
-        public string AOLTempFolderPath { get; set; }
-
-        public string AOLTempProjectName { get; set; }
-    }
-
-    /// <summary>The exchange (model library) control a market place screen shows.</summary>
-    public partial interface IMarketPlaceControl
-    {
     }
 }
 
@@ -1950,19 +1353,10 @@ namespace BelneLia.LanroVex.Infrastructure
 {
     public partial class ApwnDocumentControl
     {
-        private readonly System.Collections.Generic.List<Infragistics.Windows.Ribbon.XamRibbon> _contextualRibbons = new System.Collections.Generic.List<Infragistics.Windows.Ribbon.XamRibbon>();
-
-        /// <summary>The ribbons the shell shows while this screen is active.</summary>
-        public System.Collections.Generic.IList<Infragistics.Windows.Ribbon.XamRibbon> ContextualRibbons
-        {
-            get { return _contextualRibbons; }
-        }
     }
 
     public static partial class SystemEnvironment
     {
-        /// <summary>The files the user opened last, newest first.</summary>
-        public static System.Collections.Specialized.StringCollection MostRecentlyUsedFiles { get; set; }
     }
 }
 
@@ -1970,10 +1364,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 {
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>A context menu is to be shown for a flowsheet or plot object.</summary>
-    public partial class PFSContextMenuShowEvent : CompositePresentationEvent<PFSContextMenuShowEventArgs> { }
-    public partial class PFSContextMenuShowEventArgs : EventArgs { }
 }
 
 namespace BelneLia.LanroVex.Infrastructure

@@ -386,134 +386,21 @@ namespace BelneLia.AspenCxs
     /// <summary>One read or write of a case variable.</summary>
     public partial class CxsBatchRequest
     {
-        public CxsBatchRequest(string path, string type, string units)
-            : this(path, type, units, null)
-        {
-        }
-
-        public CxsBatchRequest(string path, string type, string units, object value)
-        {
-            Path = path;
-            Type = type;
-            Units = units;
-            Value = value;
-        }
-
-        public string Path { get; private set; }
-
-        public string Type { get; private set; }
-
-        public string Units { get; private set; }
-
-        public object Value { get; private set; }
     }
 
     /// <summary>A list of requests sent to the case in one batch.</summary>
     public partial class CxsBatchRequestData
     {
-        private readonly List<CxsBatchRequest> _requests = new List<CxsBatchRequest>();
-
-        public CxsBatchRequestData()
-        {
-        }
-
-        public CxsBatchRequestData(IEnumerable<CxsBatchRequest> requests)
-        {
-            _requests.AddRange(requests);
-        }
-
-        public IList<CxsBatchRequest> Requests
-        {
-            get { return _requests; }
-        }
-
-        public void AddRequest(CxsBatchRequest request)
-        {
-            _requests.Add(request);
-        }
-
-        public void AddRequest(string path, string type, string units = null, object value = null)
-        {
-            _requests.Add(new CxsBatchRequest(path, type, units, value));
-        }
     }
 
     /// <summary>Gives the data provider of the active case.</summary>
     public static partial class CxsCaseHelper
     {
-        private static CxsDataProvider _myDataProvider = new CxsDataProvider();
-
-        public static CxsDataProvider MyDataProvider
-        {
-            get { return _myDataProvider; }
-            set { _myDataProvider = value; }
-        }
     }
 
     /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
     public static partial class CxsConverter
     {
-        public static string ValueToString(object value)
-        {
-            return value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture);
-        }
-
-        public static int? ValueToInt32(object value)
-        {
-            if (value == null)
-                return null;
-            if (value is string s)
-                return int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) ? i : (int?)null;
-            try
-            {
-                return Convert.ToInt32(value, CultureInfo.InvariantCulture);
-            }
-            catch (Exception)
-            {
-                return null;
-            }
-        }
-
-        public static double? ValueToDouble(object value)
-        {
-            if (value == null)
-                return null;
-            if (value is string s)
-                return double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : (double?)null;
-            try
-            {
-                return Convert.ToDouble(value, CultureInfo.InvariantCulture);
-            }
-            catch (Exception)
-            {
-                return null;
-            }
-        }
-
-        public static bool? ValueToBoolean(object value)
-        {
-            if (value is bool b)
-                return b;
-            int? i = ValueToInt32(value);
-            return i.HasValue ? i.Value != 0 : (bool?)null;
-        }
-
-        public static string[] ValueToStringArray(object value)
-        {
-            if (value == null)
-                return null;
-            if (value is string s)
-                return new[] { s };
-            if (value is System.Collections.IEnumerable items)
-                return items.Cast<object>().Select(ValueToString).ToArray();
-            return new[] { ValueToString(value) };
-        }
-
-        public static List<string> ValueToStringCollection(object value)
-        {
-            var array = ValueToStringArray(value);
-            return array == null ? null : array.ToList();
-        }
     }
 }
 
@@ -521,32 +408,11 @@ namespace BelneLia.AspenCxs
 {
     public partial class CxsCase
     {
-        public virtual object BatchGet(string path, string attribute, string units = null)
-        {
-            return null;
-        }
-
-        public virtual void BatchSet(string path, string attribute, object value)
-        {
-        }
-
-        public virtual object InvokeAction(string path, string action, params object[] args)
-        {
-            return null;
-        }
     }
 
     /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
     public static partial class AVCAEntryPoint
     {
-        public static bool IsAvcaAvailable
-        {
-            get { return false; }
-        }
-
-        public static void DoInitialization(IUnityContainer container)
-        {
-        }
     }
 }
 
@@ -555,47 +421,10 @@ namespace BelneLia.AspenCxs
     /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
     public static partial class CxsPath
     {
-        public static string LeafId(string path)
-        {
-            if (path == null)
-                return null;
-            int dot = path.LastIndexOf('.');
-            return dot < 0 ? path : path.Substring(dot + 1);
-        }
-
-        public static string ParentPath(string path)
-        {
-            if (path == null)
-                return null;
-            int dot = path.LastIndexOf('.');
-            return dot < 0 ? string.Empty : path.Substring(0, dot);
-        }
-
-        public static string CombinePaths(string path, string relativePath)
-        {
-            if (string.IsNullOrEmpty(path))
-                return relativePath;
-            if (string.IsNullOrEmpty(relativePath))
-                return path;
-            return path + "." + relativePath;
-        }
-
-        public static string CombinePathAndId(string path, string id)
-        {
-            return CombinePaths(path, id);
-        }
     }
 
     public partial class CxsException : Exception
     {
-        public CxsException()
-        {
-        }
-
-        public CxsException(string message)
-            : base(message)
-        {
-        }
     }
 }
 
@@ -604,69 +433,20 @@ namespace BelneLia.AspenCxs.CxsViewModel
     /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
     public partial interface ICxsDataWatch
     {
-        event EventHandler ValuesChanged;
-
-        object[] Values { get; }
-
-        void AddWatch(string path, string attribute);
-
-        void Unload();
     }
 
     public partial class CxsDataProvider
     {
-        public virtual ICxsDataWatch CreateWatch()
-        {
-            return new CxsDataWatch(this);
-        }
-
-        /// <summary>Reads the case again; without an engine there is nothing to read.</summary>
-        public virtual void UpdateDataCache()
-        {
-        }
-
-        public virtual void PurgeDataCache()
-        {
-        }
     }
 
     /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
     internal partial class CxsDataWatch : ICxsDataWatch
     {
-        private readonly CxsDataProvider _provider;
-        private readonly List<KeyValuePair<string, string>> _watches = new List<KeyValuePair<string, string>>();
-
-        public CxsDataWatch(CxsDataProvider provider)
-        {
-            _provider = provider;
-        }
-
-        public event EventHandler ValuesChanged;
-
-        public object[] Values
-        {
-            get { return _watches.Select(w => _provider.BatchGet(w.Key, w.Value)).ToArray(); }
-        }
-
-        public void AddWatch(string path, string attribute)
-        {
-            _watches.Add(new KeyValuePair<string, string>(path, attribute));
-        }
-
-        public void Unload()
-        {
-            _watches.Clear();
-            ValuesChanged = null;
-        }
     }
 
     /// <summary>The case's view model; data paths it is given are already complete.</summary>
     public partial class CxvViewModel
     {
-        public virtual string ExpandDataPath(string path)
-        {
-            return path;
-        }
     }
 }
 
@@ -675,8 +455,6 @@ namespace BelneLia.AspenCxs
     /// <summary>One request of a batch sent to the case: a path, an attribute and a value.</summary>
     public partial class CxsBatchRequest
     {
-
-        public string Attribute { get; private set; }
     }
 }
 
@@ -691,52 +469,18 @@ namespace BelneLia.AspenCxs
 
 namespace BelneLia.AspenCxs
 {
-    /// <summary>Kinds of the messages the engine sends while it works.</summary>
-    public enum CxsMessageType
-    {
-        Information,
-        Content,
-        Error,
-        Procedure,
-        SystemMessage,
-        StartDisplayCalculationBar,
-        StopDisplayCalculationBar,
-        StopDisplayCalculationBarException,
-        KillDisplayCalculationBar
-,        CalcFully
-    }
 
     /// <summary>One message of the engine: its kind, number, text and data items.</summary>
     public partial class CxsMessage
     {
-        public CxsMessageType MessageType { get; set; }
-
-        public int Number { get; set; }
-
-        public string Text { get; set; }
-
-        public object[] MessageData { get; set; }
-
-        public int MessageDataCount
-        {
-            get { return MessageData == null ? 0 : MessageData.Length; }
-        }
     }
 
     public partial class CxsMessageEventArgs : EventArgs
     {
-        public CxsMessageEventArgs(IEnumerable<CxsMessage> messages)
-        {
-            Messages = new List<CxsMessage>(messages);
-        }
-
-        public IList<CxsMessage> Messages { get; private set; }
     }
 
     public partial class CxsCase
     {
-        /// <summary>Raised with the messages the engine sends for this case; no engine runs here.</summary>
-        public event EventHandler<CxsMessageEventArgs> Message;
     }
 }
 
@@ -745,10 +489,6 @@ namespace BelneLia.AspenCxs
     /// <summary>One read or write of a case variable.</summary>
     public partial class CxsBatchRequest
     {
-        public CxsBatchRequest(string path, string type)
-            : this(path, type, null, null)
-        {
-        }
 
     }
 }
@@ -768,11 +508,6 @@ namespace BelneLia.AspenCxs
     /// <summary>A list of requests sent to the case in one batch.</summary>
     public partial class CxsBatchRequestData
     {
-
-        public int RequestsCount
-        {
-            get { return _requests.Count; }
-        }
     }
 }
 
@@ -789,12 +524,6 @@ namespace BelneLia.AspenCxs
 {
     public partial class CxsCase
     {
-
-        /// <summary>The values of a batch of reads, in order; null without an engine.</summary>
-        public virtual object[] BatchGet(CxsBatchRequestData requests)
-        {
-            return null;
-        }
     }
 }
 
@@ -877,13 +606,6 @@ namespace BelneLia.AspenCxs
 {
     public partial class CxsCase
     {
-        /// <summary>The file the case was opened from; null when it has none.</summary>
-        public string CaseFileName { get; set; }
-
-        /// <summary>Writes the value, given in the units named, to the attribute at the path; dropped without an engine.</summary>
-        public virtual void BatchSet(string path, string attribute, string units, object value)
-        {
-        }
     }
 }
 
@@ -892,14 +614,10 @@ namespace BelneLia.AspenCxs
 
     public partial class CxsMessageEventArgs : EventArgs
     {
-        private readonly List<CxsMessage> _messages = new List<CxsMessage>();
     }
 
     public partial class CxsCase
     {
-
-        /// <summary>The full path of the case's file; null when it has none.</summary>
-        public string CaseFullFilePath { get; set; }
     }
 }
 
@@ -1209,10 +927,5 @@ namespace BelneLia.AspenCxs
 
     public partial class CxsMessageEventArgs : EventArgs
     {
-
-        public CxsMessageEventArgs()
-            : this(new CxsMessage[0])
-        {
-        }
     }
 }

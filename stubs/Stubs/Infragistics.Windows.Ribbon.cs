@@ -442,270 +442,84 @@ namespace Infragistics.Windows.Ribbon
 {
     public partial class XamRibbon : Control
     {
-        private readonly ObservableCollection<RibbonTabItem> _tabs = new ObservableCollection<RibbonTabItem>();
-        private readonly ObservableCollection<ContextualTabGroup> _contextualTabGroups = new ObservableCollection<ContextualTabGroup>();
-
-        public ObservableCollection<RibbonTabItem> Tabs { get { return _tabs; } }
-
-        public ObservableCollection<ContextualTabGroup> ContextualTabGroups { get { return _contextualTabGroups; } }
     }
-
-    [ContentProperty("RibbonGroups")]
     public partial class RibbonTabItem : TabItem
     {
-        private readonly ObservableCollection<RibbonGroup> _ribbonGroups = new ObservableCollection<RibbonGroup>();
-
-        public ObservableCollection<RibbonGroup> RibbonGroups { get { return _ribbonGroups; } }
-
-        public ObservableCollection<RibbonGroup> Groups { get { return _ribbonGroups; } }
-
-        public string Caption { get; set; }
-
-        public string ContextualTabGroupKey { get; set; }
     }
-
-    [ContentProperty("Tabs")]
     public partial class ContextualTabGroup : FrameworkElement
     {
-        private readonly ObservableCollection<RibbonTabItem> _tabs = new ObservableCollection<RibbonTabItem>();
-
-        public string Key { get; set; }
-
-        public object Caption { get; set; }
-
-        public object Header { get; set; }
-
-        public ObservableCollection<RibbonTabItem> Tabs { get { return _tabs; } }
-    }
-
-    public enum RibbonGroupResizingMode
-    {
-        DropDown,
-        CollapseGroup
-    }
-
-    public enum CollapseButtonBehavior
-    {
-        Never,
-        WhenGroupResizable
-    }
-
-    /// <summary>How a tool bound to a toolbar key shows itself.</summary>
-    public enum ToolbarKeyDisplayMode
-    {
-        IconAndText,
-        IconOnly,
-        TextOnly
     }
 
     public partial class RibbonGroup : ItemsControl
     {
-        public string Caption { get; set; }
-
-        public RibbonGroupResizingMode ResizingMode { get; set; }
-
-        public ItemCollection Tools { get { return Items; } }
-
-        public string Id { get; set; }
     }
 
     public partial class ToolVerticalWrapPanel : WrapPanel
     {
-        public ToolVerticalWrapPanel() { Orientation = Orientation.Vertical; }
     }
 
     public partial class ToolHorizontalWrapPanel : WrapPanel
-    {
-        public CollapseButtonBehavior CollapseButtonBehavior { get; set; }
-    }
-
-    public partial class ButtonGroup : ItemsControl
     {
     }
 
     public partial class ButtonTool : Button
     {
-        public string ToolbarKeyMap { get; set; }
-        public ToolbarKeyDisplayMode ToolbarKeyDisplayMode { get; set; }
-        public Style CollapsedDropDownStyle { get; set; }
-        public string Caption { get; set; }
-        public string Id { get; set; }
-        public ImageSource SmallImage { get; set; }
-        public ImageSource LargeImage { get; set; }
     }
 
     public partial class CheckBoxTool : CheckBox
     {
-        public string Caption { get; set; }
-        public string Id { get; set; }
     }
 
     public partial class CheckboxTool : CheckBox
     {
-        public string ToolbarKeyMap { get; set; }
-        public ToolbarKeyDisplayMode ToolbarKeyDisplayMode { get; set; }
     }
 
     /// <summary>A tool that drops down a gallery of items drawn by PopupItemTemplate.</summary>
     public partial class PopupGalleryTool : Control
     {
-        public static readonly DependencyProperty PopupGalleryContentStyleProperty =
-            DependencyProperty.Register("PopupGalleryContentStyle", typeof(Style), typeof(PopupGalleryTool));
-
-        public Style PopupGalleryContentStyle
-        {
-            get { return (Style)GetValue(PopupGalleryContentStyleProperty); }
-            set { SetValue(PopupGalleryContentStyleProperty, value); }
-        }
-
-        public string ToolbarKeyMap { get; set; }
-        public ToolbarKeyDisplayMode ToolbarKeyDisplayMode { get; set; }
-        public DataTemplate PopupItemTemplate { get; set; }
     }
 
     public partial class ToggleButtonTool : ToggleButton
     {
-        public string Caption { get; set; }
-        public string Id { get; set; }
-        public ImageSource SmallImage { get; set; }
-        public ImageSource LargeImage { get; set; }
     }
 
     public partial class RadioButtonTool : RadioButton
     {
-        public string Caption { get; set; }
-        public string Id { get; set; }
     }
 
     public partial class LabelTool : Label
-    {
-        public string Caption { get; set; }
-        public string Id { get; set; }
-    }
-
-    public partial class SeparatorTool : Separator
     {
     }
 
     /// <summary>A combo box of the ribbon.</summary>
     public partial class ComboEditorTool : Infragistics.Windows.Editors.XamComboEditor
     {
-        public string Caption { get; set; }
-        public string Id { get; set; }
     }
 
     public partial class MenuTool : MenuToolBase
     {
-        public string Caption { get; set; }
-        public string Id { get; set; }
-        public ImageSource SmallImage { get; set; }
-        public ImageSource LargeImage { get; set; }
-        public bool ShouldDisplayGalleryPreview { get; set; }
 
     }
 
     /// <summary>The base of the ribbon's menu tools: raises Opening, Opened and Closed with its submenu.</summary>
     public partial class MenuToolBase : MenuItem
     {
-        public event RoutedEventHandler Opened;
-        public event RoutedEventHandler Closed;
-        public event EventHandler<Infragistics.Windows.Ribbon.Events.ToolOpeningEventArgs> Opening;
-
-        protected override void OnSubmenuOpened(RoutedEventArgs e)
-        {
-            base.OnSubmenuOpened(e);
-            EventHandler<Infragistics.Windows.Ribbon.Events.ToolOpeningEventArgs> opening = Opening;
-            if (opening != null)
-                opening(this, new Infragistics.Windows.Ribbon.Events.ToolOpeningEventArgs());
-            RoutedEventHandler opened = Opened;
-            if (opened != null)
-                opened(this, e);
-        }
-
-        protected override void OnSubmenuClosed(RoutedEventArgs e)
-        {
-            base.OnSubmenuClosed(e);
-            RoutedEventHandler closed = Closed;
-            if (closed != null)
-                closed(this, e);
-        }
-    }
-
-    public partial class ToolMenuItem : MenuItem
-    {
-    }
-
-    public enum GalleryToolItemBehavior
-    {
-        Button,
-        StateButton
-    }
-
-    public partial class GalleryItemSettings
-    {
     }
 
     public partial class GalleryItem : DependencyObject
     {
-        public string Key { get; set; }
-        public string Text { get; set; }
-        public ImageSource Image { get; set; }
-        public GalleryItemSettings Settings { get; set; }
-        public object Tag { get; set; }
     }
 
     /// <summary>A gallery of items; clicking one raises ItemClicked.</summary>
     public partial class GalleryTool : Control
     {
-        private readonly ObservableCollection<GalleryItem> _items = new ObservableCollection<GalleryItem>();
-
-        public string Caption { get; set; }
-        public string Id { get; set; }
-        public ObservableCollection<GalleryItem> Items { get { return _items; } }
-        public GalleryToolItemBehavior ItemBehavior { get; set; }
-        public GalleryItemSettings ItemSettings { get; set; }
-        public int MaxPreviewColumns { get; set; }
-
-        public event EventHandler<Infragistics.Windows.Ribbon.Events.GalleryItemEventArgs> ItemClicked;
-
-        public void RaiseItemClicked(GalleryItem item)
-        {
-            EventHandler<Infragistics.Windows.Ribbon.Events.GalleryItemEventArgs> handler = ItemClicked;
-            if (handler != null)
-                handler(this, new Infragistics.Windows.Ribbon.Events.GalleryItemEventArgs(this, item));
-        }
     }
 }
 
 namespace Infragistics.Windows.Ribbon.Events
 {
-    public partial class ToolOpeningEventArgs : RoutedEventArgs
-    {
-    }
 
     public partial class GalleryItemEventArgs : RoutedEventArgs
-    {
-        public GalleryItemEventArgs(GalleryTool galleryTool, GalleryItem item)
-        {
-            GalleryTool = galleryTool;
-            Item = item;
-        }
-
-        public GalleryTool GalleryTool { get; private set; }
-
-        public GalleryItem Item { get; private set; }
-    }
-}
-
-namespace Infragistics.Windows.Ribbon
-{
-    /// <summary>The ribbon groups of one tab, as RibbonResources.xaml keeps them.</summary>
-    public partial class RibbonGroupCollection : ObservableCollection<RibbonGroup>
-    {
-    }
-
-    /// <summary>A quick-access toolbar entry that stands for a ribbon tool.</summary>
-    public partial class QatPlaceholderTool : Control
     {
     }
 }
@@ -714,93 +528,33 @@ namespace Infragistics.Windows.Ribbon
 {
     using Infragistics.Windows.Ribbon.Events;
 
-    public enum ApplicationMenuMode
-    {
-        Office2007,
-        Office2010
-    }
-
-    public enum MenuToolButtonType
-    {
-        DropDown,
-        Segmented,
-        SegmentedState
-    }
-
     public partial class XamRibbon
     {
-        private RibbonTabItem _selectedTab;
-
-        public ApplicationMenu2010 ApplicationMenu2010 { get; set; }
-
-        public ApplicationMenu ApplicationMenu { get; set; }
-
-        public QuickAccessToolbar QuickAccessToolbar { get; set; }
-
-        public ApplicationMenuMode ApplicationMenuMode { get; set; }
-
-        /// <summary>The selected tab; setting another one selects it and raises RibbonTabItemSelected.</summary>
-        public RibbonTabItem SelectedTab
-        {
-            get { return _selectedTab; }
-            set
-            {
-                if (_selectedTab == value)
-                    return;
-                RibbonTabItem previous = _selectedTab;
-                _selectedTab = value;
-                if (previous != null)
-                    previous.IsSelected = false;
-                if (value != null)
-                    value.IsSelected = true;
-                EventHandler<RibbonTabItemSelectedEventArgs> handler = RibbonTabItemSelected;
-                if (handler != null)
-                    handler(this, new RibbonTabItemSelectedEventArgs(value, previous));
-            }
-        }
-
-        public event EventHandler<RibbonTabItemSelectedEventArgs> RibbonTabItemSelected;
     }
 
     public partial class RibbonTabItem
     {
-        public ContextualTabGroup ContextualTabGroup { get; set; }
     }
 
     public partial class ButtonTool
     {
-        public string KeyTip { get; set; }
     }
 
     public partial class MenuTool
     {
-        public string KeyTip { get; set; }
-
-        public MenuToolButtonType ButtonType { get; set; }
     }
 
     /// <summary>The file menu of the Office 2010 style: a list of items, one of them shown.</summary>
     public partial class ApplicationMenu2010 : ItemsControl
     {
-        public bool IsOpen { get; set; }
-
-        public object SelectedTabItem { get; set; }
     }
 
     public partial class ApplicationMenu2010Item : MenuItem
     {
-        public string KeyTip { get; set; }
     }
 
     /// <summary>The file menu of the Office 2007 style, with its list of recent files.</summary>
     public partial class ApplicationMenu : MenuTool
-    {
-        private readonly ObservableCollection<object> _recentItems = new ObservableCollection<object>();
-
-        public ObservableCollection<object> RecentItems { get { return _recentItems; } }
-    }
-
-    public partial class QuickAccessToolbar : ItemsControl
     {
     }
 }
@@ -809,15 +563,6 @@ namespace Infragistics.Windows.Ribbon.Events
 {
     public partial class RibbonTabItemSelectedEventArgs : RoutedEventArgs
     {
-        public RibbonTabItemSelectedEventArgs(RibbonTabItem newSelectedRibbonTabItem, RibbonTabItem previousSelectedRibbonTabItem)
-        {
-            NewSelectedRibbonTabItem = newSelectedRibbonTabItem;
-            PreviousSelectedRibbonTabItem = previousSelectedRibbonTabItem;
-        }
-
-        public RibbonTabItem NewSelectedRibbonTabItem { get; private set; }
-
-        public RibbonTabItem PreviousSelectedRibbonTabItem { get; private set; }
     }
 }
 
@@ -826,22 +571,6 @@ namespace Infragistics.Windows.Ribbon
     /// <summary>A text editor tool of the ribbon: its text shows its value in its format.</summary>
     public partial class TextEditorTool : TextBox
     {
-        private object _value;
-
-        public string Format { get; set; }
-
-        public object Value
-        {
-            get { return _value; }
-            set
-            {
-                _value = value;
-                var formattable = value as IFormattable;
-                Text = value == null ? string.Empty
-                    : formattable != null ? formattable.ToString(Format, System.Globalization.CultureInfo.CurrentCulture)
-                    : value.ToString();
-            }
-        }
     }
 }
 
@@ -850,9 +579,6 @@ namespace Infragistics.Windows.Ribbon
     /// <summary>The screen tip of a ribbon tool: a header, content and footer.</summary>
     public partial class XamRibbonScreenTip : System.Windows.Controls.ToolTip
     {
-        public object Header { get; set; }
-
-        public System.Windows.Visibility FooterSeparatorVisibility { get; set; }
     }
 }
 
@@ -865,9 +591,5 @@ namespace Infragistics.Windows.Ribbon
 {
     public partial class XamRibbon
     {
-        private readonly ObservableCollection<object> _toolsNotInRibbon = new ObservableCollection<object>();
-
-        /// <summary>Tools the ribbon knows that stand on none of its tabs.</summary>
-        public ObservableCollection<object> ToolsNotInRibbon { get { return _toolsNotInRibbon; } }
     }
 }
