@@ -242,7 +242,7 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
             {
                 variable.UnityContainer = container;
             }
-            _timeSlider.Visibility = Mode == SpecChemPlotMode.StripChart ? Visibility.Visible : Visibility.Collapsed;
+            UpdateTimeSliderVisibility();
         }
 
         public void AddVariable(SpecChemPlotVariable variable)
@@ -456,6 +456,14 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
             return path.Substring(0, index) + "." + newName + "." + path.Substring(index + oldSegment.Length);
         }
 
+        /// <summary>
+        /// The time slider belongs to the strip chart only.
+        /// </summary>
+        private void UpdateTimeSliderVisibility()
+        {
+            _timeSlider.Visibility = Mode == SpecChemPlotMode.StripChart ? Visibility.Visible : Visibility.Collapsed;
+        }
+
         private void OnCurvesCollectionChanged()
         {
             CurvesCollectionChanged?.Invoke(this, EventArgs.Empty);
@@ -479,7 +487,8 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
         #region Dependency properties
 
         public static readonly DependencyProperty ModeProperty =
-            DependencyProperty.Register("Mode", typeof(SpecChemPlotMode), typeof(SpecChemPlotControl), new PropertyMetadata(SpecChemPlotMode.StripChart));
+            DependencyProperty.Register("Mode", typeof(SpecChemPlotMode), typeof(SpecChemPlotControl),
+                new PropertyMetadata(SpecChemPlotMode.StripChart, (d, e) => ((SpecChemPlotControl)d).UpdateTimeSliderVisibility()));
 
         public static readonly DependencyProperty UniqueIdProperty =
             DependencyProperty.Register("UniqueId", typeof(string), typeof(SpecChemPlotControl),
