@@ -918,100 +918,7 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
 namespace BelneLia.LanroVex.Infrastructure
 {
-    /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
-    public partial class ApwnDocumentControl : ScreenContentControl
-    {
-    }
-
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class InfrastructureModule : IModule
-    {
-    }
-
-    /// <summary>The program's environment: its variant, folders and logger.</summary>
-    public static partial class SystemEnvironment
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
     using System.Windows;
-
-    /// <summary>The program's message box: shows the text with WPF's message box (the help arguments have no help viewer here).</summary>
-    public static partial class MMMessageBox
-    {
-    }
-
-    public static partial class SystemEnvironment
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
-    public partial class ApwnDocumentControl : ScreenContentControl
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System;
-    using BelneLia.AspenCxs;
-    using Microsoft.Practices.Composite.Logging;
-
-    public partial interface IApwnDocument
-    {
-    }
-
-    public partial interface IApwnApplication
-    {
-    }
-
-    /// <summary>The exchanger design application, made on first use.</summary>
-    public partial interface IAplusBJACWrapper
-    {
-    }
-
-    public static partial class SystemEnvironment
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System;
-
-    public partial class GlobalUnitSetChangedEventArgs : EventArgs
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Windows;
-
-    /// <summary>The program's message box: shown here as the standard WPF one; help links are not shown.</summary>
-    public static partial class MMMessageBox
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
-    {
-    }
-    public partial class RibbonPlotWizardMgrAttribute : System.Attribute
-    {
-    }
-
-    /// <summary>Finds the ribbon manager registered under a key.</summary>
-    public partial interface IRibbonPlotResolver
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
@@ -1036,22 +943,23 @@ namespace BelneLia.LanroVex.Infrastructure
     using System;
     using BelneLia.AspenCxs;
     using Microsoft.Practices.Composite.Logging;
+}
 
-    public static partial class SystemEnvironment
-    {
-    }
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
 }
 
 namespace BelneLia.LanroVex.Infrastructure
 {
+    using System.Windows;
+}
 
-    public static partial class NavigationGroupKeys
-    {
-    }
-
-    public partial interface IApwnApplication
-    {
-    }
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
 }
 
 namespace BelneLia.LanroVex.Infrastructure.Events
@@ -1059,16 +967,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     using System;
     using BelneLia.LanroVex.Infrastructure;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>A navigator's filter changed from one option to another.</summary>
-    public partial class ViewFilterChangedEventArgs : EventArgs
-    {
-    }
-
-    /// <summary>A request to open a form: which form, on which data, under which header.</summary>
-    public partial class ShowFormEventArgs : EventArgs
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
@@ -1077,45 +975,6 @@ namespace BelneLia.LanroVex.Infrastructure
     using BelneLia.Visualisation.CommonShell;
     using Microsoft.Practices.Composite.Logging;
     using Microsoft.Practices.Unity;
-
-    /// <summary>Opens and closes the column analysis screens; present only where column analysis is installed.</summary>
-    public partial interface IColumnAnalysisPresenter
-    {
-    }
-
-    /// <summary>Writes an exception to the program's log.</summary>
-    public static partial class ExceptionHelper
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    /// <summary>Constants shared with the native model manager.</summary>
-    public static partial class MMNativeConstants
-    {
-    }
-
-    /// <summary>A plot view whose data can be copied out as text.</summary>
-    public partial interface IPlotInfoExportable
-    {
-    }
-
-    public static partial class SystemEnvironment
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    /// <summary>Settings shared by the plots.</summary>
-    public static partial class GlobalPlotSetting
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
 }
 
 namespace BelneLia.LanroVex.Infrastructure
@@ -1124,24 +983,6 @@ namespace BelneLia.LanroVex.Infrastructure
     using System.Collections.Generic;
     using System.Windows;
     using System.Windows.Input;
-
-    /// <summary>
-    /// A command of the program's menus: runs its delegate, asks its can-execute delegate, and
-    /// binds its key gesture on the target element where one is given.
-    /// </summary>
-    public partial class ApwnCommand<T> : ICommand
-    {
-    }
-
-    /// <summary>One stream group of the flowsheet: its name, template, selection and display priority.</summary>
-    public partial class StreamGroupInfo
-    {
-    }
-
-    /// <summary>Reads and writes the document's stream groups.</summary>
-    public partial interface IStreamGroupPresenter
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure.Events
@@ -1174,21 +1015,6 @@ namespace BelneLia.LanroVex.Infrastructure
 namespace BelneLia.LanroVex.Infrastructure
 {
     using System.Windows.Media;
-
-    /// <summary>The control panel's view model: the run's message log and its control sequence.</summary>
-    public partial interface IApwnSimulationViewModel
-    {
-    }
-
-    /// <summary>The run, step, stop and reinitialize commands of the active document.</summary>
-    public partial interface IApwnSimulationCommands
-    {
-    }
-
-    /// <summary>A node of the control panel's sequence tree: its text, image, tooltip and state.</summary>
-    public abstract partial class SimualationSequenceNode
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
@@ -1200,31 +1026,12 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 {
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    public partial class CanNodeReconcileEventArgs : EventArgs
-    {
-    }
-
-    public partial class DoReconcileEventArgs : EventArgs
-    {
-    }
-
-    public partial class ShowACMModelHelpEventArg : EventArgs
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
 {
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    public static partial class SystemEnvironment
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
@@ -1314,50 +1121,6 @@ namespace BelneLia.LanroVex.Infrastructure
     using BelneLia.Visualisation.CommonShell;
     using Microsoft.Practices.Composite.Logging;
     using Microsoft.Practices.Unity;
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    public static partial class SystemEnvironment
-    {
-    }
-
-    /// <summary>The user's settings of the program, kept for the session.</summary>
-    public partial class ApplicationSettings
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    /// <summary>The application of the batch-process (Tormedor) variant: its active document.</summary>
-    public partial interface ITormedorApplication
-    {
-    }
-
-    /// <summary>The batch-process variant's simulation control panel.</summary>
-    public partial interface ITormedorSimulationViewModel
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    /// <summary>Settings kept with the case file.</summary>
-    public partial class CaseFileSettings
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    public partial class ApwnDocumentControl
-    {
-    }
-
-    public static partial class SystemEnvironment
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure.Events

@@ -259,26 +259,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
     using System.Windows;
-
-    public partial class CloseFormEventArgs : EventArgs
-    {
-    }
-
-    public partial class UpdateDisplayEventArgs : EventArgs
-    {
-    }
-
-    public partial class AplusGlobalUnitSetChangedEventArgs : EventArgs
-    {
-    }
-
-    public partial class DisplayPromptEventArgs : EventArgs
-    {
-    }
-
-    public partial class ClearPromptEventArgs : EventArgs
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.MMControls.CompositeEvents
@@ -297,62 +277,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 {
     using System.Collections.Generic;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    public partial class ActivateOrDeactivateBlockNodeEventArgs : EventArgs
-    {
-    }
-
-    public partial class BatchSepFlowSheetPauseButtonClickedEventArgs : EventArgs
-    {
-    }
-
-    public partial class ContextMenuFindObjectCanExecuteEventArgs : EventArgs
-    {
-    }
-
-    public partial class DisplayAspenExchangeEventArgs : EventArgs
-    {
-    }
-
-    public partial class DisplayAspenExchangePageEventArgs : EventArgs
-    {
-    }
-
-    public partial class GetIsBatchContainerEventArgs : EventArgs
-    {
-    }
-
-    public partial class GetIsInBatchContainerEventArgs : EventArgs
-    {
-    }
-
-    public partial class FindPropertiesEventArgs : EventArgs
-    {
-    }
-
-    public partial class FindVariablesEventArgs : EventArgs
-    {
-    }
-
-    public partial class RegressionUpdataParametersEventArgs : EventArgs
-    {
-    }
-
-    public partial class RunRegressionEventArgs : EventArgs
-    {
-    }
-
-    public partial class OpenReorderComponentsDialogEventArgs : EventArgs
-    {
-    }
-
-    public partial class GetModelCategoryByBlockNameEventArgs : EventArgs
-    {
-    }
-
-    public partial class StreamPropertiesAnalysisEventArgs : EventArgs
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.MMControls.CompositeEvents

@@ -383,79 +383,11 @@ namespace BelneLia.AspenCxs.CxsViewModel
 
 namespace BelneLia.AspenCxs
 {
-    /// <summary>One read or write of a case variable.</summary>
-    public partial class CxsBatchRequest
-    {
-    }
-
-    /// <summary>A list of requests sent to the case in one batch.</summary>
-    public partial class CxsBatchRequestData
-    {
-    }
-
-    /// <summary>Gives the data provider of the active case.</summary>
-    public static partial class CxsCaseHelper
-    {
-    }
-
-    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
-    public static partial class CxsConverter
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    public partial class CxsCase
-    {
-    }
-
-    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
-    public static partial class AVCAEntryPoint
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
-    public static partial class CxsPath
-    {
-    }
-
-    public partial class CxsException : Exception
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
-    public partial interface ICxsDataWatch
-    {
-    }
-
-    public partial class CxsDataProvider
-    {
-    }
-
-    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
-    internal partial class CxsDataWatch : ICxsDataWatch
-    {
-    }
-
-    /// <summary>The case's view model; data paths it is given are already complete.</summary>
-    public partial class CxvViewModel
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>One request of a batch sent to the case: a path, an attribute and a value.</summary>
-    public partial class CxsBatchRequest
-    {
-    }
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
 }
 
 namespace BelneLia.AspenCxs
@@ -469,62 +401,11 @@ namespace BelneLia.AspenCxs
 
 namespace BelneLia.AspenCxs
 {
-
-    /// <summary>One message of the engine: its kind, number, text and data items.</summary>
-    public partial class CxsMessage
-    {
-    }
-
-    public partial class CxsMessageEventArgs : EventArgs
-    {
-    }
-
-    public partial class CxsCase
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>One read or write of a case variable.</summary>
-    public partial class CxsBatchRequest
-    {
-
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
     using System;
     using System.Collections;
     using System.Collections.ObjectModel;
     using System.Globalization;
     using System.Linq;
-}
-
-namespace BelneLia.AspenCxs
-{
-
-    /// <summary>A list of requests sent to the case in one batch.</summary>
-    public partial class CxsBatchRequestData
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    using System;
-    using System.Collections;
-    using System.Collections.ObjectModel;
-    using System.Globalization;
-    using System.Linq;
-}
-
-namespace BelneLia.AspenCxs
-{
-    public partial class CxsCase
-    {
-    }
 }
 
 namespace BelneLia.AspenCxs
@@ -600,25 +481,6 @@ namespace BelneLia.AspenCxs
     using System.Collections.ObjectModel;
     using System.Globalization;
     using System.Linq;
-}
-
-namespace BelneLia.AspenCxs
-{
-    public partial class CxsCase
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-
-    public partial class CxsMessageEventArgs : EventArgs
-    {
-    }
-
-    public partial class CxsCase
-    {
-    }
 }
 
 namespace BelneLia.AspenCxs
@@ -924,8 +786,4 @@ namespace BelneLia.AspenCxs
     using System.Globalization;
     using System.Linq;
     using System.Collections.Generic;
-
-    public partial class CxsMessageEventArgs : EventArgs
-    {
-    }
 }
