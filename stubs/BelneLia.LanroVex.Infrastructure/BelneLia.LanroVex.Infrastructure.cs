@@ -1199,3 +1199,24 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     using BelneLia.LanroVex.Infrastructure;
     using Microsoft.Practices.Composite.Presentation.Events;
 }
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+    using BelneLia.Visualisation.CommonShell;
+    using Microsoft.Practices.Unity;
+    using System.Collections.Generic;
+    using System.Windows.Input;
+    using System.Windows.Media;
+    using Microsoft.Practices.Composite.Presentation.Events;
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Composite.Presentation.Events;
+}

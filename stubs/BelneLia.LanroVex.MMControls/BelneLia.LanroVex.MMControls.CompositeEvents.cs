@@ -280,3 +280,11 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     {
     }
 }
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+    using System.Windows;
+    using System.Collections.Generic;
+}

@@ -75,10 +75,6 @@ namespace BelneLia.LanroVex.MMControls
     {
     }
 
-    public partial class MMScrollArea : Control
-    {
-    }
-
     public partial class LineWeightPicker : Control
     {
     }
@@ -555,9 +551,199 @@ namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
 
 namespace BelneLia.LanroVex.MMControls
 {
+    using System;
+    using System.Windows;
+    using System.Windows.Controls;
+}
+
+namespace BelneLia.LanroVex.MMControls.Scripting
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
+{
+    using BelneLia.AspenCxs;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Unity;
+}
+
+namespace BelneLia.LanroVex.MMControls.Scripting
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
+{
+    using BelneLia.AspenCxs;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Unity;
+}
+
+namespace BelneLia.LanroVex.MMControls.Scripting
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System;
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System.Windows;
+    using System.Windows.Controls;
+}
+
+namespace BelneLia.LanroVex.MMControls.Scripting
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System;
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System;
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System;
+    using System.Windows;
+    using System.Windows.Controls;
+}
+
+namespace BelneLia.LanroVex.MMControls.Scripting
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
+{
+    using BelneLia.AspenCxs;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Unity;
+}
+
+namespace BelneLia.LanroVex.MMControls.Scripting
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
+{
+    using BelneLia.AspenCxs;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Unity;
+}
+
+namespace BelneLia.LanroVex.MMControls.Scripting
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System;
+}
+
+namespace BelneLia.LanroVex.MMControls.Scripting
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
+{
+    using BelneLia.AspenCxs;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Unity;
+}
+
+namespace BelneLia.LanroVex.MMControls.Scripting
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System;
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System.Windows;
+    using System.Windows.Controls;
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System;
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System;
+    using System.Windows;
+    using System.Windows.Controls;
+}
+
+namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
+{
+    using BelneLia.AspenCxs;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Unity;
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System;
+    using System.Windows;
+    using System.Windows.Controls;
 
     /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
     public partial class MMInContextGuidanceButton : Control
     {
     }
+
+    public partial class MMScrollArea : Control
+    {
+        /// <summary>A cell was pressed with the mouse.</summary>
+        public event System.EventHandler<CellMouseEventArgs> CellMouseDown;
+
+        /// <summary>A row was double-clicked.</summary>
+        public event System.EventHandler<RowDoubleClickEventArgs> RowDoubleClick;
+    }
+
+    /// <summary>The row item and cell value under the mouse.</summary>
+    public partial class CellMouseEventArgs : System.EventArgs
+    {
+        public object DataItem { get; set; }
+
+        public object CellValue { get; set; }
+
+        public System.Windows.Input.MouseButtonEventArgs EventArg { get; set; }
+    }
+
+    /// <summary>The row item that was double-clicked.</summary>
+    public partial class RowDoubleClickEventArgs : System.EventArgs
+    {
+        public object DataItem { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls.Scripting
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
+{
+    using BelneLia.AspenCxs;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Unity;
 }

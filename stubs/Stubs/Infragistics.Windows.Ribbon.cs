@@ -420,6 +420,22 @@ namespace Infragistics.Windows.Ribbon
 
 namespace Infragistics.Windows.Ribbon
 {
+    /// <summary>The screen tip of a ribbon tool: a header, content and footer.</summary>
+    public partial class XamRibbonScreenTip : System.Windows.Controls.ToolTip
+    {
+        public object Header { get; set; }
+
+        public System.Windows.Visibility FooterSeparatorVisibility { get; set; }
+    }
+}
+
+namespace Infragistics.Windows.Ribbon
+{
+    using Infragistics.Windows.Ribbon.Events;
+}
+
+namespace Infragistics.Windows.Ribbon
+{
     public partial class XamRibbon
     {
         private readonly ObservableCollection<object> _toolsNotInRibbon = new ObservableCollection<object>();
