@@ -8,6 +8,7 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
     using System.Windows;
+    using System.Collections.Generic;
 
     /// <summary>A form asks its host window to close with this result.</summary>
     public partial class CloseFormEvent : CompositePresentationEvent<CloseFormEventArgs> { }
@@ -90,38 +91,30 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     {
         public FrameworkElement owner { get; set; }
     }
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
 
     public partial class LocalUnitsChangedEvent : CompositePresentationEvent<LocalUnintsChangedEventArgs> { }
-    public partial class LocalUnintsChangedEventArgs : EventArgs { }
-}
 
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
+    public partial class LocalUnintsChangedEventArgs : EventArgs { }
 
     public partial class AOLSolutionMethodChangedEvent : CompositePresentationEvent<AOLSolutionMethodChangedEventArgs> { }
-    public partial class AOLSolutionMethodChangedEventArgs : EventArgs { }
-    public partial class CxsCaseDataUpdatedEvent : CompositePresentationEvent<CxsCaseDataUpdatedEventArgs> { }
-    public partial class CxsCaseDataUpdatedEventArgs : EventArgs { }
-    public partial class ViewDataRefreshQueryEvent : CompositePresentationEvent<EventArgs> { }
-    public partial class SimChangedEvent : CompositePresentationEvent<SimChangedEventArgs> { }
-    public partial class SimChangedEventArgs : EventArgs { }
-    public partial class RunEvent : CompositePresentationEvent<RunEventArgs> { }
-    public partial class RunEventArgs : EventArgs { }
-    public partial class EOObjectiveEventArgs : EventArgs { }
-}
 
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System.Collections.Generic;
-    using Microsoft.Practices.Composite.Presentation.Events;
+    public partial class AOLSolutionMethodChangedEventArgs : EventArgs { }
+
+    public partial class CxsCaseDataUpdatedEvent : CompositePresentationEvent<CxsCaseDataUpdatedEventArgs> { }
+
+    public partial class CxsCaseDataUpdatedEventArgs : EventArgs { }
+
+    public partial class ViewDataRefreshQueryEvent : CompositePresentationEvent<EventArgs> { }
+
+    public partial class SimChangedEvent : CompositePresentationEvent<SimChangedEventArgs> { }
+
+    public partial class SimChangedEventArgs : EventArgs { }
+
+    public partial class RunEvent : CompositePresentationEvent<RunEventArgs> { }
+
+    public partial class RunEventArgs : EventArgs { }
+
+    public partial class EOObjectiveEventArgs : EventArgs { }
 
     /// <summary>A block of the flowsheet is to be activated or deactivated.</summary>
     public partial class ActivateOrDeactivateBlockNodeEvent : CompositePresentationEvent<ActivateOrDeactivateBlockNodeEventArgs> { }
@@ -250,6 +243,40 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 
         public bool Enabled { get; set; }
     }
+
+    /// <summary>Asks the model library palette to read its models again.</summary>
+    public partial class RefreshModelLibraryEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<RefreshModelLibraryEventArgs>
+    {
+    }
+
+    public partial class RefreshModelLibraryEventArgs : System.EventArgs
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+    using System.Windows;
+}
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+}
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+}
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System.Collections.Generic;
+    using Microsoft.Practices.Composite.Presentation.Events;
 }
 
 namespace BelneLia.LanroVex.MMControls.CompositeEvents
@@ -267,18 +294,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 {
     using System.Windows;
     using Microsoft.Practices.Composite.Presentation.Events;
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    /// <summary>Asks the model library palette to read its models again.</summary>
-    public partial class RefreshModelLibraryEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<RefreshModelLibraryEventArgs>
-    {
-    }
-
-    public partial class RefreshModelLibraryEventArgs : System.EventArgs
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.MMControls.CompositeEvents

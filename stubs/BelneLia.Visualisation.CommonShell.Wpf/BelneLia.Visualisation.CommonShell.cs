@@ -15,6 +15,16 @@ using Microsoft.Practices.Unity;
 
 namespace BelneLia.Visualisation.CommonShell
 {
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+    using System.ComponentModel;
+    using Infragistics.Windows.Ribbon;
+    using System;
+    using System.Linq;
+    using System.Windows;
+    using System.Windows.Input;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
     /// <summary>
     /// The Unity bootstrapper of a CommonShell program: registers the shell services where the
     /// program has not, and shows the shell application's main window on request.
@@ -46,7 +56,9 @@ namespace BelneLia.Visualisation.CommonShell
     public partial interface IShellApplication
     {
         IShellMainWindow ActiveWindow { get; }
+
         IEnumerable<IShellMainWindow> MainWindows { get; }
+
         Window CreateMainWindow();
     }
 
@@ -74,6 +86,16 @@ namespace BelneLia.Visualisation.CommonShell
     public partial class NavigatorView : UserControl
     {
         public ShellWorkspace DefaultWorkspace { get; set; }
+
+        public string Key { get; set; }
+
+        public object Header { get; set; }
+
+        public bool IsFavoritesAllowed { get; set; }
+
+        public ImageSource SmallImage { get; set; }
+
+        public ImageSource LargeImage { get; set; }
     }
 
     /// <summary>The shell's navigator bar with its navigation groups.</summary>
@@ -155,22 +177,43 @@ namespace BelneLia.Visualisation.CommonShell
         public virtual void RestoreShellSettings(CommonShellSettings settings)
         {
         }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected void OnPropertyChanged(string propertyName)
+        {
+            PropertyChangedEventHandler handler = PropertyChanged;
+            if (handler != null)
+                handler(this, new PropertyChangedEventArgs(propertyName));
+        }
     }
 
     public partial interface IShellMainWindow
     {
         ScreenContentControl ActiveScreen { get; }
+
         ScreenContentControl ActiveDocumentScreen { get; }
+
         IEventAggregator EventAggregator { get; }
+
         IEnumerable<ScreenContentControl> SelectScreens(Func<ScreenContentControl, bool> predicate);
+
         ScreenContentControl ShowScreen(ShowScreenEventArgs args);
+
+        IShellApplication Application { get; }
+
+        void ShowStartupDialog(BelneLia.CommonShell.Controls.Startup.StartupDialogOptions options, bool activate);
+
+        void CloseStartupDialog();
     }
 
     /// <summary>The shell's main window: its container, application and open screens.</summary>
     public partial class CommonShellWindow : Window, IShellMainWindow
     {
         private readonly List<ScreenContentControl> _screens = new List<ScreenContentControl>();
+
         private ScreenContentControl _activeDocumentScreen;
+
         private bool _loaded;
 
         public CommonShellWindow()
@@ -342,6 +385,89 @@ namespace BelneLia.Visualisation.CommonShell
         protected virtual void SaveQATCustomization()
         {
         }
+
+        /// <summary>The options of the start-up dialog shown, or null when none is shown; the stand-in draws no dialog.</summary>
+        public BelneLia.CommonShell.Controls.Startup.StartupDialogOptions StartupDialogOptions { get; private set; }
+
+        public void ShowStartupDialog(BelneLia.CommonShell.Controls.Startup.StartupDialogOptions options, bool activate)
+        {
+            StartupDialogOptions = options;
+        }
+
+        public void CloseStartupDialog()
+        {
+            StartupDialogOptions = null;
+        }
+
+        /// <summary>The text of the status bar and its colours.</summary>
+        public string StatusText { get; set; }
+
+        public Brush StatusTextBackground { get; set; }
+
+        public Brush StatusTextForeground { get; set; }
+
+        public Visibility CloseDocumentButtonVisibility { get; set; }
+
+        /// <summary>The command behind the close button of the document area.</summary>
+        public ICommand CloseDocumentCommand { get; set; }
+
+        /// <summary>The element that lays out the screens; none until the window sets one.</summary>
+        public FrameworkElement ScreenManager { get; protected set; }
+
+        /// <summary>Run when the window first shows its screens.</summary>
+        public Action InitialScreenDisplayAction { get; set; }
+
+        public bool AutoSynchronizeNavigationBar { get; set; }
+
+        public bool SynchronizingNavigationBarWithActiveScreen { get; protected set; }
+
+        /// <summary>Brings the navigator bar in line with the active screen; the stand-in's bar has nothing to follow.</summary>
+        public void SynchronizeNavigationBar()
+        {
+        }
+
+        /// <summary>The first open screen that matches, or the first open screen at all.</summary>
+        public ScreenContentControl FindScreen(Func<ScreenContentControl, bool> predicate = null)
+        {
+            return SelectScreens(predicate ?? (screen => true)).FirstOrDefault();
+        }
+
+        /// <summary>The open screen made by the screen factory of that key.</summary>
+        public ScreenContentControl FindNamedPaneScreen(string paneName)
+        {
+            return FindScreen(screen => screen.ScreenFactoryKey == paneName);
+        }
+
+        public void ForEachScreen(Action<ScreenContentControl> action)
+        {
+            foreach (var screen in SelectScreens(s => true))
+                action(screen);
+        }
+
+        public void CloseScreens(Func<ScreenContentControl, bool> predicate)
+        {
+            foreach (var screen in SelectScreens(predicate))
+                CloseScreen(screen);
+        }
+
+        public void CloseAllScreens()
+        {
+            CloseScreens(screen => true);
+        }
+
+        public void CloseNamedPane(string paneName)
+        {
+            var screen = FindNamedPaneScreen(paneName);
+            if (screen != null)
+                CloseScreen(screen);
+        }
+
+        /// <summary>Makes an open screen the active document screen.</summary>
+        public void ActivateScreen(ScreenContentControl screen)
+        {
+            if (screen != null && SelectScreens(s => s == screen).Any())
+                ActiveDocumentScreen = screen;
+        }
     }
 
     public partial class ScreenSubject
@@ -350,14 +476,19 @@ namespace BelneLia.Visualisation.CommonShell
         {
             return Equals(screenSubject);
         }
+
+        public string NavigationGroupKey { get; set; }
     }
 
     /// <summary>The content of one screen of the shell, with its subject, zoom, print and close hooks.</summary>
     public partial class ScreenContentControl : UserControl
     {
         private ICommand _zoomInCommand;
+
         private ICommand _zoomOutCommand;
+
         private double _zoom = 1.0;
+
         private bool _isActive;
 
         public IUnityContainer UnityContainer { get; protected set; }
@@ -509,6 +640,14 @@ namespace BelneLia.Visualisation.CommonShell
             if (handler != null)
                 handler(this, args);
         }
+
+        public string NavigationGroupKey { get; set; }
+
+        /// <summary>Brings the screen forward and gives it the focus.</summary>
+        public void Activate()
+        {
+            Focus();
+        }
     }
 
     /// <summary>A screen shown in the shell's document area.</summary>
@@ -519,6 +658,7 @@ namespace BelneLia.Visualisation.CommonShell
     public partial interface IScreenFactory
     {
         string Key { get; }
+
         ScreenContentControl CreateScreen(IUnityContainer container, ScreenSubject screenSubject, ScreenState screenState);
     }
 
@@ -546,9 +686,13 @@ namespace BelneLia.Visualisation.CommonShell
     public partial interface IScreenFactoryCatalog
     {
         ScreenContentControl CreateScreen(IUnityContainer container, string screenKey, ScreenSubject screenSubject, ScreenState screenState);
+
         IScreenFactory FindScreenFactory(string key);
+
         void RegisterScreenFactory(string key, Type screenType);
+
         void RegisterScreenFactory(string key, Func<IUnityContainer, ScreenSubject, ScreenState, ScreenContentControl> createScreenFunction);
+
         void RegisterScreenFactory(IScreenFactory factory);
     }
 
@@ -597,10 +741,7 @@ namespace BelneLia.Visualisation.CommonShell
             _factories[factory.Key] = factory;
         }
     }
-}
 
-namespace BelneLia.Visualisation.CommonShell
-{
     public partial class ScreenState
     {
         public bool IsRestoreFromSavedLayout { get; set; }
@@ -624,10 +765,7 @@ namespace BelneLia.Visualisation.CommonShell
                 Publish(payload);
         }
     }
-}
 
-namespace BelneLia.Visualisation.CommonShell
-{
     /// <summary>Where the shell places a screen.</summary>
     public enum ScreenLocation
     {
@@ -652,49 +790,48 @@ namespace BelneLia.Visualisation.CommonShell
     public partial class ShowScreenEventArgs : System.EventArgs
     {
         public string ScreenFactoryKey { get; set; }
+
         public string PaneName { get; set; }
+
         public ScreenSubject ScreenSubject { get; set; }
+
         public ScreenState ScreenState { get; set; }
+
         public bool CreateNewTab { get; set; }
+
         public ScreenLocation InitialLocation { get; set; }
+
         public System.Windows.Size InitialSize { get; set; }
+
         public bool IsSuppressed { get; set; }
+
+        public ShowScreenReuseOptions ReuseExisting { get; set; }
+
+        public bool CreateNewWindow { get; set; }
+
+        public void ApplyShowScreenOptions(ShowScreenOptions options)
+        {
+            if (options == null)
+            {
+                return;
+            }
+            if (options.ReuseExisting.HasValue) ReuseExisting = options.ReuseExisting.Value;
+            if (options.PaneName != null) PaneName = options.PaneName;
+            if (options.InitialLocation.HasValue) InitialLocation = options.InitialLocation.Value;
+            if (options.CreateNewTab.HasValue) CreateNewTab = options.CreateNewTab.Value;
+            if (options.CreateNewWindow.HasValue) CreateNewWindow = options.CreateNewWindow.Value;
+        }
     }
 
     /// <summary>Asks the shell window to show a screen.</summary>
     public partial class ShowScreenEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<ShowScreenEventArgs>
     {
     }
-}
 
-namespace BelneLia.Visualisation.CommonShell
-{
     /// <summary>A module's addition to the shell's ribbon, registered by name in the container.</summary>
     public partial interface IShellRibbonAddIn
     {
         void AddContentToRibbon(IShellMainWindow window, Infragistics.Windows.Ribbon.XamRibbon ribbon);
-    }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-
-    public partial class ScreenSubject
-    {
-        public string NavigationGroupKey { get; set; }
-    }
-
-    public partial class ScreenContentControl
-    {
-        public string NavigationGroupKey { get; set; }
-
-        /// <summary>Brings the screen forward and gives it the focus.</summary>
-        public void Activate()
-        {
-            Focus();
-        }
     }
 
     /// <summary>
@@ -704,11 +841,17 @@ namespace BelneLia.Visualisation.CommonShell
     public partial class NavigatorTreeNode : INotifyPropertyChanged
     {
         private string _text;
+
         private ImageSource _image;
+
         private string _tooltip;
+
         private bool _isExpanded;
+
         private bool _isSelected;
+
         private bool _isVisible = true;
+
         private NavigatorTreeNodeCollection _children;
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -988,20 +1131,6 @@ namespace BelneLia.Visualisation.CommonShell
     {
     }
 
-    /// <summary>A group of the navigator pane.</summary>
-    public partial class NavigatorView : UserControl
-    {
-        public string Key { get; set; }
-
-        public object Header { get; set; }
-
-        public bool IsFavoritesAllowed { get; set; }
-
-        public ImageSource SmallImage { get; set; }
-
-        public ImageSource LargeImage { get; set; }
-    }
-
     /// <summary>A screen subject that names its node by a navigator path.</summary>
     public partial interface IPathNavigatorScreenSubject
     {
@@ -1031,28 +1160,6 @@ namespace BelneLia.Visualisation.CommonShell
         public bool? CreateNewWindow { get; set; }
     }
 
-    /// <summary>A request to the shell to show a screen made by a screen factory.</summary>
-    public partial class ShowScreenEventArgs : EventArgs
-    {
-
-        public ShowScreenReuseOptions ReuseExisting { get; set; }
-
-        public bool CreateNewWindow { get; set; }
-
-        public void ApplyShowScreenOptions(ShowScreenOptions options)
-        {
-            if (options == null)
-            {
-                return;
-            }
-            if (options.ReuseExisting.HasValue) ReuseExisting = options.ReuseExisting.Value;
-            if (options.PaneName != null) PaneName = options.PaneName;
-            if (options.InitialLocation.HasValue) InitialLocation = options.InitialLocation.Value;
-            if (options.CreateNewTab.HasValue) CreateNewTab = options.CreateNewTab.Value;
-            if (options.CreateNewWindow.HasValue) CreateNewWindow = options.CreateNewWindow.Value;
-        }
-    }
-
     /// <summary>Keeps the views each region of the shell shows.</summary>
     public partial interface ICommonShellViewRegistry
     {
@@ -1063,28 +1170,46 @@ namespace BelneLia.Visualisation.CommonShell
     {
         public const string NavigatorRegion = "NavigatorRegion";
     }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.ComponentModel;
-
-    public abstract partial class CommonShellApplication : INotifyPropertyChanged
-    {
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected void OnPropertyChanged(string propertyName)
-        {
-            PropertyChangedEventHandler handler = PropertyChanged;
-            if (handler != null)
-                handler(this, new PropertyChangedEventArgs(propertyName));
-        }
-    }
 
     /// <summary>The program's application: its title.</summary>
     public partial interface IApplication
     {
     }
+
+    /// <summary>A screen that prints its content itself.</summary>
+    public partial interface IPrintSupport
+    {
+        bool CanPrint { get; }
+
+        bool CanPrintPreview { get; }
+
+        System.Collections.Generic.IEnumerable<System.Windows.FrameworkElement> GeneratePrintPages(System.Windows.Size availablePrintSize);
+
+        bool DoCustomPrintPreview();
+
+        bool DoCustomPrint();
+
+        bool DoCustomPrintSetup();
+    }
+
+    /// <summary>Helpers of the shell's screens.</summary>
+    public static partial class ShellHelpers
+    {
+        /// <summary>Scales the screen's content with the shell's zoom; the stand-in has no zoom.</summary>
+        public static void BindScreenZoomToScaleTransform(ScreenContentControl screen)
+        {
+        }
+    }
+
+    /// <summary>A screen of the shell was closed.</summary>
+    public partial class ScreenClosedEvent : CompositePresentationEvent<ScreenClosedEventArgs> { }
+
+    public partial class ScreenClosedEventArgs : EventArgs { }
+
+    /// <summary>Another screen of the shell became the active one.</summary>
+    public partial class ActiveScreenChangedEvent : CompositePresentationEvent<ActiveScreenChangedEventArgs> { }
+
+    public partial class ActiveScreenChangedEventArgs : EventArgs { }
 }
 
 namespace BelneLia.Visualisation.CommonShell.Infrastructure
@@ -1119,6 +1244,22 @@ namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
 
 namespace BelneLia.Visualisation.CommonShell
 {
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.ComponentModel;
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
     using Infragistics.Windows.Ribbon;
 }
 
@@ -1132,25 +1273,6 @@ namespace BelneLia.Visualisation.CommonShell
 {
     using System.Collections.ObjectModel;
     using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    /// <summary>A screen that prints its content itself.</summary>
-    public partial interface IPrintSupport
-    {
-        bool CanPrint { get; }
-
-        bool CanPrintPreview { get; }
-
-        System.Collections.Generic.IEnumerable<System.Windows.FrameworkElement> GeneratePrintPages(System.Windows.Size availablePrintSize);
-
-        bool DoCustomPrintPreview();
-
-        bool DoCustomPrint();
-
-        bool DoCustomPrintSetup();
-    }
 }
 
 namespace BelneLia.Visualisation.CommonShell
@@ -1221,29 +1343,877 @@ namespace BelneLia.Visualisation.CommonShell
 
 namespace BelneLia.Visualisation.CommonShell
 {
-    public partial interface IShellMainWindow
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.ComponentModel;
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using Infragistics.Windows.Ribbon;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using Infragistics.Windows.Ribbon;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using Infragistics.Windows.Ribbon;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.ComponentModel;
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using Infragistics.Windows.Ribbon;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System;
+    using System.Linq;
+    using System.Windows;
+    using System.Windows.Input;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.ComponentModel;
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using Infragistics.Windows.Ribbon;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using Infragistics.Windows.Ribbon;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using Infragistics.Windows.Ribbon;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.ComponentModel;
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using Infragistics.Windows.Ribbon;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using Infragistics.Windows.Ribbon;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.ComponentModel;
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using Infragistics.Windows.Ribbon;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using Infragistics.Windows.Ribbon;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using Infragistics.Windows.Ribbon;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.ComponentModel;
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using Infragistics.Windows.Ribbon;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using Infragistics.Windows.Ribbon;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.ComponentModel;
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using Infragistics.Windows.Ribbon;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using Infragistics.Windows.Ribbon;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using Infragistics.Windows.Ribbon;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.ComponentModel;
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using Infragistics.Windows.Ribbon;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System;
+    using System.Linq;
+    using System.Windows;
+    using System.Windows.Input;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.ComponentModel;
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using Infragistics.Windows.Ribbon;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using Infragistics.Windows.Ribbon;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using Infragistics.Windows.Ribbon;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.ComponentModel;
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using Infragistics.Windows.Ribbon;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using Infragistics.Windows.Ribbon;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.ComponentModel;
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using Infragistics.Windows.Ribbon;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.ComponentModel;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.ComponentModel;
+
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.ComponentModel;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+    using System.ComponentModel;
+    using Infragistics.Windows.Ribbon;
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.ComponentModel;
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System;
+    using System.Linq;
+    using System.Windows;
+    using System.Windows.Input;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    /// <summary>Keeps, region by region, the types of the views the modules register.</summary>
+    public partial class CommonShellViewRegistry : ICommonShellViewRegistry
     {
-        IShellApplication Application { get; }
+        private readonly Dictionary<string, List<Type>> _views = new Dictionary<string, List<Type>>();
 
-        void ShowStartupDialog(BelneLia.CommonShell.Controls.Startup.StartupDialogOptions options, bool activate);
+        public void RegisterViewWithRegion(string regionName, Type viewType)
+        {
+            List<Type> types;
+            if (!_views.TryGetValue(regionName, out types))
+            {
+                types = new List<Type>();
+                _views[regionName] = types;
+            }
+            types.Add(viewType);
+        }
 
-        void CloseStartupDialog();
+        public IEnumerable<Type> GetViewTypes(string regionName)
+        {
+            List<Type> types;
+            return _views.TryGetValue(regionName, out types) ? types.ToList() : new List<Type>();
+        }
     }
 
     public partial class CommonShellWindow
     {
-        /// <summary>The options of the start-up dialog shown, or null when none is shown; the stand-in draws no dialog.</summary>
-        public BelneLia.CommonShell.Controls.Startup.StartupDialogOptions StartupDialogOptions { get; private set; }
-
-        public void ShowStartupDialog(BelneLia.CommonShell.Controls.Startup.StartupDialogOptions options, bool activate)
+        /// <summary>The navigator pane gets a view, made through the container, of each type registered for its region.</summary>
+        private void AddRegisteredNavigatorViews()
         {
-            StartupDialogOptions = options;
+            var registry = Container == null ? null : Container.Resolve<ICommonShellViewRegistry>() as CommonShellViewRegistry;
+            if (registry == null)
+                return;
+            foreach (Type viewType in registry.GetViewTypes(CommonShellRegions.NavigatorRegion))
+            {
+                var view = Container.Resolve(viewType) as NavigatorView;
+                if (view != null)
+                    NavigatorBar.NavigatorViews.Add(view);
+            }
         }
+    }
+}
 
-        public void CloseStartupDialog()
-        {
-            StartupDialogOptions = null;
-        }
+namespace BelneLia.Visualisation.CommonShell
+{
+    /// <summary>
+    /// The Unity bootstrapper of a CommonShell program: registers the shell services where the
+    /// program has not, and shows the shell application's main window on request.
+    /// </summary>
+    public abstract partial class CommonShellBootstrapper : UnityBootstrapper
+    {
+    }
+
+    public partial interface IShellApplication
+    {
+    }
+
+    /// <summary>The screens' layout saved for a navigation group.</summary>
+    public partial class ShellWorkspace
+    {
+    }
+
+    /// <summary>The shell's saved settings: the current workspace and one per navigation group.</summary>
+    public partial class CommonShellSettings
+    {
+    }
+
+    /// <summary>One navigation group of the shell's navigator bar.</summary>
+    public partial class NavigatorView : UserControl
+    {
+    }
+
+    /// <summary>The shell's navigator bar with its navigation groups.</summary>
+    public partial class NavigatorBar : Control
+    {
+    }
+
+    public partial class SelectedNavigationGroupChangingEventArgs : CancelEventArgs
+    {
+    }
+
+    public partial class RestoringScreenLayoutFromWorkspaceEventArgs : CancelEventArgs
+    {
+    }
+
+    /// <summary>Creates the program's main windows (of ShellMainWindowType) and tracks the active one.</summary>
+    public abstract partial class CommonShellApplication : IShellApplication
+    {
+    }
+
+    public partial interface IShellMainWindow
+    {
+    }
+
+    /// <summary>The shell's main window: its container, application and open screens.</summary>
+    public partial class CommonShellWindow : Window, IShellMainWindow
+    {
+    }
+
+    public partial class ScreenSubject
+    {
+    }
+
+    /// <summary>The content of one screen of the shell, with its subject, zoom, print and close hooks.</summary>
+    public partial class ScreenContentControl : UserControl
+    {
+    }
+
+    public partial interface IScreenFactory
+    {
+    }
+
+    /// <summary>A screen factory that calls the given function.</summary>
+    public partial class DelegateScreenFactory : IScreenFactory
+    {
+    }
+
+    public partial interface IScreenFactoryCatalog
+    {
+    }
+
+    /// <summary>The screen factories by key; creating a screen asks the factory of its key.</summary>
+    public partial class ScreenFactoryCatalog : IScreenFactoryCatalog
+    {
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    public partial class ScreenState
+    {
+    }
+
+    /// <summary>A subject that is a plain string.</summary>
+    public partial class StringScreenSubject : ScreenSubject
+    {
+    }
+
+    /// <summary>An event that can be published on the UI thread from any thread.</summary>
+    public partial class RoutedCompositePresentationEvent<TPayload> : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<TPayload>
+    {
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+
+    /// <summary>Which screen to show, for what subject, and where.</summary>
+    public partial class ShowScreenEventArgs : System.EventArgs
+    {
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    /// <summary>A module's addition to the shell's ribbon, registered by name in the container.</summary>
+    public partial interface IShellRibbonAddIn
+    {
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+
+    public partial class ScreenSubject
+    {
+    }
+
+    public partial class ScreenContentControl
+    {
+    }
+
+    /// <summary>
+    /// A node of a navigator tree. Its children are built on first use by RefreshChildren and
+    /// built again by ResetChildren.
+    /// </summary>
+    public partial class NavigatorTreeNode : INotifyPropertyChanged
+    {
+    }
+
+    public partial class NavigatorTreeNodeCollection : ObservableCollection<NavigatorTreeNode>
+    {
+    }
+
+    /// <summary>A node that takes a view filter by name.</summary>
+    public partial class SimpleNavigatorTreeNode : NavigatorTreeNode
+    {
+    }
+
+    /// <summary>The view model of a navigator tree: its top nodes and its filter.</summary>
+    public abstract partial class TreeNavigatorViewModel : INotifyPropertyChanged
+    {
+    }
+
+    /// <summary>A navigator pane group that shows a tree.</summary>
+    public partial class TreeNavigatorView : NavigatorView
+    {
+    }
+
+    /// <summary>A group of the navigator pane.</summary>
+    public partial class NavigatorView : UserControl
+    {
+    }
+
+    /// <summary>A screen subject that names its node by a navigator path.</summary>
+    public partial interface IPathNavigatorScreenSubject
+    {
+    }
+
+    /// <summary>How a node's screen is to be shown; unset values keep the request's own.</summary>
+    public partial class ShowScreenOptions
+    {
+    }
+
+    /// <summary>A request to the shell to show a screen made by a screen factory.</summary>
+    public partial class ShowScreenEventArgs : EventArgs
+    {
+    }
+
+    /// <summary>Keeps the views each region of the shell shows.</summary>
+    public partial interface ICommonShellViewRegistry
+    {
+    }
+
+    public static partial class CommonShellRegions
+    {
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.ComponentModel;
+
+    public abstract partial class CommonShellApplication : INotifyPropertyChanged
+    {
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure
+{
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    /// <summary>A screen that prints its content itself.</summary>
+    public partial interface IPrintSupport
+    {
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    public partial interface IShellMainWindow
+    {
+    }
+
+    public partial class CommonShellWindow
+    {
     }
 }
 
@@ -1252,99 +2222,7 @@ namespace BelneLia.Visualisation.CommonShell
     /// <summary>Helpers of the shell's screens.</summary>
     public static partial class ShellHelpers
     {
-        /// <summary>Scales the screen's content with the shell's zoom; the stand-in has no zoom.</summary>
-        public static void BindScreenZoomToScaleTransform(ScreenContentControl screen)
-        {
-        }
     }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.ComponentModel;
-}
-
-namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
-{
-    using System.Collections.Generic;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using Infragistics.Windows.Ribbon;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using Infragistics.Windows.Ribbon;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using Infragistics.Windows.Ribbon;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.ComponentModel;
-}
-
-namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
-{
-    using System.Collections.Generic;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using Infragistics.Windows.Ribbon;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
 }
 
 namespace BelneLia.Visualisation.CommonShell
@@ -1357,589 +2235,7 @@ namespace BelneLia.Visualisation.CommonShell
 
     public partial class CommonShellWindow
     {
-        /// <summary>The text of the status bar and its colours.</summary>
-        public string StatusText { get; set; }
-
-        public Brush StatusTextBackground { get; set; }
-
-        public Brush StatusTextForeground { get; set; }
-
-        public Visibility CloseDocumentButtonVisibility { get; set; }
-
-        /// <summary>The command behind the close button of the document area.</summary>
-        public ICommand CloseDocumentCommand { get; set; }
-
-        /// <summary>The element that lays out the screens; none until the window sets one.</summary>
-        public FrameworkElement ScreenManager { get; protected set; }
-
-        /// <summary>Run when the window first shows its screens.</summary>
-        public Action InitialScreenDisplayAction { get; set; }
-
-        public bool AutoSynchronizeNavigationBar { get; set; }
-
-        public bool SynchronizingNavigationBarWithActiveScreen { get; protected set; }
-
-        /// <summary>Brings the navigator bar in line with the active screen; the stand-in's bar has nothing to follow.</summary>
-        public void SynchronizeNavigationBar()
-        {
-        }
-
-        /// <summary>The first open screen that matches, or the first open screen at all.</summary>
-        public ScreenContentControl FindScreen(Func<ScreenContentControl, bool> predicate = null)
-        {
-            return SelectScreens(predicate ?? (screen => true)).FirstOrDefault();
-        }
-
-        /// <summary>The open screen made by the screen factory of that key.</summary>
-        public ScreenContentControl FindNamedPaneScreen(string paneName)
-        {
-            return FindScreen(screen => screen.ScreenFactoryKey == paneName);
-        }
-
-        public void ForEachScreen(Action<ScreenContentControl> action)
-        {
-            foreach (var screen in SelectScreens(s => true))
-                action(screen);
-        }
-
-        public void CloseScreens(Func<ScreenContentControl, bool> predicate)
-        {
-            foreach (var screen in SelectScreens(predicate))
-                CloseScreen(screen);
-        }
-
-        public void CloseAllScreens()
-        {
-            CloseScreens(screen => true);
-        }
-
-        public void CloseNamedPane(string paneName)
-        {
-            var screen = FindNamedPaneScreen(paneName);
-            if (screen != null)
-                CloseScreen(screen);
-        }
-
-        /// <summary>Makes an open screen the active document screen.</summary>
-        public void ActivateScreen(ScreenContentControl screen)
-        {
-            if (screen != null && SelectScreens(s => s == screen).Any())
-                ActiveDocumentScreen = screen;
-        }
     }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.ComponentModel;
-}
-
-namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
-{
-    using System.Collections.Generic;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using Infragistics.Windows.Ribbon;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using Infragistics.Windows.Ribbon;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using Infragistics.Windows.Ribbon;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.ComponentModel;
-}
-
-namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
-{
-    using System.Collections.Generic;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using Infragistics.Windows.Ribbon;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using Infragistics.Windows.Ribbon;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>A screen of the shell was closed.</summary>
-    public partial class ScreenClosedEvent : CompositePresentationEvent<ScreenClosedEventArgs> { }
-    public partial class ScreenClosedEventArgs : EventArgs { }
-
-    /// <summary>Another screen of the shell became the active one.</summary>
-    public partial class ActiveScreenChangedEvent : CompositePresentationEvent<ActiveScreenChangedEventArgs> { }
-    public partial class ActiveScreenChangedEventArgs : EventArgs { }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.ComponentModel;
-}
-
-namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
-{
-    using System.Collections.Generic;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using Infragistics.Windows.Ribbon;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using Infragistics.Windows.Ribbon;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using Infragistics.Windows.Ribbon;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.ComponentModel;
-}
-
-namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
-{
-    using System.Collections.Generic;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using Infragistics.Windows.Ribbon;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using Infragistics.Windows.Ribbon;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.ComponentModel;
-}
-
-namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
-{
-    using System.Collections.Generic;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using Infragistics.Windows.Ribbon;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using Infragistics.Windows.Ribbon;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using Infragistics.Windows.Ribbon;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.ComponentModel;
-}
-
-namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
-{
-    using System.Collections.Generic;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using Infragistics.Windows.Ribbon;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System;
-    using System.Linq;
-    using System.Windows;
-    using System.Windows.Input;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.ComponentModel;
-}
-
-namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
-{
-    using System.Collections.Generic;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using Infragistics.Windows.Ribbon;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using Infragistics.Windows.Ribbon;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using Infragistics.Windows.Ribbon;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.ComponentModel;
-}
-
-namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
-{
-    using System.Collections.Generic;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using Infragistics.Windows.Ribbon;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using Infragistics.Windows.Ribbon;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.ComponentModel;
-}
-
-namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
-{
-    using System.Collections.Generic;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using Infragistics.Windows.Ribbon;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.ComponentModel;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.ComponentModel;
-
-}
-
-namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
-{
-    using System.Collections.Generic;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.ComponentModel;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-    using System.ComponentModel;
-    using Infragistics.Windows.Ribbon;
-}
-
-namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
-{
-    using System.Collections.Generic;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.ComponentModel;
-}
-
-namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
-{
-    using System.Collections.Generic;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System;
-    using System.Linq;
-    using System.Windows;
-    using System.Windows.Input;
-    using System.Windows.Media;
 }
 
 namespace BelneLia.Visualisation.CommonShell

@@ -9,6 +9,13 @@ using Microsoft.Practices.Unity;
 
 namespace BelneLia.AspenCxs
 {
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+    using System.Collections.Generic;
+
     /// <summary>One read or write of a case variable.</summary>
     public partial class CxsBatchRequest
     {
@@ -32,6 +39,13 @@ namespace BelneLia.AspenCxs
         public string Units { get; private set; }
 
         public object Value { get; private set; }
+
+        public string Attribute { get; private set; }
+
+        public CxsBatchRequest(string path, string type)
+            : this(path, type, null, null)
+        {
+        }
     }
 
     /// <summary>A list of requests sent to the case in one batch.</summary>
@@ -61,6 +75,11 @@ namespace BelneLia.AspenCxs
         public void AddRequest(string path, string type, string units = null, object value = null)
         {
             _requests.Add(new CxsBatchRequest(path, type, units, value));
+        }
+
+        public int RequestsCount
+        {
+            get { return _requests.Count; }
         }
     }
 
@@ -141,10 +160,8 @@ namespace BelneLia.AspenCxs
             return array == null ? null : array.ToList();
         }
     }
-}
 
-namespace BelneLia.AspenCxs
-{
+    /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
     public partial class CxsCase
     {
         public virtual object BatchGet(string path, string attribute, string units = null)
@@ -160,6 +177,26 @@ namespace BelneLia.AspenCxs
         {
             return null;
         }
+
+        /// <summary>Raised with the messages the engine sends for this case; no engine runs here.</summary>
+        public event EventHandler<CxsMessageEventArgs> Message;
+
+        /// <summary>The values of a batch of reads, in order; null without an engine.</summary>
+        public virtual object[] BatchGet(CxsBatchRequestData requests)
+        {
+            return null;
+        }
+
+        /// <summary>The file the case was opened from; null when it has none.</summary>
+        public string CaseFileName { get; set; }
+
+        /// <summary>Writes the value, given in the units named, to the attribute at the path; dropped without an engine.</summary>
+        public virtual void BatchSet(string path, string attribute, string units, object value)
+        {
+        }
+
+        /// <summary>The full path of the case's file; null when it has none.</summary>
+        public string CaseFullFilePath { get; set; }
     }
 
     /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
@@ -174,10 +211,7 @@ namespace BelneLia.AspenCxs
         {
         }
     }
-}
 
-namespace BelneLia.AspenCxs
-{
     /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
     public static partial class CxsPath
     {
@@ -212,6 +246,7 @@ namespace BelneLia.AspenCxs
         }
     }
 
+    /// <summary>A failure reported by the case.</summary>
     public partial class CxsException : Exception
     {
         public CxsException()
@@ -223,100 +258,7 @@ namespace BelneLia.AspenCxs
         {
         }
     }
-}
 
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
-    public partial interface ICxsDataWatch
-    {
-        event EventHandler ValuesChanged;
-
-        object[] Values { get; }
-
-        void AddWatch(string path, string attribute);
-
-        void Unload();
-    }
-
-    public partial class CxsDataProvider
-    {
-        public virtual ICxsDataWatch CreateWatch()
-        {
-            return new CxsDataWatch(this);
-        }
-
-        /// <summary>Reads the case again; without an engine there is nothing to read.</summary>
-        public virtual void UpdateDataCache()
-        {
-        }
-
-        public virtual void PurgeDataCache()
-        {
-        }
-    }
-
-    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
-    internal partial class CxsDataWatch : ICxsDataWatch
-    {
-        private readonly CxsDataProvider _provider;
-        private readonly List<KeyValuePair<string, string>> _watches = new List<KeyValuePair<string, string>>();
-
-        public CxsDataWatch(CxsDataProvider provider)
-        {
-            _provider = provider;
-        }
-
-        public event EventHandler ValuesChanged;
-
-        public object[] Values
-        {
-            get { return _watches.Select(w => _provider.BatchGet(w.Key, w.Value)).ToArray(); }
-        }
-
-        public void AddWatch(string path, string attribute)
-        {
-            _watches.Add(new KeyValuePair<string, string>(path, attribute));
-        }
-
-        public void Unload()
-        {
-            _watches.Clear();
-            ValuesChanged = null;
-        }
-    }
-
-    /// <summary>The case's view model; data paths it is given are already complete.</summary>
-    public partial class CxvViewModel
-    {
-        public virtual string ExpandDataPath(string path)
-        {
-            return path;
-        }
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>One request of a batch sent to the case: a path, an attribute and a value.</summary>
-    public partial class CxsBatchRequest
-    {
-
-        public string Attribute { get; private set; }
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    using System;
-    using System.Collections;
-    using System.Collections.ObjectModel;
-    using System.Globalization;
-    using System.Linq;
-}
-
-namespace BelneLia.AspenCxs
-{
     /// <summary>Kinds of the messages the engine sends while it works.</summary>
     public enum CxsMessageType
     {
@@ -357,176 +299,188 @@ namespace BelneLia.AspenCxs
         }
 
         public IList<CxsMessage> Messages { get; private set; }
-    }
 
-    public partial class CxsCase
-    {
-        /// <summary>Raised with the messages the engine sends for this case; no engine runs here.</summary>
-        public event EventHandler<CxsMessageEventArgs> Message;
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>One read or write of a case variable.</summary>
-    public partial class CxsBatchRequest
-    {
-        public CxsBatchRequest(string path, string type)
-            : this(path, type, null, null)
-        {
-        }
-
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    using System;
-    using System.Collections;
-    using System.Collections.ObjectModel;
-    using System.Globalization;
-    using System.Linq;
-}
-
-namespace BelneLia.AspenCxs
-{
-
-    /// <summary>A list of requests sent to the case in one batch.</summary>
-    public partial class CxsBatchRequestData
-    {
-
-        public int RequestsCount
-        {
-            get { return _requests.Count; }
-        }
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    using System;
-    using System.Collections;
-    using System.Collections.ObjectModel;
-    using System.Globalization;
-    using System.Linq;
-}
-
-namespace BelneLia.AspenCxs
-{
-    public partial class CxsCase
-    {
-
-        /// <summary>The values of a batch of reads, in order; null without an engine.</summary>
-        public virtual object[] BatchGet(CxsBatchRequestData requests)
-        {
-            return null;
-        }
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    using System;
-    using System.Collections;
-    using System.Collections.ObjectModel;
-    using System.Globalization;
-    using System.Linq;
-}
-
-namespace BelneLia.AspenCxs
-{
-    using System;
-    using System.Collections;
-    using System.Collections.ObjectModel;
-    using System.Globalization;
-    using System.Linq;
-}
-
-namespace BelneLia.AspenCxs
-{
-    using System;
-    using System.Collections.Generic;
-}
-
-namespace BelneLia.AspenCxs
-{
-    using System;
-    using System.Collections;
-    using System.Collections.ObjectModel;
-    using System.Globalization;
-    using System.Linq;
-}
-
-namespace BelneLia.AspenCxs
-{
-    using System;
-    using System.Collections;
-    using System.Collections.ObjectModel;
-    using System.Globalization;
-    using System.Linq;
-}
-
-namespace BelneLia.AspenCxs
-{
-    using System;
-    using System.Collections.Generic;
-}
-
-namespace BelneLia.AspenCxs
-{
-    using System;
-    using System.Collections;
-    using System.Collections.ObjectModel;
-    using System.Globalization;
-    using System.Linq;
-}
-
-namespace BelneLia.AspenCxs
-{
-    using System;
-    using System.Collections;
-    using System.Collections.ObjectModel;
-    using System.Globalization;
-    using System.Linq;
-}
-
-namespace BelneLia.AspenCxs
-{
-    using System;
-    using System.Collections;
-    using System.Collections.ObjectModel;
-    using System.Globalization;
-    using System.Linq;
-}
-
-namespace BelneLia.AspenCxs
-{
-    public partial class CxsCase
-    {
-        /// <summary>The file the case was opened from; null when it has none.</summary>
-        public string CaseFileName { get; set; }
-
-        /// <summary>Writes the value, given in the units named, to the attribute at the path; dropped without an engine.</summary>
-        public virtual void BatchSet(string path, string attribute, string units, object value)
-        {
-        }
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-
-    public partial class CxsMessageEventArgs : EventArgs
-    {
         private readonly List<CxsMessage> _messages = new List<CxsMessage>();
-    }
 
-    public partial class CxsCase
+        public CxsMessageEventArgs()
+            : this(new CxsMessage[0])
+        {
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
+    public partial interface ICxsDataWatch
     {
+        event EventHandler ValuesChanged;
 
-        /// <summary>The full path of the case's file; null when it has none.</summary>
-        public string CaseFullFilePath { get; set; }
+        object[] Values { get; }
+
+        void AddWatch(string path, string attribute);
+
+        void Unload();
     }
+
+    public partial class CxsDataProvider
+    {
+        public virtual ICxsDataWatch CreateWatch()
+        {
+            return new CxsDataWatch(this);
+        }
+
+        /// <summary>Reads the case again; without an engine there is nothing to read.</summary>
+        public virtual void UpdateDataCache()
+        {
+        }
+
+        public virtual void PurgeDataCache()
+        {
+        }
+    }
+
+    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
+    internal partial class CxsDataWatch : ICxsDataWatch
+    {
+        private readonly CxsDataProvider _provider;
+
+        private readonly List<KeyValuePair<string, string>> _watches = new List<KeyValuePair<string, string>>();
+
+        public CxsDataWatch(CxsDataProvider provider)
+        {
+            _provider = provider;
+        }
+
+        public event EventHandler ValuesChanged;
+
+        public object[] Values
+        {
+            get { return _watches.Select(w => _provider.BatchGet(w.Key, w.Value)).ToArray(); }
+        }
+
+        public void AddWatch(string path, string attribute)
+        {
+            _watches.Add(new KeyValuePair<string, string>(path, attribute));
+        }
+
+        public void Unload()
+        {
+            _watches.Clear();
+            ValuesChanged = null;
+        }
+    }
+
+    /// <summary>The case's view model; data paths it is given are already complete.</summary>
+    public partial class CxvViewModel
+    {
+        public virtual string ExpandDataPath(string path)
+        {
+            return path;
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
 }
 
 namespace BelneLia.AspenCxs
@@ -832,13 +786,4 @@ namespace BelneLia.AspenCxs
     using System.Globalization;
     using System.Linq;
     using System.Collections.Generic;
-
-    public partial class CxsMessageEventArgs : EventArgs
-    {
-
-        public CxsMessageEventArgs()
-            : this(new CxsMessage[0])
-        {
-        }
-    }
 }
