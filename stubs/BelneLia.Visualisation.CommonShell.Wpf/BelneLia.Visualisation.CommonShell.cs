@@ -1994,188 +1994,11 @@ namespace BelneLia.Visualisation.CommonShell
 
 namespace BelneLia.Visualisation.CommonShell
 {
-    /// <summary>
-    /// The Unity bootstrapper of a CommonShell program: registers the shell services where the
-    /// program has not, and shows the shell application's main window on request.
-    /// </summary>
-    public abstract partial class CommonShellBootstrapper : UnityBootstrapper
-    {
-    }
-
-    public partial interface IShellApplication
-    {
-    }
-
-    /// <summary>The screens' layout saved for a navigation group.</summary>
-    public partial class ShellWorkspace
-    {
-    }
-
-    /// <summary>The shell's saved settings: the current workspace and one per navigation group.</summary>
-    public partial class CommonShellSettings
-    {
-    }
-
-    /// <summary>One navigation group of the shell's navigator bar.</summary>
-    public partial class NavigatorView : UserControl
-    {
-    }
-
-    /// <summary>The shell's navigator bar with its navigation groups.</summary>
-    public partial class NavigatorBar : Control
-    {
-    }
-
-    public partial class SelectedNavigationGroupChangingEventArgs : CancelEventArgs
-    {
-    }
-
-    public partial class RestoringScreenLayoutFromWorkspaceEventArgs : CancelEventArgs
-    {
-    }
-
-    /// <summary>Creates the program's main windows (of ShellMainWindowType) and tracks the active one.</summary>
-    public abstract partial class CommonShellApplication : IShellApplication
-    {
-    }
-
-    public partial interface IShellMainWindow
-    {
-    }
-
-    /// <summary>The shell's main window: its container, application and open screens.</summary>
-    public partial class CommonShellWindow : Window, IShellMainWindow
-    {
-    }
-
-    public partial class ScreenSubject
-    {
-    }
-
-    /// <summary>The content of one screen of the shell, with its subject, zoom, print and close hooks.</summary>
-    public partial class ScreenContentControl : UserControl
-    {
-    }
-
-    public partial interface IScreenFactory
-    {
-    }
-
-    /// <summary>A screen factory that calls the given function.</summary>
-    public partial class DelegateScreenFactory : IScreenFactory
-    {
-    }
-
-    public partial interface IScreenFactoryCatalog
-    {
-    }
-
-    /// <summary>The screen factories by key; creating a screen asks the factory of its key.</summary>
-    public partial class ScreenFactoryCatalog : IScreenFactoryCatalog
-    {
-    }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    public partial class ScreenState
-    {
-    }
-
-    /// <summary>A subject that is a plain string.</summary>
-    public partial class StringScreenSubject : ScreenSubject
-    {
-    }
-
-    /// <summary>An event that can be published on the UI thread from any thread.</summary>
-    public partial class RoutedCompositePresentationEvent<TPayload> : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<TPayload>
-    {
-    }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-
-    /// <summary>Which screen to show, for what subject, and where.</summary>
-    public partial class ShowScreenEventArgs : System.EventArgs
-    {
-    }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    /// <summary>A module's addition to the shell's ribbon, registered by name in the container.</summary>
-    public partial interface IShellRibbonAddIn
-    {
-    }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
     using System.Collections.ObjectModel;
     using System.Windows.Media;
 
-    public partial class ScreenSubject
-    {
-    }
-
-    public partial class ScreenContentControl
-    {
-    }
-
-    /// <summary>
-    /// A node of a navigator tree. Its children are built on first use by RefreshChildren and
-    /// built again by ResetChildren.
-    /// </summary>
-    public partial class NavigatorTreeNode : INotifyPropertyChanged
-    {
-    }
-
-    public partial class NavigatorTreeNodeCollection : ObservableCollection<NavigatorTreeNode>
-    {
-    }
-
-    /// <summary>A node that takes a view filter by name.</summary>
-    public partial class SimpleNavigatorTreeNode : NavigatorTreeNode
-    {
-    }
-
-    /// <summary>The view model of a navigator tree: its top nodes and its filter.</summary>
-    public abstract partial class TreeNavigatorViewModel : INotifyPropertyChanged
-    {
-    }
-
-    /// <summary>A navigator pane group that shows a tree.</summary>
-    public partial class TreeNavigatorView : NavigatorView
-    {
-    }
-
-    /// <summary>A group of the navigator pane.</summary>
-    public partial class NavigatorView : UserControl
-    {
-    }
-
-    /// <summary>A screen subject that names its node by a navigator path.</summary>
-    public partial interface IPathNavigatorScreenSubject
-    {
-    }
-
-    /// <summary>How a node's screen is to be shown; unset values keep the request's own.</summary>
-    public partial class ShowScreenOptions
-    {
-    }
-
     /// <summary>A request to the shell to show a screen made by a screen factory.</summary>
     public partial class ShowScreenEventArgs : EventArgs
-    {
-    }
-
-    /// <summary>Keeps the views each region of the shell shows.</summary>
-    public partial interface ICommonShellViewRegistry
-    {
-    }
-
-    public static partial class CommonShellRegions
     {
     }
 }
@@ -2189,40 +2012,9 @@ namespace BelneLia.Visualisation.CommonShell
     }
 }
 
-namespace BelneLia.Visualisation.CommonShell.Infrastructure
-{
-}
-
 namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
 {
     using System.Collections.Generic;
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    /// <summary>A screen that prints its content itself.</summary>
-    public partial interface IPrintSupport
-    {
-    }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    public partial interface IShellMainWindow
-    {
-    }
-
-    public partial class CommonShellWindow
-    {
-    }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    /// <summary>Helpers of the shell's screens.</summary>
-    public static partial class ShellHelpers
-    {
-    }
 }
 
 namespace BelneLia.Visualisation.CommonShell
@@ -2232,10 +2024,6 @@ namespace BelneLia.Visualisation.CommonShell
     using System.Windows;
     using System.Windows.Input;
     using System.Windows.Media;
-
-    public partial class CommonShellWindow
-    {
-    }
 }
 
 namespace BelneLia.Visualisation.CommonShell
