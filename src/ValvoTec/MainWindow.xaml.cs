@@ -20,6 +20,8 @@ using System.Windows.Interop;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
 using System.Collections.Generic;
+using BelneLia.ColumnAnalysis.UserInterfaces.Message;
+using Belnelia.ExchangerDesign.Infrastructure.Events;
 
 namespace ValvoTec
 {

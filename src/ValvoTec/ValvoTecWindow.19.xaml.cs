@@ -29,6 +29,7 @@ using Belnelia.EnergyAnalysis.ClassLibrary;
 using Belnelia.EnergyAnalysis.Integration;
 using WIN32 = System.Windows.Forms;
 using BelneLia.LanroVex.MMControls;
+using Belnelia.EnergyAnalysis.UserInterface;
 
 
 namespace ValvoTec

@@ -36,6 +36,8 @@ using BelneLia.LanroVex.Modules.ApwnFlowsheet;
 using BelneLia.LanroVex.UnmanagedWrapper;
 using BelneLia.LanroVex.WpfSimdll;
 using BelneLia.WpfControls.Engineering;
+using Belnelia.EnergyAnalysis.UserInterface;
+using BelneLia.LanroVex.MMControls;
 
 using UnityContainerExtensions = Microsoft.Practices.Unity.UnityContainerExtensions;
 

@@ -37,6 +37,7 @@ using System.Windows.Controls.Primitives;
 using BelneLia.LanroVex.Localization;
 using System.Diagnostics.CodeAnalysis;
 using System.Diagnostics.Contracts;
+using BelneLia.EquipmentAnalysis.UserInterface.PSVBrowser.New;
 
 namespace ValvoTec
 {

@@ -50,6 +50,8 @@ namespace ValvoTec
     using BelneLia.Visualisation.CommonShell;
     using Microsoft.Practices.Composite.Events;
     using System.Windows.Markup;
+using Belnelia.EnergyAnalysis.UserInterface;
+using BelneLia.ActivationDashboard.Infrastructure.Events;
 
     /// <summary>
     /// Interaction logic for ValvoTecWindow.xaml

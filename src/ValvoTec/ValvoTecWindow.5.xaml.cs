@@ -24,6 +24,7 @@ using ValvoTec.Images;
 using System.Windows.Threading;
 using Infragistics.Windows.Editors;
 using BelneLia.LanroVex.RibbonExtensions;
+using BelneLia.LanroVex.MMControls;
 
 namespace ValvoTec
 {

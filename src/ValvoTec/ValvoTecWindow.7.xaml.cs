@@ -23,6 +23,7 @@ using BelneLia.Visualisation.CommonShell.Infrastructure;
 using Infragistics.Windows.Ribbon;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
+using Belnelia.EnergyAnalysis.UserInterface;
 
 namespace ValvoTec
 {

@@ -28,6 +28,7 @@ using System.Windows.Shapes;
 using System.Windows.Interop;
 using Path = System.IO.Path;
 using BelneLia.ActivationDashboard.Infrastructure;
+using Belnelia.EnergyAnalysis.UserInterface;
 
 namespace ValvoTec
 {

@@ -33,6 +33,7 @@ using Microsoft.Practices.Composite.Presentation.Commands;
 using BelneLia.AspenCxs.CxsViewModel;
 using System.Windows.Shell;
 using BelneLia.LanroVex.MMForms.GridForms;
+using Belnelia.EnergyAnalysis.UserInterface;
 
 namespace ValvoTec
 {

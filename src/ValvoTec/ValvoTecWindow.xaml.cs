@@ -44,6 +44,9 @@ using BelneLia.LanroVex.WpfFindComponent;
 
 using System.Diagnostics.CodeAnalysis;
 using BelneLia.WpfControls.Engineering;
+using Belnelia.EnergyAnalysis.UserInterface;
+using BelneLia.ColumnAnalysis.UserInterfaces.Message;
+using BelneLia.AspenCxs.CxsViewModel.CompositeEvents;
 
 namespace ValvoTec
 {

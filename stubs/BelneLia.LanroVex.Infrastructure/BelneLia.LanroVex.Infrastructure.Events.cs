@@ -200,3 +200,29 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     public partial class PFSContextMenuItemLoadedEventArgs : EventArgs { }
     public partial class PFSContextMenuItemLoadedEvent : CompositePresentationEvent<PFSContextMenuItemLoadedEventArgs> { }
 }
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    public partial class AOLExitEventArgs : EventArgs { }
+    public partial class AOLExitEvent : CompositePresentationEvent<AOLExitEventArgs> { }
+    public partial class AOLShowAITrainingScreenEventArgs : EventArgs { }
+    public partial class AOLShowAITrainingScreenEvent : CompositePresentationEvent<AOLShowAITrainingScreenEventArgs> { }
+    public partial class FlowsheetControlUndoRedoExecuteEventArgs : EventArgs { }
+    public partial class FlowsheetControlUndoRedoExecuteEvent : CompositePresentationEvent<FlowsheetControlUndoRedoExecuteEventArgs> { }
+    public partial class ModelLibraryUndoRedoExecuteEventArgs : EventArgs { }
+    public partial class ModelLibraryUndoRedoExecuteEvent : CompositePresentationEvent<ModelLibraryUndoRedoExecuteEventArgs> { }
+    public partial class ModelLibrarySaveEventArgs : EventArgs { }
+    public partial class ModelLibrarySaveEvent : CompositePresentationEvent<ModelLibrarySaveEventArgs> { }
+    public partial class NavigateTreeNodeActivateOrDeactivateEventArgs : EventArgs { }
+    public partial class NavigateTreeNodeActivateOrDeactivateEvent : CompositePresentationEvent<NavigateTreeNodeActivateOrDeactivateEventArgs> { }
+    public partial class RequestingClosingEventArgs : EventArgs { }
+    public partial class RequestingClosingEvent : CompositePresentationEvent<RequestingClosingEventArgs> { }
+    public partial class RetrieveUndoRedoDataEventArgs : EventArgs { }
+    public partial class RetrieveUndoRedoDataEvent : CompositePresentationEvent<RetrieveUndoRedoDataEventArgs> { }
+    public partial class UpdateModelPaletteEvent : CompositePresentationEvent<EventArgs> { }
+    public partial class FlowsheetOptionChangedEventArgs : EventArgs { }
+    public partial class FlowsheetOptionChangedEvent : CompositePresentationEvent<FlowsheetOptionChangedEventArgs> { }
+}

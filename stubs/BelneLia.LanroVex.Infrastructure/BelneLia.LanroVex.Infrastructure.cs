@@ -1303,3 +1303,212 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>Reads the time profiles of the shared data store under a path.</summary>
     public partial class ADSDataProvider { }
 }
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+
+    public partial class DialogDriver { }
+
+    public partial interface IPrintPresenter { }
+
+    public partial class OutlookBarGroup { }
+
+    public partial class RibbonButtonChrome { }
+
+    public static partial class FormClosingCauseHelper { }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum FormClosingCause
+    {
+        AppCloseWindow,
+        Application,
+        ApplicationExit,
+        ApwnGeneral,
+        ClosingCauseDefault,
+        FileClose,
+        NavigationGroupChange,
+        None,
+        SwitchingTheEnvironment,
+        UnDefined,
+        Unknown
+    }
+
+    public partial class DialogCommonHelper { }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum CxsSolverRunState
+    {
+        Active,
+        Completed,
+        ConvergenceError,
+        RunError,
+        Running,
+        State_Running,
+        Stopped
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum SimulationStatus
+    {
+        INPUT_CHANGED,
+        REFRESH,
+        REQUIRED_INPUT_INCOMPLETE,
+        REQUIRED_PROPERTIES_INPUT_COMPLETE,
+        RESULTS_AVAILABLE,
+        RESULTS_AVAILABLE_WITH_ERRORS,
+        RESULTS_AVAILABLE_WITH_ERRORS_FIMMTOP,
+        RESULTS_AVAILABLE_WITH_WARNINGS
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum DistillationChooseType
+    {
+        AzeoSearch,
+        ResidueCurves,
+        TernaryCurves,
+        TernaryMaps
+    }
+
+    public partial interface IModelLibraryPresenter { }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum CxsQuantityClass
+    {
+        Time
+    }
+
+    public static partial class NavigatorServiceExtensions { }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum FileOptionDashboardState
+    {
+        Collapsed,
+        Expanded,
+        Large,
+        Off,
+        Small,
+        TurnedOff
+    }
+
+    public partial class DistillationSynthesis { }
+
+    public partial class IsStringValueToVisibleConverter { }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum ObjectState
+    {
+        DISABLE,
+        IDLE
+    }
+
+    public partial class BoundCommand { }
+
+    public static partial class CustomFormVariableRepairer { }
+
+    public static partial class SimulatorCADataProvider { }
+
+    public partial class NodeHelper { }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum QatPlaceholderToolType
+    {
+        Tool
+    }
+
+    public partial interface IFlowsheetScreenPresenter { }
+
+    public static partial class ApwnExceptionHelper { }
+
+    public partial class EAOperations { }
+
+    public partial interface IMolecularEditorPresenter { }
+
+    public partial interface IATVApp { }
+
+    public partial interface IATVScalars { }
+
+    public static partial class ACMModelLibraryHelper { }
+
+    public partial class MMBrowseForFolderM { }
+
+    public partial class DrsRegressionRun { }
+
+    public static partial class ModelLibraryHelper { }
+
+    public partial class CreateProperty { }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum TriState_Enum
+    {
+        No,
+        Yes
+    }
+
+    public partial interface IColumnAnalyzerModel { }
+
+    public partial class GroupsPresenter { }
+
+    public partial class RibbonWindowContentHost { }
+
+    public partial class XamOutlookBar { }
+
+    public partial class LoadResults { }
+
+    public partial interface IRibbonEmbeddable { }
+
+    public partial class ReorderComp { }
+
+    public partial class DefaultCreatePropertyDialog { }
+
+    public partial class NavigatorViewCollection { }
+
+    public partial class FindComponentModule { }
+
+    public partial interface IATVArrays { }
+
+    public partial class AcsColumn { }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum SaveAsType
+    {
+        NL
+    }
+
+    public partial class CustomCusors { }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum CxsLookupActions
+    {
+        LookupFlowsheetFilename
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum CARefreshEnum
+    {
+        CA_REFRESH_PHD_UNITSET_CHANGE
+    }
+
+    public static partial class HtmlHelpCefLibMgr { }
+
+    public partial class ApwnPanelControl { }
+
+    public partial class PSVGroupIsEnabledToOpacityConverter { }
+
+    public partial class PSVGroupIsEnabledSimulationEnvironmentToTooltipMultiConverter { }
+
+    public static partial class ShellSettingsSerializer { }
+
+    public partial class MMProductCodeUnmanaged { }
+
+    public static partial class CommonShellWindowExtensions { }
+
+    public partial class ContentPane { }
+
+    public partial class PaneCloseAction { }
+
+    public partial class EmptyScreenContentControl { }
+
+    public static partial class RibbonEmbedHelper { }
+
+    public partial interface IUnitProcedureResultSummaryPresenter { }
+}

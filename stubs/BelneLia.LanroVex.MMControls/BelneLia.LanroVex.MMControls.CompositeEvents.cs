@@ -325,3 +325,17 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     public partial class LoadBlockResultsEventArgs : EventArgs { }
     public partial class LoadBlockResultsEvent : CompositePresentationEvent<LoadBlockResultsEventArgs> { }
 }
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    public partial class EOVariableImportedEventArgs : EventArgs { }
+    public partial class EOVariableImportedEvent : CompositePresentationEvent<EOVariableImportedEventArgs> { }
+    public partial class RefreshPlotWizardRibbonEvent : CompositePresentationEvent<EventArgs> { }
+    public partial class ScriptingConsoleMessageEventArgs : EventArgs { }
+    public partial class ScriptingConsoleMessageEvent : CompositePresentationEvent<ScriptingConsoleMessageEventArgs> { }
+    public partial class SynchronizeApplicationAndDashboardEventArgs : EventArgs { }
+    public partial class UpdateDashboardStatusArgs : EventArgs { }
+}

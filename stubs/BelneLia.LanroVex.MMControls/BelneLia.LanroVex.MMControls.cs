@@ -745,3 +745,17 @@ namespace BelneLia.LanroVex.MMControls
     /// <summary>A small window that shows the progress of a long task.</summary>
     public partial class ProcessBarWindow : System.Windows.Window { }
 }
+
+namespace BelneLia.LanroVex.MMControls
+{
+
+    public partial class MMTabPagePastable { }
+
+    public partial class MMTabTemplate { }
+
+    public partial class MMTabPage { }
+
+    public partial interface IFlowsheetContextScreen { }
+
+    public partial class MMTabTemplate { }
+}

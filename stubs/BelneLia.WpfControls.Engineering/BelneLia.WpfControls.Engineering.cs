@@ -58,3 +58,11 @@ namespace BelneLia.WpfControls.Engineering
     {
     }
 }
+
+namespace BelneLia.WpfControls.Engineering
+{
+
+    public static partial class ClipboardWrapper { }
+
+    public static partial class AesPerformancTimer { }
+}

@@ -70,3 +70,13 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     /// <summary>The economics item of the activation dashboard.</summary>
     public partial interface IEconomicDashboardItem { }
 }
+
+namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
+{
+
+    public partial interface IEnergyAnalysisAgent { }
+
+    public partial interface IEnergyAnalysisAgent { }
+
+    public partial interface IEnergyAnalysisMessenger { }
+}

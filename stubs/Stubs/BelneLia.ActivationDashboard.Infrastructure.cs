@@ -18,3 +18,12 @@ namespace BelneLia.ActivationDashboard.Infrastructure
     /// <summary>The activation dashboard panel of the shell.</summary>
     public partial class DashboardPanel : System.Windows.Controls.UserControl { }
 }
+
+namespace BelneLia.ActivationDashboard.Infrastructure.Controls
+{
+    /// <summary>What the dashboard's status control shows.</summary>
+    public enum StatusControlDisplayMode
+    {
+        SimChanged
+    }
+}

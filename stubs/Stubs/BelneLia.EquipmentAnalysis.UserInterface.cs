@@ -16,3 +16,9 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
     {
     }
 }
+
+namespace BelneLia.EquipmentAnalysis.UserInterface.PSVBrowser.New
+{
+    /// <summary>The navigator view of the pressure relief browser.</summary>
+    public partial class PSVTreeNavigatorView { }
+}

@@ -11,3 +11,9 @@ namespace BelneLia.LanroVex.MMForms.GridForms.StreamReport
         }
     }
 }
+
+namespace BelneLia.LanroVex.MMForms.GridForms.StreamReport
+{
+
+    public partial class StreamReportForm { }
+}

@@ -440,3 +440,15 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public string About { get; set; }
     }
 }
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+
+    public static partial class HappFuncs { }
+
+    public static partial class EOScript { }
+
+    public static partial class EOScript { }
+
+    public static partial class HappFuncs { }
+}

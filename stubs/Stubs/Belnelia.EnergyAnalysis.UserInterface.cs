@@ -21,3 +21,133 @@ namespace Belnelia.EnergyAnalysis.UserInterface
     /// <summary>Makes the energy analysis forms.</summary>
     public static partial class EACFormFactory { }
 }
+
+namespace Belnelia.EnergyAnalysis.UserInterface
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    public partial class DataSourceChangedEventArgs : EventArgs { }
+    public partial class DataSourceChangedEvent : CompositePresentationEvent<DataSourceChangedEventArgs> { }
+    public partial class DocumentOpenedArgs : EventArgs { }
+    public partial class DocumentOpenedEvent : CompositePresentationEvent<DocumentOpenedArgs> { }
+    public partial class EATabNeedsUpdateArgs : EventArgs { }
+    public partial class EATabNeedsUpdateEvent : CompositePresentationEvent<EATabNeedsUpdateArgs> { }
+    public partial class UpdateTreeEventArgs : EventArgs { }
+    public partial class UpdateTreeEvent : CompositePresentationEvent<UpdateTreeEventArgs> { }
+}
+
+namespace Belnelia.EnergyAnalysis.UserInterface
+{
+
+    /// <summary>Values the shell reads.</summary>
+    public enum OperationEnum
+    {
+        ADD,
+        EACStartCommand,
+        Load,
+        NodeColor,
+        REMOVE,
+        RefreshTree,
+        RemoveScenario,
+        SHOWFORM
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum FormCategory
+    {
+        COMPAREPROJECT,
+        COMPARESCENARIO,
+        EacProjectComparison,
+        HEATEXCHANGER,
+        HeatExchangerBySelectedStreams,
+        ModifyHeatExchanger,
+        PROJECT,
+        SAVINGPOTENTIAL,
+        SCENARIO,
+        e33Bx
+    }
+
+    public partial class WorkflowControl { }
+
+    public static partial class DataMoniker { }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum DataMonikerType
+    {
+        AnnualHours,
+        DeltaTDegrees,
+        HEXCoef,
+        HeateExchangerMinDeltaT,
+        SelectedFlowsheets,
+        UseIndirect,
+        UsePInch,
+        UsePipeCost,
+        UsePumpCost
+    }
+
+    public partial class HYSYSParameters { }
+
+    public partial interface IApplicationWrapper { }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum BackDoorMessageTypeEnum
+    {
+        CostSavingPercent,
+        DeltaTDegree,
+        DoCalculatePipeLength,
+        DoCalculatePumpHead,
+        HEXChange,
+        UseIndirect,
+        UseLogMeanT
+    }
+
+    public static partial class CxvUnityContainerExtensions { }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum EACTreeNodeRibbonStatus
+    {
+        AutoRun,
+        General,
+        Running,
+        Selected
+    }
+
+    public partial class CaseDocument { }
+
+    public partial class EACTreeNodeRibbonInfo { }
+
+    public static partial class EoVariableIOHelp { }
+
+    public partial class UINavigtorView { }
+
+    public partial class ApplicationWrapper { }
+
+    public partial interface IEOVariableListPresenter { }
+
+    public partial class CaseDocument { }
+
+    public partial class FlowsheetDataSource { }
+
+    public static partial class UITreeNodeHelper { }
+
+    public static partial class UITreeNodeHelper { }
+
+    public partial interface IHybridVariableListPresenter { }
+
+    public partial class UINavigatorViewModel { }
+
+    public static partial class EACTreeNode { }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum DataSourceTypeEnum
+    {
+        ExternalScenario
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum WorkflowControlState
+    {
+        Enabled
+    }
+}

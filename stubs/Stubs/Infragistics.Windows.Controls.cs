@@ -44,3 +44,9 @@ namespace Infragistics.Windows
         }
     }
 }
+
+namespace Infragistics.Windows.Controls
+{
+
+    public partial class TabItemEx { }
+}

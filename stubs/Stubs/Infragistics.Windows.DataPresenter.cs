@@ -80,3 +80,11 @@ namespace Infragistics.Windows.DataPresenter
         public object Label { get; set; }
     }
 }
+
+namespace Infragistics.Windows.DataPresenter
+{
+
+    public partial class DataRecordCellArea { }
+
+    public partial class CellValuePresenter { }
+}

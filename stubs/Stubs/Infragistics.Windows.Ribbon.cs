@@ -447,3 +447,37 @@ namespace Infragistics.Windows.Ribbon
 {
     using Infragistics.Windows.Ribbon.Events;
 }
+
+namespace Infragistics.Windows.Ribbon
+{
+
+    public partial class ApplicationMenuPresenter { }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum ToolLocation
+    {
+        Unknown
+    }
+
+    public partial class GalleryItemCollection { }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum RibbonToolSizingMode
+    {
+        ImageAndTextLarge
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum TextPlacement
+    {
+        Below,
+        BelowImage
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum GalleryItemTextDisplayMode
+    {
+        Always,
+        WhenActiveOrHot
+    }
+}
