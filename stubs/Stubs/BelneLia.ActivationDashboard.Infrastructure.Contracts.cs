@@ -76,7 +76,5 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 
     public partial interface IEnergyAnalysisAgent { }
 
-    public partial interface IEnergyAnalysisAgent { }
-
     public partial interface IEnergyAnalysisMessenger { }
 }

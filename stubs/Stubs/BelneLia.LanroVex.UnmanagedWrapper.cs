@@ -447,8 +447,4 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     public static partial class HappFuncs { }
 
     public static partial class EOScript { }
-
-    public static partial class EOScript { }
-
-    public static partial class HappFuncs { }
 }

@@ -125,11 +125,7 @@ namespace Belnelia.EnergyAnalysis.UserInterface
 
     public partial interface IEOVariableListPresenter { }
 
-    public partial class CaseDocument { }
-
     public partial class FlowsheetDataSource { }
-
-    public static partial class UITreeNodeHelper { }
 
     public static partial class UITreeNodeHelper { }
 
