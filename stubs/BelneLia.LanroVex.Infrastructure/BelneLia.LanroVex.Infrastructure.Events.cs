@@ -226,3 +226,31 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     public partial class FlowsheetOptionChangedEventArgs : EventArgs { }
     public partial class FlowsheetOptionChangedEvent : CompositePresentationEvent<FlowsheetOptionChangedEventArgs> { }
 }
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    public partial class SetDataGridCageEventArgs
+    {
+        public string CageKey { get; set; }
+        public int Rows { get; set; }
+        public int Columns { get; set; }
+        public int HeaderHeight { get; set; }
+        public int[] RowsHeightArray { get; set; }
+        public int[] ColumnsWidthArray { get; set; }
+        public string[] ColumnsLabelArray { get; set; }
+        public string[] Contents { get; set; }
+        public int[] Align { get; set; }
+        public int[] Style { get; set; }
+        public bool Successful { get; set; }
+    }
+
+    public partial class DisposeDataGridCageEventArgs
+    {
+        public string CageKey { get; set; }
+    }
+
+    public partial class SetupDataGridCageEventArgs
+    {
+        public string CageKey { get; set; }
+    }
+}

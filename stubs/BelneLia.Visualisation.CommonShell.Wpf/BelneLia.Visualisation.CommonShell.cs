@@ -1223,7 +1223,15 @@ namespace BelneLia.Visualisation.CommonShell.Infrastructure
         Save,
         SaveAs,
         Quit,
-        DeleteRecoveredFiles
+        DeleteRecoveredFiles,
+        AFA_CASCADE_BACKUP,
+        AFA_CASEFILESAVED,
+        AFA_CREATERECOVERINFO,
+        AFA_DELETE_RECOVERED_FILES,
+        AFA_GETRECOVERYFILES,
+        AFA_QUIT,
+        AFA_SAVE,
+        AFA_SAVEAS
     }
 }
 

@@ -50,6 +50,19 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     /// <summary>One equipment item of a cost evaluation.</summary>
     public partial class EquipmentCostItem
     {
+        public string Unit { get; set; }
+        public string ParentUnitOp { get; set; }
+        public string Equipment { get; set; }
+        public string EquipmentCost { get; set; }
+        public string InstalledCost { get; set; }
+        public string InstallWeight { get; set; }
+        public string Weight { get; set; }
+        public string OperatingCost { get; set; }
+        public string CostUnits { get; set; }
+        public string WeightUnits { get; set; }
+        public string UtilityCostUnits { get; set; }
+        public string SizingError { get; set; }
+        public string EvaluationError { get; set; }
     }
 }
 

@@ -293,3 +293,42 @@ namespace BelneLia.Adb.Acs
     {
     }
 }
+
+namespace BelneLia.Adb.Acs
+{
+    /// <summary>The cost results of a unit-operation block's record; no data base here, so none are known.</summary>
+    public partial class AcsUoBlock
+    {
+        public AcsUoBlock(AcsBaseRecord record)
+        {
+            Record = record;
+        }
+
+        public AcsBaseRecord Record { get; private set; }
+        public bool? IsEEEvaluated { get { return null; } }
+        public double? EquipmentCost { get { return null; } }
+        public double? InstalledCost { get { return null; } }
+        public double? InstalledWeight { get { return null; } }
+        public double? Weight { get { return null; } }
+        public double? UtilityCost { get { return null; } }
+    }
+
+    /// <summary>The cost results of one project equipment record; no data base here, so none are known.</summary>
+    public partial class AcsProjectEquipment
+    {
+        public AcsProjectEquipment(AcsBaseRecord record)
+        {
+            Record = record;
+        }
+
+        public AcsBaseRecord Record { get; private set; }
+        public string UserTag { get { return null; } }
+        public string SizingErrors { get { return null; } }
+        public string EvaluationErrors { get { return null; } }
+        public double? EquipmentCost { get { return null; } }
+        public double? InstalledCost { get { return null; } }
+        public double? InstalledWeight { get { return null; } }
+        public double? Weight { get { return null; } }
+        public double? UtilityCost { get { return null; } }
+    }
+}

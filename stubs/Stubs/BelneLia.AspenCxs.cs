@@ -271,7 +271,14 @@ namespace BelneLia.AspenCxs
         StopDisplayCalculationBar,
         StopDisplayCalculationBarException,
         KillDisplayCalculationBar
-,        CalcFully
+,        CalcFully,
+        BeforeProcess,
+        Data,
+        Complete,
+        SimulationCompleted,
+        SimulationCanceled,
+        AfterProcessSimErrored,
+        AfterProcessError
     }
 
     /// <summary>One message of the engine: its kind, number, text and data items.</summary>
@@ -786,4 +793,32 @@ namespace BelneLia.AspenCxs
     using System.Globalization;
     using System.Linq;
     using System.Collections.Generic;
+}
+
+namespace BelneLia.AspenCxs
+{
+    using BelneLia.AspenCxs.CxsViewModel.CxsNodes;
+
+    public partial class CxsCase : System.IDisposable
+    {
+        /// <summary>The path of the case file; kept as set.</summary>
+        public string CaseFilePath { get; set; }
+
+        /// <summary>The working folder of the case; kept as set.</summary>
+        public string CaseWorkingDirectory { get; set; }
+
+        public bool CaseFileExists { get { return !string.IsNullOrEmpty(CaseFilePath) && System.IO.File.Exists(CaseFilePath); } }
+
+        /// <summary>Whether the case is attached to a running engine; no engine here, so never.</summary>
+        public bool IsConnected { get { return false; } }
+
+        public void AttachToRunningCase(object documentObject) { }
+
+        public void CloseCase() { }
+
+        public void Dispose() { }
+
+        /// <summary>The node at the path; no engine here, so none.</summary>
+        public CxsNode ResolveNode(string path) { return null; }
+    }
 }

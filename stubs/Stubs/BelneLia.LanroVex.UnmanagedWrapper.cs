@@ -448,3 +448,106 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
     public static partial class EOScript { }
 }
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    using System;
+
+    /// <summary>The engine's callback when a column-analysis section is registered or unregistered.</summary>
+    public delegate void CASectionCallback(string fullBlockPath, string option, string section);
+
+    /// <summary>The engine's callback for an action on the side files of a case.</summary>
+    public delegate void AuxFileActionCallback(int code, string caseFile, string recoveryFile);
+
+    /// <summary>The engine's callbacks while it waits for a document.</summary>
+    public delegate int WaitCallback(int code, ValueType arg);
+    public delegate void SplashScreenCloseCallback();
+    public delegate int WaitErrorCallback(string message, string key);
+
+    /// <summary>The cost engine's calls; no cost engine here: nothing is installed, activated or evaluated.</summary>
+    public partial class EconomicAnalysisHelp
+    {
+        /// <summary>The cost engine's states.</summary>
+        public enum ECStatus
+        {
+            ecNone = 0,
+            ecValidated = 5,
+            ecEvaluating = 6
+        }
+
+        public static string CostRecordScenarioName() { return null; }
+        public static string GetICFileName(string filePath) { return null; }
+
+        public bool CanExecute() { return false; }
+        public string CloseScenario() { return null; }
+        public int DeleteScenario() { return 0; }
+        public int Evaluate(IntPtr callback, int mode) { return 0; }
+        public bool GetIsDone() { return false; }
+        public void GetStatus(out int status, out string reason) { status = 0; reason = null; }
+        public bool IsIcariusInstalled() { return false; }
+        public bool IsPartialFlowsCostingEnabled() { return false; }
+        public void LMSEBlock(string[] blockIds, string path, int automatic, out int retc, out string errMsg, IntPtr callback) { retc = 0; errMsg = null; }
+        public int Load(IntPtr callback) { return 0; }
+        public int Map(IntPtr callback) { return 0; }
+        public void MapSizeEvaluteUnitOpsSilent(string[] blockIds, out int retc, out string errMsg, IntPtr callback) { retc = 0; errMsg = null; }
+        public bool NeedsLoading() { return false; }
+        public void OpenInvestmentAnalysis() { }
+        public int RestoreCosting(int hwnd, string fullPath, ref int status, out string errMsg, string newFile, string previousScenario) { errMsg = null; return 0; }
+        public void SaveScenarioAs(string fileName, out int ret, out string output) { ret = 0; output = null; }
+        public string ScenarioName() { return null; }
+        public void SetStopEvaluating(bool stop) { }
+        public void SetWndPtr(int hwnd) { }
+        public int Size(IntPtr callback) { return 0; }
+        public void UpdateIcarusStatus() { }
+        public void UpdateShellStatus() { }
+    }
+
+    public static partial class HelperFuncs
+    {
+        public static void AddWaitItem(int item, bool begin, bool end) { }
+        public static void CAInitCBFuncsM(CASectionCallback register, CASectionCallback unregister) { }
+        public static void CheckInTrackingKeysAll() { }
+        /// <summary>Whether the folder is an engine run folder; no engine, so none is.</summary>
+        public static bool CheckMMDir(string directory, bool showMessage) { return false; }
+        public static void DisposeDataGridCage(string cageKey) { }
+        public static bool GetDialogsSuppressed() { return _dialogsSuppressed; }
+        public static void SetDialogsSuppressed(bool suppressed) { _dialogsSuppressed = suppressed; }
+        private static bool _dialogsSuppressed;
+        public static int GetProfileIntValue(string section, string key, int defaultValue) { return defaultValue; }
+        public static string GetShellSettingsFile() { return null; }
+        public static void InitializeWaitStruct() { }
+        public static int MMGRinqmod() { return 0; }
+        public static int MMHierClrflag() { return 0; }
+        public static int MMPauseRefresh() { return 0; }
+        public static void ReleaseWait(int item) { }
+        public static void ReleaseWaitStruct() { }
+        public static void RemoveCostDir(string directory, bool recursive) { }
+        public static string ReplaceEnvironmentVariables(string text) { return text == null ? null : Environment.ExpandEnvironmentVariables(text); }
+        public static void SESetStringSetting(string key, string value, bool persist) { }
+        public static void SetAuxFileCB(AuxFileActionCallback callback) { }
+        public static bool SetDataGridCage(string cageKey, int rows, int columns, int headerHeight, int[] rowsHeight, int[] columnsWidth, string[] columnsLabel, string[] contents, int[] align, int[] style) { return false; }
+        public static void SetupDataGridCage(string cageKey) { }
+        public static void SetGlobalTableValue(string key, object value) { }
+        public static bool WaitForDocumentM(WaitCallback wait, SplashScreenCloseCallback splashClose, WaitErrorCallback waitError, bool automated) { return false; }
+    }
+
+    public static partial class MmgSor
+    {
+        private static int _autoRun;
+        private static int _edt;
+
+        public static int HAQueryRunStatusM() { return 0; }
+        public static int HasErrorRunStatus(int lastRunCode, bool overlaysShown) { return 0; }
+        public static bool InvalidFormat() { return false; }
+        public static int MMGetSuppressM() { return 0; }
+        public static int MMInqAutoRun() { return _autoRun; }
+        public static int MMinqautorun() { return _autoRun; }
+        public static void MMSetAutorun(int value) { _autoRun = value; }
+        public static void MMsetautorun(int value) { _autoRun = value; }
+        public static void MMReconnectDataShare() { }
+        public static int MMinqedt() { return _edt; }
+        public static void MMsetedt(int value) { _edt = value; }
+        public static int MMinqeorsl() { return 0; }
+        public static bool SolverThreadIsActive() { return false; }
+    }
+}
