@@ -20,6 +20,7 @@ using BelneLia.LanroVex;
 using BelneLia.LanroVex.Localization;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Infrastructure.Events;
+using BelneLia.LanroVex.ColumnAnalysisIntegration.Contracts;
 
 using BelneLia.LanroVex.Modules.ApwnFlowsheet;
 using BelneLia.LanroVex.Modules.ApwnApplication;

@@ -254,3 +254,86 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public string CageKey { get; set; }
     }
 }
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    public partial class BirdcageEventArgs
+    {
+        public object CustomForm { get; set; }
+        public object CustomFormImage { get; set; }
+        public string MainNodePath { get; set; }
+        public string Path { get; set; }
+        public bool ShowAsIcon { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    /// <summary>What is asked of the cost blocks of a partial flowsheet.</summary>
+    public enum CostAction
+    {
+        LoadAndEvaluate,
+        Highlight,
+        UnHighlight
+    }
+
+    public partial class ShowPartialFlowsheetCostBlocksEventArgs
+    {
+        public string[] ArrayofBlockIds { get; set; }
+        public CostAction EEAction { get; set; }
+        public bool SkipCalculation { get; set; }
+    }
+
+    public partial class StreamSummaryFormPlaceOnFlowsheetEventArgs
+    {
+        public object StreamSummaryForm { get; set; }
+        public object StreamSummaryFormImage { get; set; }
+        public string MainNodePath { get; set; }
+        public bool ShowAsIcon { get; set; }
+    }
+
+    public partial class CustomFormPlaceOnFlowsheetEventArgs
+    {
+        public object CustomForm { get; set; }
+        public object CustomFormImage { get; set; }
+        public string MainNodePath { get; set; }
+        public bool ShowAsIcon { get; set; }
+    }
+
+    public partial class PFSContextMenuItemBlockTypeRetrieveEventArgs
+    {
+        public string BlockType { get; set; }
+        public string NavigatorPath { get; set; }
+        public string NodePath { get; set; }
+        public int NodeType { get; set; }
+    }
+
+    public partial class RMBObjectSelectedEventArgs
+    {
+        public string ObjectModelTypeName { get; set; }
+        public string ObjectPath { get; set; }
+        public int ObjectType { get; set; }
+    }
+
+    public partial class PSVGetObjectStatusCodeEventArgs
+    {
+        public string ObjectPath { get; set; }
+        public bool PSVMode { get; set; }
+        public int StatusCode { get; set; }
+    }
+
+    public partial class FODFindObjectInFlowsheetEventArgs
+    {
+        public object FlowsheetSubject { get; set; }
+        public int ObjectClass { get; set; }
+        public string ObjectName { get; set; }
+    }
+
+    public partial class FODOpenFormInPSVEventArgs
+    {
+        public object CommandID { get; set; }
+        public string ModelType { get; set; }
+        public string NavigationPath { get; set; }
+        public string ObjectName { get; set; }
+    }
+}

@@ -1405,7 +1405,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public static partial class CustomFormVariableRepairer { }
 
-    public static partial class SimulatorCADataProvider { }
 
     public partial class NodeHelper { }
 
@@ -1511,4 +1510,44 @@ namespace BelneLia.LanroVex.Infrastructure
     public static partial class RibbonEmbedHelper { }
 
     public partial interface IUnitProcedureResultSummaryPresenter { }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+    using System.Windows;
+
+    public partial class ApplicationSettings
+    {
+        public Point SavedWindowPosition { get; set; }
+        public Size SavedWindowSize { get; set; }
+        public WindowState SavedWindowState { get; set; }
+        public string RibbonQATCustomization { get; set; }
+
+        /// <summary>Writes the settings back; the stand-in has no settings store.</summary>
+        public void Save() { }
+    }
+
+    public static partial class SystemEnvironment
+    {
+        private static readonly Dictionary<string, string> _configurationInfo = new Dictionary<string, string>();
+
+        public static string AMSystemHelp { get { return null; } }
+        public static string ConfigurationFile { get { return null; } }
+        /// <summary>The configuration values by name; kept as set.</summary>
+        public static Dictionary<string, string> ConfigurationInfo { get { return _configurationInfo; } }
+        /// <summary>Whether the dynamics product is installed; nothing is installed here.</summary>
+        public static int DynamicsInstalled { get { return 0; } }
+    }
+
+    /// <summary>The column analysis of a simulation; no analysis engine here.</summary>
+    public partial interface IColumnAnalyzerModel
+    {
+        bool IsColumnRegistered(string columnPath);
+        int NumofRegisteredSections();
+        void PartialRun(bool showDialog);
+        void RefreshHydraulicPlot(BelneLia.LanroVex.ColumnAnalysisIntegration.Contracts.CADataType.CARefreshEnum refresh, string name, string section, string option);
+        void Run(bool showDialog);
+        void UpdateColumnInternalLevelResultData(string columnInternalPath);
+    }
 }

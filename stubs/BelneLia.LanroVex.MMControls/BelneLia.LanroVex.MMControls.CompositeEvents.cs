@@ -487,3 +487,29 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     using System.Windows;
     using System.Collections.Generic;
 }
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    /// <summary>What happened to an equation-oriented objective.</summary>
+    public enum EOEventOperation
+    {
+        Add,
+        Delete,
+        Rename
+    }
+
+    public partial class EOObjectiveEventArgs
+    {
+        public EOEventOperation Operation { get; set; }
+        public string Name { get; set; }
+        public string Scope { get; set; }
+        public string RunMode { get; set; }
+    }
+
+    public partial class LocalUnintsChangedEventArgs
+    {
+        public bool IsSet { get; set; }
+        public string NodePath { get; set; }
+        public object Value { get; set; }
+    }
+}

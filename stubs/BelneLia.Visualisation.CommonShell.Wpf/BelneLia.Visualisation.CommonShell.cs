@@ -2039,3 +2039,36 @@ namespace BelneLia.Visualisation.CommonShell
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
 }
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Windows;
+
+    /// <summary>How the shell shows its navigation.</summary>
+    public enum ShellNavigationMode
+    {
+        Ribbon,
+        MenuButton
+    }
+
+    /// <summary>The shell's preferences; kept as set.</summary>
+    public static partial class CommonShellPreferences
+    {
+        public static bool MultipleMainWindowsEnabled { get; set; }
+        public static ShellNavigationMode NavigationMode { get; set; }
+    }
+
+    public abstract partial class CommonShellApplication
+    {
+        /// <summary>Where, how large and in which state the first main window opens; kept as set.</summary>
+        protected Point FirstWindowPos { get; set; }
+        protected Size FirstWindowSize { get; set; }
+        protected WindowState FirstWindowState { get; set; }
+
+        /// <summary>The saved quick-access toolbar layout; kept as set.</summary>
+        protected string RibbonQATCustomization { get; set; }
+
+        /// <summary>The root folder of the saved workspaces; none until one is loaded.</summary>
+        public BelneLia.Visualisation.CommonShell.Infrastructure.Wpf.ShellWorkspaceFolder RootWorkspaceFolder { get; protected set; }
+    }
+}

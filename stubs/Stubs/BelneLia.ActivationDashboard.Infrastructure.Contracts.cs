@@ -91,3 +91,28 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 
     public partial interface IEnergyAnalysisMessenger { }
 }
+
+namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
+{
+    /// <summary>The states of an activation dashboard.</summary>
+    public enum DashboardState
+    {
+        Off,
+        TurnedOff,
+        ReadyToRun,
+        Collapsed,
+        Expanded,
+        Small,
+        Large
+    }
+
+    public partial interface IEconomicAnalysisAgent
+    {
+        bool IsEconomicEvaluationBusy { get; set; }
+        bool IsPartialFlowsheetCosting { get; set; }
+        bool IsPartialFlowsheetCostingCompleted { get; set; }
+        bool IsPartialFlowsheetCostingCompletedOnce { get; set; }
+        void ResetDashboardButLeaveDashboardOn();
+        void SetDashboardStateWithoutAction(DashboardState dashboardState);
+    }
+}

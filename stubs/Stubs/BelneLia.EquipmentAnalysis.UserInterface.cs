@@ -22,3 +22,29 @@ namespace BelneLia.EquipmentAnalysis.UserInterface.PSVBrowser.New
     /// <summary>The navigator view of the pressure relief browser.</summary>
     public partial class PSVTreeNavigatorView { }
 }
+
+namespace BelneLia.EquipmentAnalysis.UserInterface
+{
+    using System;
+    using System.Collections.Generic;
+
+    /// <summary>One open safety case.</summary>
+    public partial class PSVCase
+    {
+        public string CaseKey { get; set; }
+    }
+
+    /// <summary>The safety (relief valve) application; no safety engine here: no case opens.</summary>
+    public partial class PSVApplication
+    {
+        public PSVCase ActiveCase { get; private set; }
+
+        public bool OpenNewPSVCase(BelneLia.Adb.Interfaces.IAdbTop top, string caseKey, string documentPath) { return false; }
+        public void CloseDocument(string caseKey) { }
+        public bool PsvDocumentIsDirty(string caseKey) { return false; }
+        public void ClearPsvDocumentIsDirty(string caseKey) { }
+        public void EnterSafetyEnvironment(string caseKey, List<(string TabName, string FormFilePath)> psvsToBeDeleted) { }
+        public void ExitSafetyEnvironment() { }
+        public void StartPSVAction2(string text) { }
+    }
+}

@@ -551,3 +551,124 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static bool SolverThreadIsActive() { return false; }
     }
 }
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    using System;
+    using System.Collections.Generic;
+
+    /// <summary>The numbers of the engine's messages.</summary>
+    public enum MessageId
+    {
+        StatusMessage = 1,
+        RefreshMessage,
+        ClosedocViaAutomation,
+        FileOpen,
+        FileSave,
+        ObjectSolving,
+        OpenPSVEntry,
+        ShowDataBrowser,
+        ShowStreamPlot,
+        SpecialSimulationSeparator,
+        TaskError,
+        TdeVisualize,
+        WaitProcessBegin,
+        WaitProcessEnd,
+        DataShareMessage
+    }
+
+    /// <summary>The engine's run status bits.</summary>
+    [Flags]
+    public enum enum_RUNSTATUS
+    {
+        RUNSTATUS_GOOD = 0x1,
+        RUNSTATUS_CONVERGED = 0x2,
+        RUNSTATUS_RESULTS_AVAILABLE = 0x4,
+        RUNSTATUS_RETURN_LICENSE = 0x8
+    }
+
+    /// <summary>The parts of the column analysis a refresh message names.</summary>
+    public enum AnalysisComponents
+    {
+        Convergence = 1,
+        Summary,
+        Properties,
+        Hydraulics
+    }
+
+    /// <summary>The engine's run classes.</summary>
+    public enum RunClass
+    {
+        RUN_CLASS_FLOWSHEET,
+        RUN_CLASS_ESTIMATION,
+        RUN_CLASS_REGRESSION,
+        RUN_CLASS_ECON,
+        RUN_CLASS_UTILITY,
+        RUN_CLASS_ENVIRO
+    }
+
+    /// <summary>How the engine solves a flowsheet.</summary>
+    public enum APlusSolutionMethod
+    {
+        Undefined,
+        SM,
+        EO,
+        Mixed
+    }
+
+    /// <summary>When the cost engine is asked to work.</summary>
+    public enum FRMode
+    {
+        feRun = 1,
+        feEcon = 2
+    }
+
+    /// <summary>The kinds of file the engine exports.</summary>
+    public enum ExportFileType
+    {
+        ControlPanel
+    }
+
+    /// <summary>The styles of the engine's file dialog.</summary>
+    public enum FileDialogStyle
+    {
+        APFileSaveAs
+    }
+
+    /// <summary>The engine's run control panel; no engine here: nothing runs and every query gives the default.</summary>
+    public partial class ControlPanel : IDisposable
+    {
+        public ControlPanel(EOOptions options) { }
+
+        public static void AllowPopInputMsg(bool allow) { }
+        public static void EORun() { }
+        public static int GetRunClass() { return 0; }
+        /// <summary>Whether the engine runs in its normal (not equation-oriented) mode; with no engine, the normal mode.</summary>
+        public static bool IsNormalRun() { return true; }
+        public static void RunAuto(bool inOpenOrNew) { }
+        public static void RunNormal() { }
+
+        public void Dispose() { }
+        public string GetComBoxItemList(int combo) { return null; }
+        public int GetParadigm() { return 0; }
+        public int GetStrategy() { return 0; }
+        public void InitializeRunMode(int mode) { }
+        public void OnChangeObjCombo(int combo, string key) { }
+        public void OnChangeRunModeCombo(string key) { }
+        public string RefreshComboItem(int combo) { return null; }
+        public void SetFlowsheetClass() { }
+        public void SetRunMode(int mode) { }
+        public void SetScope(string scope, string tag, bool hadScope) { }
+        public void SetStrategy(int strategy) { }
+    }
+
+    public static partial class MMPFSHelper
+    {
+        public static string GetHierarchyBlockList(string hierarchyPath) { return null; }
+        public static string GetHierarchyList() { return null; }
+        public static string GetHierarchyStreamList(string hierarchyPath) { return null; }
+        public static string GetSelectedBlockListForCosting(BelneLia.LanroVex.Aosapfs.IAModel flowsheet, ref int reserved) { return null; }
+        public static bool IsValidHierarchyModel2(object hierarchyNode) { return false; }
+        public static Dictionary<string, int> TraversalReconcileNodes() { return new Dictionary<string, int>(); }
+    }
+}

@@ -1,0 +1,28 @@
+// Stand-in for the column-analysis integration contracts (BelneLia.LanroVex.ColumnAnalysisIntegration.Contracts):
+// the simulator's column-analysis data provider and its data kinds. No analysis engine here.
+using System.Collections.Generic;
+using Microsoft.Practices.Unity;
+
+namespace BelneLia.LanroVex.ColumnAnalysisIntegration.Contracts
+{
+    /// <summary>The data kinds of the column analysis.</summary>
+    public partial class CADataType
+    {
+        /// <summary>What a hydraulic plot refresh covers.</summary>
+        public enum CARefreshEnum
+        {
+            Column,
+            Section
+        }
+    }
+
+    /// <summary>The simulator's column-analysis data: the stages by column and the run-dialog count.</summary>
+    public static partial class SimulatorCADataProvider
+    {
+        public static Dictionary<string, object> _dictCAStages = new Dictionary<string, object>();
+        public static int _runDialog_Numberoftimes_shown;
+
+        public static void CARegisterSection(IUnityContainer container, string fullBlockPath, string option, string section) { }
+        public static void CAUnregisterSection(IUnityContainer container, string fullBlockPath, string option, string section) { }
+    }
+}
