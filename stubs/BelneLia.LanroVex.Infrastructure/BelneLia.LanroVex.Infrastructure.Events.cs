@@ -337,3 +337,20 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public string ObjectName { get; set; }
     }
 }
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System.Collections.Generic;
+
+    public partial class RefreshPFSStreamEventArgs : EventArgs
+    {
+        public List<string> StreamNames { get; set; }
+    }
+
+    public partial class FODSelectObjectInFlowsheetEventArgs : EventArgs
+    {
+        public object FlowsheetSubject { get; set; }
+        public string ObjectName { get; set; }
+        public int ObjectClass { get; set; }
+    }
+}

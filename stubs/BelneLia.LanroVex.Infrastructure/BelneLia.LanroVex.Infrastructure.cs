@@ -1551,3 +1551,12 @@ namespace BelneLia.LanroVex.Infrastructure
         void UpdateColumnInternalLevelResultData(string columnInternalPath);
     }
 }
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>A failure of the application to start or reach its engine.</summary>
+    public partial class ApwnException : System.Exception
+    {
+        public ApwnException(string message) : base(message) { }
+    }
+}

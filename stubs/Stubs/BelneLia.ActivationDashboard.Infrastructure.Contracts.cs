@@ -116,3 +116,12 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
         void SetDashboardStateWithoutAction(DashboardState dashboardState);
     }
 }
+
+namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
+{
+    /// <summary>Where the exchanger design product is installed.</summary>
+    public partial interface IEDRActivationParams
+    {
+        string BJacTop();
+    }
+}

@@ -332,3 +332,21 @@ namespace BelneLia.Adb.Acs
         public double? UtilityCost { get { return null; } }
     }
 }
+
+namespace BelneLia.Adb.Acs
+{
+    /// <summary>Converts a value between two units of one unit row.</summary>
+    public delegate int UnitConverter(int unitsRow, double valueFrom, string unitsFrom, string unitsTo, out double valueTo);
+
+    public partial class AcsTopRecord
+    {
+        private UnitConverter _unitsConverter;
+
+        public string EEProjectCurrency { get; set; }
+        public string EEUtilityCostUnit { get; set; }
+        public string EEWeightUnits { get; set; }
+
+        /// <summary>Keeps the converter the record's unit values go through.</summary>
+        public void SetUnitsConverter(UnitConverter converter) { _unitsConverter = converter; }
+    }
+}

@@ -797,7 +797,11 @@ namespace BelneLia.AspenCxs
 
 namespace BelneLia.AspenCxs
 {
-    using BelneLia.AspenCxs.CxsViewModel.CxsNodes;
+    /// <summary>One node of the case tree; its value is kept as set.</summary>
+    public partial class CxsNode
+    {
+        public object Value { get; set; }
+    }
 
     public partial class CxsCase : System.IDisposable
     {

@@ -40,3 +40,17 @@ namespace BelneLia.EquipmentAnalysis.Infrastructure
         void SetHelpId(UIElement element, int helpId);
     }
 }
+
+namespace BelneLia.EquipmentAnalysis.Infrastructure
+{
+    public partial class UpdateTreeViewEventArgs : System.EventArgs
+    {
+        public bool IsFromRestoring { get; set; }
+        public bool IfAnyMoveHierarchyOperation { get; set; }
+    }
+
+    public partial interface IPSVMessager
+    {
+        void UpdateTreeView(UpdateTreeViewEventArgs args);
+    }
+}

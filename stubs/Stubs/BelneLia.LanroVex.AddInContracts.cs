@@ -206,3 +206,34 @@ namespace BelneLia.LanroVex.AddInContracts
         public string DescriptionInModel { get; set; }
     }
 }
+
+namespace BelneLia.LanroVex.AddInContracts
+{
+    /// <summary>The products that host an add-in call.</summary>
+    public enum Sim
+    {
+        LanroVex,
+        FLOWSHEET,
+        Input
+    }
+
+    /// <summary>Where in the host an add-in call starts.</summary>
+    public enum Trig
+    {
+        Economics_Menu
+    }
+
+    /// <summary>The add-in applications a host can start.</summary>
+    public enum ABEApp
+    {
+        Partial_Flowsheet_Costing
+    }
+
+    /// <summary>A request to start an add-in application from the host.</summary>
+    public partial class ABEIntegrationEventArgs : System.EventArgs
+    {
+        public Sim Host { get; set; }
+        public Trig Trigger { get; set; }
+        public ABEApp App { get; set; }
+    }
+}

@@ -12,7 +12,6 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
     using BelneLia.AspenCxs;
     using BelneLia.AspenCxs.CxsViewModel;
     using BelneLia.AspenCxs.CxsViewModel.CompositeEvents;
-    using BelneLia.AspenCxs.CxsViewModel.CxsNodes;
     using BelneLia.LanroVex.AddInContracts.EOApp.AddInInterface;
     using BelneLia.LanroVex.Happ;
     using BelneLia.LanroVex.Infrastructure;

@@ -23,6 +23,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication {
     using BelneLia.LanroVex.MMControls.CompositeEvents;
     using BelneLia.ActivationDashboard.Infrastructure.Contracts;
     using BelneLia.LanroVex.AddInContracts;
+    using Belnelia.EnergyAnalysis.ClassLibrary;
     using BelneLia.LanroVex.Modules.Flowsheet;
     using BelneLia.LanroVex.Modules.EOMode;
     using BelneLia.LanroVex.Tabular.Framework.MMInteropLibrary;
