@@ -1,21 +1,10 @@
 // Stand-in for the column-analysis integration contracts (BelneLia.LanroVex.ColumnAnalysisIntegration.Contracts):
-// the simulator's column-analysis data provider and its data kinds. No analysis engine here.
+// the simulator's column-analysis data provider. No analysis engine here.
 using System.Collections.Generic;
 using Microsoft.Practices.Unity;
 
 namespace BelneLia.LanroVex.ColumnAnalysisIntegration.Contracts
 {
-    /// <summary>The data kinds of the column analysis.</summary>
-    public partial class CADataType
-    {
-        /// <summary>What a hydraulic plot refresh covers.</summary>
-        public enum CARefreshEnum
-        {
-            Column,
-            Section
-        }
-    }
-
     /// <summary>The simulator's column-analysis data: the stages by column and the run-dialog count.</summary>
     public static partial class SimulatorCADataProvider
     {

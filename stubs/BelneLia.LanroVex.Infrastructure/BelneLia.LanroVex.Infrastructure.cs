@@ -1546,7 +1546,7 @@ namespace BelneLia.LanroVex.Infrastructure
         bool IsColumnRegistered(string columnPath);
         int NumofRegisteredSections();
         void PartialRun(bool showDialog);
-        void RefreshHydraulicPlot(BelneLia.LanroVex.ColumnAnalysisIntegration.Contracts.CADataType.CARefreshEnum refresh, string name, string section, string option);
+        void RefreshHydraulicPlot(BelneLia.ColumnAnalysis.UserInterfaces.Contracts.CADataType.CARefreshEnum refresh, string name, string section, string option);
         void Run(bool showDialog);
         void UpdateColumnInternalLevelResultData(string columnInternalPath);
     }

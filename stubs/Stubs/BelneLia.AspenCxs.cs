@@ -103,7 +103,7 @@ namespace BelneLia.AspenCxs
             return value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture);
         }
 
-        public static int? ValueToInt32(object value)
+        public static int? ValueToInt32(this object value)
         {
             if (value == null)
                 return null;
@@ -135,7 +135,7 @@ namespace BelneLia.AspenCxs
             }
         }
 
-        public static bool? ValueToBoolean(object value)
+        public static bool? ValueToBoolean(this object value)
         {
             if (value is bool b)
                 return b;

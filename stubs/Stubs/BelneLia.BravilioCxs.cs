@@ -21,3 +21,11 @@ namespace BelneLia.BravilioCxs
         }
     }
 }
+
+namespace BelneLia.BravilioCxs
+{
+    /// <summary>A failure reported by the case.</summary>
+    public partial class CxsException : System.Exception
+    {
+    }
+}

@@ -9,7 +9,6 @@ using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.UnmanagedWrapper;
 using BelneLia.LanroVex.WpfSimdll;
 using BelneLia.CompositeDoc;
-using BelneLia.CompositeDoc.CaseRun;
 using BelneLia.EquipmentAnalysis.UserInterface;
 using BelneLia.Visualisation.CommonShell;
 using BelneLia.WpfControls.Engineering;

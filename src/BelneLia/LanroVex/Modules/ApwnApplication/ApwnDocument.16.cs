@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Threading;
 
 using BelneLia.BravilioCxs;
-using BelneLia.BravilioCxs.CxsViewModel;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Infrastructure.Events;
 using BelneLia.LanroVex.MMControls.CompositeEvents;

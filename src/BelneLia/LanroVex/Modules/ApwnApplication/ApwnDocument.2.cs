@@ -16,7 +16,6 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication {
     using Microsoft.Practices.Unity;
     using Microsoft.Practices.Composite.Events;
     using Microsoft.Practices.Composite.Presentation.Events;
-    using BelneLia.LanroVex.CommonGlobalSettings;
     using BelneLia.LanroVex.Infrastructure;
     using BelneLia.LanroVex.Infrastructure.Events;
     using BelneLia.LanroVex.MMControls;
@@ -24,28 +23,16 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication {
     using BelneLia.ActivationDashboard.Infrastructure.Contracts;
     using BelneLia.LanroVex.AddInContracts;
     using Belnelia.EnergyAnalysis.ClassLibrary;
-    using BelneLia.LanroVex.Modules.Flowsheet;
-    using BelneLia.LanroVex.Modules.EOMode;
-    using BelneLia.LanroVex.Tabular.Framework.MMInteropLibrary;
     using BelneLia.LanroVex.UnmanagedWrapper;
-    using BelneLia.CommonShell.Wpf.Logging;
     using BelneLia.Engineering.GridControls;
-    using BelneLia.WpfControls.Engineering.TagSelector;
     using BelneLia.AspenCxs;
     using BelneLia.AspenCxs.CxsViewModel;
-    using BelneLia.AspenCxs.CxsViewModel.MMInterops;
-    using BelneLia.AspenCxs.CxsViewModel.CxsEvents;
     using BelneLia.AspenCxs.CxsViewModel.CompositeEvents;
     using BelneLia.Adb.Interfaces;
-    using BelneLia.Csc.Interfaces;
     using BelneLia.LanroVex.Modules.ScreenAddIn;
-    using BelneLia.ColumnAnalysis.UserInterfaces.HelperFuncs;
     using System.Windows.Markup;
     using BelneLia.LanroVex.Modules.ApwnDialogs;
-    using BelneLia.LanroVex.WpfDialogs;
-    using BelneLia.Mmg;
     using BelneLia.LanroVex.Localization;
-    using BelneLia.LanroVex.MMControls.XMLOutOfProcHelper;
     
     
     public sealed partial class ApwnDocument : DependencyObject, IApwnDocument, IDisposable, INotifyPropertyChanged {

@@ -11,8 +11,6 @@ using BelneLia.LanroVex.AddInContracts;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Localization;
 using BelneLia.LanroVex.MMControls;
-using BelneLia.LanroVex.Modules.ApwnConvergence;
-using BelneLia.LanroVex.Modules.ApwnDataBrowser;
 using BelneLia.LanroVex.Modules.ApwnFlowsheet;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
 using BelneLia.LanroVex.UnmanagedWrapper;

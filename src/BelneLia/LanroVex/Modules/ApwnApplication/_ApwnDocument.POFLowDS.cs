@@ -22,11 +22,7 @@ using BelneLia.LanroVex.Infrastructure.Events;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
 
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.CommonShell.Wpf;
-using BelneLia.Visualisation.CommonShell.Wpf.Regions;
-using BelneLia.Visualisation.CommonShell.Wpf.Views;
 
-using BelneLia.LanroVex.Gui.ViewModel.FlowsheetBox;
 
 using Infragistics.Windows.DataPresenter;
 using Microsoft.Practices.Unity;
