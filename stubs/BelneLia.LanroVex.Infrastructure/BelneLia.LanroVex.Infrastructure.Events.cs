@@ -354,3 +354,105 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public int ObjectClass { get; set; }
     }
 }
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System.Collections.Generic;
+    using System.Windows.Media;
+
+    public partial class AOLBeforeOpenCompoundFileEventArgs
+    {
+        public string FileFullName { get; set; }
+    }
+
+    public partial class AOLAfterOpenCompoundFileEventArgs
+    {
+        public string FileFullName { get; set; }
+        public string ExtractedDirectoryPathForHysys { get; set; }
+    }
+
+    public partial class AOLBeforeSaveCompoundFileEventArgs
+    {
+        public string FileFullName { get; set; }
+    }
+
+    public partial class AOLAfterSaveCompoundFileEventArgs
+    {
+        public string FileFullName { get; set; }
+    }
+
+    public partial class ActiveModeChangedEventArg
+    {
+        public BelneLia.LanroVex.Infrastructure.ProblemModes NewMode { get; set; }
+    }
+
+    public partial class AddFlowsheetSectionEventArgs
+    {
+        public string FlowsheetSectionPath { get; set; }
+    }
+
+    public partial class AspenProcessManualEventArgs
+    {
+        public string BlockType { get; set; }
+    }
+
+    public partial class FlowsheetSectionChangedEventArgs
+    {
+        public string FlowsheetSubject { get; set; }
+    }
+
+    public partial class GetAllSectionNamesEventArgs
+    {
+        public IEnumerable<string> SectionNames { get; set; }
+    }
+
+    public partial class GetPropertySIUnitsEventArgs
+    {
+        public string PropertyName { get; set; }
+        public string Units { get; set; }
+    }
+
+    public partial class GetSelectedStreamsInStreamGroupEventArgs
+    {
+        public string GroupName { get; set; }
+        public IEnumerable<string> SelectedStreams { get; set; }
+    }
+
+    public partial class GetStreamSummaryTemplateNamesEventArgs
+    {
+        public IList<string> TemplateNames { get; set; }
+    }
+
+    public partial class HierarchyBlockRenameEventArgs
+    {
+        public string OldFlowsheetSubject { get; set; }
+        public string NewFlowsheetSubject { get; set; }
+    }
+
+    public partial class IsIPEInstalledRetrieveEventArgs
+    {
+        public bool IsIPEInstalled { get; set; }
+    }
+
+    public partial class IsNormalRunEventArgs
+    {
+        public bool IsSet { get; set; }
+        public bool IsNormalRun { get; set; }
+    }
+
+    public partial class ObjectRenameEventArgs
+    {
+        public string Path { get; set; }
+    }
+
+    public partial class PFSContextMenuItemIconRetrieveEventArgs
+    {
+        public string ItemType { get; set; }
+        public ImageSource StatusImage { get; set; }
+    }
+
+    public partial class PSVDeleteFromTreeViewEventArgs
+    {
+        public string StreamFullPath { get; set; }
+    }
+}

@@ -1560,3 +1560,26 @@ namespace BelneLia.LanroVex.Infrastructure
         public ApwnException(string message) : base(message) { }
     }
 }
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+
+    public partial interface IApwnDocument
+    {
+        IApwnApplication Application { get; }
+        void OnActivateShell();
+        void OnAutomationOpen(string fileName);
+    }
+
+    /// <summary>The stream report templates.</summary>
+    public partial interface IStreamReportPresenter
+    {
+        IList<string> GetTemplates(bool includeDefault);
+    }
+
+    public partial class StreamGroupInfo
+    {
+        public bool Active { get; set; }
+    }
+}
