@@ -1583,3 +1583,42 @@ namespace BelneLia.LanroVex.Infrastructure
         public bool Active { get; set; }
     }
 }
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using Microsoft.Practices.Unity;
+
+    public partial class DialogDriver
+    {
+        /// <summary>Asks a question the user may choose not to be asked again; no dialog here, so the answer is 0 (not OK).</summary>
+        public int DontAskMB(string message, string settingKey, int buttons) { return 0; }
+    }
+
+    public static partial class FormClosingCauseHelper
+    {
+        private static FormClosingCause _closingCause;
+
+        /// <summary>Why the forms are being closed; kept as set.</summary>
+        public static FormClosingCause ClosingCause { get { return _closingCause; } }
+
+        public static void UpdateClosingCause(FormClosingCause cause) { _closingCause = cause; }
+    }
+
+    public static partial class NavigationGroupKeys
+    {
+        public const string PSVPlusGroup = "PSVPlus";
+        public const string EnergyAnalysisGroup = "EnergyAnalysis";
+    }
+
+    public partial class NodeHelper
+    {
+        /// <summary>Imports the file into the hierarchy block; no engine here, so nothing is imported.</summary>
+        public bool ImportToHierarchy(string fileName, string hierarchy) { return false; }
+    }
+
+    public static partial class ShellSettingsSerializer
+    {
+        /// <summary>Writes the document's shell settings to the file; the stand-in shell keeps none.</summary>
+        public static void SaveDocumentShellSettings(IUnityContainer container, string fileName) { }
+    }
+}

@@ -1143,7 +1143,9 @@ namespace BelneLia.Visualisation.CommonShell
         AlwaysReuse,
         FocusIfOpen,
         SameParametes,
-        NeverReuse
+        NeverReuse,
+        Never,
+        ReuseSameSubject
     }
 
     /// <summary>How a node's screen is to be shown; unset values keep the request's own.</summary>
@@ -2070,5 +2072,59 @@ namespace BelneLia.Visualisation.CommonShell
 
         /// <summary>The root folder of the saved workspaces; none until one is loaded.</summary>
         public BelneLia.Visualisation.CommonShell.Infrastructure.Wpf.ShellWorkspaceFolder RootWorkspaceFolder { get; protected set; }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.Generic;
+    using BelneLia.Visualisation.CommonShell.Infrastructure.Wpf;
+
+    public partial class ShellWorkspace
+    {
+        private readonly List<WorkspaceScreenData> _screens = new List<WorkspaceScreenData>();
+
+        /// <summary>The saved layout text of the workspace; kept as set.</summary>
+        public string Layout { get; set; }
+
+        /// <summary>The saved screens of the workspace.</summary>
+        public List<WorkspaceScreenData> Screens { get { return _screens; } }
+    }
+
+    public partial class CommonShellWindow
+    {
+        /// <summary>Selects the navigation group and goes to the address in it; the stand-in shell has no navigation pane.</summary>
+        public void NavigateTo(string navigationGroupKey, string url, object parameter = null) { }
+    }
+
+    public partial class NavigatorBar
+    {
+        /// <summary>Tells the navigator services that saved settings are being restored; none are registered in the stand-in.</summary>
+        public void NotifySettingsRestoringToNavigatorServices(CommonShellSettings settings) { }
+    }
+
+    public partial interface IApplication
+    {
+        string ApplicationTitle { get; set; }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
+{
+    using System.Collections.Generic;
+
+    public partial class WorkspaceScreenData
+    {
+        public object ScreenSubject { get; set; }
+        public object ScreenState { get; set; }
+    }
+
+    public partial class ShellWorkspaceFolder
+    {
+        private readonly List<ShellWorkspaceFolder> _folders = new List<ShellWorkspaceFolder>();
+        private readonly List<BelneLia.Visualisation.CommonShell.ShellWorkspace> _workspaces = new List<BelneLia.Visualisation.CommonShell.ShellWorkspace>();
+
+        public List<ShellWorkspaceFolder> Folders { get { return _folders; } }
+        public List<BelneLia.Visualisation.CommonShell.ShellWorkspace> Workspaces { get { return _workspaces; } }
     }
 }

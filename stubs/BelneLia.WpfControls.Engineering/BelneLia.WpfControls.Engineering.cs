@@ -66,3 +66,14 @@ namespace BelneLia.WpfControls.Engineering
 
     public static partial class AesPerformancTimer { }
 }
+
+namespace BelneLia.WpfControls.Engineering
+{
+    public partial class AesXamValueEdit
+    {
+        /// <summary>Whether the value editors' commands are locked; kept as set.</summary>
+        public static bool IsCommandLocked { get; private set; }
+
+        public static void LockCommand(bool locked) { IsCommandLocked = locked; }
+    }
+}

@@ -125,3 +125,35 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
         string BJacTop();
     }
 }
+
+namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
+{
+    public partial interface IAuxiliaryFilesProvider
+    {
+        void CascadeBackups(string casepath, int number_to_save);
+    }
+
+    public partial interface IEnergyAnalysisAgent
+    {
+        void EndRunningSimulation();
+    }
+
+    public partial interface IEconomicDashboardItem
+    {
+        void StopAnalysisOnMidRun(bool stop);
+    }
+}
+
+namespace BelneLia.ActivationDashboard.EconomicAnalysis
+{
+    using System.Collections.Generic;
+    using BelneLia.ActivationDashboard.Infrastructure.Contracts;
+
+    public partial class EquipmentCostWindow
+    {
+        /// <summary>The cost rows the window shows; kept as given.</summary>
+        public List<EquipmentCostItem> DataSource { get; private set; }
+
+        public void InitializeDataSource(List<EquipmentCostItem> items) { DataSource = items; }
+    }
+}

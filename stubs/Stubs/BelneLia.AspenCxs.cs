@@ -826,3 +826,23 @@ namespace BelneLia.AspenCxs
         public CxsNode ResolveNode(string path) { return null; }
     }
 }
+
+namespace BelneLia.AspenCxs
+{
+    public partial class CxsNode
+    {
+        /// <summary>The node at the path below this one; no engine here, so none.</summary>
+        public CxsNode ResolveNode(string path) { return null; }
+
+        public void SetAttribute(string attribute, object value) { }
+    }
+
+    public partial class CxsMessage
+    {
+        /// <summary>The data item at the index; null when there is none.</summary>
+        public object MessageDataItem(int index)
+        {
+            return MessageData != null && index >= 0 && index < MessageData.Length ? MessageData[index] : null;
+        }
+    }
+}

@@ -54,3 +54,11 @@ namespace BelneLia.EquipmentAnalysis.Infrastructure
         void UpdateTreeView(UpdateTreeViewEventArgs args);
     }
 }
+
+namespace BelneLia.EquipmentAnalysis.Infrastructure
+{
+    public partial interface IPSVMessager
+    {
+        void LeavePSVEnvironment();
+    }
+}

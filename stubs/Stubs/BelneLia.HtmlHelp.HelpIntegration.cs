@@ -18,3 +18,11 @@ namespace BelneLia.HtmlHelp.HelpIntegration
     /// <summary>Opens the help topics.</summary>
     public partial interface IHtmlHelpHelper { }
 }
+
+namespace BelneLia.HtmlHelp.HelpIntegration
+{
+    public partial interface IHtmlHelpHelper
+    {
+        void SetVisible(bool visible);
+    }
+}

@@ -672,3 +672,46 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static Dictionary<string, int> TraversalReconcileNodes() { return new Dictionary<string, int>(); }
     }
 }
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    public static partial class APEDHelpers
+    {
+        /// <summary>Reads the property database editor's configuration; no configuration here: 0, and no check asked.</summary>
+        public static int ReadAPEDConfigurationFile(string registryKey, out bool isLicenseCheck) { isLicenseCheck = false; return 0; }
+    }
+
+    public partial class EDRHeatExchangerHelp
+    {
+        /// <summary>Ends the exchanger design session; none runs here.</summary>
+        public void endBjac() { }
+    }
+
+    public static partial class HappFuncs
+    {
+        public static void HappFireCalculationCompleted() { }
+        public static void HappRunM(int request) { }
+    }
+
+    public static partial class ImportPackageHelp
+    {
+        public static void FinishImport() { }
+    }
+
+    public static partial class MMVersionHelper
+    {
+        public static int MVGetCaseVersion() { return 0; }
+        public static int MVGetProductCodeM() { return 0; }
+    }
+
+    public static partial class SimHelper
+    {
+        /// <summary>Writes the text to the engine's control panel; no engine here.</summary>
+        public static void Echo(string text) { }
+    }
+
+    public partial class SmgeHelper
+    {
+        public static void SMSetIsFlowsheetMoveSelection(bool value) { }
+    }
+}

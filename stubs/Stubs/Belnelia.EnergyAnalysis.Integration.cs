@@ -20,3 +20,17 @@ namespace Belnelia.EnergyAnalysis.Integration
 
     public partial class StartEnergyAnalysis : IEnergyAnalysis { }
 }
+
+namespace Belnelia.EnergyAnalysis.Integration
+{
+    public partial interface IEnergyAnalysis
+    {
+        void RemoveClosedFile(string caseFilePath);
+    }
+
+    public partial class StartEnergyAnalysis
+    {
+        /// <summary>Forgets a closed case; the stand-in analysis keeps no cases.</summary>
+        public void RemoveClosedFile(string caseFilePath) { }
+    }
+}

@@ -22,3 +22,11 @@ namespace ValvoTec.Infrastructure
         public const string TdeEvaluateResultScreenFactory = "TdeEvaluateResultScreenFactory";
     }
 }
+
+namespace ValvoTec.Infrastructure
+{
+    public static partial class ScreenFactoryKeys
+    {
+        public const string NewFlowsheetScreenFactory = "NewFlowsheetScreenFactory";
+    }
+}
