@@ -350,3 +350,37 @@ namespace BelneLia.Adb.Acs
         public void SetUnitsConverter(UnitConverter converter) { _unitsConverter = converter; }
     }
 }
+
+namespace BelneLia.Adb.Acs
+{
+    public partial class AcsBaseRecord
+    {
+        /// <summary>The data-base record behind this one; null while no data base is behind it.</summary>
+        public AcsBaseRecord Record { get { return Top != null ? this : null; } }
+    }
+
+    public partial class AcsRecordList<T>
+    {
+        /// <summary>The location of the record with the id; -1 when there is none.</summary>
+        public int FindID(string id)
+        {
+            return _items.FindIndex(item => item.Key == id);
+        }
+
+        /// <summary>The record with the id; null when there is none.</summary>
+        public T ValueAt(string id)
+        {
+            int index = FindID(id);
+            return index < 0 ? null : _items[index].Value;
+        }
+    }
+
+    public partial class AcsFlowsheet
+    {
+        /// <summary>The simulation block at the path; the stand-in reads no simulation data base, so none.</summary>
+        public AcsBlock SimulationBlockFromPath(string path)
+        {
+            return null;
+        }
+    }
+}

@@ -528,6 +528,8 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static bool SetDataGridCage(string cageKey, int rows, int columns, int headerHeight, int[] rowsHeight, int[] columnsWidth, string[] columnsLabel, string[] contents, int[] align, int[] style) { return false; }
         public static void SetupDataGridCage(string cageKey) { }
         public static void SetGlobalTableValue(string key, object value) { }
+        /// <summary>Checks the licence out and waits for the engine's document. No licence server here:
+        /// the check-out always fails (false), whatever is passed.</summary>
         public static bool WaitForDocumentM(WaitCallback wait, SplashScreenCloseCallback splashClose, WaitErrorCallback waitError, bool automated) { return false; }
     }
 
