@@ -19,8 +19,6 @@ using BelneLia.LanroVex.MMControls.CompositeEvents;
 using BelneLia.LanroVex.UnmanagedWrapper;
 using BelneLia.EquipmentAnalysis.Infrastructure;
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.CommonShell.Wpf;
-using Infragistics.Windows.Helpers;
 using Infragistics.Windows.Ribbon;
 using Infragistics.Windows.Ribbon.Events;
 using Microsoft.Practices.Unity;

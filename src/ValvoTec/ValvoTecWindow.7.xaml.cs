@@ -7,27 +7,23 @@ using System.Windows.Markup;
 using System.Windows.Threading;
 using ValvoTec.Infrastructure;
 using Belnelia.EnergyAnalysis.Integration;
-using Belnelia.EnergyAnalysis.UserInterface;
-using Belnelia.EnergyAnalysis.UserInterface.ApplicationWrapper;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
 using BelneLia.AspenCxs.CxsViewModel;
 using BelneLia.LanroVex.AddInContracts;
 using BelneLia.LanroVex.Infrastructure;
-using BelneLia.LanroVex.Infrastructure.Unity;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.Modules.ApwnApplication;
 using BelneLia.LanroVex.Modules.ApwnFlowsheet;
 using BelneLia.LanroVex.UnmanagedWrapper;
 using BelneLia.CommonShell.Controls.Startup;
-using BelneLia.Engineering.CommonShellExtensions.Navigation;
 using BelneLia.EquipmentAnalysis.Infrastructure;
 using BelneLia.EquipmentAnalysis.UserInterface;
 using BelneLia.Visualisation.CommonShell;
 using BelneLia.Visualisation.CommonShell.Infrastructure;
-using Infragistics.Windows.DockManager;
 using Infragistics.Windows.Ribbon;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
+using Belnelia.EnergyAnalysis.UserInterface;
 
 namespace ValvoTec
 {

@@ -6,10 +6,35 @@ using Microsoft.Practices.Composite.Modularity;
 
 namespace BelneLia.LanroVex.Infrastructure
 {
+    using System.Windows;
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+    using BelneLia.Visualisation.CommonShell;
+    using Microsoft.Practices.Unity;
+    using System.Collections.Generic;
+    using System.Windows.Input;
+    using System.Windows.Media;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
     /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
     public partial class ApwnDocumentControl : ScreenContentControl
     {
         public string Header { get; set; }
+
+        /// <summary>Whether the open model has a node at this path; no model is open in the stand-in.</summary>
+        public static bool IsMainNodeExisting(Microsoft.Practices.Unity.IUnityContainer container, string path)
+        {
+            return false;
+        }
+
+        private readonly System.Collections.Generic.List<Infragistics.Windows.Ribbon.XamRibbon> _contextualRibbons = new System.Collections.Generic.List<Infragistics.Windows.Ribbon.XamRibbon>();
+
+        /// <summary>The ribbons the shell shows while this screen is active.</summary>
+        public System.Collections.Generic.IList<Infragistics.Windows.Ribbon.XamRibbon> ContextualRibbons
+        {
+            get { return _contextualRibbons; }
+        }
     }
 
     /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
@@ -53,12 +78,61 @@ namespace BelneLia.LanroVex.Infrastructure
             get { return _logger; }
             set { _logger = value; }
         }
-    }
-}
 
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Windows;
+        public static string ApplicationName
+        {
+            get { return "ValvoTec"; }
+        }
+
+        public static string ApplicationNameWithVersion
+        {
+            get { return "ValvoTec"; }
+        }
+
+        public static string ExecutablePath
+        {
+            get { return System.AppDomain.CurrentDomain.BaseDirectory; }
+        }
+
+        /// <summary>The engine's top folder; the stand-in knows none.</summary>
+        public static string MMTOPDir
+        {
+            get { return string.Empty; }
+        }
+
+        public static string CompatibleExchangerVersionString { get; set; }
+
+        /// <summary>Folder of the installed exchanger design program; none is installed here.</summary>
+        public static string CompatibleExchangerPath { get; set; }
+
+        /// <summary>Whether the key is switched on in the program's ini file; no ini file here, so false.</summary>
+        public static bool IsMmgIniKeyOpen(string key)
+        {
+            return false;
+        }
+
+        /// <summary>The version as the product shows it; the stand-in's.</summary>
+        public static string ExternalVersionString
+        {
+            get { return "1.0"; }
+        }
+
+        public static string InternalVersionString
+        {
+            get { return "1.0"; }
+        }
+
+        private static readonly ApplicationSettings _applicationSettings = new ApplicationSettings();
+
+        /// <summary>The user's settings of the program.</summary>
+        public static ApplicationSettings ApplicationSettings
+        {
+            get { return _applicationSettings; }
+        }
+
+        /// <summary>The files the user opened last, newest first.</summary>
+        public static System.Collections.Specialized.StringCollection MostRecentlyUsedFiles { get; set; }
+    }
 
     public enum MMMessageBoxButton { OK = 0, OKCancel = 1, YesNoCancel = 3, YesNo = 4 ,        RetryCancel ,        Ok ,        MMMB_OK ,        MMMB_OKCANCEL ,        MMMB_YESNOCANCEL ,        MMMB_YESNO }
 
@@ -93,52 +167,12 @@ namespace BelneLia.LanroVex.Infrastructure
                 : MessageBox.Show(text, caption, (MessageBoxButton)button, (MessageBoxImage)image);
             return (MMMessageBoxResult)result;
         }
-    }
 
-    public static partial class SystemEnvironment
-    {
-        public static string ApplicationName
+        public static MMMessageBoxResult Show(string message)
         {
-            get { return "ValvoTec"; }
-        }
-
-        public static string ApplicationNameWithVersion
-        {
-            get { return "ValvoTec"; }
-        }
-
-        public static string ExecutablePath
-        {
-            get { return System.AppDomain.CurrentDomain.BaseDirectory; }
-        }
-
-        /// <summary>The engine's top folder; the stand-in knows none.</summary>
-        public static string MMTOPDir
-        {
-            get { return string.Empty; }
+            return Show(null, message, string.Empty, MMMessageBoxButton.OK, MMMessageBoxImage.None);
         }
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
-    public partial class ApwnDocumentControl : ScreenContentControl
-    {
-
-        /// <summary>Whether the open model has a node at this path; no model is open in the stand-in.</summary>
-        public static bool IsMainNodeExisting(Microsoft.Practices.Unity.IUnityContainer container, string path)
-        {
-            return false;
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System;
-    using BelneLia.AspenCxs;
-    using Microsoft.Practices.Composite.Logging;
 
     public partial interface IApwnDocument
     {
@@ -148,62 +182,22 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial interface IApwnApplication
     {
         IApwnDocument ActiveDocument { get; }
+
+        event System.EventHandler ActiveDocumentChanged;
     }
 
     /// <summary>The exchanger design application, made on first use.</summary>
     public partial interface IAplusBJACWrapper
     {
         object BJACApp { get; }
+
         Type ComType { get; }
+
         bool IsInitialized { get; }
+
         string CompatibleExchangerVersionString { get; }
     }
 
-    public static partial class SystemEnvironment
-    {
-        public static string CompatibleExchangerVersionString { get; set; }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System;
-
-    /// <summary>The document's global unit set changed.</summary>
-    public partial class GlobalUnitSetChangedEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
-    {
-    }
-
-    public partial class GlobalUnitSetChangedEventArgs : EventArgs
-    {
-        public GlobalUnitSetChangedEventArgs(string oldUnitSet, string newUnitSet)
-        {
-            OldUnitSet = oldUnitSet;
-            NewUnitSet = newUnitSet;
-        }
-
-        public string OldUnitSet { get; private set; }
-
-        public string NewUnitSet { get; private set; }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Windows;
-
-    /// <summary>The program's message box: shown here as the standard WPF one; help links are not shown.</summary>
-    public static partial class MMMessageBox
-    {
-        public static MMMessageBoxResult Show(string message)
-        {
-            return Show(null, message, string.Empty, MMMessageBoxButton.OK, MMMessageBoxImage.None);
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
     /// <summary>The ribbon manager of a plot wizard module.</summary>
     public partial interface IRibbonPlotWizardMgr
     {
@@ -258,41 +252,7 @@ namespace BelneLia.LanroVex.Infrastructure
 
         IRibbonAdsAdhocPlotMgr ResolveRibbonAdsAdhocPlotMgr(string key);
     }
-}
 
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System;
-    using BelneLia.AspenCxs;
-    using Microsoft.Practices.Composite.Logging;
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System;
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Windows;
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System;
-    using BelneLia.AspenCxs;
-    using Microsoft.Practices.Composite.Logging;
-
-    public static partial class SystemEnvironment
-    {
-
-        /// <summary>Folder of the installed exchanger design program; none is installed here.</summary>
-        public static string CompatibleExchangerPath { get; set; }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
     /// <summary>The navigator's filters; the order is that of the filter texts the navigator lists.</summary>
     public enum ViewsFilterOption
     {
@@ -305,95 +265,9 @@ namespace BelneLia.LanroVex.Infrastructure
     public static partial class NavigationGroupKeys
     {
         public const string SimulationGroup = "Simulation";
+
         public const string PropertiesGroup = "Properties";
     }
-
-    public partial interface IApwnApplication
-    {
-        event System.EventHandler ActiveDocumentChanged;
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System;
-    using BelneLia.LanroVex.Infrastructure;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>A navigator's filter changed from one option to another.</summary>
-    public partial class ViewFilterChangedEventArgs : EventArgs
-    {
-        public ViewFilterChangedEventArgs(string navigationGroupKey, ViewsFilterOption oldOption, ViewsFilterOption newOption)
-        {
-            NavigationGroupKey = navigationGroupKey;
-            OldOption = oldOption;
-            NewOption = newOption;
-        }
-
-        public string NavigationGroupKey { get; private set; }
-
-        public ViewsFilterOption OldOption { get; private set; }
-
-        public ViewsFilterOption NewOption { get; private set; }
-    }
-
-    public partial class ViewFilterChangedEvent : CompositePresentationEvent<ViewFilterChangedEventArgs>
-    {
-    }
-
-    /// <summary>A request to open a form: which form, on which data, under which header.</summary>
-    public partial class ShowFormEventArgs : EventArgs
-    {
-        public ShowFormEventArgs()
-        {
-            Parameters = new System.Collections.Generic.Dictionary<string, object>();
-        }
-
-        public ShowFormEventArgs(System.Collections.Generic.IDictionary<string, object> parameters)
-        {
-            Parameters = new System.Collections.Generic.Dictionary<string, object>(parameters ?? new System.Collections.Generic.Dictionary<string, object>());
-        }
-
-        public Type FormType { get; set; }
-
-        public string FormProgId { get; set; }
-
-        public string FormKey { get; set; }
-
-        public string Header { get; set; }
-
-        public string PathKey { get; set; }
-
-        public bool ResultsOnly { get; set; }
-
-        public bool CloseContentOnUnload { get; set; }
-
-        public System.Collections.Generic.Dictionary<string, object> Parameters { get; private set; }
-    }
-
-    public partial class ShowFormEvent : CompositePresentationEvent<ShowFormEventArgs>
-    {
-    }
-
-    public partial class DocumentClosedEventArgs : EventArgs
-    {
-    }
-
-    public partial class DocumentClosedEvent : CompositePresentationEvent<DocumentClosedEventArgs>
-    {
-    }
-
-    public partial class ColumnInternalsInvoked : CompositePresentationEvent<object>
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System;
-    using BelneLia.Visualisation.CommonShell;
-    using Microsoft.Practices.Composite.Logging;
-    using Microsoft.Practices.Unity;
 
     /// <summary>Opens and closes the column analysis screens; present only where column analysis is installed.</summary>
     public partial interface IColumnAnalysisPresenter
@@ -415,10 +289,7 @@ namespace BelneLia.LanroVex.Infrastructure
             }
         }
     }
-}
 
-namespace BelneLia.LanroVex.Infrastructure
-{
     /// <summary>Constants shared with the native model manager.</summary>
     public static partial class MMNativeConstants
     {
@@ -444,18 +315,6 @@ namespace BelneLia.LanroVex.Infrastructure
         string ExportPlotInfo();
     }
 
-    public static partial class SystemEnvironment
-    {
-        /// <summary>Whether the key is switched on in the program's ini file; no ini file here, so false.</summary>
-        public static bool IsMmgIniKeyOpen(string key)
-        {
-            return false;
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
     /// <summary>Settings shared by the plots.</summary>
     public static partial class GlobalPlotSetting
     {
@@ -466,10 +325,7 @@ namespace BelneLia.LanroVex.Infrastructure
             MarkerOnly = 1
         }
     }
-}
 
-namespace BelneLia.LanroVex.Infrastructure
-{
     /// <summary>The document's modes (simulation, properties, safety, energy analysis, ...), by every name the program uses.</summary>
     public enum ProblemModes
     {
@@ -545,14 +401,6 @@ namespace BelneLia.LanroVex.Infrastructure
         pmMS,
         pmProperties
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System;
-    using System.Collections.Generic;
-    using System.Windows;
-    using System.Windows.Input;
 
     /// <summary>
     /// A command of the program's menus: runs its delegate, asks its can-execute delegate, and
@@ -561,6 +409,7 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial class ApwnCommand<T> : ICommand
     {
         private readonly Action<T> _execute;
+
         private readonly Func<T, bool> _canExecute;
 
         public ApwnCommand(Action<T> execute, Func<T, bool> canExecute)
@@ -615,13 +464,21 @@ namespace BelneLia.LanroVex.Infrastructure
         }
 
         public string Name { get; private set; }
+
         public string Description { get; private set; }
+
         public string Template { get; private set; }
+
         public bool IsConditional { get; private set; }
+
         public bool IsOnProperty { get; private set; }
+
         public string LineStyle { get; private set; }
+
         public bool IsBuiltIn { get; private set; }
+
         public bool IsActive { get; private set; }
+
         public int Priority { get; private set; }
     }
 
@@ -629,15 +486,25 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial interface IStreamGroupPresenter
     {
         IEnumerable<StreamGroupInfo> GetAllUserDefinedGroups();
+
         IEnumerable<StreamGroupInfo> GetAllActiveGroupsOrderByPriority();
+
         IEnumerable<StreamGroupInfo> GetAllGroupsOrderByPriority();
+
         IEnumerable<string> GetSelectedStreams(string userDefinedGroupName);
+
         bool SaveUserDefinedGroup(string userDefinedGroupName, IEnumerable<string> streams);
+
         string CreateNewUserDefinedGroup(IEnumerable<string> streams);
+
         IEnumerable<string> FastQueryAllMaterialStreams();
+
         IEnumerable<string> QueryAllMaterialStreams();
+
         IEnumerable<string> GetAllSections();
+
         string GetStreamGroupTemplate(string groupName);
+
         string GetPropertySIUnits(string propertyEngineName);
     }
 
@@ -645,136 +512,6 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial interface IStreamReportPresenter
     {
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
-    public partial class ABEIntegrationEvent : CompositePresentationEvent<EventArgs> { }
-    public partial class AOLAfterOpenCompoundFileEvent : CompositePresentationEvent<AOLAfterOpenCompoundFileEventArgs> { }
-    public partial class AOLAfterOpenCompoundFileEventArgs : EventArgs { }
-    public partial class AOLAfterSaveCompoundFileEvent : CompositePresentationEvent<AOLAfterSaveCompoundFileEventArgs> { }
-    public partial class AOLAfterSaveCompoundFileEventArgs : EventArgs { }
-    public partial class AOLBeforeOpenCompoundFileEvent : CompositePresentationEvent<AOLBeforeOpenCompoundFileEventArgs> { }
-    public partial class AOLBeforeOpenCompoundFileEventArgs : EventArgs { }
-    public partial class AOLBeforeSaveCompoundFileEvent : CompositePresentationEvent<AOLBeforeSaveCompoundFileEventArgs> { }
-    public partial class AOLBeforeSaveCompoundFileEventArgs : EventArgs { }
-    public partial class AOLCloseEvent : CompositePresentationEvent<AOLCloseEventArgs> { }
-    public partial class AOLCloseEventArgs : EventArgs { }
-    public partial class AOLSaveAsEvent : CompositePresentationEvent<AOLSaveAsEventArgs> { }
-    public partial class AOLSaveAsEventArgs : EventArgs { }
-    public partial class AOLSaveEvent : CompositePresentationEvent<AOLSaveEventArgs> { }
-    public partial class AOLSaveEventArgs : EventArgs { }
-    public partial class ActiveModeChangedEvent : CompositePresentationEvent<ActiveModeChangedEventArg> { }
-    public partial class ActiveModeChangedEventArg : EventArgs { }
-    public partial class AddFlowsheetSectionEvent : CompositePresentationEvent<AddFlowsheetSectionEventArgs> { }
-    public partial class AddFlowsheetSectionEventArgs : EventArgs { }
-    public partial class AspenProcessManualEvent : CompositePresentationEvent<AspenProcessManualEventArgs> { }
-    public partial class AspenProcessManualEventArgs : EventArgs { }
-    public partial class BatchSetCompletedEvent : CompositePresentationEvent<BatchSetCompletedEventArgs> { }
-    public partial class BatchSetCompletedEventArgs : EventArgs { }
-    public partial class BeforeSavingEvent : CompositePresentationEvent<BeforeSavingEventArgs> { }
-    public partial class BeforeSavingEventArgs : EventArgs { }
-    public partial class BirdcageEvent : CompositePresentationEvent<BirdcageEventArgs> { }
-    public partial class BirdcageEventArgs : EventArgs { }
-    public partial class CancelOpenDocumentEvent : CompositePresentationEvent<CancelOpenDocumentEventArgs> { }
-    public partial class CancelOpenDocumentEventArgs : EventArgs { }
-    public partial class CustomFormDeleteEvent : CompositePresentationEvent<CustomFormDeleteEventArgs> { }
-    public partial class CustomFormDeleteEventArgs : EventArgs { }
-    public partial class CustomFormPlaceOnFlowsheetEvent : CompositePresentationEvent<CustomFormPlaceOnFlowsheetEventArgs> { }
-    public partial class CustomFormPlaceOnFlowsheetEventArgs : EventArgs { }
-    public partial class CustomFormRenameEvent : CompositePresentationEvent<CustomFormRenameEventArgs> { }
-    public partial class CustomFormRenameEventArgs : EventArgs { }
-    public partial class DisposeDataGridCageEvent : CompositePresentationEvent<DisposeDataGridCageEventArgs> { }
-    public partial class DisposeDataGridCageEventArgs : EventArgs { }
-    public partial class EnergyAnalysisAutoCompleteEvent : CompositePresentationEvent<EventArgs> { }
-    public partial class FODFindObjectInFlowsheetEvent : CompositePresentationEvent<FODFindObjectInFlowsheetEventArgs> { }
-    public partial class FODFindObjectInFlowsheetEventArgs : EventArgs { }
-    public partial class FODOpenFormInPSVEvent : CompositePresentationEvent<FODOpenFormInPSVEventArgs> { }
-    public partial class FODOpenFormInPSVEventArgs : EventArgs { }
-    public partial class FODSelectObjectInFlowsheetEvent : CompositePresentationEvent<EventArgs> { }
-    public partial class FlowsheetSectionChangedEvent : CompositePresentationEvent<FlowsheetSectionChangedEventArgs> { }
-    public partial class FlowsheetSectionChangedEventArgs : EventArgs { }
-    public partial class GetAllSectionNamesEvent : CompositePresentationEvent<GetAllSectionNamesEventArgs> { }
-    public partial class GetAllSectionNamesEventArgs : EventArgs { }
-    public partial class GetPropertySIUnitsEvent : CompositePresentationEvent<GetPropertySIUnitsEventArgs> { }
-    public partial class GetPropertySIUnitsEventArgs : EventArgs { }
-    public partial class GetSelectedStreamsInStreamGroupEvent : CompositePresentationEvent<GetSelectedStreamsInStreamGroupEventArgs> { }
-    public partial class GetSelectedStreamsInStreamGroupEventArgs : EventArgs { }
-    public partial class GetStreamSummaryTemplateNamesEvent : CompositePresentationEvent<GetStreamSummaryTemplateNamesEventArgs> { }
-    public partial class GetStreamSummaryTemplateNamesEventArgs : EventArgs { }
-    public partial class HierarchyBlockRenameEvent : CompositePresentationEvent<HierarchyBlockRenameEventArgs> { }
-    public partial class HierarchyBlockRenameEventArgs : EventArgs { }
-    public partial class ImportAssayEvent : CompositePresentationEvent<ImportAssayEventArgs> { }
-    public partial class ImportAssayEventArgs : EventArgs { }
-    public partial class IsIPEInstalledRetrieveEvent : CompositePresentationEvent<IsIPEInstalledRetrieveEventArgs> { }
-    public partial class IsIPEInstalledRetrieveEventArgs : EventArgs { }
-    public partial class IsNormalRunEvent : CompositePresentationEvent<IsNormalRunEventArgs> { }
-    public partial class IsNormalRunEventArgs : EventArgs { }
-    public partial class PFSContextMenuItemBlockTypeRetrieveEvent : CompositePresentationEvent<PFSContextMenuItemBlockTypeRetrieveEventArgs> { }
-    public partial class PFSContextMenuItemBlockTypeRetrieveEventArgs : EventArgs { }
-    public partial class PFSContextMenuItemIconRetrieveEvent : CompositePresentationEvent<PFSContextMenuItemIconRetrieveEventArgs> { }
-    public partial class PFSContextMenuItemIconRetrieveEventArgs : EventArgs { }
-    public partial class PSVDeleteFromTreeViewEvent : CompositePresentationEvent<PSVDeleteFromTreeViewEventArgs> { }
-    public partial class PSVDeleteFromTreeViewEventArgs : EventArgs { }
-    public partial class PSVGetObjectStatusCodeEvent : CompositePresentationEvent<PSVGetObjectStatusCodeEventArgs> { }
-    public partial class PSVGetObjectStatusCodeEventArgs : EventArgs { }
-    public partial class RMBObjectSelectedEvent : CompositePresentationEvent<RMBObjectSelectedEventArgs> { }
-    public partial class RMBObjectSelectedEventArgs : EventArgs { }
-    public partial class RefreshEDRDataEvent : CompositePresentationEvent<RefreshEDRDataEventArgs> { }
-    public partial class RefreshEDRDataEventArgs : EventArgs { }
-    public partial class RefreshPFSStreamEvent : CompositePresentationEvent<EventArgs> { }
-    public partial class RenameFlowsheetSectionEvent : CompositePresentationEvent<RenameFlowsheetSectionEventArgs> { }
-    public partial class RenameFlowsheetSectionEventArgs : EventArgs { }
-    public partial class SelectedModelLibrariesChangedEvent : CompositePresentationEvent<SelectedModelLibrariesChangedEventArgs> { }
-    public partial class SelectedModelLibrariesChangedEventArgs : EventArgs { }
-    public partial class SetDataGridCageEvent : CompositePresentationEvent<SetDataGridCageEventArgs> { }
-    public partial class SetDataGridCageEventArgs : EventArgs { }
-    public partial class SetDocumentOpenedEvent : CompositePresentationEvent<SetDocumentOpenedEventArg> { }
-    public partial class SetDocumentOpenedEventArg : EventArgs { }
-    public partial class SetupDataGridCageEvent : CompositePresentationEvent<SetupDataGridCageEventArgs> { }
-    public partial class SetupDataGridCageEventArgs : EventArgs { }
-    public partial class ShowABEvent : CompositePresentationEvent<ShowABEventArgs> { }
-    public partial class ShowABEventArgs : EventArgs { }
-    public partial class ShowPartialFlowsheetCostBlocksEvent : CompositePresentationEvent<ShowPartialFlowsheetCostBlocksEventArgs> { }
-    public partial class ShowPartialFlowsheetCostBlocksEventArgs : EventArgs { }
-    public partial class StoreValueEvent : CompositePresentationEvent<StoreValueEventArgs> { }
-    public partial class StoreValueEventArgs : EventArgs { }
-    public partial class StreamGroupsPriorityReorderEvent : CompositePresentationEvent<StreamGroupsPriorityReorderEventArgs> { }
-    public partial class StreamGroupsPriorityReorderEventArgs : EventArgs { }
-    public partial class StreamSummaryFormPlaceOnFlowsheetEvent : CompositePresentationEvent<StreamSummaryFormPlaceOnFlowsheetEventArgs> { }
-    public partial class StreamSummaryFormPlaceOnFlowsheetEventArgs : EventArgs { }
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
-    public partial class PrepareForCheckpointEvent : CompositePresentationEvent<PrepareForCheckpointEventArgs> { }
-    public partial class PrepareForCheckpointEventArgs : EventArgs { }
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System;
-    using BelneLia.LanroVex.Infrastructure;
-    using Microsoft.Practices.Composite.Presentation.Events;
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System;
-    using BelneLia.Visualisation.CommonShell;
-    using Microsoft.Practices.Composite.Logging;
-    using Microsoft.Practices.Unity;
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Windows.Media;
 
     /// <summary>The control panel's view model: the run's message log and its control sequence.</summary>
     public partial interface IApwnSimulationViewModel
@@ -817,17 +554,335 @@ namespace BelneLia.LanroVex.Infrastructure
 
         public virtual bool IsExpanded { get; set; }
     }
-}
 
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Windows;
+    /// <summary>The review parameters menu item was clicked.</summary>
+    public partial class ReviewParameterMenuItemEvent : CompositePresentationEvent<ReviewParameterMenuItemEventArgs> { }
+
+    public partial class ReviewParameterMenuItemEventArgs : EventArgs
+    {
+    }
+
+    /// <summary>The user's settings of the program, kept for the session.</summary>
+    public partial class ApplicationSettings
+    {
+        public bool HideInContextGuidanceButtons { get; set; }
+    }
+
+    /// <summary>The application of the batch-process (Tormedor) variant: its active document.</summary>
+    public partial interface ITormedorApplication
+    {
+        IApwnDocument ActiveDocument { get; }
+    }
+
+    /// <summary>The batch-process variant's simulation control panel.</summary>
+    public partial interface ITormedorSimulationViewModel
+    {
+        void WriteLine(string text);
+    }
+
+    /// <summary>Settings kept with the case file.</summary>
+    public partial class CaseFileSettings
+    {
+        private static readonly CaseFileSettings _default = new CaseFileSettings();
+
+        public static CaseFileSettings Default
+        {
+            get { return _default; }
+        }
+
+        public string AOLTempFolderPath { get; set; }
+
+        public string AOLTempProjectName { get; set; }
+    }
+
+    /// <summary>The exchange (model library) control a market place screen shows.</summary>
+    public partial interface IMarketPlaceControl
+    {
+    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure.Events
 {
     using System;
+    using BelneLia.LanroVex.Infrastructure;
     using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>The document's global unit set changed.</summary>
+    public partial class GlobalUnitSetChangedEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
+    {
+    }
+
+    public partial class GlobalUnitSetChangedEventArgs : EventArgs
+    {
+        public GlobalUnitSetChangedEventArgs(string oldUnitSet, string newUnitSet)
+        {
+            OldUnitSet = oldUnitSet;
+            NewUnitSet = newUnitSet;
+        }
+
+        public string OldUnitSet { get; private set; }
+
+        public string NewUnitSet { get; private set; }
+    }
+
+    /// <summary>A navigator's filter changed from one option to another.</summary>
+    public partial class ViewFilterChangedEventArgs : EventArgs
+    {
+        public ViewFilterChangedEventArgs(string navigationGroupKey, ViewsFilterOption oldOption, ViewsFilterOption newOption)
+        {
+            NavigationGroupKey = navigationGroupKey;
+            OldOption = oldOption;
+            NewOption = newOption;
+        }
+
+        public string NavigationGroupKey { get; private set; }
+
+        public ViewsFilterOption OldOption { get; private set; }
+
+        public ViewsFilterOption NewOption { get; private set; }
+    }
+
+    public partial class ViewFilterChangedEvent : CompositePresentationEvent<ViewFilterChangedEventArgs>
+    {
+    }
+
+    /// <summary>A request to open a form: which form, on which data, under which header.</summary>
+    public partial class ShowFormEventArgs : EventArgs
+    {
+        public ShowFormEventArgs()
+        {
+            Parameters = new System.Collections.Generic.Dictionary<string, object>();
+        }
+
+        public ShowFormEventArgs(System.Collections.Generic.IDictionary<string, object> parameters)
+        {
+            Parameters = new System.Collections.Generic.Dictionary<string, object>(parameters ?? new System.Collections.Generic.Dictionary<string, object>());
+        }
+
+        public Type FormType { get; set; }
+
+        public string FormProgId { get; set; }
+
+        public string FormKey { get; set; }
+
+        public string Header { get; set; }
+
+        public string PathKey { get; set; }
+
+        public bool ResultsOnly { get; set; }
+
+        public bool CloseContentOnUnload { get; set; }
+
+        public System.Collections.Generic.Dictionary<string, object> Parameters { get; private set; }
+    }
+
+    public partial class ShowFormEvent : CompositePresentationEvent<ShowFormEventArgs>
+    {
+    }
+
+    public partial class DocumentClosedEventArgs : EventArgs
+    {
+    }
+
+    public partial class DocumentClosedEvent : CompositePresentationEvent<DocumentClosedEventArgs>
+    {
+    }
+
+    public partial class ColumnInternalsInvoked : CompositePresentationEvent<object>
+    {
+    }
+
+    public partial class ABEIntegrationEvent : CompositePresentationEvent<EventArgs> { }
+
+    public partial class AOLAfterOpenCompoundFileEvent : CompositePresentationEvent<AOLAfterOpenCompoundFileEventArgs> { }
+
+    public partial class AOLAfterOpenCompoundFileEventArgs : EventArgs { }
+
+    public partial class AOLAfterSaveCompoundFileEvent : CompositePresentationEvent<AOLAfterSaveCompoundFileEventArgs> { }
+
+    public partial class AOLAfterSaveCompoundFileEventArgs : EventArgs { }
+
+    public partial class AOLBeforeOpenCompoundFileEvent : CompositePresentationEvent<AOLBeforeOpenCompoundFileEventArgs> { }
+
+    public partial class AOLBeforeOpenCompoundFileEventArgs : EventArgs { }
+
+    public partial class AOLBeforeSaveCompoundFileEvent : CompositePresentationEvent<AOLBeforeSaveCompoundFileEventArgs> { }
+
+    public partial class AOLBeforeSaveCompoundFileEventArgs : EventArgs { }
+
+    public partial class AOLCloseEvent : CompositePresentationEvent<AOLCloseEventArgs> { }
+
+    public partial class AOLCloseEventArgs : EventArgs { }
+
+    public partial class AOLSaveAsEvent : CompositePresentationEvent<AOLSaveAsEventArgs> { }
+
+    public partial class AOLSaveAsEventArgs : EventArgs { }
+
+    public partial class AOLSaveEvent : CompositePresentationEvent<AOLSaveEventArgs> { }
+
+    public partial class AOLSaveEventArgs : EventArgs { }
+
+    public partial class ActiveModeChangedEvent : CompositePresentationEvent<ActiveModeChangedEventArg> { }
+
+    public partial class ActiveModeChangedEventArg : EventArgs { }
+
+    public partial class AddFlowsheetSectionEvent : CompositePresentationEvent<AddFlowsheetSectionEventArgs> { }
+
+    public partial class AddFlowsheetSectionEventArgs : EventArgs { }
+
+    public partial class AspenProcessManualEvent : CompositePresentationEvent<AspenProcessManualEventArgs> { }
+
+    public partial class AspenProcessManualEventArgs : EventArgs { }
+
+    public partial class BatchSetCompletedEvent : CompositePresentationEvent<BatchSetCompletedEventArgs> { }
+
+    public partial class BatchSetCompletedEventArgs : EventArgs { }
+
+    public partial class BeforeSavingEvent : CompositePresentationEvent<BeforeSavingEventArgs> { }
+
+    public partial class BeforeSavingEventArgs : EventArgs { }
+
+    public partial class BirdcageEvent : CompositePresentationEvent<BirdcageEventArgs> { }
+
+    public partial class BirdcageEventArgs : EventArgs { }
+
+    public partial class CancelOpenDocumentEvent : CompositePresentationEvent<CancelOpenDocumentEventArgs> { }
+
+    public partial class CancelOpenDocumentEventArgs : EventArgs { }
+
+    public partial class CustomFormDeleteEvent : CompositePresentationEvent<CustomFormDeleteEventArgs> { }
+
+    public partial class CustomFormDeleteEventArgs : EventArgs { }
+
+    public partial class CustomFormPlaceOnFlowsheetEvent : CompositePresentationEvent<CustomFormPlaceOnFlowsheetEventArgs> { }
+
+    public partial class CustomFormPlaceOnFlowsheetEventArgs : EventArgs { }
+
+    public partial class CustomFormRenameEvent : CompositePresentationEvent<CustomFormRenameEventArgs> { }
+
+    public partial class CustomFormRenameEventArgs : EventArgs { }
+
+    public partial class DisposeDataGridCageEvent : CompositePresentationEvent<DisposeDataGridCageEventArgs> { }
+
+    public partial class DisposeDataGridCageEventArgs : EventArgs { }
+
+    public partial class EnergyAnalysisAutoCompleteEvent : CompositePresentationEvent<EventArgs> { }
+
+    public partial class FODFindObjectInFlowsheetEvent : CompositePresentationEvent<FODFindObjectInFlowsheetEventArgs> { }
+
+    public partial class FODFindObjectInFlowsheetEventArgs : EventArgs { }
+
+    public partial class FODOpenFormInPSVEvent : CompositePresentationEvent<FODOpenFormInPSVEventArgs> { }
+
+    public partial class FODOpenFormInPSVEventArgs : EventArgs { }
+
+    public partial class FODSelectObjectInFlowsheetEvent : CompositePresentationEvent<EventArgs> { }
+
+    public partial class FlowsheetSectionChangedEvent : CompositePresentationEvent<FlowsheetSectionChangedEventArgs> { }
+
+    public partial class FlowsheetSectionChangedEventArgs : EventArgs { }
+
+    public partial class GetAllSectionNamesEvent : CompositePresentationEvent<GetAllSectionNamesEventArgs> { }
+
+    public partial class GetAllSectionNamesEventArgs : EventArgs { }
+
+    public partial class GetPropertySIUnitsEvent : CompositePresentationEvent<GetPropertySIUnitsEventArgs> { }
+
+    public partial class GetPropertySIUnitsEventArgs : EventArgs { }
+
+    public partial class GetSelectedStreamsInStreamGroupEvent : CompositePresentationEvent<GetSelectedStreamsInStreamGroupEventArgs> { }
+
+    public partial class GetSelectedStreamsInStreamGroupEventArgs : EventArgs { }
+
+    public partial class GetStreamSummaryTemplateNamesEvent : CompositePresentationEvent<GetStreamSummaryTemplateNamesEventArgs> { }
+
+    public partial class GetStreamSummaryTemplateNamesEventArgs : EventArgs { }
+
+    public partial class HierarchyBlockRenameEvent : CompositePresentationEvent<HierarchyBlockRenameEventArgs> { }
+
+    public partial class HierarchyBlockRenameEventArgs : EventArgs { }
+
+    public partial class ImportAssayEvent : CompositePresentationEvent<ImportAssayEventArgs> { }
+
+    public partial class ImportAssayEventArgs : EventArgs { }
+
+    public partial class IsIPEInstalledRetrieveEvent : CompositePresentationEvent<IsIPEInstalledRetrieveEventArgs> { }
+
+    public partial class IsIPEInstalledRetrieveEventArgs : EventArgs { }
+
+    public partial class IsNormalRunEvent : CompositePresentationEvent<IsNormalRunEventArgs> { }
+
+    public partial class IsNormalRunEventArgs : EventArgs { }
+
+    public partial class PFSContextMenuItemBlockTypeRetrieveEvent : CompositePresentationEvent<PFSContextMenuItemBlockTypeRetrieveEventArgs> { }
+
+    public partial class PFSContextMenuItemBlockTypeRetrieveEventArgs : EventArgs { }
+
+    public partial class PFSContextMenuItemIconRetrieveEvent : CompositePresentationEvent<PFSContextMenuItemIconRetrieveEventArgs> { }
+
+    public partial class PFSContextMenuItemIconRetrieveEventArgs : EventArgs { }
+
+    public partial class PSVDeleteFromTreeViewEvent : CompositePresentationEvent<PSVDeleteFromTreeViewEventArgs> { }
+
+    public partial class PSVDeleteFromTreeViewEventArgs : EventArgs { }
+
+    public partial class PSVGetObjectStatusCodeEvent : CompositePresentationEvent<PSVGetObjectStatusCodeEventArgs> { }
+
+    public partial class PSVGetObjectStatusCodeEventArgs : EventArgs { }
+
+    public partial class RMBObjectSelectedEvent : CompositePresentationEvent<RMBObjectSelectedEventArgs> { }
+
+    public partial class RMBObjectSelectedEventArgs : EventArgs { }
+
+    public partial class RefreshEDRDataEvent : CompositePresentationEvent<RefreshEDRDataEventArgs> { }
+
+    public partial class RefreshEDRDataEventArgs : EventArgs { }
+
+    public partial class RefreshPFSStreamEvent : CompositePresentationEvent<EventArgs> { }
+
+    public partial class RenameFlowsheetSectionEvent : CompositePresentationEvent<RenameFlowsheetSectionEventArgs> { }
+
+    public partial class RenameFlowsheetSectionEventArgs : EventArgs { }
+
+    public partial class SelectedModelLibrariesChangedEvent : CompositePresentationEvent<SelectedModelLibrariesChangedEventArgs> { }
+
+    public partial class SelectedModelLibrariesChangedEventArgs : EventArgs { }
+
+    public partial class SetDataGridCageEvent : CompositePresentationEvent<SetDataGridCageEventArgs> { }
+
+    public partial class SetDataGridCageEventArgs : EventArgs { }
+
+    public partial class SetDocumentOpenedEvent : CompositePresentationEvent<SetDocumentOpenedEventArg> { }
+
+    public partial class SetDocumentOpenedEventArg : EventArgs { }
+
+    public partial class SetupDataGridCageEvent : CompositePresentationEvent<SetupDataGridCageEventArgs> { }
+
+    public partial class SetupDataGridCageEventArgs : EventArgs { }
+
+    public partial class ShowABEvent : CompositePresentationEvent<ShowABEventArgs> { }
+
+    public partial class ShowABEventArgs : EventArgs { }
+
+    public partial class ShowPartialFlowsheetCostBlocksEvent : CompositePresentationEvent<ShowPartialFlowsheetCostBlocksEventArgs> { }
+
+    public partial class ShowPartialFlowsheetCostBlocksEventArgs : EventArgs { }
+
+    public partial class StoreValueEvent : CompositePresentationEvent<StoreValueEventArgs> { }
+
+    public partial class StoreValueEventArgs : EventArgs { }
+
+    public partial class StreamGroupsPriorityReorderEvent : CompositePresentationEvent<StreamGroupsPriorityReorderEventArgs> { }
+
+    public partial class StreamGroupsPriorityReorderEventArgs : EventArgs { }
+
+    public partial class StreamSummaryFormPlaceOnFlowsheetEvent : CompositePresentationEvent<StreamSummaryFormPlaceOnFlowsheetEventArgs> { }
+
+    public partial class StreamSummaryFormPlaceOnFlowsheetEventArgs : EventArgs { }
+
+    public partial class PrepareForCheckpointEvent : CompositePresentationEvent<PrepareForCheckpointEventArgs> { }
+
+    public partial class PrepareForCheckpointEventArgs : EventArgs { }
 
     /// <summary>Asks whether a node can be reconciled; the handler sets CanReconcile.</summary>
     public partial class CanNodeReconcileEvent : CompositePresentationEvent<CanNodeReconcileEventArgs> { }
@@ -854,213 +909,10 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     {
         public string ModelType { get; set; }
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>The review parameters menu item was clicked.</summary>
-    public partial class ReviewParameterMenuItemEvent : CompositePresentationEvent<ReviewParameterMenuItemEventArgs> { }
-
-    public partial class ReviewParameterMenuItemEventArgs : EventArgs
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    public static partial class SystemEnvironment
-    {
-        /// <summary>The version as the product shows it; the stand-in's.</summary>
-        public static string ExternalVersionString
-        {
-            get { return "1.0"; }
-        }
-
-        public static string InternalVersionString
-        {
-            get { return "1.0"; }
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Windows;
-    using System;
-    using BelneLia.AspenCxs;
-    using Microsoft.Practices.Composite.Logging;
-    using BelneLia.Visualisation.CommonShell;
-    using Microsoft.Practices.Unity;
-    using System.Windows.Media;
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System;
-    using BelneLia.LanroVex.Infrastructure;
-    using Microsoft.Practices.Composite.Presentation.Events;
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Windows;
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System;
-    using BelneLia.AspenCxs;
-    using Microsoft.Practices.Composite.Logging;
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System;
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Windows;
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System;
-    using BelneLia.AspenCxs;
-    using Microsoft.Practices.Composite.Logging;
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System;
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Windows;
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System;
-    using BelneLia.AspenCxs;
-    using Microsoft.Practices.Composite.Logging;
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System;
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Windows;
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System;
-    using BelneLia.LanroVex.Infrastructure;
-    using Microsoft.Practices.Composite.Presentation.Events;
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System;
-    using BelneLia.Visualisation.CommonShell;
-    using Microsoft.Practices.Composite.Logging;
-    using Microsoft.Practices.Unity;
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    public static partial class SystemEnvironment
-    {
-
-        private static readonly ApplicationSettings _applicationSettings = new ApplicationSettings();
-
-        /// <summary>The user's settings of the program.</summary>
-        public static ApplicationSettings ApplicationSettings
-        {
-            get { return _applicationSettings; }
-        }
-    }
-
-    /// <summary>The user's settings of the program, kept for the session.</summary>
-    public partial class ApplicationSettings
-    {
-        public bool HideInContextGuidanceButtons { get; set; }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    /// <summary>The application of the batch-process (Tormedor) variant: its active document.</summary>
-    public partial interface ITormedorApplication
-    {
-        IApwnDocument ActiveDocument { get; }
-    }
-
-    /// <summary>The batch-process variant's simulation control panel.</summary>
-    public partial interface ITormedorSimulationViewModel
-    {
-        void WriteLine(string text);
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    /// <summary>Settings kept with the case file.</summary>
-    public partial class CaseFileSettings
-    {
-        private static readonly CaseFileSettings _default = new CaseFileSettings();
-
-        public static CaseFileSettings Default
-        {
-            get { return _default; }
-        }
-
-        public string AOLTempFolderPath { get; set; }
-
-        public string AOLTempProjectName { get; set; }
-    }
-
-    /// <summary>The exchange (model library) control a market place screen shows.</summary>
-    public partial interface IMarketPlaceControl
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    public partial class ApwnDocumentControl
-    {
-        private readonly System.Collections.Generic.List<Infragistics.Windows.Ribbon.XamRibbon> _contextualRibbons = new System.Collections.Generic.List<Infragistics.Windows.Ribbon.XamRibbon>();
-
-        /// <summary>The ribbons the shell shows while this screen is active.</summary>
-        public System.Collections.Generic.IList<Infragistics.Windows.Ribbon.XamRibbon> ContextualRibbons
-        {
-            get { return _contextualRibbons; }
-        }
-    }
-
-    public static partial class SystemEnvironment
-    {
-        /// <summary>The files the user opened last, newest first.</summary>
-        public static System.Collections.Specialized.StringCollection MostRecentlyUsedFiles { get; set; }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
 
     /// <summary>A context menu is to be shown for a flowsheet or plot object.</summary>
     public partial class PFSContextMenuShowEvent : CompositePresentationEvent<PFSContextMenuShowEventArgs> { }
+
     public partial class PFSContextMenuShowEventArgs : EventArgs { }
 }
 
@@ -1203,6 +1055,219 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 namespace BelneLia.LanroVex.Infrastructure
 {
     using System.Windows;
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Composite.Presentation.Events;
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using BelneLia.Visualisation.CommonShell;
+    using Microsoft.Practices.Composite.Logging;
+    using Microsoft.Practices.Unity;
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Composite.Presentation.Events;
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using BelneLia.Visualisation.CommonShell;
+    using Microsoft.Practices.Composite.Logging;
+    using Microsoft.Practices.Unity;
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Windows;
+    using System.Windows.Input;
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Composite.Presentation.Events;
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using BelneLia.Visualisation.CommonShell;
+    using Microsoft.Practices.Composite.Logging;
+    using Microsoft.Practices.Unity;
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows.Media;
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+    using BelneLia.Visualisation.CommonShell;
+    using Microsoft.Practices.Unity;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Composite.Presentation.Events;
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
     using System;
     using BelneLia.AspenCxs;
     using Microsoft.Practices.Composite.Logging;
@@ -1219,4 +1284,231 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     using System;
     using BelneLia.LanroVex.Infrastructure;
     using Microsoft.Practices.Composite.Presentation.Events;
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>The shell's service that shows the dialogs the modules ask for.</summary>
+    public partial interface IDialogManager { }
+
+    public partial class DriveDialogEventArgs : EventArgs { }
+    public partial class DriveDialogEvent : CompositePresentationEvent<DriveDialogEventArgs> { }
+
+    /// <summary>The plots a batch process offers: the name, title and description of each.</summary>
+    public partial class BatchPlotInfo { }
+
+    /// <summary>Reads the time profiles of the shared data store under a path.</summary>
+    public partial class ADSDataProvider { }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+
+    public partial class DialogDriver { }
+
+    public partial interface IPrintPresenter { }
+
+    public partial class OutlookBarGroup { }
+
+    public partial class RibbonButtonChrome { }
+
+    public static partial class FormClosingCauseHelper { }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum FormClosingCause
+    {
+        AppCloseWindow,
+        Application,
+        ApplicationExit,
+        ApwnGeneral,
+        ClosingCauseDefault,
+        FileClose,
+        NavigationGroupChange,
+        None,
+        SwitchingTheEnvironment,
+        UnDefined,
+        Unknown
+    }
+
+    public partial class DialogCommonHelper { }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum CxsSolverRunState
+    {
+        Active,
+        Completed,
+        ConvergenceError,
+        RunError,
+        Running,
+        State_Running,
+        Stopped
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum SimulationStatus
+    {
+        INPUT_CHANGED,
+        REFRESH,
+        REQUIRED_INPUT_INCOMPLETE,
+        REQUIRED_PROPERTIES_INPUT_COMPLETE,
+        RESULTS_AVAILABLE,
+        RESULTS_AVAILABLE_WITH_ERRORS,
+        RESULTS_AVAILABLE_WITH_ERRORS_FIMMTOP,
+        RESULTS_AVAILABLE_WITH_WARNINGS
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum DistillationChooseType
+    {
+        AzeoSearch,
+        ResidueCurves,
+        TernaryCurves,
+        TernaryMaps
+    }
+
+    public partial interface IModelLibraryPresenter { }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum CxsQuantityClass
+    {
+        Time
+    }
+
+    public static partial class NavigatorServiceExtensions { }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum FileOptionDashboardState
+    {
+        Collapsed,
+        Expanded,
+        Large,
+        Off,
+        Small,
+        TurnedOff
+    }
+
+    public partial class DistillationSynthesis { }
+
+    public partial class IsStringValueToVisibleConverter { }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum ObjectState
+    {
+        DISABLE,
+        IDLE
+    }
+
+    public partial class BoundCommand { }
+
+    public static partial class CustomFormVariableRepairer { }
+
+    public static partial class SimulatorCADataProvider { }
+
+    public partial class NodeHelper { }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum QatPlaceholderToolType
+    {
+        Tool
+    }
+
+    public partial interface IFlowsheetScreenPresenter { }
+
+    public static partial class ApwnExceptionHelper { }
+
+    public partial class EAOperations { }
+
+    public partial interface IMolecularEditorPresenter { }
+
+    public partial interface IATVApp { }
+
+    public partial interface IATVScalars { }
+
+    public static partial class ACMModelLibraryHelper { }
+
+    public partial class MMBrowseForFolderM { }
+
+    public partial class DrsRegressionRun { }
+
+    public static partial class ModelLibraryHelper { }
+
+    public partial class CreateProperty { }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum TriState_Enum
+    {
+        No,
+        Yes
+    }
+
+    public partial interface IColumnAnalyzerModel { }
+
+    public partial class GroupsPresenter { }
+
+    public partial class RibbonWindowContentHost { }
+
+    public partial class XamOutlookBar { }
+
+    public partial class LoadResults { }
+
+    public partial interface IRibbonEmbeddable { }
+
+    public partial class ReorderComp { }
+
+    public partial class DefaultCreatePropertyDialog { }
+
+    public partial class NavigatorViewCollection { }
+
+    public partial class FindComponentModule { }
+
+    public partial interface IATVArrays { }
+
+    public partial class AcsColumn { }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum SaveAsType
+    {
+        NL
+    }
+
+    public partial class CustomCusors { }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum CxsLookupActions
+    {
+        LookupFlowsheetFilename
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum CARefreshEnum
+    {
+        CA_REFRESH_PHD_UNITSET_CHANGE
+    }
+
+    public static partial class HtmlHelpCefLibMgr { }
+
+    public partial class ApwnPanelControl { }
+
+    public partial class PSVGroupIsEnabledToOpacityConverter { }
+
+    public partial class PSVGroupIsEnabledSimulationEnvironmentToTooltipMultiConverter { }
+
+    public static partial class ShellSettingsSerializer { }
+
+    public partial class MMProductCodeUnmanaged { }
+
+    public static partial class CommonShellWindowExtensions { }
+
+    public partial class ContentPane { }
+
+    public partial class PaneCloseAction { }
+
+    public partial class EmptyScreenContentControl { }
+
+    public static partial class RibbonEmbedHelper { }
+
+    public partial interface IUnitProcedureResultSummaryPresenter { }
 }

@@ -8,6 +8,7 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
     using System.Windows;
+    using System.Collections.Generic;
 
     /// <summary>A form asks its host window to close with this result.</summary>
     public partial class CloseFormEvent : CompositePresentationEvent<CloseFormEventArgs> { }
@@ -90,38 +91,30 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     {
         public FrameworkElement owner { get; set; }
     }
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
 
     public partial class LocalUnitsChangedEvent : CompositePresentationEvent<LocalUnintsChangedEventArgs> { }
-    public partial class LocalUnintsChangedEventArgs : EventArgs { }
-}
 
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
+    public partial class LocalUnintsChangedEventArgs : EventArgs { }
 
     public partial class AOLSolutionMethodChangedEvent : CompositePresentationEvent<AOLSolutionMethodChangedEventArgs> { }
-    public partial class AOLSolutionMethodChangedEventArgs : EventArgs { }
-    public partial class CxsCaseDataUpdatedEvent : CompositePresentationEvent<CxsCaseDataUpdatedEventArgs> { }
-    public partial class CxsCaseDataUpdatedEventArgs : EventArgs { }
-    public partial class ViewDataRefreshQueryEvent : CompositePresentationEvent<EventArgs> { }
-    public partial class SimChangedEvent : CompositePresentationEvent<SimChangedEventArgs> { }
-    public partial class SimChangedEventArgs : EventArgs { }
-    public partial class RunEvent : CompositePresentationEvent<RunEventArgs> { }
-    public partial class RunEventArgs : EventArgs { }
-    public partial class EOObjectiveEventArgs : EventArgs { }
-}
 
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System.Collections.Generic;
-    using Microsoft.Practices.Composite.Presentation.Events;
+    public partial class AOLSolutionMethodChangedEventArgs : EventArgs { }
+
+    public partial class CxsCaseDataUpdatedEvent : CompositePresentationEvent<CxsCaseDataUpdatedEventArgs> { }
+
+    public partial class CxsCaseDataUpdatedEventArgs : EventArgs { }
+
+    public partial class ViewDataRefreshQueryEvent : CompositePresentationEvent<EventArgs> { }
+
+    public partial class SimChangedEvent : CompositePresentationEvent<SimChangedEventArgs> { }
+
+    public partial class SimChangedEventArgs : EventArgs { }
+
+    public partial class RunEvent : CompositePresentationEvent<RunEventArgs> { }
+
+    public partial class RunEventArgs : EventArgs { }
+
+    public partial class EOObjectiveEventArgs : EventArgs { }
 
     /// <summary>A block of the flowsheet is to be activated or deactivated.</summary>
     public partial class ActivateOrDeactivateBlockNodeEvent : CompositePresentationEvent<ActivateOrDeactivateBlockNodeEventArgs> { }
@@ -250,6 +243,40 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 
         public bool Enabled { get; set; }
     }
+
+    /// <summary>Asks the model library palette to read its models again.</summary>
+    public partial class RefreshModelLibraryEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<RefreshModelLibraryEventArgs>
+    {
+    }
+
+    public partial class RefreshModelLibraryEventArgs : System.EventArgs
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+    using System.Windows;
+}
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+}
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+}
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System.Collections.Generic;
+    using Microsoft.Practices.Composite.Presentation.Events;
 }
 
 namespace BelneLia.LanroVex.MMControls.CompositeEvents
@@ -271,14 +298,186 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 
 namespace BelneLia.LanroVex.MMControls.CompositeEvents
 {
-    /// <summary>Asks the model library palette to read its models again.</summary>
-    public partial class RefreshModelLibraryEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<RefreshModelLibraryEventArgs>
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+    using System.Windows;
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    public partial class NextButtonClickedEventArgs : EventArgs { }
+    public partial class NextButtonClickedEvent : CompositePresentationEvent<NextButtonClickedEventArgs> { }
+    public partial class EOObjectiveEvent : CompositePresentationEvent<EOObjectiveEventArgs> { }
+    public partial class EOModeChangedEventArgs : EventArgs { }
+    public partial class EOModeChangedEvent : CompositePresentationEvent<EOModeChangedEventArgs> { }
+    public partial class EOScopeEventArgs : EventArgs { }
+    public partial class EOScopeEvent : CompositePresentationEvent<EOScopeEventArgs> { }
+    public partial class EOVariableListingEventArgs : EventArgs { }
+    public partial class EOVariableListingEvent : CompositePresentationEvent<EOVariableListingEventArgs> { }
+    public partial class EOVariableQueryCanExecuteEventArgs : EventArgs { }
+    public partial class EOVariableQueryCanExecuteEvent : CompositePresentationEvent<EOVariableQueryCanExecuteEventArgs> { }
+    public partial class HybridVariableListingEventArgs : EventArgs { }
+    public partial class HybridVariableListingEvent : CompositePresentationEvent<HybridVariableListingEventArgs> { }
+    public partial class LoadBlockResultsEventArgs : EventArgs { }
+    public partial class LoadBlockResultsEvent : CompositePresentationEvent<LoadBlockResultsEventArgs> { }
+}
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    public partial class EOVariableImportedEventArgs : EventArgs { }
+    public partial class EOVariableImportedEvent : CompositePresentationEvent<EOVariableImportedEventArgs> { }
+    public partial class RefreshPlotWizardRibbonEvent : CompositePresentationEvent<EventArgs> { }
+    public partial class ScriptingConsoleMessageEventArgs : EventArgs { }
+    public partial class ScriptingConsoleMessageEvent : CompositePresentationEvent<ScriptingConsoleMessageEventArgs> { }
+    public partial class SynchronizeApplicationAndDashboardEventArgs : EventArgs { }
+    public partial class UpdateDashboardStatusArgs : EventArgs { }
+}
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+    using System.Windows;
+    using System.Collections.Generic;
+
+    public partial class CloseFormEventArgs : EventArgs
     {
     }
 
-    public partial class RefreshModelLibraryEventArgs : System.EventArgs
+    public partial class UpdateDisplayEventArgs : EventArgs
     {
     }
+
+    public partial class AplusGlobalUnitSetChangedEventArgs : EventArgs
+    {
+    }
+
+    public partial class DisplayPromptEventArgs : EventArgs
+    {
+    }
+
+    public partial class ClearPromptEventArgs : EventArgs
+    {
+    }
+
+    public partial class ActivateOrDeactivateBlockNodeEventArgs : EventArgs
+    {
+    }
+
+    public partial class BatchSepFlowSheetPauseButtonClickedEventArgs : EventArgs
+    {
+    }
+
+    public partial class ContextMenuFindObjectCanExecuteEventArgs : EventArgs
+    {
+    }
+
+    public partial class DisplayAspenExchangeEventArgs : EventArgs
+    {
+    }
+
+    public partial class DisplayAspenExchangePageEventArgs : EventArgs
+    {
+    }
+
+    public partial class GetIsBatchContainerEventArgs : EventArgs
+    {
+    }
+
+    public partial class GetIsInBatchContainerEventArgs : EventArgs
+    {
+    }
+
+    public partial class FindPropertiesEventArgs : EventArgs
+    {
+    }
+
+    public partial class FindVariablesEventArgs : EventArgs
+    {
+    }
+
+    public partial class RegressionUpdataParametersEventArgs : EventArgs
+    {
+    }
+
+    public partial class RunRegressionEventArgs : EventArgs
+    {
+    }
+
+    public partial class OpenReorderComponentsDialogEventArgs : EventArgs
+    {
+    }
+
+    public partial class GetModelCategoryByBlockNameEventArgs : EventArgs
+    {
+    }
+
+    public partial class StreamPropertiesAnalysisEventArgs : EventArgs
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+    using System.Windows;
+}
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+}
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+}
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System.Collections.Generic;
+    using Microsoft.Practices.Composite.Presentation.Events;
+}
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+}
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using Microsoft.Practices.Composite.Presentation.Events;
+}
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System.Windows;
+    using Microsoft.Practices.Composite.Presentation.Events;
+}
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+    using System.Windows;
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
 }
 
 namespace BelneLia.LanroVex.MMControls.CompositeEvents

@@ -63,3 +63,18 @@ namespace BelneLia.ActivationDashboard.EconomicAnalysis
         }
     }
 }
+
+namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
+{
+
+    /// <summary>The economics item of the activation dashboard.</summary>
+    public partial interface IEconomicDashboardItem { }
+}
+
+namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
+{
+
+    public partial interface IEnergyAnalysisAgent { }
+
+    public partial interface IEnergyAnalysisMessenger { }
+}

@@ -13,14 +13,54 @@ using System.Windows.Media;
 
 namespace Infragistics.Windows.Ribbon
 {
+    using Infragistics.Windows.Ribbon.Events;
+
     public partial class XamRibbon : Control
     {
         private readonly ObservableCollection<RibbonTabItem> _tabs = new ObservableCollection<RibbonTabItem>();
+
         private readonly ObservableCollection<ContextualTabGroup> _contextualTabGroups = new ObservableCollection<ContextualTabGroup>();
 
         public ObservableCollection<RibbonTabItem> Tabs { get { return _tabs; } }
 
         public ObservableCollection<ContextualTabGroup> ContextualTabGroups { get { return _contextualTabGroups; } }
+
+        private RibbonTabItem _selectedTab;
+
+        public ApplicationMenu2010 ApplicationMenu2010 { get; set; }
+
+        public ApplicationMenu ApplicationMenu { get; set; }
+
+        public QuickAccessToolbar QuickAccessToolbar { get; set; }
+
+        public ApplicationMenuMode ApplicationMenuMode { get; set; }
+
+        /// <summary>The selected tab; setting another one selects it and raises RibbonTabItemSelected.</summary>
+        public RibbonTabItem SelectedTab
+        {
+            get { return _selectedTab; }
+            set
+            {
+                if (_selectedTab == value)
+                    return;
+                RibbonTabItem previous = _selectedTab;
+                _selectedTab = value;
+                if (previous != null)
+                    previous.IsSelected = false;
+                if (value != null)
+                    value.IsSelected = true;
+                EventHandler<RibbonTabItemSelectedEventArgs> handler = RibbonTabItemSelected;
+                if (handler != null)
+                    handler(this, new RibbonTabItemSelectedEventArgs(value, previous));
+            }
+        }
+
+        public event EventHandler<RibbonTabItemSelectedEventArgs> RibbonTabItemSelected;
+
+        private readonly ObservableCollection<object> _toolsNotInRibbon = new ObservableCollection<object>();
+
+        /// <summary>Tools the ribbon knows that stand on none of its tabs.</summary>
+        public ObservableCollection<object> ToolsNotInRibbon { get { return _toolsNotInRibbon; } }
     }
 
     [ContentProperty("RibbonGroups")]
@@ -35,6 +75,8 @@ namespace Infragistics.Windows.Ribbon
         public string Caption { get; set; }
 
         public string ContextualTabGroupKey { get; set; }
+
+        public ContextualTabGroup ContextualTabGroup { get; set; }
     }
 
     [ContentProperty("Tabs")]
@@ -99,23 +141,33 @@ namespace Infragistics.Windows.Ribbon
     public partial class ButtonTool : Button
     {
         public string ToolbarKeyMap { get; set; }
+
         public ToolbarKeyDisplayMode ToolbarKeyDisplayMode { get; set; }
+
         public Style CollapsedDropDownStyle { get; set; }
+
         public string Caption { get; set; }
+
         public string Id { get; set; }
+
         public ImageSource SmallImage { get; set; }
+
         public ImageSource LargeImage { get; set; }
+
+        public string KeyTip { get; set; }
     }
 
     public partial class CheckBoxTool : CheckBox
     {
         public string Caption { get; set; }
+
         public string Id { get; set; }
     }
 
     public partial class CheckboxTool : CheckBox
     {
         public string ToolbarKeyMap { get; set; }
+
         public ToolbarKeyDisplayMode ToolbarKeyDisplayMode { get; set; }
     }
 
@@ -132,27 +184,34 @@ namespace Infragistics.Windows.Ribbon
         }
 
         public string ToolbarKeyMap { get; set; }
+
         public ToolbarKeyDisplayMode ToolbarKeyDisplayMode { get; set; }
+
         public DataTemplate PopupItemTemplate { get; set; }
     }
 
     public partial class ToggleButtonTool : ToggleButton
     {
         public string Caption { get; set; }
+
         public string Id { get; set; }
+
         public ImageSource SmallImage { get; set; }
+
         public ImageSource LargeImage { get; set; }
     }
 
     public partial class RadioButtonTool : RadioButton
     {
         public string Caption { get; set; }
+
         public string Id { get; set; }
     }
 
     public partial class LabelTool : Label
     {
         public string Caption { get; set; }
+
         public string Id { get; set; }
     }
 
@@ -164,24 +223,34 @@ namespace Infragistics.Windows.Ribbon
     public partial class ComboEditorTool : Infragistics.Windows.Editors.XamComboEditor
     {
         public string Caption { get; set; }
+
         public string Id { get; set; }
     }
 
     public partial class MenuTool : MenuToolBase
     {
         public string Caption { get; set; }
+
         public string Id { get; set; }
+
         public ImageSource SmallImage { get; set; }
+
         public ImageSource LargeImage { get; set; }
+
         public bool ShouldDisplayGalleryPreview { get; set; }
 
+        public string KeyTip { get; set; }
+
+        public MenuToolButtonType ButtonType { get; set; }
     }
 
     /// <summary>The base of the ribbon's menu tools: raises Opening, Opened and Closed with its submenu.</summary>
     public partial class MenuToolBase : MenuItem
     {
         public event RoutedEventHandler Opened;
+
         public event RoutedEventHandler Closed;
+
         public event EventHandler<Infragistics.Windows.Ribbon.Events.ToolOpeningEventArgs> Opening;
 
         protected override void OnSubmenuOpened(RoutedEventArgs e)
@@ -221,9 +290,13 @@ namespace Infragistics.Windows.Ribbon
     public partial class GalleryItem : DependencyObject
     {
         public string Key { get; set; }
+
         public string Text { get; set; }
+
         public ImageSource Image { get; set; }
+
         public GalleryItemSettings Settings { get; set; }
+
         public object Tag { get; set; }
     }
 
@@ -233,10 +306,15 @@ namespace Infragistics.Windows.Ribbon
         private readonly ObservableCollection<GalleryItem> _items = new ObservableCollection<GalleryItem>();
 
         public string Caption { get; set; }
+
         public string Id { get; set; }
+
         public ObservableCollection<GalleryItem> Items { get { return _items; } }
+
         public GalleryToolItemBehavior ItemBehavior { get; set; }
+
         public GalleryItemSettings ItemSettings { get; set; }
+
         public int MaxPreviewColumns { get; set; }
 
         public event EventHandler<Infragistics.Windows.Ribbon.Events.GalleryItemEventArgs> ItemClicked;
@@ -248,30 +326,7 @@ namespace Infragistics.Windows.Ribbon
                 handler(this, new Infragistics.Windows.Ribbon.Events.GalleryItemEventArgs(this, item));
         }
     }
-}
 
-namespace Infragistics.Windows.Ribbon.Events
-{
-    public partial class ToolOpeningEventArgs : RoutedEventArgs
-    {
-    }
-
-    public partial class GalleryItemEventArgs : RoutedEventArgs
-    {
-        public GalleryItemEventArgs(GalleryTool galleryTool, GalleryItem item)
-        {
-            GalleryTool = galleryTool;
-            Item = item;
-        }
-
-        public GalleryTool GalleryTool { get; private set; }
-
-        public GalleryItem Item { get; private set; }
-    }
-}
-
-namespace Infragistics.Windows.Ribbon
-{
     /// <summary>The ribbon groups of one tab, as RibbonResources.xaml keeps them.</summary>
     public partial class RibbonGroupCollection : ObservableCollection<RibbonGroup>
     {
@@ -281,11 +336,6 @@ namespace Infragistics.Windows.Ribbon
     public partial class QatPlaceholderTool : Control
     {
     }
-}
-
-namespace Infragistics.Windows.Ribbon
-{
-    using Infragistics.Windows.Ribbon.Events;
 
     public enum ApplicationMenuMode
     {
@@ -298,58 +348,6 @@ namespace Infragistics.Windows.Ribbon
         DropDown,
         Segmented,
         SegmentedState
-    }
-
-    public partial class XamRibbon
-    {
-        private RibbonTabItem _selectedTab;
-
-        public ApplicationMenu2010 ApplicationMenu2010 { get; set; }
-
-        public ApplicationMenu ApplicationMenu { get; set; }
-
-        public QuickAccessToolbar QuickAccessToolbar { get; set; }
-
-        public ApplicationMenuMode ApplicationMenuMode { get; set; }
-
-        /// <summary>The selected tab; setting another one selects it and raises RibbonTabItemSelected.</summary>
-        public RibbonTabItem SelectedTab
-        {
-            get { return _selectedTab; }
-            set
-            {
-                if (_selectedTab == value)
-                    return;
-                RibbonTabItem previous = _selectedTab;
-                _selectedTab = value;
-                if (previous != null)
-                    previous.IsSelected = false;
-                if (value != null)
-                    value.IsSelected = true;
-                EventHandler<RibbonTabItemSelectedEventArgs> handler = RibbonTabItemSelected;
-                if (handler != null)
-                    handler(this, new RibbonTabItemSelectedEventArgs(value, previous));
-            }
-        }
-
-        public event EventHandler<RibbonTabItemSelectedEventArgs> RibbonTabItemSelected;
-    }
-
-    public partial class RibbonTabItem
-    {
-        public ContextualTabGroup ContextualTabGroup { get; set; }
-    }
-
-    public partial class ButtonTool
-    {
-        public string KeyTip { get; set; }
-    }
-
-    public partial class MenuTool
-    {
-        public string KeyTip { get; set; }
-
-        public MenuToolButtonType ButtonType { get; set; }
     }
 
     /// <summary>The file menu of the Office 2010 style: a list of items, one of them shown.</summary>
@@ -376,26 +374,7 @@ namespace Infragistics.Windows.Ribbon
     public partial class QuickAccessToolbar : ItemsControl
     {
     }
-}
 
-namespace Infragistics.Windows.Ribbon.Events
-{
-    public partial class RibbonTabItemSelectedEventArgs : RoutedEventArgs
-    {
-        public RibbonTabItemSelectedEventArgs(RibbonTabItem newSelectedRibbonTabItem, RibbonTabItem previousSelectedRibbonTabItem)
-        {
-            NewSelectedRibbonTabItem = newSelectedRibbonTabItem;
-            PreviousSelectedRibbonTabItem = previousSelectedRibbonTabItem;
-        }
-
-        public RibbonTabItem NewSelectedRibbonTabItem { get; private set; }
-
-        public RibbonTabItem PreviousSelectedRibbonTabItem { get; private set; }
-    }
-}
-
-namespace Infragistics.Windows.Ribbon
-{
     /// <summary>A text editor tool of the ribbon: its text shows its value in its format.</summary>
     public partial class TextEditorTool : TextBox
     {
@@ -416,16 +395,46 @@ namespace Infragistics.Windows.Ribbon
             }
         }
     }
-}
 
-namespace Infragistics.Windows.Ribbon
-{
     /// <summary>The screen tip of a ribbon tool: a header, content and footer.</summary>
     public partial class XamRibbonScreenTip : System.Windows.Controls.ToolTip
     {
         public object Header { get; set; }
 
         public System.Windows.Visibility FooterSeparatorVisibility { get; set; }
+    }
+}
+
+namespace Infragistics.Windows.Ribbon.Events
+{
+    public partial class ToolOpeningEventArgs : RoutedEventArgs
+    {
+    }
+
+    public partial class GalleryItemEventArgs : RoutedEventArgs
+    {
+        public GalleryItemEventArgs(GalleryTool galleryTool, GalleryItem item)
+        {
+            GalleryTool = galleryTool;
+            Item = item;
+        }
+
+        public GalleryTool GalleryTool { get; private set; }
+
+        public GalleryItem Item { get; private set; }
+    }
+
+    public partial class RibbonTabItemSelectedEventArgs : RoutedEventArgs
+    {
+        public RibbonTabItemSelectedEventArgs(RibbonTabItem newSelectedRibbonTabItem, RibbonTabItem previousSelectedRibbonTabItem)
+        {
+            NewSelectedRibbonTabItem = newSelectedRibbonTabItem;
+            PreviousSelectedRibbonTabItem = previousSelectedRibbonTabItem;
+        }
+
+        public RibbonTabItem NewSelectedRibbonTabItem { get; private set; }
+
+        public RibbonTabItem PreviousSelectedRibbonTabItem { get; private set; }
     }
 }
 
@@ -436,11 +445,39 @@ namespace Infragistics.Windows.Ribbon
 
 namespace Infragistics.Windows.Ribbon
 {
-    public partial class XamRibbon
-    {
-        private readonly ObservableCollection<object> _toolsNotInRibbon = new ObservableCollection<object>();
+    using Infragistics.Windows.Ribbon.Events;
+}
 
-        /// <summary>Tools the ribbon knows that stand on none of its tabs.</summary>
-        public ObservableCollection<object> ToolsNotInRibbon { get { return _toolsNotInRibbon; } }
+namespace Infragistics.Windows.Ribbon
+{
+
+    public partial class ApplicationMenuPresenter { }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum ToolLocation
+    {
+        Unknown
+    }
+
+    public partial class GalleryItemCollection { }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum RibbonToolSizingMode
+    {
+        ImageAndTextLarge
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum TextPlacement
+    {
+        Below,
+        BelowImage
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum GalleryItemTextDisplayMode
+    {
+        Always,
+        WhenActiveOrHot
     }
 }
