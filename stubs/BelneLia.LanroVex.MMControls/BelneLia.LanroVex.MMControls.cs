@@ -755,114 +755,11 @@ namespace BelneLia.LanroVex.MMControls
     using System;
     using System.Windows;
     using System.Windows.Controls;
-
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class MMControlsModule : IModule
-    {
-    }
-
-    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
-    public static partial class FormsManager
-    {
-    }
-
-    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
-    public static partial class MMInContextGuidance
-    {
-    }
-
-    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
-    public partial class MMInContextGuidanceButton : Control
-    {
-    }
-
-    public partial class NumericSpinBox : Control
-    {
-    }
-
-    public partial class MMScrollArea : Control
-    {
-    }
-
-    /// <summary>Base of the screens' view models; keeps the view it serves.</summary>
-    public partial class MMViewModel : BelneLia.AspenCxs.CxsViewModel.CxvViewModel
-    {
-    }
-
-    /// <summary>Gives the data-base root of the active document.</summary>
-    public partial interface IAdbTopProvider
-    {
-    }
-
-    /// <summary>The units of the open model: display units and conversions of each quantity.</summary>
-    public partial interface IAdbUnitsProvider
-    {
-    }
-
-    /// <summary>A search field: a text box that reports each change of its text.</summary>
-    public partial class SearchBox : UserControl
-    {
-    }
-
-    /// <summary>A retriever that is told which scroll area it serves.</summary>
-    public partial interface IDataRetrieverServiceViewHost
-    {
-    }
-
-    /// <summary>A scroll area of a form, showing a vector property in a grid.</summary>
-    public partial class MMScrollAreaMS : Control
-    {
-    }
-
-    /// <summary>Reads and writes the spec plot's records in the simulation's result data; no results are loaded in the stand-in.</summary>
-    public partial class SpecChemPlotDataProvider
-    {
-    }
-
-    /// <summary>The catalog of the program's form controls by prog id; the stand-in holds no forms.</summary>
-    public partial class MMFormsCatalog
-    {
-    }
-
-    /// <summary>The maker's flat button with rounded corners.</summary>
-    public partial class MMFlatButton : Button
-    {
-    }
-
-    /// <summary>The help file and help id that an element's F1 help opens.</summary>
-    public static partial class MMHelp
-    {
-    }
-
-    /// <summary>The row item and cell value under the mouse.</summary>
-    public partial class CellMouseEventArgs : System.EventArgs
-    {
-    }
-
-    /// <summary>The row item that was double-clicked.</summary>
-    public partial class RowDoubleClickEventArgs : System.EventArgs
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.MMControls.Scripting
 {
     using System.Collections.Generic;
-
-    /// <summary>One named value that a script hands to the dialog it drives.</summary>
-    public partial class DialogArg
-    {
-    }
-
-    /// <summary>The values a script hands to a dialog; Find gives the index of a name, or -1.</summary>
-    public partial class DialogArgList : List<DialogArg>
-    {
-    }
-
-    /// <summary>The scripting state the forms and dialogs consult while a script drives them.</summary>
-    public static partial class ScriptingSupport
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
@@ -870,10 +767,6 @@ namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
     using BelneLia.AspenCxs;
     using BelneLia.LanroVex.Infrastructure;
     using Microsoft.Practices.Unity;
-
-    public static partial class UnityContainerExtensions
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.MMControls
