@@ -428,14 +428,6 @@ namespace BelneLia.LanroVex.MMControls
     }
 }
 
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
-    public partial class MMViewModel : INotifyPropertyChanged
-    {
-    }
-}
-
 namespace BelneLia.LanroVex.MMControls.Scripting
 {
     using System.Collections.Generic;
@@ -756,8 +748,6 @@ namespace BelneLia.LanroVex.MMControls
     public partial class MMTabPage { }
 
     public partial interface IFlowsheetContextScreen { }
-
-    public partial class MMTabTemplate { }
 }
 
 namespace BelneLia.LanroVex.MMControls
@@ -769,339 +759,89 @@ namespace BelneLia.LanroVex.MMControls
     /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
     public partial class MMControlsModule : IModule
     {
-        public void Initialize()
-        {
-        }
     }
 
     /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
     public static partial class FormsManager
     {
-        public static string FormsFolder { get; private set; }
-
-        public static string FormsListFile { get; private set; }
-
-        public static string FormsAssemblyFileFilter { get; private set; }
-
-        public static void Initialize(string formsFolder, string formsListFile, string AssemblyFileFilter)
-        {
-            FormsFolder = formsFolder;
-            FormsListFile = formsListFile;
-            FormsAssemblyFileFilter = AssemblyFileFilter;
-        }
     }
 
     /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
     public static partial class MMInContextGuidance
     {
-        public static readonly DependencyProperty HelpFileProperty =
-            DependencyProperty.RegisterAttached("HelpFile", typeof(string), typeof(MMInContextGuidance), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits));
-
-        public static readonly DependencyProperty HelpIdProperty =
-            DependencyProperty.RegisterAttached("HelpId", typeof(int), typeof(MMInContextGuidance), new FrameworkPropertyMetadata(0, FrameworkPropertyMetadataOptions.Inherits));
-
-        public static string GetHelpFile(DependencyObject element) { return (string)element.GetValue(HelpFileProperty); }
-
-        public static void SetHelpFile(DependencyObject element, string value) { element.SetValue(HelpFileProperty, value); }
-
-        public static int GetHelpId(DependencyObject element) { return (int)element.GetValue(HelpIdProperty); }
-
-        public static void SetHelpId(DependencyObject element, int value) { element.SetValue(HelpIdProperty, value); }
-
-        /// <summary>Which guidance the help id belongs to (for example equipment or energy analysis).</summary>
-        public static readonly DependencyProperty HelpContextProperty =
-            DependencyProperty.RegisterAttached("HelpContext", typeof(object), typeof(MMInContextGuidance), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits));
-
-        public static void SetHelpId(DependencyObject element, int? value) { element.SetValue(HelpIdProperty, value); }
-
-        public static object GetHelpContext(DependencyObject element) { return element.GetValue(HelpContextProperty); }
-
-        public static void SetHelpContext(DependencyObject element, object value) { element.SetValue(HelpContextProperty, value); }
     }
 
     /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
     public partial class MMInContextGuidanceButton : Control
     {
-        public static readonly DependencyProperty UsedInTemplateProperty =
-            DependencyProperty.RegisterAttached("UsedInTemplate", typeof(bool), typeof(MMInContextGuidanceButton), new PropertyMetadata(false));
-
-        public static bool GetUsedInTemplate(DependencyObject element) { return (bool)element.GetValue(UsedInTemplateProperty); }
-
-        public static void SetUsedInTemplate(DependencyObject element, bool value) { element.SetValue(UsedInTemplateProperty, value); }
-
-        private static readonly HashSet<Type> _injectableContentControls = new HashSet<Type>();
-
-        public static readonly DependencyProperty SuppressAutoInjectionProperty =
-            DependencyProperty.RegisterAttached("SuppressAutoInjection", typeof(bool), typeof(MMInContextGuidanceButton), new PropertyMetadata(false));
-
-        public static bool GetSuppressAutoInjection(DependencyObject element) { return (bool)element.GetValue(SuppressAutoInjectionProperty); }
-
-        public static void SetSuppressAutoInjection(DependencyObject element, bool value) { element.SetValue(SuppressAutoInjectionProperty, value); }
-
-        public static void RegisterContentControlToAllowInjection(Type contentControlType)
-        {
-            _injectableContentControls.Add(contentControlType);
-        }
-
-        /// <summary>Puts a guidance button into the tab control's header; the stand-in draws none.</summary>
-        public static void InjectIntoXamTabControl(XamTabControl tabControl)
-        {
-        }
-
-        /// <summary>The first element below the root (breadth first, at most maxDepth levels down) that matches.</summary>
-        public static DependencyObject FindDescendantElement(DependencyObject root, Func<DependencyObject, bool> match, int maxDepth)
-        {
-            var level = new List<DependencyObject> { root };
-            for (int depth = 0; depth < maxDepth && level.Count > 0; depth++)
-            {
-                var next = new List<DependencyObject>();
-                foreach (var parent in level)
-                {
-                    for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
-                    {
-                        var child = VisualTreeHelper.GetChild(parent, i);
-                        if (match(child))
-                            return child;
-                        next.Add(child);
-                    }
-                }
-                level = next;
-            }
-            return null;
-        }
-
-        /// <summary>The nearest element above the start that matches, looking no higher than stopAt.</summary>
-        public static DependencyObject FindAncestorElement(DependencyObject start, Func<DependencyObject, bool> match, DependencyObject stopAt)
-        {
-            for (var element = VisualTreeHelper.GetParent(start); element != null; element = VisualTreeHelper.GetParent(element))
-            {
-                if (match(element))
-                    return element;
-                if (element == stopAt)
-                    break;
-            }
-            return null;
-        }
     }
 
     public partial class NumericSpinBox : Control
     {
-        public int? Value { get; set; }
-
-        public int LowerLimit { get; set; }
-
-        public int UpperLimit { get; set; }
-    }
-
-    public partial class MMValueEdit : Control
-    {
     }
 
     public partial class MMScrollArea : Control
-    {
-        /// <summary>A cell was pressed with the mouse.</summary>
-        public event System.EventHandler<CellMouseEventArgs> CellMouseDown;
-
-        /// <summary>A row was double-clicked.</summary>
-        public event System.EventHandler<RowDoubleClickEventArgs> RowDoubleClick;
-    }
-
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
     {
     }
 
     /// <summary>Base of the screens' view models; keeps the view it serves.</summary>
     public partial class MMViewModel : BelneLia.AspenCxs.CxsViewModel.CxvViewModel
     {
-        public object View { get; set; }
-
-        /// <summary>Reads an attribute at a data path of the model.</summary>
-        public virtual object ExpandDataPathAndGet(string path, string attribute)
-        {
-            return null;
-        }
-
-        private readonly BelneLia.AspenCxs.CxsViewModel.CxvParameterCollection _parameters = new BelneLia.AspenCxs.CxsViewModel.CxvParameterCollection();
-
-        /// <summary>The named parameters the view model works with.</summary>
-        public BelneLia.AspenCxs.CxsViewModel.CxvParameterCollection Parameters
-        {
-            get { return _parameters; }
-        }
-
-        /// <summary>Adds or removes a variable of the variable group named by the "main" parameter; no engine is loaded in the stand-in, so nothing is added.</summary>
-        public virtual bool SMVariableAccessingParse2(string cxsPath, BelneLia.LanroVex.UnmanagedWrapper.VarAcessType accessType, ref bool showMessage, ref string definedVariableId)
-        {
-            return false;
-        }
-
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected void OnPropertyChanged(string propertyName)
-        {
-            PropertyChangedEventHandler handler = PropertyChanged;
-            if (handler != null)
-                handler(this, new PropertyChangedEventArgs(propertyName));
-        }
-
-        /// <summary>The data path that variable paths given to the view model are read relative to.</summary>
-        public string SpecifiedMainPath { get; set; }
-
-        /// <summary>Reads every value of the view again from the case; nothing to read without an engine.</summary>
-        public void UpdateAll()
-        {
-        }
     }
 
     /// <summary>Gives the data-base root of the active document.</summary>
     public partial interface IAdbTopProvider
     {
-        IAdbTop GetActiveAdbTop();
     }
 
     /// <summary>The units of the open model: display units and conversions of each quantity.</summary>
     public partial interface IAdbUnitsProvider
     {
-        string GetSIUnits(object unitType);
-
-        string GetDefaultDisplayUnits(object unitType);
-
-        System.Collections.Generic.IEnumerable<string> GetUnitsList(object unitType);
-
-        double? Convert(object unitType, double valueFrom, string unitsFrom, string unitsTo);
-
-        double? ConvertFromSI(object unitsType, double sSIValue, string unitsTo);
-
-        string GetUnitsRowName(int unitsrow);
     }
 
     /// <summary>A search field: a text box that reports each change of its text.</summary>
     public partial class SearchBox : UserControl
-    {
-        public delegate void SearchBoxTextChangedHandler(string strNewText);
-
-        public event SearchBoxTextChangedHandler SearchBoxTextChangedEvent;
-
-        public SearchBox()
-        {
-            SearchTextBox = new TextBox();
-            SearchTextBox.TextChanged += (s, e) => SearchBoxTextChangedEvent?.Invoke(SearchTextBox.Text);
-            Content = SearchTextBox;
-        }
-
-        public TextBox SearchTextBox { get; }
-
-        public static readonly DependencyProperty IsPopupSuppressedProperty =
-            DependencyProperty.Register("IsPopupSuppressed", typeof(bool), typeof(SearchBox), new PropertyMetadata(false));
-
-        public bool IsPopupSuppressed
-        {
-            get { return (bool)GetValue(IsPopupSuppressedProperty); }
-            set { SetValue(IsPopupSuppressedProperty, value); }
-        }
-
-        public string ContextId { get; set; }
-
-        public CfsProductName ProductName { get; set; }
-
-        public CfsProductVersion ProductVersion { get; set; }
-    }
-
-    /// <summary>Supplies and takes the values of a scroll area's grid; registered under the scroll area's name.</summary>
-    public partial interface IMMScrollAreaMSDataRetriever
-    {
-    }
-
-    public partial interface IDataRetrieverServiceRowsRemover
-    {
-    }
-
-    public partial interface IDataRetrieverServiceCellValueEditor
     {
     }
 
     /// <summary>A retriever that is told which scroll area it serves.</summary>
     public partial interface IDataRetrieverServiceViewHost
     {
-        MMScrollAreaMS ScrollAreaOwner { get; set; }
     }
 
     /// <summary>A scroll area of a form, showing a vector property in a grid.</summary>
     public partial class MMScrollAreaMS : Control
     {
-        public GridControl DataGrid { get; set; }
     }
 
     /// <summary>Reads and writes the spec plot's records in the simulation's result data; no results are loaded in the stand-in.</summary>
     public partial class SpecChemPlotDataProvider
     {
-        public virtual void RemoveDefineVariableFromAds(string definedVariableId)
-        {
-        }
     }
 
     /// <summary>The catalog of the program's form controls by prog id; the stand-in holds no forms.</summary>
     public partial class MMFormsCatalog
     {
-        public virtual Type LookupControlType(string progId)
-        {
-            return null;
-        }
     }
 
     /// <summary>The maker's flat button with rounded corners.</summary>
     public partial class MMFlatButton : Button
     {
-        public static readonly DependencyProperty CornerRadiusProperty =
-            DependencyProperty.Register("CornerRadius", typeof(CornerRadius), typeof(MMFlatButton), new PropertyMetadata(default(CornerRadius)));
-
-        public CornerRadius CornerRadius
-        {
-            get { return (CornerRadius)GetValue(CornerRadiusProperty); }
-            set { SetValue(CornerRadiusProperty, value); }
-        }
     }
 
     /// <summary>The help file and help id that an element's F1 help opens.</summary>
     public static partial class MMHelp
     {
-        public static readonly DependencyProperty HelpFileProperty =
-            DependencyProperty.RegisterAttached("HelpFile", typeof(string), typeof(MMHelp), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits));
-
-        public static readonly DependencyProperty HelpIdProperty =
-            DependencyProperty.RegisterAttached("HelpId", typeof(int?), typeof(MMHelp), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits));
-
-        public static string GetHelpFile(DependencyObject element) { return (string)element.GetValue(HelpFileProperty); }
-
-        public static void SetHelpFile(DependencyObject element, string value) { element.SetValue(HelpFileProperty, value); }
-
-        public static int? GetHelpId(DependencyObject element) { return (int?)element.GetValue(HelpIdProperty); }
-
-        public static void SetHelpId(DependencyObject element, int? value) { element.SetValue(HelpIdProperty, value); }
     }
 
     /// <summary>The row item and cell value under the mouse.</summary>
     public partial class CellMouseEventArgs : System.EventArgs
     {
-        public object DataItem { get; set; }
-
-        public object CellValue { get; set; }
-
-        public System.Windows.Input.MouseButtonEventArgs EventArg { get; set; }
     }
 
     /// <summary>The row item that was double-clicked.</summary>
     public partial class RowDoubleClickEventArgs : System.EventArgs
     {
-        public object DataItem { get; set; }
     }
 }
 
@@ -1112,38 +852,16 @@ namespace BelneLia.LanroVex.MMControls.Scripting
     /// <summary>One named value that a script hands to the dialog it drives.</summary>
     public partial class DialogArg
     {
-        public DialogArg(string name, object value)
-        {
-            Name = name;
-            Value = value;
-        }
-
-        public string Name { get; private set; }
-
-        public object Value { get; set; }
     }
 
     /// <summary>The values a script hands to a dialog; Find gives the index of a name, or -1.</summary>
     public partial class DialogArgList : List<DialogArg>
     {
-        public int Find(string name)
-        {
-            return FindIndex(arg => arg.Name == name);
-        }
     }
 
     /// <summary>The scripting state the forms and dialogs consult while a script drives them.</summary>
     public static partial class ScriptingSupport
     {
-        public static bool Enabled { get; set; }
-
-        public static bool ScriptRunning { get; set; }
-
-        public static bool IsModalForm { get; set; }
-
-        public static DialogArgList DialogArgs { get; set; } = new DialogArgList();
-
-        public static object Result { get; set; }
     }
 }
 
@@ -1154,24 +872,6 @@ namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
     using Microsoft.Practices.Unity;
 
     public static partial class UnityContainerExtensions
-    {
-        /// <summary>The case of the active document of the registered application; null when there is none.</summary>
-        public static CxsCase GetActiveCxsCase(this IUnityContainer container)
-        {
-            if (container == null || !container.IsRegistered<IApwnApplication>())
-            {
-                return null;
-            }
-            var document = container.Resolve<IApwnApplication>().ActiveDocument;
-            return document == null ? null : document.Case;
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>A tab of a form.</summary>
-    public partial class MMTabItem : System.Windows.Controls.TabItem
     {
     }
 }
@@ -1486,6 +1186,25 @@ namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
 
 namespace BelneLia.LanroVex.MMControls
 {
+    using System;
+    using System.Windows;
+    using System.Windows.Controls;
+}
+
+namespace BelneLia.LanroVex.MMControls.Scripting
+{
+    using System.Collections.Generic;
+}
+
+namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
+{
+    using BelneLia.AspenCxs;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Unity;
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
 
     /// <summary>A ribbon label tool whose image keeps its size.</summary>
     public partial class LabelToolWithFixedImageSize : Infragistics.Windows.Ribbon.LabelTool { }
@@ -1496,413 +1215,14 @@ namespace BelneLia.LanroVex.MMControls
 
 namespace BelneLia.LanroVex.MMControls
 {
-    using System;
-    using System.Windows;
-    using System.Windows.Controls;
 
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class MMControlsModule : IModule
-    {
-        public void Initialize()
-        {
-        }
-    }
+    public partial class MMTabPagePastable { }
 
-    /// <summary>Keeps where the form assemblies are, which files they are and where their list is cached.</summary>
-    public static partial class FormsManager
-    {
-        public static string FormsFolder { get; private set; }
+    public partial class MMTabTemplate { }
 
-        public static string FormsListFile { get; private set; }
+    public partial class MMTabPage { }
 
-        public static string FormsAssemblyFileFilter { get; private set; }
+    public partial interface IFlowsheetContextScreen { }
 
-        public static void Initialize(string formsFolder, string formsListFile, string AssemblyFileFilter)
-        {
-            FormsFolder = formsFolder;
-            FormsListFile = formsListFile;
-            FormsAssemblyFileFilter = AssemblyFileFilter;
-        }
-    }
-
-    /// <summary>The help file and topic that in-context guidance shows for an element.</summary>
-    public static partial class MMInContextGuidance
-    {
-        public static readonly DependencyProperty HelpFileProperty =
-            DependencyProperty.RegisterAttached("HelpFile", typeof(string), typeof(MMInContextGuidance), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits));
-
-        public static readonly DependencyProperty HelpIdProperty =
-            DependencyProperty.RegisterAttached("HelpId", typeof(int), typeof(MMInContextGuidance), new FrameworkPropertyMetadata(0, FrameworkPropertyMetadataOptions.Inherits));
-
-        public static string GetHelpFile(DependencyObject element) { return (string)element.GetValue(HelpFileProperty); }
-
-        public static void SetHelpFile(DependencyObject element, string value) { element.SetValue(HelpFileProperty, value); }
-
-        public static int GetHelpId(DependencyObject element) { return (int)element.GetValue(HelpIdProperty); }
-
-        public static void SetHelpId(DependencyObject element, int value) { element.SetValue(HelpIdProperty, value); }
-
-        /// <summary>Which guidance the help id belongs to (for example equipment or energy analysis).</summary>
-        public static readonly DependencyProperty HelpContextProperty =
-            DependencyProperty.RegisterAttached("HelpContext", typeof(object), typeof(MMInContextGuidance), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits));
-
-        public static void SetHelpId(DependencyObject element, int? value) { element.SetValue(HelpIdProperty, value); }
-
-        public static object GetHelpContext(DependencyObject element) { return element.GetValue(HelpContextProperty); }
-
-        public static void SetHelpContext(DependencyObject element, object value) { element.SetValue(HelpContextProperty, value); }
-    }
-
-    /// <summary>The in-context guidance button; whether an element's template carries it.</summary>
-    public partial class MMInContextGuidanceButton : Control
-    {
-        public static readonly DependencyProperty UsedInTemplateProperty =
-            DependencyProperty.RegisterAttached("UsedInTemplate", typeof(bool), typeof(MMInContextGuidanceButton), new PropertyMetadata(false));
-
-        public static bool GetUsedInTemplate(DependencyObject element) { return (bool)element.GetValue(UsedInTemplateProperty); }
-
-        public static void SetUsedInTemplate(DependencyObject element, bool value) { element.SetValue(UsedInTemplateProperty, value); }
-
-        private static readonly HashSet<Type> _injectableContentControls = new HashSet<Type>();
-
-        public static readonly DependencyProperty SuppressAutoInjectionProperty =
-            DependencyProperty.RegisterAttached("SuppressAutoInjection", typeof(bool), typeof(MMInContextGuidanceButton), new PropertyMetadata(false));
-
-        public static bool GetSuppressAutoInjection(DependencyObject element) { return (bool)element.GetValue(SuppressAutoInjectionProperty); }
-
-        public static void SetSuppressAutoInjection(DependencyObject element, bool value) { element.SetValue(SuppressAutoInjectionProperty, value); }
-
-        public static void RegisterContentControlToAllowInjection(Type contentControlType)
-        {
-            _injectableContentControls.Add(contentControlType);
-        }
-
-        /// <summary>Puts a guidance button into the tab control's header; the stand-in draws none.</summary>
-        public static void InjectIntoXamTabControl(XamTabControl tabControl)
-        {
-        }
-
-        /// <summary>The first element below the root (breadth first, at most maxDepth levels down) that matches.</summary>
-        public static DependencyObject FindDescendantElement(DependencyObject root, Func<DependencyObject, bool> match, int maxDepth)
-        {
-            var level = new List<DependencyObject> { root };
-            for (int depth = 0; depth < maxDepth && level.Count > 0; depth++)
-            {
-                var next = new List<DependencyObject>();
-                foreach (var parent in level)
-                {
-                    for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
-                    {
-                        var child = VisualTreeHelper.GetChild(parent, i);
-                        if (match(child))
-                            return child;
-                        next.Add(child);
-                    }
-                }
-                level = next;
-            }
-            return null;
-        }
-
-        /// <summary>The nearest element above the start that matches, looking no higher than stopAt.</summary>
-        public static DependencyObject FindAncestorElement(DependencyObject start, Func<DependencyObject, bool> match, DependencyObject stopAt)
-        {
-            for (var element = VisualTreeHelper.GetParent(start); element != null; element = VisualTreeHelper.GetParent(element))
-            {
-                if (match(element))
-                    return element;
-                if (element == stopAt)
-                    break;
-            }
-            return null;
-        }
-    }
-
-    public partial class NumericSpinBox : Control
-    {
-        public int? Value { get; set; }
-
-        public int LowerLimit { get; set; }
-
-        public int UpperLimit { get; set; }
-    }
-
-    public partial class MMValueEdit : Control
-    {
-    }
-
-    public partial class MMScrollArea : Control
-    {
-        /// <summary>A cell was pressed with the mouse.</summary>
-        public event System.EventHandler<CellMouseEventArgs> CellMouseDown;
-
-        /// <summary>A row was double-clicked.</summary>
-        public event System.EventHandler<RowDoubleClickEventArgs> RowDoubleClick;
-    }
-
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
-    {
-    }
-
-    /// <summary>Base of the screens' view models; keeps the view it serves.</summary>
-    public partial class MMViewModel : BelneLia.AspenCxs.CxsViewModel.CxvViewModel
-    {
-        public object View { get; set; }
-
-        /// <summary>Reads an attribute at a data path of the model.</summary>
-        public virtual object ExpandDataPathAndGet(string path, string attribute)
-        {
-            return null;
-        }
-
-        private readonly BelneLia.AspenCxs.CxsViewModel.CxvParameterCollection _parameters = new BelneLia.AspenCxs.CxsViewModel.CxvParameterCollection();
-
-        /// <summary>The named parameters the view model works with.</summary>
-        public BelneLia.AspenCxs.CxsViewModel.CxvParameterCollection Parameters
-        {
-            get { return _parameters; }
-        }
-
-        /// <summary>Adds or removes a variable of the variable group named by the "main" parameter; no engine is loaded in the stand-in, so nothing is added.</summary>
-        public virtual bool SMVariableAccessingParse2(string cxsPath, BelneLia.LanroVex.UnmanagedWrapper.VarAcessType accessType, ref bool showMessage, ref string definedVariableId)
-        {
-            return false;
-        }
-
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected void OnPropertyChanged(string propertyName)
-        {
-            PropertyChangedEventHandler handler = PropertyChanged;
-            if (handler != null)
-                handler(this, new PropertyChangedEventArgs(propertyName));
-        }
-
-        /// <summary>The data path that variable paths given to the view model are read relative to.</summary>
-        public string SpecifiedMainPath { get; set; }
-
-        /// <summary>Reads every value of the view again from the case; nothing to read without an engine.</summary>
-        public void UpdateAll()
-        {
-        }
-    }
-
-    /// <summary>Gives the data-base root of the active document.</summary>
-    public partial interface IAdbTopProvider
-    {
-        IAdbTop GetActiveAdbTop();
-    }
-
-    /// <summary>The units of the open model: display units and conversions of each quantity.</summary>
-    public partial interface IAdbUnitsProvider
-    {
-        string GetSIUnits(object unitType);
-
-        string GetDefaultDisplayUnits(object unitType);
-
-        System.Collections.Generic.IEnumerable<string> GetUnitsList(object unitType);
-
-        double? Convert(object unitType, double valueFrom, string unitsFrom, string unitsTo);
-
-        double? ConvertFromSI(object unitsType, double sSIValue, string unitsTo);
-
-        string GetUnitsRowName(int unitsrow);
-    }
-
-    /// <summary>A search field: a text box that reports each change of its text.</summary>
-    public partial class SearchBox : UserControl
-    {
-        public delegate void SearchBoxTextChangedHandler(string strNewText);
-
-        public event SearchBoxTextChangedHandler SearchBoxTextChangedEvent;
-
-        public SearchBox()
-        {
-            SearchTextBox = new TextBox();
-            SearchTextBox.TextChanged += (s, e) => SearchBoxTextChangedEvent?.Invoke(SearchTextBox.Text);
-            Content = SearchTextBox;
-        }
-
-        public TextBox SearchTextBox { get; }
-
-        public static readonly DependencyProperty IsPopupSuppressedProperty =
-            DependencyProperty.Register("IsPopupSuppressed", typeof(bool), typeof(SearchBox), new PropertyMetadata(false));
-
-        public bool IsPopupSuppressed
-        {
-            get { return (bool)GetValue(IsPopupSuppressedProperty); }
-            set { SetValue(IsPopupSuppressedProperty, value); }
-        }
-
-        public string ContextId { get; set; }
-
-        public CfsProductName ProductName { get; set; }
-
-        public CfsProductVersion ProductVersion { get; set; }
-    }
-
-    /// <summary>Supplies and takes the values of a scroll area's grid; registered under the scroll area's name.</summary>
-    public partial interface IMMScrollAreaMSDataRetriever
-    {
-    }
-
-    public partial interface IDataRetrieverServiceRowsRemover
-    {
-    }
-
-    public partial interface IDataRetrieverServiceCellValueEditor
-    {
-    }
-
-    /// <summary>A retriever that is told which scroll area it serves.</summary>
-    public partial interface IDataRetrieverServiceViewHost
-    {
-        MMScrollAreaMS ScrollAreaOwner { get; set; }
-    }
-
-    /// <summary>A scroll area of a form, showing a vector property in a grid.</summary>
-    public partial class MMScrollAreaMS : Control
-    {
-        public GridControl DataGrid { get; set; }
-    }
-
-    /// <summary>Reads and writes the spec plot's records in the simulation's result data; no results are loaded in the stand-in.</summary>
-    public partial class SpecChemPlotDataProvider
-    {
-        public virtual void RemoveDefineVariableFromAds(string definedVariableId)
-        {
-        }
-    }
-
-    /// <summary>The catalog of the program's form controls by prog id; the stand-in holds no forms.</summary>
-    public partial class MMFormsCatalog
-    {
-        public virtual Type LookupControlType(string progId)
-        {
-            return null;
-        }
-    }
-
-    /// <summary>The maker's flat button with rounded corners.</summary>
-    public partial class MMFlatButton : Button
-    {
-        public static readonly DependencyProperty CornerRadiusProperty =
-            DependencyProperty.Register("CornerRadius", typeof(CornerRadius), typeof(MMFlatButton), new PropertyMetadata(default(CornerRadius)));
-
-        public CornerRadius CornerRadius
-        {
-            get { return (CornerRadius)GetValue(CornerRadiusProperty); }
-            set { SetValue(CornerRadiusProperty, value); }
-        }
-    }
-
-    /// <summary>The help file and help id that an element's F1 help opens.</summary>
-    public static partial class MMHelp
-    {
-        public static readonly DependencyProperty HelpFileProperty =
-            DependencyProperty.RegisterAttached("HelpFile", typeof(string), typeof(MMHelp), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits));
-
-        public static readonly DependencyProperty HelpIdProperty =
-            DependencyProperty.RegisterAttached("HelpId", typeof(int?), typeof(MMHelp), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits));
-
-        public static string GetHelpFile(DependencyObject element) { return (string)element.GetValue(HelpFileProperty); }
-
-        public static void SetHelpFile(DependencyObject element, string value) { element.SetValue(HelpFileProperty, value); }
-
-        public static int? GetHelpId(DependencyObject element) { return (int?)element.GetValue(HelpIdProperty); }
-
-        public static void SetHelpId(DependencyObject element, int? value) { element.SetValue(HelpIdProperty, value); }
-    }
-
-    /// <summary>The row item and cell value under the mouse.</summary>
-    public partial class CellMouseEventArgs : System.EventArgs
-    {
-        public object DataItem { get; set; }
-
-        public object CellValue { get; set; }
-
-        public System.Windows.Input.MouseButtonEventArgs EventArg { get; set; }
-    }
-
-    /// <summary>The row item that was double-clicked.</summary>
-    public partial class RowDoubleClickEventArgs : System.EventArgs
-    {
-        public object DataItem { get; set; }
-    }
-
-    /// <summary>A tab of a form.</summary>
-    public partial class MMTabItem : System.Windows.Controls.TabItem
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls.Scripting
-{
-    using System.Collections.Generic;
-
-    /// <summary>One named value that a script hands to the dialog it drives.</summary>
-    public partial class DialogArg
-    {
-        public DialogArg(string name, object value)
-        {
-            Name = name;
-            Value = value;
-        }
-
-        public string Name { get; private set; }
-
-        public object Value { get; set; }
-    }
-
-    /// <summary>The values a script hands to a dialog; Find gives the index of a name, or -1.</summary>
-    public partial class DialogArgList : List<DialogArg>
-    {
-        public int Find(string name)
-        {
-            return FindIndex(arg => arg.Name == name);
-        }
-    }
-
-    /// <summary>The scripting state the forms and dialogs consult while a script drives them.</summary>
-    public static partial class ScriptingSupport
-    {
-        public static bool Enabled { get; set; }
-
-        public static bool ScriptRunning { get; set; }
-
-        public static bool IsModalForm { get; set; }
-
-        public static DialogArgList DialogArgs { get; set; } = new DialogArgList();
-
-        public static object Result { get; set; }
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
-{
-    using BelneLia.AspenCxs;
-    using BelneLia.LanroVex.Infrastructure;
-    using Microsoft.Practices.Unity;
-
-    public static partial class UnityContainerExtensions
-    {
-        /// <summary>The case of the active document of the registered application; null when there is none.</summary>
-        public static CxsCase GetActiveCxsCase(this IUnityContainer container)
-        {
-            if (container == null || !container.IsRegistered<IApwnApplication>())
-            {
-                return null;
-            }
-            var document = container.Resolve<IApwnApplication>().ActiveDocument;
-            return document == null ? null : document.Case;
-        }
-    }
+    public partial class MMTabTemplate { }
 }
