@@ -164,38 +164,142 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     using Microsoft.Practices.Composite.Presentation.Events;
 
     public partial class CostingStatusUpdatedEvent : CompositePresentationEvent<EventArgs> { }
-    public partial class FileDropEventArg : EventArgs { }
+    public partial class FileDropEventArg : EventArgs
+    {
+        public string[] DropFiles { get; set; }
+    }
     public partial class FileDropEvent : CompositePresentationEvent<FileDropEventArg> { }
     public partial class NavigateToEventArgs : EventArgs { }
     public partial class NavigateToEvent : CompositePresentationEvent<NavigateToEventArgs> { }
-    public partial class NavigateToResultSummaryEquipmentTabEventArgs : EventArgs { }
+    public partial class NavigateToResultSummaryEquipmentTabEventArgs : EventArgs
+    {
+        public string TabName { get; set; }
+
+        public bool UseNewTab { get; set; }
+    }
     public partial class NavigateToResultSummaryEquipmentTabEvent : CompositePresentationEvent<NavigateToResultSummaryEquipmentTabEventArgs> { }
-    public partial class ObjectSelectedEventArgs : EventArgs { }
+    public partial class ObjectSelectedEventArgs : EventArgs
+    {
+        public string ModelType { get; set; }
+
+        public string ObjectName { get; set; }
+
+        public string ObjectNavigatorPath { get; set; }
+
+        public string ObjectType { get; set; }
+    }
     public partial class ObjectSelectedEvent : CompositePresentationEvent<ObjectSelectedEventArgs> { }
     public partial class RequestSaveDataShareEvent : CompositePresentationEvent<EventArgs> { }
-    public partial class ContextMenuFindObjectEventArgs : EventArgs { }
+    public partial class ContextMenuFindObjectEventArgs : EventArgs
+    {
+        public string TargetNodePath { get; set; }
+    }
     public partial class ContextMenuFindObjectEvent : CompositePresentationEvent<ContextMenuFindObjectEventArgs> { }
-    public partial class CopyPureComponentParametersEventArgs : EventArgs { }
+    public partial class CopyPureComponentParametersEventArgs : EventArgs
+    {
+        public IEnumerable<string> ParametrList { get; set; }
+
+        public string CurrentParameter { get; set; }
+    }
     public partial class CopyPureComponentParametersEvent : CompositePresentationEvent<CopyPureComponentParametersEventArgs> { }
     public partial class CopyPureScalarParametersEventArgs : EventArgs { }
     public partial class CopyPureScalarParametersEvent : CompositePresentationEvent<CopyPureScalarParametersEventArgs> { }
-    public partial class ObjectDeletedAnywhereEventArgs : EventArgs { }
+    public partial class ObjectDeletedAnywhereEventArgs : EventArgs
+    {
+        public ObjectDeletedAnywhereEventArgs(string objectFullPath)
+        {
+            ObjectFullPath = objectFullPath;
+        }
+
+        public string ObjectFullPath { get; private set; }
+    }
     public partial class ObjectDeletedAnywhereEvent : CompositePresentationEvent<ObjectDeletedAnywhereEventArgs> { }
-    public partial class ObjectRenamedAnywhereEventArgs : EventArgs { }
+    public partial class ObjectRenamedAnywhereEventArgs : EventArgs
+    {
+        public string OldPath { get; set; }
+
+        public string OldName { get; set; }
+
+        public string NewName { get; set; }
+    }
     public partial class ObjectRenamedAnywhereEvent : CompositePresentationEvent<ObjectRenamedAnywhereEventArgs> { }
-    public partial class TDEMixDataEventArgs : EventArgs { }
+    public partial class TDEMixDataEventArgs : EventArgs
+    {
+        public string Comp1 { get; set; }
+
+        public string Comp2 { get; set; }
+
+        public int DataID { get; set; }
+
+        public int DataType { get; set; }
+
+        public int Results { get; set; }
+    }
     public partial class RetrieveTDEMixDataEvent : CompositePresentationEvent<TDEMixDataEventArgs> { }
-    public partial class TDEPureDataEventArgs : EventArgs { }
+    public partial class TDEPureDataEventArgs : EventArgs
+    {
+        public string Name { get; set; }
+
+        public string Formula { get; set; }
+
+        public int Results { get; set; }
+
+        public int iHasAntoine { get; set; }
+
+        public int iHasCpCoe { get; set; }
+
+        public int iHasCpData { get; set; }
+
+        public int iHasLiqRho { get; set; }
+
+        public int iHasMolStru { get; set; }
+
+        public int iHasVapPres { get; set; }
+
+        public int iHasscale { get; set; }
+    }
     public partial class RetrieveTDEPureDataEvent : CompositePresentationEvent<TDEPureDataEventArgs> { }
-    public partial class TDETernaryDataEventArgs : EventArgs { }
+    public partial class TDETernaryDataEventArgs : EventArgs
+    {
+        public string Comp1 { get; set; }
+
+        public string Comp2 { get; set; }
+
+        public string Comp3 { get; set; }
+
+        public int DataID { get; set; }
+
+        public int DataType { get; set; }
+
+        public int Results { get; set; }
+    }
     public partial class RetrieveTDETernaryDataEvent : CompositePresentationEvent<TDETernaryDataEventArgs> { }
-    public partial class RibbonTabsRequestingEventArgs : EventArgs { }
+    public partial class RibbonTabsRequestingEventArgs : EventArgs
+    {
+        public Infragistics.Windows.Ribbon.RibbonTabItem[] ContextualRibbonTabs { get; set; }
+
+        public object Tag { get; set; }
+    }
     public partial class RibbonTabsRequestingEvent : CompositePresentationEvent<RibbonTabsRequestingEventArgs> { }
     public partial class StreamTablePrintEventArgs : EventArgs { }
     public partial class StreamTablePrintEvent : CompositePresentationEvent<StreamTablePrintEventArgs> { }
-    public partial class FlowsheetControlUndoRedoEventArgs : EventArgs { }
+    public partial class FlowsheetControlUndoRedoEventArgs : EventArgs
+    {
+        public string UndoItems { get; set; }
+
+        public string RedoItems { get; set; }
+
+        public string UndoRedoScreenType { get; set; }
+    }
     public partial class FlowsheetControlUndoRedoEvent : CompositePresentationEvent<FlowsheetControlUndoRedoEventArgs> { }
-    public partial class ModelLibraryUndoRedoEventArgs : EventArgs { }
+    public partial class ModelLibraryUndoRedoEventArgs : EventArgs
+    {
+        public string UndoItems { get; set; }
+
+        public string RedoItems { get; set; }
+
+        public string UndoRedoScreenType { get; set; }
+    }
     public partial class ModelLibraryUndoRedoEvent : CompositePresentationEvent<ModelLibraryUndoRedoEventArgs> { }
     public partial class PFSContextMenuItemLoadedEventArgs : EventArgs { }
     public partial class PFSContextMenuItemLoadedEvent : CompositePresentationEvent<PFSContextMenuItemLoadedEventArgs> { }
@@ -216,11 +320,30 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     public partial class ModelLibraryUndoRedoExecuteEvent : CompositePresentationEvent<ModelLibraryUndoRedoExecuteEventArgs> { }
     public partial class ModelLibrarySaveEventArgs : EventArgs { }
     public partial class ModelLibrarySaveEvent : CompositePresentationEvent<ModelLibrarySaveEventArgs> { }
-    public partial class NavigateTreeNodeActivateOrDeactivateEventArgs : EventArgs { }
+    public partial class NavigateTreeNodeActivateOrDeactivateEventArgs : EventArgs
+    {
+        public NavigateTreeNodeActivateOrDeactivateEventArgs(object subject)
+        {
+            Subject = subject;
+        }
+
+        public object Subject { get; private set; }
+    }
     public partial class NavigateTreeNodeActivateOrDeactivateEvent : CompositePresentationEvent<NavigateTreeNodeActivateOrDeactivateEventArgs> { }
-    public partial class RequestingClosingEventArgs : EventArgs { }
+    public partial class RequestingClosingEventArgs : EventArgs
+    {
+        public bool StopClosing { get; set; }
+    }
     public partial class RequestingClosingEvent : CompositePresentationEvent<RequestingClosingEventArgs> { }
-    public partial class RetrieveUndoRedoDataEventArgs : EventArgs { }
+    public partial class RetrieveUndoRedoDataEventArgs : EventArgs
+    {
+        public RetrieveUndoRedoDataEventArgs(object screen)
+        {
+            Screen = screen;
+        }
+
+        public object Screen { get; private set; }
+    }
     public partial class RetrieveUndoRedoDataEvent : CompositePresentationEvent<RetrieveUndoRedoDataEventArgs> { }
     public partial class UpdateModelPaletteEvent : CompositePresentationEvent<EventArgs> { }
     public partial class FlowsheetOptionChangedEventArgs : EventArgs { }

@@ -1294,7 +1294,16 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>The shell's service that shows the dialogs the modules ask for.</summary>
     public partial interface IDialogManager { }
 
-    public partial class DriveDialogEventArgs : EventArgs { }
+    public partial class DriveDialogEventArgs : EventArgs
+    {
+        public bool? DialogResult { get; set; }
+
+        public string DialogTitle { get; set; }
+
+        public Type DialogType { get; set; }
+
+        public object Doc { get; set; }
+    }
     public partial class DriveDialogEvent : CompositePresentationEvent<DriveDialogEventArgs> { }
 
     /// <summary>The plots a batch process offers: the name, title and description of each.</summary>

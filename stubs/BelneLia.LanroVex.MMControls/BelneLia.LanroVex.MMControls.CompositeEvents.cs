@@ -309,7 +309,12 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
 
-    public partial class NextButtonClickedEventArgs : EventArgs { }
+    public partial class NextButtonClickedEventArgs : EventArgs
+    {
+        public bool Handled { get; set; }
+
+        public object Source { get; set; }
+    }
     public partial class NextButtonClickedEvent : CompositePresentationEvent<NextButtonClickedEventArgs> { }
     public partial class EOObjectiveEvent : CompositePresentationEvent<EOObjectiveEventArgs> { }
     public partial class EOModeChangedEventArgs : EventArgs { }
@@ -334,10 +339,23 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     public partial class EOVariableImportedEventArgs : EventArgs { }
     public partial class EOVariableImportedEvent : CompositePresentationEvent<EOVariableImportedEventArgs> { }
     public partial class RefreshPlotWizardRibbonEvent : CompositePresentationEvent<EventArgs> { }
-    public partial class ScriptingConsoleMessageEventArgs : EventArgs { }
+    public partial class ScriptingConsoleMessageEventArgs : EventArgs
+    {
+        public string Message { get; set; }
+    }
     public partial class ScriptingConsoleMessageEvent : CompositePresentationEvent<ScriptingConsoleMessageEventArgs> { }
-    public partial class SynchronizeApplicationAndDashboardEventArgs : EventArgs { }
-    public partial class UpdateDashboardStatusArgs : EventArgs { }
+    public partial class SynchronizeApplicationAndDashboardEventArgs : EventArgs
+    {
+        public bool IsActivateEconomicsChecked { get; set; }
+
+        public bool IsAutoEvaluateEconomicsChecked { get; set; }
+    }
+    public partial class UpdateDashboardStatusArgs : EventArgs
+    {
+        public string Hint { get; set; }
+
+        public BelneLia.ActivationDashboard.Infrastructure.Controls.StatusControlDisplayMode Mode { get; set; }
+    }
 }
 
 namespace BelneLia.LanroVex.MMControls.CompositeEvents
@@ -486,40 +504,4 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     using Microsoft.Practices.Composite.Presentation.Events;
     using System.Windows;
     using System.Collections.Generic;
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
-    public partial class NextButtonClickedEventArgs : EventArgs { }
-    public partial class NextButtonClickedEvent : CompositePresentationEvent<NextButtonClickedEventArgs> { }
-    public partial class EOObjectiveEvent : CompositePresentationEvent<EOObjectiveEventArgs> { }
-    public partial class EOModeChangedEventArgs : EventArgs { }
-    public partial class EOModeChangedEvent : CompositePresentationEvent<EOModeChangedEventArgs> { }
-    public partial class EOScopeEventArgs : EventArgs { }
-    public partial class EOScopeEvent : CompositePresentationEvent<EOScopeEventArgs> { }
-    public partial class EOVariableListingEventArgs : EventArgs { }
-    public partial class EOVariableListingEvent : CompositePresentationEvent<EOVariableListingEventArgs> { }
-    public partial class EOVariableQueryCanExecuteEventArgs : EventArgs { }
-    public partial class EOVariableQueryCanExecuteEvent : CompositePresentationEvent<EOVariableQueryCanExecuteEventArgs> { }
-    public partial class HybridVariableListingEventArgs : EventArgs { }
-    public partial class HybridVariableListingEvent : CompositePresentationEvent<HybridVariableListingEventArgs> { }
-    public partial class LoadBlockResultsEventArgs : EventArgs { }
-    public partial class LoadBlockResultsEvent : CompositePresentationEvent<LoadBlockResultsEventArgs> { }
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
-    public partial class EOVariableImportedEventArgs : EventArgs { }
-    public partial class EOVariableImportedEvent : CompositePresentationEvent<EOVariableImportedEventArgs> { }
-    public partial class RefreshPlotWizardRibbonEvent : CompositePresentationEvent<EventArgs> { }
-    public partial class ScriptingConsoleMessageEventArgs : EventArgs { }
-    public partial class ScriptingConsoleMessageEvent : CompositePresentationEvent<ScriptingConsoleMessageEventArgs> { }
-    public partial class SynchronizeApplicationAndDashboardEventArgs : EventArgs { }
-    public partial class UpdateDashboardStatusArgs : EventArgs { }
 }

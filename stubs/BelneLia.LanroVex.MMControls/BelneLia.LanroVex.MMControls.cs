@@ -1202,27 +1202,3 @@ namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
     using BelneLia.LanroVex.Infrastructure;
     using Microsoft.Practices.Unity;
 }
-
-namespace BelneLia.LanroVex.MMControls
-{
-
-    /// <summary>A ribbon label tool whose image keeps its size.</summary>
-    public partial class LabelToolWithFixedImageSize : Infragistics.Windows.Ribbon.LabelTool { }
-
-    /// <summary>A small window that shows the progress of a long task.</summary>
-    public partial class ProcessBarWindow : System.Windows.Window { }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-
-    public partial class MMTabPagePastable { }
-
-    public partial class MMTabTemplate { }
-
-    public partial class MMTabPage { }
-
-    public partial interface IFlowsheetContextScreen { }
-
-    public partial class MMTabTemplate { }
-}

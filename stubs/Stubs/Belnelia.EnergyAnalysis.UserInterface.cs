@@ -5,18 +5,43 @@ namespace Belnelia.EnergyAnalysis.UserInterface
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
 
-    public partial class EAAddNewUtilityArgs : EventArgs { }
+    public partial class EAAddNewUtilityArgs : EventArgs
+    {
+        public string InputValue { get; set; }
+    }
     public partial class EAAddNewUtilityEvent : CompositePresentationEvent<EAAddNewUtilityArgs> { }
-    public partial class EAGoToNodeEventArgs : EventArgs { }
+    public partial class EAGoToNodeEventArgs : EventArgs
+    {
+        public string Path { get; set; }
+
+        public string TabName { get; set; }
+
+        public bool UseNewTab { get; set; }
+    }
     public partial class EAGotoNodeEvent : CompositePresentationEvent<EAGoToNodeEventArgs> { }
     public partial class EASetDocumentDirtyEvent : CompositePresentationEvent<EventArgs> { }
-    public partial class UITreeNodeSelectionArgs : EventArgs { }
+    public partial class UITreeNodeSelectionArgs : EventArgs
+    {
+        public string NodeKey { get; set; }
+
+        public object State { get; set; }
+    }
     public partial class UITreeNodeSelectionEvent : CompositePresentationEvent<UITreeNodeSelectionArgs> { }
-    public partial class WorkflowControlStateArgs : EventArgs { }
+    public partial class WorkflowControlStateArgs : EventArgs
+    {
+        public WorkflowControl ControlType { get; set; }
+
+        public int State { get; set; }
+    }
     public partial class WorkflowControlStateEvent : CompositePresentationEvent<WorkflowControlStateArgs> { }
 
     /// <summary>A message of the energy analysis engine.</summary>
-    public partial class BackDoorMessage { }
+    public partial class BackDoorMessage
+    {
+        public BackDoorMessageTypeEnum MessageType { get; set; }
+
+        public string State { get; set; }
+    }
 
     /// <summary>Makes the energy analysis forms.</summary>
     public static partial class EACFormFactory { }
@@ -27,13 +52,36 @@ namespace Belnelia.EnergyAnalysis.UserInterface
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
 
-    public partial class DataSourceChangedEventArgs : EventArgs { }
+    public partial class DataSourceChangedEventArgs : EventArgs
+    {
+        public DataSourceTypeEnum SourceType { get; set; }
+    }
     public partial class DataSourceChangedEvent : CompositePresentationEvent<DataSourceChangedEventArgs> { }
-    public partial class DocumentOpenedArgs : EventArgs { }
+    public partial class DocumentOpenedArgs : EventArgs
+    {
+        public bool DoNotLaunchEA { get; set; }
+
+        public bool IsRestoringLayout { get; set; }
+
+        public string OpenedDocumentPath { get; set; }
+
+        public string SimulatorName { get; set; }
+
+        public object State { get; set; }
+
+        public bool UpdateTree { get; set; }
+    }
     public partial class DocumentOpenedEvent : CompositePresentationEvent<DocumentOpenedArgs> { }
     public partial class EATabNeedsUpdateArgs : EventArgs { }
     public partial class EATabNeedsUpdateEvent : CompositePresentationEvent<EATabNeedsUpdateArgs> { }
-    public partial class UpdateTreeEventArgs : EventArgs { }
+    public partial class UpdateTreeEventArgs : EventArgs
+    {
+        public OperationEnum Action { get; set; }
+
+        public FormCategory Category { get; set; }
+
+        public object State { get; set; }
+    }
     public partial class UpdateTreeEvent : CompositePresentationEvent<UpdateTreeEventArgs> { }
 }
 

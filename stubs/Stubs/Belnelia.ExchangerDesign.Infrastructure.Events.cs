@@ -26,6 +26,13 @@ namespace Belnelia.ExchangerDesign.Infrastructure.Events
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
 
-    public partial class ConsoleEventArgs : EventArgs { }
+    public partial class ConsoleEventArgs : EventArgs
+    {
+        public string Event { get; set; }
+
+        public bool InConsoleMode { get; set; }
+
+        public string ObjectKey { get; set; }
+    }
     public partial class ConsoleEvent : CompositePresentationEvent<ConsoleEventArgs> { }
 }
