@@ -169,7 +169,20 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public string[] DropFiles { get; set; }
     }
     public partial class FileDropEvent : CompositePresentationEvent<FileDropEventArg> { }
-    public partial class NavigateToEventArgs : EventArgs { }
+    public partial class NavigateToEventArgs : EventArgs
+    {
+        public string Group { get; set; }
+
+        public string Path { get; set; }
+
+        public string TabName { get; set; }
+
+        public bool UseNewTab { get; set; }
+
+        public object InitialLocation { get; set; }
+
+        public bool IsSucceeded { get; set; }
+    }
     public partial class NavigateToEvent : CompositePresentationEvent<NavigateToEventArgs> { }
     public partial class NavigateToResultSummaryEquipmentTabEventArgs : EventArgs
     {
@@ -216,6 +229,22 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     public partial class ObjectDeletedAnywhereEvent : CompositePresentationEvent<ObjectDeletedAnywhereEventArgs> { }
     public partial class ObjectRenamedAnywhereEventArgs : EventArgs
     {
+        /// <summary>The payload of a rename from the object's old and new full paths: the old path, and the last part of each as the names.</summary>
+        public static ObjectRenamedAnywhereEventArgs Create(string oldObjectFullPath, string newObjectFullPath)
+        {
+            return new ObjectRenamedAnywhereEventArgs
+            {
+                OldPath = oldObjectFullPath,
+                OldName = LastPart(oldObjectFullPath),
+                NewName = LastPart(newObjectFullPath)
+            };
+        }
+
+        private static string LastPart(string path)
+        {
+            return path == null ? null : path.Substring(path.LastIndexOf('.') + 1);
+        }
+
         public string OldPath { get; set; }
 
         public string OldName { get; set; }
@@ -285,6 +314,13 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     public partial class StreamTablePrintEvent : CompositePresentationEvent<StreamTablePrintEventArgs> { }
     public partial class FlowsheetControlUndoRedoEventArgs : EventArgs
     {
+        public FlowsheetControlUndoRedoEventArgs(string undoItems, string redoItems, string undoRedoScreenType)
+        {
+            UndoItems = undoItems;
+            RedoItems = redoItems;
+            UndoRedoScreenType = undoRedoScreenType;
+        }
+
         public string UndoItems { get; set; }
 
         public string RedoItems { get; set; }
@@ -314,9 +350,43 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     public partial class AOLExitEvent : CompositePresentationEvent<AOLExitEventArgs> { }
     public partial class AOLShowAITrainingScreenEventArgs : EventArgs { }
     public partial class AOLShowAITrainingScreenEvent : CompositePresentationEvent<AOLShowAITrainingScreenEventArgs> { }
-    public partial class FlowsheetControlUndoRedoExecuteEventArgs : EventArgs { }
+    public partial class FlowsheetControlUndoRedoExecuteEventArgs : EventArgs
+    {
+        public FlowsheetControlUndoRedoExecuteEventArgs(string action, string mode, int index, object screen)
+        {
+            Action = action;
+            Mode = mode;
+            Index = index;
+            Screen = screen;
+        }
+
+        public string Action { get; private set; }
+
+        public string Mode { get; private set; }
+
+        public int Index { get; private set; }
+
+        public object Screen { get; private set; }
+    }
     public partial class FlowsheetControlUndoRedoExecuteEvent : CompositePresentationEvent<FlowsheetControlUndoRedoExecuteEventArgs> { }
-    public partial class ModelLibraryUndoRedoExecuteEventArgs : EventArgs { }
+    public partial class ModelLibraryUndoRedoExecuteEventArgs : EventArgs
+    {
+        public ModelLibraryUndoRedoExecuteEventArgs(string action, string mode, int index, object screen)
+        {
+            Action = action;
+            Mode = mode;
+            Index = index;
+            Screen = screen;
+        }
+
+        public string Action { get; private set; }
+
+        public string Mode { get; private set; }
+
+        public int Index { get; private set; }
+
+        public object Screen { get; private set; }
+    }
     public partial class ModelLibraryUndoRedoExecuteEvent : CompositePresentationEvent<ModelLibraryUndoRedoExecuteEventArgs> { }
     public partial class ModelLibrarySaveEventArgs : EventArgs { }
     public partial class ModelLibrarySaveEvent : CompositePresentationEvent<ModelLibrarySaveEventArgs> { }

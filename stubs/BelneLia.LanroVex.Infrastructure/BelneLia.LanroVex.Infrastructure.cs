@@ -1307,7 +1307,21 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial class DriveDialogEvent : CompositePresentationEvent<DriveDialogEventArgs> { }
 
     /// <summary>The plots a batch process offers: the name, title and description of each.</summary>
-    public partial class BatchPlotInfo { }
+    public partial class BatchPlotInfo
+    {
+        public BatchPlotInfo(string name, string title, string description)
+        {
+            Name = name;
+            Title = title;
+            Description = description;
+        }
+
+        public string Name { get; private set; }
+
+        public string Title { get; private set; }
+
+        public string Description { get; private set; }
+    }
 
     /// <summary>Reads the time profiles of the shared data store under a path.</summary>
     public partial class ADSDataProvider { }
@@ -1316,7 +1330,39 @@ namespace BelneLia.LanroVex.Infrastructure
 namespace BelneLia.LanroVex.Infrastructure
 {
 
-    public partial class DialogDriver { }
+    /// <summary>Shows the engine's own dialogs; the stand-in has none to show, so each returns the cancelled result.</summary>
+    public partial class DialogDriver
+    {
+        public void ShowDialog(string dialogName)
+        {
+        }
+
+        public int ShowSuperNextDlg(string key, string title, string message)
+        {
+            return 0;
+        }
+
+        public int ShowEOExportWzd(System.Windows.Window owner, string title, string root, int mode, int first, int second)
+        {
+            return 0;
+        }
+
+        public void ShowFileDialog(string argument, string path)
+        {
+        }
+
+        public void ShowMoveErrorDlg(string path, bool show)
+        {
+        }
+
+        public void ShowSimReportsDlg(System.Windows.Window owner, Microsoft.Practices.Unity.IUnityContainer container)
+        {
+        }
+
+        public void ShowSimReportsDlgInPropertiesMode(System.Windows.Window owner, Microsoft.Practices.Unity.IUnityContainer container)
+        {
+        }
+    }
 
     public partial interface IPrintPresenter { }
 
@@ -1324,7 +1370,16 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public partial class RibbonButtonChrome { }
 
-    public static partial class FormClosingCauseHelper { }
+    /// <summary>Keeps why the open forms are being closed.</summary>
+    public static partial class FormClosingCauseHelper
+    {
+        public static FormClosingCause ClosingCause { get; private set; }
+
+        public static void UpdateClosingCause(FormClosingCause cause)
+        {
+            ClosingCause = cause;
+        }
+    }
 
     /// <summary>Values the shell reads.</summary>
     public enum FormClosingCause
@@ -1399,7 +1454,23 @@ namespace BelneLia.LanroVex.Infrastructure
         TurnedOff
     }
 
-    public partial class DistillationSynthesis { }
+    /// <summary>The dialog that picks a distillation synthesis tool.</summary>
+    public partial class DistillationSynthesis : System.Windows.Window
+    {
+        public DistillationSynthesis(string title, bool haveSplitLicense)
+        {
+            Title = title;
+            HaveSplitLicense = haveSplitLicense;
+        }
+
+        public bool HaveSplitLicense { get; private set; }
+
+        public int DistillationContinue { get; set; }
+
+        public DistillationChooseType DistillationUserChoose { get; set; }
+
+        public bool? DontShowDistillationDialog { get; set; }
+    }
 
     public partial class IsStringValueToVisibleConverter { }
 

@@ -735,7 +735,18 @@ namespace BelneLia.LanroVex.MMControls
     public partial class LabelToolWithFixedImageSize : Infragistics.Windows.Ribbon.LabelTool { }
 
     /// <summary>A small window that shows the progress of a long task.</summary>
-    public partial class ProcessBarWindow : System.Windows.Window { }
+    public partial class ProcessBarWindow : System.Windows.Window
+    {
+        public ProcessBarWindow(int maximum, Microsoft.Practices.Composite.Events.IEventAggregator eventAggregator)
+        {
+            Maximum = maximum;
+            EventAggregator = eventAggregator;
+        }
+
+        public int Maximum { get; private set; }
+
+        public Microsoft.Practices.Composite.Events.IEventAggregator EventAggregator { get; private set; }
+    }
 }
 
 namespace BelneLia.LanroVex.MMControls

@@ -444,11 +444,30 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 namespace BelneLia.LanroVex.UnmanagedWrapper
 {
 
-    public static partial class HappFuncs { }
+    /// <summary>The engine's application functions; the stand-in has no engine behind it.</summary>
+    public static partial class HappFuncs
+    {
+        public static bool HappCanExecuteEOSyncErrorsCommandM()
+        {
+            return false;
+        }
+
+        public static void HappDialogM(string dialogName)
+        {
+        }
+
+        public static string HappNameM()
+        {
+            return string.Empty;
+        }
+
+        public static void HappRunM(int command)
+        {
+        }
+    }
 
     public static partial class EOScript { }
 
     public static partial class EOScript { }
 
-    public static partial class HappFuncs { }
 }

@@ -18,5 +18,58 @@ namespace Belnelia.EnergyAnalysis.Integration
     /// <summary>The energy analysis as the shell drives it.</summary>
     public partial interface IEnergyAnalysis { }
 
-    public partial class StartEnergyAnalysis : IEnergyAnalysis { }
+    public partial class StartEnergyAnalysis : IEnergyAnalysis, System.IDisposable
+    {
+        private readonly System.Collections.ObjectModel.Collection<Belnelia.EnergyAnalysis.UserInterface.BackDoorMessage> _backDoorMessage =
+            new System.Collections.ObjectModel.Collection<Belnelia.EnergyAnalysis.UserInterface.BackDoorMessage>();
+
+        /// <summary>The settings handed to the analysis engine on its next run.</summary>
+        public System.Collections.ObjectModel.Collection<Belnelia.EnergyAnalysis.UserInterface.BackDoorMessage> BackDoorMessage
+        {
+            get { return _backDoorMessage; }
+        }
+
+        public bool DashboardGenerate { get; set; }
+
+        public double GlobalDeltaMinTemperature { get; set; }
+
+        public bool HasTopologyChanged { get; set; }
+
+        /// <summary>The stand-in has no analysis engine running.</summary>
+        public bool IsEnginAlive
+        {
+            get { return false; }
+        }
+
+        public bool AmIRetrofitReady()
+        {
+            return false;
+        }
+
+        public bool FirstTimeEACaseRestore(string casePath)
+        {
+            return false;
+        }
+
+        public string GetWorkingFileIfExists(string casePath)
+        {
+            return casePath;
+        }
+
+        public void UpdateCurProject(string simulatorName, string projectName)
+        {
+        }
+
+        public void RemoveClosedFile(string casePath)
+        {
+        }
+
+        public void DestroyStaticObjects()
+        {
+        }
+
+        public void Dispose()
+        {
+        }
+    }
 }

@@ -116,9 +116,28 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         e33Bx
     }
 
-    public partial class WorkflowControl { }
+    /// <summary>The controls of the energy analysis workflow.</summary>
+    public enum WorkflowControl
+    {
+        Combox,
+        HeatExchanger,
+        PanelScenarioIndex,
+        ProgressBar,
+        RETROFIT,
+        RibbonButtonLight,
+        SCENARIO,
+        StartEAC,
+        StateSwitch
+    }
 
-    public static partial class DataMoniker { }
+    /// <summary>Builds the keys under which the energy analysis keeps a project's settings.</summary>
+    public static partial class DataMoniker
+    {
+        public static string BuildMoniker(DataMonikerType type, string projectKey)
+        {
+            return projectKey + "." + type;
+        }
+    }
 
     /// <summary>Values the shell reads.</summary>
     public enum DataMonikerType
@@ -134,7 +153,31 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         UsePumpCost
     }
 
-    public partial class HYSYSParameters { }
+    /// <summary>What the energy analysis is started with: the simulator, case, utilities and economics.</summary>
+    public partial class HYSYSParameters
+    {
+        public string SimulatorName { get; set; }
+
+        public object SimCase { get; set; }
+
+        public string HYSYSFile { get; set; }
+
+        public object FlowsheetsName { get; set; }
+
+        public object UtilityNames { get; set; }
+
+        public object UtilityFactors { get; set; }
+
+        public object UtilityDeltaMinTemprature { get; set; }
+
+        public bool topologyChanged { get; set; }
+
+        public double CarbonFee { get; set; }
+
+        public double OperatingLifeOfPlant { get; set; }
+
+        public double OperationHoursPerYear { get; set; }
+    }
 
     public partial interface IApplicationWrapper { }
 
