@@ -38,6 +38,7 @@ using BelneLia.LanroVex.Localization;
 using System.Diagnostics.CodeAnalysis;
 using System.Diagnostics.Contracts;
 using BelneLia.EquipmentAnalysis.UserInterface.PSVBrowser.New;
+using Infragistics.Windows.OutlookBar;
 
 namespace ValvoTec
 {

@@ -19,6 +19,7 @@ using BelneLia.Visualisation.CommonShell;
 using BelneLia.Visualisation.Controls.Support.Commands;
 using BelneLia.Visualisation.CommonShell.Infrastructure;
 using BelneLia.LanroVex.RibbonExtensions;
+using Infragistics.Windows.OutlookBar;
 
 namespace ValvoTec
 {

@@ -48,6 +48,32 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>The program's environment: its variant, folders and logger.</summary>
     public static partial class SystemEnvironment
     {
+        private static readonly System.Collections.Generic.Dictionary<string, string> _configurationInfo =
+            new System.Collections.Generic.Dictionary<string, string>();
+
+        /// <summary>The program's configured addresses and settings by name.</summary>
+        public static System.Collections.Generic.IDictionary<string, string> ConfigurationInfo
+        {
+            get { return _configurationInfo; }
+        }
+
+        public static bool IsLaunchedByAutomation { get; set; }
+
+        public static bool IsLaunchedByOpenFile { get; set; }
+
+        public static bool IsLaunchedByCreateNew { get; set; }
+
+        public static bool IsOpenFromExistingSession { get; set; }
+
+        public static bool IsIcarusInstalled { get; set; }
+
+        public static bool IsSwitchingEnvironment { get; private set; }
+
+        public static void SetIsSwitchingEnvironmentFlag(bool isSwitching)
+        {
+            IsSwitchingEnvironment = isSwitching;
+        }
+
         private static ILoggerFacade _logger = new TextLogger();
 
         /// <summary>Whether this is the properties-only variant of the program; the stand-in is the full program.</summary>
@@ -267,6 +293,10 @@ namespace BelneLia.LanroVex.Infrastructure
         public const string SimulationGroup = "Simulation";
 
         public const string PropertiesGroup = "Properties";
+
+        public const string EnergyAnalysisGroup = "EnergyAnalysis";
+
+        public const string PSVPlusGroup = "PSVPlus";
     }
 
     /// <summary>Opens and closes the column analysis screens; present only where column analysis is installed.</summary>
@@ -1366,8 +1396,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public partial interface IPrintPresenter { }
 
-    public partial class OutlookBarGroup { }
-
     public partial class RibbonButtonChrome { }
 
     /// <summary>Keeps why the open forms are being closed.</summary>
@@ -1526,11 +1554,7 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public partial interface IColumnAnalyzerModel { }
 
-    public partial class GroupsPresenter { }
-
     public partial class RibbonWindowContentHost { }
-
-    public partial class XamOutlookBar { }
 
     public partial class LoadResults { }
 

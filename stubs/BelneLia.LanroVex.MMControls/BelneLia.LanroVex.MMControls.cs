@@ -732,7 +732,21 @@ namespace BelneLia.LanroVex.MMControls
 {
 
     /// <summary>A ribbon label tool whose image keeps its size.</summary>
-    public partial class LabelToolWithFixedImageSize : Infragistics.Windows.Ribbon.LabelTool { }
+    public partial class LabelToolWithFixedImageSize : Infragistics.Windows.Ribbon.LabelTool
+    {
+        /// <summary>Whether the tool shows that its job is running.</summary>
+        public bool IsWaiting { get; private set; }
+
+        public void RaiseWaitingEvent()
+        {
+            IsWaiting = true;
+        }
+
+        public void RaiseStopWaitingEvent()
+        {
+            IsWaiting = false;
+        }
+    }
 
     /// <summary>A small window that shows the progress of a long task.</summary>
     public partial class ProcessBarWindow : System.Windows.Window

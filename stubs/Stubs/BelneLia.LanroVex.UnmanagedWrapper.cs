@@ -471,3 +471,277 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     public static partial class EOScript { }
 
 }
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    using System.Collections.Generic;
+
+    public static partial class MmgSor
+    {
+        public static void CreateAnalysisSumbuf()
+        {
+        }
+
+        public static void DeleteAnalysisSumbuf()
+        {
+        }
+
+        public static void MoveAnalysisSumbuf()
+        {
+        }
+
+        public static int GRinquireexc()
+        {
+            return 0;
+        }
+
+        public static int GRinquirenxt()
+        {
+            return 0;
+        }
+
+        public static int GRinquirerdy()
+        {
+            return 0;
+        }
+
+        public static int GRinquireust()
+        {
+            return 0;
+        }
+
+        public static int HAQueryRunStatusM()
+        {
+            return 0;
+        }
+
+        public static int MMGetSuppressM()
+        {
+            return 0;
+        }
+
+        public static int MMInqBestInput()
+        {
+            return 0;
+        }
+
+        public static int MMinqautorun()
+        {
+            return 0;
+        }
+
+        public static int MMinqcmp()
+        {
+            return 0;
+        }
+
+        public static int MMinqeop()
+        {
+            return 0;
+        }
+
+        public static int MMinqeoresults()
+        {
+            return 0;
+        }
+
+        public static int MMinqsmf()
+        {
+            return 0;
+        }
+
+        public static int MMGCanEnableUIThreadInEngSimulation()
+        {
+            return 0;
+        }
+
+        public static void GRsetmodM(int value)
+        {
+        }
+
+        public static void MMSetBestInput(int value)
+        {
+        }
+
+        public static void MMSetIs64bitAccessDriverPresent(int value)
+        {
+        }
+
+        public static void MMsetautorun(int value)
+        {
+        }
+
+        public static void MMseteop(int value)
+        {
+        }
+
+        public static void MMseteoresults(int value)
+        {
+        }
+
+        public static void MMsetsimrsl(int value)
+        {
+        }
+
+        public static void MMsetsmf(int value)
+        {
+        }
+
+        public static void SetCanned(int value)
+        {
+        }
+
+        public static int HasErrorRunStatus(int kind, int id)
+        {
+            return 0;
+        }
+
+        public static void MMDumpFnnFiles(string fileName, string tempPath)
+        {
+        }
+
+        public static void MMHappDialog(string title)
+        {
+        }
+
+        public static int MMSBcancan(string path, int index, int first, int second)
+        {
+            return 0;
+        }
+
+        public static bool SolverThreadIsActive()
+        {
+            return false;
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    using System.Collections.Generic;
+
+    public static partial class MMVersionHelper
+    {
+        public static string DCGetLicenceInfoM()
+        {
+            return string.Empty;
+        }
+
+        public static string MDgetudefM()
+        {
+            return string.Empty;
+        }
+
+        public static string MVGetBuildNumberM()
+        {
+            return string.Empty;
+        }
+
+        public static string MVGetCopyRightYear()
+        {
+            return string.Empty;
+        }
+
+        public static string MVGetDashM()
+        {
+            return string.Empty;
+        }
+
+        public static string MVGetProductNameM()
+        {
+            return string.Empty;
+        }
+
+        public static string MVGetVersionDescriptionM()
+        {
+            return string.Empty;
+        }
+
+        public static string MVGetVersionStringM()
+        {
+            return string.Empty;
+        }
+
+        public static int MVGetProductCodeM()
+        {
+            return 0;
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    using System.Collections.Generic;
+
+    public static partial class HelperFuncs
+    {
+        public static void AddWaitItem(int kind, bool first, bool second)
+        {
+        }
+
+        public static bool EmbeddedAIEnabled()
+        {
+            return false;
+        }
+
+        public static string GetLMProfileString(string section, string key)
+        {
+            return string.Empty;
+        }
+
+        public static int IsInputNotComplete()
+        {
+            return 0;
+        }
+
+        public static int MMGRinqmod()
+        {
+            return 0;
+        }
+
+        public static void SetDialogsSuppressed(bool suppressed)
+        {
+        }
+
+        public static void SetForceRefreshForms(int value)
+        {
+        }
+
+        public static void SetGlobalError(int value)
+        {
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    using System.Collections.Generic;
+
+    public static partial class MMPFSHelper
+    {
+        public static bool CanReconcileObjects()
+        {
+            return false;
+        }
+
+        public static List<string> GetAllHierarchies()
+        {
+            return new List<string>();
+        }
+
+        public static Dictionary<string, Dictionary<string, string>> GetAllPSVScenarios()
+        {
+            return new Dictionary<string, Dictionary<string, string>>();
+        }
+
+        public static Dictionary<string, string> GetDisconnectedPSVBlocks(bool all)
+        {
+            return new Dictionary<string, string>();
+        }
+
+        public static bool IsBlockHierarchy(string path)
+        {
+            return false;
+        }
+    }
+}
