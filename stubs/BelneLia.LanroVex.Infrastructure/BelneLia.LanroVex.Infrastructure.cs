@@ -595,6 +595,28 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>The user's settings of the program, kept for the session.</summary>
     public partial class ApplicationSettings
     {
+        public bool EnergyAnalyzerIndependencyInstanceDialog { get; set; }
+
+        public FileOptionDashboardState InitialDashboardState { get; set; }
+
+        public object RibbonQATCustomization { get; set; }
+
+        public System.Windows.Point SavedWindowPosition { get; set; }
+
+        public System.Windows.Size SavedWindowSize { get; set; }
+
+        public System.Windows.WindowState SavedWindowState { get; set; }
+
+        /// <summary>Writes the settings back; the stand-in keeps them in memory only.</summary>
+        public void Save()
+        {
+        }
+
+        /// <summary>Reads the settings again from where they are kept; the stand-in keeps them in memory only.</summary>
+        public static void ReloadDefault()
+        {
+        }
+
         public bool HideInContextGuidanceButtons { get; set; }
     }
 

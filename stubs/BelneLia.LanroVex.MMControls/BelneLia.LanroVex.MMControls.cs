@@ -760,6 +760,16 @@ namespace BelneLia.LanroVex.MMControls
         public int Maximum { get; private set; }
 
         public Microsoft.Practices.Composite.Events.IEventAggregator EventAggregator { get; private set; }
+
+        public string WindowTitle { get; set; }
+
+        public string LogFile { get; set; }
+
+        public int ProgressValue { get; set; }
+
+        public int SolutionFoundStatus { get; set; }
+
+        public int SolutionNumber { get; set; }
     }
 }
 

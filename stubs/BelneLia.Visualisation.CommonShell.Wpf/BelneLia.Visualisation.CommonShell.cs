@@ -85,6 +85,8 @@ namespace BelneLia.Visualisation.CommonShell
     /// <summary>One navigation group of the shell's navigator bar.</summary>
     public partial class NavigatorView : UserControl
     {
+        public bool IsSelected { get; set; }
+
         public ShellWorkspace DefaultWorkspace { get; set; }
 
         public string Key { get; set; }
@@ -106,6 +108,18 @@ namespace BelneLia.Visualisation.CommonShell
         public System.Collections.ObjectModel.ObservableCollection<NavigatorView> NavigatorViews
         {
             get { return _navigatorViews; }
+        }
+
+        /// <summary>The navigator view whose group is open.</summary>
+        public NavigatorView SelectedGroup
+        {
+            get { return System.Linq.Enumerable.FirstOrDefault(_navigatorViews, view => view.IsSelected); }
+        }
+
+        /// <summary>The navigator view registered under a group key, or null.</summary>
+        public NavigatorView GetNavigatorView(string key)
+        {
+            return System.Linq.Enumerable.FirstOrDefault(_navigatorViews, view => view.Key == key);
         }
     }
 

@@ -16,7 +16,28 @@ namespace BelneLia.ActivationDashboard.Infrastructure
 {
 
     /// <summary>The activation dashboard panel of the shell.</summary>
-    public partial class DashboardPanel : System.Windows.Controls.UserControl { }
+    public partial class DashboardPanel : System.Windows.Controls.UserControl
+    {
+        public static readonly System.Windows.DependencyProperty IsApplicableProperty =
+            System.Windows.DependencyProperty.Register("IsApplicable", typeof(bool), typeof(DashboardPanel), new System.Windows.PropertyMetadata(false));
+
+        public static readonly System.Windows.DependencyProperty IsTurnedOffProperty =
+            System.Windows.DependencyProperty.Register("IsTurnedOff", typeof(bool), typeof(DashboardPanel), new System.Windows.PropertyMetadata(false));
+
+        public bool IsApplicable
+        {
+            get { return (bool)GetValue(IsApplicableProperty); }
+            set { SetValue(IsApplicableProperty, value); }
+        }
+
+        public bool IsTurnedOff
+        {
+            get { return (bool)GetValue(IsTurnedOffProperty); }
+            set { SetValue(IsTurnedOffProperty, value); }
+        }
+
+        public bool IsExpanded { get; set; }
+    }
 }
 
 namespace BelneLia.ActivationDashboard.Infrastructure.Controls
