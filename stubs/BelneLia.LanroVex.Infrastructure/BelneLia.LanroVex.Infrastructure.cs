@@ -601,11 +601,30 @@ namespace BelneLia.LanroVex.Infrastructure
 
         public object RibbonQATCustomization { get; set; }
 
-        public System.Windows.Point SavedWindowPosition { get; set; }
+        // The window's place is kept untyped, so that loading the settings needs no WPF assembly.
+        private object _savedWindowPosition;
 
-        public System.Windows.Size SavedWindowSize { get; set; }
+        private object _savedWindowSize;
 
-        public System.Windows.WindowState SavedWindowState { get; set; }
+        private object _savedWindowState;
+
+        public System.Windows.Point SavedWindowPosition
+        {
+            get { return _savedWindowPosition is System.Windows.Point ? (System.Windows.Point)_savedWindowPosition : new System.Windows.Point(); }
+            set { _savedWindowPosition = value; }
+        }
+
+        public System.Windows.Size SavedWindowSize
+        {
+            get { return _savedWindowSize is System.Windows.Size ? (System.Windows.Size)_savedWindowSize : System.Windows.Size.Empty; }
+            set { _savedWindowSize = value; }
+        }
+
+        public System.Windows.WindowState SavedWindowState
+        {
+            get { return _savedWindowState is System.Windows.WindowState ? (System.Windows.WindowState)_savedWindowState : System.Windows.WindowState.Normal; }
+            set { _savedWindowState = value; }
+        }
 
         /// <summary>Writes the settings back; the stand-in keeps them in memory only.</summary>
         public void Save()
