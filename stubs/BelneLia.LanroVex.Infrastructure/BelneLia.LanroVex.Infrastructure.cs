@@ -1395,7 +1395,21 @@ namespace BelneLia.LanroVex.Infrastructure
     }
 
     /// <summary>Reads the time profiles of the shared data store under a path.</summary>
-    public partial class ADSDataProvider { }
+    public partial class ADSDataProvider
+    {
+        private readonly System.Collections.Generic.Dictionary<string, double> _values = new System.Collections.Generic.Dictionary<string, double>();
+
+        /// <summary>The provider of a path of the shared data store; the stand-in has no store, so none.</summary>
+        public static ADSDataProvider GetProvider(string path)
+        {
+            return null;
+        }
+
+        public bool TryGetValue(string name, out double value)
+        {
+            return _values.TryGetValue(name, out value);
+        }
+    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
@@ -1435,7 +1449,21 @@ namespace BelneLia.LanroVex.Infrastructure
         }
     }
 
-    public partial interface IPrintPresenter { }
+    /// <summary>Prints the active screen.</summary>
+    public partial interface IPrintPresenter
+    {
+        bool CanPrint { get; }
+
+        bool CanPrintPreview { get; }
+
+        bool CanPrintSetup { get; }
+
+        void DoPrint();
+
+        void DoPrintPreview();
+
+        void DoPrintSetup();
+    }
 
     public partial class RibbonButtonChrome { }
 
@@ -1502,7 +1530,15 @@ namespace BelneLia.LanroVex.Infrastructure
         TernaryMaps
     }
 
-    public partial interface IModelLibraryPresenter { }
+    /// <summary>Shows and closes the model library palette.</summary>
+    public partial interface IModelLibraryPresenter
+    {
+        object ActivePalette { get; }
+
+        void ShowModelLibraryPalette();
+
+        void CloseModelLibraryPalette();
+    }
 
     /// <summary>Values the shell reads.</summary>
     public enum CxsQuantityClass
@@ -1578,13 +1614,62 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public static partial class ACMModelLibraryHelper { }
 
-    public partial class MMBrowseForFolderM { }
+    /// <summary>The engine's folder picker; the stand-in has no dialog, so nothing is picked.</summary>
+    public partial class MMBrowseForFolderM
+    {
+        public string Caption { get; set; }
+
+        public string Description { get; set; }
+
+        public string InitialFolder { get; set; }
+
+        public string SelectedPath { get; set; }
+
+        public System.IntPtr HwndOwner { get; set; }
+
+        public bool ShowEditBox { get; set; }
+
+        public bool ShowHelpContext { get; set; }
+
+        public bool ShowNewFolderButton { get; set; }
+
+        public bool? ShowWindow()
+        {
+            return false;
+        }
+    }
 
     public partial class DrsRegressionRun { }
 
     public static partial class ModelLibraryHelper { }
 
-    public partial class CreateProperty { }
+    /// <summary>The dialog that creates a property set.</summary>
+    public partial class CreateProperty
+    {
+        private static readonly CreateProperty _defaultDialog = new CreateProperty();
+
+        private readonly System.Collections.Generic.List<string> _existingIds = new System.Collections.Generic.List<string>();
+
+        public static CreateProperty DefaultCreatePropertyDialog
+        {
+            get { return _defaultDialog; }
+        }
+
+        public System.Collections.Generic.List<string> ExistingIds
+        {
+            get { return _existingIds; }
+        }
+
+        public string CurrentPropertySetID { get; set; }
+
+        public string DefaultPropertySetID { get; set; }
+
+        public string Description { get; set; }
+
+        public bool IsCancelled { get; set; }
+
+        public bool SearchPropertyOnly { get; set; }
+    }
 
     /// <summary>Values the shell reads.</summary>
     public enum TriState_Enum

@@ -778,7 +778,17 @@ namespace BelneLia.LanroVex.MMControls
 
     public partial class MMTabPagePastable { }
 
-    public partial class MMTabTemplate { }
+    /// <summary>A form of tabs.</summary>
+    public partial class MMTabTemplate : System.Windows.Controls.UserControl
+    {
+        public object ActiveTabPage { get; set; }
+
+        /// <summary>Selects the tab of that name; false where the form has none.</summary>
+        public bool SetSelectedTab(string tabName)
+        {
+            return false;
+        }
+    }
 
     public partial class MMTabPage { }
 

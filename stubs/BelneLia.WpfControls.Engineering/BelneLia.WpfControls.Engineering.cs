@@ -62,7 +62,19 @@ namespace BelneLia.WpfControls.Engineering
 namespace BelneLia.WpfControls.Engineering
 {
 
-    public static partial class ClipboardWrapper { }
+    /// <summary>Reaches the clipboard.</summary>
+    public static partial class ClipboardWrapper
+    {
+        public static bool ContainsData(string format)
+        {
+            return System.Windows.Clipboard.ContainsData(format);
+        }
+
+        public static System.Windows.IDataObject GetDataObject()
+        {
+            return System.Windows.Clipboard.GetDataObject();
+        }
+    }
 
     public static partial class AesPerformancTimer { }
 }

@@ -74,7 +74,17 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 {
 
-    public partial interface IEnergyAnalysisAgent { }
+    /// <summary>The energy analysis as the dashboard drives it.</summary>
+    public partial interface IEnergyAnalysisAgent
+    {
+        bool? IsFindingDesignChanges { get; }
+
+        bool NeedSaveClose { get; set; }
+
+        bool IsAutoRun();
+
+        void TurnOnAutoRunMode();
+    }
 
     public partial interface IEnergyAnalysisMessenger { }
 }

@@ -466,7 +466,13 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         }
     }
 
-    public static partial class EOScript { }
+    /// <summary>Runs equation-oriented script commands in the engine; the stand-in has no engine.</summary>
+    public static partial class EOScript
+    {
+        public static void EOCommand(string command)
+        {
+        }
+    }
 }
 
 namespace BelneLia.LanroVex.UnmanagedWrapper
