@@ -1380,14 +1380,14 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>The plots a batch process offers: the name, title and description of each.</summary>
     public partial class BatchPlotInfo
     {
-        public BatchPlotInfo(string name, string title, string description)
+        public BatchPlotInfo(string id, string title, string description)
         {
-            Name = name;
+            ID = id;
             Title = title;
             Description = description;
         }
 
-        public string Name { get; private set; }
+        public string ID { get; private set; }
 
         public string Title { get; private set; }
 
@@ -1593,12 +1593,6 @@ namespace BelneLia.LanroVex.Infrastructure
     public static partial class SimulatorCADataProvider { }
 
     public partial class NodeHelper { }
-
-    /// <summary>Values the shell reads.</summary>
-    public enum QatPlaceholderToolType
-    {
-        Tool
-    }
 
     public partial interface IFlowsheetScreenPresenter { }
 

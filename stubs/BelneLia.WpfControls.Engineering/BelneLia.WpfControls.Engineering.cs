@@ -76,5 +76,14 @@ namespace BelneLia.WpfControls.Engineering
         }
     }
 
-    public static partial class AesPerformancTimer { }
+    /// <summary>Times the program's steps while it runs.</summary>
+    public static partial class AesPerformancTimer
+    {
+        public static bool Running { get; set; }
+
+        /// <summary>Writes what was timed; the stand-in times nothing.</summary>
+        public static void Report()
+        {
+        }
+    }
 }

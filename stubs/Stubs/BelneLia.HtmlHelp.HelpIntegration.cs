@@ -16,5 +16,16 @@ namespace BelneLia.HtmlHelp.HelpIntegration
 {
 
     /// <summary>Opens the help topics.</summary>
-    public partial interface IHtmlHelpHelper { }
+    public partial interface IHtmlHelpHelper
+    {
+        void InitHtmlHelpSystem(string applicationName, string externalVersion, string internalVersion, string helpDirectory, string helpFile, string extractorPath, bool silent);
+
+        bool IsHelpExtractDone(ref bool extracted);
+
+        void HtmlHelpDisplayF1Link(string url);
+
+        void CloseOpenedHelpWindow();
+
+        void HtmlHelpDispose();
+    }
 }

@@ -206,7 +206,12 @@ namespace Belnelia.EnergyAnalysis.UserInterface
 
     public partial class CaseDocument { }
 
-    public partial class EACTreeNodeRibbonInfo { }
+    public partial class EACTreeNodeRibbonInfo
+    {
+        public int ScenarioCount { get; set; }
+
+        public EACTreeNodeRibbonStatus Status { get; set; }
+    }
 
     public static partial class EoVariableIOHelp { }
 
@@ -222,7 +227,12 @@ namespace Belnelia.EnergyAnalysis.UserInterface
 
     public partial interface IHybridVariableListPresenter { }
 
-    public partial class UINavigatorViewModel { }
+    public partial class UINavigatorViewModel
+    {
+        public object CurrentProjectNode { get; set; }
+
+        public object SelectedNode { get; set; }
+    }
 
     public static partial class EACTreeNode { }
 

@@ -335,6 +335,21 @@ namespace Infragistics.Windows.Ribbon
     /// <summary>A quick-access toolbar entry that stands for a ribbon tool.</summary>
     public partial class QatPlaceholderTool : Control
     {
+        public QatPlaceholderTool(string targetId, QatPlaceholderToolType targetType)
+        {
+            TargetId = targetId;
+            TargetType = targetType;
+        }
+
+        public string TargetId { get; private set; }
+
+        public QatPlaceholderToolType TargetType { get; private set; }
+    }
+
+    /// <summary>What a quick-access toolbar entry stands for.</summary>
+    public enum QatPlaceholderToolType
+    {
+        Tool
     }
 
     public enum ApplicationMenuMode
