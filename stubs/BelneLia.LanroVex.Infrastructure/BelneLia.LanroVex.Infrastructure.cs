@@ -48,6 +48,32 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>The program's environment: its variant, folders and logger.</summary>
     public static partial class SystemEnvironment
     {
+        private static readonly System.Collections.Generic.Dictionary<string, string> _configurationInfo =
+            new System.Collections.Generic.Dictionary<string, string>();
+
+        /// <summary>The program's configured addresses and settings by name.</summary>
+        public static System.Collections.Generic.IDictionary<string, string> ConfigurationInfo
+        {
+            get { return _configurationInfo; }
+        }
+
+        public static bool IsLaunchedByAutomation { get; set; }
+
+        public static bool IsLaunchedByOpenFile { get; set; }
+
+        public static bool IsLaunchedByCreateNew { get; set; }
+
+        public static bool IsOpenFromExistingSession { get; set; }
+
+        public static bool IsIcarusInstalled { get; set; }
+
+        public static bool IsSwitchingEnvironment { get; private set; }
+
+        public static void SetIsSwitchingEnvironmentFlag(bool isSwitching)
+        {
+            IsSwitchingEnvironment = isSwitching;
+        }
+
         private static ILoggerFacade _logger = new TextLogger();
 
         /// <summary>Whether this is the properties-only variant of the program; the stand-in is the full program.</summary>
@@ -267,6 +293,10 @@ namespace BelneLia.LanroVex.Infrastructure
         public const string SimulationGroup = "Simulation";
 
         public const string PropertiesGroup = "Properties";
+
+        public const string EnergyAnalysisGroup = "EnergyAnalysis";
+
+        public const string PSVPlusGroup = "PSVPlus";
     }
 
     /// <summary>Opens and closes the column analysis screens; present only where column analysis is installed.</summary>
@@ -565,6 +595,47 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>The user's settings of the program, kept for the session.</summary>
     public partial class ApplicationSettings
     {
+        public bool EnergyAnalyzerIndependencyInstanceDialog { get; set; }
+
+        public FileOptionDashboardState InitialDashboardState { get; set; }
+
+        public object RibbonQATCustomization { get; set; }
+
+        // The window's place is kept untyped, so that loading the settings needs no WPF assembly.
+        private object _savedWindowPosition;
+
+        private object _savedWindowSize;
+
+        private object _savedWindowState;
+
+        public System.Windows.Point SavedWindowPosition
+        {
+            get { return _savedWindowPosition is System.Windows.Point ? (System.Windows.Point)_savedWindowPosition : new System.Windows.Point(); }
+            set { _savedWindowPosition = value; }
+        }
+
+        public System.Windows.Size SavedWindowSize
+        {
+            get { return _savedWindowSize is System.Windows.Size ? (System.Windows.Size)_savedWindowSize : System.Windows.Size.Empty; }
+            set { _savedWindowSize = value; }
+        }
+
+        public System.Windows.WindowState SavedWindowState
+        {
+            get { return _savedWindowState is System.Windows.WindowState ? (System.Windows.WindowState)_savedWindowState : System.Windows.WindowState.Normal; }
+            set { _savedWindowState = value; }
+        }
+
+        /// <summary>Writes the settings back; the stand-in keeps them in memory only.</summary>
+        public void Save()
+        {
+        }
+
+        /// <summary>Reads the settings again from where they are kept; the stand-in keeps them in memory only.</summary>
+        public static void ReloadDefault()
+        {
+        }
+
         public bool HideInContextGuidanceButtons { get; set; }
     }
 
@@ -1294,28 +1365,118 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>The shell's service that shows the dialogs the modules ask for.</summary>
     public partial interface IDialogManager { }
 
-    public partial class DriveDialogEventArgs : EventArgs { }
+    public partial class DriveDialogEventArgs : EventArgs
+    {
+        public bool? DialogResult { get; set; }
+
+        public string DialogTitle { get; set; }
+
+        public Type DialogType { get; set; }
+
+        public object Doc { get; set; }
+    }
     public partial class DriveDialogEvent : CompositePresentationEvent<DriveDialogEventArgs> { }
 
     /// <summary>The plots a batch process offers: the name, title and description of each.</summary>
-    public partial class BatchPlotInfo { }
+    public partial class BatchPlotInfo
+    {
+        public BatchPlotInfo(string id, string title, string description)
+        {
+            ID = id;
+            Title = title;
+            Description = description;
+        }
+
+        public string ID { get; private set; }
+
+        public string Title { get; private set; }
+
+        public string Description { get; private set; }
+    }
 
     /// <summary>Reads the time profiles of the shared data store under a path.</summary>
-    public partial class ADSDataProvider { }
+    public partial class ADSDataProvider
+    {
+        private readonly System.Collections.Generic.Dictionary<string, double> _values = new System.Collections.Generic.Dictionary<string, double>();
+
+        /// <summary>The provider of a path of the shared data store; the stand-in has no store, so none.</summary>
+        public static ADSDataProvider GetProvider(string path)
+        {
+            return null;
+        }
+
+        public bool TryGetValue(string name, out double value)
+        {
+            return _values.TryGetValue(name, out value);
+        }
+    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
 {
 
-    public partial class DialogDriver { }
+    /// <summary>Shows the engine's own dialogs; the stand-in has none to show, so each returns the cancelled result.</summary>
+    public partial class DialogDriver
+    {
+        public void ShowDialog(string dialogName)
+        {
+        }
 
-    public partial interface IPrintPresenter { }
+        public int ShowSuperNextDlg(string key, string title, string message)
+        {
+            return 0;
+        }
 
-    public partial class OutlookBarGroup { }
+        public int ShowEOExportWzd(System.Windows.Window owner, string title, string root, int mode, int first, int second)
+        {
+            return 0;
+        }
+
+        public void ShowFileDialog(string argument, string path)
+        {
+        }
+
+        public void ShowMoveErrorDlg(string path, bool show)
+        {
+        }
+
+        public void ShowSimReportsDlg(System.Windows.Window owner, Microsoft.Practices.Unity.IUnityContainer container)
+        {
+        }
+
+        public void ShowSimReportsDlgInPropertiesMode(System.Windows.Window owner, Microsoft.Practices.Unity.IUnityContainer container)
+        {
+        }
+    }
+
+    /// <summary>Prints the active screen.</summary>
+    public partial interface IPrintPresenter
+    {
+        bool CanPrint { get; }
+
+        bool CanPrintPreview { get; }
+
+        bool CanPrintSetup { get; }
+
+        void DoPrint();
+
+        void DoPrintPreview();
+
+        void DoPrintSetup();
+    }
 
     public partial class RibbonButtonChrome { }
 
-    public static partial class FormClosingCauseHelper { }
+    /// <summary>Keeps why the open forms are being closed.</summary>
+    public static partial class FormClosingCauseHelper
+    {
+        public static FormClosingCause ClosingCause { get; private set; }
+
+        public static void UpdateClosingCause(FormClosingCause cause)
+        {
+            ClosingCause = cause;
+        }
+    }
 
     /// <summary>Values the shell reads.</summary>
     public enum FormClosingCause
@@ -1369,7 +1530,15 @@ namespace BelneLia.LanroVex.Infrastructure
         TernaryMaps
     }
 
-    public partial interface IModelLibraryPresenter { }
+    /// <summary>Shows and closes the model library palette.</summary>
+    public partial interface IModelLibraryPresenter
+    {
+        object ActivePalette { get; }
+
+        void ShowModelLibraryPalette();
+
+        void CloseModelLibraryPalette();
+    }
 
     /// <summary>Values the shell reads.</summary>
     public enum CxsQuantityClass
@@ -1390,7 +1559,23 @@ namespace BelneLia.LanroVex.Infrastructure
         TurnedOff
     }
 
-    public partial class DistillationSynthesis { }
+    /// <summary>The dialog that picks a distillation synthesis tool.</summary>
+    public partial class DistillationSynthesis : System.Windows.Window
+    {
+        public DistillationSynthesis(string title, bool haveSplitLicense)
+        {
+            Title = title;
+            HaveSplitLicense = haveSplitLicense;
+        }
+
+        public bool HaveSplitLicense { get; private set; }
+
+        public int DistillationContinue { get; set; }
+
+        public DistillationChooseType DistillationUserChoose { get; set; }
+
+        public bool? DontShowDistillationDialog { get; set; }
+    }
 
     public partial class IsStringValueToVisibleConverter { }
 
@@ -1409,12 +1594,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public partial class NodeHelper { }
 
-    /// <summary>Values the shell reads.</summary>
-    public enum QatPlaceholderToolType
-    {
-        Tool
-    }
-
     public partial interface IFlowsheetScreenPresenter { }
 
     public static partial class ApwnExceptionHelper { }
@@ -1429,13 +1608,62 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public static partial class ACMModelLibraryHelper { }
 
-    public partial class MMBrowseForFolderM { }
+    /// <summary>The engine's folder picker; the stand-in has no dialog, so nothing is picked.</summary>
+    public partial class MMBrowseForFolderM
+    {
+        public string Caption { get; set; }
+
+        public string Description { get; set; }
+
+        public string InitialFolder { get; set; }
+
+        public string SelectedPath { get; set; }
+
+        public System.IntPtr HwndOwner { get; set; }
+
+        public bool ShowEditBox { get; set; }
+
+        public bool ShowHelpContext { get; set; }
+
+        public bool ShowNewFolderButton { get; set; }
+
+        public bool? ShowWindow()
+        {
+            return false;
+        }
+    }
 
     public partial class DrsRegressionRun { }
 
     public static partial class ModelLibraryHelper { }
 
-    public partial class CreateProperty { }
+    /// <summary>The dialog that creates a property set.</summary>
+    public partial class CreateProperty
+    {
+        private static readonly CreateProperty _defaultDialog = new CreateProperty();
+
+        private readonly System.Collections.Generic.List<string> _existingIds = new System.Collections.Generic.List<string>();
+
+        public static CreateProperty DefaultCreatePropertyDialog
+        {
+            get { return _defaultDialog; }
+        }
+
+        public System.Collections.Generic.List<string> ExistingIds
+        {
+            get { return _existingIds; }
+        }
+
+        public string CurrentPropertySetID { get; set; }
+
+        public string DefaultPropertySetID { get; set; }
+
+        public string Description { get; set; }
+
+        public bool IsCancelled { get; set; }
+
+        public bool SearchPropertyOnly { get; set; }
+    }
 
     /// <summary>Values the shell reads.</summary>
     public enum TriState_Enum
@@ -1446,11 +1674,7 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public partial interface IColumnAnalyzerModel { }
 
-    public partial class GroupsPresenter { }
-
     public partial class RibbonWindowContentHost { }
-
-    public partial class XamOutlookBar { }
 
     public partial class LoadResults { }
 

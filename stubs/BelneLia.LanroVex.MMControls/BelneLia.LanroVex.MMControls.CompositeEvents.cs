@@ -309,7 +309,12 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
 
-    public partial class NextButtonClickedEventArgs : EventArgs { }
+    public partial class NextButtonClickedEventArgs : EventArgs
+    {
+        public bool Handled { get; set; }
+
+        public object Source { get; set; }
+    }
     public partial class NextButtonClickedEvent : CompositePresentationEvent<NextButtonClickedEventArgs> { }
     public partial class EOObjectiveEvent : CompositePresentationEvent<EOObjectiveEventArgs> { }
     public partial class EOModeChangedEventArgs : EventArgs { }
@@ -334,10 +339,23 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     public partial class EOVariableImportedEventArgs : EventArgs { }
     public partial class EOVariableImportedEvent : CompositePresentationEvent<EOVariableImportedEventArgs> { }
     public partial class RefreshPlotWizardRibbonEvent : CompositePresentationEvent<EventArgs> { }
-    public partial class ScriptingConsoleMessageEventArgs : EventArgs { }
+    public partial class ScriptingConsoleMessageEventArgs : EventArgs
+    {
+        public string Message { get; set; }
+    }
     public partial class ScriptingConsoleMessageEvent : CompositePresentationEvent<ScriptingConsoleMessageEventArgs> { }
-    public partial class SynchronizeApplicationAndDashboardEventArgs : EventArgs { }
-    public partial class UpdateDashboardStatusArgs : EventArgs { }
+    public partial class SynchronizeApplicationAndDashboardEventArgs : EventArgs
+    {
+        public bool IsActivateEconomicsChecked { get; set; }
+
+        public bool IsAutoEvaluateEconomicsChecked { get; set; }
+    }
+    public partial class UpdateDashboardStatusArgs : EventArgs
+    {
+        public string Hint { get; set; }
+
+        public BelneLia.ActivationDashboard.Infrastructure.Controls.StatusControlDisplayMode Mode { get; set; }
+    }
 }
 
 namespace BelneLia.LanroVex.MMControls.CompositeEvents

@@ -732,10 +732,45 @@ namespace BelneLia.LanroVex.MMControls
 {
 
     /// <summary>A ribbon label tool whose image keeps its size.</summary>
-    public partial class LabelToolWithFixedImageSize : Infragistics.Windows.Ribbon.LabelTool { }
+    public partial class LabelToolWithFixedImageSize : Infragistics.Windows.Ribbon.LabelTool
+    {
+        /// <summary>Whether the tool shows that its job is running.</summary>
+        public bool IsWaiting { get; private set; }
+
+        public void RaiseWaitingEvent()
+        {
+            IsWaiting = true;
+        }
+
+        public void RaiseStopWaitingEvent()
+        {
+            IsWaiting = false;
+        }
+    }
 
     /// <summary>A small window that shows the progress of a long task.</summary>
-    public partial class ProcessBarWindow : System.Windows.Window { }
+    public partial class ProcessBarWindow : System.Windows.Window
+    {
+        public ProcessBarWindow(int maximum, Microsoft.Practices.Composite.Events.IEventAggregator eventAggregator)
+        {
+            Maximum = maximum;
+            EventAggregator = eventAggregator;
+        }
+
+        public int Maximum { get; private set; }
+
+        public Microsoft.Practices.Composite.Events.IEventAggregator EventAggregator { get; private set; }
+
+        public string WindowTitle { get; set; }
+
+        public string LogFile { get; set; }
+
+        public int ProgressValue { get; set; }
+
+        public int SolutionFoundStatus { get; set; }
+
+        public int SolutionNumber { get; set; }
+    }
 }
 
 namespace BelneLia.LanroVex.MMControls
@@ -743,7 +778,17 @@ namespace BelneLia.LanroVex.MMControls
 
     public partial class MMTabPagePastable { }
 
-    public partial class MMTabTemplate { }
+    /// <summary>A form of tabs.</summary>
+    public partial class MMTabTemplate : System.Windows.Controls.UserControl
+    {
+        public object ActiveTabPage { get; set; }
+
+        /// <summary>Selects the tab of that name; false where the form has none.</summary>
+        public bool SetSelectedTab(string tabName)
+        {
+            return false;
+        }
+    }
 
     public partial class MMTabPage { }
 

@@ -5,18 +5,43 @@ namespace Belnelia.EnergyAnalysis.UserInterface
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
 
-    public partial class EAAddNewUtilityArgs : EventArgs { }
+    public partial class EAAddNewUtilityArgs : EventArgs
+    {
+        public string InputValue { get; set; }
+    }
     public partial class EAAddNewUtilityEvent : CompositePresentationEvent<EAAddNewUtilityArgs> { }
-    public partial class EAGoToNodeEventArgs : EventArgs { }
+    public partial class EAGoToNodeEventArgs : EventArgs
+    {
+        public string Path { get; set; }
+
+        public string TabName { get; set; }
+
+        public bool UseNewTab { get; set; }
+    }
     public partial class EAGotoNodeEvent : CompositePresentationEvent<EAGoToNodeEventArgs> { }
     public partial class EASetDocumentDirtyEvent : CompositePresentationEvent<EventArgs> { }
-    public partial class UITreeNodeSelectionArgs : EventArgs { }
+    public partial class UITreeNodeSelectionArgs : EventArgs
+    {
+        public string NodeKey { get; set; }
+
+        public object State { get; set; }
+    }
     public partial class UITreeNodeSelectionEvent : CompositePresentationEvent<UITreeNodeSelectionArgs> { }
-    public partial class WorkflowControlStateArgs : EventArgs { }
+    public partial class WorkflowControlStateArgs : EventArgs
+    {
+        public WorkflowControl ControlType { get; set; }
+
+        public int State { get; set; }
+    }
     public partial class WorkflowControlStateEvent : CompositePresentationEvent<WorkflowControlStateArgs> { }
 
     /// <summary>A message of the energy analysis engine.</summary>
-    public partial class BackDoorMessage { }
+    public partial class BackDoorMessage
+    {
+        public BackDoorMessageTypeEnum MessageType { get; set; }
+
+        public string State { get; set; }
+    }
 
     /// <summary>Makes the energy analysis forms.</summary>
     public static partial class EACFormFactory { }
@@ -27,13 +52,36 @@ namespace Belnelia.EnergyAnalysis.UserInterface
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
 
-    public partial class DataSourceChangedEventArgs : EventArgs { }
+    public partial class DataSourceChangedEventArgs : EventArgs
+    {
+        public DataSourceTypeEnum SourceType { get; set; }
+    }
     public partial class DataSourceChangedEvent : CompositePresentationEvent<DataSourceChangedEventArgs> { }
-    public partial class DocumentOpenedArgs : EventArgs { }
+    public partial class DocumentOpenedArgs : EventArgs
+    {
+        public bool DoNotLaunchEA { get; set; }
+
+        public bool IsRestoringLayout { get; set; }
+
+        public string OpenedDocumentPath { get; set; }
+
+        public string SimulatorName { get; set; }
+
+        public object State { get; set; }
+
+        public bool UpdateTree { get; set; }
+    }
     public partial class DocumentOpenedEvent : CompositePresentationEvent<DocumentOpenedArgs> { }
     public partial class EATabNeedsUpdateArgs : EventArgs { }
     public partial class EATabNeedsUpdateEvent : CompositePresentationEvent<EATabNeedsUpdateArgs> { }
-    public partial class UpdateTreeEventArgs : EventArgs { }
+    public partial class UpdateTreeEventArgs : EventArgs
+    {
+        public OperationEnum Action { get; set; }
+
+        public FormCategory Category { get; set; }
+
+        public object State { get; set; }
+    }
     public partial class UpdateTreeEvent : CompositePresentationEvent<UpdateTreeEventArgs> { }
 }
 
@@ -68,9 +116,28 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         e33Bx
     }
 
-    public partial class WorkflowControl { }
+    /// <summary>The controls of the energy analysis workflow.</summary>
+    public enum WorkflowControl
+    {
+        Combox,
+        HeatExchanger,
+        PanelScenarioIndex,
+        ProgressBar,
+        RETROFIT,
+        RibbonButtonLight,
+        SCENARIO,
+        StartEAC,
+        StateSwitch
+    }
 
-    public static partial class DataMoniker { }
+    /// <summary>Builds the keys under which the energy analysis keeps a project's settings.</summary>
+    public static partial class DataMoniker
+    {
+        public static string BuildMoniker(DataMonikerType type, string projectKey)
+        {
+            return projectKey + "." + type;
+        }
+    }
 
     /// <summary>Values the shell reads.</summary>
     public enum DataMonikerType
@@ -86,7 +153,31 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         UsePumpCost
     }
 
-    public partial class HYSYSParameters { }
+    /// <summary>What the energy analysis is started with: the simulator, case, utilities and economics.</summary>
+    public partial class HYSYSParameters
+    {
+        public string SimulatorName { get; set; }
+
+        public object SimCase { get; set; }
+
+        public string HYSYSFile { get; set; }
+
+        public object FlowsheetsName { get; set; }
+
+        public object UtilityNames { get; set; }
+
+        public object UtilityFactors { get; set; }
+
+        public object UtilityDeltaMinTemprature { get; set; }
+
+        public bool topologyChanged { get; set; }
+
+        public double CarbonFee { get; set; }
+
+        public double OperatingLifeOfPlant { get; set; }
+
+        public double OperationHoursPerYear { get; set; }
+    }
 
     public partial interface IApplicationWrapper { }
 
@@ -115,7 +206,12 @@ namespace Belnelia.EnergyAnalysis.UserInterface
 
     public partial class CaseDocument { }
 
-    public partial class EACTreeNodeRibbonInfo { }
+    public partial class EACTreeNodeRibbonInfo
+    {
+        public int ScenarioCount { get; set; }
+
+        public EACTreeNodeRibbonStatus Status { get; set; }
+    }
 
     public static partial class EoVariableIOHelp { }
 
@@ -131,7 +227,12 @@ namespace Belnelia.EnergyAnalysis.UserInterface
 
     public partial interface IHybridVariableListPresenter { }
 
-    public partial class UINavigatorViewModel { }
+    public partial class UINavigatorViewModel
+    {
+        public object CurrentProjectNode { get; set; }
+
+        public object SelectedNode { get; set; }
+    }
 
     public static partial class EACTreeNode { }
 
