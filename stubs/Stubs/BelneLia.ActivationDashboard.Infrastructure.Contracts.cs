@@ -50,6 +50,19 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     /// <summary>One equipment item of a cost evaluation.</summary>
     public partial class EquipmentCostItem
     {
+        public string Unit { get; set; }
+        public string ParentUnitOp { get; set; }
+        public string Equipment { get; set; }
+        public string EquipmentCost { get; set; }
+        public string InstalledCost { get; set; }
+        public string InstallWeight { get; set; }
+        public string Weight { get; set; }
+        public string OperatingCost { get; set; }
+        public string CostUnits { get; set; }
+        public string WeightUnits { get; set; }
+        public string UtilityCostUnits { get; set; }
+        public string SizingError { get; set; }
+        public string EvaluationError { get; set; }
     }
 }
 
@@ -87,4 +100,38 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     }
 
     public partial interface IEnergyAnalysisMessenger { }
+}
+
+namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
+{
+    /// <summary>The states of an activation dashboard.</summary>
+    public enum DashboardState
+    {
+        Off,
+        TurnedOff,
+        ReadyToRun,
+        Collapsed,
+        Expanded,
+        Small,
+        Large
+    }
+
+    public partial interface IEconomicAnalysisAgent
+    {
+        bool IsEconomicEvaluationBusy { get; set; }
+        bool IsPartialFlowsheetCosting { get; set; }
+        bool IsPartialFlowsheetCostingCompleted { get; set; }
+        bool IsPartialFlowsheetCostingCompletedOnce { get; set; }
+        void ResetDashboardButLeaveDashboardOn();
+        void SetDashboardStateWithoutAction(DashboardState dashboardState);
+    }
+}
+
+namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
+{
+    /// <summary>Where the exchanger design product is installed.</summary>
+    public partial interface IEDRActivationParams
+    {
+        string BJacTop();
+    }
 }
