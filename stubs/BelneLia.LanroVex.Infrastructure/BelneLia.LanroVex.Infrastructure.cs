@@ -538,11 +538,6 @@ namespace BelneLia.LanroVex.Infrastructure
         string GetPropertySIUnits(string propertyEngineName);
     }
 
-    /// <summary>Makes the stream reports of the document.</summary>
-    public partial interface IStreamReportPresenter
-    {
-    }
-
     /// <summary>The control panel's view model: the run's message log and its control sequence.</summary>
     public partial interface IApwnSimulationViewModel
     {
@@ -1590,7 +1585,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public static partial class CustomFormVariableRepairer { }
 
-
     public partial class NodeHelper { }
 
     public partial interface IFlowsheetScreenPresenter { }
@@ -1671,8 +1665,6 @@ namespace BelneLia.LanroVex.Infrastructure
         Yes
     }
 
-    public partial interface IColumnAnalyzerModel { }
-
     public partial class RibbonWindowContentHost { }
 
     public partial class LoadResults { }
@@ -1743,23 +1735,13 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public partial class ApplicationSettings
     {
-        public Point SavedWindowPosition { get; set; }
-        public Size SavedWindowSize { get; set; }
-        public WindowState SavedWindowState { get; set; }
-        public string RibbonQATCustomization { get; set; }
-
-        /// <summary>Writes the settings back; the stand-in has no settings store.</summary>
-        public void Save() { }
     }
 
     public static partial class SystemEnvironment
     {
-        private static readonly Dictionary<string, string> _configurationInfo = new Dictionary<string, string>();
 
         public static string AMSystemHelp { get { return null; } }
         public static string ConfigurationFile { get { return null; } }
-        /// <summary>The configuration values by name; kept as set.</summary>
-        public static Dictionary<string, string> ConfigurationInfo { get { return _configurationInfo; } }
         /// <summary>Whether the dynamics product is installed; nothing is installed here.</summary>
         public static int DynamicsInstalled { get { return 0; } }
     }

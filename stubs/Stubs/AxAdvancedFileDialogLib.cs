@@ -93,12 +93,6 @@ namespace AxAdvancedFileDialogLib
     public partial class AxAdvancedFileDialog
     {
         public void SetDefaultExt(string extension) { }
-        public void SetFileName(string fileName) { }
         public void SetFilterIndex(int index) { }
-        public void SetInitialDir(string directory) { }
-        public void SetProductType(int productCode) { }
-        public void SetTitle(string title) { }
-        /// <summary>Shows the save dialog; no dialog control here, so it is always cancelled (0).</summary>
-        public int ShowSaveFileDialog(int style) { return 0; }
     }
 }

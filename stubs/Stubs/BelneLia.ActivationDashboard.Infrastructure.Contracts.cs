@@ -42,10 +42,6 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 
 namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 {
-    /// <summary>The cost evaluation agent of the activation dashboard.</summary>
-    public partial interface IEconomicAnalysisAgent
-    {
-    }
 
     /// <summary>One equipment item of a cost evaluation.</summary>
     public partial class EquipmentCostItem

@@ -10,11 +10,6 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
         {
         }
     }
-
-    /// <summary>The relief-sizing tool's application object, resolved from the container.</summary>
-    public partial class PSVApplication
-    {
-    }
 }
 
 namespace BelneLia.EquipmentAnalysis.UserInterface.PSVBrowser.New

@@ -343,11 +343,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     {
     }
 
-    /// <summary>The engine's run control: runs the case and reports how it ran.</summary>
-    public partial class ControlPanel
-    {
-    }
-
     /// <summary>The engine's equation-oriented options.</summary>
     public partial class EOOptions
     {
@@ -804,19 +799,16 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
     public static partial class HelperFuncs
     {
-        public static void AddWaitItem(int item, bool begin, bool end) { }
         public static void CAInitCBFuncsM(CASectionCallback register, CASectionCallback unregister) { }
         public static void CheckInTrackingKeysAll() { }
         /// <summary>Whether the folder is an engine run folder; no engine, so none is.</summary>
         public static bool CheckMMDir(string directory, bool showMessage) { return false; }
         public static void DisposeDataGridCage(string cageKey) { }
         public static bool GetDialogsSuppressed() { return _dialogsSuppressed; }
-        public static void SetDialogsSuppressed(bool suppressed) { _dialogsSuppressed = suppressed; }
         private static bool _dialogsSuppressed;
         public static int GetProfileIntValue(string section, string key, int defaultValue) { return defaultValue; }
         public static string GetShellSettingsFile() { return null; }
         public static void InitializeWaitStruct() { }
-        public static int MMGRinqmod() { return 0; }
         public static int MMHierClrflag() { return 0; }
         public static int MMPauseRefresh() { return 0; }
         public static void ReleaseWait(int item) { }
@@ -835,20 +827,14 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     {
         private static int _autoRun;
         private static int _edt;
-
-        public static int HAQueryRunStatusM() { return 0; }
         public static int HasErrorRunStatus(int lastRunCode, bool overlaysShown) { return 0; }
         public static bool InvalidFormat() { return false; }
-        public static int MMGetSuppressM() { return 0; }
         public static int MMInqAutoRun() { return _autoRun; }
-        public static int MMinqautorun() { return _autoRun; }
         public static void MMSetAutorun(int value) { _autoRun = value; }
-        public static void MMsetautorun(int value) { _autoRun = value; }
         public static void MMReconnectDataShare() { }
         public static int MMinqedt() { return _edt; }
         public static void MMsetedt(int value) { _edt = value; }
         public static int MMinqeorsl() { return 0; }
-        public static bool SolverThreadIsActive() { return false; }
     }
 }
 
