@@ -85,6 +85,8 @@ namespace BelneLia.Visualisation.CommonShell
     /// <summary>One navigation group of the shell's navigator bar.</summary>
     public partial class NavigatorView : UserControl
     {
+        public bool IsSelected { get; set; }
+
         public ShellWorkspace DefaultWorkspace { get; set; }
 
         public string Key { get; set; }
@@ -106,6 +108,18 @@ namespace BelneLia.Visualisation.CommonShell
         public System.Collections.ObjectModel.ObservableCollection<NavigatorView> NavigatorViews
         {
             get { return _navigatorViews; }
+        }
+
+        /// <summary>The navigator view whose group is open.</summary>
+        public NavigatorView SelectedGroup
+        {
+            get { return System.Linq.Enumerable.FirstOrDefault(_navigatorViews, view => view.IsSelected); }
+        }
+
+        /// <summary>The navigator view registered under a group key, or null.</summary>
+        public NavigatorView GetNavigatorView(string key)
+        {
+            return System.Linq.Enumerable.FirstOrDefault(_navigatorViews, view => view.Key == key);
         }
     }
 
@@ -1225,15 +1239,8 @@ namespace BelneLia.Visualisation.CommonShell.Infrastructure
         Save,
         SaveAs,
         Quit,
-        DeleteRecoveredFiles,
-        AFA_CASCADE_BACKUP,
-        AFA_CASEFILESAVED,
-        AFA_CREATERECOVERINFO,
-        AFA_DELETE_RECOVERED_FILES,
-        AFA_GETRECOVERYFILES,
-        AFA_QUIT,
-        AFA_SAVE,
-        AFA_SAVEAS
+        DeleteRecoveredFiles
+,        AFA_CASCADE_BACKUP,        AFA_CASEFILESAVED,        AFA_CREATERECOVERINFO,        AFA_DELETE_RECOVERED_FILES,        AFA_GETRECOVERYFILES,        AFA_QUIT,        AFA_SAVE,        AFA_SAVEAS
     }
 }
 
@@ -1250,6 +1257,243 @@ namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
     public partial class ShellWorkspaceFolder
     {
     }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    /// <summary>Keeps, region by region, the types of the views the modules register.</summary>
+    public partial class CommonShellViewRegistry : ICommonShellViewRegistry
+    {
+        private readonly Dictionary<string, List<Type>> _views = new Dictionary<string, List<Type>>();
+
+        public void RegisterViewWithRegion(string regionName, Type viewType)
+        {
+            List<Type> types;
+            if (!_views.TryGetValue(regionName, out types))
+            {
+                types = new List<Type>();
+                _views[regionName] = types;
+            }
+            types.Add(viewType);
+        }
+
+        public IEnumerable<Type> GetViewTypes(string regionName)
+        {
+            List<Type> types;
+            return _views.TryGetValue(regionName, out types) ? types.ToList() : new List<Type>();
+        }
+    }
+
+    public partial class CommonShellWindow
+    {
+        /// <summary>The navigator pane gets a view, made through the container, of each type registered for its region.</summary>
+        private void AddRegisteredNavigatorViews()
+        {
+            var registry = Container == null ? null : Container.Resolve<ICommonShellViewRegistry>() as CommonShellViewRegistry;
+            if (registry == null)
+                return;
+            foreach (Type viewType in registry.GetViewTypes(CommonShellRegions.NavigatorRegion))
+            {
+                var view = Container.Resolve(viewType) as NavigatorView;
+                if (view != null)
+                    NavigatorBar.NavigatorViews.Add(view);
+            }
+        }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.ComponentModel;
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+    using System.ComponentModel;
+    using Infragistics.Windows.Ribbon;
+    using System;
+    using System.Linq;
+    using System.Windows;
+    using System.Windows.Input;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>
+    /// The Unity bootstrapper of a CommonShell program: registers the shell services where the
+    /// program has not, and shows the shell application's main window on request.
+    /// </summary>
+    public abstract partial class CommonShellBootstrapper : UnityBootstrapper
+    {
+    }
+
+    public partial interface IShellApplication
+    {
+    }
+
+    /// <summary>The screens' layout saved for a navigation group.</summary>
+    public partial class ShellWorkspace
+    {
+    }
+
+    /// <summary>The shell's saved settings: the current workspace and one per navigation group.</summary>
+    public partial class CommonShellSettings
+    {
+    }
+
+    /// <summary>One navigation group of the shell's navigator bar.</summary>
+    public partial class NavigatorView : UserControl
+    {
+    }
+
+    /// <summary>The shell's navigator bar with its navigation groups.</summary>
+    public partial class NavigatorBar : Control
+    {
+    }
+
+    public partial class SelectedNavigationGroupChangingEventArgs : CancelEventArgs
+    {
+    }
+
+    public partial class RestoringScreenLayoutFromWorkspaceEventArgs : CancelEventArgs
+    {
+    }
+
+    /// <summary>Creates the program's main windows (of ShellMainWindowType) and tracks the active one.</summary>
+    public abstract partial class CommonShellApplication : IShellApplication
+    {
+    }
+
+    public partial interface IShellMainWindow
+    {
+    }
+
+    /// <summary>The shell's main window: its container, application and open screens.</summary>
+    public partial class CommonShellWindow : Window, IShellMainWindow
+    {
+    }
+
+    public partial class ScreenSubject
+    {
+    }
+
+    /// <summary>The content of one screen of the shell, with its subject, zoom, print and close hooks.</summary>
+    public partial class ScreenContentControl : UserControl
+    {
+    }
+
+    public partial interface IScreenFactory
+    {
+    }
+
+    /// <summary>A screen factory that calls the given function.</summary>
+    public partial class DelegateScreenFactory : IScreenFactory
+    {
+    }
+
+    public partial interface IScreenFactoryCatalog
+    {
+    }
+
+    /// <summary>The screen factories by key; creating a screen asks the factory of its key.</summary>
+    public partial class ScreenFactoryCatalog : IScreenFactoryCatalog
+    {
+    }
+
+    public partial class ScreenState
+    {
+    }
+
+    /// <summary>A subject that is a plain string.</summary>
+    public partial class StringScreenSubject : ScreenSubject
+    {
+    }
+
+    /// <summary>An event that can be published on the UI thread from any thread.</summary>
+    public partial class RoutedCompositePresentationEvent<TPayload> : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<TPayload>
+    {
+    }
+
+    /// <summary>Which screen to show, for what subject, and where.</summary>
+    public partial class ShowScreenEventArgs : System.EventArgs
+    {
+    }
+
+    /// <summary>A module's addition to the shell's ribbon, registered by name in the container.</summary>
+    public partial interface IShellRibbonAddIn
+    {
+    }
+
+    /// <summary>
+    /// A node of a navigator tree. Its children are built on first use by RefreshChildren and
+    /// built again by ResetChildren.
+    /// </summary>
+    public partial class NavigatorTreeNode : INotifyPropertyChanged
+    {
+    }
+
+    public partial class NavigatorTreeNodeCollection : ObservableCollection<NavigatorTreeNode>
+    {
+    }
+
+    /// <summary>A node that takes a view filter by name.</summary>
+    public partial class SimpleNavigatorTreeNode : NavigatorTreeNode
+    {
+    }
+
+    /// <summary>The view model of a navigator tree: its top nodes and its filter.</summary>
+    public abstract partial class TreeNavigatorViewModel : INotifyPropertyChanged
+    {
+    }
+
+    /// <summary>A navigator pane group that shows a tree.</summary>
+    public partial class TreeNavigatorView : NavigatorView
+    {
+    }
+
+    /// <summary>A screen subject that names its node by a navigator path.</summary>
+    public partial interface IPathNavigatorScreenSubject
+    {
+    }
+
+    /// <summary>How a node's screen is to be shown; unset values keep the request's own.</summary>
+    public partial class ShowScreenOptions
+    {
+    }
+
+    /// <summary>Keeps the views each region of the shell shows.</summary>
+    public partial interface ICommonShellViewRegistry
+    {
+    }
+
+    public static partial class CommonShellRegions
+    {
+    }
+
+    /// <summary>A screen that prints its content itself.</summary>
+    public partial interface IPrintSupport
+    {
+    }
+
+    /// <summary>Helpers of the shell's screens.</summary>
+    public static partial class ShellHelpers
+    {
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure
+{
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
+{
+    using System.Collections.Generic;
 }
 
 namespace BelneLia.Visualisation.CommonShell
@@ -1964,41 +2208,10 @@ namespace BelneLia.Visualisation.CommonShell
     /// <summary>Keeps, region by region, the types of the views the modules register.</summary>
     public partial class CommonShellViewRegistry : ICommonShellViewRegistry
     {
-        private readonly Dictionary<string, List<Type>> _views = new Dictionary<string, List<Type>>();
-
-        public void RegisterViewWithRegion(string regionName, Type viewType)
-        {
-            List<Type> types;
-            if (!_views.TryGetValue(regionName, out types))
-            {
-                types = new List<Type>();
-                _views[regionName] = types;
-            }
-            types.Add(viewType);
-        }
-
-        public IEnumerable<Type> GetViewTypes(string regionName)
-        {
-            List<Type> types;
-            return _views.TryGetValue(regionName, out types) ? types.ToList() : new List<Type>();
-        }
     }
 
     public partial class CommonShellWindow
     {
-        /// <summary>The navigator pane gets a view, made through the container, of each type registered for its region.</summary>
-        private void AddRegisteredNavigatorViews()
-        {
-            var registry = Container == null ? null : Container.Resolve<ICommonShellViewRegistry>() as CommonShellViewRegistry;
-            if (registry == null)
-                return;
-            foreach (Type viewType in registry.GetViewTypes(CommonShellRegions.NavigatorRegion))
-            {
-                var view = Container.Resolve(viewType) as NavigatorView;
-                if (view != null)
-                    NavigatorBar.NavigatorViews.Add(view);
-            }
-        }
     }
 }
 

@@ -42,10 +42,6 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 
 namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 {
-    /// <summary>The cost evaluation agent of the activation dashboard.</summary>
-    public partial interface IEconomicAnalysisAgent
-    {
-    }
 
     /// <summary>One equipment item of a cost evaluation.</summary>
     public partial class EquipmentCostItem
@@ -87,7 +83,17 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 {
 
-    public partial interface IEnergyAnalysisAgent { }
+    /// <summary>The energy analysis as the dashboard drives it.</summary>
+    public partial interface IEnergyAnalysisAgent
+    {
+        bool? IsFindingDesignChanges { get; }
+
+        bool NeedSaveClose { get; set; }
+
+        bool IsAutoRun();
+
+        void TurnOnAutoRunMode();
+    }
 
     public partial interface IEnergyAnalysisMessenger { }
 }

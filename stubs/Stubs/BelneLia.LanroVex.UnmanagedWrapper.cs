@@ -343,11 +343,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     {
     }
 
-    /// <summary>The engine's run control: runs the case and reports how it ran.</summary>
-    public partial class ControlPanel
-    {
-    }
-
     /// <summary>The engine's equation-oriented options.</summary>
     public partial class EOOptions
     {
@@ -444,9 +439,309 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 namespace BelneLia.LanroVex.UnmanagedWrapper
 {
 
-    public static partial class HappFuncs { }
+    /// <summary>The engine's application functions; the stand-in has no engine behind it.</summary>
+    public static partial class HappFuncs
+    {
+        public static bool HappCanExecuteEOSyncErrorsCommandM()
+        {
+            return false;
+        }
 
-    public static partial class EOScript { }
+        public static void HappDialogM(string dialogName)
+        {
+        }
+
+        public static string HappNameM()
+        {
+            return string.Empty;
+        }
+
+        public static void HappRunM(int command)
+        {
+        }
+    }
+
+    /// <summary>Runs equation-oriented script commands in the engine; the stand-in has no engine.</summary>
+    public static partial class EOScript
+    {
+        public static void EOCommand(string command)
+        {
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    using System.Collections.Generic;
+
+    public static partial class MmgSor
+    {
+        public static void CreateAnalysisSumbuf()
+        {
+        }
+
+        public static void DeleteAnalysisSumbuf()
+        {
+        }
+
+        public static void MoveAnalysisSumbuf()
+        {
+        }
+
+        public static int GRinquireexc()
+        {
+            return 0;
+        }
+
+        public static int GRinquirenxt()
+        {
+            return 0;
+        }
+
+        public static int GRinquirerdy()
+        {
+            return 0;
+        }
+
+        public static int GRinquireust()
+        {
+            return 0;
+        }
+
+        public static int HAQueryRunStatusM()
+        {
+            return 0;
+        }
+
+        public static int MMGetSuppressM()
+        {
+            return 0;
+        }
+
+        public static int MMInqBestInput()
+        {
+            return 0;
+        }
+
+        public static int MMinqautorun()
+        {
+            return 0;
+        }
+
+        public static int MMinqcmp()
+        {
+            return 0;
+        }
+
+        public static int MMinqeop()
+        {
+            return 0;
+        }
+
+        public static int MMinqeoresults()
+        {
+            return 0;
+        }
+
+        public static int MMinqsmf()
+        {
+            return 0;
+        }
+
+        public static int MMGCanEnableUIThreadInEngSimulation()
+        {
+            return 0;
+        }
+
+        public static void GRsetmodM(int value)
+        {
+        }
+
+        public static void MMSetBestInput(int value)
+        {
+        }
+
+        public static void MMSetIs64bitAccessDriverPresent(int value)
+        {
+        }
+
+        public static void MMsetautorun(int value)
+        {
+        }
+
+        public static void MMseteop(int value)
+        {
+        }
+
+        public static void MMseteoresults(int value)
+        {
+        }
+
+        public static void MMsetsimrsl(int value)
+        {
+        }
+
+        public static void MMsetsmf(int value)
+        {
+        }
+
+        public static void SetCanned(int value)
+        {
+        }
+
+        public static int HasErrorRunStatus(int kind, int id)
+        {
+            return 0;
+        }
+
+        public static void MMDumpFnnFiles(string fileName, string tempPath)
+        {
+        }
+
+        public static void MMHappDialog(string title)
+        {
+        }
+
+        public static int MMSBcancan(string path, int index, int first, int second)
+        {
+            return 0;
+        }
+
+        public static bool SolverThreadIsActive()
+        {
+            return false;
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    using System.Collections.Generic;
+
+    public static partial class MMVersionHelper
+    {
+        public static string DCGetLicenceInfoM()
+        {
+            return string.Empty;
+        }
+
+        public static string MDgetudefM()
+        {
+            return string.Empty;
+        }
+
+        public static string MVGetBuildNumberM()
+        {
+            return string.Empty;
+        }
+
+        public static string MVGetCopyRightYear()
+        {
+            return string.Empty;
+        }
+
+        public static string MVGetDashM()
+        {
+            return string.Empty;
+        }
+
+        public static string MVGetProductNameM()
+        {
+            return string.Empty;
+        }
+
+        public static string MVGetVersionDescriptionM()
+        {
+            return string.Empty;
+        }
+
+        public static string MVGetVersionStringM()
+        {
+            return string.Empty;
+        }
+
+        public static int MVGetProductCodeM()
+        {
+            return 0;
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    using System.Collections.Generic;
+
+    public static partial class HelperFuncs
+    {
+        public static void AddWaitItem(int kind, bool first, bool second)
+        {
+        }
+
+        public static bool EmbeddedAIEnabled()
+        {
+            return false;
+        }
+
+        public static string GetLMProfileString(string section, string key)
+        {
+            return string.Empty;
+        }
+
+        public static int IsInputNotComplete()
+        {
+            return 0;
+        }
+
+        public static int MMGRinqmod()
+        {
+            return 0;
+        }
+
+        public static void SetDialogsSuppressed(bool suppressed)
+        {
+        }
+
+        public static void SetForceRefreshForms(int value)
+        {
+        }
+
+        public static void SetGlobalError(int value)
+        {
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    using System.Collections.Generic;
+
+    public static partial class MMPFSHelper
+    {
+        public static bool CanReconcileObjects()
+        {
+            return false;
+        }
+
+        public static List<string> GetAllHierarchies()
+        {
+            return new List<string>();
+        }
+
+        public static Dictionary<string, Dictionary<string, string>> GetAllPSVScenarios()
+        {
+            return new Dictionary<string, Dictionary<string, string>>();
+        }
+
+        public static Dictionary<string, string> GetDisconnectedPSVBlocks(bool all)
+        {
+            return new Dictionary<string, string>();
+        }
+
+        public static bool IsBlockHierarchy(string path)
+        {
+            return false;
+        }
+    }
 }
 
 namespace BelneLia.LanroVex.UnmanagedWrapper
@@ -504,19 +799,16 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
     public static partial class HelperFuncs
     {
-        public static void AddWaitItem(int item, bool begin, bool end) { }
         public static void CAInitCBFuncsM(CASectionCallback register, CASectionCallback unregister) { }
         public static void CheckInTrackingKeysAll() { }
         /// <summary>Whether the folder is an engine run folder; no engine, so none is.</summary>
         public static bool CheckMMDir(string directory, bool showMessage) { return false; }
         public static void DisposeDataGridCage(string cageKey) { }
         public static bool GetDialogsSuppressed() { return _dialogsSuppressed; }
-        public static void SetDialogsSuppressed(bool suppressed) { _dialogsSuppressed = suppressed; }
         private static bool _dialogsSuppressed;
         public static int GetProfileIntValue(string section, string key, int defaultValue) { return defaultValue; }
         public static string GetShellSettingsFile() { return null; }
         public static void InitializeWaitStruct() { }
-        public static int MMGRinqmod() { return 0; }
         public static int MMHierClrflag() { return 0; }
         public static int MMPauseRefresh() { return 0; }
         public static void ReleaseWait(int item) { }
@@ -537,20 +829,14 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     {
         private static int _autoRun;
         private static int _edt;
-
-        public static int HAQueryRunStatusM() { return 0; }
         public static int HasErrorRunStatus(int lastRunCode, bool overlaysShown) { return 0; }
         public static bool InvalidFormat() { return false; }
-        public static int MMGetSuppressM() { return 0; }
         public static int MMInqAutoRun() { return _autoRun; }
-        public static int MMinqautorun() { return _autoRun; }
         public static void MMSetAutorun(int value) { _autoRun = value; }
-        public static void MMsetautorun(int value) { _autoRun = value; }
         public static void MMReconnectDataShare() { }
         public static int MMinqedt() { return _edt; }
         public static void MMsetedt(int value) { _edt = value; }
         public static int MMinqeorsl() { return 0; }
-        public static bool SolverThreadIsActive() { return false; }
     }
 }
 
