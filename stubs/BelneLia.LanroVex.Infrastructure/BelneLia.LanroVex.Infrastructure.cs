@@ -1800,22 +1800,6 @@ namespace BelneLia.LanroVex.Infrastructure
         public int DontAskMB(string message, string settingKey, int buttons) { return 0; }
     }
 
-    public static partial class FormClosingCauseHelper
-    {
-        private static FormClosingCause _closingCause;
-
-        /// <summary>Why the forms are being closed; kept as set.</summary>
-        public static FormClosingCause ClosingCause { get { return _closingCause; } }
-
-        public static void UpdateClosingCause(FormClosingCause cause) { _closingCause = cause; }
-    }
-
-    public static partial class NavigationGroupKeys
-    {
-        public const string PSVPlusGroup = "PSVPlus";
-        public const string EnergyAnalysisGroup = "EnergyAnalysis";
-    }
-
     public partial class NodeHelper
     {
         /// <summary>Imports the file into the hierarchy block; no engine here, so nothing is imported.</summary>

@@ -1140,14 +1140,3 @@ namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
     using BelneLia.LanroVex.Infrastructure;
     using Microsoft.Practices.Unity;
 }
-
-namespace BelneLia.LanroVex.MMControls
-{
-    public partial class MMTabTemplate : System.Windows.Controls.UserControl
-    {
-        /// <summary>The name of the selected tab; kept as set.</summary>
-        public string SelectedTabName { get; private set; }
-
-        public void SetSelectedTab(string tabName) { SelectedTabName = tabName; }
-    }
-}

@@ -978,7 +978,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     public static partial class HappFuncs
     {
         public static void HappFireCalculationCompleted() { }
-        public static void HappRunM(int request) { }
     }
 
     public static partial class ImportPackageHelp
@@ -989,7 +988,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     public static partial class MMVersionHelper
     {
         public static int MVGetCaseVersion() { return 0; }
-        public static int MVGetProductCodeM() { return 0; }
     }
 
     public static partial class SimHelper

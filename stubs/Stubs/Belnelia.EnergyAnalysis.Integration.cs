@@ -80,10 +80,4 @@ namespace Belnelia.EnergyAnalysis.Integration
     {
         void RemoveClosedFile(string caseFilePath);
     }
-
-    public partial class StartEnergyAnalysis
-    {
-        /// <summary>Forgets a closed case; the stand-in analysis keeps no cases.</summary>
-        public void RemoveClosedFile(string caseFilePath) { }
-    }
 }
