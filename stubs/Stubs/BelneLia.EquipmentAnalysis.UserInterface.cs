@@ -43,3 +43,21 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
         public void StartPSVAction2(string text) { }
     }
 }
+
+namespace BelneLia.EquipmentAnalysis.UserInterface.PSVBrowser.New
+{
+    public partial class PSVTreeNavigatorView
+    {
+        /// <summary>The view's model; kept as set.</summary>
+        public object ViewModel { get; set; }
+    }
+
+    /// <summary>The model of the pressure relief navigator.</summary>
+    public partial class PSVTreeNavigatorViewModel
+    {
+        /// <summary>Whether the navigator's items are enabled; follows the active document.</summary>
+        public bool IsNavigatorItemEnabled { get; private set; }
+
+        public void ActiveDocumentChanged(bool enableNavigatorItem) { IsNavigatorItemEnabled = enableNavigatorItem; }
+    }
+}

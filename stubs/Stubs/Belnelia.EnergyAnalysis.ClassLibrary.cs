@@ -7,3 +7,18 @@ namespace Belnelia.EnergyAnalysis.ClassLibrary
     {
     }
 }
+
+namespace Belnelia.EnergyAnalysis.ClassLibrary
+{
+    /// <summary>The flowsheet and utility names the energy analysis reads from the simulation; kept as set.</summary>
+    public partial class HYSYSParameters
+    {
+        public object FlowsheetsName { get; set; }
+        public object UtilityNames { get; set; }
+        public object UtilityFactors { get; set; }
+        public object UtilityDeltaMinTemprature { get; set; }
+        public double CarbonFee { get; set; }
+        public double OperatingLifeOfPlant { get; set; }
+        public double OperationHoursPerYear { get; set; }
+    }
+}
