@@ -149,9 +149,14 @@ namespace BelneLia.Visualisation.CommonShell
 
         public IShellMainWindow ActiveWindow { get; private set; }
 
-        public IEnumerable<IShellMainWindow> MainWindows
+        public IList<IShellMainWindow> MainWindows
         {
             get { return _mainWindows.ToList(); }
+        }
+
+        IEnumerable<IShellMainWindow> IShellApplication.MainWindows
+        {
+            get { return MainWindows; }
         }
 
         /// <summary>Builds a main window through the container; it becomes the active window and the container's IShellMainWindow.</summary>

@@ -72,8 +72,10 @@ namespace AxAdvancedFileDialogLib
         {
         }
 
-        public void ShowOpenFileDialog(int flags)
+        /// <summary>Shows the open dialog; no dialog control here, so it is always cancelled (0).</summary>
+        public int ShowOpenFileDialog(int flags)
         {
+            return 0;
         }
 
         public string GetPathName()

@@ -290,11 +290,11 @@ namespace BelneLia.AspenCxs
 
         public string Text { get; set; }
 
-        public object[] MessageData { get; set; }
+        public List<object> MessageData { get; set; }
 
         public int MessageDataCount
         {
-            get { return MessageData == null ? 0 : MessageData.Length; }
+            get { return MessageData == null ? 0 : MessageData.Count; }
         }
     }
 
@@ -842,7 +842,7 @@ namespace BelneLia.AspenCxs
         /// <summary>The data item at the index; null when there is none.</summary>
         public object MessageDataItem(int index)
         {
-            return MessageData != null && index >= 0 && index < MessageData.Length ? MessageData[index] : null;
+            return MessageData != null && index >= 0 && index < MessageData.Count ? MessageData[index] : null;
         }
     }
 }
