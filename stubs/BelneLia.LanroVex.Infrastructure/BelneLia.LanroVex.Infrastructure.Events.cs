@@ -517,7 +517,7 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
     public partial class FODFindObjectInFlowsheetEventArgs
     {
-        public object FlowsheetSubject { get; set; }
+        public string FlowsheetSubject { get; set; }
         public int ObjectClass { get; set; }
         public string ObjectName { get; set; }
     }
@@ -542,7 +542,7 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
     public partial class FODSelectObjectInFlowsheetEventArgs : EventArgs
     {
-        public object FlowsheetSubject { get; set; }
+        public string FlowsheetSubject { get; set; }
         public string ObjectName { get; set; }
         public int ObjectClass { get; set; }
     }
@@ -647,5 +647,50 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     public partial class PSVDeleteFromTreeViewEventArgs
     {
         public string StreamFullPath { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    public partial class AOLSaveAsEventArgs
+    {
+        public AOLSaveAsEventArgs() { }
+
+        public AOLSaveAsEventArgs(string fileName)
+        {
+            FileName = fileName;
+        }
+
+        public string FileName { get; set; }
+    }
+
+    public partial class CustomFormDeleteEventArgs
+    {
+        public CustomFormDeleteEventArgs() { }
+
+        public CustomFormDeleteEventArgs(string flowsheetSubject, string name)
+        {
+            FlowsheetSubject = flowsheetSubject;
+            Name = name;
+        }
+
+        public string FlowsheetSubject { get; set; }
+        public string Name { get; set; }
+    }
+
+    public partial class CustomFormRenameEventArgs
+    {
+        public CustomFormRenameEventArgs() { }
+
+        public CustomFormRenameEventArgs(string flowsheetSubject, string oldName, string newName)
+        {
+            FlowsheetSubject = flowsheetSubject;
+            OldName = oldName;
+            NewName = newName;
+        }
+
+        public string FlowsheetSubject { get; set; }
+        public string OldName { get; set; }
+        public string NewName { get; set; }
     }
 }

@@ -1800,8 +1800,10 @@ namespace BelneLia.LanroVex.Infrastructure
         public int DontAskMB(string message, string settingKey, int buttons) { return 0; }
     }
 
-    public partial class NodeHelper
+    public partial class NodeHelper : System.IDisposable
     {
+        public void Dispose() { }
+
         /// <summary>Imports the file into the hierarchy block; no engine here, so nothing is imported.</summary>
         public bool ImportToHierarchy(string fileName, string hierarchy) { return false; }
     }

@@ -455,3 +455,20 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public object Value { get; set; }
     }
 }
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using BelneLia.LanroVex.UnmanagedWrapper;
+
+    public partial class AOLSolutionMethodChangedEventArgs
+    {
+        public AOLSolutionMethodChangedEventArgs() { }
+
+        public AOLSolutionMethodChangedEventArgs(APlusSolutionMethod solutionMethod)
+        {
+            SolutionMethod = solutionMethod;
+        }
+
+        public APlusSolutionMethod SolutionMethod { get; set; }
+    }
+}

@@ -2286,7 +2286,7 @@ namespace BelneLia.Visualisation.CommonShell
         protected WindowState FirstWindowState { get; set; }
 
         /// <summary>The saved quick-access toolbar layout; kept as set.</summary>
-        protected string RibbonQATCustomization { get; set; }
+        protected object RibbonQATCustomization { get; set; }
 
         /// <summary>The root folder of the saved workspaces; none until one is loaded.</summary>
         public BelneLia.Visualisation.CommonShell.Infrastructure.Wpf.ShellWorkspaceFolder RootWorkspaceFolder { get; protected set; }

@@ -20,3 +20,14 @@ namespace BelneLia.CydaRa
         }
     }
 }
+
+namespace BelneLia.CydaRa
+{
+    public static partial class CxsConverter
+    {
+        public static string ValueToString(object value)
+        {
+            return value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture);
+        }
+    }
+}
