@@ -1001,3 +1001,46 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static void SMSetIsFlowsheetMoveSelection(bool value) { }
     }
 }
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    using System;
+    using System.Collections.Generic;
+
+    /// <summary>The property database editor's set-up; no editor is installed here.</summary>
+    public static partial class APEDInstalled
+    {
+        public static int GetAPEDInstalled() { return 0; }
+        public static void GetAPEDMessage(int code, out string message) { message = null; }
+        public static void InitializeAped(out int code, out bool startEditor, out string message, out string messagePath)
+        {
+            code = 0;
+            startEditor = false;
+            message = null;
+            messagePath = null;
+        }
+    }
+
+    /// <summary>The "don't ask again" answers the engine keeps; none are kept here.</summary>
+    public static partial class DontAskAgain
+    {
+        public static int? GetSettingValue(string key, int defaultValue) { return null; }
+        public static void SetSettingValue(string key, int value, int scope, int flags, IntPtr owner) { }
+    }
+
+    /// <summary>The engine's registry and global helpers; no engine here.</summary>
+    public static partial class UtilityHelper
+    {
+        public static void CreateStartupdirEntryInRegistor() { }
+        /// <summary>The files stored with the case; none are known without the engine.</summary>
+        public static List<string> ExtractAssociatedFileList(string casePath) { return new List<string>(); }
+        public static void SetFlowsheetModeGlobalPointer(string mode) { }
+    }
+
+    /// <summary>How the engine's file dialog treats the current folder.</summary>
+    public enum FileDialogChangeDir
+    {
+        ChangeDir,
+        NoChangeDir
+    }
+}
