@@ -1044,3 +1044,19 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         NoChangeDir
     }
 }
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    /// <summary>The codes of the engine's wait cursor.</summary>
+    public static partial class AppProgressIndicator
+    {
+        public const int Clear = 0;
+        public const int Set = 1;
+    }
+
+    /// <summary>The engine's product codes.</summary>
+    public enum ProductCodeConstants
+    {
+        PC_APIWEB = 1
+    }
+}
