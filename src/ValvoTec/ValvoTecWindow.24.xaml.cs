@@ -19,6 +19,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Windows.Threading;
 using BelneLia.AspenCxs;
+using System.Net.Http;
 using Localization = BelneLia.LanroVex.Localization;
 
 

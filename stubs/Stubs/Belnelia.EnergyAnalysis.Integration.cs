@@ -16,7 +16,12 @@ namespace Belnelia.EnergyAnalysis.Integration
 {
 
     /// <summary>The energy analysis as the shell drives it.</summary>
-    public partial interface IEnergyAnalysis { }
+    public partial interface IEnergyAnalysis
+    {
+        void LaunchEnergyAnalyzer(string simulatorName);
+
+        void StartAnalysis(string simulatorName, object simCase, string simulatorFile, object uiParameter, object utilityNames, object utilityFactors, object utilityDeltaMinTemperature, object options);
+    }
 
     public partial class StartEnergyAnalysis : IEnergyAnalysis, System.IDisposable
     {
@@ -39,6 +44,19 @@ namespace Belnelia.EnergyAnalysis.Integration
         public bool IsEnginAlive
         {
             get { return false; }
+        }
+
+        /// <summary>Takes a snapshot of the analysis results; the stand-in has none.</summary>
+        public static void Snapshoot()
+        {
+        }
+
+        public void LaunchEnergyAnalyzer(string simulatorName)
+        {
+        }
+
+        public void StartAnalysis(string simulatorName, object simCase, string simulatorFile, object uiParameter, object utilityNames, object utilityFactors, object utilityDeltaMinTemperature, object options)
+        {
         }
 
         public bool AmIRetrofitReady()

@@ -179,7 +179,15 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         public double OperationHoursPerYear { get; set; }
     }
 
-    public partial interface IApplicationWrapper { }
+    /// <summary>The energy analysis's link to the simulator.</summary>
+    public partial interface IApplicationWrapper
+    {
+        void Start(string casePath, bool restore);
+
+        void SyncWithSimulatorUnits();
+
+        void ResetTopologyFlaginSimulator(string path, bool allParents);
+    }
 
     /// <summary>Values the shell reads.</summary>
     public enum BackDoorMessageTypeEnum
@@ -204,7 +212,22 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         Selected
     }
 
-    public partial class CaseDocument { }
+    /// <summary>The energy analysis's part of a case file; the stand-in holds no entries.</summary>
+    public partial class CaseDocument
+    {
+        public object GetValue(string path, bool isResultXmlSection)
+        {
+            return null;
+        }
+
+        public void Save(Microsoft.Practices.Unity.IUnityContainer container, string path)
+        {
+        }
+
+        public void Restore(Microsoft.Practices.Unity.IUnityContainer container, string path, bool displayConfigurationError = false, bool forceRestoreResults = false)
+        {
+        }
+    }
 
     public partial class EACTreeNodeRibbonInfo
     {
