@@ -419,3 +419,233 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     public partial class FlowsheetOptionChangedEventArgs : EventArgs { }
     public partial class FlowsheetOptionChangedEvent : CompositePresentationEvent<FlowsheetOptionChangedEventArgs> { }
 }
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    public partial class SetDataGridCageEventArgs
+    {
+        public string CageKey { get; set; }
+        public int Rows { get; set; }
+        public int Columns { get; set; }
+        public int HeaderHeight { get; set; }
+        public int[] RowsHeightArray { get; set; }
+        public int[] ColumnsWidthArray { get; set; }
+        public string[] ColumnsLabelArray { get; set; }
+        public string[] Contents { get; set; }
+        public int[] Align { get; set; }
+        public int[] Style { get; set; }
+        public bool Successful { get; set; }
+    }
+
+    public partial class DisposeDataGridCageEventArgs
+    {
+        public string CageKey { get; set; }
+    }
+
+    public partial class SetupDataGridCageEventArgs
+    {
+        public string CageKey { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    public partial class BirdcageEventArgs
+    {
+        public object CustomForm { get; set; }
+        public object CustomFormImage { get; set; }
+        public string MainNodePath { get; set; }
+        public string Path { get; set; }
+        public bool ShowAsIcon { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    /// <summary>What is asked of the cost blocks of a partial flowsheet.</summary>
+    public enum CostAction
+    {
+        LoadAndEvaluate,
+        Highlight,
+        UnHighlight
+    }
+
+    public partial class ShowPartialFlowsheetCostBlocksEventArgs
+    {
+        public string[] ArrayofBlockIds { get; set; }
+        public CostAction EEAction { get; set; }
+        public bool SkipCalculation { get; set; }
+    }
+
+    public partial class StreamSummaryFormPlaceOnFlowsheetEventArgs
+    {
+        public object StreamSummaryForm { get; set; }
+        public object StreamSummaryFormImage { get; set; }
+        public string MainNodePath { get; set; }
+        public bool ShowAsIcon { get; set; }
+    }
+
+    public partial class CustomFormPlaceOnFlowsheetEventArgs
+    {
+        public object CustomForm { get; set; }
+        public object CustomFormImage { get; set; }
+        public string MainNodePath { get; set; }
+        public bool ShowAsIcon { get; set; }
+    }
+
+    public partial class PFSContextMenuItemBlockTypeRetrieveEventArgs
+    {
+        public string BlockType { get; set; }
+        public string NavigatorPath { get; set; }
+        public string NodePath { get; set; }
+        public int NodeType { get; set; }
+    }
+
+    public partial class RMBObjectSelectedEventArgs
+    {
+        public string ObjectModelTypeName { get; set; }
+        public string ObjectPath { get; set; }
+        public int ObjectType { get; set; }
+    }
+
+    public partial class PSVGetObjectStatusCodeEventArgs
+    {
+        public string ObjectPath { get; set; }
+        public bool PSVMode { get; set; }
+        public int StatusCode { get; set; }
+    }
+
+    public partial class FODFindObjectInFlowsheetEventArgs
+    {
+        public object FlowsheetSubject { get; set; }
+        public int ObjectClass { get; set; }
+        public string ObjectName { get; set; }
+    }
+
+    public partial class FODOpenFormInPSVEventArgs
+    {
+        public object CommandID { get; set; }
+        public string ModelType { get; set; }
+        public string NavigationPath { get; set; }
+        public string ObjectName { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System.Collections.Generic;
+
+    public partial class RefreshPFSStreamEventArgs : EventArgs
+    {
+        public List<string> StreamNames { get; set; }
+    }
+
+    public partial class FODSelectObjectInFlowsheetEventArgs : EventArgs
+    {
+        public object FlowsheetSubject { get; set; }
+        public string ObjectName { get; set; }
+        public int ObjectClass { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System.Collections.Generic;
+    using System.Windows.Media;
+
+    public partial class AOLBeforeOpenCompoundFileEventArgs
+    {
+        public string FileFullName { get; set; }
+    }
+
+    public partial class AOLAfterOpenCompoundFileEventArgs
+    {
+        public string FileFullName { get; set; }
+        public string ExtractedDirectoryPathForHysys { get; set; }
+    }
+
+    public partial class AOLBeforeSaveCompoundFileEventArgs
+    {
+        public string FileFullName { get; set; }
+    }
+
+    public partial class AOLAfterSaveCompoundFileEventArgs
+    {
+        public string FileFullName { get; set; }
+    }
+
+    public partial class ActiveModeChangedEventArg
+    {
+        public BelneLia.LanroVex.Infrastructure.ProblemModes NewMode { get; set; }
+    }
+
+    public partial class AddFlowsheetSectionEventArgs
+    {
+        public string FlowsheetSectionPath { get; set; }
+    }
+
+    public partial class AspenProcessManualEventArgs
+    {
+        public string BlockType { get; set; }
+    }
+
+    public partial class FlowsheetSectionChangedEventArgs
+    {
+        public string FlowsheetSubject { get; set; }
+    }
+
+    public partial class GetAllSectionNamesEventArgs
+    {
+        public IEnumerable<string> SectionNames { get; set; }
+    }
+
+    public partial class GetPropertySIUnitsEventArgs
+    {
+        public string PropertyName { get; set; }
+        public string Units { get; set; }
+    }
+
+    public partial class GetSelectedStreamsInStreamGroupEventArgs
+    {
+        public string GroupName { get; set; }
+        public IEnumerable<string> SelectedStreams { get; set; }
+    }
+
+    public partial class GetStreamSummaryTemplateNamesEventArgs
+    {
+        public IList<string> TemplateNames { get; set; }
+    }
+
+    public partial class HierarchyBlockRenameEventArgs
+    {
+        public string OldFlowsheetSubject { get; set; }
+        public string NewFlowsheetSubject { get; set; }
+    }
+
+    public partial class IsIPEInstalledRetrieveEventArgs
+    {
+        public bool IsIPEInstalled { get; set; }
+    }
+
+    public partial class IsNormalRunEventArgs
+    {
+        public bool IsSet { get; set; }
+        public bool IsNormalRun { get; set; }
+    }
+
+    public partial class ObjectRenameEventArgs
+    {
+        public string Path { get; set; }
+    }
+
+    public partial class PFSContextMenuItemIconRetrieveEventArgs
+    {
+        public string ItemType { get; set; }
+        public ImageSource StatusImage { get; set; }
+    }
+
+    public partial class PSVDeleteFromTreeViewEventArgs
+    {
+        public string StreamFullPath { get; set; }
+    }
+}
