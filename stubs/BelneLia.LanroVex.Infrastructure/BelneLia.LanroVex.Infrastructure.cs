@@ -48,15 +48,6 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>The program's environment: its variant, folders and logger.</summary>
     public static partial class SystemEnvironment
     {
-        private static readonly System.Collections.Generic.Dictionary<string, string> _configurationInfo =
-            new System.Collections.Generic.Dictionary<string, string>();
-
-        /// <summary>The program's configured addresses and settings by name.</summary>
-        public static System.Collections.Generic.IDictionary<string, string> ConfigurationInfo
-        {
-            get { return _configurationInfo; }
-        }
-
         public static bool IsLaunchedByAutomation { get; set; }
 
         public static bool IsLaunchedByOpenFile { get; set; }
@@ -599,8 +590,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
         public FileOptionDashboardState InitialDashboardState { get; set; }
 
-        public object RibbonQATCustomization { get; set; }
-
         // The window's place is kept untyped, so that loading the settings needs no WPF assembly.
         private object _savedWindowPosition;
 
@@ -624,11 +613,6 @@ namespace BelneLia.LanroVex.Infrastructure
         {
             get { return _savedWindowState is System.Windows.WindowState ? (System.Windows.WindowState)_savedWindowState : System.Windows.WindowState.Normal; }
             set { _savedWindowState = value; }
-        }
-
-        /// <summary>Writes the settings back; the stand-in keeps them in memory only.</summary>
-        public void Save()
-        {
         }
 
         /// <summary>Reads the settings again from where they are kept; the stand-in keeps them in memory only.</summary>
@@ -1743,9 +1727,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public partial class ApplicationSettings
     {
-        public Point SavedWindowPosition { get; set; }
-        public Size SavedWindowSize { get; set; }
-        public WindowState SavedWindowState { get; set; }
         public string RibbonQATCustomization { get; set; }
 
         /// <summary>Writes the settings back; the stand-in has no settings store.</summary>

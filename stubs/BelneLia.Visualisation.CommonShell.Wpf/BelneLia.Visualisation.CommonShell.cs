@@ -1238,6 +1238,7 @@ namespace BelneLia.Visualisation.CommonShell.Infrastructure
         SaveAs,
         Quit,
         DeleteRecoveredFiles
+,        AFA_CASCADE_BACKUP,        AFA_CASEFILESAVED,        AFA_CREATERECOVERINFO,        AFA_DELETE_RECOVERED_FILES,        AFA_GETRECOVERYFILES,        AFA_QUIT,        AFA_SAVE,        AFA_SAVEAS
     }
 }
 
@@ -1303,20 +1304,11 @@ namespace BelneLia.Visualisation.CommonShell
 {
     using System.Collections.ObjectModel;
     using System.Windows.Media;
-
-    /// <summary>A request to the shell to show a screen made by a screen factory.</summary>
-    public partial class ShowScreenEventArgs : EventArgs
-    {
-    }
 }
 
 namespace BelneLia.Visualisation.CommonShell
 {
     using System.ComponentModel;
-
-    public abstract partial class CommonShellApplication : INotifyPropertyChanged
-    {
-    }
 }
 
 namespace BelneLia.Visualisation.CommonShell
@@ -1337,807 +1329,103 @@ namespace BelneLia.Visualisation.CommonShell
     /// </summary>
     public abstract partial class CommonShellBootstrapper : UnityBootstrapper
     {
-        protected override void ConfigureContainer()
-        {
-            RegisterTypeIfMissing(typeof(IScreenFactoryCatalog), typeof(ScreenFactoryCatalog), true);
-            base.ConfigureContainer();
-        }
-
-        /// <summary>The shell window comes from the shell application when it is shown, not at start.</summary>
-        protected override object CreateShell()
-        {
-            return null;
-        }
-
-        /// <summary>Creates the shell application's main window, makes it the program's main window and shows it.</summary>
-        public void ShowMainWindow()
-        {
-            var window = Container.Resolve<IShellApplication>().CreateMainWindow();
-            if (Application.Current != null)
-                Application.Current.MainWindow = window;
-            window.Show();
-        }
     }
 
     public partial interface IShellApplication
     {
-        IShellMainWindow ActiveWindow { get; }
-
-        IEnumerable<IShellMainWindow> MainWindows { get; }
-
-        Window CreateMainWindow();
     }
 
     /// <summary>The screens' layout saved for a navigation group.</summary>
     public partial class ShellWorkspace
     {
-        public string NavigationGroupToSelect { get; set; }
     }
 
     /// <summary>The shell's saved settings: the current workspace and one per navigation group.</summary>
     public partial class CommonShellSettings
     {
-        private List<ShellWorkspace> _navigatorGroupWorkspaces = new List<ShellWorkspace>();
-
-        public ShellWorkspace CurrentWorkspace { get; set; }
-
-        public List<ShellWorkspace> NavigatorGroupWorkspaces
-        {
-            get { return _navigatorGroupWorkspaces; }
-            set { _navigatorGroupWorkspaces = value; }
-        }
     }
 
     /// <summary>One navigation group of the shell's navigator bar.</summary>
     public partial class NavigatorView : UserControl
     {
-        public ShellWorkspace DefaultWorkspace { get; set; }
-
-        public string Key { get; set; }
-
-        public object Header { get; set; }
-
-        public bool IsFavoritesAllowed { get; set; }
-
-        public ImageSource SmallImage { get; set; }
-
-        public ImageSource LargeImage { get; set; }
     }
 
     /// <summary>The shell's navigator bar with its navigation groups.</summary>
     public partial class NavigatorBar : Control
     {
-        private readonly System.Collections.ObjectModel.ObservableCollection<NavigatorView> _navigatorViews = new System.Collections.ObjectModel.ObservableCollection<NavigatorView>();
-
-        public System.Collections.ObjectModel.ObservableCollection<NavigatorView> NavigatorViews
-        {
-            get { return _navigatorViews; }
-        }
     }
 
     public partial class SelectedNavigationGroupChangingEventArgs : CancelEventArgs
     {
-        public bool IsFromScreenSynchronization { get; set; }
     }
 
     public partial class RestoringScreenLayoutFromWorkspaceEventArgs : CancelEventArgs
     {
-        public ShellWorkspace Workspace { get; set; }
     }
 
     /// <summary>Creates the program's main windows (of ShellMainWindowType) and tracks the active one.</summary>
     public abstract partial class CommonShellApplication : IShellApplication
     {
-        private readonly List<IShellMainWindow> _mainWindows = new List<IShellMainWindow>();
-
-        protected CommonShellApplication(IUnityContainer container)
-        {
-            Container = container;
-        }
-
-        protected IUnityContainer Container { get; private set; }
-
-        protected abstract Type ShellMainWindowType { get; }
-
-        public IShellMainWindow ActiveWindow { get; private set; }
-
-        public IEnumerable<IShellMainWindow> MainWindows
-        {
-            get { return _mainWindows.ToList(); }
-        }
-
-        /// <summary>Builds a main window through the container; it becomes the active window and the container's IShellMainWindow.</summary>
-        public Window CreateMainWindow()
-        {
-            var window = (Window)Container.Resolve(ShellMainWindowType);
-            var shellWindow = window as IShellMainWindow;
-            var commonShellWindow = window as CommonShellWindow;
-            if (commonShellWindow != null)
-                commonShellWindow.Application = this;
-            if (shellWindow != null)
-            {
-                _mainWindows.Add(shellWindow);
-                ActiveWindow = shellWindow;
-                Container.RegisterInstance<IShellMainWindow>(shellWindow, new ExternallyControlledLifetimeManager());
-            }
-            window.Activated += OnShellMainWindowActivated;
-            window.Closed += OnShellMainWindowClosed;
-            return window;
-        }
-
-        protected virtual void OnShellMainWindowActivated(object sender, EventArgs e)
-        {
-            var window = sender as IShellMainWindow;
-            if (window != null)
-                ActiveWindow = window;
-        }
-
-        protected virtual void OnShellMainWindowClosed(object sender, EventArgs e)
-        {
-            var window = sender as IShellMainWindow;
-            _mainWindows.Remove(window);
-            if (ActiveWindow == window)
-                ActiveWindow = _mainWindows.LastOrDefault();
-        }
-
-        public virtual void RestoreShellSettings(CommonShellSettings settings)
-        {
-        }
-
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected void OnPropertyChanged(string propertyName)
-        {
-            PropertyChangedEventHandler handler = PropertyChanged;
-            if (handler != null)
-                handler(this, new PropertyChangedEventArgs(propertyName));
-        }
     }
 
     public partial interface IShellMainWindow
     {
-        ScreenContentControl ActiveScreen { get; }
-
-        ScreenContentControl ActiveDocumentScreen { get; }
-
-        IEventAggregator EventAggregator { get; }
-
-        IEnumerable<ScreenContentControl> SelectScreens(Func<ScreenContentControl, bool> predicate);
-
-        ScreenContentControl ShowScreen(ShowScreenEventArgs args);
-
-        IShellApplication Application { get; }
-
-        void ShowStartupDialog(BelneLia.CommonShell.Controls.Startup.StartupDialogOptions options, bool activate);
-
-        void CloseStartupDialog();
     }
 
     /// <summary>The shell's main window: its container, application and open screens.</summary>
     public partial class CommonShellWindow : Window, IShellMainWindow
     {
-        private readonly List<ScreenContentControl> _screens = new List<ScreenContentControl>();
-
-        private ScreenContentControl _activeDocumentScreen;
-
-        private bool _loaded;
-
-        public CommonShellWindow()
-        {
-            Loaded += (sender, e) =>
-            {
-                if (_loaded)
-                    return;
-                _loaded = true;
-                OnFirstLoad();
-            };
-        }
-
-        private IUnityContainer _container;
-
-        /// <summary>The window's container; once it is set the window shows the screens that ShowScreenEvent asks for.</summary>
-        [Dependency]
-        public IUnityContainer Container
-        {
-            get { return _container; }
-            set
-            {
-                _container = value;
-                if (value != null)
-                    EventAggregator.GetEvent<ShowScreenEvent>().Subscribe(OnShowScreenEvent);
-            }
-        }
-
-        private void OnShowScreenEvent(ShowScreenEventArgs args)
-        {
-            ShowScreen(args);
-        }
-
-        /// <summary>
-        /// Activates the open screen that satisfies the key and subject, or (when there is none, or a
-        /// new tab is asked for) creates one through the screen factory catalog; null where no
-        /// screen can be made.
-        /// </summary>
-        public ScreenContentControl ShowScreen(ShowScreenEventArgs args)
-        {
-            if (args == null)
-                throw new ArgumentNullException("args");
-            var screen = args.CreateNewTab ? null : _screens.FirstOrDefault(s => s.SatisfiesScreenRequirements(args.ScreenFactoryKey, args.ScreenSubject));
-            if (screen == null)
-            {
-                screen = Container.Resolve<IScreenFactoryCatalog>().CreateScreen(Container, args.ScreenFactoryKey, args.ScreenSubject, args.ScreenState);
-                if (screen == null)
-                    return null;
-                _screens.Add(screen);
-            }
-            ActiveDocumentScreen = screen;
-            return screen;
-        }
-
-        public IShellApplication Application { get; set; }
-
-        public IEventAggregator EventAggregator
-        {
-            get { return Container.Resolve<IEventAggregator>(); }
-        }
-
-        public ScreenContentControl ActiveScreen { get; protected set; }
-
-        public ScreenContentControl ActiveDocumentScreen
-        {
-            get { return _activeDocumentScreen; }
-            protected set
-            {
-                var old = _activeDocumentScreen;
-                _activeDocumentScreen = value;
-                ActiveScreen = value;
-                if (old != value)
-                    OnActiveDocumentScreenChanged(old, value);
-            }
-        }
-
-        public IEnumerable<ScreenContentControl> SelectScreens(Func<ScreenContentControl, bool> predicate)
-        {
-            return _screens.Where(predicate).ToList();
-        }
-
-        protected virtual void OnFirstLoad()
-        {
-        }
-
-        protected virtual void OnActiveDocumentScreenChanged(ScreenContentControl oldScreen, ScreenContentControl newScreen)
-        {
-        }
-
-        /// <summary>Adds a screen to the window's screens and makes it the active document screen.</summary>
-        protected void AddScreen(ScreenContentControl screen)
-        {
-            _screens.Add(screen);
-            ActiveDocumentScreen = screen;
-        }
-
-        /// <summary>Asks the screen whether it may close, closes it and drops it from the window's screens.</summary>
-        public bool CloseScreen(ScreenContentControl screen)
-        {
-            var args = new CancelEventArgs();
-            screen.RaiseClosing(args);
-            if (args.Cancel)
-                return false;
-            _screens.Remove(screen);
-            if (ActiveDocumentScreen == screen)
-                ActiveDocumentScreen = _screens.LastOrDefault();
-            screen.RaiseClosed(EventArgs.Empty);
-            OnScreenClosed(screen);
-            return true;
-        }
-
-        protected virtual void OnScreenClosed(ScreenContentControl screen)
-        {
-        }
-
-        private NavigatorBar _navigatorBar = new NavigatorBar();
-
-        /// <summary>The window's navigator bar; an empty one until the window sets its own.</summary>
-        public NavigatorBar NavigatorBar
-        {
-            get { return _navigatorBar; }
-            protected set { _navigatorBar = value; }
-        }
-
-        /// <summary>The ribbon of the window's content.</summary>
-        public Infragistics.Windows.Ribbon.XamRibbon Ribbon
-        {
-            get { return FindLogicalChild<Infragistics.Windows.Ribbon.XamRibbon>(this); }
-        }
-
-        private static T FindLogicalChild<T>(DependencyObject parent) where T : DependencyObject
-        {
-            foreach (var child in LogicalTreeHelper.GetChildren(parent).OfType<DependencyObject>())
-            {
-                var found = child as T ?? FindLogicalChild<T>(child);
-                if (found != null)
-                    return found;
-            }
-            return null;
-        }
-
-        /// <summary>The quick access toolbar placeholder for a tool id; the base knows no tools.</summary>
-        protected virtual Infragistics.Windows.Ribbon.QatPlaceholderTool GetQATToolPlaceholderFromToolId(string toolId)
-        {
-            return null;
-        }
-
-        protected virtual void OnSelectedNavigationGroupChanging(SelectedNavigationGroupChangingEventArgs args)
-        {
-        }
-
-        protected virtual void OnSelectedNavigationGroupChanged(NavigatorView oldGroup, NavigatorView newGroup)
-        {
-        }
-
-        protected virtual void OnRestoringScreenLayoutFromWorkspace(RestoringScreenLayoutFromWorkspaceEventArgs eventArgs)
-        {
-        }
-
-        public virtual bool CanSynchronizeNavigationBar()
-        {
-            return true;
-        }
-
-        protected virtual void CustomizeRibbonPostTabContent(StackPanel panel)
-        {
-        }
-
-        protected virtual void SaveQATCustomization()
-        {
-        }
-
-        /// <summary>The options of the start-up dialog shown, or null when none is shown; the stand-in draws no dialog.</summary>
-        public BelneLia.CommonShell.Controls.Startup.StartupDialogOptions StartupDialogOptions { get; private set; }
-
-        public void ShowStartupDialog(BelneLia.CommonShell.Controls.Startup.StartupDialogOptions options, bool activate)
-        {
-            StartupDialogOptions = options;
-        }
-
-        public void CloseStartupDialog()
-        {
-            StartupDialogOptions = null;
-        }
-
-        /// <summary>The text of the status bar and its colours.</summary>
-        public string StatusText { get; set; }
-
-        public Brush StatusTextBackground { get; set; }
-
-        public Brush StatusTextForeground { get; set; }
-
-        public Visibility CloseDocumentButtonVisibility { get; set; }
-
-        /// <summary>The command behind the close button of the document area.</summary>
-        public ICommand CloseDocumentCommand { get; set; }
-
-        /// <summary>The element that lays out the screens; none until the window sets one.</summary>
-        public FrameworkElement ScreenManager { get; protected set; }
-
-        /// <summary>Run when the window first shows its screens.</summary>
-        public Action InitialScreenDisplayAction { get; set; }
-
-        public bool AutoSynchronizeNavigationBar { get; set; }
-
-        public bool SynchronizingNavigationBarWithActiveScreen { get; protected set; }
-
-        /// <summary>Brings the navigator bar in line with the active screen; the stand-in's bar has nothing to follow.</summary>
-        public void SynchronizeNavigationBar()
-        {
-        }
-
-        /// <summary>The first open screen that matches, or the first open screen at all.</summary>
-        public ScreenContentControl FindScreen(Func<ScreenContentControl, bool> predicate = null)
-        {
-            return SelectScreens(predicate ?? (screen => true)).FirstOrDefault();
-        }
-
-        /// <summary>The open screen made by the screen factory of that key.</summary>
-        public ScreenContentControl FindNamedPaneScreen(string paneName)
-        {
-            return FindScreen(screen => screen.ScreenFactoryKey == paneName);
-        }
-
-        public void ForEachScreen(Action<ScreenContentControl> action)
-        {
-            foreach (var screen in SelectScreens(s => true))
-                action(screen);
-        }
-
-        public void CloseScreens(Func<ScreenContentControl, bool> predicate)
-        {
-            foreach (var screen in SelectScreens(predicate))
-                CloseScreen(screen);
-        }
-
-        public void CloseAllScreens()
-        {
-            CloseScreens(screen => true);
-        }
-
-        public void CloseNamedPane(string paneName)
-        {
-            var screen = FindNamedPaneScreen(paneName);
-            if (screen != null)
-                CloseScreen(screen);
-        }
-
-        /// <summary>Makes an open screen the active document screen.</summary>
-        public void ActivateScreen(ScreenContentControl screen)
-        {
-            if (screen != null && SelectScreens(s => s == screen).Any())
-                ActiveDocumentScreen = screen;
-        }
     }
 
     public partial class ScreenSubject
     {
-        public virtual bool SatisfiesScreenRequirements(ScreenSubject screenSubject)
-        {
-            return Equals(screenSubject);
-        }
-
-        public string NavigationGroupKey { get; set; }
     }
 
     /// <summary>The content of one screen of the shell, with its subject, zoom, print and close hooks.</summary>
     public partial class ScreenContentControl : UserControl
     {
-        private ICommand _zoomInCommand;
-
-        private ICommand _zoomOutCommand;
-
-        private double _zoom = 1.0;
-
-        private bool _isActive;
-
-        public IUnityContainer UnityContainer { get; protected set; }
-
-        public ScreenSubject ScreenSubject { get; protected set; }
-
-        public string ScreenFactoryKey { get; set; }
-
-        public event EventHandler<CancelEventArgs> Closing;
-
-        public event EventHandler Closed;
-
-        public virtual void InitializeScreen(IUnityContainer container, ScreenSubject screenSubject, ScreenState screenState)
-        {
-            UnityContainer = container;
-            ScreenSubject = screenSubject;
-        }
-
-        public virtual ScreenState SaveState()
-        {
-            return null;
-        }
-
-        public virtual bool SatisfiesScreenRequirements(string screenFactoryKey, ScreenSubject screenSubject)
-        {
-            return screenFactoryKey == ScreenFactoryKey && ScreenSubject != null && ScreenSubject.SatisfiesScreenRequirements(screenSubject);
-        }
-
-        public virtual bool CanReplaceScreen()
-        {
-            return false;
-        }
-
-        public bool IsActive
-        {
-            get { return _isActive; }
-            set
-            {
-                var old = _isActive;
-                _isActive = value;
-                if (old != value)
-                    OnIsActiveChanged(old, value);
-            }
-        }
-
-        protected virtual void OnIsActiveChanged(bool oldValue, bool newValue)
-        {
-        }
-
-        public double Zoom
-        {
-            get { return _zoom; }
-            set
-            {
-                var old = _zoom;
-                _zoom = value;
-                if (old != value)
-                    OnZoomChanged(old, value);
-            }
-        }
-
-        protected virtual void OnZoomChanged(double oldValue, double newValue)
-        {
-        }
-
-        public ICommand ZoomInCommand
-        {
-            get { return _zoomInCommand ?? (_zoomInCommand = new DelegateCommand<object>(o => ExecuteZoomInCommand(), o => CanExecuteZoomInCommand())); }
-        }
-
-        public ICommand ZoomOutCommand
-        {
-            get { return _zoomOutCommand ?? (_zoomOutCommand = new DelegateCommand<object>(o => ExecuteZoomOutCommand(), o => CanExecuteZoomOutCommand())); }
-        }
-
-        protected virtual bool CanExecuteZoomInCommand()
-        {
-            return false;
-        }
-
-        protected virtual bool CanExecuteZoomOutCommand()
-        {
-            return false;
-        }
-
-        protected virtual void ExecuteZoomInCommand()
-        {
-        }
-
-        protected virtual void ExecuteZoomOutCommand()
-        {
-        }
-
-        public virtual IEnumerable<int> ListZoomDialogPercentages()
-        {
-            return Enumerable.Empty<int>();
-        }
-
-        public virtual bool CanPrint
-        {
-            get { return false; }
-        }
-
-        public virtual bool CanPrintPreview
-        {
-            get { return false; }
-        }
-
-        public virtual bool DoCustomPrint()
-        {
-            return false;
-        }
-
-        public virtual bool DoCustomPrintPreview()
-        {
-            return false;
-        }
-
-        public virtual bool DoCustomPrintSetup()
-        {
-            return false;
-        }
-
-        public virtual IEnumerable<FrameworkElement> GeneratePrintPages(Size availablePrintSize)
-        {
-            return Enumerable.Empty<FrameworkElement>();
-        }
-
-        internal void RaiseClosing(CancelEventArgs args)
-        {
-            OnClosing(args);
-        }
-
-        internal void RaiseClosed(EventArgs args)
-        {
-            OnClosed(args);
-        }
-
-        protected virtual void OnClosing(CancelEventArgs args)
-        {
-            var handler = Closing;
-            if (handler != null)
-                handler(this, args);
-        }
-
-        protected virtual void OnClosed(EventArgs args)
-        {
-            var handler = Closed;
-            if (handler != null)
-                handler(this, args);
-        }
-
-        public string NavigationGroupKey { get; set; }
-
-        /// <summary>Brings the screen forward and gives it the focus.</summary>
-        public void Activate()
-        {
-            Focus();
-        }
-    }
-
-    /// <summary>A screen shown in the shell's document area.</summary>
-    public partial class ScreenDocumentControl : ScreenContentControl
-    {
     }
 
     public partial interface IScreenFactory
     {
-        string Key { get; }
-
-        ScreenContentControl CreateScreen(IUnityContainer container, ScreenSubject screenSubject, ScreenState screenState);
     }
 
     /// <summary>A screen factory that calls the given function.</summary>
     public partial class DelegateScreenFactory : IScreenFactory
     {
-        private readonly Func<IUnityContainer, ScreenSubject, ScreenState, ScreenContentControl> _createScreen;
-
-        public DelegateScreenFactory(string key, Func<IUnityContainer, ScreenSubject, ScreenState, ScreenContentControl> createScreenFunction)
-        {
-            if (createScreenFunction == null)
-                throw new ArgumentNullException("createScreenFunction");
-            Key = key;
-            _createScreen = createScreenFunction;
-        }
-
-        public string Key { get; private set; }
-
-        public ScreenContentControl CreateScreen(IUnityContainer container, ScreenSubject screenSubject, ScreenState screenState)
-        {
-            return _createScreen(container, screenSubject, screenState);
-        }
     }
 
     public partial interface IScreenFactoryCatalog
     {
-        ScreenContentControl CreateScreen(IUnityContainer container, string screenKey, ScreenSubject screenSubject, ScreenState screenState);
-
-        IScreenFactory FindScreenFactory(string key);
-
-        void RegisterScreenFactory(string key, Type screenType);
-
-        void RegisterScreenFactory(string key, Func<IUnityContainer, ScreenSubject, ScreenState, ScreenContentControl> createScreenFunction);
-
-        void RegisterScreenFactory(IScreenFactory factory);
     }
 
     /// <summary>The screen factories by key; creating a screen asks the factory of its key.</summary>
     public partial class ScreenFactoryCatalog : IScreenFactoryCatalog
     {
-        private readonly Dictionary<string, IScreenFactory> _factories = new Dictionary<string, IScreenFactory>();
-
-        public ScreenContentControl CreateScreen(IUnityContainer container, string screenKey, ScreenSubject screenSubject, ScreenState screenState)
-        {
-            var factory = FindScreenFactory(screenKey);
-            if (factory == null)
-                return null;
-            var screen = factory.CreateScreen(container, screenSubject, screenState);
-            if (screen != null)
-                screen.ScreenFactoryKey = screenKey;
-            return screen;
-        }
-
-        public IScreenFactory FindScreenFactory(string key)
-        {
-            IScreenFactory factory;
-            return key != null && _factories.TryGetValue(key, out factory) ? factory : null;
-        }
-
-        /// <summary>The screen is built through the container, then initialized with its subject and state.</summary>
-        public void RegisterScreenFactory(string key, Type screenType)
-        {
-            RegisterScreenFactory(key, (container, subject, state) =>
-            {
-                var screen = (ScreenContentControl)container.Resolve(screenType);
-                screen.InitializeScreen(container, subject, state);
-                return screen;
-            });
-        }
-
-        public void RegisterScreenFactory(string key, Func<IUnityContainer, ScreenSubject, ScreenState, ScreenContentControl> createScreenFunction)
-        {
-            RegisterScreenFactory(new DelegateScreenFactory(key, createScreenFunction));
-        }
-
-        public void RegisterScreenFactory(IScreenFactory factory)
-        {
-            if (factory == null)
-                throw new ArgumentNullException("factory");
-            _factories[factory.Key] = factory;
-        }
     }
 
     public partial class ScreenState
     {
-        public bool IsRestoreFromSavedLayout { get; set; }
     }
 
     /// <summary>A subject that is a plain string.</summary>
     public partial class StringScreenSubject : ScreenSubject
     {
-        public string subject { get; set; }
     }
 
     /// <summary>An event that can be published on the UI thread from any thread.</summary>
     public partial class RoutedCompositePresentationEvent<TPayload> : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<TPayload>
     {
-        public void DispatcherPublish(TPayload payload)
-        {
-            Application application = Application.Current;
-            if (application != null && !application.Dispatcher.CheckAccess())
-                application.Dispatcher.Invoke(new Action(() => Publish(payload)));
-            else
-                Publish(payload);
-        }
-    }
-
-    /// <summary>Where the shell places a screen.</summary>
-    public enum ScreenLocation
-    {
-        Default,
-        BottomDockArea,
-        BottomPane,
-        Center,
-        DocumentContentHost,
-        DocumentHost,
-        Float,
-        Floating,
-        Left,
-        LeftTop,
-        MainTabControlRight,
-        NewTabBesideActiveTab,
-        Popup,
-        Top,
-        TradDoc
     }
 
     /// <summary>Which screen to show, for what subject, and where.</summary>
     public partial class ShowScreenEventArgs : System.EventArgs
-    {
-        public string ScreenFactoryKey { get; set; }
-
-        public string PaneName { get; set; }
-
-        public ScreenSubject ScreenSubject { get; set; }
-
-        public ScreenState ScreenState { get; set; }
-
-        public bool CreateNewTab { get; set; }
-
-        public ScreenLocation InitialLocation { get; set; }
-
-        public System.Windows.Size InitialSize { get; set; }
-
-        public bool IsSuppressed { get; set; }
-
-        public ShowScreenReuseOptions ReuseExisting { get; set; }
-
-        public bool CreateNewWindow { get; set; }
-
-        public void ApplyShowScreenOptions(ShowScreenOptions options)
-        {
-            if (options == null)
-            {
-                return;
-            }
-            if (options.ReuseExisting.HasValue) ReuseExisting = options.ReuseExisting.Value;
-            if (options.PaneName != null) PaneName = options.PaneName;
-            if (options.InitialLocation.HasValue) InitialLocation = options.InitialLocation.Value;
-            if (options.CreateNewTab.HasValue) CreateNewTab = options.CreateNewTab.Value;
-            if (options.CreateNewWindow.HasValue) CreateNewWindow = options.CreateNewWindow.Value;
-        }
-    }
-
-    /// <summary>Asks the shell window to show a screen.</summary>
-    public partial class ShowScreenEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<ShowScreenEventArgs>
     {
     }
 
     /// <summary>A module's addition to the shell's ribbon, registered by name in the container.</summary>
     public partial interface IShellRibbonAddIn
     {
-        void AddContentToRibbon(IShellMainWindow window, Infragistics.Windows.Ribbon.XamRibbon ribbon);
     }
 
     /// <summary>
@@ -2146,414 +1434,64 @@ namespace BelneLia.Visualisation.CommonShell
     /// </summary>
     public partial class NavigatorTreeNode : INotifyPropertyChanged
     {
-        private string _text;
-
-        private ImageSource _image;
-
-        private string _tooltip;
-
-        private bool _isExpanded;
-
-        private bool _isSelected;
-
-        private bool _isVisible = true;
-
-        private NavigatorTreeNodeCollection _children;
-
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected virtual void OnPropertyChanged(string propertyName)
-        {
-            var handler = PropertyChanged;
-            if (handler != null)
-            {
-                handler(this, new PropertyChangedEventArgs(propertyName));
-            }
-        }
-
-        public NavigatorTreeNode Parent { get; set; }
-
-        public string NavigationGroupKey { get; set; }
-
-        public ScreenSubject ScreenSubject { get; set; }
-
-        public virtual string Text
-        {
-            get { return _text; }
-            set { _text = value; OnPropertyChanged("Text"); OnPropertyChanged("TextReadOnly"); }
-        }
-
-        public virtual string TextReadOnly
-        {
-            get { return Text; }
-        }
-
-        public virtual string KeyReadOnly
-        {
-            get { return TextReadOnly; }
-        }
-
-        public virtual ImageSource Image
-        {
-            get { return _image; }
-            set { _image = value; OnPropertyChanged("Image"); OnPropertyChanged("ImageReadOnly"); }
-        }
-
-        public virtual ImageSource ImageReadOnly
-        {
-            get { return Image; }
-        }
-
-        public virtual string Tooltip
-        {
-            get { return _tooltip; }
-            set { _tooltip = value; OnPropertyChanged("Tooltip"); OnPropertyChanged("TooltipReadOnly"); }
-        }
-
-        public virtual string TooltipReadOnly
-        {
-            get { return Tooltip; }
-        }
-
-        public virtual bool IsExpanded
-        {
-            get { return _isExpanded; }
-            set { _isExpanded = value; OnPropertyChanged("IsExpanded"); }
-        }
-
-        public bool IsVisible
-        {
-            get { return _isVisible; }
-            set { _isVisible = value; OnPropertyChanged("IsVisible"); }
-        }
-
-        /// <summary>Selecting a node shows its screen.</summary>
-        public virtual bool IsSelected
-        {
-            get { return _isSelected; }
-            set
-            {
-                SetSelectedWithoutSideEffects(value);
-                if (value && HasScreenToShow())
-                {
-                    ExecuteShowScreen(null);
-                }
-            }
-        }
-
-        public void SetSelectedWithoutSideEffects(bool value)
-        {
-            _isSelected = value;
-            OnPropertyChanged("IsSelected");
-        }
-
-        /// <summary>Whether the children have been built yet.</summary>
-        protected bool ChildrenCreated
-        {
-            get { return _children != null; }
-        }
-
-        public virtual NavigatorTreeNodeCollection Children
-        {
-            get
-            {
-                if (_children == null)
-                {
-                    _children = CreateChildrenCollection();
-                    RefreshChildren(_children);
-                }
-                return _children;
-            }
-        }
-
-        protected virtual NavigatorTreeNodeCollection CreateChildrenCollection()
-        {
-            return new NavigatorTreeNodeCollection();
-        }
-
-        protected virtual void RefreshChildren(NavigatorTreeNodeCollection children)
-        {
-        }
-
-        /// <summary>Drops the children built so far and builds them again.</summary>
-        public void ResetChildren()
-        {
-            if (_children == null)
-            {
-                return;
-            }
-            foreach (var child in _children.OfType<IDisposable>().ToList())
-            {
-                child.Dispose();
-            }
-            _children.Clear();
-            RefreshChildren(_children);
-            OnPropertyChanged("Children");
-        }
-
-        public virtual bool HasScreenToShow()
-        {
-            return false;
-        }
-
-        public virtual ScreenSubject CreateScreenSubject()
-        {
-            return null;
-        }
-
-        public void ExecuteShowScreen(ShowScreenOptions options)
-        {
-            InternalExecuteShowScreen(options);
-        }
-
-        protected virtual void InternalExecuteShowScreen(ShowScreenOptions options)
-        {
-        }
     }
 
     public partial class NavigatorTreeNodeCollection : ObservableCollection<NavigatorTreeNode>
     {
-        public NavigatorTreeNodeCollection()
-        {
-        }
-
-        public NavigatorTreeNodeCollection(TreeNavigatorViewModel owner)
-        {
-            Owner = owner;
-        }
-
-        public TreeNavigatorViewModel Owner { get; private set; }
     }
 
     /// <summary>A node that takes a view filter by name.</summary>
     public partial class SimpleNavigatorTreeNode : NavigatorTreeNode
     {
-        public string ViewFilter { get; private set; }
-
-        public virtual void ApplyViewFilter(string filter)
-        {
-            ViewFilter = filter;
-        }
     }
 
     /// <summary>The view model of a navigator tree: its top nodes and its filter.</summary>
     public abstract partial class TreeNavigatorViewModel : INotifyPropertyChanged
-    {
-        private string _selectedFilter;
-
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected virtual void OnPropertyChanged(string propertyName)
-        {
-            var handler = PropertyChanged;
-            if (handler != null)
-            {
-                handler(this, new PropertyChangedEventArgs(propertyName));
-            }
-        }
-
-        public abstract NavigatorTreeNodeCollection Children { get; }
-
-        public ObservableCollection<string> FilterOptions { get; } = new ObservableCollection<string>();
-
-        public bool IsFilterVisible { get; set; }
-
-        public string SelectedFilter
-        {
-            get { return _selectedFilter; }
-            set
-            {
-                string old = _selectedFilter;
-                if (old != value)
-                {
-                    _selectedFilter = value;
-                    OnSelectedFilterChanged(old, value);
-                }
-            }
-        }
-
-        protected virtual void OnSelectedFilterChanged(string oldValue, string newValue)
-        {
-            OnPropertyChanged("SelectedFilter");
-        }
-
-        /// <summary>Selects the node whose screen subject the screen shows.</summary>
-        public virtual bool SynchronizeWithScreen(ScreenContentControl screen)
-        {
-            var node = Find(Children, n => n.ScreenSubject != null && screen.ScreenSubject != null && n.ScreenSubject.SatisfiesScreenRequirements(screen.ScreenSubject));
-            if (node == null)
-            {
-                return false;
-            }
-            node.SetSelectedWithoutSideEffects(true);
-            return true;
-        }
-
-        public virtual void NavigateTo(string navigationPath, ShowScreenOptions options)
-        {
-        }
-
-        public virtual void SelectDefaultNode()
-        {
-        }
-
-        private static NavigatorTreeNode Find(NavigatorTreeNodeCollection nodes, Func<NavigatorTreeNode, bool> match)
-        {
-            if (nodes == null)
-            {
-                return null;
-            }
-            foreach (var node in nodes)
-            {
-                if (match(node))
-                {
-                    return node;
-                }
-                var found = node.IsExpanded ? Find(node.Children, match) : null;
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
-        }
-    }
-
-    public abstract partial class SimpleTreeNavigatorViewModel : TreeNavigatorViewModel
     {
     }
 
     /// <summary>A navigator pane group that shows a tree.</summary>
     public partial class TreeNavigatorView : NavigatorView
     {
-        public TreeNavigatorViewModel ViewModel
-        {
-            get { return DataContext as TreeNavigatorViewModel; }
-            set { DataContext = value; }
-        }
-    }
-
-    public partial class TreeNavigatorViewTreeViewItem : TreeViewItem
-    {
     }
 
     /// <summary>A screen subject that names its node by a navigator path.</summary>
     public partial interface IPathNavigatorScreenSubject
     {
-        string NavigatorPath { get; }
-    }
-
-    public enum ShowScreenReuseOptions
-    {
-        ReuseExisting,
-        AlwaysReuse,
-        FocusIfOpen,
-        SameParametes,
-        NeverReuse
     }
 
     /// <summary>How a node's screen is to be shown; unset values keep the request's own.</summary>
     public partial class ShowScreenOptions
     {
-        public ShowScreenReuseOptions? ReuseExisting { get; set; }
-
-        public string PaneName { get; set; }
-
-        public ScreenLocation? InitialLocation { get; set; }
-
-        public bool? CreateNewTab { get; set; }
-
-        public bool? CreateNewWindow { get; set; }
     }
 
     /// <summary>Keeps the views each region of the shell shows.</summary>
     public partial interface ICommonShellViewRegistry
     {
-        void RegisterViewWithRegion(string regionName, Type viewType);
     }
 
     public static partial class CommonShellRegions
-    {
-        public const string NavigatorRegion = "NavigatorRegion";
-    }
-
-    /// <summary>The program's application: its title.</summary>
-    public partial interface IApplication
     {
     }
 
     /// <summary>A screen that prints its content itself.</summary>
     public partial interface IPrintSupport
     {
-        bool CanPrint { get; }
-
-        bool CanPrintPreview { get; }
-
-        System.Collections.Generic.IEnumerable<System.Windows.FrameworkElement> GeneratePrintPages(System.Windows.Size availablePrintSize);
-
-        bool DoCustomPrintPreview();
-
-        bool DoCustomPrint();
-
-        bool DoCustomPrintSetup();
     }
 
     /// <summary>Helpers of the shell's screens.</summary>
     public static partial class ShellHelpers
     {
-        /// <summary>Scales the screen's content with the shell's zoom; the stand-in has no zoom.</summary>
-        public static void BindScreenZoomToScaleTransform(ScreenContentControl screen)
-        {
-        }
     }
-
-    /// <summary>A screen of the shell was closed.</summary>
-    public partial class ScreenClosedEvent : CompositePresentationEvent<ScreenClosedEventArgs> { }
-
-    public partial class ScreenClosedEventArgs : EventArgs { }
-
-    /// <summary>Another screen of the shell became the active one.</summary>
-    public partial class ActiveScreenChangedEvent : CompositePresentationEvent<ActiveScreenChangedEventArgs> { }
-
-    public partial class ActiveScreenChangedEventArgs : EventArgs { }
 }
 
 namespace BelneLia.Visualisation.CommonShell.Infrastructure
 {
-    /// <summary>What the shell asks the side-file handlers to do.</summary>
-    public enum AuxFileAction
-    {
-        CreateRecoveryFiles,
-        DeleteRecoveryFiles,
-        RestoreRecoveryFiles,
-        Save,
-        SaveAs,
-        Quit,
-        DeleteRecoveredFiles,
-        AFA_CASCADE_BACKUP,
-        AFA_CASEFILESAVED,
-        AFA_CREATERECOVERINFO,
-        AFA_DELETE_RECOVERED_FILES,
-        AFA_GETRECOVERYFILES,
-        AFA_QUIT,
-        AFA_SAVE,
-        AFA_SAVEAS
-    }
 }
 
 namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
 {
     using System.Collections.Generic;
-
-    /// <summary>A saved screen of a workspace layout.</summary>
-    public partial class WorkspaceScreenData
-    {
-    }
-
-    /// <summary>A folder of saved workspaces.</summary>
-    public partial class ShellWorkspaceFolder
-    {
-    }
 }
 
 namespace BelneLia.Visualisation.CommonShell
@@ -3268,41 +2206,10 @@ namespace BelneLia.Visualisation.CommonShell
     /// <summary>Keeps, region by region, the types of the views the modules register.</summary>
     public partial class CommonShellViewRegistry : ICommonShellViewRegistry
     {
-        private readonly Dictionary<string, List<Type>> _views = new Dictionary<string, List<Type>>();
-
-        public void RegisterViewWithRegion(string regionName, Type viewType)
-        {
-            List<Type> types;
-            if (!_views.TryGetValue(regionName, out types))
-            {
-                types = new List<Type>();
-                _views[regionName] = types;
-            }
-            types.Add(viewType);
-        }
-
-        public IEnumerable<Type> GetViewTypes(string regionName)
-        {
-            List<Type> types;
-            return _views.TryGetValue(regionName, out types) ? types.ToList() : new List<Type>();
-        }
     }
 
     public partial class CommonShellWindow
     {
-        /// <summary>The navigator pane gets a view, made through the container, of each type registered for its region.</summary>
-        private void AddRegisteredNavigatorViews()
-        {
-            var registry = Container == null ? null : Container.Resolve<ICommonShellViewRegistry>() as CommonShellViewRegistry;
-            if (registry == null)
-                return;
-            foreach (Type viewType in registry.GetViewTypes(CommonShellRegions.NavigatorRegion))
-            {
-                var view = Container.Resolve(viewType) as NavigatorView;
-                if (view != null)
-                    NavigatorBar.NavigatorViews.Add(view);
-            }
-        }
     }
 }
 

@@ -513,22 +513,7 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
             return 0;
         }
 
-        public static int HAQueryRunStatusM()
-        {
-            return 0;
-        }
-
-        public static int MMGetSuppressM()
-        {
-            return 0;
-        }
-
         public static int MMInqBestInput()
-        {
-            return 0;
-        }
-
-        public static int MMinqautorun()
         {
             return 0;
         }
@@ -570,10 +555,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         {
         }
 
-        public static void MMsetautorun(int value)
-        {
-        }
-
         public static void MMseteop(int value)
         {
         }
@@ -612,10 +593,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
             return 0;
         }
 
-        public static bool SolverThreadIsActive()
-        {
-            return false;
-        }
     }
 }
 
@@ -678,10 +655,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
     public static partial class HelperFuncs
     {
-        public static void AddWaitItem(int kind, bool first, bool second)
-        {
-        }
-
         public static bool EmbeddedAIEnabled()
         {
             return false;
@@ -695,15 +668,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static int IsInputNotComplete()
         {
             return 0;
-        }
-
-        public static int MMGRinqmod()
-        {
-            return 0;
-        }
-
-        public static void SetDialogsSuppressed(bool suppressed)
-        {
         }
 
         public static void SetForceRefreshForms(int value)
