@@ -8,11 +8,39 @@ namespace AxAdvancedFileDialogLib
     {
         private readonly System.Collections.Generic.List<string> _hierarchies = new System.Collections.Generic.List<string>();
 
+        public string Title { get; private set; }
+
+        public string InitialDir { get; private set; }
+
+        public string FileName { get; private set; }
+
         public string ImportOrExportPrompt { get; private set; }
+
+        public int ProductType { get; private set; }
+
+        public void SetTitle(string title)
+        {
+            Title = title;
+        }
+
+        public void SetInitialDir(string dir)
+        {
+            InitialDir = dir;
+        }
+
+        public void SetFileName(string fileName)
+        {
+            FileName = fileName;
+        }
 
         public void SetImportOrExportPrompt(string prompt)
         {
             ImportOrExportPrompt = prompt;
+        }
+
+        public void SetProductType(int productType)
+        {
+            ProductType = productType;
         }
 
         public void AddHierarchy(string hierarchy)
@@ -24,6 +52,12 @@ namespace AxAdvancedFileDialogLib
         public string GetHierarchyName()
         {
             return null;
+        }
+
+        /// <summary>Shows the save dialog; the stand-in has none, so the user never confirms.</summary>
+        public int ShowSaveFileDialog(int flags)
+        {
+            return 0;
         }
 
         public void SetFilter(string filter)

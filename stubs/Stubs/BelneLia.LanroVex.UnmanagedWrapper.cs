@@ -508,7 +508,22 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
             return 0;
         }
 
+        public static int HAQueryRunStatusM()
+        {
+            return 0;
+        }
+
+        public static int MMGetSuppressM()
+        {
+            return 0;
+        }
+
         public static int MMInqBestInput()
+        {
+            return 0;
+        }
+
+        public static int MMinqautorun()
         {
             return 0;
         }
@@ -550,6 +565,10 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         {
         }
 
+        public static void MMsetautorun(int value)
+        {
+        }
+
         public static void MMseteop(int value)
         {
         }
@@ -588,6 +607,10 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
             return 0;
         }
 
+        public static bool SolverThreadIsActive()
+        {
+            return false;
+        }
     }
 }
 
@@ -650,6 +673,10 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
     public static partial class HelperFuncs
     {
+        public static void AddWaitItem(int kind, bool first, bool second)
+        {
+        }
+
         public static bool EmbeddedAIEnabled()
         {
             return false;
@@ -663,6 +690,15 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static int IsInputNotComplete()
         {
             return 0;
+        }
+
+        public static int MMGRinqmod()
+        {
+            return 0;
+        }
+
+        public static void SetDialogsSuppressed(bool suppressed)
+        {
         }
 
         public static void SetForceRefreshForms(int value)
