@@ -30,6 +30,14 @@ namespace BelneLia.EquipmentAnalysis.Infrastructure
     public partial interface IPSVMessager
     {
         string ShowSelectReferenceStreamDialog(string plantStreamsPath);
+
+        void Initialize();
+
+        void PSVAddRibbonToHost();
+
+        void PSVRefreshUI();
+
+        void LeavePSVEnvironment();
     }
 
     /// <summary>What the relief-sizing tool asks the host for to show in-context guidance in its views.</summary>

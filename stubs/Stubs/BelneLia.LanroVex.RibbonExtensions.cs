@@ -49,6 +49,20 @@ namespace BelneLia.LanroVex.RibbonExtensions
             return found;
         }
 
+        /// <summary>Adds the groups (or tools) to a ribbon collection, in their order.</summary>
+        public static void AddRange<T>(this ICollection<T> target, IEnumerable<T> items)
+        {
+            foreach (T item in items.ToList())
+            {
+                target.Add(item);
+            }
+        }
+
+        public static void AddRange<T>(this ICollection<T> target, params T[] items)
+        {
+            AddRange(target, (IEnumerable<T>)items);
+        }
+
         private static void Collect<T>(DependencyObject node, string[] names, Dictionary<string, T> found) where T : FrameworkElement
         {
             if (node == null)

@@ -341,6 +341,36 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The engine's export of a case to dynamics.</summary>
     public partial class DynamcisHelper
     {
+        /// <summary>Whether the case can go to dynamics (non-zero) or not; the stand-in has no engine, so not.</summary>
+        public static int CanExportDynamicsFlowDriven()
+        {
+            return 0;
+        }
+
+        public static int CanRunPressureChecker()
+        {
+            return 0;
+        }
+
+        public static void RunPressureChecker()
+        {
+        }
+
+        public void ExportDynamicsFlowDriven(string filePath)
+        {
+        }
+
+        public void ExportDynamicsPressureDriven(string filePath)
+        {
+        }
+
+        public void UpdateDynamicsFlowDriven(string filePath)
+        {
+        }
+
+        public void UpdateDynamicsPressureDriven(string filePath)
+        {
+        }
     }
 
     /// <summary>The engine's equation-oriented options.</summary>
