@@ -5,6 +5,16 @@ using System.Collections.ObjectModel;
 
 namespace BelneLia.AspenCxs.CxsViewModel
 {
+    /// <summary>Container look-ups of the view-model library.</summary>
+    public static partial class CxvUnityContainerExtensions
+    {
+        /// <summary>The object the container gives for T, or default(T) where it gives none.</summary>
+        public static T TryResolve<T>(Microsoft.Practices.Unity.IUnityContainer container)
+        {
+            return Microsoft.Practices.Composite.UnityExtensions.UnityContainerHelper.TryResolve<T>(container);
+        }
+    }
+
     /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
     public partial class CxsViewModelModule : IModule
     {

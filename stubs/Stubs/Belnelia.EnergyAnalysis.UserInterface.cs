@@ -193,8 +193,6 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         UseLogMeanT
     }
 
-    public static partial class CxvUnityContainerExtensions { }
-
     /// <summary>Values the shell reads.</summary>
     public enum EACTreeNodeRibbonStatus
     {
