@@ -164,38 +164,178 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     using Microsoft.Practices.Composite.Presentation.Events;
 
     public partial class CostingStatusUpdatedEvent : CompositePresentationEvent<EventArgs> { }
-    public partial class FileDropEventArg : EventArgs { }
+    public partial class FileDropEventArg : EventArgs
+    {
+        public string[] DropFiles { get; set; }
+    }
     public partial class FileDropEvent : CompositePresentationEvent<FileDropEventArg> { }
-    public partial class NavigateToEventArgs : EventArgs { }
+    public partial class NavigateToEventArgs : EventArgs
+    {
+        public string Group { get; set; }
+
+        public string Path { get; set; }
+
+        public string TabName { get; set; }
+
+        public bool UseNewTab { get; set; }
+
+        public object InitialLocation { get; set; }
+
+        public bool IsSucceeded { get; set; }
+    }
     public partial class NavigateToEvent : CompositePresentationEvent<NavigateToEventArgs> { }
-    public partial class NavigateToResultSummaryEquipmentTabEventArgs : EventArgs { }
+    public partial class NavigateToResultSummaryEquipmentTabEventArgs : EventArgs
+    {
+        public string TabName { get; set; }
+
+        public bool UseNewTab { get; set; }
+    }
     public partial class NavigateToResultSummaryEquipmentTabEvent : CompositePresentationEvent<NavigateToResultSummaryEquipmentTabEventArgs> { }
-    public partial class ObjectSelectedEventArgs : EventArgs { }
+    public partial class ObjectSelectedEventArgs : EventArgs
+    {
+        public string ModelType { get; set; }
+
+        public string ObjectName { get; set; }
+
+        public string ObjectNavigatorPath { get; set; }
+
+        public string ObjectType { get; set; }
+    }
     public partial class ObjectSelectedEvent : CompositePresentationEvent<ObjectSelectedEventArgs> { }
     public partial class RequestSaveDataShareEvent : CompositePresentationEvent<EventArgs> { }
-    public partial class ContextMenuFindObjectEventArgs : EventArgs { }
+    public partial class ContextMenuFindObjectEventArgs : EventArgs
+    {
+        public string TargetNodePath { get; set; }
+    }
     public partial class ContextMenuFindObjectEvent : CompositePresentationEvent<ContextMenuFindObjectEventArgs> { }
-    public partial class CopyPureComponentParametersEventArgs : EventArgs { }
+    public partial class CopyPureComponentParametersEventArgs : EventArgs
+    {
+        public IEnumerable<string> ParametrList { get; set; }
+
+        public string CurrentParameter { get; set; }
+    }
     public partial class CopyPureComponentParametersEvent : CompositePresentationEvent<CopyPureComponentParametersEventArgs> { }
     public partial class CopyPureScalarParametersEventArgs : EventArgs { }
     public partial class CopyPureScalarParametersEvent : CompositePresentationEvent<CopyPureScalarParametersEventArgs> { }
-    public partial class ObjectDeletedAnywhereEventArgs : EventArgs { }
+    public partial class ObjectDeletedAnywhereEventArgs : EventArgs
+    {
+        public ObjectDeletedAnywhereEventArgs(string objectFullPath)
+        {
+            ObjectFullPath = objectFullPath;
+        }
+
+        public string ObjectFullPath { get; private set; }
+    }
     public partial class ObjectDeletedAnywhereEvent : CompositePresentationEvent<ObjectDeletedAnywhereEventArgs> { }
-    public partial class ObjectRenamedAnywhereEventArgs : EventArgs { }
+    public partial class ObjectRenamedAnywhereEventArgs : EventArgs
+    {
+        /// <summary>The payload of a rename from the object's old and new full paths: the old path, and the last part of each as the names.</summary>
+        public static ObjectRenamedAnywhereEventArgs Create(string oldObjectFullPath, string newObjectFullPath)
+        {
+            return new ObjectRenamedAnywhereEventArgs
+            {
+                OldPath = oldObjectFullPath,
+                OldName = LastPart(oldObjectFullPath),
+                NewName = LastPart(newObjectFullPath)
+            };
+        }
+
+        private static string LastPart(string path)
+        {
+            return path == null ? null : path.Substring(path.LastIndexOf('.') + 1);
+        }
+
+        public string OldPath { get; set; }
+
+        public string OldName { get; set; }
+
+        public string NewName { get; set; }
+    }
     public partial class ObjectRenamedAnywhereEvent : CompositePresentationEvent<ObjectRenamedAnywhereEventArgs> { }
-    public partial class TDEMixDataEventArgs : EventArgs { }
+    public partial class TDEMixDataEventArgs : EventArgs
+    {
+        public string Comp1 { get; set; }
+
+        public string Comp2 { get; set; }
+
+        public int DataID { get; set; }
+
+        public int DataType { get; set; }
+
+        public int Results { get; set; }
+    }
     public partial class RetrieveTDEMixDataEvent : CompositePresentationEvent<TDEMixDataEventArgs> { }
-    public partial class TDEPureDataEventArgs : EventArgs { }
+    public partial class TDEPureDataEventArgs : EventArgs
+    {
+        public string Name { get; set; }
+
+        public string Formula { get; set; }
+
+        public int Results { get; set; }
+
+        public int iHasAntoine { get; set; }
+
+        public int iHasCpCoe { get; set; }
+
+        public int iHasCpData { get; set; }
+
+        public int iHasLiqRho { get; set; }
+
+        public int iHasMolStru { get; set; }
+
+        public int iHasVapPres { get; set; }
+
+        public int iHasscale { get; set; }
+    }
     public partial class RetrieveTDEPureDataEvent : CompositePresentationEvent<TDEPureDataEventArgs> { }
-    public partial class TDETernaryDataEventArgs : EventArgs { }
+    public partial class TDETernaryDataEventArgs : EventArgs
+    {
+        public string Comp1 { get; set; }
+
+        public string Comp2 { get; set; }
+
+        public string Comp3 { get; set; }
+
+        public int DataID { get; set; }
+
+        public int DataType { get; set; }
+
+        public int Results { get; set; }
+    }
     public partial class RetrieveTDETernaryDataEvent : CompositePresentationEvent<TDETernaryDataEventArgs> { }
-    public partial class RibbonTabsRequestingEventArgs : EventArgs { }
+    public partial class RibbonTabsRequestingEventArgs : EventArgs
+    {
+        public Infragistics.Windows.Ribbon.RibbonTabItem[] ContextualRibbonTabs { get; set; }
+
+        public object Tag { get; set; }
+    }
     public partial class RibbonTabsRequestingEvent : CompositePresentationEvent<RibbonTabsRequestingEventArgs> { }
     public partial class StreamTablePrintEventArgs : EventArgs { }
     public partial class StreamTablePrintEvent : CompositePresentationEvent<StreamTablePrintEventArgs> { }
-    public partial class FlowsheetControlUndoRedoEventArgs : EventArgs { }
+    public partial class FlowsheetControlUndoRedoEventArgs : EventArgs
+    {
+        public FlowsheetControlUndoRedoEventArgs(string undoItems, string redoItems, string undoRedoScreenType)
+        {
+            UndoItems = undoItems;
+            RedoItems = redoItems;
+            UndoRedoScreenType = undoRedoScreenType;
+        }
+
+        public string UndoItems { get; set; }
+
+        public string RedoItems { get; set; }
+
+        public string UndoRedoScreenType { get; set; }
+    }
     public partial class FlowsheetControlUndoRedoEvent : CompositePresentationEvent<FlowsheetControlUndoRedoEventArgs> { }
-    public partial class ModelLibraryUndoRedoEventArgs : EventArgs { }
+    public partial class ModelLibraryUndoRedoEventArgs : EventArgs
+    {
+        public string UndoItems { get; set; }
+
+        public string RedoItems { get; set; }
+
+        public string UndoRedoScreenType { get; set; }
+    }
     public partial class ModelLibraryUndoRedoEvent : CompositePresentationEvent<ModelLibraryUndoRedoEventArgs> { }
     public partial class PFSContextMenuItemLoadedEventArgs : EventArgs { }
     public partial class PFSContextMenuItemLoadedEvent : CompositePresentationEvent<PFSContextMenuItemLoadedEventArgs> { }
@@ -210,19 +350,302 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     public partial class AOLExitEvent : CompositePresentationEvent<AOLExitEventArgs> { }
     public partial class AOLShowAITrainingScreenEventArgs : EventArgs { }
     public partial class AOLShowAITrainingScreenEvent : CompositePresentationEvent<AOLShowAITrainingScreenEventArgs> { }
-    public partial class FlowsheetControlUndoRedoExecuteEventArgs : EventArgs { }
+    public partial class FlowsheetControlUndoRedoExecuteEventArgs : EventArgs
+    {
+        public FlowsheetControlUndoRedoExecuteEventArgs(string action, string mode, int index, object screen)
+        {
+            Action = action;
+            Mode = mode;
+            Index = index;
+            Screen = screen;
+        }
+
+        public string Action { get; private set; }
+
+        public string Mode { get; private set; }
+
+        public int Index { get; private set; }
+
+        public object Screen { get; private set; }
+    }
     public partial class FlowsheetControlUndoRedoExecuteEvent : CompositePresentationEvent<FlowsheetControlUndoRedoExecuteEventArgs> { }
-    public partial class ModelLibraryUndoRedoExecuteEventArgs : EventArgs { }
+    public partial class ModelLibraryUndoRedoExecuteEventArgs : EventArgs
+    {
+        public ModelLibraryUndoRedoExecuteEventArgs(string action, string mode, int index, object screen)
+        {
+            Action = action;
+            Mode = mode;
+            Index = index;
+            Screen = screen;
+        }
+
+        public string Action { get; private set; }
+
+        public string Mode { get; private set; }
+
+        public int Index { get; private set; }
+
+        public object Screen { get; private set; }
+    }
     public partial class ModelLibraryUndoRedoExecuteEvent : CompositePresentationEvent<ModelLibraryUndoRedoExecuteEventArgs> { }
     public partial class ModelLibrarySaveEventArgs : EventArgs { }
     public partial class ModelLibrarySaveEvent : CompositePresentationEvent<ModelLibrarySaveEventArgs> { }
-    public partial class NavigateTreeNodeActivateOrDeactivateEventArgs : EventArgs { }
+    public partial class NavigateTreeNodeActivateOrDeactivateEventArgs : EventArgs
+    {
+        public NavigateTreeNodeActivateOrDeactivateEventArgs(object subject)
+        {
+            Subject = subject;
+        }
+
+        public object Subject { get; private set; }
+    }
     public partial class NavigateTreeNodeActivateOrDeactivateEvent : CompositePresentationEvent<NavigateTreeNodeActivateOrDeactivateEventArgs> { }
-    public partial class RequestingClosingEventArgs : EventArgs { }
+    public partial class RequestingClosingEventArgs : EventArgs
+    {
+        public bool StopClosing { get; set; }
+    }
     public partial class RequestingClosingEvent : CompositePresentationEvent<RequestingClosingEventArgs> { }
-    public partial class RetrieveUndoRedoDataEventArgs : EventArgs { }
+    public partial class RetrieveUndoRedoDataEventArgs : EventArgs
+    {
+        public RetrieveUndoRedoDataEventArgs(object screen)
+        {
+            Screen = screen;
+        }
+
+        public object Screen { get; private set; }
+    }
     public partial class RetrieveUndoRedoDataEvent : CompositePresentationEvent<RetrieveUndoRedoDataEventArgs> { }
     public partial class UpdateModelPaletteEvent : CompositePresentationEvent<EventArgs> { }
     public partial class FlowsheetOptionChangedEventArgs : EventArgs { }
     public partial class FlowsheetOptionChangedEvent : CompositePresentationEvent<FlowsheetOptionChangedEventArgs> { }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    public partial class SetDataGridCageEventArgs
+    {
+        public string CageKey { get; set; }
+        public int Rows { get; set; }
+        public int Columns { get; set; }
+        public int HeaderHeight { get; set; }
+        public int[] RowsHeightArray { get; set; }
+        public int[] ColumnsWidthArray { get; set; }
+        public string[] ColumnsLabelArray { get; set; }
+        public string[] Contents { get; set; }
+        public int[] Align { get; set; }
+        public int[] Style { get; set; }
+        public bool Successful { get; set; }
+    }
+
+    public partial class DisposeDataGridCageEventArgs
+    {
+        public string CageKey { get; set; }
+    }
+
+    public partial class SetupDataGridCageEventArgs
+    {
+        public string CageKey { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    public partial class BirdcageEventArgs
+    {
+        public object CustomForm { get; set; }
+        public object CustomFormImage { get; set; }
+        public string MainNodePath { get; set; }
+        public string Path { get; set; }
+        public bool ShowAsIcon { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    /// <summary>What is asked of the cost blocks of a partial flowsheet.</summary>
+    public enum CostAction
+    {
+        LoadAndEvaluate,
+        Highlight,
+        UnHighlight
+    }
+
+    public partial class ShowPartialFlowsheetCostBlocksEventArgs
+    {
+        public string[] ArrayofBlockIds { get; set; }
+        public CostAction EEAction { get; set; }
+        public bool SkipCalculation { get; set; }
+    }
+
+    public partial class StreamSummaryFormPlaceOnFlowsheetEventArgs
+    {
+        public object StreamSummaryForm { get; set; }
+        public object StreamSummaryFormImage { get; set; }
+        public string MainNodePath { get; set; }
+        public bool ShowAsIcon { get; set; }
+    }
+
+    public partial class CustomFormPlaceOnFlowsheetEventArgs
+    {
+        public object CustomForm { get; set; }
+        public object CustomFormImage { get; set; }
+        public string MainNodePath { get; set; }
+        public bool ShowAsIcon { get; set; }
+    }
+
+    public partial class PFSContextMenuItemBlockTypeRetrieveEventArgs
+    {
+        public string BlockType { get; set; }
+        public string NavigatorPath { get; set; }
+        public string NodePath { get; set; }
+        public int NodeType { get; set; }
+    }
+
+    public partial class RMBObjectSelectedEventArgs
+    {
+        public string ObjectModelTypeName { get; set; }
+        public string ObjectPath { get; set; }
+        public int ObjectType { get; set; }
+    }
+
+    public partial class PSVGetObjectStatusCodeEventArgs
+    {
+        public string ObjectPath { get; set; }
+        public bool PSVMode { get; set; }
+        public int StatusCode { get; set; }
+    }
+
+    public partial class FODFindObjectInFlowsheetEventArgs
+    {
+        public object FlowsheetSubject { get; set; }
+        public int ObjectClass { get; set; }
+        public string ObjectName { get; set; }
+    }
+
+    public partial class FODOpenFormInPSVEventArgs
+    {
+        public object CommandID { get; set; }
+        public string ModelType { get; set; }
+        public string NavigationPath { get; set; }
+        public string ObjectName { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System.Collections.Generic;
+
+    public partial class RefreshPFSStreamEventArgs : EventArgs
+    {
+        public List<string> StreamNames { get; set; }
+    }
+
+    public partial class FODSelectObjectInFlowsheetEventArgs : EventArgs
+    {
+        public object FlowsheetSubject { get; set; }
+        public string ObjectName { get; set; }
+        public int ObjectClass { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System.Collections.Generic;
+    using System.Windows.Media;
+
+    public partial class AOLBeforeOpenCompoundFileEventArgs
+    {
+        public string FileFullName { get; set; }
+    }
+
+    public partial class AOLAfterOpenCompoundFileEventArgs
+    {
+        public string FileFullName { get; set; }
+        public string ExtractedDirectoryPathForHysys { get; set; }
+    }
+
+    public partial class AOLBeforeSaveCompoundFileEventArgs
+    {
+        public string FileFullName { get; set; }
+    }
+
+    public partial class AOLAfterSaveCompoundFileEventArgs
+    {
+        public string FileFullName { get; set; }
+    }
+
+    public partial class ActiveModeChangedEventArg
+    {
+        public BelneLia.LanroVex.Infrastructure.ProblemModes NewMode { get; set; }
+    }
+
+    public partial class AddFlowsheetSectionEventArgs
+    {
+        public string FlowsheetSectionPath { get; set; }
+    }
+
+    public partial class AspenProcessManualEventArgs
+    {
+        public string BlockType { get; set; }
+    }
+
+    public partial class FlowsheetSectionChangedEventArgs
+    {
+        public string FlowsheetSubject { get; set; }
+    }
+
+    public partial class GetAllSectionNamesEventArgs
+    {
+        public IEnumerable<string> SectionNames { get; set; }
+    }
+
+    public partial class GetPropertySIUnitsEventArgs
+    {
+        public string PropertyName { get; set; }
+        public string Units { get; set; }
+    }
+
+    public partial class GetSelectedStreamsInStreamGroupEventArgs
+    {
+        public string GroupName { get; set; }
+        public IEnumerable<string> SelectedStreams { get; set; }
+    }
+
+    public partial class GetStreamSummaryTemplateNamesEventArgs
+    {
+        public IList<string> TemplateNames { get; set; }
+    }
+
+    public partial class HierarchyBlockRenameEventArgs
+    {
+        public string OldFlowsheetSubject { get; set; }
+        public string NewFlowsheetSubject { get; set; }
+    }
+
+    public partial class IsIPEInstalledRetrieveEventArgs
+    {
+        public bool IsIPEInstalled { get; set; }
+    }
+
+    public partial class IsNormalRunEventArgs
+    {
+        public bool IsSet { get; set; }
+        public bool IsNormalRun { get; set; }
+    }
+
+    public partial class ObjectRenameEventArgs
+    {
+        public string Path { get; set; }
+    }
+
+    public partial class PFSContextMenuItemIconRetrieveEventArgs
+    {
+        public string ItemType { get; set; }
+        public ImageSource StatusImage { get; set; }
+    }
+
+    public partial class PSVDeleteFromTreeViewEventArgs
+    {
+        public string StreamFullPath { get; set; }
+    }
 }

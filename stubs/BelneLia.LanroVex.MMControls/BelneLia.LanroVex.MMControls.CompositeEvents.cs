@@ -309,7 +309,12 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
 
-    public partial class NextButtonClickedEventArgs : EventArgs { }
+    public partial class NextButtonClickedEventArgs : EventArgs
+    {
+        public bool Handled { get; set; }
+
+        public object Source { get; set; }
+    }
     public partial class NextButtonClickedEvent : CompositePresentationEvent<NextButtonClickedEventArgs> { }
     public partial class EOObjectiveEvent : CompositePresentationEvent<EOObjectiveEventArgs> { }
     public partial class EOModeChangedEventArgs : EventArgs { }
@@ -334,10 +339,23 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     public partial class EOVariableImportedEventArgs : EventArgs { }
     public partial class EOVariableImportedEvent : CompositePresentationEvent<EOVariableImportedEventArgs> { }
     public partial class RefreshPlotWizardRibbonEvent : CompositePresentationEvent<EventArgs> { }
-    public partial class ScriptingConsoleMessageEventArgs : EventArgs { }
+    public partial class ScriptingConsoleMessageEventArgs : EventArgs
+    {
+        public string Message { get; set; }
+    }
     public partial class ScriptingConsoleMessageEvent : CompositePresentationEvent<ScriptingConsoleMessageEventArgs> { }
-    public partial class SynchronizeApplicationAndDashboardEventArgs : EventArgs { }
-    public partial class UpdateDashboardStatusArgs : EventArgs { }
+    public partial class SynchronizeApplicationAndDashboardEventArgs : EventArgs
+    {
+        public bool IsActivateEconomicsChecked { get; set; }
+
+        public bool IsAutoEvaluateEconomicsChecked { get; set; }
+    }
+    public partial class UpdateDashboardStatusArgs : EventArgs
+    {
+        public string Hint { get; set; }
+
+        public BelneLia.ActivationDashboard.Infrastructure.Controls.StatusControlDisplayMode Mode { get; set; }
+    }
 }
 
 namespace BelneLia.LanroVex.MMControls.CompositeEvents
@@ -346,82 +364,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     using Microsoft.Practices.Composite.Presentation.Events;
     using System.Windows;
     using System.Collections.Generic;
-
-    public partial class CloseFormEventArgs : EventArgs
-    {
-    }
-
-    public partial class UpdateDisplayEventArgs : EventArgs
-    {
-    }
-
-    public partial class AplusGlobalUnitSetChangedEventArgs : EventArgs
-    {
-    }
-
-    public partial class DisplayPromptEventArgs : EventArgs
-    {
-    }
-
-    public partial class ClearPromptEventArgs : EventArgs
-    {
-    }
-
-    public partial class ActivateOrDeactivateBlockNodeEventArgs : EventArgs
-    {
-    }
-
-    public partial class BatchSepFlowSheetPauseButtonClickedEventArgs : EventArgs
-    {
-    }
-
-    public partial class ContextMenuFindObjectCanExecuteEventArgs : EventArgs
-    {
-    }
-
-    public partial class DisplayAspenExchangeEventArgs : EventArgs
-    {
-    }
-
-    public partial class DisplayAspenExchangePageEventArgs : EventArgs
-    {
-    }
-
-    public partial class GetIsBatchContainerEventArgs : EventArgs
-    {
-    }
-
-    public partial class GetIsInBatchContainerEventArgs : EventArgs
-    {
-    }
-
-    public partial class FindPropertiesEventArgs : EventArgs
-    {
-    }
-
-    public partial class FindVariablesEventArgs : EventArgs
-    {
-    }
-
-    public partial class RegressionUpdataParametersEventArgs : EventArgs
-    {
-    }
-
-    public partial class RunRegressionEventArgs : EventArgs
-    {
-    }
-
-    public partial class OpenReorderComponentsDialogEventArgs : EventArgs
-    {
-    }
-
-    public partial class GetModelCategoryByBlockNameEventArgs : EventArgs
-    {
-    }
-
-    public partial class StreamPropertiesAnalysisEventArgs : EventArgs
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.MMControls.CompositeEvents
@@ -486,4 +428,30 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     using Microsoft.Practices.Composite.Presentation.Events;
     using System.Windows;
     using System.Collections.Generic;
+}
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    /// <summary>What happened to an equation-oriented objective.</summary>
+    public enum EOEventOperation
+    {
+        Add,
+        Delete,
+        Rename
+    }
+
+    public partial class EOObjectiveEventArgs
+    {
+        public EOEventOperation Operation { get; set; }
+        public string Name { get; set; }
+        public string Scope { get; set; }
+        public string RunMode { get; set; }
+    }
+
+    public partial class LocalUnintsChangedEventArgs
+    {
+        public bool IsSet { get; set; }
+        public string NodePath { get; set; }
+        public object Value { get; set; }
+    }
 }

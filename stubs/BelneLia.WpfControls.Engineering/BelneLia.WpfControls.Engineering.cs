@@ -62,7 +62,28 @@ namespace BelneLia.WpfControls.Engineering
 namespace BelneLia.WpfControls.Engineering
 {
 
-    public static partial class ClipboardWrapper { }
+    /// <summary>Reaches the clipboard.</summary>
+    public static partial class ClipboardWrapper
+    {
+        public static bool ContainsData(string format)
+        {
+            return System.Windows.Clipboard.ContainsData(format);
+        }
 
-    public static partial class AesPerformancTimer { }
+        public static System.Windows.IDataObject GetDataObject()
+        {
+            return System.Windows.Clipboard.GetDataObject();
+        }
+    }
+
+    /// <summary>Times the program's steps while it runs.</summary>
+    public static partial class AesPerformancTimer
+    {
+        public static bool Running { get; set; }
+
+        /// <summary>Writes what was timed; the stand-in times nothing.</summary>
+        public static void Report()
+        {
+        }
+    }
 }

@@ -42,14 +42,23 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 
 namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 {
-    /// <summary>The cost evaluation agent of the activation dashboard.</summary>
-    public partial interface IEconomicAnalysisAgent
-    {
-    }
 
     /// <summary>One equipment item of a cost evaluation.</summary>
     public partial class EquipmentCostItem
     {
+        public string Unit { get; set; }
+        public string ParentUnitOp { get; set; }
+        public string Equipment { get; set; }
+        public string EquipmentCost { get; set; }
+        public string InstalledCost { get; set; }
+        public string InstallWeight { get; set; }
+        public string Weight { get; set; }
+        public string OperatingCost { get; set; }
+        public string CostUnits { get; set; }
+        public string WeightUnits { get; set; }
+        public string UtilityCostUnits { get; set; }
+        public string SizingError { get; set; }
+        public string EvaluationError { get; set; }
     }
 }
 
@@ -74,7 +83,51 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 {
 
-    public partial interface IEnergyAnalysisAgent { }
+    /// <summary>The energy analysis as the dashboard drives it.</summary>
+    public partial interface IEnergyAnalysisAgent
+    {
+        bool? IsFindingDesignChanges { get; }
+
+        bool NeedSaveClose { get; set; }
+
+        bool IsAutoRun();
+
+        void TurnOnAutoRunMode();
+    }
 
     public partial interface IEnergyAnalysisMessenger { }
+}
+
+namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
+{
+    /// <summary>The states of an activation dashboard.</summary>
+    public enum DashboardState
+    {
+        Off,
+        TurnedOff,
+        ReadyToRun,
+        Collapsed,
+        Expanded,
+        Small,
+        Large
+    }
+
+    public partial interface IEconomicAnalysisAgent
+    {
+        bool IsEconomicEvaluationBusy { get; set; }
+        bool IsPartialFlowsheetCosting { get; set; }
+        bool IsPartialFlowsheetCostingCompleted { get; set; }
+        bool IsPartialFlowsheetCostingCompletedOnce { get; set; }
+        void ResetDashboardButLeaveDashboardOn();
+        void SetDashboardStateWithoutAction(DashboardState dashboardState);
+    }
+}
+
+namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
+{
+    /// <summary>Where the exchanger design product is installed.</summary>
+    public partial interface IEDRActivationParams
+    {
+        string BJacTop();
+    }
 }

@@ -293,3 +293,60 @@ namespace BelneLia.Adb.Acs
     {
     }
 }
+
+namespace BelneLia.Adb.Acs
+{
+    /// <summary>The cost results of a unit-operation block's record; no data base here, so none are known.</summary>
+    public partial class AcsUoBlock
+    {
+        public AcsUoBlock(AcsBaseRecord record)
+        {
+            Record = record;
+        }
+
+        public AcsBaseRecord Record { get; private set; }
+        public bool? IsEEEvaluated { get { return null; } }
+        public double? EquipmentCost { get { return null; } }
+        public double? InstalledCost { get { return null; } }
+        public double? InstalledWeight { get { return null; } }
+        public double? Weight { get { return null; } }
+        public double? UtilityCost { get { return null; } }
+    }
+
+    /// <summary>The cost results of one project equipment record; no data base here, so none are known.</summary>
+    public partial class AcsProjectEquipment
+    {
+        public AcsProjectEquipment(AcsBaseRecord record)
+        {
+            Record = record;
+        }
+
+        public AcsBaseRecord Record { get; private set; }
+        public string UserTag { get { return null; } }
+        public string SizingErrors { get { return null; } }
+        public string EvaluationErrors { get { return null; } }
+        public double? EquipmentCost { get { return null; } }
+        public double? InstalledCost { get { return null; } }
+        public double? InstalledWeight { get { return null; } }
+        public double? Weight { get { return null; } }
+        public double? UtilityCost { get { return null; } }
+    }
+}
+
+namespace BelneLia.Adb.Acs
+{
+    /// <summary>Converts a value between two units of one unit row.</summary>
+    public delegate int UnitConverter(int unitsRow, double valueFrom, string unitsFrom, string unitsTo, out double valueTo);
+
+    public partial class AcsTopRecord
+    {
+        private UnitConverter _unitsConverter;
+
+        public string EEProjectCurrency { get; set; }
+        public string EEUtilityCostUnit { get; set; }
+        public string EEWeightUnits { get; set; }
+
+        /// <summary>Keeps the converter the record's unit values go through.</summary>
+        public void SetUnitsConverter(UnitConverter converter) { _unitsConverter = converter; }
+    }
+}
