@@ -1733,10 +1733,6 @@ namespace BelneLia.LanroVex.Infrastructure
     using System.Collections.Generic;
     using System.Windows;
 
-    public partial class ApplicationSettings
-    {
-    }
-
     public static partial class SystemEnvironment
     {
 
