@@ -820,6 +820,8 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static bool SetDataGridCage(string cageKey, int rows, int columns, int headerHeight, int[] rowsHeight, int[] columnsWidth, string[] columnsLabel, string[] contents, int[] align, int[] style) { return false; }
         public static void SetupDataGridCage(string cageKey) { }
         public static void SetGlobalTableValue(string key, object value) { }
+        /// <summary>Checks the licence out and waits for the engine's document. No licence server here:
+        /// the check-out always fails (false), whatever is passed.</summary>
         public static bool WaitForDocumentM(WaitCallback wait, SplashScreenCloseCallback splashClose, WaitErrorCallback waitError, bool automated) { return false; }
     }
 
@@ -956,5 +958,46 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static string GetSelectedBlockListForCosting(BelneLia.LanroVex.Aosapfs.IAModel flowsheet, ref int reserved) { return null; }
         public static bool IsValidHierarchyModel2(object hierarchyNode) { return false; }
         public static Dictionary<string, int> TraversalReconcileNodes() { return new Dictionary<string, int>(); }
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    public static partial class APEDHelpers
+    {
+        /// <summary>Reads the property database editor's configuration; no configuration here: 0, and no check asked.</summary>
+        public static int ReadAPEDConfigurationFile(string registryKey, out bool isLicenseCheck) { isLicenseCheck = false; return 0; }
+    }
+
+    public partial class EDRHeatExchangerHelp
+    {
+        /// <summary>Ends the exchanger design session; none runs here.</summary>
+        public void endBjac() { }
+    }
+
+    public static partial class HappFuncs
+    {
+        public static void HappFireCalculationCompleted() { }
+    }
+
+    public static partial class ImportPackageHelp
+    {
+        public static void FinishImport() { }
+    }
+
+    public static partial class MMVersionHelper
+    {
+        public static int MVGetCaseVersion() { return 0; }
+    }
+
+    public static partial class SimHelper
+    {
+        /// <summary>Writes the text to the engine's control panel; no engine here.</summary>
+        public static void Echo(string text) { }
+    }
+
+    public partial class SmgeHelper
+    {
+        public static void SMSetIsFlowsheetMoveSelection(bool value) { }
     }
 }

@@ -91,3 +91,11 @@ namespace Belnelia.EnergyAnalysis.Integration
         }
     }
 }
+
+namespace Belnelia.EnergyAnalysis.Integration
+{
+    public partial interface IEnergyAnalysis
+    {
+        void RemoveClosedFile(string caseFilePath);
+    }
+}
