@@ -1585,8 +1585,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public static partial class CustomFormVariableRepairer { }
 
-    public partial class NodeHelper { }
-
     public partial interface IFlowsheetScreenPresenter { }
 
     public static partial class ApwnExceptionHelper { }
@@ -1710,8 +1708,6 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial class PSVGroupIsEnabledToOpacityConverter { }
 
     public partial class PSVGroupIsEnabledSimulationEnvironmentToTooltipMultiConverter { }
-
-    public static partial class ShellSettingsSerializer { }
 
     public partial class MMProductCodeUnmanaged { }
 

@@ -1187,11 +1187,6 @@ namespace BelneLia.Visualisation.CommonShell
         public const string NavigatorRegion = "NavigatorRegion";
     }
 
-    /// <summary>The program's application: its title.</summary>
-    public partial interface IApplication
-    {
-    }
-
     /// <summary>A screen that prints its content itself.</summary>
     public partial interface IPrintSupport
     {
@@ -1247,16 +1242,6 @@ namespace BelneLia.Visualisation.CommonShell.Infrastructure
 namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
 {
     using System.Collections.Generic;
-
-    /// <summary>A saved screen of a workspace layout.</summary>
-    public partial class WorkspaceScreenData
-    {
-    }
-
-    /// <summary>A folder of saved workspaces.</summary>
-    public partial class ShellWorkspaceFolder
-    {
-    }
 }
 
 namespace BelneLia.Visualisation.CommonShell

@@ -76,13 +76,6 @@ namespace BelneLia.ActivationDashboard.EconomicAnalysis
 namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 {
 
-    /// <summary>The economics item of the activation dashboard.</summary>
-    public partial interface IEconomicDashboardItem { }
-}
-
-namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
-{
-
     /// <summary>The energy analysis as the dashboard drives it.</summary>
     public partial interface IEnergyAnalysisAgent
     {

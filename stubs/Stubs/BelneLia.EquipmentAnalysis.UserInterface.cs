@@ -12,12 +12,6 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
     }
 }
 
-namespace BelneLia.EquipmentAnalysis.UserInterface.PSVBrowser.New
-{
-    /// <summary>The navigator view of the pressure relief browser.</summary>
-    public partial class PSVTreeNavigatorView { }
-}
-
 namespace BelneLia.EquipmentAnalysis.UserInterface
 {
     using System;

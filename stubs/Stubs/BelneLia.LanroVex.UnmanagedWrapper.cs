@@ -333,11 +333,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     {
     }
 
-    /// <summary>The engine's rigorous heat exchanger design of a case.</summary>
-    public partial class EDRHeatExchangerHelp
-    {
-    }
-
     /// <summary>The engine's export of a case to dynamics.</summary>
     public partial class DynamcisHelper
     {
