@@ -1585,8 +1585,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public static partial class CustomFormVariableRepairer { }
 
-    public partial class NodeHelper { }
-
     public partial interface IFlowsheetScreenPresenter { }
 
     public static partial class ApwnExceptionHelper { }
@@ -1711,8 +1709,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public partial class PSVGroupIsEnabledSimulationEnvironmentToTooltipMultiConverter { }
 
-    public static partial class ShellSettingsSerializer { }
-
     public partial class MMProductCodeUnmanaged { }
 
     public static partial class CommonShellWindowExtensions { }
@@ -1732,10 +1728,6 @@ namespace BelneLia.LanroVex.Infrastructure
 {
     using System.Collections.Generic;
     using System.Windows;
-
-    public partial class ApplicationSettings
-    {
-    }
 
     public static partial class SystemEnvironment
     {
@@ -1787,5 +1779,28 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial class StreamGroupInfo
     {
         public bool Active { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using Microsoft.Practices.Unity;
+
+    public partial class DialogDriver
+    {
+        /// <summary>Asks a question the user may choose not to be asked again; no dialog here, so the answer is 0 (not OK).</summary>
+        public int DontAskMB(string message, string settingKey, int buttons) { return 0; }
+    }
+
+    public partial class NodeHelper
+    {
+        /// <summary>Imports the file into the hierarchy block; no engine here, so nothing is imported.</summary>
+        public bool ImportToHierarchy(string fileName, string hierarchy) { return false; }
+    }
+
+    public static partial class ShellSettingsSerializer
+    {
+        /// <summary>Writes the document's shell settings to the file; the stand-in shell keeps none.</summary>
+        public static void SaveDocumentShellSettings(IUnityContainer container, string fileName) { }
     }
 }

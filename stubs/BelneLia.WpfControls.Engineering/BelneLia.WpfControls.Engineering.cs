@@ -87,3 +87,14 @@ namespace BelneLia.WpfControls.Engineering
         }
     }
 }
+
+namespace BelneLia.WpfControls.Engineering
+{
+    public partial class AesXamValueEdit
+    {
+        /// <summary>Whether the value editors' commands are locked; kept as set.</summary>
+        public static bool IsCommandLocked { get; private set; }
+
+        public static void LockCommand(bool locked) { IsCommandLocked = locked; }
+    }
+}

@@ -76,13 +76,6 @@ namespace BelneLia.ActivationDashboard.EconomicAnalysis
 namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 {
 
-    /// <summary>The economics item of the activation dashboard.</summary>
-    public partial interface IEconomicDashboardItem { }
-}
-
-namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
-{
-
     /// <summary>The energy analysis as the dashboard drives it.</summary>
     public partial interface IEnergyAnalysisAgent
     {
@@ -129,5 +122,37 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     public partial interface IEDRActivationParams
     {
         string BJacTop();
+    }
+}
+
+namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
+{
+    public partial interface IAuxiliaryFilesProvider
+    {
+        void CascadeBackups(string casepath, int number_to_save);
+    }
+
+    public partial interface IEnergyAnalysisAgent
+    {
+        void EndRunningSimulation();
+    }
+
+    public partial interface IEconomicDashboardItem
+    {
+        void StopAnalysisOnMidRun(bool stop);
+    }
+}
+
+namespace BelneLia.ActivationDashboard.EconomicAnalysis
+{
+    using System.Collections.Generic;
+    using BelneLia.ActivationDashboard.Infrastructure.Contracts;
+
+    public partial class EquipmentCostWindow
+    {
+        /// <summary>The cost rows the window shows; kept as given.</summary>
+        public List<EquipmentCostItem> DataSource { get; private set; }
+
+        public void InitializeDataSource(List<EquipmentCostItem> items) { DataSource = items; }
     }
 }

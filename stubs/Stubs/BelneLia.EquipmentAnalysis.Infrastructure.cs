@@ -36,8 +36,6 @@ namespace BelneLia.EquipmentAnalysis.Infrastructure
         void PSVAddRibbonToHost();
 
         void PSVRefreshUI();
-
-        void LeavePSVEnvironment();
     }
 
     /// <summary>What the relief-sizing tool asks the host for to show in-context guidance in its views.</summary>
@@ -60,5 +58,13 @@ namespace BelneLia.EquipmentAnalysis.Infrastructure
     public partial interface IPSVMessager
     {
         void UpdateTreeView(UpdateTreeViewEventArgs args);
+    }
+}
+
+namespace BelneLia.EquipmentAnalysis.Infrastructure
+{
+    public partial interface IPSVMessager
+    {
+        void LeavePSVEnvironment();
     }
 }

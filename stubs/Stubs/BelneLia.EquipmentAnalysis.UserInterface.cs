@@ -12,12 +12,6 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
     }
 }
 
-namespace BelneLia.EquipmentAnalysis.UserInterface.PSVBrowser.New
-{
-    /// <summary>The navigator view of the pressure relief browser.</summary>
-    public partial class PSVTreeNavigatorView { }
-}
-
 namespace BelneLia.EquipmentAnalysis.UserInterface
 {
     using System;
@@ -41,5 +35,23 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
         public void EnterSafetyEnvironment(string caseKey, List<(string TabName, string FormFilePath)> psvsToBeDeleted) { }
         public void ExitSafetyEnvironment() { }
         public void StartPSVAction2(string text) { }
+    }
+}
+
+namespace BelneLia.EquipmentAnalysis.UserInterface.PSVBrowser.New
+{
+    public partial class PSVTreeNavigatorView
+    {
+        /// <summary>The view's model; kept as set.</summary>
+        public object ViewModel { get; set; }
+    }
+
+    /// <summary>The model of the pressure relief navigator.</summary>
+    public partial class PSVTreeNavigatorViewModel
+    {
+        /// <summary>Whether the navigator's items are enabled; follows the active document.</summary>
+        public bool IsNavigatorItemEnabled { get; private set; }
+
+        public void ActiveDocumentChanged(bool enableNavigatorItem) { IsNavigatorItemEnabled = enableNavigatorItem; }
     }
 }

@@ -29,3 +29,11 @@ namespace BelneLia.HtmlHelp.HelpIntegration
         void HtmlHelpDispose();
     }
 }
+
+namespace BelneLia.HtmlHelp.HelpIntegration
+{
+    public partial interface IHtmlHelpHelper
+    {
+        void SetVisible(bool visible);
+    }
+}
