@@ -603,15 +603,17 @@ namespace BelneLia.LanroVex.Infrastructure
 
         private object _savedWindowState;
 
-        public System.Windows.Point SavedWindowPosition
+        /// <summary>Where the window was last; null where none was saved.</summary>
+        public System.Windows.Point? SavedWindowPosition
         {
-            get { return _savedWindowPosition is System.Windows.Point ? (System.Windows.Point)_savedWindowPosition : new System.Windows.Point(); }
+            get { return _savedWindowPosition as System.Windows.Point?; }
             set { _savedWindowPosition = value; }
         }
 
-        public System.Windows.Size SavedWindowSize
+        /// <summary>The window's last size; null where none was saved.</summary>
+        public System.Windows.Size? SavedWindowSize
         {
-            get { return _savedWindowSize is System.Windows.Size ? (System.Windows.Size)_savedWindowSize : System.Windows.Size.Empty; }
+            get { return _savedWindowSize as System.Windows.Size?; }
             set { _savedWindowSize = value; }
         }
 

@@ -13,6 +13,10 @@ namespace Belnelia.EnergyAnalysis.ClassLibrary
     /// <summary>The flowsheet and utility names the energy analysis reads from the simulation; kept as set.</summary>
     public partial class HYSYSParameters
     {
+        public string SimulatorName { get; set; }
+        public object SimCase { get; set; }
+        public string HYSYSFile { get; set; }
+        public bool topologyChanged { get; set; }
         public object FlowsheetsName { get; set; }
         public object UtilityNames { get; set; }
         public object UtilityFactors { get; set; }

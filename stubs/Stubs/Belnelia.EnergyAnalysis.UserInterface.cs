@@ -153,31 +153,6 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         UsePumpCost
     }
 
-    /// <summary>What the energy analysis is started with: the simulator, case, utilities and economics.</summary>
-    public partial class HYSYSParameters
-    {
-        public string SimulatorName { get; set; }
-
-        public object SimCase { get; set; }
-
-        public string HYSYSFile { get; set; }
-
-        public object FlowsheetsName { get; set; }
-
-        public object UtilityNames { get; set; }
-
-        public object UtilityFactors { get; set; }
-
-        public object UtilityDeltaMinTemprature { get; set; }
-
-        public bool topologyChanged { get; set; }
-
-        public double CarbonFee { get; set; }
-
-        public double OperatingLifeOfPlant { get; set; }
-
-        public double OperationHoursPerYear { get; set; }
-    }
 
     /// <summary>The energy analysis's link to the simulator.</summary>
     public partial interface IApplicationWrapper
