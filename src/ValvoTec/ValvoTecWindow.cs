@@ -45,6 +45,7 @@ using Microsoft.Practices.Composite.Modularity;
 using Microsoft.Practices.Composite.Presentation.Commands;
 using System.Runtime.Remoting.Messaging;
 using BelneLia.LanroVex.Infrastructure.Localization;
+using Localization = BelneLia.LanroVex.Infrastructure.Localization.Localization;
 
 
 namespace ValvoTec
