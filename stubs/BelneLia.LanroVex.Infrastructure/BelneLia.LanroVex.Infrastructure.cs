@@ -603,15 +603,17 @@ namespace BelneLia.LanroVex.Infrastructure
 
         private object _savedWindowState;
 
-        public System.Windows.Point SavedWindowPosition
+        /// <summary>Where the window was last; null where none was saved.</summary>
+        public System.Windows.Point? SavedWindowPosition
         {
-            get { return _savedWindowPosition is System.Windows.Point ? (System.Windows.Point)_savedWindowPosition : new System.Windows.Point(); }
+            get { return _savedWindowPosition as System.Windows.Point?; }
             set { _savedWindowPosition = value; }
         }
 
-        public System.Windows.Size SavedWindowSize
+        /// <summary>The window's last size; null where none was saved.</summary>
+        public System.Windows.Size? SavedWindowSize
         {
-            get { return _savedWindowSize is System.Windows.Size ? (System.Windows.Size)_savedWindowSize : System.Windows.Size.Empty; }
+            get { return _savedWindowSize as System.Windows.Size?; }
             set { _savedWindowSize = value; }
         }
 
@@ -1585,8 +1587,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public static partial class CustomFormVariableRepairer { }
 
-    public partial class NodeHelper { }
-
     public partial interface IFlowsheetScreenPresenter { }
 
     public static partial class ApwnExceptionHelper { }
@@ -1711,8 +1711,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public partial class PSVGroupIsEnabledSimulationEnvironmentToTooltipMultiConverter { }
 
-    public static partial class ShellSettingsSerializer { }
-
     public partial class MMProductCodeUnmanaged { }
 
     public static partial class CommonShellWindowExtensions { }
@@ -1732,10 +1730,6 @@ namespace BelneLia.LanroVex.Infrastructure
 {
     using System.Collections.Generic;
     using System.Windows;
-
-    public partial class ApplicationSettings
-    {
-    }
 
     public static partial class SystemEnvironment
     {

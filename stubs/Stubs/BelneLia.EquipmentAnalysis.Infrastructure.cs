@@ -30,6 +30,12 @@ namespace BelneLia.EquipmentAnalysis.Infrastructure
     public partial interface IPSVMessager
     {
         string ShowSelectReferenceStreamDialog(string plantStreamsPath);
+
+        void Initialize();
+
+        void PSVAddRibbonToHost();
+
+        void PSVRefreshUI();
     }
 
     /// <summary>What the relief-sizing tool asks the host for to show in-context guidance in its views.</summary>

@@ -153,33 +153,16 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         UsePumpCost
     }
 
-    /// <summary>What the energy analysis is started with: the simulator, case, utilities and economics.</summary>
-    public partial class HYSYSParameters
+
+    /// <summary>The energy analysis's link to the simulator.</summary>
+    public partial interface IApplicationWrapper
     {
-        public string SimulatorName { get; set; }
+        void Start(string casePath, bool restore);
 
-        public object SimCase { get; set; }
+        void SyncWithSimulatorUnits();
 
-        public string HYSYSFile { get; set; }
-
-        public object FlowsheetsName { get; set; }
-
-        public object UtilityNames { get; set; }
-
-        public object UtilityFactors { get; set; }
-
-        public object UtilityDeltaMinTemprature { get; set; }
-
-        public bool topologyChanged { get; set; }
-
-        public double CarbonFee { get; set; }
-
-        public double OperatingLifeOfPlant { get; set; }
-
-        public double OperationHoursPerYear { get; set; }
+        void ResetTopologyFlaginSimulator(string path, bool allParents);
     }
-
-    public partial interface IApplicationWrapper { }
 
     /// <summary>Values the shell reads.</summary>
     public enum BackDoorMessageTypeEnum
@@ -193,8 +176,6 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         UseLogMeanT
     }
 
-    public static partial class CxvUnityContainerExtensions { }
-
     /// <summary>Values the shell reads.</summary>
     public enum EACTreeNodeRibbonStatus
     {
@@ -204,7 +185,22 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         Selected
     }
 
-    public partial class CaseDocument { }
+    /// <summary>The energy analysis's part of a case file; the stand-in holds no entries.</summary>
+    public partial class CaseDocument
+    {
+        public object GetValue(string path, bool isResultXmlSection)
+        {
+            return null;
+        }
+
+        public void Save(Microsoft.Practices.Unity.IUnityContainer container, string path)
+        {
+        }
+
+        public void Restore(Microsoft.Practices.Unity.IUnityContainer container, string path, bool displayConfigurationError = false, bool forceRestoreResults = false)
+        {
+        }
+    }
 
     public partial class EACTreeNodeRibbonInfo
     {
