@@ -310,7 +310,7 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>Writes an exception to the program's log.</summary>
     public static partial class ExceptionHelper
     {
-        public static void Log(Exception exception, IUnityContainer container, string applicationName, string location, bool showMessage)
+        public static void Log(Exception exception, IUnityContainer container, string applicationName, string location, bool showMessage = false)
         {
             SystemEnvironment.Logger.Log(applicationName + ": " + location + ": " + exception, Category.Exception, Priority.High);
             if (showMessage)

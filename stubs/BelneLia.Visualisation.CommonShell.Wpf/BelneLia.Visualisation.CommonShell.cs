@@ -1332,9 +1332,9 @@ namespace BelneLia.Visualisation.CommonShell
 
     public abstract partial class CommonShellApplication
     {
-        /// <summary>Where, how large and in which state the first main window opens; kept as set.</summary>
-        protected Point FirstWindowPos { get; set; }
-        protected Size FirstWindowSize { get; set; }
+        /// <summary>Where, how large and in which state the first main window opens; kept as set (no place or size: the default).</summary>
+        protected Point? FirstWindowPos { get; set; }
+        protected Size? FirstWindowSize { get; set; }
         protected WindowState FirstWindowState { get; set; }
 
         /// <summary>The saved quick-access toolbar layout; kept as set.</summary>
