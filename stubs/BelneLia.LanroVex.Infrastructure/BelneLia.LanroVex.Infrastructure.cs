@@ -180,13 +180,13 @@ namespace BelneLia.LanroVex.Infrastructure
         }
 
         public static MMMessageBoxResult Show(string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
-            bool dontShowAgain = false, int helpType = 0, string helpFile = null, int helpId = -1)
+            bool isExportableToExcel = false, int inDefaultButton = 0, string helpFile = null, int contextId = -1)
         {
-            return Show(null, text, caption, button, image, dontShowAgain, helpType, helpFile, helpId);
+            return Show(null, text, caption, button, image, isExportableToExcel, inDefaultButton, helpFile, contextId);
         }
 
         public static MMMessageBoxResult Show(Window owner, string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
-            bool dontShowAgain = false, int helpType = 0, string helpFile = null, int helpId = -1)
+            bool isExportableToExcel = false, int inDefaultButton = 0, string helpFile = null, int contextId = -1)
         {
             MessageBoxResult result = owner != null
                 ? MessageBox.Show(owner, text, caption, (MessageBoxButton)button, (MessageBoxImage)image)
