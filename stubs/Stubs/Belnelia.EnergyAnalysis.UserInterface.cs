@@ -153,7 +153,6 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         UsePumpCost
     }
 
-
     /// <summary>The energy analysis's link to the simulator.</summary>
     public partial interface IApplicationWrapper
     {
