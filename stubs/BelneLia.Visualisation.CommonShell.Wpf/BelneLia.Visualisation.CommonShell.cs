@@ -149,9 +149,14 @@ namespace BelneLia.Visualisation.CommonShell
 
         public IShellMainWindow ActiveWindow { get; private set; }
 
-        public IEnumerable<IShellMainWindow> MainWindows
+        public IList<IShellMainWindow> MainWindows
         {
             get { return _mainWindows.ToList(); }
+        }
+
+        IEnumerable<IShellMainWindow> IShellApplication.MainWindows
+        {
+            get { return MainWindows; }
         }
 
         /// <summary>Builds a main window through the container; it becomes the active window and the container's IShellMainWindow.</summary>
@@ -1333,7 +1338,7 @@ namespace BelneLia.Visualisation.CommonShell
         protected WindowState FirstWindowState { get; set; }
 
         /// <summary>The saved quick-access toolbar layout; kept as set.</summary>
-        protected string RibbonQATCustomization { get; set; }
+        protected object RibbonQATCustomization { get; set; }
 
         /// <summary>The root folder of the saved workspaces; none until one is loaded.</summary>
         public BelneLia.Visualisation.CommonShell.Infrastructure.Wpf.ShellWorkspaceFolder RootWorkspaceFolder { get; protected set; }
