@@ -258,56 +258,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 {
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
-    using System.Windows;
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System.Collections.Generic;
-    using Microsoft.Practices.Composite.Presentation.Events;
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using Microsoft.Practices.Composite.Presentation.Events;
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System.Windows;
-    using Microsoft.Practices.Composite.Presentation.Events;
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
-    using System.Windows;
-    using System.Collections.Generic;
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
 
     public partial class NextButtonClickedEventArgs : EventArgs
     {
@@ -356,78 +306,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 
         public BelneLia.ActivationDashboard.Infrastructure.Controls.StatusControlDisplayMode Mode { get; set; }
     }
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
-    using System.Windows;
-    using System.Collections.Generic;
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
-    using System.Windows;
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System.Collections.Generic;
-    using Microsoft.Practices.Composite.Presentation.Events;
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using Microsoft.Practices.Composite.Presentation.Events;
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System.Windows;
-    using Microsoft.Practices.Composite.Presentation.Events;
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
-    using System.Windows;
-    using System.Collections.Generic;
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
-    using System.Windows;
-    using System.Collections.Generic;
 }
 
 namespace BelneLia.LanroVex.MMControls.CompositeEvents

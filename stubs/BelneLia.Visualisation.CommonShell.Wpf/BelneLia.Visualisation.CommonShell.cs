@@ -1244,11 +1244,6 @@ namespace BelneLia.Visualisation.CommonShell.Infrastructure
     }
 }
 
-namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
-{
-    using System.Collections.Generic;
-}
-
 namespace BelneLia.Visualisation.CommonShell
 {
     /// <summary>Keeps, region by region, the types of the views the modules register.</summary>

@@ -249,19 +249,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
 
 namespace BelneLia.AspenCxs.CxsViewModel
 {
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel;
-    using Microsoft.Practices.Unity;
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    using System;
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
 
     /// <summary>A command that runs a delegate, when its optional condition allows.</summary>
     public partial class CxvDelegateCommand<T> : System.Windows.Input.ICommand
@@ -303,20 +290,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
     using System.ComponentModel;
     using Microsoft.Practices.Unity;
 
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    using System;
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel;
-    using Microsoft.Practices.Unity;
-
     /// <summary>
     /// Base of the form view models: reads and writes case data by path through its data provider,
     /// and raises PropertyChanged. Without an engine the provider keeps what was set.
@@ -340,112 +313,4 @@ namespace BelneLia.AspenCxs.CxsViewModel
             return ExpandDataPathAndGet(property.Property.DataPath, "value");
         }
     }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    using System;
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel;
-    using Microsoft.Practices.Unity;
-
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    using System;
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel;
-    using Microsoft.Practices.Unity;
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    using System;
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel;
-    using Microsoft.Practices.Unity;
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel;
-    using Microsoft.Practices.Unity;
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel;
-    using Microsoft.Practices.Unity;
-
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    using System;
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel;
-    using Microsoft.Practices.Unity;
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    using System;
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel;
-    using Microsoft.Practices.Unity;
-
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel;
-    using Microsoft.Practices.Unity;
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel;
-    using Microsoft.Practices.Unity;
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel;
-    using Microsoft.Practices.Unity;
 }

@@ -376,13 +376,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
 namespace BelneLia.LanroVex.UnmanagedWrapper
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Collections.ObjectModel;
-}
-
-namespace BelneLia.LanroVex.UnmanagedWrapper
-{
     public static partial class HelperFuncs
     {
         /// <summary>The current date and time as a compact text, for names that must be unique per run.</summary>

@@ -455,16 +455,6 @@ namespace Infragistics.Windows.Ribbon.Events
 
 namespace Infragistics.Windows.Ribbon
 {
-    using Infragistics.Windows.Ribbon.Events;
-}
-
-namespace Infragistics.Windows.Ribbon
-{
-    using Infragistics.Windows.Ribbon.Events;
-}
-
-namespace Infragistics.Windows.Ribbon
-{
 
     public partial class ApplicationMenuPresenter { }
 
