@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 
-using BelneLia.BravilioCxs;
+using BelneLia.AspenCxs;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Infrastructure.Events;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
