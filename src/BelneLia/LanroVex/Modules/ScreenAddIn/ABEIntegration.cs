@@ -11,7 +11,6 @@ using BelneLia.LanroVex.Modules.ApwnApplication;
 
 
 using System.IO;
-using BelneLia.LanroVex.Infrastructure.Flowsheeting;
 
 namespace BelneLia.LanroVex.Modules.ScreenAddIn
 {
