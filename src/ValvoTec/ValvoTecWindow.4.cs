@@ -21,6 +21,7 @@ namespace ValvoTec
     using BelneLia.ActivationDashboard.Infrastructure.Contracts;
     using BelneLia.AspenCxs;
     using BelneLia.AspenCxs.CxsViewModel;
+    using BelneLia.Adb.AdsAccessor;
     using BelneLia.LanroVex.Infrastructure;
     using BelneLia.LanroVex.Infrastructure.Events;
     using BelneLia.LanroVex.Localization;
@@ -30,7 +31,6 @@ namespace ValvoTec
     using BelneLia.LanroVex.UnmanagedWrapper;
     using BelneLia.LanroVex.WpfSimdll;
     using BelneLia.CommonShell.Controls.Startup;
-    using BelneLia.Engineering.GridControls;
     using BelneLia.EquipmentAnalysis.Infrastructure;
     using BelneLia.EquipmentAnalysis.UserInterface;
     using BelneLia.InContextGuidance.ExchangeIntegration;

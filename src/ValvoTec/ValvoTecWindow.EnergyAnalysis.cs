@@ -29,6 +29,7 @@ using System.Windows.Interop;
 using Path = System.IO.Path;
 using BelneLia.ActivationDashboard.Infrastructure;
 using Belnelia.EnergyAnalysis.UserInterface;
+using static Belnelia.EnergyAnalysis.UserInterface.EACFormFactory;
 
 namespace ValvoTec
 {
@@ -94,7 +95,7 @@ namespace ValvoTec
                     //在前台树中，EAC节点变成running颜色
                     if (keys.Length > 1)
                     {
-                        EACTreeNodeRibbonInfo ribbonInfo = Belnelia.EnergyAnalysis.UserInterface.EACFormFactory.EACFormFactory.GetEACRibbonInfo(keys[0]);
+                        EACTreeNodeRibbonInfo ribbonInfo = Belnelia.EnergyAnalysis.UserInterface.EACFormFactory.GetEACRibbonInfo(keys[0]);
                         if (ribbonInfo != null)
                             ribbonInfo.Status = EACTreeNodeRibbonStatus.Running;
                     }
@@ -141,7 +142,7 @@ namespace ValvoTec
                     #endregion
 
                     //正常运行结束，EAC节点变成被选中颜色
-                    EACTreeNodeRibbonInfo info = Belnelia.EnergyAnalysis.UserInterface.EACFormFactory.EACFormFactory.GetEACRibbonInfo(projectName);
+                    EACTreeNodeRibbonInfo info = Belnelia.EnergyAnalysis.UserInterface.EACFormFactory.GetEACRibbonInfo(projectName);
                     // The ribbon node is looked up by project name and may be absent, in which
                     // case no state change or notification follows.
                     if (info != null)

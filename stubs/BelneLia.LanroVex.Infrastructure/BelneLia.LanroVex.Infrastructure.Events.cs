@@ -164,6 +164,9 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     using Microsoft.Practices.Composite.Presentation.Events;
 
     public partial class CostingStatusUpdatedEvent : CompositePresentationEvent<EventArgs> { }
+    /// <summary>Custom tables embedded in the flowsheet are to store the values being typed.</summary>
+    public partial class PFSEmbeddedCustomTableStoreValueEvent : CompositePresentationEvent<PFSEmbeddedCustomTableStoreValueEventArgs> { }
+    public partial class PFSEmbeddedCustomTableStoreValueEventArgs : EventArgs { }
     public partial class FileDropEventArg : EventArgs
     {
         public string[] DropFiles { get; set; }

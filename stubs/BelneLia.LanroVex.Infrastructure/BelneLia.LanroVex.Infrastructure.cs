@@ -17,6 +17,14 @@ namespace BelneLia.LanroVex.Infrastructure
     using System.Windows.Media;
     using Microsoft.Practices.Composite.Presentation.Events;
 
+    /// <summary>A subject that is a plain string, with the path of the node above it where there is one.</summary>
+    public partial class StringScreenSubject : ScreenSubject
+    {
+        public string subject { get; set; }
+
+        public string fatherNodePath { get; set; }
+    }
+
     /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
     public partial class ApwnDocumentControl : ScreenContentControl
     {
@@ -473,6 +481,25 @@ namespace BelneLia.LanroVex.Infrastructure
             EventHandler handler = CanExecuteChanged;
             if (handler != null)
                 handler(this, EventArgs.Empty);
+        }
+    }
+
+    /// <summary>A command of the program's menus whose delegates take no parameter.</summary>
+    public partial class ApwnCommand : ApwnCommand<object>
+    {
+        public ApwnCommand(Action execute)
+            : this(execute, null)
+        {
+        }
+
+        public ApwnCommand(Action execute, Func<bool> canExecute)
+            : this(execute, canExecute, null, null)
+        {
+        }
+
+        public ApwnCommand(Action execute, Func<bool> canExecute, UIElement target, KeyGesture gesture)
+            : base(p => execute(), canExecute == null ? (Func<object, bool>)null : p => canExecute(), target, gesture)
+        {
         }
     }
 
@@ -936,10 +963,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
     public partial class ShowPartialFlowsheetCostBlocksEventArgs : EventArgs { }
 
-    public partial class StoreValueEvent : CompositePresentationEvent<StoreValueEventArgs> { }
-
-    public partial class StoreValueEventArgs : EventArgs { }
-
     public partial class StreamGroupsPriorityReorderEvent : CompositePresentationEvent<StreamGroupsPriorityReorderEventArgs> { }
 
     public partial class StreamGroupsPriorityReorderEventArgs : EventArgs { }
@@ -1398,6 +1421,7 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial interface IApwnDocument
     {
         IApwnApplication Application { get; }
+        ProblemModes ActiveMode { get; }
         void OnActivateShell();
         void OnAutomationOpen(string fileName);
     }

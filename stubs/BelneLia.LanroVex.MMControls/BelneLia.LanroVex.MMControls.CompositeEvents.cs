@@ -10,6 +10,16 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     using System.Windows;
     using System.Collections.Generic;
 
+    /// <summary>Open editors are to store the values being typed.</summary>
+    public partial class StoreValueEvent : CompositePresentationEvent<StoreValueEventArgs> { }
+
+    public partial class StoreValueEventArgs : EventArgs { }
+
+    /// <summary>The flowsheet is to show again the objects selected elsewhere.</summary>
+    public partial class UpdatedSelectedPFSObjectEvent : CompositePresentationEvent<UpdatedSelectedPFSObjectEventArgs> { }
+
+    public partial class UpdatedSelectedPFSObjectEventArgs : EventArgs { }
+
     /// <summary>A form asks its host window to close with this result.</summary>
     public partial class CloseFormEvent : CompositePresentationEvent<CloseFormEventArgs> { }
 

@@ -766,12 +766,6 @@ namespace BelneLia.Visualisation.CommonShell
         public bool IsRestoreFromSavedLayout { get; set; }
     }
 
-    /// <summary>A subject that is a plain string.</summary>
-    public partial class StringScreenSubject : ScreenSubject
-    {
-        public string subject { get; set; }
-    }
-
     /// <summary>An event that can be published on the UI thread from any thread.</summary>
     public partial class RoutedCompositePresentationEvent<TPayload> : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<TPayload>
     {

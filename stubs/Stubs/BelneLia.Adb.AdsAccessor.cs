@@ -23,6 +23,11 @@ namespace BelneLia.Adb.AdsAccessor
         {
             return null;
         }
+
+        /// <summary>Drops what was read of the previous document; nothing is kept here.</summary>
+        public static void Reset()
+        {
+        }
     }
 }
 

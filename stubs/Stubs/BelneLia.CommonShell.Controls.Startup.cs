@@ -20,6 +20,21 @@ namespace BelneLia.CommonShell.Controls.Startup
         public string FilePath { get; private set; }
 
         public ImageSource Icon { get; private set; }
+
+        public string FileName
+        {
+            get { return System.IO.Path.GetFileName(FilePath); }
+        }
+
+        public System.DateTime ModifiedTime
+        {
+            get { return System.IO.File.GetLastWriteTime(FilePath); }
+        }
+
+        public ImageSource FileIcon
+        {
+            get { return Icon; }
+        }
     }
 
     public partial class RecentFileClickedEventArgs : EventArgs

@@ -1,17 +1,22 @@
 // Stand-in for the maker's in-context guidance library, help-content part
 // (BelneLia.InContextGuidance.CfsNet): product names and the map from help ids to help pages.
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using System.Windows.Media;
 using Microsoft.Win32;
 
 namespace BelneLia.InContextGuidance.CfsNet
 {
     public enum CfsProductName
     {
-        LanroVex
+        LanroVex,
+        AspenManager
     }
 
     public enum CfsProductVersion
     {
-        LanroVex120
+        LanroVex120,
+        V9_0
     }
 
     /// <summary>Maps help ids to the pages of the help installed under a root folder.</summary>
@@ -47,6 +52,43 @@ namespace BelneLia.InContextGuidance.CfsNet
         public string FindLink(string resolvedId)
         {
             return null;
+        }
+    }
+
+    /// <summary>The answer of the help-content service: its data, or none.</summary>
+    public partial class CfsResponse<T>
+    {
+        public T Data { get; set; }
+    }
+
+    /// <summary>The help-content items of one context.</summary>
+    public partial class IndexedContent
+    {
+        public IndexedContent()
+        {
+            ContextItems = new List<IndexedContentItem>();
+        }
+
+        public List<IndexedContentItem> ContextItems { get; set; }
+    }
+
+    public partial class IndexedContentItem
+    {
+        public string Title { get; set; }
+
+        public string Description { get; set; }
+
+        public string URL { get; set; }
+
+        public ImageSource LargeIcon { get; set; }
+    }
+
+    /// <summary>Client of the online help-content service; the stand-in has no service and answers nothing.</summary>
+    public static partial class CfsClient
+    {
+        public static Task<CfsResponse<IndexedContent>> GetIndexedContentAsync(CfsProductName productName, CfsProductVersion productVersion, string contextId)
+        {
+            return Task.FromResult<CfsResponse<IndexedContent>>(null);
         }
     }
 }

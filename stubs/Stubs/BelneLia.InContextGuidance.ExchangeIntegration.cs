@@ -39,5 +39,11 @@ namespace BelneLia.InContextGuidance.ExchangeIntegration
         public void Initialize(ProductName productName, ProductVersion productVersion, Action<ExchangeErrorInfo> errorHandler, int timeoutSeconds)
         {
         }
+
+        /// <summary>Opens a page of the exchange in the browser.</summary>
+        public void OpenBrowser(string url)
+        {
+            System.Diagnostics.Process.Start(url);
+        }
     }
 }

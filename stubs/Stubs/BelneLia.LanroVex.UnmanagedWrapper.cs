@@ -81,6 +81,9 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>A component of the case as the engine lists it.</summary>
     public partial class ComponentItem
     {
+        public string Name { get; set; }
+
+        public string Casno { get; set; }
     }
 
     /// <summary>The engine's object lists and settings.</summary>

@@ -43,8 +43,41 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         public string State { get; set; }
     }
 
-    /// <summary>Makes the energy analysis forms.</summary>
-    public static partial class EACFormFactory { }
+    /// <summary>Makes the energy analysis forms and keeps the ribbon state of each project; no project is open here.</summary>
+    public static partial class EACFormFactory
+    {
+        public static int ProjectCount
+        {
+            get { return 0; }
+        }
+
+        public static bool CanCompareProjects
+        {
+            get { return false; }
+        }
+
+        /// <summary>The ribbon state of a project; null for a project that is not open.</summary>
+        public static EACTreeNodeRibbonInfo GetEACRibbonInfo(string projectName)
+        {
+            return null;
+        }
+
+        public enum EACTreeNodeRibbonStatus
+        {
+            AutoRun,
+            Disabled,
+            General,
+            Running,
+            Selected
+        }
+
+        public partial class EACTreeNodeRibbonInfo
+        {
+            public int ScenarioCount { get; set; }
+
+            public EACTreeNodeRibbonStatus Status { get; set; }
+        }
+    }
 }
 
 namespace Belnelia.EnergyAnalysis.UserInterface
@@ -175,15 +208,6 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         UseLogMeanT
     }
 
-    /// <summary>Values the shell reads.</summary>
-    public enum EACTreeNodeRibbonStatus
-    {
-        AutoRun,
-        General,
-        Running,
-        Selected
-    }
-
     /// <summary>The energy analysis's part of a case file; the stand-in holds no entries.</summary>
     public partial class CaseDocument
     {
@@ -199,13 +223,6 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         public void Restore(Microsoft.Practices.Unity.IUnityContainer container, string path, bool displayConfigurationError = false, bool forceRestoreResults = false)
         {
         }
-    }
-
-    public partial class EACTreeNodeRibbonInfo
-    {
-        public int ScenarioCount { get; set; }
-
-        public EACTreeNodeRibbonStatus Status { get; set; }
     }
 
     public static partial class EoVariableIOHelp { }

@@ -379,5 +379,29 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 UnityContainer.Resolve<EquipmentAnalysis.UserInterface.PSVApplication>().ClearPsvDocumentIsDirty(_psvCaseKey);
             }
         }
+
+        /// <summary>
+        /// The engine's export kinds, as Export passes them on: 4 is the input file (GenerateInput);
+        /// 9 and 10, the flow- and pressure-driven dynamic exports, are passed as plain numbers.
+        /// </summary>
+        public enum ExportType
+        {
+            APMBD = 0,
+            REP = 1,
+            HIS = 2,
+            SUM = 3,
+            INP = 4,
+            INP_APMBD = 5,
+            CPM = 6,
+            XML = 7,
+            APPDF = 8,
+            ATSLV = 11,
+            ATACT = 12,
+            ODI = 13,
+            APLUS_BKP = 14,
+            APR_PDF = 15,
+            APR_REP = 16,
+            USER_DEFINED = 17
+        }
     }
 }
