@@ -799,5 +799,28 @@ namespace ValvoTec
                 ShowDialog(args);
             }
         }
+
+        /// <summary>
+        /// Shows the dialog a module asks for: the control of DialogType, built by the container, in
+        /// a modal window owned by the shell. The dialog's CloseFormEvent closes it with its result.
+        /// </summary>
+        public void ShowDialog(DriveDialogEventArgs args)
+        {
+            object content = UnityContainer.Resolve(args.DialogType);
+            Window dialog = content as Window ?? new Window() { Content = content, SizeToContent = SizeToContent.WidthAndHeight, ShowInTaskbar = false };
+            dialog.Title = args.DialogTitle;
+            dialog.Owner = this;
+            dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            CompositePresentationEvent<CloseFormEventArgs> closeForm = UnityContainer.Resolve<IEventAggregator>().GetEvent<CloseFormEvent>();
+            SubscriptionToken token = closeForm.Subscribe(e => dialog.DialogResult = e.DialogResult, true);
+            try
+            {
+                args.DialogResult = dialog.ShowDialog();
+            }
+            finally
+            {
+                closeForm.Unsubscribe(token);
+            }
+        }
     }
 }

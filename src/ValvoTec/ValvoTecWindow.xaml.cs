@@ -156,7 +156,7 @@ namespace ValvoTec
             // reference to the handler, so the handlers stay live only while this window is
             // referenced.
             CompositePresentationEvent<DriveDialogEventArgs> dialogService = container.Resolve<IEventAggregator>().GetEvent<DriveDialogEvent>();
-            dialogService.Subscribe(ShowDialog);
+            dialogService.Subscribe(OnDriveDialog);
 
             CompositePresentationEvent<DisplayAspenExchangePageEventArgs> displayExchangePage = container.Resolve<IEventAggregator>().GetEvent<DisplayAspenExchangePageEvent>();
             displayExchangePage.Subscribe(OnDisplayAspenExchangePageEvent);

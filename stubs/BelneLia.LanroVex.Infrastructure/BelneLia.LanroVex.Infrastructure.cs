@@ -302,9 +302,15 @@ namespace BelneLia.LanroVex.Infrastructure
 
         public const string PropertiesGroup = "Properties";
 
-        public const string EnergyAnalysisGroup = "EnergyAnalysis";
+        public const string EnergyAnalysisGroup = "Energy Analysis";
 
         public const string PSVPlusGroup = "PSVPlus";
+
+        /// <summary>The navigator group of a problem mode: Properties for the properties modes, else Simulation.</summary>
+        public static string ConvertToNavigatorGroupKey(ProblemModes mode)
+        {
+            return mode == ProblemModes.Properties || mode == ProblemModes.Prop ? PropertiesGroup : SimulationGroup;
+        }
     }
 
     /// <summary>Opens and closes the column analysis screens; present only where column analysis is installed.</summary>
@@ -1196,7 +1202,15 @@ namespace BelneLia.LanroVex.Infrastructure
         Time
     }
 
-    public static partial class NavigatorServiceExtensions { }
+    /// <summary>Lets the navigator services of the modules follow and veto the navigator's group changes; none is registered here.</summary>
+    public static partial class NavigatorServiceExtensions
+    {
+        public static void CheckNavigatorServices(SelectedNavigationGroupChangingEventArgs args) { }
+
+        public static bool SetupNavigatorServicesForInitialization(NavigatorBar navigatorBar, string groupKey) { return true; }
+
+        public static void NotifyGroupChangedToNavigatorServices(NavigatorBar navigatorBar, NavigatorView oldGroup, NavigatorView newGroup, bool beforeModeChange) { }
+    }
 
     /// <summary>Values the shell reads.</summary>
     public enum FileOptionDashboardState
@@ -1227,7 +1241,25 @@ namespace BelneLia.LanroVex.Infrastructure
         public bool? DontShowDistillationDialog { get; set; }
     }
 
-    public partial class IsStringValueToVisibleConverter { }
+    /// <summary>Visible when the value is the key of one of the NavigationGroupKeys fields named in the parameter (comma separated).</summary>
+    public partial class IsStringValueToVisibleConverter : System.Windows.Data.IValueConverter
+    {
+        public object Convert(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            foreach (string name in (parameter as string ?? string.Empty).Split(','))
+            {
+                System.Reflection.FieldInfo field = typeof(NavigationGroupKeys).GetField(name.Trim());
+                if (field != null && Equals(field.GetValue(null), value))
+                    return System.Windows.Visibility.Visible;
+            }
+            return System.Windows.Visibility.Collapsed;
+        }
+
+        public object ConvertBack(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            throw new System.NotSupportedException();
+        }
+    }
 
     /// <summary>Values the shell reads.</summary>
     public enum ObjectState
@@ -1236,23 +1268,80 @@ namespace BelneLia.LanroVex.Infrastructure
         IDLE
     }
 
-    public partial class BoundCommand { }
+    public partial class BoundCommand
+    {
+        public bool IsEnabled { get; set; }
+    }
 
-    public static partial class CustomFormVariableRepairer { }
+    /// <summary>Mends the variables of custom forms when flowsheet objects move, are renamed or deleted; no custom form is open here.</summary>
+    public static partial class CustomFormVariableRepairer
+    {
+        public static void RepairAllForMovingSelection(BelneLia.LanroVex.Infrastructure.Events.MoveSelectionEventArgs args) { }
 
-    public partial interface IFlowsheetScreenPresenter { }
+        public static void RepairAllForObjectRenaming(BelneLia.LanroVex.Infrastructure.Events.ObjectRenamedAnywhereEventArgs args) { }
 
-    public static partial class ApwnExceptionHelper { }
+        public static void RepairAllForObjectDeleting(BelneLia.LanroVex.Infrastructure.Events.ObjectDeletedAnywhereEventArgs args) { }
+    }
 
-    public partial class EAOperations { }
+    public partial interface IFlowsheetScreenPresenter
+    {
+        void ShowFlowsheetScreen(string navigationGroupKey, string hierarchy);
+    }
 
-    public partial interface IMolecularEditorPresenter { }
+    public static partial class ApwnExceptionHelper
+    {
+        /// <summary>Whether an engine error is thrown as an exception at once.</summary>
+        public static bool AutoThrowOnSmgeError { get; private set; }
 
-    public partial interface IATVApp { }
+        public static void SetAutoThrowOnSmgeError(bool autoThrow)
+        {
+            AutoThrowOnSmgeError = autoThrow;
+        }
+    }
 
-    public partial interface IATVScalars { }
+    /// <summary>The energy analysis operations whose completion is reported.</summary>
+    public enum EAOperations
+    {
+        RunSA,
+        RunEA,
+        Close,
+        AutoLoadBalance,
+        LoadBalance
+    }
 
-    public static partial class ACMModelLibraryHelper { }
+    public partial interface IMolecularEditorPresenter
+    {
+        void SimplyOpenMolecularEditor();
+    }
+
+    /// <summary>An exchanger design application's automation object.</summary>
+    public partial interface IATVApp
+    {
+        string Name { get; }
+
+        IATVScalars Scalars { get; }
+
+        IATVArrays Arrays { get; }
+    }
+
+    /// <summary>One input of an exchanger design application.</summary>
+    public partial interface IATVItem
+    {
+        bool Enabled { get; set; }
+    }
+
+    public partial interface IATVScalars
+    {
+        IATVItem this[string name] { get; }
+    }
+
+    /// <summary>The library of custom models; no library is loaded here, so no model is found.</summary>
+    public static partial class ACMModelLibraryHelper
+    {
+        public static object ACM_FindModel(string modelType) { return null; }
+
+        public static string ACM_GetModelProperty(object model, string property) { return null; }
+    }
 
     /// <summary>The engine's folder picker; the stand-in has no dialog, so nothing is picked.</summary>
     public partial class MMBrowseForFolderM
@@ -1279,9 +1368,19 @@ namespace BelneLia.LanroVex.Infrastructure
         }
     }
 
-    public partial class DrsRegressionRun { }
+    /// <summary>The regression cases of the next run; the engine reads them.</summary>
+    public partial class DrsRegressionRun
+    {
+        public void SetRunCase(string regressionName, int run) { }
+    }
 
-    public static partial class ModelLibraryHelper { }
+    /// <summary>The model libraries of the engine; none is loaded here.</summary>
+    public static partial class ModelLibraryHelper
+    {
+        public static bool GetModelCategoryByBlockName(string fullBlockName, ref int blockClass) { return false; }
+
+        public static void RefreshApwnLibraries() { }
+    }
 
     /// <summary>The dialog that creates a property set.</summary>
     public partial class CreateProperty
@@ -1318,23 +1417,37 @@ namespace BelneLia.LanroVex.Infrastructure
         Yes
     }
 
-    public partial class RibbonWindowContentHost { }
 
-    public partial class LoadResults { }
+    public partial class LoadResults
+    {
+        /// <summary>Restarts the engine; there is no engine here.</summary>
+        public void Restart() { }
+    }
 
     public partial interface IRibbonEmbeddable { }
 
-    public partial class ReorderComp { }
+    /// <summary>The dialog that reorders the components.</summary>
+    public partial class ReorderComp : System.Windows.Window
+    {
+        public void InitialSelectedComponent(string component) { }
+    }
 
-    public partial class DefaultCreatePropertyDialog { }
+    public partial class DefaultCreatePropertyDialog
+    {
+        /// <summary>Whether the last property dialog was cancelled.</summary>
+        public static bool IsCancelled { get; set; }
+    }
 
-    public partial class NavigatorViewCollection { }
 
-    public partial class FindComponentModule { }
+    public partial class FindComponentModule
+    {
+        public static Microsoft.Practices.Unity.IUnityContainer Container { get; set; }
+    }
 
-    public partial interface IATVArrays { }
-
-    public partial class AcsColumn { }
+    public partial interface IATVArrays
+    {
+        IATVItem this[string name] { get; }
+    }
 
     /// <summary>Values the shell reads.</summary>
     public enum SaveAsType
@@ -1342,7 +1455,14 @@ namespace BelneLia.LanroVex.Infrastructure
         NL
     }
 
-    public partial class CustomCusors { }
+    /// <summary>The program's own cursors; the stand-in has no cursor files, so the system's busy cursor stands for them.</summary>
+    public partial class CustomCusors
+    {
+        public static System.Windows.Input.Cursor SimulatingCursorBlue
+        {
+            get { return System.Windows.Input.Cursors.AppStarting; }
+        }
+    }
 
     /// <summary>Values the shell reads.</summary>
     public enum CxsLookupActions

@@ -100,12 +100,14 @@ namespace BelneLia.Visualisation.CommonShell
         public ImageSource LargeImage { get; set; }
     }
 
+    public partial class NavigatorViewCollection : System.Collections.ObjectModel.ObservableCollection<NavigatorView> { }
+
     /// <summary>The shell's navigator bar with its navigation groups.</summary>
     public partial class NavigatorBar : Control
     {
-        private readonly System.Collections.ObjectModel.ObservableCollection<NavigatorView> _navigatorViews = new System.Collections.ObjectModel.ObservableCollection<NavigatorView>();
+        private readonly NavigatorViewCollection _navigatorViews = new NavigatorViewCollection();
 
-        public System.Collections.ObjectModel.ObservableCollection<NavigatorView> NavigatorViews
+        public NavigatorViewCollection NavigatorViews
         {
             get { return _navigatorViews; }
         }

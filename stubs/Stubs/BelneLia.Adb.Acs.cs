@@ -3,7 +3,6 @@
 // records keep what is set on them; no data base is behind them, so a top record has no flowsheet.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using BelneLia.Adb.Interfaces;
 
 namespace BelneLia.Adb.Acs
@@ -56,6 +55,21 @@ namespace BelneLia.Adb.Acs
     }
 
     /// <summary>The top record of a data base.</summary>
+    /// <summary>The column-analysis part of a column block's record.</summary>
+    public partial class AcsColumn
+    {
+        public AcsColumn(AcsBaseRecord record)
+        {
+            Record = record;
+        }
+
+        public AcsBaseRecord Record { get; private set; }
+
+        public void RenameCAResult(string oldName, string newName) { }
+
+        public void RenameCAOptionSection(string section, string oldName, string newName) { }
+    }
+
     public partial class AcsTopRecord : AcsBaseRecord
     {
         public AcsTopRecord(object topRecord)

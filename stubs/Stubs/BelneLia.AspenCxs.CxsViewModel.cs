@@ -77,7 +77,7 @@ namespace BelneLia.AspenCxs.CxsViewModel
 
         public void ExpandDataPathAndSet(string path, string attribute, object value)
         {
-            ResolvedCxsProvider.BatchSet(path, attribute, value);
+            ResolvedCxsProvider.BatchSet(path, attribute, null, value);
         }
 
         public object InvokeAction(string path, string action, params object[] args)
@@ -219,7 +219,7 @@ namespace BelneLia.AspenCxs.CxsViewModel
             return new object[data.Requests.Count];
         }
 
-        public virtual bool BatchSet(string path, string type = "value", object value = null, string units = null)
+        public virtual bool BatchSet(string path, string type = "value", string units = null, object value = null)
         {
             return false;
         }
@@ -304,7 +304,7 @@ namespace BelneLia.AspenCxs.CxsViewModel
 
         public void ExpandDataPathAndSet(string path, string attribute, string units, object value)
         {
-            ResolvedCxsProvider.BatchSet(path, attribute, value, units);
+            ResolvedCxsProvider.BatchSet(path, attribute, units, value);
         }
 
         /// <summary>The value of a declared property: the value at its data path.</summary>

@@ -154,16 +154,44 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
             return 0;
         }
 
-        public static bool GetValueFromTDE(string name, string alias, string casn, int i1, int i2, int i3, int i4, int i5, int i6, int i7,
-            string s1, int i8, string s2, string s3, string s4, int i9, int i10, int i11, string s5, string s6, string s7,
-            int i12, int i13, int i14, string s8, string s9, string s10)
+        public static bool GetValueFromTDE(string name, string formula, string casn, int hasScale, double boilPoint, double molWeight, double liquidDensity,
+            double heatOfFormation, double gibbsOfFormation, int hasMolStructure, string molStructurePath, int hasVapPres, double[] vapPresValues, double[] vapPresT, double[] vapPresUncert,
+            int hasAntoine, int antoine, int hasCpData, double[] cpValues, double[] cpT, double[] cpUncert, int hasCpCoe, int cpCoe,
+            int hasLiqRho, double[] liqRhoValues, double[] liqRhoT, double[] liqRhoUncert)
         {
             return false;
         }
 
+        public static void GetUserDefinedScaleFromVaribaleExplorer(string component, out double boilPoint, out double molWeight, out double liquidDensity,
+            out double heatOfFormation, out double gibbsOfFormation, out string boilPointUnit, out string keyName, out string record)
+        {
+            boilPoint = molWeight = liquidDensity = heatOfFormation = gibbsOfFormation = 0;
+            boilPointUnit = keyName = record = null;
+        }
+
+        public static void CnvUserDefinedScaleUnitHelper(ref double boilPoint, string unit) { }
+
+        public static bool GetUserDefinedDataNumFromVaribaleExplorer(string component, string property, out int count, out double tmin, out string units)
+        {
+            count = 0;
+            tmin = 0;
+            units = null;
+            return false;
+        }
+
+        public static bool GetUserDefinedDataValueFromVaribaleExplorer(string property, double[] values, out string propId, double[] temperatures,
+            out string names, double[] uncertainties, out string type, double tmin, string units)
+        {
+            propId = names = type = null;
+            return false;
+        }
+
+        public static void CnvUserDefinedDataUnitHelper(string property, int count, double[] values, string propId, double[] temperatures,
+            string names, double[] uncertainties, string type) { }
+
         public static bool GetValueStatus() { return false; }
 
-        public static bool GetMixValueFromTDE(ref string name1, string alias1, ref string casn1, ref string name2, string alias2, ref string casn2, string s1, string s2)
+        public static bool GetMixValueFromTDE(ref string name1, string alias1, ref string casn1, ref string name2, string alias2, ref string casn2, int dataType, int dataId)
         {
             return false;
         }
@@ -171,7 +199,7 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static bool GetMixValueStatus() { return false; }
 
         public static bool GetTernaryValueFromTDE(ref string name1, string alias1, ref string casn1, ref string name2, string alias2, ref string casn2,
-            ref string name3, string alias3, ref string casn3, string s1, string s2)
+            ref string name3, string alias3, ref string casn3, int dataType, int dataId)
         {
             return false;
         }

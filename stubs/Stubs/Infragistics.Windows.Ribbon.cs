@@ -15,6 +15,12 @@ namespace Infragistics.Windows.Ribbon
 {
     using Infragistics.Windows.Ribbon.Events;
 
+    /// <summary>The content of a ribbon window: the ribbon, the content and the status bar.</summary>
+    public partial class RibbonWindowContentHost : ContentControl
+    {
+        public System.Windows.Controls.Primitives.StatusBar StatusBar { get; set; }
+    }
+
     public partial class XamRibbon : Control
     {
         private readonly ObservableCollection<RibbonTabItem> _tabs = new ObservableCollection<RibbonTabItem>();
