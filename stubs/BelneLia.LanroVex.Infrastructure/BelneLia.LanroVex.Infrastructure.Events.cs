@@ -155,6 +155,11 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public string TopicPath { get; private set; }
 
         public int TopicId { get; private set; }
+
+        /// <summary>The help file and the topic's code in it, where the help is asked for by file.</summary>
+        public string HelpFile { get; set; }
+
+        public int? HelpCode { get; set; }
     }
 }
 

@@ -28,8 +28,6 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
     public partial class ApwnDocumentControl : ScreenContentControl
     {
-        public string Header { get; set; }
-
         /// <summary>Whether the open model has a node at this path; no model is open in the stand-in.</summary>
         public static bool IsMainNodeExisting(Microsoft.Practices.Unity.IUnityContainer container, string path)
         {
@@ -193,7 +191,7 @@ namespace BelneLia.LanroVex.Infrastructure
             return Show(null, text, caption, button, image, isExportableToExcel, inDefaultButton, helpFile, contextId);
         }
 
-        public static MMMessageBoxResult Show(Window owner, string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
+        public static MMMessageBoxResult Show(Window owner, string text, string caption, MMMessageBoxButton button = MMMessageBoxButton.OK, MMMessageBoxImage image = MMMessageBoxImage.None,
             bool isExportableToExcel = false, int inDefaultButton = 0, string helpFile = null, int contextId = -1)
         {
             MessageBoxResult result = owner != null
@@ -1150,31 +1148,52 @@ namespace BelneLia.LanroVex.Infrastructure
         Unknown
     }
 
-    public partial class DialogCommonHelper { }
-
-    /// <summary>Values the shell reads.</summary>
-    public enum CxsSolverRunState
+    public partial class DialogCommonHelper
     {
-        Active,
-        Completed,
-        ConvergenceError,
-        RunError,
-        Running,
-        State_Running,
-        Stopped
+        /// <summary>The licence check for the split features: the stand-in grants no licence, so it always refuses.</summary>
+        public bool CheckSplitLicense() { return false; }
     }
 
-    /// <summary>Values the shell reads.</summary>
-    public enum SimulationStatus
+    /// <summary>
+    /// The simulation's status messages: each has its key and the text the status bar shows, and
+    /// equals a string that is either.
+    /// </summary>
+    public sealed partial class SimulationStatus
     {
-        INPUT_CHANGED,
-        REFRESH,
-        REQUIRED_INPUT_INCOMPLETE,
-        REQUIRED_PROPERTIES_INPUT_COMPLETE,
-        RESULTS_AVAILABLE,
-        RESULTS_AVAILABLE_WITH_ERRORS,
-        RESULTS_AVAILABLE_WITH_ERRORS_FIMMTOP,
-        RESULTS_AVAILABLE_WITH_WARNINGS
+        public static readonly SimulationStatus INPUT_CHANGED = new SimulationStatus("INPUT_CHANGED", "Input Changed");
+        public static readonly SimulationStatus REFRESH = new SimulationStatus("REFRESH", "Refresh");
+        public static readonly SimulationStatus REQUIRED_INPUT_INCOMPLETE = new SimulationStatus("REQUIRED_INPUT_INCOMPLETE", "Required Input Incomplete");
+        public static readonly SimulationStatus REQUIRED_PROPERTIES_INPUT_COMPLETE = new SimulationStatus("REQUIRED_PROPERTIES_INPUT_COMPLETE", "Required Properties Input Complete");
+        public static readonly SimulationStatus RESULTS_AVAILABLE = new SimulationStatus("RESULTS_AVAILABLE", "Results Available");
+        public static readonly SimulationStatus RESULTS_AVAILABLE_WITH_ERRORS = new SimulationStatus("RESULTS_AVAILABLE_WITH_ERRORS", "Results Available with Errors");
+        public static readonly SimulationStatus RESULTS_AVAILABLE_WITH_ERRORS_FIMMTOP = new SimulationStatus("RESULTS_AVAILABLE_WITH_ERRORS_FIMMTOP", "Results Available with Errors");
+        public static readonly SimulationStatus RESULTS_AVAILABLE_WITH_WARNINGS = new SimulationStatus("RESULTS_AVAILABLE_WITH_WARNINGS", "Results Available with Warnings");
+
+        private SimulationStatus(string key, string localized)
+        {
+            Key = key;
+            Localized = localized;
+        }
+
+        public string Key { get; private set; }
+
+        public string Localized { get; private set; }
+
+        public override bool Equals(object obj)
+        {
+            string text = obj as string;
+            return text != null ? text == Key || text == Localized : ReferenceEquals(this, obj);
+        }
+
+        public override int GetHashCode()
+        {
+            return Key.GetHashCode();
+        }
+
+        public override string ToString()
+        {
+            return Localized;
+        }
     }
 
     /// <summary>Values the shell reads.</summary>
@@ -1236,7 +1255,7 @@ namespace BelneLia.LanroVex.Infrastructure
 
         public int DistillationContinue { get; set; }
 
-        public DistillationChooseType DistillationUserChoose { get; set; }
+        public int DistillationUserChoose { get; set; }
 
         public bool? DontShowDistillationDialog { get; set; }
     }
@@ -1541,7 +1560,7 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial interface IApwnDocument
     {
         IApwnApplication Application { get; }
-        ProblemModes ActiveMode { get; }
+        ProblemModes ActiveMode { get; set; }
         void OnActivateShell();
         void OnAutomationOpen(string fileName);
     }

@@ -12,5 +12,8 @@ namespace BelneLia.ColumnAnalysis.UserInterfaces.Screens
     {
         /// <summary>Data path of the column option whose plots the screen shows.</summary>
         public string ColumnOptionKey { get; set; }
+
+        /// <summary>Data path of the column block.</summary>
+        public string ColumnKey { get; set; }
     }
 }

@@ -128,6 +128,9 @@ namespace BelneLia.Visualisation.CommonShell
     public partial class SelectedNavigationGroupChangingEventArgs : CancelEventArgs
     {
         public bool IsFromScreenSynchronization { get; set; }
+
+        /// <summary>The group the navigator is to open.</summary>
+        public NavigatorView NewGroup { get; set; }
     }
 
     public partial class RestoringScreenLayoutFromWorkspaceEventArgs : CancelEventArgs
@@ -226,6 +229,18 @@ namespace BelneLia.Visualisation.CommonShell
         void ShowStartupDialog(BelneLia.CommonShell.Controls.Startup.StartupDialogOptions options, bool activate);
 
         void CloseStartupDialog();
+    }
+
+    /// <summary>The host of the shell window's content, with the activation content shown beside the screens.</summary>
+    public partial class ShellContentHost : ContentControl
+    {
+        public static readonly DependencyProperty ActivationContentProperty = DependencyProperty.Register("ActivationContent", typeof(object), typeof(ShellContentHost));
+
+        public object ActivationContent
+        {
+            get { return GetValue(ActivationContentProperty); }
+            set { SetValue(ActivationContentProperty, value); }
+        }
     }
 
     /// <summary>The shell's main window: its container, application and open screens.</summary>
@@ -504,6 +519,9 @@ namespace BelneLia.Visualisation.CommonShell
     /// <summary>The content of one screen of the shell, with its subject, zoom, print and close hooks.</summary>
     public partial class ScreenContentControl : UserControl
     {
+        /// <summary>The screen's title, as its tab shows it.</summary>
+        public string Header { get; set; }
+
         private ICommand _zoomInCommand;
 
         private ICommand _zoomOutCommand;
@@ -1155,6 +1173,8 @@ namespace BelneLia.Visualisation.CommonShell
     public enum ShowScreenReuseOptions
     {
         ReuseExisting,
+        IfExists,
+        ReplaceExisting,
         AlwaysReuse,
         FocusIfOpen,
         SameParametes,

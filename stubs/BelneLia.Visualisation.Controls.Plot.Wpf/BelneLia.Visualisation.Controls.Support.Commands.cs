@@ -81,5 +81,10 @@ namespace BelneLia.Visualisation.Controls.Support.Commands
         {
             _execute((T)parameter);
         }
+
+        public void RaiseCanExecuteChanged()
+        {
+            CommandManager.InvalidateRequerySuggested();
+        }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the maker's plot support controls (BelneLia.Visualisation.Controls.Support).
 using System;
+using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 
@@ -18,6 +19,33 @@ namespace BelneLia.Visualisation.Controls.Support
             EventHandler handler = DropDownClosed;
             if (handler != null)
                 handler(this, EventArgs.Empty);
+        }
+    }
+
+    /// <summary>Visual tree helpers.</summary>
+    public static partial class Utilities
+    {
+        /// <summary>The first element below the given one (depth first) of the type, or of a subclass if asked; null if none.</summary>
+        public static DependencyObject GetDescendantFromType(DependencyObject parent, Type type, bool allowSubclasses)
+        {
+            if (parent == null)
+                return null;
+            int count = VisualTreeHelper.GetChildrenCount(parent);
+            for (int i = 0; i < count; i++)
+            {
+                DependencyObject child = VisualTreeHelper.GetChild(parent, i);
+                if (child.GetType() == type || (allowSubclasses && type.IsInstanceOfType(child)))
+                    return child;
+                DependencyObject found = GetDescendantFromType(child, type, allowSubclasses);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        public static T GetDescendantFromType<T>(this DependencyObject parent, bool allowSubclasses) where T : DependencyObject
+        {
+            return GetDescendantFromType(parent, typeof(T), allowSubclasses) as T;
         }
     }
 }

@@ -9,6 +9,8 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
         string GetEEOverlayCategory();
         void SetEENumOverlayItems(int val);
         void SetEEOverlayCategory(string s);
+        bool IsOverlaysDisplayChecked { get; set; }
+        void DisplayOverlays(bool bDisplay);
     }
 }
 

@@ -406,8 +406,49 @@ namespace BelneLia.AspenCxs
         public object Value { get; set; }
     }
 
+    /// <summary>The run states of the case's solver.</summary>
+    public enum CxsSolverRunState
+    {
+        Active,
+        Completed,
+        ConvergenceError,
+        RunError,
+        Running,
+        State_Running,
+        Stopped
+    }
+
+    /// <summary>The case's solver: its run state and actions. No engine is behind it, so it never runs and can do nothing.</summary>
+    public partial class CxsSolver
+    {
+        public CxsSolverRunState RunState { get { return CxsSolverRunState.Stopped; } }
+
+        /// <summary>Whether the solver's run state is followed; kept as set.</summary>
+        public bool TrackRunState { get; set; }
+
+        public bool CanRun { get { return false; } }
+
+        public bool CanStep { get { return false; } }
+
+        public bool CanStop { get { return false; } }
+
+        public bool CanInitialize { get { return false; } }
+
+        public object InvokeAction(string action, params object[] args)
+        {
+            return null;
+        }
+    }
+
     public partial class CxsCase : System.IDisposable
     {
+        private readonly CxsSolver _solver = new CxsSolver();
+
+        public CxsSolver Solver { get { return _solver; } }
+
+        /// <summary>The name of the application the case belongs to; kept as set.</summary>
+        public string ApplicationName { get; set; }
+
         /// <summary>The path of the case file; kept as set.</summary>
         public string CaseFilePath { get; set; }
 

@@ -29,6 +29,13 @@ namespace BelneLia.LanroVex.RibbonExtensions
             return found.TryGetValue(name, out element) ? element : null;
         }
 
+        public static T FindElementByName<T>(this IEnumerable roots, string name) where T : FrameworkElement
+        {
+            Dictionary<string, T> found = FindElementsByNames<T>(roots, name);
+            T element;
+            return found.TryGetValue(name, out element) ? element : null;
+        }
+
         public static Dictionary<string, T> FindElementsByNames<T>(this DependencyObject root, params string[] names) where T : FrameworkElement
         {
             var found = new Dictionary<string, T>();
@@ -36,7 +43,7 @@ namespace BelneLia.LanroVex.RibbonExtensions
             return found;
         }
 
-        public static Dictionary<string, T> FindElementsByNames<T>(IEnumerable roots, params string[] names) where T : FrameworkElement
+        public static Dictionary<string, T> FindElementsByNames<T>(this IEnumerable roots, params string[] names) where T : FrameworkElement
         {
             var found = new Dictionary<string, T>();
             if (roots != null)

@@ -146,7 +146,8 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         PROJECT,
         SAVINGPOTENTIAL,
         SCENARIO,
-        e33Bx
+        e33Bx,
+        Main
     }
 
     /// <summary>The controls of the energy analysis workflow.</summary>
@@ -227,7 +228,6 @@ namespace Belnelia.EnergyAnalysis.UserInterface
 
     public static partial class EoVariableIOHelp { }
 
-    public partial class UINavigtorView { }
 
     public partial class ApplicationWrapper { }
 
@@ -241,12 +241,36 @@ namespace Belnelia.EnergyAnalysis.UserInterface
 
     public partial class UINavigatorViewModel
     {
-        public object CurrentProjectNode { get; set; }
+        public EACTreeNode CurrentProjectNode { get; set; }
 
-        public object SelectedNode { get; set; }
+        public EACTreeNode SelectedNode { get; set; }
     }
 
-    public static partial class EACTreeNode { }
+    /// <summary>A node of the energy analysis tree: its form, its children and whether it is selected.</summary>
+    public partial class EACTreeNode
+    {
+        public EACTreeNode()
+        {
+            Children = new System.Collections.ObjectModel.ObservableCollection<EACTreeNode>();
+        }
+
+        public FormCategory NodeForm { get; set; }
+
+        public System.Collections.ObjectModel.ObservableCollection<EACTreeNode> Children { get; private set; }
+
+        public bool IsSelected { get; set; }
+
+        /// <summary>Whether a node below the given one is selected.</summary>
+        public static bool HasChildNodeSelected(EACTreeNode node)
+        {
+            foreach (EACTreeNode child in node.Children)
+            {
+                if (child.IsSelected || HasChildNodeSelected(child))
+                    return true;
+            }
+            return false;
+        }
+    }
 
     /// <summary>Values the shell reads.</summary>
     public enum DataSourceTypeEnum
