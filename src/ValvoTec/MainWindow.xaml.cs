@@ -105,7 +105,7 @@ namespace ValvoTec
         /// Returns false while the application is closing a document, so every command that relies
         /// on this test turns off during a close.
         /// </summary>
-        private bool HasActiveDocument(object arg)
+        private bool HasActiveDocument(object arg = null)
         {
             ApwnApplication app = base.Application as ApwnApplication;
             return (null != app && !app.documentClosing && null != app.ActiveDocument);

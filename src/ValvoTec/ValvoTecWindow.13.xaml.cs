@@ -839,12 +839,12 @@ namespace ValvoTec
         /// </summary>
         public void UpdateEnergyDashboardView()
         {
-            var wrapper = Container.TryResolve<Belnelia.EnergyAnalysis.UserInterface.ApplicationWrapper.IApplicationWrapper>();
+            var wrapper = Container.TryResolve<Belnelia.EnergyAnalysis.UserInterface.IApplicationWrapper>();
             // When the wrapper is not registered in this container, the parent container is tried.
             if (wrapper == null && Container.Parent != null)
             {
                 // Try to resolve lanrovex wrapper from its parent unity container (ActiveDocument since ver 8.1)
-                wrapper = Container.Parent.TryResolve<Belnelia.EnergyAnalysis.UserInterface.ApplicationWrapper.IApplicationWrapper>();
+                wrapper = Container.Parent.TryResolve<Belnelia.EnergyAnalysis.UserInterface.IApplicationWrapper>();
             }
 
             if (wrapper == null)

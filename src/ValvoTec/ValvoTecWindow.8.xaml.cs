@@ -644,7 +644,7 @@ namespace ValvoTec
         {
             if (_activeDocument != null)
             {
-                _activeDocument.LoadBlockResultsNew(e.BlockIDs);
+                _activeDocument.LoadBlockResultsNew(e.BlockIDs, 0);
             }
         }
 

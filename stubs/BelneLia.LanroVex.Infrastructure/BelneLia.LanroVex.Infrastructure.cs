@@ -1119,7 +1119,10 @@ namespace BelneLia.LanroVex.Infrastructure
         void DoPrintSetup();
     }
 
-    public partial class RibbonButtonChrome { }
+    public partial class RibbonButtonChrome : System.Windows.Controls.ContentControl
+    {
+        public bool IsPressed { get; set; }
+    }
 
     /// <summary>Keeps why the open forms are being closed.</summary>
     public static partial class FormClosingCauseHelper
@@ -1281,10 +1284,11 @@ namespace BelneLia.LanroVex.Infrastructure
     }
 
     /// <summary>Values the shell reads.</summary>
-    public enum ObjectState
+    public static partial class ObjectState
     {
-        DISABLE,
-        IDLE
+        public const int DISABLE = 0;
+
+        public const int IDLE = 1;
     }
 
     public partial class BoundCommand
@@ -1495,7 +1499,11 @@ namespace BelneLia.LanroVex.Infrastructure
         CA_REFRESH_PHD_UNITSET_CHANGE
     }
 
-    public static partial class HtmlHelpCefLibMgr { }
+    /// <summary>The embedded browser library of the help viewer; the stand-in has none to load.</summary>
+    public static partial class HtmlHelpCefLibMgr
+    {
+        public static void InitLib() { }
+    }
 
     public partial class ApwnPanelControl { }
 
@@ -1503,13 +1511,31 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public partial class PSVGroupIsEnabledSimulationEnvironmentToTooltipMultiConverter { }
 
-    public partial class MMProductCodeUnmanaged { }
+    public static partial class MMProductCodeUnmanaged
+    {
+        public const int MMPRODUCTCODE_APLUS = 1;
+    }
 
-    public static partial class CommonShellWindowExtensions { }
+    public static partial class CommonShellWindowExtensions
+    {
+        /// <summary>Whether the window shows its start-up dialog.</summary>
+        public static bool IsStartupDialogLoaded(CommonShellWindow window)
+        {
+            return window.StartupDialogOptions != null;
+        }
+    }
 
-    public partial class ContentPane { }
+    /// <summary>A pane of the dock manager that holds a screen.</summary>
+    public partial class ContentPane : System.Windows.Controls.ContentControl
+    {
+        public PaneCloseAction CloseAction { get; set; }
+    }
 
-    public partial class PaneCloseAction { }
+    public enum PaneCloseAction
+    {
+        HidePane,
+        RemovePane
+    }
 
     public partial class EmptyScreenContentControl { }
 
@@ -1593,11 +1619,32 @@ namespace BelneLia.LanroVex.Infrastructure
 
         /// <summary>Imports the file into the hierarchy block; no engine here, so nothing is imported.</summary>
         public bool ImportToHierarchy(string fileName, string hierarchy) { return false; }
+
+        /// <summary>The engine's reconcile queries on a node; no engine here, so nothing can be reconciled.</summary>
+        public bool NodeCanDoReconcile(object node) { return false; }
+
+        public bool CanBlocksReconcile(object node, bool checkAll) { return false; }
+
+        public bool NodeGetReconcileCode(object node, ref uint reconcileCode, ref bool exist, ref bool reconcileByVariable, ref bool longReconcile) { return false; }
+
+        public int NodeGetReconcileLongCode(bool exist, bool reconcileByVariable, bool flag, bool feed, bool tear, bool input, bool other,
+            int inputRadio, int tpRadio, int cfRadio, int mimoleRadio, int cimoleRadio) { return 0; }
+
+        /// <summary>The engine's code of a node attribute; no engine here, so 0.</summary>
+        public int GetCode(NodeAttributeCodeKeys key) { return 0; }
+    }
+
+    public enum NodeAttributeCodeKeys
+    {
+        ACTIVE
     }
 
     public static partial class ShellSettingsSerializer
     {
         /// <summary>Writes the document's shell settings to the file; the stand-in shell keeps none.</summary>
         public static void SaveDocumentShellSettings(IUnityContainer container, string fileName) { }
+
+        /// <summary>Reads the document's shell settings from the file; the stand-in shell keeps none, so nothing is read.</summary>
+        public static bool LoadDocumentShellSettings(IUnityContainer container, string fileName) { return false; }
     }
 }

@@ -277,17 +277,53 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     }
     public partial class NextButtonClickedEvent : CompositePresentationEvent<NextButtonClickedEventArgs> { }
     public partial class EOObjectiveEvent : CompositePresentationEvent<EOObjectiveEventArgs> { }
-    public partial class EOModeChangedEventArgs : EventArgs { }
+    public partial class EOModeChangedEventArgs : EventArgs
+    {
+        public string Scope { get; set; }
+
+        public string Mode { get; set; }
+    }
     public partial class EOModeChangedEvent : CompositePresentationEvent<EOModeChangedEventArgs> { }
-    public partial class EOScopeEventArgs : EventArgs { }
+    public partial class EOScopeEventArgs : EventArgs
+    {
+        public string Operation { get; set; }
+
+        public string Name1 { get; set; }
+
+        public string Name2 { get; set; }
+    }
+
+    /// <summary>The variable field whose browse button asks for a list of variables.</summary>
+    public partial class EditBrowseInfo
+    {
+        public object Editor { get; set; }
+    }
     public partial class EOScopeEvent : CompositePresentationEvent<EOScopeEventArgs> { }
-    public partial class EOVariableListingEventArgs : EventArgs { }
+    public partial class EOVariableListingEventArgs : EventArgs
+    {
+        public EditBrowseInfo EditBrowse { get; set; }
+
+        public bool? DialogResult { get; set; }
+    }
     public partial class EOVariableListingEvent : CompositePresentationEvent<EOVariableListingEventArgs> { }
-    public partial class EOVariableQueryCanExecuteEventArgs : EventArgs { }
+    public partial class EOVariableQueryCanExecuteEventArgs : EventArgs
+    {
+        public EditBrowseInfo EditBrowse { get; set; }
+
+        public bool CanExecute { get; set; }
+    }
     public partial class EOVariableQueryCanExecuteEvent : CompositePresentationEvent<EOVariableQueryCanExecuteEventArgs> { }
-    public partial class HybridVariableListingEventArgs : EventArgs { }
+    public partial class HybridVariableListingEventArgs : EventArgs
+    {
+        public EditBrowseInfo EditBrowse { get; set; }
+
+        public bool? DialogResult { get; set; }
+    }
     public partial class HybridVariableListingEvent : CompositePresentationEvent<HybridVariableListingEventArgs> { }
-    public partial class LoadBlockResultsEventArgs : EventArgs { }
+    public partial class LoadBlockResultsEventArgs : EventArgs
+    {
+        public string[] BlockIDs { get; set; }
+    }
     public partial class LoadBlockResultsEvent : CompositePresentationEvent<LoadBlockResultsEventArgs> { }
 }
 
@@ -304,18 +340,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public string Message { get; set; }
     }
     public partial class ScriptingConsoleMessageEvent : CompositePresentationEvent<ScriptingConsoleMessageEventArgs> { }
-    public partial class SynchronizeApplicationAndDashboardEventArgs : EventArgs
-    {
-        public bool IsActivateEconomicsChecked { get; set; }
-
-        public bool IsAutoEvaluateEconomicsChecked { get; set; }
-    }
-    public partial class UpdateDashboardStatusArgs : EventArgs
-    {
-        public string Hint { get; set; }
-
-        public BelneLia.ActivationDashboard.Infrastructure.Controls.StatusControlDisplayMode Mode { get; set; }
-    }
 }
 
 namespace BelneLia.LanroVex.MMControls.CompositeEvents

@@ -88,9 +88,14 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
         bool IsAutoRun();
 
         void TurnOnAutoRunMode();
+
+        void UpdateDashboardStatus(BelneLia.LanroVex.MMControls.CompositeEvents.UpdateDashboardStatusArgs args);
     }
 
-    public partial interface IEnergyAnalysisMessenger { }
+    public partial interface IEnergyAnalysisMessenger
+    {
+        bool IsActivationDone { get; }
+    }
 }
 
 namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
@@ -115,6 +120,11 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
         bool IsPartialFlowsheetCostingCompletedOnce { get; set; }
         void ResetDashboardButLeaveDashboardOn();
         void SetDashboardStateWithoutAction(DashboardState dashboardState);
+        bool IsInstalled { get; }
+        bool IsStopEconomicAnalysisOnMidRun { get; set; }
+        void CloseDashboard();
+        void RefreshDashboard(bool isRunning, string statusMessage, int statusCode);
+        void SynchronizeApplicationAndDashboard(BelneLia.LanroVex.MMControls.CompositeEvents.SynchronizeApplicationAndDashboardEventArgs args);
     }
 }
 
@@ -142,6 +152,8 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     public partial interface IEconomicDashboardItem
     {
         void StopAnalysisOnMidRun(bool stop);
+        bool IsOnOffButtonCanBeUsed { get; }
+        event System.EventHandler IsOnOffButtonCanBeUsedChanged;
     }
 }
 

@@ -105,7 +105,7 @@ namespace BelneLia.AspenCxs.CxsViewModel
             return "ValvoTec";
         }
 
-        public void UpdateDisplay(object arg)
+        public void UpdateDisplay(object arg = null)
         {
         }
 

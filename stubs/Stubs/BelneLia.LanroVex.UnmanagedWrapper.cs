@@ -107,6 +107,10 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static int Purge_incomplete_params_M { get; set; }
 
         public static void MMLSfixsmg() { }
+        public static void SimBeginWaitCursorM() { }
+        public static void SimEndWaitCursorM() { }
+        public static void CleanIwpInputParametersM(int cleanType) { }
+        public static void SetReturnCurrent(int value) { }
         public static void SuspendMessageBox(int state) { }
         public static void SMCreateRecordM(int kind, string name, ref string id) { }
         public static string GetScalarValue(string field, string name, string component, int setno, int element, int attribute, int type) { return null; }
@@ -349,6 +353,17 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         {
             return null;
         }
+
+        /// <summary>The reconcile values of the streams at a node (or of the blocks below it), by path; no engine here, so none.</summary>
+        public static System.Collections.Generic.Dictionary<string, string> FindNodeStreamsReconcile(object node)
+        {
+            return new System.Collections.Generic.Dictionary<string, string>();
+        }
+
+        public static System.Collections.Generic.Dictionary<string, string> TraversalBlocksReconcileNodes(object node)
+        {
+            return new System.Collections.Generic.Dictionary<string, string>();
+        }
     }
 }
 
@@ -362,6 +377,10 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The engine's energy analysis of a case.</summary>
     public partial class EnergyAnalysisHelp
     {
+        /// <summary>Whether the energy analysis is installed, and enabled; no engine here, so not.</summary>
+        public bool IsInstalled() { return false; }
+
+        public bool IsEnabled() { return false; }
     }
 
     /// <summary>The engine's export of a case to dynamics.</summary>
@@ -819,6 +838,18 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
             ecEvaluating = 6
         }
 
+        private static int _activeStatus;
+
+        /// <summary>Whether the economic analysis is active for the case, as last set.</summary>
+        public static object GetEcnomicActiveStatus() { return _activeStatus; }
+        public static void SetEcnomicActiveStatus(int status) { _activeStatus = status; }
+        public static void SetGRStatus(int status) { }
+
+        public bool IsConnected() { return false; }
+        public void SetInputChanged() { }
+        public bool SendAspenICARUSReportIsEnabled() { return false; }
+        public void SendAspenICARUSReport(long hwnd, string caseFileName) { }
+
         public static string CostRecordScenarioName() { return null; }
         public static string GetICFileName(string filePath) { return null; }
 
@@ -1032,6 +1063,11 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     public static partial class ImportPackageHelp
     {
         public static void FinishImport() { }
+
+        /// <summary>The package being imported: its case, description and file; no import is under way here.</summary>
+        public static string GetCaseName() { return null; }
+        public static string GetPackageDescription() { return null; }
+        public static string GetFilePath() { return null; }
     }
 
     public static partial class MMVersionHelper

@@ -226,18 +226,41 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         }
     }
 
-    public static partial class EoVariableIOHelp { }
+    /// <summary>The import and export of equation-oriented variables through the local server; none is running here.</summary>
+    public static partial class EoVariableIOHelp
+    {
+        public static int GetLocalHost() { return 0; }
+
+        public static bool CanEoVariableIO() { return false; }
+    }
 
 
-    public partial class ApplicationWrapper { }
 
-    public partial interface IEOVariableListPresenter { }
+    public partial interface IEOVariableListPresenter
+    {
+        bool CanExecuteListVariables(object editor);
 
-    public partial class FlowsheetDataSource { }
+        bool? ExecuteListVariables(object editor);
+    }
 
-    public static partial class UITreeNodeHelper { }
+    public partial class FlowsheetDataSource
+    {
+        /// <summary>The flowsheets chosen for the energy analysis; kept as set.</summary>
+        public static System.Collections.Generic.List<string> SelectedItems { get; set; }
+    }
 
-    public partial interface IHybridVariableListPresenter { }
+    /// <summary>The energy analysis tree's confirmations; no dialog here, so nothing is confirmed.</summary>
+    public static partial class UITreeNodeHelper
+    {
+        public static bool ConfirmDeleteProject() { return false; }
+
+        public static bool ConfirmDeleteScenario() { return false; }
+    }
+
+    public partial interface IHybridVariableListPresenter
+    {
+        bool? ExecuteListVariables(object editor);
+    }
 
     public partial class UINavigatorViewModel
     {
