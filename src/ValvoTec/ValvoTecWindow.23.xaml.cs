@@ -33,6 +33,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Utilities = Infragistics.Windows.Utilities;
+using static BelneLia.ColumnAnalysis.UserInterfaces.Contracts.CADataType;
 
 #pragma warning disable 1591
 

@@ -25,6 +25,7 @@ using System.Windows.Threading;
 using Infragistics.Windows.Editors;
 using BelneLia.LanroVex.RibbonExtensions;
 using BelneLia.LanroVex.MMControls;
+using Localization = BelneLia.LanroVex.Localization;
 
 namespace ValvoTec
 {

@@ -119,7 +119,7 @@ namespace ValvoTec
             }
             if (app != null && app.ActiveDocument != null)
             {
-                ((app.ActiveDocument as ApwnDocument).Import(pathName));
+                (app.ActiveDocument as ApwnDocument).Import(pathName);
             }
         }
 

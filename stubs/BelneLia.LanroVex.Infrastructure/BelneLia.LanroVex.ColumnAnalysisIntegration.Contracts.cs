@@ -11,6 +11,11 @@ namespace BelneLia.LanroVex.ColumnAnalysisIntegration.Contracts
         public static Dictionary<string, object> _dictCAStages = new Dictionary<string, object>();
         public static int _runDialog_Numberoftimes_shown;
 
+        /// <summary>Writes the column analysis's results, messages and column-level results into the case; no case data base is behind the stand-in.</summary>
+        public static void UpdateInputResultVars(BelneLia.AspenCxs.CxsViewModel.CxsDataProvider dataProvider, object resultData, string optionKey, string sectionKey) { }
+        public static void SaveMessagesToADS(BelneLia.AspenCxs.CxsViewModel.CxsDataProvider dataProvider, object messages, string optionKey, string sectionKey) { }
+        public static void SaveColumnLevelToADS(BelneLia.AspenCxs.CxsViewModel.CxsDataProvider dataProvider, object columnResults, string optionKey) { }
+
         public static void CARegisterSection(IUnityContainer container, string fullBlockPath, string option, string section) { }
         public static void CAUnregisterSection(IUnityContainer container, string fullBlockPath, string option, string section) { }
     }

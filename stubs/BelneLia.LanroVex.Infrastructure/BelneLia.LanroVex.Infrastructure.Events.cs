@@ -187,7 +187,7 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public bool UseNewTab { get; set; }
 
-        public object InitialLocation { get; set; }
+        public BelneLia.Visualisation.CommonShell.ScreenLocation? InitialLocation { get; set; }
 
         public bool IsSucceeded { get; set; }
     }
@@ -207,7 +207,7 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public string ObjectNavigatorPath { get; set; }
 
-        public string ObjectType { get; set; }
+        public int ObjectType { get; set; }
     }
     public partial class ObjectSelectedEvent : CompositePresentationEvent<ObjectSelectedEventArgs> { }
     public partial class RequestSaveDataShareEvent : CompositePresentationEvent<EventArgs> { }

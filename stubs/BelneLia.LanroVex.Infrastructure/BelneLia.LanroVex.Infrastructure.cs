@@ -25,9 +25,67 @@ namespace BelneLia.LanroVex.Infrastructure
         public string fatherNodePath { get; set; }
     }
 
+    /// <summary>Runs an action on the dispatcher once for all the requests made before it runs.</summary>
+    public static partial class DispatcherExtensions
+    {
+        private static readonly HashSet<Delegate> _pending = new HashSet<Delegate>();
+
+        public static void BeginInvokeOnce(this System.Windows.Threading.Dispatcher dispatcher, Action action, System.Windows.Threading.DispatcherPriority priority)
+        {
+            lock (_pending)
+            {
+                if (!_pending.Add(action))
+                    return;
+            }
+            dispatcher.BeginInvoke(priority, new Action(() =>
+            {
+                lock (_pending)
+                {
+                    _pending.Remove(action);
+                }
+                action();
+            }));
+        }
+    }
+
+    /// <summary>The status bar's view of a simulation status: its text and background.</summary>
+    public partial class SimulationStatusView
+    {
+        public string StatusText { get; set; }
+
+        public Brush Background { get; set; }
+    }
+
+    /// <summary>Builds the status bar's view of a status; the stand-in knows no colours of the status codes.</summary>
+    public static partial class SimulationStatusViewBuilder
+    {
+        public static Brush GetBrush(int statusCode)
+        {
+            return Brushes.Transparent;
+        }
+
+        public static SimulationStatusView Build(string message)
+        {
+            return new SimulationStatusView { StatusText = message, Background = Brushes.Transparent };
+        }
+    }
+
     /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
     public partial class ApwnDocumentControl : ScreenContentControl
     {
+        /// <summary>Where the screen may be docked; kept as set.</summary>
+        public bool AllowDocking { get; set; } = true;
+
+        public bool AllowInDocumentHost { get; set; } = true;
+
+        /// <summary>Whether the screen is the active document screen; kept as set.</summary>
+        public bool IsActiveStatus { get; private set; }
+
+        public void SetIsActiveStatus(bool isActive)
+        {
+            IsActiveStatus = isActive;
+        }
+
         /// <summary>Whether the open model has a node at this path; no model is open in the stand-in.</summary>
         public static bool IsMainNodeExisting(Microsoft.Practices.Unity.IUnityContainer container, string path)
         {
@@ -170,7 +228,7 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public enum MMMessageBoxImage { None = 0, Hand = 16, Error = 16, Stop = 16, Question = 32, Exclamation = 48, Warning = 48, Asterisk = 64, Information = 64 ,        MMMB_None ,        MMMB_IconError ,        MMMB_IconQuestion ,        MMMB_IconWarning ,        MMMB_Information }
 
-    public enum MMMessageBoxResult { None = 0, OK = 1, Cancel = 2, Yes = 6, No = 7 ,        Abort ,        Retry ,        Ignore ,        MMMB_None ,        MMMB_OK ,        MMMB_CANCEL ,        MMMB_ABORT ,        MMMB_RETRY ,        MMMB_IGNORE ,        MMMB_YES ,        MMMB_NO }
+    public enum MMMessageBoxResult { None = 0, OK = 1, Cancel = 2, Abort = 3, Retry = 4, Ignore = 5, Yes = 6, No = 7, MMMB_None = 0, MMMB_OK = 1, MMMB_CANCEL = 2, MMMB_ABORT = 3, MMMB_RETRY = 4, MMMB_IGNORE = 5, MMMB_YES = 6, MMMB_NO = 7 }
 
     /// <summary>The program's message box: shows the text with WPF's message box (the help arguments have no help viewer here).</summary>
     public static partial class MMMessageBox
@@ -648,9 +706,10 @@ namespace BelneLia.LanroVex.Infrastructure
             set { _savedWindowSize = value; }
         }
 
-        public System.Windows.WindowState SavedWindowState
+        /// <summary>The window's last state; null where none was saved.</summary>
+        public System.Windows.WindowState? SavedWindowState
         {
-            get { return _savedWindowState is System.Windows.WindowState ? (System.Windows.WindowState)_savedWindowState : System.Windows.WindowState.Normal; }
+            get { return _savedWindowState as System.Windows.WindowState?; }
             set { _savedWindowState = value; }
         }
 
@@ -1447,7 +1506,13 @@ namespace BelneLia.LanroVex.Infrastructure
         public void Restart() { }
     }
 
-    public partial interface IRibbonEmbeddable { }
+    /// <summary>A screen that brings ribbon groups of its own into a tab of the shell's ribbon while it is active.</summary>
+    public partial interface IRibbonEmbeddable
+    {
+        string TargetRibbonTab { get; }
+
+        System.Collections.Generic.IEnumerable<Infragistics.Windows.Ribbon.RibbonGroup> RibbonGroups { get; }
+    }
 
     /// <summary>The dialog that reorders the components.</summary>
     public partial class ReorderComp : System.Windows.Window
@@ -1473,9 +1538,9 @@ namespace BelneLia.LanroVex.Infrastructure
     }
 
     /// <summary>Values the shell reads.</summary>
-    public enum SaveAsType
+    public static partial class SaveAsType
     {
-        NL
+        public const int NL = 0;
     }
 
     /// <summary>The program's own cursors; the stand-in has no cursor files, so the system's busy cursor stands for them.</summary>
@@ -1487,16 +1552,10 @@ namespace BelneLia.LanroVex.Infrastructure
         }
     }
 
-    /// <summary>Values the shell reads.</summary>
-    public enum CxsLookupActions
+    /// <summary>The look-up actions of the case.</summary>
+    public static partial class CxsLookupActions
     {
-        LookupFlowsheetFilename
-    }
-
-    /// <summary>Values the shell reads.</summary>
-    public enum CARefreshEnum
-    {
-        CA_REFRESH_PHD_UNITSET_CHANGE
+        public const string LookupFlowsheetFilename = "LookupFlowsheetFilename";
     }
 
     /// <summary>The embedded browser library of the help viewer; the stand-in has none to load.</summary>
@@ -1507,9 +1566,33 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public partial class ApwnPanelControl { }
 
-    public partial class PSVGroupIsEnabledToOpacityConverter { }
+    /// <summary>A disabled safety-analysis group is shown dimmed: full opacity when enabled, half when not.</summary>
+    public partial class PSVGroupIsEnabledToOpacityConverter : System.Windows.Data.IValueConverter
+    {
+        public object Convert(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            return value is bool && (bool)value ? 1.0 : 0.5;
+        }
 
-    public partial class PSVGroupIsEnabledSimulationEnvironmentToTooltipMultiConverter { }
+        public object ConvertBack(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            throw new System.NotSupportedException();
+        }
+    }
+
+    /// <summary>The tooltip of the safety-analysis group from whether it is enabled and whether the simulation group is selected; the stand-in has no tooltip texts, so none.</summary>
+    public partial class PSVGroupIsEnabledSimulationEnvironmentToTooltipMultiConverter : System.Windows.Data.IMultiValueConverter
+    {
+        public object Convert(object[] values, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            return null;
+        }
+
+        public object[] ConvertBack(object value, System.Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
+        {
+            throw new System.NotSupportedException();
+        }
+    }
 
     public static partial class MMProductCodeUnmanaged
     {
@@ -1539,9 +1622,41 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public partial class EmptyScreenContentControl { }
 
-    public static partial class RibbonEmbedHelper { }
+    /// <summary>Moves the ribbon groups of the screen that stops being active out of the ribbon, and those of the new one in.</summary>
+    public static partial class RibbonEmbedHelper
+    {
+        public static void UpdateEmbeddedRibbon(IRibbonEmbeddable oldScreen, IRibbonEmbeddable newScreen, Infragistics.Windows.Ribbon.XamRibbon ribbon)
+        {
+            if (ribbon == null)
+                return;
+            if (oldScreen != null && oldScreen.RibbonGroups != null)
+            {
+                foreach (Infragistics.Windows.Ribbon.RibbonTabItem tab in ribbon.Tabs)
+                {
+                    foreach (Infragistics.Windows.Ribbon.RibbonGroup group in oldScreen.RibbonGroups)
+                        tab.RibbonGroups.Remove(group);
+                }
+            }
+            if (newScreen != null && newScreen.RibbonGroups != null)
+            {
+                foreach (Infragistics.Windows.Ribbon.RibbonTabItem tab in ribbon.Tabs)
+                {
+                    if (tab.Name != newScreen.TargetRibbonTab)
+                        continue;
+                    foreach (Infragistics.Windows.Ribbon.RibbonGroup group in newScreen.RibbonGroups)
+                    {
+                        if (!tab.RibbonGroups.Contains(group))
+                            tab.RibbonGroups.Add(group);
+                    }
+                }
+            }
+        }
+    }
 
-    public partial interface IUnitProcedureResultSummaryPresenter { }
+    public partial interface IUnitProcedureResultSummaryPresenter
+    {
+        void ShowResultSummaryScreen(string batchFlowsheetPath);
+    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
@@ -1595,6 +1710,13 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial interface IStreamReportPresenter
     {
         IList<string> GetTemplates(bool includeDefault);
+
+        /// <summary>The stream groups: caption and key of each.</summary>
+        IEnumerable<System.Tuple<string, string>> GetStreamGroups();
+
+        bool CanOpenReport(object flowsheetContext, string streamGroup);
+
+        void OpenStreamSummaryReport(object flowsheetContext, string mainNodePath, object streamGroup);
     }
 
     public partial class StreamGroupInfo

@@ -335,7 +335,7 @@ namespace BelneLia.LanroVex.MMControls
 
         public static void SetHelpFile(DependencyObject element, string value) { element.SetValue(HelpFileProperty, value); }
 
-        public static int? GetHelpId(DependencyObject element) { return (int?)element.GetValue(HelpIdProperty); }
+        public static int GetHelpId(DependencyObject element) { return (int?)element.GetValue(HelpIdProperty) ?? 0; }
 
         public static void SetHelpId(DependencyObject element, int? value) { element.SetValue(HelpIdProperty, value); }
     }
@@ -476,7 +476,15 @@ namespace BelneLia.LanroVex.MMControls
 namespace BelneLia.LanroVex.MMControls
 {
 
-    public partial class MMTabPagePastable { }
+    /// <summary>A tab page whose grid takes the ribbon's copy and paste; the stand-in page has no grid, so nothing is handled.</summary>
+    public partial class MMTabPagePastable
+    {
+        public bool OnRibbonCopy() { return false; }
+
+        public bool OnRibbonPaste() { return false; }
+
+        public bool OnRibbonCanPaste() { return false; }
+    }
 
     /// <summary>A form of tabs.</summary>
     public partial class MMTabTemplate : System.Windows.Controls.UserControl
@@ -492,7 +500,10 @@ namespace BelneLia.LanroVex.MMControls
 
     public partial class MMTabPage { }
 
-    public partial interface IFlowsheetContextScreen { }
+    public partial interface IFlowsheetContextScreen
+    {
+        string ContextFlowsheetHierarchy { get; }
+    }
 }
 
 namespace BelneLia.LanroVex.MMControls
@@ -500,5 +511,9 @@ namespace BelneLia.LanroVex.MMControls
     /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
     public partial class MMViewModel : INotifyPropertyChanged
     {
+        /// <summary>The form's assistant and its review of parameters; the stand-in form has neither.</summary>
+        public void AssistVw() { }
+
+        public void GxReviewParameterMenuItem() { }
     }
 }

@@ -1055,6 +1055,9 @@ namespace BelneLia.Visualisation.CommonShell
     /// <summary>A node that takes a view filter by name.</summary>
     public partial class SimpleNavigatorTreeNode : NavigatorTreeNode
     {
+        /// <summary>The node at the top of the node's tree; kept as set.</summary>
+        public NavigatorTreeNode RootOwner { get; set; }
+
         public string ViewFilter { get; private set; }
 
         public virtual void ApplyViewFilter(string filter)
@@ -1256,7 +1259,7 @@ namespace BelneLia.Visualisation.CommonShell.Infrastructure
         SaveAs,
         Quit,
         DeleteRecoveredFiles
-,        AFA_CASCADE_BACKUP,        AFA_CASEFILESAVED,        AFA_CREATERECOVERINFO,        AFA_DELETE_RECOVERED_FILES,        AFA_GETRECOVERYFILES,        AFA_QUIT,        AFA_SAVE,        AFA_SAVEAS
+,        DELETE_ALL_FOR_FILE,        AFA_CASCADE_BACKUP,        AFA_CASEFILESAVED,        AFA_CREATERECOVERINFO,        AFA_DELETE_RECOVERED_FILES,        AFA_GETRECOVERYFILES,        AFA_QUIT,        AFA_SAVE,        AFA_SAVEAS
     }
 }
 
@@ -1346,10 +1349,10 @@ namespace BelneLia.Visualisation.CommonShell
         /// <summary>Where, how large and in which state the first main window opens; kept as set (no place or size: the default).</summary>
         protected Point? FirstWindowPos { get; set; }
         protected Size? FirstWindowSize { get; set; }
-        protected WindowState FirstWindowState { get; set; }
+        protected WindowState? FirstWindowState { get; set; }
 
         /// <summary>The saved quick-access toolbar layout; kept as set.</summary>
-        protected object RibbonQATCustomization { get; set; }
+        public object RibbonQATCustomization { get; set; }
 
         /// <summary>The root folder of the saved workspaces; none until one is loaded.</summary>
         public BelneLia.Visualisation.CommonShell.Infrastructure.Wpf.ShellWorkspaceFolder RootWorkspaceFolder { get; protected set; }

@@ -224,6 +224,11 @@ namespace BelneLia.AspenCxs.CxsViewModel
             return false;
         }
 
+        public CxvActionResult InvokeAction(string path, string action)
+        {
+            return InvokeAction(path, action, true);
+        }
+
         public virtual CxvActionResult InvokeAction(string path, string action, bool refresh, params object[] args)
         {
             return new CxvActionResult { Succeeded = false };

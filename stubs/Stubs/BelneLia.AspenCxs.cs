@@ -154,10 +154,10 @@ namespace BelneLia.AspenCxs
             return new[] { ValueToString(value) };
         }
 
-        public static List<string> ValueToStringCollection(object value)
+        public static System.Collections.ObjectModel.Collection<string> ValueToStringCollection(object value)
         {
             var array = ValueToStringArray(value);
-            return array == null ? null : array.ToList();
+            return array == null ? null : new System.Collections.ObjectModel.Collection<string>(array.ToList());
         }
     }
 

@@ -9,7 +9,8 @@ namespace BelneLia.ColumnAnalysis.UserInterfaces.Contracts
         public enum CARefreshEnum
         {
             Column,
-            Section
+            Section,
+            CA_REFRESH_PHD_UNITSET_CHANGE
         }
     }
 }

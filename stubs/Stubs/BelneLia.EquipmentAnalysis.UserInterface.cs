@@ -26,6 +26,9 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
     /// <summary>The safety (relief valve) application; no safety engine here: no case opens.</summary>
     public partial class PSVApplication
     {
+        /// <summary>Whether a hierarchy was moved since the safety environment was last entered; kept as set.</summary>
+        public bool IfAnyMoveHierarchyOperation { get; set; }
+
         public PSVCase ActiveCase { get; private set; }
 
         public bool OpenNewPSVCase(BelneLia.Adb.Interfaces.IAdbTop top, string caseKey, string documentPath) { return false; }

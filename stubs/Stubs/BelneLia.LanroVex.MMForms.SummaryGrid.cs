@@ -8,6 +8,14 @@ namespace BelneLia.LanroVex.MMForms.SummaryGrid
     public partial class MMSummaryGridForm : UserControl
     {
         public MMSummaryGridFormViewModel ViewModel { get; set; }
+
+        /// <summary>The tab the form shows; kept as set.</summary>
+        public string SelectedTab { get; private set; }
+
+        public void SetSelectedTab(string tabName)
+        {
+            SelectedTab = tabName;
+        }
     }
 
     /// <summary>The summary grid's view model: its case data, its parameters and its view.</summary>

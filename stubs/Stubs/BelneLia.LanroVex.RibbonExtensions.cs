@@ -22,6 +22,14 @@ namespace BelneLia.LanroVex.RibbonExtensions
     /// <summary>Finds the tools of a ribbon part by their names, through its logical tree.</summary>
     public static partial class RibbonHelper
     {
+        /// <summary>Whether a tab's groups have been built.</summary>
+        public static readonly DependencyProperty IsContentLoadedProperty = DependencyProperty.RegisterAttached("IsContentLoaded", typeof(bool), typeof(RibbonHelper), new PropertyMetadata(false));
+
+        public static bool GetIsContentLoaded(DependencyObject element)
+        {
+            return (bool)element.GetValue(IsContentLoadedProperty);
+        }
+
         public static T FindElementByName<T>(this DependencyObject root, string name) where T : FrameworkElement
         {
             Dictionary<string, T> found = FindElementsByNames<T>(root, name);

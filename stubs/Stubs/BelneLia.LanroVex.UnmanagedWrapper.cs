@@ -556,14 +556,15 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         {
         }
 
-        public static int GRinquireexc()
+        /// <summary>The engine's hint for the next run step; no engine here, so none.</summary>
+        public static string GRinquireexc()
         {
-            return 0;
+            return null;
         }
 
-        public static int GRinquirenxt()
+        public static string GRinquirenxt()
         {
-            return 0;
+            return null;
         }
 
         public static int GRinquirerdy()
@@ -745,9 +746,10 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         {
         }
 
-        public static bool EmbeddedAIEnabled()
+        /// <summary>Whether the embedded AI is enabled (1) or not (0); no engine here, so not.</summary>
+        public static int EmbeddedAIEnabled()
         {
-            return false;
+            return 0;
         }
 
         public static string GetLMProfileString(string section, string key)

@@ -20,6 +20,9 @@ namespace Belnelia.EnergyAnalysis.Integration
     {
         void LaunchEnergyAnalyzer(string simulatorName);
 
+        /// <summary>Takes a snapshot of the case for the energy analyzer; no analyzer here.</summary>
+        void Snapshoot();
+
         void StartAnalysis(string simulatorName, object simCase, string simulatorFile, object uiParameter, object utilityNames, object utilityFactors, object utilityDeltaMinTemperature, object options);
     }
 
@@ -46,12 +49,12 @@ namespace Belnelia.EnergyAnalysis.Integration
             get { return false; }
         }
 
-        /// <summary>Takes a snapshot of the analysis results; the stand-in has none.</summary>
-        public static void Snapshoot()
+        public void LaunchEnergyAnalyzer(string simulatorName)
         {
         }
 
-        public void LaunchEnergyAnalyzer(string simulatorName)
+        /// <summary>Takes a snapshot of the analysis results; the stand-in has none.</summary>
+        public void Snapshoot()
         {
         }
 

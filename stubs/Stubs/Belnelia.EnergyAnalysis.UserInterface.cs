@@ -31,7 +31,7 @@ namespace Belnelia.EnergyAnalysis.UserInterface
     {
         public WorkflowControl ControlType { get; set; }
 
-        public int State { get; set; }
+        public object State { get; set; }
     }
     public partial class WorkflowControlStateEvent : CompositePresentationEvent<WorkflowControlStateArgs> { }
 
@@ -125,6 +125,7 @@ namespace Belnelia.EnergyAnalysis.UserInterface
     public enum OperationEnum
     {
         ADD,
+        AddSetup,
         EACStartCommand,
         Load,
         NodeColor,
@@ -212,7 +213,7 @@ namespace Belnelia.EnergyAnalysis.UserInterface
     /// <summary>The energy analysis's part of a case file; the stand-in holds no entries.</summary>
     public partial class CaseDocument
     {
-        public object GetValue(string path, bool isResultXmlSection)
+        public System.Collections.Generic.Dictionary<string, string> GetValue(string path, bool isResultXmlSection)
         {
             return null;
         }

@@ -33,6 +33,21 @@ namespace Infragistics.Windows.Ribbon
 
         private RibbonTabItem _selectedTab;
 
+        private RibbonTabItem _previousSelectedTab;
+
+        /// <summary>Selects again the tab that was selected before the selected one.</summary>
+        public void SelectPreviousTab()
+        {
+            if (_previousSelectedTab != null)
+                SelectedTab = _previousSelectedTab;
+        }
+
+        /// <summary>Where an element stands in the ribbon; the stand-in ribbon does not track it.</summary>
+        public static ToolLocation GetLocation(DependencyObject element)
+        {
+            return ToolLocation.Unknown;
+        }
+
         public ApplicationMenu2010 ApplicationMenu2010 { get; set; }
 
         public ApplicationMenu ApplicationMenu { get; set; }
@@ -50,6 +65,7 @@ namespace Infragistics.Windows.Ribbon
                 if (_selectedTab == value)
                     return;
                 RibbonTabItem previous = _selectedTab;
+                _previousSelectedTab = previous;
                 _selectedTab = value;
                 if (previous != null)
                     previous.IsSelected = false;
@@ -121,6 +137,19 @@ namespace Infragistics.Windows.Ribbon
 
     public partial class RibbonGroup : ItemsControl
     {
+        /// <summary>The largest size a tool may take in its group.</summary>
+        public static readonly DependencyProperty MaximumSizeProperty = DependencyProperty.RegisterAttached("MaximumSize", typeof(RibbonToolSizingMode), typeof(RibbonGroup));
+
+        public static void SetMaximumSize(DependencyObject element, RibbonToolSizingMode value)
+        {
+            element.SetValue(MaximumSizeProperty, value);
+        }
+
+        public static RibbonToolSizingMode GetMaximumSize(DependencyObject element)
+        {
+            return (RibbonToolSizingMode)element.GetValue(MaximumSizeProperty);
+        }
+
         public string Caption { get; set; }
 
         public RibbonGroupResizingMode ResizingMode { get; set; }
@@ -291,6 +320,11 @@ namespace Infragistics.Windows.Ribbon
 
     public partial class GalleryItemSettings
     {
+        public TextPlacement TextPlacement { get; set; }
+
+        public TextAlignment HorizontalTextAlignment { get; set; }
+
+        public GalleryItemTextDisplayMode TextDisplayMode { get; set; }
     }
 
     public partial class GalleryItem : DependencyObject
@@ -309,13 +343,13 @@ namespace Infragistics.Windows.Ribbon
     /// <summary>A gallery of items; clicking one raises ItemClicked.</summary>
     public partial class GalleryTool : Control
     {
-        private readonly ObservableCollection<GalleryItem> _items = new ObservableCollection<GalleryItem>();
+        private readonly GalleryItemCollection _items = new GalleryItemCollection();
 
         public string Caption { get; set; }
 
         public string Id { get; set; }
 
-        public ObservableCollection<GalleryItem> Items { get { return _items; } }
+        public GalleryItemCollection Items { get { return _items; } }
 
         public GalleryToolItemBehavior ItemBehavior { get; set; }
 
@@ -390,6 +424,8 @@ namespace Infragistics.Windows.Ribbon
         private readonly ObservableCollection<object> _recentItems = new ObservableCollection<object>();
 
         public ObservableCollection<object> RecentItems { get { return _recentItems; } }
+
+        public object RecentItemsHeader { get; set; }
     }
 
     public partial class QuickAccessToolbar : ItemsControl
@@ -462,7 +498,7 @@ namespace Infragistics.Windows.Ribbon.Events
 namespace Infragistics.Windows.Ribbon
 {
 
-    public partial class ApplicationMenuPresenter { }
+    public partial class ApplicationMenuPresenter : Control { }
 
     /// <summary>Values the shell reads.</summary>
     public enum ToolLocation
@@ -470,7 +506,7 @@ namespace Infragistics.Windows.Ribbon
         Unknown
     }
 
-    public partial class GalleryItemCollection { }
+    public partial class GalleryItemCollection : ObservableCollection<GalleryItem> { }
 
     /// <summary>Values the shell reads.</summary>
     public enum RibbonToolSizingMode

@@ -11,6 +11,9 @@ namespace ValvoTec.Infrastructure
         public const string SpecChemPlotScreenFactory = "SpecChemPlotScreenFactory";
         public const string BrowserScreenFactory = "BrowserScreenFactory";
         public const string AspenMarketPlaceScreenFactory = "AspenMarketPlaceScreenFactory";
+        public const string MessageViewFactory = "MessageViewFactory";
+        public const string PromptViewFactory = "PromptViewFactory";
+        public const string ViewModelDumpFactory = "ViewModelDumpFactory";
     }
 }
 
