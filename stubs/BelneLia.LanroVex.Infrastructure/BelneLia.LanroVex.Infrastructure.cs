@@ -82,6 +82,12 @@ namespace BelneLia.LanroVex.Infrastructure
             get { return false; }
         }
 
+        /// <summary>The same variant flag under the name the start reads.</summary>
+        public static bool IsBravilioProperties
+        {
+            get { return IsAspenProperties; }
+        }
+
         public static string ApplicationNameWithPathVersion
         {
             get { return "ValvoTec"; }
@@ -1122,18 +1128,6 @@ namespace BelneLia.LanroVex.Infrastructure
     }
 
     public partial class DialogCommonHelper { }
-
-    /// <summary>Values the shell reads.</summary>
-    public enum CxsSolverRunState
-    {
-        Active,
-        Completed,
-        ConvergenceError,
-        RunError,
-        Running,
-        State_Running,
-        Stopped
-    }
 
     /// <summary>Values the shell reads.</summary>
     public enum SimulationStatus

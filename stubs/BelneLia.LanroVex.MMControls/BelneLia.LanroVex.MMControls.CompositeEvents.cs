@@ -294,6 +294,9 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public string Message { get; set; }
     }
     public partial class ScriptingConsoleMessageEvent : CompositePresentationEvent<ScriptingConsoleMessageEventArgs> { }
+    /// <summary>A form or tab that a script waits for has loaded.</summary>
+    public partial class UnblockScriptingEventArgs : EventArgs { }
+    public partial class UnblockScriptingEvent : CompositePresentationEvent<UnblockScriptingEventArgs> { }
     public partial class SynchronizeApplicationAndDashboardEventArgs : EventArgs
     {
         public bool IsActivateEconomicsChecked { get; set; }

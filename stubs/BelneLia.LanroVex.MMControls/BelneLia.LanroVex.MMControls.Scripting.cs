@@ -8,6 +8,9 @@ namespace BelneLia.LanroVex.MMControls.Scripting
     public static partial class ScriptingSupport
     {
         private static readonly DialogArgumentList _dialogArgs = new DialogArgumentList();
+
+        /// <summary>The page of a modal form that a script is to drive next; taken once.</summary>
+        public static MMTabPage TabPage { get; set; }
     }
 
     /// <summary>The named arguments a script hands a dialog.</summary>

@@ -497,6 +497,64 @@ namespace BelneLia.LanroVex.MMControls
 
 namespace BelneLia.LanroVex.MMControls
 {
+    using System;
+    using System.Linq;
+    using System.Windows.Controls;
+    using BelneLia.AspenCxs.CxsViewModel;
+
+    /// <summary>The tabs of a form; the active tab is the selected one.</summary>
+    public partial class MMTabStrip : TabControl
+    {
+        public MMTabItem ActiveTab
+        {
+            get { return SelectedItem as MMTabItem; }
+        }
+
+        public string GetActiveTabName()
+        {
+            return ActiveTab == null ? string.Empty : Convert.ToString(ActiveTab.Header);
+        }
+
+        /// <summary>Selects the tab of that name; false where the strip has none.</summary>
+        public bool SetTab(string tabName)
+        {
+            var tab = Items.OfType<MMTabItem>().FirstOrDefault(t => Convert.ToString(t.Header) == tabName);
+            if (tab == null)
+                return false;
+            SelectedItem = tab;
+            return true;
+        }
+    }
+
+    /// <summary>A page of a form, shown over its view model.</summary>
+    public partial class MMTabPage : UserControl
+    {
+        public CxvViewModel ViewModel { get; set; }
+
+        /// <summary>The program id of the content the page hosts, where it hosts other content.</summary>
+        public string ContentProgId { get; set; }
+
+        /// <summary>Moves on as the page's Next button does; the stand-in page has nowhere to go.</summary>
+        public void DoNextButtonFromScript()
+        {
+        }
+
+        /// <summary>Writes the view model's data to the file, or hands it back where no file is given; nothing here.</summary>
+        public string DumpViewModelTo(string fileName)
+        {
+            return null;
+        }
+    }
+
+    /// <summary>An edit of one variable of a form, named by its path.</summary>
+    public partial class MMVariableEdit : Control
+    {
+        public string VariablePath { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
     /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
     public partial class MMViewModel : INotifyPropertyChanged
     {

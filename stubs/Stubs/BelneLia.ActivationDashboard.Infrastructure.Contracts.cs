@@ -122,6 +122,8 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     public partial interface IEDRActivationParams
     {
         string BJacTop();
+
+        void SetBjacVersion(string version);
     }
 }
 

@@ -312,5 +312,19 @@ namespace BelneLia.AspenCxs.CxsViewModel
         {
             return ExpandDataPathAndGet(property.Property.DataPath, "value");
         }
+
+        /// <summary>The value at a path of property names of this view model ("Table.Name"); null where a name is not found.</summary>
+        public object ResolveViewPropertyPath(string path)
+        {
+            object current = this;
+            foreach (var name in path.Split('.'))
+            {
+                var property = current == null ? null : current.GetType().GetProperty(name);
+                if (property == null)
+                    return null;
+                current = property.GetValue(current, null);
+            }
+            return current;
+        }
     }
 }

@@ -395,6 +395,36 @@ namespace BelneLia.AspenCxs
     {
         private readonly System.Collections.Generic.Dictionary<string, object> _values = new System.Collections.Generic.Dictionary<string, object>();
 
+        private readonly CxsSolver _solver = new CxsSolver();
+
+        /// <summary>The case's solver.</summary>
+        public CxsSolver Solver
+        {
+            get { return _solver; }
+        }
+    }
+
+    /// <summary>The solver of a case: its run state, kept as set, and its actions; no engine runs them.</summary>
+    public partial class CxsSolver
+    {
+        public CxsSolverRunState RunState { get; set; }
+
+        public object InvokeAction(string action, object[] args)
+        {
+            return null;
+        }
+    }
+
+    /// <summary>The states of a solver run.</summary>
+    public enum CxsSolverRunState
+    {
+        Active,
+        Completed,
+        ConvergenceError,
+        RunError,
+        Running,
+        State_Running,
+        Stopped
     }
 }
 

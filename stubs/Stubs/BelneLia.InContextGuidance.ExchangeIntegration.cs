@@ -39,5 +39,9 @@ namespace BelneLia.InContextGuidance.ExchangeIntegration
         public void Initialize(ProductName productName, ProductVersion productVersion, Action<ExchangeErrorInfo> errorHandler, int timeoutSeconds)
         {
         }
+
+        public void Shutdown()
+        {
+        }
     }
 }

@@ -975,6 +975,12 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static string GetHierarchyStreamList(string hierarchyPath) { return null; }
         public static string GetSelectedBlockListForCosting(BelneLia.LanroVex.Aosapfs.IAModel flowsheet, ref int reserved) { return null; }
         public static bool IsValidHierarchyModel2(object hierarchyNode) { return false; }
+        /// <summary>Whether the engine shows the model of the node; without the engine nothing is hidden.</summary>
+        public static bool IsModelVisible(object node) { return true; }
+        public static string GetBlockBaseTypeName(string blockPath) { return null; }
+        public static string GetNodeDescription(string nodePath, bool isSubObject) { return null; }
+        public static int GetNodeStatusCode(string nodePath) { return 0; }
+        public static string GetNodeStatusByPath(string activePath) { return null; }
         public static Dictionary<string, int> TraversalReconcileNodes() { return new Dictionary<string, int>(); }
     }
 }

@@ -85,7 +85,7 @@ namespace Microsoft.Practices.Composite.Modularity
 
         public bool IsLoaded { get; private set; }
 
-        public IEnumerable<ModuleInfo> Modules
+        IEnumerable<ModuleInfo> IModuleCatalog.Modules
         {
             get { return _modules; }
         }

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Text;
 using System.Windows.Media;
 using BelneLia.LanroVex.Localization;
-using BelneLia.LanroVex.Services.DataModelDependency.V10;
 using ValvoTec.Images;
 using LanroVex.Modules.ApwnBrowser;
 

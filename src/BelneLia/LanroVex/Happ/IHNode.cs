@@ -17,9 +17,12 @@ namespace BelneLia.LanroVex.Happ
         IHNode FindNode(string path);
 
         /// <summary>The node's elements, one a row of a list attribute.</summary>
-        System.Collections.Generic.IList<IHNode> Elements { get; }
+        IHNodeCol Elements { get; }
 
-        /// <summary>The node's value as text.</summary>
-        string Value { get; }
+        /// <summary>The node's value, a variant as the engine gives it.</summary>
+        dynamic Value { get; set; }
+
+        /// <summary>The node's name.</summary>
+        string Name { get; set; }
     }
 }

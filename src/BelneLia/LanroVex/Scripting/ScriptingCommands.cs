@@ -542,6 +542,17 @@ namespace BelneLia.LanroVex.Scripting
             return (variable as CxvVariableData).Units;
         }
 
+        /// <summary>
+        /// The value of a variable in its current units; null where the name is not a variable.
+        /// </summary>
+        public object GetVariable(string sVarName)
+        {
+            var variable = Variable(sVarName);
+            if (VariableType(variable) != ScriptingVariableType.Variable)
+                return null;
+            return (variable as CxvVariableData).Value;
+        }
+
         public string GetUnits(string sVarName)
         {
             return GetVariableUnits(sVarName);

@@ -20,13 +20,12 @@ namespace BelneLia.LanroVex.Modules.UnitsProvider
         {
             get
             {
-                // Type.Missing fills the optional index argument of the indexed property.
-                return _sourceNode.Name[Type.Missing];
+                return _sourceNode.Name;
             }
 
             set
             {
-                _sourceNode.Name[Type.Missing] = value;
+                _sourceNode.Name = value;
             }
         }
 
@@ -34,14 +33,14 @@ namespace BelneLia.LanroVex.Modules.UnitsProvider
         {
             get
             {
-                return _sourceNode.Value[Type.Missing];
+                return _sourceNode.Value;
             }
 
             // Writing only on change avoids pushing an identical value into the model.
             set
             {
-                if (!object.Equals(_sourceNode.Value[Type.Missing], value))
-                    _sourceNode.Value[Type.Missing] = value;
+                if (!object.Equals(_sourceNode.Value, value))
+                    _sourceNode.Value = value;
             }
         }
 
