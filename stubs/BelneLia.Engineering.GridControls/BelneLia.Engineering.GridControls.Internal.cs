@@ -4,6 +4,15 @@ using System.Windows.Media;
 
 namespace BelneLia.Engineering.GridControls.Internal
 {
+    /// <summary>The grid's own images; the stand-in has no art for them.</summary>
+    public static partial class ImageSourceHelper
+    {
+        public static ImageSource SortClear16
+        {
+            get { return null; }
+        }
+    }
+
     public static partial class GridControlHelper
     {
         /// <summary>The nearest element of type T above the element, looking no higher than stopAt; null when there is none.</summary>

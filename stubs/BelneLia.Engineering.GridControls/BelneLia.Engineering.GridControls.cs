@@ -39,7 +39,10 @@ namespace BelneLia.Engineering.GridControls
 
         public string Header { get; set; }
 
-        public double Width { get; set; }
+        /// <summary>The column's width; none where the grid sizes it.</summary>
+        public double? Width { get; set; }
+
+        public bool IsReadOnly { get; set; }
 
         public System.Windows.DataTemplate HeaderContentTemplate { get; set; }
 
@@ -222,6 +225,56 @@ namespace BelneLia.Engineering.GridControls
         {
             get { return _selectedRows; }
         }
+
+        public bool HasSelection
+        {
+            get { return _selectedRows.Count > 0; }
+        }
+
+        public System.Windows.Controls.DataGridSelectionMode SelectionMode { get; set; }
+
+        public static readonly System.Windows.RoutedEvent SelectionChangedEvent = System.Windows.EventManager.RegisterRoutedEvent(
+            "SelectionChanged", System.Windows.RoutingStrategy.Bubble, typeof(System.Windows.RoutedEventHandler), typeof(GridControl));
+
+        /// <summary>The selected rows changed.</summary>
+        public event System.Windows.RoutedEventHandler SelectionChanged
+        {
+            add { AddHandler(SelectionChangedEvent, value); }
+            remove { RemoveHandler(SelectionChangedEvent, value); }
+        }
+
+        /// <summary>Shows the data source again; the stand-in draws no cells.</summary>
+        public void RefreshData()
+        {
+        }
+
+        /// <summary>Keeps the column in place while the others scroll; the stand-in does not scroll.</summary>
+        public void FreezeColumn(DataColumn column)
+        {
+        }
+    }
+
+    /// <summary>How a row shows the rows grouped under it.</summary>
+    [System.Flags]
+    public enum RowGroupingState
+    {
+        None = 0,
+        ExpandedGroupHeader = 1
+    }
+
+    public partial class DataRow
+    {
+        /// <summary>How many rows follow this one in its group.</summary>
+        public int GroupingRowsCount { get; set; }
+
+        public RowGroupingState GroupingState { get; set; }
+
+        public System.Windows.Visibility Visibility { get; set; }
+    }
+
+    public partial class DataCell
+    {
+        public object Tooltip { get; set; }
     }
 
     /// <summary>The properties a cell carries besides its value.</summary>

@@ -200,6 +200,12 @@ namespace BelneLia.LanroVex.Infrastructure
             return (MMMessageBoxResult)result;
         }
 
+        /// <summary>The same box with a help topic to open from it.</summary>
+        public static MMMessageBoxResult Show(string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image, string helpTopic)
+        {
+            return Show(null, text, caption, button, image);
+        }
+
         public static MMMessageBoxResult Show(string message)
         {
             return Show(null, message, string.Empty, MMMessageBoxButton.OK, MMMessageBoxImage.None);

@@ -251,6 +251,13 @@ namespace BelneLia.LanroVex.MMControls
 
         public TextBox SearchTextBox { get; }
 
+        /// <summary>The text searched for: the text of the box.</summary>
+        public string SearchValue
+        {
+            get { return SearchTextBox.Text; }
+            set { SearchTextBox.Text = value; }
+        }
+
         public static readonly DependencyProperty IsPopupSuppressedProperty =
             DependencyProperty.Register("IsPopupSuppressed", typeof(bool), typeof(SearchBox), new PropertyMetadata(false));
 

@@ -1084,3 +1084,45 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         PC_APIWEB = 1
     }
 }
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    using System.Collections.ObjectModel;
+
+    /// <summary>A variable the engine's find hands out: its name, its path alias and the units row of its type.</summary>
+    public partial class PropertyItem
+    {
+        public string Name { get; set; }
+
+        public string Alias { get; set; }
+
+        public int UnitRow { get; set; }
+    }
+
+    public partial class SmgeHelper
+    {
+        /// <summary>The variables of the node that the find attribute lists; none without the engine.</summary>
+        public static ObservableCollection<PropertyItem> SMFetchFindVariablesWithIds(string searchString, object node, int rowNum, string findAttribute, bool useAlias)
+        {
+            return new ObservableCollection<PropertyItem>();
+        }
+
+        /// <summary>The names of the unit types, one a units row; none without the engine.</summary>
+        public static ObservableCollection<string> SMGetUnitRowNames()
+        {
+            return new ObservableCollection<string>();
+        }
+
+        /// <summary>Creates the accessed variable in the container; 0, none created, without the engine.</summary>
+        public static int SMAutoCreateVariableAcessing(string containerType, string containerId, string dataPath, string containerName, string variableType, string variableName, string id, int row, int canFV, ref string outVariableId)
+        {
+            return 0;
+        }
+    }
+
+    public static partial class HelperFuncs
+    {
+        /// <summary>The engine's data tree node at the path; null without the engine.</summary>
+        public static object PathToIHNode(string path) { return null; }
+    }
+}

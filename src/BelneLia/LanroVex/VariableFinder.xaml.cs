@@ -1765,7 +1765,7 @@ namespace BelneLia.LanroVex
                         cxsPath = this.ViewModel.ExpandDataPath("@main");
                     }
 
-                    CxsDataProvider cxsDataProvider = ViewModel.ResolvedCxsProvider;
+                    var cxsDataProvider = ViewModel.ResolvedCxsProvider;
 
                     var path = cxsDataProvider.BatchGet(fso.CxsPath, "path");
                     bool subFlowsheet = false;
