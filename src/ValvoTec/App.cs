@@ -1,13 +1,13 @@
 using System;
 using System.Windows;
 using BelneLia.LanroVex;
-using Microsoft.Practices.Composite.Logging;
 
 namespace ValvoTec
 {
     /// <summary>
-    /// The program's start: runs the bootstrapper, which builds the container and the modules,
-    /// then shows the shell window.
+    /// The program's start: ApplicationHelper reads the command line, runs the bootstrapper with
+    /// the program's logger (container, modules) and shows the shell window; the application then
+    /// runs until the shell shuts it down.
     /// </summary>
     public class App : Application
     {
@@ -15,10 +15,14 @@ namespace ValvoTec
         public static void Main()
         {
             var app = new App();
-            var bootstrapper = new ValvoTecBootstrapper(new TextLogger());
-            bootstrapper.Run();
-            bootstrapper.ShowMainWindow();
-            app.Run(app.MainWindow);
+            ApplicationHelper.Run(app, null, null);
+            app.Run();
+        }
+
+        protected override void OnExit(ExitEventArgs e)
+        {
+            ApplicationHelper.OnExit(e);
+            base.OnExit(e);
         }
     }
 }
