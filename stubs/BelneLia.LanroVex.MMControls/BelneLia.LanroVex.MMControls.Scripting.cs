@@ -9,8 +9,15 @@ namespace BelneLia.LanroVex.MMControls.Scripting
     {
         private static readonly DialogArgumentList _dialogArgs = new DialogArgumentList();
 
+        // Kept untyped so that the class loads where WPF is missing (the tests under Mono).
+        private static object _tabPage;
+
         /// <summary>The page of a modal form that a script is to drive next; taken once.</summary>
-        public static MMTabPage TabPage { get; set; }
+        public static MMTabPage TabPage
+        {
+            get { return _tabPage as MMTabPage; }
+            set { _tabPage = value; }
+        }
     }
 
     /// <summary>The named arguments a script hands a dialog.</summary>

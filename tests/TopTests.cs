@@ -1,0 +1,105 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using BelneLia.CydaRa.CxsViewModel.ViewDataV2;
+using BelneLia.LanroVex;
+using BelneLia.LanroVex.Happ;
+using Xunit;
+
+namespace Tests
+{
+    public class TopTests
+    {
+        [Fact]
+        public void ConsoleRunsAScriptLineByLineAndABracedBlockAsOnePiece()
+        {
+            var script = Path.GetTempFileName();
+            File.WriteAllLines(script, new[] { "{def twice(a):", "    return 2 * a}", "", "y = twice(21)", "z = y + missing" });
+            using (var console = new ConsoleModel())
+            {
+                // The console's writer is its output box's; a plain writer takes its place here.
+                var output = new StringWriter();
+                typeof(ConsoleModel).GetField("_writer", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(console, output);
+
+                Assert.True(console.RunScript(script));
+
+                Assert.False(console.ScriptRunning);
+                string text = output.ToString();
+                Assert.Contains(">>> def twice(a):\r\n    return 2 * a\r\n", text);
+                Assert.Contains(">>> y = twice(21)", text);
+                Assert.Contains("missing", text.Substring(text.IndexOf(">>> z = y + missing") + 20));
+            }
+            File.Delete(script);
+            using (var console = new ConsoleModel())
+            {
+                Assert.False(console.RunScript(script));
+                Assert.Contains("Cannot open file: " + script, console.CommandOutput);
+            }
+        }
+
+        private class Node : IHNode
+        {
+            public readonly Rows Rows = new Rows();
+
+            public Node(string name) { Name = name; }
+
+            public IHNodeCol Elements { get { return Rows; } }
+
+            public dynamic Value { get; set; }
+
+            public string Name { get; set; }
+
+            public object get_AttributeValue(short attrNumber, object location) { return null; }
+
+            public void set_AttributeValue(short attrNumber, object location, object value) { }
+
+            public void Reconcile(int code) { }
+
+            public IHNode FindNode(string path) { return null; }
+        }
+
+        private class Rows : List<IHNode>, IHNodeCol
+        {
+            IHNode IHNodeCol.this[object location] { get { return this[(int)location]; } }
+
+            public void InsertRow(int dimension, int location) { Insert(location, new Node("row" + location)); }
+
+            public void RemoveRow(int dimension, int location) { RemoveAt(location); }
+
+            public void Reorder(int dimension) { }
+        }
+
+        [Fact]
+        public void UnitsProviderDataNodeAddsAndRemovesRowsOfTheEngineNode()
+        {
+            var source = new Node("FLOW");
+            source.Rows.Add(new Node("A"));
+            source.Rows.Add(new Node("B"));
+            var type = typeof(ConsoleModel).Assembly.GetType("BelneLia.LanroVex.Modules.UnitsProvider.HappDataNode", true);
+            var node = (IHappDataNode)System.Activator.CreateInstance(type, source);
+
+            node.Name = "FLOW2";
+            Assert.Equal("FLOW2", source.Name);
+            Assert.Equal(new[] { "A", "B" }, GetNames(node.Children));
+
+            var added = node.AppendNewChild();
+            Assert.Equal("row2", added.Name);
+            Assert.Equal(3, node.ChildrenCount);
+
+            node.RemoveChild(5);
+            node.RemoveChild(0);
+            Assert.Equal(new[] { "B", "row2" }, GetNames(node.Children));
+
+            node.ClearChildren();
+            Assert.Equal(0, node.ChildrenCount);
+        }
+
+        private static List<string> GetNames(IEnumerable<IHappDataNode> nodes)
+        {
+            var names = new List<string>();
+            foreach (var n in nodes)
+                names.Add(n.Name);
+            return names;
+        }
+    }
+}
