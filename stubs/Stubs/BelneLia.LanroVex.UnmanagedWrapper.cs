@@ -1006,6 +1006,12 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static string GetHierarchyStreamList(string hierarchyPath) { return null; }
         public static string GetSelectedBlockListForCosting(BelneLia.LanroVex.Aosapfs.IAModel flowsheet, ref int reserved) { return null; }
         public static bool IsValidHierarchyModel2(object hierarchyNode) { return false; }
+        /// <summary>Whether the engine shows the model of the node; without the engine nothing is hidden.</summary>
+        public static bool IsModelVisible(object node) { return true; }
+        public static string GetBlockBaseTypeName(string blockPath) { return null; }
+        public static string GetNodeDescription(string nodePath, bool isSubObject) { return null; }
+        public static int GetNodeStatusCode(string nodePath) { return 0; }
+        public static string GetNodeStatusByPath(string activePath) { return null; }
         public static Dictionary<string, int> TraversalReconcileNodes() { return new Dictionary<string, int>(); }
     }
 }
@@ -1107,5 +1113,47 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     public enum ProductCodeConstants
     {
         PC_APIWEB = 1
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    using System.Collections.ObjectModel;
+
+    /// <summary>A variable the engine's find hands out: its name, its path alias and the units row of its type.</summary>
+    public partial class PropertyItem
+    {
+        public string Name { get; set; }
+
+        public string Alias { get; set; }
+
+        public int UnitRow { get; set; }
+    }
+
+    public partial class SmgeHelper
+    {
+        /// <summary>The variables of the node that the find attribute lists; none without the engine.</summary>
+        public static ObservableCollection<PropertyItem> SMFetchFindVariablesWithIds(string searchString, object node, int rowNum, string findAttribute, bool useAlias)
+        {
+            return new ObservableCollection<PropertyItem>();
+        }
+
+        /// <summary>The names of the unit types, one a units row; none without the engine.</summary>
+        public static ObservableCollection<string> SMGetUnitRowNames()
+        {
+            return new ObservableCollection<string>();
+        }
+
+        /// <summary>Creates the accessed variable in the container; 0, none created, without the engine.</summary>
+        public static int SMAutoCreateVariableAcessing(string containerType, string containerId, string dataPath, string containerName, string variableType, string variableName, string id, int row, int canFV, ref string outVariableId)
+        {
+            return 0;
+        }
+    }
+
+    public static partial class HelperFuncs
+    {
+        /// <summary>The engine's data tree node at the path; null without the engine.</summary>
+        public static object PathToIHNode(string path) { return null; }
     }
 }
