@@ -472,6 +472,13 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
     public partial class ShowPartialFlowsheetCostBlocksEventArgs
     {
+        public ShowPartialFlowsheetCostBlocksEventArgs(string[] arrayofBlockIds, bool skipCalculation, CostAction eeAction)
+        {
+            ArrayofBlockIds = arrayofBlockIds;
+            SkipCalculation = skipCalculation;
+            EEAction = eeAction;
+        }
+
         public string[] ArrayofBlockIds { get; set; }
         public CostAction EEAction { get; set; }
         public bool SkipCalculation { get; set; }
@@ -646,7 +653,15 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
     public partial class PSVDeleteFromTreeViewEventArgs
     {
+        public PSVDeleteFromTreeViewEventArgs(string streamFullPath, string psvName)
+        {
+            StreamFullPath = streamFullPath;
+            PsvName = psvName;
+        }
+
         public string StreamFullPath { get; set; }
+
+        public string PsvName { get; set; }
     }
 }
 

@@ -203,6 +203,8 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial interface IApwnDocument
     {
         CxsCase Case { get; }
+
+        ProblemModes ActiveMode { get; }
     }
 
     public partial interface IApwnApplication
@@ -1124,18 +1126,6 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial class DialogCommonHelper { }
 
     /// <summary>Values the shell reads.</summary>
-    public enum CxsSolverRunState
-    {
-        Active,
-        Completed,
-        ConvergenceError,
-        RunError,
-        Running,
-        State_Running,
-        Stopped
-    }
-
-    /// <summary>Values the shell reads.</summary>
     public enum SimulationStatus
     {
         INPUT_CHANGED,
@@ -1204,7 +1194,19 @@ namespace BelneLia.LanroVex.Infrastructure
         public bool? DontShowDistillationDialog { get; set; }
     }
 
-    public partial class IsStringValueToVisibleConverter { }
+    /// <summary>Visible when the bound text equals the converter parameter, collapsed otherwise.</summary>
+    public partial class IsStringValueToVisibleConverter : System.Windows.Data.IValueConverter
+    {
+        public object Convert(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            return string.Equals(value as string, parameter as string) ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
+        }
+
+        public object ConvertBack(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            return System.Windows.Data.Binding.DoNothing;
+        }
+    }
 
     /// <summary>Values the shell reads.</summary>
     public enum ObjectState
@@ -1221,7 +1223,20 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public static partial class ApwnExceptionHelper { }
 
-    public partial class EAOperations { }
+    /// <summary>The energy analysis operations whose completion the agent reports.</summary>
+    public enum EAOperations
+    {
+        RunSA,
+        RunEA,
+        Close,
+        LoadBalance,
+        AutoLoadBalance
+    }
+
+    public partial class EAUpdateEventArgs : System.EventArgs
+    {
+        public EAOperations opt { get; set; }
+    }
 
     public partial interface IMolecularEditorPresenter { }
 

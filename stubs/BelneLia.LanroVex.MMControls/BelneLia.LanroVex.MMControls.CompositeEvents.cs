@@ -350,3 +350,51 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public APlusSolutionMethod SolutionMethod { get; set; }
     }
 }
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>Which dialog the exchanger form shows when it sizes a converted exchanger.</summary>
+    public enum HeatXConvertRigorousDialogType
+    {
+        NA,
+        ImportEDR,
+        SizeInteractively
+    }
+
+    /// <summary>An exchanger block to size (or ready to be sized) in the rigorous model.</summary>
+    public partial class ExchangerSizeEventArgs : EventArgs
+    {
+        public string BlockPath { get; set; }
+
+        public string ApplicationName { get; set; }
+
+        public string TemplateFilePath { get; set; }
+
+        public string ImportFilePath { get; set; }
+
+        public bool ImportEDR { get; set; }
+
+        public HeatXConvertRigorousDialogType DialogType { get; set; }
+    }
+    public partial class ExchangerReadyToSizeEvent : CompositePresentationEvent<ExchangerSizeEventArgs> { }
+    public partial class ExchangerSizeEvent : CompositePresentationEvent<ExchangerSizeEventArgs> { }
+
+    /// <summary>An exchanger block to take back from the rigorous to the simple model.</summary>
+    public partial class ExchangerRevertEventArgs : EventArgs
+    {
+        public string BlockPath { get; set; }
+
+        public string ApplicationName { get; set; }
+
+        public bool TransferUA { get; set; }
+
+        public bool TransferToShortCut { get; set; }
+    }
+    public partial class ExchangerRevertEvent : CompositePresentationEvent<ExchangerRevertEventArgs> { }
+
+    public partial class MoveHierarchyToHierarchyEventArgs : EventArgs { }
+    public partial class MoveHierarchyToHierarchyEvent : CompositePresentationEvent<MoveHierarchyToHierarchyEventArgs> { }
+}

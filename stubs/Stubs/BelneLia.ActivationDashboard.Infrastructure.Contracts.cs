@@ -79,7 +79,7 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     /// <summary>The energy analysis as the dashboard drives it.</summary>
     public partial interface IEnergyAnalysisAgent
     {
-        bool? IsFindingDesignChanges { get; }
+        bool? IsFindingDesignChanges { get; set; }
 
         bool NeedSaveClose { get; set; }
 
@@ -155,4 +155,296 @@ namespace BelneLia.ActivationDashboard.EconomicAnalysis
 
         public void InitializeDataSource(List<EquipmentCostItem> items) { DataSource = items; }
     }
+}
+
+namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
+{
+    using System;
+    using System.Collections.Generic;
+
+    /// <summary>What the dashboard asks the host application for.</summary>
+    public partial interface IDashboardPanelAgent { }
+
+    public partial interface IHostApplicationInfoMessenger { }
+
+    /// <summary>The kinds of host application.</summary>
+    public enum ApplicationType
+    {
+        Win32,
+        XLWebApplication
+    }
+
+    public partial interface IEconomicsOverlay
+    {
+        bool IsOverlaysDisplayChecked { get; set; }
+
+        void DisplayOverlays(bool bDisplay);
+    }
+
+    public partial class EquipmentCostItem
+    {
+        /// <summary>The colour the overlay draws the item in (0x00BBGGRR).</summary>
+        public int ColorFormat { get; set; }
+
+        /// <summary>The flowsheet unit the item is drawn on.</summary>
+        public string Handle { get; set; }
+    }
+
+    /// <summary>One named utility value of a block.</summary>
+    public partial class UtilityDataProperty
+    {
+        public UtilityDataProperty(string name, object value)
+        {
+            Name = name;
+            Value = value;
+        }
+
+        public string Name { get; set; }
+
+        public object Value { get; set; }
+
+        public string Units { get; set; }
+    }
+
+    /// <summary>The utility values of one block, one row of the dashboard.</summary>
+    public partial class EquipmentUtilCostData
+    {
+        private readonly List<UtilityDataProperty> _utilityDataList = new List<UtilityDataProperty>();
+
+        public List<UtilityDataProperty> UtilityDataList
+        {
+            get { return _utilityDataList; }
+        }
+    }
+
+    public partial class RunningEventArgs : EventArgs
+    {
+        public bool IsRunning { get; set; }
+
+        public string StatusMessage { get; set; }
+
+        public int StatusCode { get; set; }
+    }
+
+    public partial class SynchronizeApplicationAndDashboardEventArgs : EventArgs
+    {
+        public bool IsActivateEconomicsChecked { get; set; }
+
+        public bool IsAutoEvaluateEconomicsChecked { get; set; }
+    }
+
+    public partial class UpdateDashboardStatusTextEventArgs : EventArgs
+    {
+        public string StatusText { get; set; }
+    }
+
+    public partial class DashboardStateEventArgs : EventArgs
+    {
+        public DashboardState DashboardState { get; set; }
+    }
+
+    /// <summary>The kinds of help the dashboard asks for.</summary>
+    public enum HelpType
+    {
+        General
+    }
+
+    /// <summary>The units the dashboard shows its key figures (capital, operating cost, rate of return) in.</summary>
+    public partial class UnitForKPIs
+    {
+        public string CapitalCostUnits { get; set; }
+
+        public string OperatingCostUnits { get; set; }
+
+        public string RateOfReturnUnits { get; set; }
+    }
+
+    public partial class EAGenerateStateEventArgs : EventArgs
+    {
+        public int State { get; set; }
+    }
+
+    /// <summary>The result of an energy analysis activation.</summary>
+    public partial class ActivationResult
+    {
+    }
+
+    public partial class AutoRunEventArgs : EventArgs
+    {
+        public bool IsAutoRun { get; set; }
+    }
+
+    /// <summary>The warnings the energy analysis shows.</summary>
+    public enum WarningType
+    {
+        Utilities,
+        Exchangers
+    }
+
+    public partial class WarningTypeArgs : EventArgs
+    {
+        public WarningType Type { get; set; }
+    }
+
+    public partial class IsAnalysisButtonEnabledEventArgs : EventArgs
+    {
+        public bool IsEnabled { get; set; }
+    }
+
+    public partial class UpdateLandingFormsEnabledStateArgs : EventArgs
+    {
+        public bool IsEnabled { get; set; }
+    }
+
+    public partial class UpdateDashboardStatusArgs : EventArgs
+    {
+        public BelneLia.ActivationDashboard.Infrastructure.Controls.StatusControlDisplayMode Mode { get; set; }
+
+        public string Hint { get; set; }
+    }
+
+    public partial class IsBusyEventArgs : EventArgs
+    {
+        public bool IsBusy { get; set; }
+    }
+
+    public partial class EARefreshEventArgs : EventArgs
+    {
+        public EARefreshEventArgs(bool refreshView)
+        {
+            RefreshView = refreshView;
+        }
+
+        public bool RefreshView { get; private set; }
+    }
+}
+
+namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
+{
+    using System;
+    using System.Collections.Generic;
+
+    public partial interface IEDRActivationParams
+    {
+        bool IsExchangerComponentInstalled { get; }
+
+        void SetBjacVersion(string version);
+    }
+
+    /// <summary>The simulators an exchanger activation works with.</summary>
+    public enum Simulator
+    {
+        Bjac
+    }
+
+    /// <summary>A value of an exchanger with its unit of measure.</summary>
+    public partial interface IEDRBaseLineValue
+    {
+        double Value { get; set; }
+
+        string Uom { get; set; }
+    }
+
+    public partial class EDRBaseLineValue : IEDRBaseLineValue
+    {
+        public double Value { get; set; }
+
+        public string Uom { get; set; }
+    }
+
+    /// <summary>One conversion an exchanger offers.</summary>
+    public partial interface IEDRConvertOption { }
+
+    /// <summary>The conversions of an exchanger between the simple and the rigorous model.</summary>
+    public enum EDRConvertOptions
+    {
+        ConvertAndSize,
+        ConvertFromTemplate,
+        SpecifyExachangerGeometry,
+        RevertToSimple
+    }
+
+    /// <summary>An exchanger (or a hierarchy holding exchangers) as the activation lists it.</summary>
+    public partial interface IEDRActivatedExchanger { }
+
+    public partial class BlockAddedEventArgs : EventArgs
+    {
+        public BlockAddedEventArgs(KeyValuePair<string, IEDRActivatedExchanger> block)
+        {
+            Block = block;
+        }
+
+        public KeyValuePair<string, IEDRActivatedExchanger> Block { get; private set; }
+    }
+
+    public partial class BlockRemovedEventArgs : EventArgs
+    {
+        public BlockRemovedEventArgs(IList<string> names)
+        {
+            Names = names;
+        }
+
+        public IList<string> Names { get; private set; }
+    }
+
+    public partial class BlockRenamedEventArgs : EventArgs
+    {
+        public BlockRenamedEventArgs(string type, string oldName, string newName)
+        {
+            Type = type;
+            OldName = oldName;
+            NewName = newName;
+        }
+
+        public string Type { get; private set; }
+
+        public string OldName { get; private set; }
+
+        public string NewName { get; private set; }
+    }
+
+    public partial class UnitSetChangedEventArgs : EventArgs
+    {
+        public UnitSetChangedEventArgs(string oldUnitSet, string newUnitSet)
+        {
+            OldUnitSet = oldUnitSet;
+            NewUnitSet = newUnitSet;
+        }
+
+        public string OldUnitSet { get; private set; }
+
+        public string NewUnitSet { get; private set; }
+    }
+
+    public partial class ExchangerTypeChangedEventArgs : EventArgs
+    {
+        public ExchangerTypeChangedEventArgs(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; private set; }
+    }
+
+    public partial class SimulatorStatusChangedEventArgs : EventArgs
+    {
+        public SimulatorStatusChangedEventArgs(string status, bool isValid)
+        {
+            Status = status;
+            IsValid = isValid;
+        }
+
+        public string Status { get; private set; }
+
+        public bool IsValid { get; private set; }
+    }
+
+    public delegate void BlockAddedEvent(object sender, BlockAddedEventArgs e);
+    public delegate void BlockRemovedEvent(object sender, BlockRemovedEventArgs e);
+    public delegate void BlockChangedEvent(object sender, EventArgs e);
+    public delegate void BlockRenamedEvent(object sender, BlockRenamedEventArgs e);
+    public delegate void SimulationSolvedEvent(object sender, EventArgs e);
+    public delegate void UnitSetChangedEvent(object sender, UnitSetChangedEventArgs e);
+    public delegate void ExchangerTypeChangedEvent(object sender, ExchangerTypeChangedEventArgs e);
+    public delegate void SimulatorStatusChangedEvent(object sender, SimulatorStatusChangedEventArgs e);
 }

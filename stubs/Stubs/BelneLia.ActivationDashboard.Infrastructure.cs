@@ -45,6 +45,7 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Controls
     /// <summary>What the dashboard's status control shows.</summary>
     public enum StatusControlDisplayMode
     {
-        SimChanged
+        SimChanged,
+        Complete
     }
 }

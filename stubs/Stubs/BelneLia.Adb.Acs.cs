@@ -25,7 +25,7 @@ namespace BelneLia.Adb.Acs
     }
 
     /// <summary>A keyed list of records, read by position.</summary>
-    public partial class AcsRecordList<T> where T : class
+    public partial class AcsRecordList<T>
     {
         private readonly List<KeyValuePair<string, T>> _items = new List<KeyValuePair<string, T>>();
 
@@ -297,11 +297,18 @@ namespace BelneLia.Adb.Acs
 namespace BelneLia.Adb.Acs
 {
     /// <summary>The cost results of a unit-operation block's record; no data base here, so none are known.</summary>
-    public partial class AcsUoBlock
+    public partial class AcsUoBlock : AcsBaseRecord
     {
-        public AcsUoBlock(AcsBaseRecord record)
+        public AcsUoBlock(AcsBaseRecord record) : base(record == null ? null : record.Top)
         {
             Record = record;
+            if (record != null)
+            {
+                ID = record.ID;
+                var block = record as AcsBlock;
+                var uoBlock = record as AcsUoBlock;
+                Parent = block != null ? block.Parent : uoBlock != null ? uoBlock.Parent : null;
+            }
         }
 
         public AcsBaseRecord Record { get; private set; }
@@ -371,7 +378,7 @@ namespace BelneLia.Adb.Acs
         public T ValueAt(string id)
         {
             int index = FindID(id);
-            return index < 0 ? null : _items[index].Value;
+            return index < 0 ? default(T) : _items[index].Value;
         }
     }
 
@@ -382,5 +389,64 @@ namespace BelneLia.Adb.Acs
         {
             return null;
         }
+    }
+}
+
+namespace BelneLia.Adb.Acs
+{
+    public partial class AcsTopRecord
+    {
+        /// <summary>How many of the costliest blocks the economics overlay shows; kept as set.</summary>
+        public int? EENumOverlayItems { get; set; }
+
+        /// <summary>What the economics overlay ranks blocks by ("Operating Cost", ...); kept as set.</summary>
+        public string EEOverlayCategory { get; set; }
+
+        public int? EENumberofEvaluationErrors { get; set; }
+
+        /// <summary>The cost of each utility of the case by its id; none without a data base.</summary>
+        public AcsRecordList<double> Utilities { get; set; }
+    }
+
+    public partial class AcsUoBlock
+    {
+        /// <summary>The flowsheet that holds the block; kept as set.</summary>
+        public AcsFlowsheet Parent { get; set; }
+
+        /// <summary>The cost of each utility the block uses by the utility's id; none without a data base.</summary>
+        public AcsRecordList<double> Utilitydata { get; set; }
+    }
+
+    public partial class AcsFlowsheet
+    {
+        /// <summary>A flowsheet over the same record.</summary>
+        public AcsFlowsheet(AcsBaseRecord record) : base(record == null ? null : record.Top)
+        {
+            var flowsheet = record as AcsFlowsheet;
+            Blocks = flowsheet != null ? flowsheet.Blocks : new AcsRecordList<AcsBlock>();
+            Streams = flowsheet != null ? flowsheet.Streams : new AcsRecordList<AcsStream>();
+            ParentBlock = flowsheet != null ? flowsheet.ParentBlock : null;
+            ID = record == null ? null : record.ID;
+        }
+
+        /// <summary>The block whose sub-flowsheet this is; kept as set.</summary>
+        public AcsBlock ParentBlock { get; set; }
+    }
+
+    public partial class AcsBlock
+    {
+        /// <summary>A block over the same record.</summary>
+        public AcsBlock(AcsBaseRecord record) : base(record == null ? null : record.Top)
+        {
+            var block = record as AcsBlock;
+            SubFlowsheets = block != null ? block.SubFlowsheets : new AcsRecordList<AcsFlowsheet>();
+            PfsBlock = block != null ? block.PfsBlock : new AcsPfsBlock();
+            ModelType = block != null ? block.ModelType : null;
+            Parent = block != null ? block.Parent : null;
+            ID = record == null ? null : record.ID;
+        }
+
+        /// <summary>The flowsheet that holds the block; kept as set.</summary>
+        public AcsFlowsheet Parent { get; set; }
     }
 }

@@ -154,10 +154,10 @@ namespace BelneLia.AspenCxs
             return new[] { ValueToString(value) };
         }
 
-        public static List<string> ValueToStringCollection(object value)
+        public static Collection<string> ValueToStringCollection(object value)
         {
             var array = ValueToStringArray(value);
-            return array == null ? null : array.ToList();
+            return array == null ? null : new Collection<string>(array.ToList());
         }
     }
 
@@ -446,6 +446,65 @@ namespace BelneLia.AspenCxs
         public object MessageDataItem(int index)
         {
             return MessageData != null && index >= 0 && index < MessageData.Count ? MessageData[index] : null;
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System.Collections.Generic;
+    using BelneLia.LanroVex.Infrastructure;
+
+    public partial class CxsNode
+    {
+        private readonly List<CxsNode> _childNodes = new List<CxsNode>();
+
+        public string Id { get; set; }
+
+        public string Name { get; set; }
+
+        /// <summary>The node's path in the case ("Top.appModelV8.Blocks.B1").</summary>
+        public string Path { get; set; }
+
+        public string ParentPath { get; set; }
+
+        /// <summary>The type of the block or object the node stands for ("HeatX").</summary>
+        public string NodeType { get; set; }
+
+        public string Units { get; set; }
+
+        public string StringValue
+        {
+            get { return CxsConverter.ValueToString(Value); }
+        }
+
+        public double? RealValue
+        {
+            get { return CxsConverter.ValueToDouble(Value); }
+        }
+
+        public IList<CxsNode> ChildNodes
+        {
+            get { return _childNodes; }
+        }
+    }
+
+    /// <summary>The solver of a case; no engine runs here, so it is always stopped.</summary>
+    public partial class CxsSolver
+    {
+        public CxsSolverRunState RunState
+        {
+            get { return CxsSolverRunState.Stopped; }
+        }
+    }
+
+    public partial class CxsCase
+    {
+        private readonly CxsSolver _solver = new CxsSolver();
+
+        public CxsSolver Solver
+        {
+            get { return _solver; }
         }
     }
 }

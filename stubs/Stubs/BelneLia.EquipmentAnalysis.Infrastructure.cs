@@ -12,6 +12,9 @@ namespace BelneLia.EquipmentAnalysis.Infrastructure
 
     public partial interface ISimPSVNavigationStrings
     {
+        string ObjectName { get; }
+
+        string TankDirectory { get; }
     }
 
     public partial interface ISimPSVPropertyStrings
@@ -66,5 +69,51 @@ namespace BelneLia.EquipmentAnalysis.Infrastructure
     public partial interface IPSVMessager
     {
         void LeavePSVEnvironment();
+    }
+}
+
+namespace BelneLia.EquipmentAnalysis.Infrastructure
+{
+    /// <summary>A stream of the host case as the relief-sizing tool lists it.</summary>
+    public partial class StreamInformation
+    {
+        public string Name { get; set; }
+
+        public string DataPath { get; set; }
+
+        public string Type { get; set; }
+
+        public string SourceBlock { get; set; }
+
+        public string DestBlock { get; set; }
+
+        public bool IsUnAttached { get; set; }
+
+        public bool IsInHierarchy { get; set; }
+
+        public string ParentUnitOperationName { get; set; }
+    }
+
+    /// <summary>The kinds of pressure relief device.</summary>
+    public enum ReliefDeviceType
+    {
+        Valve,
+        RuptureDisk
+    }
+}
+
+namespace BelneLia.EquipmentAnalysis.Infrastructure
+{
+    /// <summary>The relief-sizing tool's settings shared by its views: the unit set they show values in.</summary>
+    public static partial class Common
+    {
+        /// <summary>The unit sets of the tool.</summary>
+        public enum eUnitSet
+        {
+            SI,
+            ENG
+        }
+
+        public static eUnitSet PSVUnitSet { get; set; }
     }
 }

@@ -35,6 +35,9 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
         public void EnterSafetyEnvironment(string caseKey, List<(string TabName, string FormFilePath)> psvsToBeDeleted) { }
         public void ExitSafetyEnvironment() { }
         public void StartPSVAction2(string text) { }
+
+        /// <summary>Shows the safety form of the given name; no safety engine here, so none.</summary>
+        public void ViewPSVForm(string formName) { }
     }
 }
 
@@ -53,5 +56,24 @@ namespace BelneLia.EquipmentAnalysis.UserInterface.PSVBrowser.New
         public bool IsNavigatorItemEnabled { get; private set; }
 
         public void ActiveDocumentChanged(bool enableNavigatorItem) { IsNavigatorItemEnabled = enableNavigatorItem; }
+    }
+}
+
+namespace BelneLia.EquipmentAnalysis.UserInterface
+{
+    using System.Collections.Generic;
+    using System.Windows;
+    using Infragistics.Windows.Ribbon;
+
+    /// <summary>The relief-sizing tool's home tab of the ribbon.</summary>
+    public partial class PSVHomeRibbon : RibbonTabItem
+    {
+        private readonly List<FrameworkElement> _qatControls = new List<FrameworkElement>();
+
+        /// <summary>The tab's tools placed on the quick access toolbar; the stand-in tab places none.</summary>
+        public List<FrameworkElement> GetQatControls()
+        {
+            return _qatControls;
+        }
     }
 }

@@ -1078,3 +1078,70 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         PC_APIWEB = 1
     }
 }
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    using System;
+    using System.Collections.Generic;
+
+    public static partial class SummaryGridWrapper
+    {
+        /// <summary>Maps the blocks to cost equipment; no cost engine here, so nothing is mapped.</summary>
+        public static bool MapUnitOps(List<string> unitOps, IntPtr callback, IntPtr window, out string errorMessage)
+        {
+            errorMessage = null;
+            return false;
+        }
+
+        public static bool UnMapUnitOps(List<string> unitOps, IntPtr callback, IntPtr window, out string errorMessage)
+        {
+            errorMessage = null;
+            return false;
+        }
+    }
+
+    public partial class EconomicAnalysisHelp
+    {
+        /// <summary>Whether the licence allows the cost evaluation; no licence server here, so refused.</summary>
+        public bool IsEnabled() { return false; }
+
+        public bool IsConnected() { return false; }
+
+        public bool IsIcarusDirty() { return false; }
+    }
+
+    public partial class EnergyAnalysisHelp
+    {
+        /// <summary>Whether the licence allows the energy analysis; no licence server here, so refused.</summary>
+        public bool IsEnabled() { return false; }
+
+        /// <summary>Whether the licence allows activating the energy analysis; refused likewise.</summary>
+        public bool IsEnabledForActivation() { return false; }
+
+        public bool IsInstalled() { return false; }
+    }
+
+    public static partial class HelperFuncs
+    {
+        /// <summary>Checks out the licence feature for usage tracking; no licence server here, so refused (non-zero).</summary>
+        public static int TrackEDRFeature(string feature) { return -1; }
+
+        public static int UnTrackEDRFeature(string feature) { return -1; }
+    }
+
+    public static partial class MMPFSHelper
+    {
+        /// <summary>The blocks of a hierarchy with their types as item text; none without the engine.</summary>
+        public static string GetHierarchyBlockAndTypeList(string hierarchyPath) { return null; }
+
+        /// <summary>The streams of the given type in all hierarchies by name; none without the engine.</summary>
+        public static Dictionary<string, string> GetAllHierarchiesStreamList(string streamType, bool includeTopLevel) { return null; }
+    }
+
+    /// <summary>The engine's codes for the document's wait cursor.</summary>
+    public static partial class WaitCursorFlag
+    {
+        public const int NORMAL = 0;
+        public const int WAIT = 1;
+    }
+}

@@ -99,3 +99,28 @@ namespace Belnelia.EnergyAnalysis.Integration
         void RemoveClosedFile(string caseFilePath);
     }
 }
+
+namespace Belnelia.EnergyAnalysis.Integration
+{
+    using BelneLia.ActivationDashboard.Infrastructure.Contracts;
+
+    public partial class StartEnergyAnalysis : IAuxiliaryFilesProvider
+    {
+        /// <summary>The case the analysis works on; kept as set.</summary>
+        public string CaseFilePath { get; set; }
+
+        /// <summary>Asks the host to mark the case changed; the stand-in has no host link.</summary>
+        public void SetDocumentDirty()
+        {
+        }
+
+        public string[] CreateRecoveryFiles(string casepath, string recoverycasepath) { return new string[0]; }
+        public void DeleteRecoveryFiles(string casepath, string recoverycasepath) { }
+        public string[] RestoreRecoveryFiles(string casepath, string recoverycasepath) { return new string[0]; }
+        public void OnSave(string casepath) { }
+        public void OnSaveAs(string casepath, string newcasepath) { }
+        public void OnQuit(string casepath) { }
+        public void DeleteRecoveredFiles(string casepath) { }
+        public void CascadeBackups(string casepath, int number_to_save) { }
+    }
+}

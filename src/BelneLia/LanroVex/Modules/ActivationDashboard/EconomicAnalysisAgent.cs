@@ -14,8 +14,6 @@ using BelneLia.AspenCxs.CxsViewModel;
 using Microsoft.Practices.Composite.Logging;
 using BelneLia.LanroVex.AddInContracts;
 using BelneLia.LanroVex.Infrastructure;
-using BelneLia.LanroVex.Infrastructure.Services;
-using BelneLia.LanroVex.Infrastructure.SystemShell;
 using BelneLia.LanroVex.Infrastructure.Events;
 using BelneLia.LanroVex.UnmanagedWrapper;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
@@ -217,7 +215,7 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard
 
             // Activation with active false fails when the economic analysis is busy; cancelling
             // the args stops the dashboard from activating in that state.
-            if (!ActiveDocument.ActivateEconomicsNew(active: false))
+            if (!ActiveDocument.ActivateEconomicsNew(false))
             {
                 // indicates EA is busy running
                 args.Cancel = true;

@@ -179,7 +179,7 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard
             _acsblocks.Sort(_oc);
 
             List<EquipmentCostItem> ocil = new List<EquipmentCostItem>();
-            string[] strnamelist = _container.Resolve<OverlayManager>().Names;
+            var strnamelist = _container.Resolve<OverlayManager>().Names;
             foreach (string strname in strnamelist)
             {
                 // Each overlay name is stored in the field because GetEEOverlayItems and

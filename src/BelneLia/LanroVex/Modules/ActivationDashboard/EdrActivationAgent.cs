@@ -12,7 +12,6 @@ using BelneLia.LanroVex.Infrastructure.Events;
 using BelneLia.LanroVex.Localization;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.AspenCxs;
-using BelneLia.LanroVex.MMControls.Presenter;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
 using BelneLia.LanroVex.Modules.ApwnApplication;
 using Microsoft.Practices.Composite.Events;

@@ -1,5 +1,5 @@
 using ValvoTec;
-using BelneLia.CydaRa;
+using BelneLia.AspenCxs;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Infrastructure.Events;
 using BelneLia.LanroVex.Modules.ApwnApplication;
@@ -1039,7 +1039,7 @@ namespace BelneLia.LanroVex.Modules.PSV
             if (_container != null)
             {
 
-                var messageBoxEventArgs = new CydaRa.CxsViewModel.CompositeEvents.ShowMessageBoxEventArgs()
+                var messageBoxEventArgs = new AspenCxs.CxsViewModel.CompositeEvents.ShowMessageBoxEventArgs()
                 {
                     Message = messageBoxText,//Host ShowMessageBox()
                     Title = caption,
@@ -1047,7 +1047,7 @@ namespace BelneLia.LanroVex.Modules.PSV
                     MsgBoxImage = icon
                 };
                 _container.Resolve<IEventAggregator>().
-                    GetEvent<CydaRa.CxsViewModel.CompositeEvents.ShowMessageBoxEvent>().
+                    GetEvent<AspenCxs.CxsViewModel.CompositeEvents.ShowMessageBoxEvent>().
                     Publish(messageBoxEventArgs);//Go to Host
                 return messageBoxEventArgs.DialogResult;
             }

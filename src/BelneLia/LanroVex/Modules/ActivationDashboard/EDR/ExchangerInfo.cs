@@ -11,12 +11,10 @@ using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Infrastructure.Events;
-using BelneLia.LanroVex.Infrastructure.ScreenFactories;
 using BelneLia.LanroVex.Infrastructure.ScreenSelectors;
 using BelneLia.LanroVex.Modules.ApwnApplication;
 using BelneLia.AspenCxs;
 using BelneLia.AspenCxs.CxsViewModel;
-using BelneLia.AspenCxs.CxsUtils;
 using BelneLia.Visualisation.CommonShell;
 using ValvoTec;
 using Microsoft.Practices.Unity;
@@ -102,7 +100,7 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard.EDR
                 {
                     return null;
                 }
-                if (EdrActivationAgent.Models[nodeType].modelType != UnitOpType.Rigorous)
+                if (EdrActivationAgent.Models[nodeType].modelType != UnitOpType.Heatx)
                 {
                     return list;
                 }
@@ -113,10 +111,10 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard.EDR
                     list.Add("Hot Side Delta T", hotdelta);
                     EDRBaseLineValue colddelta = new EDRBaseLineValue() { Value = double.NaN, Uom = "" };
                     list.Add("Cold Side Delta T", colddelta);
-                    EDRBaseLineValue area = new EDRBaseLineValue() { Value = double.NaN, Uom = "" };
-                    list.Add("Area", area);
-                    EDRBaseLineValue duty = new EDRBaseLineValue() { Value = double.NaN, Uom = "" };
-                    list.Add("Duty", duty);
+                    EDRBaseLineValue noArea = new EDRBaseLineValue() { Value = double.NaN, Uom = "" };
+                    list.Add("Area", noArea);
+                    EDRBaseLineValue noDuty = new EDRBaseLineValue() { Value = double.NaN, Uom = "" };
+                    list.Add("Duty", noDuty);
                     return list;
                 }
 
@@ -243,6 +241,20 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard.EDR
         {
             get { return _calcError; }
             set { _calcError = value; }
+        }
+
+        /// <summary>
+        /// The exchanger design application of this block while the block is in a rigorous mode
+        /// (neither SHORTCUT nor DETAILED); null for a simple block or when no wrapper is attached.
+        /// </summary>
+        private dynamic EDRApp
+        {
+            get
+            {
+                CxsNode modeNode = _wrapper == null ? null : _block.ResolveNode("Input.MODE");
+                string mode = modeNode == null ? null : modeNode.Value as string;
+                return string.IsNullOrEmpty(mode) || CanSizeed ? null : _wrapper.BJACApp;
+            }
         }
 
         public bool IsRigorous
@@ -575,13 +587,12 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard.EDR
             isReverting = false;
             bool transferUA = false;
             bool transferToShortCut = false;
-            // EndPointWithUA carries UA over, and EndPointWithoutUA reverts to shortcut. Any other
-            // option leaves both flags false.
+            // EndPointWithUA carries UA over, and EndPoint (without UA) reverts to shortcut.
             if (revertOption == EndPointOption.EndPointWithUA)
             {
                 transferUA = true;
             }
-            else if (revertOption == EndPointOption.EndPointWithoutUA)
+            else if (revertOption == EndPointOption.EndPoint)
             {
                 transferToShortCut = true;
             }
@@ -878,7 +889,7 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard.EDR
                     {
                         list.Add(name);
                     }
-                    else if (opType == UnitOpType.Rigorous)
+                    else if (opType == UnitOpType.Heatx)
                     {
                         list.Add(name);
                     }

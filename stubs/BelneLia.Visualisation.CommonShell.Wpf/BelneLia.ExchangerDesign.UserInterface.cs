@@ -1,0 +1,14 @@
+// Stand-in for the exchanger design user interface (BelneLia.ExchangerDesign.UserInterface): the
+// subject of its browser screen; here because it derives from the shell's screen subject.
+using BelneLia.Visualisation.CommonShell;
+
+namespace BelneLia.ExchangerDesign.UserInterface
+{
+    /// <summary>The subject of an exchanger design browser screen: the exchanger it shows.</summary>
+    public partial class EDRFormScreenSubject : ScreenSubject
+    {
+        public string ObjectName { get; set; }
+
+        public string ObjectKey { get; set; }
+    }
+}
