@@ -543,7 +543,7 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard
                     // Skipped when the hide was triggered by another overlay's activation, so the
                     // handler does not publish in response to an event it is handling.
                     _container.Resolve<IEventAggregator>().GetEvent<OverlayActivationDeactivationEvent>().Publish(
-                        new OverlayActivationDeactivationEventArgs(true, ActivateOverlaysType.Economics));
+                        new OverlayActivationDeactivationEventArgs(false, ActivateOverlaysType.Economics));
                 }
 
                 _cfOverlays.DisplayFormatting(flyoverProvider, bDisplay);

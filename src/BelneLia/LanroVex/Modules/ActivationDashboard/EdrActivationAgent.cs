@@ -770,14 +770,13 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard
         {
             string currentUnitSet = GetUnitSet();
 
-            // An empty unit set always raises the event, even when it is unchanged. The last value
-            // is never updated here, so every later change compared with the first snapshot fires
-            // again.
+            // An empty unit set always raises the event, even when it is unchanged.
             if (string.IsNullOrEmpty(currentUnitSet) || currentUnitSet != _lastUnitSet)
             {
                 var args = new UnitSetChangedEventArgs(_lastUnitSet, currentUnitSet);
                 if (this.UnitSetChangedEvent != null)
                     this.UnitSetChangedEvent(this, args);
+                _lastUnitSet = currentUnitSet;
             }
         }
 
@@ -822,7 +821,7 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard
 
                 // A failed or missing integer read falls back to -1, the same value as "unknown"
                 // at start, so it counts as no change from an unread status.
-                statusCode = CxsConverter.ValueToInt32(CxsCase.BatchGet("Top.appmodelV8", "status_code")) ?? -1;
+                statusCode = CxsConverter.ValueToInt32(CxsCase.BatchGet("Top.appModelV8", "status_code")) ?? -1;
             }
             return CxsCasesStatus;
         }
