@@ -448,3 +448,25 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     public delegate void ExchangerTypeChangedEvent(object sender, ExchangerTypeChangedEventArgs e);
     public delegate void SimulatorStatusChangedEvent(object sender, SimulatorStatusChangedEventArgs e);
 }
+
+namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
+{
+    public partial interface IEconomicAnalysisAgent
+    {
+        bool IsInstalled { get; }
+        bool IsStopEconomicAnalysisOnMidRun { get; set; }
+        void CloseDashboard();
+        void RefreshDashboard(bool isRunning, string statusMessage, int statusCode);
+        void SynchronizeApplicationAndDashboard(SynchronizeApplicationAndDashboardEventArgs args);
+    }
+
+    public partial interface IEnergyAnalysisAgent
+    {
+        void UpdateDashboardStatus(UpdateDashboardStatusArgs args);
+    }
+
+    public partial interface IEnergyAnalysisMessenger
+    {
+        bool IsActivationDone { get; set; }
+    }
+}
