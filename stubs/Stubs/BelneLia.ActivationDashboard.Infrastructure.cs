@@ -1,13 +1,43 @@
 // Stand-in for the activation dashboard infrastructure library (BelneLia.ActivationDashboard.Infrastructure).
 using Microsoft.Practices.Composite.Modularity;
+using Microsoft.Practices.Unity;
 
 namespace BelneLia.ActivationDashboard.Infrastructure
 {
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    /// <summary>A stand-in module: the program's module catalog names it; it registers where the exchanger design program is.</summary>
     public partial class Module : IModule
     {
+        private readonly IUnityContainer _container;
+
+        public Module(IUnityContainer container)
+        {
+            _container = container;
+        }
+
         public void Initialize()
         {
+            _container.RegisterType<Contracts.IEDRActivationParams, EDRActivationParams>(new ContainerControlledLifetimeManager());
+        }
+    }
+
+    /// <summary>Where the exchanger design program is installed and the version the program asks for; none is installed here.</summary>
+    public partial class EDRActivationParams : Contracts.IEDRActivationParams
+    {
+        public string BjacVersion { get; private set; }
+
+        public bool IsExchangerComponentInstalled
+        {
+            get { return false; }
+        }
+
+        public void SetBjacVersion(string version)
+        {
+            BjacVersion = version;
+        }
+
+        public string BJacTop()
+        {
+            return string.Empty;
         }
     }
 }

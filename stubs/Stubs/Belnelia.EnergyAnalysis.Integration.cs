@@ -3,11 +3,19 @@ using Microsoft.Practices.Composite.Modularity;
 
 namespace Belnelia.EnergyAnalysis.Integration
 {
-    /// <summary>The energy analysis module (the catalog's "EACModule"); a stand-in with nothing to start.</summary>
+    /// <summary>The energy analysis module (the catalog's "EACModule"); it registers itself as the energy analysis the shell and the dashboard resolve.</summary>
     public partial class StartEnergyAnalysis : IModule
     {
+        private readonly Microsoft.Practices.Unity.IUnityContainer _container;
+
+        public StartEnergyAnalysis(Microsoft.Practices.Unity.IUnityContainer container)
+        {
+            _container = container;
+        }
+
         public void Initialize()
         {
+            Microsoft.Practices.Unity.UnityContainerExtensions.RegisterInstance<IEnergyAnalysis>(_container, this);
         }
     }
 }
