@@ -1,6 +1,8 @@
 using System.Globalization;
 using System.IO;
 using System.Threading;
+using BelneLia.ActivationDashboard.Infrastructure.Contracts;
+using BelneLia.LanroVex.Modules.ActivationDashboard;
 using BelneLia.LanroVex.Modules.PSV;
 using BelneLia.LanroVex.Modules.TurboStart;
 using BelneLia.LanroVex.Modules.UnitsProvider;
@@ -11,6 +13,27 @@ namespace Tests
 {
     public class AnalysisTests
     {
+        [Fact]
+        public void EconomicsOverlayRanksByTheStoredCategoryNamedExactly()
+        {
+            Assert.Equal(OverlayDataCategory._installcost, new OverlayComparator("Installed Cost").SortCategory());
+            Assert.Equal(OverlayDataCategory._weight, new OverlayComparator("Weight").SortCategory());
+            Assert.Equal(OverlayDataCategory._none, new OverlayComparator("weight").SortCategory());
+        }
+
+        [Fact]
+        public void EnergyAnalysisDataChangeCarriesTheRefreshRequest()
+        {
+            var messenger = new EnergyAnalysisMessenger(new UnityContainer());
+            EARefreshEventArgs told = null;
+            messenger.DataChanged += (sender, args) => told = args;
+
+            messenger.NotifyDataChanged(true);
+
+            Assert.NotNull(told);
+            Assert.True(told.RefreshView);
+        }
+
         [Fact]
         public void HeatCurvePathGetsZeroBasedStreamIndex()
         {
