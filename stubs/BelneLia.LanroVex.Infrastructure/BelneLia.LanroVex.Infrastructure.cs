@@ -203,6 +203,9 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial interface IApwnDocument
     {
         CxsCase Case { get; }
+
+        /// <summary>Has every open form and plot update its values from the case.</summary>
+        void UpdateAllForms();
     }
 
     public partial interface IApwnApplication
@@ -1436,5 +1439,81 @@ namespace BelneLia.LanroVex.Infrastructure
     {
         /// <summary>Writes the document's shell settings to the file; the stand-in shell keeps none.</summary>
         public static void SaveDocumentShellSettings(IUnityContainer container, string fileName) { }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using System.Windows.Input;
+    using Microsoft.Practices.Composite.Logging;
+
+    /// <summary>
+    /// A command of the program's menus without a parameter: runs its delegate, asks its can-execute
+    /// delegate where one is given, and binds its key gesture on the target element where one is given.
+    /// </summary>
+    public partial class ApwnCommand : ICommand
+    {
+        private readonly Action _execute;
+
+        private readonly Func<bool> _canExecute;
+
+        public ApwnCommand(Action execute, Func<bool> canExecute = null)
+        {
+            _execute = execute;
+            _canExecute = canExecute;
+        }
+
+        public ApwnCommand(Action execute, Func<bool> canExecute, System.Windows.UIElement target, KeyGesture gesture)
+            : this(execute, canExecute)
+        {
+            if (target != null && gesture != null)
+                target.InputBindings.Add(new KeyBinding(this, gesture));
+        }
+
+        public event EventHandler CanExecuteChanged;
+
+        public bool CanExecute(object parameter)
+        {
+            return _canExecute == null || _canExecute();
+        }
+
+        public void Execute(object parameter)
+        {
+            if (_execute != null)
+                _execute();
+        }
+
+        public void RaiseCanExecuteChanged()
+        {
+            EventHandler handler = CanExecuteChanged;
+            if (handler != null)
+                handler(this, EventArgs.Empty);
+        }
+    }
+
+    public static partial class SystemEnvironment
+    {
+        /// <summary>The data base top of the active document, as the engine hands it out.</summary>
+        public static object GetActiveDocAdbTop()
+        {
+            return BelneLia.LanroVex.UnmanagedWrapper.MmgSor.GetActiveDocAdbTop();
+        }
+
+        /// <summary>A logger that writes each message as one line to its file.</summary>
+        public partial class DebugLogger : ILoggerFacade
+        {
+            public DebugLogger(string filePath)
+            {
+                FilePath = filePath;
+            }
+
+            public string FilePath { get; private set; }
+
+            public void Log(string message, Category category, Priority priority)
+            {
+                System.IO.File.AppendAllText(FilePath, category + " (" + priority + "): " + message + Environment.NewLine);
+            }
+        }
     }
 }

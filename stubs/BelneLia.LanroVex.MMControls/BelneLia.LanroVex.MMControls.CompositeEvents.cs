@@ -19,6 +19,8 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     }
 
     /// <summary>All open forms are to be refreshed from the case.</summary>
+    public partial class UpdateAllEvent : CompositePresentationEvent<UpdateAllEventArgs> { }
+
     public partial class UpdateAllEventArgs : EventArgs { }
 
     /// <summary>Asks every view to show the case's current values again.</summary>
@@ -36,6 +38,7 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     /// <summary>Asks for a plot to be shown.</summary>
     public partial class DisplayPlotEventArgs : EventArgs
     {
+        public BelneLia.LanroVex.MMControls.Plotting.IPlotValue PlotValue { get; set; }
     }
 
     public partial class SimulationRunStartedEvent : CompositePresentationEvent<SimulationRunStartedEventArgs> { }

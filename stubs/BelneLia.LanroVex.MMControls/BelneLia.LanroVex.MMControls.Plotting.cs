@@ -684,29 +684,301 @@ namespace BelneLia.LanroVex.MMControls.Plotting
             DependencyProperty.Register("SelectedSymbolStyle", typeof(SpecPlotSymbolStyle), typeof(SpecPlotSymbolStyleComboBox));
     }
 
+    /// <summary>The grid a plot draws behind its curves.</summary>
+    public enum GridType
+    {
+        None,
+        Coarse,
+        Fine
+    }
+
+    /// <summary>How the curves of a plot are drawn, as the plot control numbers it.</summary>
+    public enum LineStyle
+    {
+        Lines,
+        Symbols,
+        LinesAndSymbols
+    }
+
     /// <summary>The values of one plot: its points, variables and titles.</summary>
     public partial interface IPlotValue
     {
         string Save();
+
+        IPlotValue Clone();
+
+        int PlotType { get; }
+
+        bool Parametric { get; }
+
+        int Points { get; }
+
+        int XVariables { get; }
+
+        int Variables { get; }
+
+        double XDataValue(int variable, int point);
+
+        double YDataValue(int variable, int point);
+
+        bool XDataIsInteger(int variable);
+
+        string GetLabel(int variable);
+
+        string GetInterpretedLabel(int variable);
+
+        /// <summary>The plot's own label, its placeholders filled in.</summary>
+        string GetInterpretedLabel();
+
+        string GetInterpretedYAxisTitle(int axis);
+
+        string XAxisTitle { get; }
+
+        string InterpretedXAxisTitle { get; }
+
+        string InterpretedZAxisTitle { get; }
+
+        int GetAxisMap(int variable);
+
+        int GetAxisScale(int axis);
+
+        int GetCurveStyle(int variable);
+
+        void SetCurveStyle(int variable, int style);
+
+        GridType GridType { get; set; }
+
+        LineStyle LineStyle { get; set; }
+
+        int MarkerSize { get; set; }
+
+        bool ShowLegend { get; set; }
+
+        bool SwapAxis { get; }
+
+        bool ReverseXAxis { get; }
+
+        bool AddTimeStamp { get; }
+
+        bool ShowZeroLine { get; }
+
+        bool SquarePlot { get; }
+
+        bool ShowDiagonalLine { get; }
     }
 
-    public partial class PlotValue
+    /// <summary>A plot value as kept: settings and curve styles; a value read back holds no points.</summary>
+    public partial class PlotValue : IPlotValue
     {
+        private readonly Dictionary<int, int> _curveStyles = new Dictionary<int, int>();
+
         /// <summary>Reads a plot value written by Save; null when the text holds none.</summary>
-        public static IPlotValue TryParse(string text)
+        public static PlotValue TryParse(string text)
         {
             return null;
+        }
+
+        public string Save()
+        {
+            return string.Empty;
+        }
+
+        public IPlotValue Clone()
+        {
+            return (IPlotValue)MemberwiseClone();
+        }
+
+        public int PlotType { get; set; }
+
+        public bool Parametric { get; set; }
+
+        public int Points { get; set; }
+
+        public int XVariables { get; set; }
+
+        public int Variables { get; set; }
+
+        public double XDataValue(int variable, int point)
+        {
+            return double.NaN;
+        }
+
+        public double YDataValue(int variable, int point)
+        {
+            return double.NaN;
+        }
+
+        public bool XDataIsInteger(int variable)
+        {
+            return false;
+        }
+
+        public string GetLabel(int variable)
+        {
+            return null;
+        }
+
+        public string GetInterpretedLabel(int variable)
+        {
+            return null;
+        }
+
+        public string GetInterpretedLabel()
+        {
+            return null;
+        }
+
+        public string GetInterpretedYAxisTitle(int axis)
+        {
+            return null;
+        }
+
+        public string XAxisTitle { get; set; }
+
+        public string InterpretedXAxisTitle { get; set; }
+
+        public string InterpretedZAxisTitle { get; set; }
+
+        public int GetAxisMap(int variable)
+        {
+            return 0;
+        }
+
+        public int GetAxisScale(int axis)
+        {
+            return 0;
+        }
+
+        public int GetCurveStyle(int variable)
+        {
+            int style;
+            return _curveStyles.TryGetValue(variable, out style) ? style : 0;
+        }
+
+        public void SetCurveStyle(int variable, int style)
+        {
+            _curveStyles[variable] = style;
+        }
+
+        public GridType GridType { get; set; }
+
+        public LineStyle LineStyle { get; set; }
+
+        public int MarkerSize { get; set; }
+
+        public bool ShowLegend { get; set; }
+
+        public bool SwapAxis { get; set; }
+
+        public bool ReverseXAxis { get; set; }
+
+        public bool AddTimeStamp { get; set; }
+
+        public bool ShowZeroLine { get; set; }
+
+        public bool SquarePlot { get; set; }
+
+        public bool ShowDiagonalLine { get; set; }
+    }
+
+    /// <summary>Groups the points of a parametric plot into curves, one per distinct parameter value, in order of first use.</summary>
+    public partial class ParametricData
+    {
+        private readonly List<double> _parValues = new List<double>();
+
+        private readonly Dictionary<long, int> _curveOfPoint = new Dictionary<long, int>();
+
+        public void AddData(long point, double parValue)
+        {
+            int curve = _parValues.FindIndex(v => v.Equals(parValue));
+            if (curve < 0)
+            {
+                curve = _parValues.Count;
+                _parValues.Add(parValue);
+            }
+            _curveOfPoint[point] = curve;
+        }
+
+        public long GetNCurve()
+        {
+            return _parValues.Count;
+        }
+
+        public double GetParValue(long curve)
+        {
+            return _parValues[(int)curve];
+        }
+
+        public int GetCurve(long point)
+        {
+            return _curveOfPoint[point];
         }
     }
 
     /// <summary>A plot the user makes up from chosen variables.</summary>
     public partial interface IAdhocPlot
     {
+        IPlotValue PlotValue { get; }
+
+        bool PlotUptoDate { get; set; }
+
+        List<PlotVariableDescriptor> IndependentVariableList { get; set; }
+
+        List<List<PlotVariableDescriptor>> DependentVariableLists { get; set; }
+
+        List<PlotVariableDescriptor> ParametricVariableList { get; set; }
+
+        List<string> DependentVariableParent { get; set; }
+
+        void SetIndependentVariable(List<PlotVariableDescriptor> variables, string axisName);
+
+        void SetIndependentVariable(object dataContainer, List<PlotVariableDescriptor> variables);
+
+        void SetDependentVariable(List<List<PlotVariableDescriptor>> variableLists, List<string> axisNames);
+
+        void SetDependentVariable(object dataContainer, List<PlotVariableDescriptor> variables);
+
+        void SetParametricVariable(object dataContainer, List<PlotVariableDescriptor> variables);
+
+        void ForceUpdatePlotValue(IPlotValue plotValue);
+
+        void ClearVariableLists();
     }
 
     /// <summary>One variable of a plot.</summary>
     public partial class PlotVariableDescriptor
     {
+        public string Path { get; set; }
+
+        public object CurrentValue { get; set; }
+
+        public BelneLia.AspenCxs.CxsViewModel.CxvVariableTypeCode ExposeAs { get; set; }
+
+        public int Column { get; set; }
+
+        public int Location { get; set; }
+
+        public string Units { get; set; }
+
+        public object Tag { get; set; }
+
+        public object DataContainer { get; set; }
+
+        public string Decorated_name { get; set; }
+
+        public string Decorated_unit { get; set; }
+
+        public int Dimension { get; set; }
+    }
+
+    /// <summary>Where a variable of a plot of a profile's results is read: the profile, the key of the variable and its axis.</summary>
+    public partial class AdsPlotVariableTag
+    {
+        public string ProfilePath { get; set; }
+
+        public string KeyName { get; set; }
+
+        public string AxisName { get; set; }
     }
 
     public static partial class XmlTextExtensions

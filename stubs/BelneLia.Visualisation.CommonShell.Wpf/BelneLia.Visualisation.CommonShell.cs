@@ -305,7 +305,11 @@ namespace BelneLia.Visualisation.CommonShell
                 _activeDocumentScreen = value;
                 ActiveScreen = value;
                 if (old != value)
+                {
                     OnActiveDocumentScreenChanged(old, value);
+                    if (Container != null)
+                        EventAggregator.GetEvent<ActiveScreenChangedEvent>().Publish(new ActiveScreenChangedEventArgs(value));
+                }
             }
         }
 
@@ -341,6 +345,8 @@ namespace BelneLia.Visualisation.CommonShell
                 ActiveDocumentScreen = _screens.LastOrDefault();
             screen.RaiseClosed(EventArgs.Empty);
             OnScreenClosed(screen);
+            if (Container != null)
+                EventAggregator.GetEvent<ScreenClosedEvent>().Publish(new ScreenClosedEventArgs(screen));
             return true;
         }
 
@@ -1220,12 +1226,28 @@ namespace BelneLia.Visualisation.CommonShell
     /// <summary>A screen of the shell was closed.</summary>
     public partial class ScreenClosedEvent : CompositePresentationEvent<ScreenClosedEventArgs> { }
 
-    public partial class ScreenClosedEventArgs : EventArgs { }
+    public partial class ScreenClosedEventArgs : EventArgs
+    {
+        public ScreenClosedEventArgs(ScreenContentControl screen)
+        {
+            Screen = screen;
+        }
+
+        public ScreenContentControl Screen { get; private set; }
+    }
 
     /// <summary>Another screen of the shell became the active one.</summary>
     public partial class ActiveScreenChangedEvent : CompositePresentationEvent<ActiveScreenChangedEventArgs> { }
 
-    public partial class ActiveScreenChangedEventArgs : EventArgs { }
+    public partial class ActiveScreenChangedEventArgs : EventArgs
+    {
+        public ActiveScreenChangedEventArgs(ScreenContentControl screen)
+        {
+            Screen = screen;
+        }
+
+        public ScreenContentControl Screen { get; private set; }
+    }
 }
 
 namespace BelneLia.Visualisation.CommonShell.Infrastructure
@@ -1391,5 +1413,81 @@ namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
 
         public List<ShellWorkspaceFolder> Folders { get { return _folders; } }
         public List<BelneLia.Visualisation.CommonShell.ShellWorkspace> Workspaces { get { return _workspaces; } }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows;
+    using System.Windows.Controls;
+    using System.Windows.Input;
+
+    public partial class ScreenState
+    {
+        /// <summary>The screen's zoom when its state was saved.</summary>
+        public double Zoom { get; set; }
+    }
+
+    /// <summary>The content of the shell's main window: its ribbon above the screens.</summary>
+    public partial class CommonShellContentHost : ContentControl
+    {
+        public Infragistics.Windows.Ribbon.XamRibbon Ribbon { get; set; }
+    }
+
+    public partial class ScreenContentControl
+    {
+        public static readonly DependencyProperty ZoomMinimumProperty =
+            DependencyProperty.Register("ZoomMinimum", typeof(double), typeof(ScreenContentControl), new PropertyMetadata(0.1));
+
+        public static readonly DependencyProperty ZoomMaximumProperty =
+            DependencyProperty.Register("ZoomMaximum", typeof(double), typeof(ScreenContentControl), new PropertyMetadata(10.0));
+
+        public static readonly DependencyProperty ZoomSmallChangeProperty =
+            DependencyProperty.Register("ZoomSmallChange", typeof(double), typeof(ScreenContentControl), new PropertyMetadata(0.1));
+
+        public static readonly DependencyProperty ZoomLargeChangeProperty =
+            DependencyProperty.Register("ZoomLargeChange", typeof(double), typeof(ScreenContentControl), new PropertyMetadata(1.0));
+
+        public static readonly DependencyProperty ZoomToFitCommandProperty =
+            DependencyProperty.Register("ZoomToFitCommand", typeof(ICommand), typeof(ScreenContentControl));
+
+        private readonly ObservableCollection<string> _requiredContextualTabs = new ObservableCollection<string>();
+
+        public double ZoomMinimum
+        {
+            get { return (double)GetValue(ZoomMinimumProperty); }
+            set { SetValue(ZoomMinimumProperty, value); }
+        }
+
+        public double ZoomMaximum
+        {
+            get { return (double)GetValue(ZoomMaximumProperty); }
+            set { SetValue(ZoomMaximumProperty, value); }
+        }
+
+        public double ZoomSmallChange
+        {
+            get { return (double)GetValue(ZoomSmallChangeProperty); }
+            set { SetValue(ZoomSmallChangeProperty, value); }
+        }
+
+        public double ZoomLargeChange
+        {
+            get { return (double)GetValue(ZoomLargeChangeProperty); }
+            set { SetValue(ZoomLargeChangeProperty, value); }
+        }
+
+        public ICommand ZoomToFitCommand
+        {
+            get { return (ICommand)GetValue(ZoomToFitCommandProperty); }
+            set { SetValue(ZoomToFitCommandProperty, value); }
+        }
+
+        /// <summary>The keys of the contextual ribbon tab groups the shell shows while this screen is active.</summary>
+        public ObservableCollection<string> RequiredContextualTabs
+        {
+            get { return _requiredContextualTabs; }
+        }
     }
 }

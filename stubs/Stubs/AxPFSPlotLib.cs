@@ -56,10 +56,23 @@ namespace AxPFSPlotLib
     public partial class _DPfsplotEvents_PlotDrawnEvent : EventArgs { }
     public partial class _DPfsplotEvents_ScrolledEvent : EventArgs { }
     public partial class _DPfsplotEvents_ZoomedEvent : EventArgs { }
-    public partial class _DPfsplotEvents_ZoomDoneEvent : EventArgs { }
-    public partial class _DPfsplotEvents_OnLivePlotEvent : EventArgs { }
-    public partial class _DPfsplotEvents_OnDropFilesEvent : EventArgs { }
-    public partial class _DPfsplotEvents_OnDropTextEvent : EventArgs { }
+    public partial class _DPfsplotEvents_ZoomDoneEvent : EventArgs
+    {
+        public double fZoomVal;
+    }
+    public partial class _DPfsplotEvents_OnLivePlotEvent : EventArgs
+    {
+        public bool set;
+    }
+    public partial class _DPfsplotEvents_OnDropFilesEvent : EventArgs
+    {
+        public string varFiles;
+    }
+    public partial class _DPfsplotEvents_OnDropTextEvent : EventArgs
+    {
+        public int objectID;
+        public string text;
+    }
     public partial class _DPfsplotEvents_FlippedFlagChangedEvent : EventArgs
     {
         public bool bFlipped;

@@ -384,3 +384,61 @@ namespace BelneLia.Adb.Acs
         }
     }
 }
+
+namespace BelneLia.Adb.Acs
+{
+    public partial class AcsRecordList<T>
+    {
+        /// <summary>The record with the number as its id; null when there is none.</summary>
+        public T ValueAt(int id)
+        {
+            return ValueAt(id.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        }
+    }
+
+    public partial class AcsFlowsheet
+    {
+        private readonly AcsRecordList<AcsSensitivity> _sensitivity = new AcsRecordList<AcsSensitivity>();
+
+        /// <summary>The flowsheet's sensitivity studies by name.</summary>
+        public AcsRecordList<AcsSensitivity> Sensitivity { get { return _sensitivity; } }
+    }
+
+    public partial class AcsSensitivity
+    {
+        private readonly AcsRecordList<AcsSensitivityColumnHeaders> _columnHeaders = new AcsRecordList<AcsSensitivityColumnHeaders>();
+
+        private readonly AcsRecordList<AcsSensitivityRow> _rows = new AcsRecordList<AcsSensitivityRow>();
+
+        /// <summary>The headers of the result columns by column number.</summary>
+        public AcsRecordList<AcsSensitivityColumnHeaders> columnHeaders { get { return _columnHeaders; } }
+
+        /// <summary>The result rows by row number.</summary>
+        public AcsRecordList<AcsSensitivityRow> rows { get { return _rows; } }
+    }
+
+    public partial class AcsSensitivityColumnHeaders
+    {
+        public string line1 { get; set; }
+
+        public string line2 { get; set; }
+
+        public string line3 { get; set; }
+
+        public string line4 { get; set; }
+
+        public string line5 { get; set; }
+
+        public string line6 { get; set; }
+
+        public string line7 { get; set; }
+    }
+
+    /// <summary>One result row of a sensitivity study: its values by column number.</summary>
+    public partial class AcsSensitivityRow
+    {
+        private readonly AcsRecordList<object> _values = new AcsRecordList<object>();
+
+        public AcsRecordList<object> values { get { return _values; } }
+    }
+}

@@ -6,6 +6,10 @@ namespace BelneLia.Adb.AdsAccessor
     {
         public bool success;
 
+        public string cxsPath;
+
+        public object value;
+
         public bool? GetBooleanAtPath(string path)
         {
             return null;
@@ -36,12 +40,23 @@ namespace BelneLia.Adb.AdsAccessor
         AccessorElement ObjectAt(AccessorElement parent, int index);
 
         int NumberOfChildren(AccessorElement element);
+
+        void Attach(object adbTop);
     }
 
     /// <summary>The accessor of a document's result tree; with no results loaded it finds no node.</summary>
     public partial class Accessor : IAccessor
     {
         public Accessor(object adbTop)
+        {
+        }
+
+        public Accessor()
+        {
+        }
+
+        /// <summary>Reads the result tree of another data base; with no results loaded it still finds no node.</summary>
+        public void Attach(object adbTop)
         {
         }
 

@@ -138,7 +138,7 @@ namespace BelneLia.AspenCxs.CxsViewModel
 {
     using System;
 
-    public enum CxvVariableTypeCode { Default, List_manual, NS_REAL_10 }
+    public enum CxvVariableTypeCode { Default, List_manual, NS_REAL_10, Numeric, Parametric }
 
     /// <summary>How a view model property is bound to case data.</summary>
     public partial class CxvVariableProperty

@@ -278,7 +278,12 @@ namespace BelneLia.AspenCxs
         SimulationCompleted,
         SimulationCanceled,
         AfterProcessSimErrored,
-        AfterProcessError
+        AfterProcessError,
+        InformationMessage,
+        ObjectManipulation,
+        ExecutionStatus,
+        Engine,
+        Output
     }
 
     /// <summary>One message of the engine: its kind, number, text and data items.</summary>
@@ -381,6 +386,12 @@ namespace BelneLia.AspenCxs.CxsViewModel
     /// <summary>The case's view model; data paths it is given are already complete.</summary>
     public partial class CxvViewModel
     {
+        /// <summary>A watch of case values, read through the view model's provider.</summary>
+        public ICxsDataWatch CreateCxsWatch()
+        {
+            return ResolvedCxsProvider.CreateWatch();
+        }
+
         public virtual string ExpandDataPath(string path)
         {
             return path;
@@ -446,6 +457,37 @@ namespace BelneLia.AspenCxs
         public object MessageDataItem(int index)
         {
             return MessageData != null && index >= 0 && index < MessageData.Count ? MessageData[index] : null;
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>Whether a path names a variable of the case.</summary>
+    public enum CxsVerificationResult
+    {
+        Success,
+        Failure
+    }
+
+    public partial class CxsNode
+    {
+        /// <summary>The path of the node's parent; no engine here, so none.</summary>
+        public string ParentPath { get { return null; } }
+
+        /// <summary>The node's label; no engine here, so none.</summary>
+        public string Label { get { return null; } }
+
+        /// <summary>The units of the node's value; no engine here, so none.</summary>
+        public string Units { get { return null; } }
+    }
+
+    public partial class CxsCase
+    {
+        /// <summary>Verifies each path against the case; no engine here, so none resolves.</summary>
+        public CxsVerificationResult[] VerifyPaths(string[] paths)
+        {
+            return paths.Select(p => CxsVerificationResult.Failure).ToArray();
         }
     }
 }

@@ -1078,3 +1078,73 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         PC_APIWEB = 1
     }
 }
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    public static partial class HelperFuncs
+    {
+        /// <summary>The engine's mark of a missing value.</summary>
+        public static double DNan()
+        {
+            return double.NaN;
+        }
+
+        /// <summary>A parameter value as a legend shows it.</summary>
+        public static void HelperFormatParamValue(double value, out string text)
+        {
+            text = value.ToString("G6", System.Globalization.CultureInfo.CurrentCulture);
+        }
+
+        /// <summary>The streams of a user-defined stream group; no engine here, so none.</summary>
+        public static IEnumerable<string> MMGetSelectedStreamsByGroupName(string groupName)
+        {
+            return new List<string>();
+        }
+
+        /// <summary>The name of the engine's cost backup file; no engine here, so none.</summary>
+        public static string GetEmrBkpFile()
+        {
+            return null;
+        }
+
+        /// <summary>The name of the engine's cost folder; no engine here, so none.</summary>
+        public static string GetEmrCostDir()
+        {
+            return null;
+        }
+    }
+
+    public partial class EconomicAnalysisHelp
+    {
+        /// <summary>Marks the cost scenario as modified (nonzero) or not; no cost engine here.</summary>
+        public void SetIsDirty(int isDirty)
+        {
+        }
+    }
+
+    /// <summary>The engine's stream summary.</summary>
+    public static partial class StreamSummaryWrapper
+    {
+        /// <summary>The unit rows of a property; no engine here, so none.</summary>
+        public static List<int> GetUnitRows(string propertyEngineName)
+        {
+            return new List<int>();
+        }
+    }
+
+    /// <summary>The engine's equation-oriented variables of a block.</summary>
+    public static partial class EOVariableUtils
+    {
+        /// <summary>The EO parameter of the block that the variable path names; no engine here, so none.</summary>
+        public static string GetEOBlockParameters(string blockName, string variablePath)
+        {
+            return string.Empty;
+        }
+
+        /// <summary>The EO variable of the block that the variable path names; no engine here, so none.</summary>
+        public static string GetEOBlockVariables(string blockName, string variablePath)
+        {
+            return string.Empty;
+        }
+    }
+}

@@ -1,10 +1,8 @@
 #nullable disable
 using Microsoft.Practices.Unity;
-using BelneLia.Visualisation.CommonImages.Wpf;
 using BelneLia.Visualisation.CommonImages;
 using BelneLia.CommonShell.Controls;
 using BelneLia.Visualisation.CommonShell;
-using ApwnModule.Import;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,7 +13,6 @@ using System.Windows.Input;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using BelneLia.LanroVex.Modules.EOInterface;
 using BelneLia.LanroVex.Localization;
 using BelneLia.LanroVex.Infrastructure;
 using Microsoft.Practices.Composite.Logging;
@@ -690,6 +687,36 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             SetDocModified();
         }
 
+        /// <summary>
+        /// The node's messages reach the host through the case's Message handler added in the
+        /// constructor. A plot whose node the case does not know cannot follow runs.
+        /// </summary>
+        private void InitHappMsg()
+        {
+            if (_happNode == null)
+            {
+                _bLivePlotSupported = false;
+                _bLivePlot = false;
+            }
+        }
+
+        /// <summary>
+        /// Makes the plot control with one 3D frame; a plot saved before is read back from the
+        /// subject's XML.
+        /// </summary>
+        private PlotCtrl Build3DPlot(Apwn3DPlotScreenSubject screenSubject)
+        {
+            PlotCtrl plotCtrl = new PlotCtrl();
+            Plot plot = new Plot();
+            plot.CreateFrame(new Rect(), new GraphLayout3D(new Graph()));
+            plotCtrl.Plot = plot;
+            if (!string.IsNullOrEmpty(screenSubject.PersistXML))
+            {
+                PlotSupport.ReadFromXml(plot, XDocument.Parse(screenSubject.PersistXML).Root);
+            }
+            return plotCtrl;
+        }
+
         public void RemoveSubscribedMsgs()
         {
             CxsCase cxsCase = UnityContainer.Resolve<CxsCase>();
@@ -966,7 +993,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
             SystemEnvironment.Logger.Log(error, Category.Exception, Priority.High);
 
-            DebugLogger debugLogger = SystemEnvironment.Logger as DebugLogger;
+            SystemEnvironment.DebugLogger debugLogger = SystemEnvironment.Logger as SystemEnvironment.DebugLogger;
 
             if (bDisplayMessageOnException && debugLogger != null)
             {
@@ -1043,7 +1070,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         public void DisablePageSetupButton()
         {
             ValvoTecWindow activeWindow = UnityContainer.Resolve<IShellApplication>().ActiveWindow as ValvoTecWindow;
-            activeWindow.valvoTecWindow.bPageSetup3D = true;
+            activeWindow.bPageSetup3D = true;
 
         }
 
@@ -2291,12 +2318,12 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                     string sCaption = "AdhocPlot";
                     if (this._happNode != null)
                     {
-                        dynamic captionText = _happNode.AttributeValue[65];
+                        dynamic captionText = _happNode.get_AttributeValue(65, null);
                         if (!(captionText == null))
                         {
                             sCaption = (string)(captionText);
                         }
-                        dynamic parentCaptionText = _happNode.AttributeValue[6];
+                        dynamic parentCaptionText = _happNode.get_AttributeValue(6, null);
                         if (!(parentCaptionText == null))
                         {
                             sCaption = sCaption + " (" + (string)(parentCaptionText) + ")";

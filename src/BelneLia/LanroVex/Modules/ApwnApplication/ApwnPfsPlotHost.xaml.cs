@@ -3111,6 +3111,30 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             this._plot.OnLivePlot -= new AxPFSPlotLib._DPfsplotEvents_OnLivePlotEventHandler(plot_OnLivePlot);
         }
 
+        /// <summary>
+        /// The node's messages reach the host through the case's Message handler added in the
+        /// constructor. A plot whose node the case does not know cannot follow runs.
+        /// </summary>
+        private void InitHappMsg()
+        {
+            if (_happNode == null)
+            {
+                _bLivePlotSupported = false;
+                _bLivePlot = false;
+            }
+        }
+
+        /// <summary>Removes the case's Message handler and the plot's handlers.</summary>
+        public void RemoveSubscribedMsgs()
+        {
+            CxsCase cxsCase = UnityContainer.Resolve<CxsCase>();
+            if (cxsCase != null)
+            {
+                cxsCase.Message -= cxsCase_Message;
+            }
+            RemovePfsPlotMsgs();
+        }
+
         private void SetDocModified()
         {
             UnityContainer.Resolve<IEventAggregator>().GetEvent<SetDocumentDirtyEvent>().Publish(new SetDocumentDirtyEventArg() { DirtyFlag = false, Source = "ApwnPfsPlotHost" });
@@ -3199,7 +3223,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                         string title = "AdhocPlot";
                         if (_happNode != null)
                         {
-                            var title_obj = _happNode.get_AttributeValue((int)IEAttrType.NATTRprompt);
+                            var title_obj = _happNode.get_AttributeValue((int)IEAttrType.NATTRprompt, null);
                             if (title_obj != null)
                             {
                                 title = (string)title_obj;
@@ -3208,7 +3232,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
                         if (_happNode != null)
                         {
-                            var name_obj = _happNode.get_AttributeValue((int)IEAttrType.NATTRsname);
+                            var name_obj = _happNode.get_AttributeValue((int)IEAttrType.NATTRsname, null);
                             if (name_obj != null)
                             {
                                 title = title + " (" + (string)name_obj + ")";

@@ -17,35 +17,22 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using System.Xml;
 
-using BelneLia.LanroVex.ApwnLanguage.ApwnFunctions;
 using BelneLia.LanroVex.Happ;
 using BelneLia.LanroVex.Infrastructure;
-using BelneLia.LanroVex.Infrastructure.FrameworkSupport.Scripts;
-using BelneLia.LanroVex.Infrastructure.Types;
 using BelneLia.LanroVex.Infrastructure.Events;
 using BelneLia.LanroVex.Localization;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
-using BelneLia.LanroVex.MMControls.CopyPaste;
-using BelneLia.LanroVex.MMControls.CopyPaste.FrameworkSupport;
 using BelneLia.LanroVex.MMControls.Plotting;
-using BelneLia.LanroVex.Modules.ApwnApplication.PlotFormsAdHoc;
 using BelneLia.LanroVex.UnmanagedWrapper;
 using Microsoft.Practices.Unity;
 using Microsoft.Practices.Composite.Modularity;
-using Infragistics.Windows.DataPresenter.ValueEditorProviders;
 using Infragistics.Windows.Ribbon;
-using Microsoft.Practices.ObjectBuilder2;
 using Microsoft.Practices.Composite.Logging;
 using Microsoft.Practices.Composite.Events;
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.CommonShell.Ribbon;
-using BelneLia.Visualisation.CommonShell.Theme;
-using BelneLia.Visualisation.CommonShell.Wpf;
 using BelneLia.AspenCxs;
-using BelneLia.AspenCxs.Controls;
 using BelneLia.AspenCxs.CxsViewModel;
-using ATVInterfaces;
 
 namespace BelneLia.LanroVex.Modules.ApwnApplication
 {
@@ -722,6 +709,28 @@ public partial class ApwnPfsTimePlotHost : ApwnDocumentControl, IDisposable, INo
         _plot.Modified -= plot_OnModified;
         _plot.OnLivePlot -= plot_OnLivePlot;
         _plot.OnDropText -= _plot_OnDropText;
+    }
+    /// <summary>
+    /// The node's messages reach the host through the case's Message handler added in the
+    /// constructor. A plot whose node the case does not know cannot follow runs.
+    /// </summary>
+    private void InitHappMsg()
+    {
+        if (_happNode == null)
+        {
+            _bLivePlotSupported = false;
+            _bLivePlot = false;
+        }
+    }
+    /// <summary>Removes the case's Message handler and the plot's handlers.</summary>
+    public void RemoveSubscribedMsgs()
+    {
+        CxsCase cxsCase = UnityContainer.Resolve<CxsCase>();
+        if (cxsCase != null)
+        {
+            cxsCase.Message -= cxsCase_Message;
+        }
+        RemovePfsPlotMsgs();
     }
     /// <summary>
     /// Sets the user-modified flag, so later live redraws go through RedrawPlotButKeepUserChanges.
