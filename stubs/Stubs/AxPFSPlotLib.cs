@@ -111,6 +111,11 @@ namespace AxPFSPlotLib
         public event _DPfsplotEvents_FlippedFlagChangedEventHandler FlippedFlagChanged;
         public event EventHandler Modified;
 
+        /// <summary>Adds the curves of an engine plot value object; the stand-in draws nothing.</summary>
+        public void MergePlotValObject(object plotVal)
+        {
+        }
+
         public short nvariables { get; set; }
         public short nxvariables { get; set; }
         public short npoints { get; set; }
