@@ -1,0 +1,26 @@
+using System.Linq;
+using System.Xml.Linq;
+using BelneLia.LanroVex.MMControls.Plotting;
+using BelneLia.LanroVex.Modules.ApwnApplication;
+using Xunit;
+
+namespace Tests
+{
+    public class HostsTests
+    {
+        [Fact]
+        public void PlotScreenStateSavesOneItemPerPlotValueOnOneLineAndReadsNothingFromNoXml()
+        {
+            // The plot host keeps its extra curves in its screen state through these two methods.
+            Assert.Null(ApwnPfsPlotScreenState.SavePlotValues(null));
+            Assert.Null(ApwnPfsPlotScreenState.SavePlotValues(new IPlotValue[0]));
+
+            string text = ApwnPfsPlotScreenState.SavePlotValues(new IPlotValue[] { new PlotValue(), new PlotValue() });
+
+            Assert.Equal(2, XElement.Parse(text).Elements("Item").Count());
+            Assert.DoesNotContain("\n", text);
+            Assert.Empty(ApwnPfsPlotScreenState.TryParsePlotValues("not xml"));
+            Assert.Empty(ApwnPfsPlotScreenState.TryParsePlotValues(null));
+        }
+    }
+}
