@@ -737,9 +737,9 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public string PathKey { get; set; }
 
-        public bool ResultsOnly { get; set; }
+        public bool? ResultsOnly { get; set; }
 
-        public bool CloseContentOnUnload { get; set; }
+        public bool? CloseContentOnUnload { get; set; }
 
         public System.Collections.Generic.Dictionary<string, object> Parameters { get; private set; }
     }
@@ -804,7 +804,11 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
     public partial class BatchSetCompletedEvent : CompositePresentationEvent<BatchSetCompletedEventArgs> { }
 
-    public partial class BatchSetCompletedEventArgs : EventArgs { }
+    public partial class BatchSetCompletedEventArgs : EventArgs
+    {
+        /// <summary>The values that were set.</summary>
+        public BelneLia.AspenCxs.CxsBatchRequestData Request { get; set; }
+    }
 
     public partial class BeforeSavingEvent : CompositePresentationEvent<BeforeSavingEventArgs> { }
 
@@ -1098,6 +1102,15 @@ namespace BelneLia.LanroVex.Infrastructure
     public static partial class FormClosingCauseHelper
     {
         public static FormClosingCause ClosingCause { get; private set; }
+
+        /// <summary>Why the forms are being closed; reset to the default once read when asked.</summary>
+        public static FormClosingCause GetClosingCause(bool reset)
+        {
+            FormClosingCause cause = ClosingCause;
+            if (reset)
+                ClosingCause = FormClosingCause.ClosingCauseDefault;
+            return cause;
+        }
 
         public static void UpdateClosingCause(FormClosingCause cause)
         {
@@ -1436,5 +1449,91 @@ namespace BelneLia.LanroVex.Infrastructure
     {
         /// <summary>Writes the document's shell settings to the file; the stand-in shell keeps none.</summary>
         public static void SaveDocumentShellSettings(IUnityContainer container, string fileName) { }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+    using BelneLia.Visualisation.CommonShell;
+    using Microsoft.Practices.Unity;
+
+    /// <summary>A subject that is a plain string.</summary>
+    public partial class StringScreenSubject : ScreenSubject
+    {
+        public string subject { get; set; }
+    }
+
+    /// <summary>A screen that holds its own container.</summary>
+    public partial interface IUnityContainerHost
+    {
+        IUnityContainer UnityContainer { get; }
+    }
+
+    public partial class ApwnDocumentControl
+    {
+        /// <summary>The application's active document.</summary>
+        public IApwnDocument ActiveDocument
+        {
+            get { return UnityContainer == null ? null : UnityContainer.Resolve<IApwnApplication>().ActiveDocument; }
+        }
+    }
+
+    /// <summary>A plot type that a plot wizard module offers.</summary>
+    public partial interface IRibbonPlotWizardType
+    {
+    }
+
+    public partial interface IRibbonPlotWizardMgr
+    {
+        void SetContext(object node, ref object context);
+
+        void SupportedPlotTypes(ref List<string> plotTypes);
+
+        void GetPlotType(string plotTypeId, ref IRibbonPlotWizardType plotType);
+    }
+
+    public partial interface IRibbonAdhocPlotMgr
+    {
+        void DisplayDialog(object page, bool parametric, ref bool dialogResult, ref string batchSepSettings);
+    }
+
+    public partial interface IRibbonAdsAdhocPlotMgr
+    {
+        void DisplayDialog(object node, IUnityContainer container, ref bool dialogResult, ref bool plot);
+    }
+
+    public partial interface IRibbonEmbeddable
+    {
+        string TargetRibbonTab { get; }
+
+        IEnumerable<Infragistics.Windows.Ribbon.RibbonGroup> RibbonGroups { get; }
+    }
+
+    public static partial class RibbonEmbedHelper
+    {
+        /// <summary>Puts the screen's ribbon groups on its ribbon tab again; the stand-in shell embeds none.</summary>
+        public static void UpdateEmbeddedRibbon(IRibbonEmbeddable screen)
+        {
+        }
+    }
+
+    public static partial class ACMModelLibraryHelper
+    {
+        /// <summary>The custom model library's model of that type; no library here, so none.</summary>
+        public static object ACM_FindModel(string modelType)
+        {
+            return null;
+        }
+
+        public static string ACM_GetModelProperty(object model, string propertyName)
+        {
+            return null;
+        }
+    }
+
+    public partial interface IColumnAnalysisPresenter
+    {
+        bool TryAttachColumnInternalsContextualRibbon(object screen);
     }
 }

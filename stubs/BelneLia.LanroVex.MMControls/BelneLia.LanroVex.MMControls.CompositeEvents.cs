@@ -36,6 +36,9 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     /// <summary>Asks for a plot to be shown.</summary>
     public partial class DisplayPlotEventArgs : EventArgs
     {
+        public string Title { get; set; }
+
+        public BelneLia.LanroVex.MMControls.Plotting.IPlotValue PlotValue { get; set; }
     }
 
     public partial class SimulationRunStartedEvent : CompositePresentationEvent<SimulationRunStartedEventArgs> { }
@@ -104,7 +107,12 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 
     public partial class CxsCaseDataUpdatedEventArgs : EventArgs { }
 
-    public partial class ViewDataRefreshQueryEvent : CompositePresentationEvent<EventArgs> { }
+    public partial class ViewDataRefreshQueryEvent : CompositePresentationEvent<ViewDataRefreshQueryEventArgs> { }
+
+    public partial class ViewDataRefreshQueryEventArgs : EventArgs
+    {
+        public static new readonly ViewDataRefreshQueryEventArgs Empty = new ViewDataRefreshQueryEventArgs();
+    }
 
     public partial class SimChangedEvent : CompositePresentationEvent<SimChangedEventArgs> { }
 
@@ -288,7 +296,8 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 
     public partial class EOVariableImportedEventArgs : EventArgs { }
     public partial class EOVariableImportedEvent : CompositePresentationEvent<EOVariableImportedEventArgs> { }
-    public partial class RefreshPlotWizardRibbonEvent : CompositePresentationEvent<EventArgs> { }
+    public partial class RefreshPlotWizardRibbonEvent : CompositePresentationEvent<RefreshPlotWizardRibbonEventArgs> { }
+    public partial class RefreshPlotWizardRibbonEventArgs : EventArgs { }
     public partial class ScriptingConsoleMessageEventArgs : EventArgs
     {
         public string Message { get; set; }
@@ -348,5 +357,86 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         }
 
         public APlusSolutionMethod SolutionMethod { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    public partial class UpdateAllEvent : CompositePresentationEvent<UpdateAllEventArgs> { }
+
+    public partial class ViewUpdateDisplayEvent : CompositePresentationEvent<UpdateDisplayEventArgs> { }
+
+    public partial class CloseSpecifiedFormEvent : CompositePresentationEvent<CloseSpecifiedFormEventArgs> { }
+    public partial class CloseSpecifiedFormEventArgs : EventArgs { }
+
+    /// <summary>How a form asked for is shown.</summary>
+    public enum DisplayFormMode
+    {
+        Form,
+        PlotWizard
+    }
+
+    public partial class DisplayFormEvent : CompositePresentationEvent<DisplayFormEventArgs> { }
+    public partial class DisplayFormEventArgs : EventArgs
+    {
+        public DisplayFormMode DisplayMode { get; set; }
+    }
+
+    public partial class GetUserInputEvent : CompositePresentationEvent<GetUserInputEventArgs> { }
+    public partial class GetUserInputEventArgs : EventArgs { }
+
+    public partial class GetCustomUserInputEvent : CompositePresentationEvent<GetCustomUserInputEventArgs> { }
+    public partial class GetCustomUserInputEventArgs : EventArgs
+    {
+        /// <summary>The custom inputs a form asks for.</summary>
+        public enum CustomAction
+        {
+            NewUtility
+        }
+
+        public CustomAction CustomUserAction { get; set; }
+    }
+
+    public partial class GoToNodeEvent : CompositePresentationEvent<GoToNodeEventArgs> { }
+    public partial class GoToNodeEventArgs : EventArgs { }
+
+    public partial class ComboF4KeyDownEvent : CompositePresentationEvent<EventArgs> { }
+
+    public partial class DisplayPlotWizardEvent : CompositePresentationEvent<DisplayPlotWizardEventArgs> { }
+    public partial class DisplayPlotWizardEventArgs : EventArgs { }
+
+    public partial class SizeScopeEvent : CompositePresentationEvent<SizeScopeEventArgs> { }
+    public partial class SizeScopeEventArgs : EventArgs { }
+
+    public partial class EvaluateScopeEvent : CompositePresentationEvent<EvaluateScopeEventArgs> { }
+    public partial class EvaluateScopeEventArgs : EventArgs { }
+
+    public partial class GetDocumentActiveModeEvent : CompositePresentationEvent<GetDocumentActiveModeEventArgs> { }
+    public partial class GetDocumentActiveModeEventArgs : EventArgs { }
+
+    public partial class DisplayOrReDisplayFormEvent : CompositePresentationEvent<DisplayOrReDisplayFormEventArgs> { }
+    public partial class DisplayOrReDisplayFormEventArgs : EventArgs { }
+
+    public partial class ShowStreamGroupsEvent : CompositePresentationEvent<ShowStreamGroupsEventArgs> { }
+    public partial class ShowStreamGroupsEventArgs : EventArgs { }
+
+    public partial class CustomUnitsChangedEvent : CompositePresentationEvent<CustomUnitsChangedEventArgs> { }
+    public partial class CustomUnitsChangedEventArgs : EventArgs { }
+
+    public partial class AOLAPlusCustomUnitsChangedEvent : CompositePresentationEvent<AOLAPlusCustomUnitsChangedEventArgs> { }
+    public partial class AOLAPlusCustomUnitsChangedEventArgs : EventArgs { }
+
+    public partial class ResultsAvailableEvent : CompositePresentationEvent<ResultsAvailableEventArgs> { }
+    public partial class ResultsAvailableEventArgs : EventArgs { }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>The event aggregator of one form: its events are its own.</summary>
+    public partial class RoutingEventAggregator : Microsoft.Practices.Composite.Presentation.Events.EventAggregator
+    {
     }
 }

@@ -727,3 +727,101 @@ namespace BelneLia.LanroVex.MMControls.Plotting
         }
     }
 }
+
+namespace BelneLia.LanroVex.MMControls.Plotting
+{
+    using System.Collections.Generic;
+    using System.Windows.Input;
+
+    public partial interface IPlotValue
+    {
+        string Title { get; }
+
+        string XAxisTitle { get; }
+
+        string ZAxisTitle { get; }
+
+        int Points { get; }
+
+        int Variables { get; }
+
+        int XVariables { get; }
+
+        IPlotValue Clone();
+
+        string GetInterpretedLabel();
+    }
+
+    public partial interface IAdhocPlot
+    {
+        /// <summary>Whether the variables chosen so far make a plot.</summary>
+        bool ReadyToPlot { get; }
+
+        bool IsIndependentVarReady { get; }
+
+        IList<PlotVariableDescriptor> IndependentVariableList { get; }
+
+        IList<PlotVariableDescriptor> ParametricVariableList { get; }
+
+        IList<List<PlotVariableDescriptor>> DependentVariableLists { get; }
+
+        IList<string> DependentVariableParent { get; }
+
+        IPlotValue PlotValue { get; }
+
+        void ClearVariableLists();
+    }
+
+    /// <summary>The commands that pick a form's variables for a plot and show it.</summary>
+    public static partial class PlotCommands
+    {
+        public static readonly RoutedUICommand DisplayPlot = new RoutedUICommand("Display Plot", "DisplayPlot", typeof(PlotCommands));
+        public static readonly RoutedUICommand SetDependentVariable = new RoutedUICommand("Set Dependent Variable", "SetDependentVariable", typeof(PlotCommands));
+        public static readonly RoutedUICommand SetIndependentVariable = new RoutedUICommand("Set Independent Variable", "SetIndependentVariable", typeof(PlotCommands));
+        public static readonly RoutedUICommand SetParametricVariable = new RoutedUICommand("Set Parametric Variable", "SetParametricVariable", typeof(PlotCommands));
+        public static readonly RoutedUICommand SetDefaultIndependentVariable = new RoutedUICommand("Set Default Independent Variable", "SetDefaultIndependentVariable", typeof(PlotCommands));
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls.Plotting
+{
+    using System.Collections.Generic;
+
+    /// <summary>A plot made up from the variables chosen on a form: it keeps the chosen lists.</summary>
+    public partial class AdhocPlot : IAdhocPlot
+    {
+        private readonly List<PlotVariableDescriptor> _independentVariableList = new List<PlotVariableDescriptor>();
+        private readonly List<PlotVariableDescriptor> _parametricVariableList = new List<PlotVariableDescriptor>();
+        private readonly List<List<PlotVariableDescriptor>> _dependentVariableLists = new List<List<PlotVariableDescriptor>>();
+        private readonly List<string> _dependentVariableParent = new List<string>();
+
+        public bool ReadyToPlot
+        {
+            get { return _dependentVariableLists.Exists(l => l.Count > 0); }
+        }
+
+        public bool IsIndependentVarReady
+        {
+            get { return _independentVariableList.Count > 0; }
+        }
+
+        public IList<PlotVariableDescriptor> IndependentVariableList { get { return _independentVariableList; } }
+
+        public IList<PlotVariableDescriptor> ParametricVariableList { get { return _parametricVariableList; } }
+
+        public IList<List<PlotVariableDescriptor>> DependentVariableLists { get { return _dependentVariableLists; } }
+
+        public IList<string> DependentVariableParent { get { return _dependentVariableParent; } }
+
+        /// <summary>The values of the plot; the stand-in reads no data, so none.</summary>
+        public IPlotValue PlotValue { get; set; }
+
+        public void ClearVariableLists()
+        {
+            _independentVariableList.Clear();
+            _parametricVariableList.Clear();
+            _dependentVariableLists.Clear();
+            _dependentVariableParent.Clear();
+        }
+    }
+}

@@ -481,7 +481,7 @@ namespace BelneLia.LanroVex.MMControls
     /// <summary>A form of tabs.</summary>
     public partial class MMTabTemplate : System.Windows.Controls.UserControl
     {
-        public object ActiveTabPage { get; set; }
+        public MMTabPage ActiveTabPage { get; set; }
 
         /// <summary>Selects the tab of that name; false where the form has none.</summary>
         public bool SetSelectedTab(string tabName)
@@ -500,5 +500,214 @@ namespace BelneLia.LanroVex.MMControls
     /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
     public partial class MMViewModel : INotifyPropertyChanged
     {
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+    using System.Linq;
+    using System.Windows;
+    using System.Windows.Controls;
+    using BelneLia.LanroVex.Infrastructure;
+    using BelneLia.LanroVex.Infrastructure.Events;
+
+    /// <summary>A screen whose form has tab pages.</summary>
+    public partial interface ITabPageScreen
+    {
+        MMTabPage ActivePage { get; }
+
+        IEnumerable<MMTabPage> Pages { get; }
+
+        bool ActivatePage(MMTabPage page);
+
+        void ApplyCommonShellSettings();
+    }
+
+    /// <summary>A screen that shows a form: the request it was opened with and why it closes.</summary>
+    public partial interface IFormedScreenInfo
+    {
+        ShowFormEventArgs FormArgs { get; }
+
+        FormClosingCause ClosingCause { get; }
+    }
+
+    /// <summary>The strip of tabs of a form.</summary>
+    public partial class MMTabStrip : TabControl
+    {
+        public static readonly RoutedEvent SelectedTabItemChangedEvent =
+            EventManager.RegisterRoutedEvent("SelectedTabItemChanged", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(MMTabStrip));
+
+        /// <summary>The selected tab.</summary>
+        public MMTabItem ActiveTab
+        {
+            get { return SelectedItem as MMTabItem; }
+        }
+    }
+
+    public partial class MMTabTemplate
+    {
+        /// <summary>The pages of the form's tabs.</summary>
+        public IEnumerable<MMTabPage> Pages
+        {
+            get
+            {
+                var strip = Content as MMTabStrip;
+                return strip == null ? Enumerable.Empty<MMTabPage>() : strip.Items.OfType<MMTabItem>().Select(t => t.Content as MMTabPage).Where(p => p != null).ToList();
+            }
+        }
+
+        /// <summary>Selects the tab of the page; false where the form has no such page.</summary>
+        public bool ActivatePage(MMTabPage page)
+        {
+            var strip = Content as MMTabStrip;
+            var tab = strip == null ? null : strip.Items.OfType<MMTabItem>().FirstOrDefault(t => t.Content == page);
+            if (tab == null)
+                return false;
+            strip.SelectedItem = tab;
+            ActiveTabPage = page;
+            return true;
+        }
+
+        /// <summary>Whether the active page has plot variables chosen.</summary>
+        public bool HasDataToDisplayPlot { get; set; }
+
+        public void AboutToClose()
+        {
+        }
+
+        /// <summary>The form's view models as text; the stand-in form has none.</summary>
+        public string DumpViewModel()
+        {
+            return string.Empty;
+        }
+
+        /// <summary>Moves to the next incomplete input; 0 where there is none.</summary>
+        public int NextHit(out string message)
+        {
+            message = null;
+            return 0;
+        }
+
+        public bool IsIncomplete()
+        {
+            return false;
+        }
+
+        /// <summary>Disables the input tabs of the form.</summary>
+        public void TabDisable(bool disable)
+        {
+            var strip = Content as MMTabStrip;
+            if (strip == null)
+                return;
+            foreach (var tab in strip.Items.OfType<MMTabItem>())
+                tab.IsEnabled = !disable;
+        }
+    }
+
+    /// <summary>What a page lets the plot ribbon offer.</summary>
+    public partial class MMPlotBehavior
+    {
+        public bool SuppressCustom { get; set; }
+
+        public bool SuppressParametric { get; set; }
+    }
+
+    /// <summary>The page of one tab of a form.</summary>
+    public partial class MMTabPage : UserControl
+    {
+        public static readonly DependencyProperty SubScreenTitleProperty =
+            DependencyProperty.Register("SubScreenTitle", typeof(string), typeof(MMTabPage));
+
+        private readonly ObservableCollection<string> _requiredContextualTabs = new ObservableCollection<string>();
+
+        private readonly List<IMMScrollAreaPlot> _scrollAreas = new List<IMMScrollAreaPlot>();
+
+        public MMPlotBehavior PlotBehavior { get; set; }
+
+        /// <summary>The ribbon tabs the shell shows while the page is active.</summary>
+        public ObservableCollection<string> RequiredContextualTabs
+        {
+            get { return _requiredContextualTabs; }
+        }
+
+        public IEnumerable<IMMScrollAreaPlot> ScrollAreas
+        {
+            get { return _scrollAreas; }
+        }
+
+        public string DumpViewModel()
+        {
+            return string.Empty;
+        }
+
+        public int NextHit(out string message)
+        {
+            message = null;
+            return 0;
+        }
+
+        /// <summary>Whether the page's input is complete; null where the page does not say.</summary>
+        public bool? CheckComplete()
+        {
+            return null;
+        }
+
+        /// <summary>The page's shell settings as text; the stand-in page keeps none.</summary>
+        public string SaveCommonShellSettings()
+        {
+            return null;
+        }
+
+        public void RestoreCommonShellSettings(string settings)
+        {
+        }
+
+        /// <summary>The built-in plot types the page offers: all of them.</summary>
+        public List<string> FilterBuiltInPlotTypes(List<string> builtInPlotTypes)
+        {
+            return builtInPlotTypes;
+        }
+    }
+
+    public partial class MMTabPagePastable : MMTabPage
+    {
+    }
+
+    /// <summary>An area of a page whose variables can be plotted.</summary>
+    public partial interface IMMScrollAreaPlot
+    {
+        void ClearSelection();
+    }
+
+    /// <summary>Content whose view models are disposed of when the screen closes.</summary>
+    public partial interface IViewModelDisposable
+    {
+        void DisposeViewModel();
+    }
+
+    /// <summary>A form's content holding its view model.</summary>
+    public partial class MMViewModelContainer : ContentControl
+    {
+        public void OnClosed()
+        {
+        }
+    }
+
+    /// <summary>Times blocks of work for the timing report; the stand-in keeps no report.</summary>
+    public static partial class TimingDebugger
+    {
+        public static void RegisterTimingReportKey(object owner)
+        {
+        }
+
+        public static void BeingTimingBlock(string name)
+        {
+        }
+
+        public static void EndTimingBlock()
+        {
+        }
     }
 }

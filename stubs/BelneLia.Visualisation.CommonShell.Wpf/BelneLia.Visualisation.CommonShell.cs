@@ -766,12 +766,6 @@ namespace BelneLia.Visualisation.CommonShell
         public bool IsRestoreFromSavedLayout { get; set; }
     }
 
-    /// <summary>A subject that is a plain string.</summary>
-    public partial class StringScreenSubject : ScreenSubject
-    {
-        public string subject { get; set; }
-    }
-
     /// <summary>An event that can be published on the UI thread from any thread.</summary>
     public partial class RoutedCompositePresentationEvent<TPayload> : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<TPayload>
     {
@@ -1391,5 +1385,87 @@ namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
 
         public List<ShellWorkspaceFolder> Folders { get { return _folders; } }
         public List<BelneLia.Visualisation.CommonShell.ShellWorkspace> Workspaces { get { return _workspaces; } }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+    using System.Windows;
+
+    public partial interface IShellMainWindow
+    {
+        ScreenContentControl FindScreen(Func<ScreenContentControl, bool> predicate = null);
+
+        void ActivateScreen(ScreenContentControl screen);
+    }
+
+    public partial class ScreenContentControl
+    {
+        private readonly ObservableCollection<string> _requiredContextualTabs = new ObservableCollection<string>();
+
+        /// <summary>The contextual ribbon tabs the shell shows while this screen is active.</summary>
+        public ObservableCollection<string> RequiredContextualTabs
+        {
+            get { return _requiredContextualTabs; }
+        }
+
+        /// <summary>Whether the screen's content can be zoomed.</summary>
+        public bool ZoomEnabled { get; set; }
+    }
+
+    public partial class ScreenState
+    {
+        public double Zoom { get; set; }
+    }
+
+    /// <summary>Content of a screen that prints itself.</summary>
+    public partial interface IShellPrintSupport
+    {
+        bool CanPrintPreview { get; }
+
+        bool CanPrint { get; }
+
+        IEnumerable<FrameworkElement> GeneratePrintPages(Size availablePrintSize);
+
+        bool DoCustomPrintPreview();
+
+        bool DoCustomPrint();
+
+        bool DoCustomPrintSetup();
+    }
+
+    /// <summary>Content of a screen that zooms.</summary>
+    public partial interface IShellZoomable
+    {
+        bool SupportsZoom { get; }
+
+        void Zoom(double zoom);
+    }
+
+    /// <summary>Content of a screen told when the screen becomes active or inactive.</summary>
+    public partial interface IShellActivable
+    {
+        void OnScreenIsActiveStatusChanged(bool oldValue, bool newValue);
+    }
+
+    /// <summary>Content of a screen with its own contextual ribbon tabs.</summary>
+    public partial interface IShellContextualRibbonEnabled
+    {
+        IList<Infragistics.Windows.Ribbon.RibbonTabItem> ContextualRibbonTabs { get; }
+
+        event EventHandler ContextualRibbonTabsChanged;
+
+        void DetachContextualRibbonTabsChanged();
+    }
+
+    /// <summary>Content of a screen that keeps settings for the session.</summary>
+    public partial interface IFormSettings
+    {
+        string SaveFormSettings();
+
+        void RestoreFormSettings(string settings);
     }
 }

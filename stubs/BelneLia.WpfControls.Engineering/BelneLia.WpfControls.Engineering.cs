@@ -98,3 +98,12 @@ namespace BelneLia.WpfControls.Engineering
         public static void LockCommand(bool locked) { IsCommandLocked = locked; }
     }
 }
+
+namespace BelneLia.WpfControls.Engineering
+{
+    /// <summary>A control told of the simulator's status.</summary>
+    public partial interface ISimulatorStatusReceiver
+    {
+        SimulatorStatusHelperForControls SimulatorStatus { get; }
+    }
+}

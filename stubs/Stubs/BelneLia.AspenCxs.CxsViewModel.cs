@@ -94,7 +94,7 @@ namespace BelneLia.AspenCxs.CxsViewModel
         }
 
         /// <summary>Asks for the id of a new child; no engine here, so nothing is added.</summary>
-        public bool? ShowAddChildDialog(string path, out string childId, bool showCopyFrom)
+        public bool? ShowAddChildDialog(string path, out string childId, bool showCopyFrom = false, bool useReverseOrder = false)
         {
             childId = null;
             return false;
@@ -243,6 +243,48 @@ namespace BelneLia.AspenCxs.CxsViewModel
 
     public partial class CxvParameterCollection : Collection<CxvParameter>
     {
+        /// <summary>The parameter of that name, or null.</summary>
+        public CxvParameter Find(string name)
+        {
+            foreach (var parameter in this)
+            {
+                if (parameter.Name == name)
+                    return parameter;
+            }
+            return null;
+        }
+    }
+
+    /// <summary>The parameters a form's views share.</summary>
+    public partial class CxvSharedParameters
+    {
+        private readonly CxvParameterCollection _parameters = new CxvParameterCollection();
+
+        public CxvParameterCollection Parameters
+        {
+            get { return _parameters; }
+        }
+    }
+
+    public partial class CxvViewModel
+    {
+        private readonly CxvParameterCollection _localParameters = new CxvParameterCollection();
+
+        /// <summary>The parameters of this view model alone.</summary>
+        public CxvParameterCollection LocalParameters
+        {
+            get { return _localParameters; }
+        }
+    }
+
+    /// <summary>Texts of the view models' tooltips.</summary>
+    public static partial class CxvCustomTooltipHelper
+    {
+        /// <summary>The regression type as shown; no localized names here, so the type itself.</summary>
+        public static string LocalizeRegressionType(string regressionType)
+        {
+            return regressionType;
+        }
     }
 
 }

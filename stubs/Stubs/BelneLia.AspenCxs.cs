@@ -81,6 +81,37 @@ namespace BelneLia.AspenCxs
         {
             get { return _requests.Count; }
         }
+
+        public void AddRequests(IEnumerable<CxsBatchRequest> requests)
+        {
+            _requests.AddRange(requests);
+        }
+
+        public void Clear()
+        {
+            _requests.Clear();
+        }
+
+        /// <summary>The dotted path that all the requests' paths start with; empty where they share none.</summary>
+        public string CommonBasePath
+        {
+            get
+            {
+                if (_requests.Count == 0)
+                    return string.Empty;
+                string[] common = _requests[0].Path.Split('.');
+                int length = common.Length;
+                foreach (var request in _requests)
+                {
+                    string[] parts = request.Path.Split('.');
+                    int i = 0;
+                    while (i < length && i < parts.Length && parts[i] == common[i])
+                        i++;
+                    length = i;
+                }
+                return string.Join(".", common, 0, length);
+            }
+        }
     }
 
     /// <summary>Gives the data provider of the active case.</summary>
@@ -272,6 +303,11 @@ namespace BelneLia.AspenCxs
         StopDisplayCalculationBarException,
         KillDisplayCalculationBar
 ,        CalcFully,
+        TextMessage,
+        BeginSolve,
+        EndSolve,
+        EndConvergence,
+        EndQuery,
         BeforeProcess,
         Data,
         Complete,

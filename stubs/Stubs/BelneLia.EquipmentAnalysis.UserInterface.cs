@@ -40,12 +40,6 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
 
 namespace BelneLia.EquipmentAnalysis.UserInterface.PSVBrowser.New
 {
-    public partial class PSVTreeNavigatorView
-    {
-        /// <summary>The view's model; kept as set.</summary>
-        public object ViewModel { get; set; }
-    }
-
     /// <summary>The model of the pressure relief navigator.</summary>
     public partial class PSVTreeNavigatorViewModel
     {

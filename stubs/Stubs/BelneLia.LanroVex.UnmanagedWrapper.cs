@@ -1078,3 +1078,39 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         PC_APIWEB = 1
     }
 }
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    public static partial class HelperFuncs
+    {
+        /// <summary>Whether the engine asks for every form to be refreshed; no engine here, so 0 (no).</summary>
+        public static int GetForceRefreshForms()
+        {
+            return 0;
+        }
+    }
+
+    public static partial class MmgSor
+    {
+        /// <summary>Whether the column analyzer is on; no engine here, so 0 (off).</summary>
+        public static int GRinqcolumnanalyzerM()
+        {
+            return 0;
+        }
+    }
+
+    /// <summary>The variables and parameters of the equation-oriented blocks.</summary>
+    public static partial class EOVariableUtils
+    {
+        /// <summary>The block's parameters under the path; no engine here, so none.</summary>
+        public static string GetEOBlockParameters(string blockName, string path)
+        {
+            return null;
+        }
+
+        public static string GetEOBlockVariables(string blockName, string path)
+        {
+            return null;
+        }
+    }
+}

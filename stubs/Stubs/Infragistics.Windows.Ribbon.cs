@@ -122,6 +122,15 @@ namespace Infragistics.Windows.Ribbon
         public ItemCollection Tools { get { return Items; } }
 
         public string Id { get; set; }
+
+        /// <summary>The largest size a tool of the group takes.</summary>
+        public static readonly DependencyProperty MaximumSizeProperty =
+            DependencyProperty.RegisterAttached("MaximumSize", typeof(RibbonToolSizingMode), typeof(RibbonGroup));
+
+        public static void SetMaximumSize(DependencyObject tool, RibbonToolSizingMode value)
+        {
+            tool.SetValue(MaximumSizeProperty, value);
+        }
     }
 
     public partial class ToolVerticalWrapPanel : WrapPanel
@@ -285,11 +294,25 @@ namespace Infragistics.Windows.Ribbon
 
     public partial class GalleryItemSettings
     {
+        public TextPlacement TextPlacement { get; set; }
+
+        public TextAlignment HorizontalTextAlignment { get; set; }
+
+        public GalleryItemTextDisplayMode TextDisplayMode { get; set; }
+
+        public Style GalleryItemPresenterStyle { get; set; }
+    }
+
+    /// <summary>Shows one item of a gallery.</summary>
+    public partial class GalleryItemPresenter : ContentControl
+    {
     }
 
     public partial class GalleryItem : DependencyObject
     {
         public string Key { get; set; }
+
+        public int ColumnSpan { get; set; }
 
         public string Text { get; set; }
 
@@ -303,13 +326,13 @@ namespace Infragistics.Windows.Ribbon
     /// <summary>A gallery of items; clicking one raises ItemClicked.</summary>
     public partial class GalleryTool : Control
     {
-        private readonly ObservableCollection<GalleryItem> _items = new ObservableCollection<GalleryItem>();
+        private readonly GalleryItemCollection _items = new GalleryItemCollection();
 
         public string Caption { get; set; }
 
         public string Id { get; set; }
 
-        public ObservableCollection<GalleryItem> Items { get { return _items; } }
+        public GalleryItemCollection Items { get { return _items; } }
 
         public GalleryToolItemBehavior ItemBehavior { get; set; }
 
@@ -464,7 +487,20 @@ namespace Infragistics.Windows.Ribbon
         Unknown
     }
 
-    public partial class GalleryItemCollection { }
+    /// <summary>The items of a gallery, found by their keys.</summary>
+    public partial class GalleryItemCollection : ObservableCollection<GalleryItem>
+    {
+        public bool ContainsKey(string key)
+        {
+            return System.Linq.Enumerable.Any(this, i => i.Key == key);
+        }
+
+        public void AddRange(System.Collections.Generic.IEnumerable<GalleryItem> items)
+        {
+            foreach (var item in items)
+                Add(item);
+        }
+    }
 
     /// <summary>Values the shell reads.</summary>
     public enum RibbonToolSizingMode

@@ -30,3 +30,17 @@ namespace ValvoTec.Infrastructure
         public const string NewFlowsheetScreenFactory = "NewFlowsheetScreenFactory";
     }
 }
+
+namespace ValvoTec.Infrastructure
+{
+    public static partial class ScreenFactoryKeys
+    {
+        public const string ApwnPlotScreenFactory = "ApwnPlotScreenFactory";
+        public const string ApwnPlotWizardScreenFactory = "ApwnPlotWizardScreenFactory";
+        public const string Apwn3DPlotScreenFactory = "Apwn3DPlotScreenFactory";
+        public const string ApwnTimePlotScreenFactory = "ApwnTimePlotScreenFactory";
+        public const string MessageViewFactory = "MessageViewFactory";
+        public const string ViewModelDumpFactory = "ViewModelDumpFactory";
+        public const string PromptViewFactory = "PromptViewFactory";
+    }
+}

@@ -12,17 +12,14 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
     using BelneLia.AspenCxs;
     using BelneLia.AspenCxs.CxsViewModel;
     using BelneLia.AspenCxs.CxsViewModel.CompositeEvents;
-    using BelneLia.LanroVex.AddInContracts.EOApp.AddInInterface;
     using BelneLia.LanroVex.Happ;
     using BelneLia.LanroVex.Infrastructure;
     using BelneLia.LanroVex.Infrastructure.Events;
     using BelneLia.LanroVex.Modules.ApwnFlowsheet;
     using BelneLia.LanroVex.MMControls.CompositeEvents;
-    using BelneLia.LanroVex.MMControls.PropertyGridControl;
     using BelneLia.LanroVex.UnmanagedWrapper;
     using BelneLia.Visualisation.CommonShell;
     using Microsoft.Practices.Unity;
-    using SystemInterfaces;
     using Microsoft.Practices.Composite.Presentation.Events;
 
     /// <summary>

@@ -309,7 +309,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                             {
                                 _SyncContext.Post((a) =>
                                 {
-                                    var appShellWindow = (Application as CommonShell.IShellApplication).ActiveWindow as ValvoTec.ValvoTecWindow;
+                                    var appShellWindow = (Application as IShellApplication).ActiveWindow as ValvoTec.ValvoTecWindow;
                                     if (appShellWindow != null)
                                     {
                                         appShellWindow.Activate();
@@ -323,7 +323,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                             {
                                 _SyncContext.Post((a) =>
                                 {
-                                    var appShellWindow = (Application as CommonShell.IShellApplication).ActiveWindow as ValvoTec.ValvoTecWindow;
+                                    var appShellWindow = (Application as IShellApplication).ActiveWindow as ValvoTec.ValvoTecWindow;
                                     if (appShellWindow != null)
                                     {
                                         appShellWindow.ExecuteShowControlPanelCommand(null);
@@ -334,7 +334,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                             {
                                 _SyncContext.Post((a) =>
                                 {
-                                    var appShellWindow = (Application as CommonShell.IShellApplication).ActiveWindow as ValvoTec.ValvoTecWindow;
+                                    var appShellWindow = (Application as IShellApplication).ActiveWindow as ValvoTec.ValvoTecWindow;
                                     if (appShellWindow != null)
                                     {
                                         appShellWindow.SelectHomeTab(ActiveMode);
@@ -353,7 +353,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                             }
                             else if (strMessage == "Batch Submit")
                             {
-                                var appShellWindow = (Application as CommonShell.IShellApplication).ActiveWindow as ValvoTec.ValvoTecWindow;
+                                var appShellWindow = (Application as IShellApplication).ActiveWindow as ValvoTec.ValvoTecWindow;
                                 if (appShellWindow != null)
                                 {
                                     appShellWindow.ExecuteOptionsCommand("Batch Run");
@@ -361,7 +361,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                             }
                             else if (strMessage == "Run Settings")
                             {
-                                var appShellWindow = (Application as CommonShell.IShellApplication).ActiveWindow as ValvoTec.ValvoTecWindow;
+                                var appShellWindow = (Application as IShellApplication).ActiveWindow as ValvoTec.ValvoTecWindow;
                                 if (appShellWindow != null)
                                 {
                                     appShellWindow.ExecuteOptionsCommand("Run Settings");
@@ -369,7 +369,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                             }
                             else if (strMessage == "PDBGet")
                             {
-                                var appWindow = (Application as CommonShell.IShellApplication).ActiveWindow as ValvoTec.ValvoTecWindow;
+                                var appWindow = (Application as IShellApplication).ActiveWindow as ValvoTec.ValvoTecWindow;
                                 if (appWindow != null)
                                 {
                                     // The dialog type is looked up by catalog name and built
@@ -391,7 +391,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                             }
                             else if (strMessage == "PDBPut")
                             {
-                                var appWindow = (Application as CommonShell.IShellApplication).ActiveWindow as ValvoTec.ValvoTecWindow;
+                                var appWindow = (Application as IShellApplication).ActiveWindow as ValvoTec.ValvoTecWindow;
                                 if (appWindow != null)
                                 {
                                     Type type = UnityContainer.Resolve<MMFormsCatalog>().LookupControlType("WpfSimdll.PDBGetPut");
@@ -460,7 +460,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                     {
                         // Synchronous. The engine thread waits until the result screen has been
                         // published.
-                        Application.Current.Dispatcher.Invoke(new Action(
+                        System.Windows.Application.Current.Dispatcher.Invoke(new Action(
                             () =>
                             {
                                 int viewneweHandle;
@@ -509,11 +509,11 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                     {
                         // Synchronous, so the engine waits until the import dialog has been
                         // closed.
-                        Application.Current.Dispatcher.Invoke(new Action(
+                        System.Windows.Application.Current.Dispatcher.Invoke(new Action(
                                        () =>
                                        {
                                            ImportPackageDialog importPackage = new ImportPackageDialog();
-                                           var appShellWindow = (Application as CommonShell.IShellApplication).ActiveWindow as ValvoTec.ValvoTecWindow;
+                                           var appShellWindow = (Application as IShellApplication).ActiveWindow as ValvoTec.ValvoTecWindow;
 
                                            importPackage.Owner = Window.GetWindow(appShellWindow);
                                            bool? isConfirm =importPackage.ShowDialog();
@@ -543,10 +543,10 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                         // console command of the active shell window, which must be an
                         // ValvoTecWindow.
                         string sScriptFn = msg.MessageDataItem(1).ToString();
-                        Application.Current.Dispatcher.BeginInvoke(
+                        System.Windows.Application.Current.Dispatcher.BeginInvoke(
                           (Action<string>)new Action<string>(delegate (string sScriptFn1)
                           {
-                              ((Application as CommonShell.IShellApplication).ActiveWindow as ValvoTec.ValvoTecWindow).PythonConsoleCommand.Execute(sScriptFn1);
+                              ((Application as IShellApplication).ActiveWindow as ValvoTec.ValvoTecWindow).PythonConsoleCommand.Execute(sScriptFn1);
                           }), new object[]
                           {
                               sScriptFn
@@ -554,7 +554,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                     }
                     else if (msg.Number == ApwnDocument.WM_APML_REFRESH_LIBRARY)
                     {
-                        Application.Current.Dispatcher.BeginInvoke(
+                        System.Windows.Application.Current.Dispatcher.BeginInvoke(
                           (Action)delegate
                           {
                               UnityContainer.Resolve<IEventAggregator>().GetEvent<SelectedModelLibrariesChangedEvent>().Publish(new SelectedModelLibrariesChangedEventArgs());
@@ -570,7 +570,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                         {
                             return;
                         }
-                        Application.Current.Dispatcher.BeginInvoke((Action)delegate ()
+                        System.Windows.Application.Current.Dispatcher.BeginInvoke((Action)delegate ()
                         {
                             if(this._case != null)
                             {
@@ -593,7 +593,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                             return;
                         }
                         string sSettings = msg.MessageDataItem(1).ToString();
-                        Application.Current.Dispatcher.BeginInvoke(
+                        System.Windows.Application.Current.Dispatcher.BeginInvoke(
                           (Action<string>)new Action<string>(delegate (string sSettings1)
                           {
                               ValvoTec.ValvoTecWindow mainWindow = ((ApwnApplication)Application).ActiveWindow as ValvoTec.ValvoTecWindow;

@@ -1,6 +1,7 @@
 using LanroVex.Modules.ApwnBrowser;
 using BelneLia.Adb.Acs;
 using BelneLia.Adb.Interfaces;
+using BelneLia.AspenCxs;
 using BelneLia.AspenCxs.CxsViewModel;
 using BelneLia.AspenCxs.CxsViewModel.CompositeEvents;
 using BelneLia.LanroVex.Infrastructure;
@@ -9,19 +10,14 @@ using BelneLia.LanroVex.Localization;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
 using BelneLia.LanroVex.Modules.SpecChemPlot;
-using BelneLia.LanroVex.Simulation;
 using BelneLia.LanroVex.UnmanagedWrapper;
-using BelneLia.ButtonReRun;
-using BelneLia.Engineering.AClasses;
 using BelneLia.EquipmentAnalysis.Infrastructure;
-using BelneLia.EquipmentAnalysis.Ui.EquipmentPickerControl;
 using BelneLia.EquipmentAnalysis.UserInterface;
 using BelneLia.Visualisation.CommonShell;
 using ValvoTec;
 using ValvoTec.Infrastructure;
 using Microsoft.Practices.Composite.Presentation.Events;
 using Microsoft.Practices.Unity;
-using PSVModelLibrary;
 using PSVSizingEngine;
 using System;
 using System.Collections;
@@ -164,7 +160,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                     /* loop all windows */
                 }
                 // Every main window gets the same message, not only the active one.
-                IList<ValvoTecWindow> windows = ((IShellApplication)this.Application).MainWindows;
+                var windows = ((IShellApplication)this.Application).MainWindows;
                 foreach (ValvoTecWindow item in windows)
                 {
                     // The all-blocks-executed message never replaces the status text; it is only

@@ -130,6 +130,19 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 			}
 		}
 
+		/// <summary>
+		/// Redraws the column analysis hydraulic plots of the window once the simulation is
+		/// reinitialised, as their results are gone.
+		/// </summary>
+		private void CAReinitializePlot(ValvoTec.ValvoTecWindow window)
+		{
+			IColumnAnalyzerModel caModel = window.Container.Resolve<IColumnAnalyzerModel>();
+			if (caModel != null)
+			{
+				caModel.RefreshHydraulicPlot(CADataType.CARefreshEnum.Column, "", "", "");
+			}
+		}
+
 		#endregion
 
 		#region autosave

@@ -386,7 +386,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication {
         /// <summary>
         /// Run class written for every mode outside the FLOWSHEET group in the ActiveMode setter.
         /// </summary>
-        const string ProperitesRunclass = "PROP";
+        string ProperitesRunclass = "PROP";
 
         #region FodProperties     
         ObservableCollection<String> _scopes = new ObservableCollection<string>();

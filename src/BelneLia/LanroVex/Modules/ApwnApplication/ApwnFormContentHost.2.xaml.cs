@@ -9,22 +9,16 @@ using System.Linq;
 using System.Windows.Markup;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Presentation.Events;
-using Microsoft.Practices.Composite.Regions;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.AspenCxs;
-using BelneLia.WpfControls.Ribbon;
 using System.Windows.Input;
 using System.Threading;
 using BelneLia.LanroVex.Localization;
-using BelneLia.LanroVex.Infrastructure.SystemEnvironment;
 using System.Windows.Media.Imaging;
 using BelneLia.AspenCxs.CxsViewModel;
 using ValvoTec.Images;
-using WpfApplication;
-using MetroDialogManager = BelneLia.WpfControls.Dialog.DialogManager;
 using System.ComponentModel;
-using BelneLia.LanroVex.MMControls.Implementation;
 using BelneLia.LanroVex.UnmanagedWrapper;
 using BelneLia.LanroVex.Modules.SpecChemPlot;
 using BelneLia.LanroVex.Happ;
@@ -33,7 +27,6 @@ using BelneLia.WpfControls.Engineering;
 using LanroVex.Modules.ApwnBrowser;
 using System.Text;
 using BelneLia.Adb.AdsAccessor;
-using BelneLia.LanroVex.MMTable;
 using Point = System.Windows.Point;
 using System.Windows.Controls.Primitives;
 
@@ -723,7 +716,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication {
                 // A failure to resolve the manager is swallowed. The field then keeps any earlier
                 // manager, or stays null, in which case no dialog is shown and bDlgResult stays
                 // false.
-                _curRibbonAdsAdhocPlotMgr = BelneLia.LanroVex.Infrastructure.PlotWizardsManager.ResolveAdsAdhocPlotMgr(UnityContainer, "WpfAdsAdhocPlot.RibbonAdsAdhocPlotMgr");
+                _curRibbonAdsAdhocPlotMgr = BelneLia.LanroVex.PlotWizardsManager.ResolveAdsAdhocPlotMgr(UnityContainer, "WpfAdsAdhocPlot.RibbonAdsAdhocPlotMgr");
             }
             catch (Exception) {
             }

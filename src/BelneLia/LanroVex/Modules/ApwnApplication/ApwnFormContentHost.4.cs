@@ -20,9 +20,8 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
     using System.Windows.Input;
     using System.Windows.Threading;
     using BelneLia.WpfControls.Engineering;
-    using BelneLia.AspenCxs.CxsViewModel.Framework;
     using ValvoTec;
-    using LanroVex.Modules.ApwnBrowser;
+    using global::LanroVex.Modules.ApwnBrowser;
     using System.Linq.Expressions;
     using LanroVex.Modules;
 

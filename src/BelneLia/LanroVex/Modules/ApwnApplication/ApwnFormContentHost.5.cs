@@ -5,8 +5,6 @@ using BelneLia.LanroVex.Infrastructure.Events;
 using BelneLia.LanroVex.Localization;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
-using BelneLia.LanroVex.MMControls.Forms;
-using BelneLia.LanroVex.Modules.ApwnApplication.MMControls;
 using BelneLia.Visualisation.CommonShell;
 using ValvoTec;
 using BelneLia.AspenCxs;
@@ -25,13 +23,8 @@ using System.Windows.Input;
 using Infragistics.Windows.Ribbon;
 using System.Windows.Markup;
 using Microsoft.Practices.Composite.Events;
-using BelneLia.LanroVex.MMControls.Ribbon;
-using BelneLia.EconomicsAnalysis.Overlays;
-using BelneLia.LanroVex.MMControls.Help;
 using Microsoft.Scripting.Hosting;
-using Belnelia.Modules.EconomicAnalysisApplication;
 using BelneLia.WpfControls.Engineering;
-using Belnelia.Modules.EconomidAnalysisApplication;
 
 namespace BelneLia.LanroVex.Modules.ApwnApplication
 {

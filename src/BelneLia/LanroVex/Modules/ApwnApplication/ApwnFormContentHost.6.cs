@@ -12,15 +12,11 @@ using System.Windows.Resources;
 using System.Windows.Threading;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Infrastructure.Events;
-using BelneLia.LanroVex.Interop.Common;
 using BelneLia.LanroVex.Modules.ApwnApplication;
-using BelneLia.LanroVex.MMCommon;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
 using BelneLia.AspenCxs.CxsViewModel.CompositeEvents;
 using BelneLia.LanroVex.AddInContracts;
-using BelneLia.VisDataset.DataSeries;
-using BelneLia.Visualisation.Charts.DataModel;
 using BelneLia.Visualisation.CommonShell;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Logging;
@@ -28,37 +24,22 @@ using Microsoft.Practices.Composite.Presentation.Events;
 using Microsoft.Practices.Unity;
 using ValvoTec.Infrastructure;
 
-using ApwnBasePlotWizard.ViewModel;
-using BelneLia.Visualisation.Controls.Plot.ViewModel;
 using BelneLia.Visualisation.Controls.Plot;
-using BelneLia.Visualisation.Controls.Plot.ViewModel.PlotData;
-using CommonShell.Core;
-using BelneLia.LanroVex.Modules.FileStorage;
-using BelneLia.Visualisation.Controls.Plot.Wpf.ViewModel.PlotData;
 
 using BelneLia.ColumnAnalysis.UserInterfaces;
 using ValvoTec;
 using BelneLia.LanroVex.UnmanagedWrapper;
 using System.Windows.Forms;
-using PSVCOMAPIForSnap;
-using BelneLia.Visualisation.Controls.Plot.Display.Chart.PlotDisplay;
 
 using Infragistics.Windows.DataPresenter;
 
-using BelneLia.LanroVex.Infrastructure.ThreadUtilities;
 using BelneLia.LanroVex.Happ;
 
 using BelneLia.EquipmentAnalysis.Infrastructure;
 
-using BelneLia.LanroVex.Core.CoreObject.ActionTemp;
 using System.Reflection;
-using BelneLia.Visualisation.CompositeDoc;
-using BelneLia.InContextGuidanceIntegration.Guidance;
-using BelneLia.InContextGuidanceIntegration.Guidance.ViewModel;
-using BelneLia.LanroVex.Modules.Applications.Core;
 using BelneLia.EquipmentAnalysis.UserInterface;
 using System.Windows.Media.TextFormatting;
-using BelneLia.EquipmentAnalysis.UserInterface.Wpf.ViewModels.EDR;
 using BelneLia.WpfControls.Engineering;
 
 namespace BelneLia.LanroVex.Modules.ApwnApplication

@@ -21,10 +21,7 @@ using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
 using BelneLia.LanroVex.MMControls.Plotting;
 using BelneLia.LanroVex.UnmanagedWrapper;
-using BelneLia.ModelManagement.Contracts;
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.CommonShell.Infrastructure.Contracts.Events;
-using BelneLia.Visualisation.CommonShell.Wpf;
 
 using ValvoTec;
 using ValvoTec.Infrastructure;

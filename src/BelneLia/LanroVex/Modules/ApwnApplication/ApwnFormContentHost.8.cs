@@ -10,8 +10,6 @@ using System.Xml.Linq;
 using System.Collections.ObjectModel;
 
 using Infragistics.Windows.Ribbon;
-using Infragistics.Windows.Helpers;
-using Infragistics.Controls.Interactions;
 using Infragistics.Windows.Editors;
 
 using Microsoft.Practices.Unity;
@@ -27,10 +25,6 @@ using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Infrastructure.Events;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.Modules.ApwnDialogs;
-using BelneLia.Visualisation.RibbonHelper;
-using BelneLia.Events;
-using BelneLia.AspenCxs.CxsViewModel.Infrastructure.PromoteAttribute;
-using BelneLia.LanroVex.Common.Infrastructure.CommonControls;
 using System.Windows.Automation.Peers;
 using BelneLia.LanroVex.UnmanagedWrapper;
 using BelneLia.WpfControls.Engineering;

@@ -581,20 +581,20 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
            {
                // Energy analysis is always marked completed here, even when AutoRunEnergyAnalysis
                // started it above.
-               this.CompletedPostRunProcessing(PostRunProcessing.EnergyAnalysis, argsSuppliedViaAutoRun: false);
+               this.CompletedPostRunProcessing(PostRunProcessing.EnergyAnalysis, updateDataShare: false);
 
                // Economics is marked completed here only when this method did not start it. A
                // started evaluation is left pending for its own completion call.
                if (bRunPostRunProcessing_Economics == false)
                {
-                   this.CompletedPostRunProcessing(PostRunProcessing.EconomicEvaluation, argsSuppliedViaAutoRun: false);
+                   this.CompletedPostRunProcessing(PostRunProcessing.EconomicEvaluation, updateDataShare: false);
                }
 
                // Column analysis is handled the same way. Any of the three launch points below
                // sets the flag, and then completion is left to the analyzer.
                if (bRunPostRunProcessing_ColumnAnalysis == false)
                {
-                   this.CompletedPostRunProcessing(PostRunProcessing.ColumnAnalysis, argsSuppliedViaAutoRun: false);
+                   this.CompletedPostRunProcessing(PostRunProcessing.ColumnAnalysis, updateDataShare: false);
                }
            }
            // A value of -1 means no deferred economics action. 1 maps, 2 sizes and 3 evaluates and
