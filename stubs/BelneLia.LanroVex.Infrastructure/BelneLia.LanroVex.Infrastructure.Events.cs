@@ -694,3 +694,64 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public string NewName { get; set; }
     }
 }
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using System.Collections.Generic;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    public partial class ObjectDeletedAnywhereEventArgs
+    {
+        public string DeletedObjectPath
+        {
+            get { return ObjectFullPath; }
+        }
+
+        /// <summary>Whether the path is the deleted object's or lies below it.</summary>
+        public bool IsCxsPathImpacted(string path)
+        {
+            return path != null && ObjectFullPath != null && (path == ObjectFullPath || path.StartsWith(ObjectFullPath + ".", StringComparison.Ordinal));
+        }
+    }
+
+    public partial class ObjectRenamedAnywhereEventArgs
+    {
+        /// <summary>Whether the path is the renamed object's or lies below it.</summary>
+        public bool IsCxsPathImpacted(string path)
+        {
+            return path != null && OldPath != null && (path == OldPath || path.StartsWith(OldPath + ".", StringComparison.Ordinal));
+        }
+
+        /// <summary>The path with the renamed object's old name replaced by its new one.</summary>
+        public string GetNewPathAfterRenamed(string path)
+        {
+            if (!IsCxsPathImpacted(path))
+                return path;
+            string newObjectPath = OldPath.Substring(0, OldPath.Length - OldName.Length) + NewName;
+            return newObjectPath + path.Substring(OldPath.Length);
+        }
+    }
+
+    /// <summary>Asks for the scope of the equipment to size.</summary>
+    public partial class SizeScopeEvent : CompositePresentationEvent<SizeScopeEventArgs> { }
+    public partial class SizeScopeEventArgs : EventArgs
+    {
+        public IEnumerable<string> AllEquipments { get; set; }
+
+        public IEnumerable<string> AllEquipmentsOnCurrentTab { get; set; }
+
+        public IEnumerable<string> SelectedEquipments { get; set; }
+    }
+
+    /// <summary>Asks for the scope of the equipment to evaluate.</summary>
+    public partial class EvaluateScopeEvent : CompositePresentationEvent<EvaluateScopeEventArgs> { }
+    public partial class EvaluateScopeEventArgs : EventArgs
+    {
+        public IEnumerable<string> AllEquipments { get; set; }
+
+        public IEnumerable<string> AllEquipmentsOnCurrentTab { get; set; }
+
+        public IEnumerable<string> SelectedEquipments { get; set; }
+    }
+}

@@ -20,7 +20,6 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
     public partial class ApwnDocumentControl : ScreenContentControl
     {
-        public string Header { get; set; }
 
         /// <summary>Whether the open model has a node at this path; no model is open in the stand-in.</summary>
         public static bool IsMainNodeExisting(Microsoft.Practices.Unity.IUnityContainer container, string path)
@@ -1482,6 +1481,27 @@ namespace BelneLia.LanroVex.Infrastructure
     /// <summary>A plot type that a plot wizard module offers.</summary>
     public partial interface IRibbonPlotWizardType
     {
+        string Name { get; }
+
+        string TagID { get; }
+
+        System.Drawing.Image ImageIcon { get; }
+
+        string TooltipHeaderForRibbonItem { get; }
+
+        string TooltipContentForRibbonItem { get; }
+
+        object CxsNode { get; set; }
+
+        bool HasInputDialog { get; }
+
+        void Context(object node, ref object context, ref int contextOut);
+
+        void SetConfigData(string configData);
+
+        void ShowInputDialog();
+
+        void GetConfigData(ref string configData);
     }
 
     public partial interface IRibbonPlotWizardMgr
@@ -1500,7 +1520,7 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public partial interface IRibbonAdsAdhocPlotMgr
     {
-        void DisplayDialog(object node, IUnityContainer container, ref bool dialogResult, ref bool plot);
+        void DisplayDialog(object node, IUnityContainer container, ref bool dialogResult, ref object plot);
     }
 
     public partial interface IRibbonEmbeddable

@@ -370,7 +370,17 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     public partial class ViewUpdateDisplayEvent : CompositePresentationEvent<UpdateDisplayEventArgs> { }
 
     public partial class CloseSpecifiedFormEvent : CompositePresentationEvent<CloseSpecifiedFormEventArgs> { }
-    public partial class CloseSpecifiedFormEventArgs : EventArgs { }
+    /// <summary>Which forms to close: those matching every value given.</summary>
+    public partial class CloseSpecifiedFormEventArgs : EventArgs
+    {
+        public string FormProgId { get; set; }
+
+        public string FormKey { get; set; }
+
+        public string Header { get; set; }
+
+        public Type FormType { get; set; }
+    }
 
     /// <summary>How a form asked for is shown.</summary>
     public enum DisplayFormMode
@@ -382,11 +392,37 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     public partial class DisplayFormEvent : CompositePresentationEvent<DisplayFormEventArgs> { }
     public partial class DisplayFormEventArgs : EventArgs
     {
+        private readonly System.Collections.Generic.Dictionary<string, object> _parameters = new System.Collections.Generic.Dictionary<string, object>();
+
         public DisplayFormMode DisplayMode { get; set; }
+
+        public System.Collections.Generic.Dictionary<string, object> Parameters { get { return _parameters; } }
+
+        public string FormProgId { get; set; }
+
+        public Type FormType { get; set; }
+
+        public string ShortName { get; set; }
+
+        public bool IsRunInModalMode { get; set; }
     }
 
     public partial class GetUserInputEvent : CompositePresentationEvent<GetUserInputEventArgs> { }
-    public partial class GetUserInputEventArgs : EventArgs { }
+    /// <summary>Asks the user for one id; the answer comes back in InputValue.</summary>
+    public partial class GetUserInputEventArgs : EventArgs
+    {
+        public string Message { get; set; }
+
+        public string Title { get; set; }
+
+        public object InputValue { get; set; }
+
+        public int InputMask { get; set; }
+
+        public int MaxTextLength { get; set; }
+
+        public bool? DialogResult { get; set; }
+    }
 
     public partial class GetCustomUserInputEvent : CompositePresentationEvent<GetCustomUserInputEventArgs> { }
     public partial class GetCustomUserInputEventArgs : EventArgs
@@ -398,30 +434,71 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         }
 
         public CustomAction CustomUserAction { get; set; }
+
+        public System.Collections.Generic.IDictionary<string, object> Parameters { get; set; }
+
+        public object InputValue { get; set; }
+
+        public object OtherInput { get; set; }
+
+        public bool? DialogResult { get; set; }
     }
 
     public partial class GoToNodeEvent : CompositePresentationEvent<GoToNodeEventArgs> { }
-    public partial class GoToNodeEventArgs : EventArgs { }
+    /// <summary>Asks to show the form of a node, by its path.</summary>
+    public partial class GoToNodeEventArgs : EventArgs
+    {
+        public string Path { get; set; }
+
+        public bool UseNewTab { get; set; }
+
+        public string TabName { get; set; }
+
+        public bool IsSucceeded { get; set; }
+    }
 
     public partial class ComboF4KeyDownEvent : CompositePresentationEvent<EventArgs> { }
 
     public partial class DisplayPlotWizardEvent : CompositePresentationEvent<DisplayPlotWizardEventArgs> { }
-    public partial class DisplayPlotWizardEventArgs : EventArgs { }
+    /// <summary>Asks to show a plot wizard's plot.</summary>
+    public partial class DisplayPlotWizardEventArgs : EventArgs
+    {
+        public string PlotType { get; set; }
 
-    public partial class SizeScopeEvent : CompositePresentationEvent<SizeScopeEventArgs> { }
-    public partial class SizeScopeEventArgs : EventArgs { }
+        public string TagID { get; set; }
 
-    public partial class EvaluateScopeEvent : CompositePresentationEvent<EvaluateScopeEventArgs> { }
-    public partial class EvaluateScopeEventArgs : EventArgs { }
+        public string Title { get; set; }
+
+        public string NodePath { get; set; }
+
+        public string WizardPlotProgId { get; set; }
+
+        public string PersistXML { get; set; }
+
+        public bool? DeleteDuplicate { get; set; }
+    }
 
     public partial class GetDocumentActiveModeEvent : CompositePresentationEvent<GetDocumentActiveModeEventArgs> { }
-    public partial class GetDocumentActiveModeEventArgs : EventArgs { }
+    public partial class GetDocumentActiveModeEventArgs : EventArgs
+    {
+        public string ActiveMode { get; set; }
+
+        public string NavigationGroupToSelect { get; set; }
+    }
 
     public partial class DisplayOrReDisplayFormEvent : CompositePresentationEvent<DisplayOrReDisplayFormEventArgs> { }
-    public partial class DisplayOrReDisplayFormEventArgs : EventArgs { }
+    public partial class DisplayOrReDisplayFormEventArgs : EventArgs
+    {
+        public string Path { get; set; }
+
+        public bool IsSucceeded { get; set; }
+    }
 
     public partial class ShowStreamGroupsEvent : CompositePresentationEvent<ShowStreamGroupsEventArgs> { }
-    public partial class ShowStreamGroupsEventArgs : EventArgs { }
+    public partial class ShowStreamGroupsEventArgs : EventArgs
+    {
+        public string StreamGroupName { get; set; }
+    }
 
     public partial class CustomUnitsChangedEvent : CompositePresentationEvent<CustomUnitsChangedEventArgs> { }
     public partial class CustomUnitsChangedEventArgs : EventArgs { }
@@ -430,7 +507,10 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     public partial class AOLAPlusCustomUnitsChangedEventArgs : EventArgs { }
 
     public partial class ResultsAvailableEvent : CompositePresentationEvent<ResultsAvailableEventArgs> { }
-    public partial class ResultsAvailableEventArgs : EventArgs { }
+    public partial class ResultsAvailableEventArgs : EventArgs
+    {
+        public bool? Available { get; set; }
+    }
 }
 
 namespace BelneLia.LanroVex.MMControls

@@ -750,6 +750,48 @@ namespace BelneLia.LanroVex.MMControls.Plotting
         IPlotValue Clone();
 
         string GetInterpretedLabel();
+
+        string GetInterpretedLabel(int index);
+
+        string GetInterpretedYAxisTitle(int index);
+
+        string GetLabel(int index);
+
+        int GetCurveStyle(int index);
+
+        int GetAxisMap(int index);
+
+        int GetAxisScale(int index);
+
+        double YDataValue(int variable, int point);
+
+        double XDataValue(int variable, int point);
+
+        bool SwapAxis { get; }
+
+        bool ReverseXAxis { get; }
+
+        bool AddTimeStamp { get; }
+
+        bool ShowLegend { get; }
+
+        int PlotType { get; }
+
+        bool SquarePlot { get; }
+
+        bool Parametric { get; }
+
+        bool Live { get; }
+
+        bool CanLive { get; }
+
+        int GridType { get; }
+
+        int MarkerSize { get; }
+
+        bool ShowDiagonalLine { get; }
+
+        int LineStyle { get; }
     }
 
     public partial interface IAdhocPlot

@@ -534,15 +534,22 @@ namespace BelneLia.LanroVex.MMControls
     }
 
     /// <summary>The strip of tabs of a form.</summary>
-    public partial class MMTabStrip : TabControl
+    public partial class MMTabStrip : Control
     {
         public static readonly RoutedEvent SelectedTabItemChangedEvent =
             EventManager.RegisterRoutedEvent("SelectedTabItemChanged", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(MMTabStrip));
 
+        private readonly ObservableCollection<MMTabItem> _items = new ObservableCollection<MMTabItem>();
+
+        public ObservableCollection<MMTabItem> Items
+        {
+            get { return _items; }
+        }
+
         /// <summary>The selected tab.</summary>
         public MMTabItem ActiveTab
         {
-            get { return SelectedItem as MMTabItem; }
+            get { return _items.FirstOrDefault(t => t.IsSelected); }
         }
     }
 
@@ -554,7 +561,7 @@ namespace BelneLia.LanroVex.MMControls
             get
             {
                 var strip = Content as MMTabStrip;
-                return strip == null ? Enumerable.Empty<MMTabPage>() : strip.Items.OfType<MMTabItem>().Select(t => t.Content as MMTabPage).Where(p => p != null).ToList();
+                return strip == null ? Enumerable.Empty<MMTabPage>() : strip.Items.Select(t => t.Content as MMTabPage).Where(p => p != null).ToList();
             }
         }
 
@@ -562,10 +569,11 @@ namespace BelneLia.LanroVex.MMControls
         public bool ActivatePage(MMTabPage page)
         {
             var strip = Content as MMTabStrip;
-            var tab = strip == null ? null : strip.Items.OfType<MMTabItem>().FirstOrDefault(t => t.Content == page);
+            var tab = strip == null ? null : strip.Items.FirstOrDefault(t => t.Content == page);
             if (tab == null)
                 return false;
-            strip.SelectedItem = tab;
+            foreach (var other in strip.Items)
+                other.IsSelected = other == tab;
             ActiveTabPage = page;
             return true;
         }
@@ -601,7 +609,7 @@ namespace BelneLia.LanroVex.MMControls
             var strip = Content as MMTabStrip;
             if (strip == null)
                 return;
-            foreach (var tab in strip.Items.OfType<MMTabItem>())
+            foreach (var tab in strip.Items)
                 tab.IsEnabled = !disable;
         }
     }
@@ -679,6 +687,17 @@ namespace BelneLia.LanroVex.MMControls
     public partial interface IMMScrollAreaPlot
     {
         void ClearSelection();
+
+        bool HasSelectedFields { get; }
+
+        /// <summary>The fields shown, by their ids.</summary>
+        Dictionary<int, string> GetVisibleFields();
+
+        List<string> GetSelectedFields();
+
+        void SelectField(int id, bool select);
+
+        void SetIndependentVariable(string variableName);
     }
 
     /// <summary>Content whose view models are disposed of when the screen closes.</summary>
@@ -692,6 +711,34 @@ namespace BelneLia.LanroVex.MMControls
     {
         public void OnClosed()
         {
+        }
+
+        /// <summary>Whether the form may close; the stand-in form has nothing to keep open.</summary>
+        public bool OnClosing()
+        {
+            return true;
+        }
+
+        public void OnRequestingClosingEvent(RequestingClosingEventArgs args)
+        {
+        }
+    }
+
+    /// <summary>Finds the parents of elements in the visual and logical trees.</summary>
+    public static partial class MyVisualHelper
+    {
+        /// <summary>The element's parent: its visual parent, or for content elements its logical one.</summary>
+        public static DependencyObject GetParentObject(DependencyObject child)
+        {
+            if (child == null)
+                return null;
+            var contentElement = child as ContentElement;
+            if (contentElement != null)
+            {
+                DependencyObject parent = System.Windows.ContentOperations.GetParent(contentElement);
+                return parent ?? LogicalTreeHelper.GetParent(contentElement);
+            }
+            return System.Windows.Media.VisualTreeHelper.GetParent(child) ?? LogicalTreeHelper.GetParent(child);
         }
     }
 

@@ -1414,6 +1414,8 @@ namespace BelneLia.Visualisation.CommonShell
 
         /// <summary>Whether the screen's content can be zoomed.</summary>
         public bool ZoomEnabled { get; set; }
+
+        public string Header { get; set; }
     }
 
     public partial class ScreenState

@@ -17,9 +17,17 @@ namespace BelneLia.LanroVex.Happ
         IHNode FindNode(string path);
 
         /// <summary>The node's elements, one a row of a list attribute.</summary>
-        System.Collections.Generic.IList<IHNode> Elements { get; }
+        IHNodeCol Elements { get; }
 
         /// <summary>The node's value as text.</summary>
         string Value { get; }
+
+        /// <summary>Reads the node's value; location picks an element where the value has several.</summary>
+        object get_Value(object location);
+
+        void set_Value(object location, object value);
+
+        /// <summary>The node's attributes by number, as the COM interface's indexed property gives them.</summary>
+        IHNodeAttributeValues AttributeValue { get; }
     }
 }
