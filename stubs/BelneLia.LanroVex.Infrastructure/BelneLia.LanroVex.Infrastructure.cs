@@ -1380,6 +1380,18 @@ namespace BelneLia.LanroVex.Infrastructure
         public static string ConfigurationFile { get { return null; } }
         /// <summary>Whether the dynamics product is installed; nothing is installed here.</summary>
         public static int DynamicsInstalled { get { return 0; } }
+
+        /// <summary>A logger that writes to a file, whose path the messages point the user to.</summary>
+        public partial class DebugLogger : ILoggerFacade
+        {
+            public string FilePath { get; set; }
+
+            public void Log(string message, Category category, Priority priority)
+            {
+                if (FilePath != null)
+                    System.IO.File.AppendAllText(FilePath, string.Format("{0:u} {1} {2}: {3}{4}", System.DateTime.Now, category, priority, message, System.Environment.NewLine));
+            }
+        }
     }
 
     /// <summary>The column analysis of a simulation; no analysis engine here.</summary>
@@ -1410,6 +1422,7 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial interface IApwnDocument
     {
         IApwnApplication Application { get; }
+        ProblemModes ActiveMode { get; }
         void OnActivateShell();
         void OnAutomationOpen(string fileName);
     }
@@ -1471,6 +1484,12 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public partial class ApwnDocumentControl
     {
+        /// <summary>The events of the screen's container.</summary>
+        public Microsoft.Practices.Composite.Events.IEventAggregator EventAggregator
+        {
+            get { return UnityContainer.Resolve<Microsoft.Practices.Composite.Events.IEventAggregator>(); }
+        }
+
         /// <summary>The application's active document.</summary>
         public IApwnDocument ActiveDocument
         {

@@ -767,31 +767,31 @@ namespace BelneLia.LanroVex.MMControls.Plotting
 
         double XDataValue(int variable, int point);
 
-        bool SwapAxis { get; }
+        bool SwapAxis { get; set; }
 
-        bool ReverseXAxis { get; }
+        bool ReverseXAxis { get; set; }
 
-        bool AddTimeStamp { get; }
+        bool AddTimeStamp { get; set; }
 
-        bool ShowLegend { get; }
+        bool ShowLegend { get; set; }
 
-        int PlotType { get; }
+        int PlotType { get; set; }
 
-        bool SquarePlot { get; }
+        bool SquarePlot { get; set; }
 
-        bool Parametric { get; }
+        bool Parametric { get; set; }
 
-        bool Live { get; }
+        bool Live { get; set; }
 
-        bool CanLive { get; }
+        bool CanLive { get; set; }
 
-        int GridType { get; }
+        int GridType { get; set; }
 
-        int MarkerSize { get; }
+        short MarkerSize { get; set; }
 
-        bool ShowDiagonalLine { get; }
+        bool ShowDiagonalLine { get; set; }
 
-        int LineStyle { get; }
+        BelneLia.Visualisation.Controls.Plot.LineStyle LineStyle { get; set; }
     }
 
     public partial interface IAdhocPlot
@@ -801,9 +801,9 @@ namespace BelneLia.LanroVex.MMControls.Plotting
 
         bool IsIndependentVarReady { get; }
 
-        IList<PlotVariableDescriptor> IndependentVariableList { get; }
+        List<PlotVariableDescriptor> IndependentVariableList { get; set; }
 
-        IList<PlotVariableDescriptor> ParametricVariableList { get; }
+        List<PlotVariableDescriptor> ParametricVariableList { get; set; }
 
         IList<List<PlotVariableDescriptor>> DependentVariableLists { get; }
 
@@ -832,8 +832,8 @@ namespace BelneLia.LanroVex.MMControls.Plotting
     /// <summary>A plot made up from the variables chosen on a form: it keeps the chosen lists.</summary>
     public partial class AdhocPlot : IAdhocPlot
     {
-        private readonly List<PlotVariableDescriptor> _independentVariableList = new List<PlotVariableDescriptor>();
-        private readonly List<PlotVariableDescriptor> _parametricVariableList = new List<PlotVariableDescriptor>();
+        private List<PlotVariableDescriptor> _independentVariableList = new List<PlotVariableDescriptor>();
+        private List<PlotVariableDescriptor> _parametricVariableList = new List<PlotVariableDescriptor>();
         private readonly List<List<PlotVariableDescriptor>> _dependentVariableLists = new List<List<PlotVariableDescriptor>>();
         private readonly List<string> _dependentVariableParent = new List<string>();
 
@@ -847,9 +847,17 @@ namespace BelneLia.LanroVex.MMControls.Plotting
             get { return _independentVariableList.Count > 0; }
         }
 
-        public IList<PlotVariableDescriptor> IndependentVariableList { get { return _independentVariableList; } }
+        public List<PlotVariableDescriptor> IndependentVariableList
+        {
+            get { return _independentVariableList; }
+            set { _independentVariableList = value ?? new List<PlotVariableDescriptor>(); }
+        }
 
-        public IList<PlotVariableDescriptor> ParametricVariableList { get { return _parametricVariableList; } }
+        public List<PlotVariableDescriptor> ParametricVariableList
+        {
+            get { return _parametricVariableList; }
+            set { _parametricVariableList = value ?? new List<PlotVariableDescriptor>(); }
+        }
 
         public IList<List<PlotVariableDescriptor>> DependentVariableLists { get { return _dependentVariableLists; } }
 
@@ -857,6 +865,9 @@ namespace BelneLia.LanroVex.MMControls.Plotting
 
         /// <summary>The values of the plot; the stand-in reads no data, so none.</summary>
         public IPlotValue PlotValue { get; set; }
+
+        /// <summary>The container of the screen the plot belongs to.</summary>
+        public Microsoft.Practices.Unity.IUnityContainer UnityContainer { get; set; }
 
         public void ClearVariableLists()
         {

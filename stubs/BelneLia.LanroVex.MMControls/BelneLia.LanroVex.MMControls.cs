@@ -758,3 +758,28 @@ namespace BelneLia.LanroVex.MMControls
         }
     }
 }
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System.Windows;
+    using Microsoft.Practices.Unity;
+
+    /// <summary>Asks the user for the id of a new object; no dialog here, so none is given.</summary>
+    public partial class OneIdDialog : Window
+    {
+        /// <summary>What the id may hold.</summary>
+        public enum maskType
+        {
+            None
+        }
+
+        public OneIdDialog(IUnityContainer container, string message, string initialId, object existingIds, maskType mask, string title, int maxTextLength)
+        {
+            Title = title;
+            NewID = initialId;
+        }
+
+        /// <summary>The id the user gave.</summary>
+        public string NewID { get; private set; }
+    }
+}

@@ -82,6 +82,12 @@ namespace BelneLia.AspenCxs
             get { return _requests.Count; }
         }
 
+        /// <summary>The paths of the requests.</summary>
+        public IEnumerable<string> CanonicalPaths
+        {
+            get { return _requests.Select(r => r.Path); }
+        }
+
         public void AddRequests(IEnumerable<CxsBatchRequest> requests)
         {
             _requests.AddRange(requests);
@@ -375,6 +381,19 @@ namespace BelneLia.AspenCxs.CxsViewModel
 
         /// <summary>Reads the case again; without an engine there is nothing to read.</summary>
         public virtual void UpdateDataCache()
+        {
+        }
+
+        private readonly CxsBatchRequestData _dataCacheRequestData = new CxsBatchRequestData();
+
+        /// <summary>The requests the cache holds the answers of.</summary>
+        public CxsBatchRequestData DataCacheRequestData
+        {
+            get { return _dataCacheRequestData; }
+        }
+
+        /// <summary>Reads again only the given requests; without an engine there is nothing to read.</summary>
+        public virtual void UpdateDataCacheSelective(CxsBatchRequestData requests)
         {
         }
 

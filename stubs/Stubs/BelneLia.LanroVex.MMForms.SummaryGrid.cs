@@ -8,6 +8,9 @@ namespace BelneLia.LanroVex.MMForms.SummaryGrid
     public partial class MMSummaryGridForm : UserControl
     {
         public MMSummaryGridFormViewModel ViewModel { get; set; }
+
+        /// <summary>Whether the grid shows the cached case data instead of reading it again.</summary>
+        public bool UseCachedData { get; set; }
     }
 
     /// <summary>The summary grid's view model: its case data, its parameters and its view.</summary>

@@ -6,7 +6,7 @@ namespace BelneLia.LanroVex.Happ
     public interface IHNode
     {
         /// <summary>Reads an attribute of the node; location picks an element where the attribute has several.</summary>
-        object get_AttributeValue(short attrNumber, object location);
+        object get_AttributeValue(int attrNumber, object location = null);
 
         void set_AttributeValue(short attrNumber, object location, object value);
 

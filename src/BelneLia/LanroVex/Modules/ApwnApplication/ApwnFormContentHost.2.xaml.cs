@@ -15,6 +15,7 @@ using BelneLia.AspenCxs;
 using System.Windows.Input;
 using System.Threading;
 using BelneLia.LanroVex.Localization;
+using WpfPlotWizards = BelneLia.LanroVex.Localization.WpfPlotWizards;
 using System.Windows.Media.Imaging;
 using BelneLia.AspenCxs.CxsViewModel;
 using ValvoTec.Images;

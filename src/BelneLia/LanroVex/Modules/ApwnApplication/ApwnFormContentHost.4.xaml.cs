@@ -11,6 +11,7 @@ using BelneLia.LanroVex.Happ;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Infrastructure.Events;
 using BelneLia.LanroVex.Localization;
+using WpfPlotWizards = BelneLia.LanroVex.Localization.WpfPlotWizards;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
 using BelneLia.LanroVex.MMControls.Plotting;

@@ -613,7 +613,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             return plotCount;
         }
 
-        public System.Windows.Media.ImageSource ConvertImagetoBitmapSource(
+        public System.Windows.Media.Imaging.BitmapSource ConvertImagetoBitmapSource(
             System.Drawing.Image imgBmp)
         {
             MemoryStream memory = new MemoryStream();
