@@ -101,6 +101,15 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Add Curve.
+        /// </summary>
+        public static string AddCurve {
+            get {
+                return ResourceManager.GetString("AddCurve", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Advanced.
         /// </summary>
         public static string Advanced {

@@ -760,14 +760,14 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             for (int k = 0; k < IPlotValue.Variables; k++)
             {
                 plotVal[k] = IPlotValue.GetInterpretedYAxisTitle(k);
-                plotVal.Label[k] = IPlotValue.GetLabel(k);
-                plotVal.CurveStyle[k] = IPlotValue.GetCurveStyle(k);
-                plotVal.AxisMap[k] = IPlotValue.GetAxisMap(k);
-                plotVal.AxisScale[k] = IPlotValue.GetAxisScale(k);
+                plotVal.set_Label(k, IPlotValue.GetLabel(k));
+                plotVal.set_CurveStyle(k, IPlotValue.GetCurveStyle(k));
+                plotVal.set_AxisMap(k, IPlotValue.GetAxisMap(k));
+                plotVal.set_AxisScale(k, IPlotValue.GetAxisScale(k));
                 for (int kk = 0; kk < IPlotValue.Points; kk++)
                 {
                     // Only index 0 of the third dimension is written, for both Y and X data.
-                    plotVal.YData[k, kk, 0] = IPlotValue.YDataValue(k, kk);
+                    plotVal.set_YData(k, kk, 0, IPlotValue.YDataValue(k, kk));
                 }
             }
 
@@ -775,7 +775,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             {
                 for (int kk = 0; kk < IPlotValue.Points; kk++)
                 {
-                    plotVal.XData[kx, kk, 0] = IPlotValue.XDataValue(kx, kk);
+                    plotVal.set_XData(kx, kk, 0, IPlotValue.XDataValue(kx, kk));
                 }
             }
 
