@@ -660,6 +660,15 @@ namespace LanroVex.Modules.ApwnBrowser
         }
 
         /// <summary>
+        /// The node's plot wizard rule with its context path resolved, as its form screen gets it;
+        /// null when the node has no metadata.
+        /// </summary>
+        public ApwnPlotwizardRule GetPlotwizardRule()
+        {
+            return NodeMetadata != null ? ResolvePlotwizardRule(NodeMetadata.PlotwizardRules) : null;
+        }
+
+        /// <summary>
         /// Opens the node's form through the screen factory of the forms.
         /// </summary>
         protected override void InternalExecuteShowScreen(ShowScreenOptions options)

@@ -185,6 +185,57 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
         }
 
         /// <summary>
+        /// Parses the settings of a batch separation ad hoc plot, in the same form as the overload
+        /// above: sections separated by '!', each "Key:$value$value...", the keys named after the
+        /// outputs. Every output is reset first, so an absent key leaves it empty (the stage -1,
+        /// the hold-up null).
+        /// </summary>
+        public static void BatchSepStateParser(string sConfigData, ref string sBatchSepDetails, ref List<string> sSelectedStreams, ref string sCylinderProfileSpec, ref int iSelectedStageProfile, ref string sSelectedTimePoint, ref List<string> sSelectedTopProduct, ref List<string> sSelectedFinalProduct, ref string sTimeProfileSpec, ref string sSelectedSubStream, ref List<string> sSelectedTopStreamAtTime, ref List<string> sSelectedEndProductAtTime, ref string sTimeHoldUp)
+        {
+            sBatchSepDetails = string.Empty;
+            sSelectedStreams.Clear();
+            sCylinderProfileSpec = string.Empty;
+            iSelectedStageProfile = -1;
+            sSelectedTimePoint = string.Empty;
+            sSelectedTopProduct.Clear();
+            sSelectedFinalProduct.Clear();
+            sTimeProfileSpec = string.Empty;
+            sSelectedSubStream = string.Empty;
+            sSelectedTopStreamAtTime.Clear();
+            sSelectedEndProductAtTime.Clear();
+            sTimeHoldUp = null;
+
+            foreach (string section in (sConfigData ?? string.Empty).Split('!'))
+            {
+                var tempSubLst = section.Split('$');
+                if (tempSubLst.Length < 2)
+                {
+                    continue;
+                }
+                var values = new List<string>();
+                for (int j = 1; j < tempSubLst.Length; j++)
+                {
+                    values.Add(tempSubLst[j].Trim());
+                }
+                switch (tempSubLst[0].Trim().TrimEnd(':'))
+                {
+                    case "BatchSepDetails": sBatchSepDetails = values[0]; break;
+                    case "SelectedStreams": sSelectedStreams.AddRange(values); break;
+                    case "CylinderProfileSpec": sCylinderProfileSpec = values[0]; break;
+                    case "SelectedStageProfile": int.TryParse(values[0], out iSelectedStageProfile); break;
+                    case "SelectedTimePoint": sSelectedTimePoint = values[0]; break;
+                    case "SelectedTopProduct": sSelectedTopProduct.AddRange(values); break;
+                    case "SelectedFinalProduct": sSelectedFinalProduct.AddRange(values); break;
+                    case "TimeProfileSpec": sTimeProfileSpec = values[0]; break;
+                    case "SelectedSubStream": sSelectedSubStream = values[0]; break;
+                    case "SelectedTopStreamAtTime": sSelectedTopStreamAtTime.AddRange(values); break;
+                    case "SelectedEndProductAtTime": sSelectedEndProductAtTime.AddRange(values); break;
+                    case "TimeHoldUp": sTimeHoldUp = values[0]; break;
+                }
+            }
+        }
+
+        /// <summary>
         /// Shows profile plot for plot record.
         /// </summary>
         /// <param name="unityContainer">The unity container.</param>
