@@ -999,3 +999,154 @@ namespace BelneLia.LanroVex.MMControls.Plotting
         }
     }
 }
+
+namespace BelneLia.LanroVex.MMControls.Plotting
+{
+    using System.Collections.Generic;
+    using System.Windows.Input;
+
+    public partial interface IPlotValue
+    {
+        string Title { get; }
+
+        string XAxisTitle { get; }
+
+        string ZAxisTitle { get; }
+
+        int Points { get; }
+
+        int Variables { get; }
+
+        int XVariables { get; }
+
+        IPlotValue Clone();
+
+        string GetInterpretedLabel();
+
+        string GetInterpretedLabel(int index);
+
+        string GetInterpretedYAxisTitle(int index);
+
+        string GetLabel(int index);
+
+        int GetCurveStyle(int index);
+
+        int GetAxisMap(int index);
+
+        int GetAxisScale(int index);
+
+        double YDataValue(int variable, int point);
+
+        double XDataValue(int variable, int point);
+
+        bool SwapAxis { get; set; }
+
+        bool ReverseXAxis { get; set; }
+
+        bool AddTimeStamp { get; set; }
+
+        bool ShowLegend { get; set; }
+
+        int PlotType { get; set; }
+
+        bool SquarePlot { get; set; }
+
+        bool Parametric { get; set; }
+
+        bool Live { get; set; }
+
+        bool CanLive { get; set; }
+
+        int GridType { get; set; }
+
+        short MarkerSize { get; set; }
+
+        bool ShowDiagonalLine { get; set; }
+
+        BelneLia.Visualisation.Controls.Plot.LineStyle LineStyle { get; set; }
+    }
+
+    public partial interface IAdhocPlot
+    {
+        /// <summary>Whether the variables chosen so far make a plot.</summary>
+        bool ReadyToPlot { get; }
+
+        bool IsIndependentVarReady { get; }
+
+        List<PlotVariableDescriptor> IndependentVariableList { get; set; }
+
+        List<PlotVariableDescriptor> ParametricVariableList { get; set; }
+
+        IList<List<PlotVariableDescriptor>> DependentVariableLists { get; }
+
+        IList<string> DependentVariableParent { get; }
+
+        IPlotValue PlotValue { get; }
+
+        void ClearVariableLists();
+    }
+
+    /// <summary>The commands that pick a form's variables for a plot and show it.</summary>
+    public static partial class PlotCommands
+    {
+        public static readonly RoutedUICommand DisplayPlot = new RoutedUICommand("Display Plot", "DisplayPlot", typeof(PlotCommands));
+        public static readonly RoutedUICommand SetDependentVariable = new RoutedUICommand("Set Dependent Variable", "SetDependentVariable", typeof(PlotCommands));
+        public static readonly RoutedUICommand SetIndependentVariable = new RoutedUICommand("Set Independent Variable", "SetIndependentVariable", typeof(PlotCommands));
+        public static readonly RoutedUICommand SetParametricVariable = new RoutedUICommand("Set Parametric Variable", "SetParametricVariable", typeof(PlotCommands));
+        public static readonly RoutedUICommand SetDefaultIndependentVariable = new RoutedUICommand("Set Default Independent Variable", "SetDefaultIndependentVariable", typeof(PlotCommands));
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls.Plotting
+{
+    using System.Collections.Generic;
+
+    /// <summary>A plot made up from the variables chosen on a form: it keeps the chosen lists.</summary>
+    public partial class AdhocPlot : IAdhocPlot
+    {
+        private List<PlotVariableDescriptor> _independentVariableList = new List<PlotVariableDescriptor>();
+        private List<PlotVariableDescriptor> _parametricVariableList = new List<PlotVariableDescriptor>();
+        private readonly List<List<PlotVariableDescriptor>> _dependentVariableLists = new List<List<PlotVariableDescriptor>>();
+        private readonly List<string> _dependentVariableParent = new List<string>();
+
+        public bool ReadyToPlot
+        {
+            get { return _dependentVariableLists.Exists(l => l.Count > 0); }
+        }
+
+        public bool IsIndependentVarReady
+        {
+            get { return _independentVariableList.Count > 0; }
+        }
+
+        public List<PlotVariableDescriptor> IndependentVariableList
+        {
+            get { return _independentVariableList; }
+            set { _independentVariableList = value ?? new List<PlotVariableDescriptor>(); }
+        }
+
+        public List<PlotVariableDescriptor> ParametricVariableList
+        {
+            get { return _parametricVariableList; }
+            set { _parametricVariableList = value ?? new List<PlotVariableDescriptor>(); }
+        }
+
+        public IList<List<PlotVariableDescriptor>> DependentVariableLists { get { return _dependentVariableLists; } }
+
+        public IList<string> DependentVariableParent { get { return _dependentVariableParent; } }
+
+        /// <summary>The values of the plot; the stand-in reads no data, so none.</summary>
+        public IPlotValue PlotValue { get; set; }
+
+        /// <summary>The container of the screen the plot belongs to.</summary>
+        public Microsoft.Practices.Unity.IUnityContainer UnityContainer { get; set; }
+
+        public void ClearVariableLists()
+        {
+            _independentVariableList.Clear();
+            _parametricVariableList.Clear();
+            _dependentVariableLists.Clear();
+            _dependentVariableParent.Clear();
+        }
+    }
+}

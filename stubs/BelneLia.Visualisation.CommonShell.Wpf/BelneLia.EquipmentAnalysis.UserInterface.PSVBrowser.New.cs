@@ -46,3 +46,12 @@ namespace BelneLia.EquipmentAnalysis.UserInterface.PSVBrowser.New
         public StreamInformation StreamInfo { get; set; }
     }
 }
+
+namespace BelneLia.EquipmentAnalysis.UserInterface.PSVBrowser.New
+{
+    public partial class PSVTreeNavigatorView : NavigatorView
+    {
+        /// <summary>The view's model; kept as set.</summary>
+        public object ViewModel { get; set; }
+    }
+}

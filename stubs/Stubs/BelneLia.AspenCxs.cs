@@ -81,6 +81,43 @@ namespace BelneLia.AspenCxs
         {
             get { return _requests.Count; }
         }
+
+        /// <summary>The paths of the requests.</summary>
+        public IEnumerable<string> CanonicalPaths
+        {
+            get { return _requests.Select(r => r.Path); }
+        }
+
+        public void AddRequests(IEnumerable<CxsBatchRequest> requests)
+        {
+            _requests.AddRange(requests);
+        }
+
+        public void Clear()
+        {
+            _requests.Clear();
+        }
+
+        /// <summary>The dotted path that all the requests' paths start with; empty where they share none.</summary>
+        public string CommonBasePath
+        {
+            get
+            {
+                if (_requests.Count == 0)
+                    return string.Empty;
+                string[] common = _requests[0].Path.Split('.');
+                int length = common.Length;
+                foreach (var request in _requests)
+                {
+                    string[] parts = request.Path.Split('.');
+                    int i = 0;
+                    while (i < length && i < parts.Length && parts[i] == common[i])
+                        i++;
+                    length = i;
+                }
+                return string.Join(".", common, 0, length);
+            }
+        }
     }
 
     /// <summary>Gives the data provider of the active case.</summary>
@@ -845,6 +882,11 @@ namespace BelneLia.AspenCxs
         StopDisplayCalculationBarException,
         KillDisplayCalculationBar
 ,        CalcFully,
+        TextMessage,
+        BeginSolve,
+        EndSolve,
+        EndConvergence,
+        EndQuery,
         BeforeProcess,
         Data,
         Complete,
@@ -917,6 +959,19 @@ namespace BelneLia.AspenCxs.CxsViewModel
 
         /// <summary>Reads the case again; without an engine there is nothing to read.</summary>
         public virtual void UpdateDataCache()
+        {
+        }
+
+        private readonly CxsBatchRequestData _dataCacheRequestData = new CxsBatchRequestData();
+
+        /// <summary>The requests the cache holds the answers of.</summary>
+        public CxsBatchRequestData DataCacheRequestData
+        {
+            get { return _dataCacheRequestData; }
+        }
+
+        /// <summary>Reads again only the given requests; without an engine there is nothing to read.</summary>
+        public virtual void UpdateDataCacheSelective(CxsBatchRequestData requests)
         {
         }
 

@@ -6,7 +6,7 @@ namespace BelneLia.LanroVex.Happ
     public interface IHNode
     {
         /// <summary>Reads an attribute of the node; location picks an element where the attribute has several.</summary>
-        object get_AttributeValue(short attrNumber, object location);
+        object get_AttributeValue(int attrNumber, object location = null);
 
         void set_AttributeValue(short attrNumber, object location, object value);
 
@@ -24,5 +24,13 @@ namespace BelneLia.LanroVex.Happ
 
         /// <summary>The node's name.</summary>
         string Name { get; set; }
+
+        /// <summary>Reads the node's value; location picks an element where the value has several.</summary>
+        object get_Value(object location);
+
+        void set_Value(object location, object value);
+
+        /// <summary>The node's attributes by number, as the COM interface's indexed property gives them.</summary>
+        IHNodeAttributeValues AttributeValue { get; }
     }
 }

@@ -1,12 +1,10 @@
-using System.Collections;
-
 namespace BelneLia.LanroVex.Happ
 {
     /// <summary>
     /// The elements of a node of the engine's data tree, one a row of a list attribute; rows are
     /// added, removed and reordered along a dimension of the list.
     /// </summary>
-    public interface IHNodeCol : IEnumerable
+    public interface IHNodeCol : System.Collections.Generic.IEnumerable<IHNode>
     {
         int Count { get; }
 
