@@ -155,6 +155,11 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public string TopicPath { get; private set; }
 
         public int TopicId { get; private set; }
+
+        /// <summary>The help file and the topic's code in it, where the help is asked for by file.</summary>
+        public string HelpFile { get; set; }
+
+        public int? HelpCode { get; set; }
     }
 }
 
@@ -164,6 +169,9 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     using Microsoft.Practices.Composite.Presentation.Events;
 
     public partial class CostingStatusUpdatedEvent : CompositePresentationEvent<EventArgs> { }
+    /// <summary>Custom tables embedded in the flowsheet are to store the values being typed.</summary>
+    public partial class PFSEmbeddedCustomTableStoreValueEvent : CompositePresentationEvent<PFSEmbeddedCustomTableStoreValueEventArgs> { }
+    public partial class PFSEmbeddedCustomTableStoreValueEventArgs : EventArgs { }
     public partial class FileDropEventArg : EventArgs
     {
         public string[] DropFiles { get; set; }

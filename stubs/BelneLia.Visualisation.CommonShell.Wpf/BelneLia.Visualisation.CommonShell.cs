@@ -100,12 +100,14 @@ namespace BelneLia.Visualisation.CommonShell
         public ImageSource LargeImage { get; set; }
     }
 
+    public partial class NavigatorViewCollection : System.Collections.ObjectModel.ObservableCollection<NavigatorView> { }
+
     /// <summary>The shell's navigator bar with its navigation groups.</summary>
     public partial class NavigatorBar : Control
     {
-        private readonly System.Collections.ObjectModel.ObservableCollection<NavigatorView> _navigatorViews = new System.Collections.ObjectModel.ObservableCollection<NavigatorView>();
+        private readonly NavigatorViewCollection _navigatorViews = new NavigatorViewCollection();
 
-        public System.Collections.ObjectModel.ObservableCollection<NavigatorView> NavigatorViews
+        public NavigatorViewCollection NavigatorViews
         {
             get { return _navigatorViews; }
         }
@@ -126,6 +128,9 @@ namespace BelneLia.Visualisation.CommonShell
     public partial class SelectedNavigationGroupChangingEventArgs : CancelEventArgs
     {
         public bool IsFromScreenSynchronization { get; set; }
+
+        /// <summary>The group the navigator is to open.</summary>
+        public NavigatorView NewGroup { get; set; }
     }
 
     public partial class RestoringScreenLayoutFromWorkspaceEventArgs : CancelEventArgs
@@ -224,6 +229,18 @@ namespace BelneLia.Visualisation.CommonShell
         void ShowStartupDialog(BelneLia.CommonShell.Controls.Startup.StartupDialogOptions options, bool activate);
 
         void CloseStartupDialog();
+    }
+
+    /// <summary>The host of the shell window's content, with the activation content shown beside the screens.</summary>
+    public partial class ShellContentHost : ContentControl
+    {
+        public static readonly DependencyProperty ActivationContentProperty = DependencyProperty.Register("ActivationContent", typeof(object), typeof(ShellContentHost));
+
+        public object ActivationContent
+        {
+            get { return GetValue(ActivationContentProperty); }
+            set { SetValue(ActivationContentProperty, value); }
+        }
     }
 
     /// <summary>The shell's main window: its container, application and open screens.</summary>
@@ -502,6 +519,9 @@ namespace BelneLia.Visualisation.CommonShell
     /// <summary>The content of one screen of the shell, with its subject, zoom, print and close hooks.</summary>
     public partial class ScreenContentControl : UserControl
     {
+        /// <summary>The screen's title, as its tab shows it.</summary>
+        public string Header { get; set; }
+
         private ICommand _zoomInCommand;
 
         private ICommand _zoomOutCommand;
@@ -764,12 +784,6 @@ namespace BelneLia.Visualisation.CommonShell
     public partial class ScreenState
     {
         public bool IsRestoreFromSavedLayout { get; set; }
-    }
-
-    /// <summary>A subject that is a plain string.</summary>
-    public partial class StringScreenSubject : ScreenSubject
-    {
-        public string subject { get; set; }
     }
 
     /// <summary>An event that can be published on the UI thread from any thread.</summary>
@@ -1159,6 +1173,8 @@ namespace BelneLia.Visualisation.CommonShell
     public enum ShowScreenReuseOptions
     {
         ReuseExisting,
+        IfExists,
+        ReplaceExisting,
         AlwaysReuse,
         FocusIfOpen,
         SameParametes,

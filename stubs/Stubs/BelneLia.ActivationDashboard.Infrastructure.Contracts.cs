@@ -9,6 +9,8 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
         string GetEEOverlayCategory();
         void SetEENumOverlayItems(int val);
         void SetEEOverlayCategory(string s);
+        bool IsOverlaysDisplayChecked { get; set; }
+        void DisplayOverlays(bool bDisplay);
     }
 }
 
@@ -122,6 +124,8 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     public partial interface IEDRActivationParams
     {
         string BJacTop();
+
+        void SetBjacVersion(string version);
     }
 }
 

@@ -43,8 +43,41 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         public string State { get; set; }
     }
 
-    /// <summary>Makes the energy analysis forms.</summary>
-    public static partial class EACFormFactory { }
+    /// <summary>Makes the energy analysis forms and keeps the ribbon state of each project; no project is open here.</summary>
+    public static partial class EACFormFactory
+    {
+        public static int ProjectCount
+        {
+            get { return 0; }
+        }
+
+        public static bool CanCompareProjects
+        {
+            get { return false; }
+        }
+
+        /// <summary>The ribbon state of a project; null for a project that is not open.</summary>
+        public static EACTreeNodeRibbonInfo GetEACRibbonInfo(string projectName)
+        {
+            return null;
+        }
+
+        public enum EACTreeNodeRibbonStatus
+        {
+            AutoRun,
+            Disabled,
+            General,
+            Running,
+            Selected
+        }
+
+        public partial class EACTreeNodeRibbonInfo
+        {
+            public int ScenarioCount { get; set; }
+
+            public EACTreeNodeRibbonStatus Status { get; set; }
+        }
+    }
 }
 
 namespace Belnelia.EnergyAnalysis.UserInterface
@@ -113,7 +146,8 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         PROJECT,
         SAVINGPOTENTIAL,
         SCENARIO,
-        e33Bx
+        e33Bx,
+        Main
     }
 
     /// <summary>The controls of the energy analysis workflow.</summary>
@@ -175,15 +209,6 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         UseLogMeanT
     }
 
-    /// <summary>Values the shell reads.</summary>
-    public enum EACTreeNodeRibbonStatus
-    {
-        AutoRun,
-        General,
-        Running,
-        Selected
-    }
-
     /// <summary>The energy analysis's part of a case file; the stand-in holds no entries.</summary>
     public partial class CaseDocument
     {
@@ -201,16 +226,8 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         }
     }
 
-    public partial class EACTreeNodeRibbonInfo
-    {
-        public int ScenarioCount { get; set; }
-
-        public EACTreeNodeRibbonStatus Status { get; set; }
-    }
-
     public static partial class EoVariableIOHelp { }
 
-    public partial class UINavigtorView { }
 
     public partial class ApplicationWrapper { }
 
@@ -224,12 +241,36 @@ namespace Belnelia.EnergyAnalysis.UserInterface
 
     public partial class UINavigatorViewModel
     {
-        public object CurrentProjectNode { get; set; }
+        public EACTreeNode CurrentProjectNode { get; set; }
 
-        public object SelectedNode { get; set; }
+        public EACTreeNode SelectedNode { get; set; }
     }
 
-    public static partial class EACTreeNode { }
+    /// <summary>A node of the energy analysis tree: its form, its children and whether it is selected.</summary>
+    public partial class EACTreeNode
+    {
+        public EACTreeNode()
+        {
+            Children = new System.Collections.ObjectModel.ObservableCollection<EACTreeNode>();
+        }
+
+        public FormCategory NodeForm { get; set; }
+
+        public System.Collections.ObjectModel.ObservableCollection<EACTreeNode> Children { get; private set; }
+
+        public bool IsSelected { get; set; }
+
+        /// <summary>Whether a node below the given one is selected.</summary>
+        public static bool HasChildNodeSelected(EACTreeNode node)
+        {
+            foreach (EACTreeNode child in node.Children)
+            {
+                if (child.IsSelected || HasChildNodeSelected(child))
+                    return true;
+            }
+            return false;
+        }
+    }
 
     /// <summary>Values the shell reads.</summary>
     public enum DataSourceTypeEnum
