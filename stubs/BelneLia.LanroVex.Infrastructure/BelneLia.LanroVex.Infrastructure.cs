@@ -59,6 +59,15 @@ namespace BelneLia.LanroVex.Infrastructure
 
         public static bool IsLaunchedByAutomation { get; set; }
 
+        private static readonly System.Collections.Specialized.StringCollection _mostRecentlyUsedTemplates =
+            new System.Collections.Specialized.StringCollection();
+
+        /// <summary>The templates last picked for a new file, most recent first; callers edit it in place.</summary>
+        public static System.Collections.Specialized.StringCollection MostRecentlyUsedTemplates
+        {
+            get { return _mostRecentlyUsedTemplates; }
+        }
+
         public static bool IsLaunchedByOpenFile { get; set; }
 
         public static bool IsLaunchedByCreateNew { get; set; }
@@ -634,6 +643,9 @@ namespace BelneLia.LanroVex.Infrastructure
         }
 
         public bool HideInContextGuidanceButtons { get; set; }
+
+        /// <summary>The stream report template a new stream summary starts from.</summary>
+        public string DefaultStreamSummaryTemplate { get; set; }
     }
 
     /// <summary>The application of the batch-process (Tormedor) variant: its active document.</summary>
@@ -1406,6 +1418,8 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial interface IStreamReportPresenter
     {
         IList<string> GetTemplates(bool includeDefault);
+
+        string GetDefaultTemplate();
     }
 
     public partial class StreamGroupInfo

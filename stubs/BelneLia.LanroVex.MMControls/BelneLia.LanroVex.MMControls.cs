@@ -156,6 +156,61 @@ namespace BelneLia.LanroVex.MMControls
 
         /// <summary>A row was double-clicked.</summary>
         public event System.EventHandler<RowDoubleClickEventArgs> RowDoubleClick;
+
+        private readonly Infragistics.Windows.DataPresenter.XamDataGrid _dataGrid = new Infragistics.Windows.DataPresenter.XamDataGrid();
+
+        private readonly System.Collections.ObjectModel.ObservableCollection<MMScrollAreaField> _mmFields =
+            new System.Collections.ObjectModel.ObservableCollection<MMScrollAreaField>();
+
+        /// <summary>The grid that shows the rows.</summary>
+        public Infragistics.Windows.DataPresenter.XamDataGrid DataGrid
+        {
+            get { return _dataGrid; }
+        }
+
+        /// <summary>The columns the grid shows, in order.</summary>
+        public System.Collections.ObjectModel.ObservableCollection<MMScrollAreaField> MMFields
+        {
+            get { return _mmFields; }
+        }
+
+        /// <summary>Whether the active cell stays where it is when a value is entered.</summary>
+        public bool doNotMoveCell { get; set; }
+
+        /// <summary>Shows or hides the row at the index.</summary>
+        public void SetRecordVisibility(Visibility visibility, int index)
+        {
+            if (index >= 0 && index < _dataGrid.Records.Count)
+            {
+                _dataGrid.Records[index].Visibility = visibility;
+            }
+        }
+    }
+
+    /// <summary>How a scroll area's column takes its width.</summary>
+    public enum FieldSizeMode { SizeToCells, Stretch, EqualShare, FitToWindow, Mixed }
+
+    /// <summary>A column of a scroll area: the row item property it shows, its label and width.</summary>
+    public partial class MMScrollAreaField
+    {
+        public string FieldName { get; set; }
+
+        public object Label { get; set; }
+
+        public string PropertyPath { get; set; }
+
+        public double Width { get; set; }
+
+        public FieldSizeMode WidthMode { get; set; }
+
+        public bool IsFieldFixed { get; set; }
+
+        public HorizontalAlignment HorizontalContentAlignment { get; set; }
+    }
+
+    /// <summary>A column whose cells can't be edited.</summary>
+    public partial class MMScrollAreaReadOnlyField : MMScrollAreaField
+    {
     }
 
     public partial class LineWeightPicker : Control

@@ -74,6 +74,11 @@ namespace BelneLia.WpfControls.Engineering
         {
             return System.Windows.Clipboard.GetDataObject();
         }
+
+        public static string GetText()
+        {
+            return System.Windows.Clipboard.GetText();
+        }
     }
 
     /// <summary>Times the program's steps while it runs.</summary>

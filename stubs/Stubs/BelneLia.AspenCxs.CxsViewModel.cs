@@ -26,8 +26,57 @@ namespace BelneLia.AspenCxs.CxsViewModel
 
 namespace BelneLia.AspenCxs.CxsViewModel.ViewData
 {
+    using System.Collections.ObjectModel;
+
+    /// <summary>A list that a form shows and edits itself, with the prompts and options of the case list it copies.</summary>
     public partial class CxvManualListData
     {
+        public bool IsEnabled { get; set; }
+
+        public bool IsReadOnly { get; set; }
+
+        public bool IsCalculated { get; set; }
+
+        public bool IsEntered { get; set; }
+
+        public bool CanReorder { get; set; }
+
+        public object OptionPrompts { get; set; }
+
+        public object Options { get; set; }
+
+        public string VariablePrompt { get; set; }
+
+        public ObservableCollection<string> Value { get; set; }
+    }
+
+    /// <summary>A list variable of the case; changes between BeginEdit and EndEdit count as one edit.</summary>
+    public partial class CxvListVariableData
+    {
+        private readonly ObservableCollection<string> _value = new ObservableCollection<string>();
+
+        public ObservableCollection<string> Value
+        {
+            get { return _value; }
+        }
+
+        public object OptionPrompts { get; set; }
+
+        public object Options { get; set; }
+
+        public string VariablePrompt { get; set; }
+
+        public bool IsEditing { get; private set; }
+
+        public void BeginEdit()
+        {
+            IsEditing = true;
+        }
+
+        public void EndEdit()
+        {
+            IsEditing = false;
+        }
     }
 }
 
@@ -185,6 +234,14 @@ namespace BelneLia.AspenCxs.CxsViewModel.ViewData
     public partial class CxvManualVariableData
     {
         public bool IsReadOnly { get; set; }
+
+        public bool IsCalculated { get; set; }
+
+        public bool IsEnabled { get; set; }
+
+        public object Value { get; set; }
+
+        public System.Type ValueType { get; set; }
 
         public bool IsEntered { get; set; }
     }

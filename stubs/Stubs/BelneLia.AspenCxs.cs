@@ -81,6 +81,11 @@ namespace BelneLia.AspenCxs
         {
             get { return _requests.Count; }
         }
+
+        public void Clear()
+        {
+            _requests.Clear();
+        }
     }
 
     /// <summary>Gives the data provider of the active case.</summary>
@@ -98,7 +103,7 @@ namespace BelneLia.AspenCxs
     /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
     public static partial class CxsConverter
     {
-        public static string ValueToString(object value)
+        public static string ValueToString(this object value)
         {
             return value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture);
         }
@@ -119,7 +124,7 @@ namespace BelneLia.AspenCxs
             }
         }
 
-        public static double? ValueToDouble(object value)
+        public static double? ValueToDouble(this object value)
         {
             if (value == null)
                 return null;
@@ -143,7 +148,7 @@ namespace BelneLia.AspenCxs
             return i.HasValue ? i.Value != 0 : (bool?)null;
         }
 
-        public static string[] ValueToStringArray(object value)
+        public static string[] ValueToStringArray(this object value)
         {
             if (value == null)
                 return null;
@@ -154,10 +159,10 @@ namespace BelneLia.AspenCxs
             return new[] { ValueToString(value) };
         }
 
-        public static List<string> ValueToStringCollection(object value)
+        public static System.Collections.ObjectModel.Collection<string> ValueToStringCollection(this object value)
         {
             var array = ValueToStringArray(value);
-            return array == null ? null : array.ToList();
+            return array == null ? null : new System.Collections.ObjectModel.Collection<string>(array.ToList());
         }
     }
 
@@ -185,6 +190,16 @@ namespace BelneLia.AspenCxs
         public virtual object[] BatchGet(CxsBatchRequestData requests)
         {
             return null;
+        }
+
+        public virtual object[] BatchGet(CxsBatchRequest[] requests)
+        {
+            return BatchGet(new CxsBatchRequestData(requests));
+        }
+
+        /// <summary>Writes all the requests in one batch; dropped without an engine.</summary>
+        public virtual void BatchSet(CxsBatchRequestData data)
+        {
         }
 
         /// <summary>The file the case was opened from; null when it has none.</summary>

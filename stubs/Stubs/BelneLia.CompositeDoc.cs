@@ -10,11 +10,15 @@ namespace BelneLia.CompositeDoc
         string FilePath { get; }
         bool IsLinkOnly { get; }
         bool AddedByUser { get; set; }
+        bool SaveToFile(string filePath);
     }
 
     public partial class AspenPackage
     {
         public string RootUri { get; private set; }
+
+        /// <summary>The package's main part; none while no package is open.</summary>
+        public IPart RootPart { get; private set; }
 
         public bool Open(string filePath, FileMode mode) { return false; }
 

@@ -35,6 +35,7 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
         public void EnterSafetyEnvironment(string caseKey, List<(string TabName, string FormFilePath)> psvsToBeDeleted) { }
         public void ExitSafetyEnvironment() { }
         public void StartPSVAction2(string text) { }
+        public void ResetStreamForUnconnectedPSV(string scenarioPath) { }
     }
 }
 

@@ -1,5 +1,9 @@
 // Stand-in for the maker's in-context guidance library, help-content part
-// (BelneLia.InContextGuidance.CfsNet): product names and the map from help ids to help pages.
+// (BelneLia.InContextGuidance.CfsNet): product names, the map from help ids to help pages and
+// the settings the guidance buttons and boxes follow.
+using System;
+using System.Windows;
+using BelneLia.InContextGuidance.Widgets;
 using Microsoft.Win32;
 
 namespace BelneLia.InContextGuidance.CfsNet
@@ -48,5 +52,31 @@ namespace BelneLia.InContextGuidance.CfsNet
         {
             return null;
         }
+    }
+
+    /// <summary>The application-wide settings of the guidance controls.</summary>
+    public partial class AppLevelControlSettings : DependencyObject
+    {
+        private static readonly AppLevelControlSettings _default = new AppLevelControlSettings();
+
+        public static AppLevelControlSettings Default
+        {
+            get { return _default; }
+        }
+
+        public static readonly DependencyProperty HideInContextGuidanceButtonsProperty =
+            DependencyProperty.Register("HideInContextGuidanceButtons", typeof(bool), typeof(AppLevelControlSettings), new PropertyMetadata(false));
+
+        public bool HideInContextGuidanceButtons
+        {
+            get { return (bool)GetValue(HideInContextGuidanceButtonsProperty); }
+            set { SetValue(HideInContextGuidanceButtonsProperty, value); }
+        }
+
+        public CfsProductName CfsUsedProductName { get; set; }
+
+        public CfsProductVersion CfsUsedProductVersion { get; set; }
+
+        public Func<InContextGuidanceContextIdGenerationArgs, string> InContextGuidanceContextIdGenerator { get; set; }
     }
 }

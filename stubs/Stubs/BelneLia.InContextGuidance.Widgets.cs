@@ -1,8 +1,5 @@
 // Stand-in for the maker's in-context guidance library, widgets part
-// (BelneLia.InContextGuidance.Widgets): the settings the guidance buttons and boxes follow.
-using System;
-using System.Windows;
-using BelneLia.InContextGuidance.CfsNet;
+// (BelneLia.InContextGuidance.Widgets): what a guidance control asks the program for.
 
 namespace BelneLia.InContextGuidance.Widgets
 {
@@ -14,31 +11,5 @@ namespace BelneLia.InContextGuidance.Widgets
         public int? HelpId { get; set; }
 
         public string HelpPath { get; set; }
-    }
-
-    /// <summary>The application-wide settings of the guidance controls.</summary>
-    public partial class AppLevelControlSettings : DependencyObject
-    {
-        private static readonly AppLevelControlSettings _default = new AppLevelControlSettings();
-
-        public static AppLevelControlSettings Default
-        {
-            get { return _default; }
-        }
-
-        public static readonly DependencyProperty HideInContextGuidanceButtonsProperty =
-            DependencyProperty.Register("HideInContextGuidanceButtons", typeof(bool), typeof(AppLevelControlSettings), new PropertyMetadata(false));
-
-        public bool HideInContextGuidanceButtons
-        {
-            get { return (bool)GetValue(HideInContextGuidanceButtonsProperty); }
-            set { SetValue(HideInContextGuidanceButtonsProperty, value); }
-        }
-
-        public CfsProductName CfsUsedProductName { get; set; }
-
-        public CfsProductVersion CfsUsedProductVersion { get; set; }
-
-        public Func<InContextGuidanceContextIdGenerationArgs, string> InContextGuidanceContextIdGenerator { get; set; }
     }
 }

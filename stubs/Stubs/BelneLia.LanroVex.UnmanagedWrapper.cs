@@ -975,6 +975,14 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static string GetHierarchyStreamList(string hierarchyPath) { return null; }
         public static string GetSelectedBlockListForCosting(BelneLia.LanroVex.Aosapfs.IAModel flowsheet, ref int reserved) { return null; }
         public static bool IsValidHierarchyModel2(object hierarchyNode) { return false; }
+        public static bool IsValidHierachyModel(BelneLia.LanroVex.Aosapfs.IAModel model) { return false; }
+        public static string GetNextSectionId(BelneLia.LanroVex.Aosapfs.IAModel model) { return null; }
+        public static bool IsStreamNameExisted(BelneLia.LanroVex.Aosapfs.IAModel model, string streamName, bool isHierarchy) { return false; }
+        public static bool IsModelTypeController(string modelType) { return false; }
+        /// <summary>Adds a block ("id!type") to the model; no engine here, so none is added.</summary>
+        public static bool AddBlock(BelneLia.LanroVex.Aosapfs.IAModel model, bool isHierarchy, string blockIdAndType, ref string errorMessage) { return false; }
+        /// <summary>The streams of each hierarchy ("a.b" to "s1;s2;"), of the given kind; no flowsheet here.</summary>
+        public static Dictionary<string, string> GetAllHierarchiesStreamList(string streamType, bool includeTop) { return new Dictionary<string, string>(); }
         public static Dictionary<string, int> TraversalReconcileNodes() { return new Dictionary<string, int>(); }
     }
 }

@@ -13,6 +13,10 @@ namespace Infragistics.Windows.DataPresenter
 
     public enum CellClickAction { Default, EnterEditModeIfAllowed, SelectCell, SelectRecord }
 
+    public enum ScrollingMode { Immediate, Deferred, DeferredWithScrollTips }
+
+    public enum ItemContainerGenerationMode { Virtualize, Recycle, PreLoad, LazyLoad }
+
     public partial class XamDataGrid : Control
     {
         public static readonly DependencyProperty DataSourceProperty =
@@ -31,6 +35,13 @@ namespace Infragistics.Windows.DataPresenter
         public Collection<FieldLayout> FieldLayouts { get; } = new Collection<FieldLayout>();
 
         public SelectedItemHolder SelectedItems { get; } = new SelectedItemHolder();
+
+        /// <summary>The grid's records, one per item of the data source.</summary>
+        public Collection<Record> Records { get; } = new Collection<Record>();
+
+        public ScrollingMode ScrollingMode { get; set; }
+
+        public ItemContainerGenerationMode RecordContainerGenerationMode { get; set; }
     }
 
     /// <summary>The selected records of a grid.</summary>
@@ -45,12 +56,23 @@ namespace Infragistics.Windows.DataPresenter
 
     public partial class Record
     {
+        public Visibility Visibility { get; set; }
     }
 
     /// <summary>A record that shows one item of the data source.</summary>
     public partial class DataRecord : Record
     {
         public object DataItem { get; set; }
+
+        public Collection<Cell> Cells { get; } = new Collection<Cell>();
+    }
+
+    /// <summary>The value of one field in one record.</summary>
+    public partial class Cell
+    {
+        public Field Field { get; set; }
+
+        public object Value { get; set; }
     }
 
     public partial class FieldLayoutSettings
@@ -77,6 +99,8 @@ namespace Infragistics.Windows.DataPresenter
     {
         public string Name { get; set; }
 
+        public HorizontalAlignment HorizontalContentAlignment { get; set; }
+
         public object Label { get; set; }
     }
 }
@@ -86,5 +110,15 @@ namespace Infragistics.Windows.DataPresenter
 
     public partial class DataRecordCellArea { }
 
-    public partial class CellValuePresenter { }
+    /// <summary>The element that shows a cell's value.</summary>
+    public partial class CellValuePresenter : ContentControl
+    {
+        public object Value { get; set; }
+
+        /// <summary>The presenter of a cell; none while the stand-in grid draws no cells.</summary>
+        public static CellValuePresenter FromCell(Cell cell)
+        {
+            return null;
+        }
+    }
 }

@@ -20,5 +20,27 @@ namespace Infragistics.Windows
             }
             return null;
         }
+
+        /// <summary>The first element below the element (breadth first) of the given type, in the visual tree.</summary>
+        public static DependencyObject GetDescendantFromType(DependencyObject descendant, Type type, bool allowSubclasses)
+        {
+            var level = new System.Collections.Generic.Queue<DependencyObject>();
+            level.Enqueue(descendant);
+            while (level.Count > 0)
+            {
+                var parent = level.Dequeue();
+                for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
+                {
+                    var child = VisualTreeHelper.GetChild(parent, i);
+                    Type childType = child.GetType();
+                    if (childType == type || (allowSubclasses && type.IsAssignableFrom(childType)))
+                    {
+                        return child;
+                    }
+                    level.Enqueue(child);
+                }
+            }
+            return null;
+        }
     }
 }

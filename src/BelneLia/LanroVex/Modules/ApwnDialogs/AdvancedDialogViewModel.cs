@@ -50,8 +50,8 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
 
             // read control panel settings
             CxsCase ccase = UnityContainer.Resolve<CxsCase>();
-            m_editor.value = ccase.BatchGet(@"Top.appModelV8.Settings.editor", "value");
-            m_printCommand.value = ccase.BatchGet(@"Top.appModelV8.Settings.printcommand", "value");
+            m_editor.value = (string)ccase.BatchGet(@"Top.appModelV8.Settings.editor", "value");
+            m_printCommand.value = (string)ccase.BatchGet(@"Top.appModelV8.Settings.printcommand", "value");
             // A failed read of the crash reporting setting is taken as 0 rather than stopping the
             // page from opening.
             m_crashReporting.value = GetIntValue(ccase, "Top.appModelV8.Settings.ercrashreport");
@@ -74,7 +74,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
         {
             try
             {
-                return currentCase.BatchGet(s, "value");
+                return (int)currentCase.BatchGet(s, "value");
             }
             catch (Exception)
             {

@@ -11,6 +11,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
 	using BelneLia.LanroVex.Infrastructure;
 	using BelneLia.LanroVex.Localization;
 	using BelneLia.LanroVex.UnmanagedWrapper;
+	using BelneLia.LanroVex.Aosapfs;
 
 	/// <summary>
 	/// This dialog gets the graphical section name information. This allows the

@@ -10,6 +10,7 @@ using BelneLia.LanroVex.Infrastructure;
 using ValvoTec;
 using BelneLia.LanroVex.Modules.ApwnApplication;
 using BelneLia.LanroVex.UnmanagedWrapper;
+using BelneLia.LanroVex.Aosapfs;
 using System.Windows.Input;
 
 namespace BelneLia.LanroVex.Modules.ApwnDialogs
@@ -280,7 +281,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
 
         private void SetOwner()
         {
-            ApwnApplication dsApp = UnityContainer.Resolve<IApwnApplication>() as ApwnApplication;
+            ApwnApplication.ApwnApplication dsApp = UnityContainer.Resolve<IApwnApplication>() as ApwnApplication.ApwnApplication;
             if (dsApp == null)
             {
                 return;

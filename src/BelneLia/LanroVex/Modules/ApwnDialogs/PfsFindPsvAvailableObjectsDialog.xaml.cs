@@ -153,7 +153,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                     while (i < ihierarchiesLength)
                     {
                         strName = arrStrHierarchies[i];
-                        var tvmNewItem = new HierarchyTreeViewItemViewModel(strName, currentParentNode);
+                        var tvmNewItem = new HierarchyTreeViewItemViewModel(strName, null, currentParentNode);
                         currentParentNode.Children.Add(tvmNewItem);
                         currentParentNode = tvmNewItem;
                         i++;
@@ -190,9 +190,9 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                 return;
             }
 
-            string strGUID = node.HierarchyID;
+            string strGUID = node.HierarchyScope;
 
-            // The selected node's HierarchyID is looked up as a key. Nodes whose ID is not a key
+            // The selected node's HierarchyScope is looked up as a key. Nodes whose ID is not a key
             // leave the stream list as it was.
             if (_dicHierarchyStreams.Keys.Contains(strGUID))
             {
@@ -226,7 +226,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                 return;
             }
 
-            string strGUID = node.HierarchyID;
+            string strGUID = node.HierarchyScope;
             if (_dicHierarchyStreams.Keys.Contains(strGUID) && _dicHierarchyStreams[strGUID] != null)
             {
                 string sSelectedItem = lstBox_Streams.SelectedItem as string;
