@@ -176,7 +176,133 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static bool GetTernaryValueStatus() { return false; }
 
         public static void GetMolefileFromVaribaleExplorer(string component, ref string molefileName) { }
+
+        public static bool IsAPEDdllSetUp() { return false; }
+        public static bool LoadAPED() { return false; }
+        public static bool InitAPEDFunctions() { return false; }
+        public static void TDEResizeForm(double width, double height) { }
+        public static void GetGlobalDefaultProperty(out string globalProperty) { globalProperty = null; }
+        public static void ChangeRunModeToDRS() { }
+
+        public static ObservableCollection<string> GetPurePropertiesList() { return new ObservableCollection<string>(); }
+        public static ObservableCollection<MixTureTreeNodes> LoadMixTureTreeNodesData(bool consistencyTest) { return new ObservableCollection<MixTureTreeNodes>(); }
+        public static ObservableCollection<MixTureTreeNodes> LoadMixTureTreeNodesDataForTernary(bool consistencyTest) { return new ObservableCollection<MixTureTreeNodes>(); }
+
+        /// <summary>Whether the pure property has data on the tab (1 parameters, 2 data, 3 values, 4 results), and how many records.</summary>
+        public static bool CheckPureTabAvalilable(string property, int tab, out int recordCount) { recordCount = 0; return false; }
+        public static bool RetrieveSinglePurePropDIPPRFamily(out string family, out string subFamily) { family = null; subFamily = null; return false; }
+
+        public static bool RetrieveSinglePureProp(string property, out string name, out string description, out string unit, out double nominalValue,
+            out int variables, double[] designParameterValues, ObservableCollection<string> designParameterDescriptions)
+        {
+            name = null;
+            description = null;
+            unit = null;
+            nominalValue = 0;
+            variables = 0;
+            return false;
+        }
+
+        public static bool RetrieveSinglePurePropDataInfo(string property, bool predictedValues, out string name, out string unit, out int recordCount, out int variables)
+        {
+            name = null;
+            unit = null;
+            recordCount = 0;
+            variables = 0;
+            return false;
+        }
+
+        public static void RetrieveSinglePurePropDataDetail(string property, bool predictedValues, double[] values, double[] values1, double[] values2,
+            double[] uncertainties, int[] status, ObservableCollection<string> citations) { }
+
+        public static bool RetrieveSinglePurePropCitation(string property, string citationKey, out string citation, out string propertyName, out int pairType)
+        {
+            citation = null;
+            propertyName = null;
+            pairType = 0;
+            return false;
+        }
+
+        public static bool RetrieveSinglePurePropEvaluatedResultsInfo(string property, out string citation, out string unit, out int pointCount, out int variables)
+        {
+            citation = null;
+            unit = null;
+            pointCount = 0;
+            variables = 0;
+            return false;
+        }
+
+        public static void RetrieveSinglePurePropEvaluatedResultsDetail(string property, double[] results, double[] results1, double[] results2) { }
+        public static void RetrieveSinglePurePropParamName(string property, out string parameterName) { parameterName = null; }
+        public static bool TDEReEvaluateHelper(string property, double lower, double upper, int points, double increment, double[] temperatures, double[] values) { return false; }
+
+        public static void RetrieveSingleDataSet(string nodeName, int resultType, out string nodeType, out int propertyNameCount, out int unitCount, out string type, out bool legalData)
+        {
+            nodeType = null;
+            propertyNameCount = 0;
+            unitCount = 0;
+            type = null;
+            legalData = false;
+        }
+
+        public static void RetrieveSingleDataSetNodeNameShort(string nodeName, int resultType, out string shortName) { shortName = null; }
+
+        public static void RetrieveNodesSummary(string nodeName, int resultType, out string nodeType, out string component1, out string component2, out string number)
+        {
+            nodeType = null;
+            component1 = null;
+            component2 = null;
+            number = null;
+        }
+
+        public static void RetrieveNodesSummary2(string nodeName, int resultType, out string points, out string year, out string isothermal, out string isobaric)
+        {
+            points = null;
+            year = null;
+            isothermal = null;
+            isobaric = null;
+        }
+
+        public static bool PureParamSaveToForm(string property) { return false; }
+        public static bool PureDataSaveToForm(string property, int resultType, bool replace) { return false; }
+        public static bool BinarySaveToForm(string nodeName, int resultType, string formName, bool replace) { return false; }
+        public static bool TernarySaveToForm(string nodeName, int resultType, string formName, bool replace) { return false; }
+
+        public static void PrepareConsistencyTestHelper() { }
+        public static void CallConsistencyTestHelper(string nodeName, int resultType) { }
+
+        public static void RetrieveConsistencyTestResult(string nodeName, int resultType, out double overall, out double herington, out double vanNess,
+            out double point, out double infinite, out double eos, out double endPoint, out int points)
+        {
+            overall = herington = vanNess = point = infinite = eos = endPoint = 0;
+            points = 0;
+        }
+
+        public static void RetrieveConsistencyTestResultHerington(string nodeName, int resultType, double[] result, out int testOption) { testOption = 0; }
+        public static void RetrieveConsistencyTestResultVanNess(string nodeName, int resultType, double[] result) { }
+        public static void RetrieveConsistencyTestResultPoint(string nodeName, int resultType, double[] result) { }
+        public static void RetrieveConsistencyTestResultInfinite(string nodeName, int resultType, double[] result) { }
+        public static void RetrieveConsistencyTestResultEOS(string nodeName, int resultType, double[] result) { }
+        public static void RetrieveConsistencyTestResultEND(string nodeName, int resultType, double[] result) { }
+        public static void RetrieveConsistencyTestErrorMessage(string nodeName, int resultType, int test, out string message) { message = null; }
+
+        /// <summary>Fills the caller's arrays with the points of every consistency-test plot; nothing to fill without the engine.</summary>
+        public static void RetrieveConsistencyTestPlotAllData(string nodeName, int resultType, double[] calcPoints, double[] exptPoints4, double[] heringtonArea,
+            double[] vanNessCalcs1, double[] vanNessCalcs2, double[] vanNessCalcs3, double[] vanNessCalcs4,
+            double[] calcPoints1, double[] calcPoints2, double[] calcPoints3, double[] calcPoints4, double[] calcPoints5, double[] calcPoints6, double[] calcPoints7,
+            double[] infiniteCalcs1, double[] infiniteCalcs2, double[] infiniteCalcs3, double[] exptPoints, double[] exptPoints2, double[] exptPoints3,
+            double[] exptPoints5, double[] exptPoints6, double[] exptPoints7, double[] exptPoints8, double[] calcPoints8, double[] calcPoints9,
+            double[] resultExpCoord, out int testOption)
+        {
+            testOption = 0;
+        }
     }
+
+    /// <summary>The kinds of TDE results: pure component, binary and ternary mixture.</summary>
+    public enum TDEResultType { Pure = 1, Binary_Mixed = 2, Ternary_Mixed = 3 }
+
+    /// <summary>The tabs of the pure component results.</summary>
+    public enum TDEResultsTabType { ParametersTab = 1, ExperimentalDataTab = 2, PredictedValuesTab = 3, EvaluatedResultsTab = 4 }
 
     /// <summary>The engine's property database helpers.</summary>
     public static partial class APEDHelpers
@@ -198,6 +324,10 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         private bool _save;
 
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+        public string Column1 { get; set; }
+
+        public string Column2 { get; set; }
 
         public bool Save
         {
@@ -432,7 +562,7 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
 namespace BelneLia.LanroVex.UnmanagedWrapper
 {
-    /// <summary>One row of the TDE result grids: a row index and up to seven column texts.</summary>
+    /// <summary>One row of the TDE result grids: a row index and up to twelve column texts.</summary>
     public partial class TdeConfigItemData
     {
         public string RowIndex { get; set; }
@@ -443,11 +573,18 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public string Column5 { get; set; }
         public string Column6 { get; set; }
         public string Column7 { get; set; }
+        public string Column8 { get; set; }
+        public string Column9 { get; set; }
+        public string Column10 { get; set; }
+        public string Column11 { get; set; }
+        public string Column12 { get; set; }
     }
 
     /// <summary>A node of the TDE mixture trees: its name, level and description.</summary>
     public partial class MixTureTreeNodes
     {
+        public System.Collections.ObjectModel.ObservableCollection<MixTureTreeNodes> Children { get; } = new System.Collections.ObjectModel.ObservableCollection<MixTureTreeNodes>();
+
         public string Name { get; set; }
         public int Level { get; set; }
         public string About { get; set; }
