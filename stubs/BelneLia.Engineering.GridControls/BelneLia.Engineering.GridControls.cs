@@ -105,6 +105,12 @@ namespace BelneLia.Engineering.GridControls
                 _cells.Add(new DataCell());
         }
 
+        /// <summary>A row with a cell for each column of the table.</summary>
+        public DataRow(DataTable table)
+            : this(table.Columns)
+        {
+        }
+
         public object Tag { get; set; }
 
         public DataCell this[int index]
@@ -197,6 +203,8 @@ namespace BelneLia.Engineering.GridControls
     /// <summary>A cell takes bound values (read-only state, background) from its row's item.</summary>
     public partial class DataCell : System.Windows.DependencyObject
     {
+        public System.Windows.HorizontalAlignment ContentHorizontalAlignment { get; set; }
+
         public System.Windows.Data.BindingExpressionBase SetBinding(System.Windows.DependencyProperty property, System.Windows.Data.BindingBase binding)
         {
             return System.Windows.Data.BindingOperations.SetBinding(this, property, binding);
@@ -211,6 +219,8 @@ namespace BelneLia.Engineering.GridControls
     public partial class DataColumn
     {
         public System.Windows.Visibility Visibility { get; set; }
+
+        public bool IsReadOnly { get; set; }
     }
 
     public partial class GridControl : Control

@@ -22,6 +22,17 @@ namespace BelneLia.LanroVex.Infrastructure
     {
         public string Header { get; set; }
 
+        /// <summary>The active document of the application registered in the screen's container; null where there is none.</summary>
+        public IApwnDocument ActiveDocument
+        {
+            get
+            {
+                if (UnityContainer == null || !UnityContainer.IsRegistered<IApwnApplication>())
+                    return null;
+                return UnityContainer.Resolve<IApwnApplication>().ActiveDocument;
+            }
+        }
+
         /// <summary>Whether the open model has a node at this path; no model is open in the stand-in.</summary>
         public static bool IsMainNodeExisting(Microsoft.Practices.Unity.IUnityContainer container, string path)
         {
@@ -1311,7 +1322,13 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public partial class LoadResults { }
 
-    public partial interface IRibbonEmbeddable { }
+    /// <summary>A screen that puts ribbon groups of its own on a tab of the shell's ribbon while it is active.</summary>
+    public partial interface IRibbonEmbeddable
+    {
+        string TargetRibbonTab { get; }
+
+        System.Collections.Generic.IEnumerable<Infragistics.Windows.Ribbon.RibbonGroup> RibbonGroups { get; }
+    }
 
     public partial class ReorderComp { }
 
@@ -1363,7 +1380,38 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public partial class EmptyScreenContentControl { }
 
-    public static partial class RibbonEmbedHelper { }
+    /// <summary>Swaps the ribbon groups that screens embed in the shell's ribbon.</summary>
+    public static partial class RibbonEmbedHelper
+    {
+        /// <summary>Takes the old screen's groups off the ribbon and adds the new screen's groups to the tab it names (by caption, else by header).</summary>
+        public static void UpdateEmbeddedRibbon(IRibbonEmbeddable oldScreen, IRibbonEmbeddable newScreen, Infragistics.Windows.Ribbon.XamRibbon ribbon)
+        {
+            if (ribbon == null)
+                return;
+            if (oldScreen != null && oldScreen.RibbonGroups != null)
+            {
+                foreach (var group in System.Linq.Enumerable.ToList(oldScreen.RibbonGroups))
+                {
+                    foreach (var tab in ribbon.Tabs)
+                        tab.RibbonGroups.Remove(group);
+                }
+            }
+            if (newScreen == null || newScreen.RibbonGroups == null)
+                return;
+            foreach (var tab in ribbon.Tabs)
+            {
+                if (tab.Caption == newScreen.TargetRibbonTab || (tab.Caption == null && Equals(tab.Header, newScreen.TargetRibbonTab)))
+                {
+                    foreach (var group in newScreen.RibbonGroups)
+                    {
+                        if (!tab.RibbonGroups.Contains(group))
+                            tab.RibbonGroups.Add(group);
+                    }
+                    return;
+                }
+            }
+        }
+    }
 
     public partial interface IUnitProcedureResultSummaryPresenter { }
 }

@@ -20,4 +20,14 @@ namespace BelneLia.Visualisation.Controls.Support
                 handler(this, EventArgs.Empty);
         }
     }
+
+    /// <summary>Visual tree look-ups.</summary>
+    public static partial class Utilities
+    {
+        /// <summary>The first element below the element (breadth first) of the given type.</summary>
+        public static System.Windows.DependencyObject GetDescendantFromType(System.Windows.DependencyObject descendant, Type type, bool allowSubclasses)
+        {
+            return Infragistics.Windows.Utilities.GetDescendantFromType(descendant, type, allowSubclasses);
+        }
+    }
 }

@@ -105,7 +105,8 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
         public static void MMLSfixsmg() { }
         public static void SuspendMessageBox(int state) { }
-        public static void SMCreateRecordM(int kind, string name, ref string id) { }
+        /// <summary>Creates a record in the engine's data; 0 (failed) without an engine.</summary>
+        public static int SMCreateRecordM(int kind, string name, ref string id) { return 0; }
         public static string GetScalarValue(string field, string name, string component, int setno, int element, int attribute, int type) { return null; }
         public static void SetScalarValue(string field, string name, string component, string value, int setno, int element, int count, int attribute, int type) { }
         public static string GetPureComponentValue(string parameter, string field, string row, string component) { return null; }

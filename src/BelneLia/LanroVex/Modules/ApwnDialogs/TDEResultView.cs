@@ -319,7 +319,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                     Mouse.SetCursor(Cursors.Arrow);
                     // This needs treeTest to hold at least one item by the time the test
                     // completes.
-                    base.SelectTreeNode(this.treeTest, this.treeTest.Items[0], false);
+                    this.SelectTreeNode(this.treeTest, this.treeTest.Items[0], false);
                     this.ShowMultiMixPropertiesConsistencyTest(this.TotalConsistencyResults);
                     string messageBoxText2 = ApwnResources.NIST_TDE_Cconsistency_Test_Msg2;
                     MMMessageBox.Show(System.Windows.Application.Current.MainWindow, messageBoxText2, ApwnResources.NIST_TDE_Consistency_Test_Title, MMMessageBoxButton.OK, MMMessageBoxImage.Asterisk, false, 1, "apwn.chm", -1);
