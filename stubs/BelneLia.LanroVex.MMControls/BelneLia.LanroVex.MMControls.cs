@@ -174,6 +174,17 @@ namespace BelneLia.LanroVex.MMControls
             get { return _mmFields; }
         }
 
+        public static readonly DependencyProperty DataSourceProperty =
+            DependencyProperty.Register("DataSource", typeof(System.Collections.IEnumerable), typeof(MMScrollArea),
+                new PropertyMetadata(null, (d, e) => ((MMScrollArea)d)._dataGrid.DataSource = (System.Collections.IEnumerable)e.NewValue));
+
+        /// <summary>The rows the grid shows; handed on to the grid.</summary>
+        public System.Collections.IEnumerable DataSource
+        {
+            get { return (System.Collections.IEnumerable)GetValue(DataSourceProperty); }
+            set { SetValue(DataSourceProperty, value); }
+        }
+
         /// <summary>Whether the active cell stays where it is when a value is entered.</summary>
         public bool doNotMoveCell { get; set; }
 

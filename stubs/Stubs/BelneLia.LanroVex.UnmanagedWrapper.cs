@@ -183,6 +183,8 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static bool InitAPEDFunctions() { return false; }
         public static void TDEResizeForm(double width, double height) { }
         public static void GetGlobalDefaultProperty(out string globalProperty) { globalProperty = null; }
+        /// <summary>Creates a data regression case of the data set's form with the property method; not created without the engine.</summary>
+        public static bool CreateRegressionCase(string caseId, string dataSetForm, string propertyMethod) { return false; }
         public static void ChangeRunModeToDRS() { }
 
         public static ObservableCollection<string> GetPurePropertiesList() { return new ObservableCollection<string>(); }
@@ -247,6 +249,12 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         }
 
         public static void RetrieveSingleDataSetNodeNameShort(string nodeName, int resultType, out string shortName) { shortName = null; }
+
+        /// <summary>Adds the points of a mixture data set to the caller's lists; no points without the engine.</summary>
+        public static void RetrieveSingleDataSetDetail(string nodeName, int resultType, System.Collections.ArrayList values, System.Collections.ArrayList x1,
+            System.Collections.ArrayList temperatures, System.Collections.ArrayList pressures, System.Collections.ArrayList uncertainties,
+            System.Collections.ArrayList uncertaintiesX1, System.Collections.ArrayList uncertaintiesT, System.Collections.ArrayList uncertaintiesP,
+            System.Collections.ArrayList x2, System.Collections.ArrayList y2, System.Collections.ArrayList uncertaintiesX2, System.Collections.ArrayList uncertaintiesY2) { }
 
         public static void RetrieveNodesSummary(string nodeName, int resultType, out string nodeType, out string component1, out string component2, out string number)
         {
@@ -579,6 +587,12 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public string Column10 { get; set; }
         public string Column11 { get; set; }
         public string Column12 { get; set; }
+        public string TernaryColumn1 { get; set; }
+        public string TernaryColumn2 { get; set; }
+        public string TernaryColumn5 { get; set; }
+        public string TernaryColumn6 { get; set; }
+        public string TernaryColumn7 { get; set; }
+        public string TernaryColumn8 { get; set; }
     }
 
     /// <summary>A node of the TDE mixture trees: its name, level and description.</summary>

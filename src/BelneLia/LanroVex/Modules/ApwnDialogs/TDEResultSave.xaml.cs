@@ -330,6 +330,34 @@ var items = new ObservableCollection<TdeSaveItemDataEx>();
             btncheck.IsChecked = true;
         }
 
+        /// <summary>
+        /// Build the fields for binary and ternary data sets: the data set and the form it is
+        /// saved to
+        /// </summary>
+        private void BuildFieldsForMixture()
+        {
+            SASave.doNotMoveCell = true;
+            SASave.MMFields.Clear();
+            SASave.MMFields.Add(new MMScrollAreaReadOnlyField
+            {
+                Label = ApwnResources.TDEResultSave_FieldLabel_7,
+                PropertyPath = "Column1",
+                Width = 1,
+                WidthMode = FieldSizeMode.EqualShare
+            });
+            SASave.MMFields.Add(new MMScrollAreaReadOnlyField
+            {
+                Label = ApwnResources.TDEResultSave_FieldLabel_8,
+                PropertyPath = "Column2Ex.Value",
+                Width = 1,
+                WidthMode = FieldSizeMode.EqualShare
+            });
+            SASave.DataGrid.ScrollingMode = ScrollingMode.Immediate;
+            btncheck.Visibility = Visibility.Visible;
+            btncheck.Content = ApwnResources.TDEResultSave_ChkContent_1;
+            btncheck.IsChecked = true;
+        }
+
       
 
         public string HelpFile

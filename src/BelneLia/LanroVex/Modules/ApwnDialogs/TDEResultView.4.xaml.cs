@@ -38,6 +38,16 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
             }
         }
 
+        public string EvaluatedResultGridHeader
+        {
+            get { return _EvaluatedResultGridHeader; }
+            set
+            {
+                _EvaluatedResultGridHeader = value;
+                OnPropertyChanged("EvaluatedResultGridHeader");
+            }
+        }
+
         public ObservableCollection<TdeConfigItemData> GridDataEvaResult
         {
             get { return _GridDataEvaResult; }
@@ -384,6 +394,47 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
             BuildFieldsForPurePropEvaluatedResults(PropVariables, strSinglePurePropWithUnit);
 
             EvaluatedResultGridHeader = ApwDlgRes.TDEResultView_GroupBoxHeader_EvaluatedResults;
+        }
+
+        /// <summary>
+        /// Defines the grid columns for evaluated results, in the order DisplayPurePropEvaluatedResults
+        /// fills them: the property value alone, or temperature then value, or temperature,
+        /// pressure then value.
+        /// </summary>
+        private void BuildFieldsForPurePropEvaluatedResults(int PropVariables, string PropNameUnit)
+        {
+            this.SAResult.doNotMoveCell = true;
+            this.SAResult.MMFields.Clear();
+            this.SAResult.MMFields.Add(new MMScrollAreaReadOnlyField()
+            {
+                HorizontalContentAlignment = HorizontalAlignment.Right,
+                FieldName = "Number",
+                Label = ApwDlgRes.TDEResultView_MMScrollAreaReadOnlyField_No,
+                PropertyPath = "RowIndex",
+                IsFieldFixed = true,
+                Width = 50
+            });
+            if (PropVariables < 1 || PropVariables > 3)
+                return;
+
+            var labels = new System.Collections.Generic.List<string>();
+            if (PropVariables > 1)
+                labels.Add(ApwDlgRes.TDEResultView_MMScrollAreaReadOnlyField_Temprature + " (K)");
+            if (PropVariables > 2)
+                labels.Add(ApwDlgRes.TDEResultView_MMScrollAreaReadOnlyField_Pressure + " (Pa)");
+            labels.Add(PropNameUnit);
+            for (int i = 0; i < labels.Count; i++)
+            {
+                this.SAResult.MMFields.Add(new MMScrollAreaReadOnlyField()
+                {
+                    HorizontalContentAlignment = HorizontalAlignment.Right,
+                    Label = labels[i],
+                    PropertyPath = "Column" + (i + 1),
+                    IsFieldFixed = true,
+                    WidthMode = FieldSizeMode.Stretch,
+                    Width = 1
+                });
+            }
         }
         #endregion
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
@@ -225,6 +226,171 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
         }
 
         #endregion
+
+        public ObservableCollection<MixTureTreeNodes> AllMixTreeNodes
+        {
+            get
+            {
+                return _allMixTreeNodes;
+            }
+            set
+            {
+                if (_allMixTreeNodes != value)
+                {
+                    _allMixTreeNodes = value;
+                    OnPropertyChanged("AllMixTreeNodes");
+                }
+            }
+        }
+
+        public ObservableCollection<TdeConfigItemData> GridDataMixture
+        {
+            get
+            {
+                return _GridDataMixture;
+            }
+            set
+            {
+                if (value != _GridDataMixture)
+                {
+                    _GridDataMixture = value;
+                    OnPropertyChanged("GridDataMixture");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Collects the single mixtures (level-3 nodes) and their summaries: below the node
+        /// selected in the data tree for level 0, in the test tree for level 1, and of the whole
+        /// test tree for any other level.
+        /// </summary>
+        private void CollectNodesSummary(ArrayList PropSum, ArrayList YearSum, ArrayList IsothermalSum, ArrayList IsobaricSum,
+            ArrayList PropPoints, int level)
+        {
+            var roots = new List<MixTureTreeNodes>();
+            if (level == 0 || level == 1)
+            {
+                MixTureTreeNodes selected = (level == 0 ? treeData.SelectedItem : treeTest.SelectedItem) as MixTureTreeNodes;
+                if (selected != null)
+                    roots.Add(selected);
+            }
+            else if (AllTestTreeNodes != null)
+            {
+                roots.AddRange(AllTestTreeNodes);
+            }
+
+            var pending = new Stack<MixTureTreeNodes>(roots);
+            var leaves = new List<MixTureTreeNodes>();
+            while (pending.Count > 0)
+            {
+                MixTureTreeNodes node = pending.Pop();
+                if (node.Level == 3)
+                    leaves.Add(node);
+                for (int i = node.Children.Count - 1; i >= 0; i--)
+                    pending.Push(node.Children[i]);
+            }
+
+            foreach (MixTureTreeNodes leaf in leaves)
+            {
+                string points, year, isothermal, isobaric;
+                TDEDialogHelp.RetrieveNodesSummary2(leaf.Name, tdeResultType, out points, out year, out isothermal, out isobaric);
+                PropSum.Add(leaf.Name);
+                PropPoints.Add(points);
+                YearSum.Add(year);
+                IsothermalSum.Add(isothermal);
+                IsobaricSum.Add(isobaric);
+            }
+        }
+
+        /// <summary>
+        /// One summary row per mixture, numbered from 1, in the columns BuildFieldsForMixtureSummary
+        /// lays out: name, points, year, temperature and pressure ranges.
+        /// </summary>
+        private void ShowMultiMixProperties(ArrayList PropSum, ArrayList YearSum, ArrayList IsothermalSum, ArrayList IsobaricSum,
+            ArrayList PropPoints)
+        {
+            ObservableCollection<TdeConfigItemData> gridData = new ObservableCollection<TdeConfigItemData>();
+            for (int i = 0; i < PropSum.Count; i++)
+            {
+                TdeConfigItemData oneNode = new TdeConfigItemData();
+                oneNode.RowIndex = (i + 1).ToString();
+                oneNode.Column1 = PropSum[i].ToString();
+                oneNode.Column2 = (string)PropPoints[i];
+                oneNode.Column3 = (string)YearSum[i];
+                oneNode.Column4 = (string)IsothermalSum[i];
+                oneNode.Column5 = (string)IsobaricSum[i];
+                gridData.Add(oneNode);
+            }
+            BuildFieldsForMixtureSummary();
+            GridDataMixture = gridData;
+            RemovePlotWizardGallery();
+        }
+
+        /// <summary>
+        /// Shows the points of one mixture data set in the columns BuildFieldsForMixtureSingleData
+        /// lays out for its type, and offers its plots. Saving is offered for the types
+        /// CollectSavableProperties counts, regression once the data set has been saved.
+        /// </summary>
+        private void ShowSingleMixProperties(string name)
+        {
+            TDEResultViewScreenSubject screenSubject = ScreenSubject as TDEResultViewScreenSubject;
+            if (screenSubject != null)
+            {
+                _myComponentName = screenSubject.TDEResultViewName1;
+                _myComponentName2 = screenSubject.TDEResultViewName2;
+                _myComponentName3 = screenSubject.TDEResultViewName3;
+            }
+            _SingleDataSetNodeName = name;
+
+            string nodeType, sType;
+            int nPropNameCount, nUnitCount;
+            bool blegalData;
+            TDEDialogHelp.RetrieveSingleDataSet(name, tdeResultType, out nodeType, out nPropNameCount, out nUnitCount, out sType, out blegalData);
+
+            MixProeprtyDataPackage data = new MixProeprtyDataPackage();
+            if (blegalData)
+            {
+                TDEDialogHelp.RetrieveSingleDataSetDetail(name, tdeResultType, data.expValues, data.expX1, data.expTemp, data.expPres,
+                    data.expUncertainty, data.expUncX1, data.expUncT, data.expUncP, data.expX2, data.expY2, data.expUncX2, data.expUncY2);
+            }
+
+            ObservableCollection<TdeConfigItemData> gridData = new ObservableCollection<TdeConfigItemData>();
+            for (int i = 0; i < data.expValues.Count; i++)
+            {
+                TdeConfigItemData row = new TdeConfigItemData();
+                row.RowIndex = (i + 1).ToString();
+                row.Column1 = ValueAt(data.expX1, i);
+                row.Column2 = ValueAt(data.expUncX1, i);
+                row.Column3 = ValueAt(data.expTemp, i);
+                row.Column4 = ValueAt(data.expUncT, i);
+                row.Column5 = ValueAt(data.expPres, i);
+                row.Column6 = ValueAt(data.expUncP, i);
+                row.Column7 = ValueAt(data.expValues, i);
+                row.Column8 = ValueAt(data.expUncertainty, i);
+                // The second component's own composition, and its value in the second phase:
+                // the vapour for VLE, the second liquid for LLE.
+                row.TernaryColumn1 = ValueAt(data.expX2, i);
+                row.TernaryColumn2 = ValueAt(data.expUncX2, i);
+                row.TernaryColumn5 = row.TernaryColumn7 = ValueAt(data.expY2, i);
+                row.TernaryColumn6 = row.TernaryColumn8 = ValueAt(data.expUncY2, i);
+                gridData.Add(row);
+            }
+            BuildFieldsForMixtureSingleData(nodeType, sType);
+            GridDataMixture = gridData;
+
+            CollectSavableProperties();
+            this.btnPlotBinary.IsEnabled = gridData.Count > 0;
+            this.btnSaveBinary.IsEnabled = _SavableMixPropSortedList.ContainsKey(name);
+            this.btnRegressBinary.IsEnabled = _mySavedDataSetUserDefined.Contains(name);
+            this.btnConsistencyBinary.IsEnabled = AllTestTreeNodes != null && AllTestTreeNodes.Count > 0;
+
+            BuildPlottingRibbon(data.expValues, data.expX1, data.expTemp, data.expPres, nodeType, sType, name);
+        }
+
+        private static string ValueAt(ArrayList values, int index)
+        {
+            return index < values.Count && values[index] != null ? values[index].ToString() : string.Empty;
+        }
 
         #region consistency test
 
