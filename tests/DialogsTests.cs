@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using BelneLia.AspenCxs;
+using BelneLia.AspenCxs.CxsViewModel.ViewData;
 using BelneLia.LanroVex.Infrastructure.Events;
 using BelneLia.LanroVex.Modules.ApwnDialogs;
 using Microsoft.Practices.Composite.Events;
@@ -61,6 +62,36 @@ namespace Tests
             Assert.False(cxsCase.Values.ContainsKey(Settings + "mynewsurl"));
             Assert.False(viewModel.Changed);
             Assert.Equal(1, published);
+        }
+
+        [Fact]
+        public void AdvancedOptionsReadTheCommandsAndTakeAnUnreadableCrashSettingAsZero()
+        {
+            var cxsCase = new KeepingCase();
+            cxsCase.Values[Settings + "editor"] = "notepad.exe";
+            cxsCase.Values[Settings + "printcommand"] = "lpr";
+            cxsCase.Values[Settings + "ercrashreport"] = "yes";
+
+            var viewModel = new AdvancedDialogViewModel(Container(cxsCase));
+
+            Assert.Equal("notepad.exe", viewModel.EDITOR);
+            Assert.Equal("lpr", viewModel.PRINTCOMMAND);
+            Assert.Equal(0, viewModel.CRASHREPORTING);
+            Assert.False(viewModel.Changed);
+        }
+
+        [Fact]
+        public void TickingAResultForSavingMakesItsFormNameEditableAndEntered()
+        {
+            var row = new TdeSaveItemDataEx { Column2Ex = new CxvManualVariableData { IsReadOnly = true } };
+
+            row.Save = true;
+            Assert.False(row.Column2Ex.IsReadOnly);
+            Assert.True(row.Column2Ex.IsEntered);
+
+            row.Save = false;
+            Assert.True(row.Column2Ex.IsReadOnly);
+            Assert.False(row.Column2Ex.IsEntered);
         }
     }
 }

@@ -63,6 +63,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
             // m_currentIndex is 0 before this, so if SelectionChanged fires here, the handler
             // returns before touching m_usercontrols, which is still null.
             m_currentIndex = 0;
+            lstOption.ItemsSource = SystemEnvironment.IsAspenProperties ? m_APropTitles : m_APlusTitles;
             lstOption.SelectedIndex = 0;
             SetValue(MMHelp.HelpIdProperty, _AplusHelpID[m_currentIndex]);
 
