@@ -4595,6 +4595,17 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial class ApwnDocumentControl : ScreenContentControl
     {
 
+        /// <summary>The active document of the application registered in the screen's container; null where there is none.</summary>
+        public IApwnDocument ActiveDocument
+        {
+            get
+            {
+                if (UnityContainer == null || !UnityContainer.IsRegistered<IApwnApplication>())
+                    return null;
+                return UnityContainer.Resolve<IApwnApplication>().ActiveDocument;
+            }
+        }
+
         /// <summary>Whether the open model has a node at this path; no model is open in the stand-in.</summary>
         public static bool IsMainNodeExisting(Microsoft.Practices.Unity.IUnityContainer container, string path)
         {
@@ -4631,6 +4642,15 @@ namespace BelneLia.LanroVex.Infrastructure
         }
 
         public static bool IsLaunchedByAutomation { get; set; }
+
+        private static readonly System.Collections.Specialized.StringCollection _mostRecentlyUsedTemplates =
+            new System.Collections.Specialized.StringCollection();
+
+        /// <summary>The templates last picked for a new file, most recent first; callers edit it in place.</summary>
+        public static System.Collections.Specialized.StringCollection MostRecentlyUsedTemplates
+        {
+            get { return _mostRecentlyUsedTemplates; }
+        }
 
         public static bool IsLaunchedByOpenFile { get; set; }
 
@@ -5207,6 +5227,9 @@ namespace BelneLia.LanroVex.Infrastructure
         }
 
         public bool HideInContextGuidanceButtons { get; set; }
+
+        /// <summary>The stream report template a new stream summary starts from.</summary>
+        public string DefaultStreamSummaryTemplate { get; set; }
     }
 
     /// <summary>The application of the batch-process (Tormedor) variant: its active document.</summary>
@@ -5885,7 +5908,13 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public partial class LoadResults { }
 
-    public partial interface IRibbonEmbeddable { }
+    /// <summary>A screen that puts ribbon groups of its own on a tab of the shell's ribbon while it is active.</summary>
+    public partial interface IRibbonEmbeddable
+    {
+        string TargetRibbonTab { get; }
+
+        System.Collections.Generic.IEnumerable<Infragistics.Windows.Ribbon.RibbonGroup> RibbonGroups { get; }
+    }
 
     public partial class ReorderComp { }
 
@@ -5937,7 +5966,38 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public partial class EmptyScreenContentControl { }
 
-    public static partial class RibbonEmbedHelper { }
+    /// <summary>Swaps the ribbon groups that screens embed in the shell's ribbon.</summary>
+    public static partial class RibbonEmbedHelper
+    {
+        /// <summary>Takes the old screen's groups off the ribbon and adds the new screen's groups to the tab it names (by caption, else by header).</summary>
+        public static void UpdateEmbeddedRibbon(IRibbonEmbeddable oldScreen, IRibbonEmbeddable newScreen, Infragistics.Windows.Ribbon.XamRibbon ribbon)
+        {
+            if (ribbon == null)
+                return;
+            if (oldScreen != null && oldScreen.RibbonGroups != null)
+            {
+                foreach (var group in System.Linq.Enumerable.ToList(oldScreen.RibbonGroups))
+                {
+                    foreach (var tab in ribbon.Tabs)
+                        tab.RibbonGroups.Remove(group);
+                }
+            }
+            if (newScreen == null || newScreen.RibbonGroups == null)
+                return;
+            foreach (var tab in ribbon.Tabs)
+            {
+                if (tab.Caption == newScreen.TargetRibbonTab || (tab.Caption == null && Equals(tab.Header, newScreen.TargetRibbonTab)))
+                {
+                    foreach (var group in newScreen.RibbonGroups)
+                    {
+                        if (!tab.RibbonGroups.Contains(group))
+                            tab.RibbonGroups.Add(group);
+                    }
+                    return;
+                }
+            }
+        }
+    }
 
     public partial interface IUnitProcedureResultSummaryPresenter { }
 }
@@ -6005,6 +6065,8 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial interface IStreamReportPresenter
     {
         IList<string> GetTemplates(bool includeDefault);
+
+        string GetDefaultTemplate();
     }
 
     public partial class StreamGroupInfo
