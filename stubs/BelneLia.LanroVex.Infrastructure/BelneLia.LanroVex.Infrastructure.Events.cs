@@ -694,3 +694,182 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public string NewName { get; set; }
     }
 }
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using System.Collections.Generic;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>The flowsheet was locked or unlocked.</summary>
+    public partial class LockFlowsheetEvent : CompositePresentationEvent<LockFlowsheetEventArgs> { }
+
+    public partial class LockFlowsheetEventArgs : EventArgs
+    {
+        public LockFlowsheetEventArgs(bool lockFlowsheetFlag) { LockFlowsheetFlag = lockFlowsheetFlag; }
+
+        public bool LockFlowsheetFlag { get; set; }
+    }
+
+    /// <summary>The layout of a custom form embedded in a flowsheet changed.</summary>
+    public partial class CustomFormLayoutChangedEvent : CompositePresentationEvent<CustomFormLayoutChangedEventArgs> { }
+
+    public partial class CustomFormLayoutChangedEventArgs : EventArgs
+    {
+        public string FlowsheetSubject { get; set; }
+        public string CustomFormPath { get; set; }
+    }
+
+    /// <summary>The data of a form embedded in a flowsheet changed.</summary>
+    public partial class EmbeddedWPFFormDataChangedEvent : CompositePresentationEvent<EmbeddedWPFFormDataChangedEventArgs> { }
+
+    public partial class EmbeddedWPFFormDataChangedEventArgs : EventArgs
+    {
+        public string MainNodePath { get; set; }
+        public BelneLia.LanroVex.IPfsFlowsheetLib.EmbeddedActiveObjectType otype { get; set; }
+    }
+
+    /// <summary>The flowsheet's context menu closed.</summary>
+    public partial class PFSContextMenuClosedEvent : CompositePresentationEvent<PFSContextMenuClosedEventArgs> { }
+
+    public partial class PFSContextMenuClosedEventArgs : EventArgs { }
+
+    /// <summary>The flowsheet's context menu closed with a click at a position.</summary>
+    public partial class PFSContextMenuClosedPositionEvent : CompositePresentationEvent<PFSContextMenuClosedPositionEventArgs> { }
+
+    public partial class PFSContextMenuClosedPositionEventArgs : EventArgs
+    {
+        public string MouseButtonType { get; set; }
+        public int X { get; set; }
+        public int Y { get; set; }
+    }
+
+    /// <summary>A pressure safety valve was renamed in the data browser.</summary>
+    public partial class PSVRenameFromTreeViewEvent : CompositePresentationEvent<PSVRenameFromTreeViewEventArgs> { }
+
+    public partial class PSVRenameFromTreeViewEventArgs : EventArgs
+    {
+        public PSVRenameFromTreeViewEventArgs(string streamFullPath, string psvOldName, string psvNewName)
+        {
+            StreamFullPath = streamFullPath;
+            PSVOldName = psvOldName;
+            PSVNewName = psvNewName;
+        }
+
+        public string StreamFullPath { get; set; }
+        public string PSVOldName { get; set; }
+        public string PSVNewName { get; set; }
+    }
+
+    /// <summary>A pressure safety valve is to be joined to its stream on the flowsheet.</summary>
+    public partial class SynchronizePSVConnectivityEvent : CompositePresentationEvent<SynchronizePSVConnectivityEventArgs> { }
+
+    public partial class SynchronizePSVConnectivityEventArgs : EventArgs
+    {
+        public SynchronizePSVConnectivityEventArgs(string streamFullPath, string psvName)
+        {
+            StreamFullPath = streamFullPath;
+            PSVName = psvName;
+        }
+
+        public string StreamFullPath { get; set; }
+        public string PSVName { get; set; }
+    }
+
+    /// <summary>Asks the flowsheet which mode it is in; the flowsheet fills in the answer.</summary>
+    public partial class QueryFlowsheetModeEvent : CompositePresentationEvent<QueryFlowsheetModeEventArgs> { }
+
+    public partial class QueryFlowsheetModeEventArgs : EventArgs
+    {
+        public string FlowsheetMode { get; set; }
+    }
+
+    /// <summary>The hierarchy that the next move of blocks goes to.</summary>
+    public partial class RecordMoveToHierarchyEvent : CompositePresentationEvent<RecordMoveToHierarchyEventArgs> { }
+
+    public partial class RecordMoveToHierarchyEventArgs : EventArgs
+    {
+        public string MoveToHierarchy { get; set; }
+        public bool HierarchyIsRelative { get; set; }
+    }
+
+    /// <summary>Blocks were moved from one hierarchy to another.</summary>
+    public partial class MoveHierarchyToHierarchyEvent : CompositePresentationEvent<MoveHierarchyToHierarchyEventArgs> { }
+
+    public partial class MoveHierarchyToHierarchyEventArgs : EventArgs
+    {
+        public MoveHierarchyToHierarchyEventArgs(List<string> movedObjects, string moveToHierarchy, bool extractContentAndDeleteHierarchy)
+        {
+            MovedObjects = movedObjects;
+            MoveToHierarchy = moveToHierarchy;
+            ExtractContentAndDeleteHierarchy = extractContentAndDeleteHierarchy;
+        }
+
+        public List<string> MovedObjects { get; set; }
+        public string MoveToHierarchy { get; set; }
+        public bool ExtractContentAndDeleteHierarchy { get; set; }
+    }
+
+    /// <summary>The stream groups shown on the flowsheets changed.</summary>
+    public partial class RefreshStreamGroupsInPfsEvent : CompositePresentationEvent<RefreshStreamGroupsInPfsEventArgs> { }
+
+    public partial class RefreshStreamGroupsInPfsEventArgs : EventArgs
+    {
+        public bool AllFlowsheet { get; set; }
+        public IEnumerable<string> Streams { get; set; }
+    }
+
+    /// <summary>The layout of a stream summary form embedded in a flowsheet changed.</summary>
+    public partial class StreamSummaryFormLayoutChangedEvent : CompositePresentationEvent<StreamSummaryFormLayoutChangedEventArgs> { }
+
+    public partial class StreamSummaryFormLayoutChangedEventArgs : EventArgs
+    {
+        public string MainNodePath { get; set; }
+    }
+
+    /// <summary>A node was selected in the navigator panel's tree.</summary>
+    public partial class NavigatorPanelTreeSelectedChangedEvent : CompositePresentationEvent<NavigatorPanelTreeSelectedChangedEventArgs> { }
+
+    public partial class NavigatorPanelTreeSelectedChangedEventArgs : EventArgs
+    {
+        public string TreeNodeName { get; set; }
+        public string TreeNodeSubject { get; set; }
+        public int TreeNodeType { get; set; }
+    }
+
+    /// <summary>A flowsheet screen is closing.</summary>
+    public partial class FlowsheetScreenCloseEvent : CompositePresentationEvent<FlowsheetScreenCloseEventArgs> { }
+
+    public partial class FlowsheetScreenCloseEventArgs : EventArgs
+    {
+        public FlowsheetScreenCloseEventArgs(string flowsheetSubject) { FlowsheetSubject = flowsheetSubject; }
+
+        public string FlowsheetSubject { get; set; }
+    }
+
+    /// <summary>The model type chosen for the selection changed.</summary>
+    public partial class SelecetedModelTypeChangedEvent : CompositePresentationEvent<SelecetedModelTypeChangedEventArgs> { }
+
+    public partial class SelecetedModelTypeChangedEventArgs : EventArgs
+    {
+        public string SelectedModelType { get; set; }
+    }
+
+    /// <summary>The degrees of freedom of the custom models are to be shown again.</summary>
+    public partial class UpdateACMModelDOFEvent : CompositePresentationEvent<UpdateACMModelDOFEventArg> { }
+
+    public partial class UpdateACMModelDOFEventArg : EventArgs { }
+
+    /// <summary>A flowsheet's overlay is to be drawn again.</summary>
+    public partial class OverlayRefreshEvent : CompositePresentationEvent<OverlayRefreshEventArgs> { }
+
+    public partial class OverlayRefreshEventArgs : EventArgs
+    {
+        public OverlayRefreshEventArgs(string flowsheetName) { FlowsheetName = flowsheetName; }
+
+        public string FlowsheetName { get; set; }
+    }
+
+    /// <summary>The flowsheet left its insert mode.</summary>
+    public partial class FlowsheetCancelInsertModeEvent : CompositePresentationEvent<EventArgs> { }
+}

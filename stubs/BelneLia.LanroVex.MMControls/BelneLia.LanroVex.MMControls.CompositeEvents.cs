@@ -350,3 +350,14 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public APlusSolutionMethod SolutionMethod { get; set; }
     }
 }
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>The object selected on the flowsheet changed.</summary>
+    public partial class UpdatedSelectedPFSObjectEvent : CompositePresentationEvent<UpdatedSelectedPFSObjectEventArgs> { }
+
+    public partial class UpdatedSelectedPFSObjectEventArgs : EventArgs { }
+}

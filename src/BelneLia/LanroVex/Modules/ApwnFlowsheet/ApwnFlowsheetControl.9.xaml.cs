@@ -301,111 +301,6 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
             }
         }
 
-        // Call ATV to get the attribute if the library sends the OnSelectionChanged.
-        // This way we have no control over the show of the ActiveStyle.
-        // The gesture is excuted then the selection change, so we have to call get attribute
-        // to retrieve the attribute.
-        private void GetSelectedItemAttributes()
-        {
-            if (pfs != null)
-            {
-                ATVProp propAttribute = pfs.GetSelectedObjAttributes();
-
-                // With nothing selected, both selection flags keep their previous values.
-                if (propAttribute.AType == (int)ApwnDrawResultTypes.adrtNoSelection)
-                {
-                    return;
-                }
-
-                // Draw items are any type below adrtAllDrawItems, multiple draw items, or the
-                // stream range. Stream selections therefore also count as draw items here.
-                if (((propAttribute.AType < (int)ApwnDrawResultTypes.adrtAllDrawItems)
-                    || (propAttribute.AType == (int)ApwnDrawResultTypes.adrtMultipleDrawItems))
-                    || ((propAttribute.AType >= (int)ApwnDrawResultTypes.adrtStreamPFSType)
-                    && (propAttribute.AType <= (int)ApwnDrawResultTypes.adrtMultipleStreamTypes)))
-                {
-                    //Selection of only draw items
-                    m_bDrawItemsSelected = true;
-                }
-                else
-                {
-                    m_bDrawItemsSelected = false;
-                }
-
-                // Streams are the information stream, multiple stream types, or types from
-                // adrtStreamPFSType through adrtMaterialStreamCXSType.
-                if ((propAttribute.AType == (int)ApwnDrawResultTypes.adrtInformationStream)
-                    || (propAttribute.AType == (int)ApwnDrawResultTypes.adrtMultipleStreamTypes)
-                    || ((propAttribute.AType >= (int)ApwnDrawResultTypes.adrtStreamPFSType)
-                    && (propAttribute.AType <= (int)ApwnDrawResultTypes.adrtMaterialStreamCXSType)))
-                {
-                    //Selection of Only Streams
-                    m_bStreamsSelected = true;
-                }
-                else
-                {
-                    m_bStreamsSelected = false;
-                }
-
-
-                // Multiple selections carry no single attribute to show, so the indicators are
-                // cleared instead. Enum.Parse throws if AAttribute is not an
-                // ApwnDrawAttributeSelector name.
-                if (!((propAttribute.AType == (int)ApwnDrawResultTypes.adrtMultipleDrawItems) || (propAttribute.AType == (int)ApwnDrawResultTypes.adrtMultipleStreamTypes)))
-                {
-                    ApwnDrawAttributeSelector strAttrib = (ApwnDrawAttributeSelector)System.Enum.Parse(typeof(ApwnDrawAttributeSelector), propAttribute.AAttribute);
-
-                    switch (strAttrib)
-                    {
-                        case ApwnDrawAttributeSelector.apdasAType:
-                        case ApwnDrawAttributeSelector.apdasAThickness:
-                            {
-                                // Line type or line weight
-                                Attribu2InfAtrribute(propAttribute, "Selected", propAttribute.AAttribute);
-                                break;
-                            }
-                        case ApwnDrawAttributeSelector.apdasBackColor:
-                        case ApwnDrawAttributeSelector.apdasAColor:
-                            {
-                                // Fill color or line color
-                                Attribu2InfAtrribute(propAttribute, "Selected", propAttribute.AAttribute);
-                                break;
-                            }
-                        default:
-                            {
-                                Attribu2InfAtrribute(propAttribute, "Selected", propAttribute.AAttribute);
-                                break;
-                            }
-                    }
-                }
-                else
-                {
-                    // clear the color of the Unitinfo
-                    MTLine.Tag = null;
-                    MTWeight.Tag = null;
-                    MTFill.Tag = null;
-                }
-            }
-        }
-
-        /// <summary>
-        /// Get the LineType, LineWeight, Fill, Line Color and Fill color of the Flowsheet Control
-        /// </summary>
-        private void GetInitialDisplayOptions()
-        {
-            if (pfs != null)
-            {
-                m_iLineType = (int)pfs.GetLineType();
-                m_iLineWeight = (int)pfs.GetLineWeight();
-                m_iColorFill = (int)pfs.GetFillColors();
-                m_iLineColor = (int)pfs.GetLineColor();
-
-                MTLine.Tag = m_iLineType;
-                MTWeight.Tag = m_iLineWeight;
-                MTFill.Tag = m_iColorFill;
-            }
-        }
-
         #endregion
 
         #region Line Color Color Picker
@@ -539,7 +434,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
         private void MenuTool_Opened(object sender, RoutedEventArgs e)
         {
             // Initial Display Options
-            // Gets the line type, line width, line color, fill color of the flowsheet control window
+            // Checks the display items (calculators, design specs, transfers, ...) as the case stores them
             // BUG[#941580]-Set disable for the menuitems at startup.
             CheckHideItems();
 

@@ -9,9 +9,8 @@ using System.Windows;
 using BelneLia.Visualisation.CommonShell.Wpf.Docking;
 using BelneLia.AspenCxs;
 using BelneLia.AspenCxs.CxsViewModel;
-using BelneLia.LanroVex.Modules.TormedorFlowsheet;
 
-namespace BelneLia.LanroVex.Modules.TormedorFlowsheet
+namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
 {
     /// <summary>
     /// Supplies overlay placement data for one flowsheet control, keyed by block name and qualified
@@ -20,10 +19,10 @@ namespace BelneLia.LanroVex.Modules.TormedorFlowsheet
     internal class FlowsheetOverlay : IFlowsheetOverlay
     {
         IUnityContainer _container;
-        TormedorFlowsheetControl _flowsheet;
+        ApwnFlowsheetControl _flowsheet;
         CxsCase _case;
 
-        public FlowsheetOverlay(IUnityContainer container, TormedorFlowsheetControl flowsheet)
+        public FlowsheetOverlay(IUnityContainer container, ApwnFlowsheetControl flowsheet)
         {
             _container = container;
             _flowsheet = flowsheet;
@@ -94,7 +93,7 @@ namespace BelneLia.LanroVex.Modules.TormedorFlowsheet
             return Flowsheet.overlay_container.Child;
         }
 
-        TormedorFlowsheetControl Flowsheet { get { return _flowsheet; } }
+        ApwnFlowsheetControl Flowsheet { get { return _flowsheet; } }
 
         /// <summary>
         /// Only names whose parent path equals this control's HierarchyModelPath are located, and

@@ -1,4 +1,4 @@
-namespace BelneLia.LanroVex.Modules.TormedorFlowsheet
+namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
 {
     // ItemType info.  For BLOCK, Info1 is first input stream id.  Info2 is first output stream id.
     //  For STREAM, Info1 is source node id.  Info2 is sink node id.

@@ -3,9 +3,8 @@ using System.Windows;
 using AxPFSCtrlLib;
 using System.Windows.Forms;
 
-using BelneLia.LanroVex.Modules.TormedorFlowsheet;
 
-namespace BelneLia.LanroVex.Modules.TormedorFlowsheet
+namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
 {
     /// <summary>
     /// Screen rectangle of one block on the PFS control, enlarged by a buffer so the overlay covers
@@ -19,7 +18,7 @@ namespace BelneLia.LanroVex.Modules.TormedorFlowsheet
         /// </summary>
         int percentageBuffer = 50; // outward buffer size, in percent
 
-        public LocationInfo(string name, TormedorFlowsheetControl flowsheet)
+        public LocationInfo(string name, ApwnFlowsheetControl flowsheet)
         {
             AxPFSCtrlLib.AxPfsctrl pfs = flowsheet.PFS as AxPfsctrl;
             // If the control is not an AxPfsctrl, the rectangle keeps its default value.

@@ -10,7 +10,7 @@ using System.Reflection;
 using System.Xml;
 using System.Windows;
 
-namespace BelneLia.LanroVex.Modules.TormedorFlowsheet
+namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
 {
     /// <summary>
     /// Line-oriented parser for stored PFS layout text, which writes block and stream graphics into

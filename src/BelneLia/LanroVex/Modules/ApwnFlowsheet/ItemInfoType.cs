@@ -1,4 +1,4 @@
-namespace BelneLia.LanroVex.Modules.TormedorFlowsheet
+namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
 {
     public enum ItemInfoType
     {

@@ -11,14 +11,14 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 
-namespace BelneLia.LanroVex.Modules.TormedorFlowsheet
+namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
 {
     /// <summary>
-    /// Interaction logic for TormedorFlowsheetControl.xaml
+    /// Interaction logic for ApwnFlowsheetControl.xaml
     /// </summary>
-    public partial class TormedorFlowsheetControl : TormedorDocumentControl
+    public partial class ApwnFlowsheetControl : ApwnDocumentControl
     {
-        protected virtual void TormedorFlowsheetControl_Loaded(object sender, RoutedEventArgs e)
+        protected virtual void ApwnFlowsheetControl_Loaded(object sender, RoutedEventArgs e)
         {
             // Loaded can fire more than once for the same control. The counter limits the
             // subscriptions and one-time setup below to the first load, so a handler is never
@@ -177,10 +177,10 @@ namespace BelneLia.LanroVex.Modules.TormedorFlowsheet
             {
 
                 //the following lines will do the re-establishing the PSV streams with corresponding PFS stream
-                var activeApplication = ActiveDocument.Application as BelneLia.LanroVex.Modules.TormedorApplication.TormedorApplication;
+                var activeApplication = ActiveDocument.Application as BelneLia.LanroVex.Modules.ApwnApplication.ApwnApplication;
                 if (activeApplication != null)
                 {
-                    var shell = activeApplication.ActiveWindow as BelneLia.LanroVex.Modules.ValvoTec.ValvoTecWindow;
+                    var shell = activeApplication.ActiveWindow as ValvoTec.ValvoTecWindow;
                     // Only the screen that is currently active re-establishes PSV connectivity. A
                     // flowsheet loaded in the background just restores its stream routes from the
                     // drawing. The flag records that synchronization has happened, so the check
@@ -218,10 +218,10 @@ namespace BelneLia.LanroVex.Modules.TormedorFlowsheet
             {
                 if (this.ActiveDocument != null)
                 {
-                    var activeApplication = this.ActiveDocument.Application as BelneLia.LanroVex.Modules.TormedorApplication.TormedorApplication;
+                    var activeApplication = this.ActiveDocument.Application as BelneLia.LanroVex.Modules.ApwnApplication.ApwnApplication;
                     if (activeApplication != null)
                     {
-                        var shell = activeApplication.ActiveWindow as BelneLia.LanroVex.Modules.ValvoTec.ValvoTecWindow;
+                        var shell = activeApplication.ActiveWindow as ValvoTec.ValvoTecWindow;
                         if (shell != null && shell.ActiveScreen == this)
                         {
                             // The flag is set before SynchronizePSVConnectivity is called, whereas

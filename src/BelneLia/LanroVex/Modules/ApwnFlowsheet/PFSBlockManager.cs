@@ -3,7 +3,7 @@ using System.Linq;
 using BelneLia.Adb.Acs;
 using BelneLia.Adb.Interfaces;
 
-namespace BelneLia.LanroVex.Modules.TormedorFlowsheet
+namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
 {
 	public class PFSBlockManager
 	{
