@@ -844,7 +844,7 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
     public partial class FODOpenFormInPSVEventArgs : EventArgs { }
 
-    public partial class FODSelectObjectInFlowsheetEvent : CompositePresentationEvent<EventArgs> { }
+    public partial class FODSelectObjectInFlowsheetEvent : CompositePresentationEvent<FODSelectObjectInFlowsheetEventArgs> { }
 
     public partial class FlowsheetSectionChangedEvent : CompositePresentationEvent<FlowsheetSectionChangedEventArgs> { }
 
@@ -906,7 +906,7 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
     public partial class RefreshEDRDataEventArgs : EventArgs { }
 
-    public partial class RefreshPFSStreamEvent : CompositePresentationEvent<EventArgs> { }
+    public partial class RefreshPFSStreamEvent : CompositePresentationEvent<RefreshPFSStreamEventArgs> { }
 
     public partial class RenameFlowsheetSectionEvent : CompositePresentationEvent<RenameFlowsheetSectionEventArgs> { }
 
@@ -1430,6 +1430,19 @@ namespace BelneLia.LanroVex.Infrastructure
 
         /// <summary>Imports the file into the hierarchy block; no engine here, so nothing is imported.</summary>
         public bool ImportToHierarchy(string fileName, string hierarchy) { return false; }
+
+        /// <summary>The navigator path and type name of a model; no engine here, so both stay as they are.</summary>
+        public void GetCurrentModelInformation(BelneLia.LanroVex.Aosapfs.IAModel model, ref string nodePath, ref string modelTypeName) { }
+
+        public void GetCurrentModelFullName(BelneLia.LanroVex.Aosapfs.IAModel model, ref string fullName) { }
+
+        public void CurrentModelIsHierarchy(BelneLia.LanroVex.Aosapfs.IAModel model, ref bool isHierarchy) { }
+
+        /// <summary>The time stamp text for the case file; without the engine, the current time.</summary>
+        public void GetTimeStamp(ref string timeStamp, string caseFileName) { timeStamp = System.DateTime.Now.ToString(); }
+
+        /// <summary>The engine's code for the chosen reconcile options; none without the engine.</summary>
+        public int NodeGetReconcileLongCode(bool multiStream, bool hasSpec, bool select, bool feed, bool tear, bool input, bool other, int inputRadio, int tpRadio, int cfRadio, int moleRadio, int cimoleRadio) { return 0; }
     }
 
     public static partial class ShellSettingsSerializer

@@ -98,3 +98,11 @@ namespace BelneLia.WpfControls.Engineering
         public static void LockCommand(bool locked) { IsCommandLocked = locked; }
     }
 }
+
+namespace BelneLia.WpfControls.Engineering
+{
+    /// <summary>A ribbon combo whose drop-down holds a picker (a colour picker) as its one item.</summary>
+    public partial class XPickerComboBox : Infragistics.Windows.Ribbon.ComboEditorTool
+    {
+    }
+}

@@ -143,7 +143,7 @@ namespace AxPFSCtrlLib
         public bool GetMultipleBlockObjectSelected() { return false; }
         public bool GetObjectTypeSelected(int objectType) { return false; }
         public string GetSelectedObjectsPath() { return string.Empty; }
-        public void SelectObject(string flowsheet, string name, string objectClass, int select, int ensureVisible) { }
+        public void SelectObject(string flowsheet, string name, int objectClass, int select, int ensureVisible) { }
         public void SelectObject2(string name, int type, int select, int ensureVisible) { }
         public void DoActiveSelectedModel() { }
         public void CancelInsertMode() { }

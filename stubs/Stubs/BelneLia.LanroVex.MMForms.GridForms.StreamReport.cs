@@ -16,4 +16,22 @@ namespace BelneLia.LanroVex.MMForms.GridForms.StreamReport
 {
 
     public partial class StreamReportForm { }
+
+    /// <summary>A stream report form; the stand-in shows nothing and keeps what it is given.</summary>
+    public partial class StreamReportControl : System.Windows.Controls.UserControl, BelneLia.LanroVex.MMForms.CustomForms.IAXEmbeddedObject
+    {
+        public bool Loading { get; set; }
+        public bool IsPFSObject { get; set; }
+        public bool IsEditMode { get; set; }
+        public bool NeedSyncTheUserTemplate { get; set; }
+        public bool NeedSyncStreamGroup { get; set; }
+        public string MainNodePath { get; private set; }
+
+        public void Initialize(Microsoft.Practices.Unity.IUnityContainer container, string mainNodePath)
+        {
+            MainNodePath = mainNodePath;
+        }
+
+        public void GetContentSize(ref int width, ref int height) { }
+    }
 }

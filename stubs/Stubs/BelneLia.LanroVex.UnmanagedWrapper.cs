@@ -975,7 +975,7 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static string GetHierarchyStreamList(string hierarchyPath) { return null; }
         public static string GetSelectedBlockListForCosting(BelneLia.LanroVex.Aosapfs.IAModel flowsheet, ref int reserved) { return null; }
         public static bool IsValidHierarchyModel2(object hierarchyNode) { return false; }
-        public static Dictionary<string, int> TraversalReconcileNodes() { return new Dictionary<string, int>(); }
+        public static Dictionary<string, string> TraversalReconcileNodes() { return new Dictionary<string, string>(); }
     }
 }
 
@@ -1076,5 +1076,72 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     public enum ProductCodeConstants
     {
         PC_APIWEB = 1
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    using System.Collections.Generic;
+    using AxPFSCtrlLib;
+    using BelneLia.LanroVex.Aosapfs;
+
+    /// <summary>The flowsheet screen's calls into the engine; with no engine, nothing is found or changed.</summary>
+    public static partial class MMPFSHelper
+    {
+        public static bool IsValidHierachyModel(IAModel model) { return false; }
+        public static void GetHierarchyModel(string nodePath, IAModel rootModel, ref object hierarchyModel) { }
+        public static void LoadHierarchyModelPFSVData(AxPfsctrl pfs, string hierarchyName) { }
+        public static void SaveHierarchyModelPFSVData(AxPfsctrl pfs, string hierarchyName) { }
+        public static void CapeOpenCOEditModel(IAModel model) { }
+        public static void CopyBirdcage(int beadNumber, ref object birdcage) { }
+        public static void SetModelTypeChanged(string dataPath, IAModel rootModel, string modelType) { }
+        public static void CopyObject(AxPfsctrl pfs, IAModel rootModel, bool copy) { }
+        public static int CanPaste() { return 0; }
+        public static void CheckConflict() { }
+
+        public static uint NodeGetReconcileOption(IAModel model, ref bool tpSpecified, ref bool cfSpecified, ref bool allVisitedSpecified) { return 0; }
+        public static void ReconcileModel(IAModel model, uint longCode) { }
+        public static bool GetGroupReconcileOption(IAModel rootModel, ref int modelType, ref bool tpSpecified, ref bool cfSpecified, ref bool allVisitedSpecified, ref bool arbitraryRecycleTear) { return false; }
+        public static void GroupReconcileModel(IAModel rootModel, uint longCode, List<string> nodesWithH2oMixSpec) { }
+        public static Dictionary<string, string> GetNodesGroupReconcileBeforeInformation() { return new Dictionary<string, string>(); }
+        public static Dictionary<string, string> GetNodesGroupReconcileAfterInformation() { return new Dictionary<string, string>(); }
+        public static uint GetReconcileAllOption(ref bool tpSpecified, ref bool cfSpecified, ref bool allVisitedSpecified) { return 0; }
+        public static void ReconcileAll(uint longCode) { }
+        public static bool IsStreamNeedReconcile(IAModel stream) { return false; }
+
+        public static bool IsInitSection(IAModel rootModel, ref string sectionName, ref bool isInitSection) { return false; }
+        public static bool NewAndChangeSection(IAModel rootModel, string sectionId, ref bool idSame) { return false; }
+        public static void ChangeSection(IAModel rootModel, string sectionId) { }
+        public static string GetSectionList(IAModel rootModel, ref string currentSection) { return string.Empty; }
+        public static void SetCurrentSection(IAModel rootModel, string section) { }
+
+        public static string GetStreamTypeName(IAModel stream) { return string.Empty; }
+        public static void GetStreamInfo(IAModel stream, ref int row, ref int column, ref int row1, ref int column1, ref int labelOffset, ref string streamRef, ref string productName, ref string direction, ref string portDatum, ref string typeName) { }
+        public static string GetDefaultBlockName(IAModel rootModel, bool isRootLevel) { return null; }
+        public static string GetDefaultStreamId(IAModel rootModel, bool hierarchy) { return null; }
+        public static bool IsPortAvailableForBlock(string blockPath) { return false; }
+        public static string CreateNewStream(IAModel rootModel, bool isRootLevel, string path, string productname = null, string parameterType = null) { return null; }
+        public static void BindStreamToBlock(int row, int column, int row1, int column1, int labelOffset, string streamRef, string productName, string direction, string portDatum, string blockId, string streamId, string path) { }
+        public static void HighlightNewBlock(IAModel rootModel, string blockId) { }
+        public static bool CanJoinStreams(IAModel rootModel, ref string message) { return false; }
+        public static void JoinStreams(IAModel rootModel) { }
+        public static void BreakStream(string streamId, string newName, string oldName, string prefix, IAModel rootModel) { }
+        public static void GetStreamClass(IAModel stream, out string streamClassName, out bool classNameExists) { streamClassName = null; classNameExists = false; }
+        public static void SaveStreamClass(IAModel stream, string streamClassId) { }
+        public static void ExportFileWizardHierarchy(IAModel selectedModel, IAModel rootModel) { }
+
+        public static bool GetBatchProcessFlag(string hierarchyPath) { return false; }
+        public static void SetBatchProcessFlag(string hierarchyPath, bool batch, bool children) { }
+        public static List<string> GetAllChildHierarchies(string hierarchyPath) { return new List<string>(); }
+        public static string GetHierarchyBlockAndTypeList(string hierarchyPath) { return string.Empty; }
+        public static string GetBlockBaseTypeName(string modelPath) { return string.Empty; }
+        public static int GetModelProcessType(string modelName) { return 0; }
+
+        public static void AddBlock(IAModel rootModel, string blockType, string blockName) { }
+        public static void DeleteBlock(IAModel rootModel, string blockName) { }
+        public static void AddStream(IAModel rootModel, string streamType, string streamName) { }
+        public static void DeleteStream(IAModel rootModel, string streamName) { }
+        public static void AddConnection(IAModel rootModel, string streamId, string blockId, string portName) { }
+        public static void DeleteConnection(IAModel rootModel, string streamId, string blockId, string portName) { }
     }
 }

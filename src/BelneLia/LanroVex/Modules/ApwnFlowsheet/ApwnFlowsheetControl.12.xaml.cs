@@ -14,10 +14,8 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
     using System.Windows.Controls.Primitives;
     using System.Windows.Input;
     using System.Windows.Threading;
-    using AdbComInterfaces;
     using BelneLia.ActivationDashboard.Infrastructure;
     using BelneLia.LanroVex.Aosapfs;
-    using BelneLia.LanroVex.FimmtopForManaged;
     using BelneLia.LanroVex.Happ;
     using BelneLia.LanroVex.Infrastructure;
     using BelneLia.LanroVex.Infrastructure.Events;
@@ -35,8 +33,6 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
     using Microsoft.Practices.Composite.Presentation.Commands;
     using Microsoft.Practices.Composite.UnityExtensions;
     using Microsoft.Practices.Unity;
-    using BelneLia.LanroVex.MMControls.DocumentServices;
-    using BelneLia.WpfControls.Engineering.Localization;
 
     /// <summary>
     /// Interaction logic for ApwnFlowsheetControl.xaml.

@@ -1,6 +1,7 @@
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.UnmanagedWrapper;
 using BelneLia.LanroVex.WpfSimdll;
+using BelneLia.WpfControls.Engineering;
 using Infragistics.Windows.Ribbon;
 using Microsoft.Practices.Unity;
 using System;

@@ -1,6 +1,5 @@
 using BelneLia.AspenCxs;
 using BelneLia.LanroVex.Infrastructure;
-using BelneLia.LanroVex.Infrastructure.Commands;
 using BelneLia.LanroVex.Infrastructure.Events;
 using BelneLia.LanroVex.Modules.ApwnApplication;
 using BelneLia.LanroVex.MMControls;
@@ -11,7 +10,6 @@ using BelneLia.Engineering.FlowsheetOverlay;
 using BelneLia.Visualisation.CommonShell;
 using AxPFSCtrlLib;
 using Infragistics.Windows.DataPresenter;
-using Microfocus.COBOL.UI;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Presentation.Commands;
 using Microsoft.Practices.Composite.Presentation.Events;

@@ -14,48 +14,22 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
     using System.Windows.Forms;
     using System.Windows.Forms.Integration;
     using System.Windows.Input;
-    using BelneLia.ActivationDashboard.Infrastructure.LicensingUtility;
     using BelneLia.AspenCxs;
     using BelneLia.LanroVex.Infrastructure;
     using BelneLia.LanroVex.Infrastructure.Events;
-    using BelneLia.LanroVex.Infrastructure.LicensingUtility;
-    using BelneLia.LanroVex.Modules.ApwnFlowsheet.Clipboard;
     using Infragistics.Windows.Ribbon.Events;
     using Microsoft.Practices.Composite.Events;
     using Microsoft.Practices.Composite.Presentation.Commands;
     using Microsoft.Practices.Unity;
-    using MMForms.Commands;
-    using MMForms.Controls;
-    using MMForms.FileExchange;
-    using BelneLia.LanroVex.MMControls.General;
     using Belnelia.EnergyAnalysis.Integration;
-    using BelneLia.LanroVex.MMControls.CommonModule.MMApplication;
-    using BelneLia.LanroVex.Engine.DataTransform;
-    using BelneLia.LanroVex.Infrastructure.FlowsheetOptions;
-    using BelneLia.LanroVex.CmCoreGeneral;
-    using BelneLia.LanroVex.Infrastructure.FlowsheetOptions.Syncro;
     using BelneLia.LanroVex.MMControls;
-    using FlowsheetOptions;
-    using BelneLia.LanroVex.IDLUtility;
     using System.Windows.Threading;
     using Microsoft.Practices.Composite.Presentation.Events;
-    using BelneLia.LanroVex.Infrastructure.Events.SplitStream;
-    using BelneLia.LanroVex.Infrastructure.Events.MergStr;
-    using BelneLia.LanroVex.Infrastructure.Events.StreamConnectivity;
     using AxPFSCtrlLib;
     using System.Collections;
-    using pfslibNative;
-    using pfsctrllib;
-    using Infragistics.Windows.Helpers;
-    using Infragistics.Controls.Menus;
     using Infragistics.Windows.Ribbon;
-    using BelneLia.LanroVex.Infrastructure.Events.AspenCxs;
-    using BelneLia.LanroVex.MMControls.GeneratedEvents;
-    using BelneLia.LanroVex.MMControls.ValueSelector;
     using BelneLia.LanroVex.MMControls.CompositeEvents;
-    using BelneLia.LanroVex.MMControls.PSVPhysicalPropertiesManager;
     using BelneLia.LanroVex.UnmanagedWrapper;
-    using BelneLia.LanroVex.Constant;
 
     public partial class ApwnFlowsheetControl : ApwnDocumentControl, IDisposable, INotifyPropertyChanged
     {

@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using Microsoft.Practices.Composite.Presentation.Commands;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Infrastructure.Events;
-using BelneLia.LanroVex.Infrastructure.ViewModels;
 using BelneLia.LanroVex.Localization;
 using global::LanroVex.Modules.ApwnBrowser;
 using BelneLia.LanroVex.UnmanagedWrapper;

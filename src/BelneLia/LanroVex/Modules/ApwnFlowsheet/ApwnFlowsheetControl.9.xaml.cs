@@ -16,8 +16,6 @@ using BelneLia.LanroVex.MMForms.GridForms.StreamReport;
 using BelneLia.LanroVex.UnmanagedWrapper;
 using BelneLia.Visualisation.CommonImages;
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.FlowsheetOverlay;
-using BelneLia.WpfControls.Engineering.TextColorPicker;
 using ValvoTec.Images;
 using Infragistics.Windows.Ribbon;
 using Infragistics.Windows.Ribbon.Events;

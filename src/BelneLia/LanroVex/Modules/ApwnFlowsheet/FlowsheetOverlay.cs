@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using BelneLia.Engineering.FlowsheetOverlay;
 using System.Windows.Media;
 using System.Windows;
-using BelneLia.Visualisation.CommonShell.Wpf.Docking;
 using BelneLia.AspenCxs;
 using BelneLia.AspenCxs.CxsViewModel;
 
