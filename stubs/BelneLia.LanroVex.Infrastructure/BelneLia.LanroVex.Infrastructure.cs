@@ -35,6 +35,27 @@ namespace BelneLia.LanroVex.Infrastructure
         {
             get { return _contextualRibbons; }
         }
+
+        /// <summary>The screen's container, under the short name the document screens use.</summary>
+        public IUnityContainer Unity
+        {
+            get { return UnityContainer; }
+        }
+
+        /// <summary>The application's active document; null while no application or document is there.</summary>
+        public IApwnDocument ActiveDocument
+        {
+            get
+            {
+                var application = UnityContainer == null ? null : UnityContainer.TryResolve<IApwnApplication>();
+                return application == null ? null : application.ActiveDocument;
+            }
+        }
+
+        public Microsoft.Practices.Composite.Events.IEventAggregator EventAggregator
+        {
+            get { return UnityContainer.Resolve<Microsoft.Practices.Composite.Events.IEventAggregator>(); }
+        }
     }
 
     /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
@@ -203,6 +224,15 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial interface IApwnDocument
     {
         CxsCase Case { get; }
+
+        /// <summary>The mode the document is in (simulation, safety, ...).</summary>
+        ProblemModes ActiveMode { get; }
+
+        /// <summary>Opens the flowsheet screen of the hierarchy at the path.</summary>
+        void ShowHierarchyScreen(string hierarchyPath);
+
+        /// <summary>Shows the case's current values in every open form.</summary>
+        void UpdateAllForms();
     }
 
     public partial interface IApwnApplication

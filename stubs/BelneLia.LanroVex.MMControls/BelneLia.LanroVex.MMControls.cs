@@ -502,3 +502,89 @@ namespace BelneLia.LanroVex.MMControls
     {
     }
 }
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>Kinds of model the flowsheet drawing reports.</summary>
+    public enum ModelTypeEnum
+    {
+        BLOCK_MODEL = 1,
+        STREAM_MODEL = 2,
+        CONNECTED_MODEL = 3,
+        HIERARCHY_MODEL = 4
+    }
+
+    /// <summary>Verbs and hot spots of the flowsheet drawing's object menu.</summary>
+    public enum PFSObjectMenu
+    {
+        VERB_EDITBLOCK = 1,
+        VERB_EDITSTREAM = 2,
+        HOT_BCK = 3
+    }
+
+    /// <summary>Hints the flowsheet drawing takes to redraw its objects.</summary>
+    public enum PFS_OBJECT_EVENTS
+    {
+        PFS_RECHECK_DISABLED = 1
+    }
+
+    /// <summary>Status of the stream results file that the engine reports while reading it.</summary>
+    public enum StreamResultsFileStatus
+    {
+        Begin = 1,
+        End = 2,
+        Redraw = 3
+    }
+
+    /// <summary>The drawing's boolean values.</summary>
+    public enum AW_BOOL
+    {
+        AW_FALSE = 0,
+        AW_TRUE = 1
+    }
+
+    /// <summary>The fill state of the selected drawing items.</summary>
+    public enum AW_FILL_BACK_CONDITION
+    {
+        AW_FILLSELECT_NOSELECTED = 0,
+        AW_FILLSELECT_FILLED = 1,
+        AW_FILLSELECT_NOTFILLED = 2
+    }
+
+    /// <summary>The line types of the drawing; line types past the count are the same types again.</summary>
+    public enum ApwnDrawLineTypes
+    {
+        adrltMaxLinesNumber = 5
+    }
+
+    /// <summary>Kinds of form the flowsheet drawing embeds.</summary>
+    public enum eApwnFormType
+    {
+        atObjectForm = 1,
+        atInformationStreamSummaryForm = 2,
+        atAllStreamSummaryForm = 3
+    }
+
+    /// <summary>What an embedded form reports on.</summary>
+    public enum eApwnTargetType
+    {
+        atyBlockObject = 1,
+        atyStreamObject = 2,
+        atyAllObject = 3
+    }
+
+    /// <summary>The safety streams the drawing shows.</summary>
+    public enum EApwnStreamType
+    {
+        estPSV = 1,
+        estPRD = 2
+    }
+
+    /// <summary>Constants of the navigator's node paths.</summary>
+    public static partial class CommonConstants
+    {
+        public const string NODEPATH_SEPARATOR = ".";
+        public const string EO_TreeViewNode = "EO Variables";
+        public const string THISHIERARCHY_KEY = "THISHIERARCHY";
+    }
+}

@@ -1393,3 +1393,51 @@ namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
         public List<BelneLia.Visualisation.CommonShell.ShellWorkspace> Workspaces { get { return _workspaces; } }
     }
 }
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows;
+    using System.Windows.Input;
+
+    public partial class ScreenContentControl
+    {
+        public static readonly DependencyProperty ZoomMinimumProperty =
+            DependencyProperty.Register("ZoomMinimum", typeof(double), typeof(ScreenContentControl), new PropertyMetadata(0.1));
+
+        public static readonly DependencyProperty ZoomMaximumProperty =
+            DependencyProperty.Register("ZoomMaximum", typeof(double), typeof(ScreenContentControl), new PropertyMetadata(10.0));
+
+        public static readonly DependencyProperty ZoomToFitCommandProperty =
+            DependencyProperty.Register("ZoomToFitCommand", typeof(ICommand), typeof(ScreenContentControl));
+
+        private readonly ObservableCollection<string> _requiredContextualTabs = new ObservableCollection<string>();
+
+        /// <summary>The smallest zoom the shell's zoom tools offer for this screen.</summary>
+        public double ZoomMinimum
+        {
+            get { return (double)GetValue(ZoomMinimumProperty); }
+            set { SetValue(ZoomMinimumProperty, value); }
+        }
+
+        /// <summary>The largest zoom the shell's zoom tools offer for this screen.</summary>
+        public double ZoomMaximum
+        {
+            get { return (double)GetValue(ZoomMaximumProperty); }
+            set { SetValue(ZoomMaximumProperty, value); }
+        }
+
+        /// <summary>The command of the shell's zoom-to-fit tool while this screen is active.</summary>
+        public ICommand ZoomToFitCommand
+        {
+            get { return (ICommand)GetValue(ZoomToFitCommandProperty); }
+            set { SetValue(ZoomToFitCommandProperty, value); }
+        }
+
+        /// <summary>The keys of the ribbon's contextual tabs the shell shows while this screen is active.</summary>
+        public ObservableCollection<string> RequiredContextualTabs
+        {
+            get { return _requiredContextualTabs; }
+        }
+    }
+}

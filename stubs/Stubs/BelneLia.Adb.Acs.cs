@@ -384,3 +384,94 @@ namespace BelneLia.Adb.Acs
         }
     }
 }
+
+namespace BelneLia.Adb.Acs
+{
+    /// <summary>The kinds of change the data base reports on a record.</summary>
+    public enum AcsChangeType
+    {
+        addVariable,
+        deleteVariable,
+        deleteRecordCompletely
+    }
+
+    public partial interface IAcsChange
+    {
+        AcsChangeType changeType { get; }
+
+        /// <summary>The variable of the record that changed ("Blocks", "Streams", "Inlets", ...).</summary>
+        string VariableName { get; }
+    }
+
+    public partial interface IAcsNotification
+    {
+        /// <summary>The record the change was reported on.</summary>
+        AcsBaseRecord Record { get; }
+    }
+
+    public partial class AcsBaseRecord
+    {
+        private readonly string _recordGuid = System.Guid.NewGuid().ToString();
+
+        /// <summary>The record's unique id in the data base.</summary>
+        public string RecordGuid()
+        {
+            return _recordGuid;
+        }
+    }
+
+    /// <summary>A stream's connection to a port of a block.</summary>
+    public partial class AcsConnection : AcsBaseRecord
+    {
+        public AcsStream Stream { get; set; }
+
+        public AcsBlock Block { get; set; }
+
+        public string PortName { get; set; }
+    }
+
+    public partial class AcsBlock
+    {
+        private AcsRecordList<AcsConnection> _inlets;
+        private AcsRecordList<AcsConnection> _outlets;
+
+        /// <summary>The block of the record; the stand-in's records are blocks already, so their ports are taken over.</summary>
+        public AcsBlock(AcsBaseRecord record) : this()
+        {
+            var block = record as AcsBlock;
+            if (block != null)
+            {
+                ID = block.ID;
+                ModelType = block.ModelType;
+                _inlets = block.Inlets;
+                _outlets = block.Outlets;
+            }
+        }
+
+        public AcsRecordList<AcsConnection> Inlets
+        {
+            get { return _inlets ?? (_inlets = new AcsRecordList<AcsConnection>()); }
+        }
+
+        public AcsRecordList<AcsConnection> Outlets
+        {
+            get { return _outlets ?? (_outlets = new AcsRecordList<AcsConnection>()); }
+        }
+    }
+
+    public partial class AcsStream
+    {
+        public string ModelType { get; set; }
+
+        public string ObjectType()
+        {
+            return ModelType;
+        }
+    }
+
+    public partial class AcsTopRecord
+    {
+        /// <summary>The components of the case; none without a data base.</summary>
+        public object ComponentList { get; set; }
+    }
+}

@@ -1145,3 +1145,15 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static void DeleteConnection(IAModel rootModel, string streamId, string blockId, string portName) { }
     }
 }
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    /// <summary>What a stream summary form on the flowsheet reports on.</summary>
+    public enum StreamReportType
+    {
+        FlowsheetReport = 0,
+        FlowsheetBlockReport = 1,
+        BLOCK = 2,
+        STREAM = 3
+    }
+}

@@ -16,10 +16,16 @@ namespace BelneLia.LanroVex.Happ
         /// <summary>The node at the path below this one ("Input/VARY_VARTYPE", "Output/1").</summary>
         IHNode FindNode(string path);
 
-        /// <summary>The node's elements, one a row of a list attribute.</summary>
-        System.Collections.Generic.IList<IHNode> Elements { get; }
+        /// <summary>Reads a named attribute of the node (its units, its unit type).</summary>
+        dynamic get_AttributeValue(IHNodeAttribute attribute);
 
-        /// <summary>The node's value as text.</summary>
-        string Value { get; }
+        /// <summary>The node's attributes, read and written by attribute number or id.</summary>
+        IHNodeAttributeValues AttributeValue { get; }
+
+        /// <summary>The node's elements, one a row of a list attribute.</summary>
+        IHNodeCol Elements { get; }
+
+        /// <summary>The node's value: a number, a text or nothing, as the node holds.</summary>
+        dynamic Value { get; set; }
     }
 }

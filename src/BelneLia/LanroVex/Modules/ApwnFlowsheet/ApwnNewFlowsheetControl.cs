@@ -12,6 +12,7 @@ using BelneLia.EquipmentAnalysis.Infrastructure;
 using Belnelia.ExchangerDesign.Infrastructure;
 using BelneLia.Visualisation.CommonShell;
 using Microsoft.Practices.Unity;
+using PfsCtrl;
 using pfslib;
 using System;
 using System.Collections.Generic;
