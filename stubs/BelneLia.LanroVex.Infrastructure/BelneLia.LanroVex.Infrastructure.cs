@@ -4619,6 +4619,27 @@ namespace BelneLia.LanroVex.Infrastructure
         {
             get { return _contextualRibbons; }
         }
+
+        /// <summary>The screen's container, under the short name the document screens use.</summary>
+        public IUnityContainer Unity
+        {
+            get { return UnityContainer; }
+        }
+
+        /// <summary>The application's active document; null while no application or document is there.</summary>
+        public IApwnDocument ActiveDocument
+        {
+            get
+            {
+                var application = UnityContainer == null ? null : UnityContainer.TryResolve<IApwnApplication>();
+                return application == null ? null : application.ActiveDocument;
+            }
+        }
+
+        public Microsoft.Practices.Composite.Events.IEventAggregator EventAggregator
+        {
+            get { return UnityContainer.Resolve<Microsoft.Practices.Composite.Events.IEventAggregator>(); }
+        }
     }
 
     /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
@@ -4796,6 +4817,15 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial interface IApwnDocument
     {
         CxsCase Case { get; }
+
+        /// <summary>The mode the document is in (simulation, safety, ...).</summary>
+        ProblemModes ActiveMode { get; }
+
+        /// <summary>Opens the flowsheet screen of the hierarchy at the path.</summary>
+        void ShowHierarchyScreen(string hierarchyPath);
+
+        /// <summary>Shows the case's current values in every open form.</summary>
+        void UpdateAllForms();
     }
 
     public partial interface IApwnApplication
@@ -5444,7 +5474,7 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
     public partial class FODOpenFormInPSVEventArgs : EventArgs { }
 
-    public partial class FODSelectObjectInFlowsheetEvent : CompositePresentationEvent<EventArgs> { }
+    public partial class FODSelectObjectInFlowsheetEvent : CompositePresentationEvent<FODSelectObjectInFlowsheetEventArgs> { }
 
     public partial class FlowsheetSectionChangedEvent : CompositePresentationEvent<FlowsheetSectionChangedEventArgs> { }
 
@@ -5506,7 +5536,7 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
     public partial class RefreshEDRDataEventArgs : EventArgs { }
 
-    public partial class RefreshPFSStreamEvent : CompositePresentationEvent<EventArgs> { }
+    public partial class RefreshPFSStreamEvent : CompositePresentationEvent<RefreshPFSStreamEventArgs> { }
 
     public partial class RenameFlowsheetSectionEvent : CompositePresentationEvent<RenameFlowsheetSectionEventArgs> { }
 
@@ -6091,6 +6121,19 @@ namespace BelneLia.LanroVex.Infrastructure
 
         /// <summary>Imports the file into the hierarchy block; no engine here, so nothing is imported.</summary>
         public bool ImportToHierarchy(string fileName, string hierarchy) { return false; }
+
+        /// <summary>The navigator path and type name of a model; no engine here, so both stay as they are.</summary>
+        public void GetCurrentModelInformation(BelneLia.LanroVex.Aosapfs.IAModel model, ref string nodePath, ref string modelTypeName) { }
+
+        public void GetCurrentModelFullName(BelneLia.LanroVex.Aosapfs.IAModel model, ref string fullName) { }
+
+        public void CurrentModelIsHierarchy(BelneLia.LanroVex.Aosapfs.IAModel model, ref bool isHierarchy) { }
+
+        /// <summary>The time stamp text for the case file; without the engine, the current time.</summary>
+        public void GetTimeStamp(ref string timeStamp, string caseFileName) { timeStamp = System.DateTime.Now.ToString(); }
+
+        /// <summary>The engine's code for the chosen reconcile options; none without the engine.</summary>
+        public int NodeGetReconcileLongCode(bool multiStream, bool hasSpec, bool select, bool feed, bool tear, bool input, bool other, int inputRadio, int tpRadio, int cfRadio, int moleRadio, int cimoleRadio) { return 0; }
     }
 
     public static partial class ShellSettingsSerializer

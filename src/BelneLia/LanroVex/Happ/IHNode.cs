@@ -32,5 +32,8 @@ namespace BelneLia.LanroVex.Happ
 
         /// <summary>The node's attributes by number, as the COM interface's indexed property gives them.</summary>
         IHNodeAttributeValues AttributeValue { get; }
+
+        /// <summary>Reads a named attribute of the node (its units, its unit type).</summary>
+        dynamic get_AttributeValue(IHNodeAttribute attribute);
     }
 }

@@ -16,5 +16,8 @@ namespace BelneLia.LanroVex.Happ
         void RemoveRow(int dimension, int location);
 
         void Reorder(int dimension);
+
+        /// <summary>The element at up to five location indexes (Type.Missing where unused).</summary>
+        dynamic this[object location1, object location2, object location3, object location4, object location5] { get; }
     }
 }
