@@ -154,7 +154,7 @@ namespace BelneLia.AspenCxs.CxsViewModel
             return "ValvoTec";
         }
 
-        public void UpdateDisplay(object arg)
+        public void UpdateDisplay(object arg = null)
         {
         }
 
