@@ -1,7 +1,7 @@
 using System;
 using System.IO;
-using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Modules.ApwnApplication;
+using BelneLia.Visualisation.CommonShell;
 using Xunit;
 
 namespace Tests
@@ -21,36 +21,35 @@ namespace Tests
         }
 
         [Fact]
-        public void SaveAsCopiesTheCaseFolderWithItsSubfoldersButNotItsLockFile()
+        public void FormScreenIsReusedForTheSameNodeKeyOnlyAndNavigatesByIt()
         {
-            string source = Path.Combine(_dir, "case");
-            Directory.CreateDirectory(Path.Combine(source, "sub"));
-            File.WriteAllText(Path.Combine(source, "case.bkp"), "bkp");
-            File.WriteAllText(Path.Combine(source, "PROJECT.LCK"), "lock");
-            File.WriteAllText(Path.Combine(source, "sub", "data.txt"), "data");
-            string target = Path.Combine(_dir, "copy");
+            var open = new ApwnFormScreenSubject { Key = "Blocks.B1" };
 
-            ApwnDocument.DirectoryCopy(source, target, true);
-
-            Assert.Equal("bkp", File.ReadAllText(Path.Combine(target, "case.bkp")));
-            Assert.Equal("data", File.ReadAllText(Path.Combine(target, "sub", "data.txt")));
-            Assert.False(File.Exists(Path.Combine(target, "PROJECT.LCK")));
+            Assert.True(open.SatisfiesScreenRequirements(new ApwnFormScreenSubject { Key = "Blocks.B1" }));
+            Assert.False(open.SatisfiesScreenRequirements(new ApwnFormScreenSubject { Key = "Blocks.B2" }));
+            Assert.Equal("Blocks.B1", ((IPathNavigatorScreenSubject)open).NavigatorPath);
         }
 
         [Fact]
-        public void WriteCheckRefusesAMissingFolderAndLeavesNoProbeFileBehind()
+        public void ClosingACompoundDocumentDeletesItsWorkingFolder()
         {
-            Assert.True(ApwnDocument.CheckWritePersission(new DirectoryInfo(_dir)));
-            Assert.Empty(Directory.GetFiles(_dir));
-            Assert.False(ApwnDocument.CheckWritePersission(new DirectoryInfo(Path.Combine(_dir, "missing"))));
-        }
+            string cwd = Directory.GetCurrentDirectory();
+            string work = Path.Combine(_dir, "Plant");
+            Directory.CreateDirectory(Path.Combine(work, "sub"));
+            File.WriteAllText(Path.Combine(work, "sub", "Plant.bkp"), "bkp");
 
-        [Fact]
-        public void WindowTitleStartsWithTheCaseFileAndNamesTheProgram()
-        {
-            string title = ApwnApplication.FormatAppliactionTitle("Col.bkp");
+            try
+            {
+                ApwnCompoundFile.DeleteTempFiles(null);
+                ApwnCompoundFile.DeleteTempFiles(work);
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(cwd);
+            }
 
-            Assert.StartsWith("Col.bkp - " + SystemEnvironment.ApplicationNameWithVersion + " - ", title);
+            Assert.False(Directory.Exists(work));
+            Assert.True(Directory.Exists(_dir));
         }
     }
 }
