@@ -21,7 +21,7 @@ namespace BelneLia.Engineering.GridControls
         public event System.EventHandler<EventArgs.CellValueChangedEventArgs> CellValueChanged;
     }
 
-    public enum CellUIType { Simple, TextBox, CheckBox, CheckBoxCell }
+    public enum CellUIType { Simple, TextBox, CheckBox, CheckBoxCell, CustomContent }
 
     /// <summary>A column of a grid's data: its header, width and the type of its values.</summary>
     public partial class DataColumn : Column
@@ -61,7 +61,7 @@ namespace BelneLia.Engineering.GridControls
     /// <summary>The data a grid shows: its columns and its rows.</summary>
     public partial class DataTable
     {
-        private readonly System.Collections.Generic.List<DataRow> _rows = new System.Collections.Generic.List<DataRow>();
+        private DataRowCollection _rows;
 
         protected DataTable()
             : this(new System.Collections.Generic.List<DataColumn>())
@@ -77,9 +77,10 @@ namespace BelneLia.Engineering.GridControls
 
         public System.Collections.Generic.List<DataColumn> Columns { get; private set; }
 
-        public System.Collections.Generic.List<DataRow> Rows
+        /// <summary>The rows of the table; a row added here belongs to the table.</summary>
+        public DataRowCollection Rows
         {
-            get { return _rows; }
+            get { return _rows ?? (_rows = new DataRowCollection(this)); }
         }
     }
 
@@ -110,7 +111,19 @@ namespace BelneLia.Engineering.GridControls
         public DataCell this[int index]
         {
             get { return _cells[index]; }
+            set
+            {
+                _cells[index] = value;
+                if (value != null)
+                {
+                    value.Row = this;
+                    value.Column = index < _columns.Count ? _columns[index] : null;
+                }
+            }
         }
+
+        /// <summary>The table the row was added to; none before.</summary>
+        public DataTable DataTable { get; internal set; }
 
         /// <summary>The cell of the row in the given column.</summary>
         public DataCell this[DataColumn column]
@@ -143,6 +156,11 @@ namespace BelneLia.Engineering.GridControls.EventArgs
         public DataRow Row { get; set; }
 
         public DataColumn Column { get; set; }
+
+        /// <summary>The cell whose value changed.</summary>
+        public DataCell Data { get; set; }
+
+        public object NewValue { get; set; }
     }
 }
 
@@ -232,5 +250,67 @@ namespace BelneLia.Engineering.GridControls
 
         public static readonly System.Windows.DependencyProperty BackgroundProperty =
             System.Windows.DependencyProperty.RegisterAttached("Background", typeof(System.Windows.Media.Brush), typeof(IDataCellHelper));
+    }
+}
+
+namespace BelneLia.Engineering.GridControls
+{
+    /// <summary>The rows of a table; a row added here belongs to the table.</summary>
+    public partial class DataRowCollection : System.Collections.ObjectModel.Collection<DataRow>
+    {
+        private readonly DataTable _table;
+
+        public DataRowCollection(DataTable table)
+        {
+            _table = table;
+        }
+
+        protected override void InsertItem(int index, DataRow item)
+        {
+            item.DataTable = _table;
+            base.InsertItem(index, item);
+        }
+    }
+
+    public partial class DataCell
+    {
+        /// <summary>The row the cell is in; kept as set.</summary>
+        public DataRow Row { get; set; }
+
+        /// <summary>The column the cell is in; kept as set.</summary>
+        public DataColumn Column { get; set; }
+
+        public object Tag { get; set; }
+
+        public object Tooltip { get; set; }
+
+        /// <summary>How the cell shows custom content.</summary>
+        public System.Windows.DataTemplate Template { get; set; }
+
+        public bool IsReadOnly { get; set; }
+
+        /// <summary>Data the cell's template uses.</summary>
+        public object TempData { get; set; }
+    }
+
+    public partial class DataRow
+    {
+        /// <summary>A cell of the value, shown as the type says.</summary>
+        public static DataCell CreateDataCell(object value, bool isReadOnly, CellUIType uiType, object tempData = null)
+        {
+            return new DataCell { Value = value, IsReadOnly = isReadOnly, CellUIType = uiType, TempData = tempData };
+        }
+
+        /// <summary>A cell of the value, shown as the type says; not read-only.</summary>
+        public static DataCell CreateDataCell(object value, CellUIType uiType, object tempData = null)
+        {
+            return CreateDataCell(value, false, uiType, tempData);
+        }
+    }
+
+    public partial class DataColumn
+    {
+        /// <summary>Whether the column's cells may be dragged.</summary>
+        public bool AllowCellDrag { get; set; } = true;
     }
 }

@@ -15,3 +15,17 @@ namespace BelneLia.LanroVex.ColumnAnalysisIntegration.Contracts
         public static void CAUnregisterSection(IUnityContainer container, string fullBlockPath, string option, string section) { }
     }
 }
+
+namespace BelneLia.LanroVex.ColumnAnalysisIntegration.Contracts
+{
+    public static partial class SimulatorCADataProvider
+    {
+        /// <summary>Whether the column's hydraulic data is there; no analysis here, so not.</summary>
+        public static bool isHydraulicDataAvailableFn(string path, BelneLia.AspenCxs.CxsViewModel.CxsDataProvider provider) { return false; }
+
+        /// <summary>Runs with the hydraulic flag on; no analysis here, so false.</summary>
+        public static bool RunWithHydraulicFlagOnFN(string path, BelneLia.AspenCxs.CxsViewModel.CxsDataProvider provider) { return false; }
+
+        public static void RemoveALLCAResults(List<string> columnBlocks) { }
+    }
+}

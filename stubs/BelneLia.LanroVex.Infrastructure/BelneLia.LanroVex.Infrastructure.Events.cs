@@ -694,3 +694,11 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public string NewName { get; set; }
     }
 }
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    /// <summary>The run commands changed; the dashboard command looks again whether it may run.</summary>
+    public partial class UpdateShowDashboardCommandEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<UpdateShowDashboardCommandEventArgs> { }
+
+    public partial class UpdateShowDashboardCommandEventArgs : System.EventArgs { }
+}

@@ -1124,18 +1124,6 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial class DialogCommonHelper { }
 
     /// <summary>Values the shell reads.</summary>
-    public enum CxsSolverRunState
-    {
-        Active,
-        Completed,
-        ConvergenceError,
-        RunError,
-        Running,
-        State_Running,
-        Stopped
-    }
-
-    /// <summary>Values the shell reads.</summary>
     public enum SimulationStatus
     {
         INPUT_CHANGED,
@@ -1436,5 +1424,126 @@ namespace BelneLia.LanroVex.Infrastructure
     {
         /// <summary>Writes the document's shell settings to the file; the stand-in shell keeps none.</summary>
         public static void SaveDocumentShellSettings(IUnityContainer container, string fileName) { }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    public partial interface IApwnDocument
+    {
+        ProblemModes ActiveMode { get; }
+
+        bool IsCurrentFlowsheetBatch { get; }
+    }
+
+    public partial interface IApwnSimulationViewModel
+    {
+        /// <summary>A stop of the run was asked for.</summary>
+        void OnStopPending();
+    }
+
+    public partial class DialogDriver
+    {
+        /// <summary>The context the engine's dialogs are shown on; kept as set.</summary>
+        public static System.Threading.SynchronizationContext SyncContext { get; set; }
+
+        /// <summary>The type of the engine's dialog of that name; none here.</summary>
+        public System.Type GetType(string dialogName)
+        {
+            return null;
+        }
+
+        /// <summary>Asks whether to reinitialize the run; no dialog here, so no.</summary>
+        public bool ShowSimReinitDlg(System.Windows.Window owner, Microsoft.Practices.Unity.IUnityContainer container)
+        {
+            return false;
+        }
+
+        public void ShowStopPointManagerDlg(System.Windows.Window owner, Microsoft.Practices.Unity.IUnityContainer container)
+        {
+        }
+
+        public void ShowMoveToPointManagerDlg(System.Windows.Window owner, Microsoft.Practices.Unity.IUnityContainer container)
+        {
+        }
+    }
+
+    public partial class ApplicationSettings
+    {
+        /// <summary>Whether the control panel shows its calculation sequence.</summary>
+        public bool SequenceViewShown { get; set; }
+    }
+
+    public static partial class SystemEnvironment
+    {
+        /// <summary>Whether the program runs as the engine's second product; it does not here.</summary>
+        public static bool IsCalvoVan { get { return false; } }
+    }
+
+    /// <summary>The engine's operations on the nodes of its data tree (node arguments are the engine's nodes); no engine here.</summary>
+    public partial class NodeHelper
+    {
+        /// <summary>The attribute number of a node operation; none here.</summary>
+        public int GetCode(int operation) { return -1; }
+
+        /// <summary>Whether the node is enabled (1) or not (0); no engine here, so not.</summary>
+        public int NodeIsEnabled(object node) { return 0; }
+
+        public void RMBDelete(object parentNode, string id, ref string errorMessage) { }
+
+        /// <summary>Clears the node with the option; 1 where it was cleared, none here.</summary>
+        public int RMBClear2(object node, int optionCode) { return 0; }
+
+        public void RMBImport(object node) { }
+
+        public void RMBEOImport(object node) { }
+
+        public void RMBEOExport(object node) { }
+
+        public bool NodeGetAttributeTypeForEOExportImport(object node, short attribute) { return false; }
+
+        public bool NodeGetAttributeValueForEOExportImport(object node, short attribute) { return false; }
+
+        /// <summary>The reconcile code of the node; true where none could be made, as here.</summary>
+        public bool NodeGetReconcileCode(object node, ref uint code, ref bool isHomotopy, ref bool isTypeH, ref bool invalidType) { return true; }
+
+        public int NodeGetReconcileLongCode(bool isHomotopy, bool isTypeH, bool third, bool feed, bool tear, bool input, bool other, int inputRadio, int tpRadio, int cfRadio, int moleRadio, int componentMoleRadio) { return 0; }
+
+        public bool NodeCanDoReconcile(object node) { return false; }
+
+        public bool CanBlocksReconcile(object node, bool blocks) { return false; }
+    }
+
+    public partial interface IRibbonPlotWizardMgr
+    {
+        /// <summary>Gives the wizard the node (an engine node) it plots.</summary>
+        void SetContext(object node, ref object wizard);
+
+        void SupportedPlotTypes(ref System.Collections.Generic.List<string> plotTypes);
+
+        void GetPlotType(string name, ref IRibbonPlotWizardType plotType);
+    }
+
+    /// <summary>One plot type of a plot wizard.</summary>
+    public partial interface IRibbonPlotWizardType
+    {
+        BelneLia.AspenCxs.CxsNode CxsNode { get; set; }
+
+        bool HasInputDialog { get; }
+
+        void Context(object node, ref object wizard, ref int result);
+
+        void SetConfigData(string configData);
+
+        void GetConfigData(ref string configData);
+
+        void ShowInputDialog();
+    }
+
+    public partial interface IModelLibraryPresenter
+    {
+        bool CanAppendToTemplate(object rootModel, object node);
+
+        void AppendToTemplate(object rootModel, object node);
     }
 }

@@ -315,7 +315,9 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     {
         Add,
         Delete,
-        Rename
+        Rename,
+        Deleted = Delete,
+        Renamed = Rename
     }
 
     public partial class EOObjectiveEventArgs
@@ -348,5 +350,25 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         }
 
         public APlusSolutionMethod SolutionMethod { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls.CompositeEvents
+{
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>How a composite event reaches its subscribers.</summary>
+    public enum CompositeEventRoutingStrategy
+    {
+        OrdinaryEvent
+    }
+
+    public static partial class CompositeEventExtensions
+    {
+        /// <summary>Publishes the payload to the event's subscribers by the routing strategy; an ordinary event goes to all of them.</summary>
+        public static void Publish<TPayload>(this CompositePresentationEvent<TPayload> compositeEvent, CompositeEventRoutingStrategy strategy, TPayload payload)
+        {
+            compositeEvent.Publish(payload);
+        }
     }
 }

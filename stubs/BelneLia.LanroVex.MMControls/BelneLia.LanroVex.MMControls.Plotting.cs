@@ -612,6 +612,18 @@ namespace BelneLia.LanroVex.MMControls.Plotting
         public object Tag { get; set; }
 
         public SpecPlotCurveFormat CurveFormat { get; set; }
+
+        public bool AutoAdjustRange
+        {
+            get { return (bool)GetValue(AutoAdjustRangeProperty); }
+            set { SetValue(AutoAdjustRangeProperty, value); }
+        }
+
+        public SpecPlotValueRange YAxisRange
+        {
+            get { return (SpecPlotValueRange)GetValue(YAxisRangeProperty); }
+            set { SetValue(YAxisRangeProperty, value); }
+        }
     }
 
     /// <summary>Hands out curve colours, preferring ones not yet used.</summary>
@@ -724,6 +736,75 @@ namespace BelneLia.LanroVex.MMControls.Plotting
             {
                 return null;
             }
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls.Plotting
+{
+    /// <summary>A range of record positions, from first to last.</summary>
+    public partial class SpecPlotLocationRange
+    {
+        public SpecPlotLocationRange(int first, int last)
+        {
+            First = first;
+            Last = last;
+        }
+
+        public int First { get; private set; }
+
+        public int Last { get; private set; }
+    }
+
+    public partial class SpecPlotAttributes
+    {
+        public bool ShowZeroLine { get; set; }
+
+        public Color ZeroLineColor { get; set; }
+
+        public double ZeroLineWidth { get; set; }
+
+        public bool ShowTrackerLine { get; set; }
+    }
+
+    public partial class SpecPlotData
+    {
+        /// <summary>The header of the record column of the grid view.</summary>
+        public string RecordIndexerColumnHeader { get; set; }
+
+        public void InvalidateData(SpecPlotDataSeries series)
+        {
+        }
+
+        public void InvalidateData(SpecPlotDataSeries series, SpecPlotLocationRange range, bool keepZoomRange = false)
+        {
+        }
+    }
+
+    public partial class SpecPlotZoomer
+    {
+        public void ZoomIn()
+        {
+        }
+
+        public void ZoomOut()
+        {
+        }
+
+        public void ZoomInXAxis()
+        {
+        }
+
+        public void ZoomOutXAxis()
+        {
+        }
+    }
+
+    public partial class SpecPlotControl
+    {
+        /// <summary>Prints the plot; printing is not available in the stand-in.</summary>
+        public void Print()
+        {
         }
     }
 }

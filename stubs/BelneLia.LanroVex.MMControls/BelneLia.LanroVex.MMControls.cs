@@ -502,3 +502,133 @@ namespace BelneLia.LanroVex.MMControls
     {
     }
 }
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System.Collections.Generic;
+    using System.Windows;
+    using System.Windows.Controls;
+    using System.Windows.Media;
+
+    /// <summary>Shows a line's colour, style and weight, with a button to edit them; raises LineFormatChanged when they change.</summary>
+    public partial class MMLineFormatBox : Control
+    {
+        public static readonly DependencyProperty IsShowEditButtonProperty =
+            DependencyProperty.Register("IsShowEditButton", typeof(bool), typeof(MMLineFormatBox));
+
+        public static readonly DependencyProperty LineColorProperty =
+            DependencyProperty.Register("LineColor", typeof(Color), typeof(MMLineFormatBox), new PropertyMetadata(Colors.Black, OnLineFormatPropertyChanged));
+
+        public static readonly DependencyProperty LineStyleProperty =
+            DependencyProperty.Register("LineStyle", typeof(int), typeof(MMLineFormatBox), new PropertyMetadata(0, OnLineFormatPropertyChanged));
+
+        public static readonly DependencyProperty LineWeightProperty =
+            DependencyProperty.Register("LineWeight", typeof(double), typeof(MMLineFormatBox), new PropertyMetadata(1.0, OnLineFormatPropertyChanged));
+
+        public static readonly RoutedEvent LineFormatChangedEvent =
+            EventManager.RegisterRoutedEvent("LineFormatChanged", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(MMLineFormatBox));
+
+        public bool IsShowEditButton
+        {
+            get { return (bool)GetValue(IsShowEditButtonProperty); }
+            set { SetValue(IsShowEditButtonProperty, value); }
+        }
+
+        public Color LineColor
+        {
+            get { return (Color)GetValue(LineColorProperty); }
+            set { SetValue(LineColorProperty, value); }
+        }
+
+        public int LineStyle
+        {
+            get { return (int)GetValue(LineStyleProperty); }
+            set { SetValue(LineStyleProperty, value); }
+        }
+
+        public double LineWeight
+        {
+            get { return (double)GetValue(LineWeightProperty); }
+            set { SetValue(LineWeightProperty, value); }
+        }
+
+        public event RoutedEventHandler LineFormatChanged
+        {
+            add { AddHandler(LineFormatChangedEvent, value); }
+            remove { RemoveHandler(LineFormatChangedEvent, value); }
+        }
+
+        private static void OnLineFormatPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var box = (MMLineFormatBox)d;
+            if (box.IsLoaded)
+            {
+                box.RaiseEvent(new RoutedEventArgs(LineFormatChangedEvent, box));
+            }
+        }
+    }
+
+    /// <summary>The icons of the common menu items; the stand-in has no images.</summary>
+    public static partial class ImageSourceHelper
+    {
+        public static ImageSource Copy16 { get { return null; } }
+    }
+
+    /// <summary>Finds elements in the visual tree.</summary>
+    public static partial class MyVisualHelper
+    {
+        /// <summary>The nearest ancestor of type T; null where there is none.</summary>
+        public static T TryFindParent<T>(DependencyObject child) where T : DependencyObject
+        {
+            DependencyObject parent = child == null ? null : (child is Visual ? VisualTreeHelper.GetParent(child) : LogicalTreeHelper.GetParent(child));
+            while (parent != null && !(parent is T))
+            {
+                parent = parent is Visual ? VisualTreeHelper.GetParent(parent) : LogicalTreeHelper.GetParent(parent);
+            }
+            return parent as T;
+        }
+
+        /// <summary>The element of type T at the point of the reference element, or its nearest ancestor of that type; null where there is none.</summary>
+        public static T TryFindFromPoint<T>(UIElement reference, Point point) where T : DependencyObject
+        {
+            var element = reference == null ? null : reference.InputHitTest(point) as DependencyObject;
+            if (element == null || element is T)
+            {
+                return element as T;
+            }
+            return TryFindParent<T>(element);
+        }
+    }
+
+    public partial class MMViewModel
+    {
+        /// <summary>Adds or removes a variable of the variable group named by the "main" parameter; no engine is loaded in the stand-in, so nothing is added.</summary>
+        public virtual bool SMVariableAccessingParse(string cxsPath, BelneLia.LanroVex.UnmanagedWrapper.VarAcessType accessType, ref bool nonIncreaseVarType)
+        {
+            return false;
+        }
+
+        /// <summary>Tells the equation-oriented objectives that one was added, deleted or renamed; no engine here.</summary>
+        public void EOObjective(CompositeEvents.EOEventOperation operation, string name, string scope, string runMode, string oldName)
+        {
+        }
+
+        /// <summary>Asks for a new id of the child; no dialog here, so the id is kept.</summary>
+        public bool? ShowRenameChildDialog(string parentPath, ref string id)
+        {
+            return false;
+        }
+
+        public void HideNodeChildren(string parentPath, IList<string> ids)
+        {
+        }
+
+        public void ShowRevealNodeDialog(string path)
+        {
+        }
+
+        public void CopyChildren(string parentPath, IList<string> ids)
+        {
+        }
+    }
+}

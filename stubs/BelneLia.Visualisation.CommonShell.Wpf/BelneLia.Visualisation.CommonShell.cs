@@ -224,6 +224,12 @@ namespace BelneLia.Visualisation.CommonShell
         void ShowStartupDialog(BelneLia.CommonShell.Controls.Startup.StartupDialogOptions options, bool activate);
 
         void CloseStartupDialog();
+
+        ScreenContentControl FindScreen(Func<ScreenContentControl, bool> predicate = null);
+
+        void ActivateScreen(ScreenContentControl screen);
+
+        bool CloseScreen(ScreenContentControl screen);
     }
 
     /// <summary>The shell's main window: its container, application and open screens.</summary>
@@ -506,8 +512,6 @@ namespace BelneLia.Visualisation.CommonShell
 
         private ICommand _zoomOutCommand;
 
-        private double _zoom = 1.0;
-
         private bool _isActive;
 
         public IUnityContainer UnityContainer { get; protected set; }
@@ -557,16 +561,25 @@ namespace BelneLia.Visualisation.CommonShell
         {
         }
 
+        public static readonly DependencyProperty ZoomProperty =
+            DependencyProperty.Register("Zoom", typeof(double), typeof(ScreenContentControl), new PropertyMetadata(1.0, (d, e) => ((ScreenContentControl)d).OnZoomChanged((double)e.OldValue, (double)e.NewValue)));
+
+        public static readonly DependencyProperty ZoomMinimumProperty =
+            DependencyProperty.Register("ZoomMinimum", typeof(double), typeof(ScreenContentControl), new PropertyMetadata(1.0));
+
+        public static readonly DependencyProperty ZoomMaximumProperty =
+            DependencyProperty.Register("ZoomMaximum", typeof(double), typeof(ScreenContentControl), new PropertyMetadata(1.0));
+
+        public static readonly DependencyProperty ZoomEnabledProperty =
+            DependencyProperty.Register("ZoomEnabled", typeof(bool), typeof(ScreenContentControl));
+
+        public static readonly DependencyProperty ZoomToFitCommandProperty =
+            DependencyProperty.Register("ZoomToFitCommand", typeof(ICommand), typeof(ScreenContentControl));
+
         public double Zoom
         {
-            get { return _zoom; }
-            set
-            {
-                var old = _zoom;
-                _zoom = value;
-                if (old != value)
-                    OnZoomChanged(old, value);
-            }
+            get { return (double)GetValue(ZoomProperty); }
+            set { SetValue(ZoomProperty, value); }
         }
 
         protected virtual void OnZoomChanged(double oldValue, double newValue)
@@ -662,6 +675,20 @@ namespace BelneLia.Visualisation.CommonShell
 
         public string NavigationGroupKey { get; set; }
 
+        /// <summary>The screen's title on its tab.</summary>
+        public string Header { get; set; }
+
+        /// <summary>Whether the screen may be docked outside the document area.</summary>
+        public bool AllowDocking { get; set; }
+
+        private readonly System.Collections.ObjectModel.ObservableCollection<string> _requiredContextualTabs = new System.Collections.ObjectModel.ObservableCollection<string>();
+
+        /// <summary>The keys of the ribbon's contextual tabs the screen shows while it is active.</summary>
+        public System.Collections.ObjectModel.ObservableCollection<string> RequiredContextualTabs
+        {
+            get { return _requiredContextualTabs; }
+        }
+
         /// <summary>Brings the screen forward and gives it the focus.</summary>
         public void Activate()
         {
@@ -672,6 +699,11 @@ namespace BelneLia.Visualisation.CommonShell
     /// <summary>A screen shown in the shell's document area.</summary>
     public partial class ScreenDocumentControl : ScreenContentControl
     {
+        /// <summary>The event aggregator registered in the screen's container; none without a container.</summary>
+        public IEventAggregator EventAggregator
+        {
+            get { return UnityContainer == null ? null : UnityContainer.Resolve<IEventAggregator>(); }
+        }
     }
 
     public partial interface IScreenFactory
@@ -1391,5 +1423,39 @@ namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
 
         public List<ShellWorkspaceFolder> Folders { get { return _folders; } }
         public List<BelneLia.Visualisation.CommonShell.ShellWorkspace> Workspaces { get { return _workspaces; } }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System;
+    using System.Windows;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>Another screen of the shell's document area became the active one.</summary>
+    public partial class ActiveDocumentScreenChangedEvent : CompositePresentationEvent<ActiveDocumentScreenChangedEventArgs> { }
+
+    public partial class ActiveDocumentScreenChangedEventArgs : EventArgs { }
+
+    /// <summary>The element a screen links to the ribbon changed.</summary>
+    public partial class RibbonLinkedElementChangedEvent : CompositePresentationEvent<RibbonLinkedElementChangedEventArgs> { }
+
+    public partial class RibbonLinkedElementChangedEventArgs : EventArgs { }
+
+    /// <summary>The element of a screen that the ribbon's contextual tabs work on.</summary>
+    public static partial class RibbonAwareness
+    {
+        public static readonly DependencyProperty ActiveRibbonLinkedElementProperty =
+            DependencyProperty.RegisterAttached("ActiveRibbonLinkedElement", typeof(object), typeof(RibbonAwareness));
+
+        public static object GetActiveRibbonLinkedElement(DependencyObject element)
+        {
+            return element == null ? null : element.GetValue(ActiveRibbonLinkedElementProperty);
+        }
+
+        public static void SetActiveRibbonLinkedElement(DependencyObject element, object value)
+        {
+            element.SetValue(ActiveRibbonLinkedElementProperty, value);
+        }
     }
 }

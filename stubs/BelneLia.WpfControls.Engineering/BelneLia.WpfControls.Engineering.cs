@@ -74,6 +74,11 @@ namespace BelneLia.WpfControls.Engineering
         {
             return System.Windows.Clipboard.GetDataObject();
         }
+
+        public static void SetText(string text)
+        {
+            System.Windows.Clipboard.SetText(text);
+        }
     }
 
     /// <summary>Times the program's steps while it runs.</summary>

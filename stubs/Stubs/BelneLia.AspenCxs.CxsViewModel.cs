@@ -94,10 +94,17 @@ namespace BelneLia.AspenCxs.CxsViewModel
         }
 
         /// <summary>Asks for the id of a new child; no engine here, so nothing is added.</summary>
-        public bool? ShowAddChildDialog(string path, out string childId, bool showCopyFrom)
+        public bool? ShowAddChildDialog(string path, out string childId, bool showObjectType = true, bool useReverseOrder = false)
         {
             childId = null;
             return false;
+        }
+
+        /// <summary>Asks for the id and type of a new child; no engine here, so nothing is added.</summary>
+        public bool? ShowAddChildDialog(string path, out string childId, out string typeId, bool showObjectType, bool useReverseOrder)
+        {
+            typeId = null;
+            return ShowAddChildDialog(path, out childId, showObjectType, useReverseOrder);
         }
 
         public string GetProductName()
@@ -105,7 +112,7 @@ namespace BelneLia.AspenCxs.CxsViewModel
             return "ValvoTec";
         }
 
-        public void UpdateDisplay(object arg)
+        public void UpdateDisplay(object arg = null)
         {
         }
 
@@ -311,6 +318,32 @@ namespace BelneLia.AspenCxs.CxsViewModel
         public object GetValue(CxvPropertyDeclaration property)
         {
             return ExpandDataPathAndGet(property.Property.DataPath, "value");
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    public partial class CxsDataProvider
+    {
+        /// <summary>The case the provider reads and writes; kept as set.</summary>
+        public BelneLia.AspenCxs.CxsCase Case { get; set; }
+
+        /// <summary>Writes a value of the given type; false, as no case takes it.</summary>
+        public bool BatchSet(string path, string attribute, BelneLia.AspenCxs.CxsTypes? valueType, object value)
+        {
+            return false;
+        }
+    }
+
+    public partial class CxvViewModel
+    {
+        private readonly CxvParameterCollection _localParameters = new CxvParameterCollection();
+
+        /// <summary>The named parameters of this view model alone.</summary>
+        public CxvParameterCollection LocalParameters
+        {
+            get { return _localParameters; }
         }
     }
 }

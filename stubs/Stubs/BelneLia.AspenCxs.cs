@@ -154,10 +154,10 @@ namespace BelneLia.AspenCxs
             return new[] { ValueToString(value) };
         }
 
-        public static List<string> ValueToStringCollection(object value)
+        public static System.Collections.ObjectModel.Collection<string> ValueToStringCollection(object value)
         {
             var array = ValueToStringArray(value);
-            return array == null ? null : array.ToList();
+            return array == null ? null : new System.Collections.ObjectModel.Collection<string>(array.ToList());
         }
     }
 
@@ -446,6 +446,86 @@ namespace BelneLia.AspenCxs
         public object MessageDataItem(int index)
         {
             return MessageData != null && index >= 0 && index < MessageData.Count ? MessageData[index] : null;
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>The run states of a case's solver.</summary>
+    public enum CxsSolverRunState
+    {
+        Active,
+        Completed,
+        ConvergenceError,
+        RunError,
+        Running,
+        State_Running,
+        Stopped
+    }
+
+    /// <summary>The type a value is written as.</summary>
+    public enum CxsTypes
+    {
+        String
+    }
+
+    /// <summary>The solver of a case: its run state and the actions it runs. No engine here, so it can run nothing.</summary>
+    public partial class CxsSolver
+    {
+        public CxsSolverRunState RunState { get; set; }
+
+        public bool TrackRunState { get; set; }
+
+        public bool CanRun { get { return false; } }
+
+        public bool CanStep { get { return false; } }
+
+        public bool CanStop { get { return false; } }
+
+        public bool CanInitialize { get { return false; } }
+
+        public object InvokeAction(string action, params object[] arguments)
+        {
+            return null;
+        }
+    }
+
+    public partial class CxsCase
+    {
+        private readonly CxsSolver _solver = new CxsSolver();
+
+        public CxsSolver Solver
+        {
+            get { return _solver; }
+        }
+    }
+
+    /// <summary>Whether an action of a node may be invoked.</summary>
+    public partial class ActionStatusDetails
+    {
+        public bool CanInvoke { get; set; }
+    }
+
+    public static partial class CxsConverter
+    {
+        /// <summary>The action status a value holds; one that allows nothing when it holds none.</summary>
+        public static ActionStatusDetails ValueToActionStatusDetails(object value)
+        {
+            return value as ActionStatusDetails ?? new ActionStatusDetails();
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>Reads case paths from the clipboard's formats.</summary>
+    public static partial class ClipboardHelper
+    {
+        /// <summary>The case paths the text of the engine's clipboard format names, at most maxCount; the stand-in reads none.</summary>
+        public static List<string> ParseCxsPathFromAsiFormat(string asiText, string caseFilePath, int maxCount)
+        {
+            return null;
         }
     }
 }

@@ -296,6 +296,7 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     public enum VarAcessType
     {
         ADD,
+        Add = ADD,
         DELETE,
         Accessible
     }
@@ -1076,5 +1077,127 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     public enum ProductCodeConstants
     {
         PC_APIWEB = 1
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    using System.Collections.Generic;
+
+    /// <summary>The messages the host sends the engine's run.</summary>
+    public enum MessageFromAptsim
+    {
+        StopPending,
+        StopPoints
+    }
+
+    /// <summary>The kinds of the engine's iteration profile nodes.</summary>
+    public enum IterationProfileNodeType
+    {
+        Convergence = 2
+    }
+
+    /// <summary>The engine's equation-oriented variable import and export; no engine here.</summary>
+    public static partial class EoVariableIOHelp
+    {
+        public static bool CanEoVariableIO() { return false; }
+
+        public static int GetLocalHost() { return 0; }
+    }
+
+    /// <summary>The engine's ids of blocks in the calculation sequence; no engine here.</summary>
+    public static partial class IDHelper
+    {
+        /// <summary>Whether the block has input and results; none here.</summary>
+        public static bool GetBlockStatus(int nodeType, string id) { return false; }
+
+        /// <summary>The data path of the block; none here.</summary>
+        public static string GetBlockPath(int nodeType, string id) { return null; }
+    }
+
+    public partial class EOOptions
+    {
+        public string UpdateResultStatus() { return null; }
+        public string UpdateSynchStatus() { return null; }
+        public bool IsAbortEnable() { return false; }
+        public bool IsCloseEnable() { return false; }
+        public bool IsNoCreepEnable() { return false; }
+        public bool IsPresolveUseEnable() { return false; }
+        public bool IsPostsolveUseEnable() { return false; }
+        public void SetPresolveUseEnable(bool value) { }
+        public void SetPostsolveUseEnable(bool value) { }
+        public void EOOptionsAbort() { }
+        public void EOOptionsClose() { }
+        public void EOOptionsNoCreep() { }
+    }
+
+    public static partial class HelperFuncs
+    {
+        /// <summary>Whether a run goes ahead with incomplete input (1) or not (0); no engine here, so not.</summary>
+        public static int GetRunAnyWayValue() { return 0; }
+
+        public static void MMGetVarGrpIds(out IList<string> groupIds) { groupIds = null; }
+
+        public static void MMGetFVNVarIdNamesGivenGroupId(string groupId, out IList<string> variableIdNames) { variableIdNames = null; }
+
+        public static void MMGetVarAttrGivenGroupIdAndVarName(string groupId, string variableName, string attributeName, out string value) { value = null; }
+    }
+
+    public static partial class MmgSor
+    {
+        /// <summary>Whether the engine's yes/no dialog of a run is up (1) or not (0); no engine here, so not.</summary>
+        public static int MMGRInqIsSbSimYesNoDlgRaised() { return 0; }
+    }
+
+    public partial class ControlPanel
+    {
+        public static bool IsSimInEOMode() { return false; }
+
+        public string GetScopeFullName() { return null; }
+    }
+
+    public static partial class SimHelper
+    {
+        /// <summary>Whether the block is in a batch hierarchy (1) or not (0); no engine here, so not.</summary>
+        public static int SimIsBlockInBatchHierarchyM(string blockId) { return 0; }
+    }
+
+    public static partial class EOScript
+    {
+        /// <summary>Runs the equation-oriented command on the engine's thread; no engine here.</summary>
+        public static void EOCommandThreaded(string command) { }
+    }
+
+    public partial class EnergyAnalysisHelp
+    {
+        public bool IsEnabled() { return false; }
+    }
+
+    public partial class FlareAnalysisHelp
+    {
+        public bool IsEnabled() { return false; }
+
+        public bool RunFlareAnalysis(string fileName) { return false; }
+    }
+
+    public partial class EDRHeatExchangerHelp
+    {
+        public bool IsEnabled() { return false; }
+
+        public void setRunStat(bool runBefore) { }
+
+        /// <summary>Runs the exchanger design on the case file; no engine here, so 0.</summary>
+        public int RunEDRHeatExchanger(string fileName) { return 0; }
+
+        public void GetBjacVer(out string iniFile) { iniFile = null; }
+    }
+
+    public static partial class MMPFSHelper
+    {
+        public static Dictionary<string, string> TraversalBlocksReconcileNodes(object node) { return new Dictionary<string, string>(); }
+
+        public static Dictionary<string, string> TraversalBlockReconcileNodes(object node) { return new Dictionary<string, string>(); }
+
+        public static Dictionary<string, string> FindNodeStreamsReconcile(object node) { return new Dictionary<string, string>(); }
     }
 }

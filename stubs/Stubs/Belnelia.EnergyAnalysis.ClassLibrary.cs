@@ -24,5 +24,12 @@ namespace Belnelia.EnergyAnalysis.ClassLibrary
         public double CarbonFee { get; set; }
         public double OperatingLifeOfPlant { get; set; }
         public double OperationHoursPerYear { get; set; }
+        public string CasePath { get; set; }
+        public System.Collections.Generic.List<HYSYSEnergyStream> EnergyStreams { get; set; }
+    }
+
+    /// <summary>An energy stream of the simulation.</summary>
+    public partial class HYSYSEnergyStream
+    {
     }
 }

@@ -196,6 +196,10 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         {
         }
 
+        public void Save(Microsoft.Practices.Unity.IUnityContainer container)
+        {
+        }
+
         public void Restore(Microsoft.Practices.Unity.IUnityContainer container, string path, bool displayConfigurationError = false, bool forceRestoreResults = false)
         {
         }
@@ -207,8 +211,6 @@ namespace Belnelia.EnergyAnalysis.UserInterface
 
         public EACTreeNodeRibbonStatus Status { get; set; }
     }
-
-    public static partial class EoVariableIOHelp { }
 
     public partial class UINavigtorView { }
 

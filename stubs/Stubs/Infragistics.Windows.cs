@@ -22,3 +22,42 @@ namespace Infragistics.Windows
         }
     }
 }
+
+namespace Infragistics.Windows
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Windows;
+    using System.Windows.Media;
+
+    public static partial class Utilities
+    {
+        /// <summary>The first element of type T below the element in the visual tree (nearest first) that the callback, if any, accepts; null where there is none.</summary>
+        public static T GetDescendantFromType<T>(DependencyObject parent, bool invokeApplyTemplate, Predicate<T> callback) where T : DependencyObject
+        {
+            var queue = new Queue<DependencyObject>();
+            queue.Enqueue(parent);
+            while (queue.Count > 0)
+            {
+                var current = queue.Dequeue();
+                var element = current as FrameworkElement;
+                if (invokeApplyTemplate && element != null)
+                {
+                    element.ApplyTemplate();
+                }
+                int count = current is Visual ? VisualTreeHelper.GetChildrenCount(current) : 0;
+                for (int i = 0; i < count; i++)
+                {
+                    var child = VisualTreeHelper.GetChild(current, i);
+                    var found = child as T;
+                    if (found != null && (callback == null || callback(found)))
+                    {
+                        return found;
+                    }
+                    queue.Enqueue(child);
+                }
+            }
+            return null;
+        }
+    }
+}

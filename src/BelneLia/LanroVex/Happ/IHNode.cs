@@ -17,7 +17,16 @@ namespace BelneLia.LanroVex.Happ
         IHNode FindNode(string path);
 
         /// <summary>The node's elements, one a row of a list attribute.</summary>
-        System.Collections.Generic.IList<IHNode> Elements { get; }
+        IHNodeElements Elements { get; }
+
+        /// <summary>The node's attributes by number, read and written as the engine's indexed property gives them.</summary>
+        IHNodeAttributeValues AttributeValue { get; }
+
+        /// <summary>Clears the node's values.</summary>
+        void Clear();
+
+        /// <summary>Exports the node to the file; an empty name lets the engine ask for one.</summary>
+        void Export(string fileName);
 
         /// <summary>The node's value as text.</summary>
         string Value { get; }

@@ -1,5 +1,6 @@
 using BelneLia.AspenCxs;
 using BelneLia.AspenCxs.CxsViewModel;
+using BelneLia.LanroVex.ColumnAnalysisIntegration.Contracts;
 using BelneLia.LanroVex.Happ;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Infrastructure.Events;
@@ -1303,7 +1304,7 @@ namespace LanroVex.Modules.ApwnBrowser
                 {
                     nodeHelper.RMBEOImport(thisNode);
                 }
-                doc.UpdateAllForms(new UpdateAllEventArgs());
+                doc.UpdateAllForms(new UpdateAllEventArgs(), null);
             }
         }
 

@@ -11,6 +11,7 @@ using LanroVex.Infrastructure;
 using LanroVex.Infrastructure.Events;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
 using BelneLia.AspenCxs;
+using BelneLia.LanroVex.ColumnAnalysisIntegration.Contracts;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Infrastructure.Events;
 using BelneLia.LanroVex.Localization;
@@ -22,6 +23,9 @@ using BelneLia.LanroVex.MMControls.CompositeEvents;
 using BelneLia.LanroVex.UnmanagedWrapper;
 using BelneLia.LanroVex.WpfSimdll;
 using BelneLia.Visualisation.CommonShell;
+using BelneLia.Visualisation.Controls.Support.Commands;
+using Belnelia.EnergyAnalysis.ClassLibrary;
+using Belnelia.EnergyAnalysis.UserInterface;
 using ValvoTec;
 using ValvoTec.Infrastructure;
 using BelneLia.AspenCxs.CxsViewModel;
@@ -1583,7 +1587,7 @@ namespace LanroVex.Modules.ApwnSimulation
             {
                 string plotsPath = SpecChemPlotScreenHelper.GetContextBatchProcessPlotsPath(UnityContainer);
                 SpecChemPlotScreenHelper.ShowScreenForPlotRecord(UnityContainer, plotsPath + "." + childId, 
-                    showNow: true, forceCreate: false);
+                    createNew: false);
             }
         }
 
@@ -1607,7 +1611,7 @@ namespace LanroVex.Modules.ApwnSimulation
                 {
                     string newPlotPath = plotsPath + "." + newChildId;
                     SpecChemPlotScreenHelper.ShowScreenForPlotRecord(container, newPlotPath, 
-                        showNow: true, forceCreate: false);
+                        createNew: false);
                 }
             }
         }

@@ -2146,6 +2146,25 @@ namespace BelneLia.LanroVex.Modules.ApwnSimulation
 			EventManager.RegisterClassHandler(typeof(MMLineFormatBox), MMLineFormatBox.LineFormatChangedEvent, new RoutedEventHandler(OnLineFormatChanged));
 		}
 
+		/// <summary>
+		/// A pen was edited in a watch list row. The box's Tag is the curve id, so the curve, the
+		/// row's pen and the saved format of the panel that shows the box all follow the new format.
+		/// </summary>
+		private static void OnLineFormatChanged(object sender, RoutedEventArgs e)
+		{
+			var box = sender as MMLineFormatBox;
+			var variableName = box == null ? null : box.Tag as string;
+			var panel = MyVisualHelper.TryFindParent<ConvergencePanel>(box);
+			if (panel == null || string.IsNullOrEmpty(variableName))
+			{
+				return;
+			}
+
+			panel.UpdateLineFormat(variableName, box.LineColor, box.LineStyle, box.LineWeight);
+			panel.SaveLineFormat(variableName, box.LineColor, box.LineStyle, box.LineWeight);
+			panel.ChangeLineFormatForWatchedItem(variableName, (int)IterationProfileNodeType.Convergence, box.LineColor, box.LineStyle, box.LineWeight);
+		}
+
         public event PropertyChangedEventHandler PropertyChanged;
 
 		protected void OnPropertyChanged(string propName)

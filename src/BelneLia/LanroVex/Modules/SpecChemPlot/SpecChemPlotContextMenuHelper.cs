@@ -16,13 +16,12 @@ using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.MMControls.CompositeEvents;
 using BelneLia.LanroVex.MMControls.Plotting;
 using BelneLia.LanroVex.Modules.ApwnApplication;
-using BelneLia.LanroVex.Modules.SpecChemPlot.Common.ViewModels;
+using BelneLia.LanroVex.MMControls.ViewModelExtensions;
 using BelneLia.LanroVex.Modules.SpecChemPlot.RibbonDialogs;
 using BelneLia.LanroVex.UnmanagedWrapper;
 using BelneLia.CommonShell.Controls;
 using BelneLia.Engineering.GridControls.Internal;
 using BelneLia.Visualisation.CommonShell;
-using BelneLia.Visualisation.CommonShell.Wpf;
 using BelneLia.Visualisation.Controls.Support.Commands;
 
 namespace BelneLia.LanroVex.Modules.SpecChemPlot

@@ -640,7 +640,7 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
         private void RaiseInvalidInputBox(SpecChemPlotControl pc)
         {
             MMMessageBox.Show(Window.GetWindow(pc), ApwnResources.SpecChemPlot_RibbonText_InvalidInpuDialog_Message,
-                SystemEnvironment.ApplicationName, MMMessageBoxButton.OK, MMMessageBoxImage.Warning, false, (int)MMMessageBoxResult.OK, helpFileName: "apwn.chm", helpKeyword: -1);
+                SystemEnvironment.ApplicationName, MMMessageBoxButton.OK, MMMessageBoxImage.Warning, false, (int)MMMessageBoxResult.OK, "apwn.chm", -1);
         }
 
         private void textEditorFixedTimeSpan_Loaded(object sender, RoutedEventArgs e)

@@ -8,10 +8,7 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
     using BelneLia.LanroVex.Infrastructure;
     using BelneLia.LanroVex.Infrastructure.Events;
     using BelneLia.LanroVex.Modules.ApwnApplication;
-    using BelneLia.LanroVex.Modules.SpecChemPlot.BatchSepInfrastructure;
-    using BelneLia.LanroVex.Modules.SpecChemPlot.Events;
-    using BelneLia.LanroVex.Modules.SpecChemPlot.Helper;
-    using BelneLia.LanroVex.Modules.SpecChemPlot.SpecChemProfilePlot;
+    using BelneLia.LanroVex.MMControls.ViewModelExtensions;
     using BelneLia.LanroVex.UnmanagedWrapper;
     using BelneLia.Visualisation.CommonShell;
     using Microsoft.Practices.Unity;
@@ -253,7 +250,7 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
 
             ShowScreenEventArgs args = new ShowScreenEventArgs()
             {
-                ScreenFactoryKey = BelneLia.LanroVex.Modules.ValvoTec.Infrastructure.ScreenFactoryKeys.SpecChemPlotScreenFactory,
+                ScreenFactoryKey = ValvoTec.Infrastructure.ScreenFactoryKeys.SpecChemPlotScreenFactory,
                 ScreenSubject = subject,
                 ScreenState = screenState,
                 CreateNewTab = createNew,
