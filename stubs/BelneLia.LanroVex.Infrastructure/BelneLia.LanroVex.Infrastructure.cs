@@ -185,6 +185,13 @@ namespace BelneLia.LanroVex.Infrastructure
             return Show(null, text, caption, button, image, isExportableToExcel, inDefaultButton, helpFile, contextId);
         }
 
+        /// <summary>As the other form, with the default button given unsigned.</summary>
+        public static MMMessageBoxResult Show(Window owner, string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
+            bool isExportableToExcel, uint inDefaultButton, string helpFile, int contextId)
+        {
+            return Show(owner, text, caption, button, image, isExportableToExcel, (int)inDefaultButton, helpFile, contextId);
+        }
+
         public static MMMessageBoxResult Show(Window owner, string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
             bool isExportableToExcel = false, int inDefaultButton = 0, string helpFile = null, int contextId = -1)
         {

@@ -743,17 +743,21 @@ namespace BelneLia.LanroVex.MMControls.Plotting
 namespace BelneLia.LanroVex.MMControls.Plotting
 {
     /// <summary>A range of record positions, from first to last.</summary>
-    public partial class SpecPlotLocationRange
+    public partial struct SpecPlotLocationRange
     {
         public SpecPlotLocationRange(int first, int last)
         {
-            First = first;
-            Last = last;
+            _first = first;
+            _last = last;
         }
 
-        public int First { get; private set; }
+        private readonly int _first;
 
-        public int Last { get; private set; }
+        private readonly int _last;
+
+        public int First { get { return _first; } }
+
+        public int Last { get { return _last; } }
     }
 
     public partial class SpecPlotAttributes

@@ -6,6 +6,12 @@ namespace BelneLia.Adb.AdsAccessor
     {
         public bool success;
 
+        /// <summary>The node's attribute text (its id or record number).</summary>
+        public string attribute;
+
+        /// <summary>The node's value.</summary>
+        public object value;
+
         public bool? GetBooleanAtPath(string path)
         {
             return null;
@@ -35,6 +41,9 @@ namespace BelneLia.Adb.AdsAccessor
 
         AccessorElement ObjectAt(AccessorElement parent, int index);
 
+        /// <summary>The node the path steps ("#index" or a name) lead to below the parent.</summary>
+        AccessorElement ObjectAt(AccessorElement parent, object[] path);
+
         int NumberOfChildren(AccessorElement element);
     }
 
@@ -51,6 +60,11 @@ namespace BelneLia.Adb.AdsAccessor
         }
 
         public AccessorElement ObjectAt(AccessorElement parent, int index)
+        {
+            return null;
+        }
+
+        public AccessorElement ObjectAt(AccessorElement parent, object[] path)
         {
             return null;
         }

@@ -77,7 +77,7 @@ namespace BelneLia.AspenCxs.CxsViewModel
 
         public void ExpandDataPathAndSet(string path, string attribute, object value)
         {
-            ResolvedCxsProvider.BatchSet(path, attribute, value);
+            ResolvedCxsProvider.BatchSet(path, attribute, value: value);
         }
 
         public object InvokeAction(string path, string action, params object[] args)
@@ -226,7 +226,7 @@ namespace BelneLia.AspenCxs.CxsViewModel
             return new object[data.Requests.Count];
         }
 
-        public virtual bool BatchSet(string path, string type = "value", object value = null, string units = null)
+        public virtual bool BatchSet(string path, string type = "value", string units = null, object value = null)
         {
             return false;
         }
@@ -311,7 +311,7 @@ namespace BelneLia.AspenCxs.CxsViewModel
 
         public void ExpandDataPathAndSet(string path, string attribute, string units, object value)
         {
-            ResolvedCxsProvider.BatchSet(path, attribute, value, units);
+            ResolvedCxsProvider.BatchSet(path, attribute, units, value);
         }
 
         /// <summary>The value of a declared property: the value at its data path.</summary>
@@ -330,7 +330,7 @@ namespace BelneLia.AspenCxs.CxsViewModel
         public BelneLia.AspenCxs.CxsCase Case { get; set; }
 
         /// <summary>Writes a value of the given type; false, as no case takes it.</summary>
-        public bool BatchSet(string path, string attribute, BelneLia.AspenCxs.CxsTypes? valueType, object value)
+        public bool BatchSet(string path, string type, BelneLia.AspenCxs.CxsTypes valueType, object value)
         {
             return false;
         }

@@ -40,6 +40,8 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
             Content = panel;
 
             ChartUpdateBehavior = new RuntimeChartUpdateBehavior(this);
+            ContextMenuHelper = new SpecChemPlotContextMenuHelper(this);
+            plotControl.DefaultContextMenuOpening += (sender, args) => ContextMenuHelper.OnDefaultContextMenuOpening(args);
             _draggingMonitor = new PlotWindowDraggingMonitor(this);
             Loaded += (sender, args) => _draggingMonitor.OnPlotLoaded();
             _variables.CollectionChanged += (sender, args) => OnCurvesCollectionChanged();
@@ -50,6 +52,8 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
         public IUnityContainer UnityContainer { get; private set; }
 
         public RuntimeChartUpdateBehavior ChartUpdateBehavior { get; private set; }
+
+        public SpecChemPlotContextMenuHelper ContextMenuHelper { get; private set; }
 
         public SpecChemPlotMode Mode
         {
