@@ -6,21 +6,12 @@ namespace BelneLia.LanroVex.Happ
     public interface IHNode
     {
         /// <summary>Reads an attribute of the node; location picks an element where the attribute has several.</summary>
-        object get_AttributeValue(short attrNumber, object location);
+        object get_AttributeValue(int attrNumber, object location = null);
 
         void set_AttributeValue(short attrNumber, object location, object value);
 
         /// <summary>Reconciles the node's values with the given reconcile code.</summary>
         void Reconcile(int code);
-
-        /// <summary>The node at the path below this one ("Input/VARY_VARTYPE", "Output/1").</summary>
-        IHNode FindNode(string path);
-
-        /// <summary>The node's elements, one a row of a list attribute.</summary>
-        IHNodeElements Elements { get; }
-
-        /// <summary>The node's attributes by number, read and written as the engine's indexed property gives them.</summary>
-        IHNodeAttributeValues AttributeValue { get; }
 
         /// <summary>Clears the node's values.</summary>
         void Clear();
@@ -28,7 +19,21 @@ namespace BelneLia.LanroVex.Happ
         /// <summary>Exports the node to the file; an empty name lets the engine ask for one.</summary>
         void Export(string fileName);
 
+        /// <summary>The node at the path below this one ("Input/VARY_VARTYPE", "Output/1").</summary>
+        IHNode FindNode(string path);
+
+        /// <summary>The node's elements, one a row of a list attribute.</summary>
+        IHNodeCol Elements { get; }
+
         /// <summary>The node's value as text.</summary>
         string Value { get; }
+
+        /// <summary>Reads the node's value; location picks an element where the value has several.</summary>
+        object get_Value(object location);
+
+        void set_Value(object location, object value);
+
+        /// <summary>The node's attributes by number, as the COM interface's indexed property gives them.</summary>
+        IHNodeAttributeValues AttributeValue { get; }
     }
 }

@@ -1,11 +1,11 @@
 namespace BelneLia.LanroVex.Happ
 {
     /// <summary>
-    /// The attributes of a node of the engine's data tree by attribute number (a number or one of
-    /// the attribute enums); a value is whatever the engine holds, null where the node has none.
+    /// The attributes of a node of the engine's data tree by number; location picks an element
+    /// where the attribute has several.
     /// </summary>
     public interface IHNodeAttributeValues
     {
-        dynamic this[object attrNumber] { get; set; }
+        dynamic this[object attrNumber, object location = null] { get; set; }
     }
 }
