@@ -8,6 +8,10 @@ namespace BelneLia.Adb.AdsAccessor
 
         public string cxsPath;
 
+        /// <summary>The node's attribute text (its id or record number).</summary>
+        public string attribute;
+
+        /// <summary>The node's value.</summary>
         public object value;
 
         public bool? GetBooleanAtPath(string path)
@@ -44,6 +48,9 @@ namespace BelneLia.Adb.AdsAccessor
 
         AccessorElement ObjectAt(AccessorElement parent, int index);
 
+        /// <summary>The node the path steps ("#index" or a name) lead to below the parent.</summary>
+        AccessorElement ObjectAt(AccessorElement parent, object[] path);
+
         int NumberOfChildren(AccessorElement element);
 
         void Attach(object adbTop);
@@ -71,6 +78,11 @@ namespace BelneLia.Adb.AdsAccessor
         }
 
         public AccessorElement ObjectAt(AccessorElement parent, int index)
+        {
+            return null;
+        }
+
+        public AccessorElement ObjectAt(AccessorElement parent, object[] path)
         {
             return null;
         }

@@ -13,6 +13,12 @@ namespace BelneLia.LanroVex.Happ
         /// <summary>Reconciles the node's values with the given reconcile code.</summary>
         void Reconcile(int code);
 
+        /// <summary>Clears the node's values.</summary>
+        void Clear();
+
+        /// <summary>Exports the node to the file; an empty name lets the engine ask for one.</summary>
+        void Export(string fileName);
+
         /// <summary>The node at the path below this one ("Input/VARY_VARTYPE", "Output/1").</summary>
         IHNode FindNode(string path);
 
