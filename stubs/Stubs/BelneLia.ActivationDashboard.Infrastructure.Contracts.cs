@@ -192,9 +192,6 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 
     public partial interface IEconomicsOverlay
     {
-        bool IsOverlaysDisplayChecked { get; set; }
-
-        void DisplayOverlays(bool bDisplay);
     }
 
     public partial class EquipmentCostItem
@@ -343,8 +340,6 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     public partial interface IEDRActivationParams
     {
         bool IsExchangerComponentInstalled { get; }
-
-        void SetBjacVersion(string version);
     }
 
     /// <summary>The simulators an exchanger activation works with.</summary>
@@ -469,10 +464,6 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 {
     public partial interface IEconomicAnalysisAgent
     {
-        bool IsInstalled { get; }
-        bool IsStopEconomicAnalysisOnMidRun { get; set; }
-        void CloseDashboard();
-        void RefreshDashboard(bool isRunning, string statusMessage, int statusCode);
         void SynchronizeApplicationAndDashboard(SynchronizeApplicationAndDashboardEventArgs args);
     }
 
@@ -483,6 +474,5 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 
     public partial interface IEnergyAnalysisMessenger
     {
-        bool IsActivationDone { get; set; }
     }
 }

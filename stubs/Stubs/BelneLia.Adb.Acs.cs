@@ -470,254 +470,77 @@ namespace BelneLia.Adb.Acs
 {
     public partial class AcsBaseRecord
     {
-        public AcsBaseRecord()
-        {
-        }
-
-        public AcsBaseRecord(IAdbTop top)
-        {
-            Top = top;
-        }
-
-        public IAdbTop Top { get; private set; }
-
-        public string ID { get; set; }
     }
 
     /// <summary>A keyed list of records, read by position.</summary>
     public partial class AcsRecordList<T> where T : class
     {
-        private readonly List<KeyValuePair<string, T>> _items = new List<KeyValuePair<string, T>>();
-
-        public int Length
-        {
-            get { return _items.Count; }
-        }
-
-        public T ValueAtLocation(int index)
-        {
-            return _items[index].Value;
-        }
-
-        public string IDAtLocation(int index)
-        {
-            return _items[index].Key;
-        }
-
-        public void Append(string id, T value)
-        {
-            _items.Add(new KeyValuePair<string, T>(id, value));
-        }
-
-        public void RemoveAtLocation(int index)
-        {
-            _items.RemoveAt(index);
-        }
     }
 
     /// <summary>The top record of a data base.</summary>
     public partial class AcsTopRecord : AcsBaseRecord
     {
-        public AcsTopRecord(object topRecord)
-        {
-            var record = topRecord as AcsTopRecord;
-            Flowsheet = record == null ? null : record.Flowsheet;
-        }
-
-        public AcsFlowsheet Flowsheet { get; set; }
     }
 
     public partial class AcsFlowsheet : AcsBaseRecord
     {
-        public AcsFlowsheet()
-        {
-            Blocks = new AcsRecordList<AcsBlock>();
-            Streams = new AcsRecordList<AcsStream>();
-        }
-
-        public AcsRecordList<AcsBlock> Blocks { get; private set; }
-
-        public AcsRecordList<AcsStream> Streams { get; private set; }
     }
 
     public partial class AcsBlock : AcsBaseRecord
     {
-        public AcsBlock()
-        {
-            SubFlowsheets = new AcsRecordList<AcsFlowsheet>();
-            PfsBlock = new AcsPfsBlock();
-        }
-
-        public string ModelType { get; set; }
-
-        public AcsRecordList<AcsFlowsheet> SubFlowsheets { get; private set; }
-
-        public AcsPfsBlock PfsBlock { get; set; }
-
-        public string ObjectType()
-        {
-            return ModelType;
-        }
     }
 
     /// <summary>One end of a stream: the record it connects to and the port there.</summary>
     public partial class AcsStreamEnd
     {
-        public AcsBaseRecord Record { get; set; }
-
-        public string PortName { get; set; }
     }
 
     public partial class AcsStream : AcsBaseRecord
     {
-        public AcsStream()
-        {
-            Source = new AcsStreamEnd();
-            Destination = new AcsStreamEnd();
-            PfsStream = new AcsPfsStream();
-        }
-
-        public AcsStreamEnd Source { get; private set; }
-
-        public AcsStreamEnd Destination { get; private set; }
-
-        public AcsPfsStream PfsStream { get; set; }
     }
 
     public partial class AcsCoordinate : AcsBaseRecord
     {
-        public AcsCoordinate(IAdbTop top) : base(top)
-        {
-        }
-
-        public double X { get; set; }
-
-        public double Y { get; set; }
     }
 
     public partial class AcsIcon : AcsBaseRecord
     {
-        public AcsIcon(IAdbTop top) : base(top)
-        {
-        }
-
-        public string ModelName { get; set; }
-
-        public string IconName { get; set; }
-
-        public string IconDefinition { get; set; }
-
-        public double ScaleX { get; set; }
-
-        public double ScaleY { get; set; }
-
-        public int Modifier { get; set; }
     }
 
     public partial class AcsRoute : AcsBaseRecord
     {
-        public AcsRoute(IAdbTop top) : base(top)
-        {
-            Points = new AcsRecordList<AcsCoordinate>();
-        }
-
-        public AcsRecordList<AcsCoordinate> Points { get; private set; }
     }
 
     public partial class AcsPfsConnection : AcsBaseRecord
     {
-        public AcsPfsConnection(IAdbTop top) : base(top)
-        {
-        }
-
-        public string IconPort { get; set; }
-
-        public string Direction { get; set; }
-
-        public AcsCoordinate Offset { get; set; }
     }
 
     /// <summary>The drawing of a block; Record is the drawing's record, null while it has none.</summary>
     public partial class AcsPfsBlock : AcsBaseRecord
     {
-        public AcsPfsBlock()
-        {
-        }
-
-        public AcsPfsBlock(IAdbTop top) : base(top)
-        {
-            Record = this;
-        }
-
-        public AcsBaseRecord Record { get; private set; }
-
-        public AcsCoordinate Position { get; set; }
-
-        public AcsCoordinate LabelPosition { get; set; }
-
-        public AcsIcon Icon { get; set; }
     }
 
     /// <summary>The drawing of a stream; Record is the drawing's record, null while it has none.</summary>
     public partial class AcsPfsStream : AcsBaseRecord
     {
-        public AcsPfsStream()
-        {
-        }
-
-        public AcsPfsStream(IAdbTop top) : base(top)
-        {
-            Record = this;
-        }
-
-        public AcsBaseRecord Record { get; private set; }
-
-        public AcsCoordinate Position { get; set; }
-
-        public AcsCoordinate LabelPosition { get; set; }
-
-        public AcsIcon Icon { get; set; }
-
-        public AcsRoute Route { get; set; }
-
-        public AcsPfsConnection SourcePort { get; set; }
-
-        public AcsPfsConnection SinkPort { get; set; }
     }
 
     /// <summary>A change of a record the data base reports.</summary>
     public partial interface IAcsChange
     {
-        string Description { get; }
     }
 
     public partial interface IAcsNotification
     {
-        IAcsChange Change { get; }
-
-        object notifyTag { get; }
     }
 
     public partial interface IAcsNotificationHolder
     {
-        IEnumerable<IAcsNotification> Notifications { get; }
     }
 
     /// <summary>Asks the data base to report changes of records to a callback; the stand-in data base reports none.</summary>
     public partial class AcsNotifyRequest
     {
-        private readonly Action<IAcsNotificationHolder> _callback;
-        private readonly List<KeyValuePair<AcsBaseRecord, object>> _records = new List<KeyValuePair<AcsBaseRecord, object>>();
-
-        public AcsNotifyRequest(IAdbTop top, Action<IAcsNotificationHolder> callback)
-        {
-            _callback = callback;
-        }
-
-        public void AddNotify(AcsBaseRecord record, object tag)
-        {
-            _records.Add(new KeyValuePair<AcsBaseRecord, object>(record, tag));
-        }
     }
 }
 
@@ -726,18 +549,6 @@ namespace BelneLia.Adb.Acs
     /// <summary>The top record of the data base of a document.</summary>
     public partial class AcsTopRecord
     {
-        public AcsTopRecord(IAdbTop top)
-        {
-            Top = top;
-        }
-
-        public IAdbTop Top { get; private set; }
-
-        /// <summary>Whether the safety environment's data was transferred; false without a data base.</summary>
-        public bool AbeSeTransfer { get; set; }
-
-        /// <summary>Whether the simulation's data was transferred; false without a data base.</summary>
-        public bool AbeSimTransfer { get; set; }
     }
 }
 
@@ -759,55 +570,19 @@ namespace BelneLia.Adb.Acs
     /// <summary>The cost results of a unit-operation block's record; no data base here, so none are known.</summary>
     public partial class AcsUoBlock
     {
-        public AcsUoBlock(AcsBaseRecord record)
-        {
-            Record = record;
-        }
-
-        public AcsBaseRecord Record { get; private set; }
-        public bool? IsEEEvaluated { get { return null; } }
-        public double? EquipmentCost { get { return null; } }
-        public double? InstalledCost { get { return null; } }
-        public double? InstalledWeight { get { return null; } }
-        public double? Weight { get { return null; } }
-        public double? UtilityCost { get { return null; } }
     }
 
     /// <summary>The cost results of one project equipment record; no data base here, so none are known.</summary>
     public partial class AcsProjectEquipment
     {
-        public AcsProjectEquipment(AcsBaseRecord record)
-        {
-            Record = record;
-        }
-
-        public AcsBaseRecord Record { get; private set; }
-        public string UserTag { get { return null; } }
-        public string SizingErrors { get { return null; } }
-        public string EvaluationErrors { get { return null; } }
-        public double? EquipmentCost { get { return null; } }
-        public double? InstalledCost { get { return null; } }
-        public double? InstalledWeight { get { return null; } }
-        public double? Weight { get { return null; } }
-        public double? UtilityCost { get { return null; } }
     }
 }
 
 namespace BelneLia.Adb.Acs
 {
-    /// <summary>Converts a value between two units of one unit row.</summary>
-    public delegate int UnitConverter(int unitsRow, double valueFrom, string unitsFrom, string unitsTo, out double valueTo);
 
     public partial class AcsTopRecord
     {
-        private UnitConverter _unitsConverter;
-
-        public string EEProjectCurrency { get; set; }
-        public string EEUtilityCostUnit { get; set; }
-        public string EEWeightUnits { get; set; }
-
-        /// <summary>Keeps the converter the record's unit values go through.</summary>
-        public void SetUnitsConverter(UnitConverter converter) { _unitsConverter = converter; }
     }
 }
 
@@ -815,33 +590,14 @@ namespace BelneLia.Adb.Acs
 {
     public partial class AcsBaseRecord
     {
-        /// <summary>The data-base record behind this one; null while no data base is behind it.</summary>
-        public AcsBaseRecord Record { get { return Top != null ? this : null; } }
     }
 
     public partial class AcsRecordList<T>
     {
-        /// <summary>The location of the record with the id; -1 when there is none.</summary>
-        public int FindID(string id)
-        {
-            return _items.FindIndex(item => item.Key == id);
-        }
-
-        /// <summary>The record with the id; null when there is none.</summary>
-        public T ValueAt(string id)
-        {
-            int index = FindID(id);
-            return index < 0 ? null : _items[index].Value;
-        }
     }
 
     public partial class AcsFlowsheet
     {
-        /// <summary>The simulation block at the path; the stand-in reads no simulation data base, so none.</summary>
-        public AcsBlock SimulationBlockFromPath(string path)
-        {
-            return null;
-        }
     }
 }
 
@@ -907,254 +663,77 @@ namespace BelneLia.Adb.Acs
 {
     public partial class AcsBaseRecord
     {
-        public AcsBaseRecord()
-        {
-        }
-
-        public AcsBaseRecord(IAdbTop top)
-        {
-            Top = top;
-        }
-
-        public IAdbTop Top { get; private set; }
-
-        public string ID { get; set; }
     }
 
     /// <summary>A keyed list of records, read by position.</summary>
     public partial class AcsRecordList<T> where T : class
     {
-        private readonly List<KeyValuePair<string, T>> _items = new List<KeyValuePair<string, T>>();
-
-        public int Length
-        {
-            get { return _items.Count; }
-        }
-
-        public T ValueAtLocation(int index)
-        {
-            return _items[index].Value;
-        }
-
-        public string IDAtLocation(int index)
-        {
-            return _items[index].Key;
-        }
-
-        public void Append(string id, T value)
-        {
-            _items.Add(new KeyValuePair<string, T>(id, value));
-        }
-
-        public void RemoveAtLocation(int index)
-        {
-            _items.RemoveAt(index);
-        }
     }
 
     /// <summary>The top record of a data base.</summary>
     public partial class AcsTopRecord : AcsBaseRecord
     {
-        public AcsTopRecord(object topRecord)
-        {
-            var record = topRecord as AcsTopRecord;
-            Flowsheet = record == null ? null : record.Flowsheet;
-        }
-
-        public AcsFlowsheet Flowsheet { get; set; }
     }
 
     public partial class AcsFlowsheet : AcsBaseRecord
     {
-        public AcsFlowsheet()
-        {
-            Blocks = new AcsRecordList<AcsBlock>();
-            Streams = new AcsRecordList<AcsStream>();
-        }
-
-        public AcsRecordList<AcsBlock> Blocks { get; private set; }
-
-        public AcsRecordList<AcsStream> Streams { get; private set; }
     }
 
     public partial class AcsBlock : AcsBaseRecord
     {
-        public AcsBlock()
-        {
-            SubFlowsheets = new AcsRecordList<AcsFlowsheet>();
-            PfsBlock = new AcsPfsBlock();
-        }
-
-        public string ModelType { get; set; }
-
-        public AcsRecordList<AcsFlowsheet> SubFlowsheets { get; private set; }
-
-        public AcsPfsBlock PfsBlock { get; set; }
-
-        public string ObjectType()
-        {
-            return ModelType;
-        }
     }
 
     /// <summary>One end of a stream: the record it connects to and the port there.</summary>
     public partial class AcsStreamEnd
     {
-        public AcsBaseRecord Record { get; set; }
-
-        public string PortName { get; set; }
     }
 
     public partial class AcsStream : AcsBaseRecord
     {
-        public AcsStream()
-        {
-            Source = new AcsStreamEnd();
-            Destination = new AcsStreamEnd();
-            PfsStream = new AcsPfsStream();
-        }
-
-        public AcsStreamEnd Source { get; private set; }
-
-        public AcsStreamEnd Destination { get; private set; }
-
-        public AcsPfsStream PfsStream { get; set; }
     }
 
     public partial class AcsCoordinate : AcsBaseRecord
     {
-        public AcsCoordinate(IAdbTop top) : base(top)
-        {
-        }
-
-        public double X { get; set; }
-
-        public double Y { get; set; }
     }
 
     public partial class AcsIcon : AcsBaseRecord
     {
-        public AcsIcon(IAdbTop top) : base(top)
-        {
-        }
-
-        public string ModelName { get; set; }
-
-        public string IconName { get; set; }
-
-        public string IconDefinition { get; set; }
-
-        public double ScaleX { get; set; }
-
-        public double ScaleY { get; set; }
-
-        public int Modifier { get; set; }
     }
 
     public partial class AcsRoute : AcsBaseRecord
     {
-        public AcsRoute(IAdbTop top) : base(top)
-        {
-            Points = new AcsRecordList<AcsCoordinate>();
-        }
-
-        public AcsRecordList<AcsCoordinate> Points { get; private set; }
     }
 
     public partial class AcsPfsConnection : AcsBaseRecord
     {
-        public AcsPfsConnection(IAdbTop top) : base(top)
-        {
-        }
-
-        public string IconPort { get; set; }
-
-        public string Direction { get; set; }
-
-        public AcsCoordinate Offset { get; set; }
     }
 
     /// <summary>The drawing of a block; Record is the drawing's record, null while it has none.</summary>
     public partial class AcsPfsBlock : AcsBaseRecord
     {
-        public AcsPfsBlock()
-        {
-        }
-
-        public AcsPfsBlock(IAdbTop top) : base(top)
-        {
-            Record = this;
-        }
-
-        public AcsBaseRecord Record { get; private set; }
-
-        public AcsCoordinate Position { get; set; }
-
-        public AcsCoordinate LabelPosition { get; set; }
-
-        public AcsIcon Icon { get; set; }
     }
 
     /// <summary>The drawing of a stream; Record is the drawing's record, null while it has none.</summary>
     public partial class AcsPfsStream : AcsBaseRecord
     {
-        public AcsPfsStream()
-        {
-        }
-
-        public AcsPfsStream(IAdbTop top) : base(top)
-        {
-            Record = this;
-        }
-
-        public AcsBaseRecord Record { get; private set; }
-
-        public AcsCoordinate Position { get; set; }
-
-        public AcsCoordinate LabelPosition { get; set; }
-
-        public AcsIcon Icon { get; set; }
-
-        public AcsRoute Route { get; set; }
-
-        public AcsPfsConnection SourcePort { get; set; }
-
-        public AcsPfsConnection SinkPort { get; set; }
     }
 
     /// <summary>A change of a record the data base reports.</summary>
     public partial interface IAcsChange
     {
-        string Description { get; }
     }
 
     public partial interface IAcsNotification
     {
-        IAcsChange Change { get; }
-
-        object notifyTag { get; }
     }
 
     public partial interface IAcsNotificationHolder
     {
-        IEnumerable<IAcsNotification> Notifications { get; }
     }
 
     /// <summary>Asks the data base to report changes of records to a callback; the stand-in data base reports none.</summary>
     public partial class AcsNotifyRequest
     {
-        private readonly Action<IAcsNotificationHolder> _callback;
-        private readonly List<KeyValuePair<AcsBaseRecord, object>> _records = new List<KeyValuePair<AcsBaseRecord, object>>();
-
-        public AcsNotifyRequest(IAdbTop top, Action<IAcsNotificationHolder> callback)
-        {
-            _callback = callback;
-        }
-
-        public void AddNotify(AcsBaseRecord record, object tag)
-        {
-            _records.Add(new KeyValuePair<AcsBaseRecord, object>(record, tag));
-        }
     }
 }
 
@@ -1163,18 +742,6 @@ namespace BelneLia.Adb.Acs
     /// <summary>The top record of the data base of a document.</summary>
     public partial class AcsTopRecord
     {
-        public AcsTopRecord(IAdbTop top)
-        {
-            Top = top;
-        }
-
-        public IAdbTop Top { get; private set; }
-
-        /// <summary>Whether the safety environment's data was transferred; false without a data base.</summary>
-        public bool AbeSeTransfer { get; set; }
-
-        /// <summary>Whether the simulation's data was transferred; false without a data base.</summary>
-        public bool AbeSimTransfer { get; set; }
     }
 }
 
@@ -1196,55 +763,19 @@ namespace BelneLia.Adb.Acs
     /// <summary>The cost results of a unit-operation block's record; no data base here, so none are known.</summary>
     public partial class AcsUoBlock
     {
-        public AcsUoBlock(AcsBaseRecord record)
-        {
-            Record = record;
-        }
-
-        public AcsBaseRecord Record { get; private set; }
-        public bool? IsEEEvaluated { get { return null; } }
-        public double? EquipmentCost { get { return null; } }
-        public double? InstalledCost { get { return null; } }
-        public double? InstalledWeight { get { return null; } }
-        public double? Weight { get { return null; } }
-        public double? UtilityCost { get { return null; } }
     }
 
     /// <summary>The cost results of one project equipment record; no data base here, so none are known.</summary>
     public partial class AcsProjectEquipment
     {
-        public AcsProjectEquipment(AcsBaseRecord record)
-        {
-            Record = record;
-        }
-
-        public AcsBaseRecord Record { get; private set; }
-        public string UserTag { get { return null; } }
-        public string SizingErrors { get { return null; } }
-        public string EvaluationErrors { get { return null; } }
-        public double? EquipmentCost { get { return null; } }
-        public double? InstalledCost { get { return null; } }
-        public double? InstalledWeight { get { return null; } }
-        public double? Weight { get { return null; } }
-        public double? UtilityCost { get { return null; } }
     }
 }
 
 namespace BelneLia.Adb.Acs
 {
-    /// <summary>Converts a value between two units of one unit row.</summary>
-    public delegate int UnitConverter(int unitsRow, double valueFrom, string unitsFrom, string unitsTo, out double valueTo);
 
     public partial class AcsTopRecord
     {
-        private UnitConverter _unitsConverter;
-
-        public string EEProjectCurrency { get; set; }
-        public string EEUtilityCostUnit { get; set; }
-        public string EEWeightUnits { get; set; }
-
-        /// <summary>Keeps the converter the record's unit values go through.</summary>
-        public void SetUnitsConverter(UnitConverter converter) { _unitsConverter = converter; }
     }
 }
 
@@ -1252,33 +783,14 @@ namespace BelneLia.Adb.Acs
 {
     public partial class AcsBaseRecord
     {
-        /// <summary>The data-base record behind this one; null while no data base is behind it.</summary>
-        public AcsBaseRecord Record { get { return Top != null ? this : null; } }
     }
 
     public partial class AcsRecordList<T>
     {
-        /// <summary>The location of the record with the id; -1 when there is none.</summary>
-        public int FindID(string id)
-        {
-            return _items.FindIndex(item => item.Key == id);
-        }
-
-        /// <summary>The record with the id; null when there is none.</summary>
-        public T ValueAt(string id)
-        {
-            int index = FindID(id);
-            return index < 0 ? null : _items[index].Value;
-        }
     }
 
     public partial class AcsFlowsheet
     {
-        /// <summary>The simulation block at the path; the stand-in reads no simulation data base, so none.</summary>
-        public AcsBlock SimulationBlockFromPath(string path)
-        {
-            return null;
-        }
     }
 }
 
@@ -1331,19 +843,6 @@ namespace BelneLia.Adb.Acs
     {
         private AcsRecordList<AcsConnection> _inlets;
         private AcsRecordList<AcsConnection> _outlets;
-
-        /// <summary>The block of the record; the stand-in's records are blocks already, so their ports are taken over.</summary>
-        public AcsBlock(AcsBaseRecord record) : this()
-        {
-            var block = record as AcsBlock;
-            if (block != null)
-            {
-                ID = block.ID;
-                ModelType = block.ModelType;
-                _inlets = block.Inlets;
-                _outlets = block.Outlets;
-            }
-        }
 
         public AcsRecordList<AcsConnection> Inlets
         {

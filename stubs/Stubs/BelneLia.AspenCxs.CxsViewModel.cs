@@ -433,19 +433,11 @@ namespace BelneLia.AspenCxs.CxsViewModel
     /// <summary>Container look-ups of the view-model library.</summary>
     public static partial class CxvUnityContainerExtensions
     {
-        /// <summary>The object the container gives for T, or default(T) where it gives none.</summary>
-        public static T TryResolve<T>(Microsoft.Practices.Unity.IUnityContainer container)
-        {
-            return Microsoft.Practices.Composite.UnityExtensions.UnityContainerHelper.TryResolve<T>(container);
-        }
     }
 
     /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
     public partial class CxsViewModelModule : IModule
     {
-        public void Initialize()
-        {
-        }
     }
 }
 
@@ -469,61 +461,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
     /// </summary>
     public partial class CxvViewModel : INotifyPropertyChanged
     {
-        private readonly Dictionary<string, string> _parameters = new Dictionary<string, string>();
-        private CxsDataProvider _resolvedCxsProvider;
-
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        public IUnityContainer UnityContainer { get; set; }
-
-        public CxsDataProvider ResolvedCxsProvider
-        {
-            get { return _resolvedCxsProvider ?? (_resolvedCxsProvider = new CxsDataProvider()); }
-            set { _resolvedCxsProvider = value; }
-        }
-
-        protected void OnPropertyChanged(string propertyName)
-        {
-            PropertyChangedEventHandler handler = PropertyChanged;
-            if (handler != null)
-                handler(this, new PropertyChangedEventArgs(propertyName));
-        }
-
-        /// <summary>The form's parameter of this name (the y, x, ... that its data paths name).</summary>
-        public void ResolveUpdateParameter(string name, string value)
-        {
-            _parameters[name] = value;
-        }
-
-        public object ExpandDataPathAndGet(string path, string attribute)
-        {
-            return ResolvedCxsProvider.BatchGet(path, attribute);
-        }
-
-        public void ExpandDataPathAndSet(string path, string attribute, object value)
-        {
-            ResolvedCxsProvider.BatchSet(path, attribute, value: value);
-        }
-
-        public object InvokeAction(string path, string action, params object[] args)
-        {
-            return null;
-        }
-
-        public void AddChild(string path, int position)
-        {
-        }
-
-        public void DeleteChild(string path, int position)
-        {
-        }
-
-        /// <summary>Asks for the id of a new child; no engine here, so nothing is added.</summary>
-        public bool? ShowAddChildDialog(string path, out string childId, bool showObjectType = true, bool useReverseOrder = false)
-        {
-            childId = null;
-            return false;
-        }
 
         /// <summary>Asks for the id and type of a new child; no engine here, so nothing is added.</summary>
         public bool? ShowAddChildDialog(string path, out string childId, out string typeId, bool showObjectType, bool useReverseOrder)
@@ -531,37 +468,11 @@ namespace BelneLia.AspenCxs.CxsViewModel
             typeId = null;
             return ShowAddChildDialog(path, out childId, showObjectType, useReverseOrder);
         }
-
-        public string GetProductName()
-        {
-            return "ValvoTec";
-        }
-
-        public void UpdateDisplay(object arg = null)
-        {
-        }
-
-        public void Run()
-        {
-        }
     }
 
     /// <summary>The case data the forms read and write; the stand-in keeps what was set.</summary>
     public partial class CxsDataProvider
     {
-        /// <summary>Writes all the requests; false, as no case takes them.</summary>
-        public bool BatchSet(CxsBatchRequestData data)
-        {
-            return false;
-        }
-
-        public void BatchSetNoRefresh(CxsBatchRequestData data)
-        {
-        }
-
-        public void UpdateDataCache(string path)
-        {
-        }
     }
 
 }
@@ -570,45 +481,18 @@ namespace BelneLia.AspenCxs.CxsViewModel
 {
     using System;
 
-    public enum CxvVariableTypeCode { Default, List_manual, NS_REAL_10 }
-
     /// <summary>How a view model property is bound to case data.</summary>
     public partial class CxvVariableProperty
     {
-        public string DataPath { get; set; }
-
-        public CxvVariableTypeCode ExposeAs { get; set; }
-
-        public bool AllowSort { get; set; }
     }
 
     public partial class CxvPropertyDeclaration
     {
-        public string Name { get; private set; }
-
-        public Type OwnerType { get; private set; }
-
-        public CxvVariableProperty Property { get; private set; }
-
-        public static CxvPropertyDeclaration Register(string name, Type ownerType, CxvVariableProperty property)
-        {
-            return new CxvPropertyDeclaration { Name = name, OwnerType = ownerType, Property = property };
-        }
     }
 
     /// <summary>Watches case paths and tells when their data changes; without an engine nothing changes.</summary>
     public partial class CxvPropertyWatch
     {
-        public event EventHandler PropertyDependencyChanged;
-
-        public bool IsEmpty
-        {
-            get { return true; }
-        }
-
-        public void Clear()
-        {
-        }
     }
 }
 
@@ -616,9 +500,6 @@ namespace BelneLia.AspenCxs.CxsViewModel.ViewData
 {
     public partial class CxvManualVariableData
     {
-        public bool IsReadOnly { get; set; }
-
-        public bool IsEntered { get; set; }
     }
 }
 
@@ -627,39 +508,11 @@ namespace BelneLia.AspenCxs.CxsViewModel
     /// <summary>The outcome of an action invoked on a case node.</summary>
     public partial class CxvActionResult
     {
-        public bool Succeeded { get; set; }
-
-        public string Error { get; set; }
-
-        public object Value { get; set; }
-
-        /// <summary>What the action returned.</summary>
-        /// <summary>What the action handed back.</summary>
-        public object Result { get; set; }
     }
 
     /// <summary>Reads, writes and invokes actions on the case.</summary>
     public partial class CxsDataProvider
     {
-        public virtual object BatchGet(string path, string type = "value", string units = null)
-        {
-            return null;
-        }
-
-        public virtual object[] BatchGet(CxsBatchRequestData data)
-        {
-            return new object[data.Requests.Count];
-        }
-
-        public virtual bool BatchSet(string path, string type = "value", string units = null, object value = null)
-        {
-            return false;
-        }
-
-        public virtual CxvActionResult InvokeAction(string path, string action, bool refresh, params object[] args)
-        {
-            return new CxvActionResult { Succeeded = false };
-        }
     }
 }
 
@@ -668,9 +521,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
     /// <summary>One named parameter of a form.</summary>
     public partial class CxvParameter
     {
-        public string Name { get; set; }
-
-        public object Value { get; set; }
     }
 
     public partial class CxvParameterCollection : Collection<CxvParameter>
@@ -685,33 +535,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
     /// <summary>A command that runs a delegate, when its optional condition allows.</summary>
     public partial class CxvDelegateCommand<T> : System.Windows.Input.ICommand
     {
-        private readonly System.Action<T> _execute;
-        private readonly System.Func<T, bool> _canExecute;
-
-        public CxvDelegateCommand(System.Action<T> execute, System.Func<T, bool> canExecute = null)
-        {
-            _execute = execute;
-            _canExecute = canExecute;
-        }
-
-        public event System.EventHandler CanExecuteChanged;
-
-        public bool CanExecute(object parameter)
-        {
-            return _canExecute == null || _canExecute((T)parameter);
-        }
-
-        public void Execute(object parameter)
-        {
-            _execute((T)parameter);
-        }
-
-        public void RaiseCanExecuteChanged()
-        {
-            var handler = CanExecuteChanged;
-            if (handler != null)
-                handler(this, System.EventArgs.Empty);
-        }
     }
 }
 
@@ -728,22 +551,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
     /// </summary>
     public partial class CxvViewModel : INotifyPropertyChanged
     {
-
-        public object ExpandDataPathAndGet(string path, string attribute, string units, CxvPropertyWatch watch = null)
-        {
-            return ResolvedCxsProvider.BatchGet(path, attribute, units);
-        }
-
-        public void ExpandDataPathAndSet(string path, string attribute, string units, object value)
-        {
-            ResolvedCxsProvider.BatchSet(path, attribute, units, value);
-        }
-
-        /// <summary>The value of a declared property: the value at its data path.</summary>
-        public object GetValue(CxvPropertyDeclaration property)
-        {
-            return ExpandDataPathAndGet(property.Property.DataPath, "value");
-        }
     }
 }
 
@@ -763,12 +570,5 @@ namespace BelneLia.AspenCxs.CxsViewModel
 
     public partial class CxvViewModel
     {
-        private readonly CxvParameterCollection _localParameters = new CxvParameterCollection();
-
-        /// <summary>The named parameters of this view model alone.</summary>
-        public CxvParameterCollection LocalParameters
-        {
-            get { return _localParameters; }
-        }
     }
 }

@@ -316,6 +316,7 @@ namespace BelneLia.AspenCxs
         SimulationCanceled,
         AfterProcessSimErrored,
         AfterProcessError
+,        TextMessage,        BeginSolve,        EndSolve,        EndConvergence,        EndQuery,        InformationMessage,        ObjectManipulation,        ExecutionStatus,        Engine,        Output
     }
 
     /// <summary>One message of the engine: its kind, number, text and data items.</summary>
@@ -473,22 +474,9 @@ namespace BelneLia.AspenCxs
         public object Value { get; set; }
     }
 
-    /// <summary>The run states of the case's solver.</summary>
-    public enum CxsSolverRunState
-    {
-        Active,
-        Completed,
-        ConvergenceError,
-        RunError,
-        Running,
-        State_Running,
-        Stopped
-    }
-
     /// <summary>The case's solver: its run state and actions. No engine is behind it, so it never runs and can do nothing.</summary>
     public partial class CxsSolver
     {
-        public CxsSolverRunState RunState { get { return CxsSolverRunState.Stopped; } }
 
         /// <summary>Whether the solver's run state is followed; kept as set.</summary>
         public bool TrackRunState { get; set; }
@@ -500,18 +488,10 @@ namespace BelneLia.AspenCxs
         public bool CanStop { get { return false; } }
 
         public bool CanInitialize { get { return false; } }
-
-        public object InvokeAction(string action, params object[] args)
-        {
-            return null;
-        }
     }
 
     public partial class CxsCase : System.IDisposable
     {
-        private readonly CxsSolver _solver = new CxsSolver();
-
-        public CxsSolver Solver { get { return _solver; } }
 
         /// <summary>The name of the application the case belongs to; kept as set.</summary>
         public string ApplicationName { get; set; }
@@ -600,20 +580,10 @@ namespace BelneLia.AspenCxs
     /// <summary>The solver of a case; no engine runs here, so it is always stopped.</summary>
     public partial class CxsSolver
     {
-        public CxsSolverRunState RunState
-        {
-            get { return CxsSolverRunState.Stopped; }
-        }
     }
 
     public partial class CxsCase
     {
-        private readonly CxsSolver _solver = new CxsSolver();
-
-        public CxsSolver Solver
-        {
-            get { return _solver; }
-        }
     }
 }
 
@@ -629,310 +599,50 @@ namespace BelneLia.AspenCxs
     /// <summary>One read or write of a case variable.</summary>
     public partial class CxsBatchRequest
     {
-        public CxsBatchRequest(string path, string type, string units)
-            : this(path, type, units, null)
-        {
-        }
-
-        public CxsBatchRequest(string path, string type, string units, object value)
-        {
-            Path = path;
-            Type = type;
-            Units = units;
-            Value = value;
-        }
-
-        public string Path { get; private set; }
-
-        public string Type { get; private set; }
-
-        public string Units { get; private set; }
-
-        public object Value { get; private set; }
-
-        public string Attribute { get; private set; }
-
-        public CxsBatchRequest(string path, string type)
-            : this(path, type, null, null)
-        {
-        }
     }
 
     /// <summary>A list of requests sent to the case in one batch.</summary>
     public partial class CxsBatchRequestData
     {
-        private readonly List<CxsBatchRequest> _requests = new List<CxsBatchRequest>();
-
-        public CxsBatchRequestData()
-        {
-        }
-
-        public CxsBatchRequestData(IEnumerable<CxsBatchRequest> requests)
-        {
-            _requests.AddRange(requests);
-        }
-
-        public IList<CxsBatchRequest> Requests
-        {
-            get { return _requests; }
-        }
-
-        public void AddRequest(CxsBatchRequest request)
-        {
-            _requests.Add(request);
-        }
-
-        public void AddRequest(string path, string type, string units = null, object value = null)
-        {
-            _requests.Add(new CxsBatchRequest(path, type, units, value));
-        }
-
-        public int RequestsCount
-        {
-            get { return _requests.Count; }
-        }
     }
 
     /// <summary>Gives the data provider of the active case.</summary>
     public static partial class CxsCaseHelper
     {
-        private static CxsDataProvider _myDataProvider = new CxsDataProvider();
-
-        public static CxsDataProvider MyDataProvider
-        {
-            get { return _myDataProvider; }
-            set { _myDataProvider = value; }
-        }
     }
 
     /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
     public static partial class CxsConverter
     {
-        public static string ValueToString(object value)
-        {
-            return value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture);
-        }
-
-        public static int? ValueToInt32(this object value)
-        {
-            if (value == null)
-                return null;
-            if (value is string s)
-                return int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) ? i : (int?)null;
-            try
-            {
-                return Convert.ToInt32(value, CultureInfo.InvariantCulture);
-            }
-            catch (Exception)
-            {
-                return null;
-            }
-        }
-
-        public static double? ValueToDouble(object value)
-        {
-            if (value == null)
-                return null;
-            if (value is string s)
-                return double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : (double?)null;
-            try
-            {
-                return Convert.ToDouble(value, CultureInfo.InvariantCulture);
-            }
-            catch (Exception)
-            {
-                return null;
-            }
-        }
-
-        public static bool? ValueToBoolean(this object value)
-        {
-            if (value is bool b)
-                return b;
-            int? i = ValueToInt32(value);
-            return i.HasValue ? i.Value != 0 : (bool?)null;
-        }
-
-        public static string[] ValueToStringArray(object value)
-        {
-            if (value == null)
-                return null;
-            if (value is string s)
-                return new[] { s };
-            if (value is System.Collections.IEnumerable items)
-                return items.Cast<object>().Select(ValueToString).ToArray();
-            return new[] { ValueToString(value) };
-        }
-
-        public static List<string> ValueToStringCollection(object value)
-        {
-            var array = ValueToStringArray(value);
-            return array == null ? null : array.ToList();
-        }
     }
 
     /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
     public partial class CxsCase
     {
-        public virtual object BatchGet(string path, string attribute, string units = null)
-        {
-            return null;
-        }
-
-        public virtual void BatchSet(string path, string attribute, object value)
-        {
-        }
-
-        public virtual object InvokeAction(string path, string action, params object[] args)
-        {
-            return null;
-        }
-
-        /// <summary>Raised with the messages the engine sends for this case; no engine runs here.</summary>
-        public event EventHandler<CxsMessageEventArgs> Message;
-
-        /// <summary>The values of a batch of reads, in order; null without an engine.</summary>
-        public virtual object[] BatchGet(CxsBatchRequestData requests)
-        {
-            return null;
-        }
-
-        /// <summary>The file the case was opened from; null when it has none.</summary>
-        public string CaseFileName { get; set; }
-
-        /// <summary>Writes the value, given in the units named, to the attribute at the path; dropped without an engine.</summary>
-        public virtual void BatchSet(string path, string attribute, string units, object value)
-        {
-        }
-
-        /// <summary>The full path of the case's file; null when it has none.</summary>
-        public string CaseFullFilePath { get; set; }
     }
 
     /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
     public static partial class AVCAEntryPoint
     {
-        public static bool IsAvcaAvailable
-        {
-            get { return false; }
-        }
-
-        public static void DoInitialization(IUnityContainer container)
-        {
-        }
     }
 
     /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
     public static partial class CxsPath
     {
-        public static string LeafId(string path)
-        {
-            if (path == null)
-                return null;
-            int dot = path.LastIndexOf('.');
-            return dot < 0 ? path : path.Substring(dot + 1);
-        }
-
-        public static string ParentPath(string path)
-        {
-            if (path == null)
-                return null;
-            int dot = path.LastIndexOf('.');
-            return dot < 0 ? string.Empty : path.Substring(0, dot);
-        }
-
-        public static string CombinePaths(string path, string relativePath)
-        {
-            if (string.IsNullOrEmpty(path))
-                return relativePath;
-            if (string.IsNullOrEmpty(relativePath))
-                return path;
-            return path + "." + relativePath;
-        }
-
-        public static string CombinePathAndId(string path, string id)
-        {
-            return CombinePaths(path, id);
-        }
     }
 
     /// <summary>A failure reported by the case.</summary>
     public partial class CxsException : Exception
     {
-        public CxsException()
-        {
-        }
-
-        public CxsException(string message)
-            : base(message)
-        {
-        }
-    }
-
-    /// <summary>Kinds of the messages the engine sends while it works.</summary>
-    public enum CxsMessageType
-    {
-        Information,
-        Content,
-        Error,
-        Procedure,
-        SystemMessage,
-        StartDisplayCalculationBar,
-        StopDisplayCalculationBar,
-        StopDisplayCalculationBarException,
-        KillDisplayCalculationBar
-,        CalcFully,
-        TextMessage,
-        BeginSolve,
-        EndSolve,
-        EndConvergence,
-        EndQuery,
-        BeforeProcess,
-        Data,
-        Complete,
-        SimulationCompleted,
-        SimulationCanceled,
-        AfterProcessSimErrored,
-        AfterProcessError,
-        InformationMessage,
-        ObjectManipulation,
-        ExecutionStatus,
-        Engine,
-        Output
     }
 
     /// <summary>One message of the engine: its kind, number, text and data items.</summary>
     public partial class CxsMessage
     {
-        public CxsMessageType MessageType { get; set; }
-
-        public int Number { get; set; }
-
-        public string Text { get; set; }
-
-        public List<object> MessageData { get; set; }
-
-        public int MessageDataCount
-        {
-            get { return MessageData == null ? 0 : MessageData.Count; }
-        }
     }
 
     public partial class CxsMessageEventArgs : EventArgs
     {
-        public CxsMessageEventArgs(IEnumerable<CxsMessage> messages)
-        {
-            Messages = new List<CxsMessage>(messages);
-        }
-
-        public IList<CxsMessage> Messages { get; private set; }
-
-        private readonly List<CxsMessage> _messages = new List<CxsMessage>();
-
-        public CxsMessageEventArgs()
-            : this(new CxsMessage[0])
-        {
-        }
     }
 }
 
@@ -941,26 +651,10 @@ namespace BelneLia.AspenCxs.CxsViewModel
     /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
     public partial interface ICxsDataWatch
     {
-        event EventHandler ValuesChanged;
-
-        object[] Values { get; }
-
-        void AddWatch(string path, string attribute);
-
-        void Unload();
     }
 
     public partial class CxsDataProvider
     {
-        public virtual ICxsDataWatch CreateWatch()
-        {
-            return new CxsDataWatch(this);
-        }
-
-        /// <summary>Reads the case again; without an engine there is nothing to read.</summary>
-        public virtual void UpdateDataCache()
-        {
-        }
 
         private readonly CxsBatchRequestData _dataCacheRequestData = new CxsBatchRequestData();
 
@@ -974,41 +668,11 @@ namespace BelneLia.AspenCxs.CxsViewModel
         public virtual void UpdateDataCacheSelective(CxsBatchRequestData requests)
         {
         }
-
-        public virtual void PurgeDataCache()
-        {
-        }
     }
 
     /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
     internal partial class CxsDataWatch : ICxsDataWatch
     {
-        private readonly CxsDataProvider _provider;
-
-        private readonly List<KeyValuePair<string, string>> _watches = new List<KeyValuePair<string, string>>();
-
-        public CxsDataWatch(CxsDataProvider provider)
-        {
-            _provider = provider;
-        }
-
-        public event EventHandler ValuesChanged;
-
-        public object[] Values
-        {
-            get { return _watches.Select(w => _provider.BatchGet(w.Key, w.Value)).ToArray(); }
-        }
-
-        public void AddWatch(string path, string attribute)
-        {
-            _watches.Add(new KeyValuePair<string, string>(path, attribute));
-        }
-
-        public void Unload()
-        {
-            _watches.Clear();
-            ValuesChanged = null;
-        }
     }
 
     /// <summary>The case's view model; data paths it is given are already complete.</summary>
@@ -1019,11 +683,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
         {
             return ResolvedCxsProvider.CreateWatch();
         }
-
-        public virtual string ExpandDataPath(string path)
-        {
-            return path;
-        }
     }
 }
 
@@ -1032,7 +691,6 @@ namespace BelneLia.AspenCxs
     /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
     public partial class CxsCase
     {
-        private readonly System.Collections.Generic.Dictionary<string, object> _values = new System.Collections.Generic.Dictionary<string, object>();
 
     }
 }
@@ -1042,30 +700,10 @@ namespace BelneLia.AspenCxs
     /// <summary>One node of the case tree; its value is kept as set.</summary>
     public partial class CxsNode
     {
-        public object Value { get; set; }
     }
 
     public partial class CxsCase : System.IDisposable
     {
-        /// <summary>The path of the case file; kept as set.</summary>
-        public string CaseFilePath { get; set; }
-
-        /// <summary>The working folder of the case; kept as set.</summary>
-        public string CaseWorkingDirectory { get; set; }
-
-        public bool CaseFileExists { get { return !string.IsNullOrEmpty(CaseFilePath) && System.IO.File.Exists(CaseFilePath); } }
-
-        /// <summary>Whether the case is attached to a running engine; no engine here, so never.</summary>
-        public bool IsConnected { get { return false; } }
-
-        public void AttachToRunningCase(object documentObject) { }
-
-        public void CloseCase() { }
-
-        public void Dispose() { }
-
-        /// <summary>The node at the path; no engine here, so none.</summary>
-        public CxsNode ResolveNode(string path) { return null; }
     }
 }
 
@@ -1073,19 +711,10 @@ namespace BelneLia.AspenCxs
 {
     public partial class CxsNode
     {
-        /// <summary>The node at the path below this one; no engine here, so none.</summary>
-        public CxsNode ResolveNode(string path) { return null; }
-
-        public void SetAttribute(string attribute, object value) { }
     }
 
     public partial class CxsMessage
     {
-        /// <summary>The data item at the index; null when there is none.</summary>
-        public object MessageDataItem(int index)
-        {
-            return MessageData != null && index >= 0 && index < MessageData.Count ? MessageData[index] : null;
-        }
     }
 }
 
@@ -1100,14 +729,9 @@ namespace BelneLia.AspenCxs
 
     public partial class CxsNode
     {
-        /// <summary>The path of the node's parent; no engine here, so none.</summary>
-        public string ParentPath { get { return null; } }
 
         /// <summary>The node's label; no engine here, so none.</summary>
         public string Label { get { return null; } }
-
-        /// <summary>The units of the node's value; no engine here, so none.</summary>
-        public string Units { get { return null; } }
     }
 
     public partial class CxsCase
@@ -1132,178 +756,26 @@ namespace BelneLia.AspenCxs
     /// <summary>One read or write of a case variable.</summary>
     public partial class CxsBatchRequest
     {
-        public CxsBatchRequest(string path, string type, string units)
-            : this(path, type, units, null)
-        {
-        }
-
-        public CxsBatchRequest(string path, string type, string units, object value)
-        {
-            Path = path;
-            Type = type;
-            Units = units;
-            Value = value;
-        }
-
-        public string Path { get; private set; }
-
-        public string Type { get; private set; }
-
-        public string Units { get; private set; }
-
-        public object Value { get; private set; }
-
-        public string Attribute { get; private set; }
-
-        public CxsBatchRequest(string path, string type)
-            : this(path, type, null, null)
-        {
-        }
     }
 
     /// <summary>A list of requests sent to the case in one batch.</summary>
     public partial class CxsBatchRequestData
     {
-        private readonly List<CxsBatchRequest> _requests = new List<CxsBatchRequest>();
-
-        public CxsBatchRequestData()
-        {
-        }
-
-        public CxsBatchRequestData(IEnumerable<CxsBatchRequest> requests)
-        {
-            _requests.AddRange(requests);
-        }
-
-        public IList<CxsBatchRequest> Requests
-        {
-            get { return _requests; }
-        }
-
-        public void AddRequest(CxsBatchRequest request)
-        {
-            _requests.Add(request);
-        }
-
-        public void AddRequest(string path, string type, string units = null, object value = null)
-        {
-            _requests.Add(new CxsBatchRequest(path, type, units, value));
-        }
-
-        public int RequestsCount
-        {
-            get { return _requests.Count; }
-        }
-
-        public void Clear()
-        {
-            _requests.Clear();
-        }
     }
 
     /// <summary>Gives the data provider of the active case.</summary>
     public static partial class CxsCaseHelper
     {
-        private static CxsDataProvider _myDataProvider = new CxsDataProvider();
-
-        public static CxsDataProvider MyDataProvider
-        {
-            get { return _myDataProvider; }
-            set { _myDataProvider = value; }
-        }
     }
 
     /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
     public static partial class CxsConverter
     {
-        public static string ValueToString(this object value)
-        {
-            return value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture);
-        }
-
-        public static int? ValueToInt32(this object value)
-        {
-            if (value == null)
-                return null;
-            if (value is string s)
-                return int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) ? i : (int?)null;
-            try
-            {
-                return Convert.ToInt32(value, CultureInfo.InvariantCulture);
-            }
-            catch (Exception)
-            {
-                return null;
-            }
-        }
-
-        public static double? ValueToDouble(this object value)
-        {
-            if (value == null)
-                return null;
-            if (value is string s)
-                return double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : (double?)null;
-            try
-            {
-                return Convert.ToDouble(value, CultureInfo.InvariantCulture);
-            }
-            catch (Exception)
-            {
-                return null;
-            }
-        }
-
-        public static bool? ValueToBoolean(this object value)
-        {
-            if (value is bool b)
-                return b;
-            int? i = ValueToInt32(value);
-            return i.HasValue ? i.Value != 0 : (bool?)null;
-        }
-
-        public static string[] ValueToStringArray(this object value)
-        {
-            if (value == null)
-                return null;
-            if (value is string s)
-                return new[] { s };
-            if (value is System.Collections.IEnumerable items)
-                return items.Cast<object>().Select(ValueToString).ToArray();
-            return new[] { ValueToString(value) };
-        }
-
-        public static System.Collections.ObjectModel.Collection<string> ValueToStringCollection(this object value)
-        {
-            var array = ValueToStringArray(value);
-            return array == null ? null : new System.Collections.ObjectModel.Collection<string>(array.ToList());
-        }
     }
 
     /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
     public partial class CxsCase
     {
-        public virtual object BatchGet(string path, string attribute, string units = null)
-        {
-            return null;
-        }
-
-        public virtual void BatchSet(string path, string attribute, object value)
-        {
-        }
-
-        public virtual object InvokeAction(string path, string action, params object[] args)
-        {
-            return null;
-        }
-
-        /// <summary>Raised with the messages the engine sends for this case; no engine runs here.</summary>
-        public event EventHandler<CxsMessageEventArgs> Message;
-
-        /// <summary>The values of a batch of reads, in order; null without an engine.</summary>
-        public virtual object[] BatchGet(CxsBatchRequestData requests)
-        {
-            return null;
-        }
 
         public virtual object[] BatchGet(CxsBatchRequest[] requests)
         {
@@ -1314,133 +786,30 @@ namespace BelneLia.AspenCxs
         public virtual void BatchSet(CxsBatchRequestData data)
         {
         }
-
-        /// <summary>The file the case was opened from; null when it has none.</summary>
-        public string CaseFileName { get; set; }
-
-        /// <summary>Writes the value, given in the units named, to the attribute at the path; dropped without an engine.</summary>
-        public virtual void BatchSet(string path, string attribute, string units, object value)
-        {
-        }
-
-        /// <summary>The full path of the case's file; null when it has none.</summary>
-        public string CaseFullFilePath { get; set; }
     }
 
     /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
     public static partial class AVCAEntryPoint
     {
-        public static bool IsAvcaAvailable
-        {
-            get { return false; }
-        }
-
-        public static void DoInitialization(IUnityContainer container)
-        {
-        }
     }
 
     /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
     public static partial class CxsPath
     {
-        public static string LeafId(string path)
-        {
-            if (path == null)
-                return null;
-            int dot = path.LastIndexOf('.');
-            return dot < 0 ? path : path.Substring(dot + 1);
-        }
-
-        public static string ParentPath(string path)
-        {
-            if (path == null)
-                return null;
-            int dot = path.LastIndexOf('.');
-            return dot < 0 ? string.Empty : path.Substring(0, dot);
-        }
-
-        public static string CombinePaths(string path, string relativePath)
-        {
-            if (string.IsNullOrEmpty(path))
-                return relativePath;
-            if (string.IsNullOrEmpty(relativePath))
-                return path;
-            return path + "." + relativePath;
-        }
-
-        public static string CombinePathAndId(string path, string id)
-        {
-            return CombinePaths(path, id);
-        }
     }
 
     /// <summary>A failure reported by the case.</summary>
     public partial class CxsException : Exception
     {
-        public CxsException()
-        {
-        }
-
-        public CxsException(string message)
-            : base(message)
-        {
-        }
-    }
-
-    /// <summary>Kinds of the messages the engine sends while it works.</summary>
-    public enum CxsMessageType
-    {
-        Information,
-        Content,
-        Error,
-        Procedure,
-        SystemMessage,
-        StartDisplayCalculationBar,
-        StopDisplayCalculationBar,
-        StopDisplayCalculationBarException,
-        KillDisplayCalculationBar
-,        CalcFully,
-        BeforeProcess,
-        Data,
-        Complete,
-        SimulationCompleted,
-        SimulationCanceled,
-        AfterProcessSimErrored,
-        AfterProcessError
     }
 
     /// <summary>One message of the engine: its kind, number, text and data items.</summary>
     public partial class CxsMessage
     {
-        public CxsMessageType MessageType { get; set; }
-
-        public int Number { get; set; }
-
-        public string Text { get; set; }
-
-        public List<object> MessageData { get; set; }
-
-        public int MessageDataCount
-        {
-            get { return MessageData == null ? 0 : MessageData.Count; }
-        }
     }
 
     public partial class CxsMessageEventArgs : EventArgs
     {
-        public CxsMessageEventArgs(IEnumerable<CxsMessage> messages)
-        {
-            Messages = new List<CxsMessage>(messages);
-        }
-
-        public IList<CxsMessage> Messages { get; private set; }
-
-        private readonly List<CxsMessage> _messages = new List<CxsMessage>();
-
-        public CxsMessageEventArgs()
-            : this(new CxsMessage[0])
-        {
-        }
     }
 }
 
@@ -1449,70 +818,20 @@ namespace BelneLia.AspenCxs.CxsViewModel
     /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
     public partial interface ICxsDataWatch
     {
-        event EventHandler ValuesChanged;
-
-        object[] Values { get; }
-
-        void AddWatch(string path, string attribute);
-
-        void Unload();
     }
 
     public partial class CxsDataProvider
     {
-        public virtual ICxsDataWatch CreateWatch()
-        {
-            return new CxsDataWatch(this);
-        }
-
-        /// <summary>Reads the case again; without an engine there is nothing to read.</summary>
-        public virtual void UpdateDataCache()
-        {
-        }
-
-        public virtual void PurgeDataCache()
-        {
-        }
     }
 
     /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
     internal partial class CxsDataWatch : ICxsDataWatch
     {
-        private readonly CxsDataProvider _provider;
-
-        private readonly List<KeyValuePair<string, string>> _watches = new List<KeyValuePair<string, string>>();
-
-        public CxsDataWatch(CxsDataProvider provider)
-        {
-            _provider = provider;
-        }
-
-        public event EventHandler ValuesChanged;
-
-        public object[] Values
-        {
-            get { return _watches.Select(w => _provider.BatchGet(w.Key, w.Value)).ToArray(); }
-        }
-
-        public void AddWatch(string path, string attribute)
-        {
-            _watches.Add(new KeyValuePair<string, string>(path, attribute));
-        }
-
-        public void Unload()
-        {
-            _watches.Clear();
-            ValuesChanged = null;
-        }
     }
 
     /// <summary>The case's view model; data paths it is given are already complete.</summary>
     public partial class CxvViewModel
     {
-        public virtual string ExpandDataPath(string path)
-        {
-            return path;
-        }
     }
 }
 
@@ -1521,7 +840,6 @@ namespace BelneLia.AspenCxs
     /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
     public partial class CxsCase
     {
-        private readonly System.Collections.Generic.Dictionary<string, object> _values = new System.Collections.Generic.Dictionary<string, object>();
 
     }
 }
@@ -1531,30 +849,10 @@ namespace BelneLia.AspenCxs
     /// <summary>One node of the case tree; its value is kept as set.</summary>
     public partial class CxsNode
     {
-        public object Value { get; set; }
     }
 
     public partial class CxsCase : System.IDisposable
     {
-        /// <summary>The path of the case file; kept as set.</summary>
-        public string CaseFilePath { get; set; }
-
-        /// <summary>The working folder of the case; kept as set.</summary>
-        public string CaseWorkingDirectory { get; set; }
-
-        public bool CaseFileExists { get { return !string.IsNullOrEmpty(CaseFilePath) && System.IO.File.Exists(CaseFilePath); } }
-
-        /// <summary>Whether the case is attached to a running engine; no engine here, so never.</summary>
-        public bool IsConnected { get { return false; } }
-
-        public void AttachToRunningCase(object documentObject) { }
-
-        public void CloseCase() { }
-
-        public void Dispose() { }
-
-        /// <summary>The node at the path; no engine here, so none.</summary>
-        public CxsNode ResolveNode(string path) { return null; }
     }
 }
 
@@ -1562,19 +860,10 @@ namespace BelneLia.AspenCxs
 {
     public partial class CxsNode
     {
-        /// <summary>The node at the path below this one; no engine here, so none.</summary>
-        public CxsNode ResolveNode(string path) { return null; }
-
-        public void SetAttribute(string attribute, object value) { }
     }
 
     public partial class CxsMessage
     {
-        /// <summary>The data item at the index; null when there is none.</summary>
-        public object MessageDataItem(int index)
-        {
-            return MessageData != null && index >= 0 && index < MessageData.Count ? MessageData[index] : null;
-        }
     }
 }
 
@@ -1590,300 +879,50 @@ namespace BelneLia.AspenCxs
     /// <summary>One read or write of a case variable.</summary>
     public partial class CxsBatchRequest
     {
-        public CxsBatchRequest(string path, string type, string units)
-            : this(path, type, units, null)
-        {
-        }
-
-        public CxsBatchRequest(string path, string type, string units, object value)
-        {
-            Path = path;
-            Type = type;
-            Units = units;
-            Value = value;
-        }
-
-        public string Path { get; private set; }
-
-        public string Type { get; private set; }
-
-        public string Units { get; private set; }
-
-        public object Value { get; private set; }
-
-        public string Attribute { get; private set; }
-
-        public CxsBatchRequest(string path, string type)
-            : this(path, type, null, null)
-        {
-        }
     }
 
     /// <summary>A list of requests sent to the case in one batch.</summary>
     public partial class CxsBatchRequestData
     {
-        private readonly List<CxsBatchRequest> _requests = new List<CxsBatchRequest>();
-
-        public CxsBatchRequestData()
-        {
-        }
-
-        public CxsBatchRequestData(IEnumerable<CxsBatchRequest> requests)
-        {
-            _requests.AddRange(requests);
-        }
-
-        public IList<CxsBatchRequest> Requests
-        {
-            get { return _requests; }
-        }
-
-        public void AddRequest(CxsBatchRequest request)
-        {
-            _requests.Add(request);
-        }
-
-        public void AddRequest(string path, string type, string units = null, object value = null)
-        {
-            _requests.Add(new CxsBatchRequest(path, type, units, value));
-        }
-
-        public int RequestsCount
-        {
-            get { return _requests.Count; }
-        }
     }
 
     /// <summary>Gives the data provider of the active case.</summary>
     public static partial class CxsCaseHelper
     {
-        private static CxsDataProvider _myDataProvider = new CxsDataProvider();
-
-        public static CxsDataProvider MyDataProvider
-        {
-            get { return _myDataProvider; }
-            set { _myDataProvider = value; }
-        }
     }
 
     /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
     public static partial class CxsConverter
     {
-        public static string ValueToString(object value)
-        {
-            return value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture);
-        }
-
-        public static int? ValueToInt32(this object value)
-        {
-            if (value == null)
-                return null;
-            if (value is string s)
-                return int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) ? i : (int?)null;
-            try
-            {
-                return Convert.ToInt32(value, CultureInfo.InvariantCulture);
-            }
-            catch (Exception)
-            {
-                return null;
-            }
-        }
-
-        public static double? ValueToDouble(object value)
-        {
-            if (value == null)
-                return null;
-            if (value is string s)
-                return double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : (double?)null;
-            try
-            {
-                return Convert.ToDouble(value, CultureInfo.InvariantCulture);
-            }
-            catch (Exception)
-            {
-                return null;
-            }
-        }
-
-        public static bool? ValueToBoolean(this object value)
-        {
-            if (value is bool b)
-                return b;
-            int? i = ValueToInt32(value);
-            return i.HasValue ? i.Value != 0 : (bool?)null;
-        }
-
-        public static string[] ValueToStringArray(object value)
-        {
-            if (value == null)
-                return null;
-            if (value is string s)
-                return new[] { s };
-            if (value is System.Collections.IEnumerable items)
-                return items.Cast<object>().Select(ValueToString).ToArray();
-            return new[] { ValueToString(value) };
-        }
-
-        public static System.Collections.ObjectModel.Collection<string> ValueToStringCollection(object value)
-        {
-            var array = ValueToStringArray(value);
-            return array == null ? null : new System.Collections.ObjectModel.Collection<string>(array.ToList());
-        }
     }
 
     /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
     public partial class CxsCase
     {
-        public virtual object BatchGet(string path, string attribute, string units = null)
-        {
-            return null;
-        }
-
-        public virtual void BatchSet(string path, string attribute, object value)
-        {
-        }
-
-        public virtual object InvokeAction(string path, string action, params object[] args)
-        {
-            return null;
-        }
-
-        /// <summary>Raised with the messages the engine sends for this case; no engine runs here.</summary>
-        public event EventHandler<CxsMessageEventArgs> Message;
-
-        /// <summary>The values of a batch of reads, in order; null without an engine.</summary>
-        public virtual object[] BatchGet(CxsBatchRequestData requests)
-        {
-            return null;
-        }
-
-        /// <summary>The file the case was opened from; null when it has none.</summary>
-        public string CaseFileName { get; set; }
-
-        /// <summary>Writes the value, given in the units named, to the attribute at the path; dropped without an engine.</summary>
-        public virtual void BatchSet(string path, string attribute, string units, object value)
-        {
-        }
-
-        /// <summary>The full path of the case's file; null when it has none.</summary>
-        public string CaseFullFilePath { get; set; }
     }
 
     /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
     public static partial class AVCAEntryPoint
     {
-        public static bool IsAvcaAvailable
-        {
-            get { return false; }
-        }
-
-        public static void DoInitialization(IUnityContainer container)
-        {
-        }
     }
 
     /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
     public static partial class CxsPath
     {
-        public static string LeafId(string path)
-        {
-            if (path == null)
-                return null;
-            int dot = path.LastIndexOf('.');
-            return dot < 0 ? path : path.Substring(dot + 1);
-        }
-
-        public static string ParentPath(string path)
-        {
-            if (path == null)
-                return null;
-            int dot = path.LastIndexOf('.');
-            return dot < 0 ? string.Empty : path.Substring(0, dot);
-        }
-
-        public static string CombinePaths(string path, string relativePath)
-        {
-            if (string.IsNullOrEmpty(path))
-                return relativePath;
-            if (string.IsNullOrEmpty(relativePath))
-                return path;
-            return path + "." + relativePath;
-        }
-
-        public static string CombinePathAndId(string path, string id)
-        {
-            return CombinePaths(path, id);
-        }
     }
 
     /// <summary>A failure reported by the case.</summary>
     public partial class CxsException : Exception
     {
-        public CxsException()
-        {
-        }
-
-        public CxsException(string message)
-            : base(message)
-        {
-        }
-    }
-
-    /// <summary>Kinds of the messages the engine sends while it works.</summary>
-    public enum CxsMessageType
-    {
-        Information,
-        Content,
-        Error,
-        Procedure,
-        SystemMessage,
-        StartDisplayCalculationBar,
-        StopDisplayCalculationBar,
-        StopDisplayCalculationBarException,
-        KillDisplayCalculationBar
-,        CalcFully,
-        BeforeProcess,
-        Data,
-        Complete,
-        SimulationCompleted,
-        SimulationCanceled,
-        AfterProcessSimErrored,
-        AfterProcessError
     }
 
     /// <summary>One message of the engine: its kind, number, text and data items.</summary>
     public partial class CxsMessage
     {
-        public CxsMessageType MessageType { get; set; }
-
-        public int Number { get; set; }
-
-        public string Text { get; set; }
-
-        public List<object> MessageData { get; set; }
-
-        public int MessageDataCount
-        {
-            get { return MessageData == null ? 0 : MessageData.Count; }
-        }
     }
 
     public partial class CxsMessageEventArgs : EventArgs
     {
-        public CxsMessageEventArgs(IEnumerable<CxsMessage> messages)
-        {
-            Messages = new List<CxsMessage>(messages);
-        }
-
-        public IList<CxsMessage> Messages { get; private set; }
-
-        private readonly List<CxsMessage> _messages = new List<CxsMessage>();
-
-        public CxsMessageEventArgs()
-            : this(new CxsMessage[0])
-        {
-        }
     }
 }
 
@@ -1892,70 +931,20 @@ namespace BelneLia.AspenCxs.CxsViewModel
     /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
     public partial interface ICxsDataWatch
     {
-        event EventHandler ValuesChanged;
-
-        object[] Values { get; }
-
-        void AddWatch(string path, string attribute);
-
-        void Unload();
     }
 
     public partial class CxsDataProvider
     {
-        public virtual ICxsDataWatch CreateWatch()
-        {
-            return new CxsDataWatch(this);
-        }
-
-        /// <summary>Reads the case again; without an engine there is nothing to read.</summary>
-        public virtual void UpdateDataCache()
-        {
-        }
-
-        public virtual void PurgeDataCache()
-        {
-        }
     }
 
     /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
     internal partial class CxsDataWatch : ICxsDataWatch
     {
-        private readonly CxsDataProvider _provider;
-
-        private readonly List<KeyValuePair<string, string>> _watches = new List<KeyValuePair<string, string>>();
-
-        public CxsDataWatch(CxsDataProvider provider)
-        {
-            _provider = provider;
-        }
-
-        public event EventHandler ValuesChanged;
-
-        public object[] Values
-        {
-            get { return _watches.Select(w => _provider.BatchGet(w.Key, w.Value)).ToArray(); }
-        }
-
-        public void AddWatch(string path, string attribute)
-        {
-            _watches.Add(new KeyValuePair<string, string>(path, attribute));
-        }
-
-        public void Unload()
-        {
-            _watches.Clear();
-            ValuesChanged = null;
-        }
     }
 
     /// <summary>The case's view model; data paths it is given are already complete.</summary>
     public partial class CxvViewModel
     {
-        public virtual string ExpandDataPath(string path)
-        {
-            return path;
-        }
     }
 }
 
@@ -1964,7 +953,6 @@ namespace BelneLia.AspenCxs
     /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
     public partial class CxsCase
     {
-        private readonly System.Collections.Generic.Dictionary<string, object> _values = new System.Collections.Generic.Dictionary<string, object>();
 
     }
 }
@@ -1974,30 +962,10 @@ namespace BelneLia.AspenCxs
     /// <summary>One node of the case tree; its value is kept as set.</summary>
     public partial class CxsNode
     {
-        public object Value { get; set; }
     }
 
     public partial class CxsCase : System.IDisposable
     {
-        /// <summary>The path of the case file; kept as set.</summary>
-        public string CaseFilePath { get; set; }
-
-        /// <summary>The working folder of the case; kept as set.</summary>
-        public string CaseWorkingDirectory { get; set; }
-
-        public bool CaseFileExists { get { return !string.IsNullOrEmpty(CaseFilePath) && System.IO.File.Exists(CaseFilePath); } }
-
-        /// <summary>Whether the case is attached to a running engine; no engine here, so never.</summary>
-        public bool IsConnected { get { return false; } }
-
-        public void AttachToRunningCase(object documentObject) { }
-
-        public void CloseCase() { }
-
-        public void Dispose() { }
-
-        /// <summary>The node at the path; no engine here, so none.</summary>
-        public CxsNode ResolveNode(string path) { return null; }
     }
 }
 
@@ -2005,35 +973,15 @@ namespace BelneLia.AspenCxs
 {
     public partial class CxsNode
     {
-        /// <summary>The node at the path below this one; no engine here, so none.</summary>
-        public CxsNode ResolveNode(string path) { return null; }
-
-        public void SetAttribute(string attribute, object value) { }
     }
 
     public partial class CxsMessage
     {
-        /// <summary>The data item at the index; null when there is none.</summary>
-        public object MessageDataItem(int index)
-        {
-            return MessageData != null && index >= 0 && index < MessageData.Count ? MessageData[index] : null;
-        }
     }
 }
 
 namespace BelneLia.AspenCxs
 {
-    /// <summary>The run states of a case's solver.</summary>
-    public enum CxsSolverRunState
-    {
-        Active,
-        Completed,
-        ConvergenceError,
-        RunError,
-        Running,
-        State_Running,
-        Stopped
-    }
 
     /// <summary>The type a value is written as.</summary>
     public enum CxsTypes
@@ -2044,32 +992,10 @@ namespace BelneLia.AspenCxs
     /// <summary>The solver of a case: its run state and the actions it runs. No engine here, so it can run nothing.</summary>
     public partial class CxsSolver
     {
-        public CxsSolverRunState RunState { get; set; }
-
-        public bool TrackRunState { get; set; }
-
-        public bool CanRun { get { return false; } }
-
-        public bool CanStep { get { return false; } }
-
-        public bool CanStop { get { return false; } }
-
-        public bool CanInitialize { get { return false; } }
-
-        public object InvokeAction(string action, params object[] arguments)
-        {
-            return null;
-        }
     }
 
     public partial class CxsCase
     {
-        private readonly CxsSolver _solver = new CxsSolver();
-
-        public CxsSolver Solver
-        {
-            get { return _solver; }
-        }
     }
 
     /// <summary>Whether an action of a node may be invoked.</summary>

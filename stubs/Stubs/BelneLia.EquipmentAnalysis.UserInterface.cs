@@ -77,9 +77,6 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
     /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
     public partial class PSVPlusModule : IModule
     {
-        public void Initialize()
-        {
-        }
     }
 }
 
@@ -91,21 +88,11 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
     /// <summary>One open safety case.</summary>
     public partial class PSVCase
     {
-        public string CaseKey { get; set; }
     }
 
     /// <summary>The safety (relief valve) application; no safety engine here: no case opens.</summary>
     public partial class PSVApplication
     {
-        public PSVCase ActiveCase { get; private set; }
-
-        public bool OpenNewPSVCase(BelneLia.Adb.Interfaces.IAdbTop top, string caseKey, string documentPath) { return false; }
-        public void CloseDocument(string caseKey) { }
-        public bool PsvDocumentIsDirty(string caseKey) { return false; }
-        public void ClearPsvDocumentIsDirty(string caseKey) { }
-        public void EnterSafetyEnvironment(string caseKey, List<(string TabName, string FormFilePath)> psvsToBeDeleted) { }
-        public void ExitSafetyEnvironment() { }
-        public void StartPSVAction2(string text) { }
         public void ResetStreamForUnconnectedPSV(string scenarioPath) { }
     }
 }
@@ -121,9 +108,5 @@ namespace BelneLia.EquipmentAnalysis.UserInterface.PSVBrowser.New
     /// <summary>The model of the pressure relief navigator.</summary>
     public partial class PSVTreeNavigatorViewModel
     {
-        /// <summary>Whether the navigator's items are enabled; follows the active document.</summary>
-        public bool IsNavigatorItemEnabled { get; private set; }
-
-        public void ActiveDocumentChanged(bool enableNavigatorItem) { IsNavigatorItemEnabled = enableNavigatorItem; }
     }
 }

@@ -333,7 +333,7 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         ADD,
         DELETE,
         Accessible
-    }
+,        Add     }
 
     /// <summary>The engine's model-editing helpers; no engine is loaded in the stand-in.</summary>
     public partial class SmgeHelper
@@ -1203,70 +1203,31 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The product's name and version as the engine reports them.</summary>
     public static partial class MMVersionHelper
     {
-        public static string MVGetI18nProductNameM() { return "ValvoTec"; }
-
-        /// <summary>Whether this is the properties-only variant; the stand-in is the full program.</summary>
-        public static bool MVIsAspenProperties() { return false; }
     }
 
     /// <summary>The engine's summary grid calls: evaluate and size equipment. No engine: nothing is done.</summary>
     public static partial class SummaryGridWrapper
     {
-        public static bool EvaluateEquipment(List<string> equipments, IntPtr callback, IntPtr window, out string errorMessage)
-        {
-            errorMessage = null;
-            return false;
-        }
-
-        public static bool SizeEquipment(List<string> equipments, IntPtr callback, IntPtr window, out string errorMessage)
-        {
-            errorMessage = null;
-            return false;
-        }
     }
 
     /// <summary>The property packages the engine can import and export. No engine: none.</summary>
     public static partial class ImportPackageHelp
     {
-        public static bool CheckPackageName(string name) { return false; }
-        public static void ExportCapeOpen(string name, string description) { }
-        public static ObservableCollection<PackageDetailCompItem> GetComponents() { return new ObservableCollection<PackageDetailCompItem>(); }
-        public static ObservableCollection<PackageDetailCompItem> GetProperties() { return new ObservableCollection<PackageDetailCompItem>(); }
-        public static ObservableCollection<PackageDetailCompItem> GetProperties1() { return new ObservableCollection<PackageDetailCompItem>(); }
-        public static ObservableCollection<PackageDetailCompItem> GetPhases() { return new ObservableCollection<PackageDetailCompItem>(); }
-        public static ObservableCollection<PackageTreeNodes> LoadThermoSystemData(string kind) { return new ObservableCollection<PackageTreeNodes>(); }
-        public static string GetProIdFromStr(string clsid) { return null; }
-        public static void GetDatasFromInterface(string package, string thermoSystem, string path) { }
-        public static void GetDatasFromInterface1(string package, string thermoSystem, string path) { }
     }
 
     /// <summary>A component or property of a property package.</summary>
     public partial class PackageDetailCompItem
     {
-        public string Name { get; set; }
     }
 
     /// <summary>A node of the property package tree: a package, a thermo system or a folder.</summary>
     public partial class PackageTreeNodes
     {
-        private readonly ObservableCollection<PackageTreeNodes> _children = new ObservableCollection<PackageTreeNodes>();
-
-        public string Name { get; set; }
-        public string PackName { get; set; }
-        public string Path { get; set; }
-        public string Character { get; set; }
-        public string HelpURL { get; set; }
-        public string COVersion { get; set; }
-        public string m_CLSID;
-        public PackageTreeNodes Parent { get; set; }
-        public ObservableCollection<PackageTreeNodes> Children { get { return _children; } }
     }
 
     /// <summary>A physical property the engine knows: its engine name and its description.</summary>
     public partial class StreamPropertyInfo
     {
-        public string EngineName { get; set; }
-        public string DisplayName { get; set; }
     }
 
     /// <summary>A component of the case as the engine lists it.</summary>
@@ -1277,70 +1238,16 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The engine's object lists and settings.</summary>
     public static partial class MmgSor
     {
-        public static List<ComponentItem> GetComponentInfoM() { return new List<ComponentItem>(); }
-        public static int MMinqcpt() { return 0; }
-        public static int MMinqpgc() { return 0; }
-        public static int MMinqnec() { return 0; }
-        public static void MMsetcpt(int value) { }
-        public static void MMsetpgc(int value) { }
-        public static void MMsetnec(int value) { }
     }
 
     /// <summary>The engine's parameter data calls. No engine: reads give nothing, writes do nothing.</summary>
     public partial class SmgeHelper
     {
-        public static int Load_estimation_result_M { get; set; }
-        public static int Load_reg_result_M { get; set; }
-        public static int Load_retrieved_result_M { get; set; }
-        public static int Purge_incomplete_params_M { get; set; }
-
-        public static void MMLSfixsmg() { }
-        public static void SuspendMessageBox(int state) { }
-        public static void SMCreateRecordM(int kind, string name, ref string id) { }
-        public static string GetScalarValue(string field, string name, string component, int setno, int element, int attribute, int type) { return null; }
-        public static void SetScalarValue(string field, string name, string component, string value, int setno, int element, int count, int attribute, int type) { }
-        public static string GetPureComponentValue(string parameter, string field, string row, string component) { return null; }
-        public static bool CheckRowIsEmpty(string parameter, string row, string component) { return true; }
-        public static void SetPureComponentValue(string parameter, string field, string row, string component, string value, bool overwrite, int paramSet) { }
-        public static void SetRegressionDBValue(string regression, string parameter, string componentI, string componentJ, string[] values) { }
-
-        public IList<StreamPropertyInfo> GetAllPhysicalProperties() { return new List<StreamPropertyInfo>(); }
-        public IList<string> GetPropertyAllowedComponents(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPropertyAllowedSubstreams(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPropertyAllowedPhases(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPropertyAllowedBaseComponents(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPropertyAllowedBasis(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPressureUnitsList() { return new List<string>(); }
-        public IList<string> GetTemperatureUnitsList() { return new List<string>(); }
-        public string GetDefaultPressureUnits() { return null; }
-        public string GetDefaultTemperatureUnits() { return null; }
-
-        /// <summary>Creates (or updates) the property set for global data; no engine, so none is made and the id stays.</summary>
-        public string CreatePropSetForGlobalData(string propSetId, string property, string component, string substream, string phase,
-            string waterBasis, string baseComponent, string liquid2Component, double? temperature, string temperatureUnits,
-            double? pressure, string pressureUnits)
-        {
-            return propSetId;
-        }
-
-        public void SMSetGlobalPropsetM() { }
     }
 
     /// <summary>The engine's thermodynamic data engine (TDE) calls. No engine: nothing is loaded or found.</summary>
     public static partial class TDEDialogHelp
     {
-        public static bool IsTDEdllSetUp() { return false; }
-        public static bool LoadTDE() { return false; }
-        public static bool InitTDEFunctions() { return false; }
-        public static void RetrieveTDEVersion(out string version, out string build) { version = null; build = null; }
-
-        public static int GetComponentInfos(ref int seek, out string name, out string alias, out string casn)
-        {
-            name = null;
-            alias = null;
-            casn = null;
-            return 0;
-        }
 
         public static bool GetValueFromTDE(string name, string alias, string casn, int i1, int i2, int i3, int i4, int i5, int i6, int i7,
             string s1, int i8, string s2, string s3, string s4, int i9, int i10, int i11, string s5, string s6, string s7,
@@ -1349,58 +1256,31 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
             return false;
         }
 
-        public static bool GetValueStatus() { return false; }
-
         public static bool GetMixValueFromTDE(ref string name1, string alias1, ref string casn1, ref string name2, string alias2, ref string casn2, string s1, string s2)
         {
             return false;
         }
-
-        public static bool GetMixValueStatus() { return false; }
 
         public static bool GetTernaryValueFromTDE(ref string name1, string alias1, ref string casn1, ref string name2, string alias2, ref string casn2,
             ref string name3, string alias3, ref string casn3, string s1, string s2)
         {
             return false;
         }
-
-        public static bool GetTernaryValueStatus() { return false; }
-
-        public static void GetMolefileFromVaribaleExplorer(string component, ref string molefileName) { }
     }
 
     /// <summary>The engine's property database helpers.</summary>
     public static partial class APEDHelpers
     {
-        /// <summary>Which database the registry key names; 0 when none is installed.</summary>
-        public static int GetAspenDB(string registryPath) { return 0; }
     }
 
     /// <summary>The engine's helpers: profile strings and object lists.</summary>
     public static partial class HelperFuncs
     {
-        public static string GetProfileStringValue(string section, string key, string defaultValue) { return defaultValue; }
-        public static Dictionary<string, string> MMGetListAllObjectsOfaGivenType(int type) { return new Dictionary<string, string>(); }
     }
 
     /// <summary>One row of the save-to-database tree.</summary>
     public partial class TdeSaveItemData : System.ComponentModel.INotifyPropertyChanged
     {
-        private bool _save;
-
-        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
-
-        public bool Save
-        {
-            get { return _save; }
-            set
-            {
-                _save = value;
-                var handler = PropertyChanged;
-                if (handler != null)
-                    handler(this, new System.ComponentModel.PropertyChangedEventArgs("Save"));
-            }
-        }
     }
 }
 
@@ -1408,57 +1288,11 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 {
     public static partial class HelperFuncs
     {
-        /// <summary>The units row of a unit type name; 0 when the engine knows none.</summary>
-        public static int Fnduntrow(string unitType) { return 0; }
-
-        public static string MMGRInqSIUnit(int unitsRow) { return null; }
-
-        public static string GetUserUnit(int unitsRow) { return null; }
-
-        public static string GetUnitList(int unitsRow) { return null; }
-
-        public static string GetUnitRowName(int unitsRow) { return null; }
-
-        public static int ConvertValue(int unitsRow, double valueFrom, string unitsFrom, string unitsTo, out double valueTo)
-        {
-            valueTo = 0;
-            return 0;
-        }
-
-        public static double ConvertValueSIToName(int unitsRow, string unitsTo, double siValue) { return 0; }
-
-        /// <summary>The web-help address of a help id of a help file; null without the engine's help map.</summary>
-        public static void GetHtml5HelpMapUrlMM(string helpFileName, string helpId, out string fullUrl)
-        {
-            fullUrl = null;
-        }
     }
 
     /// <summary>The component list of the case's component specification.</summary>
     public static partial class ComponentSpecificationWrapper
     {
-        public static bool IsReady { get { return false; } }
-
-        public static string GetComponentID(int row) { return null; }
-        public static string GetComponentType(int row) { return null; }
-        public static string GetComponentName(int row) { return null; }
-        public static string GetComponentAlias(int row) { return null; }
-        public static string GetComponentCASN(int row) { return null; }
-
-        public static bool IsDefaultedComponentID(int row) { return false; }
-        public static bool IsDefaultedComponentType(int row) { return false; }
-        public static bool IsDefaultedComponentName(int row) { return false; }
-        public static bool IsDefaultedComponentAlias(int row) { return false; }
-        public static bool IsDefaultedComponentCASN(int row) { return false; }
-
-        public static bool UpdateComponentID(int row, string value, ref string errorMessage) { return false; }
-        public static bool UpdateComponentID(int row, string value, bool fromGrid, ref string errorMessage) { return false; }
-        public static bool UpdateComponentType(int row, string value, ref string errorMessage) { return false; }
-        public static bool UpdateComponentName(int row, string value, ref string errorMessage) { return false; }
-        public static bool UpdateComponentAlias(int row, string value, ref string errorMessage) { return false; }
-        public static bool UpdateComponentCASN(int row, string value, ref string errorMessage) { return false; }
-
-        public static bool DeleteComponents(IEnumerable<int> rows, ref string errorMessage) { return false; }
     }
 }
 
@@ -1467,48 +1301,25 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The engine's flowsheet helpers.</summary>
     public static partial class MMPFSHelper
     {
-        /// <summary>The user's favourites folder of the file dialogs; null without the engine.</summary>
-        public static string GetFavoritesPath() { return null; }
     }
 
     public static partial class MmgSor
     {
-        public static IAdbTop GetActiveDocAdbTop() { return null; }
     }
 
     /// <summary>The engine's cost evaluation of a case.</summary>
     public partial class EconomicAnalysisHelp
     {
-        /// <summary>Writes the results of one block to a file and gives its path; null without an engine.</summary>
-        public string GenerateBlockResults(string blockId) { return null; }
-    }
-
-    /// <summary>How a variable is accessed in a variable group.</summary>
-    public enum VarAcessType
-    {
-        ADD,
-        DELETE,
-        Accessible
     }
 
     /// <summary>The engine's model-editing helpers; no engine is loaded in the stand-in.</summary>
     public partial class SmgeHelper
     {
-        /// <summary>The one-based row of the definition removed from the plot variable group; 0 when none was found.</summary>
-        public static int RemoveDefineFromPLOTVG(string definedVariableId)
-        {
-            return 0;
-        }
     }
 
     /// <summary>The engine's flowsheet-drawing helpers; no engine is loaded in the stand-in.</summary>
     public static partial class MMPFSHelper
     {
-        /// <summary>The stored drawing text of the flowsheet at the hierarchy path; null when there is none.</summary>
-        public static string GetHierarchyModelPFSVData(string hierarchyName)
-        {
-            return null;
-        }
     }
 }
 
@@ -1527,36 +1338,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The engine's export of a case to dynamics.</summary>
     public partial class DynamcisHelper
     {
-        /// <summary>Whether the case can go to dynamics (non-zero) or not; the stand-in has no engine, so not.</summary>
-        public static int CanExportDynamicsFlowDriven()
-        {
-            return 0;
-        }
-
-        public static int CanRunPressureChecker()
-        {
-            return 0;
-        }
-
-        public static void RunPressureChecker()
-        {
-        }
-
-        public void ExportDynamicsFlowDriven(string filePath)
-        {
-        }
-
-        public void ExportDynamicsPressureDriven(string filePath)
-        {
-        }
-
-        public void UpdateDynamicsFlowDriven(string filePath)
-        {
-        }
-
-        public void UpdateDynamicsPressureDriven(string filePath)
-        {
-        }
     }
 
     /// <summary>The engine's equation-oriented options.</summary>
@@ -1569,32 +1350,16 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 {
     public static partial class HelperFuncs
     {
-        /// <summary>The current date and time as a compact text, for names that must be unique per run.</summary>
-        public static string GenerateDateString()
-        {
-            return System.DateTime.Now.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
-        }
     }
 
     /// <summary>The engine's simulation calls.</summary>
     public static partial class SimHelper
     {
-        public static void SimBndopt(int option)
-        {
-        }
-
-        public static void SimReportSum()
-        {
-        }
     }
 
     /// <summary>Reads the status a batch run of the engine left in its status file; 0 without the engine.</summary>
     public static partial class JobStatus
     {
-        public static int GetAPRunStatus(string statusFilePath)
-        {
-            return 0;
-        }
     }
 }
 
@@ -1602,22 +1367,10 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 {
     public static partial class MmgSor
     {
-        public static int MMinqrsl() { return 0; }
-        public static int MMinqgpd() { return 0; }
-        public static void MMsetrsl(int value) { }
-        public static int MMGetVisibleSuppressM() { return 0; }
-        public static void MMSetVisibleSuppressM(int value) { }
     }
 
     public static partial class HelperFuncs
     {
-        public static string GetACEString() { return null; }
-        public static void SetACEString(string value) { }
-        public static int MMGRGetEmerBkpDlgOption() { return 0; }
-        public static void MMRunFromPlantData(bool isRunFromPlantData) { }
-
-        /// <summary>A new temporary file name; the stand-in takes it from the system.</summary>
-        public static string GetTempName() { return System.IO.Path.GetFileNameWithoutExtension(System.IO.Path.GetRandomFileName()); }
     }
 }
 
@@ -1626,22 +1379,11 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>One row of the TDE result grids: a row index and up to seven column texts.</summary>
     public partial class TdeConfigItemData
     {
-        public string RowIndex { get; set; }
-        public string Column1 { get; set; }
-        public string Column2 { get; set; }
-        public string Column3 { get; set; }
-        public string Column4 { get; set; }
-        public string Column5 { get; set; }
-        public string Column6 { get; set; }
-        public string Column7 { get; set; }
     }
 
     /// <summary>A node of the TDE mixture trees: its name, level and description.</summary>
     public partial class MixTureTreeNodes
     {
-        public string Name { get; set; }
-        public int Level { get; set; }
-        public string About { get; set; }
     }
 }
 
@@ -1651,31 +1393,11 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The engine's application functions; the stand-in has no engine behind it.</summary>
     public static partial class HappFuncs
     {
-        public static bool HappCanExecuteEOSyncErrorsCommandM()
-        {
-            return false;
-        }
-
-        public static void HappDialogM(string dialogName)
-        {
-        }
-
-        public static string HappNameM()
-        {
-            return string.Empty;
-        }
-
-        public static void HappRunM(int command)
-        {
-        }
     }
 
     /// <summary>Runs equation-oriented script commands in the engine; the stand-in has no engine.</summary>
     public static partial class EOScript
     {
-        public static void EOCommand(string command)
-        {
-        }
     }
 }
 
@@ -1685,141 +1407,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
     public static partial class MmgSor
     {
-        public static void CreateAnalysisSumbuf()
-        {
-        }
-
-        public static void DeleteAnalysisSumbuf()
-        {
-        }
-
-        public static void MoveAnalysisSumbuf()
-        {
-        }
-
-        public static int GRinquireexc()
-        {
-            return 0;
-        }
-
-        public static int GRinquirenxt()
-        {
-            return 0;
-        }
-
-        public static int GRinquirerdy()
-        {
-            return 0;
-        }
-
-        public static int GRinquireust()
-        {
-            return 0;
-        }
-
-        public static int HAQueryRunStatusM()
-        {
-            return 0;
-        }
-
-        public static int MMGetSuppressM()
-        {
-            return 0;
-        }
-
-        public static int MMInqBestInput()
-        {
-            return 0;
-        }
-
-        public static int MMinqautorun()
-        {
-            return 0;
-        }
-
-        public static int MMinqcmp()
-        {
-            return 0;
-        }
-
-        public static int MMinqeop()
-        {
-            return 0;
-        }
-
-        public static int MMinqeoresults()
-        {
-            return 0;
-        }
-
-        public static int MMinqsmf()
-        {
-            return 0;
-        }
-
-        public static int MMGCanEnableUIThreadInEngSimulation()
-        {
-            return 0;
-        }
-
-        public static void GRsetmodM(int value)
-        {
-        }
-
-        public static void MMSetBestInput(int value)
-        {
-        }
-
-        public static void MMSetIs64bitAccessDriverPresent(int value)
-        {
-        }
-
-        public static void MMsetautorun(int value)
-        {
-        }
-
-        public static void MMseteop(int value)
-        {
-        }
-
-        public static void MMseteoresults(int value)
-        {
-        }
-
-        public static void MMsetsimrsl(int value)
-        {
-        }
-
-        public static void MMsetsmf(int value)
-        {
-        }
-
-        public static void SetCanned(int value)
-        {
-        }
-
-        public static int HasErrorRunStatus(int kind, int id)
-        {
-            return 0;
-        }
-
-        public static void MMDumpFnnFiles(string fileName, string tempPath)
-        {
-        }
-
-        public static void MMHappDialog(string title)
-        {
-        }
-
-        public static int MMSBcancan(string path, int index, int first, int second)
-        {
-            return 0;
-        }
-
-        public static bool SolverThreadIsActive()
-        {
-            return false;
-        }
     }
 }
 
@@ -1829,50 +1416,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
     public static partial class MMVersionHelper
     {
-        public static string DCGetLicenceInfoM()
-        {
-            return string.Empty;
-        }
-
-        public static string MDgetudefM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetBuildNumberM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetCopyRightYear()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetDashM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetProductNameM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetVersionDescriptionM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetVersionStringM()
-        {
-            return string.Empty;
-        }
-
-        public static int MVGetProductCodeM()
-        {
-            return 0;
-        }
     }
 }
 
@@ -1882,41 +1425,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
     public static partial class HelperFuncs
     {
-        public static void AddWaitItem(int kind, bool first, bool second)
-        {
-        }
-
-        public static bool EmbeddedAIEnabled()
-        {
-            return false;
-        }
-
-        public static string GetLMProfileString(string section, string key)
-        {
-            return string.Empty;
-        }
-
-        public static int IsInputNotComplete()
-        {
-            return 0;
-        }
-
-        public static int MMGRinqmod()
-        {
-            return 0;
-        }
-
-        public static void SetDialogsSuppressed(bool suppressed)
-        {
-        }
-
-        public static void SetForceRefreshForms(int value)
-        {
-        }
-
-        public static void SetGlobalError(int value)
-        {
-        }
     }
 }
 
@@ -1926,126 +1434,24 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
     public static partial class MMPFSHelper
     {
-        public static bool CanReconcileObjects()
-        {
-            return false;
-        }
-
-        public static List<string> GetAllHierarchies()
-        {
-            return new List<string>();
-        }
-
-        public static Dictionary<string, Dictionary<string, string>> GetAllPSVScenarios()
-        {
-            return new Dictionary<string, Dictionary<string, string>>();
-        }
-
-        public static Dictionary<string, string> GetDisconnectedPSVBlocks(bool all)
-        {
-            return new Dictionary<string, string>();
-        }
-
-        public static bool IsBlockHierarchy(string path)
-        {
-            return false;
-        }
     }
 }
 
 namespace BelneLia.LanroVex.UnmanagedWrapper
 {
     using System;
-
-    /// <summary>The engine's callback when a column-analysis section is registered or unregistered.</summary>
-    public delegate void CASectionCallback(string fullBlockPath, string option, string section);
-
-    /// <summary>The engine's callback for an action on the side files of a case.</summary>
-    public delegate void AuxFileActionCallback(int code, string caseFile, string recoveryFile);
-
-    /// <summary>The engine's callbacks while it waits for a document.</summary>
-    public delegate int WaitCallback(int code, ValueType arg);
-    public delegate void SplashScreenCloseCallback();
-    public delegate int WaitErrorCallback(string message, string key);
 
     /// <summary>The cost engine's calls; no cost engine here: nothing is installed, activated or evaluated.</summary>
     public partial class EconomicAnalysisHelp
     {
-        /// <summary>The cost engine's states.</summary>
-        public enum ECStatus
-        {
-            ecNone = 0,
-            ecValidated = 5,
-            ecEvaluating = 6
-        }
-
-        public static string CostRecordScenarioName() { return null; }
-        public static string GetICFileName(string filePath) { return null; }
-
-        public bool CanExecute() { return false; }
-        public string CloseScenario() { return null; }
-        public int DeleteScenario() { return 0; }
-        public int Evaluate(IntPtr callback, int mode) { return 0; }
-        public bool GetIsDone() { return false; }
-        public void GetStatus(out int status, out string reason) { status = 0; reason = null; }
-        public bool IsIcariusInstalled() { return false; }
-        public bool IsPartialFlowsCostingEnabled() { return false; }
-        public void LMSEBlock(string[] blockIds, string path, int automatic, out int retc, out string errMsg, IntPtr callback) { retc = 0; errMsg = null; }
-        public int Load(IntPtr callback) { return 0; }
-        public int Map(IntPtr callback) { return 0; }
-        public void MapSizeEvaluteUnitOpsSilent(string[] blockIds, out int retc, out string errMsg, IntPtr callback) { retc = 0; errMsg = null; }
-        public bool NeedsLoading() { return false; }
-        public void OpenInvestmentAnalysis() { }
-        public int RestoreCosting(int hwnd, string fullPath, ref int status, out string errMsg, string newFile, string previousScenario) { errMsg = null; return 0; }
-        public void SaveScenarioAs(string fileName, out int ret, out string output) { ret = 0; output = null; }
-        public string ScenarioName() { return null; }
-        public void SetStopEvaluating(bool stop) { }
-        public void SetWndPtr(int hwnd) { }
-        public int Size(IntPtr callback) { return 0; }
-        public void UpdateIcarusStatus() { }
-        public void UpdateShellStatus() { }
     }
 
     public static partial class HelperFuncs
     {
-        public static void CAInitCBFuncsM(CASectionCallback register, CASectionCallback unregister) { }
-        public static void CheckInTrackingKeysAll() { }
-        /// <summary>Whether the folder is an engine run folder; no engine, so none is.</summary>
-        public static bool CheckMMDir(string directory, bool showMessage) { return false; }
-        public static void DisposeDataGridCage(string cageKey) { }
-        public static bool GetDialogsSuppressed() { return _dialogsSuppressed; }
-        private static bool _dialogsSuppressed;
-        public static int GetProfileIntValue(string section, string key, int defaultValue) { return defaultValue; }
-        public static string GetShellSettingsFile() { return null; }
-        public static void InitializeWaitStruct() { }
-        public static int MMHierClrflag() { return 0; }
-        public static int MMPauseRefresh() { return 0; }
-        public static void ReleaseWait(int item) { }
-        public static void ReleaseWaitStruct() { }
-        public static void RemoveCostDir(string directory, bool recursive) { }
-        public static string ReplaceEnvironmentVariables(string text) { return text == null ? null : Environment.ExpandEnvironmentVariables(text); }
-        public static void SESetStringSetting(string key, string value, bool persist) { }
-        public static void SetAuxFileCB(AuxFileActionCallback callback) { }
-        public static bool SetDataGridCage(string cageKey, int rows, int columns, int headerHeight, int[] rowsHeight, int[] columnsWidth, string[] columnsLabel, string[] contents, int[] align, int[] style) { return false; }
-        public static void SetupDataGridCage(string cageKey) { }
-        public static void SetGlobalTableValue(string key, object value) { }
-        /// <summary>Checks the licence out and waits for the engine's document. No licence server here:
-        /// the check-out always fails (false), whatever is passed.</summary>
-        public static bool WaitForDocumentM(WaitCallback wait, SplashScreenCloseCallback splashClose, WaitErrorCallback waitError, bool automated) { return false; }
     }
 
     public static partial class MmgSor
     {
-        private static int _autoRun;
-        private static int _edt;
-        public static int HasErrorRunStatus(int lastRunCode, bool overlaysShown) { return 0; }
-        public static bool InvalidFormat() { return false; }
-        public static int MMInqAutoRun() { return _autoRun; }
-        public static void MMSetAutorun(int value) { _autoRun = value; }
-        public static void MMReconnectDataShare() { }
-        public static int MMinqedt() { return _edt; }
-        public static void MMsetedt(int value) { _edt = value; }
-        public static int MMinqeorsl() { return 0; }
     }
 }
 
@@ -2054,119 +1460,13 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     using System;
     using System.Collections.Generic;
 
-    /// <summary>The numbers of the engine's messages.</summary>
-    public enum MessageId
-    {
-        StatusMessage = 1,
-        RefreshMessage,
-        ClosedocViaAutomation,
-        FileOpen,
-        FileSave,
-        ObjectSolving,
-        OpenPSVEntry,
-        ShowDataBrowser,
-        ShowStreamPlot,
-        SpecialSimulationSeparator,
-        TaskError,
-        TdeVisualize,
-        WaitProcessBegin,
-        WaitProcessEnd,
-        DataShareMessage
-    }
-
-    /// <summary>The engine's run status bits.</summary>
-    [Flags]
-    public enum enum_RUNSTATUS
-    {
-        RUNSTATUS_GOOD = 0x1,
-        RUNSTATUS_CONVERGED = 0x2,
-        RUNSTATUS_RESULTS_AVAILABLE = 0x4,
-        RUNSTATUS_RETURN_LICENSE = 0x8
-    }
-
-    /// <summary>The parts of the column analysis a refresh message names.</summary>
-    public enum AnalysisComponents
-    {
-        Convergence = 1,
-        Summary,
-        Properties,
-        Hydraulics
-    }
-
-    /// <summary>The engine's run classes.</summary>
-    public enum RunClass
-    {
-        RUN_CLASS_FLOWSHEET,
-        RUN_CLASS_ESTIMATION,
-        RUN_CLASS_REGRESSION,
-        RUN_CLASS_ECON,
-        RUN_CLASS_UTILITY,
-        RUN_CLASS_ENVIRO
-    }
-
-    /// <summary>How the engine solves a flowsheet.</summary>
-    public enum APlusSolutionMethod
-    {
-        Undefined,
-        SM,
-        EO,
-        Mixed
-    }
-
-    /// <summary>When the cost engine is asked to work.</summary>
-    public enum FRMode
-    {
-        feRun = 1,
-        feEcon = 2
-    }
-
-    /// <summary>The kinds of file the engine exports.</summary>
-    public enum ExportFileType
-    {
-        ControlPanel
-    }
-
-    /// <summary>The styles of the engine's file dialog.</summary>
-    public enum FileDialogStyle
-    {
-        APFileSaveAs
-    }
-
     /// <summary>The engine's run control panel; no engine here: nothing runs and every query gives the default.</summary>
     public partial class ControlPanel : IDisposable
     {
-        public ControlPanel(EOOptions options) { }
-
-        public static void AllowPopInputMsg(bool allow) { }
-        public static void EORun() { }
-        public static int GetRunClass() { return 0; }
-        /// <summary>Whether the engine runs in its normal (not equation-oriented) mode; with no engine, the normal mode.</summary>
-        public static bool IsNormalRun() { return true; }
-        public static void RunAuto(bool inOpenOrNew) { }
-        public static void RunNormal() { }
-
-        public void Dispose() { }
-        public string GetComBoxItemList(int combo) { return null; }
-        public int GetParadigm() { return 0; }
-        public int GetStrategy() { return 0; }
-        public void InitializeRunMode(int mode) { }
-        public void OnChangeObjCombo(int combo, string key) { }
-        public void OnChangeRunModeCombo(string key) { }
-        public string RefreshComboItem(int combo) { return null; }
-        public void SetFlowsheetClass() { }
-        public void SetRunMode(int mode) { }
-        public void SetScope(string scope, string tag, bool hadScope) { }
-        public void SetStrategy(int strategy) { }
     }
 
     public static partial class MMPFSHelper
     {
-        public static string GetHierarchyBlockList(string hierarchyPath) { return null; }
-        public static string GetHierarchyList() { return null; }
-        public static string GetHierarchyStreamList(string hierarchyPath) { return null; }
-        public static string GetSelectedBlockListForCosting(BelneLia.LanroVex.Aosapfs.IAModel flowsheet, ref int reserved) { return null; }
-        public static bool IsValidHierarchyModel2(object hierarchyNode) { return false; }
-        public static Dictionary<string, int> TraversalReconcileNodes() { return new Dictionary<string, int>(); }
     }
 }
 
@@ -2174,40 +1474,30 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 {
     public static partial class APEDHelpers
     {
-        /// <summary>Reads the property database editor's configuration; no configuration here: 0, and no check asked.</summary>
-        public static int ReadAPEDConfigurationFile(string registryKey, out bool isLicenseCheck) { isLicenseCheck = false; return 0; }
     }
 
     public partial class EDRHeatExchangerHelp
     {
-        /// <summary>Ends the exchanger design session; none runs here.</summary>
-        public void endBjac() { }
     }
 
     public static partial class HappFuncs
     {
-        public static void HappFireCalculationCompleted() { }
     }
 
     public static partial class ImportPackageHelp
     {
-        public static void FinishImport() { }
     }
 
     public static partial class MMVersionHelper
     {
-        public static int MVGetCaseVersion() { return 0; }
     }
 
     public static partial class SimHelper
     {
-        /// <summary>Writes the text to the engine's control panel; no engine here.</summary>
-        public static void Echo(string text) { }
     }
 
     public partial class SmgeHelper
     {
-        public static void SMSetIsFlowsheetMoveSelection(bool value) { }
     }
 }
 
@@ -2219,38 +1509,16 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The property database editor's set-up; no editor is installed here.</summary>
     public static partial class APEDInstalled
     {
-        public static int GetAPEDInstalled() { return 0; }
-        public static void GetAPEDMessage(int code, out string message) { message = null; }
-        public static void InitializeAped(out int code, out bool startEditor, out string message, out string messagePath)
-        {
-            code = 0;
-            startEditor = false;
-            message = null;
-            messagePath = null;
-        }
     }
 
     /// <summary>The "don't ask again" answers the engine keeps; none are kept here.</summary>
     public static partial class DontAskAgain
     {
-        public static int? GetSettingValue(string key, int defaultValue) { return null; }
-        public static void SetSettingValue(string key, int value, int scope, int flags, IntPtr owner) { }
     }
 
     /// <summary>The engine's registry and global helpers; no engine here.</summary>
     public static partial class UtilityHelper
     {
-        public static void CreateStartupdirEntryInRegistor() { }
-        /// <summary>The files stored with the case; none are known without the engine.</summary>
-        public static List<string> ExtractAssociatedFileList(string casePath) { return new List<string>(); }
-        public static void SetFlowsheetModeGlobalPointer(string mode) { }
-    }
-
-    /// <summary>How the engine's file dialog treats the current folder.</summary>
-    public enum FileDialogChangeDir
-    {
-        ChangeDir,
-        NoChangeDir
     }
 }
 
@@ -2259,14 +1527,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The codes of the engine's wait cursor.</summary>
     public static partial class AppProgressIndicator
     {
-        public const int Clear = 0;
-        public const int Set = 1;
-    }
-
-    /// <summary>The engine's product codes.</summary>
-    public enum ProductCodeConstants
-    {
-        PC_APIWEB = 1
     }
 }
 
@@ -2296,20 +1556,14 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         /// <summary>Whether the licence allows the cost evaluation; no licence server here, so refused.</summary>
         public bool IsEnabled() { return false; }
 
-        public bool IsConnected() { return false; }
-
         public bool IsIcarusDirty() { return false; }
     }
 
     public partial class EnergyAnalysisHelp
     {
-        /// <summary>Whether the licence allows the energy analysis; no licence server here, so refused.</summary>
-        public bool IsEnabled() { return false; }
 
         /// <summary>Whether the licence allows activating the energy analysis; refused likewise.</summary>
         public bool IsEnabledForActivation() { return false; }
-
-        public bool IsInstalled() { return false; }
     }
 
     public static partial class HelperFuncs
@@ -2346,70 +1600,31 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The product's name and version as the engine reports them.</summary>
     public static partial class MMVersionHelper
     {
-        public static string MVGetI18nProductNameM() { return "ValvoTec"; }
-
-        /// <summary>Whether this is the properties-only variant; the stand-in is the full program.</summary>
-        public static bool MVIsAspenProperties() { return false; }
     }
 
     /// <summary>The engine's summary grid calls: evaluate and size equipment. No engine: nothing is done.</summary>
     public static partial class SummaryGridWrapper
     {
-        public static bool EvaluateEquipment(List<string> equipments, IntPtr callback, IntPtr window, out string errorMessage)
-        {
-            errorMessage = null;
-            return false;
-        }
-
-        public static bool SizeEquipment(List<string> equipments, IntPtr callback, IntPtr window, out string errorMessage)
-        {
-            errorMessage = null;
-            return false;
-        }
     }
 
     /// <summary>The property packages the engine can import and export. No engine: none.</summary>
     public static partial class ImportPackageHelp
     {
-        public static bool CheckPackageName(string name) { return false; }
-        public static void ExportCapeOpen(string name, string description) { }
-        public static ObservableCollection<PackageDetailCompItem> GetComponents() { return new ObservableCollection<PackageDetailCompItem>(); }
-        public static ObservableCollection<PackageDetailCompItem> GetProperties() { return new ObservableCollection<PackageDetailCompItem>(); }
-        public static ObservableCollection<PackageDetailCompItem> GetProperties1() { return new ObservableCollection<PackageDetailCompItem>(); }
-        public static ObservableCollection<PackageDetailCompItem> GetPhases() { return new ObservableCollection<PackageDetailCompItem>(); }
-        public static ObservableCollection<PackageTreeNodes> LoadThermoSystemData(string kind) { return new ObservableCollection<PackageTreeNodes>(); }
-        public static string GetProIdFromStr(string clsid) { return null; }
-        public static void GetDatasFromInterface(string package, string thermoSystem, string path) { }
-        public static void GetDatasFromInterface1(string package, string thermoSystem, string path) { }
     }
 
     /// <summary>A component or property of a property package.</summary>
     public partial class PackageDetailCompItem
     {
-        public string Name { get; set; }
     }
 
     /// <summary>A node of the property package tree: a package, a thermo system or a folder.</summary>
     public partial class PackageTreeNodes
     {
-        private readonly ObservableCollection<PackageTreeNodes> _children = new ObservableCollection<PackageTreeNodes>();
-
-        public string Name { get; set; }
-        public string PackName { get; set; }
-        public string Path { get; set; }
-        public string Character { get; set; }
-        public string HelpURL { get; set; }
-        public string COVersion { get; set; }
-        public string m_CLSID;
-        public PackageTreeNodes Parent { get; set; }
-        public ObservableCollection<PackageTreeNodes> Children { get { return _children; } }
     }
 
     /// <summary>A physical property the engine knows: its engine name and its description.</summary>
     public partial class StreamPropertyInfo
     {
-        public string EngineName { get; set; }
-        public string DisplayName { get; set; }
     }
 
     /// <summary>A component of the case as the engine lists it.</summary>
@@ -2420,130 +1635,31 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The engine's object lists and settings.</summary>
     public static partial class MmgSor
     {
-        public static List<ComponentItem> GetComponentInfoM() { return new List<ComponentItem>(); }
-        public static int MMinqcpt() { return 0; }
-        public static int MMinqpgc() { return 0; }
-        public static int MMinqnec() { return 0; }
-        public static void MMsetcpt(int value) { }
-        public static void MMsetpgc(int value) { }
-        public static void MMsetnec(int value) { }
     }
 
     /// <summary>The engine's parameter data calls. No engine: reads give nothing, writes do nothing.</summary>
     public partial class SmgeHelper
     {
-        public static int Load_estimation_result_M { get; set; }
-        public static int Load_reg_result_M { get; set; }
-        public static int Load_retrieved_result_M { get; set; }
-        public static int Purge_incomplete_params_M { get; set; }
-
-        public static void MMLSfixsmg() { }
-        public static void SuspendMessageBox(int state) { }
-        public static void SMCreateRecordM(int kind, string name, ref string id) { }
-        public static string GetScalarValue(string field, string name, string component, int setno, int element, int attribute, int type) { return null; }
-        public static void SetScalarValue(string field, string name, string component, string value, int setno, int element, int count, int attribute, int type) { }
-        public static string GetPureComponentValue(string parameter, string field, string row, string component) { return null; }
-        public static bool CheckRowIsEmpty(string parameter, string row, string component) { return true; }
-        public static void SetPureComponentValue(string parameter, string field, string row, string component, string value, bool overwrite, int paramSet) { }
-        public static void SetRegressionDBValue(string regression, string parameter, string componentI, string componentJ, string[] values) { }
-
-        public IList<StreamPropertyInfo> GetAllPhysicalProperties() { return new List<StreamPropertyInfo>(); }
-        public IList<string> GetPropertyAllowedComponents(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPropertyAllowedSubstreams(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPropertyAllowedPhases(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPropertyAllowedBaseComponents(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPropertyAllowedBasis(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPressureUnitsList() { return new List<string>(); }
-        public IList<string> GetTemperatureUnitsList() { return new List<string>(); }
-        public string GetDefaultPressureUnits() { return null; }
-        public string GetDefaultTemperatureUnits() { return null; }
-
-        /// <summary>Creates (or updates) the property set for global data; no engine, so none is made and the id stays.</summary>
-        public string CreatePropSetForGlobalData(string propSetId, string property, string component, string substream, string phase,
-            string waterBasis, string baseComponent, string liquid2Component, double? temperature, string temperatureUnits,
-            double? pressure, string pressureUnits)
-        {
-            return propSetId;
-        }
-
-        public void SMSetGlobalPropsetM() { }
     }
 
     /// <summary>The engine's thermodynamic data engine (TDE) calls. No engine: nothing is loaded or found.</summary>
     public static partial class TDEDialogHelp
     {
-        public static bool IsTDEdllSetUp() { return false; }
-        public static bool LoadTDE() { return false; }
-        public static bool InitTDEFunctions() { return false; }
-        public static void RetrieveTDEVersion(out string version, out string build) { version = null; build = null; }
-
-        public static int GetComponentInfos(ref int seek, out string name, out string alias, out string casn)
-        {
-            name = null;
-            alias = null;
-            casn = null;
-            return 0;
-        }
-
-        public static bool GetValueFromTDE(string name, string alias, string casn, int i1, int i2, int i3, int i4, int i5, int i6, int i7,
-            string s1, int i8, string s2, string s3, string s4, int i9, int i10, int i11, string s5, string s6, string s7,
-            int i12, int i13, int i14, string s8, string s9, string s10)
-        {
-            return false;
-        }
-
-        public static bool GetValueStatus() { return false; }
-
-        public static bool GetMixValueFromTDE(ref string name1, string alias1, ref string casn1, ref string name2, string alias2, ref string casn2, string s1, string s2)
-        {
-            return false;
-        }
-
-        public static bool GetMixValueStatus() { return false; }
-
-        public static bool GetTernaryValueFromTDE(ref string name1, string alias1, ref string casn1, ref string name2, string alias2, ref string casn2,
-            ref string name3, string alias3, ref string casn3, string s1, string s2)
-        {
-            return false;
-        }
-
-        public static bool GetTernaryValueStatus() { return false; }
-
-        public static void GetMolefileFromVaribaleExplorer(string component, ref string molefileName) { }
     }
 
     /// <summary>The engine's property database helpers.</summary>
     public static partial class APEDHelpers
     {
-        /// <summary>Which database the registry key names; 0 when none is installed.</summary>
-        public static int GetAspenDB(string registryPath) { return 0; }
     }
 
     /// <summary>The engine's helpers: profile strings and object lists.</summary>
     public static partial class HelperFuncs
     {
-        public static string GetProfileStringValue(string section, string key, string defaultValue) { return defaultValue; }
-        public static Dictionary<string, string> MMGetListAllObjectsOfaGivenType(int type) { return new Dictionary<string, string>(); }
     }
 
     /// <summary>One row of the save-to-database tree.</summary>
     public partial class TdeSaveItemData : System.ComponentModel.INotifyPropertyChanged
     {
-        private bool _save;
-
-        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
-
-        public bool Save
-        {
-            get { return _save; }
-            set
-            {
-                _save = value;
-                var handler = PropertyChanged;
-                if (handler != null)
-                    handler(this, new System.ComponentModel.PropertyChangedEventArgs("Save"));
-            }
-        }
     }
 }
 
@@ -2551,57 +1667,11 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 {
     public static partial class HelperFuncs
     {
-        /// <summary>The units row of a unit type name; 0 when the engine knows none.</summary>
-        public static int Fnduntrow(string unitType) { return 0; }
-
-        public static string MMGRInqSIUnit(int unitsRow) { return null; }
-
-        public static string GetUserUnit(int unitsRow) { return null; }
-
-        public static string GetUnitList(int unitsRow) { return null; }
-
-        public static string GetUnitRowName(int unitsRow) { return null; }
-
-        public static int ConvertValue(int unitsRow, double valueFrom, string unitsFrom, string unitsTo, out double valueTo)
-        {
-            valueTo = 0;
-            return 0;
-        }
-
-        public static double ConvertValueSIToName(int unitsRow, string unitsTo, double siValue) { return 0; }
-
-        /// <summary>The web-help address of a help id of a help file; null without the engine's help map.</summary>
-        public static void GetHtml5HelpMapUrlMM(string helpFileName, string helpId, out string fullUrl)
-        {
-            fullUrl = null;
-        }
     }
 
     /// <summary>The component list of the case's component specification.</summary>
     public static partial class ComponentSpecificationWrapper
     {
-        public static bool IsReady { get { return false; } }
-
-        public static string GetComponentID(int row) { return null; }
-        public static string GetComponentType(int row) { return null; }
-        public static string GetComponentName(int row) { return null; }
-        public static string GetComponentAlias(int row) { return null; }
-        public static string GetComponentCASN(int row) { return null; }
-
-        public static bool IsDefaultedComponentID(int row) { return false; }
-        public static bool IsDefaultedComponentType(int row) { return false; }
-        public static bool IsDefaultedComponentName(int row) { return false; }
-        public static bool IsDefaultedComponentAlias(int row) { return false; }
-        public static bool IsDefaultedComponentCASN(int row) { return false; }
-
-        public static bool UpdateComponentID(int row, string value, ref string errorMessage) { return false; }
-        public static bool UpdateComponentID(int row, string value, bool fromGrid, ref string errorMessage) { return false; }
-        public static bool UpdateComponentType(int row, string value, ref string errorMessage) { return false; }
-        public static bool UpdateComponentName(int row, string value, ref string errorMessage) { return false; }
-        public static bool UpdateComponentAlias(int row, string value, ref string errorMessage) { return false; }
-        public static bool UpdateComponentCASN(int row, string value, ref string errorMessage) { return false; }
-
-        public static bool DeleteComponents(IEnumerable<int> rows, ref string errorMessage) { return false; }
     }
 }
 
@@ -2610,48 +1680,25 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The engine's flowsheet helpers.</summary>
     public static partial class MMPFSHelper
     {
-        /// <summary>The user's favourites folder of the file dialogs; null without the engine.</summary>
-        public static string GetFavoritesPath() { return null; }
     }
 
     public static partial class MmgSor
     {
-        public static IAdbTop GetActiveDocAdbTop() { return null; }
     }
 
     /// <summary>The engine's cost evaluation of a case.</summary>
     public partial class EconomicAnalysisHelp
     {
-        /// <summary>Writes the results of one block to a file and gives its path; null without an engine.</summary>
-        public string GenerateBlockResults(string blockId) { return null; }
-    }
-
-    /// <summary>How a variable is accessed in a variable group.</summary>
-    public enum VarAcessType
-    {
-        ADD,
-        DELETE,
-        Accessible
     }
 
     /// <summary>The engine's model-editing helpers; no engine is loaded in the stand-in.</summary>
     public partial class SmgeHelper
     {
-        /// <summary>The one-based row of the definition removed from the plot variable group; 0 when none was found.</summary>
-        public static int RemoveDefineFromPLOTVG(string definedVariableId)
-        {
-            return 0;
-        }
     }
 
     /// <summary>The engine's flowsheet-drawing helpers; no engine is loaded in the stand-in.</summary>
     public static partial class MMPFSHelper
     {
-        /// <summary>The stored drawing text of the flowsheet at the hierarchy path; null when there is none.</summary>
-        public static string GetHierarchyModelPFSVData(string hierarchyName)
-        {
-            return null;
-        }
     }
 }
 
@@ -2670,36 +1717,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The engine's export of a case to dynamics.</summary>
     public partial class DynamcisHelper
     {
-        /// <summary>Whether the case can go to dynamics (non-zero) or not; the stand-in has no engine, so not.</summary>
-        public static int CanExportDynamicsFlowDriven()
-        {
-            return 0;
-        }
-
-        public static int CanRunPressureChecker()
-        {
-            return 0;
-        }
-
-        public static void RunPressureChecker()
-        {
-        }
-
-        public void ExportDynamicsFlowDriven(string filePath)
-        {
-        }
-
-        public void ExportDynamicsPressureDriven(string filePath)
-        {
-        }
-
-        public void UpdateDynamicsFlowDriven(string filePath)
-        {
-        }
-
-        public void UpdateDynamicsPressureDriven(string filePath)
-        {
-        }
     }
 
     /// <summary>The engine's equation-oriented options.</summary>
@@ -2712,32 +1729,16 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 {
     public static partial class HelperFuncs
     {
-        /// <summary>The current date and time as a compact text, for names that must be unique per run.</summary>
-        public static string GenerateDateString()
-        {
-            return System.DateTime.Now.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
-        }
     }
 
     /// <summary>The engine's simulation calls.</summary>
     public static partial class SimHelper
     {
-        public static void SimBndopt(int option)
-        {
-        }
-
-        public static void SimReportSum()
-        {
-        }
     }
 
     /// <summary>Reads the status a batch run of the engine left in its status file; 0 without the engine.</summary>
     public static partial class JobStatus
     {
-        public static int GetAPRunStatus(string statusFilePath)
-        {
-            return 0;
-        }
     }
 }
 
@@ -2745,22 +1746,10 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 {
     public static partial class MmgSor
     {
-        public static int MMinqrsl() { return 0; }
-        public static int MMinqgpd() { return 0; }
-        public static void MMsetrsl(int value) { }
-        public static int MMGetVisibleSuppressM() { return 0; }
-        public static void MMSetVisibleSuppressM(int value) { }
     }
 
     public static partial class HelperFuncs
     {
-        public static string GetACEString() { return null; }
-        public static void SetACEString(string value) { }
-        public static int MMGRGetEmerBkpDlgOption() { return 0; }
-        public static void MMRunFromPlantData(bool isRunFromPlantData) { }
-
-        /// <summary>A new temporary file name; the stand-in takes it from the system.</summary>
-        public static string GetTempName() { return System.IO.Path.GetFileNameWithoutExtension(System.IO.Path.GetRandomFileName()); }
     }
 }
 
@@ -2769,22 +1758,11 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>One row of the TDE result grids: a row index and up to seven column texts.</summary>
     public partial class TdeConfigItemData
     {
-        public string RowIndex { get; set; }
-        public string Column1 { get; set; }
-        public string Column2 { get; set; }
-        public string Column3 { get; set; }
-        public string Column4 { get; set; }
-        public string Column5 { get; set; }
-        public string Column6 { get; set; }
-        public string Column7 { get; set; }
     }
 
     /// <summary>A node of the TDE mixture trees: its name, level and description.</summary>
     public partial class MixTureTreeNodes
     {
-        public string Name { get; set; }
-        public int Level { get; set; }
-        public string About { get; set; }
     }
 }
 
@@ -2794,31 +1772,11 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The engine's application functions; the stand-in has no engine behind it.</summary>
     public static partial class HappFuncs
     {
-        public static bool HappCanExecuteEOSyncErrorsCommandM()
-        {
-            return false;
-        }
-
-        public static void HappDialogM(string dialogName)
-        {
-        }
-
-        public static string HappNameM()
-        {
-            return string.Empty;
-        }
-
-        public static void HappRunM(int command)
-        {
-        }
     }
 
     /// <summary>Runs equation-oriented script commands in the engine; the stand-in has no engine.</summary>
     public static partial class EOScript
     {
-        public static void EOCommand(string command)
-        {
-        }
     }
 }
 
@@ -2828,141 +1786,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
     public static partial class MmgSor
     {
-        public static void CreateAnalysisSumbuf()
-        {
-        }
-
-        public static void DeleteAnalysisSumbuf()
-        {
-        }
-
-        public static void MoveAnalysisSumbuf()
-        {
-        }
-
-        public static int GRinquireexc()
-        {
-            return 0;
-        }
-
-        public static int GRinquirenxt()
-        {
-            return 0;
-        }
-
-        public static int GRinquirerdy()
-        {
-            return 0;
-        }
-
-        public static int GRinquireust()
-        {
-            return 0;
-        }
-
-        public static int HAQueryRunStatusM()
-        {
-            return 0;
-        }
-
-        public static int MMGetSuppressM()
-        {
-            return 0;
-        }
-
-        public static int MMInqBestInput()
-        {
-            return 0;
-        }
-
-        public static int MMinqautorun()
-        {
-            return 0;
-        }
-
-        public static int MMinqcmp()
-        {
-            return 0;
-        }
-
-        public static int MMinqeop()
-        {
-            return 0;
-        }
-
-        public static int MMinqeoresults()
-        {
-            return 0;
-        }
-
-        public static int MMinqsmf()
-        {
-            return 0;
-        }
-
-        public static int MMGCanEnableUIThreadInEngSimulation()
-        {
-            return 0;
-        }
-
-        public static void GRsetmodM(int value)
-        {
-        }
-
-        public static void MMSetBestInput(int value)
-        {
-        }
-
-        public static void MMSetIs64bitAccessDriverPresent(int value)
-        {
-        }
-
-        public static void MMsetautorun(int value)
-        {
-        }
-
-        public static void MMseteop(int value)
-        {
-        }
-
-        public static void MMseteoresults(int value)
-        {
-        }
-
-        public static void MMsetsimrsl(int value)
-        {
-        }
-
-        public static void MMsetsmf(int value)
-        {
-        }
-
-        public static void SetCanned(int value)
-        {
-        }
-
-        public static int HasErrorRunStatus(int kind, int id)
-        {
-            return 0;
-        }
-
-        public static void MMDumpFnnFiles(string fileName, string tempPath)
-        {
-        }
-
-        public static void MMHappDialog(string title)
-        {
-        }
-
-        public static int MMSBcancan(string path, int index, int first, int second)
-        {
-            return 0;
-        }
-
-        public static bool SolverThreadIsActive()
-        {
-            return false;
-        }
     }
 }
 
@@ -2972,50 +1795,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
     public static partial class MMVersionHelper
     {
-        public static string DCGetLicenceInfoM()
-        {
-            return string.Empty;
-        }
-
-        public static string MDgetudefM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetBuildNumberM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetCopyRightYear()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetDashM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetProductNameM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetVersionDescriptionM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetVersionStringM()
-        {
-            return string.Empty;
-        }
-
-        public static int MVGetProductCodeM()
-        {
-            return 0;
-        }
     }
 }
 
@@ -3025,41 +1804,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
     public static partial class HelperFuncs
     {
-        public static void AddWaitItem(int kind, bool first, bool second)
-        {
-        }
-
-        public static bool EmbeddedAIEnabled()
-        {
-            return false;
-        }
-
-        public static string GetLMProfileString(string section, string key)
-        {
-            return string.Empty;
-        }
-
-        public static int IsInputNotComplete()
-        {
-            return 0;
-        }
-
-        public static int MMGRinqmod()
-        {
-            return 0;
-        }
-
-        public static void SetDialogsSuppressed(bool suppressed)
-        {
-        }
-
-        public static void SetForceRefreshForms(int value)
-        {
-        }
-
-        public static void SetGlobalError(int value)
-        {
-        }
     }
 }
 
@@ -3069,126 +1813,24 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
     public static partial class MMPFSHelper
     {
-        public static bool CanReconcileObjects()
-        {
-            return false;
-        }
-
-        public static List<string> GetAllHierarchies()
-        {
-            return new List<string>();
-        }
-
-        public static Dictionary<string, Dictionary<string, string>> GetAllPSVScenarios()
-        {
-            return new Dictionary<string, Dictionary<string, string>>();
-        }
-
-        public static Dictionary<string, string> GetDisconnectedPSVBlocks(bool all)
-        {
-            return new Dictionary<string, string>();
-        }
-
-        public static bool IsBlockHierarchy(string path)
-        {
-            return false;
-        }
     }
 }
 
 namespace BelneLia.LanroVex.UnmanagedWrapper
 {
     using System;
-
-    /// <summary>The engine's callback when a column-analysis section is registered or unregistered.</summary>
-    public delegate void CASectionCallback(string fullBlockPath, string option, string section);
-
-    /// <summary>The engine's callback for an action on the side files of a case.</summary>
-    public delegate void AuxFileActionCallback(int code, string caseFile, string recoveryFile);
-
-    /// <summary>The engine's callbacks while it waits for a document.</summary>
-    public delegate int WaitCallback(int code, ValueType arg);
-    public delegate void SplashScreenCloseCallback();
-    public delegate int WaitErrorCallback(string message, string key);
 
     /// <summary>The cost engine's calls; no cost engine here: nothing is installed, activated or evaluated.</summary>
     public partial class EconomicAnalysisHelp
     {
-        /// <summary>The cost engine's states.</summary>
-        public enum ECStatus
-        {
-            ecNone = 0,
-            ecValidated = 5,
-            ecEvaluating = 6
-        }
-
-        public static string CostRecordScenarioName() { return null; }
-        public static string GetICFileName(string filePath) { return null; }
-
-        public bool CanExecute() { return false; }
-        public string CloseScenario() { return null; }
-        public int DeleteScenario() { return 0; }
-        public int Evaluate(IntPtr callback, int mode) { return 0; }
-        public bool GetIsDone() { return false; }
-        public void GetStatus(out int status, out string reason) { status = 0; reason = null; }
-        public bool IsIcariusInstalled() { return false; }
-        public bool IsPartialFlowsCostingEnabled() { return false; }
-        public void LMSEBlock(string[] blockIds, string path, int automatic, out int retc, out string errMsg, IntPtr callback) { retc = 0; errMsg = null; }
-        public int Load(IntPtr callback) { return 0; }
-        public int Map(IntPtr callback) { return 0; }
-        public void MapSizeEvaluteUnitOpsSilent(string[] blockIds, out int retc, out string errMsg, IntPtr callback) { retc = 0; errMsg = null; }
-        public bool NeedsLoading() { return false; }
-        public void OpenInvestmentAnalysis() { }
-        public int RestoreCosting(int hwnd, string fullPath, ref int status, out string errMsg, string newFile, string previousScenario) { errMsg = null; return 0; }
-        public void SaveScenarioAs(string fileName, out int ret, out string output) { ret = 0; output = null; }
-        public string ScenarioName() { return null; }
-        public void SetStopEvaluating(bool stop) { }
-        public void SetWndPtr(int hwnd) { }
-        public int Size(IntPtr callback) { return 0; }
-        public void UpdateIcarusStatus() { }
-        public void UpdateShellStatus() { }
     }
 
     public static partial class HelperFuncs
     {
-        public static void CAInitCBFuncsM(CASectionCallback register, CASectionCallback unregister) { }
-        public static void CheckInTrackingKeysAll() { }
-        /// <summary>Whether the folder is an engine run folder; no engine, so none is.</summary>
-        public static bool CheckMMDir(string directory, bool showMessage) { return false; }
-        public static void DisposeDataGridCage(string cageKey) { }
-        public static bool GetDialogsSuppressed() { return _dialogsSuppressed; }
-        private static bool _dialogsSuppressed;
-        public static int GetProfileIntValue(string section, string key, int defaultValue) { return defaultValue; }
-        public static string GetShellSettingsFile() { return null; }
-        public static void InitializeWaitStruct() { }
-        public static int MMHierClrflag() { return 0; }
-        public static int MMPauseRefresh() { return 0; }
-        public static void ReleaseWait(int item) { }
-        public static void ReleaseWaitStruct() { }
-        public static void RemoveCostDir(string directory, bool recursive) { }
-        public static string ReplaceEnvironmentVariables(string text) { return text == null ? null : Environment.ExpandEnvironmentVariables(text); }
-        public static void SESetStringSetting(string key, string value, bool persist) { }
-        public static void SetAuxFileCB(AuxFileActionCallback callback) { }
-        public static bool SetDataGridCage(string cageKey, int rows, int columns, int headerHeight, int[] rowsHeight, int[] columnsWidth, string[] columnsLabel, string[] contents, int[] align, int[] style) { return false; }
-        public static void SetupDataGridCage(string cageKey) { }
-        public static void SetGlobalTableValue(string key, object value) { }
-        /// <summary>Checks the licence out and waits for the engine's document. No licence server here:
-        /// the check-out always fails (false), whatever is passed.</summary>
-        public static bool WaitForDocumentM(WaitCallback wait, SplashScreenCloseCallback splashClose, WaitErrorCallback waitError, bool automated) { return false; }
     }
 
     public static partial class MmgSor
     {
-        private static int _autoRun;
-        private static int _edt;
-        public static int HasErrorRunStatus(int lastRunCode, bool overlaysShown) { return 0; }
-        public static bool InvalidFormat() { return false; }
-        public static int MMInqAutoRun() { return _autoRun; }
-        public static void MMSetAutorun(int value) { _autoRun = value; }
-        public static void MMReconnectDataShare() { }
-        public static int MMinqedt() { return _edt; }
-        public static void MMsetedt(int value) { _edt = value; }
-        public static int MMinqeorsl() { return 0; }
     }
 }
 
@@ -3197,119 +1839,13 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     using System;
     using System.Collections.Generic;
 
-    /// <summary>The numbers of the engine's messages.</summary>
-    public enum MessageId
-    {
-        StatusMessage = 1,
-        RefreshMessage,
-        ClosedocViaAutomation,
-        FileOpen,
-        FileSave,
-        ObjectSolving,
-        OpenPSVEntry,
-        ShowDataBrowser,
-        ShowStreamPlot,
-        SpecialSimulationSeparator,
-        TaskError,
-        TdeVisualize,
-        WaitProcessBegin,
-        WaitProcessEnd,
-        DataShareMessage
-    }
-
-    /// <summary>The engine's run status bits.</summary>
-    [Flags]
-    public enum enum_RUNSTATUS
-    {
-        RUNSTATUS_GOOD = 0x1,
-        RUNSTATUS_CONVERGED = 0x2,
-        RUNSTATUS_RESULTS_AVAILABLE = 0x4,
-        RUNSTATUS_RETURN_LICENSE = 0x8
-    }
-
-    /// <summary>The parts of the column analysis a refresh message names.</summary>
-    public enum AnalysisComponents
-    {
-        Convergence = 1,
-        Summary,
-        Properties,
-        Hydraulics
-    }
-
-    /// <summary>The engine's run classes.</summary>
-    public enum RunClass
-    {
-        RUN_CLASS_FLOWSHEET,
-        RUN_CLASS_ESTIMATION,
-        RUN_CLASS_REGRESSION,
-        RUN_CLASS_ECON,
-        RUN_CLASS_UTILITY,
-        RUN_CLASS_ENVIRO
-    }
-
-    /// <summary>How the engine solves a flowsheet.</summary>
-    public enum APlusSolutionMethod
-    {
-        Undefined,
-        SM,
-        EO,
-        Mixed
-    }
-
-    /// <summary>When the cost engine is asked to work.</summary>
-    public enum FRMode
-    {
-        feRun = 1,
-        feEcon = 2
-    }
-
-    /// <summary>The kinds of file the engine exports.</summary>
-    public enum ExportFileType
-    {
-        ControlPanel
-    }
-
-    /// <summary>The styles of the engine's file dialog.</summary>
-    public enum FileDialogStyle
-    {
-        APFileSaveAs
-    }
-
     /// <summary>The engine's run control panel; no engine here: nothing runs and every query gives the default.</summary>
     public partial class ControlPanel : IDisposable
     {
-        public ControlPanel(EOOptions options) { }
-
-        public static void AllowPopInputMsg(bool allow) { }
-        public static void EORun() { }
-        public static int GetRunClass() { return 0; }
-        /// <summary>Whether the engine runs in its normal (not equation-oriented) mode; with no engine, the normal mode.</summary>
-        public static bool IsNormalRun() { return true; }
-        public static void RunAuto(bool inOpenOrNew) { }
-        public static void RunNormal() { }
-
-        public void Dispose() { }
-        public string GetComBoxItemList(int combo) { return null; }
-        public int GetParadigm() { return 0; }
-        public int GetStrategy() { return 0; }
-        public void InitializeRunMode(int mode) { }
-        public void OnChangeObjCombo(int combo, string key) { }
-        public void OnChangeRunModeCombo(string key) { }
-        public string RefreshComboItem(int combo) { return null; }
-        public void SetFlowsheetClass() { }
-        public void SetRunMode(int mode) { }
-        public void SetScope(string scope, string tag, bool hadScope) { }
-        public void SetStrategy(int strategy) { }
     }
 
     public static partial class MMPFSHelper
     {
-        public static string GetHierarchyBlockList(string hierarchyPath) { return null; }
-        public static string GetHierarchyList() { return null; }
-        public static string GetHierarchyStreamList(string hierarchyPath) { return null; }
-        public static string GetSelectedBlockListForCosting(BelneLia.LanroVex.Aosapfs.IAModel flowsheet, ref int reserved) { return null; }
-        public static bool IsValidHierarchyModel2(object hierarchyNode) { return false; }
-        public static Dictionary<string, int> TraversalReconcileNodes() { return new Dictionary<string, int>(); }
     }
 }
 
@@ -3317,40 +1853,30 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 {
     public static partial class APEDHelpers
     {
-        /// <summary>Reads the property database editor's configuration; no configuration here: 0, and no check asked.</summary>
-        public static int ReadAPEDConfigurationFile(string registryKey, out bool isLicenseCheck) { isLicenseCheck = false; return 0; }
     }
 
     public partial class EDRHeatExchangerHelp
     {
-        /// <summary>Ends the exchanger design session; none runs here.</summary>
-        public void endBjac() { }
     }
 
     public static partial class HappFuncs
     {
-        public static void HappFireCalculationCompleted() { }
     }
 
     public static partial class ImportPackageHelp
     {
-        public static void FinishImport() { }
     }
 
     public static partial class MMVersionHelper
     {
-        public static int MVGetCaseVersion() { return 0; }
     }
 
     public static partial class SimHelper
     {
-        /// <summary>Writes the text to the engine's control panel; no engine here.</summary>
-        public static void Echo(string text) { }
     }
 
     public partial class SmgeHelper
     {
-        public static void SMSetIsFlowsheetMoveSelection(bool value) { }
     }
 }
 
@@ -3362,38 +1888,16 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The property database editor's set-up; no editor is installed here.</summary>
     public static partial class APEDInstalled
     {
-        public static int GetAPEDInstalled() { return 0; }
-        public static void GetAPEDMessage(int code, out string message) { message = null; }
-        public static void InitializeAped(out int code, out bool startEditor, out string message, out string messagePath)
-        {
-            code = 0;
-            startEditor = false;
-            message = null;
-            messagePath = null;
-        }
     }
 
     /// <summary>The "don't ask again" answers the engine keeps; none are kept here.</summary>
     public static partial class DontAskAgain
     {
-        public static int? GetSettingValue(string key, int defaultValue) { return null; }
-        public static void SetSettingValue(string key, int value, int scope, int flags, IntPtr owner) { }
     }
 
     /// <summary>The engine's registry and global helpers; no engine here.</summary>
     public static partial class UtilityHelper
     {
-        public static void CreateStartupdirEntryInRegistor() { }
-        /// <summary>The files stored with the case; none are known without the engine.</summary>
-        public static List<string> ExtractAssociatedFileList(string casePath) { return new List<string>(); }
-        public static void SetFlowsheetModeGlobalPointer(string mode) { }
-    }
-
-    /// <summary>How the engine's file dialog treats the current folder.</summary>
-    public enum FileDialogChangeDir
-    {
-        ChangeDir,
-        NoChangeDir
     }
 }
 
@@ -3402,14 +1906,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The codes of the engine's wait cursor.</summary>
     public static partial class AppProgressIndicator
     {
-        public const int Clear = 0;
-        public const int Set = 1;
-    }
-
-    /// <summary>The engine's product codes.</summary>
-    public enum ProductCodeConstants
-    {
-        PC_APIWEB = 1
     }
 }
 
@@ -3492,70 +1988,31 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The product's name and version as the engine reports them.</summary>
     public static partial class MMVersionHelper
     {
-        public static string MVGetI18nProductNameM() { return "ValvoTec"; }
-
-        /// <summary>Whether this is the properties-only variant; the stand-in is the full program.</summary>
-        public static bool MVIsAspenProperties() { return false; }
     }
 
     /// <summary>The engine's summary grid calls: evaluate and size equipment. No engine: nothing is done.</summary>
     public static partial class SummaryGridWrapper
     {
-        public static bool EvaluateEquipment(List<string> equipments, IntPtr callback, IntPtr window, out string errorMessage)
-        {
-            errorMessage = null;
-            return false;
-        }
-
-        public static bool SizeEquipment(List<string> equipments, IntPtr callback, IntPtr window, out string errorMessage)
-        {
-            errorMessage = null;
-            return false;
-        }
     }
 
     /// <summary>The property packages the engine can import and export. No engine: none.</summary>
     public static partial class ImportPackageHelp
     {
-        public static bool CheckPackageName(string name) { return false; }
-        public static void ExportCapeOpen(string name, string description) { }
-        public static ObservableCollection<PackageDetailCompItem> GetComponents() { return new ObservableCollection<PackageDetailCompItem>(); }
-        public static ObservableCollection<PackageDetailCompItem> GetProperties() { return new ObservableCollection<PackageDetailCompItem>(); }
-        public static ObservableCollection<PackageDetailCompItem> GetProperties1() { return new ObservableCollection<PackageDetailCompItem>(); }
-        public static ObservableCollection<PackageDetailCompItem> GetPhases() { return new ObservableCollection<PackageDetailCompItem>(); }
-        public static ObservableCollection<PackageTreeNodes> LoadThermoSystemData(string kind) { return new ObservableCollection<PackageTreeNodes>(); }
-        public static string GetProIdFromStr(string clsid) { return null; }
-        public static void GetDatasFromInterface(string package, string thermoSystem, string path) { }
-        public static void GetDatasFromInterface1(string package, string thermoSystem, string path) { }
     }
 
     /// <summary>A component or property of a property package.</summary>
     public partial class PackageDetailCompItem
     {
-        public string Name { get; set; }
     }
 
     /// <summary>A node of the property package tree: a package, a thermo system or a folder.</summary>
     public partial class PackageTreeNodes
     {
-        private readonly ObservableCollection<PackageTreeNodes> _children = new ObservableCollection<PackageTreeNodes>();
-
-        public string Name { get; set; }
-        public string PackName { get; set; }
-        public string Path { get; set; }
-        public string Character { get; set; }
-        public string HelpURL { get; set; }
-        public string COVersion { get; set; }
-        public string m_CLSID;
-        public PackageTreeNodes Parent { get; set; }
-        public ObservableCollection<PackageTreeNodes> Children { get { return _children; } }
     }
 
     /// <summary>A physical property the engine knows: its engine name and its description.</summary>
     public partial class StreamPropertyInfo
     {
-        public string EngineName { get; set; }
-        public string DisplayName { get; set; }
     }
 
     /// <summary>A component of the case as the engine lists it.</summary>
@@ -3566,97 +2023,16 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The engine's object lists and settings.</summary>
     public static partial class MmgSor
     {
-        public static List<ComponentItem> GetComponentInfoM() { return new List<ComponentItem>(); }
-        public static int MMinqcpt() { return 0; }
-        public static int MMinqpgc() { return 0; }
-        public static int MMinqnec() { return 0; }
-        public static void MMsetcpt(int value) { }
-        public static void MMsetpgc(int value) { }
-        public static void MMsetnec(int value) { }
     }
 
     /// <summary>The engine's parameter data calls. No engine: reads give nothing, writes do nothing.</summary>
     public partial class SmgeHelper
     {
-        public static int Load_estimation_result_M { get; set; }
-        public static int Load_reg_result_M { get; set; }
-        public static int Load_retrieved_result_M { get; set; }
-        public static int Purge_incomplete_params_M { get; set; }
-
-        public static void MMLSfixsmg() { }
-        public static void SuspendMessageBox(int state) { }
-        /// <summary>Creates a record in the engine's data; 0 (failed) without an engine.</summary>
-        public static int SMCreateRecordM(int kind, string name, ref string id) { return 0; }
-        public static string GetScalarValue(string field, string name, string component, int setno, int element, int attribute, int type) { return null; }
-        public static void SetScalarValue(string field, string name, string component, string value, int setno, int element, int count, int attribute, int type) { }
-        public static string GetPureComponentValue(string parameter, string field, string row, string component) { return null; }
-        public static bool CheckRowIsEmpty(string parameter, string row, string component) { return true; }
-        public static void SetPureComponentValue(string parameter, string field, string row, string component, string value, bool overwrite, int paramSet) { }
-        public static void SetRegressionDBValue(string regression, string parameter, string componentI, string componentJ, string[] values) { }
-
-        public IList<StreamPropertyInfo> GetAllPhysicalProperties() { return new List<StreamPropertyInfo>(); }
-        public IList<string> GetPropertyAllowedComponents(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPropertyAllowedSubstreams(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPropertyAllowedPhases(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPropertyAllowedBaseComponents(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPropertyAllowedBasis(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPressureUnitsList() { return new List<string>(); }
-        public IList<string> GetTemperatureUnitsList() { return new List<string>(); }
-        public string GetDefaultPressureUnits() { return null; }
-        public string GetDefaultTemperatureUnits() { return null; }
-
-        /// <summary>Creates (or updates) the property set for global data; no engine, so none is made and the id stays.</summary>
-        public string CreatePropSetForGlobalData(string propSetId, string property, string component, string substream, string phase,
-            string waterBasis, string baseComponent, string liquid2Component, double? temperature, string temperatureUnits,
-            double? pressure, string pressureUnits)
-        {
-            return propSetId;
-        }
-
-        public void SMSetGlobalPropsetM() { }
     }
 
     /// <summary>The engine's thermodynamic data engine (TDE) calls. No engine: nothing is loaded or found.</summary>
     public static partial class TDEDialogHelp
     {
-        public static bool IsTDEdllSetUp() { return false; }
-        public static bool LoadTDE() { return false; }
-        public static bool InitTDEFunctions() { return false; }
-        public static void RetrieveTDEVersion(out string version, out string build) { version = null; build = null; }
-
-        public static int GetComponentInfos(ref int seek, out string name, out string alias, out string casn)
-        {
-            name = null;
-            alias = null;
-            casn = null;
-            return 0;
-        }
-
-        public static bool GetValueFromTDE(string name, string alias, string casn, int i1, int i2, int i3, int i4, int i5, int i6, int i7,
-            string s1, int i8, string s2, string s3, string s4, int i9, int i10, int i11, string s5, string s6, string s7,
-            int i12, int i13, int i14, string s8, string s9, string s10)
-        {
-            return false;
-        }
-
-        public static bool GetValueStatus() { return false; }
-
-        public static bool GetMixValueFromTDE(ref string name1, string alias1, ref string casn1, ref string name2, string alias2, ref string casn2, string s1, string s2)
-        {
-            return false;
-        }
-
-        public static bool GetMixValueStatus() { return false; }
-
-        public static bool GetTernaryValueFromTDE(ref string name1, string alias1, ref string casn1, ref string name2, string alias2, ref string casn2,
-            ref string name3, string alias3, ref string casn3, string s1, string s2)
-        {
-            return false;
-        }
-
-        public static bool GetTernaryValueStatus() { return false; }
-
-        public static void GetMolefileFromVaribaleExplorer(string component, ref string molefileName) { }
 
         public static bool IsAPEDdllSetUp() { return false; }
         public static bool LoadAPED() { return false; }
@@ -3796,39 +2172,20 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The engine's property database helpers.</summary>
     public static partial class APEDHelpers
     {
-        /// <summary>Which database the registry key names; 0 when none is installed.</summary>
-        public static int GetAspenDB(string registryPath) { return 0; }
     }
 
     /// <summary>The engine's helpers: profile strings and object lists.</summary>
     public static partial class HelperFuncs
     {
-        public static string GetProfileStringValue(string section, string key, string defaultValue) { return defaultValue; }
-        public static Dictionary<string, string> MMGetListAllObjectsOfaGivenType(int type) { return new Dictionary<string, string>(); }
     }
 
     /// <summary>One row of the save-to-database tree.</summary>
     public partial class TdeSaveItemData : System.ComponentModel.INotifyPropertyChanged
     {
-        private bool _save;
-
-        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
 
         public string Column1 { get; set; }
 
         public string Column2 { get; set; }
-
-        public bool Save
-        {
-            get { return _save; }
-            set
-            {
-                _save = value;
-                var handler = PropertyChanged;
-                if (handler != null)
-                    handler(this, new System.ComponentModel.PropertyChangedEventArgs("Save"));
-            }
-        }
     }
 }
 
@@ -3836,57 +2193,11 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 {
     public static partial class HelperFuncs
     {
-        /// <summary>The units row of a unit type name; 0 when the engine knows none.</summary>
-        public static int Fnduntrow(string unitType) { return 0; }
-
-        public static string MMGRInqSIUnit(int unitsRow) { return null; }
-
-        public static string GetUserUnit(int unitsRow) { return null; }
-
-        public static string GetUnitList(int unitsRow) { return null; }
-
-        public static string GetUnitRowName(int unitsRow) { return null; }
-
-        public static int ConvertValue(int unitsRow, double valueFrom, string unitsFrom, string unitsTo, out double valueTo)
-        {
-            valueTo = 0;
-            return 0;
-        }
-
-        public static double ConvertValueSIToName(int unitsRow, string unitsTo, double siValue) { return 0; }
-
-        /// <summary>The web-help address of a help id of a help file; null without the engine's help map.</summary>
-        public static void GetHtml5HelpMapUrlMM(string helpFileName, string helpId, out string fullUrl)
-        {
-            fullUrl = null;
-        }
     }
 
     /// <summary>The component list of the case's component specification.</summary>
     public static partial class ComponentSpecificationWrapper
     {
-        public static bool IsReady { get { return false; } }
-
-        public static string GetComponentID(int row) { return null; }
-        public static string GetComponentType(int row) { return null; }
-        public static string GetComponentName(int row) { return null; }
-        public static string GetComponentAlias(int row) { return null; }
-        public static string GetComponentCASN(int row) { return null; }
-
-        public static bool IsDefaultedComponentID(int row) { return false; }
-        public static bool IsDefaultedComponentType(int row) { return false; }
-        public static bool IsDefaultedComponentName(int row) { return false; }
-        public static bool IsDefaultedComponentAlias(int row) { return false; }
-        public static bool IsDefaultedComponentCASN(int row) { return false; }
-
-        public static bool UpdateComponentID(int row, string value, ref string errorMessage) { return false; }
-        public static bool UpdateComponentID(int row, string value, bool fromGrid, ref string errorMessage) { return false; }
-        public static bool UpdateComponentType(int row, string value, ref string errorMessage) { return false; }
-        public static bool UpdateComponentName(int row, string value, ref string errorMessage) { return false; }
-        public static bool UpdateComponentAlias(int row, string value, ref string errorMessage) { return false; }
-        public static bool UpdateComponentCASN(int row, string value, ref string errorMessage) { return false; }
-
-        public static bool DeleteComponents(IEnumerable<int> rows, ref string errorMessage) { return false; }
     }
 }
 
@@ -3895,48 +2206,25 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The engine's flowsheet helpers.</summary>
     public static partial class MMPFSHelper
     {
-        /// <summary>The user's favourites folder of the file dialogs; null without the engine.</summary>
-        public static string GetFavoritesPath() { return null; }
     }
 
     public static partial class MmgSor
     {
-        public static IAdbTop GetActiveDocAdbTop() { return null; }
     }
 
     /// <summary>The engine's cost evaluation of a case.</summary>
     public partial class EconomicAnalysisHelp
     {
-        /// <summary>Writes the results of one block to a file and gives its path; null without an engine.</summary>
-        public string GenerateBlockResults(string blockId) { return null; }
-    }
-
-    /// <summary>How a variable is accessed in a variable group.</summary>
-    public enum VarAcessType
-    {
-        ADD,
-        DELETE,
-        Accessible
     }
 
     /// <summary>The engine's model-editing helpers; no engine is loaded in the stand-in.</summary>
     public partial class SmgeHelper
     {
-        /// <summary>The one-based row of the definition removed from the plot variable group; 0 when none was found.</summary>
-        public static int RemoveDefineFromPLOTVG(string definedVariableId)
-        {
-            return 0;
-        }
     }
 
     /// <summary>The engine's flowsheet-drawing helpers; no engine is loaded in the stand-in.</summary>
     public static partial class MMPFSHelper
     {
-        /// <summary>The stored drawing text of the flowsheet at the hierarchy path; null when there is none.</summary>
-        public static string GetHierarchyModelPFSVData(string hierarchyName)
-        {
-            return null;
-        }
     }
 }
 
@@ -3955,36 +2243,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The engine's export of a case to dynamics.</summary>
     public partial class DynamcisHelper
     {
-        /// <summary>Whether the case can go to dynamics (non-zero) or not; the stand-in has no engine, so not.</summary>
-        public static int CanExportDynamicsFlowDriven()
-        {
-            return 0;
-        }
-
-        public static int CanRunPressureChecker()
-        {
-            return 0;
-        }
-
-        public static void RunPressureChecker()
-        {
-        }
-
-        public void ExportDynamicsFlowDriven(string filePath)
-        {
-        }
-
-        public void ExportDynamicsPressureDriven(string filePath)
-        {
-        }
-
-        public void UpdateDynamicsFlowDriven(string filePath)
-        {
-        }
-
-        public void UpdateDynamicsPressureDriven(string filePath)
-        {
-        }
     }
 
     /// <summary>The engine's equation-oriented options.</summary>
@@ -3997,32 +2255,16 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 {
     public static partial class HelperFuncs
     {
-        /// <summary>The current date and time as a compact text, for names that must be unique per run.</summary>
-        public static string GenerateDateString()
-        {
-            return System.DateTime.Now.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
-        }
     }
 
     /// <summary>The engine's simulation calls.</summary>
     public static partial class SimHelper
     {
-        public static void SimBndopt(int option)
-        {
-        }
-
-        public static void SimReportSum()
-        {
-        }
     }
 
     /// <summary>Reads the status a batch run of the engine left in its status file; 0 without the engine.</summary>
     public static partial class JobStatus
     {
-        public static int GetAPRunStatus(string statusFilePath)
-        {
-            return 0;
-        }
     }
 }
 
@@ -4030,22 +2272,10 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 {
     public static partial class MmgSor
     {
-        public static int MMinqrsl() { return 0; }
-        public static int MMinqgpd() { return 0; }
-        public static void MMsetrsl(int value) { }
-        public static int MMGetVisibleSuppressM() { return 0; }
-        public static void MMSetVisibleSuppressM(int value) { }
     }
 
     public static partial class HelperFuncs
     {
-        public static string GetACEString() { return null; }
-        public static void SetACEString(string value) { }
-        public static int MMGRGetEmerBkpDlgOption() { return 0; }
-        public static void MMRunFromPlantData(bool isRunFromPlantData) { }
-
-        /// <summary>A new temporary file name; the stand-in takes it from the system.</summary>
-        public static string GetTempName() { return System.IO.Path.GetFileNameWithoutExtension(System.IO.Path.GetRandomFileName()); }
     }
 }
 
@@ -4054,14 +2284,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>One row of the TDE result grids: a row index and up to twelve column texts.</summary>
     public partial class TdeConfigItemData
     {
-        public string RowIndex { get; set; }
-        public string Column1 { get; set; }
-        public string Column2 { get; set; }
-        public string Column3 { get; set; }
-        public string Column4 { get; set; }
-        public string Column5 { get; set; }
-        public string Column6 { get; set; }
-        public string Column7 { get; set; }
         public string Column8 { get; set; }
         public string Column9 { get; set; }
         public string Column10 { get; set; }
@@ -4079,10 +2301,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     public partial class MixTureTreeNodes
     {
         public System.Collections.ObjectModel.ObservableCollection<MixTureTreeNodes> Children { get; } = new System.Collections.ObjectModel.ObservableCollection<MixTureTreeNodes>();
-
-        public string Name { get; set; }
-        public int Level { get; set; }
-        public string About { get; set; }
     }
 }
 
@@ -4092,31 +2310,11 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The engine's application functions; the stand-in has no engine behind it.</summary>
     public static partial class HappFuncs
     {
-        public static bool HappCanExecuteEOSyncErrorsCommandM()
-        {
-            return false;
-        }
-
-        public static void HappDialogM(string dialogName)
-        {
-        }
-
-        public static string HappNameM()
-        {
-            return string.Empty;
-        }
-
-        public static void HappRunM(int command)
-        {
-        }
     }
 
     /// <summary>Runs equation-oriented script commands in the engine; the stand-in has no engine.</summary>
     public static partial class EOScript
     {
-        public static void EOCommand(string command)
-        {
-        }
     }
 }
 
@@ -4126,141 +2324,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
     public static partial class MmgSor
     {
-        public static void CreateAnalysisSumbuf()
-        {
-        }
-
-        public static void DeleteAnalysisSumbuf()
-        {
-        }
-
-        public static void MoveAnalysisSumbuf()
-        {
-        }
-
-        public static int GRinquireexc()
-        {
-            return 0;
-        }
-
-        public static int GRinquirenxt()
-        {
-            return 0;
-        }
-
-        public static int GRinquirerdy()
-        {
-            return 0;
-        }
-
-        public static int GRinquireust()
-        {
-            return 0;
-        }
-
-        public static int HAQueryRunStatusM()
-        {
-            return 0;
-        }
-
-        public static int MMGetSuppressM()
-        {
-            return 0;
-        }
-
-        public static int MMInqBestInput()
-        {
-            return 0;
-        }
-
-        public static int MMinqautorun()
-        {
-            return 0;
-        }
-
-        public static int MMinqcmp()
-        {
-            return 0;
-        }
-
-        public static int MMinqeop()
-        {
-            return 0;
-        }
-
-        public static int MMinqeoresults()
-        {
-            return 0;
-        }
-
-        public static int MMinqsmf()
-        {
-            return 0;
-        }
-
-        public static int MMGCanEnableUIThreadInEngSimulation()
-        {
-            return 0;
-        }
-
-        public static void GRsetmodM(int value)
-        {
-        }
-
-        public static void MMSetBestInput(int value)
-        {
-        }
-
-        public static void MMSetIs64bitAccessDriverPresent(int value)
-        {
-        }
-
-        public static void MMsetautorun(int value)
-        {
-        }
-
-        public static void MMseteop(int value)
-        {
-        }
-
-        public static void MMseteoresults(int value)
-        {
-        }
-
-        public static void MMsetsimrsl(int value)
-        {
-        }
-
-        public static void MMsetsmf(int value)
-        {
-        }
-
-        public static void SetCanned(int value)
-        {
-        }
-
-        public static int HasErrorRunStatus(int kind, int id)
-        {
-            return 0;
-        }
-
-        public static void MMDumpFnnFiles(string fileName, string tempPath)
-        {
-        }
-
-        public static void MMHappDialog(string title)
-        {
-        }
-
-        public static int MMSBcancan(string path, int index, int first, int second)
-        {
-            return 0;
-        }
-
-        public static bool SolverThreadIsActive()
-        {
-            return false;
-        }
     }
 }
 
@@ -4270,50 +2333,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
     public static partial class MMVersionHelper
     {
-        public static string DCGetLicenceInfoM()
-        {
-            return string.Empty;
-        }
-
-        public static string MDgetudefM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetBuildNumberM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetCopyRightYear()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetDashM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetProductNameM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetVersionDescriptionM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetVersionStringM()
-        {
-            return string.Empty;
-        }
-
-        public static int MVGetProductCodeM()
-        {
-            return 0;
-        }
     }
 }
 
@@ -4323,41 +2342,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
     public static partial class HelperFuncs
     {
-        public static void AddWaitItem(int kind, bool first, bool second)
-        {
-        }
-
-        public static bool EmbeddedAIEnabled()
-        {
-            return false;
-        }
-
-        public static string GetLMProfileString(string section, string key)
-        {
-            return string.Empty;
-        }
-
-        public static int IsInputNotComplete()
-        {
-            return 0;
-        }
-
-        public static int MMGRinqmod()
-        {
-            return 0;
-        }
-
-        public static void SetDialogsSuppressed(bool suppressed)
-        {
-        }
-
-        public static void SetForceRefreshForms(int value)
-        {
-        }
-
-        public static void SetGlobalError(int value)
-        {
-        }
     }
 }
 
@@ -4367,126 +2351,24 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
     public static partial class MMPFSHelper
     {
-        public static bool CanReconcileObjects()
-        {
-            return false;
-        }
-
-        public static List<string> GetAllHierarchies()
-        {
-            return new List<string>();
-        }
-
-        public static Dictionary<string, Dictionary<string, string>> GetAllPSVScenarios()
-        {
-            return new Dictionary<string, Dictionary<string, string>>();
-        }
-
-        public static Dictionary<string, string> GetDisconnectedPSVBlocks(bool all)
-        {
-            return new Dictionary<string, string>();
-        }
-
-        public static bool IsBlockHierarchy(string path)
-        {
-            return false;
-        }
     }
 }
 
 namespace BelneLia.LanroVex.UnmanagedWrapper
 {
     using System;
-
-    /// <summary>The engine's callback when a column-analysis section is registered or unregistered.</summary>
-    public delegate void CASectionCallback(string fullBlockPath, string option, string section);
-
-    /// <summary>The engine's callback for an action on the side files of a case.</summary>
-    public delegate void AuxFileActionCallback(int code, string caseFile, string recoveryFile);
-
-    /// <summary>The engine's callbacks while it waits for a document.</summary>
-    public delegate int WaitCallback(int code, ValueType arg);
-    public delegate void SplashScreenCloseCallback();
-    public delegate int WaitErrorCallback(string message, string key);
 
     /// <summary>The cost engine's calls; no cost engine here: nothing is installed, activated or evaluated.</summary>
     public partial class EconomicAnalysisHelp
     {
-        /// <summary>The cost engine's states.</summary>
-        public enum ECStatus
-        {
-            ecNone = 0,
-            ecValidated = 5,
-            ecEvaluating = 6
-        }
-
-        public static string CostRecordScenarioName() { return null; }
-        public static string GetICFileName(string filePath) { return null; }
-
-        public bool CanExecute() { return false; }
-        public string CloseScenario() { return null; }
-        public int DeleteScenario() { return 0; }
-        public int Evaluate(IntPtr callback, int mode) { return 0; }
-        public bool GetIsDone() { return false; }
-        public void GetStatus(out int status, out string reason) { status = 0; reason = null; }
-        public bool IsIcariusInstalled() { return false; }
-        public bool IsPartialFlowsCostingEnabled() { return false; }
-        public void LMSEBlock(string[] blockIds, string path, int automatic, out int retc, out string errMsg, IntPtr callback) { retc = 0; errMsg = null; }
-        public int Load(IntPtr callback) { return 0; }
-        public int Map(IntPtr callback) { return 0; }
-        public void MapSizeEvaluteUnitOpsSilent(string[] blockIds, out int retc, out string errMsg, IntPtr callback) { retc = 0; errMsg = null; }
-        public bool NeedsLoading() { return false; }
-        public void OpenInvestmentAnalysis() { }
-        public int RestoreCosting(int hwnd, string fullPath, ref int status, out string errMsg, string newFile, string previousScenario) { errMsg = null; return 0; }
-        public void SaveScenarioAs(string fileName, out int ret, out string output) { ret = 0; output = null; }
-        public string ScenarioName() { return null; }
-        public void SetStopEvaluating(bool stop) { }
-        public void SetWndPtr(int hwnd) { }
-        public int Size(IntPtr callback) { return 0; }
-        public void UpdateIcarusStatus() { }
-        public void UpdateShellStatus() { }
     }
 
     public static partial class HelperFuncs
     {
-        public static void CAInitCBFuncsM(CASectionCallback register, CASectionCallback unregister) { }
-        public static void CheckInTrackingKeysAll() { }
-        /// <summary>Whether the folder is an engine run folder; no engine, so none is.</summary>
-        public static bool CheckMMDir(string directory, bool showMessage) { return false; }
-        public static void DisposeDataGridCage(string cageKey) { }
-        public static bool GetDialogsSuppressed() { return _dialogsSuppressed; }
-        private static bool _dialogsSuppressed;
-        public static int GetProfileIntValue(string section, string key, int defaultValue) { return defaultValue; }
-        public static string GetShellSettingsFile() { return null; }
-        public static void InitializeWaitStruct() { }
-        public static int MMHierClrflag() { return 0; }
-        public static int MMPauseRefresh() { return 0; }
-        public static void ReleaseWait(int item) { }
-        public static void ReleaseWaitStruct() { }
-        public static void RemoveCostDir(string directory, bool recursive) { }
-        public static string ReplaceEnvironmentVariables(string text) { return text == null ? null : Environment.ExpandEnvironmentVariables(text); }
-        public static void SESetStringSetting(string key, string value, bool persist) { }
-        public static void SetAuxFileCB(AuxFileActionCallback callback) { }
-        public static bool SetDataGridCage(string cageKey, int rows, int columns, int headerHeight, int[] rowsHeight, int[] columnsWidth, string[] columnsLabel, string[] contents, int[] align, int[] style) { return false; }
-        public static void SetupDataGridCage(string cageKey) { }
-        public static void SetGlobalTableValue(string key, object value) { }
-        /// <summary>Checks the licence out and waits for the engine's document. No licence server here:
-        /// the check-out always fails (false), whatever is passed.</summary>
-        public static bool WaitForDocumentM(WaitCallback wait, SplashScreenCloseCallback splashClose, WaitErrorCallback waitError, bool automated) { return false; }
     }
 
     public static partial class MmgSor
     {
-        private static int _autoRun;
-        private static int _edt;
-        public static int HasErrorRunStatus(int lastRunCode, bool overlaysShown) { return 0; }
-        public static bool InvalidFormat() { return false; }
-        public static int MMInqAutoRun() { return _autoRun; }
-        public static void MMSetAutorun(int value) { _autoRun = value; }
-        public static void MMReconnectDataShare() { }
-        public static int MMinqedt() { return _edt; }
-        public static void MMsetedt(int value) { _edt = value; }
-        public static int MMinqeorsl() { return 0; }
     }
 }
 
@@ -4495,127 +2377,19 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     using System;
     using System.Collections.Generic;
 
-    /// <summary>The numbers of the engine's messages.</summary>
-    public enum MessageId
-    {
-        StatusMessage = 1,
-        RefreshMessage,
-        ClosedocViaAutomation,
-        FileOpen,
-        FileSave,
-        ObjectSolving,
-        OpenPSVEntry,
-        ShowDataBrowser,
-        ShowStreamPlot,
-        SpecialSimulationSeparator,
-        TaskError,
-        TdeVisualize,
-        WaitProcessBegin,
-        WaitProcessEnd,
-        DataShareMessage
-    }
-
-    /// <summary>The engine's run status bits.</summary>
-    [Flags]
-    public enum enum_RUNSTATUS
-    {
-        RUNSTATUS_GOOD = 0x1,
-        RUNSTATUS_CONVERGED = 0x2,
-        RUNSTATUS_RESULTS_AVAILABLE = 0x4,
-        RUNSTATUS_RETURN_LICENSE = 0x8
-    }
-
-    /// <summary>The parts of the column analysis a refresh message names.</summary>
-    public enum AnalysisComponents
-    {
-        Convergence = 1,
-        Summary,
-        Properties,
-        Hydraulics
-    }
-
-    /// <summary>The engine's run classes.</summary>
-    public enum RunClass
-    {
-        RUN_CLASS_FLOWSHEET,
-        RUN_CLASS_ESTIMATION,
-        RUN_CLASS_REGRESSION,
-        RUN_CLASS_ECON,
-        RUN_CLASS_UTILITY,
-        RUN_CLASS_ENVIRO
-    }
-
-    /// <summary>How the engine solves a flowsheet.</summary>
-    public enum APlusSolutionMethod
-    {
-        Undefined,
-        SM,
-        EO,
-        Mixed
-    }
-
-    /// <summary>When the cost engine is asked to work.</summary>
-    public enum FRMode
-    {
-        feRun = 1,
-        feEcon = 2
-    }
-
-    /// <summary>The kinds of file the engine exports.</summary>
-    public enum ExportFileType
-    {
-        ControlPanel
-    }
-
-    /// <summary>The styles of the engine's file dialog.</summary>
-    public enum FileDialogStyle
-    {
-        APFileSaveAs
-    }
-
     /// <summary>The engine's run control panel; no engine here: nothing runs and every query gives the default.</summary>
     public partial class ControlPanel : IDisposable
     {
-        public ControlPanel(EOOptions options) { }
-
-        public static void AllowPopInputMsg(bool allow) { }
-        public static void EORun() { }
-        public static int GetRunClass() { return 0; }
-        /// <summary>Whether the engine runs in its normal (not equation-oriented) mode; with no engine, the normal mode.</summary>
-        public static bool IsNormalRun() { return true; }
-        public static void RunAuto(bool inOpenOrNew) { }
-        public static void RunNormal() { }
-
-        public void Dispose() { }
-        public string GetComBoxItemList(int combo) { return null; }
-        public int GetParadigm() { return 0; }
-        public int GetStrategy() { return 0; }
-        public void InitializeRunMode(int mode) { }
-        public void OnChangeObjCombo(int combo, string key) { }
-        public void OnChangeRunModeCombo(string key) { }
-        public string RefreshComboItem(int combo) { return null; }
-        public void SetFlowsheetClass() { }
-        public void SetRunMode(int mode) { }
-        public void SetScope(string scope, string tag, bool hadScope) { }
-        public void SetStrategy(int strategy) { }
     }
 
     public static partial class MMPFSHelper
     {
-        public static string GetHierarchyBlockList(string hierarchyPath) { return null; }
-        public static string GetHierarchyList() { return null; }
-        public static string GetHierarchyStreamList(string hierarchyPath) { return null; }
-        public static string GetSelectedBlockListForCosting(BelneLia.LanroVex.Aosapfs.IAModel flowsheet, ref int reserved) { return null; }
-        public static bool IsValidHierarchyModel2(object hierarchyNode) { return false; }
         public static bool IsValidHierachyModel(BelneLia.LanroVex.Aosapfs.IAModel model) { return false; }
         public static string GetNextSectionId(BelneLia.LanroVex.Aosapfs.IAModel model) { return null; }
         public static bool IsStreamNameExisted(BelneLia.LanroVex.Aosapfs.IAModel model, string streamName, bool isHierarchy) { return false; }
         public static bool IsModelTypeController(string modelType) { return false; }
         /// <summary>Adds a block ("id!type") to the model; no engine here, so none is added.</summary>
         public static bool AddBlock(BelneLia.LanroVex.Aosapfs.IAModel model, bool isHierarchy, string blockIdAndType, ref string errorMessage) { return false; }
-        /// <summary>The streams of each hierarchy ("a.b" to "s1;s2;"), of the given kind; no flowsheet here.</summary>
-        public static Dictionary<string, string> GetAllHierarchiesStreamList(string streamType, bool includeTop) { return new Dictionary<string, string>(); }
-        public static Dictionary<string, int> TraversalReconcileNodes() { return new Dictionary<string, int>(); }
     }
 }
 
@@ -4623,40 +2397,30 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 {
     public static partial class APEDHelpers
     {
-        /// <summary>Reads the property database editor's configuration; no configuration here: 0, and no check asked.</summary>
-        public static int ReadAPEDConfigurationFile(string registryKey, out bool isLicenseCheck) { isLicenseCheck = false; return 0; }
     }
 
     public partial class EDRHeatExchangerHelp
     {
-        /// <summary>Ends the exchanger design session; none runs here.</summary>
-        public void endBjac() { }
     }
 
     public static partial class HappFuncs
     {
-        public static void HappFireCalculationCompleted() { }
     }
 
     public static partial class ImportPackageHelp
     {
-        public static void FinishImport() { }
     }
 
     public static partial class MMVersionHelper
     {
-        public static int MVGetCaseVersion() { return 0; }
     }
 
     public static partial class SimHelper
     {
-        /// <summary>Writes the text to the engine's control panel; no engine here.</summary>
-        public static void Echo(string text) { }
     }
 
     public partial class SmgeHelper
     {
-        public static void SMSetIsFlowsheetMoveSelection(bool value) { }
     }
 }
 
@@ -4668,38 +2432,16 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The property database editor's set-up; no editor is installed here.</summary>
     public static partial class APEDInstalled
     {
-        public static int GetAPEDInstalled() { return 0; }
-        public static void GetAPEDMessage(int code, out string message) { message = null; }
-        public static void InitializeAped(out int code, out bool startEditor, out string message, out string messagePath)
-        {
-            code = 0;
-            startEditor = false;
-            message = null;
-            messagePath = null;
-        }
     }
 
     /// <summary>The "don't ask again" answers the engine keeps; none are kept here.</summary>
     public static partial class DontAskAgain
     {
-        public static int? GetSettingValue(string key, int defaultValue) { return null; }
-        public static void SetSettingValue(string key, int value, int scope, int flags, IntPtr owner) { }
     }
 
     /// <summary>The engine's registry and global helpers; no engine here.</summary>
     public static partial class UtilityHelper
     {
-        public static void CreateStartupdirEntryInRegistor() { }
-        /// <summary>The files stored with the case; none are known without the engine.</summary>
-        public static List<string> ExtractAssociatedFileList(string casePath) { return new List<string>(); }
-        public static void SetFlowsheetModeGlobalPointer(string mode) { }
-    }
-
-    /// <summary>How the engine's file dialog treats the current folder.</summary>
-    public enum FileDialogChangeDir
-    {
-        ChangeDir,
-        NoChangeDir
     }
 }
 
@@ -4708,14 +2450,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The codes of the engine's wait cursor.</summary>
     public static partial class AppProgressIndicator
     {
-        public const int Clear = 0;
-        public const int Set = 1;
-    }
-
-    /// <summary>The engine's product codes.</summary>
-    public enum ProductCodeConstants
-    {
-        PC_APIWEB = 1
     }
 }
 
@@ -4742,16 +2476,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The variables and parameters of the equation-oriented blocks.</summary>
     public static partial class EOVariableUtils
     {
-        /// <summary>The block's parameters under the path; no engine here, so none.</summary>
-        public static string GetEOBlockParameters(string blockName, string path)
-        {
-            return null;
-        }
-
-        public static string GetEOBlockVariables(string blockName, string path)
-        {
-            return null;
-        }
     }
 }
 
@@ -4764,70 +2488,31 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The product's name and version as the engine reports them.</summary>
     public static partial class MMVersionHelper
     {
-        public static string MVGetI18nProductNameM() { return "ValvoTec"; }
-
-        /// <summary>Whether this is the properties-only variant; the stand-in is the full program.</summary>
-        public static bool MVIsAspenProperties() { return false; }
     }
 
     /// <summary>The engine's summary grid calls: evaluate and size equipment. No engine: nothing is done.</summary>
     public static partial class SummaryGridWrapper
     {
-        public static bool EvaluateEquipment(List<string> equipments, IntPtr callback, IntPtr window, out string errorMessage)
-        {
-            errorMessage = null;
-            return false;
-        }
-
-        public static bool SizeEquipment(List<string> equipments, IntPtr callback, IntPtr window, out string errorMessage)
-        {
-            errorMessage = null;
-            return false;
-        }
     }
 
     /// <summary>The property packages the engine can import and export. No engine: none.</summary>
     public static partial class ImportPackageHelp
     {
-        public static bool CheckPackageName(string name) { return false; }
-        public static void ExportCapeOpen(string name, string description) { }
-        public static ObservableCollection<PackageDetailCompItem> GetComponents() { return new ObservableCollection<PackageDetailCompItem>(); }
-        public static ObservableCollection<PackageDetailCompItem> GetProperties() { return new ObservableCollection<PackageDetailCompItem>(); }
-        public static ObservableCollection<PackageDetailCompItem> GetProperties1() { return new ObservableCollection<PackageDetailCompItem>(); }
-        public static ObservableCollection<PackageDetailCompItem> GetPhases() { return new ObservableCollection<PackageDetailCompItem>(); }
-        public static ObservableCollection<PackageTreeNodes> LoadThermoSystemData(string kind) { return new ObservableCollection<PackageTreeNodes>(); }
-        public static string GetProIdFromStr(string clsid) { return null; }
-        public static void GetDatasFromInterface(string package, string thermoSystem, string path) { }
-        public static void GetDatasFromInterface1(string package, string thermoSystem, string path) { }
     }
 
     /// <summary>A component or property of a property package.</summary>
     public partial class PackageDetailCompItem
     {
-        public string Name { get; set; }
     }
 
     /// <summary>A node of the property package tree: a package, a thermo system or a folder.</summary>
     public partial class PackageTreeNodes
     {
-        private readonly ObservableCollection<PackageTreeNodes> _children = new ObservableCollection<PackageTreeNodes>();
-
-        public string Name { get; set; }
-        public string PackName { get; set; }
-        public string Path { get; set; }
-        public string Character { get; set; }
-        public string HelpURL { get; set; }
-        public string COVersion { get; set; }
-        public string m_CLSID;
-        public PackageTreeNodes Parent { get; set; }
-        public ObservableCollection<PackageTreeNodes> Children { get { return _children; } }
     }
 
     /// <summary>A physical property the engine knows: its engine name and its description.</summary>
     public partial class StreamPropertyInfo
     {
-        public string EngineName { get; set; }
-        public string DisplayName { get; set; }
     }
 
     /// <summary>A component of the case as the engine lists it.</summary>
@@ -4838,130 +2523,31 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The engine's object lists and settings.</summary>
     public static partial class MmgSor
     {
-        public static List<ComponentItem> GetComponentInfoM() { return new List<ComponentItem>(); }
-        public static int MMinqcpt() { return 0; }
-        public static int MMinqpgc() { return 0; }
-        public static int MMinqnec() { return 0; }
-        public static void MMsetcpt(int value) { }
-        public static void MMsetpgc(int value) { }
-        public static void MMsetnec(int value) { }
     }
 
     /// <summary>The engine's parameter data calls. No engine: reads give nothing, writes do nothing.</summary>
     public partial class SmgeHelper
     {
-        public static int Load_estimation_result_M { get; set; }
-        public static int Load_reg_result_M { get; set; }
-        public static int Load_retrieved_result_M { get; set; }
-        public static int Purge_incomplete_params_M { get; set; }
-
-        public static void MMLSfixsmg() { }
-        public static void SuspendMessageBox(int state) { }
-        public static void SMCreateRecordM(int kind, string name, ref string id) { }
-        public static string GetScalarValue(string field, string name, string component, int setno, int element, int attribute, int type) { return null; }
-        public static void SetScalarValue(string field, string name, string component, string value, int setno, int element, int count, int attribute, int type) { }
-        public static string GetPureComponentValue(string parameter, string field, string row, string component) { return null; }
-        public static bool CheckRowIsEmpty(string parameter, string row, string component) { return true; }
-        public static void SetPureComponentValue(string parameter, string field, string row, string component, string value, bool overwrite, int paramSet) { }
-        public static void SetRegressionDBValue(string regression, string parameter, string componentI, string componentJ, string[] values) { }
-
-        public IList<StreamPropertyInfo> GetAllPhysicalProperties() { return new List<StreamPropertyInfo>(); }
-        public IList<string> GetPropertyAllowedComponents(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPropertyAllowedSubstreams(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPropertyAllowedPhases(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPropertyAllowedBaseComponents(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPropertyAllowedBasis(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPressureUnitsList() { return new List<string>(); }
-        public IList<string> GetTemperatureUnitsList() { return new List<string>(); }
-        public string GetDefaultPressureUnits() { return null; }
-        public string GetDefaultTemperatureUnits() { return null; }
-
-        /// <summary>Creates (or updates) the property set for global data; no engine, so none is made and the id stays.</summary>
-        public string CreatePropSetForGlobalData(string propSetId, string property, string component, string substream, string phase,
-            string waterBasis, string baseComponent, string liquid2Component, double? temperature, string temperatureUnits,
-            double? pressure, string pressureUnits)
-        {
-            return propSetId;
-        }
-
-        public void SMSetGlobalPropsetM() { }
     }
 
     /// <summary>The engine's thermodynamic data engine (TDE) calls. No engine: nothing is loaded or found.</summary>
     public static partial class TDEDialogHelp
     {
-        public static bool IsTDEdllSetUp() { return false; }
-        public static bool LoadTDE() { return false; }
-        public static bool InitTDEFunctions() { return false; }
-        public static void RetrieveTDEVersion(out string version, out string build) { version = null; build = null; }
-
-        public static int GetComponentInfos(ref int seek, out string name, out string alias, out string casn)
-        {
-            name = null;
-            alias = null;
-            casn = null;
-            return 0;
-        }
-
-        public static bool GetValueFromTDE(string name, string alias, string casn, int i1, int i2, int i3, int i4, int i5, int i6, int i7,
-            string s1, int i8, string s2, string s3, string s4, int i9, int i10, int i11, string s5, string s6, string s7,
-            int i12, int i13, int i14, string s8, string s9, string s10)
-        {
-            return false;
-        }
-
-        public static bool GetValueStatus() { return false; }
-
-        public static bool GetMixValueFromTDE(ref string name1, string alias1, ref string casn1, ref string name2, string alias2, ref string casn2, string s1, string s2)
-        {
-            return false;
-        }
-
-        public static bool GetMixValueStatus() { return false; }
-
-        public static bool GetTernaryValueFromTDE(ref string name1, string alias1, ref string casn1, ref string name2, string alias2, ref string casn2,
-            ref string name3, string alias3, ref string casn3, string s1, string s2)
-        {
-            return false;
-        }
-
-        public static bool GetTernaryValueStatus() { return false; }
-
-        public static void GetMolefileFromVaribaleExplorer(string component, ref string molefileName) { }
     }
 
     /// <summary>The engine's property database helpers.</summary>
     public static partial class APEDHelpers
     {
-        /// <summary>Which database the registry key names; 0 when none is installed.</summary>
-        public static int GetAspenDB(string registryPath) { return 0; }
     }
 
     /// <summary>The engine's helpers: profile strings and object lists.</summary>
     public static partial class HelperFuncs
     {
-        public static string GetProfileStringValue(string section, string key, string defaultValue) { return defaultValue; }
-        public static Dictionary<string, string> MMGetListAllObjectsOfaGivenType(int type) { return new Dictionary<string, string>(); }
     }
 
     /// <summary>One row of the save-to-database tree.</summary>
     public partial class TdeSaveItemData : System.ComponentModel.INotifyPropertyChanged
     {
-        private bool _save;
-
-        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
-
-        public bool Save
-        {
-            get { return _save; }
-            set
-            {
-                _save = value;
-                var handler = PropertyChanged;
-                if (handler != null)
-                    handler(this, new System.ComponentModel.PropertyChangedEventArgs("Save"));
-            }
-        }
     }
 }
 
@@ -4969,57 +2555,11 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 {
     public static partial class HelperFuncs
     {
-        /// <summary>The units row of a unit type name; 0 when the engine knows none.</summary>
-        public static int Fnduntrow(string unitType) { return 0; }
-
-        public static string MMGRInqSIUnit(int unitsRow) { return null; }
-
-        public static string GetUserUnit(int unitsRow) { return null; }
-
-        public static string GetUnitList(int unitsRow) { return null; }
-
-        public static string GetUnitRowName(int unitsRow) { return null; }
-
-        public static int ConvertValue(int unitsRow, double valueFrom, string unitsFrom, string unitsTo, out double valueTo)
-        {
-            valueTo = 0;
-            return 0;
-        }
-
-        public static double ConvertValueSIToName(int unitsRow, string unitsTo, double siValue) { return 0; }
-
-        /// <summary>The web-help address of a help id of a help file; null without the engine's help map.</summary>
-        public static void GetHtml5HelpMapUrlMM(string helpFileName, string helpId, out string fullUrl)
-        {
-            fullUrl = null;
-        }
     }
 
     /// <summary>The component list of the case's component specification.</summary>
     public static partial class ComponentSpecificationWrapper
     {
-        public static bool IsReady { get { return false; } }
-
-        public static string GetComponentID(int row) { return null; }
-        public static string GetComponentType(int row) { return null; }
-        public static string GetComponentName(int row) { return null; }
-        public static string GetComponentAlias(int row) { return null; }
-        public static string GetComponentCASN(int row) { return null; }
-
-        public static bool IsDefaultedComponentID(int row) { return false; }
-        public static bool IsDefaultedComponentType(int row) { return false; }
-        public static bool IsDefaultedComponentName(int row) { return false; }
-        public static bool IsDefaultedComponentAlias(int row) { return false; }
-        public static bool IsDefaultedComponentCASN(int row) { return false; }
-
-        public static bool UpdateComponentID(int row, string value, ref string errorMessage) { return false; }
-        public static bool UpdateComponentID(int row, string value, bool fromGrid, ref string errorMessage) { return false; }
-        public static bool UpdateComponentType(int row, string value, ref string errorMessage) { return false; }
-        public static bool UpdateComponentName(int row, string value, ref string errorMessage) { return false; }
-        public static bool UpdateComponentAlias(int row, string value, ref string errorMessage) { return false; }
-        public static bool UpdateComponentCASN(int row, string value, ref string errorMessage) { return false; }
-
-        public static bool DeleteComponents(IEnumerable<int> rows, ref string errorMessage) { return false; }
     }
 }
 
@@ -5028,48 +2568,25 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The engine's flowsheet helpers.</summary>
     public static partial class MMPFSHelper
     {
-        /// <summary>The user's favourites folder of the file dialogs; null without the engine.</summary>
-        public static string GetFavoritesPath() { return null; }
     }
 
     public static partial class MmgSor
     {
-        public static IAdbTop GetActiveDocAdbTop() { return null; }
     }
 
     /// <summary>The engine's cost evaluation of a case.</summary>
     public partial class EconomicAnalysisHelp
     {
-        /// <summary>Writes the results of one block to a file and gives its path; null without an engine.</summary>
-        public string GenerateBlockResults(string blockId) { return null; }
-    }
-
-    /// <summary>How a variable is accessed in a variable group.</summary>
-    public enum VarAcessType
-    {
-        ADD,
-        DELETE,
-        Accessible
     }
 
     /// <summary>The engine's model-editing helpers; no engine is loaded in the stand-in.</summary>
     public partial class SmgeHelper
     {
-        /// <summary>The one-based row of the definition removed from the plot variable group; 0 when none was found.</summary>
-        public static int RemoveDefineFromPLOTVG(string definedVariableId)
-        {
-            return 0;
-        }
     }
 
     /// <summary>The engine's flowsheet-drawing helpers; no engine is loaded in the stand-in.</summary>
     public static partial class MMPFSHelper
     {
-        /// <summary>The stored drawing text of the flowsheet at the hierarchy path; null when there is none.</summary>
-        public static string GetHierarchyModelPFSVData(string hierarchyName)
-        {
-            return null;
-        }
     }
 }
 
@@ -5088,36 +2605,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The engine's export of a case to dynamics.</summary>
     public partial class DynamcisHelper
     {
-        /// <summary>Whether the case can go to dynamics (non-zero) or not; the stand-in has no engine, so not.</summary>
-        public static int CanExportDynamicsFlowDriven()
-        {
-            return 0;
-        }
-
-        public static int CanRunPressureChecker()
-        {
-            return 0;
-        }
-
-        public static void RunPressureChecker()
-        {
-        }
-
-        public void ExportDynamicsFlowDriven(string filePath)
-        {
-        }
-
-        public void ExportDynamicsPressureDriven(string filePath)
-        {
-        }
-
-        public void UpdateDynamicsFlowDriven(string filePath)
-        {
-        }
-
-        public void UpdateDynamicsPressureDriven(string filePath)
-        {
-        }
     }
 
     /// <summary>The engine's equation-oriented options.</summary>
@@ -5130,32 +2617,16 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 {
     public static partial class HelperFuncs
     {
-        /// <summary>The current date and time as a compact text, for names that must be unique per run.</summary>
-        public static string GenerateDateString()
-        {
-            return System.DateTime.Now.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
-        }
     }
 
     /// <summary>The engine's simulation calls.</summary>
     public static partial class SimHelper
     {
-        public static void SimBndopt(int option)
-        {
-        }
-
-        public static void SimReportSum()
-        {
-        }
     }
 
     /// <summary>Reads the status a batch run of the engine left in its status file; 0 without the engine.</summary>
     public static partial class JobStatus
     {
-        public static int GetAPRunStatus(string statusFilePath)
-        {
-            return 0;
-        }
     }
 }
 
@@ -5163,22 +2634,10 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 {
     public static partial class MmgSor
     {
-        public static int MMinqrsl() { return 0; }
-        public static int MMinqgpd() { return 0; }
-        public static void MMsetrsl(int value) { }
-        public static int MMGetVisibleSuppressM() { return 0; }
-        public static void MMSetVisibleSuppressM(int value) { }
     }
 
     public static partial class HelperFuncs
     {
-        public static string GetACEString() { return null; }
-        public static void SetACEString(string value) { }
-        public static int MMGRGetEmerBkpDlgOption() { return 0; }
-        public static void MMRunFromPlantData(bool isRunFromPlantData) { }
-
-        /// <summary>A new temporary file name; the stand-in takes it from the system.</summary>
-        public static string GetTempName() { return System.IO.Path.GetFileNameWithoutExtension(System.IO.Path.GetRandomFileName()); }
     }
 }
 
@@ -5187,22 +2646,11 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>One row of the TDE result grids: a row index and up to seven column texts.</summary>
     public partial class TdeConfigItemData
     {
-        public string RowIndex { get; set; }
-        public string Column1 { get; set; }
-        public string Column2 { get; set; }
-        public string Column3 { get; set; }
-        public string Column4 { get; set; }
-        public string Column5 { get; set; }
-        public string Column6 { get; set; }
-        public string Column7 { get; set; }
     }
 
     /// <summary>A node of the TDE mixture trees: its name, level and description.</summary>
     public partial class MixTureTreeNodes
     {
-        public string Name { get; set; }
-        public int Level { get; set; }
-        public string About { get; set; }
     }
 }
 
@@ -5212,31 +2660,11 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The engine's application functions; the stand-in has no engine behind it.</summary>
     public static partial class HappFuncs
     {
-        public static bool HappCanExecuteEOSyncErrorsCommandM()
-        {
-            return false;
-        }
-
-        public static void HappDialogM(string dialogName)
-        {
-        }
-
-        public static string HappNameM()
-        {
-            return string.Empty;
-        }
-
-        public static void HappRunM(int command)
-        {
-        }
     }
 
     /// <summary>Runs equation-oriented script commands in the engine; the stand-in has no engine.</summary>
     public static partial class EOScript
     {
-        public static void EOCommand(string command)
-        {
-        }
     }
 }
 
@@ -5246,141 +2674,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
     public static partial class MmgSor
     {
-        public static void CreateAnalysisSumbuf()
-        {
-        }
-
-        public static void DeleteAnalysisSumbuf()
-        {
-        }
-
-        public static void MoveAnalysisSumbuf()
-        {
-        }
-
-        public static int GRinquireexc()
-        {
-            return 0;
-        }
-
-        public static int GRinquirenxt()
-        {
-            return 0;
-        }
-
-        public static int GRinquirerdy()
-        {
-            return 0;
-        }
-
-        public static int GRinquireust()
-        {
-            return 0;
-        }
-
-        public static int HAQueryRunStatusM()
-        {
-            return 0;
-        }
-
-        public static int MMGetSuppressM()
-        {
-            return 0;
-        }
-
-        public static int MMInqBestInput()
-        {
-            return 0;
-        }
-
-        public static int MMinqautorun()
-        {
-            return 0;
-        }
-
-        public static int MMinqcmp()
-        {
-            return 0;
-        }
-
-        public static int MMinqeop()
-        {
-            return 0;
-        }
-
-        public static int MMinqeoresults()
-        {
-            return 0;
-        }
-
-        public static int MMinqsmf()
-        {
-            return 0;
-        }
-
-        public static int MMGCanEnableUIThreadInEngSimulation()
-        {
-            return 0;
-        }
-
-        public static void GRsetmodM(int value)
-        {
-        }
-
-        public static void MMSetBestInput(int value)
-        {
-        }
-
-        public static void MMSetIs64bitAccessDriverPresent(int value)
-        {
-        }
-
-        public static void MMsetautorun(int value)
-        {
-        }
-
-        public static void MMseteop(int value)
-        {
-        }
-
-        public static void MMseteoresults(int value)
-        {
-        }
-
-        public static void MMsetsimrsl(int value)
-        {
-        }
-
-        public static void MMsetsmf(int value)
-        {
-        }
-
-        public static void SetCanned(int value)
-        {
-        }
-
-        public static int HasErrorRunStatus(int kind, int id)
-        {
-            return 0;
-        }
-
-        public static void MMDumpFnnFiles(string fileName, string tempPath)
-        {
-        }
-
-        public static void MMHappDialog(string title)
-        {
-        }
-
-        public static int MMSBcancan(string path, int index, int first, int second)
-        {
-            return 0;
-        }
-
-        public static bool SolverThreadIsActive()
-        {
-            return false;
-        }
     }
 }
 
@@ -5390,50 +2683,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
     public static partial class MMVersionHelper
     {
-        public static string DCGetLicenceInfoM()
-        {
-            return string.Empty;
-        }
-
-        public static string MDgetudefM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetBuildNumberM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetCopyRightYear()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetDashM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetProductNameM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetVersionDescriptionM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetVersionStringM()
-        {
-            return string.Empty;
-        }
-
-        public static int MVGetProductCodeM()
-        {
-            return 0;
-        }
     }
 }
 
@@ -5443,41 +2692,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
     public static partial class HelperFuncs
     {
-        public static void AddWaitItem(int kind, bool first, bool second)
-        {
-        }
-
-        public static bool EmbeddedAIEnabled()
-        {
-            return false;
-        }
-
-        public static string GetLMProfileString(string section, string key)
-        {
-            return string.Empty;
-        }
-
-        public static int IsInputNotComplete()
-        {
-            return 0;
-        }
-
-        public static int MMGRinqmod()
-        {
-            return 0;
-        }
-
-        public static void SetDialogsSuppressed(bool suppressed)
-        {
-        }
-
-        public static void SetForceRefreshForms(int value)
-        {
-        }
-
-        public static void SetGlobalError(int value)
-        {
-        }
     }
 }
 
@@ -5487,126 +2701,24 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
     public static partial class MMPFSHelper
     {
-        public static bool CanReconcileObjects()
-        {
-            return false;
-        }
-
-        public static List<string> GetAllHierarchies()
-        {
-            return new List<string>();
-        }
-
-        public static Dictionary<string, Dictionary<string, string>> GetAllPSVScenarios()
-        {
-            return new Dictionary<string, Dictionary<string, string>>();
-        }
-
-        public static Dictionary<string, string> GetDisconnectedPSVBlocks(bool all)
-        {
-            return new Dictionary<string, string>();
-        }
-
-        public static bool IsBlockHierarchy(string path)
-        {
-            return false;
-        }
     }
 }
 
 namespace BelneLia.LanroVex.UnmanagedWrapper
 {
     using System;
-
-    /// <summary>The engine's callback when a column-analysis section is registered or unregistered.</summary>
-    public delegate void CASectionCallback(string fullBlockPath, string option, string section);
-
-    /// <summary>The engine's callback for an action on the side files of a case.</summary>
-    public delegate void AuxFileActionCallback(int code, string caseFile, string recoveryFile);
-
-    /// <summary>The engine's callbacks while it waits for a document.</summary>
-    public delegate int WaitCallback(int code, ValueType arg);
-    public delegate void SplashScreenCloseCallback();
-    public delegate int WaitErrorCallback(string message, string key);
 
     /// <summary>The cost engine's calls; no cost engine here: nothing is installed, activated or evaluated.</summary>
     public partial class EconomicAnalysisHelp
     {
-        /// <summary>The cost engine's states.</summary>
-        public enum ECStatus
-        {
-            ecNone = 0,
-            ecValidated = 5,
-            ecEvaluating = 6
-        }
-
-        public static string CostRecordScenarioName() { return null; }
-        public static string GetICFileName(string filePath) { return null; }
-
-        public bool CanExecute() { return false; }
-        public string CloseScenario() { return null; }
-        public int DeleteScenario() { return 0; }
-        public int Evaluate(IntPtr callback, int mode) { return 0; }
-        public bool GetIsDone() { return false; }
-        public void GetStatus(out int status, out string reason) { status = 0; reason = null; }
-        public bool IsIcariusInstalled() { return false; }
-        public bool IsPartialFlowsCostingEnabled() { return false; }
-        public void LMSEBlock(string[] blockIds, string path, int automatic, out int retc, out string errMsg, IntPtr callback) { retc = 0; errMsg = null; }
-        public int Load(IntPtr callback) { return 0; }
-        public int Map(IntPtr callback) { return 0; }
-        public void MapSizeEvaluteUnitOpsSilent(string[] blockIds, out int retc, out string errMsg, IntPtr callback) { retc = 0; errMsg = null; }
-        public bool NeedsLoading() { return false; }
-        public void OpenInvestmentAnalysis() { }
-        public int RestoreCosting(int hwnd, string fullPath, ref int status, out string errMsg, string newFile, string previousScenario) { errMsg = null; return 0; }
-        public void SaveScenarioAs(string fileName, out int ret, out string output) { ret = 0; output = null; }
-        public string ScenarioName() { return null; }
-        public void SetStopEvaluating(bool stop) { }
-        public void SetWndPtr(int hwnd) { }
-        public int Size(IntPtr callback) { return 0; }
-        public void UpdateIcarusStatus() { }
-        public void UpdateShellStatus() { }
     }
 
     public static partial class HelperFuncs
     {
-        public static void CAInitCBFuncsM(CASectionCallback register, CASectionCallback unregister) { }
-        public static void CheckInTrackingKeysAll() { }
-        /// <summary>Whether the folder is an engine run folder; no engine, so none is.</summary>
-        public static bool CheckMMDir(string directory, bool showMessage) { return false; }
-        public static void DisposeDataGridCage(string cageKey) { }
-        public static bool GetDialogsSuppressed() { return _dialogsSuppressed; }
-        private static bool _dialogsSuppressed;
-        public static int GetProfileIntValue(string section, string key, int defaultValue) { return defaultValue; }
-        public static string GetShellSettingsFile() { return null; }
-        public static void InitializeWaitStruct() { }
-        public static int MMHierClrflag() { return 0; }
-        public static int MMPauseRefresh() { return 0; }
-        public static void ReleaseWait(int item) { }
-        public static void ReleaseWaitStruct() { }
-        public static void RemoveCostDir(string directory, bool recursive) { }
-        public static string ReplaceEnvironmentVariables(string text) { return text == null ? null : Environment.ExpandEnvironmentVariables(text); }
-        public static void SESetStringSetting(string key, string value, bool persist) { }
-        public static void SetAuxFileCB(AuxFileActionCallback callback) { }
-        public static bool SetDataGridCage(string cageKey, int rows, int columns, int headerHeight, int[] rowsHeight, int[] columnsWidth, string[] columnsLabel, string[] contents, int[] align, int[] style) { return false; }
-        public static void SetupDataGridCage(string cageKey) { }
-        public static void SetGlobalTableValue(string key, object value) { }
-        /// <summary>Checks the licence out and waits for the engine's document. No licence server here:
-        /// the check-out always fails (false), whatever is passed.</summary>
-        public static bool WaitForDocumentM(WaitCallback wait, SplashScreenCloseCallback splashClose, WaitErrorCallback waitError, bool automated) { return false; }
     }
 
     public static partial class MmgSor
     {
-        private static int _autoRun;
-        private static int _edt;
-        public static int HasErrorRunStatus(int lastRunCode, bool overlaysShown) { return 0; }
-        public static bool InvalidFormat() { return false; }
-        public static int MMInqAutoRun() { return _autoRun; }
-        public static void MMSetAutorun(int value) { _autoRun = value; }
-        public static void MMReconnectDataShare() { }
-        public static int MMinqedt() { return _edt; }
-        public static void MMsetedt(int value) { _edt = value; }
-        public static int MMinqeorsl() { return 0; }
     }
 }
 
@@ -5615,119 +2727,13 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     using System;
     using System.Collections.Generic;
 
-    /// <summary>The numbers of the engine's messages.</summary>
-    public enum MessageId
-    {
-        StatusMessage = 1,
-        RefreshMessage,
-        ClosedocViaAutomation,
-        FileOpen,
-        FileSave,
-        ObjectSolving,
-        OpenPSVEntry,
-        ShowDataBrowser,
-        ShowStreamPlot,
-        SpecialSimulationSeparator,
-        TaskError,
-        TdeVisualize,
-        WaitProcessBegin,
-        WaitProcessEnd,
-        DataShareMessage
-    }
-
-    /// <summary>The engine's run status bits.</summary>
-    [Flags]
-    public enum enum_RUNSTATUS
-    {
-        RUNSTATUS_GOOD = 0x1,
-        RUNSTATUS_CONVERGED = 0x2,
-        RUNSTATUS_RESULTS_AVAILABLE = 0x4,
-        RUNSTATUS_RETURN_LICENSE = 0x8
-    }
-
-    /// <summary>The parts of the column analysis a refresh message names.</summary>
-    public enum AnalysisComponents
-    {
-        Convergence = 1,
-        Summary,
-        Properties,
-        Hydraulics
-    }
-
-    /// <summary>The engine's run classes.</summary>
-    public enum RunClass
-    {
-        RUN_CLASS_FLOWSHEET,
-        RUN_CLASS_ESTIMATION,
-        RUN_CLASS_REGRESSION,
-        RUN_CLASS_ECON,
-        RUN_CLASS_UTILITY,
-        RUN_CLASS_ENVIRO
-    }
-
-    /// <summary>How the engine solves a flowsheet.</summary>
-    public enum APlusSolutionMethod
-    {
-        Undefined,
-        SM,
-        EO,
-        Mixed
-    }
-
-    /// <summary>When the cost engine is asked to work.</summary>
-    public enum FRMode
-    {
-        feRun = 1,
-        feEcon = 2
-    }
-
-    /// <summary>The kinds of file the engine exports.</summary>
-    public enum ExportFileType
-    {
-        ControlPanel
-    }
-
-    /// <summary>The styles of the engine's file dialog.</summary>
-    public enum FileDialogStyle
-    {
-        APFileSaveAs
-    }
-
     /// <summary>The engine's run control panel; no engine here: nothing runs and every query gives the default.</summary>
     public partial class ControlPanel : IDisposable
     {
-        public ControlPanel(EOOptions options) { }
-
-        public static void AllowPopInputMsg(bool allow) { }
-        public static void EORun() { }
-        public static int GetRunClass() { return 0; }
-        /// <summary>Whether the engine runs in its normal (not equation-oriented) mode; with no engine, the normal mode.</summary>
-        public static bool IsNormalRun() { return true; }
-        public static void RunAuto(bool inOpenOrNew) { }
-        public static void RunNormal() { }
-
-        public void Dispose() { }
-        public string GetComBoxItemList(int combo) { return null; }
-        public int GetParadigm() { return 0; }
-        public int GetStrategy() { return 0; }
-        public void InitializeRunMode(int mode) { }
-        public void OnChangeObjCombo(int combo, string key) { }
-        public void OnChangeRunModeCombo(string key) { }
-        public string RefreshComboItem(int combo) { return null; }
-        public void SetFlowsheetClass() { }
-        public void SetRunMode(int mode) { }
-        public void SetScope(string scope, string tag, bool hadScope) { }
-        public void SetStrategy(int strategy) { }
     }
 
     public static partial class MMPFSHelper
     {
-        public static string GetHierarchyBlockList(string hierarchyPath) { return null; }
-        public static string GetHierarchyList() { return null; }
-        public static string GetHierarchyStreamList(string hierarchyPath) { return null; }
-        public static string GetSelectedBlockListForCosting(BelneLia.LanroVex.Aosapfs.IAModel flowsheet, ref int reserved) { return null; }
-        public static bool IsValidHierarchyModel2(object hierarchyNode) { return false; }
-        public static Dictionary<string, string> TraversalReconcileNodes() { return new Dictionary<string, string>(); }
     }
 }
 
@@ -5735,40 +2741,30 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 {
     public static partial class APEDHelpers
     {
-        /// <summary>Reads the property database editor's configuration; no configuration here: 0, and no check asked.</summary>
-        public static int ReadAPEDConfigurationFile(string registryKey, out bool isLicenseCheck) { isLicenseCheck = false; return 0; }
     }
 
     public partial class EDRHeatExchangerHelp
     {
-        /// <summary>Ends the exchanger design session; none runs here.</summary>
-        public void endBjac() { }
     }
 
     public static partial class HappFuncs
     {
-        public static void HappFireCalculationCompleted() { }
     }
 
     public static partial class ImportPackageHelp
     {
-        public static void FinishImport() { }
     }
 
     public static partial class MMVersionHelper
     {
-        public static int MVGetCaseVersion() { return 0; }
     }
 
     public static partial class SimHelper
     {
-        /// <summary>Writes the text to the engine's control panel; no engine here.</summary>
-        public static void Echo(string text) { }
     }
 
     public partial class SmgeHelper
     {
-        public static void SMSetIsFlowsheetMoveSelection(bool value) { }
     }
 }
 
@@ -5780,38 +2776,16 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The property database editor's set-up; no editor is installed here.</summary>
     public static partial class APEDInstalled
     {
-        public static int GetAPEDInstalled() { return 0; }
-        public static void GetAPEDMessage(int code, out string message) { message = null; }
-        public static void InitializeAped(out int code, out bool startEditor, out string message, out string messagePath)
-        {
-            code = 0;
-            startEditor = false;
-            message = null;
-            messagePath = null;
-        }
     }
 
     /// <summary>The "don't ask again" answers the engine keeps; none are kept here.</summary>
     public static partial class DontAskAgain
     {
-        public static int? GetSettingValue(string key, int defaultValue) { return null; }
-        public static void SetSettingValue(string key, int value, int scope, int flags, IntPtr owner) { }
     }
 
     /// <summary>The engine's registry and global helpers; no engine here.</summary>
     public static partial class UtilityHelper
     {
-        public static void CreateStartupdirEntryInRegistor() { }
-        /// <summary>The files stored with the case; none are known without the engine.</summary>
-        public static List<string> ExtractAssociatedFileList(string casePath) { return new List<string>(); }
-        public static void SetFlowsheetModeGlobalPointer(string mode) { }
-    }
-
-    /// <summary>How the engine's file dialog treats the current folder.</summary>
-    public enum FileDialogChangeDir
-    {
-        ChangeDir,
-        NoChangeDir
     }
 }
 
@@ -5820,14 +2794,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The codes of the engine's wait cursor.</summary>
     public static partial class AppProgressIndicator
     {
-        public const int Clear = 0;
-        public const int Set = 1;
-    }
-
-    /// <summary>The engine's product codes.</summary>
-    public enum ProductCodeConstants
-    {
-        PC_APIWEB = 1
     }
 }
 
@@ -5840,7 +2806,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The flowsheet screen's calls into the engine; with no engine, nothing is found or changed.</summary>
     public static partial class MMPFSHelper
     {
-        public static bool IsValidHierachyModel(IAModel model) { return false; }
         public static void GetHierarchyModel(string nodePath, IAModel rootModel, ref object hierarchyModel) { }
         public static void LoadHierarchyModelPFSVData(AxPfsctrl pfs, string hierarchyName) { }
         public static void SaveHierarchyModelPFSVData(AxPfsctrl pfs, string hierarchyName) { }
@@ -5885,8 +2850,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static bool GetBatchProcessFlag(string hierarchyPath) { return false; }
         public static void SetBatchProcessFlag(string hierarchyPath, bool batch, bool children) { }
         public static List<string> GetAllChildHierarchies(string hierarchyPath) { return new List<string>(); }
-        public static string GetHierarchyBlockAndTypeList(string hierarchyPath) { return string.Empty; }
-        public static string GetBlockBaseTypeName(string modelPath) { return string.Empty; }
         public static int GetModelProcessType(string modelName) { return 0; }
 
         public static void AddBlock(IAModel rootModel, string blockType, string blockName) { }
@@ -5919,70 +2882,31 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The product's name and version as the engine reports them.</summary>
     public static partial class MMVersionHelper
     {
-        public static string MVGetI18nProductNameM() { return "ValvoTec"; }
-
-        /// <summary>Whether this is the properties-only variant; the stand-in is the full program.</summary>
-        public static bool MVIsAspenProperties() { return false; }
     }
 
     /// <summary>The engine's summary grid calls: evaluate and size equipment. No engine: nothing is done.</summary>
     public static partial class SummaryGridWrapper
     {
-        public static bool EvaluateEquipment(List<string> equipments, IntPtr callback, IntPtr window, out string errorMessage)
-        {
-            errorMessage = null;
-            return false;
-        }
-
-        public static bool SizeEquipment(List<string> equipments, IntPtr callback, IntPtr window, out string errorMessage)
-        {
-            errorMessage = null;
-            return false;
-        }
     }
 
     /// <summary>The property packages the engine can import and export. No engine: none.</summary>
     public static partial class ImportPackageHelp
     {
-        public static bool CheckPackageName(string name) { return false; }
-        public static void ExportCapeOpen(string name, string description) { }
-        public static ObservableCollection<PackageDetailCompItem> GetComponents() { return new ObservableCollection<PackageDetailCompItem>(); }
-        public static ObservableCollection<PackageDetailCompItem> GetProperties() { return new ObservableCollection<PackageDetailCompItem>(); }
-        public static ObservableCollection<PackageDetailCompItem> GetProperties1() { return new ObservableCollection<PackageDetailCompItem>(); }
-        public static ObservableCollection<PackageDetailCompItem> GetPhases() { return new ObservableCollection<PackageDetailCompItem>(); }
-        public static ObservableCollection<PackageTreeNodes> LoadThermoSystemData(string kind) { return new ObservableCollection<PackageTreeNodes>(); }
-        public static string GetProIdFromStr(string clsid) { return null; }
-        public static void GetDatasFromInterface(string package, string thermoSystem, string path) { }
-        public static void GetDatasFromInterface1(string package, string thermoSystem, string path) { }
     }
 
     /// <summary>A component or property of a property package.</summary>
     public partial class PackageDetailCompItem
     {
-        public string Name { get; set; }
     }
 
     /// <summary>A node of the property package tree: a package, a thermo system or a folder.</summary>
     public partial class PackageTreeNodes
     {
-        private readonly ObservableCollection<PackageTreeNodes> _children = new ObservableCollection<PackageTreeNodes>();
-
-        public string Name { get; set; }
-        public string PackName { get; set; }
-        public string Path { get; set; }
-        public string Character { get; set; }
-        public string HelpURL { get; set; }
-        public string COVersion { get; set; }
-        public string m_CLSID;
-        public PackageTreeNodes Parent { get; set; }
-        public ObservableCollection<PackageTreeNodes> Children { get { return _children; } }
     }
 
     /// <summary>A physical property the engine knows: its engine name and its description.</summary>
     public partial class StreamPropertyInfo
     {
-        public string EngineName { get; set; }
-        public string DisplayName { get; set; }
     }
 
     /// <summary>A component of the case as the engine lists it.</summary>
@@ -5993,130 +2917,31 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The engine's object lists and settings.</summary>
     public static partial class MmgSor
     {
-        public static List<ComponentItem> GetComponentInfoM() { return new List<ComponentItem>(); }
-        public static int MMinqcpt() { return 0; }
-        public static int MMinqpgc() { return 0; }
-        public static int MMinqnec() { return 0; }
-        public static void MMsetcpt(int value) { }
-        public static void MMsetpgc(int value) { }
-        public static void MMsetnec(int value) { }
     }
 
     /// <summary>The engine's parameter data calls. No engine: reads give nothing, writes do nothing.</summary>
     public partial class SmgeHelper
     {
-        public static int Load_estimation_result_M { get; set; }
-        public static int Load_reg_result_M { get; set; }
-        public static int Load_retrieved_result_M { get; set; }
-        public static int Purge_incomplete_params_M { get; set; }
-
-        public static void MMLSfixsmg() { }
-        public static void SuspendMessageBox(int state) { }
-        public static void SMCreateRecordM(int kind, string name, ref string id) { }
-        public static string GetScalarValue(string field, string name, string component, int setno, int element, int attribute, int type) { return null; }
-        public static void SetScalarValue(string field, string name, string component, string value, int setno, int element, int count, int attribute, int type) { }
-        public static string GetPureComponentValue(string parameter, string field, string row, string component) { return null; }
-        public static bool CheckRowIsEmpty(string parameter, string row, string component) { return true; }
-        public static void SetPureComponentValue(string parameter, string field, string row, string component, string value, bool overwrite, int paramSet) { }
-        public static void SetRegressionDBValue(string regression, string parameter, string componentI, string componentJ, string[] values) { }
-
-        public IList<StreamPropertyInfo> GetAllPhysicalProperties() { return new List<StreamPropertyInfo>(); }
-        public IList<string> GetPropertyAllowedComponents(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPropertyAllowedSubstreams(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPropertyAllowedPhases(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPropertyAllowedBaseComponents(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPropertyAllowedBasis(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPressureUnitsList() { return new List<string>(); }
-        public IList<string> GetTemperatureUnitsList() { return new List<string>(); }
-        public string GetDefaultPressureUnits() { return null; }
-        public string GetDefaultTemperatureUnits() { return null; }
-
-        /// <summary>Creates (or updates) the property set for global data; no engine, so none is made and the id stays.</summary>
-        public string CreatePropSetForGlobalData(string propSetId, string property, string component, string substream, string phase,
-            string waterBasis, string baseComponent, string liquid2Component, double? temperature, string temperatureUnits,
-            double? pressure, string pressureUnits)
-        {
-            return propSetId;
-        }
-
-        public void SMSetGlobalPropsetM() { }
     }
 
     /// <summary>The engine's thermodynamic data engine (TDE) calls. No engine: nothing is loaded or found.</summary>
     public static partial class TDEDialogHelp
     {
-        public static bool IsTDEdllSetUp() { return false; }
-        public static bool LoadTDE() { return false; }
-        public static bool InitTDEFunctions() { return false; }
-        public static void RetrieveTDEVersion(out string version, out string build) { version = null; build = null; }
-
-        public static int GetComponentInfos(ref int seek, out string name, out string alias, out string casn)
-        {
-            name = null;
-            alias = null;
-            casn = null;
-            return 0;
-        }
-
-        public static bool GetValueFromTDE(string name, string alias, string casn, int i1, int i2, int i3, int i4, int i5, int i6, int i7,
-            string s1, int i8, string s2, string s3, string s4, int i9, int i10, int i11, string s5, string s6, string s7,
-            int i12, int i13, int i14, string s8, string s9, string s10)
-        {
-            return false;
-        }
-
-        public static bool GetValueStatus() { return false; }
-
-        public static bool GetMixValueFromTDE(ref string name1, string alias1, ref string casn1, ref string name2, string alias2, ref string casn2, string s1, string s2)
-        {
-            return false;
-        }
-
-        public static bool GetMixValueStatus() { return false; }
-
-        public static bool GetTernaryValueFromTDE(ref string name1, string alias1, ref string casn1, ref string name2, string alias2, ref string casn2,
-            ref string name3, string alias3, ref string casn3, string s1, string s2)
-        {
-            return false;
-        }
-
-        public static bool GetTernaryValueStatus() { return false; }
-
-        public static void GetMolefileFromVaribaleExplorer(string component, ref string molefileName) { }
     }
 
     /// <summary>The engine's property database helpers.</summary>
     public static partial class APEDHelpers
     {
-        /// <summary>Which database the registry key names; 0 when none is installed.</summary>
-        public static int GetAspenDB(string registryPath) { return 0; }
     }
 
     /// <summary>The engine's helpers: profile strings and object lists.</summary>
     public static partial class HelperFuncs
     {
-        public static string GetProfileStringValue(string section, string key, string defaultValue) { return defaultValue; }
-        public static Dictionary<string, string> MMGetListAllObjectsOfaGivenType(int type) { return new Dictionary<string, string>(); }
     }
 
     /// <summary>One row of the save-to-database tree.</summary>
     public partial class TdeSaveItemData : System.ComponentModel.INotifyPropertyChanged
     {
-        private bool _save;
-
-        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
-
-        public bool Save
-        {
-            get { return _save; }
-            set
-            {
-                _save = value;
-                var handler = PropertyChanged;
-                if (handler != null)
-                    handler(this, new System.ComponentModel.PropertyChangedEventArgs("Save"));
-            }
-        }
     }
 }
 
@@ -6124,57 +2949,11 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 {
     public static partial class HelperFuncs
     {
-        /// <summary>The units row of a unit type name; 0 when the engine knows none.</summary>
-        public static int Fnduntrow(string unitType) { return 0; }
-
-        public static string MMGRInqSIUnit(int unitsRow) { return null; }
-
-        public static string GetUserUnit(int unitsRow) { return null; }
-
-        public static string GetUnitList(int unitsRow) { return null; }
-
-        public static string GetUnitRowName(int unitsRow) { return null; }
-
-        public static int ConvertValue(int unitsRow, double valueFrom, string unitsFrom, string unitsTo, out double valueTo)
-        {
-            valueTo = 0;
-            return 0;
-        }
-
-        public static double ConvertValueSIToName(int unitsRow, string unitsTo, double siValue) { return 0; }
-
-        /// <summary>The web-help address of a help id of a help file; null without the engine's help map.</summary>
-        public static void GetHtml5HelpMapUrlMM(string helpFileName, string helpId, out string fullUrl)
-        {
-            fullUrl = null;
-        }
     }
 
     /// <summary>The component list of the case's component specification.</summary>
     public static partial class ComponentSpecificationWrapper
     {
-        public static bool IsReady { get { return false; } }
-
-        public static string GetComponentID(int row) { return null; }
-        public static string GetComponentType(int row) { return null; }
-        public static string GetComponentName(int row) { return null; }
-        public static string GetComponentAlias(int row) { return null; }
-        public static string GetComponentCASN(int row) { return null; }
-
-        public static bool IsDefaultedComponentID(int row) { return false; }
-        public static bool IsDefaultedComponentType(int row) { return false; }
-        public static bool IsDefaultedComponentName(int row) { return false; }
-        public static bool IsDefaultedComponentAlias(int row) { return false; }
-        public static bool IsDefaultedComponentCASN(int row) { return false; }
-
-        public static bool UpdateComponentID(int row, string value, ref string errorMessage) { return false; }
-        public static bool UpdateComponentID(int row, string value, bool fromGrid, ref string errorMessage) { return false; }
-        public static bool UpdateComponentType(int row, string value, ref string errorMessage) { return false; }
-        public static bool UpdateComponentName(int row, string value, ref string errorMessage) { return false; }
-        public static bool UpdateComponentAlias(int row, string value, ref string errorMessage) { return false; }
-        public static bool UpdateComponentCASN(int row, string value, ref string errorMessage) { return false; }
-
-        public static bool DeleteComponents(IEnumerable<int> rows, ref string errorMessage) { return false; }
     }
 }
 
@@ -6183,49 +2962,25 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The engine's flowsheet helpers.</summary>
     public static partial class MMPFSHelper
     {
-        /// <summary>The user's favourites folder of the file dialogs; null without the engine.</summary>
-        public static string GetFavoritesPath() { return null; }
     }
 
     public static partial class MmgSor
     {
-        public static IAdbTop GetActiveDocAdbTop() { return null; }
     }
 
     /// <summary>The engine's cost evaluation of a case.</summary>
     public partial class EconomicAnalysisHelp
     {
-        /// <summary>Writes the results of one block to a file and gives its path; null without an engine.</summary>
-        public string GenerateBlockResults(string blockId) { return null; }
-    }
-
-    /// <summary>How a variable is accessed in a variable group.</summary>
-    public enum VarAcessType
-    {
-        ADD,
-        Add = ADD,
-        DELETE,
-        Accessible
     }
 
     /// <summary>The engine's model-editing helpers; no engine is loaded in the stand-in.</summary>
     public partial class SmgeHelper
     {
-        /// <summary>The one-based row of the definition removed from the plot variable group; 0 when none was found.</summary>
-        public static int RemoveDefineFromPLOTVG(string definedVariableId)
-        {
-            return 0;
-        }
     }
 
     /// <summary>The engine's flowsheet-drawing helpers; no engine is loaded in the stand-in.</summary>
     public static partial class MMPFSHelper
     {
-        /// <summary>The stored drawing text of the flowsheet at the hierarchy path; null when there is none.</summary>
-        public static string GetHierarchyModelPFSVData(string hierarchyName)
-        {
-            return null;
-        }
     }
 }
 
@@ -6244,36 +2999,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The engine's export of a case to dynamics.</summary>
     public partial class DynamcisHelper
     {
-        /// <summary>Whether the case can go to dynamics (non-zero) or not; the stand-in has no engine, so not.</summary>
-        public static int CanExportDynamicsFlowDriven()
-        {
-            return 0;
-        }
-
-        public static int CanRunPressureChecker()
-        {
-            return 0;
-        }
-
-        public static void RunPressureChecker()
-        {
-        }
-
-        public void ExportDynamicsFlowDriven(string filePath)
-        {
-        }
-
-        public void ExportDynamicsPressureDriven(string filePath)
-        {
-        }
-
-        public void UpdateDynamicsFlowDriven(string filePath)
-        {
-        }
-
-        public void UpdateDynamicsPressureDriven(string filePath)
-        {
-        }
     }
 
     /// <summary>The engine's equation-oriented options.</summary>
@@ -6286,32 +3011,16 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 {
     public static partial class HelperFuncs
     {
-        /// <summary>The current date and time as a compact text, for names that must be unique per run.</summary>
-        public static string GenerateDateString()
-        {
-            return System.DateTime.Now.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
-        }
     }
 
     /// <summary>The engine's simulation calls.</summary>
     public static partial class SimHelper
     {
-        public static void SimBndopt(int option)
-        {
-        }
-
-        public static void SimReportSum()
-        {
-        }
     }
 
     /// <summary>Reads the status a batch run of the engine left in its status file; 0 without the engine.</summary>
     public static partial class JobStatus
     {
-        public static int GetAPRunStatus(string statusFilePath)
-        {
-            return 0;
-        }
     }
 }
 
@@ -6319,22 +3028,10 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 {
     public static partial class MmgSor
     {
-        public static int MMinqrsl() { return 0; }
-        public static int MMinqgpd() { return 0; }
-        public static void MMsetrsl(int value) { }
-        public static int MMGetVisibleSuppressM() { return 0; }
-        public static void MMSetVisibleSuppressM(int value) { }
     }
 
     public static partial class HelperFuncs
     {
-        public static string GetACEString() { return null; }
-        public static void SetACEString(string value) { }
-        public static int MMGRGetEmerBkpDlgOption() { return 0; }
-        public static void MMRunFromPlantData(bool isRunFromPlantData) { }
-
-        /// <summary>A new temporary file name; the stand-in takes it from the system.</summary>
-        public static string GetTempName() { return System.IO.Path.GetFileNameWithoutExtension(System.IO.Path.GetRandomFileName()); }
     }
 }
 
@@ -6343,22 +3040,11 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>One row of the TDE result grids: a row index and up to seven column texts.</summary>
     public partial class TdeConfigItemData
     {
-        public string RowIndex { get; set; }
-        public string Column1 { get; set; }
-        public string Column2 { get; set; }
-        public string Column3 { get; set; }
-        public string Column4 { get; set; }
-        public string Column5 { get; set; }
-        public string Column6 { get; set; }
-        public string Column7 { get; set; }
     }
 
     /// <summary>A node of the TDE mixture trees: its name, level and description.</summary>
     public partial class MixTureTreeNodes
     {
-        public string Name { get; set; }
-        public int Level { get; set; }
-        public string About { get; set; }
     }
 }
 
@@ -6368,31 +3054,11 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The engine's application functions; the stand-in has no engine behind it.</summary>
     public static partial class HappFuncs
     {
-        public static bool HappCanExecuteEOSyncErrorsCommandM()
-        {
-            return false;
-        }
-
-        public static void HappDialogM(string dialogName)
-        {
-        }
-
-        public static string HappNameM()
-        {
-            return string.Empty;
-        }
-
-        public static void HappRunM(int command)
-        {
-        }
     }
 
     /// <summary>Runs equation-oriented script commands in the engine; the stand-in has no engine.</summary>
     public static partial class EOScript
     {
-        public static void EOCommand(string command)
-        {
-        }
     }
 }
 
@@ -6402,141 +3068,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
     public static partial class MmgSor
     {
-        public static void CreateAnalysisSumbuf()
-        {
-        }
-
-        public static void DeleteAnalysisSumbuf()
-        {
-        }
-
-        public static void MoveAnalysisSumbuf()
-        {
-        }
-
-        public static int GRinquireexc()
-        {
-            return 0;
-        }
-
-        public static int GRinquirenxt()
-        {
-            return 0;
-        }
-
-        public static int GRinquirerdy()
-        {
-            return 0;
-        }
-
-        public static int GRinquireust()
-        {
-            return 0;
-        }
-
-        public static int HAQueryRunStatusM()
-        {
-            return 0;
-        }
-
-        public static int MMGetSuppressM()
-        {
-            return 0;
-        }
-
-        public static int MMInqBestInput()
-        {
-            return 0;
-        }
-
-        public static int MMinqautorun()
-        {
-            return 0;
-        }
-
-        public static int MMinqcmp()
-        {
-            return 0;
-        }
-
-        public static int MMinqeop()
-        {
-            return 0;
-        }
-
-        public static int MMinqeoresults()
-        {
-            return 0;
-        }
-
-        public static int MMinqsmf()
-        {
-            return 0;
-        }
-
-        public static int MMGCanEnableUIThreadInEngSimulation()
-        {
-            return 0;
-        }
-
-        public static void GRsetmodM(int value)
-        {
-        }
-
-        public static void MMSetBestInput(int value)
-        {
-        }
-
-        public static void MMSetIs64bitAccessDriverPresent(int value)
-        {
-        }
-
-        public static void MMsetautorun(int value)
-        {
-        }
-
-        public static void MMseteop(int value)
-        {
-        }
-
-        public static void MMseteoresults(int value)
-        {
-        }
-
-        public static void MMsetsimrsl(int value)
-        {
-        }
-
-        public static void MMsetsmf(int value)
-        {
-        }
-
-        public static void SetCanned(int value)
-        {
-        }
-
-        public static int HasErrorRunStatus(int kind, int id)
-        {
-            return 0;
-        }
-
-        public static void MMDumpFnnFiles(string fileName, string tempPath)
-        {
-        }
-
-        public static void MMHappDialog(string title)
-        {
-        }
-
-        public static int MMSBcancan(string path, int index, int first, int second)
-        {
-            return 0;
-        }
-
-        public static bool SolverThreadIsActive()
-        {
-            return false;
-        }
     }
 }
 
@@ -6546,50 +3077,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
     public static partial class MMVersionHelper
     {
-        public static string DCGetLicenceInfoM()
-        {
-            return string.Empty;
-        }
-
-        public static string MDgetudefM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetBuildNumberM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetCopyRightYear()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetDashM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetProductNameM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetVersionDescriptionM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetVersionStringM()
-        {
-            return string.Empty;
-        }
-
-        public static int MVGetProductCodeM()
-        {
-            return 0;
-        }
     }
 }
 
@@ -6599,41 +3086,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
     public static partial class HelperFuncs
     {
-        public static void AddWaitItem(int kind, bool first, bool second)
-        {
-        }
-
-        public static bool EmbeddedAIEnabled()
-        {
-            return false;
-        }
-
-        public static string GetLMProfileString(string section, string key)
-        {
-            return string.Empty;
-        }
-
-        public static int IsInputNotComplete()
-        {
-            return 0;
-        }
-
-        public static int MMGRinqmod()
-        {
-            return 0;
-        }
-
-        public static void SetDialogsSuppressed(bool suppressed)
-        {
-        }
-
-        public static void SetForceRefreshForms(int value)
-        {
-        }
-
-        public static void SetGlobalError(int value)
-        {
-        }
     }
 }
 
@@ -6643,126 +3095,24 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
     public static partial class MMPFSHelper
     {
-        public static bool CanReconcileObjects()
-        {
-            return false;
-        }
-
-        public static List<string> GetAllHierarchies()
-        {
-            return new List<string>();
-        }
-
-        public static Dictionary<string, Dictionary<string, string>> GetAllPSVScenarios()
-        {
-            return new Dictionary<string, Dictionary<string, string>>();
-        }
-
-        public static Dictionary<string, string> GetDisconnectedPSVBlocks(bool all)
-        {
-            return new Dictionary<string, string>();
-        }
-
-        public static bool IsBlockHierarchy(string path)
-        {
-            return false;
-        }
     }
 }
 
 namespace BelneLia.LanroVex.UnmanagedWrapper
 {
     using System;
-
-    /// <summary>The engine's callback when a column-analysis section is registered or unregistered.</summary>
-    public delegate void CASectionCallback(string fullBlockPath, string option, string section);
-
-    /// <summary>The engine's callback for an action on the side files of a case.</summary>
-    public delegate void AuxFileActionCallback(int code, string caseFile, string recoveryFile);
-
-    /// <summary>The engine's callbacks while it waits for a document.</summary>
-    public delegate int WaitCallback(int code, ValueType arg);
-    public delegate void SplashScreenCloseCallback();
-    public delegate int WaitErrorCallback(string message, string key);
 
     /// <summary>The cost engine's calls; no cost engine here: nothing is installed, activated or evaluated.</summary>
     public partial class EconomicAnalysisHelp
     {
-        /// <summary>The cost engine's states.</summary>
-        public enum ECStatus
-        {
-            ecNone = 0,
-            ecValidated = 5,
-            ecEvaluating = 6
-        }
-
-        public static string CostRecordScenarioName() { return null; }
-        public static string GetICFileName(string filePath) { return null; }
-
-        public bool CanExecute() { return false; }
-        public string CloseScenario() { return null; }
-        public int DeleteScenario() { return 0; }
-        public int Evaluate(IntPtr callback, int mode) { return 0; }
-        public bool GetIsDone() { return false; }
-        public void GetStatus(out int status, out string reason) { status = 0; reason = null; }
-        public bool IsIcariusInstalled() { return false; }
-        public bool IsPartialFlowsCostingEnabled() { return false; }
-        public void LMSEBlock(string[] blockIds, string path, int automatic, out int retc, out string errMsg, IntPtr callback) { retc = 0; errMsg = null; }
-        public int Load(IntPtr callback) { return 0; }
-        public int Map(IntPtr callback) { return 0; }
-        public void MapSizeEvaluteUnitOpsSilent(string[] blockIds, out int retc, out string errMsg, IntPtr callback) { retc = 0; errMsg = null; }
-        public bool NeedsLoading() { return false; }
-        public void OpenInvestmentAnalysis() { }
-        public int RestoreCosting(int hwnd, string fullPath, ref int status, out string errMsg, string newFile, string previousScenario) { errMsg = null; return 0; }
-        public void SaveScenarioAs(string fileName, out int ret, out string output) { ret = 0; output = null; }
-        public string ScenarioName() { return null; }
-        public void SetStopEvaluating(bool stop) { }
-        public void SetWndPtr(int hwnd) { }
-        public int Size(IntPtr callback) { return 0; }
-        public void UpdateIcarusStatus() { }
-        public void UpdateShellStatus() { }
     }
 
     public static partial class HelperFuncs
     {
-        public static void CAInitCBFuncsM(CASectionCallback register, CASectionCallback unregister) { }
-        public static void CheckInTrackingKeysAll() { }
-        /// <summary>Whether the folder is an engine run folder; no engine, so none is.</summary>
-        public static bool CheckMMDir(string directory, bool showMessage) { return false; }
-        public static void DisposeDataGridCage(string cageKey) { }
-        public static bool GetDialogsSuppressed() { return _dialogsSuppressed; }
-        private static bool _dialogsSuppressed;
-        public static int GetProfileIntValue(string section, string key, int defaultValue) { return defaultValue; }
-        public static string GetShellSettingsFile() { return null; }
-        public static void InitializeWaitStruct() { }
-        public static int MMHierClrflag() { return 0; }
-        public static int MMPauseRefresh() { return 0; }
-        public static void ReleaseWait(int item) { }
-        public static void ReleaseWaitStruct() { }
-        public static void RemoveCostDir(string directory, bool recursive) { }
-        public static string ReplaceEnvironmentVariables(string text) { return text == null ? null : Environment.ExpandEnvironmentVariables(text); }
-        public static void SESetStringSetting(string key, string value, bool persist) { }
-        public static void SetAuxFileCB(AuxFileActionCallback callback) { }
-        public static bool SetDataGridCage(string cageKey, int rows, int columns, int headerHeight, int[] rowsHeight, int[] columnsWidth, string[] columnsLabel, string[] contents, int[] align, int[] style) { return false; }
-        public static void SetupDataGridCage(string cageKey) { }
-        public static void SetGlobalTableValue(string key, object value) { }
-        /// <summary>Checks the licence out and waits for the engine's document. No licence server here:
-        /// the check-out always fails (false), whatever is passed.</summary>
-        public static bool WaitForDocumentM(WaitCallback wait, SplashScreenCloseCallback splashClose, WaitErrorCallback waitError, bool automated) { return false; }
     }
 
     public static partial class MmgSor
     {
-        private static int _autoRun;
-        private static int _edt;
-        public static int HasErrorRunStatus(int lastRunCode, bool overlaysShown) { return 0; }
-        public static bool InvalidFormat() { return false; }
-        public static int MMInqAutoRun() { return _autoRun; }
-        public static void MMSetAutorun(int value) { _autoRun = value; }
-        public static void MMReconnectDataShare() { }
-        public static int MMinqedt() { return _edt; }
-        public static void MMsetedt(int value) { _edt = value; }
-        public static int MMinqeorsl() { return 0; }
     }
 }
 
@@ -6771,119 +3121,13 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     using System;
     using System.Collections.Generic;
 
-    /// <summary>The numbers of the engine's messages.</summary>
-    public enum MessageId
-    {
-        StatusMessage = 1,
-        RefreshMessage,
-        ClosedocViaAutomation,
-        FileOpen,
-        FileSave,
-        ObjectSolving,
-        OpenPSVEntry,
-        ShowDataBrowser,
-        ShowStreamPlot,
-        SpecialSimulationSeparator,
-        TaskError,
-        TdeVisualize,
-        WaitProcessBegin,
-        WaitProcessEnd,
-        DataShareMessage
-    }
-
-    /// <summary>The engine's run status bits.</summary>
-    [Flags]
-    public enum enum_RUNSTATUS
-    {
-        RUNSTATUS_GOOD = 0x1,
-        RUNSTATUS_CONVERGED = 0x2,
-        RUNSTATUS_RESULTS_AVAILABLE = 0x4,
-        RUNSTATUS_RETURN_LICENSE = 0x8
-    }
-
-    /// <summary>The parts of the column analysis a refresh message names.</summary>
-    public enum AnalysisComponents
-    {
-        Convergence = 1,
-        Summary,
-        Properties,
-        Hydraulics
-    }
-
-    /// <summary>The engine's run classes.</summary>
-    public enum RunClass
-    {
-        RUN_CLASS_FLOWSHEET,
-        RUN_CLASS_ESTIMATION,
-        RUN_CLASS_REGRESSION,
-        RUN_CLASS_ECON,
-        RUN_CLASS_UTILITY,
-        RUN_CLASS_ENVIRO
-    }
-
-    /// <summary>How the engine solves a flowsheet.</summary>
-    public enum APlusSolutionMethod
-    {
-        Undefined,
-        SM,
-        EO,
-        Mixed
-    }
-
-    /// <summary>When the cost engine is asked to work.</summary>
-    public enum FRMode
-    {
-        feRun = 1,
-        feEcon = 2
-    }
-
-    /// <summary>The kinds of file the engine exports.</summary>
-    public enum ExportFileType
-    {
-        ControlPanel
-    }
-
-    /// <summary>The styles of the engine's file dialog.</summary>
-    public enum FileDialogStyle
-    {
-        APFileSaveAs
-    }
-
     /// <summary>The engine's run control panel; no engine here: nothing runs and every query gives the default.</summary>
     public partial class ControlPanel : IDisposable
     {
-        public ControlPanel(EOOptions options) { }
-
-        public static void AllowPopInputMsg(bool allow) { }
-        public static void EORun() { }
-        public static int GetRunClass() { return 0; }
-        /// <summary>Whether the engine runs in its normal (not equation-oriented) mode; with no engine, the normal mode.</summary>
-        public static bool IsNormalRun() { return true; }
-        public static void RunAuto(bool inOpenOrNew) { }
-        public static void RunNormal() { }
-
-        public void Dispose() { }
-        public string GetComBoxItemList(int combo) { return null; }
-        public int GetParadigm() { return 0; }
-        public int GetStrategy() { return 0; }
-        public void InitializeRunMode(int mode) { }
-        public void OnChangeObjCombo(int combo, string key) { }
-        public void OnChangeRunModeCombo(string key) { }
-        public string RefreshComboItem(int combo) { return null; }
-        public void SetFlowsheetClass() { }
-        public void SetRunMode(int mode) { }
-        public void SetScope(string scope, string tag, bool hadScope) { }
-        public void SetStrategy(int strategy) { }
     }
 
     public static partial class MMPFSHelper
     {
-        public static string GetHierarchyBlockList(string hierarchyPath) { return null; }
-        public static string GetHierarchyList() { return null; }
-        public static string GetHierarchyStreamList(string hierarchyPath) { return null; }
-        public static string GetSelectedBlockListForCosting(BelneLia.LanroVex.Aosapfs.IAModel flowsheet, ref int reserved) { return null; }
-        public static bool IsValidHierarchyModel2(object hierarchyNode) { return false; }
-        public static Dictionary<string, int> TraversalReconcileNodes() { return new Dictionary<string, int>(); }
     }
 }
 
@@ -6891,40 +3135,30 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 {
     public static partial class APEDHelpers
     {
-        /// <summary>Reads the property database editor's configuration; no configuration here: 0, and no check asked.</summary>
-        public static int ReadAPEDConfigurationFile(string registryKey, out bool isLicenseCheck) { isLicenseCheck = false; return 0; }
     }
 
     public partial class EDRHeatExchangerHelp
     {
-        /// <summary>Ends the exchanger design session; none runs here.</summary>
-        public void endBjac() { }
     }
 
     public static partial class HappFuncs
     {
-        public static void HappFireCalculationCompleted() { }
     }
 
     public static partial class ImportPackageHelp
     {
-        public static void FinishImport() { }
     }
 
     public static partial class MMVersionHelper
     {
-        public static int MVGetCaseVersion() { return 0; }
     }
 
     public static partial class SimHelper
     {
-        /// <summary>Writes the text to the engine's control panel; no engine here.</summary>
-        public static void Echo(string text) { }
     }
 
     public partial class SmgeHelper
     {
-        public static void SMSetIsFlowsheetMoveSelection(bool value) { }
     }
 }
 
@@ -6936,38 +3170,16 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The property database editor's set-up; no editor is installed here.</summary>
     public static partial class APEDInstalled
     {
-        public static int GetAPEDInstalled() { return 0; }
-        public static void GetAPEDMessage(int code, out string message) { message = null; }
-        public static void InitializeAped(out int code, out bool startEditor, out string message, out string messagePath)
-        {
-            code = 0;
-            startEditor = false;
-            message = null;
-            messagePath = null;
-        }
     }
 
     /// <summary>The "don't ask again" answers the engine keeps; none are kept here.</summary>
     public static partial class DontAskAgain
     {
-        public static int? GetSettingValue(string key, int defaultValue) { return null; }
-        public static void SetSettingValue(string key, int value, int scope, int flags, IntPtr owner) { }
     }
 
     /// <summary>The engine's registry and global helpers; no engine here.</summary>
     public static partial class UtilityHelper
     {
-        public static void CreateStartupdirEntryInRegistor() { }
-        /// <summary>The files stored with the case; none are known without the engine.</summary>
-        public static List<string> ExtractAssociatedFileList(string casePath) { return new List<string>(); }
-        public static void SetFlowsheetModeGlobalPointer(string mode) { }
-    }
-
-    /// <summary>How the engine's file dialog treats the current folder.</summary>
-    public enum FileDialogChangeDir
-    {
-        ChangeDir,
-        NoChangeDir
     }
 }
 
@@ -6976,14 +3188,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>The codes of the engine's wait cursor.</summary>
     public static partial class AppProgressIndicator
     {
-        public const int Clear = 0;
-        public const int Set = 1;
-    }
-
-    /// <summary>The engine's product codes.</summary>
-    public enum ProductCodeConstants
-    {
-        PC_APIWEB = 1
     }
 }
 
@@ -7077,7 +3281,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
     public partial class EnergyAnalysisHelp
     {
-        public bool IsEnabled() { return false; }
     }
 
     public partial class FlareAnalysisHelp
@@ -7101,10 +3304,7 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
     public static partial class MMPFSHelper
     {
-        public static Dictionary<string, string> TraversalBlocksReconcileNodes(object node) { return new Dictionary<string, string>(); }
 
         public static Dictionary<string, string> TraversalBlockReconcileNodes(object node) { return new Dictionary<string, string>(); }
-
-        public static Dictionary<string, string> FindNodeStreamsReconcile(object node) { return new Dictionary<string, string>(); }
     }
 }

@@ -314,40 +314,25 @@ namespace Belnelia.EnergyAnalysis.UserInterface
 
     public partial class EAAddNewUtilityArgs : EventArgs
     {
-        public string InputValue { get; set; }
     }
     public partial class EAAddNewUtilityEvent : CompositePresentationEvent<EAAddNewUtilityArgs> { }
     public partial class EAGoToNodeEventArgs : EventArgs
     {
-        public string Path { get; set; }
-
-        public string TabName { get; set; }
-
-        public bool UseNewTab { get; set; }
     }
     public partial class EAGotoNodeEvent : CompositePresentationEvent<EAGoToNodeEventArgs> { }
     public partial class EASetDocumentDirtyEvent : CompositePresentationEvent<EventArgs> { }
     public partial class UITreeNodeSelectionArgs : EventArgs
     {
-        public string NodeKey { get; set; }
-
-        public object State { get; set; }
     }
     public partial class UITreeNodeSelectionEvent : CompositePresentationEvent<UITreeNodeSelectionArgs> { }
     public partial class WorkflowControlStateArgs : EventArgs
     {
-        public WorkflowControl ControlType { get; set; }
-
-        public int State { get; set; }
     }
     public partial class WorkflowControlStateEvent : CompositePresentationEvent<WorkflowControlStateArgs> { }
 
     /// <summary>A message of the energy analysis engine.</summary>
     public partial class BackDoorMessage
     {
-        public BackDoorMessageTypeEnum MessageType { get; set; }
-
-        public string State { get; set; }
     }
 
     /// <summary>Makes the energy analysis forms.</summary>
@@ -361,33 +346,16 @@ namespace Belnelia.EnergyAnalysis.UserInterface
 
     public partial class DataSourceChangedEventArgs : EventArgs
     {
-        public DataSourceTypeEnum SourceType { get; set; }
     }
     public partial class DataSourceChangedEvent : CompositePresentationEvent<DataSourceChangedEventArgs> { }
     public partial class DocumentOpenedArgs : EventArgs
     {
-        public bool DoNotLaunchEA { get; set; }
-
-        public bool IsRestoringLayout { get; set; }
-
-        public string OpenedDocumentPath { get; set; }
-
-        public string SimulatorName { get; set; }
-
-        public object State { get; set; }
-
-        public bool UpdateTree { get; set; }
     }
     public partial class DocumentOpenedEvent : CompositePresentationEvent<DocumentOpenedArgs> { }
     public partial class EATabNeedsUpdateArgs : EventArgs { }
     public partial class EATabNeedsUpdateEvent : CompositePresentationEvent<EATabNeedsUpdateArgs> { }
     public partial class UpdateTreeEventArgs : EventArgs
     {
-        public OperationEnum Action { get; set; }
-
-        public FormCategory Category { get; set; }
-
-        public object State { get; set; }
     }
     public partial class UpdateTreeEvent : CompositePresentationEvent<UpdateTreeEventArgs> { }
 }
@@ -395,91 +363,14 @@ namespace Belnelia.EnergyAnalysis.UserInterface
 namespace Belnelia.EnergyAnalysis.UserInterface
 {
 
-    /// <summary>Values the shell reads.</summary>
-    public enum OperationEnum
-    {
-        ADD,
-        EACStartCommand,
-        Load,
-        NodeColor,
-        REMOVE,
-        RefreshTree,
-        RemoveScenario,
-        SHOWFORM
-    }
-
-    /// <summary>Values the shell reads.</summary>
-    public enum FormCategory
-    {
-        COMPAREPROJECT,
-        COMPARESCENARIO,
-        EacProjectComparison,
-        HEATEXCHANGER,
-        HeatExchangerBySelectedStreams,
-        ModifyHeatExchanger,
-        PROJECT,
-        SAVINGPOTENTIAL,
-        SCENARIO,
-        e33Bx
-    }
-
-    /// <summary>The controls of the energy analysis workflow.</summary>
-    public enum WorkflowControl
-    {
-        Combox,
-        HeatExchanger,
-        PanelScenarioIndex,
-        ProgressBar,
-        RETROFIT,
-        RibbonButtonLight,
-        SCENARIO,
-        StartEAC,
-        StateSwitch
-    }
-
     /// <summary>Builds the keys under which the energy analysis keeps a project's settings.</summary>
     public static partial class DataMoniker
     {
-        public static string BuildMoniker(DataMonikerType type, string projectKey)
-        {
-            return projectKey + "." + type;
-        }
-    }
-
-    /// <summary>Values the shell reads.</summary>
-    public enum DataMonikerType
-    {
-        AnnualHours,
-        DeltaTDegrees,
-        HEXCoef,
-        HeateExchangerMinDeltaT,
-        SelectedFlowsheets,
-        UseIndirect,
-        UsePInch,
-        UsePipeCost,
-        UsePumpCost
     }
 
     /// <summary>The energy analysis's link to the simulator.</summary>
     public partial interface IApplicationWrapper
     {
-        void Start(string casePath, bool restore);
-
-        void SyncWithSimulatorUnits();
-
-        void ResetTopologyFlaginSimulator(string path, bool allParents);
-    }
-
-    /// <summary>Values the shell reads.</summary>
-    public enum BackDoorMessageTypeEnum
-    {
-        CostSavingPercent,
-        DeltaTDegree,
-        DoCalculatePipeLength,
-        DoCalculatePumpHead,
-        HEXChange,
-        UseIndirect,
-        UseLogMeanT
     }
 
     /// <summary>Values the shell reads.</summary>
@@ -494,20 +385,8 @@ namespace Belnelia.EnergyAnalysis.UserInterface
     /// <summary>The energy analysis's part of a case file; the stand-in holds no entries.</summary>
     public partial class CaseDocument
     {
-        public object GetValue(string path, bool isResultXmlSection)
-        {
-            return null;
-        }
-
-        public void Save(Microsoft.Practices.Unity.IUnityContainer container, string path)
-        {
-        }
 
         public void Save(Microsoft.Practices.Unity.IUnityContainer container)
-        {
-        }
-
-        public void Restore(Microsoft.Practices.Unity.IUnityContainer container, string path, bool displayConfigurationError = false, bool forceRestoreResults = false)
         {
         }
     }
@@ -533,22 +412,7 @@ namespace Belnelia.EnergyAnalysis.UserInterface
 
     public partial class UINavigatorViewModel
     {
-        public object CurrentProjectNode { get; set; }
-
-        public object SelectedNode { get; set; }
     }
 
     public static partial class EACTreeNode { }
-
-    /// <summary>Values the shell reads.</summary>
-    public enum DataSourceTypeEnum
-    {
-        ExternalScenario
-    }
-
-    /// <summary>Values the shell reads.</summary>
-    public enum WorkflowControlState
-    {
-        Enabled
-    }
 }

@@ -64,19 +64,6 @@ namespace Infragistics.Windows
 
     public static partial class Utilities
     {
-        /// <summary>The nearest ancestor of the element (or the element itself, if asked) of the given type, in the visual tree.</summary>
-        public static DependencyObject GetAncestorFromType(DependencyObject descendant, Type type, bool allowSubclasses)
-        {
-            for (var current = descendant; current != null; current = current is Visual ? VisualTreeHelper.GetParent(current) : LogicalTreeHelper.GetParent(current))
-            {
-                Type currentType = current.GetType();
-                if (currentType == type || (allowSubclasses && type.IsAssignableFrom(currentType)))
-                {
-                    return current;
-                }
-            }
-            return null;
-        }
 
         /// <summary>The first element below the element (breadth first) of the given type, in the visual tree.</summary>
         public static DependencyObject GetDescendantFromType(DependencyObject descendant, Type type, bool allowSubclasses)
@@ -111,32 +98,5 @@ namespace Infragistics.Windows
 
     public static partial class Utilities
     {
-        /// <summary>The first element of type T below the element in the visual tree (nearest first) that the callback, if any, accepts; null where there is none.</summary>
-        public static T GetDescendantFromType<T>(DependencyObject parent, bool invokeApplyTemplate, Predicate<T> callback) where T : DependencyObject
-        {
-            var queue = new Queue<DependencyObject>();
-            queue.Enqueue(parent);
-            while (queue.Count > 0)
-            {
-                var current = queue.Dequeue();
-                var element = current as FrameworkElement;
-                if (invokeApplyTemplate && element != null)
-                {
-                    element.ApplyTemplate();
-                }
-                int count = current is Visual ? VisualTreeHelper.GetChildrenCount(current) : 0;
-                for (int i = 0; i < count; i++)
-                {
-                    var child = VisualTreeHelper.GetChild(current, i);
-                    var found = child as T;
-                    if (found != null && (callback == null || callback(found)))
-                    {
-                        return found;
-                    }
-                    queue.Enqueue(child);
-                }
-            }
-            return null;
-        }
     }
 }
