@@ -784,44 +784,12 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
 
-    /// <summary>The document's dirty flag is to be set or cleared.</summary>
-    public partial class SetDocumentDirtyEvent : CompositePresentationEvent<SetDocumentDirtyEventArg> { }
-
     public partial class SetDocumentDirtyEventArg : EventArgs
     {
         public bool DirtyFlag { get; set; }
 
         public string Source { get; set; }
     }
-
-    /// <summary>The stream results are to be rebuilt.</summary>
-    public partial class StreamResultsEvent : CompositePresentationEvent<StreamResultsEventArgs> { }
-
-    public partial class StreamResultsEventArgs : EventArgs { }
-
-    /// <summary>The start page's news settings changed.</summary>
-    public partial class StartupDialogParametersChangedEvent : CompositePresentationEvent<EventArgs> { }
-
-    /// <summary>The automatic economic evaluation was turned on or off.</summary>
-    public partial class EconomicAutoEvaluateChangedEvent : CompositePresentationEvent<EventArgs> { }
-
-    /// <summary>The flowsheet grid settings changed.</summary>
-    public partial class GridSettingsChangedEvent : CompositePresentationEvent<GridSettingsChangedEventArgs> { }
-
-    public partial class GridSettingsChangedEventArgs : EventArgs { }
-
-    /// <summary>The default line style of material streams changed.</summary>
-    public partial class MaterialStreamDefaultLineStyleChangedEvent : CompositePresentationEvent<MaterialStreamDefaultLineStyleChangedEventArgs> { }
-
-    public partial class MaterialStreamDefaultLineStyleChangedEventArgs : EventArgs { }
-
-    /// <summary>The property sets shown on the flowsheet changed.</summary>
-    public partial class FlowsheetCustomPropSetChangedEvent : CompositePresentationEvent<FlowsheetCustomPropSetChangedEventArgs> { }
-
-    public partial class FlowsheetCustomPropSetChangedEventArgs : EventArgs { }
-
-    /// <summary>The flowsheet's animation flag changed.</summary>
-    public partial class PFSUpdateAnimateFlagEvent : CompositePresentationEvent<EventArgs> { }
 
     /// <summary>An object of the model was renamed.</summary>
     public partial class ObjectRenameEventArgs : EventArgs
@@ -882,30 +850,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public int HierarchyType { get; private set; }
     }
 
-    /// <summary>The global unit set changed from one set to another.</summary>
-    public partial class GlobalUnitSetChangedEventArgs : EventArgs
-    {
-    }
-
-    public partial class ObjectRenameEvent : CompositePresentationEvent<ObjectRenameEventArgs>
-    {
-    }
-
-    public partial class ObjectDeleteEvent : CompositePresentationEvent<ObjectDeleteEventArgs>
-    {
-    }
-
-    public partial class MoveSelectionEvent : CompositePresentationEvent<MoveSelectionEventArgs>
-    {
-    }
-
-    public partial class GlobalUnitSetChangedEvent : CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
-    {
-    }
-
-    /// <summary>A thermodynamic data consistency test started or finished.</summary>
-    public partial class TDEConsistencyCheckEvent : CompositePresentationEvent<TDEConsistencyCheckEventArgs> { }
-
     public partial class TDEConsistencyCheckEventArgs : EventArgs
     {
         public TDEConsistencyCheckEventArgs(bool runConsistencyCompleted)
@@ -915,9 +859,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public bool RunConsistencyCompleted { get; private set; }
     }
-
-    /// <summary>A help topic is to be shown.</summary>
-    public partial class ShowHtmlHelpEvent : CompositePresentationEvent<ShowHtmlHelpEventArgs> { }
 
     public partial class ShowHtmlHelpEventArgs : EventArgs
     {
@@ -937,13 +878,10 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 {
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    public partial class CostingStatusUpdatedEvent : CompositePresentationEvent<EventArgs> { }
     public partial class FileDropEventArg : EventArgs
     {
         public string[] DropFiles { get; set; }
     }
-    public partial class FileDropEvent : CompositePresentationEvent<FileDropEventArg> { }
     public partial class NavigateToEventArgs : EventArgs
     {
         public string Group { get; set; }
@@ -958,14 +896,12 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public bool IsSucceeded { get; set; }
     }
-    public partial class NavigateToEvent : CompositePresentationEvent<NavigateToEventArgs> { }
     public partial class NavigateToResultSummaryEquipmentTabEventArgs : EventArgs
     {
         public string TabName { get; set; }
 
         public bool UseNewTab { get; set; }
     }
-    public partial class NavigateToResultSummaryEquipmentTabEvent : CompositePresentationEvent<NavigateToResultSummaryEquipmentTabEventArgs> { }
     public partial class ObjectSelectedEventArgs : EventArgs
     {
         public string ModelType { get; set; }
@@ -976,22 +912,16 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public string ObjectType { get; set; }
     }
-    public partial class ObjectSelectedEvent : CompositePresentationEvent<ObjectSelectedEventArgs> { }
-    public partial class RequestSaveDataShareEvent : CompositePresentationEvent<EventArgs> { }
     public partial class ContextMenuFindObjectEventArgs : EventArgs
     {
         public string TargetNodePath { get; set; }
     }
-    public partial class ContextMenuFindObjectEvent : CompositePresentationEvent<ContextMenuFindObjectEventArgs> { }
     public partial class CopyPureComponentParametersEventArgs : EventArgs
     {
         public IEnumerable<string> ParametrList { get; set; }
 
         public string CurrentParameter { get; set; }
     }
-    public partial class CopyPureComponentParametersEvent : CompositePresentationEvent<CopyPureComponentParametersEventArgs> { }
-    public partial class CopyPureScalarParametersEventArgs : EventArgs { }
-    public partial class CopyPureScalarParametersEvent : CompositePresentationEvent<CopyPureScalarParametersEventArgs> { }
     public partial class ObjectDeletedAnywhereEventArgs : EventArgs
     {
         public ObjectDeletedAnywhereEventArgs(string objectFullPath)
@@ -1001,7 +931,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public string ObjectFullPath { get; private set; }
     }
-    public partial class ObjectDeletedAnywhereEvent : CompositePresentationEvent<ObjectDeletedAnywhereEventArgs> { }
     public partial class ObjectRenamedAnywhereEventArgs : EventArgs
     {
         /// <summary>The payload of a rename from the object's old and new full paths: the old path, and the last part of each as the names.</summary>
@@ -1026,7 +955,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public string NewName { get; set; }
     }
-    public partial class ObjectRenamedAnywhereEvent : CompositePresentationEvent<ObjectRenamedAnywhereEventArgs> { }
     public partial class TDEMixDataEventArgs : EventArgs
     {
         public string Comp1 { get; set; }
@@ -1039,7 +967,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public int Results { get; set; }
     }
-    public partial class RetrieveTDEMixDataEvent : CompositePresentationEvent<TDEMixDataEventArgs> { }
     public partial class TDEPureDataEventArgs : EventArgs
     {
         public string Name { get; set; }
@@ -1062,7 +989,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public int iHasscale { get; set; }
     }
-    public partial class RetrieveTDEPureDataEvent : CompositePresentationEvent<TDEPureDataEventArgs> { }
     public partial class TDETernaryDataEventArgs : EventArgs
     {
         public string Comp1 { get; set; }
@@ -1077,16 +1003,12 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public int Results { get; set; }
     }
-    public partial class RetrieveTDETernaryDataEvent : CompositePresentationEvent<TDETernaryDataEventArgs> { }
     public partial class RibbonTabsRequestingEventArgs : EventArgs
     {
         public Infragistics.Windows.Ribbon.RibbonTabItem[] ContextualRibbonTabs { get; set; }
 
         public object Tag { get; set; }
     }
-    public partial class RibbonTabsRequestingEvent : CompositePresentationEvent<RibbonTabsRequestingEventArgs> { }
-    public partial class StreamTablePrintEventArgs : EventArgs { }
-    public partial class StreamTablePrintEvent : CompositePresentationEvent<StreamTablePrintEventArgs> { }
     public partial class FlowsheetControlUndoRedoEventArgs : EventArgs
     {
         public FlowsheetControlUndoRedoEventArgs(string undoItems, string redoItems, string undoRedoScreenType)
@@ -1102,7 +1024,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public string UndoRedoScreenType { get; set; }
     }
-    public partial class FlowsheetControlUndoRedoEvent : CompositePresentationEvent<FlowsheetControlUndoRedoEventArgs> { }
     public partial class ModelLibraryUndoRedoEventArgs : EventArgs
     {
         public string UndoItems { get; set; }
@@ -1111,20 +1032,12 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public string UndoRedoScreenType { get; set; }
     }
-    public partial class ModelLibraryUndoRedoEvent : CompositePresentationEvent<ModelLibraryUndoRedoEventArgs> { }
-    public partial class PFSContextMenuItemLoadedEventArgs : EventArgs { }
-    public partial class PFSContextMenuItemLoadedEvent : CompositePresentationEvent<PFSContextMenuItemLoadedEventArgs> { }
 }
 
 namespace BelneLia.LanroVex.Infrastructure.Events
 {
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    public partial class AOLExitEventArgs : EventArgs { }
-    public partial class AOLExitEvent : CompositePresentationEvent<AOLExitEventArgs> { }
-    public partial class AOLShowAITrainingScreenEventArgs : EventArgs { }
-    public partial class AOLShowAITrainingScreenEvent : CompositePresentationEvent<AOLShowAITrainingScreenEventArgs> { }
     public partial class FlowsheetControlUndoRedoExecuteEventArgs : EventArgs
     {
         public FlowsheetControlUndoRedoExecuteEventArgs(string action, string mode, int index, object screen)
@@ -1143,7 +1056,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public object Screen { get; private set; }
     }
-    public partial class FlowsheetControlUndoRedoExecuteEvent : CompositePresentationEvent<FlowsheetControlUndoRedoExecuteEventArgs> { }
     public partial class ModelLibraryUndoRedoExecuteEventArgs : EventArgs
     {
         public ModelLibraryUndoRedoExecuteEventArgs(string action, string mode, int index, object screen)
@@ -1162,9 +1074,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public object Screen { get; private set; }
     }
-    public partial class ModelLibraryUndoRedoExecuteEvent : CompositePresentationEvent<ModelLibraryUndoRedoExecuteEventArgs> { }
-    public partial class ModelLibrarySaveEventArgs : EventArgs { }
-    public partial class ModelLibrarySaveEvent : CompositePresentationEvent<ModelLibrarySaveEventArgs> { }
     public partial class NavigateTreeNodeActivateOrDeactivateEventArgs : EventArgs
     {
         public NavigateTreeNodeActivateOrDeactivateEventArgs(object subject)
@@ -1174,12 +1083,10 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public object Subject { get; private set; }
     }
-    public partial class NavigateTreeNodeActivateOrDeactivateEvent : CompositePresentationEvent<NavigateTreeNodeActivateOrDeactivateEventArgs> { }
     public partial class RequestingClosingEventArgs : EventArgs
     {
         public bool StopClosing { get; set; }
     }
-    public partial class RequestingClosingEvent : CompositePresentationEvent<RequestingClosingEventArgs> { }
     public partial class RetrieveUndoRedoDataEventArgs : EventArgs
     {
         public RetrieveUndoRedoDataEventArgs(object screen)
@@ -1189,10 +1096,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public object Screen { get; private set; }
     }
-    public partial class RetrieveUndoRedoDataEvent : CompositePresentationEvent<RetrieveUndoRedoDataEventArgs> { }
-    public partial class UpdateModelPaletteEvent : CompositePresentationEvent<EventArgs> { }
-    public partial class FlowsheetOptionChangedEventArgs : EventArgs { }
-    public partial class FlowsheetOptionChangedEvent : CompositePresentationEvent<FlowsheetOptionChangedEventArgs> { }
 }
 
 namespace BelneLia.LanroVex.Infrastructure.Events
@@ -1654,44 +1557,12 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
 
-    /// <summary>The document's dirty flag is to be set or cleared.</summary>
-    public partial class SetDocumentDirtyEvent : CompositePresentationEvent<SetDocumentDirtyEventArg> { }
-
     public partial class SetDocumentDirtyEventArg : EventArgs
     {
         public bool DirtyFlag { get; set; }
 
         public string Source { get; set; }
     }
-
-    /// <summary>The stream results are to be rebuilt.</summary>
-    public partial class StreamResultsEvent : CompositePresentationEvent<StreamResultsEventArgs> { }
-
-    public partial class StreamResultsEventArgs : EventArgs { }
-
-    /// <summary>The start page's news settings changed.</summary>
-    public partial class StartupDialogParametersChangedEvent : CompositePresentationEvent<EventArgs> { }
-
-    /// <summary>The automatic economic evaluation was turned on or off.</summary>
-    public partial class EconomicAutoEvaluateChangedEvent : CompositePresentationEvent<EventArgs> { }
-
-    /// <summary>The flowsheet grid settings changed.</summary>
-    public partial class GridSettingsChangedEvent : CompositePresentationEvent<GridSettingsChangedEventArgs> { }
-
-    public partial class GridSettingsChangedEventArgs : EventArgs { }
-
-    /// <summary>The default line style of material streams changed.</summary>
-    public partial class MaterialStreamDefaultLineStyleChangedEvent : CompositePresentationEvent<MaterialStreamDefaultLineStyleChangedEventArgs> { }
-
-    public partial class MaterialStreamDefaultLineStyleChangedEventArgs : EventArgs { }
-
-    /// <summary>The property sets shown on the flowsheet changed.</summary>
-    public partial class FlowsheetCustomPropSetChangedEvent : CompositePresentationEvent<FlowsheetCustomPropSetChangedEventArgs> { }
-
-    public partial class FlowsheetCustomPropSetChangedEventArgs : EventArgs { }
-
-    /// <summary>The flowsheet's animation flag changed.</summary>
-    public partial class PFSUpdateAnimateFlagEvent : CompositePresentationEvent<EventArgs> { }
 
     /// <summary>An object of the model was renamed.</summary>
     public partial class ObjectRenameEventArgs : EventArgs
@@ -1752,30 +1623,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public int HierarchyType { get; private set; }
     }
 
-    /// <summary>The global unit set changed from one set to another.</summary>
-    public partial class GlobalUnitSetChangedEventArgs : EventArgs
-    {
-    }
-
-    public partial class ObjectRenameEvent : CompositePresentationEvent<ObjectRenameEventArgs>
-    {
-    }
-
-    public partial class ObjectDeleteEvent : CompositePresentationEvent<ObjectDeleteEventArgs>
-    {
-    }
-
-    public partial class MoveSelectionEvent : CompositePresentationEvent<MoveSelectionEventArgs>
-    {
-    }
-
-    public partial class GlobalUnitSetChangedEvent : CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
-    {
-    }
-
-    /// <summary>A thermodynamic data consistency test started or finished.</summary>
-    public partial class TDEConsistencyCheckEvent : CompositePresentationEvent<TDEConsistencyCheckEventArgs> { }
-
     public partial class TDEConsistencyCheckEventArgs : EventArgs
     {
         public TDEConsistencyCheckEventArgs(bool runConsistencyCompleted)
@@ -1785,9 +1632,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public bool RunConsistencyCompleted { get; private set; }
     }
-
-    /// <summary>A help topic is to be shown.</summary>
-    public partial class ShowHtmlHelpEvent : CompositePresentationEvent<ShowHtmlHelpEventArgs> { }
 
     public partial class ShowHtmlHelpEventArgs : EventArgs
     {
@@ -1807,13 +1651,10 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 {
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    public partial class CostingStatusUpdatedEvent : CompositePresentationEvent<EventArgs> { }
     public partial class FileDropEventArg : EventArgs
     {
         public string[] DropFiles { get; set; }
     }
-    public partial class FileDropEvent : CompositePresentationEvent<FileDropEventArg> { }
     public partial class NavigateToEventArgs : EventArgs
     {
         public string Group { get; set; }
@@ -1828,14 +1669,12 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public bool IsSucceeded { get; set; }
     }
-    public partial class NavigateToEvent : CompositePresentationEvent<NavigateToEventArgs> { }
     public partial class NavigateToResultSummaryEquipmentTabEventArgs : EventArgs
     {
         public string TabName { get; set; }
 
         public bool UseNewTab { get; set; }
     }
-    public partial class NavigateToResultSummaryEquipmentTabEvent : CompositePresentationEvent<NavigateToResultSummaryEquipmentTabEventArgs> { }
     public partial class ObjectSelectedEventArgs : EventArgs
     {
         public string ModelType { get; set; }
@@ -1846,22 +1685,16 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public string ObjectType { get; set; }
     }
-    public partial class ObjectSelectedEvent : CompositePresentationEvent<ObjectSelectedEventArgs> { }
-    public partial class RequestSaveDataShareEvent : CompositePresentationEvent<EventArgs> { }
     public partial class ContextMenuFindObjectEventArgs : EventArgs
     {
         public string TargetNodePath { get; set; }
     }
-    public partial class ContextMenuFindObjectEvent : CompositePresentationEvent<ContextMenuFindObjectEventArgs> { }
     public partial class CopyPureComponentParametersEventArgs : EventArgs
     {
         public IEnumerable<string> ParametrList { get; set; }
 
         public string CurrentParameter { get; set; }
     }
-    public partial class CopyPureComponentParametersEvent : CompositePresentationEvent<CopyPureComponentParametersEventArgs> { }
-    public partial class CopyPureScalarParametersEventArgs : EventArgs { }
-    public partial class CopyPureScalarParametersEvent : CompositePresentationEvent<CopyPureScalarParametersEventArgs> { }
     public partial class ObjectDeletedAnywhereEventArgs : EventArgs
     {
         public ObjectDeletedAnywhereEventArgs(string objectFullPath)
@@ -1871,7 +1704,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public string ObjectFullPath { get; private set; }
     }
-    public partial class ObjectDeletedAnywhereEvent : CompositePresentationEvent<ObjectDeletedAnywhereEventArgs> { }
     public partial class ObjectRenamedAnywhereEventArgs : EventArgs
     {
         /// <summary>The payload of a rename from the object's old and new full paths: the old path, and the last part of each as the names.</summary>
@@ -1896,7 +1728,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public string NewName { get; set; }
     }
-    public partial class ObjectRenamedAnywhereEvent : CompositePresentationEvent<ObjectRenamedAnywhereEventArgs> { }
     public partial class TDEMixDataEventArgs : EventArgs
     {
         public string Comp1 { get; set; }
@@ -1909,7 +1740,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public int Results { get; set; }
     }
-    public partial class RetrieveTDEMixDataEvent : CompositePresentationEvent<TDEMixDataEventArgs> { }
     public partial class TDEPureDataEventArgs : EventArgs
     {
         public string Name { get; set; }
@@ -1932,7 +1762,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public int iHasscale { get; set; }
     }
-    public partial class RetrieveTDEPureDataEvent : CompositePresentationEvent<TDEPureDataEventArgs> { }
     public partial class TDETernaryDataEventArgs : EventArgs
     {
         public string Comp1 { get; set; }
@@ -1947,16 +1776,12 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public int Results { get; set; }
     }
-    public partial class RetrieveTDETernaryDataEvent : CompositePresentationEvent<TDETernaryDataEventArgs> { }
     public partial class RibbonTabsRequestingEventArgs : EventArgs
     {
         public Infragistics.Windows.Ribbon.RibbonTabItem[] ContextualRibbonTabs { get; set; }
 
         public object Tag { get; set; }
     }
-    public partial class RibbonTabsRequestingEvent : CompositePresentationEvent<RibbonTabsRequestingEventArgs> { }
-    public partial class StreamTablePrintEventArgs : EventArgs { }
-    public partial class StreamTablePrintEvent : CompositePresentationEvent<StreamTablePrintEventArgs> { }
     public partial class FlowsheetControlUndoRedoEventArgs : EventArgs
     {
         public FlowsheetControlUndoRedoEventArgs(string undoItems, string redoItems, string undoRedoScreenType)
@@ -1972,7 +1797,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public string UndoRedoScreenType { get; set; }
     }
-    public partial class FlowsheetControlUndoRedoEvent : CompositePresentationEvent<FlowsheetControlUndoRedoEventArgs> { }
     public partial class ModelLibraryUndoRedoEventArgs : EventArgs
     {
         public string UndoItems { get; set; }
@@ -1981,20 +1805,12 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public string UndoRedoScreenType { get; set; }
     }
-    public partial class ModelLibraryUndoRedoEvent : CompositePresentationEvent<ModelLibraryUndoRedoEventArgs> { }
-    public partial class PFSContextMenuItemLoadedEventArgs : EventArgs { }
-    public partial class PFSContextMenuItemLoadedEvent : CompositePresentationEvent<PFSContextMenuItemLoadedEventArgs> { }
 }
 
 namespace BelneLia.LanroVex.Infrastructure.Events
 {
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    public partial class AOLExitEventArgs : EventArgs { }
-    public partial class AOLExitEvent : CompositePresentationEvent<AOLExitEventArgs> { }
-    public partial class AOLShowAITrainingScreenEventArgs : EventArgs { }
-    public partial class AOLShowAITrainingScreenEvent : CompositePresentationEvent<AOLShowAITrainingScreenEventArgs> { }
     public partial class FlowsheetControlUndoRedoExecuteEventArgs : EventArgs
     {
         public FlowsheetControlUndoRedoExecuteEventArgs(string action, string mode, int index, object screen)
@@ -2013,7 +1829,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public object Screen { get; private set; }
     }
-    public partial class FlowsheetControlUndoRedoExecuteEvent : CompositePresentationEvent<FlowsheetControlUndoRedoExecuteEventArgs> { }
     public partial class ModelLibraryUndoRedoExecuteEventArgs : EventArgs
     {
         public ModelLibraryUndoRedoExecuteEventArgs(string action, string mode, int index, object screen)
@@ -2032,9 +1847,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public object Screen { get; private set; }
     }
-    public partial class ModelLibraryUndoRedoExecuteEvent : CompositePresentationEvent<ModelLibraryUndoRedoExecuteEventArgs> { }
-    public partial class ModelLibrarySaveEventArgs : EventArgs { }
-    public partial class ModelLibrarySaveEvent : CompositePresentationEvent<ModelLibrarySaveEventArgs> { }
     public partial class NavigateTreeNodeActivateOrDeactivateEventArgs : EventArgs
     {
         public NavigateTreeNodeActivateOrDeactivateEventArgs(object subject)
@@ -2044,12 +1856,10 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public object Subject { get; private set; }
     }
-    public partial class NavigateTreeNodeActivateOrDeactivateEvent : CompositePresentationEvent<NavigateTreeNodeActivateOrDeactivateEventArgs> { }
     public partial class RequestingClosingEventArgs : EventArgs
     {
         public bool StopClosing { get; set; }
     }
-    public partial class RequestingClosingEvent : CompositePresentationEvent<RequestingClosingEventArgs> { }
     public partial class RetrieveUndoRedoDataEventArgs : EventArgs
     {
         public RetrieveUndoRedoDataEventArgs(object screen)
@@ -2059,10 +1869,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public object Screen { get; private set; }
     }
-    public partial class RetrieveUndoRedoDataEvent : CompositePresentationEvent<RetrieveUndoRedoDataEventArgs> { }
-    public partial class UpdateModelPaletteEvent : CompositePresentationEvent<EventArgs> { }
-    public partial class FlowsheetOptionChangedEventArgs : EventArgs { }
-    public partial class FlowsheetOptionChangedEvent : CompositePresentationEvent<FlowsheetOptionChangedEventArgs> { }
 }
 
 namespace BelneLia.LanroVex.Infrastructure.Events

@@ -230,21 +230,6 @@ namespace BelneLia.LanroVex.Infrastructure
         string CompatibleExchangerVersionString { get; }
     }
 
-    /// <summary>The ribbon manager of a plot wizard module.</summary>
-    public partial interface IRibbonPlotWizardMgr
-    {
-    }
-
-    /// <summary>The ribbon manager of the ad hoc plot module.</summary>
-    public partial interface IRibbonAdhocPlotMgr
-    {
-    }
-
-    /// <summary>The ribbon manager of the ADS ad hoc plot module.</summary>
-    public partial interface IRibbonAdsAdhocPlotMgr
-    {
-    }
-
     /// <summary>Marks a plot module: the name its ad hoc plot ribbon manager is found by, and the manager's type.</summary>
     [System.AttributeUsage(System.AttributeTargets.Class)]
     public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
@@ -834,8 +819,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     public partial class AspenProcessManualEventArgs : EventArgs { }
 
     public partial class BatchSetCompletedEvent : CompositePresentationEvent<BatchSetCompletedEventArgs> { }
-
-    public partial class BatchSetCompletedEventArgs : EventArgs { }
 
     public partial class BeforeSavingEvent : CompositePresentationEvent<BeforeSavingEventArgs> { }
 
@@ -1440,14 +1423,11 @@ namespace BelneLia.LanroVex.Infrastructure
         Yes
     }
 
-
     public partial class LoadResults
     {
         /// <summary>Restarts the engine; there is no engine here.</summary>
         public void Restart() { }
     }
-
-    public partial interface IRibbonEmbeddable { }
 
     /// <summary>The dialog that reorders the components.</summary>
     public partial class ReorderComp : System.Windows.Window
@@ -1460,7 +1440,6 @@ namespace BelneLia.LanroVex.Infrastructure
         /// <summary>Whether the last property dialog was cancelled.</summary>
         public static bool IsCancelled { get; set; }
     }
-
 
     public partial class FindComponentModule
     {
@@ -1538,8 +1517,6 @@ namespace BelneLia.LanroVex.Infrastructure
     }
 
     public partial class EmptyScreenContentControl { }
-
-    public static partial class RibbonEmbedHelper { }
 
     public partial interface IUnitProcedureResultSummaryPresenter { }
 }
@@ -1883,21 +1860,6 @@ namespace BelneLia.LanroVex.Infrastructure
         string CompatibleExchangerVersionString { get; }
     }
 
-    /// <summary>The ribbon manager of a plot wizard module.</summary>
-    public partial interface IRibbonPlotWizardMgr
-    {
-    }
-
-    /// <summary>The ribbon manager of the ad hoc plot module.</summary>
-    public partial interface IRibbonAdhocPlotMgr
-    {
-    }
-
-    /// <summary>The ribbon manager of the ADS ad hoc plot module.</summary>
-    public partial interface IRibbonAdsAdhocPlotMgr
-    {
-    }
-
     /// <summary>Marks a plot module: the name its ad hoc plot ribbon manager is found by, and the manager's type.</summary>
     [System.AttributeUsage(System.AttributeTargets.Class)]
     public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
@@ -2239,13 +2201,6 @@ namespace BelneLia.LanroVex.Infrastructure
         public virtual bool IsExpanded { get; set; }
     }
 
-    /// <summary>The review parameters menu item was clicked.</summary>
-    public partial class ReviewParameterMenuItemEvent : CompositePresentationEvent<ReviewParameterMenuItemEventArgs> { }
-
-    public partial class ReviewParameterMenuItemEventArgs : EventArgs
-    {
-    }
-
     /// <summary>The user's settings of the program, kept for the session.</summary>
     public partial class ApplicationSettings
     {
@@ -2321,11 +2276,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
         public string AOLTempProjectName { get; set; }
     }
-
-    /// <summary>The exchange (model library) control a market place screen shows.</summary>
-    public partial interface IMarketPlaceControl
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure.Events
@@ -2333,11 +2283,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     using System;
     using BelneLia.LanroVex.Infrastructure;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>The document's global unit set changed.</summary>
-    public partial class GlobalUnitSetChangedEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
-    {
-    }
 
     public partial class GlobalUnitSetChangedEventArgs : EventArgs
     {
@@ -2367,10 +2312,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public ViewsFilterOption OldOption { get; private set; }
 
         public ViewsFilterOption NewOption { get; private set; }
-    }
-
-    public partial class ViewFilterChangedEvent : CompositePresentationEvent<ViewFilterChangedEventArgs>
-    {
     }
 
     /// <summary>A request to open a form: which form, on which data, under which header.</summary>
@@ -2403,216 +2344,9 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public System.Collections.Generic.Dictionary<string, object> Parameters { get; private set; }
     }
 
-    public partial class ShowFormEvent : CompositePresentationEvent<ShowFormEventArgs>
-    {
-    }
-
-    public partial class DocumentClosedEventArgs : EventArgs
-    {
-    }
-
-    public partial class DocumentClosedEvent : CompositePresentationEvent<DocumentClosedEventArgs>
-    {
-    }
-
-    public partial class ColumnInternalsInvoked : CompositePresentationEvent<object>
-    {
-    }
-
-    public partial class ABEIntegrationEvent : CompositePresentationEvent<EventArgs> { }
-
-    public partial class AOLAfterOpenCompoundFileEvent : CompositePresentationEvent<AOLAfterOpenCompoundFileEventArgs> { }
-
-    public partial class AOLAfterOpenCompoundFileEventArgs : EventArgs { }
-
-    public partial class AOLAfterSaveCompoundFileEvent : CompositePresentationEvent<AOLAfterSaveCompoundFileEventArgs> { }
-
-    public partial class AOLAfterSaveCompoundFileEventArgs : EventArgs { }
-
-    public partial class AOLBeforeOpenCompoundFileEvent : CompositePresentationEvent<AOLBeforeOpenCompoundFileEventArgs> { }
-
-    public partial class AOLBeforeOpenCompoundFileEventArgs : EventArgs { }
-
-    public partial class AOLBeforeSaveCompoundFileEvent : CompositePresentationEvent<AOLBeforeSaveCompoundFileEventArgs> { }
-
-    public partial class AOLBeforeSaveCompoundFileEventArgs : EventArgs { }
-
-    public partial class AOLCloseEvent : CompositePresentationEvent<AOLCloseEventArgs> { }
-
-    public partial class AOLCloseEventArgs : EventArgs { }
-
-    public partial class AOLSaveAsEvent : CompositePresentationEvent<AOLSaveAsEventArgs> { }
-
-    public partial class AOLSaveAsEventArgs : EventArgs { }
-
-    public partial class AOLSaveEvent : CompositePresentationEvent<AOLSaveEventArgs> { }
-
-    public partial class AOLSaveEventArgs : EventArgs { }
-
-    public partial class ActiveModeChangedEvent : CompositePresentationEvent<ActiveModeChangedEventArg> { }
-
-    public partial class ActiveModeChangedEventArg : EventArgs { }
-
-    public partial class AddFlowsheetSectionEvent : CompositePresentationEvent<AddFlowsheetSectionEventArgs> { }
-
-    public partial class AddFlowsheetSectionEventArgs : EventArgs { }
-
-    public partial class AspenProcessManualEvent : CompositePresentationEvent<AspenProcessManualEventArgs> { }
-
-    public partial class AspenProcessManualEventArgs : EventArgs { }
-
-    public partial class BatchSetCompletedEvent : CompositePresentationEvent<BatchSetCompletedEventArgs> { }
-
-    public partial class BatchSetCompletedEventArgs : EventArgs { }
-
-    public partial class BeforeSavingEvent : CompositePresentationEvent<BeforeSavingEventArgs> { }
-
-    public partial class BeforeSavingEventArgs : EventArgs { }
-
-    public partial class BirdcageEvent : CompositePresentationEvent<BirdcageEventArgs> { }
-
-    public partial class BirdcageEventArgs : EventArgs { }
-
-    public partial class CancelOpenDocumentEvent : CompositePresentationEvent<CancelOpenDocumentEventArgs> { }
-
-    public partial class CancelOpenDocumentEventArgs : EventArgs { }
-
-    public partial class CustomFormDeleteEvent : CompositePresentationEvent<CustomFormDeleteEventArgs> { }
-
-    public partial class CustomFormDeleteEventArgs : EventArgs { }
-
-    public partial class CustomFormPlaceOnFlowsheetEvent : CompositePresentationEvent<CustomFormPlaceOnFlowsheetEventArgs> { }
-
-    public partial class CustomFormPlaceOnFlowsheetEventArgs : EventArgs { }
-
-    public partial class CustomFormRenameEvent : CompositePresentationEvent<CustomFormRenameEventArgs> { }
-
-    public partial class CustomFormRenameEventArgs : EventArgs { }
-
-    public partial class DisposeDataGridCageEvent : CompositePresentationEvent<DisposeDataGridCageEventArgs> { }
-
-    public partial class DisposeDataGridCageEventArgs : EventArgs { }
-
-    public partial class EnergyAnalysisAutoCompleteEvent : CompositePresentationEvent<EventArgs> { }
-
-    public partial class FODFindObjectInFlowsheetEvent : CompositePresentationEvent<FODFindObjectInFlowsheetEventArgs> { }
-
-    public partial class FODFindObjectInFlowsheetEventArgs : EventArgs { }
-
-    public partial class FODOpenFormInPSVEvent : CompositePresentationEvent<FODOpenFormInPSVEventArgs> { }
-
-    public partial class FODOpenFormInPSVEventArgs : EventArgs { }
-
-    public partial class FODSelectObjectInFlowsheetEvent : CompositePresentationEvent<EventArgs> { }
-
-    public partial class FlowsheetSectionChangedEvent : CompositePresentationEvent<FlowsheetSectionChangedEventArgs> { }
-
-    public partial class FlowsheetSectionChangedEventArgs : EventArgs { }
-
-    public partial class GetAllSectionNamesEvent : CompositePresentationEvent<GetAllSectionNamesEventArgs> { }
-
-    public partial class GetAllSectionNamesEventArgs : EventArgs { }
-
-    public partial class GetPropertySIUnitsEvent : CompositePresentationEvent<GetPropertySIUnitsEventArgs> { }
-
-    public partial class GetPropertySIUnitsEventArgs : EventArgs { }
-
-    public partial class GetSelectedStreamsInStreamGroupEvent : CompositePresentationEvent<GetSelectedStreamsInStreamGroupEventArgs> { }
-
-    public partial class GetSelectedStreamsInStreamGroupEventArgs : EventArgs { }
-
-    public partial class GetStreamSummaryTemplateNamesEvent : CompositePresentationEvent<GetStreamSummaryTemplateNamesEventArgs> { }
-
-    public partial class GetStreamSummaryTemplateNamesEventArgs : EventArgs { }
-
-    public partial class HierarchyBlockRenameEvent : CompositePresentationEvent<HierarchyBlockRenameEventArgs> { }
-
-    public partial class HierarchyBlockRenameEventArgs : EventArgs { }
-
-    public partial class ImportAssayEvent : CompositePresentationEvent<ImportAssayEventArgs> { }
-
-    public partial class ImportAssayEventArgs : EventArgs { }
-
-    public partial class IsIPEInstalledRetrieveEvent : CompositePresentationEvent<IsIPEInstalledRetrieveEventArgs> { }
-
-    public partial class IsIPEInstalledRetrieveEventArgs : EventArgs { }
-
-    public partial class IsNormalRunEvent : CompositePresentationEvent<IsNormalRunEventArgs> { }
-
-    public partial class IsNormalRunEventArgs : EventArgs { }
-
-    public partial class PFSContextMenuItemBlockTypeRetrieveEvent : CompositePresentationEvent<PFSContextMenuItemBlockTypeRetrieveEventArgs> { }
-
-    public partial class PFSContextMenuItemBlockTypeRetrieveEventArgs : EventArgs { }
-
-    public partial class PFSContextMenuItemIconRetrieveEvent : CompositePresentationEvent<PFSContextMenuItemIconRetrieveEventArgs> { }
-
-    public partial class PFSContextMenuItemIconRetrieveEventArgs : EventArgs { }
-
-    public partial class PSVDeleteFromTreeViewEvent : CompositePresentationEvent<PSVDeleteFromTreeViewEventArgs> { }
-
-    public partial class PSVDeleteFromTreeViewEventArgs : EventArgs { }
-
-    public partial class PSVGetObjectStatusCodeEvent : CompositePresentationEvent<PSVGetObjectStatusCodeEventArgs> { }
-
-    public partial class PSVGetObjectStatusCodeEventArgs : EventArgs { }
-
-    public partial class RMBObjectSelectedEvent : CompositePresentationEvent<RMBObjectSelectedEventArgs> { }
-
-    public partial class RMBObjectSelectedEventArgs : EventArgs { }
-
-    public partial class RefreshEDRDataEvent : CompositePresentationEvent<RefreshEDRDataEventArgs> { }
-
-    public partial class RefreshEDRDataEventArgs : EventArgs { }
-
-    public partial class RefreshPFSStreamEvent : CompositePresentationEvent<EventArgs> { }
-
-    public partial class RenameFlowsheetSectionEvent : CompositePresentationEvent<RenameFlowsheetSectionEventArgs> { }
-
-    public partial class RenameFlowsheetSectionEventArgs : EventArgs { }
-
-    public partial class SelectedModelLibrariesChangedEvent : CompositePresentationEvent<SelectedModelLibrariesChangedEventArgs> { }
-
-    public partial class SelectedModelLibrariesChangedEventArgs : EventArgs { }
-
-    public partial class SetDataGridCageEvent : CompositePresentationEvent<SetDataGridCageEventArgs> { }
-
-    public partial class SetDataGridCageEventArgs : EventArgs { }
-
-    public partial class SetDocumentOpenedEvent : CompositePresentationEvent<SetDocumentOpenedEventArg> { }
-
-    public partial class SetDocumentOpenedEventArg : EventArgs { }
-
-    public partial class SetupDataGridCageEvent : CompositePresentationEvent<SetupDataGridCageEventArgs> { }
-
-    public partial class SetupDataGridCageEventArgs : EventArgs { }
-
-    public partial class ShowABEvent : CompositePresentationEvent<ShowABEventArgs> { }
-
-    public partial class ShowABEventArgs : EventArgs { }
-
-    public partial class ShowPartialFlowsheetCostBlocksEvent : CompositePresentationEvent<ShowPartialFlowsheetCostBlocksEventArgs> { }
-
-    public partial class ShowPartialFlowsheetCostBlocksEventArgs : EventArgs { }
-
     public partial class StoreValueEvent : CompositePresentationEvent<StoreValueEventArgs> { }
 
     public partial class StoreValueEventArgs : EventArgs { }
-
-    public partial class StreamGroupsPriorityReorderEvent : CompositePresentationEvent<StreamGroupsPriorityReorderEventArgs> { }
-
-    public partial class StreamGroupsPriorityReorderEventArgs : EventArgs { }
-
-    public partial class StreamSummaryFormPlaceOnFlowsheetEvent : CompositePresentationEvent<StreamSummaryFormPlaceOnFlowsheetEventArgs> { }
-
-    public partial class StreamSummaryFormPlaceOnFlowsheetEventArgs : EventArgs { }
-
-    public partial class PrepareForCheckpointEvent : CompositePresentationEvent<PrepareForCheckpointEventArgs> { }
-
-    public partial class PrepareForCheckpointEventArgs : EventArgs { }
-
-    /// <summary>Asks whether a node can be reconciled; the handler sets CanReconcile.</summary>
-    public partial class CanNodeReconcileEvent : CompositePresentationEvent<CanNodeReconcileEventArgs> { }
 
     public partial class CanNodeReconcileEventArgs : EventArgs
     {
@@ -2621,35 +2355,21 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public bool CanReconcile { get; set; }
     }
 
-    /// <summary>A node is to be reconciled.</summary>
-    public partial class DoReconcileEvent : CompositePresentationEvent<DoReconcileEventArgs> { }
-
     public partial class DoReconcileEventArgs : EventArgs
     {
         public string Path { get; set; }
     }
 
-    /// <summary>The help of a model of the model library is to be shown.</summary>
-    public partial class ShowACMModelHelpEvent : CompositePresentationEvent<ShowACMModelHelpEventArg> { }
-
     public partial class ShowACMModelHelpEventArg : EventArgs
     {
         public string ModelType { get; set; }
     }
-
-    /// <summary>A context menu is to be shown for a flowsheet or plot object.</summary>
-    public partial class PFSContextMenuShowEvent : CompositePresentationEvent<PFSContextMenuShowEventArgs> { }
-
-    public partial class PFSContextMenuShowEventArgs : EventArgs { }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
 {
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>The shell's service that shows the dialogs the modules ask for.</summary>
-    public partial interface IDialogManager { }
 
     public partial class DriveDialogEventArgs : EventArgs
     {
@@ -2661,7 +2381,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
         public object Doc { get; set; }
     }
-    public partial class DriveDialogEvent : CompositePresentationEvent<DriveDialogEventArgs> { }
 
     /// <summary>The plots a batch process offers: the name, title and description of each.</summary>
     public partial class BatchPlotInfo
@@ -2751,8 +2470,6 @@ namespace BelneLia.LanroVex.Infrastructure
         void DoPrintSetup();
     }
 
-    public partial class RibbonButtonChrome { }
-
     /// <summary>Keeps why the open forms are being closed.</summary>
     public static partial class FormClosingCauseHelper
     {
@@ -2779,8 +2496,6 @@ namespace BelneLia.LanroVex.Infrastructure
         UnDefined,
         Unknown
     }
-
-    public partial class DialogCommonHelper { }
 
     /// <summary>Values the shell reads.</summary>
     public enum SimulationStatus
@@ -2819,8 +2534,6 @@ namespace BelneLia.LanroVex.Infrastructure
     {
         Time
     }
-
-    public static partial class NavigatorServiceExtensions { }
 
     /// <summary>Values the shell reads.</summary>
     public enum FileOptionDashboardState
@@ -2872,14 +2585,6 @@ namespace BelneLia.LanroVex.Infrastructure
         IDLE
     }
 
-    public partial class BoundCommand { }
-
-    public static partial class CustomFormVariableRepairer { }
-
-    public partial interface IFlowsheetScreenPresenter { }
-
-    public static partial class ApwnExceptionHelper { }
-
     /// <summary>The energy analysis operations whose completion the agent reports.</summary>
     public enum EAOperations
     {
@@ -2894,14 +2599,6 @@ namespace BelneLia.LanroVex.Infrastructure
     {
         public EAOperations opt { get; set; }
     }
-
-    public partial interface IMolecularEditorPresenter { }
-
-    public partial interface IATVApp { }
-
-    public partial interface IATVScalars { }
-
-    public static partial class ACMModelLibraryHelper { }
 
     /// <summary>The engine's folder picker; the stand-in has no dialog, so nothing is picked.</summary>
     public partial class MMBrowseForFolderM
@@ -2927,10 +2624,6 @@ namespace BelneLia.LanroVex.Infrastructure
             return false;
         }
     }
-
-    public partial class DrsRegressionRun { }
-
-    public static partial class ModelLibraryHelper { }
 
     /// <summary>The dialog that creates a property set.</summary>
     public partial class CreateProperty
@@ -2969,19 +2662,7 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public partial class RibbonWindowContentHost { }
 
-    public partial class LoadResults { }
-
-    public partial interface IRibbonEmbeddable { }
-
-    public partial class ReorderComp { }
-
-    public partial class DefaultCreatePropertyDialog { }
-
     public partial class NavigatorViewCollection { }
-
-    public partial class FindComponentModule { }
-
-    public partial interface IATVArrays { }
 
     public partial class AcsColumn { }
 
@@ -2990,8 +2671,6 @@ namespace BelneLia.LanroVex.Infrastructure
     {
         NL
     }
-
-    public partial class CustomCusors { }
 
     /// <summary>Values the shell reads.</summary>
     public enum CxsLookupActions
@@ -3005,27 +2684,7 @@ namespace BelneLia.LanroVex.Infrastructure
         CA_REFRESH_PHD_UNITSET_CHANGE
     }
 
-    public static partial class HtmlHelpCefLibMgr { }
-
-    public partial class ApwnPanelControl { }
-
-    public partial class PSVGroupIsEnabledToOpacityConverter { }
-
-    public partial class PSVGroupIsEnabledSimulationEnvironmentToTooltipMultiConverter { }
-
-    public partial class MMProductCodeUnmanaged { }
-
-    public static partial class CommonShellWindowExtensions { }
-
-    public partial class ContentPane { }
-
     public partial class PaneCloseAction { }
-
-    public partial class EmptyScreenContentControl { }
-
-    public static partial class RibbonEmbedHelper { }
-
-    public partial interface IUnitProcedureResultSummaryPresenter { }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
@@ -3334,21 +2993,6 @@ namespace BelneLia.LanroVex.Infrastructure
         string CompatibleExchangerVersionString { get; }
     }
 
-    /// <summary>The ribbon manager of a plot wizard module.</summary>
-    public partial interface IRibbonPlotWizardMgr
-    {
-    }
-
-    /// <summary>The ribbon manager of the ad hoc plot module.</summary>
-    public partial interface IRibbonAdhocPlotMgr
-    {
-    }
-
-    /// <summary>The ribbon manager of the ADS ad hoc plot module.</summary>
-    public partial interface IRibbonAdsAdhocPlotMgr
-    {
-    }
-
     /// <summary>Marks a plot module: the name its ad hoc plot ribbon manager is found by, and the manager's type.</summary>
     [System.AttributeUsage(System.AttributeTargets.Class)]
     public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
@@ -3690,13 +3334,6 @@ namespace BelneLia.LanroVex.Infrastructure
         public virtual bool IsExpanded { get; set; }
     }
 
-    /// <summary>The review parameters menu item was clicked.</summary>
-    public partial class ReviewParameterMenuItemEvent : CompositePresentationEvent<ReviewParameterMenuItemEventArgs> { }
-
-    public partial class ReviewParameterMenuItemEventArgs : EventArgs
-    {
-    }
-
     /// <summary>The user's settings of the program, kept for the session.</summary>
     public partial class ApplicationSettings
     {
@@ -3772,11 +3409,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
         public string AOLTempProjectName { get; set; }
     }
-
-    /// <summary>The exchange (model library) control a market place screen shows.</summary>
-    public partial interface IMarketPlaceControl
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure.Events
@@ -3784,11 +3416,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     using System;
     using BelneLia.LanroVex.Infrastructure;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>The document's global unit set changed.</summary>
-    public partial class GlobalUnitSetChangedEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
-    {
-    }
 
     public partial class GlobalUnitSetChangedEventArgs : EventArgs
     {
@@ -3818,10 +3445,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public ViewsFilterOption OldOption { get; private set; }
 
         public ViewsFilterOption NewOption { get; private set; }
-    }
-
-    public partial class ViewFilterChangedEvent : CompositePresentationEvent<ViewFilterChangedEventArgs>
-    {
     }
 
     /// <summary>A request to open a form: which form, on which data, under which header.</summary>
@@ -3854,217 +3477,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public System.Collections.Generic.Dictionary<string, object> Parameters { get; private set; }
     }
 
-    public partial class ShowFormEvent : CompositePresentationEvent<ShowFormEventArgs>
-    {
-    }
-
-    public partial class DocumentClosedEventArgs : EventArgs
-    {
-    }
-
-    public partial class DocumentClosedEvent : CompositePresentationEvent<DocumentClosedEventArgs>
-    {
-    }
-
-    public partial class ColumnInternalsInvoked : CompositePresentationEvent<object>
-    {
-    }
-
-    public partial class ABEIntegrationEvent : CompositePresentationEvent<EventArgs> { }
-
-    public partial class AOLAfterOpenCompoundFileEvent : CompositePresentationEvent<AOLAfterOpenCompoundFileEventArgs> { }
-
-    public partial class AOLAfterOpenCompoundFileEventArgs : EventArgs { }
-
-    public partial class AOLAfterSaveCompoundFileEvent : CompositePresentationEvent<AOLAfterSaveCompoundFileEventArgs> { }
-
-    public partial class AOLAfterSaveCompoundFileEventArgs : EventArgs { }
-
-    public partial class AOLBeforeOpenCompoundFileEvent : CompositePresentationEvent<AOLBeforeOpenCompoundFileEventArgs> { }
-
-    public partial class AOLBeforeOpenCompoundFileEventArgs : EventArgs { }
-
-    public partial class AOLBeforeSaveCompoundFileEvent : CompositePresentationEvent<AOLBeforeSaveCompoundFileEventArgs> { }
-
-    public partial class AOLBeforeSaveCompoundFileEventArgs : EventArgs { }
-
-    public partial class AOLCloseEvent : CompositePresentationEvent<AOLCloseEventArgs> { }
-
-    public partial class AOLCloseEventArgs : EventArgs { }
-
-    public partial class AOLSaveAsEvent : CompositePresentationEvent<AOLSaveAsEventArgs> { }
-
-    public partial class AOLSaveAsEventArgs : EventArgs { }
-
-    public partial class AOLSaveEvent : CompositePresentationEvent<AOLSaveEventArgs> { }
-
-    public partial class AOLSaveEventArgs : EventArgs { }
-
-    public partial class ActiveModeChangedEvent : CompositePresentationEvent<ActiveModeChangedEventArg> { }
-
-    public partial class ActiveModeChangedEventArg : EventArgs { }
-
-    public partial class AddFlowsheetSectionEvent : CompositePresentationEvent<AddFlowsheetSectionEventArgs> { }
-
-    public partial class AddFlowsheetSectionEventArgs : EventArgs { }
-
-    public partial class AspenProcessManualEvent : CompositePresentationEvent<AspenProcessManualEventArgs> { }
-
-    public partial class AspenProcessManualEventArgs : EventArgs { }
-
-    public partial class BatchSetCompletedEvent : CompositePresentationEvent<BatchSetCompletedEventArgs> { }
-
-    public partial class BatchSetCompletedEventArgs : EventArgs { }
-
-    public partial class BeforeSavingEvent : CompositePresentationEvent<BeforeSavingEventArgs> { }
-
-    public partial class BeforeSavingEventArgs : EventArgs { }
-
-    public partial class BirdcageEvent : CompositePresentationEvent<BirdcageEventArgs> { }
-
-    public partial class BirdcageEventArgs : EventArgs { }
-
-    public partial class CancelOpenDocumentEvent : CompositePresentationEvent<CancelOpenDocumentEventArgs> { }
-
-    public partial class CancelOpenDocumentEventArgs : EventArgs { }
-
-    public partial class CustomFormDeleteEvent : CompositePresentationEvent<CustomFormDeleteEventArgs> { }
-
-    public partial class CustomFormDeleteEventArgs : EventArgs { }
-
-    public partial class CustomFormPlaceOnFlowsheetEvent : CompositePresentationEvent<CustomFormPlaceOnFlowsheetEventArgs> { }
-
-    public partial class CustomFormPlaceOnFlowsheetEventArgs : EventArgs { }
-
-    public partial class CustomFormRenameEvent : CompositePresentationEvent<CustomFormRenameEventArgs> { }
-
-    public partial class CustomFormRenameEventArgs : EventArgs { }
-
-    public partial class DisposeDataGridCageEvent : CompositePresentationEvent<DisposeDataGridCageEventArgs> { }
-
-    public partial class DisposeDataGridCageEventArgs : EventArgs { }
-
-    public partial class EnergyAnalysisAutoCompleteEvent : CompositePresentationEvent<EventArgs> { }
-
-    public partial class FODFindObjectInFlowsheetEvent : CompositePresentationEvent<FODFindObjectInFlowsheetEventArgs> { }
-
-    public partial class FODFindObjectInFlowsheetEventArgs : EventArgs { }
-
-    public partial class FODOpenFormInPSVEvent : CompositePresentationEvent<FODOpenFormInPSVEventArgs> { }
-
-    public partial class FODOpenFormInPSVEventArgs : EventArgs { }
-
-    public partial class FODSelectObjectInFlowsheetEvent : CompositePresentationEvent<EventArgs> { }
-
-    public partial class FlowsheetSectionChangedEvent : CompositePresentationEvent<FlowsheetSectionChangedEventArgs> { }
-
-    public partial class FlowsheetSectionChangedEventArgs : EventArgs { }
-
-    public partial class GetAllSectionNamesEvent : CompositePresentationEvent<GetAllSectionNamesEventArgs> { }
-
-    public partial class GetAllSectionNamesEventArgs : EventArgs { }
-
-    public partial class GetPropertySIUnitsEvent : CompositePresentationEvent<GetPropertySIUnitsEventArgs> { }
-
-    public partial class GetPropertySIUnitsEventArgs : EventArgs { }
-
-    public partial class GetSelectedStreamsInStreamGroupEvent : CompositePresentationEvent<GetSelectedStreamsInStreamGroupEventArgs> { }
-
-    public partial class GetSelectedStreamsInStreamGroupEventArgs : EventArgs { }
-
-    public partial class GetStreamSummaryTemplateNamesEvent : CompositePresentationEvent<GetStreamSummaryTemplateNamesEventArgs> { }
-
-    public partial class GetStreamSummaryTemplateNamesEventArgs : EventArgs { }
-
-    public partial class HierarchyBlockRenameEvent : CompositePresentationEvent<HierarchyBlockRenameEventArgs> { }
-
-    public partial class HierarchyBlockRenameEventArgs : EventArgs { }
-
-    public partial class ImportAssayEvent : CompositePresentationEvent<ImportAssayEventArgs> { }
-
-    public partial class ImportAssayEventArgs : EventArgs { }
-
-    public partial class IsIPEInstalledRetrieveEvent : CompositePresentationEvent<IsIPEInstalledRetrieveEventArgs> { }
-
-    public partial class IsIPEInstalledRetrieveEventArgs : EventArgs { }
-
-    public partial class IsNormalRunEvent : CompositePresentationEvent<IsNormalRunEventArgs> { }
-
-    public partial class IsNormalRunEventArgs : EventArgs { }
-
-    public partial class PFSContextMenuItemBlockTypeRetrieveEvent : CompositePresentationEvent<PFSContextMenuItemBlockTypeRetrieveEventArgs> { }
-
-    public partial class PFSContextMenuItemBlockTypeRetrieveEventArgs : EventArgs { }
-
-    public partial class PFSContextMenuItemIconRetrieveEvent : CompositePresentationEvent<PFSContextMenuItemIconRetrieveEventArgs> { }
-
-    public partial class PFSContextMenuItemIconRetrieveEventArgs : EventArgs { }
-
-    public partial class PSVDeleteFromTreeViewEvent : CompositePresentationEvent<PSVDeleteFromTreeViewEventArgs> { }
-
-    public partial class PSVDeleteFromTreeViewEventArgs : EventArgs { }
-
-    public partial class PSVGetObjectStatusCodeEvent : CompositePresentationEvent<PSVGetObjectStatusCodeEventArgs> { }
-
-    public partial class PSVGetObjectStatusCodeEventArgs : EventArgs { }
-
-    public partial class RMBObjectSelectedEvent : CompositePresentationEvent<RMBObjectSelectedEventArgs> { }
-
-    public partial class RMBObjectSelectedEventArgs : EventArgs { }
-
-    public partial class RefreshEDRDataEvent : CompositePresentationEvent<RefreshEDRDataEventArgs> { }
-
-    public partial class RefreshEDRDataEventArgs : EventArgs { }
-
-    public partial class RefreshPFSStreamEvent : CompositePresentationEvent<EventArgs> { }
-
-    public partial class RenameFlowsheetSectionEvent : CompositePresentationEvent<RenameFlowsheetSectionEventArgs> { }
-
-    public partial class RenameFlowsheetSectionEventArgs : EventArgs { }
-
-    public partial class SelectedModelLibrariesChangedEvent : CompositePresentationEvent<SelectedModelLibrariesChangedEventArgs> { }
-
-    public partial class SelectedModelLibrariesChangedEventArgs : EventArgs { }
-
-    public partial class SetDataGridCageEvent : CompositePresentationEvent<SetDataGridCageEventArgs> { }
-
-    public partial class SetDataGridCageEventArgs : EventArgs { }
-
-    public partial class SetDocumentOpenedEvent : CompositePresentationEvent<SetDocumentOpenedEventArg> { }
-
-    public partial class SetDocumentOpenedEventArg : EventArgs { }
-
-    public partial class SetupDataGridCageEvent : CompositePresentationEvent<SetupDataGridCageEventArgs> { }
-
-    public partial class SetupDataGridCageEventArgs : EventArgs { }
-
-    public partial class ShowABEvent : CompositePresentationEvent<ShowABEventArgs> { }
-
-    public partial class ShowABEventArgs : EventArgs { }
-
-    public partial class ShowPartialFlowsheetCostBlocksEvent : CompositePresentationEvent<ShowPartialFlowsheetCostBlocksEventArgs> { }
-
-    public partial class ShowPartialFlowsheetCostBlocksEventArgs : EventArgs { }
-
-    public partial class StoreValueEvent : CompositePresentationEvent<StoreValueEventArgs> { }
-
-    public partial class StoreValueEventArgs : EventArgs { }
-
-    public partial class StreamGroupsPriorityReorderEvent : CompositePresentationEvent<StreamGroupsPriorityReorderEventArgs> { }
-
-    public partial class StreamGroupsPriorityReorderEventArgs : EventArgs { }
-
-    public partial class StreamSummaryFormPlaceOnFlowsheetEvent : CompositePresentationEvent<StreamSummaryFormPlaceOnFlowsheetEventArgs> { }
-
-    public partial class StreamSummaryFormPlaceOnFlowsheetEventArgs : EventArgs { }
-
-    public partial class PrepareForCheckpointEvent : CompositePresentationEvent<PrepareForCheckpointEventArgs> { }
-
-    public partial class PrepareForCheckpointEventArgs : EventArgs { }
-
-    /// <summary>Asks whether a node can be reconciled; the handler sets CanReconcile.</summary>
-    public partial class CanNodeReconcileEvent : CompositePresentationEvent<CanNodeReconcileEventArgs> { }
-
     public partial class CanNodeReconcileEventArgs : EventArgs
     {
         public string Path { get; set; }
@@ -4072,35 +3484,21 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public bool CanReconcile { get; set; }
     }
 
-    /// <summary>A node is to be reconciled.</summary>
-    public partial class DoReconcileEvent : CompositePresentationEvent<DoReconcileEventArgs> { }
-
     public partial class DoReconcileEventArgs : EventArgs
     {
         public string Path { get; set; }
     }
 
-    /// <summary>The help of a model of the model library is to be shown.</summary>
-    public partial class ShowACMModelHelpEvent : CompositePresentationEvent<ShowACMModelHelpEventArg> { }
-
     public partial class ShowACMModelHelpEventArg : EventArgs
     {
         public string ModelType { get; set; }
     }
-
-    /// <summary>A context menu is to be shown for a flowsheet or plot object.</summary>
-    public partial class PFSContextMenuShowEvent : CompositePresentationEvent<PFSContextMenuShowEventArgs> { }
-
-    public partial class PFSContextMenuShowEventArgs : EventArgs { }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
 {
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>The shell's service that shows the dialogs the modules ask for.</summary>
-    public partial interface IDialogManager { }
 
     public partial class DriveDialogEventArgs : EventArgs
     {
@@ -4112,7 +3510,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
         public object Doc { get; set; }
     }
-    public partial class DriveDialogEvent : CompositePresentationEvent<DriveDialogEventArgs> { }
 
     /// <summary>The plots a batch process offers: the name, title and description of each.</summary>
     public partial class BatchPlotInfo
@@ -4202,8 +3599,6 @@ namespace BelneLia.LanroVex.Infrastructure
         void DoPrintSetup();
     }
 
-    public partial class RibbonButtonChrome { }
-
     /// <summary>Keeps why the open forms are being closed.</summary>
     public static partial class FormClosingCauseHelper
     {
@@ -4230,8 +3625,6 @@ namespace BelneLia.LanroVex.Infrastructure
         UnDefined,
         Unknown
     }
-
-    public partial class DialogCommonHelper { }
 
     /// <summary>Values the shell reads.</summary>
     public enum CxsSolverRunState
@@ -4283,8 +3676,6 @@ namespace BelneLia.LanroVex.Infrastructure
         Time
     }
 
-    public static partial class NavigatorServiceExtensions { }
-
     /// <summary>Values the shell reads.</summary>
     public enum FileOptionDashboardState
     {
@@ -4314,8 +3705,6 @@ namespace BelneLia.LanroVex.Infrastructure
         public bool? DontShowDistillationDialog { get; set; }
     }
 
-    public partial class IsStringValueToVisibleConverter { }
-
     /// <summary>Values the shell reads.</summary>
     public enum ObjectState
     {
@@ -4323,23 +3712,7 @@ namespace BelneLia.LanroVex.Infrastructure
         IDLE
     }
 
-    public partial class BoundCommand { }
-
-    public static partial class CustomFormVariableRepairer { }
-
-    public partial interface IFlowsheetScreenPresenter { }
-
-    public static partial class ApwnExceptionHelper { }
-
     public partial class EAOperations { }
-
-    public partial interface IMolecularEditorPresenter { }
-
-    public partial interface IATVApp { }
-
-    public partial interface IATVScalars { }
-
-    public static partial class ACMModelLibraryHelper { }
 
     /// <summary>The engine's folder picker; the stand-in has no dialog, so nothing is picked.</summary>
     public partial class MMBrowseForFolderM
@@ -4365,10 +3738,6 @@ namespace BelneLia.LanroVex.Infrastructure
             return false;
         }
     }
-
-    public partial class DrsRegressionRun { }
-
-    public static partial class ModelLibraryHelper { }
 
     /// <summary>The dialog that creates a property set.</summary>
     public partial class CreateProperty
@@ -4405,31 +3774,11 @@ namespace BelneLia.LanroVex.Infrastructure
         Yes
     }
 
-    public partial class RibbonWindowContentHost { }
-
-    public partial class LoadResults { }
-
-    public partial interface IRibbonEmbeddable { }
-
-    public partial class ReorderComp { }
-
-    public partial class DefaultCreatePropertyDialog { }
-
-    public partial class NavigatorViewCollection { }
-
-    public partial class FindComponentModule { }
-
-    public partial interface IATVArrays { }
-
-    public partial class AcsColumn { }
-
     /// <summary>Values the shell reads.</summary>
     public enum SaveAsType
     {
         NL
     }
-
-    public partial class CustomCusors { }
 
     /// <summary>Values the shell reads.</summary>
     public enum CxsLookupActions
@@ -4442,28 +3791,6 @@ namespace BelneLia.LanroVex.Infrastructure
     {
         CA_REFRESH_PHD_UNITSET_CHANGE
     }
-
-    public static partial class HtmlHelpCefLibMgr { }
-
-    public partial class ApwnPanelControl { }
-
-    public partial class PSVGroupIsEnabledToOpacityConverter { }
-
-    public partial class PSVGroupIsEnabledSimulationEnvironmentToTooltipMultiConverter { }
-
-    public partial class MMProductCodeUnmanaged { }
-
-    public static partial class CommonShellWindowExtensions { }
-
-    public partial class ContentPane { }
-
-    public partial class PaneCloseAction { }
-
-    public partial class EmptyScreenContentControl { }
-
-    public static partial class RibbonEmbedHelper { }
-
-    public partial interface IUnitProcedureResultSummaryPresenter { }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
@@ -4894,21 +4221,6 @@ namespace BelneLia.LanroVex.Infrastructure
         string CompatibleExchangerVersionString { get; }
     }
 
-    /// <summary>The ribbon manager of a plot wizard module.</summary>
-    public partial interface IRibbonPlotWizardMgr
-    {
-    }
-
-    /// <summary>The ribbon manager of the ad hoc plot module.</summary>
-    public partial interface IRibbonAdhocPlotMgr
-    {
-    }
-
-    /// <summary>The ribbon manager of the ADS ad hoc plot module.</summary>
-    public partial interface IRibbonAdsAdhocPlotMgr
-    {
-    }
-
     /// <summary>Marks a plot module: the name its ad hoc plot ribbon manager is found by, and the manager's type.</summary>
     [System.AttributeUsage(System.AttributeTargets.Class)]
     public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
@@ -5250,13 +4562,6 @@ namespace BelneLia.LanroVex.Infrastructure
         public virtual bool IsExpanded { get; set; }
     }
 
-    /// <summary>The review parameters menu item was clicked.</summary>
-    public partial class ReviewParameterMenuItemEvent : CompositePresentationEvent<ReviewParameterMenuItemEventArgs> { }
-
-    public partial class ReviewParameterMenuItemEventArgs : EventArgs
-    {
-    }
-
     /// <summary>The user's settings of the program, kept for the session.</summary>
     public partial class ApplicationSettings
     {
@@ -5335,11 +4640,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
         public string AOLTempProjectName { get; set; }
     }
-
-    /// <summary>The exchange (model library) control a market place screen shows.</summary>
-    public partial interface IMarketPlaceControl
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure.Events
@@ -5347,11 +4647,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     using System;
     using BelneLia.LanroVex.Infrastructure;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>The document's global unit set changed.</summary>
-    public partial class GlobalUnitSetChangedEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
-    {
-    }
 
     public partial class GlobalUnitSetChangedEventArgs : EventArgs
     {
@@ -5381,10 +4676,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public ViewsFilterOption OldOption { get; private set; }
 
         public ViewsFilterOption NewOption { get; private set; }
-    }
-
-    public partial class ViewFilterChangedEvent : CompositePresentationEvent<ViewFilterChangedEventArgs>
-    {
     }
 
     /// <summary>A request to open a form: which form, on which data, under which header.</summary>
@@ -5417,220 +4708,15 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public System.Collections.Generic.Dictionary<string, object> Parameters { get; private set; }
     }
 
-    public partial class ShowFormEvent : CompositePresentationEvent<ShowFormEventArgs>
-    {
-    }
-
-    public partial class DocumentClosedEventArgs : EventArgs
-    {
-    }
-
-    public partial class DocumentClosedEvent : CompositePresentationEvent<DocumentClosedEventArgs>
-    {
-    }
-
-    public partial class ColumnInternalsInvoked : CompositePresentationEvent<object>
-    {
-    }
-
-    public partial class ABEIntegrationEvent : CompositePresentationEvent<EventArgs> { }
-
-    public partial class AOLAfterOpenCompoundFileEvent : CompositePresentationEvent<AOLAfterOpenCompoundFileEventArgs> { }
-
-    public partial class AOLAfterOpenCompoundFileEventArgs : EventArgs { }
-
-    public partial class AOLAfterSaveCompoundFileEvent : CompositePresentationEvent<AOLAfterSaveCompoundFileEventArgs> { }
-
-    public partial class AOLAfterSaveCompoundFileEventArgs : EventArgs { }
-
-    public partial class AOLBeforeOpenCompoundFileEvent : CompositePresentationEvent<AOLBeforeOpenCompoundFileEventArgs> { }
-
-    public partial class AOLBeforeOpenCompoundFileEventArgs : EventArgs { }
-
-    public partial class AOLBeforeSaveCompoundFileEvent : CompositePresentationEvent<AOLBeforeSaveCompoundFileEventArgs> { }
-
-    public partial class AOLBeforeSaveCompoundFileEventArgs : EventArgs { }
-
-    public partial class AOLCloseEvent : CompositePresentationEvent<AOLCloseEventArgs> { }
-
-    public partial class AOLCloseEventArgs : EventArgs { }
-
-    public partial class AOLSaveAsEvent : CompositePresentationEvent<AOLSaveAsEventArgs> { }
-
-    public partial class AOLSaveAsEventArgs : EventArgs { }
-
-    public partial class AOLSaveEvent : CompositePresentationEvent<AOLSaveEventArgs> { }
-
-    public partial class AOLSaveEventArgs : EventArgs { }
-
-    public partial class ActiveModeChangedEvent : CompositePresentationEvent<ActiveModeChangedEventArg> { }
-
-    public partial class ActiveModeChangedEventArg : EventArgs { }
-
-    public partial class AddFlowsheetSectionEvent : CompositePresentationEvent<AddFlowsheetSectionEventArgs> { }
-
-    public partial class AddFlowsheetSectionEventArgs : EventArgs { }
-
-    public partial class AspenProcessManualEvent : CompositePresentationEvent<AspenProcessManualEventArgs> { }
-
-    public partial class AspenProcessManualEventArgs : EventArgs { }
-
-    public partial class BatchSetCompletedEvent : CompositePresentationEvent<BatchSetCompletedEventArgs> { }
-
     public partial class BatchSetCompletedEventArgs : EventArgs
     {
         /// <summary>The values that were set.</summary>
         public BelneLia.AspenCxs.CxsBatchRequestData Request { get; set; }
     }
 
-    public partial class BeforeSavingEvent : CompositePresentationEvent<BeforeSavingEventArgs> { }
-
-    public partial class BeforeSavingEventArgs : EventArgs { }
-
-    public partial class BirdcageEvent : CompositePresentationEvent<BirdcageEventArgs> { }
-
-    public partial class BirdcageEventArgs : EventArgs { }
-
-    public partial class CancelOpenDocumentEvent : CompositePresentationEvent<CancelOpenDocumentEventArgs> { }
-
-    public partial class CancelOpenDocumentEventArgs : EventArgs { }
-
-    public partial class CustomFormDeleteEvent : CompositePresentationEvent<CustomFormDeleteEventArgs> { }
-
-    public partial class CustomFormDeleteEventArgs : EventArgs { }
-
-    public partial class CustomFormPlaceOnFlowsheetEvent : CompositePresentationEvent<CustomFormPlaceOnFlowsheetEventArgs> { }
-
-    public partial class CustomFormPlaceOnFlowsheetEventArgs : EventArgs { }
-
-    public partial class CustomFormRenameEvent : CompositePresentationEvent<CustomFormRenameEventArgs> { }
-
-    public partial class CustomFormRenameEventArgs : EventArgs { }
-
-    public partial class DisposeDataGridCageEvent : CompositePresentationEvent<DisposeDataGridCageEventArgs> { }
-
-    public partial class DisposeDataGridCageEventArgs : EventArgs { }
-
-    public partial class EnergyAnalysisAutoCompleteEvent : CompositePresentationEvent<EventArgs> { }
-
-    public partial class FODFindObjectInFlowsheetEvent : CompositePresentationEvent<FODFindObjectInFlowsheetEventArgs> { }
-
-    public partial class FODFindObjectInFlowsheetEventArgs : EventArgs { }
-
-    public partial class FODOpenFormInPSVEvent : CompositePresentationEvent<FODOpenFormInPSVEventArgs> { }
-
-    public partial class FODOpenFormInPSVEventArgs : EventArgs { }
-
     public partial class FODSelectObjectInFlowsheetEvent : CompositePresentationEvent<FODSelectObjectInFlowsheetEventArgs> { }
 
-    public partial class FlowsheetSectionChangedEvent : CompositePresentationEvent<FlowsheetSectionChangedEventArgs> { }
-
-    public partial class FlowsheetSectionChangedEventArgs : EventArgs { }
-
-    public partial class GetAllSectionNamesEvent : CompositePresentationEvent<GetAllSectionNamesEventArgs> { }
-
-    public partial class GetAllSectionNamesEventArgs : EventArgs { }
-
-    public partial class GetPropertySIUnitsEvent : CompositePresentationEvent<GetPropertySIUnitsEventArgs> { }
-
-    public partial class GetPropertySIUnitsEventArgs : EventArgs { }
-
-    public partial class GetSelectedStreamsInStreamGroupEvent : CompositePresentationEvent<GetSelectedStreamsInStreamGroupEventArgs> { }
-
-    public partial class GetSelectedStreamsInStreamGroupEventArgs : EventArgs { }
-
-    public partial class GetStreamSummaryTemplateNamesEvent : CompositePresentationEvent<GetStreamSummaryTemplateNamesEventArgs> { }
-
-    public partial class GetStreamSummaryTemplateNamesEventArgs : EventArgs { }
-
-    public partial class HierarchyBlockRenameEvent : CompositePresentationEvent<HierarchyBlockRenameEventArgs> { }
-
-    public partial class HierarchyBlockRenameEventArgs : EventArgs { }
-
-    public partial class ImportAssayEvent : CompositePresentationEvent<ImportAssayEventArgs> { }
-
-    public partial class ImportAssayEventArgs : EventArgs { }
-
-    public partial class IsIPEInstalledRetrieveEvent : CompositePresentationEvent<IsIPEInstalledRetrieveEventArgs> { }
-
-    public partial class IsIPEInstalledRetrieveEventArgs : EventArgs { }
-
-    public partial class IsNormalRunEvent : CompositePresentationEvent<IsNormalRunEventArgs> { }
-
-    public partial class IsNormalRunEventArgs : EventArgs { }
-
-    public partial class PFSContextMenuItemBlockTypeRetrieveEvent : CompositePresentationEvent<PFSContextMenuItemBlockTypeRetrieveEventArgs> { }
-
-    public partial class PFSContextMenuItemBlockTypeRetrieveEventArgs : EventArgs { }
-
-    public partial class PFSContextMenuItemIconRetrieveEvent : CompositePresentationEvent<PFSContextMenuItemIconRetrieveEventArgs> { }
-
-    public partial class PFSContextMenuItemIconRetrieveEventArgs : EventArgs { }
-
-    public partial class PSVDeleteFromTreeViewEvent : CompositePresentationEvent<PSVDeleteFromTreeViewEventArgs> { }
-
-    public partial class PSVDeleteFromTreeViewEventArgs : EventArgs { }
-
-    public partial class PSVGetObjectStatusCodeEvent : CompositePresentationEvent<PSVGetObjectStatusCodeEventArgs> { }
-
-    public partial class PSVGetObjectStatusCodeEventArgs : EventArgs { }
-
-    public partial class RMBObjectSelectedEvent : CompositePresentationEvent<RMBObjectSelectedEventArgs> { }
-
-    public partial class RMBObjectSelectedEventArgs : EventArgs { }
-
-    public partial class RefreshEDRDataEvent : CompositePresentationEvent<RefreshEDRDataEventArgs> { }
-
-    public partial class RefreshEDRDataEventArgs : EventArgs { }
-
     public partial class RefreshPFSStreamEvent : CompositePresentationEvent<RefreshPFSStreamEventArgs> { }
-
-    public partial class RenameFlowsheetSectionEvent : CompositePresentationEvent<RenameFlowsheetSectionEventArgs> { }
-
-    public partial class RenameFlowsheetSectionEventArgs : EventArgs { }
-
-    public partial class SelectedModelLibrariesChangedEvent : CompositePresentationEvent<SelectedModelLibrariesChangedEventArgs> { }
-
-    public partial class SelectedModelLibrariesChangedEventArgs : EventArgs { }
-
-    public partial class SetDataGridCageEvent : CompositePresentationEvent<SetDataGridCageEventArgs> { }
-
-    public partial class SetDataGridCageEventArgs : EventArgs { }
-
-    public partial class SetDocumentOpenedEvent : CompositePresentationEvent<SetDocumentOpenedEventArg> { }
-
-    public partial class SetDocumentOpenedEventArg : EventArgs { }
-
-    public partial class SetupDataGridCageEvent : CompositePresentationEvent<SetupDataGridCageEventArgs> { }
-
-    public partial class SetupDataGridCageEventArgs : EventArgs { }
-
-    public partial class ShowABEvent : CompositePresentationEvent<ShowABEventArgs> { }
-
-    public partial class ShowABEventArgs : EventArgs { }
-
-    public partial class ShowPartialFlowsheetCostBlocksEvent : CompositePresentationEvent<ShowPartialFlowsheetCostBlocksEventArgs> { }
-
-    public partial class ShowPartialFlowsheetCostBlocksEventArgs : EventArgs { }
-
-    public partial class StoreValueEvent : CompositePresentationEvent<StoreValueEventArgs> { }
-
-    public partial class StoreValueEventArgs : EventArgs { }
-
-    public partial class StreamGroupsPriorityReorderEvent : CompositePresentationEvent<StreamGroupsPriorityReorderEventArgs> { }
-
-    public partial class StreamGroupsPriorityReorderEventArgs : EventArgs { }
-
-    public partial class StreamSummaryFormPlaceOnFlowsheetEvent : CompositePresentationEvent<StreamSummaryFormPlaceOnFlowsheetEventArgs> { }
-
-    public partial class StreamSummaryFormPlaceOnFlowsheetEventArgs : EventArgs { }
-
-    public partial class PrepareForCheckpointEvent : CompositePresentationEvent<PrepareForCheckpointEventArgs> { }
-
-    public partial class PrepareForCheckpointEventArgs : EventArgs { }
-
-    /// <summary>Asks whether a node can be reconciled; the handler sets CanReconcile.</summary>
-    public partial class CanNodeReconcileEvent : CompositePresentationEvent<CanNodeReconcileEventArgs> { }
 
     public partial class CanNodeReconcileEventArgs : EventArgs
     {
@@ -5639,35 +4725,21 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public bool CanReconcile { get; set; }
     }
 
-    /// <summary>A node is to be reconciled.</summary>
-    public partial class DoReconcileEvent : CompositePresentationEvent<DoReconcileEventArgs> { }
-
     public partial class DoReconcileEventArgs : EventArgs
     {
         public string Path { get; set; }
     }
 
-    /// <summary>The help of a model of the model library is to be shown.</summary>
-    public partial class ShowACMModelHelpEvent : CompositePresentationEvent<ShowACMModelHelpEventArg> { }
-
     public partial class ShowACMModelHelpEventArg : EventArgs
     {
         public string ModelType { get; set; }
     }
-
-    /// <summary>A context menu is to be shown for a flowsheet or plot object.</summary>
-    public partial class PFSContextMenuShowEvent : CompositePresentationEvent<PFSContextMenuShowEventArgs> { }
-
-    public partial class PFSContextMenuShowEventArgs : EventArgs { }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
 {
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>The shell's service that shows the dialogs the modules ask for.</summary>
-    public partial interface IDialogManager { }
 
     public partial class DriveDialogEventArgs : EventArgs
     {
@@ -5679,7 +4751,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
         public object Doc { get; set; }
     }
-    public partial class DriveDialogEvent : CompositePresentationEvent<DriveDialogEventArgs> { }
 
     /// <summary>The plots a batch process offers: the name, title and description of each.</summary>
     public partial class BatchPlotInfo
@@ -5769,8 +4840,6 @@ namespace BelneLia.LanroVex.Infrastructure
         void DoPrintSetup();
     }
 
-    public partial class RibbonButtonChrome { }
-
     /// <summary>Keeps why the open forms are being closed.</summary>
     public static partial class FormClosingCauseHelper
     {
@@ -5806,8 +4875,6 @@ namespace BelneLia.LanroVex.Infrastructure
         UnDefined,
         Unknown
     }
-
-    public partial class DialogCommonHelper { }
 
     /// <summary>Values the shell reads.</summary>
     public enum CxsSolverRunState
@@ -5859,8 +4926,6 @@ namespace BelneLia.LanroVex.Infrastructure
         Time
     }
 
-    public static partial class NavigatorServiceExtensions { }
-
     /// <summary>Values the shell reads.</summary>
     public enum FileOptionDashboardState
     {
@@ -5890,32 +4955,12 @@ namespace BelneLia.LanroVex.Infrastructure
         public bool? DontShowDistillationDialog { get; set; }
     }
 
-    public partial class IsStringValueToVisibleConverter { }
-
     /// <summary>Values the shell reads.</summary>
     public enum ObjectState
     {
         DISABLE,
         IDLE
     }
-
-    public partial class BoundCommand { }
-
-    public static partial class CustomFormVariableRepairer { }
-
-    public partial interface IFlowsheetScreenPresenter { }
-
-    public static partial class ApwnExceptionHelper { }
-
-    public partial class EAOperations { }
-
-    public partial interface IMolecularEditorPresenter { }
-
-    public partial interface IATVApp { }
-
-    public partial interface IATVScalars { }
-
-    public static partial class ACMModelLibraryHelper { }
 
     /// <summary>The engine's folder picker; the stand-in has no dialog, so nothing is picked.</summary>
     public partial class MMBrowseForFolderM
@@ -5941,10 +4986,6 @@ namespace BelneLia.LanroVex.Infrastructure
             return false;
         }
     }
-
-    public partial class DrsRegressionRun { }
-
-    public static partial class ModelLibraryHelper { }
 
     /// <summary>The dialog that creates a property set.</summary>
     public partial class CreateProperty
@@ -5981,10 +5022,6 @@ namespace BelneLia.LanroVex.Infrastructure
         Yes
     }
 
-    public partial class RibbonWindowContentHost { }
-
-    public partial class LoadResults { }
-
     /// <summary>A screen that puts ribbon groups of its own on a tab of the shell's ribbon while it is active.</summary>
     public partial interface IRibbonEmbeddable
     {
@@ -5993,25 +5030,11 @@ namespace BelneLia.LanroVex.Infrastructure
         System.Collections.Generic.IEnumerable<Infragistics.Windows.Ribbon.RibbonGroup> RibbonGroups { get; }
     }
 
-    public partial class ReorderComp { }
-
-    public partial class DefaultCreatePropertyDialog { }
-
-    public partial class NavigatorViewCollection { }
-
-    public partial class FindComponentModule { }
-
-    public partial interface IATVArrays { }
-
-    public partial class AcsColumn { }
-
     /// <summary>Values the shell reads.</summary>
     public enum SaveAsType
     {
         NL
     }
-
-    public partial class CustomCusors { }
 
     /// <summary>Values the shell reads.</summary>
     public enum CxsLookupActions
@@ -6024,24 +5047,6 @@ namespace BelneLia.LanroVex.Infrastructure
     {
         CA_REFRESH_PHD_UNITSET_CHANGE
     }
-
-    public static partial class HtmlHelpCefLibMgr { }
-
-    public partial class ApwnPanelControl { }
-
-    public partial class PSVGroupIsEnabledToOpacityConverter { }
-
-    public partial class PSVGroupIsEnabledSimulationEnvironmentToTooltipMultiConverter { }
-
-    public partial class MMProductCodeUnmanaged { }
-
-    public static partial class CommonShellWindowExtensions { }
-
-    public partial class ContentPane { }
-
-    public partial class PaneCloseAction { }
-
-    public partial class EmptyScreenContentControl { }
 
     /// <summary>Swaps the ribbon groups that screens embed in the shell's ribbon.</summary>
     public static partial class RibbonEmbedHelper
@@ -6075,8 +5080,6 @@ namespace BelneLia.LanroVex.Infrastructure
             }
         }
     }
-
-    public partial interface IUnitProcedureResultSummaryPresenter { }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
@@ -6530,21 +5533,6 @@ namespace BelneLia.LanroVex.Infrastructure
         string CompatibleExchangerVersionString { get; }
     }
 
-    /// <summary>The ribbon manager of a plot wizard module.</summary>
-    public partial interface IRibbonPlotWizardMgr
-    {
-    }
-
-    /// <summary>The ribbon manager of the ad hoc plot module.</summary>
-    public partial interface IRibbonAdhocPlotMgr
-    {
-    }
-
-    /// <summary>The ribbon manager of the ADS ad hoc plot module.</summary>
-    public partial interface IRibbonAdsAdhocPlotMgr
-    {
-    }
-
     /// <summary>Marks a plot module: the name its ad hoc plot ribbon manager is found by, and the manager's type.</summary>
     [System.AttributeUsage(System.AttributeTargets.Class)]
     public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
@@ -6886,13 +5874,6 @@ namespace BelneLia.LanroVex.Infrastructure
         public virtual bool IsExpanded { get; set; }
     }
 
-    /// <summary>The review parameters menu item was clicked.</summary>
-    public partial class ReviewParameterMenuItemEvent : CompositePresentationEvent<ReviewParameterMenuItemEventArgs> { }
-
-    public partial class ReviewParameterMenuItemEventArgs : EventArgs
-    {
-    }
-
     /// <summary>The user's settings of the program, kept for the session.</summary>
     public partial class ApplicationSettings
     {
@@ -6968,11 +5949,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
         public string AOLTempProjectName { get; set; }
     }
-
-    /// <summary>The exchange (model library) control a market place screen shows.</summary>
-    public partial interface IMarketPlaceControl
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure.Events
@@ -6980,11 +5956,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     using System;
     using BelneLia.LanroVex.Infrastructure;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>The document's global unit set changed.</summary>
-    public partial class GlobalUnitSetChangedEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
-    {
-    }
 
     public partial class GlobalUnitSetChangedEventArgs : EventArgs
     {
@@ -7014,10 +5985,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public ViewsFilterOption OldOption { get; private set; }
 
         public ViewsFilterOption NewOption { get; private set; }
-    }
-
-    public partial class ViewFilterChangedEvent : CompositePresentationEvent<ViewFilterChangedEventArgs>
-    {
     }
 
     /// <summary>A request to open a form: which form, on which data, under which header.</summary>
@@ -7050,217 +6017,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public System.Collections.Generic.Dictionary<string, object> Parameters { get; private set; }
     }
 
-    public partial class ShowFormEvent : CompositePresentationEvent<ShowFormEventArgs>
-    {
-    }
-
-    public partial class DocumentClosedEventArgs : EventArgs
-    {
-    }
-
-    public partial class DocumentClosedEvent : CompositePresentationEvent<DocumentClosedEventArgs>
-    {
-    }
-
-    public partial class ColumnInternalsInvoked : CompositePresentationEvent<object>
-    {
-    }
-
-    public partial class ABEIntegrationEvent : CompositePresentationEvent<EventArgs> { }
-
-    public partial class AOLAfterOpenCompoundFileEvent : CompositePresentationEvent<AOLAfterOpenCompoundFileEventArgs> { }
-
-    public partial class AOLAfterOpenCompoundFileEventArgs : EventArgs { }
-
-    public partial class AOLAfterSaveCompoundFileEvent : CompositePresentationEvent<AOLAfterSaveCompoundFileEventArgs> { }
-
-    public partial class AOLAfterSaveCompoundFileEventArgs : EventArgs { }
-
-    public partial class AOLBeforeOpenCompoundFileEvent : CompositePresentationEvent<AOLBeforeOpenCompoundFileEventArgs> { }
-
-    public partial class AOLBeforeOpenCompoundFileEventArgs : EventArgs { }
-
-    public partial class AOLBeforeSaveCompoundFileEvent : CompositePresentationEvent<AOLBeforeSaveCompoundFileEventArgs> { }
-
-    public partial class AOLBeforeSaveCompoundFileEventArgs : EventArgs { }
-
-    public partial class AOLCloseEvent : CompositePresentationEvent<AOLCloseEventArgs> { }
-
-    public partial class AOLCloseEventArgs : EventArgs { }
-
-    public partial class AOLSaveAsEvent : CompositePresentationEvent<AOLSaveAsEventArgs> { }
-
-    public partial class AOLSaveAsEventArgs : EventArgs { }
-
-    public partial class AOLSaveEvent : CompositePresentationEvent<AOLSaveEventArgs> { }
-
-    public partial class AOLSaveEventArgs : EventArgs { }
-
-    public partial class ActiveModeChangedEvent : CompositePresentationEvent<ActiveModeChangedEventArg> { }
-
-    public partial class ActiveModeChangedEventArg : EventArgs { }
-
-    public partial class AddFlowsheetSectionEvent : CompositePresentationEvent<AddFlowsheetSectionEventArgs> { }
-
-    public partial class AddFlowsheetSectionEventArgs : EventArgs { }
-
-    public partial class AspenProcessManualEvent : CompositePresentationEvent<AspenProcessManualEventArgs> { }
-
-    public partial class AspenProcessManualEventArgs : EventArgs { }
-
-    public partial class BatchSetCompletedEvent : CompositePresentationEvent<BatchSetCompletedEventArgs> { }
-
-    public partial class BatchSetCompletedEventArgs : EventArgs { }
-
-    public partial class BeforeSavingEvent : CompositePresentationEvent<BeforeSavingEventArgs> { }
-
-    public partial class BeforeSavingEventArgs : EventArgs { }
-
-    public partial class BirdcageEvent : CompositePresentationEvent<BirdcageEventArgs> { }
-
-    public partial class BirdcageEventArgs : EventArgs { }
-
-    public partial class CancelOpenDocumentEvent : CompositePresentationEvent<CancelOpenDocumentEventArgs> { }
-
-    public partial class CancelOpenDocumentEventArgs : EventArgs { }
-
-    public partial class CustomFormDeleteEvent : CompositePresentationEvent<CustomFormDeleteEventArgs> { }
-
-    public partial class CustomFormDeleteEventArgs : EventArgs { }
-
-    public partial class CustomFormPlaceOnFlowsheetEvent : CompositePresentationEvent<CustomFormPlaceOnFlowsheetEventArgs> { }
-
-    public partial class CustomFormPlaceOnFlowsheetEventArgs : EventArgs { }
-
-    public partial class CustomFormRenameEvent : CompositePresentationEvent<CustomFormRenameEventArgs> { }
-
-    public partial class CustomFormRenameEventArgs : EventArgs { }
-
-    public partial class DisposeDataGridCageEvent : CompositePresentationEvent<DisposeDataGridCageEventArgs> { }
-
-    public partial class DisposeDataGridCageEventArgs : EventArgs { }
-
-    public partial class EnergyAnalysisAutoCompleteEvent : CompositePresentationEvent<EventArgs> { }
-
-    public partial class FODFindObjectInFlowsheetEvent : CompositePresentationEvent<FODFindObjectInFlowsheetEventArgs> { }
-
-    public partial class FODFindObjectInFlowsheetEventArgs : EventArgs { }
-
-    public partial class FODOpenFormInPSVEvent : CompositePresentationEvent<FODOpenFormInPSVEventArgs> { }
-
-    public partial class FODOpenFormInPSVEventArgs : EventArgs { }
-
-    public partial class FODSelectObjectInFlowsheetEvent : CompositePresentationEvent<EventArgs> { }
-
-    public partial class FlowsheetSectionChangedEvent : CompositePresentationEvent<FlowsheetSectionChangedEventArgs> { }
-
-    public partial class FlowsheetSectionChangedEventArgs : EventArgs { }
-
-    public partial class GetAllSectionNamesEvent : CompositePresentationEvent<GetAllSectionNamesEventArgs> { }
-
-    public partial class GetAllSectionNamesEventArgs : EventArgs { }
-
-    public partial class GetPropertySIUnitsEvent : CompositePresentationEvent<GetPropertySIUnitsEventArgs> { }
-
-    public partial class GetPropertySIUnitsEventArgs : EventArgs { }
-
-    public partial class GetSelectedStreamsInStreamGroupEvent : CompositePresentationEvent<GetSelectedStreamsInStreamGroupEventArgs> { }
-
-    public partial class GetSelectedStreamsInStreamGroupEventArgs : EventArgs { }
-
-    public partial class GetStreamSummaryTemplateNamesEvent : CompositePresentationEvent<GetStreamSummaryTemplateNamesEventArgs> { }
-
-    public partial class GetStreamSummaryTemplateNamesEventArgs : EventArgs { }
-
-    public partial class HierarchyBlockRenameEvent : CompositePresentationEvent<HierarchyBlockRenameEventArgs> { }
-
-    public partial class HierarchyBlockRenameEventArgs : EventArgs { }
-
-    public partial class ImportAssayEvent : CompositePresentationEvent<ImportAssayEventArgs> { }
-
-    public partial class ImportAssayEventArgs : EventArgs { }
-
-    public partial class IsIPEInstalledRetrieveEvent : CompositePresentationEvent<IsIPEInstalledRetrieveEventArgs> { }
-
-    public partial class IsIPEInstalledRetrieveEventArgs : EventArgs { }
-
-    public partial class IsNormalRunEvent : CompositePresentationEvent<IsNormalRunEventArgs> { }
-
-    public partial class IsNormalRunEventArgs : EventArgs { }
-
-    public partial class PFSContextMenuItemBlockTypeRetrieveEvent : CompositePresentationEvent<PFSContextMenuItemBlockTypeRetrieveEventArgs> { }
-
-    public partial class PFSContextMenuItemBlockTypeRetrieveEventArgs : EventArgs { }
-
-    public partial class PFSContextMenuItemIconRetrieveEvent : CompositePresentationEvent<PFSContextMenuItemIconRetrieveEventArgs> { }
-
-    public partial class PFSContextMenuItemIconRetrieveEventArgs : EventArgs { }
-
-    public partial class PSVDeleteFromTreeViewEvent : CompositePresentationEvent<PSVDeleteFromTreeViewEventArgs> { }
-
-    public partial class PSVDeleteFromTreeViewEventArgs : EventArgs { }
-
-    public partial class PSVGetObjectStatusCodeEvent : CompositePresentationEvent<PSVGetObjectStatusCodeEventArgs> { }
-
-    public partial class PSVGetObjectStatusCodeEventArgs : EventArgs { }
-
-    public partial class RMBObjectSelectedEvent : CompositePresentationEvent<RMBObjectSelectedEventArgs> { }
-
-    public partial class RMBObjectSelectedEventArgs : EventArgs { }
-
-    public partial class RefreshEDRDataEvent : CompositePresentationEvent<RefreshEDRDataEventArgs> { }
-
-    public partial class RefreshEDRDataEventArgs : EventArgs { }
-
-    public partial class RefreshPFSStreamEvent : CompositePresentationEvent<EventArgs> { }
-
-    public partial class RenameFlowsheetSectionEvent : CompositePresentationEvent<RenameFlowsheetSectionEventArgs> { }
-
-    public partial class RenameFlowsheetSectionEventArgs : EventArgs { }
-
-    public partial class SelectedModelLibrariesChangedEvent : CompositePresentationEvent<SelectedModelLibrariesChangedEventArgs> { }
-
-    public partial class SelectedModelLibrariesChangedEventArgs : EventArgs { }
-
-    public partial class SetDataGridCageEvent : CompositePresentationEvent<SetDataGridCageEventArgs> { }
-
-    public partial class SetDataGridCageEventArgs : EventArgs { }
-
-    public partial class SetDocumentOpenedEvent : CompositePresentationEvent<SetDocumentOpenedEventArg> { }
-
-    public partial class SetDocumentOpenedEventArg : EventArgs { }
-
-    public partial class SetupDataGridCageEvent : CompositePresentationEvent<SetupDataGridCageEventArgs> { }
-
-    public partial class SetupDataGridCageEventArgs : EventArgs { }
-
-    public partial class ShowABEvent : CompositePresentationEvent<ShowABEventArgs> { }
-
-    public partial class ShowABEventArgs : EventArgs { }
-
-    public partial class ShowPartialFlowsheetCostBlocksEvent : CompositePresentationEvent<ShowPartialFlowsheetCostBlocksEventArgs> { }
-
-    public partial class ShowPartialFlowsheetCostBlocksEventArgs : EventArgs { }
-
-    public partial class StoreValueEvent : CompositePresentationEvent<StoreValueEventArgs> { }
-
-    public partial class StoreValueEventArgs : EventArgs { }
-
-    public partial class StreamGroupsPriorityReorderEvent : CompositePresentationEvent<StreamGroupsPriorityReorderEventArgs> { }
-
-    public partial class StreamGroupsPriorityReorderEventArgs : EventArgs { }
-
-    public partial class StreamSummaryFormPlaceOnFlowsheetEvent : CompositePresentationEvent<StreamSummaryFormPlaceOnFlowsheetEventArgs> { }
-
-    public partial class StreamSummaryFormPlaceOnFlowsheetEventArgs : EventArgs { }
-
-    public partial class PrepareForCheckpointEvent : CompositePresentationEvent<PrepareForCheckpointEventArgs> { }
-
-    public partial class PrepareForCheckpointEventArgs : EventArgs { }
-
-    /// <summary>Asks whether a node can be reconciled; the handler sets CanReconcile.</summary>
-    public partial class CanNodeReconcileEvent : CompositePresentationEvent<CanNodeReconcileEventArgs> { }
-
     public partial class CanNodeReconcileEventArgs : EventArgs
     {
         public string Path { get; set; }
@@ -7268,35 +6024,21 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public bool CanReconcile { get; set; }
     }
 
-    /// <summary>A node is to be reconciled.</summary>
-    public partial class DoReconcileEvent : CompositePresentationEvent<DoReconcileEventArgs> { }
-
     public partial class DoReconcileEventArgs : EventArgs
     {
         public string Path { get; set; }
     }
 
-    /// <summary>The help of a model of the model library is to be shown.</summary>
-    public partial class ShowACMModelHelpEvent : CompositePresentationEvent<ShowACMModelHelpEventArg> { }
-
     public partial class ShowACMModelHelpEventArg : EventArgs
     {
         public string ModelType { get; set; }
     }
-
-    /// <summary>A context menu is to be shown for a flowsheet or plot object.</summary>
-    public partial class PFSContextMenuShowEvent : CompositePresentationEvent<PFSContextMenuShowEventArgs> { }
-
-    public partial class PFSContextMenuShowEventArgs : EventArgs { }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
 {
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>The shell's service that shows the dialogs the modules ask for.</summary>
-    public partial interface IDialogManager { }
 
     public partial class DriveDialogEventArgs : EventArgs
     {
@@ -7308,7 +6050,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
         public object Doc { get; set; }
     }
-    public partial class DriveDialogEvent : CompositePresentationEvent<DriveDialogEventArgs> { }
 
     /// <summary>The plots a batch process offers: the name, title and description of each.</summary>
     public partial class BatchPlotInfo
@@ -7398,8 +6139,6 @@ namespace BelneLia.LanroVex.Infrastructure
         void DoPrintSetup();
     }
 
-    public partial class RibbonButtonChrome { }
-
     /// <summary>Keeps why the open forms are being closed.</summary>
     public static partial class FormClosingCauseHelper
     {
@@ -7426,8 +6165,6 @@ namespace BelneLia.LanroVex.Infrastructure
         UnDefined,
         Unknown
     }
-
-    public partial class DialogCommonHelper { }
 
     /// <summary>Values the shell reads.</summary>
     public enum SimulationStatus
@@ -7467,8 +6204,6 @@ namespace BelneLia.LanroVex.Infrastructure
         Time
     }
 
-    public static partial class NavigatorServiceExtensions { }
-
     /// <summary>Values the shell reads.</summary>
     public enum FileOptionDashboardState
     {
@@ -7498,32 +6233,12 @@ namespace BelneLia.LanroVex.Infrastructure
         public bool? DontShowDistillationDialog { get; set; }
     }
 
-    public partial class IsStringValueToVisibleConverter { }
-
     /// <summary>Values the shell reads.</summary>
     public enum ObjectState
     {
         DISABLE,
         IDLE
     }
-
-    public partial class BoundCommand { }
-
-    public static partial class CustomFormVariableRepairer { }
-
-    public partial interface IFlowsheetScreenPresenter { }
-
-    public static partial class ApwnExceptionHelper { }
-
-    public partial class EAOperations { }
-
-    public partial interface IMolecularEditorPresenter { }
-
-    public partial interface IATVApp { }
-
-    public partial interface IATVScalars { }
-
-    public static partial class ACMModelLibraryHelper { }
 
     /// <summary>The engine's folder picker; the stand-in has no dialog, so nothing is picked.</summary>
     public partial class MMBrowseForFolderM
@@ -7549,10 +6264,6 @@ namespace BelneLia.LanroVex.Infrastructure
             return false;
         }
     }
-
-    public partial class DrsRegressionRun { }
-
-    public static partial class ModelLibraryHelper { }
 
     /// <summary>The dialog that creates a property set.</summary>
     public partial class CreateProperty
@@ -7589,31 +6300,11 @@ namespace BelneLia.LanroVex.Infrastructure
         Yes
     }
 
-    public partial class RibbonWindowContentHost { }
-
-    public partial class LoadResults { }
-
-    public partial interface IRibbonEmbeddable { }
-
-    public partial class ReorderComp { }
-
-    public partial class DefaultCreatePropertyDialog { }
-
-    public partial class NavigatorViewCollection { }
-
-    public partial class FindComponentModule { }
-
-    public partial interface IATVArrays { }
-
-    public partial class AcsColumn { }
-
     /// <summary>Values the shell reads.</summary>
     public enum SaveAsType
     {
         NL
     }
-
-    public partial class CustomCusors { }
 
     /// <summary>Values the shell reads.</summary>
     public enum CxsLookupActions
@@ -7626,28 +6317,6 @@ namespace BelneLia.LanroVex.Infrastructure
     {
         CA_REFRESH_PHD_UNITSET_CHANGE
     }
-
-    public static partial class HtmlHelpCefLibMgr { }
-
-    public partial class ApwnPanelControl { }
-
-    public partial class PSVGroupIsEnabledToOpacityConverter { }
-
-    public partial class PSVGroupIsEnabledSimulationEnvironmentToTooltipMultiConverter { }
-
-    public partial class MMProductCodeUnmanaged { }
-
-    public static partial class CommonShellWindowExtensions { }
-
-    public partial class ContentPane { }
-
-    public partial class PaneCloseAction { }
-
-    public partial class EmptyScreenContentControl { }
-
-    public static partial class RibbonEmbedHelper { }
-
-    public partial interface IUnitProcedureResultSummaryPresenter { }
 }
 
 namespace BelneLia.LanroVex.Infrastructure

@@ -107,11 +107,7 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 
     public partial class LocalUnitsChangedEvent : CompositePresentationEvent<LocalUnintsChangedEventArgs> { }
 
-    public partial class LocalUnintsChangedEventArgs : EventArgs { }
-
     public partial class AOLSolutionMethodChangedEvent : CompositePresentationEvent<AOLSolutionMethodChangedEventArgs> { }
-
-    public partial class AOLSolutionMethodChangedEventArgs : EventArgs { }
 
     public partial class CxsCaseDataUpdatedEvent : CompositePresentationEvent<CxsCaseDataUpdatedEventArgs> { }
 
@@ -126,8 +122,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     public partial class RunEvent : CompositePresentationEvent<RunEventArgs> { }
 
     public partial class RunEventArgs : EventArgs { }
-
-    public partial class EOObjectiveEventArgs : EventArgs { }
 
     /// <summary>A block of the flowsheet is to be activated or deactivated.</summary>
     public partial class ActivateOrDeactivateBlockNodeEvent : CompositePresentationEvent<ActivateOrDeactivateBlockNodeEventArgs> { }
@@ -280,17 +274,11 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     }
     public partial class NextButtonClickedEvent : CompositePresentationEvent<NextButtonClickedEventArgs> { }
     public partial class EOObjectiveEvent : CompositePresentationEvent<EOObjectiveEventArgs> { }
-    public partial class EOModeChangedEventArgs : EventArgs { }
     public partial class EOModeChangedEvent : CompositePresentationEvent<EOModeChangedEventArgs> { }
-    public partial class EOScopeEventArgs : EventArgs { }
     public partial class EOScopeEvent : CompositePresentationEvent<EOScopeEventArgs> { }
-    public partial class EOVariableListingEventArgs : EventArgs { }
     public partial class EOVariableListingEvent : CompositePresentationEvent<EOVariableListingEventArgs> { }
-    public partial class EOVariableQueryCanExecuteEventArgs : EventArgs { }
     public partial class EOVariableQueryCanExecuteEvent : CompositePresentationEvent<EOVariableQueryCanExecuteEventArgs> { }
-    public partial class HybridVariableListingEventArgs : EventArgs { }
     public partial class HybridVariableListingEvent : CompositePresentationEvent<HybridVariableListingEventArgs> { }
-    public partial class LoadBlockResultsEventArgs : EventArgs { }
     public partial class LoadBlockResultsEvent : CompositePresentationEvent<LoadBlockResultsEventArgs> { }
 }
 
@@ -422,20 +410,9 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     using System.Windows;
     using System.Collections.Generic;
 
-    /// <summary>A form asks its host window to close with this result.</summary>
-    public partial class CloseFormEvent : CompositePresentationEvent<CloseFormEventArgs> { }
-
     public partial class CloseFormEventArgs : EventArgs
     {
         public bool? DialogResult { get; set; }
-    }
-
-    /// <summary>All open forms are to be refreshed from the case.</summary>
-    public partial class UpdateAllEventArgs : EventArgs { }
-
-    /// <summary>Asks every view to show the case's current values again.</summary>
-    public partial class UpdateDisplayEvent : CompositePresentationEvent<UpdateDisplayEventArgs>
-    {
     }
 
     public partial class UpdateDisplayEventArgs : EventArgs
@@ -453,29 +430,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public BelneLia.LanroVex.MMControls.Plotting.IPlotValue PlotValue { get; set; }
     }
 
-    public partial class SimulationRunStartedEvent : CompositePresentationEvent<SimulationRunStartedEventArgs> { }
-
-    public partial class SimulationRunStartedEventArgs : EventArgs { }
-
-    public partial class SimulationReinitializedEvent : CompositePresentationEvent<SimulationReinitializedEventArgs> { }
-
-    public partial class SimulationReinitializedEventArgs : EventArgs { }
-
-    public partial class SimulationIntegrationStepEvent : CompositePresentationEvent<SimulationIntegrationStepEventArgs> { }
-
-    public partial class SimulationIntegrationStepEventArgs : EventArgs { }
-
-    public partial class SimulationRunCompletedEvent : CompositePresentationEvent<SimulationRunCompletedEventArgs> { }
-
-    public partial class SimulationRunCompletedEventArgs : EventArgs { }
-
-    public partial class SimulationRunFailedEvent : CompositePresentationEvent<SimulationRunFailedEventArgs> { }
-
-    public partial class SimulationRunFailedEventArgs : EventArgs { }
-
-    /// <summary>The global unit set of the case changed.</summary>
-    public partial class AplusGlobalUnitSetChangedEvent : CompositePresentationEvent<AplusGlobalUnitSetChangedEventArgs> { }
-
     public partial class AplusGlobalUnitSetChangedEventArgs : EventArgs
     {
         public AplusGlobalUnitSetChangedEventArgs(string oldUnitSet, string newUnitSet)
@@ -489,9 +443,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public string NewUnitSet { get; private set; }
     }
 
-    /// <summary>A prompt to show in the prompt view; owner is the element that asks for it.</summary>
-    public partial class DisplayPromptEvent : CompositePresentationEvent<DisplayPromptEventArgs> { }
-
     public partial class DisplayPromptEventArgs : EventArgs
     {
         public string Prompt { get; set; }
@@ -499,25 +450,10 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public FrameworkElement owner { get; set; }
     }
 
-    /// <summary>Clears the prompt that owner (or an element inside it) showed.</summary>
-    public partial class ClearPromptEvent : CompositePresentationEvent<ClearPromptEventArgs> { }
-
     public partial class ClearPromptEventArgs : EventArgs
     {
         public FrameworkElement owner { get; set; }
     }
-
-    public partial class LocalUnitsChangedEvent : CompositePresentationEvent<LocalUnintsChangedEventArgs> { }
-
-    public partial class LocalUnintsChangedEventArgs : EventArgs { }
-
-    public partial class AOLSolutionMethodChangedEvent : CompositePresentationEvent<AOLSolutionMethodChangedEventArgs> { }
-
-    public partial class AOLSolutionMethodChangedEventArgs : EventArgs { }
-
-    public partial class CxsCaseDataUpdatedEvent : CompositePresentationEvent<CxsCaseDataUpdatedEventArgs> { }
-
-    public partial class CxsCaseDataUpdatedEventArgs : EventArgs { }
 
     public partial class ViewDataRefreshQueryEvent : CompositePresentationEvent<ViewDataRefreshQueryEventArgs> { }
 
@@ -526,19 +462,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public static new readonly ViewDataRefreshQueryEventArgs Empty = new ViewDataRefreshQueryEventArgs();
     }
 
-    public partial class SimChangedEvent : CompositePresentationEvent<SimChangedEventArgs> { }
-
-    public partial class SimChangedEventArgs : EventArgs { }
-
-    public partial class RunEvent : CompositePresentationEvent<RunEventArgs> { }
-
-    public partial class RunEventArgs : EventArgs { }
-
-    public partial class EOObjectiveEventArgs : EventArgs { }
-
-    /// <summary>A block of the flowsheet is to be activated or deactivated.</summary>
-    public partial class ActivateOrDeactivateBlockNodeEvent : CompositePresentationEvent<ActivateOrDeactivateBlockNodeEventArgs> { }
-
     public partial class ActivateOrDeactivateBlockNodeEventArgs : EventArgs
     {
         public string CxsPath { get; set; }
@@ -546,40 +469,25 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public bool IsActivate { get; set; }
     }
 
-    /// <summary>The pause button of the batch separation flowsheet was clicked.</summary>
-    public partial class BatchSepFlowSheetPauseButtonClickedEvent : CompositePresentationEvent<BatchSepFlowSheetPauseButtonClickedEventArgs> { }
-
     public partial class BatchSepFlowSheetPauseButtonClickedEventArgs : EventArgs
     {
         public bool IsPaused { get; set; }
     }
-
-    /// <summary>Asks whether the flowsheet context menu may find an object; the handler sets CanExecute.</summary>
-    public partial class ContextMenuFindObjectCanExecuteEvent : CompositePresentationEvent<ContextMenuFindObjectCanExecuteEventArgs> { }
 
     public partial class ContextMenuFindObjectCanExecuteEventArgs : EventArgs
     {
         public bool CanExecute { get; set; }
     }
 
-    /// <summary>The exchange is to be shown for a purpose.</summary>
-    public partial class DisplayAspenExchangeEvent : CompositePresentationEvent<DisplayAspenExchangeEventArgs> { }
-
     public partial class DisplayAspenExchangeEventArgs : EventArgs
     {
         public string PurposeDisplayName { get; set; }
     }
 
-    /// <summary>A page of the exchange is to be shown.</summary>
-    public partial class DisplayAspenExchangePageEvent : CompositePresentationEvent<DisplayAspenExchangePageEventArgs> { }
-
     public partial class DisplayAspenExchangePageEventArgs : EventArgs
     {
         public string url { get; set; }
     }
-
-    /// <summary>Asks whether a data path is a batch process container; the handler sets the answer.</summary>
-    public partial class GetIsBatchContainerEvent : CompositePresentationEvent<GetIsBatchContainerEventArgs> { }
 
     public partial class GetIsBatchContainerEventArgs : EventArgs
     {
@@ -588,9 +496,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public bool IsBatchContainer { get; set; }
     }
 
-    /// <summary>Asks whether a data path lies inside a batch process; the handler sets the answer.</summary>
-    public partial class GetIsInBatchContainerEvent : CompositePresentationEvent<GetIsInBatchContainerEventArgs> { }
-
     public partial class GetIsInBatchContainerEventArgs : EventArgs
     {
         public string DataPath { get; set; }
@@ -598,16 +503,10 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public bool IsInBatchContainer { get; set; }
     }
 
-    /// <summary>The find properties dialog is to be opened at a path.</summary>
-    public partial class FindPropertiesEvent : CompositePresentationEvent<FindPropertiesEventArgs> { }
-
     public partial class FindPropertiesEventArgs : EventArgs
     {
         public string Path { get; set; }
     }
-
-    /// <summary>The variable finder is to be opened at a path.</summary>
-    public partial class FindVariablesEvent : CompositePresentationEvent<FindVariablesEventArgs> { }
 
     public partial class FindVariablesEventArgs : EventArgs
     {
@@ -618,32 +517,20 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public bool InputOnly { get; set; }
     }
 
-    /// <summary>The parameters of a regression are to be updated.</summary>
-    public partial class RegressionUpdataParametersEvent : CompositePresentationEvent<RegressionUpdataParametersEventArgs> { }
-
     public partial class RegressionUpdataParametersEventArgs : EventArgs
     {
         public string CurrentRegName { get; set; }
     }
-
-    /// <summary>The named regressions are to be run.</summary>
-    public partial class RunRegressionEvent : CompositePresentationEvent<RunRegressionEventArgs> { }
 
     public partial class RunRegressionEventArgs : EventArgs
     {
         public List<string> RegressionNameList { get; set; }
     }
 
-    /// <summary>The reorder components dialog is to be opened with a component selected.</summary>
-    public partial class OpenReorderComponentsDialogEvent : CompositePresentationEvent<OpenReorderComponentsDialogEventArgs> { }
-
     public partial class OpenReorderComponentsDialogEventArgs : EventArgs
     {
         public string InitialSelectedComponent { get; set; }
     }
-
-    /// <summary>Asks the model category of a block; the handler fills ModelCategory and Succeeded.</summary>
-    public partial class GetModelCategoryByBlockNameEvent : CompositePresentationEvent<GetModelCategoryByBlockNameEventArgs> { }
 
     public partial class GetModelCategoryByBlockNameEventArgs : EventArgs
     {
@@ -654,23 +541,11 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public bool Succeeded { get; set; }
     }
 
-    /// <summary>Stream properties analysis is enabled or not for the named object.</summary>
-    public partial class StreamPropertiesAnalysisEvent : CompositePresentationEvent<StreamPropertiesAnalysisEventArgs> { }
-
     public partial class StreamPropertiesAnalysisEventArgs : EventArgs
     {
         public string ObjectName { get; set; }
 
         public bool Enabled { get; set; }
-    }
-
-    /// <summary>Asks the model library palette to read its models again.</summary>
-    public partial class RefreshModelLibraryEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<RefreshModelLibraryEventArgs>
-    {
-    }
-
-    public partial class RefreshModelLibraryEventArgs : System.EventArgs
-    {
     }
 }
 
@@ -685,36 +560,18 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 
         public object Source { get; set; }
     }
-    public partial class NextButtonClickedEvent : CompositePresentationEvent<NextButtonClickedEventArgs> { }
-    public partial class EOObjectiveEvent : CompositePresentationEvent<EOObjectiveEventArgs> { }
-    public partial class EOModeChangedEventArgs : EventArgs { }
-    public partial class EOModeChangedEvent : CompositePresentationEvent<EOModeChangedEventArgs> { }
-    public partial class EOScopeEventArgs : EventArgs { }
-    public partial class EOScopeEvent : CompositePresentationEvent<EOScopeEventArgs> { }
-    public partial class EOVariableListingEventArgs : EventArgs { }
-    public partial class EOVariableListingEvent : CompositePresentationEvent<EOVariableListingEventArgs> { }
-    public partial class EOVariableQueryCanExecuteEventArgs : EventArgs { }
-    public partial class EOVariableQueryCanExecuteEvent : CompositePresentationEvent<EOVariableQueryCanExecuteEventArgs> { }
-    public partial class HybridVariableListingEventArgs : EventArgs { }
-    public partial class HybridVariableListingEvent : CompositePresentationEvent<HybridVariableListingEventArgs> { }
-    public partial class LoadBlockResultsEventArgs : EventArgs { }
-    public partial class LoadBlockResultsEvent : CompositePresentationEvent<LoadBlockResultsEventArgs> { }
 }
 
 namespace BelneLia.LanroVex.MMControls.CompositeEvents
 {
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    public partial class EOVariableImportedEventArgs : EventArgs { }
-    public partial class EOVariableImportedEvent : CompositePresentationEvent<EOVariableImportedEventArgs> { }
     public partial class RefreshPlotWizardRibbonEvent : CompositePresentationEvent<RefreshPlotWizardRibbonEventArgs> { }
     public partial class RefreshPlotWizardRibbonEventArgs : EventArgs { }
     public partial class ScriptingConsoleMessageEventArgs : EventArgs
     {
         public string Message { get; set; }
     }
-    public partial class ScriptingConsoleMessageEvent : CompositePresentationEvent<ScriptingConsoleMessageEventArgs> { }
     public partial class SynchronizeApplicationAndDashboardEventArgs : EventArgs
     {
         public bool IsActivateEconomicsChecked { get; set; }
@@ -776,8 +633,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 {
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    public partial class UpdateAllEvent : CompositePresentationEvent<UpdateAllEventArgs> { }
 
     public partial class ViewUpdateDisplayEvent : CompositePresentationEvent<UpdateDisplayEventArgs> { }
 
@@ -940,20 +795,9 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     using System.Windows;
     using System.Collections.Generic;
 
-    /// <summary>A form asks its host window to close with this result.</summary>
-    public partial class CloseFormEvent : CompositePresentationEvent<CloseFormEventArgs> { }
-
     public partial class CloseFormEventArgs : EventArgs
     {
         public bool? DialogResult { get; set; }
-    }
-
-    /// <summary>All open forms are to be refreshed from the case.</summary>
-    public partial class UpdateAllEventArgs : EventArgs { }
-
-    /// <summary>Asks every view to show the case's current values again.</summary>
-    public partial class UpdateDisplayEvent : CompositePresentationEvent<UpdateDisplayEventArgs>
-    {
     }
 
     public partial class UpdateDisplayEventArgs : EventArgs
@@ -962,34 +806,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 
         public object Sender { get; set; }
     }
-
-    /// <summary>Asks for a plot to be shown.</summary>
-    public partial class DisplayPlotEventArgs : EventArgs
-    {
-    }
-
-    public partial class SimulationRunStartedEvent : CompositePresentationEvent<SimulationRunStartedEventArgs> { }
-
-    public partial class SimulationRunStartedEventArgs : EventArgs { }
-
-    public partial class SimulationReinitializedEvent : CompositePresentationEvent<SimulationReinitializedEventArgs> { }
-
-    public partial class SimulationReinitializedEventArgs : EventArgs { }
-
-    public partial class SimulationIntegrationStepEvent : CompositePresentationEvent<SimulationIntegrationStepEventArgs> { }
-
-    public partial class SimulationIntegrationStepEventArgs : EventArgs { }
-
-    public partial class SimulationRunCompletedEvent : CompositePresentationEvent<SimulationRunCompletedEventArgs> { }
-
-    public partial class SimulationRunCompletedEventArgs : EventArgs { }
-
-    public partial class SimulationRunFailedEvent : CompositePresentationEvent<SimulationRunFailedEventArgs> { }
-
-    public partial class SimulationRunFailedEventArgs : EventArgs { }
-
-    /// <summary>The global unit set of the case changed.</summary>
-    public partial class AplusGlobalUnitSetChangedEvent : CompositePresentationEvent<AplusGlobalUnitSetChangedEventArgs> { }
 
     public partial class AplusGlobalUnitSetChangedEventArgs : EventArgs
     {
@@ -1004,9 +820,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public string NewUnitSet { get; private set; }
     }
 
-    /// <summary>A prompt to show in the prompt view; owner is the element that asks for it.</summary>
-    public partial class DisplayPromptEvent : CompositePresentationEvent<DisplayPromptEventArgs> { }
-
     public partial class DisplayPromptEventArgs : EventArgs
     {
         public string Prompt { get; set; }
@@ -1014,40 +827,10 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public FrameworkElement owner { get; set; }
     }
 
-    /// <summary>Clears the prompt that owner (or an element inside it) showed.</summary>
-    public partial class ClearPromptEvent : CompositePresentationEvent<ClearPromptEventArgs> { }
-
     public partial class ClearPromptEventArgs : EventArgs
     {
         public FrameworkElement owner { get; set; }
     }
-
-    public partial class LocalUnitsChangedEvent : CompositePresentationEvent<LocalUnintsChangedEventArgs> { }
-
-    public partial class LocalUnintsChangedEventArgs : EventArgs { }
-
-    public partial class AOLSolutionMethodChangedEvent : CompositePresentationEvent<AOLSolutionMethodChangedEventArgs> { }
-
-    public partial class AOLSolutionMethodChangedEventArgs : EventArgs { }
-
-    public partial class CxsCaseDataUpdatedEvent : CompositePresentationEvent<CxsCaseDataUpdatedEventArgs> { }
-
-    public partial class CxsCaseDataUpdatedEventArgs : EventArgs { }
-
-    public partial class ViewDataRefreshQueryEvent : CompositePresentationEvent<EventArgs> { }
-
-    public partial class SimChangedEvent : CompositePresentationEvent<SimChangedEventArgs> { }
-
-    public partial class SimChangedEventArgs : EventArgs { }
-
-    public partial class RunEvent : CompositePresentationEvent<RunEventArgs> { }
-
-    public partial class RunEventArgs : EventArgs { }
-
-    public partial class EOObjectiveEventArgs : EventArgs { }
-
-    /// <summary>A block of the flowsheet is to be activated or deactivated.</summary>
-    public partial class ActivateOrDeactivateBlockNodeEvent : CompositePresentationEvent<ActivateOrDeactivateBlockNodeEventArgs> { }
 
     public partial class ActivateOrDeactivateBlockNodeEventArgs : EventArgs
     {
@@ -1056,40 +839,25 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public bool IsActivate { get; set; }
     }
 
-    /// <summary>The pause button of the batch separation flowsheet was clicked.</summary>
-    public partial class BatchSepFlowSheetPauseButtonClickedEvent : CompositePresentationEvent<BatchSepFlowSheetPauseButtonClickedEventArgs> { }
-
     public partial class BatchSepFlowSheetPauseButtonClickedEventArgs : EventArgs
     {
         public bool IsPaused { get; set; }
     }
-
-    /// <summary>Asks whether the flowsheet context menu may find an object; the handler sets CanExecute.</summary>
-    public partial class ContextMenuFindObjectCanExecuteEvent : CompositePresentationEvent<ContextMenuFindObjectCanExecuteEventArgs> { }
 
     public partial class ContextMenuFindObjectCanExecuteEventArgs : EventArgs
     {
         public bool CanExecute { get; set; }
     }
 
-    /// <summary>The exchange is to be shown for a purpose.</summary>
-    public partial class DisplayAspenExchangeEvent : CompositePresentationEvent<DisplayAspenExchangeEventArgs> { }
-
     public partial class DisplayAspenExchangeEventArgs : EventArgs
     {
         public string PurposeDisplayName { get; set; }
     }
 
-    /// <summary>A page of the exchange is to be shown.</summary>
-    public partial class DisplayAspenExchangePageEvent : CompositePresentationEvent<DisplayAspenExchangePageEventArgs> { }
-
     public partial class DisplayAspenExchangePageEventArgs : EventArgs
     {
         public string url { get; set; }
     }
-
-    /// <summary>Asks whether a data path is a batch process container; the handler sets the answer.</summary>
-    public partial class GetIsBatchContainerEvent : CompositePresentationEvent<GetIsBatchContainerEventArgs> { }
 
     public partial class GetIsBatchContainerEventArgs : EventArgs
     {
@@ -1098,9 +866,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public bool IsBatchContainer { get; set; }
     }
 
-    /// <summary>Asks whether a data path lies inside a batch process; the handler sets the answer.</summary>
-    public partial class GetIsInBatchContainerEvent : CompositePresentationEvent<GetIsInBatchContainerEventArgs> { }
-
     public partial class GetIsInBatchContainerEventArgs : EventArgs
     {
         public string DataPath { get; set; }
@@ -1108,16 +873,10 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public bool IsInBatchContainer { get; set; }
     }
 
-    /// <summary>The find properties dialog is to be opened at a path.</summary>
-    public partial class FindPropertiesEvent : CompositePresentationEvent<FindPropertiesEventArgs> { }
-
     public partial class FindPropertiesEventArgs : EventArgs
     {
         public string Path { get; set; }
     }
-
-    /// <summary>The variable finder is to be opened at a path.</summary>
-    public partial class FindVariablesEvent : CompositePresentationEvent<FindVariablesEventArgs> { }
 
     public partial class FindVariablesEventArgs : EventArgs
     {
@@ -1128,32 +887,20 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public bool InputOnly { get; set; }
     }
 
-    /// <summary>The parameters of a regression are to be updated.</summary>
-    public partial class RegressionUpdataParametersEvent : CompositePresentationEvent<RegressionUpdataParametersEventArgs> { }
-
     public partial class RegressionUpdataParametersEventArgs : EventArgs
     {
         public string CurrentRegName { get; set; }
     }
-
-    /// <summary>The named regressions are to be run.</summary>
-    public partial class RunRegressionEvent : CompositePresentationEvent<RunRegressionEventArgs> { }
 
     public partial class RunRegressionEventArgs : EventArgs
     {
         public List<string> RegressionNameList { get; set; }
     }
 
-    /// <summary>The reorder components dialog is to be opened with a component selected.</summary>
-    public partial class OpenReorderComponentsDialogEvent : CompositePresentationEvent<OpenReorderComponentsDialogEventArgs> { }
-
     public partial class OpenReorderComponentsDialogEventArgs : EventArgs
     {
         public string InitialSelectedComponent { get; set; }
     }
-
-    /// <summary>Asks the model category of a block; the handler fills ModelCategory and Succeeded.</summary>
-    public partial class GetModelCategoryByBlockNameEvent : CompositePresentationEvent<GetModelCategoryByBlockNameEventArgs> { }
 
     public partial class GetModelCategoryByBlockNameEventArgs : EventArgs
     {
@@ -1164,23 +911,11 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public bool Succeeded { get; set; }
     }
 
-    /// <summary>Stream properties analysis is enabled or not for the named object.</summary>
-    public partial class StreamPropertiesAnalysisEvent : CompositePresentationEvent<StreamPropertiesAnalysisEventArgs> { }
-
     public partial class StreamPropertiesAnalysisEventArgs : EventArgs
     {
         public string ObjectName { get; set; }
 
         public bool Enabled { get; set; }
-    }
-
-    /// <summary>Asks the model library palette to read its models again.</summary>
-    public partial class RefreshModelLibraryEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<RefreshModelLibraryEventArgs>
-    {
-    }
-
-    public partial class RefreshModelLibraryEventArgs : System.EventArgs
-    {
     }
 }
 
@@ -1195,15 +930,12 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 
         public object Source { get; set; }
     }
-    public partial class NextButtonClickedEvent : CompositePresentationEvent<NextButtonClickedEventArgs> { }
-    public partial class EOObjectiveEvent : CompositePresentationEvent<EOObjectiveEventArgs> { }
     public partial class EOModeChangedEventArgs : EventArgs
     {
         public string Scope { get; set; }
 
         public string Mode { get; set; }
     }
-    public partial class EOModeChangedEvent : CompositePresentationEvent<EOModeChangedEventArgs> { }
     public partial class EOScopeEventArgs : EventArgs
     {
         public string Operation { get; set; }
@@ -1218,48 +950,38 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     {
         public object Editor { get; set; }
     }
-    public partial class EOScopeEvent : CompositePresentationEvent<EOScopeEventArgs> { }
     public partial class EOVariableListingEventArgs : EventArgs
     {
         public EditBrowseInfo EditBrowse { get; set; }
 
         public bool? DialogResult { get; set; }
     }
-    public partial class EOVariableListingEvent : CompositePresentationEvent<EOVariableListingEventArgs> { }
     public partial class EOVariableQueryCanExecuteEventArgs : EventArgs
     {
         public EditBrowseInfo EditBrowse { get; set; }
 
         public bool CanExecute { get; set; }
     }
-    public partial class EOVariableQueryCanExecuteEvent : CompositePresentationEvent<EOVariableQueryCanExecuteEventArgs> { }
     public partial class HybridVariableListingEventArgs : EventArgs
     {
         public EditBrowseInfo EditBrowse { get; set; }
 
         public bool? DialogResult { get; set; }
     }
-    public partial class HybridVariableListingEvent : CompositePresentationEvent<HybridVariableListingEventArgs> { }
     public partial class LoadBlockResultsEventArgs : EventArgs
     {
         public string[] BlockIDs { get; set; }
     }
-    public partial class LoadBlockResultsEvent : CompositePresentationEvent<LoadBlockResultsEventArgs> { }
 }
 
 namespace BelneLia.LanroVex.MMControls.CompositeEvents
 {
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    public partial class EOVariableImportedEventArgs : EventArgs { }
-    public partial class EOVariableImportedEvent : CompositePresentationEvent<EOVariableImportedEventArgs> { }
-    public partial class RefreshPlotWizardRibbonEvent : CompositePresentationEvent<EventArgs> { }
     public partial class ScriptingConsoleMessageEventArgs : EventArgs
     {
         public string Message { get; set; }
     }
-    public partial class ScriptingConsoleMessageEvent : CompositePresentationEvent<ScriptingConsoleMessageEventArgs> { }
 }
 
 namespace BelneLia.LanroVex.MMControls.CompositeEvents
@@ -1309,34 +1031,12 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 {
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>The object selected on the flowsheet changed.</summary>
-    public partial class UpdatedSelectedPFSObjectEvent : CompositePresentationEvent<UpdatedSelectedPFSObjectEventArgs> { }
-
-    public partial class UpdatedSelectedPFSObjectEventArgs : EventArgs { }
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
     using System.Windows;
     using System.Collections.Generic;
-
-    /// <summary>A form asks its host window to close with this result.</summary>
-    public partial class CloseFormEvent : CompositePresentationEvent<CloseFormEventArgs> { }
 
     public partial class CloseFormEventArgs : EventArgs
     {
         public bool? DialogResult { get; set; }
-    }
-
-    /// <summary>All open forms are to be refreshed from the case.</summary>
-    public partial class UpdateAllEventArgs : EventArgs { }
-
-    /// <summary>Asks every view to show the case's current values again.</summary>
-    public partial class UpdateDisplayEvent : CompositePresentationEvent<UpdateDisplayEventArgs>
-    {
     }
 
     public partial class UpdateDisplayEventArgs : EventArgs
@@ -1345,34 +1045,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 
         public object Sender { get; set; }
     }
-
-    /// <summary>Asks for a plot to be shown.</summary>
-    public partial class DisplayPlotEventArgs : EventArgs
-    {
-    }
-
-    public partial class SimulationRunStartedEvent : CompositePresentationEvent<SimulationRunStartedEventArgs> { }
-
-    public partial class SimulationRunStartedEventArgs : EventArgs { }
-
-    public partial class SimulationReinitializedEvent : CompositePresentationEvent<SimulationReinitializedEventArgs> { }
-
-    public partial class SimulationReinitializedEventArgs : EventArgs { }
-
-    public partial class SimulationIntegrationStepEvent : CompositePresentationEvent<SimulationIntegrationStepEventArgs> { }
-
-    public partial class SimulationIntegrationStepEventArgs : EventArgs { }
-
-    public partial class SimulationRunCompletedEvent : CompositePresentationEvent<SimulationRunCompletedEventArgs> { }
-
-    public partial class SimulationRunCompletedEventArgs : EventArgs { }
-
-    public partial class SimulationRunFailedEvent : CompositePresentationEvent<SimulationRunFailedEventArgs> { }
-
-    public partial class SimulationRunFailedEventArgs : EventArgs { }
-
-    /// <summary>The global unit set of the case changed.</summary>
-    public partial class AplusGlobalUnitSetChangedEvent : CompositePresentationEvent<AplusGlobalUnitSetChangedEventArgs> { }
 
     public partial class AplusGlobalUnitSetChangedEventArgs : EventArgs
     {
@@ -1387,9 +1059,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public string NewUnitSet { get; private set; }
     }
 
-    /// <summary>A prompt to show in the prompt view; owner is the element that asks for it.</summary>
-    public partial class DisplayPromptEvent : CompositePresentationEvent<DisplayPromptEventArgs> { }
-
     public partial class DisplayPromptEventArgs : EventArgs
     {
         public string Prompt { get; set; }
@@ -1397,40 +1066,16 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public FrameworkElement owner { get; set; }
     }
 
-    /// <summary>Clears the prompt that owner (or an element inside it) showed.</summary>
-    public partial class ClearPromptEvent : CompositePresentationEvent<ClearPromptEventArgs> { }
-
     public partial class ClearPromptEventArgs : EventArgs
     {
         public FrameworkElement owner { get; set; }
     }
 
-    public partial class LocalUnitsChangedEvent : CompositePresentationEvent<LocalUnintsChangedEventArgs> { }
-
     public partial class LocalUnintsChangedEventArgs : EventArgs { }
-
-    public partial class AOLSolutionMethodChangedEvent : CompositePresentationEvent<AOLSolutionMethodChangedEventArgs> { }
 
     public partial class AOLSolutionMethodChangedEventArgs : EventArgs { }
 
-    public partial class CxsCaseDataUpdatedEvent : CompositePresentationEvent<CxsCaseDataUpdatedEventArgs> { }
-
-    public partial class CxsCaseDataUpdatedEventArgs : EventArgs { }
-
-    public partial class ViewDataRefreshQueryEvent : CompositePresentationEvent<EventArgs> { }
-
-    public partial class SimChangedEvent : CompositePresentationEvent<SimChangedEventArgs> { }
-
-    public partial class SimChangedEventArgs : EventArgs { }
-
-    public partial class RunEvent : CompositePresentationEvent<RunEventArgs> { }
-
-    public partial class RunEventArgs : EventArgs { }
-
     public partial class EOObjectiveEventArgs : EventArgs { }
-
-    /// <summary>A block of the flowsheet is to be activated or deactivated.</summary>
-    public partial class ActivateOrDeactivateBlockNodeEvent : CompositePresentationEvent<ActivateOrDeactivateBlockNodeEventArgs> { }
 
     public partial class ActivateOrDeactivateBlockNodeEventArgs : EventArgs
     {
@@ -1439,40 +1084,25 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public bool IsActivate { get; set; }
     }
 
-    /// <summary>The pause button of the batch separation flowsheet was clicked.</summary>
-    public partial class BatchSepFlowSheetPauseButtonClickedEvent : CompositePresentationEvent<BatchSepFlowSheetPauseButtonClickedEventArgs> { }
-
     public partial class BatchSepFlowSheetPauseButtonClickedEventArgs : EventArgs
     {
         public bool IsPaused { get; set; }
     }
-
-    /// <summary>Asks whether the flowsheet context menu may find an object; the handler sets CanExecute.</summary>
-    public partial class ContextMenuFindObjectCanExecuteEvent : CompositePresentationEvent<ContextMenuFindObjectCanExecuteEventArgs> { }
 
     public partial class ContextMenuFindObjectCanExecuteEventArgs : EventArgs
     {
         public bool CanExecute { get; set; }
     }
 
-    /// <summary>The exchange is to be shown for a purpose.</summary>
-    public partial class DisplayAspenExchangeEvent : CompositePresentationEvent<DisplayAspenExchangeEventArgs> { }
-
     public partial class DisplayAspenExchangeEventArgs : EventArgs
     {
         public string PurposeDisplayName { get; set; }
     }
 
-    /// <summary>A page of the exchange is to be shown.</summary>
-    public partial class DisplayAspenExchangePageEvent : CompositePresentationEvent<DisplayAspenExchangePageEventArgs> { }
-
     public partial class DisplayAspenExchangePageEventArgs : EventArgs
     {
         public string url { get; set; }
     }
-
-    /// <summary>Asks whether a data path is a batch process container; the handler sets the answer.</summary>
-    public partial class GetIsBatchContainerEvent : CompositePresentationEvent<GetIsBatchContainerEventArgs> { }
 
     public partial class GetIsBatchContainerEventArgs : EventArgs
     {
@@ -1481,9 +1111,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public bool IsBatchContainer { get; set; }
     }
 
-    /// <summary>Asks whether a data path lies inside a batch process; the handler sets the answer.</summary>
-    public partial class GetIsInBatchContainerEvent : CompositePresentationEvent<GetIsInBatchContainerEventArgs> { }
-
     public partial class GetIsInBatchContainerEventArgs : EventArgs
     {
         public string DataPath { get; set; }
@@ -1491,16 +1118,10 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public bool IsInBatchContainer { get; set; }
     }
 
-    /// <summary>The find properties dialog is to be opened at a path.</summary>
-    public partial class FindPropertiesEvent : CompositePresentationEvent<FindPropertiesEventArgs> { }
-
     public partial class FindPropertiesEventArgs : EventArgs
     {
         public string Path { get; set; }
     }
-
-    /// <summary>The variable finder is to be opened at a path.</summary>
-    public partial class FindVariablesEvent : CompositePresentationEvent<FindVariablesEventArgs> { }
 
     public partial class FindVariablesEventArgs : EventArgs
     {
@@ -1511,32 +1132,20 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public bool InputOnly { get; set; }
     }
 
-    /// <summary>The parameters of a regression are to be updated.</summary>
-    public partial class RegressionUpdataParametersEvent : CompositePresentationEvent<RegressionUpdataParametersEventArgs> { }
-
     public partial class RegressionUpdataParametersEventArgs : EventArgs
     {
         public string CurrentRegName { get; set; }
     }
-
-    /// <summary>The named regressions are to be run.</summary>
-    public partial class RunRegressionEvent : CompositePresentationEvent<RunRegressionEventArgs> { }
 
     public partial class RunRegressionEventArgs : EventArgs
     {
         public List<string> RegressionNameList { get; set; }
     }
 
-    /// <summary>The reorder components dialog is to be opened with a component selected.</summary>
-    public partial class OpenReorderComponentsDialogEvent : CompositePresentationEvent<OpenReorderComponentsDialogEventArgs> { }
-
     public partial class OpenReorderComponentsDialogEventArgs : EventArgs
     {
         public string InitialSelectedComponent { get; set; }
     }
-
-    /// <summary>Asks the model category of a block; the handler fills ModelCategory and Succeeded.</summary>
-    public partial class GetModelCategoryByBlockNameEvent : CompositePresentationEvent<GetModelCategoryByBlockNameEventArgs> { }
 
     public partial class GetModelCategoryByBlockNameEventArgs : EventArgs
     {
@@ -1547,23 +1156,11 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         public bool Succeeded { get; set; }
     }
 
-    /// <summary>Stream properties analysis is enabled or not for the named object.</summary>
-    public partial class StreamPropertiesAnalysisEvent : CompositePresentationEvent<StreamPropertiesAnalysisEventArgs> { }
-
     public partial class StreamPropertiesAnalysisEventArgs : EventArgs
     {
         public string ObjectName { get; set; }
 
         public bool Enabled { get; set; }
-    }
-
-    /// <summary>Asks the model library palette to read its models again.</summary>
-    public partial class RefreshModelLibraryEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<RefreshModelLibraryEventArgs>
-    {
-    }
-
-    public partial class RefreshModelLibraryEventArgs : System.EventArgs
-    {
     }
 }
 
@@ -1578,35 +1175,16 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 
         public object Source { get; set; }
     }
-    public partial class NextButtonClickedEvent : CompositePresentationEvent<NextButtonClickedEventArgs> { }
-    public partial class EOObjectiveEvent : CompositePresentationEvent<EOObjectiveEventArgs> { }
-    public partial class EOModeChangedEventArgs : EventArgs { }
-    public partial class EOModeChangedEvent : CompositePresentationEvent<EOModeChangedEventArgs> { }
-    public partial class EOScopeEventArgs : EventArgs { }
-    public partial class EOScopeEvent : CompositePresentationEvent<EOScopeEventArgs> { }
-    public partial class EOVariableListingEventArgs : EventArgs { }
-    public partial class EOVariableListingEvent : CompositePresentationEvent<EOVariableListingEventArgs> { }
-    public partial class EOVariableQueryCanExecuteEventArgs : EventArgs { }
-    public partial class EOVariableQueryCanExecuteEvent : CompositePresentationEvent<EOVariableQueryCanExecuteEventArgs> { }
-    public partial class HybridVariableListingEventArgs : EventArgs { }
-    public partial class HybridVariableListingEvent : CompositePresentationEvent<HybridVariableListingEventArgs> { }
-    public partial class LoadBlockResultsEventArgs : EventArgs { }
-    public partial class LoadBlockResultsEvent : CompositePresentationEvent<LoadBlockResultsEventArgs> { }
 }
 
 namespace BelneLia.LanroVex.MMControls.CompositeEvents
 {
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    public partial class EOVariableImportedEventArgs : EventArgs { }
-    public partial class EOVariableImportedEvent : CompositePresentationEvent<EOVariableImportedEventArgs> { }
-    public partial class RefreshPlotWizardRibbonEvent : CompositePresentationEvent<EventArgs> { }
     public partial class ScriptingConsoleMessageEventArgs : EventArgs
     {
         public string Message { get; set; }
     }
-    public partial class ScriptingConsoleMessageEvent : CompositePresentationEvent<ScriptingConsoleMessageEventArgs> { }
     public partial class SynchronizeApplicationAndDashboardEventArgs : EventArgs
     {
         public bool IsActivateEconomicsChecked { get; set; }

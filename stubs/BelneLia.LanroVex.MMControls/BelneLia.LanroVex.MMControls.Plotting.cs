@@ -1851,16 +1851,6 @@ namespace BelneLia.LanroVex.MMControls.Plotting
         }
     }
 
-    /// <summary>A plot the user makes up from chosen variables.</summary>
-    public partial interface IAdhocPlot
-    {
-    }
-
-    /// <summary>One variable of a plot.</summary>
-    public partial class PlotVariableDescriptor
-    {
-    }
-
     public static partial class XmlTextExtensions
     {
         /// <summary>The element the text holds; null when it is empty or not well-formed XML.</summary>

@@ -563,8 +563,6 @@ namespace BelneLia.LanroVex.MMControls
         }
     }
 
-    public partial class MMTabPage { }
-
     public partial interface IFlowsheetContextScreen { }
 }
 
@@ -623,14 +621,6 @@ namespace BelneLia.LanroVex.MMControls
     public partial class MMVariableEdit : Control
     {
         public string VariablePath { get; set; }
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
-    public partial class MMViewModel : INotifyPropertyChanged
-    {
     }
 }
 
@@ -1048,10 +1038,6 @@ namespace BelneLia.LanroVex.MMControls
         public int UpperLimit { get; set; }
     }
 
-    public partial class MMValueEdit : Control
-    {
-    }
-
     public partial class MMScrollArea : Control
     {
         /// <summary>A cell was pressed with the mouse.</summary>
@@ -1059,18 +1045,6 @@ namespace BelneLia.LanroVex.MMControls
 
         /// <summary>A row was double-clicked.</summary>
         public event System.EventHandler<RowDoubleClickEventArgs> RowDoubleClick;
-    }
-
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
-    {
     }
 
     /// <summary>Base of the screens' view models; keeps the view it serves.</summary>
@@ -1168,19 +1142,6 @@ namespace BelneLia.LanroVex.MMControls
         public CfsProductName ProductName { get; set; }
 
         public CfsProductVersion ProductVersion { get; set; }
-    }
-
-    /// <summary>Supplies and takes the values of a scroll area's grid; registered under the scroll area's name.</summary>
-    public partial interface IMMScrollAreaMSDataRetriever
-    {
-    }
-
-    public partial interface IDataRetrieverServiceRowsRemover
-    {
-    }
-
-    public partial interface IDataRetrieverServiceCellValueEditor
-    {
     }
 
     /// <summary>A retriever that is told which scroll area it serves.</summary>
@@ -1325,14 +1286,6 @@ namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
 
 namespace BelneLia.LanroVex.MMControls
 {
-    /// <summary>A tab of a form.</summary>
-    public partial class MMTabItem : System.Windows.Controls.TabItem
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
 
     /// <summary>A ribbon label tool whose image keeps its size.</summary>
     public partial class LabelToolWithFixedImageSize : Infragistics.Windows.Ribbon.LabelTool
@@ -1379,8 +1332,6 @@ namespace BelneLia.LanroVex.MMControls
 namespace BelneLia.LanroVex.MMControls
 {
 
-    public partial class MMTabPagePastable { }
-
     /// <summary>A form of tabs.</summary>
     public partial class MMTabTemplate : System.Windows.Controls.UserControl
     {
@@ -1391,18 +1342,6 @@ namespace BelneLia.LanroVex.MMControls
         {
             return false;
         }
-    }
-
-    public partial class MMTabPage { }
-
-    public partial interface IFlowsheetContextScreen { }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
-    public partial class MMViewModel : INotifyPropertyChanged
-    {
     }
 }
 
@@ -1625,10 +1564,6 @@ namespace BelneLia.LanroVex.MMControls
         public int UpperLimit { get; set; }
     }
 
-    public partial class MMValueEdit : Control
-    {
-    }
-
     public partial class MMScrollArea : Control
     {
         /// <summary>A cell was pressed with the mouse.</summary>
@@ -1636,18 +1571,6 @@ namespace BelneLia.LanroVex.MMControls
 
         /// <summary>A row was double-clicked.</summary>
         public event System.EventHandler<RowDoubleClickEventArgs> RowDoubleClick;
-    }
-
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
-    {
     }
 
     /// <summary>Base of the screens' view models; keeps the view it serves.</summary>
@@ -1745,19 +1668,6 @@ namespace BelneLia.LanroVex.MMControls
         public CfsProductName ProductName { get; set; }
 
         public CfsProductVersion ProductVersion { get; set; }
-    }
-
-    /// <summary>Supplies and takes the values of a scroll area's grid; registered under the scroll area's name.</summary>
-    public partial interface IMMScrollAreaMSDataRetriever
-    {
-    }
-
-    public partial interface IDataRetrieverServiceRowsRemover
-    {
-    }
-
-    public partial interface IDataRetrieverServiceCellValueEditor
-    {
     }
 
     /// <summary>A retriever that is told which scroll area it serves.</summary>
@@ -1902,14 +1812,6 @@ namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
 
 namespace BelneLia.LanroVex.MMControls
 {
-    /// <summary>A tab of a form.</summary>
-    public partial class MMTabItem : System.Windows.Controls.TabItem
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
 
     /// <summary>A ribbon label tool whose image keeps its size.</summary>
     public partial class LabelToolWithFixedImageSize : Infragistics.Windows.Ribbon.LabelTool
@@ -1956,8 +1858,6 @@ namespace BelneLia.LanroVex.MMControls
 namespace BelneLia.LanroVex.MMControls
 {
 
-    public partial class MMTabPagePastable { }
-
     /// <summary>A form of tabs.</summary>
     public partial class MMTabTemplate : System.Windows.Controls.UserControl
     {
@@ -1969,10 +1869,6 @@ namespace BelneLia.LanroVex.MMControls
             return false;
         }
     }
-
-    public partial class MMTabPage { }
-
-    public partial interface IFlowsheetContextScreen { }
 }
 
 namespace BelneLia.LanroVex.MMControls

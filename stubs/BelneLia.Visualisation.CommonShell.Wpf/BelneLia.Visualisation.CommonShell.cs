@@ -695,11 +695,6 @@ namespace BelneLia.Visualisation.CommonShell
         }
     }
 
-    /// <summary>A screen shown in the shell's document area.</summary>
-    public partial class ScreenDocumentControl : ScreenContentControl
-    {
-    }
-
     public partial interface IScreenFactory
     {
         string Key { get; }
@@ -1322,26 +1317,6 @@ namespace BelneLia.Visualisation.CommonShell
                     NavigatorBar.NavigatorViews.Add(view);
             }
         }
-    }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-
-    /// <summary>A request to the shell to show a screen made by a screen factory.</summary>
-    public partial class ShowScreenEventArgs : EventArgs
-    {
-    }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.ComponentModel;
-
-    public abstract partial class CommonShellApplication : INotifyPropertyChanged
-    {
     }
 }
 
@@ -2164,11 +2139,6 @@ namespace BelneLia.Visualisation.CommonShell
         }
     }
 
-    /// <summary>A screen shown in the shell's document area.</summary>
-    public partial class ScreenDocumentControl : ScreenContentControl
-    {
-    }
-
     public partial interface IScreenFactory
     {
         string Key { get; }
@@ -2329,11 +2299,6 @@ namespace BelneLia.Visualisation.CommonShell
             if (options.CreateNewTab.HasValue) CreateNewTab = options.CreateNewTab.Value;
             if (options.CreateNewWindow.HasValue) CreateNewWindow = options.CreateNewWindow.Value;
         }
-    }
-
-    /// <summary>Asks the shell window to show a screen.</summary>
-    public partial class ShowScreenEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<ShowScreenEventArgs>
-    {
     }
 
     /// <summary>A module's addition to the shell's ribbon, registered by name in the container.</summary>
@@ -2621,10 +2586,6 @@ namespace BelneLia.Visualisation.CommonShell
         }
     }
 
-    public abstract partial class SimpleTreeNavigatorViewModel : TreeNavigatorViewModel
-    {
-    }
-
     /// <summary>A navigator pane group that shows a tree.</summary>
     public partial class TreeNavigatorView : NavigatorView
     {
@@ -2633,10 +2594,6 @@ namespace BelneLia.Visualisation.CommonShell
             get { return DataContext as TreeNavigatorViewModel; }
             set { DataContext = value; }
         }
-    }
-
-    public partial class TreeNavigatorViewTreeViewItem : TreeViewItem
-    {
     }
 
     /// <summary>A screen subject that names its node by a navigator path.</summary>
@@ -2705,16 +2662,6 @@ namespace BelneLia.Visualisation.CommonShell
         {
         }
     }
-
-    /// <summary>A screen of the shell was closed.</summary>
-    public partial class ScreenClosedEvent : CompositePresentationEvent<ScreenClosedEventArgs> { }
-
-    public partial class ScreenClosedEventArgs : EventArgs { }
-
-    /// <summary>Another screen of the shell became the active one.</summary>
-    public partial class ActiveScreenChangedEvent : CompositePresentationEvent<ActiveScreenChangedEventArgs> { }
-
-    public partial class ActiveScreenChangedEventArgs : EventArgs { }
 }
 
 namespace BelneLia.Visualisation.CommonShell.Infrastructure
@@ -2773,26 +2720,6 @@ namespace BelneLia.Visualisation.CommonShell
                     NavigatorBar.NavigatorViews.Add(view);
             }
         }
-    }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-
-    /// <summary>A request to the shell to show a screen made by a screen factory.</summary>
-    public partial class ShowScreenEventArgs : EventArgs
-    {
-    }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.ComponentModel;
-
-    public abstract partial class CommonShellApplication : INotifyPropertyChanged
-    {
     }
 }
 
@@ -3623,11 +3550,6 @@ namespace BelneLia.Visualisation.CommonShell
         }
     }
 
-    /// <summary>A screen shown in the shell's document area.</summary>
-    public partial class ScreenDocumentControl : ScreenContentControl
-    {
-    }
-
     public partial interface IScreenFactory
     {
         string Key { get; }
@@ -3794,11 +3716,6 @@ namespace BelneLia.Visualisation.CommonShell
             if (options.CreateNewTab.HasValue) CreateNewTab = options.CreateNewTab.Value;
             if (options.CreateNewWindow.HasValue) CreateNewWindow = options.CreateNewWindow.Value;
         }
-    }
-
-    /// <summary>Asks the shell window to show a screen.</summary>
-    public partial class ShowScreenEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<ShowScreenEventArgs>
-    {
     }
 
     /// <summary>A module's addition to the shell's ribbon, registered by name in the container.</summary>
@@ -4086,10 +4003,6 @@ namespace BelneLia.Visualisation.CommonShell
         }
     }
 
-    public abstract partial class SimpleTreeNavigatorViewModel : TreeNavigatorViewModel
-    {
-    }
-
     /// <summary>A navigator pane group that shows a tree.</summary>
     public partial class TreeNavigatorView : NavigatorView
     {
@@ -4098,10 +4011,6 @@ namespace BelneLia.Visualisation.CommonShell
             get { return DataContext as TreeNavigatorViewModel; }
             set { DataContext = value; }
         }
-    }
-
-    public partial class TreeNavigatorViewTreeViewItem : TreeViewItem
-    {
     }
 
     /// <summary>A screen subject that names its node by a navigator path.</summary>
@@ -4170,16 +4079,6 @@ namespace BelneLia.Visualisation.CommonShell
         {
         }
     }
-
-    /// <summary>A screen of the shell was closed.</summary>
-    public partial class ScreenClosedEvent : CompositePresentationEvent<ScreenClosedEventArgs> { }
-
-    public partial class ScreenClosedEventArgs : EventArgs { }
-
-    /// <summary>Another screen of the shell became the active one.</summary>
-    public partial class ActiveScreenChangedEvent : CompositePresentationEvent<ActiveScreenChangedEventArgs> { }
-
-    public partial class ActiveScreenChangedEventArgs : EventArgs { }
 }
 
 namespace BelneLia.Visualisation.CommonShell.Infrastructure
@@ -4238,26 +4137,6 @@ namespace BelneLia.Visualisation.CommonShell
                     NavigatorBar.NavigatorViews.Add(view);
             }
         }
-    }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-
-    /// <summary>A request to the shell to show a screen made by a screen factory.</summary>
-    public partial class ShowScreenEventArgs : EventArgs
-    {
-    }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.ComponentModel;
-
-    public abstract partial class CommonShellApplication : INotifyPropertyChanged
-    {
     }
 }
 
@@ -5257,11 +5136,6 @@ namespace BelneLia.Visualisation.CommonShell
         }
     }
 
-    /// <summary>Asks the shell window to show a screen.</summary>
-    public partial class ShowScreenEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<ShowScreenEventArgs>
-    {
-    }
-
     /// <summary>A module's addition to the shell's ribbon, registered by name in the container.</summary>
     public partial interface IShellRibbonAddIn
     {
@@ -5547,10 +5421,6 @@ namespace BelneLia.Visualisation.CommonShell
         }
     }
 
-    public abstract partial class SimpleTreeNavigatorViewModel : TreeNavigatorViewModel
-    {
-    }
-
     /// <summary>A navigator pane group that shows a tree.</summary>
     public partial class TreeNavigatorView : NavigatorView
     {
@@ -5559,10 +5429,6 @@ namespace BelneLia.Visualisation.CommonShell
             get { return DataContext as TreeNavigatorViewModel; }
             set { DataContext = value; }
         }
-    }
-
-    public partial class TreeNavigatorViewTreeViewItem : TreeViewItem
-    {
     }
 
     /// <summary>A screen subject that names its node by a navigator path.</summary>
@@ -5631,16 +5497,6 @@ namespace BelneLia.Visualisation.CommonShell
         {
         }
     }
-
-    /// <summary>A screen of the shell was closed.</summary>
-    public partial class ScreenClosedEvent : CompositePresentationEvent<ScreenClosedEventArgs> { }
-
-    public partial class ScreenClosedEventArgs : EventArgs { }
-
-    /// <summary>Another screen of the shell became the active one.</summary>
-    public partial class ActiveScreenChangedEvent : CompositePresentationEvent<ActiveScreenChangedEventArgs> { }
-
-    public partial class ActiveScreenChangedEventArgs : EventArgs { }
 }
 
 namespace BelneLia.Visualisation.CommonShell.Infrastructure

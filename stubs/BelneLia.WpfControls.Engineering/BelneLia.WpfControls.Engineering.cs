@@ -115,25 +115,15 @@ namespace BelneLia.WpfControls.Engineering
 
 namespace BelneLia.WpfControls.Engineering
 {
-    public partial class AesListPicker : Control
-    {
-    }
 
     public partial class AesXamValueEdit : Control
     {
         public object Value { get; set; }
     }
-
-    public partial class AesSpinBox : Control
-    {
-    }
 }
 
 namespace BelneLia.WpfControls.Engineering
 {
-    public partial class AesXamComboEdit : System.Windows.Controls.ComboBox
-    {
-    }
 
     /// <summary>Keeps the simulator's run state for the controls that show it.</summary>
     public partial class SimulatorStatusHelperForControls
@@ -160,14 +150,6 @@ namespace BelneLia.WpfControls.Engineering
             IsFailed = isFailed;
             IsPaused = isPaused;
         }
-    }
-}
-
-namespace BelneLia.WpfControls.Engineering
-{
-    /// <summary>A label of the engineering forms: shows its text.</summary>
-    public partial class AesLabel : System.Windows.Controls.TextBlock
-    {
     }
 }
 
@@ -221,25 +203,15 @@ namespace BelneLia.WpfControls.Engineering
 
 namespace BelneLia.WpfControls.Engineering
 {
-    public partial class AesListPicker : Control
-    {
-    }
 
     public partial class AesXamValueEdit : Control
     {
         public object Value { get; set; }
     }
-
-    public partial class AesSpinBox : Control
-    {
-    }
 }
 
 namespace BelneLia.WpfControls.Engineering
 {
-    public partial class AesXamComboEdit : System.Windows.Controls.ComboBox
-    {
-    }
 
     /// <summary>Keeps the simulator's run state for the controls that show it.</summary>
     public partial class SimulatorStatusHelperForControls
@@ -266,14 +238,6 @@ namespace BelneLia.WpfControls.Engineering
             IsFailed = isFailed;
             IsPaused = isPaused;
         }
-    }
-}
-
-namespace BelneLia.WpfControls.Engineering
-{
-    /// <summary>A label of the engineering forms: shows its text.</summary>
-    public partial class AesLabel : System.Windows.Controls.TextBlock
-    {
     }
 }
 

@@ -190,10 +190,6 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
         XLWebApplication
     }
 
-    public partial interface IEconomicsOverlay
-    {
-    }
-
     public partial class EquipmentCostItem
     {
         /// <summary>The colour the overlay draws the item in (0x00BBGGRR).</summary>
@@ -470,9 +466,5 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     public partial interface IEnergyAnalysisAgent
     {
         void UpdateDashboardStatus(UpdateDashboardStatusArgs args);
-    }
-
-    public partial interface IEnergyAnalysisMessenger
-    {
     }
 }

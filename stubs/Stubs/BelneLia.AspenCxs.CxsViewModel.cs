@@ -430,26 +430,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
 
 namespace BelneLia.AspenCxs.CxsViewModel
 {
-    /// <summary>Container look-ups of the view-model library.</summary>
-    public static partial class CxvUnityContainerExtensions
-    {
-    }
-
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class CxsViewModelModule : IModule
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel.ViewData
-{
-    public partial class CxvManualListData
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -470,88 +450,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
         }
     }
 
-    /// <summary>The case data the forms read and write; the stand-in keeps what was set.</summary>
-    public partial class CxsDataProvider
-    {
-    }
-
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    using System;
-
-    /// <summary>How a view model property is bound to case data.</summary>
-    public partial class CxvVariableProperty
-    {
-    }
-
-    public partial class CxvPropertyDeclaration
-    {
-    }
-
-    /// <summary>Watches case paths and tells when their data changes; without an engine nothing changes.</summary>
-    public partial class CxvPropertyWatch
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel.ViewData
-{
-    public partial class CxvManualVariableData
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>The outcome of an action invoked on a case node.</summary>
-    public partial class CxvActionResult
-    {
-    }
-
-    /// <summary>Reads, writes and invokes actions on the case.</summary>
-    public partial class CxsDataProvider
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>One named parameter of a form.</summary>
-    public partial class CxvParameter
-    {
-    }
-
-    public partial class CxvParameterCollection : Collection<CxvParameter>
-    {
-    }
-
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-
-    /// <summary>A command that runs a delegate, when its optional condition allows.</summary>
-    public partial class CxvDelegateCommand<T> : System.Windows.Input.ICommand
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel;
-    using Microsoft.Practices.Unity;
-
-    /// <summary>
-    /// Base of the form view models: reads and writes case data by path through its data provider,
-    /// and raises PropertyChanged. Without an engine the provider keeps what was set.
-    /// </summary>
-    public partial class CxvViewModel : INotifyPropertyChanged
-    {
-    }
 }
 
 namespace BelneLia.AspenCxs.CxsViewModel
@@ -566,9 +464,5 @@ namespace BelneLia.AspenCxs.CxsViewModel
         {
             return false;
         }
-    }
-
-    public partial class CxvViewModel
-    {
     }
 }

@@ -576,82 +576,10 @@ namespace BelneLia.AspenCxs
             get { return _childNodes; }
         }
     }
-
-    /// <summary>The solver of a case; no engine runs here, so it is always stopped.</summary>
-    public partial class CxsSolver
-    {
-    }
-
-    public partial class CxsCase
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    using System;
-    using System.Collections;
-    using System.Collections.ObjectModel;
-    using System.Globalization;
-    using System.Linq;
-    using System.Collections.Generic;
-
-    /// <summary>One read or write of a case variable.</summary>
-    public partial class CxsBatchRequest
-    {
-    }
-
-    /// <summary>A list of requests sent to the case in one batch.</summary>
-    public partial class CxsBatchRequestData
-    {
-    }
-
-    /// <summary>Gives the data provider of the active case.</summary>
-    public static partial class CxsCaseHelper
-    {
-    }
-
-    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
-    public static partial class CxsConverter
-    {
-    }
-
-    /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
-    public partial class CxsCase
-    {
-    }
-
-    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
-    public static partial class AVCAEntryPoint
-    {
-    }
-
-    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
-    public static partial class CxsPath
-    {
-    }
-
-    /// <summary>A failure reported by the case.</summary>
-    public partial class CxsException : Exception
-    {
-    }
-
-    /// <summary>One message of the engine: its kind, number, text and data items.</summary>
-    public partial class CxsMessage
-    {
-    }
-
-    public partial class CxsMessageEventArgs : EventArgs
-    {
-    }
 }
 
 namespace BelneLia.AspenCxs.CxsViewModel
 {
-    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
-    public partial interface ICxsDataWatch
-    {
-    }
 
     public partial class CxsDataProvider
     {
@@ -670,11 +598,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
         }
     }
 
-    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
-    internal partial class CxsDataWatch : ICxsDataWatch
-    {
-    }
-
     /// <summary>The case's view model; data paths it is given are already complete.</summary>
     public partial class CxvViewModel
     {
@@ -683,38 +606,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
         {
             return ResolvedCxsProvider.CreateWatch();
         }
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
-    public partial class CxsCase
-    {
-
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>One node of the case tree; its value is kept as set.</summary>
-    public partial class CxsNode
-    {
-    }
-
-    public partial class CxsCase : System.IDisposable
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    public partial class CxsNode
-    {
-    }
-
-    public partial class CxsMessage
-    {
     }
 }
 
@@ -753,26 +644,6 @@ namespace BelneLia.AspenCxs
     using System.Linq;
     using System.Collections.Generic;
 
-    /// <summary>One read or write of a case variable.</summary>
-    public partial class CxsBatchRequest
-    {
-    }
-
-    /// <summary>A list of requests sent to the case in one batch.</summary>
-    public partial class CxsBatchRequestData
-    {
-    }
-
-    /// <summary>Gives the data provider of the active case.</summary>
-    public static partial class CxsCaseHelper
-    {
-    }
-
-    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
-    public static partial class CxsConverter
-    {
-    }
-
     /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
     public partial class CxsCase
     {
@@ -787,197 +658,6 @@ namespace BelneLia.AspenCxs
         {
         }
     }
-
-    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
-    public static partial class AVCAEntryPoint
-    {
-    }
-
-    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
-    public static partial class CxsPath
-    {
-    }
-
-    /// <summary>A failure reported by the case.</summary>
-    public partial class CxsException : Exception
-    {
-    }
-
-    /// <summary>One message of the engine: its kind, number, text and data items.</summary>
-    public partial class CxsMessage
-    {
-    }
-
-    public partial class CxsMessageEventArgs : EventArgs
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
-    public partial interface ICxsDataWatch
-    {
-    }
-
-    public partial class CxsDataProvider
-    {
-    }
-
-    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
-    internal partial class CxsDataWatch : ICxsDataWatch
-    {
-    }
-
-    /// <summary>The case's view model; data paths it is given are already complete.</summary>
-    public partial class CxvViewModel
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
-    public partial class CxsCase
-    {
-
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>One node of the case tree; its value is kept as set.</summary>
-    public partial class CxsNode
-    {
-    }
-
-    public partial class CxsCase : System.IDisposable
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    public partial class CxsNode
-    {
-    }
-
-    public partial class CxsMessage
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    using System;
-    using System.Collections;
-    using System.Collections.ObjectModel;
-    using System.Globalization;
-    using System.Linq;
-    using System.Collections.Generic;
-
-    /// <summary>One read or write of a case variable.</summary>
-    public partial class CxsBatchRequest
-    {
-    }
-
-    /// <summary>A list of requests sent to the case in one batch.</summary>
-    public partial class CxsBatchRequestData
-    {
-    }
-
-    /// <summary>Gives the data provider of the active case.</summary>
-    public static partial class CxsCaseHelper
-    {
-    }
-
-    /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
-    public static partial class CxsConverter
-    {
-    }
-
-    /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
-    public partial class CxsCase
-    {
-    }
-
-    /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
-    public static partial class AVCAEntryPoint
-    {
-    }
-
-    /// <summary>Data paths are record ids joined by dots, e.g. "Top.appModelV8.Blocks.B1".</summary>
-    public static partial class CxsPath
-    {
-    }
-
-    /// <summary>A failure reported by the case.</summary>
-    public partial class CxsException : Exception
-    {
-    }
-
-    /// <summary>One message of the engine: its kind, number, text and data items.</summary>
-    public partial class CxsMessage
-    {
-    }
-
-    public partial class CxsMessageEventArgs : EventArgs
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    /// <summary>Watches values of the case; the values are read through the provider that made it.</summary>
-    public partial interface ICxsDataWatch
-    {
-    }
-
-    public partial class CxsDataProvider
-    {
-    }
-
-    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
-    internal partial class CxsDataWatch : ICxsDataWatch
-    {
-    }
-
-    /// <summary>The case's view model; data paths it is given are already complete.</summary>
-    public partial class CxvViewModel
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
-    public partial class CxsCase
-    {
-
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>One node of the case tree; its value is kept as set.</summary>
-    public partial class CxsNode
-    {
-    }
-
-    public partial class CxsCase : System.IDisposable
-    {
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    public partial class CxsNode
-    {
-    }
-
-    public partial class CxsMessage
-    {
-    }
 }
 
 namespace BelneLia.AspenCxs
@@ -987,15 +667,6 @@ namespace BelneLia.AspenCxs
     public enum CxsTypes
     {
         String
-    }
-
-    /// <summary>The solver of a case: its run state and the actions it runs. No engine here, so it can run nothing.</summary>
-    public partial class CxsSolver
-    {
-    }
-
-    public partial class CxsCase
-    {
     }
 
     /// <summary>Whether an action of a node may be invoked.</summary>

@@ -74,21 +74,8 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
 
 namespace BelneLia.EquipmentAnalysis.UserInterface
 {
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
-    public partial class PSVPlusModule : IModule
-    {
-    }
-}
-
-namespace BelneLia.EquipmentAnalysis.UserInterface
-{
     using System;
     using System.Collections.Generic;
-
-    /// <summary>One open safety case.</summary>
-    public partial class PSVCase
-    {
-    }
 
     /// <summary>The safety (relief valve) application; no safety engine here: no case opens.</summary>
     public partial class PSVApplication
@@ -103,10 +90,5 @@ namespace BelneLia.EquipmentAnalysis.UserInterface.PSVBrowser.New
     {
         /// <summary>The view's model; kept as set.</summary>
         public object ViewModel { get; set; }
-    }
-
-    /// <summary>The model of the pressure relief navigator.</summary>
-    public partial class PSVTreeNavigatorViewModel
-    {
     }
 }

@@ -99,11 +99,6 @@ namespace BelneLia.InContextGuidance.CfsNet
 namespace BelneLia.InContextGuidance.CfsNet
 {
 
-    /// <summary>Maps help ids to the pages of the help installed under a root folder.</summary>
-    public partial class HelpFilesMap
-    {
-    }
-
     /// <summary>The application-wide settings of the guidance controls.</summary>
     public partial class AppLevelControlSettings : DependencyObject
     {

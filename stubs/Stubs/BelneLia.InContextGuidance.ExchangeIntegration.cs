@@ -51,11 +51,6 @@ namespace BelneLia.InContextGuidance.ExchangeIntegration
 namespace BelneLia.InContextGuidance.ExchangeIntegration
 {
 
-    /// <summary>An error the guidance service reported.</summary>
-    public partial class ExchangeErrorInfo
-    {
-    }
-
     /// <summary>The connection to the guidance service; the stand-in connects to nothing.</summary>
     public partial class ExchangeAdapter
     {

@@ -233,8 +233,6 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         public static bool CanEoVariableIO() { return false; }
     }
 
-
-
     public partial interface IEOVariableListPresenter
     {
         bool CanExecuteListVariables(object editor);
@@ -309,69 +307,6 @@ namespace Belnelia.EnergyAnalysis.UserInterface
 
 namespace Belnelia.EnergyAnalysis.UserInterface
 {
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
-    public partial class EAAddNewUtilityArgs : EventArgs
-    {
-    }
-    public partial class EAAddNewUtilityEvent : CompositePresentationEvent<EAAddNewUtilityArgs> { }
-    public partial class EAGoToNodeEventArgs : EventArgs
-    {
-    }
-    public partial class EAGotoNodeEvent : CompositePresentationEvent<EAGoToNodeEventArgs> { }
-    public partial class EASetDocumentDirtyEvent : CompositePresentationEvent<EventArgs> { }
-    public partial class UITreeNodeSelectionArgs : EventArgs
-    {
-    }
-    public partial class UITreeNodeSelectionEvent : CompositePresentationEvent<UITreeNodeSelectionArgs> { }
-    public partial class WorkflowControlStateArgs : EventArgs
-    {
-    }
-    public partial class WorkflowControlStateEvent : CompositePresentationEvent<WorkflowControlStateArgs> { }
-
-    /// <summary>A message of the energy analysis engine.</summary>
-    public partial class BackDoorMessage
-    {
-    }
-
-    /// <summary>Makes the energy analysis forms.</summary>
-    public static partial class EACFormFactory { }
-}
-
-namespace Belnelia.EnergyAnalysis.UserInterface
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
-    public partial class DataSourceChangedEventArgs : EventArgs
-    {
-    }
-    public partial class DataSourceChangedEvent : CompositePresentationEvent<DataSourceChangedEventArgs> { }
-    public partial class DocumentOpenedArgs : EventArgs
-    {
-    }
-    public partial class DocumentOpenedEvent : CompositePresentationEvent<DocumentOpenedArgs> { }
-    public partial class EATabNeedsUpdateArgs : EventArgs { }
-    public partial class EATabNeedsUpdateEvent : CompositePresentationEvent<EATabNeedsUpdateArgs> { }
-    public partial class UpdateTreeEventArgs : EventArgs
-    {
-    }
-    public partial class UpdateTreeEvent : CompositePresentationEvent<UpdateTreeEventArgs> { }
-}
-
-namespace Belnelia.EnergyAnalysis.UserInterface
-{
-
-    /// <summary>Builds the keys under which the energy analysis keeps a project's settings.</summary>
-    public static partial class DataMoniker
-    {
-    }
-
-    /// <summary>The energy analysis's link to the simulator.</summary>
-    public partial interface IApplicationWrapper
-    {
-    }
 
     /// <summary>Values the shell reads.</summary>
     public enum EACTreeNodeRibbonStatus
@@ -401,18 +336,4 @@ namespace Belnelia.EnergyAnalysis.UserInterface
     public partial class UINavigtorView { }
 
     public partial class ApplicationWrapper { }
-
-    public partial interface IEOVariableListPresenter { }
-
-    public partial class FlowsheetDataSource { }
-
-    public static partial class UITreeNodeHelper { }
-
-    public partial interface IHybridVariableListPresenter { }
-
-    public partial class UINavigatorViewModel
-    {
-    }
-
-    public static partial class EACTreeNode { }
 }

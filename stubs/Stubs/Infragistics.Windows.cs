@@ -88,15 +88,3 @@ namespace Infragistics.Windows
         }
     }
 }
-
-namespace Infragistics.Windows
-{
-    using System;
-    using System.Collections.Generic;
-    using System.Windows;
-    using System.Windows.Media;
-
-    public static partial class Utilities
-    {
-    }
-}
