@@ -288,21 +288,6 @@ namespace BelneLia.LanroVex.Infrastructure
         string CompatibleExchangerVersionString { get; }
     }
 
-    /// <summary>The ribbon manager of a plot wizard module.</summary>
-    public partial interface IRibbonPlotWizardMgr
-    {
-    }
-
-    /// <summary>The ribbon manager of the ad hoc plot module.</summary>
-    public partial interface IRibbonAdhocPlotMgr
-    {
-    }
-
-    /// <summary>The ribbon manager of the ADS ad hoc plot module.</summary>
-    public partial interface IRibbonAdsAdhocPlotMgr
-    {
-    }
-
     /// <summary>Marks a plot module: the name its ad hoc plot ribbon manager is found by, and the manager's type.</summary>
     [System.AttributeUsage(System.AttributeTargets.Class)]
     public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
@@ -893,8 +878,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     public partial class AspenProcessManualEventArgs : EventArgs { }
 
     public partial class BatchSetCompletedEvent : CompositePresentationEvent<BatchSetCompletedEventArgs> { }
-
-    public partial class BatchSetCompletedEventArgs : EventArgs { }
 
     public partial class BeforeSavingEvent : CompositePresentationEvent<BeforeSavingEventArgs> { }
 
@@ -1499,7 +1482,6 @@ namespace BelneLia.LanroVex.Infrastructure
         Yes
     }
 
-
     public partial class LoadResults
     {
         /// <summary>Restarts the engine; there is no engine here.</summary>
@@ -1525,7 +1507,6 @@ namespace BelneLia.LanroVex.Infrastructure
         /// <summary>Whether the last property dialog was cancelled.</summary>
         public static bool IsCancelled { get; set; }
     }
-
 
     public partial class FindComponentModule
     {
@@ -1768,5 +1749,554 @@ namespace BelneLia.LanroVex.Infrastructure
 
         /// <summary>Reads the document's shell settings from the file; the stand-in shell keeps none, so nothing is read.</summary>
         public static bool LoadDocumentShellSettings(IUnityContainer container, string fileName) { return false; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+    using BelneLia.Visualisation.CommonShell;
+    using Microsoft.Practices.Unity;
+    using System.Collections.Generic;
+    using System.Windows.Input;
+    using System.Windows.Media;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>Marks a plot module: the name its ad hoc plot ribbon manager is found by, and the manager's type.</summary>
+    [System.AttributeUsage(System.AttributeTargets.Class)]
+    public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
+    {
+    }
+
+    /// <summary>Marks a plot wizard module: the name its ribbon manager is found by, and the manager's type.</summary>
+    [System.AttributeUsage(System.AttributeTargets.Class)]
+    public partial class RibbonPlotWizardMgrAttribute : System.Attribute
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+
+    /// <summary>Values the shell reads.</summary>
+    public enum SaveAsType
+    {
+        NL
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum CxsLookupActions
+    {
+        LookupFlowsheetFilename
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum CARefreshEnum
+    {
+        CA_REFRESH_PHD_UNITSET_CHANGE
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+    using BelneLia.Visualisation.CommonShell;
+    using Microsoft.Practices.Unity;
+    using System.Collections.Generic;
+    using System.Windows.Input;
+    using System.Windows.Media;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
+    public partial class ApwnDocumentControl : ScreenContentControl
+    {
+        public string Header { get; set; }
+    }
+
+    /// <summary>The program's environment: its variant, folders and logger.</summary>
+    public static partial class SystemEnvironment
+    {
+
+        /// <summary>The same variant flag under the name the start reads.</summary>
+        public static bool IsBravilioProperties
+        {
+            get { return IsAspenProperties; }
+        }
+    }
+
+    /// <summary>The program's message box: shows the text with WPF's message box (the help arguments have no help viewer here).</summary>
+    public static partial class MMMessageBox
+    {
+
+        /// <summary>The same box with a help topic to open from it.</summary>
+        public static MMMessageBoxResult Show(string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image, string helpTopic)
+        {
+            return Show(null, text, caption, button, image);
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    public partial class StoreValueEvent : CompositePresentationEvent<StoreValueEventArgs> { }
+
+    public partial class StoreValueEventArgs : EventArgs { }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+
+    public partial class EAUpdateEventArgs : System.EventArgs
+    {
+        public EAOperations opt { get; set; }
+    }
+
+    public partial class RibbonWindowContentHost { }
+
+    public partial class NavigatorViewCollection { }
+
+    public partial class AcsColumn { }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+    using BelneLia.Visualisation.CommonShell;
+    using Microsoft.Practices.Unity;
+    using System.Collections.Generic;
+    using System.Windows.Input;
+    using System.Windows.Media;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    public partial interface IApwnDocument
+    {
+
+        /// <summary>Has every open form and plot update its values from the case.</summary>
+        void UpdateAllForms();
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+
+    /// <summary>Values the shell reads.</summary>
+    public enum CxsSolverRunState
+    {
+        Active,
+        Completed,
+        ConvergenceError,
+        RunError,
+        Running,
+        State_Running,
+        Stopped
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using System.Windows.Input;
+    using Microsoft.Practices.Composite.Logging;
+
+    /// <summary>
+    /// A command of the program's menus without a parameter: runs its delegate, asks its can-execute
+    /// delegate where one is given, and binds its key gesture on the target element where one is given.
+    /// </summary>
+    public partial class ApwnCommand : ICommand
+    {
+        private readonly Action _execute;
+
+        private readonly Func<bool> _canExecute;
+
+        public event EventHandler CanExecuteChanged;
+
+        public bool CanExecute(object parameter)
+        {
+            return _canExecute == null || _canExecute();
+        }
+
+        public void Execute(object parameter)
+        {
+            if (_execute != null)
+                _execute();
+        }
+
+        public void RaiseCanExecuteChanged()
+        {
+            EventHandler handler = CanExecuteChanged;
+            if (handler != null)
+                handler(this, EventArgs.Empty);
+        }
+    }
+
+    public static partial class SystemEnvironment
+    {
+        /// <summary>The data base top of the active document, as the engine hands it out.</summary>
+        public static object GetActiveDocAdbTop()
+        {
+            return BelneLia.LanroVex.UnmanagedWrapper.MmgSor.GetActiveDocAdbTop();
+        }
+
+        /// <summary>A logger that writes each message as one line to its file.</summary>
+        public partial class DebugLogger : ILoggerFacade
+        {
+            public DebugLogger(string filePath)
+            {
+                FilePath = filePath;
+            }
+
+            public string FilePath { get; private set; }
+
+            public void Log(string message, Category category, Priority priority)
+            {
+                System.IO.File.AppendAllText(FilePath, category + " (" + priority + "): " + message + Environment.NewLine);
+            }
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+    using BelneLia.Visualisation.CommonShell;
+    using Microsoft.Practices.Unity;
+    using System.Collections.Generic;
+    using System.Windows.Input;
+    using System.Windows.Media;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
+    public partial class ApwnDocumentControl : ScreenContentControl
+    {
+
+        /// <summary>The active document of the application registered in the screen's container; null where there is none.</summary>
+        public IApwnDocument ActiveDocument
+        {
+            get
+            {
+                if (UnityContainer == null || !UnityContainer.IsRegistered<IApwnApplication>())
+                    return null;
+                return UnityContainer.Resolve<IApwnApplication>().ActiveDocument;
+            }
+        }
+
+        /// <summary>The screen's container, under the short name the document screens use.</summary>
+        public IUnityContainer Unity
+        {
+            get { return UnityContainer; }
+        }
+
+        public Microsoft.Practices.Composite.Events.IEventAggregator EventAggregator
+        {
+            get { return UnityContainer.Resolve<Microsoft.Practices.Composite.Events.IEventAggregator>(); }
+        }
+    }
+
+    /// <summary>The program's environment: its variant, folders and logger.</summary>
+    public static partial class SystemEnvironment
+    {
+
+        private static readonly System.Collections.Specialized.StringCollection _mostRecentlyUsedTemplates =
+            new System.Collections.Specialized.StringCollection();
+
+        /// <summary>The templates last picked for a new file, most recent first; callers edit it in place.</summary>
+        public static System.Collections.Specialized.StringCollection MostRecentlyUsedTemplates
+        {
+            get { return _mostRecentlyUsedTemplates; }
+        }
+    }
+
+    public partial interface IApwnDocument
+    {
+
+        /// <summary>Opens the flowsheet screen of the hierarchy at the path.</summary>
+        void ShowHierarchyScreen(string hierarchyPath);
+    }
+
+    /// <summary>The user's settings of the program, kept for the session.</summary>
+    public partial class ApplicationSettings
+    {
+
+        /// <summary>The stream report template a new stream summary starts from.</summary>
+        public string DefaultStreamSummaryTemplate { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    public partial class BatchSetCompletedEventArgs : EventArgs
+    {
+        /// <summary>The values that were set.</summary>
+        public BelneLia.AspenCxs.CxsBatchRequestData Request { get; set; }
+    }
+
+    public partial class FODSelectObjectInFlowsheetEvent : CompositePresentationEvent<FODSelectObjectInFlowsheetEventArgs> { }
+
+    public partial class RefreshPFSStreamEvent : CompositePresentationEvent<RefreshPFSStreamEventArgs> { }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+
+    /// <summary>Keeps why the open forms are being closed.</summary>
+    public static partial class FormClosingCauseHelper
+    {
+
+        /// <summary>Why the forms are being closed; reset to the default once read when asked.</summary>
+        public static FormClosingCause GetClosingCause(bool reset)
+        {
+            FormClosingCause cause = ClosingCause;
+            if (reset)
+                ClosingCause = FormClosingCause.ClosingCauseDefault;
+            return cause;
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+    using System.Windows;
+
+    public static partial class SystemEnvironment
+    {
+
+        /// <summary>A logger that writes to a file, whose path the messages point the user to.</summary>
+        public partial class DebugLogger : ILoggerFacade
+        {
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+
+    /// <summary>The stream report templates.</summary>
+    public partial interface IStreamReportPresenter
+    {
+
+        string GetDefaultTemplate();
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using Microsoft.Practices.Unity;
+
+    public partial class NodeHelper : System.IDisposable
+    {
+
+        /// <summary>The navigator path and type name of a model; no engine here, so both stay as they are.</summary>
+        public void GetCurrentModelInformation(BelneLia.LanroVex.Aosapfs.IAModel model, ref string nodePath, ref string modelTypeName) { }
+
+        public void GetCurrentModelFullName(BelneLia.LanroVex.Aosapfs.IAModel model, ref string fullName) { }
+
+        public void CurrentModelIsHierarchy(BelneLia.LanroVex.Aosapfs.IAModel model, ref bool isHierarchy) { }
+
+        /// <summary>The time stamp text for the case file; without the engine, the current time.</summary>
+        public void GetTimeStamp(ref string timeStamp, string caseFileName) { timeStamp = System.DateTime.Now.ToString(); }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+    using BelneLia.Visualisation.CommonShell;
+    using Microsoft.Practices.Unity;
+
+    /// <summary>A screen that holds its own container.</summary>
+    public partial interface IUnityContainerHost
+    {
+        IUnityContainer UnityContainer { get; }
+    }
+
+    /// <summary>A plot type that a plot wizard module offers.</summary>
+    public partial interface IRibbonPlotWizardType
+    {
+        string Name { get; }
+
+        string TagID { get; }
+
+        System.Drawing.Image ImageIcon { get; }
+
+        string TooltipHeaderForRibbonItem { get; }
+
+        string TooltipContentForRibbonItem { get; }
+
+        object CxsNode { get; set; }
+
+        bool HasInputDialog { get; }
+
+        void Context(object node, ref object context, ref int contextOut);
+
+        void SetConfigData(string configData);
+
+        void ShowInputDialog();
+
+        void GetConfigData(ref string configData);
+    }
+
+    public partial interface IRibbonPlotWizardMgr
+    {
+        void SetContext(object node, ref object context);
+
+        void SupportedPlotTypes(ref List<string> plotTypes);
+
+        void GetPlotType(string plotTypeId, ref IRibbonPlotWizardType plotType);
+    }
+
+    public partial interface IRibbonAdhocPlotMgr
+    {
+        void DisplayDialog(object page, bool parametric, ref bool dialogResult, ref string batchSepSettings);
+    }
+
+    public partial interface IRibbonAdsAdhocPlotMgr
+    {
+        void DisplayDialog(object node, IUnityContainer container, ref bool dialogResult, ref object plot);
+    }
+
+    public static partial class RibbonEmbedHelper
+    {
+        /// <summary>Puts the screen's ribbon groups on its ribbon tab again; the stand-in shell embeds none.</summary>
+        public static void UpdateEmbeddedRibbon(IRibbonEmbeddable screen)
+        {
+        }
+    }
+
+    public partial interface IColumnAnalysisPresenter
+    {
+        bool TryAttachColumnInternalsContextualRibbon(object screen);
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+    using BelneLia.Visualisation.CommonShell;
+    using Microsoft.Practices.Unity;
+    using System.Collections.Generic;
+    using System.Windows.Input;
+    using System.Windows.Media;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>The program's message box: shows the text with WPF's message box (the help arguments have no help viewer here).</summary>
+    public static partial class MMMessageBox
+    {
+
+        /// <summary>As the other form, with the default button given unsigned.</summary>
+        public static MMMessageBoxResult Show(Window owner, string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
+            bool isExportableToExcel, uint inDefaultButton, string helpFile, int contextId)
+        {
+            return Show(owner, text, caption, button, image, isExportableToExcel, (int)inDefaultButton, helpFile, contextId);
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    public partial interface IApwnDocument
+    {
+
+        bool IsCurrentFlowsheetBatch { get; }
+    }
+
+    public partial interface IApwnSimulationViewModel
+    {
+        /// <summary>A stop of the run was asked for.</summary>
+        void OnStopPending();
+    }
+
+    public partial class DialogDriver
+    {
+        /// <summary>The context the engine's dialogs are shown on; kept as set.</summary>
+        public static System.Threading.SynchronizationContext SyncContext { get; set; }
+
+        /// <summary>The type of the engine's dialog of that name; none here.</summary>
+        public System.Type GetType(string dialogName)
+        {
+            return null;
+        }
+
+        /// <summary>Asks whether to reinitialize the run; no dialog here, so no.</summary>
+        public bool ShowSimReinitDlg(System.Windows.Window owner, Microsoft.Practices.Unity.IUnityContainer container)
+        {
+            return false;
+        }
+
+        public void ShowStopPointManagerDlg(System.Windows.Window owner, Microsoft.Practices.Unity.IUnityContainer container)
+        {
+        }
+
+        public void ShowMoveToPointManagerDlg(System.Windows.Window owner, Microsoft.Practices.Unity.IUnityContainer container)
+        {
+        }
+    }
+
+    public partial class ApplicationSettings
+    {
+        /// <summary>Whether the control panel shows its calculation sequence.</summary>
+        public bool SequenceViewShown { get; set; }
+    }
+
+    public static partial class SystemEnvironment
+    {
+        /// <summary>Whether the program runs as the engine's second product; it does not here.</summary>
+        public static bool IsCalvoVan { get { return false; } }
+    }
+
+    /// <summary>The engine's operations on the nodes of its data tree (node arguments are the engine's nodes); no engine here.</summary>
+    public partial class NodeHelper
+    {
+        /// <summary>The attribute number of a node operation; none here.</summary>
+        public int GetCode(int operation) { return -1; }
+
+        /// <summary>Whether the node is enabled (1) or not (0); no engine here, so not.</summary>
+        public int NodeIsEnabled(object node) { return 0; }
+
+        public void RMBDelete(object parentNode, string id, ref string errorMessage) { }
+
+        /// <summary>Clears the node with the option; 1 where it was cleared, none here.</summary>
+        public int RMBClear2(object node, int optionCode) { return 0; }
+
+        public void RMBImport(object node) { }
+
+        public void RMBEOImport(object node) { }
+
+        public void RMBEOExport(object node) { }
+
+        public bool NodeGetAttributeTypeForEOExportImport(object node, short attribute) { return false; }
+
+        public bool NodeGetAttributeValueForEOExportImport(object node, short attribute) { return false; }
+    }
+
+    public partial interface IModelLibraryPresenter
+    {
+        bool CanAppendToTemplate(object rootModel, object node);
+
+        void AppendToTemplate(object rootModel, object node);
     }
 }

@@ -684,29 +684,309 @@ namespace BelneLia.LanroVex.MMControls.Plotting
             DependencyProperty.Register("SelectedSymbolStyle", typeof(SpecPlotSymbolStyle), typeof(SpecPlotSymbolStyleComboBox));
     }
 
+    /// <summary>The grid a plot draws behind its curves.</summary>
+    public enum GridType
+    {
+        None,
+        Coarse,
+        Fine
+    }
+
+    /// <summary>How the curves of a plot are drawn, as the plot control numbers it.</summary>
+    public enum LineStyle
+    {
+        Lines,
+        Symbols,
+        LinesAndSymbols
+    }
+
     /// <summary>The values of one plot: its points, variables and titles.</summary>
     public partial interface IPlotValue
     {
         string Save();
+
+        IPlotValue Clone();
+
+        int PlotType { get; }
+
+        bool Parametric { get; }
+
+        int Points { get; }
+
+        int XVariables { get; }
+
+        int Variables { get; }
+
+        double XDataValue(int variable, int point);
+
+        double YDataValue(int variable, int point);
+
+        bool XDataIsInteger(int variable);
+
+        string GetLabel(int variable);
+
+        string GetInterpretedLabel(int variable);
+
+        /// <summary>The plot's own label, its placeholders filled in.</summary>
+        string GetInterpretedLabel();
+
+        string GetInterpretedYAxisTitle(int axis);
+
+        string XAxisTitle { get; }
+
+        string InterpretedXAxisTitle { get; }
+
+        string InterpretedZAxisTitle { get; }
+
+        int GetAxisMap(int variable);
+
+        int GetAxisScale(int axis);
+
+        int GetCurveStyle(int variable);
+
+        void SetCurveStyle(int variable, int style);
+
+        GridType GridType { get; set; }
+
+        LineStyle LineStyle { get; set; }
+
+        int MarkerSize { get; set; }
+
+        bool ShowLegend { get; set; }
+
+        bool SwapAxis { get; }
+
+        bool ReverseXAxis { get; }
+
+        bool AddTimeStamp { get; }
+
+        bool ShowZeroLine { get; }
+
+        bool SquarePlot { get; }
+
+        bool ShowDiagonalLine { get; }
     }
 
-    public partial class PlotValue
+    /// <summary>A plot value as kept: settings and curve styles; a value read back holds no points.</summary>
+    public partial class PlotValue : IPlotValue
     {
+        private readonly Dictionary<int, int> _curveStyles = new Dictionary<int, int>();
+
         /// <summary>Reads a plot value written by Save; null when the text holds none.</summary>
-        public static IPlotValue TryParse(string text)
+        public static PlotValue TryParse(string text)
         {
             return null;
+        }
+
+        public string Save()
+        {
+            return string.Empty;
+        }
+
+        public IPlotValue Clone()
+        {
+            return (IPlotValue)MemberwiseClone();
+        }
+
+        public int PlotType { get; set; }
+
+        public bool Parametric { get; set; }
+
+        public int Points { get; set; }
+
+        public int XVariables { get; set; }
+
+        public int Variables { get; set; }
+
+        public double XDataValue(int variable, int point)
+        {
+            return double.NaN;
+        }
+
+        public double YDataValue(int variable, int point)
+        {
+            return double.NaN;
+        }
+
+        public bool XDataIsInteger(int variable)
+        {
+            return false;
+        }
+
+        public string GetLabel(int variable)
+        {
+            return null;
+        }
+
+        public string GetInterpretedLabel(int variable)
+        {
+            return null;
+        }
+
+        public string GetInterpretedLabel()
+        {
+            return null;
+        }
+
+        public string GetInterpretedYAxisTitle(int axis)
+        {
+            return null;
+        }
+
+        public string XAxisTitle { get; set; }
+
+        public string InterpretedXAxisTitle { get; set; }
+
+        public string InterpretedZAxisTitle { get; set; }
+
+        public int GetAxisMap(int variable)
+        {
+            return 0;
+        }
+
+        public int GetAxisScale(int axis)
+        {
+            return 0;
+        }
+
+        public int GetCurveStyle(int variable)
+        {
+            int style;
+            return _curveStyles.TryGetValue(variable, out style) ? style : 0;
+        }
+
+        public void SetCurveStyle(int variable, int style)
+        {
+            _curveStyles[variable] = style;
+        }
+
+        public GridType GridType { get; set; }
+
+        public LineStyle LineStyle { get; set; }
+
+        public int MarkerSize { get; set; }
+
+        public bool ShowLegend { get; set; }
+
+        public bool SwapAxis { get; set; }
+
+        public bool ReverseXAxis { get; set; }
+
+        public bool AddTimeStamp { get; set; }
+
+        public bool ShowZeroLine { get; set; }
+
+        public bool SquarePlot { get; set; }
+
+        public bool ShowDiagonalLine { get; set; }
+
+        public string Title { get; set; }
+
+        public string ZAxisTitle { get; set; }
+
+        public bool Live { get; set; }
+
+        public bool CanLive { get; set; }
+    }
+
+    /// <summary>Groups the points of a parametric plot into curves, one per distinct parameter value, in order of first use.</summary>
+    public partial class ParametricData
+    {
+        private readonly List<double> _parValues = new List<double>();
+
+        private readonly Dictionary<long, int> _curveOfPoint = new Dictionary<long, int>();
+
+        public void AddData(long point, double parValue)
+        {
+            int curve = _parValues.FindIndex(v => v.Equals(parValue));
+            if (curve < 0)
+            {
+                curve = _parValues.Count;
+                _parValues.Add(parValue);
+            }
+            _curveOfPoint[point] = curve;
+        }
+
+        public long GetNCurve()
+        {
+            return _parValues.Count;
+        }
+
+        public double GetParValue(long curve)
+        {
+            return _parValues[(int)curve];
+        }
+
+        public int GetCurve(long point)
+        {
+            return _curveOfPoint[point];
         }
     }
 
     /// <summary>A plot the user makes up from chosen variables.</summary>
     public partial interface IAdhocPlot
     {
+        IPlotValue PlotValue { get; }
+
+        bool PlotUptoDate { get; set; }
+
+        List<PlotVariableDescriptor> IndependentVariableList { get; set; }
+
+        List<List<PlotVariableDescriptor>> DependentVariableLists { get; set; }
+
+        List<PlotVariableDescriptor> ParametricVariableList { get; set; }
+
+        List<string> DependentVariableParent { get; set; }
+
+        void SetIndependentVariable(List<PlotVariableDescriptor> variables, string axisName);
+
+        void SetIndependentVariable(object dataContainer, List<PlotVariableDescriptor> variables);
+
+        void SetDependentVariable(List<List<PlotVariableDescriptor>> variableLists, List<string> axisNames);
+
+        void SetDependentVariable(object dataContainer, List<PlotVariableDescriptor> variables);
+
+        void SetParametricVariable(object dataContainer, List<PlotVariableDescriptor> variables);
+
+        void ForceUpdatePlotValue(IPlotValue plotValue);
+
+        void ClearVariableLists();
     }
 
     /// <summary>One variable of a plot.</summary>
     public partial class PlotVariableDescriptor
     {
+        public string Path { get; set; }
+
+        public object CurrentValue { get; set; }
+
+        public BelneLia.AspenCxs.CxsViewModel.CxvVariableTypeCode ExposeAs { get; set; }
+
+        public int Column { get; set; }
+
+        public int Location { get; set; }
+
+        public string Units { get; set; }
+
+        public object Tag { get; set; }
+
+        public object DataContainer { get; set; }
+
+        public string Decorated_name { get; set; }
+
+        public string Decorated_unit { get; set; }
+
+        public int Dimension { get; set; }
+    }
+
+    /// <summary>Where a variable of a plot of a profile's results is read: the profile, the key of the variable and its axis.</summary>
+    public partial class AdsPlotVariableTag
+    {
+        public string ProfilePath { get; set; }
+
+        public string KeyName { get; set; }
+
+        public string AxisName { get; set; }
     }
 
     public static partial class XmlTextExtensions
@@ -724,6 +1004,226 @@ namespace BelneLia.LanroVex.MMControls.Plotting
             {
                 return null;
             }
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls.Plotting
+{
+    using System.Collections.Generic;
+    using System.Windows.Input;
+
+    public partial interface IPlotValue
+    {
+        string Title { get; }
+
+        string ZAxisTitle { get; }
+
+        bool Live { get; set; }
+
+        bool CanLive { get; set; }
+    }
+
+    public partial interface IAdhocPlot
+    {
+        /// <summary>Whether the variables chosen so far make a plot.</summary>
+        bool ReadyToPlot { get; }
+
+        bool IsIndependentVarReady { get; }
+    }
+
+    /// <summary>The commands that pick a form's variables for a plot and show it.</summary>
+    public static partial class PlotCommands
+    {
+        public static readonly RoutedUICommand DisplayPlot = new RoutedUICommand("Display Plot", "DisplayPlot", typeof(PlotCommands));
+        public static readonly RoutedUICommand SetDependentVariable = new RoutedUICommand("Set Dependent Variable", "SetDependentVariable", typeof(PlotCommands));
+        public static readonly RoutedUICommand SetIndependentVariable = new RoutedUICommand("Set Independent Variable", "SetIndependentVariable", typeof(PlotCommands));
+        public static readonly RoutedUICommand SetParametricVariable = new RoutedUICommand("Set Parametric Variable", "SetParametricVariable", typeof(PlotCommands));
+        public static readonly RoutedUICommand SetDefaultIndependentVariable = new RoutedUICommand("Set Default Independent Variable", "SetDefaultIndependentVariable", typeof(PlotCommands));
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls.Plotting
+{
+    using System.Collections.Generic;
+
+    /// <summary>A plot made up from the variables chosen on a form: it keeps the chosen lists.</summary>
+    public partial class AdhocPlot : IAdhocPlot
+    {
+        private List<PlotVariableDescriptor> _independentVariableList = new List<PlotVariableDescriptor>();
+        private List<PlotVariableDescriptor> _parametricVariableList = new List<PlotVariableDescriptor>();
+
+        public bool ReadyToPlot
+        {
+            get { return DependentVariableLists.Exists(l => l.Count > 0); }
+        }
+
+        public bool IsIndependentVarReady
+        {
+            get { return _independentVariableList.Count > 0; }
+        }
+
+        public List<PlotVariableDescriptor> IndependentVariableList
+        {
+            get { return _independentVariableList; }
+            set { _independentVariableList = value ?? new List<PlotVariableDescriptor>(); }
+        }
+
+        public List<PlotVariableDescriptor> ParametricVariableList
+        {
+            get { return _parametricVariableList; }
+            set { _parametricVariableList = value ?? new List<PlotVariableDescriptor>(); }
+        }
+
+        public List<List<PlotVariableDescriptor>> DependentVariableLists { get; set; } = new List<List<PlotVariableDescriptor>>();
+
+        public List<string> DependentVariableParent { get; set; } = new List<string>();
+
+        public bool PlotUptoDate { get; set; }
+
+        public void SetIndependentVariable(List<PlotVariableDescriptor> variables, string axisName)
+        {
+            IndependentVariableList = variables;
+            PlotUptoDate = false;
+        }
+
+        public void SetIndependentVariable(object dataContainer, List<PlotVariableDescriptor> variables)
+        {
+            IndependentVariableList = variables;
+            PlotUptoDate = false;
+        }
+
+        public void SetDependentVariable(List<List<PlotVariableDescriptor>> variableLists, List<string> axisNames)
+        {
+            DependentVariableLists = variableLists ?? new List<List<PlotVariableDescriptor>>();
+            DependentVariableParent = axisNames ?? new List<string>();
+            PlotUptoDate = false;
+        }
+
+        public void SetDependentVariable(object dataContainer, List<PlotVariableDescriptor> variables)
+        {
+            DependentVariableLists = new List<List<PlotVariableDescriptor>> { variables ?? new List<PlotVariableDescriptor>() };
+            PlotUptoDate = false;
+        }
+
+        public void SetParametricVariable(object dataContainer, List<PlotVariableDescriptor> variables)
+        {
+            ParametricVariableList = variables;
+            PlotUptoDate = false;
+        }
+
+        public void ForceUpdatePlotValue(IPlotValue plotValue)
+        {
+            PlotValue = plotValue;
+            PlotUptoDate = true;
+        }
+
+        /// <summary>The values of the plot; the stand-in reads no data, so none.</summary>
+        public IPlotValue PlotValue { get; set; }
+
+        /// <summary>The container of the screen the plot belongs to.</summary>
+        public Microsoft.Practices.Unity.IUnityContainer UnityContainer { get; set; }
+
+        public void ClearVariableLists()
+        {
+            _independentVariableList.Clear();
+            _parametricVariableList.Clear();
+            DependentVariableLists.Clear();
+            DependentVariableParent.Clear();
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls.Plotting
+{
+
+    /// <summary>One curve of the plot.</summary>
+    public partial class SpecPlotDataSeries : DependencyObject
+    {
+
+        public bool AutoAdjustRange
+        {
+            get { return (bool)GetValue(AutoAdjustRangeProperty); }
+            set { SetValue(AutoAdjustRangeProperty, value); }
+        }
+
+        public SpecPlotValueRange YAxisRange
+        {
+            get { return (SpecPlotValueRange)GetValue(YAxisRangeProperty); }
+            set { SetValue(YAxisRangeProperty, value); }
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls.Plotting
+{
+    /// <summary>A range of record positions, from first to last.</summary>
+    public partial struct SpecPlotLocationRange
+    {
+        public SpecPlotLocationRange(int first, int last)
+        {
+            _first = first;
+            _last = last;
+        }
+
+        private readonly int _first;
+
+        private readonly int _last;
+
+        public int First { get { return _first; } }
+
+        public int Last { get { return _last; } }
+    }
+
+    public partial class SpecPlotAttributes
+    {
+        public bool ShowZeroLine { get; set; }
+
+        public Color ZeroLineColor { get; set; }
+
+        public double ZeroLineWidth { get; set; }
+
+        public bool ShowTrackerLine { get; set; }
+    }
+
+    public partial class SpecPlotData
+    {
+        /// <summary>The header of the record column of the grid view.</summary>
+        public string RecordIndexerColumnHeader { get; set; }
+
+        public void InvalidateData(SpecPlotDataSeries series)
+        {
+        }
+
+        public void InvalidateData(SpecPlotDataSeries series, SpecPlotLocationRange range, bool keepZoomRange = false)
+        {
+        }
+    }
+
+    public partial class SpecPlotZoomer
+    {
+        public void ZoomIn()
+        {
+        }
+
+        public void ZoomOut()
+        {
+        }
+
+        public void ZoomInXAxis()
+        {
+        }
+
+        public void ZoomOutXAxis()
+        {
+        }
+    }
+
+    public partial class SpecPlotControl
+    {
+        /// <summary>Prints the plot; printing is not available in the stand-in.</summary>
+        public void Print()
+        {
         }
     }
 }

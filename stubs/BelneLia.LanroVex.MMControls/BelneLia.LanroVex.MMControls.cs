@@ -498,8 +498,6 @@ namespace BelneLia.LanroVex.MMControls
         }
     }
 
-    public partial class MMTabPage { }
-
     public partial interface IFlowsheetContextScreen
     {
         string ContextFlowsheetHierarchy { get; }
@@ -515,5 +513,643 @@ namespace BelneLia.LanroVex.MMControls
         public void AssistVw() { }
 
         public void GxReviewParameterMenuItem() { }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System;
+    using System.Windows;
+    using System.Windows.Controls;
+
+    public partial class MMScrollArea : Control
+    {
+
+        private readonly Infragistics.Windows.DataPresenter.XamDataGrid _dataGrid = new Infragistics.Windows.DataPresenter.XamDataGrid();
+
+        private readonly System.Collections.ObjectModel.ObservableCollection<MMScrollAreaField> _mmFields =
+            new System.Collections.ObjectModel.ObservableCollection<MMScrollAreaField>();
+
+        /// <summary>The grid that shows the rows.</summary>
+        public Infragistics.Windows.DataPresenter.XamDataGrid DataGrid
+        {
+            get { return _dataGrid; }
+        }
+
+        /// <summary>The columns the grid shows, in order.</summary>
+        public System.Collections.ObjectModel.ObservableCollection<MMScrollAreaField> MMFields
+        {
+            get { return _mmFields; }
+        }
+
+        public static readonly DependencyProperty DataSourceProperty =
+            DependencyProperty.Register("DataSource", typeof(System.Collections.IEnumerable), typeof(MMScrollArea),
+                new PropertyMetadata(null, (d, e) => ((MMScrollArea)d)._dataGrid.DataSource = (System.Collections.IEnumerable)e.NewValue));
+
+        /// <summary>The rows the grid shows; handed on to the grid.</summary>
+        public System.Collections.IEnumerable DataSource
+        {
+            get { return (System.Collections.IEnumerable)GetValue(DataSourceProperty); }
+            set { SetValue(DataSourceProperty, value); }
+        }
+
+        /// <summary>Whether the active cell stays where it is when a value is entered.</summary>
+        public bool doNotMoveCell { get; set; }
+
+        /// <summary>Shows or hides the row at the index.</summary>
+        public void SetRecordVisibility(Visibility visibility, int index)
+        {
+            if (index >= 0 && index < _dataGrid.Records.Count)
+            {
+                _dataGrid.Records[index].Visibility = visibility;
+            }
+        }
+    }
+
+    /// <summary>How a scroll area's column takes its width.</summary>
+    public enum FieldSizeMode { SizeToCells, Stretch, EqualShare, FitToWindow, Mixed }
+
+    /// <summary>A column of a scroll area: the row item property it shows, its label and width.</summary>
+    public partial class MMScrollAreaField
+    {
+        public string FieldName { get; set; }
+
+        public object Label { get; set; }
+
+        public string PropertyPath { get; set; }
+
+        public double Width { get; set; }
+
+        public FieldSizeMode WidthMode { get; set; }
+
+        public bool IsFieldFixed { get; set; }
+
+        public HorizontalAlignment HorizontalContentAlignment { get; set; }
+    }
+
+    /// <summary>A column whose cells can't be edited.</summary>
+    public partial class MMScrollAreaReadOnlyField : MMScrollAreaField
+    {
+    }
+
+    /// <summary>A search field: a text box that reports each change of its text.</summary>
+    public partial class SearchBox : UserControl
+    {
+
+        /// <summary>The text searched for: the text of the box.</summary>
+        public string SearchValue
+        {
+            get { return SearchTextBox.Text; }
+            set { SearchTextBox.Text = value; }
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System;
+    using System.Linq;
+    using System.Windows.Controls;
+    using BelneLia.AspenCxs.CxsViewModel;
+
+    /// <summary>The tabs of a form; the active tab is the selected one.</summary>
+    public partial class MMTabStrip : TabControl
+    {
+        public MMTabItem ActiveTab
+        {
+            get { return SelectedItem as MMTabItem; }
+        }
+
+        public string GetActiveTabName()
+        {
+            return ActiveTab == null ? string.Empty : Convert.ToString(ActiveTab.Header);
+        }
+
+        /// <summary>Selects the tab of that name; false where the strip has none.</summary>
+        public bool SetTab(string tabName)
+        {
+            var tab = Items.OfType<MMTabItem>().FirstOrDefault(t => Convert.ToString(t.Header) == tabName);
+            if (tab == null)
+                return false;
+            SelectedItem = tab;
+            return true;
+        }
+    }
+
+    /// <summary>A page of a form, shown over its view model.</summary>
+    public partial class MMTabPage : UserControl
+    {
+        public CxvViewModel ViewModel { get; set; }
+
+        /// <summary>The program id of the content the page hosts, where it hosts other content.</summary>
+        public string ContentProgId { get; set; }
+
+        /// <summary>Moves on as the page's Next button does; the stand-in page has nowhere to go.</summary>
+        public void DoNextButtonFromScript()
+        {
+        }
+
+        /// <summary>Writes the view model's data to the file, or hands it back where no file is given; nothing here.</summary>
+        public string DumpViewModelTo(string fileName)
+        {
+            return null;
+        }
+    }
+
+    /// <summary>An edit of one variable of a form, named by its path.</summary>
+    public partial class MMVariableEdit : Control
+    {
+        public string VariablePath { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+    using System.Linq;
+    using System.Windows;
+    using System.Windows.Controls;
+    using BelneLia.LanroVex.Infrastructure;
+    using BelneLia.LanroVex.Infrastructure.Events;
+
+    /// <summary>A screen whose form has tab pages.</summary>
+    public partial interface ITabPageScreen
+    {
+        MMTabPage ActivePage { get; }
+
+        IEnumerable<MMTabPage> Pages { get; }
+
+        bool ActivatePage(MMTabPage page);
+
+        void ApplyCommonShellSettings();
+    }
+
+    /// <summary>A screen that shows a form: the request it was opened with and why it closes.</summary>
+    public partial interface IFormedScreenInfo
+    {
+        ShowFormEventArgs FormArgs { get; }
+
+        FormClosingCause ClosingCause { get; }
+    }
+
+    /// <summary>The strip of tabs of a form.</summary>
+    public partial class MMTabStrip
+    {
+        public static readonly RoutedEvent SelectedTabItemChangedEvent =
+            EventManager.RegisterRoutedEvent("SelectedTabItemChanged", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(MMTabStrip));
+
+        private readonly ObservableCollection<MMTabItem> _items = new ObservableCollection<MMTabItem>();
+
+        public ObservableCollection<MMTabItem> Items
+        {
+            get { return _items; }
+        }
+    }
+
+    public partial class MMTabTemplate
+    {
+        /// <summary>The pages of the form's tabs.</summary>
+        public IEnumerable<MMTabPage> Pages
+        {
+            get
+            {
+                var strip = Content as MMTabStrip;
+                return strip == null ? Enumerable.Empty<MMTabPage>() : strip.Items.Select(t => t.Content as MMTabPage).Where(p => p != null).ToList();
+            }
+        }
+
+        /// <summary>Selects the tab of the page; false where the form has no such page.</summary>
+        public bool ActivatePage(MMTabPage page)
+        {
+            var strip = Content as MMTabStrip;
+            var tab = strip == null ? null : strip.Items.FirstOrDefault(t => t.Content == page);
+            if (tab == null)
+                return false;
+            foreach (var other in strip.Items)
+                other.IsSelected = other == tab;
+            ActiveTabPage = page;
+            return true;
+        }
+
+        /// <summary>Whether the active page has plot variables chosen.</summary>
+        public bool HasDataToDisplayPlot { get; set; }
+
+        public void AboutToClose()
+        {
+        }
+
+        /// <summary>The form's view models as text; the stand-in form has none.</summary>
+        public string DumpViewModel()
+        {
+            return string.Empty;
+        }
+
+        /// <summary>Moves to the next incomplete input; 0 where there is none.</summary>
+        public int NextHit(out string message)
+        {
+            message = null;
+            return 0;
+        }
+
+        public bool IsIncomplete()
+        {
+            return false;
+        }
+
+        /// <summary>Disables the input tabs of the form.</summary>
+        public void TabDisable(bool disable)
+        {
+            var strip = Content as MMTabStrip;
+            if (strip == null)
+                return;
+            foreach (var tab in strip.Items)
+                tab.IsEnabled = !disable;
+        }
+    }
+
+    /// <summary>What a page lets the plot ribbon offer.</summary>
+    public partial class MMPlotBehavior
+    {
+        public bool SuppressCustom { get; set; }
+
+        public bool SuppressParametric { get; set; }
+    }
+
+    /// <summary>The page of one tab of a form.</summary>
+    public partial class MMTabPage : UserControl
+    {
+        public static readonly DependencyProperty SubScreenTitleProperty =
+            DependencyProperty.Register("SubScreenTitle", typeof(string), typeof(MMTabPage));
+
+        private readonly ObservableCollection<string> _requiredContextualTabs = new ObservableCollection<string>();
+
+        private readonly List<IMMScrollAreaPlot> _scrollAreas = new List<IMMScrollAreaPlot>();
+
+        public MMPlotBehavior PlotBehavior { get; set; }
+
+        /// <summary>The ribbon tabs the shell shows while the page is active.</summary>
+        public ObservableCollection<string> RequiredContextualTabs
+        {
+            get { return _requiredContextualTabs; }
+        }
+
+        public IEnumerable<IMMScrollAreaPlot> ScrollAreas
+        {
+            get { return _scrollAreas; }
+        }
+
+        public string DumpViewModel()
+        {
+            return string.Empty;
+        }
+
+        public int NextHit(out string message)
+        {
+            message = null;
+            return 0;
+        }
+
+        /// <summary>Whether the page's input is complete; null where the page does not say.</summary>
+        public bool? CheckComplete()
+        {
+            return null;
+        }
+
+        /// <summary>The page's shell settings as text; the stand-in page keeps none.</summary>
+        public string SaveCommonShellSettings()
+        {
+            return null;
+        }
+
+        public void RestoreCommonShellSettings(string settings)
+        {
+        }
+
+        /// <summary>The built-in plot types the page offers: all of them.</summary>
+        public List<string> FilterBuiltInPlotTypes(List<string> builtInPlotTypes)
+        {
+            return builtInPlotTypes;
+        }
+    }
+
+    public partial class MMTabPagePastable : MMTabPage
+    {
+    }
+
+    /// <summary>An area of a page whose variables can be plotted.</summary>
+    public partial interface IMMScrollAreaPlot
+    {
+        void ClearSelection();
+
+        bool HasSelectedFields { get; }
+
+        /// <summary>The fields shown, by their ids.</summary>
+        Dictionary<int, string> GetVisibleFields();
+
+        List<string> GetSelectedFields();
+
+        void SelectField(int id, bool select);
+
+        void SetIndependentVariable(string variableName);
+    }
+
+    /// <summary>Content whose view models are disposed of when the screen closes.</summary>
+    public partial interface IViewModelDisposable
+    {
+        void DisposeViewModel();
+    }
+
+    /// <summary>A form's content holding its view model.</summary>
+    public partial class MMViewModelContainer : ContentControl
+    {
+        public void OnClosed()
+        {
+        }
+
+        /// <summary>Whether the form may close; the stand-in form has nothing to keep open.</summary>
+        public bool OnClosing()
+        {
+            return true;
+        }
+
+        public void OnRequestingClosingEvent(RequestingClosingEventArgs args)
+        {
+        }
+    }
+
+    /// <summary>Finds the parents of elements in the visual and logical trees.</summary>
+    public static partial class MyVisualHelper
+    {
+        /// <summary>The element's parent: its visual parent, or for content elements its logical one.</summary>
+        public static DependencyObject GetParentObject(DependencyObject child)
+        {
+            if (child == null)
+                return null;
+            var contentElement = child as ContentElement;
+            if (contentElement != null)
+            {
+                DependencyObject parent = System.Windows.ContentOperations.GetParent(contentElement);
+                return parent ?? LogicalTreeHelper.GetParent(contentElement);
+            }
+            return System.Windows.Media.VisualTreeHelper.GetParent(child) ?? LogicalTreeHelper.GetParent(child);
+        }
+    }
+
+    /// <summary>Times blocks of work for the timing report; the stand-in keeps no report.</summary>
+    public static partial class TimingDebugger
+    {
+        public static void RegisterTimingReportKey(object owner)
+        {
+        }
+
+        public static void BeingTimingBlock(string name)
+        {
+        }
+
+        public static void EndTimingBlock()
+        {
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System.Windows;
+    using Microsoft.Practices.Unity;
+
+    /// <summary>Asks the user for the id of a new object; no dialog here, so none is given.</summary>
+    public partial class OneIdDialog : Window
+    {
+        /// <summary>What the id may hold.</summary>
+        public enum maskType
+        {
+            None
+        }
+
+        public OneIdDialog(IUnityContainer container, string message, string initialId, object existingIds, maskType mask, string title, int maxTextLength)
+        {
+            Title = title;
+            NewID = initialId;
+        }
+
+        /// <summary>The id the user gave.</summary>
+        public string NewID { get; private set; }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>Kinds of model the flowsheet drawing reports.</summary>
+    public enum ModelTypeEnum
+    {
+        BLOCK_MODEL = 1,
+        STREAM_MODEL = 2,
+        CONNECTED_MODEL = 3,
+        HIERARCHY_MODEL = 4
+    }
+
+    /// <summary>Verbs and hot spots of the flowsheet drawing's object menu.</summary>
+    public enum PFSObjectMenu
+    {
+        VERB_EDITBLOCK = 1,
+        VERB_EDITSTREAM = 2,
+        HOT_BCK = 3
+    }
+
+    /// <summary>Hints the flowsheet drawing takes to redraw its objects.</summary>
+    public enum PFS_OBJECT_EVENTS
+    {
+        PFS_RECHECK_DISABLED = 1
+    }
+
+    /// <summary>Status of the stream results file that the engine reports while reading it.</summary>
+    public enum StreamResultsFileStatus
+    {
+        Begin = 1,
+        End = 2,
+        Redraw = 3
+    }
+
+    /// <summary>The drawing's boolean values.</summary>
+    public enum AW_BOOL
+    {
+        AW_FALSE = 0,
+        AW_TRUE = 1
+    }
+
+    /// <summary>The fill state of the selected drawing items.</summary>
+    public enum AW_FILL_BACK_CONDITION
+    {
+        AW_FILLSELECT_NOSELECTED = 0,
+        AW_FILLSELECT_FILLED = 1,
+        AW_FILLSELECT_NOTFILLED = 2
+    }
+
+    /// <summary>The line types of the drawing; line types past the count are the same types again.</summary>
+    public enum ApwnDrawLineTypes
+    {
+        adrltMaxLinesNumber = 5
+    }
+
+    /// <summary>Kinds of form the flowsheet drawing embeds.</summary>
+    public enum eApwnFormType
+    {
+        atObjectForm = 1,
+        atInformationStreamSummaryForm = 2,
+        atAllStreamSummaryForm = 3
+    }
+
+    /// <summary>What an embedded form reports on.</summary>
+    public enum eApwnTargetType
+    {
+        atyBlockObject = 1,
+        atyStreamObject = 2,
+        atyAllObject = 3
+    }
+
+    /// <summary>The safety streams the drawing shows.</summary>
+    public enum EApwnStreamType
+    {
+        estPSV = 1,
+        estPRD = 2
+    }
+
+    /// <summary>Constants of the navigator's node paths.</summary>
+    public static partial class CommonConstants
+    {
+        public const string NODEPATH_SEPARATOR = ".";
+        public const string EO_TreeViewNode = "EO Variables";
+        public const string THISHIERARCHY_KEY = "THISHIERARCHY";
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System.Collections.Generic;
+    using System.Windows;
+    using System.Windows.Controls;
+    using System.Windows.Media;
+
+    /// <summary>Shows a line's colour, style and weight, with a button to edit them; raises LineFormatChanged when they change.</summary>
+    public partial class MMLineFormatBox : Control
+    {
+        public static readonly DependencyProperty IsShowEditButtonProperty =
+            DependencyProperty.Register("IsShowEditButton", typeof(bool), typeof(MMLineFormatBox));
+
+        public static readonly DependencyProperty LineColorProperty =
+            DependencyProperty.Register("LineColor", typeof(Color), typeof(MMLineFormatBox), new PropertyMetadata(Colors.Black, OnLineFormatPropertyChanged));
+
+        public static readonly DependencyProperty LineStyleProperty =
+            DependencyProperty.Register("LineStyle", typeof(int), typeof(MMLineFormatBox), new PropertyMetadata(0, OnLineFormatPropertyChanged));
+
+        public static readonly DependencyProperty LineWeightProperty =
+            DependencyProperty.Register("LineWeight", typeof(double), typeof(MMLineFormatBox), new PropertyMetadata(1.0, OnLineFormatPropertyChanged));
+
+        public static readonly RoutedEvent LineFormatChangedEvent =
+            EventManager.RegisterRoutedEvent("LineFormatChanged", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(MMLineFormatBox));
+
+        public bool IsShowEditButton
+        {
+            get { return (bool)GetValue(IsShowEditButtonProperty); }
+            set { SetValue(IsShowEditButtonProperty, value); }
+        }
+
+        public Color LineColor
+        {
+            get { return (Color)GetValue(LineColorProperty); }
+            set { SetValue(LineColorProperty, value); }
+        }
+
+        public int LineStyle
+        {
+            get { return (int)GetValue(LineStyleProperty); }
+            set { SetValue(LineStyleProperty, value); }
+        }
+
+        public double LineWeight
+        {
+            get { return (double)GetValue(LineWeightProperty); }
+            set { SetValue(LineWeightProperty, value); }
+        }
+
+        public event RoutedEventHandler LineFormatChanged
+        {
+            add { AddHandler(LineFormatChangedEvent, value); }
+            remove { RemoveHandler(LineFormatChangedEvent, value); }
+        }
+
+        private static void OnLineFormatPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var box = (MMLineFormatBox)d;
+            if (box.IsLoaded)
+            {
+                box.RaiseEvent(new RoutedEventArgs(LineFormatChangedEvent, box));
+            }
+        }
+    }
+
+    /// <summary>The icons of the common menu items; the stand-in has no images.</summary>
+    public static partial class ImageSourceHelper
+    {
+        public static ImageSource Copy16 { get { return null; } }
+    }
+
+    /// <summary>Finds elements in the visual tree.</summary>
+    public static partial class MyVisualHelper
+    {
+        /// <summary>The nearest ancestor of type T; null where there is none.</summary>
+        public static T TryFindParent<T>(DependencyObject child) where T : DependencyObject
+        {
+            DependencyObject parent = child == null ? null : (child is Visual ? VisualTreeHelper.GetParent(child) : LogicalTreeHelper.GetParent(child));
+            while (parent != null && !(parent is T))
+            {
+                parent = parent is Visual ? VisualTreeHelper.GetParent(parent) : LogicalTreeHelper.GetParent(parent);
+            }
+            return parent as T;
+        }
+
+        /// <summary>The element of type T at the point of the reference element, or its nearest ancestor of that type; null where there is none.</summary>
+        public static T TryFindFromPoint<T>(UIElement reference, Point point) where T : DependencyObject
+        {
+            var element = reference == null ? null : reference.InputHitTest(point) as DependencyObject;
+            if (element == null || element is T)
+            {
+                return element as T;
+            }
+            return TryFindParent<T>(element);
+        }
+    }
+
+    public partial class MMViewModel
+    {
+        /// <summary>Adds or removes a variable of the variable group named by the "main" parameter; no engine is loaded in the stand-in, so nothing is added.</summary>
+        public virtual bool SMVariableAccessingParse(string cxsPath, BelneLia.LanroVex.UnmanagedWrapper.VarAcessType accessType, ref bool nonIncreaseVarType)
+        {
+            return false;
+        }
+
+        /// <summary>Tells the equation-oriented objectives that one was added, deleted or renamed; no engine here.</summary>
+        public void EOObjective(CompositeEvents.EOEventOperation operation, string name, string scope, string runMode, string oldName)
+        {
+        }
+
+        /// <summary>Asks for a new id of the child; no dialog here, so the id is kept.</summary>
+        public bool? ShowRenameChildDialog(string parentPath, ref string id)
+        {
+            return false;
+        }
+
+        public void HideNodeChildren(string parentPath, IList<string> ids)
+        {
+        }
+
+        public void ShowRevealNodeDialog(string path)
+        {
+        }
+
+        public void CopyChildren(string parentPath, IList<string> ids)
+        {
+        }
     }
 }

@@ -322,7 +322,11 @@ namespace BelneLia.Visualisation.CommonShell
                 _activeDocumentScreen = value;
                 ActiveScreen = value;
                 if (old != value)
+                {
                     OnActiveDocumentScreenChanged(old, value);
+                    if (Container != null)
+                        EventAggregator.GetEvent<ActiveScreenChangedEvent>().Publish(new ActiveScreenChangedEventArgs(value));
+                }
             }
         }
 
@@ -358,6 +362,8 @@ namespace BelneLia.Visualisation.CommonShell
                 ActiveDocumentScreen = _screens.LastOrDefault();
             screen.RaiseClosed(EventArgs.Empty);
             OnScreenClosed(screen);
+            if (Container != null)
+                EventAggregator.GetEvent<ScreenClosedEvent>().Publish(new ScreenClosedEventArgs(screen));
             return true;
         }
 
@@ -687,11 +693,6 @@ namespace BelneLia.Visualisation.CommonShell
         {
             Focus();
         }
-    }
-
-    /// <summary>A screen shown in the shell's document area.</summary>
-    public partial class ScreenDocumentControl : ScreenContentControl
-    {
     }
 
     public partial interface IScreenFactory
@@ -1239,12 +1240,28 @@ namespace BelneLia.Visualisation.CommonShell
     /// <summary>A screen of the shell was closed.</summary>
     public partial class ScreenClosedEvent : CompositePresentationEvent<ScreenClosedEventArgs> { }
 
-    public partial class ScreenClosedEventArgs : EventArgs { }
+    public partial class ScreenClosedEventArgs : EventArgs
+    {
+        public ScreenClosedEventArgs(ScreenContentControl screen)
+        {
+            Screen = screen;
+        }
+
+        public ScreenContentControl Screen { get; private set; }
+    }
 
     /// <summary>Another screen of the shell became the active one.</summary>
     public partial class ActiveScreenChangedEvent : CompositePresentationEvent<ActiveScreenChangedEventArgs> { }
 
-    public partial class ActiveScreenChangedEventArgs : EventArgs { }
+    public partial class ActiveScreenChangedEventArgs : EventArgs
+    {
+        public ActiveScreenChangedEventArgs(ScreenContentControl screen)
+        {
+            Screen = screen;
+        }
+
+        public ScreenContentControl Screen { get; private set; }
+    }
 }
 
 namespace BelneLia.Visualisation.CommonShell.Infrastructure
@@ -1303,26 +1320,6 @@ namespace BelneLia.Visualisation.CommonShell
                     NavigatorBar.NavigatorViews.Add(view);
             }
         }
-    }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-
-    /// <summary>A request to the shell to show a screen made by a screen factory.</summary>
-    public partial class ShowScreenEventArgs : EventArgs
-    {
-    }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.ComponentModel;
-
-    public abstract partial class CommonShellApplication : INotifyPropertyChanged
-    {
     }
 }
 
@@ -1410,5 +1407,267 @@ namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
 
         public List<ShellWorkspaceFolder> Folders { get { return _folders; } }
         public List<BelneLia.Visualisation.CommonShell.ShellWorkspace> Workspaces { get { return _workspaces; } }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows;
+    using System.Windows.Controls;
+    using System.Windows.Input;
+
+    public partial class ScreenState
+    {
+        /// <summary>The screen's zoom when its state was saved.</summary>
+        public double Zoom { get; set; }
+    }
+
+    /// <summary>The content of the shell's main window: its ribbon above the screens.</summary>
+    public partial class CommonShellContentHost : ContentControl
+    {
+        public Infragistics.Windows.Ribbon.XamRibbon Ribbon { get; set; }
+    }
+
+    public partial class ScreenContentControl
+    {
+        public static readonly DependencyProperty ZoomMinimumProperty =
+            DependencyProperty.Register("ZoomMinimum", typeof(double), typeof(ScreenContentControl), new PropertyMetadata(0.1));
+
+        public static readonly DependencyProperty ZoomMaximumProperty =
+            DependencyProperty.Register("ZoomMaximum", typeof(double), typeof(ScreenContentControl), new PropertyMetadata(10.0));
+
+        public static readonly DependencyProperty ZoomSmallChangeProperty =
+            DependencyProperty.Register("ZoomSmallChange", typeof(double), typeof(ScreenContentControl), new PropertyMetadata(0.1));
+
+        public static readonly DependencyProperty ZoomLargeChangeProperty =
+            DependencyProperty.Register("ZoomLargeChange", typeof(double), typeof(ScreenContentControl), new PropertyMetadata(1.0));
+
+        public static readonly DependencyProperty ZoomToFitCommandProperty =
+            DependencyProperty.Register("ZoomToFitCommand", typeof(ICommand), typeof(ScreenContentControl));
+
+        private readonly ObservableCollection<string> _requiredContextualTabs = new ObservableCollection<string>();
+
+        public double ZoomMinimum
+        {
+            get { return (double)GetValue(ZoomMinimumProperty); }
+            set { SetValue(ZoomMinimumProperty, value); }
+        }
+
+        public double ZoomMaximum
+        {
+            get { return (double)GetValue(ZoomMaximumProperty); }
+            set { SetValue(ZoomMaximumProperty, value); }
+        }
+
+        public double ZoomSmallChange
+        {
+            get { return (double)GetValue(ZoomSmallChangeProperty); }
+            set { SetValue(ZoomSmallChangeProperty, value); }
+        }
+
+        public double ZoomLargeChange
+        {
+            get { return (double)GetValue(ZoomLargeChangeProperty); }
+            set { SetValue(ZoomLargeChangeProperty, value); }
+        }
+
+        public ICommand ZoomToFitCommand
+        {
+            get { return (ICommand)GetValue(ZoomToFitCommandProperty); }
+            set { SetValue(ZoomToFitCommandProperty, value); }
+        }
+
+        /// <summary>The keys of the contextual ribbon tab groups the shell shows while this screen is active.</summary>
+        public ObservableCollection<string> RequiredContextualTabs
+        {
+            get { return _requiredContextualTabs; }
+        }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+    using System.Windows;
+
+    public partial interface IShellMainWindow
+    {
+        ScreenContentControl FindScreen(Func<ScreenContentControl, bool> predicate = null);
+
+        void ActivateScreen(ScreenContentControl screen);
+    }
+
+    public partial class ScreenContentControl
+    {
+
+        /// <summary>Whether the screen's content can be zoomed.</summary>
+        public bool ZoomEnabled { get; set; }
+    }
+
+    /// <summary>Content of a screen that prints itself.</summary>
+    public partial interface IShellPrintSupport
+    {
+        bool CanPrintPreview { get; }
+
+        bool CanPrint { get; }
+
+        IEnumerable<FrameworkElement> GeneratePrintPages(Size availablePrintSize);
+
+        bool DoCustomPrintPreview();
+
+        bool DoCustomPrint();
+
+        bool DoCustomPrintSetup();
+    }
+
+    /// <summary>Content of a screen that zooms.</summary>
+    public partial interface IShellZoomable
+    {
+        bool SupportsZoom { get; }
+
+        void Zoom(double zoom);
+    }
+
+    /// <summary>Content of a screen told when the screen becomes active or inactive.</summary>
+    public partial interface IShellActivable
+    {
+        void OnScreenIsActiveStatusChanged(bool oldValue, bool newValue);
+    }
+
+    /// <summary>Content of a screen with its own contextual ribbon tabs.</summary>
+    public partial interface IShellContextualRibbonEnabled
+    {
+        IList<Infragistics.Windows.Ribbon.RibbonTabItem> ContextualRibbonTabs { get; }
+
+        event EventHandler ContextualRibbonTabsChanged;
+
+        void DetachContextualRibbonTabsChanged();
+    }
+
+    /// <summary>Content of a screen that keeps settings for the session.</summary>
+    public partial interface IFormSettings
+    {
+        string SaveFormSettings();
+
+        void RestoreFormSettings(string settings);
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+    using System.ComponentModel;
+    using Infragistics.Windows.Ribbon;
+    using System;
+    using System.Linq;
+    using System.Windows;
+    using System.Windows.Input;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>A subject that is a plain string.</summary>
+    public partial class StringScreenSubject : ScreenSubject
+    {
+        public string subject { get; set; }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+    using System.ComponentModel;
+    using Infragistics.Windows.Ribbon;
+    using System;
+    using System.Linq;
+    using System.Windows;
+    using System.Windows.Input;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    public partial interface IShellMainWindow
+    {
+
+        bool CloseScreen(ScreenContentControl screen);
+    }
+
+    /// <summary>The content of one screen of the shell, with its subject, zoom, print and close hooks.</summary>
+    public partial class ScreenContentControl : UserControl
+    {
+
+        public static readonly DependencyProperty ZoomProperty =
+            DependencyProperty.Register("Zoom", typeof(double), typeof(ScreenContentControl), new PropertyMetadata(1.0, (d, e) => ((ScreenContentControl)d).OnZoomChanged((double)e.OldValue, (double)e.NewValue)));
+
+        public static readonly DependencyProperty ZoomEnabledProperty =
+            DependencyProperty.Register("ZoomEnabled", typeof(bool), typeof(ScreenContentControl));
+
+        /// <summary>Whether the screen may be docked outside the document area.</summary>
+        public bool AllowDocking { get; set; }
+    }
+
+    /// <summary>A screen shown in the shell's document area.</summary>
+    public partial class ScreenDocumentControl : ScreenContentControl
+    {
+        /// <summary>The event aggregator registered in the screen's container; none without a container.</summary>
+        public IEventAggregator EventAggregator
+        {
+            get { return UnityContainer == null ? null : UnityContainer.Resolve<IEventAggregator>(); }
+        }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+
+    /// <summary>A request to the shell to show a screen made by a screen factory.</summary>
+    public partial class ShowScreenEventArgs : EventArgs
+    {
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.ComponentModel;
+
+    public abstract partial class CommonShellApplication : INotifyPropertyChanged
+    {
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System;
+    using System.Windows;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>Another screen of the shell's document area became the active one.</summary>
+    public partial class ActiveDocumentScreenChangedEvent : CompositePresentationEvent<ActiveDocumentScreenChangedEventArgs> { }
+
+    public partial class ActiveDocumentScreenChangedEventArgs : EventArgs { }
+
+    /// <summary>The element a screen links to the ribbon changed.</summary>
+    public partial class RibbonLinkedElementChangedEvent : CompositePresentationEvent<RibbonLinkedElementChangedEventArgs> { }
+
+    public partial class RibbonLinkedElementChangedEventArgs : EventArgs { }
+
+    /// <summary>The element of a screen that the ribbon's contextual tabs work on.</summary>
+    public static partial class RibbonAwareness
+    {
+        public static readonly DependencyProperty ActiveRibbonLinkedElementProperty =
+            DependencyProperty.RegisterAttached("ActiveRibbonLinkedElement", typeof(object), typeof(RibbonAwareness));
+
+        public static object GetActiveRibbonLinkedElement(DependencyObject element)
+        {
+            return element == null ? null : element.GetValue(ActiveRibbonLinkedElementProperty);
+        }
+
+        public static void SetActiveRibbonLinkedElement(DependencyObject element, object value)
+        {
+            element.SetValue(ActiveRibbonLinkedElementProperty, value);
+        }
     }
 }

@@ -74,6 +74,11 @@ namespace BelneLia.WpfControls.Engineering
         {
             return System.Windows.Clipboard.GetDataObject();
         }
+
+        public static string GetText()
+        {
+            return System.Windows.Clipboard.GetText();
+        }
     }
 
     /// <summary>Times the program's steps while it runs.</summary>
@@ -96,5 +101,36 @@ namespace BelneLia.WpfControls.Engineering
         public static bool IsCommandLocked { get; private set; }
 
         public static void LockCommand(bool locked) { IsCommandLocked = locked; }
+    }
+}
+
+namespace BelneLia.WpfControls.Engineering
+{
+    /// <summary>A control told of the simulator's status.</summary>
+    public partial interface ISimulatorStatusReceiver
+    {
+        SimulatorStatusHelperForControls SimulatorStatus { get; }
+    }
+}
+
+namespace BelneLia.WpfControls.Engineering
+{
+    /// <summary>A ribbon combo whose drop-down holds a picker (a colour picker) as its one item.</summary>
+    public partial class XPickerComboBox : Infragistics.Windows.Ribbon.ComboEditorTool
+    {
+    }
+}
+
+namespace BelneLia.WpfControls.Engineering
+{
+
+    /// <summary>Reaches the clipboard.</summary>
+    public static partial class ClipboardWrapper
+    {
+
+        public static void SetText(string text)
+        {
+            System.Windows.Clipboard.SetText(text);
+        }
     }
 }

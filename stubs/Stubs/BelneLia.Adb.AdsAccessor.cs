@@ -6,6 +6,14 @@ namespace BelneLia.Adb.AdsAccessor
     {
         public bool success;
 
+        public string cxsPath;
+
+        /// <summary>The node's attribute text (its id or record number).</summary>
+        public string attribute;
+
+        /// <summary>The node's value.</summary>
+        public object value;
+
         public bool? GetBooleanAtPath(string path)
         {
             return null;
@@ -40,7 +48,12 @@ namespace BelneLia.Adb.AdsAccessor
 
         AccessorElement ObjectAt(AccessorElement parent, int index);
 
+        /// <summary>The node the path steps ("#index" or a name) lead to below the parent.</summary>
+        AccessorElement ObjectAt(AccessorElement parent, object[] path);
+
         int NumberOfChildren(AccessorElement element);
+
+        void Attach(object adbTop);
     }
 
     /// <summary>The accessor of a document's result tree; with no results loaded it finds no node.</summary>
@@ -50,12 +63,26 @@ namespace BelneLia.Adb.AdsAccessor
         {
         }
 
+        public Accessor()
+        {
+        }
+
+        /// <summary>Reads the result tree of another data base; with no results loaded it still finds no node.</summary>
+        public void Attach(object adbTop)
+        {
+        }
+
         public AccessorElement ObjectAtPath(AccessorElement parent, string path)
         {
             return null;
         }
 
         public AccessorElement ObjectAt(AccessorElement parent, int index)
+        {
+            return null;
+        }
+
+        public AccessorElement ObjectAt(AccessorElement parent, object[] path)
         {
             return null;
         }

@@ -490,3 +490,215 @@ namespace BelneLia.AspenCxs
         }
     }
 }
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+    using System.Collections.Generic;
+
+    /// <summary>A list of requests sent to the case in one batch.</summary>
+    public partial class CxsBatchRequestData
+    {
+
+        /// <summary>The paths of the requests.</summary>
+        public IEnumerable<string> CanonicalPaths
+        {
+            get { return _requests.Select(r => r.Path); }
+        }
+
+        public void AddRequests(IEnumerable<CxsBatchRequest> requests)
+        {
+            _requests.AddRange(requests);
+        }
+
+        public void Clear()
+        {
+            _requests.Clear();
+        }
+
+        /// <summary>The dotted path that all the requests' paths start with; empty where they share none.</summary>
+        public string CommonBasePath
+        {
+            get
+            {
+                if (_requests.Count == 0)
+                    return string.Empty;
+                string[] common = _requests[0].Path.Split('.');
+                int length = common.Length;
+                foreach (var request in _requests)
+                {
+                    string[] parts = request.Path.Split('.');
+                    int i = 0;
+                    while (i < length && i < parts.Length && parts[i] == common[i])
+                        i++;
+                    length = i;
+                }
+                return string.Join(".", common, 0, length);
+            }
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System.Collections.Generic;
+    using BelneLia.LanroVex.Infrastructure;
+
+    public partial class CxsNode
+    {
+        private readonly List<CxsNode> _childNodes = new List<CxsNode>();
+
+        public string Id { get; set; }
+
+        public string Name { get; set; }
+
+        /// <summary>The node's path in the case ("Top.appModelV8.Blocks.B1").</summary>
+        public string Path { get; set; }
+
+        public string ParentPath { get; set; }
+
+        /// <summary>The type of the block or object the node stands for ("HeatX").</summary>
+        public string NodeType { get; set; }
+
+        public string Units { get; set; }
+
+        public string StringValue
+        {
+            get { return CxsConverter.ValueToString(Value); }
+        }
+
+        public double? RealValue
+        {
+            get { return CxsConverter.ValueToDouble(Value); }
+        }
+
+        public IList<CxsNode> ChildNodes
+        {
+            get { return _childNodes; }
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+
+    public partial class CxsDataProvider
+    {
+
+        private readonly CxsBatchRequestData _dataCacheRequestData = new CxsBatchRequestData();
+
+        /// <summary>The requests the cache holds the answers of.</summary>
+        public CxsBatchRequestData DataCacheRequestData
+        {
+            get { return _dataCacheRequestData; }
+        }
+
+        /// <summary>Reads again only the given requests; without an engine there is nothing to read.</summary>
+        public virtual void UpdateDataCacheSelective(CxsBatchRequestData requests)
+        {
+        }
+    }
+
+    /// <summary>The case's view model; data paths it is given are already complete.</summary>
+    public partial class CxvViewModel
+    {
+        /// <summary>A watch of case values, read through the view model's provider.</summary>
+        public ICxsDataWatch CreateCxsWatch()
+        {
+            return ResolvedCxsProvider.CreateWatch();
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>Whether a path names a variable of the case.</summary>
+    public enum CxsVerificationResult
+    {
+        Success,
+        Failure
+    }
+
+    public partial class CxsNode
+    {
+
+        /// <summary>The node's label; no engine here, so none.</summary>
+        public string Label { get { return null; } }
+    }
+
+    public partial class CxsCase
+    {
+        /// <summary>Verifies each path against the case; no engine here, so none resolves.</summary>
+        public CxsVerificationResult[] VerifyPaths(string[] paths)
+        {
+            return paths.Select(p => CxsVerificationResult.Failure).ToArray();
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+    using System.Collections.Generic;
+
+    /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
+    public partial class CxsCase
+    {
+
+        public virtual object[] BatchGet(CxsBatchRequest[] requests)
+        {
+            return BatchGet(new CxsBatchRequestData(requests));
+        }
+
+        /// <summary>Writes all the requests in one batch; dropped without an engine.</summary>
+        public virtual void BatchSet(CxsBatchRequestData data)
+        {
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+
+    /// <summary>The type a value is written as.</summary>
+    public enum CxsTypes
+    {
+        String
+    }
+
+    /// <summary>Whether an action of a node may be invoked.</summary>
+    public partial class ActionStatusDetails
+    {
+        public bool CanInvoke { get; set; }
+    }
+
+    public static partial class CxsConverter
+    {
+        /// <summary>The action status a value holds; one that allows nothing when it holds none.</summary>
+        public static ActionStatusDetails ValueToActionStatusDetails(object value)
+        {
+            return value as ActionStatusDetails ?? new ActionStatusDetails();
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>Reads case paths from the clipboard's formats.</summary>
+    public static partial class ClipboardHelper
+    {
+        /// <summary>The case paths the text of the engine's clipboard format names, at most maxCount; the stand-in reads none.</summary>
+        public static List<string> ParseCxsPathFromAsiFormat(string asiText, string caseFilePath, int maxCount)
+        {
+            return null;
+        }
+    }
+}

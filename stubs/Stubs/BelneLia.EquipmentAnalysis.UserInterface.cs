@@ -38,6 +38,52 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
         public void EnterSafetyEnvironment(string caseKey, List<(string TabName, string FormFilePath)> psvsToBeDeleted) { }
         public void ExitSafetyEnvironment() { }
         public void StartPSVAction2(string text) { }
+
+        /// <summary>Shows the safety form of the given name; no safety engine here, so none.</summary>
+        public void ViewPSVForm(string formName) { }
+    }
+}
+
+namespace BelneLia.EquipmentAnalysis.UserInterface.PSVBrowser.New
+{
+    /// <summary>The model of the pressure relief navigator.</summary>
+    public partial class PSVTreeNavigatorViewModel
+    {
+        /// <summary>Whether the navigator's items are enabled; follows the active document.</summary>
+        public bool IsNavigatorItemEnabled { get; private set; }
+
+        public void ActiveDocumentChanged(bool enableNavigatorItem) { IsNavigatorItemEnabled = enableNavigatorItem; }
+    }
+}
+
+namespace BelneLia.EquipmentAnalysis.UserInterface
+{
+    using System.Collections.Generic;
+    using System.Windows;
+    using Infragistics.Windows.Ribbon;
+
+    /// <summary>The relief-sizing tool's home tab of the ribbon.</summary>
+    public partial class PSVHomeRibbon : RibbonTabItem
+    {
+        private readonly List<FrameworkElement> _qatControls = new List<FrameworkElement>();
+
+        /// <summary>The tab's tools placed on the quick access toolbar; the stand-in tab places none.</summary>
+        public List<FrameworkElement> GetQatControls()
+        {
+            return _qatControls;
+        }
+    }
+}
+
+namespace BelneLia.EquipmentAnalysis.UserInterface
+{
+    using System;
+    using System.Collections.Generic;
+
+    /// <summary>The safety (relief valve) application; no safety engine here: no case opens.</summary>
+    public partial class PSVApplication
+    {
+        public void ResetStreamForUnconnectedPSV(string scenarioPath) { }
     }
 }
 
@@ -47,14 +93,5 @@ namespace BelneLia.EquipmentAnalysis.UserInterface.PSVBrowser.New
     {
         /// <summary>The view's model; kept as set.</summary>
         public object ViewModel { get; set; }
-    }
-
-    /// <summary>The model of the pressure relief navigator.</summary>
-    public partial class PSVTreeNavigatorViewModel
-    {
-        /// <summary>Whether the navigator's items are enabled; follows the active document.</summary>
-        public bool IsNavigatorItemEnabled { get; private set; }
-
-        public void ActiveDocumentChanged(bool enableNavigatorItem) { IsNavigatorItemEnabled = enableNavigatorItem; }
     }
 }

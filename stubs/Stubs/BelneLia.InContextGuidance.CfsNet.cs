@@ -4,6 +4,9 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows.Media;
 using Microsoft.Win32;
+using System;
+using System.Windows;
+using BelneLia.InContextGuidance.Widgets;
 
 namespace BelneLia.InContextGuidance.CfsNet
 {
@@ -90,5 +93,35 @@ namespace BelneLia.InContextGuidance.CfsNet
         {
             return Task.FromResult<CfsResponse<IndexedContent>>(null);
         }
+    }
+}
+
+namespace BelneLia.InContextGuidance.CfsNet
+{
+
+    /// <summary>The application-wide settings of the guidance controls.</summary>
+    public partial class AppLevelControlSettings : DependencyObject
+    {
+        private static readonly AppLevelControlSettings _default = new AppLevelControlSettings();
+
+        public static AppLevelControlSettings Default
+        {
+            get { return _default; }
+        }
+
+        public static readonly DependencyProperty HideInContextGuidanceButtonsProperty =
+            DependencyProperty.Register("HideInContextGuidanceButtons", typeof(bool), typeof(AppLevelControlSettings), new PropertyMetadata(false));
+
+        public bool HideInContextGuidanceButtons
+        {
+            get { return (bool)GetValue(HideInContextGuidanceButtonsProperty); }
+            set { SetValue(HideInContextGuidanceButtonsProperty, value); }
+        }
+
+        public CfsProductName CfsUsedProductName { get; set; }
+
+        public CfsProductVersion CfsUsedProductVersion { get; set; }
+
+        public Func<InContextGuidanceContextIdGenerationArgs, string> InContextGuidanceContextIdGenerator { get; set; }
     }
 }

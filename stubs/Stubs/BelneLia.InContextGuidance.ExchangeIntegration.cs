@@ -47,3 +47,16 @@ namespace BelneLia.InContextGuidance.ExchangeIntegration
         }
     }
 }
+
+namespace BelneLia.InContextGuidance.ExchangeIntegration
+{
+
+    /// <summary>The connection to the guidance service; the stand-in connects to nothing.</summary>
+    public partial class ExchangeAdapter
+    {
+
+        public void Shutdown()
+        {
+        }
+    }
+}

@@ -16,6 +16,8 @@ namespace BelneLia.LanroVex.MMForms.SummaryGrid
         {
             SelectedTab = tabName;
         }
+        /// <summary>Whether the grid shows the cached case data instead of reading it again.</summary>
+        public bool UseCachedData { get; set; }
     }
 
     /// <summary>The summary grid's view model: its case data, its parameters and its view.</summary>

@@ -1,5 +1,4 @@
 // Stand-in for the energy analysis user interface (Belnelia.EnergyAnalysis.UserInterface): events, payloads and messages.
-
 namespace Belnelia.EnergyAnalysis.UserInterface
 {
     using System;
@@ -235,8 +234,6 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         public static bool CanEoVariableIO() { return false; }
     }
 
-
-
     public partial interface IEOVariableListPresenter
     {
         bool CanExecuteListVariables(object editor);
@@ -307,4 +304,37 @@ namespace Belnelia.EnergyAnalysis.UserInterface
     {
         Enabled
     }
+}
+
+namespace Belnelia.EnergyAnalysis.UserInterface
+{
+
+    /// <summary>Values the shell reads.</summary>
+    public enum EACTreeNodeRibbonStatus
+    {
+        AutoRun,
+        General,
+        Running,
+        Selected
+    }
+
+    /// <summary>The energy analysis's part of a case file; the stand-in holds no entries.</summary>
+    public partial class CaseDocument
+    {
+
+        public void Save(Microsoft.Practices.Unity.IUnityContainer container)
+        {
+        }
+    }
+
+    public partial class EACTreeNodeRibbonInfo
+    {
+        public int ScenarioCount { get; set; }
+
+        public EACTreeNodeRibbonStatus Status { get; set; }
+    }
+
+    public partial class UINavigtorView { }
+
+    public partial class ApplicationWrapper { }
 }

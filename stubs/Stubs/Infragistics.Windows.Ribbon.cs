@@ -506,8 +506,6 @@ namespace Infragistics.Windows.Ribbon
         Unknown
     }
 
-    public partial class GalleryItemCollection : ObservableCollection<GalleryItem> { }
-
     /// <summary>Values the shell reads.</summary>
     public enum RibbonToolSizingMode
     {
@@ -526,5 +524,56 @@ namespace Infragistics.Windows.Ribbon
     {
         Always,
         WhenActiveOrHot
+    }
+}
+
+namespace Infragistics.Windows.Ribbon
+{
+    using Infragistics.Windows.Ribbon.Events;
+
+    [ContentProperty("RibbonGroups")]
+    public partial class RibbonTabItem : TabItem
+    {
+    }
+
+    [ContentProperty("Tabs")]
+    public partial class ContextualTabGroup : FrameworkElement
+    {
+    }
+
+    public partial class GalleryItemSettings
+    {
+
+        public Style GalleryItemPresenterStyle { get; set; }
+    }
+
+    /// <summary>Shows one item of a gallery.</summary>
+    public partial class GalleryItemPresenter : ContentControl
+    {
+    }
+
+    public partial class GalleryItem : DependencyObject
+    {
+
+        public int ColumnSpan { get; set; }
+    }
+}
+
+namespace Infragistics.Windows.Ribbon
+{
+
+    /// <summary>The items of a gallery, found by their keys.</summary>
+    public partial class GalleryItemCollection : ObservableCollection<GalleryItem>
+    {
+        public bool ContainsKey(string key)
+        {
+            return System.Linq.Enumerable.Any(this, i => i.Key == key);
+        }
+
+        public void AddRange(System.Collections.Generic.IEnumerable<GalleryItem> items)
+        {
+            foreach (var item in items)
+                Add(item);
+        }
     }
 }

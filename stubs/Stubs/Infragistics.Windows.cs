@@ -55,3 +55,36 @@ namespace Infragistics.Windows
         }
     }
 }
+
+namespace Infragistics.Windows
+{
+    using System;
+    using System.Windows;
+    using System.Windows.Media;
+
+    public static partial class Utilities
+    {
+
+        /// <summary>The first element below the element (breadth first) of the given type, in the visual tree.</summary>
+        public static DependencyObject GetDescendantFromType(DependencyObject descendant, Type type, bool allowSubclasses)
+        {
+            var level = new System.Collections.Generic.Queue<DependencyObject>();
+            level.Enqueue(descendant);
+            while (level.Count > 0)
+            {
+                var parent = level.Dequeue();
+                for (int i = 0; i < VisualTreeHelper.GetChildrenCount(parent); i++)
+                {
+                    var child = VisualTreeHelper.GetChild(parent, i);
+                    Type childType = child.GetType();
+                    if (childType == type || (allowSubclasses && type.IsAssignableFrom(childType)))
+                    {
+                        return child;
+                    }
+                    level.Enqueue(child);
+                }
+            }
+            return null;
+        }
+    }
+}

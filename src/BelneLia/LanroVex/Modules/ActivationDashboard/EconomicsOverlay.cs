@@ -179,7 +179,7 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard
             _acsblocks.Sort(_oc);
 
             List<EquipmentCostItem> ocil = new List<EquipmentCostItem>();
-            string[] strnamelist = _container.Resolve<OverlayManager>().Names;
+            var strnamelist = _container.Resolve<OverlayManager>().Names;
             foreach (string strname in strnamelist)
             {
                 // Each overlay name is stored in the field because GetEEOverlayItems and
@@ -543,7 +543,7 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard
                     // Skipped when the hide was triggered by another overlay's activation, so the
                     // handler does not publish in response to an event it is handling.
                     _container.Resolve<IEventAggregator>().GetEvent<OverlayActivationDeactivationEvent>().Publish(
-                        new OverlayActivationDeactivationEventArgs(true, ActivateOverlaysType.Economics));
+                        new OverlayActivationDeactivationEventArgs(false, ActivateOverlaysType.Economics));
                 }
 
                 _cfOverlays.DisplayFormatting(flyoverProvider, bDisplay);
