@@ -917,8 +917,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
     public partial class FODOpenFormInPSVEventArgs : EventArgs { }
 
-    public partial class FODSelectObjectInFlowsheetEvent : CompositePresentationEvent<EventArgs> { }
-
     public partial class FlowsheetSectionChangedEvent : CompositePresentationEvent<FlowsheetSectionChangedEventArgs> { }
 
     public partial class FlowsheetSectionChangedEventArgs : EventArgs { }
@@ -978,8 +976,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     public partial class RefreshEDRDataEvent : CompositePresentationEvent<RefreshEDRDataEventArgs> { }
 
     public partial class RefreshEDRDataEventArgs : EventArgs { }
-
-    public partial class RefreshPFSStreamEvent : CompositePresentationEvent<EventArgs> { }
 
     public partial class RenameFlowsheetSectionEvent : CompositePresentationEvent<RenameFlowsheetSectionEventArgs> { }
 
@@ -1749,54 +1745,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
         /// <summary>Reads the document's shell settings from the file; the stand-in shell keeps none, so nothing is read.</summary>
         public static bool LoadDocumentShellSettings(IUnityContainer container, string fileName) { return false; }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Windows;
-    using System;
-    using BelneLia.AspenCxs;
-    using Microsoft.Practices.Composite.Logging;
-    using BelneLia.Visualisation.CommonShell;
-    using Microsoft.Practices.Unity;
-    using System.Collections.Generic;
-    using System.Windows.Input;
-    using System.Windows.Media;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>Marks a plot module: the name its ad hoc plot ribbon manager is found by, and the manager's type.</summary>
-    [System.AttributeUsage(System.AttributeTargets.Class)]
-    public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
-    {
-    }
-
-    /// <summary>Marks a plot wizard module: the name its ribbon manager is found by, and the manager's type.</summary>
-    [System.AttributeUsage(System.AttributeTargets.Class)]
-    public partial class RibbonPlotWizardMgrAttribute : System.Attribute
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-
-    /// <summary>Values the shell reads.</summary>
-    public enum SaveAsType
-    {
-        NL
-    }
-
-    /// <summary>Values the shell reads.</summary>
-    public enum CxsLookupActions
-    {
-        LookupFlowsheetFilename
-    }
-
-    /// <summary>Values the shell reads.</summary>
-    public enum CARefreshEnum
-    {
-        CA_REFRESH_PHD_UNITSET_CHANGE
     }
 }
 

@@ -529,18 +529,6 @@ namespace Infragistics.Windows.Ribbon
 
 namespace Infragistics.Windows.Ribbon
 {
-    using Infragistics.Windows.Ribbon.Events;
-
-    [ContentProperty("RibbonGroups")]
-    public partial class RibbonTabItem : TabItem
-    {
-    }
-
-    [ContentProperty("Tabs")]
-    public partial class ContextualTabGroup : FrameworkElement
-    {
-    }
-
     public partial class GalleryItemSettings
     {
 
