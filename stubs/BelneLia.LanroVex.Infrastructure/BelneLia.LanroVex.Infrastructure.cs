@@ -1796,9 +1796,7 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     using BelneLia.LanroVex.Infrastructure;
     using Microsoft.Practices.Composite.Presentation.Events;
 
-    public partial class StoreValueEvent : CompositePresentationEvent<StoreValueEventArgs> { }
 
-    public partial class StoreValueEventArgs : EventArgs { }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
@@ -1809,11 +1807,8 @@ namespace BelneLia.LanroVex.Infrastructure
         public EAOperations opt { get; set; }
     }
 
-    public partial class RibbonWindowContentHost { }
 
-    public partial class NavigatorViewCollection { }
 
-    public partial class AcsColumn { }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
@@ -1840,17 +1835,6 @@ namespace BelneLia.LanroVex.Infrastructure
 namespace BelneLia.LanroVex.Infrastructure
 {
 
-    /// <summary>Values the shell reads.</summary>
-    public enum CxsSolverRunState
-    {
-        Active,
-        Completed,
-        ConvergenceError,
-        RunError,
-        Running,
-        State_Running,
-        Stopped
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure

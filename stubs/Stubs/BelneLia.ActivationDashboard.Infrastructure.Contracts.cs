@@ -88,8 +88,6 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
         bool IsAutoRun();
 
         void TurnOnAutoRunMode();
-
-        void UpdateDashboardStatus(BelneLia.LanroVex.MMControls.CompositeEvents.UpdateDashboardStatusArgs args);
     }
 
     public partial interface IEnergyAnalysisMessenger
@@ -124,7 +122,6 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
         bool IsStopEconomicAnalysisOnMidRun { get; set; }
         void CloseDashboard();
         void RefreshDashboard(bool isRunning, string statusMessage, int statusCode);
-        void SynchronizeApplicationAndDashboard(BelneLia.LanroVex.MMControls.CompositeEvents.SynchronizeApplicationAndDashboardEventArgs args);
     }
 }
 

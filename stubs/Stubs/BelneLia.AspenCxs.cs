@@ -406,22 +406,10 @@ namespace BelneLia.AspenCxs
         public object Value { get; set; }
     }
 
-    /// <summary>The run states of the case's solver.</summary>
-    public enum CxsSolverRunState
-    {
-        Active,
-        Completed,
-        ConvergenceError,
-        RunError,
-        Running,
-        State_Running,
-        Stopped
-    }
-
     /// <summary>The case's solver: its run state and actions. No engine is behind it, so it never runs and can do nothing.</summary>
     public partial class CxsSolver
     {
-        public CxsSolverRunState RunState { get { return CxsSolverRunState.Stopped; } }
+        public BelneLia.LanroVex.Infrastructure.CxsSolverRunState RunState { get { return BelneLia.LanroVex.Infrastructure.CxsSolverRunState.Stopped; } }
 
         /// <summary>Whether the solver's run state is followed; kept as set.</summary>
         public bool TrackRunState { get; set; }

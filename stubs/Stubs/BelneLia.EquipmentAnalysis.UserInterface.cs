@@ -87,11 +87,3 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
     }
 }
 
-namespace BelneLia.EquipmentAnalysis.UserInterface.PSVBrowser.New
-{
-    public partial class PSVTreeNavigatorView
-    {
-        /// <summary>The view's model; kept as set.</summary>
-        public object ViewModel { get; set; }
-    }
-}

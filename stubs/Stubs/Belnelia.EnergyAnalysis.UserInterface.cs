@@ -226,14 +226,6 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         }
     }
 
-    /// <summary>The import and export of equation-oriented variables through the local server; none is running here.</summary>
-    public static partial class EoVariableIOHelp
-    {
-        public static int GetLocalHost() { return 0; }
-
-        public static bool CanEoVariableIO() { return false; }
-    }
-
     public partial interface IEOVariableListPresenter
     {
         bool CanExecuteListVariables(object editor);
@@ -309,15 +301,6 @@ namespace Belnelia.EnergyAnalysis.UserInterface
 namespace Belnelia.EnergyAnalysis.UserInterface
 {
 
-    /// <summary>Values the shell reads.</summary>
-    public enum EACTreeNodeRibbonStatus
-    {
-        AutoRun,
-        General,
-        Running,
-        Selected
-    }
-
     /// <summary>The energy analysis's part of a case file; the stand-in holds no entries.</summary>
     public partial class CaseDocument
     {
@@ -326,15 +309,4 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         {
         }
     }
-
-    public partial class EACTreeNodeRibbonInfo
-    {
-        public int ScenarioCount { get; set; }
-
-        public EACTreeNodeRibbonStatus Status { get; set; }
-    }
-
-    public partial class UINavigtorView { }
-
-    public partial class ApplicationWrapper { }
 }
