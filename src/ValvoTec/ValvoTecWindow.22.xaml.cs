@@ -876,7 +876,7 @@ namespace ValvoTec
             }
             // The Stop command's enabled state depends on whether the simulation is running, so it
             // is re-queried on every change, including repeated ones.
-            var simCommands = this.SimulationCommands as ApwnSimulation.ApwnSimulationCommands;
+            var simCommands = this.SimulationCommands as LanroVex.Modules.ApwnSimulation.ApwnSimulationCommands;
             if (simCommands != null)
             {
                 var command = simCommands.StopCommand as DelegateCommand<object>;

@@ -227,7 +227,7 @@ namespace ValvoTec
         {
             // The cast to the concrete type is needed to reach TimePlotCommand; if the registered
             // commands object is some other implementation, the click does nothing.
-            var commands = UnityContainer.Resolve<IApwnSimulationCommands>() as ApwnSimulationCommands;
+            var commands = UnityContainer.Resolve<IApwnSimulationCommands>() as LanroVex.Modules.ApwnSimulation.ApwnSimulationCommands;
 
             if (commands == null)
                 return;

@@ -40,6 +40,7 @@ using Infragistics.Windows.Ribbon;
 using Microsoft.Win32;
 using Belnelia.EnergyAnalysis.Integration;
 using ValvoTec.Infrastructure;
+using BelneLia.LanroVex.Modules.StartPage;
 
 namespace ValvoTec
 {

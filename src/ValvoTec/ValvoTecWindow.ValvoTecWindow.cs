@@ -540,6 +540,21 @@ namespace ValvoTec
     }
 
     /// <summary>
+    /// The tool id of a ribbon element: the Id of a tool that has one, else the element's Tag
+    /// as text; null for anything else.
+    /// </summary>
+    private static string GetRibbonToolIdEx(object scope)
+    {
+      var idProperty = scope.GetType().GetProperty("Id", typeof(string));
+      if (idProperty != null)
+      {
+        return idProperty.GetValue(scope, null) as string;
+      }
+      var element = scope as FrameworkElement;
+      return element != null ? element.Tag as string : null;
+    }
+
+    /// <summary>
     /// Depth-first search returning the first object whose tool id matches, compared
     /// case-insensitively. The scope itself is checked first, then ItemsControl items, Panel
     /// children, and finally any other enumerable.

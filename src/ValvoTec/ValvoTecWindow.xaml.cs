@@ -434,5 +434,12 @@ namespace ValvoTec
         }
         #endregion
 
+        /// <summary>
+        /// A context menu item of the drawing view was loaded. The shell claims none itself: each
+        /// flowsheet view claims the items of its own subject (ApwnFlowsheetControl).
+        /// </summary>
+        private void OnPFSContextMenuItemLoadedEvent(PFSContextMenuItemLoadedEventArgs args)
+        {
+        }
     }
 }

@@ -169,6 +169,9 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     using Microsoft.Practices.Composite.Presentation.Events;
 
     public partial class CostingStatusUpdatedEvent : CompositePresentationEvent<EventArgs> { }
+    /// <summary>The simulation's data share has new values (after a run step, a load or a change).</summary>
+    public partial class AdsDataUpdatedEvent : CompositePresentationEvent<AdsDataUpdatedEventArgs> { }
+    public partial class AdsDataUpdatedEventArgs : EventArgs { }
     /// <summary>Custom tables embedded in the flowsheet are to store the values being typed.</summary>
     public partial class PFSEmbeddedCustomTableStoreValueEvent : CompositePresentationEvent<PFSEmbeddedCustomTableStoreValueEventArgs> { }
     public partial class PFSEmbeddedCustomTableStoreValueEventArgs : EventArgs { }

@@ -25,6 +25,12 @@ namespace BelneLia.LanroVex.Infrastructure
         public string fatherNodePath { get; set; }
     }
 
+    /// <summary>The message boxes asked for from other threads: the context of the UI thread they are shown on.</summary>
+    public static partial class OpenMessageBox
+    {
+        public static System.Threading.SynchronizationContext _syncContext;
+    }
+
     /// <summary>Runs an action on the dispatcher once for all the requests made before it runs.</summary>
     public static partial class DispatcherExtensions
     {

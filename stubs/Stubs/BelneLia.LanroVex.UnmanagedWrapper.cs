@@ -221,8 +221,19 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     }
 
     /// <summary>The engine's helpers: profile strings and object lists.</summary>
+    /// <summary>Shows a help topic of a help file, as the engine asks.</summary>
+    public delegate void HtmlHelpCallback(string helpFile, int helpCode);
+
     public static partial class HelperFuncs
     {
+        private static HtmlHelpCallback _htmlHelpCallback;
+
+        /// <summary>Keeps the shell's handler the engine calls to show its help.</summary>
+        public static void SetHtmlHelpCallback(HtmlHelpCallback callback)
+        {
+            _htmlHelpCallback = callback;
+        }
+
         public static string GetProfileStringValue(string section, string key, string defaultValue) { return defaultValue; }
         public static Dictionary<string, string> MMGetListAllObjectsOfaGivenType(int type) { return new Dictionary<string, string>(); }
     }

@@ -39,7 +39,18 @@ namespace Belnelia.EnergyAnalysis.UserInterface
     {
         public BackDoorMessageTypeEnum MessageType { get; set; }
 
-        public string State { get; set; }
+        public object State { get; set; }
+    }
+
+    /// <summary>Asks whether the energy analyzer may start as an instance of its own, with a never-show-again option.</summary>
+    public partial class OpenFileDialog : System.Windows.Window
+    {
+        public OpenFileDialog(string applicationName)
+        {
+            Title = applicationName;
+        }
+
+        public bool IsNeverShowAgain { get; set; }
     }
 
     /// <summary>Makes the energy analysis forms and keeps the ribbon state of each project; no project is open here.</summary>

@@ -403,5 +403,19 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             APR_REP = 16,
             USER_DEFINED = 17
         }
+
+        /// <summary>
+        /// Writes to the program's log that the block at the path was activated, or deactivated,
+        /// in the flowsheet file named.
+        /// </summary>
+        public void LogActivatedBlocks(string cxsPath, string pfsFilePath)
+        {
+            SystemEnvironment.Logger.Log("Activated " + cxsPath + " (" + pfsFilePath + ")", Microsoft.Practices.Composite.Logging.Category.Info, Microsoft.Practices.Composite.Logging.Priority.Low);
+        }
+
+        public void LogDeactivatedBlocks(string cxsPath, string pfsFilePath)
+        {
+            SystemEnvironment.Logger.Log("Deactivated " + cxsPath + " (" + pfsFilePath + ")", Microsoft.Practices.Composite.Logging.Category.Info, Microsoft.Practices.Composite.Logging.Priority.Low);
+        }
     }
 }

@@ -569,5 +569,14 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
             return (NotCancelClicked: notCancelClicked, sBatchConfigString: sBatchConfigString, sCompletePath: sCompletePath);
         }
+
+        /// <summary>
+        /// The data path of the node whose form the host shows; empty while it shows none.
+        /// </summary>
+        public string GetMainNodePath()
+        {
+            var screenSubject = ScreenSubject as ApwnFormScreenSubject;
+            return screenSubject != null && screenSubject.ShowFormArgs != null ? screenSubject.ShowFormArgs.PathKey : string.Empty;
+        }
     }
 }
