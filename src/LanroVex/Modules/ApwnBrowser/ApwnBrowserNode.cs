@@ -21,7 +21,7 @@ namespace LanroVex.Modules.ApwnBrowser
     /// A node of the data browser. Its metadata (from the browser metadata catalog) says which
     /// form it opens and which nodes are its children; its data path names the record it shows.
     /// </summary>
-    public class ApwnBrowserNode : NavigatorTreeNode, IDisposable
+    public class ApwnBrowserNode : SimpleNavigatorTreeNode, IDisposable
     {
         private ApwnBrowserNode _parent;
         private CxsDataProvider _provider;
