@@ -1,0 +1,36 @@
+using System.Linq;
+using LanroVex.Modules.ApwnBrowser;
+using Microsoft.Practices.Unity;
+using ValvoTec;
+using Xunit;
+
+namespace Tests
+{
+    public class WindowTests
+    {
+        [Fact]
+        public void FileMenuFallbackCommandStaysDisabled()
+        {
+            // The file menu binds its items through this fallback while the application or its
+            // command is not there yet, so the items stay disabled instead of running nothing.
+            var fallback = new DisableCommandFallback();
+            Assert.False(fallback.CanExecute(null));
+            Assert.False(fallback.CanExecute("Application.FileOpenCommand"));
+            fallback.Execute(null);
+        }
+
+        [Fact]
+        public void BrowserShowsOneUtilityNodePerUtilityWithItsForms()
+        {
+            // The shell's utilities metadata is registered with the browser's built-in catalog.
+            var catalog = new ApwnBrowserMetadataCatalog(new UnityContainer());
+            var utility = catalog.GetNodeMetadata("RootNode.Utilities.Child");
+            var rule = utility.MatchingRules.Single();
+            Assert.Equal("RootNode.Utilities", rule.ParentNodeId);
+            Assert.Equal(BrowserChildNodeMatchMethod.PerCxsChild, rule.MatchMethod);
+            Assert.Equal("MAIN2", catalog.GetNodeMetadata("RootNode.Utilities.Child.Input").CCPaths.Single());
+            var summary = (BrowserFormNodeMetadata)catalog.GetNodeMetadata("RootNode.Utilities.Child.Model Summary");
+            Assert.Equal("Block", summary.ExtraFormParameters["SGType"]);
+        }
+    }
+}
