@@ -238,7 +238,13 @@ namespace Infragistics.Windows.Ribbon
 
     public partial class RadioButtonTool : RadioButton
     {
-        public string Caption { get; set; }
+        public static readonly DependencyProperty CaptionProperty = DependencyProperty.Register("Caption", typeof(string), typeof(RadioButtonTool));
+
+        public string Caption
+        {
+            get { return (string)GetValue(CaptionProperty); }
+            set { SetValue(CaptionProperty, value); }
+        }
 
         public string Id { get; set; }
     }
@@ -375,15 +381,19 @@ namespace Infragistics.Windows.Ribbon
     /// <summary>A quick-access toolbar entry that stands for a ribbon tool.</summary>
     public partial class QatPlaceholderTool : Control
     {
+        public QatPlaceholderTool()
+        {
+        }
+
         public QatPlaceholderTool(string targetId, QatPlaceholderToolType targetType)
         {
             TargetId = targetId;
             TargetType = targetType;
         }
 
-        public string TargetId { get; private set; }
+        public string TargetId { get; set; }
 
-        public QatPlaceholderToolType TargetType { get; private set; }
+        public QatPlaceholderToolType TargetType { get; set; }
     }
 
     /// <summary>What a quick-access toolbar entry stands for.</summary>
@@ -408,7 +418,26 @@ namespace Infragistics.Windows.Ribbon
     /// <summary>The file menu of the Office 2010 style: a list of items, one of them shown.</summary>
     public partial class ApplicationMenu2010 : ItemsControl
     {
-        public bool IsOpen { get; set; }
+        public event RoutedEventHandler Opened;
+
+        public event RoutedEventHandler Closed;
+
+        private bool _isOpen;
+
+        /// <summary>Whether the menu is open; opening and closing it raise Opened and Closed.</summary>
+        public bool IsOpen
+        {
+            get { return _isOpen; }
+            set
+            {
+                if (_isOpen == value)
+                    return;
+                _isOpen = value;
+                RoutedEventHandler handler = value ? Opened : Closed;
+                if (handler != null)
+                    handler(this, new RoutedEventArgs());
+            }
+        }
 
         public object SelectedTabItem { get; set; }
     }
