@@ -49,11 +49,23 @@ namespace Tests
 
             public string Name { get; set; }
 
-            public object get_AttributeValue(short attrNumber, object location) { return null; }
+            public IHNodeAttributeValues AttributeValue { get { return null; } }
+
+            public object get_AttributeValue(int attrNumber, object location = null) { return null; }
+
+            public dynamic get_AttributeValue(IHNodeAttribute attribute) { return null; }
 
             public void set_AttributeValue(short attrNumber, object location, object value) { }
 
+            public object get_Value(object location) { return Value; }
+
+            public void set_Value(object location, object value) { Value = value; }
+
             public void Reconcile(int code) { }
+
+            public void Clear() { }
+
+            public void Export(string fileName) { }
 
             public IHNode FindNode(string path) { return null; }
         }
@@ -61,6 +73,8 @@ namespace Tests
         private class Rows : List<IHNode>, IHNodeCol
         {
             IHNode IHNodeCol.this[object location] { get { return this[(int)location]; } }
+
+            dynamic IHNodeCol.this[object location1, object location2, object location3, object location4, object location5] { get { return this[(int)location1]; } }
 
             public void InsertRow(int dimension, int location) { Insert(location, new Node("row" + location)); }
 

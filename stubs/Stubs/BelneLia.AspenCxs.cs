@@ -445,24 +445,12 @@ namespace BelneLia.AspenCxs
     /// <summary>The solver of a case: its run state, kept as set, and its actions; no engine runs them.</summary>
     public partial class CxsSolver
     {
-        public CxsSolverRunState RunState { get; set; }
+        public BelneLia.LanroVex.Infrastructure.CxsSolverRunState RunState { get; set; }
 
-        public object InvokeAction(string action, object[] args)
+        public object InvokeAction(string action, params object[] args)
         {
             return null;
         }
-    }
-
-    /// <summary>The states of a solver run.</summary>
-    public enum CxsSolverRunState
-    {
-        Active,
-        Completed,
-        ConvergenceError,
-        RunError,
-        Running,
-        State_Running,
-        Stopped
     }
 }
 
