@@ -1796,15 +1796,6 @@ namespace BelneLia.LanroVex.Infrastructure
     }
 }
 
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System;
-    using BelneLia.LanroVex.Infrastructure;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
-
-}
-
 namespace BelneLia.LanroVex.Infrastructure
 {
 
@@ -1812,8 +1803,6 @@ namespace BelneLia.LanroVex.Infrastructure
     {
         public EAOperations opt { get; set; }
     }
-
-
 
 }
 
@@ -1836,11 +1825,6 @@ namespace BelneLia.LanroVex.Infrastructure
         /// <summary>Has every open form and plot update its values from the case.</summary>
         void UpdateAllForms();
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-
 }
 
 namespace BelneLia.LanroVex.Infrastructure
@@ -2236,5 +2220,105 @@ namespace BelneLia.LanroVex.Infrastructure
         bool CanAppendToTemplate(object rootModel, object node);
 
         void AppendToTemplate(object rootModel, object node);
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+    using BelneLia.Visualisation.CommonShell;
+    using Microsoft.Practices.Unity;
+    using System.Collections.Generic;
+    using System.Windows.Input;
+    using System.Windows.Media;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>Marks a plot module: the name its ad hoc plot ribbon manager is found by, and the manager's type.</summary>
+    [System.AttributeUsage(System.AttributeTargets.Class)]
+    public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
+    {
+    }
+
+    /// <summary>Marks a plot wizard module: the name its ribbon manager is found by, and the manager's type.</summary>
+    [System.AttributeUsage(System.AttributeTargets.Class)]
+    public partial class RibbonPlotWizardMgrAttribute : System.Attribute
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+
+    /// <summary>Values the shell reads.</summary>
+    public enum SaveAsType
+    {
+        NL
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum CxsLookupActions
+    {
+        LookupFlowsheetFilename
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum CARefreshEnum
+    {
+        CA_REFRESH_PHD_UNITSET_CHANGE
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    public partial class StoreValueEvent : CompositePresentationEvent<StoreValueEventArgs> { }
+
+    public partial class StoreValueEventArgs : EventArgs { }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+
+    public partial class RibbonWindowContentHost { }
+
+    public partial class NavigatorViewCollection { }
+
+    public partial class AcsColumn { }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using System.Windows.Input;
+    using Microsoft.Practices.Composite.Logging;
+
+    public static partial class SystemEnvironment
+    {
+
+        /// <summary>A logger that writes each message as one line to its file.</summary>
+        public partial class DebugLogger : ILoggerFacade
+        {
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+    using System.Windows;
+
+    public static partial class SystemEnvironment
+    {
+
+        /// <summary>A logger that writes to a file, whose path the messages point the user to.</summary>
+        public partial class DebugLogger : ILoggerFacade
+        {
+        }
     }
 }
