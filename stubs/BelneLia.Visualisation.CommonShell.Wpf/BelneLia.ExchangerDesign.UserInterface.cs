@@ -4,20 +4,11 @@ using BelneLia.Visualisation.CommonShell;
 
 namespace BelneLia.ExchangerDesign.UserInterface
 {
-    /// <summary>The subject of an exchanger design browser screen: the exchanger it shows.</summary>
+    /// <summary>The subject of the form screen of one exchanger.</summary>
     public partial class EDRFormScreenSubject : ScreenSubject
     {
         public string ObjectName { get; set; }
 
-        public string ObjectKey { get; set; }
-    }
-}
-
-namespace BelneLia.ExchangerDesign.UserInterface
-{
-    /// <summary>The subject of the form screen of one exchanger.</summary>
-    public partial class EDRFormScreenSubject : ScreenSubject
-    {
         /// <summary>The key of the exchanger the screen shows.</summary>
         public string ObjectKey { get; set; }
     }

@@ -473,7 +473,7 @@ namespace BelneLia.Adb.Acs
     }
 
     /// <summary>A keyed list of records, read by position.</summary>
-    public partial class AcsRecordList<T> where T : class
+    public partial class AcsRecordList<T>
     {
     }
 
@@ -666,7 +666,7 @@ namespace BelneLia.Adb.Acs
     }
 
     /// <summary>A keyed list of records, read by position.</summary>
-    public partial class AcsRecordList<T> where T : class
+    public partial class AcsRecordList<T>
     {
     }
 

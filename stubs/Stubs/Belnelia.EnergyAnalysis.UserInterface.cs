@@ -414,5 +414,5 @@ namespace Belnelia.EnergyAnalysis.UserInterface
     {
     }
 
-    public static partial class EACTreeNode { }
+    public partial class EACTreeNode { }
 }
