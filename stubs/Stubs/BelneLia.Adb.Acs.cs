@@ -298,19 +298,6 @@ namespace BelneLia.Adb.Acs
 
 namespace BelneLia.Adb.Acs
 {
-    /// <summary>A sensitivity study of the case: its varied and tabulated columns.</summary>
-    public partial class AcsSensitivity : AcsBaseRecord
-    {
-    }
-
-    /// <summary>The column headers of a sensitivity study's results.</summary>
-    public partial class AcsSensitivityColumnHeaders
-    {
-    }
-}
-
-namespace BelneLia.Adb.Acs
-{
     /// <summary>The cost results of a unit-operation block's record; no data base here, so none are known.</summary>
     public partial class AcsUoBlock : AcsBaseRecord
     {
@@ -749,47 +736,6 @@ namespace BelneLia.Adb.Acs
 {
     /// <summary>A sensitivity study of the case: its varied and tabulated columns.</summary>
     public partial class AcsSensitivity : AcsBaseRecord
-    {
-    }
-
-    /// <summary>The column headers of a sensitivity study's results.</summary>
-    public partial class AcsSensitivityColumnHeaders
-    {
-    }
-}
-
-namespace BelneLia.Adb.Acs
-{
-    /// <summary>The cost results of a unit-operation block's record; no data base here, so none are known.</summary>
-    public partial class AcsUoBlock
-    {
-    }
-
-    /// <summary>The cost results of one project equipment record; no data base here, so none are known.</summary>
-    public partial class AcsProjectEquipment
-    {
-    }
-}
-
-namespace BelneLia.Adb.Acs
-{
-
-    public partial class AcsTopRecord
-    {
-    }
-}
-
-namespace BelneLia.Adb.Acs
-{
-    public partial class AcsBaseRecord
-    {
-    }
-
-    public partial class AcsRecordList<T>
-    {
-    }
-
-    public partial class AcsFlowsheet
     {
     }
 }
