@@ -1711,21 +1711,6 @@ namespace BelneLia.LanroVex.Infrastructure
     }
 }
 
-namespace BelneLia.LanroVex.Infrastructure
-{
-
-    /// <summary>Values the shell reads.</summary>
-    public enum CxsSolverRunState
-    {
-        Active,
-        Completed,
-        ConvergenceError,
-        RunError,
-        Running,
-        State_Running,
-        Stopped
-    }
-}
 
 namespace BelneLia.LanroVex.Infrastructure
 {

@@ -296,18 +296,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     /// <summary>A form or tab that a script waits for has loaded.</summary>
     public partial class UnblockScriptingEventArgs : EventArgs { }
     public partial class UnblockScriptingEvent : CompositePresentationEvent<UnblockScriptingEventArgs> { }
-    public partial class SynchronizeApplicationAndDashboardEventArgs : EventArgs
-    {
-        public bool IsActivateEconomicsChecked { get; set; }
-
-        public bool IsAutoEvaluateEconomicsChecked { get; set; }
-    }
-    public partial class UpdateDashboardStatusArgs : EventArgs
-    {
-        public string Hint { get; set; }
-
-        public BelneLia.ActivationDashboard.Infrastructure.Controls.StatusControlDisplayMode Mode { get; set; }
-    }
 }
 
 namespace BelneLia.LanroVex.MMControls.CompositeEvents
@@ -397,8 +385,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     }
     public partial class ExchangerRevertEvent : CompositePresentationEvent<ExchangerRevertEventArgs> { }
 
-    public partial class MoveHierarchyToHierarchyEventArgs : EventArgs { }
-    public partial class MoveHierarchyToHierarchyEvent : CompositePresentationEvent<MoveHierarchyToHierarchyEventArgs> { }
 }
 
 namespace BelneLia.LanroVex.MMControls.CompositeEvents

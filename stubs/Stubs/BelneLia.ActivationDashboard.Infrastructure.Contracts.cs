@@ -89,7 +89,7 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 
         void TurnOnAutoRunMode();
 
-        void UpdateDashboardStatus(BelneLia.LanroVex.MMControls.CompositeEvents.UpdateDashboardStatusArgs args);
+        void UpdateDashboardStatus(UpdateDashboardStatusArgs args);
     }
 
     public partial interface IEnergyAnalysisMessenger
@@ -124,7 +124,7 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
         bool IsStopEconomicAnalysisOnMidRun { get; set; }
         void CloseDashboard();
         void RefreshDashboard(bool isRunning, string statusMessage, int statusCode);
-        void SynchronizeApplicationAndDashboard(BelneLia.LanroVex.MMControls.CompositeEvents.SynchronizeApplicationAndDashboardEventArgs args);
+        void SynchronizeApplicationAndDashboard(SynchronizeApplicationAndDashboardEventArgs args);
     }
 }
 
@@ -454,17 +454,4 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     public delegate void UnitSetChangedEvent(object sender, UnitSetChangedEventArgs e);
     public delegate void ExchangerTypeChangedEvent(object sender, ExchangerTypeChangedEventArgs e);
     public delegate void SimulatorStatusChangedEvent(object sender, SimulatorStatusChangedEventArgs e);
-}
-
-namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
-{
-    public partial interface IEconomicAnalysisAgent
-    {
-        void SynchronizeApplicationAndDashboard(SynchronizeApplicationAndDashboardEventArgs args);
-    }
-
-    public partial interface IEnergyAnalysisAgent
-    {
-        void UpdateDashboardStatus(UpdateDashboardStatusArgs args);
-    }
 }

@@ -541,7 +541,6 @@ namespace BelneLia.AspenCxs
 namespace BelneLia.AspenCxs
 {
     using System.Collections.Generic;
-    using BelneLia.LanroVex.Infrastructure;
 
     public partial class CxsNode
     {
