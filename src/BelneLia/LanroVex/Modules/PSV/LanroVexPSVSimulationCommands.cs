@@ -564,8 +564,8 @@ namespace BelneLia.LanroVex.Modules.PSV
 
         public bool NameIsValid(string name)
         {
-            // Only names of exactly 8 characters are accepted. A null name throws.
-            return (name.Length == 8);
+            // Names of up to 8 characters are accepted. A null name throws.
+            return (name.Length <= 8);
         }
 
         public string NameFixUpName(string name)
@@ -606,7 +606,7 @@ namespace BelneLia.LanroVex.Modules.PSV
             if (oldname == newName)
                 return false;
 
-            return CxsCaseHelper.MyDataProvider.InvokeAction(".Top.appModelV8.PSVTank.", "RenameChild", false, oldname, newName).Succeeded;
+            return CxsCaseHelper.MyDataProvider.InvokeAction("Top.appModelV8.PSVTank.", "RenameChild", false, oldname, newName).Succeeded;
         }
 
         /// <summary>
