@@ -65,6 +65,15 @@ namespace Tests
         }
 
         [Fact]
+        public void ReliefToolTakesNamesOfUpToEightCharacters()
+        {
+            var commands = new LanroVexPSVCommands();
+            Assert.True(commands.NameIsValid("PSV1"));
+            Assert.True(commands.NameIsValid("PSV12345"));
+            Assert.False(commands.NameIsValid("PSV123456"));
+        }
+
+        [Fact]
         public void ReliefNodeKeyEndsBeforeTheLastStreamsSegment()
         {
             var strings = new LanroVexPSVNavigationStrings();
