@@ -191,7 +191,7 @@ namespace BelneLia.AspenCxs
             return new[] { ValueToString(value) };
         }
 
-        public static Collection<string> ValueToStringCollection(object value)
+        public static Collection<string> ValueToStringCollection(this object value)
         {
             var array = ValueToStringArray(value);
             return array == null ? null : new Collection<string>(array.ToList());
