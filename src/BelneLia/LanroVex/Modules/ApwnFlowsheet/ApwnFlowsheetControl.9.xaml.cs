@@ -1055,6 +1055,18 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
             }
         }
 
+        /// <summary>
+        /// Start PSV block insert mode: the relief device kind ("PSV" or "RuptureDisk") becomes the
+        /// model type the flowsheet inserts, as a choice in the model palette does
+        /// </summary>
+        public void AddPSVBlock(string blockType)
+        {
+            if (pfs != null)
+            {
+                MMPFSHelper.SetModelTypeChanged("Data", (Aosapfs.IAModel)pfs.GetRootModel(), blockType);
+            }
+        }
+
         private void pfs_PSVAttachedPSVToStream(object sender, AxPFSCtrlLib._DPfsctrlEvents_PSVAttachedPSVToStreamEvent args)
         {
 
