@@ -113,7 +113,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 
     public partial class CxsCaseDataUpdatedEventArgs : EventArgs { }
 
-
     public partial class SimChangedEvent : CompositePresentationEvent<SimChangedEventArgs> { }
 
     public partial class SimChangedEventArgs : EventArgs { }
@@ -385,8 +384,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     }
     public partial class ExchangerRevertEvent : CompositePresentationEvent<ExchangerRevertEventArgs> { }
 
-    public partial class MoveHierarchyToHierarchyEventArgs : EventArgs { }
-    public partial class MoveHierarchyToHierarchyEvent : CompositePresentationEvent<MoveHierarchyToHierarchyEventArgs> { }
 }
 
 namespace BelneLia.LanroVex.MMControls.CompositeEvents

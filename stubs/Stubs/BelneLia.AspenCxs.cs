@@ -690,3 +690,19 @@ namespace BelneLia.AspenCxs
         }
     }
 }
+
+namespace BelneLia.AspenCxs
+{
+
+    /// <summary>The states of a solver run.</summary>
+    public enum CxsSolverRunState
+    {
+        Active,
+        Completed,
+        ConvergenceError,
+        RunError,
+        Running,
+        State_Running,
+        Stopped
+    }
+}
