@@ -767,7 +767,7 @@ namespace BelneLia.LanroVex.MMControls.Plotting
         bool ShowDiagonalLine { get; }
     }
 
-    /// <summary>A plot value as kept: settings and curve styles; a value read back holds no points.</summary>
+    /// <summary>A plot value as kept: settings and curve styles; its settings are written as XML text, with no points.</summary>
     public partial class PlotValue : IPlotValue
     {
         private readonly Dictionary<int, int> _curveStyles = new Dictionary<int, int>();
@@ -775,12 +775,33 @@ namespace BelneLia.LanroVex.MMControls.Plotting
         /// <summary>Reads a plot value written by Save; null when the text holds none.</summary>
         public static PlotValue TryParse(string text)
         {
-            return null;
+            XElement xml = text.TryParseXElement();
+            if (xml == null || xml.Name != "PlotValue")
+            {
+                return null;
+            }
+            var value = new PlotValue();
+            foreach (var property in typeof(PlotValue).GetProperties().Where(p => p.CanWrite))
+            {
+                XAttribute attribute = xml.Attribute(property.Name);
+                if (attribute != null)
+                {
+                    property.SetValue(value, property.PropertyType.IsEnum
+                        ? Enum.Parse(property.PropertyType, attribute.Value)
+                        : Convert.ChangeType(attribute.Value, property.PropertyType, CultureInfo.InvariantCulture), null);
+                }
+            }
+            return value;
         }
 
         public string Save()
         {
-            return string.Empty;
+            var xml = new XElement("PlotValue");
+            foreach (var property in GetType().GetProperties().Where(p => p.CanWrite))
+            {
+                xml.SetAttributeValue(property.Name, property.GetValue(this, null));
+            }
+            return xml.ToString(SaveOptions.DisableFormatting);
         }
 
         public IPlotValue Clone()
