@@ -17,11 +17,17 @@ namespace BelneLia.LanroVex.Infrastructure
     using System.Windows.Media;
     using Microsoft.Practices.Composite.Presentation.Events;
 
+    /// <summary>A subject that is a plain string, with the path of the node above it where there is one.</summary>
+    public partial class StringScreenSubject : ScreenSubject
+    {
+        public string subject { get; set; }
+
+        public string fatherNodePath { get; set; }
+    }
+
     /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
     public partial class ApwnDocumentControl : ScreenContentControl
     {
-        public string Header { get; set; }
-
         /// <summary>Whether the open model has a node at this path; no model is open in the stand-in.</summary>
         public static bool IsMainNodeExisting(Microsoft.Practices.Unity.IUnityContainer container, string path)
         {
@@ -185,7 +191,7 @@ namespace BelneLia.LanroVex.Infrastructure
             return Show(null, text, caption, button, image, isExportableToExcel, inDefaultButton, helpFile, contextId);
         }
 
-        public static MMMessageBoxResult Show(Window owner, string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
+        public static MMMessageBoxResult Show(Window owner, string text, string caption, MMMessageBoxButton button = MMMessageBoxButton.OK, MMMessageBoxImage image = MMMessageBoxImage.None,
             bool isExportableToExcel = false, int inDefaultButton = 0, string helpFile = null, int contextId = -1)
         {
             MessageBoxResult result = owner != null
@@ -203,9 +209,6 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial interface IApwnDocument
     {
         CxsCase Case { get; }
-
-        /// <summary>Has every open form and plot update its values from the case.</summary>
-        void UpdateAllForms();
     }
 
     public partial interface IApwnApplication
@@ -227,19 +230,1634 @@ namespace BelneLia.LanroVex.Infrastructure
         string CompatibleExchangerVersionString { get; }
     }
 
-    /// <summary>The ribbon manager of a plot wizard module.</summary>
-    public partial interface IRibbonPlotWizardMgr
+    /// <summary>Marks a plot module: the name its ad hoc plot ribbon manager is found by, and the manager's type.</summary>
+    [System.AttributeUsage(System.AttributeTargets.Class)]
+    public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
+    {
+        public RibbonAdhocPlotMgrAttribute(string name, System.Type managerType)
+        {
+            Name = name;
+            ManagerType = managerType;
+        }
+
+        public string Name { get; private set; }
+
+        public System.Type ManagerType { get; private set; }
+    }
+
+    /// <summary>Marks a plot wizard module: the name its ribbon manager is found by, and the manager's type.</summary>
+    [System.AttributeUsage(System.AttributeTargets.Class)]
+    public partial class RibbonPlotWizardMgrAttribute : System.Attribute
+    {
+        public RibbonPlotWizardMgrAttribute(string name, System.Type managerType)
+        {
+            Name = name;
+            ManagerType = managerType;
+        }
+
+        public string Name { get; private set; }
+
+        public System.Type ManagerType { get; private set; }
+    }
+
+    /// <summary>Finds the ribbon manager registered under a key.</summary>
+    public partial interface IRibbonPlotResolver
+    {
+        IRibbonPlotWizardMgr ResolveRibbonPlotWizardMgr(string key);
+
+        IRibbonAdhocPlotMgr ResolveRibbonAdhocPlotMgr(string key);
+
+        IRibbonAdsAdhocPlotMgr ResolveRibbonAdsAdhocPlotMgr(string key);
+    }
+
+    /// <summary>The navigator's filters; the order is that of the filter texts the navigator lists.</summary>
+    public enum ViewsFilterOption
+    {
+        None,
+        Inputs,
+        Results,
+        NoInternallyGenerated
+    }
+
+    public static partial class NavigationGroupKeys
+    {
+        public const string SimulationGroup = "Simulation";
+
+        public const string PropertiesGroup = "Properties";
+
+        public const string EnergyAnalysisGroup = "Energy Analysis";
+
+        public const string PSVPlusGroup = "PSVPlus";
+
+        /// <summary>The navigator group of a problem mode: Properties for the properties modes, else Simulation.</summary>
+        public static string ConvertToNavigatorGroupKey(ProblemModes mode)
+        {
+            return mode == ProblemModes.Properties || mode == ProblemModes.Prop ? PropertiesGroup : SimulationGroup;
+        }
+    }
+
+    /// <summary>Opens and closes the column analysis screens; present only where column analysis is installed.</summary>
+    public partial interface IColumnAnalysisPresenter
+    {
+        void ShowHydraulicPlotsScreen(IUnityContainer container, string columnOptionPath, string header, ShowScreenOptions options);
+
+        void CloseHydraulicPlotsScreen(IUnityContainer container, string columnOptionPath);
+    }
+
+    /// <summary>Writes an exception to the program's log.</summary>
+    public static partial class ExceptionHelper
+    {
+        public static void Log(Exception exception, IUnityContainer container, string applicationName, string location, bool showMessage = false)
+        {
+            SystemEnvironment.Logger.Log(applicationName + ": " + location + ": " + exception, Category.Exception, Priority.High);
+            if (showMessage)
+            {
+                MMMessageBox.Show(exception.Message, applicationName, MMMessageBoxButton.OK, MMMessageBoxImage.Error);
+            }
+        }
+    }
+
+    /// <summary>Constants shared with the native model manager.</summary>
+    public static partial class MMNativeConstants
+    {
+        [System.Flags]
+        public enum MM_FONTSTYLEMASK
+        {
+            MMBOLD = 1,
+            MMITALIC = 2,
+            MMUNDERSCORE = 4
+        }
+
+        /// <summary>How a plot variable is drawn: line only, or markers with the line off.</summary>
+        public enum MM_PLOTTYPE
+        {
+            MMPLOTLINE = 0,
+            MMPLOTLINEONOFFY = 1
+        }
+    }
+
+    /// <summary>A plot view whose data can be copied out as text.</summary>
+    public partial interface IPlotInfoExportable
+    {
+        string ExportPlotInfo();
+    }
+
+    /// <summary>Settings shared by the plots.</summary>
+    public static partial class GlobalPlotSetting
+    {
+        /// <summary>How a plot variable is drawn, as the plot control numbers it.</summary>
+        public enum VariableLineDisplayEnum
+        {
+            LineOnly = 0,
+            MarkerOnly = 1
+        }
+    }
+
+    /// <summary>The document's modes (simulation, properties, safety, energy analysis, ...), by every name the program uses.</summary>
+    public enum ProblemModes
+    {
+        APE,
+        APWN_PROPERTY,
+        ApwnModeData,
+        ApwnModeRun,
+        BCHSCHSTATUS,
+        Batch,
+        Blocks,
+        Check,
+        ColumnAnalysis,
+        DISTILLATIONMODE,
+        Default,
+        Dynamic,
+        EDR,
+        EO,
+        EnergyAnalysis,
+        EnergyAnalysisMode,
+        EquationOriented,
+        Evolution,
+        FLOWSHEETINGMODE,
+        Flowsheet,
+        Generate,
+        Input,
+        InputMode,
+        Inputs,
+        Internal_EnergyAnalysis,
+        Internal_Properties,
+        Internal_Safety,
+        Internal_Simulation,
+        Normal,
+        Optimization,
+        PP,
+        PROBLEM_INIT,
+        PROPERTYMODE,
+        PSV,
+        PSVExcelMode,
+        PSVMODE,
+        PSVPlus,
+        PlantData,
+        PlotWizard,
+        Plus,
+        Prop,
+        Properties,
+        PropertiesMode,
+        PropertiesTab,
+        Property,
+        PropertyMode,
+        PropertySetMode,
+        PsPlotting,
+        Psv,
+        PsvMode,
+        Results,
+        Run,
+        SA,
+        SIMULATION,
+        SIMULATIONMODE,
+        STANDALONEC,
+        Safety,
+        Sim,
+        Simulation,
+        SimulationMode,
+        SimulationWizard,
+        Sizeup,
+        Standard,
+        Steady_State,
+        Synthesis,
+        UM,
+        UserModel,
+        pmACMTool,
+        pmDesignSpecFunc,
+        pmMS,
+        pmProperties
+    }
+
+    /// <summary>
+    /// A command of the program's menus: runs its delegate, asks its can-execute delegate, and
+    /// binds its key gesture on the target element where one is given.
+    /// </summary>
+    public partial class ApwnCommand<T> : ICommand
+    {
+        private readonly Action<T> _execute;
+
+        private readonly Func<T, bool> _canExecute;
+
+        public ApwnCommand(Action<T> execute, Func<T, bool> canExecute)
+        {
+            _execute = execute;
+            _canExecute = canExecute;
+        }
+
+        public ApwnCommand(Action<T> execute, Func<T, bool> canExecute, UIElement target, KeyGesture gesture)
+            : this(execute, canExecute)
+        {
+            if (target != null && gesture != null)
+                target.InputBindings.Add(new KeyBinding(this, gesture));
+        }
+
+        public event EventHandler CanExecuteChanged;
+
+        public bool CanExecute(object parameter)
+        {
+            return _canExecute == null || _canExecute(parameter is T ? (T)parameter : default(T));
+        }
+
+        public void Execute(object parameter)
+        {
+            if (_execute != null)
+                _execute(parameter is T ? (T)parameter : default(T));
+        }
+
+        public void RaiseCanExecuteChanged()
+        {
+            EventHandler handler = CanExecuteChanged;
+            if (handler != null)
+                handler(this, EventArgs.Empty);
+        }
+    }
+
+    /// <summary>A command of the program's menus whose delegates take no parameter.</summary>
+    public partial class ApwnCommand : ApwnCommand<object>
+    {
+        public ApwnCommand(Action execute)
+            : this(execute, null)
+        {
+        }
+
+        public ApwnCommand(Action execute, Func<bool> canExecute)
+            : this(execute, canExecute, null, null)
+        {
+        }
+
+        public ApwnCommand(Action execute, Func<bool> canExecute, UIElement target, KeyGesture gesture)
+            : base(p => execute(), canExecute == null ? (Func<object, bool>)null : p => canExecute(), target, gesture)
+        {
+        }
+    }
+
+    /// <summary>One stream group of the flowsheet: its name, template, selection and display priority.</summary>
+    public partial class StreamGroupInfo
+    {
+        public StreamGroupInfo(string name, string description, string template, bool isConditional, bool isOnProperty,
+            string lineStyle, bool isBuiltIn, bool isActive, int priority)
+        {
+            Name = name;
+            Description = description;
+            Template = template;
+            IsConditional = isConditional;
+            IsOnProperty = isOnProperty;
+            LineStyle = lineStyle;
+            IsBuiltIn = isBuiltIn;
+            IsActive = isActive;
+            Priority = priority;
+        }
+
+        public string Name { get; private set; }
+
+        public string Description { get; private set; }
+
+        public string Template { get; private set; }
+
+        public bool IsConditional { get; private set; }
+
+        public bool IsOnProperty { get; private set; }
+
+        public string LineStyle { get; private set; }
+
+        public bool IsBuiltIn { get; private set; }
+
+        public bool IsActive { get; private set; }
+
+        public int Priority { get; private set; }
+    }
+
+    /// <summary>Reads and writes the document's stream groups.</summary>
+    public partial interface IStreamGroupPresenter
+    {
+        IEnumerable<StreamGroupInfo> GetAllUserDefinedGroups();
+
+        IEnumerable<StreamGroupInfo> GetAllActiveGroupsOrderByPriority();
+
+        IEnumerable<StreamGroupInfo> GetAllGroupsOrderByPriority();
+
+        IEnumerable<string> GetSelectedStreams(string userDefinedGroupName);
+
+        bool SaveUserDefinedGroup(string userDefinedGroupName, IEnumerable<string> streams);
+
+        string CreateNewUserDefinedGroup(IEnumerable<string> streams);
+
+        IEnumerable<string> FastQueryAllMaterialStreams();
+
+        IEnumerable<string> QueryAllMaterialStreams();
+
+        IEnumerable<string> GetAllSections();
+
+        string GetStreamGroupTemplate(string groupName);
+
+        string GetPropertySIUnits(string propertyEngineName);
+    }
+
+    /// <summary>The control panel's view model: the run's message log and its control sequence.</summary>
+    public partial interface IApwnSimulationViewModel
+    {
+        void Initialize(string strLoad, IApwnDocument document);
+
+        void Load(object view);
+
+        void Unload(object view);
+
+        void Clear();
+
+        string Save();
+
+        string Messages();
+
+        void WriteLine(string text);
+
+        void OnSimStopped();
+    }
+
+    /// <summary>The run, step, stop and reinitialize commands of the active document.</summary>
+    public partial interface IApwnSimulationCommands
+    {
+        IApwnDocument Document { get; set; }
+
+        void RefreshRunCommands();
+    }
+
+    /// <summary>A node of the control panel's sequence tree: its text, image, tooltip and state.</summary>
+    public abstract partial class SimualationSequenceNode
+    {
+        public virtual ImageSource Image { get; set; }
+
+        public virtual string Text { get; set; }
+
+        public virtual string Tooltip { get; set; }
+
+        public virtual bool IsSelected { get; set; }
+
+        public virtual bool IsExpanded { get; set; }
+    }
+
+    /// <summary>The review parameters menu item was clicked.</summary>
+    public partial class ReviewParameterMenuItemEvent : CompositePresentationEvent<ReviewParameterMenuItemEventArgs> { }
+
+    public partial class ReviewParameterMenuItemEventArgs : EventArgs
     {
     }
 
-    /// <summary>The ribbon manager of the ad hoc plot module.</summary>
-    public partial interface IRibbonAdhocPlotMgr
+    /// <summary>The user's settings of the program, kept for the session.</summary>
+    public partial class ApplicationSettings
+    {
+        public bool EnergyAnalyzerIndependencyInstanceDialog { get; set; }
+
+        public FileOptionDashboardState InitialDashboardState { get; set; }
+
+        public object RibbonQATCustomization { get; set; }
+
+        // The window's place is kept untyped, so that loading the settings needs no WPF assembly.
+        private object _savedWindowPosition;
+
+        private object _savedWindowSize;
+
+        private object _savedWindowState;
+
+        /// <summary>Where the window was last; null where none was saved.</summary>
+        public System.Windows.Point? SavedWindowPosition
+        {
+            get { return _savedWindowPosition as System.Windows.Point?; }
+            set { _savedWindowPosition = value; }
+        }
+
+        /// <summary>The window's last size; null where none was saved.</summary>
+        public System.Windows.Size? SavedWindowSize
+        {
+            get { return _savedWindowSize as System.Windows.Size?; }
+            set { _savedWindowSize = value; }
+        }
+
+        public System.Windows.WindowState SavedWindowState
+        {
+            get { return _savedWindowState is System.Windows.WindowState ? (System.Windows.WindowState)_savedWindowState : System.Windows.WindowState.Normal; }
+            set { _savedWindowState = value; }
+        }
+
+        /// <summary>Writes the settings back; the stand-in keeps them in memory only.</summary>
+        public void Save()
+        {
+        }
+
+        /// <summary>Reads the settings again from where they are kept; the stand-in keeps them in memory only.</summary>
+        public static void ReloadDefault()
+        {
+        }
+
+        public bool HideInContextGuidanceButtons { get; set; }
+    }
+
+    /// <summary>The application of the batch-process (Tormedor) variant: its active document.</summary>
+    public partial interface ITormedorApplication
+    {
+        IApwnDocument ActiveDocument { get; }
+    }
+
+    /// <summary>The batch-process variant's simulation control panel.</summary>
+    public partial interface ITormedorSimulationViewModel
+    {
+        void WriteLine(string text);
+    }
+
+    /// <summary>Settings kept with the case file.</summary>
+    public partial class CaseFileSettings
+    {
+        private static readonly CaseFileSettings _default = new CaseFileSettings();
+
+        public static CaseFileSettings Default
+        {
+            get { return _default; }
+        }
+
+        public string AOLTempFolderPath { get; set; }
+
+        public string AOLTempProjectName { get; set; }
+    }
+
+    /// <summary>The exchange (model library) control a market place screen shows.</summary>
+    public partial interface IMarketPlaceControl
+    {
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>The document's global unit set changed.</summary>
+    public partial class GlobalUnitSetChangedEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
     {
     }
 
-    /// <summary>The ribbon manager of the ADS ad hoc plot module.</summary>
-    public partial interface IRibbonAdsAdhocPlotMgr
+    public partial class GlobalUnitSetChangedEventArgs : EventArgs
     {
+        public GlobalUnitSetChangedEventArgs(string oldUnitSet, string newUnitSet)
+        {
+            OldUnitSet = oldUnitSet;
+            NewUnitSet = newUnitSet;
+        }
+
+        public string OldUnitSet { get; private set; }
+
+        public string NewUnitSet { get; private set; }
+    }
+
+    /// <summary>A navigator's filter changed from one option to another.</summary>
+    public partial class ViewFilterChangedEventArgs : EventArgs
+    {
+        public ViewFilterChangedEventArgs(string navigationGroupKey, ViewsFilterOption oldOption, ViewsFilterOption newOption)
+        {
+            NavigationGroupKey = navigationGroupKey;
+            OldOption = oldOption;
+            NewOption = newOption;
+        }
+
+        public string NavigationGroupKey { get; private set; }
+
+        public ViewsFilterOption OldOption { get; private set; }
+
+        public ViewsFilterOption NewOption { get; private set; }
+    }
+
+    public partial class ViewFilterChangedEvent : CompositePresentationEvent<ViewFilterChangedEventArgs>
+    {
+    }
+
+    /// <summary>A request to open a form: which form, on which data, under which header.</summary>
+    public partial class ShowFormEventArgs : EventArgs
+    {
+        public ShowFormEventArgs()
+        {
+            Parameters = new System.Collections.Generic.Dictionary<string, object>();
+        }
+
+        public ShowFormEventArgs(System.Collections.Generic.IDictionary<string, object> parameters)
+        {
+            Parameters = new System.Collections.Generic.Dictionary<string, object>(parameters ?? new System.Collections.Generic.Dictionary<string, object>());
+        }
+
+        public Type FormType { get; set; }
+
+        public string FormProgId { get; set; }
+
+        public string FormKey { get; set; }
+
+        public string Header { get; set; }
+
+        public string PathKey { get; set; }
+
+        public bool ResultsOnly { get; set; }
+
+        public bool CloseContentOnUnload { get; set; }
+
+        public System.Collections.Generic.Dictionary<string, object> Parameters { get; private set; }
+    }
+
+    public partial class ShowFormEvent : CompositePresentationEvent<ShowFormEventArgs>
+    {
+    }
+
+    public partial class DocumentClosedEventArgs : EventArgs
+    {
+    }
+
+    public partial class DocumentClosedEvent : CompositePresentationEvent<DocumentClosedEventArgs>
+    {
+    }
+
+    public partial class ColumnInternalsInvoked : CompositePresentationEvent<object>
+    {
+    }
+
+    public partial class ABEIntegrationEvent : CompositePresentationEvent<EventArgs> { }
+
+    public partial class AOLAfterOpenCompoundFileEvent : CompositePresentationEvent<AOLAfterOpenCompoundFileEventArgs> { }
+
+    public partial class AOLAfterOpenCompoundFileEventArgs : EventArgs { }
+
+    public partial class AOLAfterSaveCompoundFileEvent : CompositePresentationEvent<AOLAfterSaveCompoundFileEventArgs> { }
+
+    public partial class AOLAfterSaveCompoundFileEventArgs : EventArgs { }
+
+    public partial class AOLBeforeOpenCompoundFileEvent : CompositePresentationEvent<AOLBeforeOpenCompoundFileEventArgs> { }
+
+    public partial class AOLBeforeOpenCompoundFileEventArgs : EventArgs { }
+
+    public partial class AOLBeforeSaveCompoundFileEvent : CompositePresentationEvent<AOLBeforeSaveCompoundFileEventArgs> { }
+
+    public partial class AOLBeforeSaveCompoundFileEventArgs : EventArgs { }
+
+    public partial class AOLCloseEvent : CompositePresentationEvent<AOLCloseEventArgs> { }
+
+    public partial class AOLCloseEventArgs : EventArgs { }
+
+    public partial class AOLSaveAsEvent : CompositePresentationEvent<AOLSaveAsEventArgs> { }
+
+    public partial class AOLSaveAsEventArgs : EventArgs { }
+
+    public partial class AOLSaveEvent : CompositePresentationEvent<AOLSaveEventArgs> { }
+
+    public partial class AOLSaveEventArgs : EventArgs { }
+
+    public partial class ActiveModeChangedEvent : CompositePresentationEvent<ActiveModeChangedEventArg> { }
+
+    public partial class ActiveModeChangedEventArg : EventArgs { }
+
+    public partial class AddFlowsheetSectionEvent : CompositePresentationEvent<AddFlowsheetSectionEventArgs> { }
+
+    public partial class AddFlowsheetSectionEventArgs : EventArgs { }
+
+    public partial class AspenProcessManualEvent : CompositePresentationEvent<AspenProcessManualEventArgs> { }
+
+    public partial class AspenProcessManualEventArgs : EventArgs { }
+
+    public partial class BatchSetCompletedEvent : CompositePresentationEvent<BatchSetCompletedEventArgs> { }
+
+    public partial class BeforeSavingEvent : CompositePresentationEvent<BeforeSavingEventArgs> { }
+
+    public partial class BeforeSavingEventArgs : EventArgs { }
+
+    public partial class BirdcageEvent : CompositePresentationEvent<BirdcageEventArgs> { }
+
+    public partial class BirdcageEventArgs : EventArgs { }
+
+    public partial class CancelOpenDocumentEvent : CompositePresentationEvent<CancelOpenDocumentEventArgs> { }
+
+    public partial class CancelOpenDocumentEventArgs : EventArgs { }
+
+    public partial class CustomFormDeleteEvent : CompositePresentationEvent<CustomFormDeleteEventArgs> { }
+
+    public partial class CustomFormDeleteEventArgs : EventArgs { }
+
+    public partial class CustomFormPlaceOnFlowsheetEvent : CompositePresentationEvent<CustomFormPlaceOnFlowsheetEventArgs> { }
+
+    public partial class CustomFormPlaceOnFlowsheetEventArgs : EventArgs { }
+
+    public partial class CustomFormRenameEvent : CompositePresentationEvent<CustomFormRenameEventArgs> { }
+
+    public partial class CustomFormRenameEventArgs : EventArgs { }
+
+    public partial class DisposeDataGridCageEvent : CompositePresentationEvent<DisposeDataGridCageEventArgs> { }
+
+    public partial class DisposeDataGridCageEventArgs : EventArgs { }
+
+    public partial class EnergyAnalysisAutoCompleteEvent : CompositePresentationEvent<EventArgs> { }
+
+    public partial class FODFindObjectInFlowsheetEvent : CompositePresentationEvent<FODFindObjectInFlowsheetEventArgs> { }
+
+    public partial class FODFindObjectInFlowsheetEventArgs : EventArgs { }
+
+    public partial class FODOpenFormInPSVEvent : CompositePresentationEvent<FODOpenFormInPSVEventArgs> { }
+
+    public partial class FODOpenFormInPSVEventArgs : EventArgs { }
+
+    public partial class FODSelectObjectInFlowsheetEvent : CompositePresentationEvent<EventArgs> { }
+
+    public partial class FlowsheetSectionChangedEvent : CompositePresentationEvent<FlowsheetSectionChangedEventArgs> { }
+
+    public partial class FlowsheetSectionChangedEventArgs : EventArgs { }
+
+    public partial class GetAllSectionNamesEvent : CompositePresentationEvent<GetAllSectionNamesEventArgs> { }
+
+    public partial class GetAllSectionNamesEventArgs : EventArgs { }
+
+    public partial class GetPropertySIUnitsEvent : CompositePresentationEvent<GetPropertySIUnitsEventArgs> { }
+
+    public partial class GetPropertySIUnitsEventArgs : EventArgs { }
+
+    public partial class GetSelectedStreamsInStreamGroupEvent : CompositePresentationEvent<GetSelectedStreamsInStreamGroupEventArgs> { }
+
+    public partial class GetSelectedStreamsInStreamGroupEventArgs : EventArgs { }
+
+    public partial class GetStreamSummaryTemplateNamesEvent : CompositePresentationEvent<GetStreamSummaryTemplateNamesEventArgs> { }
+
+    public partial class GetStreamSummaryTemplateNamesEventArgs : EventArgs { }
+
+    public partial class HierarchyBlockRenameEvent : CompositePresentationEvent<HierarchyBlockRenameEventArgs> { }
+
+    public partial class HierarchyBlockRenameEventArgs : EventArgs { }
+
+    public partial class ImportAssayEvent : CompositePresentationEvent<ImportAssayEventArgs> { }
+
+    public partial class ImportAssayEventArgs : EventArgs { }
+
+    public partial class IsIPEInstalledRetrieveEvent : CompositePresentationEvent<IsIPEInstalledRetrieveEventArgs> { }
+
+    public partial class IsIPEInstalledRetrieveEventArgs : EventArgs { }
+
+    public partial class IsNormalRunEvent : CompositePresentationEvent<IsNormalRunEventArgs> { }
+
+    public partial class IsNormalRunEventArgs : EventArgs { }
+
+    public partial class PFSContextMenuItemBlockTypeRetrieveEvent : CompositePresentationEvent<PFSContextMenuItemBlockTypeRetrieveEventArgs> { }
+
+    public partial class PFSContextMenuItemBlockTypeRetrieveEventArgs : EventArgs { }
+
+    public partial class PFSContextMenuItemIconRetrieveEvent : CompositePresentationEvent<PFSContextMenuItemIconRetrieveEventArgs> { }
+
+    public partial class PFSContextMenuItemIconRetrieveEventArgs : EventArgs { }
+
+    public partial class PSVDeleteFromTreeViewEvent : CompositePresentationEvent<PSVDeleteFromTreeViewEventArgs> { }
+
+    public partial class PSVDeleteFromTreeViewEventArgs : EventArgs { }
+
+    public partial class PSVGetObjectStatusCodeEvent : CompositePresentationEvent<PSVGetObjectStatusCodeEventArgs> { }
+
+    public partial class PSVGetObjectStatusCodeEventArgs : EventArgs { }
+
+    public partial class RMBObjectSelectedEvent : CompositePresentationEvent<RMBObjectSelectedEventArgs> { }
+
+    public partial class RMBObjectSelectedEventArgs : EventArgs { }
+
+    public partial class RefreshEDRDataEvent : CompositePresentationEvent<RefreshEDRDataEventArgs> { }
+
+    public partial class RefreshEDRDataEventArgs : EventArgs { }
+
+    public partial class RefreshPFSStreamEvent : CompositePresentationEvent<EventArgs> { }
+
+    public partial class RenameFlowsheetSectionEvent : CompositePresentationEvent<RenameFlowsheetSectionEventArgs> { }
+
+    public partial class RenameFlowsheetSectionEventArgs : EventArgs { }
+
+    public partial class SelectedModelLibrariesChangedEvent : CompositePresentationEvent<SelectedModelLibrariesChangedEventArgs> { }
+
+    public partial class SelectedModelLibrariesChangedEventArgs : EventArgs { }
+
+    public partial class SetDataGridCageEvent : CompositePresentationEvent<SetDataGridCageEventArgs> { }
+
+    public partial class SetDataGridCageEventArgs : EventArgs { }
+
+    public partial class SetDocumentOpenedEvent : CompositePresentationEvent<SetDocumentOpenedEventArg> { }
+
+    public partial class SetDocumentOpenedEventArg : EventArgs { }
+
+    public partial class SetupDataGridCageEvent : CompositePresentationEvent<SetupDataGridCageEventArgs> { }
+
+    public partial class SetupDataGridCageEventArgs : EventArgs { }
+
+    public partial class ShowABEvent : CompositePresentationEvent<ShowABEventArgs> { }
+
+    public partial class ShowABEventArgs : EventArgs { }
+
+    public partial class ShowPartialFlowsheetCostBlocksEvent : CompositePresentationEvent<ShowPartialFlowsheetCostBlocksEventArgs> { }
+
+    public partial class ShowPartialFlowsheetCostBlocksEventArgs : EventArgs { }
+
+    public partial class StreamGroupsPriorityReorderEvent : CompositePresentationEvent<StreamGroupsPriorityReorderEventArgs> { }
+
+    public partial class StreamGroupsPriorityReorderEventArgs : EventArgs { }
+
+    public partial class StreamSummaryFormPlaceOnFlowsheetEvent : CompositePresentationEvent<StreamSummaryFormPlaceOnFlowsheetEventArgs> { }
+
+    public partial class StreamSummaryFormPlaceOnFlowsheetEventArgs : EventArgs { }
+
+    public partial class PrepareForCheckpointEvent : CompositePresentationEvent<PrepareForCheckpointEventArgs> { }
+
+    public partial class PrepareForCheckpointEventArgs : EventArgs { }
+
+    /// <summary>Asks whether a node can be reconciled; the handler sets CanReconcile.</summary>
+    public partial class CanNodeReconcileEvent : CompositePresentationEvent<CanNodeReconcileEventArgs> { }
+
+    public partial class CanNodeReconcileEventArgs : EventArgs
+    {
+        public string Path { get; set; }
+
+        public bool CanReconcile { get; set; }
+    }
+
+    /// <summary>A node is to be reconciled.</summary>
+    public partial class DoReconcileEvent : CompositePresentationEvent<DoReconcileEventArgs> { }
+
+    public partial class DoReconcileEventArgs : EventArgs
+    {
+        public string Path { get; set; }
+    }
+
+    /// <summary>The help of a model of the model library is to be shown.</summary>
+    public partial class ShowACMModelHelpEvent : CompositePresentationEvent<ShowACMModelHelpEventArg> { }
+
+    public partial class ShowACMModelHelpEventArg : EventArgs
+    {
+        public string ModelType { get; set; }
+    }
+
+    /// <summary>A context menu is to be shown for a flowsheet or plot object.</summary>
+    public partial class PFSContextMenuShowEvent : CompositePresentationEvent<PFSContextMenuShowEventArgs> { }
+
+    public partial class PFSContextMenuShowEventArgs : EventArgs { }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>The shell's service that shows the dialogs the modules ask for.</summary>
+    public partial interface IDialogManager { }
+
+    public partial class DriveDialogEventArgs : EventArgs
+    {
+        public bool? DialogResult { get; set; }
+
+        public string DialogTitle { get; set; }
+
+        public Type DialogType { get; set; }
+
+        public object Doc { get; set; }
+    }
+    public partial class DriveDialogEvent : CompositePresentationEvent<DriveDialogEventArgs> { }
+
+    /// <summary>The plots a batch process offers: the name, title and description of each.</summary>
+    public partial class BatchPlotInfo
+    {
+        public BatchPlotInfo(string id, string title, string description)
+        {
+            ID = id;
+            Title = title;
+            Description = description;
+        }
+
+        public string ID { get; private set; }
+
+        public string Title { get; private set; }
+
+        public string Description { get; private set; }
+    }
+
+    /// <summary>Reads the time profiles of the shared data store under a path.</summary>
+    public partial class ADSDataProvider
+    {
+        private readonly System.Collections.Generic.Dictionary<string, double> _values = new System.Collections.Generic.Dictionary<string, double>();
+
+        /// <summary>The provider of a path of the shared data store; the stand-in has no store, so none.</summary>
+        public static ADSDataProvider GetProvider(string path)
+        {
+            return null;
+        }
+
+        public bool TryGetValue(string name, out double value)
+        {
+            return _values.TryGetValue(name, out value);
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+
+    /// <summary>Shows the engine's own dialogs; the stand-in has none to show, so each returns the cancelled result.</summary>
+    public partial class DialogDriver
+    {
+        public void ShowDialog(string dialogName)
+        {
+        }
+
+        public int ShowSuperNextDlg(string key, string title, string message)
+        {
+            return 0;
+        }
+
+        public int ShowEOExportWzd(System.Windows.Window owner, string title, string root, int mode, int first, int second)
+        {
+            return 0;
+        }
+
+        public void ShowFileDialog(string argument, string path)
+        {
+        }
+
+        public void ShowMoveErrorDlg(string path, bool show)
+        {
+        }
+
+        public void ShowSimReportsDlg(System.Windows.Window owner, Microsoft.Practices.Unity.IUnityContainer container)
+        {
+        }
+
+        public void ShowSimReportsDlgInPropertiesMode(System.Windows.Window owner, Microsoft.Practices.Unity.IUnityContainer container)
+        {
+        }
+    }
+
+    /// <summary>Prints the active screen.</summary>
+    public partial interface IPrintPresenter
+    {
+        bool CanPrint { get; }
+
+        bool CanPrintPreview { get; }
+
+        bool CanPrintSetup { get; }
+
+        void DoPrint();
+
+        void DoPrintPreview();
+
+        void DoPrintSetup();
+    }
+
+    public partial class RibbonButtonChrome : System.Windows.Controls.ContentControl
+    {
+        public bool IsPressed { get; set; }
+    }
+
+    /// <summary>Keeps why the open forms are being closed.</summary>
+    public static partial class FormClosingCauseHelper
+    {
+        public static FormClosingCause ClosingCause { get; private set; }
+
+        public static void UpdateClosingCause(FormClosingCause cause)
+        {
+            ClosingCause = cause;
+        }
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum FormClosingCause
+    {
+        AppCloseWindow,
+        Application,
+        ApplicationExit,
+        ApwnGeneral,
+        ClosingCauseDefault,
+        FileClose,
+        NavigationGroupChange,
+        None,
+        SwitchingTheEnvironment,
+        UnDefined,
+        Unknown
+    }
+
+    public partial class DialogCommonHelper
+    {
+        /// <summary>The licence check for the split features: the stand-in grants no licence, so it always refuses.</summary>
+        public bool CheckSplitLicense() { return false; }
+    }
+
+    /// <summary>
+    /// The simulation's status messages: each has its key and the text the status bar shows, and
+    /// equals a string that is either.
+    /// </summary>
+    public sealed partial class SimulationStatus
+    {
+        public static readonly SimulationStatus INPUT_CHANGED = new SimulationStatus("INPUT_CHANGED", "Input Changed");
+        public static readonly SimulationStatus REFRESH = new SimulationStatus("REFRESH", "Refresh");
+        public static readonly SimulationStatus REQUIRED_INPUT_INCOMPLETE = new SimulationStatus("REQUIRED_INPUT_INCOMPLETE", "Required Input Incomplete");
+        public static readonly SimulationStatus REQUIRED_PROPERTIES_INPUT_COMPLETE = new SimulationStatus("REQUIRED_PROPERTIES_INPUT_COMPLETE", "Required Properties Input Complete");
+        public static readonly SimulationStatus RESULTS_AVAILABLE = new SimulationStatus("RESULTS_AVAILABLE", "Results Available");
+        public static readonly SimulationStatus RESULTS_AVAILABLE_WITH_ERRORS = new SimulationStatus("RESULTS_AVAILABLE_WITH_ERRORS", "Results Available with Errors");
+        public static readonly SimulationStatus RESULTS_AVAILABLE_WITH_ERRORS_FIMMTOP = new SimulationStatus("RESULTS_AVAILABLE_WITH_ERRORS_FIMMTOP", "Results Available with Errors");
+        public static readonly SimulationStatus RESULTS_AVAILABLE_WITH_WARNINGS = new SimulationStatus("RESULTS_AVAILABLE_WITH_WARNINGS", "Results Available with Warnings");
+
+        private SimulationStatus(string key, string localized)
+        {
+            Key = key;
+            Localized = localized;
+        }
+
+        public string Key { get; private set; }
+
+        public string Localized { get; private set; }
+
+        public override bool Equals(object obj)
+        {
+            string text = obj as string;
+            return text != null ? text == Key || text == Localized : ReferenceEquals(this, obj);
+        }
+
+        public override int GetHashCode()
+        {
+            return Key.GetHashCode();
+        }
+
+        public override string ToString()
+        {
+            return Localized;
+        }
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum DistillationChooseType
+    {
+        AzeoSearch,
+        ResidueCurves,
+        TernaryCurves,
+        TernaryMaps
+    }
+
+    /// <summary>Shows and closes the model library palette.</summary>
+    public partial interface IModelLibraryPresenter
+    {
+        object ActivePalette { get; }
+
+        void ShowModelLibraryPalette();
+
+        void CloseModelLibraryPalette();
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum CxsQuantityClass
+    {
+        Time
+    }
+
+    /// <summary>Lets the navigator services of the modules follow and veto the navigator's group changes; none is registered here.</summary>
+    public static partial class NavigatorServiceExtensions
+    {
+        public static void CheckNavigatorServices(SelectedNavigationGroupChangingEventArgs args) { }
+
+        public static bool SetupNavigatorServicesForInitialization(NavigatorBar navigatorBar, string groupKey) { return true; }
+
+        public static void NotifyGroupChangedToNavigatorServices(NavigatorBar navigatorBar, NavigatorView oldGroup, NavigatorView newGroup, bool beforeModeChange) { }
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum FileOptionDashboardState
+    {
+        Collapsed,
+        Expanded,
+        Large,
+        Off,
+        Small,
+        TurnedOff
+    }
+
+    /// <summary>The dialog that picks a distillation synthesis tool.</summary>
+    public partial class DistillationSynthesis : System.Windows.Window
+    {
+        public DistillationSynthesis(string title, bool haveSplitLicense)
+        {
+            Title = title;
+            HaveSplitLicense = haveSplitLicense;
+        }
+
+        public bool HaveSplitLicense { get; private set; }
+
+        public int DistillationContinue { get; set; }
+
+        public int DistillationUserChoose { get; set; }
+
+        public bool? DontShowDistillationDialog { get; set; }
+    }
+
+    /// <summary>Visible when the value is the key of one of the NavigationGroupKeys fields named in the parameter (comma separated).</summary>
+    public partial class IsStringValueToVisibleConverter : System.Windows.Data.IValueConverter
+    {
+        public object Convert(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            foreach (string name in (parameter as string ?? string.Empty).Split(','))
+            {
+                System.Reflection.FieldInfo field = typeof(NavigationGroupKeys).GetField(name.Trim());
+                if (field != null && Equals(field.GetValue(null), value))
+                    return System.Windows.Visibility.Visible;
+            }
+            return System.Windows.Visibility.Collapsed;
+        }
+
+        public object ConvertBack(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            throw new System.NotSupportedException();
+        }
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public static partial class ObjectState
+    {
+        public const int DISABLE = 0;
+
+        public const int IDLE = 1;
+    }
+
+    public partial class BoundCommand
+    {
+        public bool IsEnabled { get; set; }
+    }
+
+    /// <summary>Mends the variables of custom forms when flowsheet objects move, are renamed or deleted; no custom form is open here.</summary>
+    public static partial class CustomFormVariableRepairer
+    {
+        public static void RepairAllForMovingSelection(BelneLia.LanroVex.Infrastructure.Events.MoveSelectionEventArgs args) { }
+
+        public static void RepairAllForObjectRenaming(BelneLia.LanroVex.Infrastructure.Events.ObjectRenamedAnywhereEventArgs args) { }
+
+        public static void RepairAllForObjectDeleting(BelneLia.LanroVex.Infrastructure.Events.ObjectDeletedAnywhereEventArgs args) { }
+    }
+
+    public partial interface IFlowsheetScreenPresenter
+    {
+        void ShowFlowsheetScreen(string navigationGroupKey, string hierarchy);
+    }
+
+    public static partial class ApwnExceptionHelper
+    {
+        /// <summary>Whether an engine error is thrown as an exception at once.</summary>
+        public static bool AutoThrowOnSmgeError { get; private set; }
+
+        public static void SetAutoThrowOnSmgeError(bool autoThrow)
+        {
+            AutoThrowOnSmgeError = autoThrow;
+        }
+    }
+
+    /// <summary>The energy analysis operations whose completion is reported.</summary>
+    public enum EAOperations
+    {
+        RunSA,
+        RunEA,
+        Close,
+        AutoLoadBalance,
+        LoadBalance
+    }
+
+    public partial interface IMolecularEditorPresenter
+    {
+        void SimplyOpenMolecularEditor();
+    }
+
+    /// <summary>An exchanger design application's automation object.</summary>
+    public partial interface IATVApp
+    {
+        string Name { get; }
+
+        IATVScalars Scalars { get; }
+
+        IATVArrays Arrays { get; }
+    }
+
+    /// <summary>One input of an exchanger design application.</summary>
+    public partial interface IATVItem
+    {
+        bool Enabled { get; set; }
+    }
+
+    public partial interface IATVScalars
+    {
+        IATVItem this[string name] { get; }
+    }
+
+    /// <summary>The library of custom models; no library is loaded here, so no model is found.</summary>
+    public static partial class ACMModelLibraryHelper
+    {
+        public static object ACM_FindModel(string modelType) { return null; }
+
+        public static string ACM_GetModelProperty(object model, string property) { return null; }
+    }
+
+    /// <summary>The engine's folder picker; the stand-in has no dialog, so nothing is picked.</summary>
+    public partial class MMBrowseForFolderM
+    {
+        public string Caption { get; set; }
+
+        public string Description { get; set; }
+
+        public string InitialFolder { get; set; }
+
+        public string SelectedPath { get; set; }
+
+        public System.IntPtr HwndOwner { get; set; }
+
+        public bool ShowEditBox { get; set; }
+
+        public bool ShowHelpContext { get; set; }
+
+        public bool ShowNewFolderButton { get; set; }
+
+        public bool? ShowWindow()
+        {
+            return false;
+        }
+    }
+
+    /// <summary>The regression cases of the next run; the engine reads them.</summary>
+    public partial class DrsRegressionRun
+    {
+        public void SetRunCase(string regressionName, int run) { }
+    }
+
+    /// <summary>The model libraries of the engine; none is loaded here.</summary>
+    public static partial class ModelLibraryHelper
+    {
+        public static bool GetModelCategoryByBlockName(string fullBlockName, ref int blockClass) { return false; }
+
+        public static void RefreshApwnLibraries() { }
+    }
+
+    /// <summary>The dialog that creates a property set.</summary>
+    public partial class CreateProperty
+    {
+        private static readonly CreateProperty _defaultDialog = new CreateProperty();
+
+        private readonly System.Collections.Generic.List<string> _existingIds = new System.Collections.Generic.List<string>();
+
+        public static CreateProperty DefaultCreatePropertyDialog
+        {
+            get { return _defaultDialog; }
+        }
+
+        public System.Collections.Generic.List<string> ExistingIds
+        {
+            get { return _existingIds; }
+        }
+
+        public string CurrentPropertySetID { get; set; }
+
+        public string DefaultPropertySetID { get; set; }
+
+        public string Description { get; set; }
+
+        public bool IsCancelled { get; set; }
+
+        public bool SearchPropertyOnly { get; set; }
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum TriState_Enum
+    {
+        No,
+        Yes
+    }
+
+    public partial class LoadResults
+    {
+        /// <summary>Restarts the engine; there is no engine here.</summary>
+        public void Restart() { }
+    }
+
+    /// <summary>The dialog that reorders the components.</summary>
+    public partial class ReorderComp : System.Windows.Window
+    {
+        public void InitialSelectedComponent(string component) { }
+    }
+
+    public partial class DefaultCreatePropertyDialog
+    {
+        /// <summary>Whether the last property dialog was cancelled.</summary>
+        public static bool IsCancelled { get; set; }
+    }
+
+    public partial class FindComponentModule
+    {
+        public static Microsoft.Practices.Unity.IUnityContainer Container { get; set; }
+    }
+
+    public partial interface IATVArrays
+    {
+        IATVItem this[string name] { get; }
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum SaveAsType
+    {
+        NL
+    }
+
+    /// <summary>The program's own cursors; the stand-in has no cursor files, so the system's busy cursor stands for them.</summary>
+    public partial class CustomCusors
+    {
+        public static System.Windows.Input.Cursor SimulatingCursorBlue
+        {
+            get { return System.Windows.Input.Cursors.AppStarting; }
+        }
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum CxsLookupActions
+    {
+        LookupFlowsheetFilename
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum CARefreshEnum
+    {
+        CA_REFRESH_PHD_UNITSET_CHANGE
+    }
+
+    /// <summary>The embedded browser library of the help viewer; the stand-in has none to load.</summary>
+    public static partial class HtmlHelpCefLibMgr
+    {
+        public static void InitLib() { }
+    }
+
+    public partial class ApwnPanelControl { }
+
+    public partial class PSVGroupIsEnabledToOpacityConverter { }
+
+    public partial class PSVGroupIsEnabledSimulationEnvironmentToTooltipMultiConverter { }
+
+    public static partial class MMProductCodeUnmanaged
+    {
+        public const int MMPRODUCTCODE_APLUS = 1;
+    }
+
+    public static partial class CommonShellWindowExtensions
+    {
+        /// <summary>Whether the window shows its start-up dialog.</summary>
+        public static bool IsStartupDialogLoaded(CommonShellWindow window)
+        {
+            return window.StartupDialogOptions != null;
+        }
+    }
+
+    /// <summary>A pane of the dock manager that holds a screen.</summary>
+    public partial class ContentPane : System.Windows.Controls.ContentControl
+    {
+        public PaneCloseAction CloseAction { get; set; }
+    }
+
+    public enum PaneCloseAction
+    {
+        HidePane,
+        RemovePane
+    }
+
+    public partial class EmptyScreenContentControl { }
+
+    public partial interface IUnitProcedureResultSummaryPresenter { }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+    using System.Windows;
+
+    public static partial class SystemEnvironment
+    {
+
+        public static string AMSystemHelp { get { return null; } }
+        public static string ConfigurationFile { get { return null; } }
+        /// <summary>Whether the dynamics product is installed; nothing is installed here.</summary>
+        public static int DynamicsInstalled { get { return 0; } }
+    }
+
+    /// <summary>The column analysis of a simulation; no analysis engine here.</summary>
+    public partial interface IColumnAnalyzerModel
+    {
+        bool IsColumnRegistered(string columnPath);
+        int NumofRegisteredSections();
+        void PartialRun(bool showDialog);
+        void RefreshHydraulicPlot(BelneLia.ColumnAnalysis.UserInterfaces.Contracts.CADataType.CARefreshEnum refresh, string name, string section, string option);
+        void Run(bool showDialog);
+        void UpdateColumnInternalLevelResultData(string columnInternalPath);
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>A failure of the application to start or reach its engine.</summary>
+    public partial class ApwnException : System.Exception
+    {
+        public ApwnException(string message) : base(message) { }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+
+    public partial interface IApwnDocument
+    {
+        IApwnApplication Application { get; }
+        ProblemModes ActiveMode { get; set; }
+        void OnActivateShell();
+        void OnAutomationOpen(string fileName);
+    }
+
+    /// <summary>The stream report templates.</summary>
+    public partial interface IStreamReportPresenter
+    {
+        IList<string> GetTemplates(bool includeDefault);
+    }
+
+    public partial class StreamGroupInfo
+    {
+        public bool Active { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using Microsoft.Practices.Unity;
+
+    public partial class DialogDriver
+    {
+        /// <summary>Asks a question the user may choose not to be asked again; no dialog here, so the answer is 0 (not OK).</summary>
+        public int DontAskMB(string message, string settingKey, int buttons) { return 0; }
+    }
+
+    public partial class NodeHelper : System.IDisposable
+    {
+        public void Dispose() { }
+
+        /// <summary>Imports the file into the hierarchy block; no engine here, so nothing is imported.</summary>
+        public bool ImportToHierarchy(string fileName, string hierarchy) { return false; }
+
+        /// <summary>The engine's reconcile queries on a node; no engine here, so nothing can be reconciled.</summary>
+        public bool NodeCanDoReconcile(object node) { return false; }
+
+        public bool CanBlocksReconcile(object node, bool checkAll) { return false; }
+
+        public bool NodeGetReconcileCode(object node, ref uint reconcileCode, ref bool exist, ref bool reconcileByVariable, ref bool longReconcile) { return false; }
+
+        public int NodeGetReconcileLongCode(bool exist, bool reconcileByVariable, bool flag, bool feed, bool tear, bool input, bool other,
+            int inputRadio, int tpRadio, int cfRadio, int mimoleRadio, int cimoleRadio) { return 0; }
+
+        /// <summary>The engine's code of a node attribute; no engine here, so 0.</summary>
+        public int GetCode(NodeAttributeCodeKeys key) { return 0; }
+    }
+
+    public enum NodeAttributeCodeKeys
+    {
+        ACTIVE
+    }
+
+    public static partial class ShellSettingsSerializer
+    {
+        /// <summary>Writes the document's shell settings to the file; the stand-in shell keeps none.</summary>
+        public static void SaveDocumentShellSettings(IUnityContainer container, string fileName) { }
+
+        /// <summary>Reads the document's shell settings from the file; the stand-in shell keeps none, so nothing is read.</summary>
+        public static bool LoadDocumentShellSettings(IUnityContainer container, string fileName) { return false; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+    using BelneLia.Visualisation.CommonShell;
+    using Microsoft.Practices.Unity;
+    using System.Collections.Generic;
+    using System.Windows.Input;
+    using System.Windows.Media;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
+    public partial class ApwnDocumentControl : ScreenContentControl
+    {
+        public string Header { get; set; }
+
+        /// <summary>Whether the open model has a node at this path; no model is open in the stand-in.</summary>
+        public static bool IsMainNodeExisting(Microsoft.Practices.Unity.IUnityContainer container, string path)
+        {
+            return false;
+        }
+
+        private readonly System.Collections.Generic.List<Infragistics.Windows.Ribbon.XamRibbon> _contextualRibbons = new System.Collections.Generic.List<Infragistics.Windows.Ribbon.XamRibbon>();
+
+        /// <summary>The ribbons the shell shows while this screen is active.</summary>
+        public System.Collections.Generic.IList<Infragistics.Windows.Ribbon.XamRibbon> ContextualRibbons
+        {
+            get { return _contextualRibbons; }
+        }
+    }
+
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class InfrastructureModule : IModule
+    {
+        public void Initialize()
+        {
+        }
+    }
+
+    /// <summary>The program's environment: its variant, folders and logger.</summary>
+    public static partial class SystemEnvironment
+    {
+        private static readonly System.Collections.Generic.Dictionary<string, string> _configurationInfo =
+            new System.Collections.Generic.Dictionary<string, string>();
+
+        /// <summary>The program's configured addresses and settings by name.</summary>
+        public static System.Collections.Generic.IDictionary<string, string> ConfigurationInfo
+        {
+            get { return _configurationInfo; }
+        }
+
+        public static bool IsLaunchedByAutomation { get; set; }
+
+        public static bool IsLaunchedByOpenFile { get; set; }
+
+        public static bool IsLaunchedByCreateNew { get; set; }
+
+        public static bool IsOpenFromExistingSession { get; set; }
+
+        public static bool IsIcarusInstalled { get; set; }
+
+        public static bool IsSwitchingEnvironment { get; private set; }
+
+        public static void SetIsSwitchingEnvironmentFlag(bool isSwitching)
+        {
+            IsSwitchingEnvironment = isSwitching;
+        }
+
+        private static ILoggerFacade _logger = new TextLogger();
+
+        /// <summary>Whether this is the properties-only variant of the program; the stand-in is the full program.</summary>
+        public static bool IsAspenProperties
+        {
+            get { return false; }
+        }
+
+        /// <summary>The same variant flag under the name the start reads.</summary>
+        public static bool IsBravilioProperties
+        {
+            get { return IsAspenProperties; }
+        }
+
+        public static string ApplicationNameWithPathVersion
+        {
+            get { return "ValvoTec"; }
+        }
+
+        /// <summary>The shared plug-ins folder; the stand-in knows none.</summary>
+        public static string BelneLiaSharedPluginsFolder
+        {
+            get { return string.Empty; }
+        }
+
+        /// <summary>The common executables folder; the stand-in knows none.</summary>
+        public static string CommonXeq
+        {
+            get { return string.Empty; }
+        }
+
+        public static ILoggerFacade Logger
+        {
+            get { return _logger; }
+            set { _logger = value; }
+        }
+
+        public static string ApplicationName
+        {
+            get { return "ValvoTec"; }
+        }
+
+        public static string ApplicationNameWithVersion
+        {
+            get { return "ValvoTec"; }
+        }
+
+        public static string ExecutablePath
+        {
+            get { return System.AppDomain.CurrentDomain.BaseDirectory; }
+        }
+
+        /// <summary>The engine's top folder; the stand-in knows none.</summary>
+        public static string MMTOPDir
+        {
+            get { return string.Empty; }
+        }
+
+        public static string CompatibleExchangerVersionString { get; set; }
+
+        /// <summary>Folder of the installed exchanger design program; none is installed here.</summary>
+        public static string CompatibleExchangerPath { get; set; }
+
+        /// <summary>Whether the key is switched on in the program's ini file; no ini file here, so false.</summary>
+        public static bool IsMmgIniKeyOpen(string key)
+        {
+            return false;
+        }
+
+        /// <summary>The version as the product shows it; the stand-in's.</summary>
+        public static string ExternalVersionString
+        {
+            get { return "1.0"; }
+        }
+
+        public static string InternalVersionString
+        {
+            get { return "1.0"; }
+        }
+
+        private static readonly ApplicationSettings _applicationSettings = new ApplicationSettings();
+
+        /// <summary>The user's settings of the program.</summary>
+        public static ApplicationSettings ApplicationSettings
+        {
+            get { return _applicationSettings; }
+        }
+
+        /// <summary>The files the user opened last, newest first.</summary>
+        public static System.Collections.Specialized.StringCollection MostRecentlyUsedFiles { get; set; }
+    }
+
+    public enum MMMessageBoxButton { OK = 0, OKCancel = 1, YesNoCancel = 3, YesNo = 4 ,        RetryCancel ,        Ok ,        MMMB_OK ,        MMMB_OKCANCEL ,        MMMB_YESNOCANCEL ,        MMMB_YESNO }
+
+    public enum MMMessageBoxImage { None = 0, Hand = 16, Error = 16, Stop = 16, Question = 32, Exclamation = 48, Warning = 48, Asterisk = 64, Information = 64 ,        MMMB_None ,        MMMB_IconError ,        MMMB_IconQuestion ,        MMMB_IconWarning ,        MMMB_Information }
+
+    public enum MMMessageBoxResult { None = 0, OK = 1, Cancel = 2, Yes = 6, No = 7 ,        Abort ,        Retry ,        Ignore ,        MMMB_None ,        MMMB_OK ,        MMMB_CANCEL ,        MMMB_ABORT ,        MMMB_RETRY ,        MMMB_IGNORE ,        MMMB_YES ,        MMMB_NO }
+
+    /// <summary>The program's message box: shows the text with WPF's message box (the help arguments have no help viewer here).</summary>
+    public static partial class MMMessageBox
+    {
+        public static MMMessageBoxResult Show(string text, string caption)
+        {
+            return Show(null, text, caption, MMMessageBoxButton.OK, MMMessageBoxImage.None);
+        }
+
+        public static MMMessageBoxResult Show(Window owner, string text)
+        {
+            return Show(owner, text, string.Empty, MMMessageBoxButton.OK, MMMessageBoxImage.None);
+        }
+
+        public static MMMessageBoxResult Show(string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
+            bool isExportableToExcel = false, int inDefaultButton = 0, string helpFile = null, int contextId = -1)
+        {
+            return Show(null, text, caption, button, image, isExportableToExcel, inDefaultButton, helpFile, contextId);
+        }
+
+        public static MMMessageBoxResult Show(Window owner, string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
+            bool isExportableToExcel = false, int inDefaultButton = 0, string helpFile = null, int contextId = -1)
+        {
+            MessageBoxResult result = owner != null
+                ? MessageBox.Show(owner, text, caption, (MessageBoxButton)button, (MessageBoxImage)image)
+                : MessageBox.Show(text, caption, (MessageBoxButton)button, (MessageBoxImage)image);
+            return (MMMessageBoxResult)result;
+        }
+
+        /// <summary>The same box with a help topic to open from it.</summary>
+        public static MMMessageBoxResult Show(string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image, string helpTopic)
+        {
+            return Show(null, text, caption, button, image);
+        }
+
+        public static MMMessageBoxResult Show(string message)
+        {
+            return Show(null, message, string.Empty, MMMessageBoxButton.OK, MMMessageBoxImage.None);
+        }
+    }
+
+    public partial interface IApwnDocument
+    {
+        CxsCase Case { get; }
+
+        ProblemModes ActiveMode { get; }
+    }
+
+    public partial interface IApwnApplication
+    {
+        IApwnDocument ActiveDocument { get; }
+
+        event System.EventHandler ActiveDocumentChanged;
+    }
+
+    /// <summary>The exchanger design application, made on first use.</summary>
+    public partial interface IAplusBJACWrapper
+    {
+        object BJACApp { get; }
+
+        Type ComType { get; }
+
+        bool IsInitialized { get; }
+
+        string CompatibleExchangerVersionString { get; }
     }
 
     /// <summary>Marks a plot module: the name its ad hoc plot ribbon manager is found by, and the manager's type.</summary>
@@ -583,13 +2201,6 @@ namespace BelneLia.LanroVex.Infrastructure
         public virtual bool IsExpanded { get; set; }
     }
 
-    /// <summary>The review parameters menu item was clicked.</summary>
-    public partial class ReviewParameterMenuItemEvent : CompositePresentationEvent<ReviewParameterMenuItemEventArgs> { }
-
-    public partial class ReviewParameterMenuItemEventArgs : EventArgs
-    {
-    }
-
     /// <summary>The user's settings of the program, kept for the session.</summary>
     public partial class ApplicationSettings
     {
@@ -665,11 +2276,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
         public string AOLTempProjectName { get; set; }
     }
-
-    /// <summary>The exchange (model library) control a market place screen shows.</summary>
-    public partial interface IMarketPlaceControl
-    {
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure.Events
@@ -677,11 +2283,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     using System;
     using BelneLia.LanroVex.Infrastructure;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>The document's global unit set changed.</summary>
-    public partial class GlobalUnitSetChangedEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
-    {
-    }
 
     public partial class GlobalUnitSetChangedEventArgs : EventArgs
     {
@@ -711,10 +2312,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public ViewsFilterOption OldOption { get; private set; }
 
         public ViewsFilterOption NewOption { get; private set; }
-    }
-
-    public partial class ViewFilterChangedEvent : CompositePresentationEvent<ViewFilterChangedEventArgs>
-    {
     }
 
     /// <summary>A request to open a form: which form, on which data, under which header.</summary>
@@ -747,216 +2344,9 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public System.Collections.Generic.Dictionary<string, object> Parameters { get; private set; }
     }
 
-    public partial class ShowFormEvent : CompositePresentationEvent<ShowFormEventArgs>
-    {
-    }
-
-    public partial class DocumentClosedEventArgs : EventArgs
-    {
-    }
-
-    public partial class DocumentClosedEvent : CompositePresentationEvent<DocumentClosedEventArgs>
-    {
-    }
-
-    public partial class ColumnInternalsInvoked : CompositePresentationEvent<object>
-    {
-    }
-
-    public partial class ABEIntegrationEvent : CompositePresentationEvent<EventArgs> { }
-
-    public partial class AOLAfterOpenCompoundFileEvent : CompositePresentationEvent<AOLAfterOpenCompoundFileEventArgs> { }
-
-    public partial class AOLAfterOpenCompoundFileEventArgs : EventArgs { }
-
-    public partial class AOLAfterSaveCompoundFileEvent : CompositePresentationEvent<AOLAfterSaveCompoundFileEventArgs> { }
-
-    public partial class AOLAfterSaveCompoundFileEventArgs : EventArgs { }
-
-    public partial class AOLBeforeOpenCompoundFileEvent : CompositePresentationEvent<AOLBeforeOpenCompoundFileEventArgs> { }
-
-    public partial class AOLBeforeOpenCompoundFileEventArgs : EventArgs { }
-
-    public partial class AOLBeforeSaveCompoundFileEvent : CompositePresentationEvent<AOLBeforeSaveCompoundFileEventArgs> { }
-
-    public partial class AOLBeforeSaveCompoundFileEventArgs : EventArgs { }
-
-    public partial class AOLCloseEvent : CompositePresentationEvent<AOLCloseEventArgs> { }
-
-    public partial class AOLCloseEventArgs : EventArgs { }
-
-    public partial class AOLSaveAsEvent : CompositePresentationEvent<AOLSaveAsEventArgs> { }
-
-    public partial class AOLSaveAsEventArgs : EventArgs { }
-
-    public partial class AOLSaveEvent : CompositePresentationEvent<AOLSaveEventArgs> { }
-
-    public partial class AOLSaveEventArgs : EventArgs { }
-
-    public partial class ActiveModeChangedEvent : CompositePresentationEvent<ActiveModeChangedEventArg> { }
-
-    public partial class ActiveModeChangedEventArg : EventArgs { }
-
-    public partial class AddFlowsheetSectionEvent : CompositePresentationEvent<AddFlowsheetSectionEventArgs> { }
-
-    public partial class AddFlowsheetSectionEventArgs : EventArgs { }
-
-    public partial class AspenProcessManualEvent : CompositePresentationEvent<AspenProcessManualEventArgs> { }
-
-    public partial class AspenProcessManualEventArgs : EventArgs { }
-
-    public partial class BatchSetCompletedEvent : CompositePresentationEvent<BatchSetCompletedEventArgs> { }
-
-    public partial class BatchSetCompletedEventArgs : EventArgs { }
-
-    public partial class BeforeSavingEvent : CompositePresentationEvent<BeforeSavingEventArgs> { }
-
-    public partial class BeforeSavingEventArgs : EventArgs { }
-
-    public partial class BirdcageEvent : CompositePresentationEvent<BirdcageEventArgs> { }
-
-    public partial class BirdcageEventArgs : EventArgs { }
-
-    public partial class CancelOpenDocumentEvent : CompositePresentationEvent<CancelOpenDocumentEventArgs> { }
-
-    public partial class CancelOpenDocumentEventArgs : EventArgs { }
-
-    public partial class CustomFormDeleteEvent : CompositePresentationEvent<CustomFormDeleteEventArgs> { }
-
-    public partial class CustomFormDeleteEventArgs : EventArgs { }
-
-    public partial class CustomFormPlaceOnFlowsheetEvent : CompositePresentationEvent<CustomFormPlaceOnFlowsheetEventArgs> { }
-
-    public partial class CustomFormPlaceOnFlowsheetEventArgs : EventArgs { }
-
-    public partial class CustomFormRenameEvent : CompositePresentationEvent<CustomFormRenameEventArgs> { }
-
-    public partial class CustomFormRenameEventArgs : EventArgs { }
-
-    public partial class DisposeDataGridCageEvent : CompositePresentationEvent<DisposeDataGridCageEventArgs> { }
-
-    public partial class DisposeDataGridCageEventArgs : EventArgs { }
-
-    public partial class EnergyAnalysisAutoCompleteEvent : CompositePresentationEvent<EventArgs> { }
-
-    public partial class FODFindObjectInFlowsheetEvent : CompositePresentationEvent<FODFindObjectInFlowsheetEventArgs> { }
-
-    public partial class FODFindObjectInFlowsheetEventArgs : EventArgs { }
-
-    public partial class FODOpenFormInPSVEvent : CompositePresentationEvent<FODOpenFormInPSVEventArgs> { }
-
-    public partial class FODOpenFormInPSVEventArgs : EventArgs { }
-
-    public partial class FODSelectObjectInFlowsheetEvent : CompositePresentationEvent<EventArgs> { }
-
-    public partial class FlowsheetSectionChangedEvent : CompositePresentationEvent<FlowsheetSectionChangedEventArgs> { }
-
-    public partial class FlowsheetSectionChangedEventArgs : EventArgs { }
-
-    public partial class GetAllSectionNamesEvent : CompositePresentationEvent<GetAllSectionNamesEventArgs> { }
-
-    public partial class GetAllSectionNamesEventArgs : EventArgs { }
-
-    public partial class GetPropertySIUnitsEvent : CompositePresentationEvent<GetPropertySIUnitsEventArgs> { }
-
-    public partial class GetPropertySIUnitsEventArgs : EventArgs { }
-
-    public partial class GetSelectedStreamsInStreamGroupEvent : CompositePresentationEvent<GetSelectedStreamsInStreamGroupEventArgs> { }
-
-    public partial class GetSelectedStreamsInStreamGroupEventArgs : EventArgs { }
-
-    public partial class GetStreamSummaryTemplateNamesEvent : CompositePresentationEvent<GetStreamSummaryTemplateNamesEventArgs> { }
-
-    public partial class GetStreamSummaryTemplateNamesEventArgs : EventArgs { }
-
-    public partial class HierarchyBlockRenameEvent : CompositePresentationEvent<HierarchyBlockRenameEventArgs> { }
-
-    public partial class HierarchyBlockRenameEventArgs : EventArgs { }
-
-    public partial class ImportAssayEvent : CompositePresentationEvent<ImportAssayEventArgs> { }
-
-    public partial class ImportAssayEventArgs : EventArgs { }
-
-    public partial class IsIPEInstalledRetrieveEvent : CompositePresentationEvent<IsIPEInstalledRetrieveEventArgs> { }
-
-    public partial class IsIPEInstalledRetrieveEventArgs : EventArgs { }
-
-    public partial class IsNormalRunEvent : CompositePresentationEvent<IsNormalRunEventArgs> { }
-
-    public partial class IsNormalRunEventArgs : EventArgs { }
-
-    public partial class PFSContextMenuItemBlockTypeRetrieveEvent : CompositePresentationEvent<PFSContextMenuItemBlockTypeRetrieveEventArgs> { }
-
-    public partial class PFSContextMenuItemBlockTypeRetrieveEventArgs : EventArgs { }
-
-    public partial class PFSContextMenuItemIconRetrieveEvent : CompositePresentationEvent<PFSContextMenuItemIconRetrieveEventArgs> { }
-
-    public partial class PFSContextMenuItemIconRetrieveEventArgs : EventArgs { }
-
-    public partial class PSVDeleteFromTreeViewEvent : CompositePresentationEvent<PSVDeleteFromTreeViewEventArgs> { }
-
-    public partial class PSVDeleteFromTreeViewEventArgs : EventArgs { }
-
-    public partial class PSVGetObjectStatusCodeEvent : CompositePresentationEvent<PSVGetObjectStatusCodeEventArgs> { }
-
-    public partial class PSVGetObjectStatusCodeEventArgs : EventArgs { }
-
-    public partial class RMBObjectSelectedEvent : CompositePresentationEvent<RMBObjectSelectedEventArgs> { }
-
-    public partial class RMBObjectSelectedEventArgs : EventArgs { }
-
-    public partial class RefreshEDRDataEvent : CompositePresentationEvent<RefreshEDRDataEventArgs> { }
-
-    public partial class RefreshEDRDataEventArgs : EventArgs { }
-
-    public partial class RefreshPFSStreamEvent : CompositePresentationEvent<EventArgs> { }
-
-    public partial class RenameFlowsheetSectionEvent : CompositePresentationEvent<RenameFlowsheetSectionEventArgs> { }
-
-    public partial class RenameFlowsheetSectionEventArgs : EventArgs { }
-
-    public partial class SelectedModelLibrariesChangedEvent : CompositePresentationEvent<SelectedModelLibrariesChangedEventArgs> { }
-
-    public partial class SelectedModelLibrariesChangedEventArgs : EventArgs { }
-
-    public partial class SetDataGridCageEvent : CompositePresentationEvent<SetDataGridCageEventArgs> { }
-
-    public partial class SetDataGridCageEventArgs : EventArgs { }
-
-    public partial class SetDocumentOpenedEvent : CompositePresentationEvent<SetDocumentOpenedEventArg> { }
-
-    public partial class SetDocumentOpenedEventArg : EventArgs { }
-
-    public partial class SetupDataGridCageEvent : CompositePresentationEvent<SetupDataGridCageEventArgs> { }
-
-    public partial class SetupDataGridCageEventArgs : EventArgs { }
-
-    public partial class ShowABEvent : CompositePresentationEvent<ShowABEventArgs> { }
-
-    public partial class ShowABEventArgs : EventArgs { }
-
-    public partial class ShowPartialFlowsheetCostBlocksEvent : CompositePresentationEvent<ShowPartialFlowsheetCostBlocksEventArgs> { }
-
-    public partial class ShowPartialFlowsheetCostBlocksEventArgs : EventArgs { }
-
     public partial class StoreValueEvent : CompositePresentationEvent<StoreValueEventArgs> { }
 
     public partial class StoreValueEventArgs : EventArgs { }
-
-    public partial class StreamGroupsPriorityReorderEvent : CompositePresentationEvent<StreamGroupsPriorityReorderEventArgs> { }
-
-    public partial class StreamGroupsPriorityReorderEventArgs : EventArgs { }
-
-    public partial class StreamSummaryFormPlaceOnFlowsheetEvent : CompositePresentationEvent<StreamSummaryFormPlaceOnFlowsheetEventArgs> { }
-
-    public partial class StreamSummaryFormPlaceOnFlowsheetEventArgs : EventArgs { }
-
-    public partial class PrepareForCheckpointEvent : CompositePresentationEvent<PrepareForCheckpointEventArgs> { }
-
-    public partial class PrepareForCheckpointEventArgs : EventArgs { }
-
-    /// <summary>Asks whether a node can be reconciled; the handler sets CanReconcile.</summary>
-    public partial class CanNodeReconcileEvent : CompositePresentationEvent<CanNodeReconcileEventArgs> { }
 
     public partial class CanNodeReconcileEventArgs : EventArgs
     {
@@ -965,35 +2355,21 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public bool CanReconcile { get; set; }
     }
 
-    /// <summary>A node is to be reconciled.</summary>
-    public partial class DoReconcileEvent : CompositePresentationEvent<DoReconcileEventArgs> { }
-
     public partial class DoReconcileEventArgs : EventArgs
     {
         public string Path { get; set; }
     }
 
-    /// <summary>The help of a model of the model library is to be shown.</summary>
-    public partial class ShowACMModelHelpEvent : CompositePresentationEvent<ShowACMModelHelpEventArg> { }
-
     public partial class ShowACMModelHelpEventArg : EventArgs
     {
         public string ModelType { get; set; }
     }
-
-    /// <summary>A context menu is to be shown for a flowsheet or plot object.</summary>
-    public partial class PFSContextMenuShowEvent : CompositePresentationEvent<PFSContextMenuShowEventArgs> { }
-
-    public partial class PFSContextMenuShowEventArgs : EventArgs { }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
 {
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>The shell's service that shows the dialogs the modules ask for.</summary>
-    public partial interface IDialogManager { }
 
     public partial class DriveDialogEventArgs : EventArgs
     {
@@ -1005,7 +2381,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
         public object Doc { get; set; }
     }
-    public partial class DriveDialogEvent : CompositePresentationEvent<DriveDialogEventArgs> { }
 
     /// <summary>The plots a batch process offers: the name, title and description of each.</summary>
     public partial class BatchPlotInfo
@@ -1095,8 +2470,6 @@ namespace BelneLia.LanroVex.Infrastructure
         void DoPrintSetup();
     }
 
-    public partial class RibbonButtonChrome { }
-
     /// <summary>Keeps why the open forms are being closed.</summary>
     public static partial class FormClosingCauseHelper
     {
@@ -1124,7 +2497,1134 @@ namespace BelneLia.LanroVex.Infrastructure
         Unknown
     }
 
-    public partial class DialogCommonHelper { }
+    /// <summary>Values the shell reads.</summary>
+    public enum SimulationStatus
+    {
+        INPUT_CHANGED,
+        REFRESH,
+        REQUIRED_INPUT_INCOMPLETE,
+        REQUIRED_PROPERTIES_INPUT_COMPLETE,
+        RESULTS_AVAILABLE,
+        RESULTS_AVAILABLE_WITH_ERRORS,
+        RESULTS_AVAILABLE_WITH_ERRORS_FIMMTOP,
+        RESULTS_AVAILABLE_WITH_WARNINGS
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum DistillationChooseType
+    {
+        AzeoSearch,
+        ResidueCurves,
+        TernaryCurves,
+        TernaryMaps
+    }
+
+    /// <summary>Shows and closes the model library palette.</summary>
+    public partial interface IModelLibraryPresenter
+    {
+        object ActivePalette { get; }
+
+        void ShowModelLibraryPalette();
+
+        void CloseModelLibraryPalette();
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum CxsQuantityClass
+    {
+        Time
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum FileOptionDashboardState
+    {
+        Collapsed,
+        Expanded,
+        Large,
+        Off,
+        Small,
+        TurnedOff
+    }
+
+    /// <summary>The dialog that picks a distillation synthesis tool.</summary>
+    public partial class DistillationSynthesis : System.Windows.Window
+    {
+        public DistillationSynthesis(string title, bool haveSplitLicense)
+        {
+            Title = title;
+            HaveSplitLicense = haveSplitLicense;
+        }
+
+        public bool HaveSplitLicense { get; private set; }
+
+        public int DistillationContinue { get; set; }
+
+        public DistillationChooseType DistillationUserChoose { get; set; }
+
+        public bool? DontShowDistillationDialog { get; set; }
+    }
+
+    /// <summary>Visible when the bound text equals the converter parameter, collapsed otherwise.</summary>
+    public partial class IsStringValueToVisibleConverter : System.Windows.Data.IValueConverter
+    {
+        public object Convert(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            return string.Equals(value as string, parameter as string) ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
+        }
+
+        public object ConvertBack(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            return System.Windows.Data.Binding.DoNothing;
+        }
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum ObjectState
+    {
+        DISABLE,
+        IDLE
+    }
+
+    /// <summary>The energy analysis operations whose completion the agent reports.</summary>
+    public enum EAOperations
+    {
+        RunSA,
+        RunEA,
+        Close,
+        LoadBalance,
+        AutoLoadBalance
+    }
+
+    public partial class EAUpdateEventArgs : System.EventArgs
+    {
+        public EAOperations opt { get; set; }
+    }
+
+    /// <summary>The engine's folder picker; the stand-in has no dialog, so nothing is picked.</summary>
+    public partial class MMBrowseForFolderM
+    {
+        public string Caption { get; set; }
+
+        public string Description { get; set; }
+
+        public string InitialFolder { get; set; }
+
+        public string SelectedPath { get; set; }
+
+        public System.IntPtr HwndOwner { get; set; }
+
+        public bool ShowEditBox { get; set; }
+
+        public bool ShowHelpContext { get; set; }
+
+        public bool ShowNewFolderButton { get; set; }
+
+        public bool? ShowWindow()
+        {
+            return false;
+        }
+    }
+
+    /// <summary>The dialog that creates a property set.</summary>
+    public partial class CreateProperty
+    {
+        private static readonly CreateProperty _defaultDialog = new CreateProperty();
+
+        private readonly System.Collections.Generic.List<string> _existingIds = new System.Collections.Generic.List<string>();
+
+        public static CreateProperty DefaultCreatePropertyDialog
+        {
+            get { return _defaultDialog; }
+        }
+
+        public System.Collections.Generic.List<string> ExistingIds
+        {
+            get { return _existingIds; }
+        }
+
+        public string CurrentPropertySetID { get; set; }
+
+        public string DefaultPropertySetID { get; set; }
+
+        public string Description { get; set; }
+
+        public bool IsCancelled { get; set; }
+
+        public bool SearchPropertyOnly { get; set; }
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum TriState_Enum
+    {
+        No,
+        Yes
+    }
+
+    public partial class RibbonWindowContentHost { }
+
+    public partial class NavigatorViewCollection { }
+
+    public partial class AcsColumn { }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum SaveAsType
+    {
+        NL
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum CxsLookupActions
+    {
+        LookupFlowsheetFilename
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum CARefreshEnum
+    {
+        CA_REFRESH_PHD_UNITSET_CHANGE
+    }
+
+    public partial class PaneCloseAction { }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+    using System.Windows;
+
+    public static partial class SystemEnvironment
+    {
+
+        public static string AMSystemHelp { get { return null; } }
+        public static string ConfigurationFile { get { return null; } }
+        /// <summary>Whether the dynamics product is installed; nothing is installed here.</summary>
+        public static int DynamicsInstalled { get { return 0; } }
+    }
+
+    /// <summary>The column analysis of a simulation; no analysis engine here.</summary>
+    public partial interface IColumnAnalyzerModel
+    {
+        bool IsColumnRegistered(string columnPath);
+        int NumofRegisteredSections();
+        void PartialRun(bool showDialog);
+        void RefreshHydraulicPlot(BelneLia.ColumnAnalysis.UserInterfaces.Contracts.CADataType.CARefreshEnum refresh, string name, string section, string option);
+        void Run(bool showDialog);
+        void UpdateColumnInternalLevelResultData(string columnInternalPath);
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>A failure of the application to start or reach its engine.</summary>
+    public partial class ApwnException : System.Exception
+    {
+        public ApwnException(string message) : base(message) { }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+
+    public partial interface IApwnDocument
+    {
+        IApwnApplication Application { get; }
+        void OnActivateShell();
+        void OnAutomationOpen(string fileName);
+    }
+
+    /// <summary>The stream report templates.</summary>
+    public partial interface IStreamReportPresenter
+    {
+        IList<string> GetTemplates(bool includeDefault);
+    }
+
+    public partial class StreamGroupInfo
+    {
+        public bool Active { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using Microsoft.Practices.Unity;
+
+    public partial class DialogDriver
+    {
+        /// <summary>Asks a question the user may choose not to be asked again; no dialog here, so the answer is 0 (not OK).</summary>
+        public int DontAskMB(string message, string settingKey, int buttons) { return 0; }
+    }
+
+    public partial class NodeHelper : System.IDisposable
+    {
+        public void Dispose() { }
+
+        /// <summary>Imports the file into the hierarchy block; no engine here, so nothing is imported.</summary>
+        public bool ImportToHierarchy(string fileName, string hierarchy) { return false; }
+    }
+
+    public static partial class ShellSettingsSerializer
+    {
+        /// <summary>Writes the document's shell settings to the file; the stand-in shell keeps none.</summary>
+        public static void SaveDocumentShellSettings(IUnityContainer container, string fileName) { }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+    using BelneLia.Visualisation.CommonShell;
+    using Microsoft.Practices.Unity;
+    using System.Collections.Generic;
+    using System.Windows.Input;
+    using System.Windows.Media;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
+    public partial class ApwnDocumentControl : ScreenContentControl
+    {
+        public string Header { get; set; }
+
+        /// <summary>Whether the open model has a node at this path; no model is open in the stand-in.</summary>
+        public static bool IsMainNodeExisting(Microsoft.Practices.Unity.IUnityContainer container, string path)
+        {
+            return false;
+        }
+
+        private readonly System.Collections.Generic.List<Infragistics.Windows.Ribbon.XamRibbon> _contextualRibbons = new System.Collections.Generic.List<Infragistics.Windows.Ribbon.XamRibbon>();
+
+        /// <summary>The ribbons the shell shows while this screen is active.</summary>
+        public System.Collections.Generic.IList<Infragistics.Windows.Ribbon.XamRibbon> ContextualRibbons
+        {
+            get { return _contextualRibbons; }
+        }
+    }
+
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class InfrastructureModule : IModule
+    {
+        public void Initialize()
+        {
+        }
+    }
+
+    /// <summary>The program's environment: its variant, folders and logger.</summary>
+    public static partial class SystemEnvironment
+    {
+        private static readonly System.Collections.Generic.Dictionary<string, string> _configurationInfo =
+            new System.Collections.Generic.Dictionary<string, string>();
+
+        /// <summary>The program's configured addresses and settings by name.</summary>
+        public static System.Collections.Generic.IDictionary<string, string> ConfigurationInfo
+        {
+            get { return _configurationInfo; }
+        }
+
+        public static bool IsLaunchedByAutomation { get; set; }
+
+        public static bool IsLaunchedByOpenFile { get; set; }
+
+        public static bool IsLaunchedByCreateNew { get; set; }
+
+        public static bool IsOpenFromExistingSession { get; set; }
+
+        public static bool IsIcarusInstalled { get; set; }
+
+        public static bool IsSwitchingEnvironment { get; private set; }
+
+        public static void SetIsSwitchingEnvironmentFlag(bool isSwitching)
+        {
+            IsSwitchingEnvironment = isSwitching;
+        }
+
+        private static ILoggerFacade _logger = new TextLogger();
+
+        /// <summary>Whether this is the properties-only variant of the program; the stand-in is the full program.</summary>
+        public static bool IsAspenProperties
+        {
+            get { return false; }
+        }
+
+        public static string ApplicationNameWithPathVersion
+        {
+            get { return "ValvoTec"; }
+        }
+
+        /// <summary>The shared plug-ins folder; the stand-in knows none.</summary>
+        public static string BelneLiaSharedPluginsFolder
+        {
+            get { return string.Empty; }
+        }
+
+        /// <summary>The common executables folder; the stand-in knows none.</summary>
+        public static string CommonXeq
+        {
+            get { return string.Empty; }
+        }
+
+        public static ILoggerFacade Logger
+        {
+            get { return _logger; }
+            set { _logger = value; }
+        }
+
+        public static string ApplicationName
+        {
+            get { return "ValvoTec"; }
+        }
+
+        public static string ApplicationNameWithVersion
+        {
+            get { return "ValvoTec"; }
+        }
+
+        public static string ExecutablePath
+        {
+            get { return System.AppDomain.CurrentDomain.BaseDirectory; }
+        }
+
+        /// <summary>The engine's top folder; the stand-in knows none.</summary>
+        public static string MMTOPDir
+        {
+            get { return string.Empty; }
+        }
+
+        public static string CompatibleExchangerVersionString { get; set; }
+
+        /// <summary>Folder of the installed exchanger design program; none is installed here.</summary>
+        public static string CompatibleExchangerPath { get; set; }
+
+        /// <summary>Whether the key is switched on in the program's ini file; no ini file here, so false.</summary>
+        public static bool IsMmgIniKeyOpen(string key)
+        {
+            return false;
+        }
+
+        /// <summary>The version as the product shows it; the stand-in's.</summary>
+        public static string ExternalVersionString
+        {
+            get { return "1.0"; }
+        }
+
+        public static string InternalVersionString
+        {
+            get { return "1.0"; }
+        }
+
+        private static readonly ApplicationSettings _applicationSettings = new ApplicationSettings();
+
+        /// <summary>The user's settings of the program.</summary>
+        public static ApplicationSettings ApplicationSettings
+        {
+            get { return _applicationSettings; }
+        }
+
+        /// <summary>The files the user opened last, newest first.</summary>
+        public static System.Collections.Specialized.StringCollection MostRecentlyUsedFiles { get; set; }
+    }
+
+    public enum MMMessageBoxButton { OK = 0, OKCancel = 1, YesNoCancel = 3, YesNo = 4 ,        RetryCancel ,        Ok ,        MMMB_OK ,        MMMB_OKCANCEL ,        MMMB_YESNOCANCEL ,        MMMB_YESNO }
+
+    public enum MMMessageBoxImage { None = 0, Hand = 16, Error = 16, Stop = 16, Question = 32, Exclamation = 48, Warning = 48, Asterisk = 64, Information = 64 ,        MMMB_None ,        MMMB_IconError ,        MMMB_IconQuestion ,        MMMB_IconWarning ,        MMMB_Information }
+
+    public enum MMMessageBoxResult { None = 0, OK = 1, Cancel = 2, Yes = 6, No = 7 ,        Abort ,        Retry ,        Ignore ,        MMMB_None ,        MMMB_OK ,        MMMB_CANCEL ,        MMMB_ABORT ,        MMMB_RETRY ,        MMMB_IGNORE ,        MMMB_YES ,        MMMB_NO }
+
+    /// <summary>The program's message box: shows the text with WPF's message box (the help arguments have no help viewer here).</summary>
+    public static partial class MMMessageBox
+    {
+        public static MMMessageBoxResult Show(string text, string caption)
+        {
+            return Show(null, text, caption, MMMessageBoxButton.OK, MMMessageBoxImage.None);
+        }
+
+        public static MMMessageBoxResult Show(Window owner, string text)
+        {
+            return Show(owner, text, string.Empty, MMMessageBoxButton.OK, MMMessageBoxImage.None);
+        }
+
+        public static MMMessageBoxResult Show(string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
+            bool isExportableToExcel = false, int inDefaultButton = 0, string helpFile = null, int contextId = -1)
+        {
+            return Show(null, text, caption, button, image, isExportableToExcel, inDefaultButton, helpFile, contextId);
+        }
+
+        public static MMMessageBoxResult Show(Window owner, string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
+            bool isExportableToExcel = false, int inDefaultButton = 0, string helpFile = null, int contextId = -1)
+        {
+            MessageBoxResult result = owner != null
+                ? MessageBox.Show(owner, text, caption, (MessageBoxButton)button, (MessageBoxImage)image)
+                : MessageBox.Show(text, caption, (MessageBoxButton)button, (MessageBoxImage)image);
+            return (MMMessageBoxResult)result;
+        }
+
+        public static MMMessageBoxResult Show(string message)
+        {
+            return Show(null, message, string.Empty, MMMessageBoxButton.OK, MMMessageBoxImage.None);
+        }
+    }
+
+    public partial interface IApwnDocument
+    {
+        CxsCase Case { get; }
+
+        /// <summary>Has every open form and plot update its values from the case.</summary>
+        void UpdateAllForms();
+    }
+
+    public partial interface IApwnApplication
+    {
+        IApwnDocument ActiveDocument { get; }
+
+        event System.EventHandler ActiveDocumentChanged;
+    }
+
+    /// <summary>The exchanger design application, made on first use.</summary>
+    public partial interface IAplusBJACWrapper
+    {
+        object BJACApp { get; }
+
+        Type ComType { get; }
+
+        bool IsInitialized { get; }
+
+        string CompatibleExchangerVersionString { get; }
+    }
+
+    /// <summary>Marks a plot module: the name its ad hoc plot ribbon manager is found by, and the manager's type.</summary>
+    [System.AttributeUsage(System.AttributeTargets.Class)]
+    public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
+    {
+        public RibbonAdhocPlotMgrAttribute(string name, System.Type managerType)
+        {
+            Name = name;
+            ManagerType = managerType;
+        }
+
+        public string Name { get; private set; }
+
+        public System.Type ManagerType { get; private set; }
+    }
+
+    /// <summary>Marks a plot wizard module: the name its ribbon manager is found by, and the manager's type.</summary>
+    [System.AttributeUsage(System.AttributeTargets.Class)]
+    public partial class RibbonPlotWizardMgrAttribute : System.Attribute
+    {
+        public RibbonPlotWizardMgrAttribute(string name, System.Type managerType)
+        {
+            Name = name;
+            ManagerType = managerType;
+        }
+
+        public string Name { get; private set; }
+
+        public System.Type ManagerType { get; private set; }
+    }
+
+    /// <summary>Finds the ribbon manager registered under a key.</summary>
+    public partial interface IRibbonPlotResolver
+    {
+        IRibbonPlotWizardMgr ResolveRibbonPlotWizardMgr(string key);
+
+        IRibbonAdhocPlotMgr ResolveRibbonAdhocPlotMgr(string key);
+
+        IRibbonAdsAdhocPlotMgr ResolveRibbonAdsAdhocPlotMgr(string key);
+    }
+
+    /// <summary>The navigator's filters; the order is that of the filter texts the navigator lists.</summary>
+    public enum ViewsFilterOption
+    {
+        None,
+        Inputs,
+        Results,
+        NoInternallyGenerated
+    }
+
+    public static partial class NavigationGroupKeys
+    {
+        public const string SimulationGroup = "Simulation";
+
+        public const string PropertiesGroup = "Properties";
+
+        public const string EnergyAnalysisGroup = "EnergyAnalysis";
+
+        public const string PSVPlusGroup = "PSVPlus";
+    }
+
+    /// <summary>Opens and closes the column analysis screens; present only where column analysis is installed.</summary>
+    public partial interface IColumnAnalysisPresenter
+    {
+        void ShowHydraulicPlotsScreen(IUnityContainer container, string columnOptionPath, string header, ShowScreenOptions options);
+
+        void CloseHydraulicPlotsScreen(IUnityContainer container, string columnOptionPath);
+    }
+
+    /// <summary>Writes an exception to the program's log.</summary>
+    public static partial class ExceptionHelper
+    {
+        public static void Log(Exception exception, IUnityContainer container, string applicationName, string location, bool showMessage = false)
+        {
+            SystemEnvironment.Logger.Log(applicationName + ": " + location + ": " + exception, Category.Exception, Priority.High);
+            if (showMessage)
+            {
+                MMMessageBox.Show(exception.Message, applicationName, MMMessageBoxButton.OK, MMMessageBoxImage.Error);
+            }
+        }
+    }
+
+    /// <summary>Constants shared with the native model manager.</summary>
+    public static partial class MMNativeConstants
+    {
+        [System.Flags]
+        public enum MM_FONTSTYLEMASK
+        {
+            MMBOLD = 1,
+            MMITALIC = 2,
+            MMUNDERSCORE = 4
+        }
+
+        /// <summary>How a plot variable is drawn: line only, or markers with the line off.</summary>
+        public enum MM_PLOTTYPE
+        {
+            MMPLOTLINE = 0,
+            MMPLOTLINEONOFFY = 1
+        }
+    }
+
+    /// <summary>A plot view whose data can be copied out as text.</summary>
+    public partial interface IPlotInfoExportable
+    {
+        string ExportPlotInfo();
+    }
+
+    /// <summary>Settings shared by the plots.</summary>
+    public static partial class GlobalPlotSetting
+    {
+        /// <summary>How a plot variable is drawn, as the plot control numbers it.</summary>
+        public enum VariableLineDisplayEnum
+        {
+            LineOnly = 0,
+            MarkerOnly = 1
+        }
+    }
+
+    /// <summary>The document's modes (simulation, properties, safety, energy analysis, ...), by every name the program uses.</summary>
+    public enum ProblemModes
+    {
+        APE,
+        APWN_PROPERTY,
+        ApwnModeData,
+        ApwnModeRun,
+        BCHSCHSTATUS,
+        Batch,
+        Blocks,
+        Check,
+        ColumnAnalysis,
+        DISTILLATIONMODE,
+        Default,
+        Dynamic,
+        EDR,
+        EO,
+        EnergyAnalysis,
+        EnergyAnalysisMode,
+        EquationOriented,
+        Evolution,
+        FLOWSHEETINGMODE,
+        Flowsheet,
+        Generate,
+        Input,
+        InputMode,
+        Inputs,
+        Internal_EnergyAnalysis,
+        Internal_Properties,
+        Internal_Safety,
+        Internal_Simulation,
+        Normal,
+        Optimization,
+        PP,
+        PROBLEM_INIT,
+        PROPERTYMODE,
+        PSV,
+        PSVExcelMode,
+        PSVMODE,
+        PSVPlus,
+        PlantData,
+        PlotWizard,
+        Plus,
+        Prop,
+        Properties,
+        PropertiesMode,
+        PropertiesTab,
+        Property,
+        PropertyMode,
+        PropertySetMode,
+        PsPlotting,
+        Psv,
+        PsvMode,
+        Results,
+        Run,
+        SA,
+        SIMULATION,
+        SIMULATIONMODE,
+        STANDALONEC,
+        Safety,
+        Sim,
+        Simulation,
+        SimulationMode,
+        SimulationWizard,
+        Sizeup,
+        Standard,
+        Steady_State,
+        Synthesis,
+        UM,
+        UserModel,
+        pmACMTool,
+        pmDesignSpecFunc,
+        pmMS,
+        pmProperties
+    }
+
+    /// <summary>
+    /// A command of the program's menus: runs its delegate, asks its can-execute delegate, and
+    /// binds its key gesture on the target element where one is given.
+    /// </summary>
+    public partial class ApwnCommand<T> : ICommand
+    {
+        private readonly Action<T> _execute;
+
+        private readonly Func<T, bool> _canExecute;
+
+        public ApwnCommand(Action<T> execute, Func<T, bool> canExecute)
+        {
+            _execute = execute;
+            _canExecute = canExecute;
+        }
+
+        public ApwnCommand(Action<T> execute, Func<T, bool> canExecute, UIElement target, KeyGesture gesture)
+            : this(execute, canExecute)
+        {
+            if (target != null && gesture != null)
+                target.InputBindings.Add(new KeyBinding(this, gesture));
+        }
+
+        public event EventHandler CanExecuteChanged;
+
+        public bool CanExecute(object parameter)
+        {
+            return _canExecute == null || _canExecute(parameter is T ? (T)parameter : default(T));
+        }
+
+        public void Execute(object parameter)
+        {
+            if (_execute != null)
+                _execute(parameter is T ? (T)parameter : default(T));
+        }
+
+        public void RaiseCanExecuteChanged()
+        {
+            EventHandler handler = CanExecuteChanged;
+            if (handler != null)
+                handler(this, EventArgs.Empty);
+        }
+    }
+
+    /// <summary>One stream group of the flowsheet: its name, template, selection and display priority.</summary>
+    public partial class StreamGroupInfo
+    {
+        public StreamGroupInfo(string name, string description, string template, bool isConditional, bool isOnProperty,
+            string lineStyle, bool isBuiltIn, bool isActive, int priority)
+        {
+            Name = name;
+            Description = description;
+            Template = template;
+            IsConditional = isConditional;
+            IsOnProperty = isOnProperty;
+            LineStyle = lineStyle;
+            IsBuiltIn = isBuiltIn;
+            IsActive = isActive;
+            Priority = priority;
+        }
+
+        public string Name { get; private set; }
+
+        public string Description { get; private set; }
+
+        public string Template { get; private set; }
+
+        public bool IsConditional { get; private set; }
+
+        public bool IsOnProperty { get; private set; }
+
+        public string LineStyle { get; private set; }
+
+        public bool IsBuiltIn { get; private set; }
+
+        public bool IsActive { get; private set; }
+
+        public int Priority { get; private set; }
+    }
+
+    /// <summary>Reads and writes the document's stream groups.</summary>
+    public partial interface IStreamGroupPresenter
+    {
+        IEnumerable<StreamGroupInfo> GetAllUserDefinedGroups();
+
+        IEnumerable<StreamGroupInfo> GetAllActiveGroupsOrderByPriority();
+
+        IEnumerable<StreamGroupInfo> GetAllGroupsOrderByPriority();
+
+        IEnumerable<string> GetSelectedStreams(string userDefinedGroupName);
+
+        bool SaveUserDefinedGroup(string userDefinedGroupName, IEnumerable<string> streams);
+
+        string CreateNewUserDefinedGroup(IEnumerable<string> streams);
+
+        IEnumerable<string> FastQueryAllMaterialStreams();
+
+        IEnumerable<string> QueryAllMaterialStreams();
+
+        IEnumerable<string> GetAllSections();
+
+        string GetStreamGroupTemplate(string groupName);
+
+        string GetPropertySIUnits(string propertyEngineName);
+    }
+
+    /// <summary>The control panel's view model: the run's message log and its control sequence.</summary>
+    public partial interface IApwnSimulationViewModel
+    {
+        void Initialize(string strLoad, IApwnDocument document);
+
+        void Load(object view);
+
+        void Unload(object view);
+
+        void Clear();
+
+        string Save();
+
+        string Messages();
+
+        void WriteLine(string text);
+
+        void OnSimStopped();
+    }
+
+    /// <summary>The run, step, stop and reinitialize commands of the active document.</summary>
+    public partial interface IApwnSimulationCommands
+    {
+        IApwnDocument Document { get; set; }
+
+        void RefreshRunCommands();
+    }
+
+    /// <summary>A node of the control panel's sequence tree: its text, image, tooltip and state.</summary>
+    public abstract partial class SimualationSequenceNode
+    {
+        public virtual ImageSource Image { get; set; }
+
+        public virtual string Text { get; set; }
+
+        public virtual string Tooltip { get; set; }
+
+        public virtual bool IsSelected { get; set; }
+
+        public virtual bool IsExpanded { get; set; }
+    }
+
+    /// <summary>The user's settings of the program, kept for the session.</summary>
+    public partial class ApplicationSettings
+    {
+        public bool EnergyAnalyzerIndependencyInstanceDialog { get; set; }
+
+        public FileOptionDashboardState InitialDashboardState { get; set; }
+
+        public object RibbonQATCustomization { get; set; }
+
+        // The window's place is kept untyped, so that loading the settings needs no WPF assembly.
+        private object _savedWindowPosition;
+
+        private object _savedWindowSize;
+
+        private object _savedWindowState;
+
+        /// <summary>Where the window was last; null where none was saved.</summary>
+        public System.Windows.Point? SavedWindowPosition
+        {
+            get { return _savedWindowPosition as System.Windows.Point?; }
+            set { _savedWindowPosition = value; }
+        }
+
+        /// <summary>The window's last size; null where none was saved.</summary>
+        public System.Windows.Size? SavedWindowSize
+        {
+            get { return _savedWindowSize as System.Windows.Size?; }
+            set { _savedWindowSize = value; }
+        }
+
+        public System.Windows.WindowState SavedWindowState
+        {
+            get { return _savedWindowState is System.Windows.WindowState ? (System.Windows.WindowState)_savedWindowState : System.Windows.WindowState.Normal; }
+            set { _savedWindowState = value; }
+        }
+
+        /// <summary>Writes the settings back; the stand-in keeps them in memory only.</summary>
+        public void Save()
+        {
+        }
+
+        /// <summary>Reads the settings again from where they are kept; the stand-in keeps them in memory only.</summary>
+        public static void ReloadDefault()
+        {
+        }
+
+        public bool HideInContextGuidanceButtons { get; set; }
+    }
+
+    /// <summary>The application of the batch-process (Tormedor) variant: its active document.</summary>
+    public partial interface ITormedorApplication
+    {
+        IApwnDocument ActiveDocument { get; }
+    }
+
+    /// <summary>The batch-process variant's simulation control panel.</summary>
+    public partial interface ITormedorSimulationViewModel
+    {
+        void WriteLine(string text);
+    }
+
+    /// <summary>Settings kept with the case file.</summary>
+    public partial class CaseFileSettings
+    {
+        private static readonly CaseFileSettings _default = new CaseFileSettings();
+
+        public static CaseFileSettings Default
+        {
+            get { return _default; }
+        }
+
+        public string AOLTempFolderPath { get; set; }
+
+        public string AOLTempProjectName { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    public partial class GlobalUnitSetChangedEventArgs : EventArgs
+    {
+        public GlobalUnitSetChangedEventArgs(string oldUnitSet, string newUnitSet)
+        {
+            OldUnitSet = oldUnitSet;
+            NewUnitSet = newUnitSet;
+        }
+
+        public string OldUnitSet { get; private set; }
+
+        public string NewUnitSet { get; private set; }
+    }
+
+    /// <summary>A navigator's filter changed from one option to another.</summary>
+    public partial class ViewFilterChangedEventArgs : EventArgs
+    {
+        public ViewFilterChangedEventArgs(string navigationGroupKey, ViewsFilterOption oldOption, ViewsFilterOption newOption)
+        {
+            NavigationGroupKey = navigationGroupKey;
+            OldOption = oldOption;
+            NewOption = newOption;
+        }
+
+        public string NavigationGroupKey { get; private set; }
+
+        public ViewsFilterOption OldOption { get; private set; }
+
+        public ViewsFilterOption NewOption { get; private set; }
+    }
+
+    /// <summary>A request to open a form: which form, on which data, under which header.</summary>
+    public partial class ShowFormEventArgs : EventArgs
+    {
+        public ShowFormEventArgs()
+        {
+            Parameters = new System.Collections.Generic.Dictionary<string, object>();
+        }
+
+        public ShowFormEventArgs(System.Collections.Generic.IDictionary<string, object> parameters)
+        {
+            Parameters = new System.Collections.Generic.Dictionary<string, object>(parameters ?? new System.Collections.Generic.Dictionary<string, object>());
+        }
+
+        public Type FormType { get; set; }
+
+        public string FormProgId { get; set; }
+
+        public string FormKey { get; set; }
+
+        public string Header { get; set; }
+
+        public string PathKey { get; set; }
+
+        public bool ResultsOnly { get; set; }
+
+        public bool CloseContentOnUnload { get; set; }
+
+        public System.Collections.Generic.Dictionary<string, object> Parameters { get; private set; }
+    }
+
+    public partial class CanNodeReconcileEventArgs : EventArgs
+    {
+        public string Path { get; set; }
+
+        public bool CanReconcile { get; set; }
+    }
+
+    public partial class DoReconcileEventArgs : EventArgs
+    {
+        public string Path { get; set; }
+    }
+
+    public partial class ShowACMModelHelpEventArg : EventArgs
+    {
+        public string ModelType { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    public partial class DriveDialogEventArgs : EventArgs
+    {
+        public bool? DialogResult { get; set; }
+
+        public string DialogTitle { get; set; }
+
+        public Type DialogType { get; set; }
+
+        public object Doc { get; set; }
+    }
+
+    /// <summary>The plots a batch process offers: the name, title and description of each.</summary>
+    public partial class BatchPlotInfo
+    {
+        public BatchPlotInfo(string id, string title, string description)
+        {
+            ID = id;
+            Title = title;
+            Description = description;
+        }
+
+        public string ID { get; private set; }
+
+        public string Title { get; private set; }
+
+        public string Description { get; private set; }
+    }
+
+    /// <summary>Reads the time profiles of the shared data store under a path.</summary>
+    public partial class ADSDataProvider
+    {
+        private readonly System.Collections.Generic.Dictionary<string, double> _values = new System.Collections.Generic.Dictionary<string, double>();
+
+        /// <summary>The provider of a path of the shared data store; the stand-in has no store, so none.</summary>
+        public static ADSDataProvider GetProvider(string path)
+        {
+            return null;
+        }
+
+        public bool TryGetValue(string name, out double value)
+        {
+            return _values.TryGetValue(name, out value);
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+
+    /// <summary>Shows the engine's own dialogs; the stand-in has none to show, so each returns the cancelled result.</summary>
+    public partial class DialogDriver
+    {
+        public void ShowDialog(string dialogName)
+        {
+        }
+
+        public int ShowSuperNextDlg(string key, string title, string message)
+        {
+            return 0;
+        }
+
+        public int ShowEOExportWzd(System.Windows.Window owner, string title, string root, int mode, int first, int second)
+        {
+            return 0;
+        }
+
+        public void ShowFileDialog(string argument, string path)
+        {
+        }
+
+        public void ShowMoveErrorDlg(string path, bool show)
+        {
+        }
+
+        public void ShowSimReportsDlg(System.Windows.Window owner, Microsoft.Practices.Unity.IUnityContainer container)
+        {
+        }
+
+        public void ShowSimReportsDlgInPropertiesMode(System.Windows.Window owner, Microsoft.Practices.Unity.IUnityContainer container)
+        {
+        }
+    }
+
+    /// <summary>Prints the active screen.</summary>
+    public partial interface IPrintPresenter
+    {
+        bool CanPrint { get; }
+
+        bool CanPrintPreview { get; }
+
+        bool CanPrintSetup { get; }
+
+        void DoPrint();
+
+        void DoPrintPreview();
+
+        void DoPrintSetup();
+    }
+
+    /// <summary>Keeps why the open forms are being closed.</summary>
+    public static partial class FormClosingCauseHelper
+    {
+        public static FormClosingCause ClosingCause { get; private set; }
+
+        public static void UpdateClosingCause(FormClosingCause cause)
+        {
+            ClosingCause = cause;
+        }
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum FormClosingCause
+    {
+        AppCloseWindow,
+        Application,
+        ApplicationExit,
+        ApwnGeneral,
+        ClosingCauseDefault,
+        FileClose,
+        NavigationGroupChange,
+        None,
+        SwitchingTheEnvironment,
+        UnDefined,
+        Unknown
+    }
 
     /// <summary>Values the shell reads.</summary>
     public enum CxsSolverRunState
@@ -1176,8 +3676,6 @@ namespace BelneLia.LanroVex.Infrastructure
         Time
     }
 
-    public static partial class NavigatorServiceExtensions { }
-
     /// <summary>Values the shell reads.</summary>
     public enum FileOptionDashboardState
     {
@@ -1207,8 +3705,6 @@ namespace BelneLia.LanroVex.Infrastructure
         public bool? DontShowDistillationDialog { get; set; }
     }
 
-    public partial class IsStringValueToVisibleConverter { }
-
     /// <summary>Values the shell reads.</summary>
     public enum ObjectState
     {
@@ -1216,23 +3712,7 @@ namespace BelneLia.LanroVex.Infrastructure
         IDLE
     }
 
-    public partial class BoundCommand { }
-
-    public static partial class CustomFormVariableRepairer { }
-
-    public partial interface IFlowsheetScreenPresenter { }
-
-    public static partial class ApwnExceptionHelper { }
-
     public partial class EAOperations { }
-
-    public partial interface IMolecularEditorPresenter { }
-
-    public partial interface IATVApp { }
-
-    public partial interface IATVScalars { }
-
-    public static partial class ACMModelLibraryHelper { }
 
     /// <summary>The engine's folder picker; the stand-in has no dialog, so nothing is picked.</summary>
     public partial class MMBrowseForFolderM
@@ -1258,10 +3738,6 @@ namespace BelneLia.LanroVex.Infrastructure
             return false;
         }
     }
-
-    public partial class DrsRegressionRun { }
-
-    public static partial class ModelLibraryHelper { }
 
     /// <summary>The dialog that creates a property set.</summary>
     public partial class CreateProperty
@@ -1298,31 +3774,11 @@ namespace BelneLia.LanroVex.Infrastructure
         Yes
     }
 
-    public partial class RibbonWindowContentHost { }
-
-    public partial class LoadResults { }
-
-    public partial interface IRibbonEmbeddable { }
-
-    public partial class ReorderComp { }
-
-    public partial class DefaultCreatePropertyDialog { }
-
-    public partial class NavigatorViewCollection { }
-
-    public partial class FindComponentModule { }
-
-    public partial interface IATVArrays { }
-
-    public partial class AcsColumn { }
-
     /// <summary>Values the shell reads.</summary>
     public enum SaveAsType
     {
         NL
     }
-
-    public partial class CustomCusors { }
 
     /// <summary>Values the shell reads.</summary>
     public enum CxsLookupActions
@@ -1335,28 +3791,6 @@ namespace BelneLia.LanroVex.Infrastructure
     {
         CA_REFRESH_PHD_UNITSET_CHANGE
     }
-
-    public static partial class HtmlHelpCefLibMgr { }
-
-    public partial class ApwnPanelControl { }
-
-    public partial class PSVGroupIsEnabledToOpacityConverter { }
-
-    public partial class PSVGroupIsEnabledSimulationEnvironmentToTooltipMultiConverter { }
-
-    public partial class MMProductCodeUnmanaged { }
-
-    public static partial class CommonShellWindowExtensions { }
-
-    public partial class ContentPane { }
-
-    public partial class PaneCloseAction { }
-
-    public partial class EmptyScreenContentControl { }
-
-    public static partial class RibbonEmbedHelper { }
-
-    public partial interface IUnitProcedureResultSummaryPresenter { }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
@@ -1515,5 +3949,2576 @@ namespace BelneLia.LanroVex.Infrastructure
                 System.IO.File.AppendAllText(FilePath, category + " (" + priority + "): " + message + Environment.NewLine);
             }
         }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+    using BelneLia.Visualisation.CommonShell;
+    using Microsoft.Practices.Unity;
+    using System.Collections.Generic;
+    using System.Windows.Input;
+    using System.Windows.Media;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
+    public partial class ApwnDocumentControl : ScreenContentControl
+    {
+
+        /// <summary>The active document of the application registered in the screen's container; null where there is none.</summary>
+        public IApwnDocument ActiveDocument
+        {
+            get
+            {
+                if (UnityContainer == null || !UnityContainer.IsRegistered<IApwnApplication>())
+                    return null;
+                return UnityContainer.Resolve<IApwnApplication>().ActiveDocument;
+            }
+        }
+
+        /// <summary>Whether the open model has a node at this path; no model is open in the stand-in.</summary>
+        public static bool IsMainNodeExisting(Microsoft.Practices.Unity.IUnityContainer container, string path)
+        {
+            return false;
+        }
+
+        private readonly System.Collections.Generic.List<Infragistics.Windows.Ribbon.XamRibbon> _contextualRibbons = new System.Collections.Generic.List<Infragistics.Windows.Ribbon.XamRibbon>();
+
+        /// <summary>The ribbons the shell shows while this screen is active.</summary>
+        public System.Collections.Generic.IList<Infragistics.Windows.Ribbon.XamRibbon> ContextualRibbons
+        {
+            get { return _contextualRibbons; }
+        }
+
+        /// <summary>The screen's container, under the short name the document screens use.</summary>
+        public IUnityContainer Unity
+        {
+            get { return UnityContainer; }
+        }
+
+        /// <summary>The application's active document; null while no application or document is there.</summary>
+        public IApwnDocument ActiveDocument
+        {
+            get
+            {
+                var application = UnityContainer == null ? null : UnityContainer.TryResolve<IApwnApplication>();
+                return application == null ? null : application.ActiveDocument;
+            }
+        }
+
+        public Microsoft.Practices.Composite.Events.IEventAggregator EventAggregator
+        {
+            get { return UnityContainer.Resolve<Microsoft.Practices.Composite.Events.IEventAggregator>(); }
+        }
+    }
+
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class InfrastructureModule : IModule
+    {
+        public void Initialize()
+        {
+        }
+    }
+
+    /// <summary>The program's environment: its variant, folders and logger.</summary>
+    public static partial class SystemEnvironment
+    {
+        private static readonly System.Collections.Generic.Dictionary<string, string> _configurationInfo =
+            new System.Collections.Generic.Dictionary<string, string>();
+
+        /// <summary>The program's configured addresses and settings by name.</summary>
+        public static System.Collections.Generic.IDictionary<string, string> ConfigurationInfo
+        {
+            get { return _configurationInfo; }
+        }
+
+        public static bool IsLaunchedByAutomation { get; set; }
+
+        private static readonly System.Collections.Specialized.StringCollection _mostRecentlyUsedTemplates =
+            new System.Collections.Specialized.StringCollection();
+
+        /// <summary>The templates last picked for a new file, most recent first; callers edit it in place.</summary>
+        public static System.Collections.Specialized.StringCollection MostRecentlyUsedTemplates
+        {
+            get { return _mostRecentlyUsedTemplates; }
+        }
+
+        public static bool IsLaunchedByOpenFile { get; set; }
+
+        public static bool IsLaunchedByCreateNew { get; set; }
+
+        public static bool IsOpenFromExistingSession { get; set; }
+
+        public static bool IsIcarusInstalled { get; set; }
+
+        public static bool IsSwitchingEnvironment { get; private set; }
+
+        public static void SetIsSwitchingEnvironmentFlag(bool isSwitching)
+        {
+            IsSwitchingEnvironment = isSwitching;
+        }
+
+        private static ILoggerFacade _logger = new TextLogger();
+
+        /// <summary>Whether this is the properties-only variant of the program; the stand-in is the full program.</summary>
+        public static bool IsAspenProperties
+        {
+            get { return false; }
+        }
+
+        public static string ApplicationNameWithPathVersion
+        {
+            get { return "ValvoTec"; }
+        }
+
+        /// <summary>The shared plug-ins folder; the stand-in knows none.</summary>
+        public static string BelneLiaSharedPluginsFolder
+        {
+            get { return string.Empty; }
+        }
+
+        /// <summary>The common executables folder; the stand-in knows none.</summary>
+        public static string CommonXeq
+        {
+            get { return string.Empty; }
+        }
+
+        public static ILoggerFacade Logger
+        {
+            get { return _logger; }
+            set { _logger = value; }
+        }
+
+        public static string ApplicationName
+        {
+            get { return "ValvoTec"; }
+        }
+
+        public static string ApplicationNameWithVersion
+        {
+            get { return "ValvoTec"; }
+        }
+
+        public static string ExecutablePath
+        {
+            get { return System.AppDomain.CurrentDomain.BaseDirectory; }
+        }
+
+        /// <summary>The engine's top folder; the stand-in knows none.</summary>
+        public static string MMTOPDir
+        {
+            get { return string.Empty; }
+        }
+
+        public static string CompatibleExchangerVersionString { get; set; }
+
+        /// <summary>Folder of the installed exchanger design program; none is installed here.</summary>
+        public static string CompatibleExchangerPath { get; set; }
+
+        /// <summary>Whether the key is switched on in the program's ini file; no ini file here, so false.</summary>
+        public static bool IsMmgIniKeyOpen(string key)
+        {
+            return false;
+        }
+
+        /// <summary>The version as the product shows it; the stand-in's.</summary>
+        public static string ExternalVersionString
+        {
+            get { return "1.0"; }
+        }
+
+        public static string InternalVersionString
+        {
+            get { return "1.0"; }
+        }
+
+        private static readonly ApplicationSettings _applicationSettings = new ApplicationSettings();
+
+        /// <summary>The user's settings of the program.</summary>
+        public static ApplicationSettings ApplicationSettings
+        {
+            get { return _applicationSettings; }
+        }
+
+        /// <summary>The files the user opened last, newest first.</summary>
+        public static System.Collections.Specialized.StringCollection MostRecentlyUsedFiles { get; set; }
+    }
+
+    public enum MMMessageBoxButton { OK = 0, OKCancel = 1, YesNoCancel = 3, YesNo = 4 ,        RetryCancel ,        Ok ,        MMMB_OK ,        MMMB_OKCANCEL ,        MMMB_YESNOCANCEL ,        MMMB_YESNO }
+
+    public enum MMMessageBoxImage { None = 0, Hand = 16, Error = 16, Stop = 16, Question = 32, Exclamation = 48, Warning = 48, Asterisk = 64, Information = 64 ,        MMMB_None ,        MMMB_IconError ,        MMMB_IconQuestion ,        MMMB_IconWarning ,        MMMB_Information }
+
+    public enum MMMessageBoxResult { None = 0, OK = 1, Cancel = 2, Yes = 6, No = 7 ,        Abort ,        Retry ,        Ignore ,        MMMB_None ,        MMMB_OK ,        MMMB_CANCEL ,        MMMB_ABORT ,        MMMB_RETRY ,        MMMB_IGNORE ,        MMMB_YES ,        MMMB_NO }
+
+    /// <summary>The program's message box: shows the text with WPF's message box (the help arguments have no help viewer here).</summary>
+    public static partial class MMMessageBox
+    {
+        public static MMMessageBoxResult Show(string text, string caption)
+        {
+            return Show(null, text, caption, MMMessageBoxButton.OK, MMMessageBoxImage.None);
+        }
+
+        public static MMMessageBoxResult Show(Window owner, string text)
+        {
+            return Show(owner, text, string.Empty, MMMessageBoxButton.OK, MMMessageBoxImage.None);
+        }
+
+        public static MMMessageBoxResult Show(string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
+            bool isExportableToExcel = false, int inDefaultButton = 0, string helpFile = null, int contextId = -1)
+        {
+            return Show(null, text, caption, button, image, isExportableToExcel, inDefaultButton, helpFile, contextId);
+        }
+
+        public static MMMessageBoxResult Show(Window owner, string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
+            bool isExportableToExcel = false, int inDefaultButton = 0, string helpFile = null, int contextId = -1)
+        {
+            MessageBoxResult result = owner != null
+                ? MessageBox.Show(owner, text, caption, (MessageBoxButton)button, (MessageBoxImage)image)
+                : MessageBox.Show(text, caption, (MessageBoxButton)button, (MessageBoxImage)image);
+            return (MMMessageBoxResult)result;
+        }
+
+        public static MMMessageBoxResult Show(string message)
+        {
+            return Show(null, message, string.Empty, MMMessageBoxButton.OK, MMMessageBoxImage.None);
+        }
+    }
+
+    public partial interface IApwnDocument
+    {
+        CxsCase Case { get; }
+
+        /// <summary>The mode the document is in (simulation, safety, ...).</summary>
+        ProblemModes ActiveMode { get; }
+
+        /// <summary>Opens the flowsheet screen of the hierarchy at the path.</summary>
+        void ShowHierarchyScreen(string hierarchyPath);
+
+        /// <summary>Shows the case's current values in every open form.</summary>
+        void UpdateAllForms();
+    }
+
+    public partial interface IApwnApplication
+    {
+        IApwnDocument ActiveDocument { get; }
+
+        event System.EventHandler ActiveDocumentChanged;
+    }
+
+    /// <summary>The exchanger design application, made on first use.</summary>
+    public partial interface IAplusBJACWrapper
+    {
+        object BJACApp { get; }
+
+        Type ComType { get; }
+
+        bool IsInitialized { get; }
+
+        string CompatibleExchangerVersionString { get; }
+    }
+
+    /// <summary>Marks a plot module: the name its ad hoc plot ribbon manager is found by, and the manager's type.</summary>
+    [System.AttributeUsage(System.AttributeTargets.Class)]
+    public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
+    {
+        public RibbonAdhocPlotMgrAttribute(string name, System.Type managerType)
+        {
+            Name = name;
+            ManagerType = managerType;
+        }
+
+        public string Name { get; private set; }
+
+        public System.Type ManagerType { get; private set; }
+    }
+
+    /// <summary>Marks a plot wizard module: the name its ribbon manager is found by, and the manager's type.</summary>
+    [System.AttributeUsage(System.AttributeTargets.Class)]
+    public partial class RibbonPlotWizardMgrAttribute : System.Attribute
+    {
+        public RibbonPlotWizardMgrAttribute(string name, System.Type managerType)
+        {
+            Name = name;
+            ManagerType = managerType;
+        }
+
+        public string Name { get; private set; }
+
+        public System.Type ManagerType { get; private set; }
+    }
+
+    /// <summary>Finds the ribbon manager registered under a key.</summary>
+    public partial interface IRibbonPlotResolver
+    {
+        IRibbonPlotWizardMgr ResolveRibbonPlotWizardMgr(string key);
+
+        IRibbonAdhocPlotMgr ResolveRibbonAdhocPlotMgr(string key);
+
+        IRibbonAdsAdhocPlotMgr ResolveRibbonAdsAdhocPlotMgr(string key);
+    }
+
+    /// <summary>The navigator's filters; the order is that of the filter texts the navigator lists.</summary>
+    public enum ViewsFilterOption
+    {
+        None,
+        Inputs,
+        Results,
+        NoInternallyGenerated
+    }
+
+    public static partial class NavigationGroupKeys
+    {
+        public const string SimulationGroup = "Simulation";
+
+        public const string PropertiesGroup = "Properties";
+
+        public const string EnergyAnalysisGroup = "EnergyAnalysis";
+
+        public const string PSVPlusGroup = "PSVPlus";
+    }
+
+    /// <summary>Opens and closes the column analysis screens; present only where column analysis is installed.</summary>
+    public partial interface IColumnAnalysisPresenter
+    {
+        void ShowHydraulicPlotsScreen(IUnityContainer container, string columnOptionPath, string header, ShowScreenOptions options);
+
+        void CloseHydraulicPlotsScreen(IUnityContainer container, string columnOptionPath);
+    }
+
+    /// <summary>Writes an exception to the program's log.</summary>
+    public static partial class ExceptionHelper
+    {
+        public static void Log(Exception exception, IUnityContainer container, string applicationName, string location, bool showMessage = false)
+        {
+            SystemEnvironment.Logger.Log(applicationName + ": " + location + ": " + exception, Category.Exception, Priority.High);
+            if (showMessage)
+            {
+                MMMessageBox.Show(exception.Message, applicationName, MMMessageBoxButton.OK, MMMessageBoxImage.Error);
+            }
+        }
+    }
+
+    /// <summary>Constants shared with the native model manager.</summary>
+    public static partial class MMNativeConstants
+    {
+        [System.Flags]
+        public enum MM_FONTSTYLEMASK
+        {
+            MMBOLD = 1,
+            MMITALIC = 2,
+            MMUNDERSCORE = 4
+        }
+
+        /// <summary>How a plot variable is drawn: line only, or markers with the line off.</summary>
+        public enum MM_PLOTTYPE
+        {
+            MMPLOTLINE = 0,
+            MMPLOTLINEONOFFY = 1
+        }
+    }
+
+    /// <summary>A plot view whose data can be copied out as text.</summary>
+    public partial interface IPlotInfoExportable
+    {
+        string ExportPlotInfo();
+    }
+
+    /// <summary>Settings shared by the plots.</summary>
+    public static partial class GlobalPlotSetting
+    {
+        /// <summary>How a plot variable is drawn, as the plot control numbers it.</summary>
+        public enum VariableLineDisplayEnum
+        {
+            LineOnly = 0,
+            MarkerOnly = 1
+        }
+    }
+
+    /// <summary>The document's modes (simulation, properties, safety, energy analysis, ...), by every name the program uses.</summary>
+    public enum ProblemModes
+    {
+        APE,
+        APWN_PROPERTY,
+        ApwnModeData,
+        ApwnModeRun,
+        BCHSCHSTATUS,
+        Batch,
+        Blocks,
+        Check,
+        ColumnAnalysis,
+        DISTILLATIONMODE,
+        Default,
+        Dynamic,
+        EDR,
+        EO,
+        EnergyAnalysis,
+        EnergyAnalysisMode,
+        EquationOriented,
+        Evolution,
+        FLOWSHEETINGMODE,
+        Flowsheet,
+        Generate,
+        Input,
+        InputMode,
+        Inputs,
+        Internal_EnergyAnalysis,
+        Internal_Properties,
+        Internal_Safety,
+        Internal_Simulation,
+        Normal,
+        Optimization,
+        PP,
+        PROBLEM_INIT,
+        PROPERTYMODE,
+        PSV,
+        PSVExcelMode,
+        PSVMODE,
+        PSVPlus,
+        PlantData,
+        PlotWizard,
+        Plus,
+        Prop,
+        Properties,
+        PropertiesMode,
+        PropertiesTab,
+        Property,
+        PropertyMode,
+        PropertySetMode,
+        PsPlotting,
+        Psv,
+        PsvMode,
+        Results,
+        Run,
+        SA,
+        SIMULATION,
+        SIMULATIONMODE,
+        STANDALONEC,
+        Safety,
+        Sim,
+        Simulation,
+        SimulationMode,
+        SimulationWizard,
+        Sizeup,
+        Standard,
+        Steady_State,
+        Synthesis,
+        UM,
+        UserModel,
+        pmACMTool,
+        pmDesignSpecFunc,
+        pmMS,
+        pmProperties
+    }
+
+    /// <summary>
+    /// A command of the program's menus: runs its delegate, asks its can-execute delegate, and
+    /// binds its key gesture on the target element where one is given.
+    /// </summary>
+    public partial class ApwnCommand<T> : ICommand
+    {
+        private readonly Action<T> _execute;
+
+        private readonly Func<T, bool> _canExecute;
+
+        public ApwnCommand(Action<T> execute, Func<T, bool> canExecute)
+        {
+            _execute = execute;
+            _canExecute = canExecute;
+        }
+
+        public ApwnCommand(Action<T> execute, Func<T, bool> canExecute, UIElement target, KeyGesture gesture)
+            : this(execute, canExecute)
+        {
+            if (target != null && gesture != null)
+                target.InputBindings.Add(new KeyBinding(this, gesture));
+        }
+
+        public event EventHandler CanExecuteChanged;
+
+        public bool CanExecute(object parameter)
+        {
+            return _canExecute == null || _canExecute(parameter is T ? (T)parameter : default(T));
+        }
+
+        public void Execute(object parameter)
+        {
+            if (_execute != null)
+                _execute(parameter is T ? (T)parameter : default(T));
+        }
+
+        public void RaiseCanExecuteChanged()
+        {
+            EventHandler handler = CanExecuteChanged;
+            if (handler != null)
+                handler(this, EventArgs.Empty);
+        }
+    }
+
+    /// <summary>One stream group of the flowsheet: its name, template, selection and display priority.</summary>
+    public partial class StreamGroupInfo
+    {
+        public StreamGroupInfo(string name, string description, string template, bool isConditional, bool isOnProperty,
+            string lineStyle, bool isBuiltIn, bool isActive, int priority)
+        {
+            Name = name;
+            Description = description;
+            Template = template;
+            IsConditional = isConditional;
+            IsOnProperty = isOnProperty;
+            LineStyle = lineStyle;
+            IsBuiltIn = isBuiltIn;
+            IsActive = isActive;
+            Priority = priority;
+        }
+
+        public string Name { get; private set; }
+
+        public string Description { get; private set; }
+
+        public string Template { get; private set; }
+
+        public bool IsConditional { get; private set; }
+
+        public bool IsOnProperty { get; private set; }
+
+        public string LineStyle { get; private set; }
+
+        public bool IsBuiltIn { get; private set; }
+
+        public bool IsActive { get; private set; }
+
+        public int Priority { get; private set; }
+    }
+
+    /// <summary>Reads and writes the document's stream groups.</summary>
+    public partial interface IStreamGroupPresenter
+    {
+        IEnumerable<StreamGroupInfo> GetAllUserDefinedGroups();
+
+        IEnumerable<StreamGroupInfo> GetAllActiveGroupsOrderByPriority();
+
+        IEnumerable<StreamGroupInfo> GetAllGroupsOrderByPriority();
+
+        IEnumerable<string> GetSelectedStreams(string userDefinedGroupName);
+
+        bool SaveUserDefinedGroup(string userDefinedGroupName, IEnumerable<string> streams);
+
+        string CreateNewUserDefinedGroup(IEnumerable<string> streams);
+
+        IEnumerable<string> FastQueryAllMaterialStreams();
+
+        IEnumerable<string> QueryAllMaterialStreams();
+
+        IEnumerable<string> GetAllSections();
+
+        string GetStreamGroupTemplate(string groupName);
+
+        string GetPropertySIUnits(string propertyEngineName);
+    }
+
+    /// <summary>The control panel's view model: the run's message log and its control sequence.</summary>
+    public partial interface IApwnSimulationViewModel
+    {
+        void Initialize(string strLoad, IApwnDocument document);
+
+        void Load(object view);
+
+        void Unload(object view);
+
+        void Clear();
+
+        string Save();
+
+        string Messages();
+
+        void WriteLine(string text);
+
+        void OnSimStopped();
+    }
+
+    /// <summary>The run, step, stop and reinitialize commands of the active document.</summary>
+    public partial interface IApwnSimulationCommands
+    {
+        IApwnDocument Document { get; set; }
+
+        void RefreshRunCommands();
+    }
+
+    /// <summary>A node of the control panel's sequence tree: its text, image, tooltip and state.</summary>
+    public abstract partial class SimualationSequenceNode
+    {
+        public virtual ImageSource Image { get; set; }
+
+        public virtual string Text { get; set; }
+
+        public virtual string Tooltip { get; set; }
+
+        public virtual bool IsSelected { get; set; }
+
+        public virtual bool IsExpanded { get; set; }
+    }
+
+    /// <summary>The user's settings of the program, kept for the session.</summary>
+    public partial class ApplicationSettings
+    {
+        public bool EnergyAnalyzerIndependencyInstanceDialog { get; set; }
+
+        public FileOptionDashboardState InitialDashboardState { get; set; }
+
+        public object RibbonQATCustomization { get; set; }
+
+        // The window's place is kept untyped, so that loading the settings needs no WPF assembly.
+        private object _savedWindowPosition;
+
+        private object _savedWindowSize;
+
+        private object _savedWindowState;
+
+        /// <summary>Where the window was last; null where none was saved.</summary>
+        public System.Windows.Point? SavedWindowPosition
+        {
+            get { return _savedWindowPosition as System.Windows.Point?; }
+            set { _savedWindowPosition = value; }
+        }
+
+        /// <summary>The window's last size; null where none was saved.</summary>
+        public System.Windows.Size? SavedWindowSize
+        {
+            get { return _savedWindowSize as System.Windows.Size?; }
+            set { _savedWindowSize = value; }
+        }
+
+        public System.Windows.WindowState SavedWindowState
+        {
+            get { return _savedWindowState is System.Windows.WindowState ? (System.Windows.WindowState)_savedWindowState : System.Windows.WindowState.Normal; }
+            set { _savedWindowState = value; }
+        }
+
+        /// <summary>Writes the settings back; the stand-in keeps them in memory only.</summary>
+        public void Save()
+        {
+        }
+
+        /// <summary>Reads the settings again from where they are kept; the stand-in keeps them in memory only.</summary>
+        public static void ReloadDefault()
+        {
+        }
+
+        public bool HideInContextGuidanceButtons { get; set; }
+
+        /// <summary>The stream report template a new stream summary starts from.</summary>
+        public string DefaultStreamSummaryTemplate { get; set; }
+    }
+
+    /// <summary>The application of the batch-process (Tormedor) variant: its active document.</summary>
+    public partial interface ITormedorApplication
+    {
+        IApwnDocument ActiveDocument { get; }
+    }
+
+    /// <summary>The batch-process variant's simulation control panel.</summary>
+    public partial interface ITormedorSimulationViewModel
+    {
+        void WriteLine(string text);
+    }
+
+    /// <summary>Settings kept with the case file.</summary>
+    public partial class CaseFileSettings
+    {
+        private static readonly CaseFileSettings _default = new CaseFileSettings();
+
+        public static CaseFileSettings Default
+        {
+            get { return _default; }
+        }
+
+        public string AOLTempFolderPath { get; set; }
+
+        public string AOLTempProjectName { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    public partial class GlobalUnitSetChangedEventArgs : EventArgs
+    {
+        public GlobalUnitSetChangedEventArgs(string oldUnitSet, string newUnitSet)
+        {
+            OldUnitSet = oldUnitSet;
+            NewUnitSet = newUnitSet;
+        }
+
+        public string OldUnitSet { get; private set; }
+
+        public string NewUnitSet { get; private set; }
+    }
+
+    /// <summary>A navigator's filter changed from one option to another.</summary>
+    public partial class ViewFilterChangedEventArgs : EventArgs
+    {
+        public ViewFilterChangedEventArgs(string navigationGroupKey, ViewsFilterOption oldOption, ViewsFilterOption newOption)
+        {
+            NavigationGroupKey = navigationGroupKey;
+            OldOption = oldOption;
+            NewOption = newOption;
+        }
+
+        public string NavigationGroupKey { get; private set; }
+
+        public ViewsFilterOption OldOption { get; private set; }
+
+        public ViewsFilterOption NewOption { get; private set; }
+    }
+
+    /// <summary>A request to open a form: which form, on which data, under which header.</summary>
+    public partial class ShowFormEventArgs : EventArgs
+    {
+        public ShowFormEventArgs()
+        {
+            Parameters = new System.Collections.Generic.Dictionary<string, object>();
+        }
+
+        public ShowFormEventArgs(System.Collections.Generic.IDictionary<string, object> parameters)
+        {
+            Parameters = new System.Collections.Generic.Dictionary<string, object>(parameters ?? new System.Collections.Generic.Dictionary<string, object>());
+        }
+
+        public Type FormType { get; set; }
+
+        public string FormProgId { get; set; }
+
+        public string FormKey { get; set; }
+
+        public string Header { get; set; }
+
+        public string PathKey { get; set; }
+
+        public bool? ResultsOnly { get; set; }
+
+        public bool? CloseContentOnUnload { get; set; }
+
+        public System.Collections.Generic.Dictionary<string, object> Parameters { get; private set; }
+    }
+
+    public partial class BatchSetCompletedEventArgs : EventArgs
+    {
+        /// <summary>The values that were set.</summary>
+        public BelneLia.AspenCxs.CxsBatchRequestData Request { get; set; }
+    }
+
+    public partial class FODSelectObjectInFlowsheetEvent : CompositePresentationEvent<FODSelectObjectInFlowsheetEventArgs> { }
+
+    public partial class RefreshPFSStreamEvent : CompositePresentationEvent<RefreshPFSStreamEventArgs> { }
+
+    public partial class CanNodeReconcileEventArgs : EventArgs
+    {
+        public string Path { get; set; }
+
+        public bool CanReconcile { get; set; }
+    }
+
+    public partial class DoReconcileEventArgs : EventArgs
+    {
+        public string Path { get; set; }
+    }
+
+    public partial class ShowACMModelHelpEventArg : EventArgs
+    {
+        public string ModelType { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    public partial class DriveDialogEventArgs : EventArgs
+    {
+        public bool? DialogResult { get; set; }
+
+        public string DialogTitle { get; set; }
+
+        public Type DialogType { get; set; }
+
+        public object Doc { get; set; }
+    }
+
+    /// <summary>The plots a batch process offers: the name, title and description of each.</summary>
+    public partial class BatchPlotInfo
+    {
+        public BatchPlotInfo(string id, string title, string description)
+        {
+            ID = id;
+            Title = title;
+            Description = description;
+        }
+
+        public string ID { get; private set; }
+
+        public string Title { get; private set; }
+
+        public string Description { get; private set; }
+    }
+
+    /// <summary>Reads the time profiles of the shared data store under a path.</summary>
+    public partial class ADSDataProvider
+    {
+        private readonly System.Collections.Generic.Dictionary<string, double> _values = new System.Collections.Generic.Dictionary<string, double>();
+
+        /// <summary>The provider of a path of the shared data store; the stand-in has no store, so none.</summary>
+        public static ADSDataProvider GetProvider(string path)
+        {
+            return null;
+        }
+
+        public bool TryGetValue(string name, out double value)
+        {
+            return _values.TryGetValue(name, out value);
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+
+    /// <summary>Shows the engine's own dialogs; the stand-in has none to show, so each returns the cancelled result.</summary>
+    public partial class DialogDriver
+    {
+        public void ShowDialog(string dialogName)
+        {
+        }
+
+        public int ShowSuperNextDlg(string key, string title, string message)
+        {
+            return 0;
+        }
+
+        public int ShowEOExportWzd(System.Windows.Window owner, string title, string root, int mode, int first, int second)
+        {
+            return 0;
+        }
+
+        public void ShowFileDialog(string argument, string path)
+        {
+        }
+
+        public void ShowMoveErrorDlg(string path, bool show)
+        {
+        }
+
+        public void ShowSimReportsDlg(System.Windows.Window owner, Microsoft.Practices.Unity.IUnityContainer container)
+        {
+        }
+
+        public void ShowSimReportsDlgInPropertiesMode(System.Windows.Window owner, Microsoft.Practices.Unity.IUnityContainer container)
+        {
+        }
+    }
+
+    /// <summary>Prints the active screen.</summary>
+    public partial interface IPrintPresenter
+    {
+        bool CanPrint { get; }
+
+        bool CanPrintPreview { get; }
+
+        bool CanPrintSetup { get; }
+
+        void DoPrint();
+
+        void DoPrintPreview();
+
+        void DoPrintSetup();
+    }
+
+    /// <summary>Keeps why the open forms are being closed.</summary>
+    public static partial class FormClosingCauseHelper
+    {
+        public static FormClosingCause ClosingCause { get; private set; }
+
+        /// <summary>Why the forms are being closed; reset to the default once read when asked.</summary>
+        public static FormClosingCause GetClosingCause(bool reset)
+        {
+            FormClosingCause cause = ClosingCause;
+            if (reset)
+                ClosingCause = FormClosingCause.ClosingCauseDefault;
+            return cause;
+        }
+
+        public static void UpdateClosingCause(FormClosingCause cause)
+        {
+            ClosingCause = cause;
+        }
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum FormClosingCause
+    {
+        AppCloseWindow,
+        Application,
+        ApplicationExit,
+        ApwnGeneral,
+        ClosingCauseDefault,
+        FileClose,
+        NavigationGroupChange,
+        None,
+        SwitchingTheEnvironment,
+        UnDefined,
+        Unknown
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum CxsSolverRunState
+    {
+        Active,
+        Completed,
+        ConvergenceError,
+        RunError,
+        Running,
+        State_Running,
+        Stopped
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum SimulationStatus
+    {
+        INPUT_CHANGED,
+        REFRESH,
+        REQUIRED_INPUT_INCOMPLETE,
+        REQUIRED_PROPERTIES_INPUT_COMPLETE,
+        RESULTS_AVAILABLE,
+        RESULTS_AVAILABLE_WITH_ERRORS,
+        RESULTS_AVAILABLE_WITH_ERRORS_FIMMTOP,
+        RESULTS_AVAILABLE_WITH_WARNINGS
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum DistillationChooseType
+    {
+        AzeoSearch,
+        ResidueCurves,
+        TernaryCurves,
+        TernaryMaps
+    }
+
+    /// <summary>Shows and closes the model library palette.</summary>
+    public partial interface IModelLibraryPresenter
+    {
+        object ActivePalette { get; }
+
+        void ShowModelLibraryPalette();
+
+        void CloseModelLibraryPalette();
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum CxsQuantityClass
+    {
+        Time
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum FileOptionDashboardState
+    {
+        Collapsed,
+        Expanded,
+        Large,
+        Off,
+        Small,
+        TurnedOff
+    }
+
+    /// <summary>The dialog that picks a distillation synthesis tool.</summary>
+    public partial class DistillationSynthesis : System.Windows.Window
+    {
+        public DistillationSynthesis(string title, bool haveSplitLicense)
+        {
+            Title = title;
+            HaveSplitLicense = haveSplitLicense;
+        }
+
+        public bool HaveSplitLicense { get; private set; }
+
+        public int DistillationContinue { get; set; }
+
+        public DistillationChooseType DistillationUserChoose { get; set; }
+
+        public bool? DontShowDistillationDialog { get; set; }
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum ObjectState
+    {
+        DISABLE,
+        IDLE
+    }
+
+    /// <summary>The engine's folder picker; the stand-in has no dialog, so nothing is picked.</summary>
+    public partial class MMBrowseForFolderM
+    {
+        public string Caption { get; set; }
+
+        public string Description { get; set; }
+
+        public string InitialFolder { get; set; }
+
+        public string SelectedPath { get; set; }
+
+        public System.IntPtr HwndOwner { get; set; }
+
+        public bool ShowEditBox { get; set; }
+
+        public bool ShowHelpContext { get; set; }
+
+        public bool ShowNewFolderButton { get; set; }
+
+        public bool? ShowWindow()
+        {
+            return false;
+        }
+    }
+
+    /// <summary>The dialog that creates a property set.</summary>
+    public partial class CreateProperty
+    {
+        private static readonly CreateProperty _defaultDialog = new CreateProperty();
+
+        private readonly System.Collections.Generic.List<string> _existingIds = new System.Collections.Generic.List<string>();
+
+        public static CreateProperty DefaultCreatePropertyDialog
+        {
+            get { return _defaultDialog; }
+        }
+
+        public System.Collections.Generic.List<string> ExistingIds
+        {
+            get { return _existingIds; }
+        }
+
+        public string CurrentPropertySetID { get; set; }
+
+        public string DefaultPropertySetID { get; set; }
+
+        public string Description { get; set; }
+
+        public bool IsCancelled { get; set; }
+
+        public bool SearchPropertyOnly { get; set; }
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum TriState_Enum
+    {
+        No,
+        Yes
+    }
+
+    /// <summary>A screen that puts ribbon groups of its own on a tab of the shell's ribbon while it is active.</summary>
+    public partial interface IRibbonEmbeddable
+    {
+        string TargetRibbonTab { get; }
+
+        System.Collections.Generic.IEnumerable<Infragistics.Windows.Ribbon.RibbonGroup> RibbonGroups { get; }
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum SaveAsType
+    {
+        NL
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum CxsLookupActions
+    {
+        LookupFlowsheetFilename
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum CARefreshEnum
+    {
+        CA_REFRESH_PHD_UNITSET_CHANGE
+    }
+
+    /// <summary>Swaps the ribbon groups that screens embed in the shell's ribbon.</summary>
+    public static partial class RibbonEmbedHelper
+    {
+        /// <summary>Takes the old screen's groups off the ribbon and adds the new screen's groups to the tab it names (by caption, else by header).</summary>
+        public static void UpdateEmbeddedRibbon(IRibbonEmbeddable oldScreen, IRibbonEmbeddable newScreen, Infragistics.Windows.Ribbon.XamRibbon ribbon)
+        {
+            if (ribbon == null)
+                return;
+            if (oldScreen != null && oldScreen.RibbonGroups != null)
+            {
+                foreach (var group in System.Linq.Enumerable.ToList(oldScreen.RibbonGroups))
+                {
+                    foreach (var tab in ribbon.Tabs)
+                        tab.RibbonGroups.Remove(group);
+                }
+            }
+            if (newScreen == null || newScreen.RibbonGroups == null)
+                return;
+            foreach (var tab in ribbon.Tabs)
+            {
+                if (tab.Caption == newScreen.TargetRibbonTab || (tab.Caption == null && Equals(tab.Header, newScreen.TargetRibbonTab)))
+                {
+                    foreach (var group in newScreen.RibbonGroups)
+                    {
+                        if (!tab.RibbonGroups.Contains(group))
+                            tab.RibbonGroups.Add(group);
+                    }
+                    return;
+                }
+            }
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+    using System.Windows;
+
+    public static partial class SystemEnvironment
+    {
+
+        public static string AMSystemHelp { get { return null; } }
+        public static string ConfigurationFile { get { return null; } }
+        /// <summary>Whether the dynamics product is installed; nothing is installed here.</summary>
+        public static int DynamicsInstalled { get { return 0; } }
+
+        /// <summary>A logger that writes to a file, whose path the messages point the user to.</summary>
+        public partial class DebugLogger : ILoggerFacade
+        {
+            public string FilePath { get; set; }
+
+            public void Log(string message, Category category, Priority priority)
+            {
+                if (FilePath != null)
+                    System.IO.File.AppendAllText(FilePath, string.Format("{0:u} {1} {2}: {3}{4}", System.DateTime.Now, category, priority, message, System.Environment.NewLine));
+            }
+        }
+    }
+
+    /// <summary>The column analysis of a simulation; no analysis engine here.</summary>
+    public partial interface IColumnAnalyzerModel
+    {
+        bool IsColumnRegistered(string columnPath);
+        int NumofRegisteredSections();
+        void PartialRun(bool showDialog);
+        void RefreshHydraulicPlot(BelneLia.ColumnAnalysis.UserInterfaces.Contracts.CADataType.CARefreshEnum refresh, string name, string section, string option);
+        void Run(bool showDialog);
+        void UpdateColumnInternalLevelResultData(string columnInternalPath);
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>A failure of the application to start or reach its engine.</summary>
+    public partial class ApwnException : System.Exception
+    {
+        public ApwnException(string message) : base(message) { }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+
+    public partial interface IApwnDocument
+    {
+        IApwnApplication Application { get; }
+        ProblemModes ActiveMode { get; }
+        void OnActivateShell();
+        void OnAutomationOpen(string fileName);
+    }
+
+    /// <summary>The stream report templates.</summary>
+    public partial interface IStreamReportPresenter
+    {
+        IList<string> GetTemplates(bool includeDefault);
+
+        string GetDefaultTemplate();
+    }
+
+    public partial class StreamGroupInfo
+    {
+        public bool Active { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using Microsoft.Practices.Unity;
+
+    public partial class DialogDriver
+    {
+        /// <summary>Asks a question the user may choose not to be asked again; no dialog here, so the answer is 0 (not OK).</summary>
+        public int DontAskMB(string message, string settingKey, int buttons) { return 0; }
+    }
+
+    public partial class NodeHelper : System.IDisposable
+    {
+        public void Dispose() { }
+
+        /// <summary>Imports the file into the hierarchy block; no engine here, so nothing is imported.</summary>
+        public bool ImportToHierarchy(string fileName, string hierarchy) { return false; }
+
+        /// <summary>The navigator path and type name of a model; no engine here, so both stay as they are.</summary>
+        public void GetCurrentModelInformation(BelneLia.LanroVex.Aosapfs.IAModel model, ref string nodePath, ref string modelTypeName) { }
+
+        public void GetCurrentModelFullName(BelneLia.LanroVex.Aosapfs.IAModel model, ref string fullName) { }
+
+        public void CurrentModelIsHierarchy(BelneLia.LanroVex.Aosapfs.IAModel model, ref bool isHierarchy) { }
+
+        /// <summary>The time stamp text for the case file; without the engine, the current time.</summary>
+        public void GetTimeStamp(ref string timeStamp, string caseFileName) { timeStamp = System.DateTime.Now.ToString(); }
+
+        /// <summary>The engine's code for the chosen reconcile options; none without the engine.</summary>
+        public int NodeGetReconcileLongCode(bool multiStream, bool hasSpec, bool select, bool feed, bool tear, bool input, bool other, int inputRadio, int tpRadio, int cfRadio, int moleRadio, int cimoleRadio) { return 0; }
+    }
+
+    public static partial class ShellSettingsSerializer
+    {
+        /// <summary>Writes the document's shell settings to the file; the stand-in shell keeps none.</summary>
+        public static void SaveDocumentShellSettings(IUnityContainer container, string fileName) { }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+    using BelneLia.Visualisation.CommonShell;
+    using Microsoft.Practices.Unity;
+
+    /// <summary>A subject that is a plain string.</summary>
+    public partial class StringScreenSubject : ScreenSubject
+    {
+        public string subject { get; set; }
+    }
+
+    /// <summary>A screen that holds its own container.</summary>
+    public partial interface IUnityContainerHost
+    {
+        IUnityContainer UnityContainer { get; }
+    }
+
+    public partial class ApwnDocumentControl
+    {
+        /// <summary>The events of the screen's container.</summary>
+        public Microsoft.Practices.Composite.Events.IEventAggregator EventAggregator
+        {
+            get { return UnityContainer.Resolve<Microsoft.Practices.Composite.Events.IEventAggregator>(); }
+        }
+
+        /// <summary>The application's active document.</summary>
+        public IApwnDocument ActiveDocument
+        {
+            get { return UnityContainer == null ? null : UnityContainer.Resolve<IApwnApplication>().ActiveDocument; }
+        }
+    }
+
+    /// <summary>A plot type that a plot wizard module offers.</summary>
+    public partial interface IRibbonPlotWizardType
+    {
+        string Name { get; }
+
+        string TagID { get; }
+
+        System.Drawing.Image ImageIcon { get; }
+
+        string TooltipHeaderForRibbonItem { get; }
+
+        string TooltipContentForRibbonItem { get; }
+
+        object CxsNode { get; set; }
+
+        bool HasInputDialog { get; }
+
+        void Context(object node, ref object context, ref int contextOut);
+
+        void SetConfigData(string configData);
+
+        void ShowInputDialog();
+
+        void GetConfigData(ref string configData);
+    }
+
+    public partial interface IRibbonPlotWizardMgr
+    {
+        void SetContext(object node, ref object context);
+
+        void SupportedPlotTypes(ref List<string> plotTypes);
+
+        void GetPlotType(string plotTypeId, ref IRibbonPlotWizardType plotType);
+    }
+
+    public partial interface IRibbonAdhocPlotMgr
+    {
+        void DisplayDialog(object page, bool parametric, ref bool dialogResult, ref string batchSepSettings);
+    }
+
+    public partial interface IRibbonAdsAdhocPlotMgr
+    {
+        void DisplayDialog(object node, IUnityContainer container, ref bool dialogResult, ref object plot);
+    }
+
+    public partial interface IRibbonEmbeddable
+    {
+        string TargetRibbonTab { get; }
+
+        IEnumerable<Infragistics.Windows.Ribbon.RibbonGroup> RibbonGroups { get; }
+    }
+
+    public static partial class RibbonEmbedHelper
+    {
+        /// <summary>Puts the screen's ribbon groups on its ribbon tab again; the stand-in shell embeds none.</summary>
+        public static void UpdateEmbeddedRibbon(IRibbonEmbeddable screen)
+        {
+        }
+    }
+
+    public static partial class ACMModelLibraryHelper
+    {
+        /// <summary>The custom model library's model of that type; no library here, so none.</summary>
+        public static object ACM_FindModel(string modelType)
+        {
+            return null;
+        }
+
+        public static string ACM_GetModelProperty(object model, string propertyName)
+        {
+            return null;
+        }
+    }
+
+    public partial interface IColumnAnalysisPresenter
+    {
+        bool TryAttachColumnInternalsContextualRibbon(object screen);
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+    using BelneLia.Visualisation.CommonShell;
+    using Microsoft.Practices.Unity;
+    using System.Collections.Generic;
+    using System.Windows.Input;
+    using System.Windows.Media;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
+    public partial class ApwnDocumentControl : ScreenContentControl
+    {
+        public string Header { get; set; }
+
+        /// <summary>Whether the open model has a node at this path; no model is open in the stand-in.</summary>
+        public static bool IsMainNodeExisting(Microsoft.Practices.Unity.IUnityContainer container, string path)
+        {
+            return false;
+        }
+
+        private readonly System.Collections.Generic.List<Infragistics.Windows.Ribbon.XamRibbon> _contextualRibbons = new System.Collections.Generic.List<Infragistics.Windows.Ribbon.XamRibbon>();
+
+        /// <summary>The ribbons the shell shows while this screen is active.</summary>
+        public System.Collections.Generic.IList<Infragistics.Windows.Ribbon.XamRibbon> ContextualRibbons
+        {
+            get { return _contextualRibbons; }
+        }
+    }
+
+    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    public partial class InfrastructureModule : IModule
+    {
+        public void Initialize()
+        {
+        }
+    }
+
+    /// <summary>The program's environment: its variant, folders and logger.</summary>
+    public static partial class SystemEnvironment
+    {
+        private static readonly System.Collections.Generic.Dictionary<string, string> _configurationInfo =
+            new System.Collections.Generic.Dictionary<string, string>();
+
+        /// <summary>The program's configured addresses and settings by name.</summary>
+        public static System.Collections.Generic.IDictionary<string, string> ConfigurationInfo
+        {
+            get { return _configurationInfo; }
+        }
+
+        public static bool IsLaunchedByAutomation { get; set; }
+
+        public static bool IsLaunchedByOpenFile { get; set; }
+
+        public static bool IsLaunchedByCreateNew { get; set; }
+
+        public static bool IsOpenFromExistingSession { get; set; }
+
+        public static bool IsIcarusInstalled { get; set; }
+
+        public static bool IsSwitchingEnvironment { get; private set; }
+
+        public static void SetIsSwitchingEnvironmentFlag(bool isSwitching)
+        {
+            IsSwitchingEnvironment = isSwitching;
+        }
+
+        private static ILoggerFacade _logger = new TextLogger();
+
+        /// <summary>Whether this is the properties-only variant of the program; the stand-in is the full program.</summary>
+        public static bool IsAspenProperties
+        {
+            get { return false; }
+        }
+
+        public static string ApplicationNameWithPathVersion
+        {
+            get { return "ValvoTec"; }
+        }
+
+        /// <summary>The shared plug-ins folder; the stand-in knows none.</summary>
+        public static string BelneLiaSharedPluginsFolder
+        {
+            get { return string.Empty; }
+        }
+
+        /// <summary>The common executables folder; the stand-in knows none.</summary>
+        public static string CommonXeq
+        {
+            get { return string.Empty; }
+        }
+
+        public static ILoggerFacade Logger
+        {
+            get { return _logger; }
+            set { _logger = value; }
+        }
+
+        public static string ApplicationName
+        {
+            get { return "ValvoTec"; }
+        }
+
+        public static string ApplicationNameWithVersion
+        {
+            get { return "ValvoTec"; }
+        }
+
+        public static string ExecutablePath
+        {
+            get { return System.AppDomain.CurrentDomain.BaseDirectory; }
+        }
+
+        /// <summary>The engine's top folder; the stand-in knows none.</summary>
+        public static string MMTOPDir
+        {
+            get { return string.Empty; }
+        }
+
+        public static string CompatibleExchangerVersionString { get; set; }
+
+        /// <summary>Folder of the installed exchanger design program; none is installed here.</summary>
+        public static string CompatibleExchangerPath { get; set; }
+
+        /// <summary>Whether the key is switched on in the program's ini file; no ini file here, so false.</summary>
+        public static bool IsMmgIniKeyOpen(string key)
+        {
+            return false;
+        }
+
+        /// <summary>The version as the product shows it; the stand-in's.</summary>
+        public static string ExternalVersionString
+        {
+            get { return "1.0"; }
+        }
+
+        public static string InternalVersionString
+        {
+            get { return "1.0"; }
+        }
+
+        private static readonly ApplicationSettings _applicationSettings = new ApplicationSettings();
+
+        /// <summary>The user's settings of the program.</summary>
+        public static ApplicationSettings ApplicationSettings
+        {
+            get { return _applicationSettings; }
+        }
+
+        /// <summary>The files the user opened last, newest first.</summary>
+        public static System.Collections.Specialized.StringCollection MostRecentlyUsedFiles { get; set; }
+    }
+
+    public enum MMMessageBoxButton { OK = 0, OKCancel = 1, YesNoCancel = 3, YesNo = 4 ,        RetryCancel ,        Ok ,        MMMB_OK ,        MMMB_OKCANCEL ,        MMMB_YESNOCANCEL ,        MMMB_YESNO }
+
+    public enum MMMessageBoxImage { None = 0, Hand = 16, Error = 16, Stop = 16, Question = 32, Exclamation = 48, Warning = 48, Asterisk = 64, Information = 64 ,        MMMB_None ,        MMMB_IconError ,        MMMB_IconQuestion ,        MMMB_IconWarning ,        MMMB_Information }
+
+    public enum MMMessageBoxResult { None = 0, OK = 1, Cancel = 2, Yes = 6, No = 7 ,        Abort ,        Retry ,        Ignore ,        MMMB_None ,        MMMB_OK ,        MMMB_CANCEL ,        MMMB_ABORT ,        MMMB_RETRY ,        MMMB_IGNORE ,        MMMB_YES ,        MMMB_NO }
+
+    /// <summary>The program's message box: shows the text with WPF's message box (the help arguments have no help viewer here).</summary>
+    public static partial class MMMessageBox
+    {
+        public static MMMessageBoxResult Show(string text, string caption)
+        {
+            return Show(null, text, caption, MMMessageBoxButton.OK, MMMessageBoxImage.None);
+        }
+
+        public static MMMessageBoxResult Show(Window owner, string text)
+        {
+            return Show(owner, text, string.Empty, MMMessageBoxButton.OK, MMMessageBoxImage.None);
+        }
+
+        public static MMMessageBoxResult Show(string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
+            bool isExportableToExcel = false, int inDefaultButton = 0, string helpFile = null, int contextId = -1)
+        {
+            return Show(null, text, caption, button, image, isExportableToExcel, inDefaultButton, helpFile, contextId);
+        }
+
+        /// <summary>As the other form, with the default button given unsigned.</summary>
+        public static MMMessageBoxResult Show(Window owner, string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
+            bool isExportableToExcel, uint inDefaultButton, string helpFile, int contextId)
+        {
+            return Show(owner, text, caption, button, image, isExportableToExcel, (int)inDefaultButton, helpFile, contextId);
+        }
+
+        public static MMMessageBoxResult Show(Window owner, string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
+            bool isExportableToExcel = false, int inDefaultButton = 0, string helpFile = null, int contextId = -1)
+        {
+            MessageBoxResult result = owner != null
+                ? MessageBox.Show(owner, text, caption, (MessageBoxButton)button, (MessageBoxImage)image)
+                : MessageBox.Show(text, caption, (MessageBoxButton)button, (MessageBoxImage)image);
+            return (MMMessageBoxResult)result;
+        }
+
+        public static MMMessageBoxResult Show(string message)
+        {
+            return Show(null, message, string.Empty, MMMessageBoxButton.OK, MMMessageBoxImage.None);
+        }
+    }
+
+    public partial interface IApwnDocument
+    {
+        CxsCase Case { get; }
+    }
+
+    public partial interface IApwnApplication
+    {
+        IApwnDocument ActiveDocument { get; }
+
+        event System.EventHandler ActiveDocumentChanged;
+    }
+
+    /// <summary>The exchanger design application, made on first use.</summary>
+    public partial interface IAplusBJACWrapper
+    {
+        object BJACApp { get; }
+
+        Type ComType { get; }
+
+        bool IsInitialized { get; }
+
+        string CompatibleExchangerVersionString { get; }
+    }
+
+    /// <summary>Marks a plot module: the name its ad hoc plot ribbon manager is found by, and the manager's type.</summary>
+    [System.AttributeUsage(System.AttributeTargets.Class)]
+    public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
+    {
+        public RibbonAdhocPlotMgrAttribute(string name, System.Type managerType)
+        {
+            Name = name;
+            ManagerType = managerType;
+        }
+
+        public string Name { get; private set; }
+
+        public System.Type ManagerType { get; private set; }
+    }
+
+    /// <summary>Marks a plot wizard module: the name its ribbon manager is found by, and the manager's type.</summary>
+    [System.AttributeUsage(System.AttributeTargets.Class)]
+    public partial class RibbonPlotWizardMgrAttribute : System.Attribute
+    {
+        public RibbonPlotWizardMgrAttribute(string name, System.Type managerType)
+        {
+            Name = name;
+            ManagerType = managerType;
+        }
+
+        public string Name { get; private set; }
+
+        public System.Type ManagerType { get; private set; }
+    }
+
+    /// <summary>Finds the ribbon manager registered under a key.</summary>
+    public partial interface IRibbonPlotResolver
+    {
+        IRibbonPlotWizardMgr ResolveRibbonPlotWizardMgr(string key);
+
+        IRibbonAdhocPlotMgr ResolveRibbonAdhocPlotMgr(string key);
+
+        IRibbonAdsAdhocPlotMgr ResolveRibbonAdsAdhocPlotMgr(string key);
+    }
+
+    /// <summary>The navigator's filters; the order is that of the filter texts the navigator lists.</summary>
+    public enum ViewsFilterOption
+    {
+        None,
+        Inputs,
+        Results,
+        NoInternallyGenerated
+    }
+
+    public static partial class NavigationGroupKeys
+    {
+        public const string SimulationGroup = "Simulation";
+
+        public const string PropertiesGroup = "Properties";
+
+        public const string EnergyAnalysisGroup = "EnergyAnalysis";
+
+        public const string PSVPlusGroup = "PSVPlus";
+    }
+
+    /// <summary>Opens and closes the column analysis screens; present only where column analysis is installed.</summary>
+    public partial interface IColumnAnalysisPresenter
+    {
+        void ShowHydraulicPlotsScreen(IUnityContainer container, string columnOptionPath, string header, ShowScreenOptions options);
+
+        void CloseHydraulicPlotsScreen(IUnityContainer container, string columnOptionPath);
+    }
+
+    /// <summary>Writes an exception to the program's log.</summary>
+    public static partial class ExceptionHelper
+    {
+        public static void Log(Exception exception, IUnityContainer container, string applicationName, string location, bool showMessage = false)
+        {
+            SystemEnvironment.Logger.Log(applicationName + ": " + location + ": " + exception, Category.Exception, Priority.High);
+            if (showMessage)
+            {
+                MMMessageBox.Show(exception.Message, applicationName, MMMessageBoxButton.OK, MMMessageBoxImage.Error);
+            }
+        }
+    }
+
+    /// <summary>Constants shared with the native model manager.</summary>
+    public static partial class MMNativeConstants
+    {
+        [System.Flags]
+        public enum MM_FONTSTYLEMASK
+        {
+            MMBOLD = 1,
+            MMITALIC = 2,
+            MMUNDERSCORE = 4
+        }
+
+        /// <summary>How a plot variable is drawn: line only, or markers with the line off.</summary>
+        public enum MM_PLOTTYPE
+        {
+            MMPLOTLINE = 0,
+            MMPLOTLINEONOFFY = 1
+        }
+    }
+
+    /// <summary>A plot view whose data can be copied out as text.</summary>
+    public partial interface IPlotInfoExportable
+    {
+        string ExportPlotInfo();
+    }
+
+    /// <summary>Settings shared by the plots.</summary>
+    public static partial class GlobalPlotSetting
+    {
+        /// <summary>How a plot variable is drawn, as the plot control numbers it.</summary>
+        public enum VariableLineDisplayEnum
+        {
+            LineOnly = 0,
+            MarkerOnly = 1
+        }
+    }
+
+    /// <summary>The document's modes (simulation, properties, safety, energy analysis, ...), by every name the program uses.</summary>
+    public enum ProblemModes
+    {
+        APE,
+        APWN_PROPERTY,
+        ApwnModeData,
+        ApwnModeRun,
+        BCHSCHSTATUS,
+        Batch,
+        Blocks,
+        Check,
+        ColumnAnalysis,
+        DISTILLATIONMODE,
+        Default,
+        Dynamic,
+        EDR,
+        EO,
+        EnergyAnalysis,
+        EnergyAnalysisMode,
+        EquationOriented,
+        Evolution,
+        FLOWSHEETINGMODE,
+        Flowsheet,
+        Generate,
+        Input,
+        InputMode,
+        Inputs,
+        Internal_EnergyAnalysis,
+        Internal_Properties,
+        Internal_Safety,
+        Internal_Simulation,
+        Normal,
+        Optimization,
+        PP,
+        PROBLEM_INIT,
+        PROPERTYMODE,
+        PSV,
+        PSVExcelMode,
+        PSVMODE,
+        PSVPlus,
+        PlantData,
+        PlotWizard,
+        Plus,
+        Prop,
+        Properties,
+        PropertiesMode,
+        PropertiesTab,
+        Property,
+        PropertyMode,
+        PropertySetMode,
+        PsPlotting,
+        Psv,
+        PsvMode,
+        Results,
+        Run,
+        SA,
+        SIMULATION,
+        SIMULATIONMODE,
+        STANDALONEC,
+        Safety,
+        Sim,
+        Simulation,
+        SimulationMode,
+        SimulationWizard,
+        Sizeup,
+        Standard,
+        Steady_State,
+        Synthesis,
+        UM,
+        UserModel,
+        pmACMTool,
+        pmDesignSpecFunc,
+        pmMS,
+        pmProperties
+    }
+
+    /// <summary>
+    /// A command of the program's menus: runs its delegate, asks its can-execute delegate, and
+    /// binds its key gesture on the target element where one is given.
+    /// </summary>
+    public partial class ApwnCommand<T> : ICommand
+    {
+        private readonly Action<T> _execute;
+
+        private readonly Func<T, bool> _canExecute;
+
+        public ApwnCommand(Action<T> execute, Func<T, bool> canExecute)
+        {
+            _execute = execute;
+            _canExecute = canExecute;
+        }
+
+        public ApwnCommand(Action<T> execute, Func<T, bool> canExecute, UIElement target, KeyGesture gesture)
+            : this(execute, canExecute)
+        {
+            if (target != null && gesture != null)
+                target.InputBindings.Add(new KeyBinding(this, gesture));
+        }
+
+        public event EventHandler CanExecuteChanged;
+
+        public bool CanExecute(object parameter)
+        {
+            return _canExecute == null || _canExecute(parameter is T ? (T)parameter : default(T));
+        }
+
+        public void Execute(object parameter)
+        {
+            if (_execute != null)
+                _execute(parameter is T ? (T)parameter : default(T));
+        }
+
+        public void RaiseCanExecuteChanged()
+        {
+            EventHandler handler = CanExecuteChanged;
+            if (handler != null)
+                handler(this, EventArgs.Empty);
+        }
+    }
+
+    /// <summary>One stream group of the flowsheet: its name, template, selection and display priority.</summary>
+    public partial class StreamGroupInfo
+    {
+        public StreamGroupInfo(string name, string description, string template, bool isConditional, bool isOnProperty,
+            string lineStyle, bool isBuiltIn, bool isActive, int priority)
+        {
+            Name = name;
+            Description = description;
+            Template = template;
+            IsConditional = isConditional;
+            IsOnProperty = isOnProperty;
+            LineStyle = lineStyle;
+            IsBuiltIn = isBuiltIn;
+            IsActive = isActive;
+            Priority = priority;
+        }
+
+        public string Name { get; private set; }
+
+        public string Description { get; private set; }
+
+        public string Template { get; private set; }
+
+        public bool IsConditional { get; private set; }
+
+        public bool IsOnProperty { get; private set; }
+
+        public string LineStyle { get; private set; }
+
+        public bool IsBuiltIn { get; private set; }
+
+        public bool IsActive { get; private set; }
+
+        public int Priority { get; private set; }
+    }
+
+    /// <summary>Reads and writes the document's stream groups.</summary>
+    public partial interface IStreamGroupPresenter
+    {
+        IEnumerable<StreamGroupInfo> GetAllUserDefinedGroups();
+
+        IEnumerable<StreamGroupInfo> GetAllActiveGroupsOrderByPriority();
+
+        IEnumerable<StreamGroupInfo> GetAllGroupsOrderByPriority();
+
+        IEnumerable<string> GetSelectedStreams(string userDefinedGroupName);
+
+        bool SaveUserDefinedGroup(string userDefinedGroupName, IEnumerable<string> streams);
+
+        string CreateNewUserDefinedGroup(IEnumerable<string> streams);
+
+        IEnumerable<string> FastQueryAllMaterialStreams();
+
+        IEnumerable<string> QueryAllMaterialStreams();
+
+        IEnumerable<string> GetAllSections();
+
+        string GetStreamGroupTemplate(string groupName);
+
+        string GetPropertySIUnits(string propertyEngineName);
+    }
+
+    /// <summary>The control panel's view model: the run's message log and its control sequence.</summary>
+    public partial interface IApwnSimulationViewModel
+    {
+        void Initialize(string strLoad, IApwnDocument document);
+
+        void Load(object view);
+
+        void Unload(object view);
+
+        void Clear();
+
+        string Save();
+
+        string Messages();
+
+        void WriteLine(string text);
+
+        void OnSimStopped();
+    }
+
+    /// <summary>The run, step, stop and reinitialize commands of the active document.</summary>
+    public partial interface IApwnSimulationCommands
+    {
+        IApwnDocument Document { get; set; }
+
+        void RefreshRunCommands();
+    }
+
+    /// <summary>A node of the control panel's sequence tree: its text, image, tooltip and state.</summary>
+    public abstract partial class SimualationSequenceNode
+    {
+        public virtual ImageSource Image { get; set; }
+
+        public virtual string Text { get; set; }
+
+        public virtual string Tooltip { get; set; }
+
+        public virtual bool IsSelected { get; set; }
+
+        public virtual bool IsExpanded { get; set; }
+    }
+
+    /// <summary>The user's settings of the program, kept for the session.</summary>
+    public partial class ApplicationSettings
+    {
+        public bool EnergyAnalyzerIndependencyInstanceDialog { get; set; }
+
+        public FileOptionDashboardState InitialDashboardState { get; set; }
+
+        public object RibbonQATCustomization { get; set; }
+
+        // The window's place is kept untyped, so that loading the settings needs no WPF assembly.
+        private object _savedWindowPosition;
+
+        private object _savedWindowSize;
+
+        private object _savedWindowState;
+
+        /// <summary>Where the window was last; null where none was saved.</summary>
+        public System.Windows.Point? SavedWindowPosition
+        {
+            get { return _savedWindowPosition as System.Windows.Point?; }
+            set { _savedWindowPosition = value; }
+        }
+
+        /// <summary>The window's last size; null where none was saved.</summary>
+        public System.Windows.Size? SavedWindowSize
+        {
+            get { return _savedWindowSize as System.Windows.Size?; }
+            set { _savedWindowSize = value; }
+        }
+
+        public System.Windows.WindowState SavedWindowState
+        {
+            get { return _savedWindowState is System.Windows.WindowState ? (System.Windows.WindowState)_savedWindowState : System.Windows.WindowState.Normal; }
+            set { _savedWindowState = value; }
+        }
+
+        /// <summary>Writes the settings back; the stand-in keeps them in memory only.</summary>
+        public void Save()
+        {
+        }
+
+        /// <summary>Reads the settings again from where they are kept; the stand-in keeps them in memory only.</summary>
+        public static void ReloadDefault()
+        {
+        }
+
+        public bool HideInContextGuidanceButtons { get; set; }
+    }
+
+    /// <summary>The application of the batch-process (Tormedor) variant: its active document.</summary>
+    public partial interface ITormedorApplication
+    {
+        IApwnDocument ActiveDocument { get; }
+    }
+
+    /// <summary>The batch-process variant's simulation control panel.</summary>
+    public partial interface ITormedorSimulationViewModel
+    {
+        void WriteLine(string text);
+    }
+
+    /// <summary>Settings kept with the case file.</summary>
+    public partial class CaseFileSettings
+    {
+        private static readonly CaseFileSettings _default = new CaseFileSettings();
+
+        public static CaseFileSettings Default
+        {
+            get { return _default; }
+        }
+
+        public string AOLTempFolderPath { get; set; }
+
+        public string AOLTempProjectName { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    public partial class GlobalUnitSetChangedEventArgs : EventArgs
+    {
+        public GlobalUnitSetChangedEventArgs(string oldUnitSet, string newUnitSet)
+        {
+            OldUnitSet = oldUnitSet;
+            NewUnitSet = newUnitSet;
+        }
+
+        public string OldUnitSet { get; private set; }
+
+        public string NewUnitSet { get; private set; }
+    }
+
+    /// <summary>A navigator's filter changed from one option to another.</summary>
+    public partial class ViewFilterChangedEventArgs : EventArgs
+    {
+        public ViewFilterChangedEventArgs(string navigationGroupKey, ViewsFilterOption oldOption, ViewsFilterOption newOption)
+        {
+            NavigationGroupKey = navigationGroupKey;
+            OldOption = oldOption;
+            NewOption = newOption;
+        }
+
+        public string NavigationGroupKey { get; private set; }
+
+        public ViewsFilterOption OldOption { get; private set; }
+
+        public ViewsFilterOption NewOption { get; private set; }
+    }
+
+    /// <summary>A request to open a form: which form, on which data, under which header.</summary>
+    public partial class ShowFormEventArgs : EventArgs
+    {
+        public ShowFormEventArgs()
+        {
+            Parameters = new System.Collections.Generic.Dictionary<string, object>();
+        }
+
+        public ShowFormEventArgs(System.Collections.Generic.IDictionary<string, object> parameters)
+        {
+            Parameters = new System.Collections.Generic.Dictionary<string, object>(parameters ?? new System.Collections.Generic.Dictionary<string, object>());
+        }
+
+        public Type FormType { get; set; }
+
+        public string FormProgId { get; set; }
+
+        public string FormKey { get; set; }
+
+        public string Header { get; set; }
+
+        public string PathKey { get; set; }
+
+        public bool ResultsOnly { get; set; }
+
+        public bool CloseContentOnUnload { get; set; }
+
+        public System.Collections.Generic.Dictionary<string, object> Parameters { get; private set; }
+    }
+
+    public partial class CanNodeReconcileEventArgs : EventArgs
+    {
+        public string Path { get; set; }
+
+        public bool CanReconcile { get; set; }
+    }
+
+    public partial class DoReconcileEventArgs : EventArgs
+    {
+        public string Path { get; set; }
+    }
+
+    public partial class ShowACMModelHelpEventArg : EventArgs
+    {
+        public string ModelType { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    public partial class DriveDialogEventArgs : EventArgs
+    {
+        public bool? DialogResult { get; set; }
+
+        public string DialogTitle { get; set; }
+
+        public Type DialogType { get; set; }
+
+        public object Doc { get; set; }
+    }
+
+    /// <summary>The plots a batch process offers: the name, title and description of each.</summary>
+    public partial class BatchPlotInfo
+    {
+        public BatchPlotInfo(string id, string title, string description)
+        {
+            ID = id;
+            Title = title;
+            Description = description;
+        }
+
+        public string ID { get; private set; }
+
+        public string Title { get; private set; }
+
+        public string Description { get; private set; }
+    }
+
+    /// <summary>Reads the time profiles of the shared data store under a path.</summary>
+    public partial class ADSDataProvider
+    {
+        private readonly System.Collections.Generic.Dictionary<string, double> _values = new System.Collections.Generic.Dictionary<string, double>();
+
+        /// <summary>The provider of a path of the shared data store; the stand-in has no store, so none.</summary>
+        public static ADSDataProvider GetProvider(string path)
+        {
+            return null;
+        }
+
+        public bool TryGetValue(string name, out double value)
+        {
+            return _values.TryGetValue(name, out value);
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+
+    /// <summary>Shows the engine's own dialogs; the stand-in has none to show, so each returns the cancelled result.</summary>
+    public partial class DialogDriver
+    {
+        public void ShowDialog(string dialogName)
+        {
+        }
+
+        public int ShowSuperNextDlg(string key, string title, string message)
+        {
+            return 0;
+        }
+
+        public int ShowEOExportWzd(System.Windows.Window owner, string title, string root, int mode, int first, int second)
+        {
+            return 0;
+        }
+
+        public void ShowFileDialog(string argument, string path)
+        {
+        }
+
+        public void ShowMoveErrorDlg(string path, bool show)
+        {
+        }
+
+        public void ShowSimReportsDlg(System.Windows.Window owner, Microsoft.Practices.Unity.IUnityContainer container)
+        {
+        }
+
+        public void ShowSimReportsDlgInPropertiesMode(System.Windows.Window owner, Microsoft.Practices.Unity.IUnityContainer container)
+        {
+        }
+    }
+
+    /// <summary>Prints the active screen.</summary>
+    public partial interface IPrintPresenter
+    {
+        bool CanPrint { get; }
+
+        bool CanPrintPreview { get; }
+
+        bool CanPrintSetup { get; }
+
+        void DoPrint();
+
+        void DoPrintPreview();
+
+        void DoPrintSetup();
+    }
+
+    /// <summary>Keeps why the open forms are being closed.</summary>
+    public static partial class FormClosingCauseHelper
+    {
+        public static FormClosingCause ClosingCause { get; private set; }
+
+        public static void UpdateClosingCause(FormClosingCause cause)
+        {
+            ClosingCause = cause;
+        }
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum FormClosingCause
+    {
+        AppCloseWindow,
+        Application,
+        ApplicationExit,
+        ApwnGeneral,
+        ClosingCauseDefault,
+        FileClose,
+        NavigationGroupChange,
+        None,
+        SwitchingTheEnvironment,
+        UnDefined,
+        Unknown
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum SimulationStatus
+    {
+        INPUT_CHANGED,
+        REFRESH,
+        REQUIRED_INPUT_INCOMPLETE,
+        REQUIRED_PROPERTIES_INPUT_COMPLETE,
+        RESULTS_AVAILABLE,
+        RESULTS_AVAILABLE_WITH_ERRORS,
+        RESULTS_AVAILABLE_WITH_ERRORS_FIMMTOP,
+        RESULTS_AVAILABLE_WITH_WARNINGS
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum DistillationChooseType
+    {
+        AzeoSearch,
+        ResidueCurves,
+        TernaryCurves,
+        TernaryMaps
+    }
+
+    /// <summary>Shows and closes the model library palette.</summary>
+    public partial interface IModelLibraryPresenter
+    {
+        object ActivePalette { get; }
+
+        void ShowModelLibraryPalette();
+
+        void CloseModelLibraryPalette();
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum CxsQuantityClass
+    {
+        Time
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum FileOptionDashboardState
+    {
+        Collapsed,
+        Expanded,
+        Large,
+        Off,
+        Small,
+        TurnedOff
+    }
+
+    /// <summary>The dialog that picks a distillation synthesis tool.</summary>
+    public partial class DistillationSynthesis : System.Windows.Window
+    {
+        public DistillationSynthesis(string title, bool haveSplitLicense)
+        {
+            Title = title;
+            HaveSplitLicense = haveSplitLicense;
+        }
+
+        public bool HaveSplitLicense { get; private set; }
+
+        public int DistillationContinue { get; set; }
+
+        public DistillationChooseType DistillationUserChoose { get; set; }
+
+        public bool? DontShowDistillationDialog { get; set; }
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum ObjectState
+    {
+        DISABLE,
+        IDLE
+    }
+
+    /// <summary>The engine's folder picker; the stand-in has no dialog, so nothing is picked.</summary>
+    public partial class MMBrowseForFolderM
+    {
+        public string Caption { get; set; }
+
+        public string Description { get; set; }
+
+        public string InitialFolder { get; set; }
+
+        public string SelectedPath { get; set; }
+
+        public System.IntPtr HwndOwner { get; set; }
+
+        public bool ShowEditBox { get; set; }
+
+        public bool ShowHelpContext { get; set; }
+
+        public bool ShowNewFolderButton { get; set; }
+
+        public bool? ShowWindow()
+        {
+            return false;
+        }
+    }
+
+    /// <summary>The dialog that creates a property set.</summary>
+    public partial class CreateProperty
+    {
+        private static readonly CreateProperty _defaultDialog = new CreateProperty();
+
+        private readonly System.Collections.Generic.List<string> _existingIds = new System.Collections.Generic.List<string>();
+
+        public static CreateProperty DefaultCreatePropertyDialog
+        {
+            get { return _defaultDialog; }
+        }
+
+        public System.Collections.Generic.List<string> ExistingIds
+        {
+            get { return _existingIds; }
+        }
+
+        public string CurrentPropertySetID { get; set; }
+
+        public string DefaultPropertySetID { get; set; }
+
+        public string Description { get; set; }
+
+        public bool IsCancelled { get; set; }
+
+        public bool SearchPropertyOnly { get; set; }
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum TriState_Enum
+    {
+        No,
+        Yes
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum SaveAsType
+    {
+        NL
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum CxsLookupActions
+    {
+        LookupFlowsheetFilename
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum CARefreshEnum
+    {
+        CA_REFRESH_PHD_UNITSET_CHANGE
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+    using System.Windows;
+
+    public static partial class SystemEnvironment
+    {
+
+        public static string AMSystemHelp { get { return null; } }
+        public static string ConfigurationFile { get { return null; } }
+        /// <summary>Whether the dynamics product is installed; nothing is installed here.</summary>
+        public static int DynamicsInstalled { get { return 0; } }
+    }
+
+    /// <summary>The column analysis of a simulation; no analysis engine here.</summary>
+    public partial interface IColumnAnalyzerModel
+    {
+        bool IsColumnRegistered(string columnPath);
+        int NumofRegisteredSections();
+        void PartialRun(bool showDialog);
+        void RefreshHydraulicPlot(BelneLia.ColumnAnalysis.UserInterfaces.Contracts.CADataType.CARefreshEnum refresh, string name, string section, string option);
+        void Run(bool showDialog);
+        void UpdateColumnInternalLevelResultData(string columnInternalPath);
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    /// <summary>A failure of the application to start or reach its engine.</summary>
+    public partial class ApwnException : System.Exception
+    {
+        public ApwnException(string message) : base(message) { }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+
+    public partial interface IApwnDocument
+    {
+        IApwnApplication Application { get; }
+        void OnActivateShell();
+        void OnAutomationOpen(string fileName);
+    }
+
+    /// <summary>The stream report templates.</summary>
+    public partial interface IStreamReportPresenter
+    {
+        IList<string> GetTemplates(bool includeDefault);
+    }
+
+    public partial class StreamGroupInfo
+    {
+        public bool Active { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using Microsoft.Practices.Unity;
+
+    public partial class DialogDriver
+    {
+        /// <summary>Asks a question the user may choose not to be asked again; no dialog here, so the answer is 0 (not OK).</summary>
+        public int DontAskMB(string message, string settingKey, int buttons) { return 0; }
+    }
+
+    public partial class NodeHelper : System.IDisposable
+    {
+        public void Dispose() { }
+
+        /// <summary>Imports the file into the hierarchy block; no engine here, so nothing is imported.</summary>
+        public bool ImportToHierarchy(string fileName, string hierarchy) { return false; }
+    }
+
+    public static partial class ShellSettingsSerializer
+    {
+        /// <summary>Writes the document's shell settings to the file; the stand-in shell keeps none.</summary>
+        public static void SaveDocumentShellSettings(IUnityContainer container, string fileName) { }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    public partial interface IApwnDocument
+    {
+        ProblemModes ActiveMode { get; }
+
+        bool IsCurrentFlowsheetBatch { get; }
+    }
+
+    public partial interface IApwnSimulationViewModel
+    {
+        /// <summary>A stop of the run was asked for.</summary>
+        void OnStopPending();
+    }
+
+    public partial class DialogDriver
+    {
+        /// <summary>The context the engine's dialogs are shown on; kept as set.</summary>
+        public static System.Threading.SynchronizationContext SyncContext { get; set; }
+
+        /// <summary>The type of the engine's dialog of that name; none here.</summary>
+        public System.Type GetType(string dialogName)
+        {
+            return null;
+        }
+
+        /// <summary>Asks whether to reinitialize the run; no dialog here, so no.</summary>
+        public bool ShowSimReinitDlg(System.Windows.Window owner, Microsoft.Practices.Unity.IUnityContainer container)
+        {
+            return false;
+        }
+
+        public void ShowStopPointManagerDlg(System.Windows.Window owner, Microsoft.Practices.Unity.IUnityContainer container)
+        {
+        }
+
+        public void ShowMoveToPointManagerDlg(System.Windows.Window owner, Microsoft.Practices.Unity.IUnityContainer container)
+        {
+        }
+    }
+
+    public partial class ApplicationSettings
+    {
+        /// <summary>Whether the control panel shows its calculation sequence.</summary>
+        public bool SequenceViewShown { get; set; }
+    }
+
+    public static partial class SystemEnvironment
+    {
+        /// <summary>Whether the program runs as the engine's second product; it does not here.</summary>
+        public static bool IsCalvoVan { get { return false; } }
+    }
+
+    /// <summary>The engine's operations on the nodes of its data tree (node arguments are the engine's nodes); no engine here.</summary>
+    public partial class NodeHelper
+    {
+        /// <summary>The attribute number of a node operation; none here.</summary>
+        public int GetCode(int operation) { return -1; }
+
+        /// <summary>Whether the node is enabled (1) or not (0); no engine here, so not.</summary>
+        public int NodeIsEnabled(object node) { return 0; }
+
+        public void RMBDelete(object parentNode, string id, ref string errorMessage) { }
+
+        /// <summary>Clears the node with the option; 1 where it was cleared, none here.</summary>
+        public int RMBClear2(object node, int optionCode) { return 0; }
+
+        public void RMBImport(object node) { }
+
+        public void RMBEOImport(object node) { }
+
+        public void RMBEOExport(object node) { }
+
+        public bool NodeGetAttributeTypeForEOExportImport(object node, short attribute) { return false; }
+
+        public bool NodeGetAttributeValueForEOExportImport(object node, short attribute) { return false; }
+
+        /// <summary>The reconcile code of the node; true where none could be made, as here.</summary>
+        public bool NodeGetReconcileCode(object node, ref uint code, ref bool isHomotopy, ref bool isTypeH, ref bool invalidType) { return true; }
+
+        public int NodeGetReconcileLongCode(bool isHomotopy, bool isTypeH, bool third, bool feed, bool tear, bool input, bool other, int inputRadio, int tpRadio, int cfRadio, int moleRadio, int componentMoleRadio) { return 0; }
+
+        public bool NodeCanDoReconcile(object node) { return false; }
+
+        public bool CanBlocksReconcile(object node, bool blocks) { return false; }
+    }
+
+    public partial interface IRibbonPlotWizardMgr
+    {
+        /// <summary>Gives the wizard the node (an engine node) it plots.</summary>
+        void SetContext(object node, ref object wizard);
+
+        void SupportedPlotTypes(ref System.Collections.Generic.List<string> plotTypes);
+
+        void GetPlotType(string name, ref IRibbonPlotWizardType plotType);
+    }
+
+    /// <summary>One plot type of a plot wizard.</summary>
+    public partial interface IRibbonPlotWizardType
+    {
+        BelneLia.AspenCxs.CxsNode CxsNode { get; set; }
+
+        bool HasInputDialog { get; }
+
+        void Context(object node, ref object wizard, ref int result);
+
+        void SetConfigData(string configData);
+
+        void GetConfigData(ref string configData);
+
+        void ShowInputDialog();
+    }
+
+    public partial interface IModelLibraryPresenter
+    {
+        bool CanAppendToTemplate(object rootModel, object node);
+
+        void AppendToTemplate(object rootModel, object node);
     }
 }

@@ -100,12 +100,14 @@ namespace BelneLia.Visualisation.CommonShell
         public ImageSource LargeImage { get; set; }
     }
 
+    public partial class NavigatorViewCollection : System.Collections.ObjectModel.ObservableCollection<NavigatorView> { }
+
     /// <summary>The shell's navigator bar with its navigation groups.</summary>
     public partial class NavigatorBar : Control
     {
-        private readonly System.Collections.ObjectModel.ObservableCollection<NavigatorView> _navigatorViews = new System.Collections.ObjectModel.ObservableCollection<NavigatorView>();
+        private readonly NavigatorViewCollection _navigatorViews = new NavigatorViewCollection();
 
-        public System.Collections.ObjectModel.ObservableCollection<NavigatorView> NavigatorViews
+        public NavigatorViewCollection NavigatorViews
         {
             get { return _navigatorViews; }
         }
@@ -126,6 +128,9 @@ namespace BelneLia.Visualisation.CommonShell
     public partial class SelectedNavigationGroupChangingEventArgs : CancelEventArgs
     {
         public bool IsFromScreenSynchronization { get; set; }
+
+        /// <summary>The group the navigator is to open.</summary>
+        public NavigatorView NewGroup { get; set; }
     }
 
     public partial class RestoringScreenLayoutFromWorkspaceEventArgs : CancelEventArgs
@@ -224,6 +229,18 @@ namespace BelneLia.Visualisation.CommonShell
         void ShowStartupDialog(BelneLia.CommonShell.Controls.Startup.StartupDialogOptions options, bool activate);
 
         void CloseStartupDialog();
+    }
+
+    /// <summary>The host of the shell window's content, with the activation content shown beside the screens.</summary>
+    public partial class ShellContentHost : ContentControl
+    {
+        public static readonly DependencyProperty ActivationContentProperty = DependencyProperty.Register("ActivationContent", typeof(object), typeof(ShellContentHost));
+
+        public object ActivationContent
+        {
+            get { return GetValue(ActivationContentProperty); }
+            set { SetValue(ActivationContentProperty, value); }
+        }
     }
 
     /// <summary>The shell's main window: its container, application and open screens.</summary>
@@ -508,6 +525,9 @@ namespace BelneLia.Visualisation.CommonShell
     /// <summary>The content of one screen of the shell, with its subject, zoom, print and close hooks.</summary>
     public partial class ScreenContentControl : UserControl
     {
+        /// <summary>The screen's title, as its tab shows it.</summary>
+        public string Header { get; set; }
+
         private ICommand _zoomInCommand;
 
         private ICommand _zoomOutCommand;
@@ -675,11 +695,6 @@ namespace BelneLia.Visualisation.CommonShell
         }
     }
 
-    /// <summary>A screen shown in the shell's document area.</summary>
-    public partial class ScreenDocumentControl : ScreenContentControl
-    {
-    }
-
     public partial interface IScreenFactory
     {
         string Key { get; }
@@ -770,12 +785,6 @@ namespace BelneLia.Visualisation.CommonShell
     public partial class ScreenState
     {
         public bool IsRestoreFromSavedLayout { get; set; }
-    }
-
-    /// <summary>A subject that is a plain string.</summary>
-    public partial class StringScreenSubject : ScreenSubject
-    {
-        public string subject { get; set; }
     }
 
     /// <summary>An event that can be published on the UI thread from any thread.</summary>
@@ -1165,6 +1174,8 @@ namespace BelneLia.Visualisation.CommonShell
     public enum ShowScreenReuseOptions
     {
         ReuseExisting,
+        IfExists,
+        ReplaceExisting,
         AlwaysReuse,
         FocusIfOpen,
         SameParametes,
@@ -1247,6 +1258,4244 @@ namespace BelneLia.Visualisation.CommonShell
         }
 
         public ScreenContentControl Screen { get; private set; }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure
+{
+    /// <summary>What the shell asks the side-file handlers to do.</summary>
+    public enum AuxFileAction
+    {
+        CreateRecoveryFiles,
+        DeleteRecoveryFiles,
+        RestoreRecoveryFiles,
+        Save,
+        SaveAs,
+        Quit,
+        DeleteRecoveredFiles
+,        AFA_CASCADE_BACKUP,        AFA_CASEFILESAVED,        AFA_CREATERECOVERINFO,        AFA_DELETE_RECOVERED_FILES,        AFA_GETRECOVERYFILES,        AFA_QUIT,        AFA_SAVE,        AFA_SAVEAS
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    /// <summary>Keeps, region by region, the types of the views the modules register.</summary>
+    public partial class CommonShellViewRegistry : ICommonShellViewRegistry
+    {
+        private readonly Dictionary<string, List<Type>> _views = new Dictionary<string, List<Type>>();
+
+        public void RegisterViewWithRegion(string regionName, Type viewType)
+        {
+            List<Type> types;
+            if (!_views.TryGetValue(regionName, out types))
+            {
+                types = new List<Type>();
+                _views[regionName] = types;
+            }
+            types.Add(viewType);
+        }
+
+        public IEnumerable<Type> GetViewTypes(string regionName)
+        {
+            List<Type> types;
+            return _views.TryGetValue(regionName, out types) ? types.ToList() : new List<Type>();
+        }
+    }
+
+    public partial class CommonShellWindow
+    {
+        /// <summary>The navigator pane gets a view, made through the container, of each type registered for its region.</summary>
+        private void AddRegisteredNavigatorViews()
+        {
+            var registry = Container == null ? null : Container.Resolve<ICommonShellViewRegistry>() as CommonShellViewRegistry;
+            if (registry == null)
+                return;
+            foreach (Type viewType in registry.GetViewTypes(CommonShellRegions.NavigatorRegion))
+            {
+                var view = Container.Resolve(viewType) as NavigatorView;
+                if (view != null)
+                    NavigatorBar.NavigatorViews.Add(view);
+            }
+        }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Windows;
+
+    /// <summary>How the shell shows its navigation.</summary>
+    public enum ShellNavigationMode
+    {
+        Ribbon,
+        MenuButton
+    }
+
+    /// <summary>The shell's preferences; kept as set.</summary>
+    public static partial class CommonShellPreferences
+    {
+        public static bool MultipleMainWindowsEnabled { get; set; }
+        public static ShellNavigationMode NavigationMode { get; set; }
+    }
+
+    public abstract partial class CommonShellApplication
+    {
+        /// <summary>Where, how large and in which state the first main window opens; kept as set (no place or size: the default).</summary>
+        protected Point? FirstWindowPos { get; set; }
+        protected Size? FirstWindowSize { get; set; }
+        protected WindowState FirstWindowState { get; set; }
+
+        /// <summary>The saved quick-access toolbar layout; kept as set.</summary>
+        protected object RibbonQATCustomization { get; set; }
+
+        /// <summary>The root folder of the saved workspaces; none until one is loaded.</summary>
+        public BelneLia.Visualisation.CommonShell.Infrastructure.Wpf.ShellWorkspaceFolder RootWorkspaceFolder { get; protected set; }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.Generic;
+    using BelneLia.Visualisation.CommonShell.Infrastructure.Wpf;
+
+    public partial class ShellWorkspace
+    {
+        private readonly List<WorkspaceScreenData> _screens = new List<WorkspaceScreenData>();
+
+        /// <summary>The saved layout text of the workspace; kept as set.</summary>
+        public string Layout { get; set; }
+
+        /// <summary>The saved screens of the workspace.</summary>
+        public List<WorkspaceScreenData> Screens { get { return _screens; } }
+    }
+
+    public partial class CommonShellWindow
+    {
+        /// <summary>Selects the navigation group and goes to the address in it; the stand-in shell has no navigation pane.</summary>
+        public void NavigateTo(string navigationGroupKey, string url, object parameter = null) { }
+    }
+
+    public partial class NavigatorBar
+    {
+        /// <summary>Tells the navigator services that saved settings are being restored; none are registered in the stand-in.</summary>
+        public void NotifySettingsRestoringToNavigatorServices(CommonShellSettings settings) { }
+    }
+
+    public partial interface IApplication
+    {
+        string ApplicationTitle { get; set; }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
+{
+    using System.Collections.Generic;
+
+    public partial class WorkspaceScreenData
+    {
+        public object ScreenSubject { get; set; }
+        public object ScreenState { get; set; }
+    }
+
+    public partial class ShellWorkspaceFolder
+    {
+        private readonly List<ShellWorkspaceFolder> _folders = new List<ShellWorkspaceFolder>();
+        private readonly List<BelneLia.Visualisation.CommonShell.ShellWorkspace> _workspaces = new List<BelneLia.Visualisation.CommonShell.ShellWorkspace>();
+
+        public List<ShellWorkspaceFolder> Folders { get { return _folders; } }
+        public List<BelneLia.Visualisation.CommonShell.ShellWorkspace> Workspaces { get { return _workspaces; } }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows;
+    using System.Windows.Controls;
+    using System.Windows.Input;
+
+    public partial class ScreenState
+    {
+        /// <summary>The screen's zoom when its state was saved.</summary>
+        public double Zoom { get; set; }
+    }
+
+    /// <summary>The content of the shell's main window: its ribbon above the screens.</summary>
+    public partial class CommonShellContentHost : ContentControl
+    {
+        public Infragistics.Windows.Ribbon.XamRibbon Ribbon { get; set; }
+    }
+
+    public partial class ScreenContentControl
+    {
+        public static readonly DependencyProperty ZoomMinimumProperty =
+            DependencyProperty.Register("ZoomMinimum", typeof(double), typeof(ScreenContentControl), new PropertyMetadata(0.1));
+
+        public static readonly DependencyProperty ZoomMaximumProperty =
+            DependencyProperty.Register("ZoomMaximum", typeof(double), typeof(ScreenContentControl), new PropertyMetadata(10.0));
+
+        public static readonly DependencyProperty ZoomSmallChangeProperty =
+            DependencyProperty.Register("ZoomSmallChange", typeof(double), typeof(ScreenContentControl), new PropertyMetadata(0.1));
+
+        public static readonly DependencyProperty ZoomLargeChangeProperty =
+            DependencyProperty.Register("ZoomLargeChange", typeof(double), typeof(ScreenContentControl), new PropertyMetadata(1.0));
+
+        public static readonly DependencyProperty ZoomToFitCommandProperty =
+            DependencyProperty.Register("ZoomToFitCommand", typeof(ICommand), typeof(ScreenContentControl));
+
+        private readonly ObservableCollection<string> _requiredContextualTabs = new ObservableCollection<string>();
+
+        public double ZoomMinimum
+        {
+            get { return (double)GetValue(ZoomMinimumProperty); }
+            set { SetValue(ZoomMinimumProperty, value); }
+        }
+
+        public double ZoomMaximum
+        {
+            get { return (double)GetValue(ZoomMaximumProperty); }
+            set { SetValue(ZoomMaximumProperty, value); }
+        }
+
+        public double ZoomSmallChange
+        {
+            get { return (double)GetValue(ZoomSmallChangeProperty); }
+            set { SetValue(ZoomSmallChangeProperty, value); }
+        }
+
+        public double ZoomLargeChange
+        {
+            get { return (double)GetValue(ZoomLargeChangeProperty); }
+            set { SetValue(ZoomLargeChangeProperty, value); }
+        }
+
+        public ICommand ZoomToFitCommand
+        {
+            get { return (ICommand)GetValue(ZoomToFitCommandProperty); }
+            set { SetValue(ZoomToFitCommandProperty, value); }
+        }
+
+        /// <summary>The keys of the contextual ribbon tab groups the shell shows while this screen is active.</summary>
+        public ObservableCollection<string> RequiredContextualTabs
+        {
+            get { return _requiredContextualTabs; }
+        }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+    using System.ComponentModel;
+    using Infragistics.Windows.Ribbon;
+    using System;
+    using System.Linq;
+    using System.Windows;
+    using System.Windows.Input;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>
+    /// The Unity bootstrapper of a CommonShell program: registers the shell services where the
+    /// program has not, and shows the shell application's main window on request.
+    /// </summary>
+    public abstract partial class CommonShellBootstrapper : UnityBootstrapper
+    {
+        protected override void ConfigureContainer()
+        {
+            RegisterTypeIfMissing(typeof(IScreenFactoryCatalog), typeof(ScreenFactoryCatalog), true);
+            base.ConfigureContainer();
+        }
+
+        /// <summary>The shell window comes from the shell application when it is shown, not at start.</summary>
+        protected override object CreateShell()
+        {
+            return null;
+        }
+
+        /// <summary>Creates the shell application's main window, makes it the program's main window and shows it.</summary>
+        public void ShowMainWindow()
+        {
+            var window = Container.Resolve<IShellApplication>().CreateMainWindow();
+            if (Application.Current != null)
+                Application.Current.MainWindow = window;
+            window.Show();
+        }
+    }
+
+    public partial interface IShellApplication
+    {
+        IShellMainWindow ActiveWindow { get; }
+
+        IEnumerable<IShellMainWindow> MainWindows { get; }
+
+        Window CreateMainWindow();
+    }
+
+    /// <summary>The screens' layout saved for a navigation group.</summary>
+    public partial class ShellWorkspace
+    {
+        public string NavigationGroupToSelect { get; set; }
+    }
+
+    /// <summary>The shell's saved settings: the current workspace and one per navigation group.</summary>
+    public partial class CommonShellSettings
+    {
+        private List<ShellWorkspace> _navigatorGroupWorkspaces = new List<ShellWorkspace>();
+
+        public ShellWorkspace CurrentWorkspace { get; set; }
+
+        public List<ShellWorkspace> NavigatorGroupWorkspaces
+        {
+            get { return _navigatorGroupWorkspaces; }
+            set { _navigatorGroupWorkspaces = value; }
+        }
+    }
+
+    /// <summary>One navigation group of the shell's navigator bar.</summary>
+    public partial class NavigatorView : UserControl
+    {
+        public bool IsSelected { get; set; }
+
+        public ShellWorkspace DefaultWorkspace { get; set; }
+
+        public string Key { get; set; }
+
+        public object Header { get; set; }
+
+        public bool IsFavoritesAllowed { get; set; }
+
+        public ImageSource SmallImage { get; set; }
+
+        public ImageSource LargeImage { get; set; }
+    }
+
+    /// <summary>The shell's navigator bar with its navigation groups.</summary>
+    public partial class NavigatorBar : Control
+    {
+        private readonly System.Collections.ObjectModel.ObservableCollection<NavigatorView> _navigatorViews = new System.Collections.ObjectModel.ObservableCollection<NavigatorView>();
+
+        public System.Collections.ObjectModel.ObservableCollection<NavigatorView> NavigatorViews
+        {
+            get { return _navigatorViews; }
+        }
+
+        /// <summary>The navigator view whose group is open.</summary>
+        public NavigatorView SelectedGroup
+        {
+            get { return System.Linq.Enumerable.FirstOrDefault(_navigatorViews, view => view.IsSelected); }
+        }
+
+        /// <summary>The navigator view registered under a group key, or null.</summary>
+        public NavigatorView GetNavigatorView(string key)
+        {
+            return System.Linq.Enumerable.FirstOrDefault(_navigatorViews, view => view.Key == key);
+        }
+    }
+
+    public partial class SelectedNavigationGroupChangingEventArgs : CancelEventArgs
+    {
+        public bool IsFromScreenSynchronization { get; set; }
+    }
+
+    public partial class RestoringScreenLayoutFromWorkspaceEventArgs : CancelEventArgs
+    {
+        public ShellWorkspace Workspace { get; set; }
+    }
+
+    /// <summary>Creates the program's main windows (of ShellMainWindowType) and tracks the active one.</summary>
+    public abstract partial class CommonShellApplication : IShellApplication
+    {
+        private readonly List<IShellMainWindow> _mainWindows = new List<IShellMainWindow>();
+
+        protected CommonShellApplication(IUnityContainer container)
+        {
+            Container = container;
+        }
+
+        protected IUnityContainer Container { get; private set; }
+
+        protected abstract Type ShellMainWindowType { get; }
+
+        public IShellMainWindow ActiveWindow { get; private set; }
+
+        public IList<IShellMainWindow> MainWindows
+        {
+            get { return _mainWindows.ToList(); }
+        }
+
+        IEnumerable<IShellMainWindow> IShellApplication.MainWindows
+        {
+            get { return MainWindows; }
+        }
+
+        /// <summary>Builds a main window through the container; it becomes the active window and the container's IShellMainWindow.</summary>
+        public Window CreateMainWindow()
+        {
+            var window = (Window)Container.Resolve(ShellMainWindowType);
+            var shellWindow = window as IShellMainWindow;
+            var commonShellWindow = window as CommonShellWindow;
+            if (commonShellWindow != null)
+                commonShellWindow.Application = this;
+            if (shellWindow != null)
+            {
+                _mainWindows.Add(shellWindow);
+                ActiveWindow = shellWindow;
+                Container.RegisterInstance<IShellMainWindow>(shellWindow, new ExternallyControlledLifetimeManager());
+            }
+            window.Activated += OnShellMainWindowActivated;
+            window.Closed += OnShellMainWindowClosed;
+            return window;
+        }
+
+        protected virtual void OnShellMainWindowActivated(object sender, EventArgs e)
+        {
+            var window = sender as IShellMainWindow;
+            if (window != null)
+                ActiveWindow = window;
+        }
+
+        protected virtual void OnShellMainWindowClosed(object sender, EventArgs e)
+        {
+            var window = sender as IShellMainWindow;
+            _mainWindows.Remove(window);
+            if (ActiveWindow == window)
+                ActiveWindow = _mainWindows.LastOrDefault();
+        }
+
+        public virtual void RestoreShellSettings(CommonShellSettings settings)
+        {
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected void OnPropertyChanged(string propertyName)
+        {
+            PropertyChangedEventHandler handler = PropertyChanged;
+            if (handler != null)
+                handler(this, new PropertyChangedEventArgs(propertyName));
+        }
+    }
+
+    public partial interface IShellMainWindow
+    {
+        ScreenContentControl ActiveScreen { get; }
+
+        ScreenContentControl ActiveDocumentScreen { get; }
+
+        IEventAggregator EventAggregator { get; }
+
+        IEnumerable<ScreenContentControl> SelectScreens(Func<ScreenContentControl, bool> predicate);
+
+        ScreenContentControl ShowScreen(ShowScreenEventArgs args);
+
+        IShellApplication Application { get; }
+
+        void ShowStartupDialog(BelneLia.CommonShell.Controls.Startup.StartupDialogOptions options, bool activate);
+
+        void CloseStartupDialog();
+    }
+
+    /// <summary>The shell's main window: its container, application and open screens.</summary>
+    public partial class CommonShellWindow : Window, IShellMainWindow
+    {
+        private readonly List<ScreenContentControl> _screens = new List<ScreenContentControl>();
+
+        private ScreenContentControl _activeDocumentScreen;
+
+        private bool _loaded;
+
+        public CommonShellWindow()
+        {
+            Loaded += (sender, e) =>
+            {
+                if (_loaded)
+                    return;
+                _loaded = true;
+                OnFirstLoad();
+            };
+        }
+
+        private IUnityContainer _container;
+
+        /// <summary>The window's container; once it is set the window shows the screens that ShowScreenEvent asks for.</summary>
+        [Dependency]
+        public IUnityContainer Container
+        {
+            get { return _container; }
+            set
+            {
+                _container = value;
+                if (value != null)
+                    EventAggregator.GetEvent<ShowScreenEvent>().Subscribe(OnShowScreenEvent);
+            }
+        }
+
+        private void OnShowScreenEvent(ShowScreenEventArgs args)
+        {
+            ShowScreen(args);
+        }
+
+        /// <summary>
+        /// Activates the open screen that satisfies the key and subject, or (when there is none, or a
+        /// new tab is asked for) creates one through the screen factory catalog; null where no
+        /// screen can be made.
+        /// </summary>
+        public ScreenContentControl ShowScreen(ShowScreenEventArgs args)
+        {
+            if (args == null)
+                throw new ArgumentNullException("args");
+            var screen = args.CreateNewTab ? null : _screens.FirstOrDefault(s => s.SatisfiesScreenRequirements(args.ScreenFactoryKey, args.ScreenSubject));
+            if (screen == null)
+            {
+                screen = Container.Resolve<IScreenFactoryCatalog>().CreateScreen(Container, args.ScreenFactoryKey, args.ScreenSubject, args.ScreenState);
+                if (screen == null)
+                    return null;
+                _screens.Add(screen);
+            }
+            ActiveDocumentScreen = screen;
+            return screen;
+        }
+
+        public IShellApplication Application { get; set; }
+
+        public IEventAggregator EventAggregator
+        {
+            get { return Container.Resolve<IEventAggregator>(); }
+        }
+
+        public ScreenContentControl ActiveScreen { get; protected set; }
+
+        public ScreenContentControl ActiveDocumentScreen
+        {
+            get { return _activeDocumentScreen; }
+            protected set
+            {
+                var old = _activeDocumentScreen;
+                _activeDocumentScreen = value;
+                ActiveScreen = value;
+                if (old != value)
+                    OnActiveDocumentScreenChanged(old, value);
+            }
+        }
+
+        public IEnumerable<ScreenContentControl> SelectScreens(Func<ScreenContentControl, bool> predicate)
+        {
+            return _screens.Where(predicate).ToList();
+        }
+
+        protected virtual void OnFirstLoad()
+        {
+        }
+
+        protected virtual void OnActiveDocumentScreenChanged(ScreenContentControl oldScreen, ScreenContentControl newScreen)
+        {
+        }
+
+        /// <summary>Adds a screen to the window's screens and makes it the active document screen.</summary>
+        protected void AddScreen(ScreenContentControl screen)
+        {
+            _screens.Add(screen);
+            ActiveDocumentScreen = screen;
+        }
+
+        /// <summary>Asks the screen whether it may close, closes it and drops it from the window's screens.</summary>
+        public bool CloseScreen(ScreenContentControl screen)
+        {
+            var args = new CancelEventArgs();
+            screen.RaiseClosing(args);
+            if (args.Cancel)
+                return false;
+            _screens.Remove(screen);
+            if (ActiveDocumentScreen == screen)
+                ActiveDocumentScreen = _screens.LastOrDefault();
+            screen.RaiseClosed(EventArgs.Empty);
+            OnScreenClosed(screen);
+            return true;
+        }
+
+        protected virtual void OnScreenClosed(ScreenContentControl screen)
+        {
+        }
+
+        private NavigatorBar _navigatorBar = new NavigatorBar();
+
+        /// <summary>The window's navigator bar; an empty one until the window sets its own.</summary>
+        public NavigatorBar NavigatorBar
+        {
+            get { return _navigatorBar; }
+            protected set { _navigatorBar = value; }
+        }
+
+        /// <summary>The ribbon of the window's content.</summary>
+        public Infragistics.Windows.Ribbon.XamRibbon Ribbon
+        {
+            get { return FindLogicalChild<Infragistics.Windows.Ribbon.XamRibbon>(this); }
+        }
+
+        private static T FindLogicalChild<T>(DependencyObject parent) where T : DependencyObject
+        {
+            foreach (var child in LogicalTreeHelper.GetChildren(parent).OfType<DependencyObject>())
+            {
+                var found = child as T ?? FindLogicalChild<T>(child);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary>The quick access toolbar placeholder for a tool id; the base knows no tools.</summary>
+        protected virtual Infragistics.Windows.Ribbon.QatPlaceholderTool GetQATToolPlaceholderFromToolId(string toolId)
+        {
+            return null;
+        }
+
+        protected virtual void OnSelectedNavigationGroupChanging(SelectedNavigationGroupChangingEventArgs args)
+        {
+        }
+
+        protected virtual void OnSelectedNavigationGroupChanged(NavigatorView oldGroup, NavigatorView newGroup)
+        {
+        }
+
+        protected virtual void OnRestoringScreenLayoutFromWorkspace(RestoringScreenLayoutFromWorkspaceEventArgs eventArgs)
+        {
+        }
+
+        public virtual bool CanSynchronizeNavigationBar()
+        {
+            return true;
+        }
+
+        protected virtual void CustomizeRibbonPostTabContent(StackPanel panel)
+        {
+        }
+
+        protected virtual void SaveQATCustomization()
+        {
+        }
+
+        /// <summary>The options of the start-up dialog shown, or null when none is shown; the stand-in draws no dialog.</summary>
+        public BelneLia.CommonShell.Controls.Startup.StartupDialogOptions StartupDialogOptions { get; private set; }
+
+        public void ShowStartupDialog(BelneLia.CommonShell.Controls.Startup.StartupDialogOptions options, bool activate)
+        {
+            StartupDialogOptions = options;
+        }
+
+        public void CloseStartupDialog()
+        {
+            StartupDialogOptions = null;
+        }
+
+        /// <summary>The text of the status bar and its colours.</summary>
+        public string StatusText { get; set; }
+
+        public Brush StatusTextBackground { get; set; }
+
+        public Brush StatusTextForeground { get; set; }
+
+        public Visibility CloseDocumentButtonVisibility { get; set; }
+
+        /// <summary>The command behind the close button of the document area.</summary>
+        public ICommand CloseDocumentCommand { get; set; }
+
+        /// <summary>The element that lays out the screens; none until the window sets one.</summary>
+        public FrameworkElement ScreenManager { get; protected set; }
+
+        /// <summary>Run when the window first shows its screens.</summary>
+        public Action InitialScreenDisplayAction { get; set; }
+
+        public bool AutoSynchronizeNavigationBar { get; set; }
+
+        public bool SynchronizingNavigationBarWithActiveScreen { get; protected set; }
+
+        /// <summary>Brings the navigator bar in line with the active screen; the stand-in's bar has nothing to follow.</summary>
+        public void SynchronizeNavigationBar()
+        {
+        }
+
+        /// <summary>The first open screen that matches, or the first open screen at all.</summary>
+        public ScreenContentControl FindScreen(Func<ScreenContentControl, bool> predicate = null)
+        {
+            return SelectScreens(predicate ?? (screen => true)).FirstOrDefault();
+        }
+
+        /// <summary>The open screen made by the screen factory of that key.</summary>
+        public ScreenContentControl FindNamedPaneScreen(string paneName)
+        {
+            return FindScreen(screen => screen.ScreenFactoryKey == paneName);
+        }
+
+        public void ForEachScreen(Action<ScreenContentControl> action)
+        {
+            foreach (var screen in SelectScreens(s => true))
+                action(screen);
+        }
+
+        public void CloseScreens(Func<ScreenContentControl, bool> predicate)
+        {
+            foreach (var screen in SelectScreens(predicate))
+                CloseScreen(screen);
+        }
+
+        public void CloseAllScreens()
+        {
+            CloseScreens(screen => true);
+        }
+
+        public void CloseNamedPane(string paneName)
+        {
+            var screen = FindNamedPaneScreen(paneName);
+            if (screen != null)
+                CloseScreen(screen);
+        }
+
+        /// <summary>Makes an open screen the active document screen.</summary>
+        public void ActivateScreen(ScreenContentControl screen)
+        {
+            if (screen != null && SelectScreens(s => s == screen).Any())
+                ActiveDocumentScreen = screen;
+        }
+    }
+
+    public partial class ScreenSubject
+    {
+        public virtual bool SatisfiesScreenRequirements(ScreenSubject screenSubject)
+        {
+            return Equals(screenSubject);
+        }
+
+        public string NavigationGroupKey { get; set; }
+    }
+
+    /// <summary>The content of one screen of the shell, with its subject, zoom, print and close hooks.</summary>
+    public partial class ScreenContentControl : UserControl
+    {
+        private ICommand _zoomInCommand;
+
+        private ICommand _zoomOutCommand;
+
+        private double _zoom = 1.0;
+
+        private bool _isActive;
+
+        public IUnityContainer UnityContainer { get; protected set; }
+
+        public ScreenSubject ScreenSubject { get; protected set; }
+
+        public string ScreenFactoryKey { get; set; }
+
+        public event EventHandler<CancelEventArgs> Closing;
+
+        public event EventHandler Closed;
+
+        public virtual void InitializeScreen(IUnityContainer container, ScreenSubject screenSubject, ScreenState screenState)
+        {
+            UnityContainer = container;
+            ScreenSubject = screenSubject;
+        }
+
+        public virtual ScreenState SaveState()
+        {
+            return null;
+        }
+
+        public virtual bool SatisfiesScreenRequirements(string screenFactoryKey, ScreenSubject screenSubject)
+        {
+            return screenFactoryKey == ScreenFactoryKey && ScreenSubject != null && ScreenSubject.SatisfiesScreenRequirements(screenSubject);
+        }
+
+        public virtual bool CanReplaceScreen()
+        {
+            return false;
+        }
+
+        public bool IsActive
+        {
+            get { return _isActive; }
+            set
+            {
+                var old = _isActive;
+                _isActive = value;
+                if (old != value)
+                    OnIsActiveChanged(old, value);
+            }
+        }
+
+        protected virtual void OnIsActiveChanged(bool oldValue, bool newValue)
+        {
+        }
+
+        public double Zoom
+        {
+            get { return _zoom; }
+            set
+            {
+                var old = _zoom;
+                _zoom = value;
+                if (old != value)
+                    OnZoomChanged(old, value);
+            }
+        }
+
+        protected virtual void OnZoomChanged(double oldValue, double newValue)
+        {
+        }
+
+        public ICommand ZoomInCommand
+        {
+            get { return _zoomInCommand ?? (_zoomInCommand = new DelegateCommand<object>(o => ExecuteZoomInCommand(), o => CanExecuteZoomInCommand())); }
+        }
+
+        public ICommand ZoomOutCommand
+        {
+            get { return _zoomOutCommand ?? (_zoomOutCommand = new DelegateCommand<object>(o => ExecuteZoomOutCommand(), o => CanExecuteZoomOutCommand())); }
+        }
+
+        protected virtual bool CanExecuteZoomInCommand()
+        {
+            return false;
+        }
+
+        protected virtual bool CanExecuteZoomOutCommand()
+        {
+            return false;
+        }
+
+        protected virtual void ExecuteZoomInCommand()
+        {
+        }
+
+        protected virtual void ExecuteZoomOutCommand()
+        {
+        }
+
+        public virtual IEnumerable<int> ListZoomDialogPercentages()
+        {
+            return Enumerable.Empty<int>();
+        }
+
+        public virtual bool CanPrint
+        {
+            get { return false; }
+        }
+
+        public virtual bool CanPrintPreview
+        {
+            get { return false; }
+        }
+
+        public virtual bool DoCustomPrint()
+        {
+            return false;
+        }
+
+        public virtual bool DoCustomPrintPreview()
+        {
+            return false;
+        }
+
+        public virtual bool DoCustomPrintSetup()
+        {
+            return false;
+        }
+
+        public virtual IEnumerable<FrameworkElement> GeneratePrintPages(Size availablePrintSize)
+        {
+            return Enumerable.Empty<FrameworkElement>();
+        }
+
+        internal void RaiseClosing(CancelEventArgs args)
+        {
+            OnClosing(args);
+        }
+
+        internal void RaiseClosed(EventArgs args)
+        {
+            OnClosed(args);
+        }
+
+        protected virtual void OnClosing(CancelEventArgs args)
+        {
+            var handler = Closing;
+            if (handler != null)
+                handler(this, args);
+        }
+
+        protected virtual void OnClosed(EventArgs args)
+        {
+            var handler = Closed;
+            if (handler != null)
+                handler(this, args);
+        }
+
+        public string NavigationGroupKey { get; set; }
+
+        /// <summary>Brings the screen forward and gives it the focus.</summary>
+        public void Activate()
+        {
+            Focus();
+        }
+    }
+
+    public partial interface IScreenFactory
+    {
+        string Key { get; }
+
+        ScreenContentControl CreateScreen(IUnityContainer container, ScreenSubject screenSubject, ScreenState screenState);
+    }
+
+    /// <summary>A screen factory that calls the given function.</summary>
+    public partial class DelegateScreenFactory : IScreenFactory
+    {
+        private readonly Func<IUnityContainer, ScreenSubject, ScreenState, ScreenContentControl> _createScreen;
+
+        public DelegateScreenFactory(string key, Func<IUnityContainer, ScreenSubject, ScreenState, ScreenContentControl> createScreenFunction)
+        {
+            if (createScreenFunction == null)
+                throw new ArgumentNullException("createScreenFunction");
+            Key = key;
+            _createScreen = createScreenFunction;
+        }
+
+        public string Key { get; private set; }
+
+        public ScreenContentControl CreateScreen(IUnityContainer container, ScreenSubject screenSubject, ScreenState screenState)
+        {
+            return _createScreen(container, screenSubject, screenState);
+        }
+    }
+
+    public partial interface IScreenFactoryCatalog
+    {
+        ScreenContentControl CreateScreen(IUnityContainer container, string screenKey, ScreenSubject screenSubject, ScreenState screenState);
+
+        IScreenFactory FindScreenFactory(string key);
+
+        void RegisterScreenFactory(string key, Type screenType);
+
+        void RegisterScreenFactory(string key, Func<IUnityContainer, ScreenSubject, ScreenState, ScreenContentControl> createScreenFunction);
+
+        void RegisterScreenFactory(IScreenFactory factory);
+    }
+
+    /// <summary>The screen factories by key; creating a screen asks the factory of its key.</summary>
+    public partial class ScreenFactoryCatalog : IScreenFactoryCatalog
+    {
+        private readonly Dictionary<string, IScreenFactory> _factories = new Dictionary<string, IScreenFactory>();
+
+        public ScreenContentControl CreateScreen(IUnityContainer container, string screenKey, ScreenSubject screenSubject, ScreenState screenState)
+        {
+            var factory = FindScreenFactory(screenKey);
+            if (factory == null)
+                return null;
+            var screen = factory.CreateScreen(container, screenSubject, screenState);
+            if (screen != null)
+                screen.ScreenFactoryKey = screenKey;
+            return screen;
+        }
+
+        public IScreenFactory FindScreenFactory(string key)
+        {
+            IScreenFactory factory;
+            return key != null && _factories.TryGetValue(key, out factory) ? factory : null;
+        }
+
+        /// <summary>The screen is built through the container, then initialized with its subject and state.</summary>
+        public void RegisterScreenFactory(string key, Type screenType)
+        {
+            RegisterScreenFactory(key, (container, subject, state) =>
+            {
+                var screen = (ScreenContentControl)container.Resolve(screenType);
+                screen.InitializeScreen(container, subject, state);
+                return screen;
+            });
+        }
+
+        public void RegisterScreenFactory(string key, Func<IUnityContainer, ScreenSubject, ScreenState, ScreenContentControl> createScreenFunction)
+        {
+            RegisterScreenFactory(new DelegateScreenFactory(key, createScreenFunction));
+        }
+
+        public void RegisterScreenFactory(IScreenFactory factory)
+        {
+            if (factory == null)
+                throw new ArgumentNullException("factory");
+            _factories[factory.Key] = factory;
+        }
+    }
+
+    public partial class ScreenState
+    {
+        public bool IsRestoreFromSavedLayout { get; set; }
+    }
+
+    /// <summary>An event that can be published on the UI thread from any thread.</summary>
+    public partial class RoutedCompositePresentationEvent<TPayload> : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<TPayload>
+    {
+        public void DispatcherPublish(TPayload payload)
+        {
+            Application application = Application.Current;
+            if (application != null && !application.Dispatcher.CheckAccess())
+                application.Dispatcher.Invoke(new Action(() => Publish(payload)));
+            else
+                Publish(payload);
+        }
+    }
+
+    /// <summary>Where the shell places a screen.</summary>
+    public enum ScreenLocation
+    {
+        Default,
+        BottomDockArea,
+        BottomPane,
+        Center,
+        DocumentContentHost,
+        DocumentHost,
+        Float,
+        Floating,
+        Left,
+        LeftTop,
+        MainTabControlRight,
+        NewTabBesideActiveTab,
+        Popup,
+        Top,
+        TradDoc
+    }
+
+    /// <summary>Which screen to show, for what subject, and where.</summary>
+    public partial class ShowScreenEventArgs : System.EventArgs
+    {
+        public string ScreenFactoryKey { get; set; }
+
+        public string PaneName { get; set; }
+
+        public ScreenSubject ScreenSubject { get; set; }
+
+        public ScreenState ScreenState { get; set; }
+
+        public bool CreateNewTab { get; set; }
+
+        public ScreenLocation InitialLocation { get; set; }
+
+        public System.Windows.Size InitialSize { get; set; }
+
+        public bool IsSuppressed { get; set; }
+
+        public ShowScreenReuseOptions ReuseExisting { get; set; }
+
+        public bool CreateNewWindow { get; set; }
+
+        public void ApplyShowScreenOptions(ShowScreenOptions options)
+        {
+            if (options == null)
+            {
+                return;
+            }
+            if (options.ReuseExisting.HasValue) ReuseExisting = options.ReuseExisting.Value;
+            if (options.PaneName != null) PaneName = options.PaneName;
+            if (options.InitialLocation.HasValue) InitialLocation = options.InitialLocation.Value;
+            if (options.CreateNewTab.HasValue) CreateNewTab = options.CreateNewTab.Value;
+            if (options.CreateNewWindow.HasValue) CreateNewWindow = options.CreateNewWindow.Value;
+        }
+    }
+
+    /// <summary>A module's addition to the shell's ribbon, registered by name in the container.</summary>
+    public partial interface IShellRibbonAddIn
+    {
+        void AddContentToRibbon(IShellMainWindow window, Infragistics.Windows.Ribbon.XamRibbon ribbon);
+    }
+
+    /// <summary>
+    /// A node of a navigator tree. Its children are built on first use by RefreshChildren and
+    /// built again by ResetChildren.
+    /// </summary>
+    public partial class NavigatorTreeNode : INotifyPropertyChanged
+    {
+        private string _text;
+
+        private ImageSource _image;
+
+        private string _tooltip;
+
+        private bool _isExpanded;
+
+        private bool _isSelected;
+
+        private bool _isVisible = true;
+
+        private NavigatorTreeNodeCollection _children;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected virtual void OnPropertyChanged(string propertyName)
+        {
+            var handler = PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
+
+        public NavigatorTreeNode Parent { get; set; }
+
+        public string NavigationGroupKey { get; set; }
+
+        public ScreenSubject ScreenSubject { get; set; }
+
+        public virtual string Text
+        {
+            get { return _text; }
+            set { _text = value; OnPropertyChanged("Text"); OnPropertyChanged("TextReadOnly"); }
+        }
+
+        public virtual string TextReadOnly
+        {
+            get { return Text; }
+        }
+
+        public virtual string KeyReadOnly
+        {
+            get { return TextReadOnly; }
+        }
+
+        public virtual ImageSource Image
+        {
+            get { return _image; }
+            set { _image = value; OnPropertyChanged("Image"); OnPropertyChanged("ImageReadOnly"); }
+        }
+
+        public virtual ImageSource ImageReadOnly
+        {
+            get { return Image; }
+        }
+
+        public virtual string Tooltip
+        {
+            get { return _tooltip; }
+            set { _tooltip = value; OnPropertyChanged("Tooltip"); OnPropertyChanged("TooltipReadOnly"); }
+        }
+
+        public virtual string TooltipReadOnly
+        {
+            get { return Tooltip; }
+        }
+
+        public virtual bool IsExpanded
+        {
+            get { return _isExpanded; }
+            set { _isExpanded = value; OnPropertyChanged("IsExpanded"); }
+        }
+
+        public bool IsVisible
+        {
+            get { return _isVisible; }
+            set { _isVisible = value; OnPropertyChanged("IsVisible"); }
+        }
+
+        /// <summary>Selecting a node shows its screen.</summary>
+        public virtual bool IsSelected
+        {
+            get { return _isSelected; }
+            set
+            {
+                SetSelectedWithoutSideEffects(value);
+                if (value && HasScreenToShow())
+                {
+                    ExecuteShowScreen(null);
+                }
+            }
+        }
+
+        public void SetSelectedWithoutSideEffects(bool value)
+        {
+            _isSelected = value;
+            OnPropertyChanged("IsSelected");
+        }
+
+        /// <summary>Whether the children have been built yet.</summary>
+        protected bool ChildrenCreated
+        {
+            get { return _children != null; }
+        }
+
+        public virtual NavigatorTreeNodeCollection Children
+        {
+            get
+            {
+                if (_children == null)
+                {
+                    _children = CreateChildrenCollection();
+                    RefreshChildren(_children);
+                }
+                return _children;
+            }
+        }
+
+        protected virtual NavigatorTreeNodeCollection CreateChildrenCollection()
+        {
+            return new NavigatorTreeNodeCollection();
+        }
+
+        protected virtual void RefreshChildren(NavigatorTreeNodeCollection children)
+        {
+        }
+
+        /// <summary>Drops the children built so far and builds them again.</summary>
+        public void ResetChildren()
+        {
+            if (_children == null)
+            {
+                return;
+            }
+            foreach (var child in _children.OfType<IDisposable>().ToList())
+            {
+                child.Dispose();
+            }
+            _children.Clear();
+            RefreshChildren(_children);
+            OnPropertyChanged("Children");
+        }
+
+        public virtual bool HasScreenToShow()
+        {
+            return false;
+        }
+
+        public virtual ScreenSubject CreateScreenSubject()
+        {
+            return null;
+        }
+
+        public void ExecuteShowScreen(ShowScreenOptions options)
+        {
+            InternalExecuteShowScreen(options);
+        }
+
+        protected virtual void InternalExecuteShowScreen(ShowScreenOptions options)
+        {
+        }
+    }
+
+    public partial class NavigatorTreeNodeCollection : ObservableCollection<NavigatorTreeNode>
+    {
+        public NavigatorTreeNodeCollection()
+        {
+        }
+
+        public NavigatorTreeNodeCollection(TreeNavigatorViewModel owner)
+        {
+            Owner = owner;
+        }
+
+        public TreeNavigatorViewModel Owner { get; private set; }
+    }
+
+    /// <summary>A node that takes a view filter by name.</summary>
+    public partial class SimpleNavigatorTreeNode : NavigatorTreeNode
+    {
+        public string ViewFilter { get; private set; }
+
+        public virtual void ApplyViewFilter(string filter)
+        {
+            ViewFilter = filter;
+        }
+    }
+
+    /// <summary>The view model of a navigator tree: its top nodes and its filter.</summary>
+    public abstract partial class TreeNavigatorViewModel : INotifyPropertyChanged
+    {
+        private string _selectedFilter;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected virtual void OnPropertyChanged(string propertyName)
+        {
+            var handler = PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
+
+        public abstract NavigatorTreeNodeCollection Children { get; }
+
+        public ObservableCollection<string> FilterOptions { get; } = new ObservableCollection<string>();
+
+        public bool IsFilterVisible { get; set; }
+
+        public string SelectedFilter
+        {
+            get { return _selectedFilter; }
+            set
+            {
+                string old = _selectedFilter;
+                if (old != value)
+                {
+                    _selectedFilter = value;
+                    OnSelectedFilterChanged(old, value);
+                }
+            }
+        }
+
+        protected virtual void OnSelectedFilterChanged(string oldValue, string newValue)
+        {
+            OnPropertyChanged("SelectedFilter");
+        }
+
+        /// <summary>Selects the node whose screen subject the screen shows.</summary>
+        public virtual bool SynchronizeWithScreen(ScreenContentControl screen)
+        {
+            var node = Find(Children, n => n.ScreenSubject != null && screen.ScreenSubject != null && n.ScreenSubject.SatisfiesScreenRequirements(screen.ScreenSubject));
+            if (node == null)
+            {
+                return false;
+            }
+            node.SetSelectedWithoutSideEffects(true);
+            return true;
+        }
+
+        public virtual void NavigateTo(string navigationPath, ShowScreenOptions options)
+        {
+        }
+
+        public virtual void SelectDefaultNode()
+        {
+        }
+
+        private static NavigatorTreeNode Find(NavigatorTreeNodeCollection nodes, Func<NavigatorTreeNode, bool> match)
+        {
+            if (nodes == null)
+            {
+                return null;
+            }
+            foreach (var node in nodes)
+            {
+                if (match(node))
+                {
+                    return node;
+                }
+                var found = node.IsExpanded ? Find(node.Children, match) : null;
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+    }
+
+    /// <summary>A navigator pane group that shows a tree.</summary>
+    public partial class TreeNavigatorView : NavigatorView
+    {
+        public TreeNavigatorViewModel ViewModel
+        {
+            get { return DataContext as TreeNavigatorViewModel; }
+            set { DataContext = value; }
+        }
+    }
+
+    /// <summary>A screen subject that names its node by a navigator path.</summary>
+    public partial interface IPathNavigatorScreenSubject
+    {
+        string NavigatorPath { get; }
+    }
+
+    public enum ShowScreenReuseOptions
+    {
+        ReuseExisting,
+        AlwaysReuse,
+        FocusIfOpen,
+        SameParametes,
+        NeverReuse,
+        Never,
+        ReuseSameSubject
+    }
+
+    /// <summary>How a node's screen is to be shown; unset values keep the request's own.</summary>
+    public partial class ShowScreenOptions
+    {
+        public ShowScreenReuseOptions? ReuseExisting { get; set; }
+
+        public string PaneName { get; set; }
+
+        public ScreenLocation? InitialLocation { get; set; }
+
+        public bool? CreateNewTab { get; set; }
+
+        public bool? CreateNewWindow { get; set; }
+    }
+
+    /// <summary>Keeps the views each region of the shell shows.</summary>
+    public partial interface ICommonShellViewRegistry
+    {
+        void RegisterViewWithRegion(string regionName, Type viewType);
+    }
+
+    public static partial class CommonShellRegions
+    {
+        public const string NavigatorRegion = "NavigatorRegion";
+    }
+
+    /// <summary>A screen that prints its content itself.</summary>
+    public partial interface IPrintSupport
+    {
+        bool CanPrint { get; }
+
+        bool CanPrintPreview { get; }
+
+        System.Collections.Generic.IEnumerable<System.Windows.FrameworkElement> GeneratePrintPages(System.Windows.Size availablePrintSize);
+
+        bool DoCustomPrintPreview();
+
+        bool DoCustomPrint();
+
+        bool DoCustomPrintSetup();
+    }
+
+    /// <summary>Helpers of the shell's screens.</summary>
+    public static partial class ShellHelpers
+    {
+        /// <summary>Scales the screen's content with the shell's zoom; the stand-in has no zoom.</summary>
+        public static void BindScreenZoomToScaleTransform(ScreenContentControl screen)
+        {
+        }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure
+{
+    /// <summary>What the shell asks the side-file handlers to do.</summary>
+    public enum AuxFileAction
+    {
+        CreateRecoveryFiles,
+        DeleteRecoveryFiles,
+        RestoreRecoveryFiles,
+        Save,
+        SaveAs,
+        Quit,
+        DeleteRecoveredFiles
+,        AFA_CASCADE_BACKUP,        AFA_CASEFILESAVED,        AFA_CREATERECOVERINFO,        AFA_DELETE_RECOVERED_FILES,        AFA_GETRECOVERYFILES,        AFA_QUIT,        AFA_SAVE,        AFA_SAVEAS
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    /// <summary>Keeps, region by region, the types of the views the modules register.</summary>
+    public partial class CommonShellViewRegistry : ICommonShellViewRegistry
+    {
+        private readonly Dictionary<string, List<Type>> _views = new Dictionary<string, List<Type>>();
+
+        public void RegisterViewWithRegion(string regionName, Type viewType)
+        {
+            List<Type> types;
+            if (!_views.TryGetValue(regionName, out types))
+            {
+                types = new List<Type>();
+                _views[regionName] = types;
+            }
+            types.Add(viewType);
+        }
+
+        public IEnumerable<Type> GetViewTypes(string regionName)
+        {
+            List<Type> types;
+            return _views.TryGetValue(regionName, out types) ? types.ToList() : new List<Type>();
+        }
+    }
+
+    public partial class CommonShellWindow
+    {
+        /// <summary>The navigator pane gets a view, made through the container, of each type registered for its region.</summary>
+        private void AddRegisteredNavigatorViews()
+        {
+            var registry = Container == null ? null : Container.Resolve<ICommonShellViewRegistry>() as CommonShellViewRegistry;
+            if (registry == null)
+                return;
+            foreach (Type viewType in registry.GetViewTypes(CommonShellRegions.NavigatorRegion))
+            {
+                var view = Container.Resolve(viewType) as NavigatorView;
+                if (view != null)
+                    NavigatorBar.NavigatorViews.Add(view);
+            }
+        }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Windows;
+
+    /// <summary>How the shell shows its navigation.</summary>
+    public enum ShellNavigationMode
+    {
+        Ribbon,
+        MenuButton
+    }
+
+    /// <summary>The shell's preferences; kept as set.</summary>
+    public static partial class CommonShellPreferences
+    {
+        public static bool MultipleMainWindowsEnabled { get; set; }
+        public static ShellNavigationMode NavigationMode { get; set; }
+    }
+
+    public abstract partial class CommonShellApplication
+    {
+        /// <summary>Where, how large and in which state the first main window opens; kept as set (no place or size: the default).</summary>
+        protected Point? FirstWindowPos { get; set; }
+        protected Size? FirstWindowSize { get; set; }
+        protected WindowState FirstWindowState { get; set; }
+
+        /// <summary>The saved quick-access toolbar layout; kept as set.</summary>
+        protected object RibbonQATCustomization { get; set; }
+
+        /// <summary>The root folder of the saved workspaces; none until one is loaded.</summary>
+        public BelneLia.Visualisation.CommonShell.Infrastructure.Wpf.ShellWorkspaceFolder RootWorkspaceFolder { get; protected set; }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.Generic;
+    using BelneLia.Visualisation.CommonShell.Infrastructure.Wpf;
+
+    public partial class ShellWorkspace
+    {
+        private readonly List<WorkspaceScreenData> _screens = new List<WorkspaceScreenData>();
+
+        /// <summary>The saved layout text of the workspace; kept as set.</summary>
+        public string Layout { get; set; }
+
+        /// <summary>The saved screens of the workspace.</summary>
+        public List<WorkspaceScreenData> Screens { get { return _screens; } }
+    }
+
+    public partial class CommonShellWindow
+    {
+        /// <summary>Selects the navigation group and goes to the address in it; the stand-in shell has no navigation pane.</summary>
+        public void NavigateTo(string navigationGroupKey, string url, object parameter = null) { }
+    }
+
+    public partial class NavigatorBar
+    {
+        /// <summary>Tells the navigator services that saved settings are being restored; none are registered in the stand-in.</summary>
+        public void NotifySettingsRestoringToNavigatorServices(CommonShellSettings settings) { }
+    }
+
+    public partial interface IApplication
+    {
+        string ApplicationTitle { get; set; }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
+{
+    using System.Collections.Generic;
+
+    public partial class WorkspaceScreenData
+    {
+        public object ScreenSubject { get; set; }
+        public object ScreenState { get; set; }
+    }
+
+    public partial class ShellWorkspaceFolder
+    {
+        private readonly List<ShellWorkspaceFolder> _folders = new List<ShellWorkspaceFolder>();
+        private readonly List<BelneLia.Visualisation.CommonShell.ShellWorkspace> _workspaces = new List<BelneLia.Visualisation.CommonShell.ShellWorkspace>();
+
+        public List<ShellWorkspaceFolder> Folders { get { return _folders; } }
+        public List<BelneLia.Visualisation.CommonShell.ShellWorkspace> Workspaces { get { return _workspaces; } }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+    using System.Windows;
+
+    public partial interface IShellMainWindow
+    {
+        ScreenContentControl FindScreen(Func<ScreenContentControl, bool> predicate = null);
+
+        void ActivateScreen(ScreenContentControl screen);
+    }
+
+    public partial class ScreenContentControl
+    {
+        private readonly ObservableCollection<string> _requiredContextualTabs = new ObservableCollection<string>();
+
+        /// <summary>The contextual ribbon tabs the shell shows while this screen is active.</summary>
+        public ObservableCollection<string> RequiredContextualTabs
+        {
+            get { return _requiredContextualTabs; }
+        }
+
+        /// <summary>Whether the screen's content can be zoomed.</summary>
+        public bool ZoomEnabled { get; set; }
+
+        public string Header { get; set; }
+    }
+
+    public partial class ScreenState
+    {
+        public double Zoom { get; set; }
+    }
+
+    /// <summary>Content of a screen that prints itself.</summary>
+    public partial interface IShellPrintSupport
+    {
+        bool CanPrintPreview { get; }
+
+        bool CanPrint { get; }
+
+        IEnumerable<FrameworkElement> GeneratePrintPages(Size availablePrintSize);
+
+        bool DoCustomPrintPreview();
+
+        bool DoCustomPrint();
+
+        bool DoCustomPrintSetup();
+    }
+
+    /// <summary>Content of a screen that zooms.</summary>
+    public partial interface IShellZoomable
+    {
+        bool SupportsZoom { get; }
+
+        void Zoom(double zoom);
+    }
+
+    /// <summary>Content of a screen told when the screen becomes active or inactive.</summary>
+    public partial interface IShellActivable
+    {
+        void OnScreenIsActiveStatusChanged(bool oldValue, bool newValue);
+    }
+
+    /// <summary>Content of a screen with its own contextual ribbon tabs.</summary>
+    public partial interface IShellContextualRibbonEnabled
+    {
+        IList<Infragistics.Windows.Ribbon.RibbonTabItem> ContextualRibbonTabs { get; }
+
+        event EventHandler ContextualRibbonTabsChanged;
+
+        void DetachContextualRibbonTabsChanged();
+    }
+
+    /// <summary>Content of a screen that keeps settings for the session.</summary>
+    public partial interface IFormSettings
+    {
+        string SaveFormSettings();
+
+        void RestoreFormSettings(string settings);
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+    using System.ComponentModel;
+    using Infragistics.Windows.Ribbon;
+    using System;
+    using System.Linq;
+    using System.Windows;
+    using System.Windows.Input;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>
+    /// The Unity bootstrapper of a CommonShell program: registers the shell services where the
+    /// program has not, and shows the shell application's main window on request.
+    /// </summary>
+    public abstract partial class CommonShellBootstrapper : UnityBootstrapper
+    {
+        protected override void ConfigureContainer()
+        {
+            RegisterTypeIfMissing(typeof(IScreenFactoryCatalog), typeof(ScreenFactoryCatalog), true);
+            base.ConfigureContainer();
+        }
+
+        /// <summary>The shell window comes from the shell application when it is shown, not at start.</summary>
+        protected override object CreateShell()
+        {
+            return null;
+        }
+
+        /// <summary>Creates the shell application's main window, makes it the program's main window and shows it.</summary>
+        public void ShowMainWindow()
+        {
+            var window = Container.Resolve<IShellApplication>().CreateMainWindow();
+            if (Application.Current != null)
+                Application.Current.MainWindow = window;
+            window.Show();
+        }
+    }
+
+    public partial interface IShellApplication
+    {
+        IShellMainWindow ActiveWindow { get; }
+
+        IEnumerable<IShellMainWindow> MainWindows { get; }
+
+        Window CreateMainWindow();
+    }
+
+    /// <summary>The screens' layout saved for a navigation group.</summary>
+    public partial class ShellWorkspace
+    {
+        public string NavigationGroupToSelect { get; set; }
+    }
+
+    /// <summary>The shell's saved settings: the current workspace and one per navigation group.</summary>
+    public partial class CommonShellSettings
+    {
+        private List<ShellWorkspace> _navigatorGroupWorkspaces = new List<ShellWorkspace>();
+
+        public ShellWorkspace CurrentWorkspace { get; set; }
+
+        public List<ShellWorkspace> NavigatorGroupWorkspaces
+        {
+            get { return _navigatorGroupWorkspaces; }
+            set { _navigatorGroupWorkspaces = value; }
+        }
+    }
+
+    /// <summary>One navigation group of the shell's navigator bar.</summary>
+    public partial class NavigatorView : UserControl
+    {
+        public bool IsSelected { get; set; }
+
+        public ShellWorkspace DefaultWorkspace { get; set; }
+
+        public string Key { get; set; }
+
+        public object Header { get; set; }
+
+        public bool IsFavoritesAllowed { get; set; }
+
+        public ImageSource SmallImage { get; set; }
+
+        public ImageSource LargeImage { get; set; }
+    }
+
+    /// <summary>The shell's navigator bar with its navigation groups.</summary>
+    public partial class NavigatorBar : Control
+    {
+        private readonly System.Collections.ObjectModel.ObservableCollection<NavigatorView> _navigatorViews = new System.Collections.ObjectModel.ObservableCollection<NavigatorView>();
+
+        public System.Collections.ObjectModel.ObservableCollection<NavigatorView> NavigatorViews
+        {
+            get { return _navigatorViews; }
+        }
+
+        /// <summary>The navigator view whose group is open.</summary>
+        public NavigatorView SelectedGroup
+        {
+            get { return System.Linq.Enumerable.FirstOrDefault(_navigatorViews, view => view.IsSelected); }
+        }
+
+        /// <summary>The navigator view registered under a group key, or null.</summary>
+        public NavigatorView GetNavigatorView(string key)
+        {
+            return System.Linq.Enumerable.FirstOrDefault(_navigatorViews, view => view.Key == key);
+        }
+    }
+
+    public partial class SelectedNavigationGroupChangingEventArgs : CancelEventArgs
+    {
+        public bool IsFromScreenSynchronization { get; set; }
+    }
+
+    public partial class RestoringScreenLayoutFromWorkspaceEventArgs : CancelEventArgs
+    {
+        public ShellWorkspace Workspace { get; set; }
+    }
+
+    /// <summary>Creates the program's main windows (of ShellMainWindowType) and tracks the active one.</summary>
+    public abstract partial class CommonShellApplication : IShellApplication
+    {
+        private readonly List<IShellMainWindow> _mainWindows = new List<IShellMainWindow>();
+
+        protected CommonShellApplication(IUnityContainer container)
+        {
+            Container = container;
+        }
+
+        protected IUnityContainer Container { get; private set; }
+
+        protected abstract Type ShellMainWindowType { get; }
+
+        public IShellMainWindow ActiveWindow { get; private set; }
+
+        public IList<IShellMainWindow> MainWindows
+        {
+            get { return _mainWindows.ToList(); }
+        }
+
+        IEnumerable<IShellMainWindow> IShellApplication.MainWindows
+        {
+            get { return MainWindows; }
+        }
+
+        /// <summary>Builds a main window through the container; it becomes the active window and the container's IShellMainWindow.</summary>
+        public Window CreateMainWindow()
+        {
+            var window = (Window)Container.Resolve(ShellMainWindowType);
+            var shellWindow = window as IShellMainWindow;
+            var commonShellWindow = window as CommonShellWindow;
+            if (commonShellWindow != null)
+                commonShellWindow.Application = this;
+            if (shellWindow != null)
+            {
+                _mainWindows.Add(shellWindow);
+                ActiveWindow = shellWindow;
+                Container.RegisterInstance<IShellMainWindow>(shellWindow, new ExternallyControlledLifetimeManager());
+            }
+            window.Activated += OnShellMainWindowActivated;
+            window.Closed += OnShellMainWindowClosed;
+            return window;
+        }
+
+        protected virtual void OnShellMainWindowActivated(object sender, EventArgs e)
+        {
+            var window = sender as IShellMainWindow;
+            if (window != null)
+                ActiveWindow = window;
+        }
+
+        protected virtual void OnShellMainWindowClosed(object sender, EventArgs e)
+        {
+            var window = sender as IShellMainWindow;
+            _mainWindows.Remove(window);
+            if (ActiveWindow == window)
+                ActiveWindow = _mainWindows.LastOrDefault();
+        }
+
+        public virtual void RestoreShellSettings(CommonShellSettings settings)
+        {
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected void OnPropertyChanged(string propertyName)
+        {
+            PropertyChangedEventHandler handler = PropertyChanged;
+            if (handler != null)
+                handler(this, new PropertyChangedEventArgs(propertyName));
+        }
+    }
+
+    public partial interface IShellMainWindow
+    {
+        ScreenContentControl ActiveScreen { get; }
+
+        ScreenContentControl ActiveDocumentScreen { get; }
+
+        IEventAggregator EventAggregator { get; }
+
+        IEnumerable<ScreenContentControl> SelectScreens(Func<ScreenContentControl, bool> predicate);
+
+        ScreenContentControl ShowScreen(ShowScreenEventArgs args);
+
+        IShellApplication Application { get; }
+
+        void ShowStartupDialog(BelneLia.CommonShell.Controls.Startup.StartupDialogOptions options, bool activate);
+
+        void CloseStartupDialog();
+    }
+
+    /// <summary>The shell's main window: its container, application and open screens.</summary>
+    public partial class CommonShellWindow : Window, IShellMainWindow
+    {
+        private readonly List<ScreenContentControl> _screens = new List<ScreenContentControl>();
+
+        private ScreenContentControl _activeDocumentScreen;
+
+        private bool _loaded;
+
+        public CommonShellWindow()
+        {
+            Loaded += (sender, e) =>
+            {
+                if (_loaded)
+                    return;
+                _loaded = true;
+                OnFirstLoad();
+            };
+        }
+
+        private IUnityContainer _container;
+
+        /// <summary>The window's container; once it is set the window shows the screens that ShowScreenEvent asks for.</summary>
+        [Dependency]
+        public IUnityContainer Container
+        {
+            get { return _container; }
+            set
+            {
+                _container = value;
+                if (value != null)
+                    EventAggregator.GetEvent<ShowScreenEvent>().Subscribe(OnShowScreenEvent);
+            }
+        }
+
+        private void OnShowScreenEvent(ShowScreenEventArgs args)
+        {
+            ShowScreen(args);
+        }
+
+        /// <summary>
+        /// Activates the open screen that satisfies the key and subject, or (when there is none, or a
+        /// new tab is asked for) creates one through the screen factory catalog; null where no
+        /// screen can be made.
+        /// </summary>
+        public ScreenContentControl ShowScreen(ShowScreenEventArgs args)
+        {
+            if (args == null)
+                throw new ArgumentNullException("args");
+            var screen = args.CreateNewTab ? null : _screens.FirstOrDefault(s => s.SatisfiesScreenRequirements(args.ScreenFactoryKey, args.ScreenSubject));
+            if (screen == null)
+            {
+                screen = Container.Resolve<IScreenFactoryCatalog>().CreateScreen(Container, args.ScreenFactoryKey, args.ScreenSubject, args.ScreenState);
+                if (screen == null)
+                    return null;
+                _screens.Add(screen);
+            }
+            ActiveDocumentScreen = screen;
+            return screen;
+        }
+
+        public IShellApplication Application { get; set; }
+
+        public IEventAggregator EventAggregator
+        {
+            get { return Container.Resolve<IEventAggregator>(); }
+        }
+
+        public ScreenContentControl ActiveScreen { get; protected set; }
+
+        public ScreenContentControl ActiveDocumentScreen
+        {
+            get { return _activeDocumentScreen; }
+            protected set
+            {
+                var old = _activeDocumentScreen;
+                _activeDocumentScreen = value;
+                ActiveScreen = value;
+                if (old != value)
+                    OnActiveDocumentScreenChanged(old, value);
+            }
+        }
+
+        public IEnumerable<ScreenContentControl> SelectScreens(Func<ScreenContentControl, bool> predicate)
+        {
+            return _screens.Where(predicate).ToList();
+        }
+
+        protected virtual void OnFirstLoad()
+        {
+        }
+
+        protected virtual void OnActiveDocumentScreenChanged(ScreenContentControl oldScreen, ScreenContentControl newScreen)
+        {
+        }
+
+        /// <summary>Adds a screen to the window's screens and makes it the active document screen.</summary>
+        protected void AddScreen(ScreenContentControl screen)
+        {
+            _screens.Add(screen);
+            ActiveDocumentScreen = screen;
+        }
+
+        /// <summary>Asks the screen whether it may close, closes it and drops it from the window's screens.</summary>
+        public bool CloseScreen(ScreenContentControl screen)
+        {
+            var args = new CancelEventArgs();
+            screen.RaiseClosing(args);
+            if (args.Cancel)
+                return false;
+            _screens.Remove(screen);
+            if (ActiveDocumentScreen == screen)
+                ActiveDocumentScreen = _screens.LastOrDefault();
+            screen.RaiseClosed(EventArgs.Empty);
+            OnScreenClosed(screen);
+            return true;
+        }
+
+        protected virtual void OnScreenClosed(ScreenContentControl screen)
+        {
+        }
+
+        private NavigatorBar _navigatorBar = new NavigatorBar();
+
+        /// <summary>The window's navigator bar; an empty one until the window sets its own.</summary>
+        public NavigatorBar NavigatorBar
+        {
+            get { return _navigatorBar; }
+            protected set { _navigatorBar = value; }
+        }
+
+        /// <summary>The ribbon of the window's content.</summary>
+        public Infragistics.Windows.Ribbon.XamRibbon Ribbon
+        {
+            get { return FindLogicalChild<Infragistics.Windows.Ribbon.XamRibbon>(this); }
+        }
+
+        private static T FindLogicalChild<T>(DependencyObject parent) where T : DependencyObject
+        {
+            foreach (var child in LogicalTreeHelper.GetChildren(parent).OfType<DependencyObject>())
+            {
+                var found = child as T ?? FindLogicalChild<T>(child);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary>The quick access toolbar placeholder for a tool id; the base knows no tools.</summary>
+        protected virtual Infragistics.Windows.Ribbon.QatPlaceholderTool GetQATToolPlaceholderFromToolId(string toolId)
+        {
+            return null;
+        }
+
+        protected virtual void OnSelectedNavigationGroupChanging(SelectedNavigationGroupChangingEventArgs args)
+        {
+        }
+
+        protected virtual void OnSelectedNavigationGroupChanged(NavigatorView oldGroup, NavigatorView newGroup)
+        {
+        }
+
+        protected virtual void OnRestoringScreenLayoutFromWorkspace(RestoringScreenLayoutFromWorkspaceEventArgs eventArgs)
+        {
+        }
+
+        public virtual bool CanSynchronizeNavigationBar()
+        {
+            return true;
+        }
+
+        protected virtual void CustomizeRibbonPostTabContent(StackPanel panel)
+        {
+        }
+
+        protected virtual void SaveQATCustomization()
+        {
+        }
+
+        /// <summary>The options of the start-up dialog shown, or null when none is shown; the stand-in draws no dialog.</summary>
+        public BelneLia.CommonShell.Controls.Startup.StartupDialogOptions StartupDialogOptions { get; private set; }
+
+        public void ShowStartupDialog(BelneLia.CommonShell.Controls.Startup.StartupDialogOptions options, bool activate)
+        {
+            StartupDialogOptions = options;
+        }
+
+        public void CloseStartupDialog()
+        {
+            StartupDialogOptions = null;
+        }
+
+        /// <summary>The text of the status bar and its colours.</summary>
+        public string StatusText { get; set; }
+
+        public Brush StatusTextBackground { get; set; }
+
+        public Brush StatusTextForeground { get; set; }
+
+        public Visibility CloseDocumentButtonVisibility { get; set; }
+
+        /// <summary>The command behind the close button of the document area.</summary>
+        public ICommand CloseDocumentCommand { get; set; }
+
+        /// <summary>The element that lays out the screens; none until the window sets one.</summary>
+        public FrameworkElement ScreenManager { get; protected set; }
+
+        /// <summary>Run when the window first shows its screens.</summary>
+        public Action InitialScreenDisplayAction { get; set; }
+
+        public bool AutoSynchronizeNavigationBar { get; set; }
+
+        public bool SynchronizingNavigationBarWithActiveScreen { get; protected set; }
+
+        /// <summary>Brings the navigator bar in line with the active screen; the stand-in's bar has nothing to follow.</summary>
+        public void SynchronizeNavigationBar()
+        {
+        }
+
+        /// <summary>The first open screen that matches, or the first open screen at all.</summary>
+        public ScreenContentControl FindScreen(Func<ScreenContentControl, bool> predicate = null)
+        {
+            return SelectScreens(predicate ?? (screen => true)).FirstOrDefault();
+        }
+
+        /// <summary>The open screen made by the screen factory of that key.</summary>
+        public ScreenContentControl FindNamedPaneScreen(string paneName)
+        {
+            return FindScreen(screen => screen.ScreenFactoryKey == paneName);
+        }
+
+        public void ForEachScreen(Action<ScreenContentControl> action)
+        {
+            foreach (var screen in SelectScreens(s => true))
+                action(screen);
+        }
+
+        public void CloseScreens(Func<ScreenContentControl, bool> predicate)
+        {
+            foreach (var screen in SelectScreens(predicate))
+                CloseScreen(screen);
+        }
+
+        public void CloseAllScreens()
+        {
+            CloseScreens(screen => true);
+        }
+
+        public void CloseNamedPane(string paneName)
+        {
+            var screen = FindNamedPaneScreen(paneName);
+            if (screen != null)
+                CloseScreen(screen);
+        }
+
+        /// <summary>Makes an open screen the active document screen.</summary>
+        public void ActivateScreen(ScreenContentControl screen)
+        {
+            if (screen != null && SelectScreens(s => s == screen).Any())
+                ActiveDocumentScreen = screen;
+        }
+    }
+
+    public partial class ScreenSubject
+    {
+        public virtual bool SatisfiesScreenRequirements(ScreenSubject screenSubject)
+        {
+            return Equals(screenSubject);
+        }
+
+        public string NavigationGroupKey { get; set; }
+    }
+
+    /// <summary>The content of one screen of the shell, with its subject, zoom, print and close hooks.</summary>
+    public partial class ScreenContentControl : UserControl
+    {
+        private ICommand _zoomInCommand;
+
+        private ICommand _zoomOutCommand;
+
+        private double _zoom = 1.0;
+
+        private bool _isActive;
+
+        public IUnityContainer UnityContainer { get; protected set; }
+
+        public ScreenSubject ScreenSubject { get; protected set; }
+
+        public string ScreenFactoryKey { get; set; }
+
+        public event EventHandler<CancelEventArgs> Closing;
+
+        public event EventHandler Closed;
+
+        public virtual void InitializeScreen(IUnityContainer container, ScreenSubject screenSubject, ScreenState screenState)
+        {
+            UnityContainer = container;
+            ScreenSubject = screenSubject;
+        }
+
+        public virtual ScreenState SaveState()
+        {
+            return null;
+        }
+
+        public virtual bool SatisfiesScreenRequirements(string screenFactoryKey, ScreenSubject screenSubject)
+        {
+            return screenFactoryKey == ScreenFactoryKey && ScreenSubject != null && ScreenSubject.SatisfiesScreenRequirements(screenSubject);
+        }
+
+        public virtual bool CanReplaceScreen()
+        {
+            return false;
+        }
+
+        public bool IsActive
+        {
+            get { return _isActive; }
+            set
+            {
+                var old = _isActive;
+                _isActive = value;
+                if (old != value)
+                    OnIsActiveChanged(old, value);
+            }
+        }
+
+        protected virtual void OnIsActiveChanged(bool oldValue, bool newValue)
+        {
+        }
+
+        public double Zoom
+        {
+            get { return _zoom; }
+            set
+            {
+                var old = _zoom;
+                _zoom = value;
+                if (old != value)
+                    OnZoomChanged(old, value);
+            }
+        }
+
+        protected virtual void OnZoomChanged(double oldValue, double newValue)
+        {
+        }
+
+        public ICommand ZoomInCommand
+        {
+            get { return _zoomInCommand ?? (_zoomInCommand = new DelegateCommand<object>(o => ExecuteZoomInCommand(), o => CanExecuteZoomInCommand())); }
+        }
+
+        public ICommand ZoomOutCommand
+        {
+            get { return _zoomOutCommand ?? (_zoomOutCommand = new DelegateCommand<object>(o => ExecuteZoomOutCommand(), o => CanExecuteZoomOutCommand())); }
+        }
+
+        protected virtual bool CanExecuteZoomInCommand()
+        {
+            return false;
+        }
+
+        protected virtual bool CanExecuteZoomOutCommand()
+        {
+            return false;
+        }
+
+        protected virtual void ExecuteZoomInCommand()
+        {
+        }
+
+        protected virtual void ExecuteZoomOutCommand()
+        {
+        }
+
+        public virtual IEnumerable<int> ListZoomDialogPercentages()
+        {
+            return Enumerable.Empty<int>();
+        }
+
+        public virtual bool CanPrint
+        {
+            get { return false; }
+        }
+
+        public virtual bool CanPrintPreview
+        {
+            get { return false; }
+        }
+
+        public virtual bool DoCustomPrint()
+        {
+            return false;
+        }
+
+        public virtual bool DoCustomPrintPreview()
+        {
+            return false;
+        }
+
+        public virtual bool DoCustomPrintSetup()
+        {
+            return false;
+        }
+
+        public virtual IEnumerable<FrameworkElement> GeneratePrintPages(Size availablePrintSize)
+        {
+            return Enumerable.Empty<FrameworkElement>();
+        }
+
+        internal void RaiseClosing(CancelEventArgs args)
+        {
+            OnClosing(args);
+        }
+
+        internal void RaiseClosed(EventArgs args)
+        {
+            OnClosed(args);
+        }
+
+        protected virtual void OnClosing(CancelEventArgs args)
+        {
+            var handler = Closing;
+            if (handler != null)
+                handler(this, args);
+        }
+
+        protected virtual void OnClosed(EventArgs args)
+        {
+            var handler = Closed;
+            if (handler != null)
+                handler(this, args);
+        }
+
+        public string NavigationGroupKey { get; set; }
+
+        /// <summary>Brings the screen forward and gives it the focus.</summary>
+        public void Activate()
+        {
+            Focus();
+        }
+    }
+
+    public partial interface IScreenFactory
+    {
+        string Key { get; }
+
+        ScreenContentControl CreateScreen(IUnityContainer container, ScreenSubject screenSubject, ScreenState screenState);
+    }
+
+    /// <summary>A screen factory that calls the given function.</summary>
+    public partial class DelegateScreenFactory : IScreenFactory
+    {
+        private readonly Func<IUnityContainer, ScreenSubject, ScreenState, ScreenContentControl> _createScreen;
+
+        public DelegateScreenFactory(string key, Func<IUnityContainer, ScreenSubject, ScreenState, ScreenContentControl> createScreenFunction)
+        {
+            if (createScreenFunction == null)
+                throw new ArgumentNullException("createScreenFunction");
+            Key = key;
+            _createScreen = createScreenFunction;
+        }
+
+        public string Key { get; private set; }
+
+        public ScreenContentControl CreateScreen(IUnityContainer container, ScreenSubject screenSubject, ScreenState screenState)
+        {
+            return _createScreen(container, screenSubject, screenState);
+        }
+    }
+
+    public partial interface IScreenFactoryCatalog
+    {
+        ScreenContentControl CreateScreen(IUnityContainer container, string screenKey, ScreenSubject screenSubject, ScreenState screenState);
+
+        IScreenFactory FindScreenFactory(string key);
+
+        void RegisterScreenFactory(string key, Type screenType);
+
+        void RegisterScreenFactory(string key, Func<IUnityContainer, ScreenSubject, ScreenState, ScreenContentControl> createScreenFunction);
+
+        void RegisterScreenFactory(IScreenFactory factory);
+    }
+
+    /// <summary>The screen factories by key; creating a screen asks the factory of its key.</summary>
+    public partial class ScreenFactoryCatalog : IScreenFactoryCatalog
+    {
+        private readonly Dictionary<string, IScreenFactory> _factories = new Dictionary<string, IScreenFactory>();
+
+        public ScreenContentControl CreateScreen(IUnityContainer container, string screenKey, ScreenSubject screenSubject, ScreenState screenState)
+        {
+            var factory = FindScreenFactory(screenKey);
+            if (factory == null)
+                return null;
+            var screen = factory.CreateScreen(container, screenSubject, screenState);
+            if (screen != null)
+                screen.ScreenFactoryKey = screenKey;
+            return screen;
+        }
+
+        public IScreenFactory FindScreenFactory(string key)
+        {
+            IScreenFactory factory;
+            return key != null && _factories.TryGetValue(key, out factory) ? factory : null;
+        }
+
+        /// <summary>The screen is built through the container, then initialized with its subject and state.</summary>
+        public void RegisterScreenFactory(string key, Type screenType)
+        {
+            RegisterScreenFactory(key, (container, subject, state) =>
+            {
+                var screen = (ScreenContentControl)container.Resolve(screenType);
+                screen.InitializeScreen(container, subject, state);
+                return screen;
+            });
+        }
+
+        public void RegisterScreenFactory(string key, Func<IUnityContainer, ScreenSubject, ScreenState, ScreenContentControl> createScreenFunction)
+        {
+            RegisterScreenFactory(new DelegateScreenFactory(key, createScreenFunction));
+        }
+
+        public void RegisterScreenFactory(IScreenFactory factory)
+        {
+            if (factory == null)
+                throw new ArgumentNullException("factory");
+            _factories[factory.Key] = factory;
+        }
+    }
+
+    public partial class ScreenState
+    {
+        public bool IsRestoreFromSavedLayout { get; set; }
+    }
+
+    /// <summary>A subject that is a plain string.</summary>
+    public partial class StringScreenSubject : ScreenSubject
+    {
+        public string subject { get; set; }
+    }
+
+    /// <summary>An event that can be published on the UI thread from any thread.</summary>
+    public partial class RoutedCompositePresentationEvent<TPayload> : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<TPayload>
+    {
+        public void DispatcherPublish(TPayload payload)
+        {
+            Application application = Application.Current;
+            if (application != null && !application.Dispatcher.CheckAccess())
+                application.Dispatcher.Invoke(new Action(() => Publish(payload)));
+            else
+                Publish(payload);
+        }
+    }
+
+    /// <summary>Where the shell places a screen.</summary>
+    public enum ScreenLocation
+    {
+        Default,
+        BottomDockArea,
+        BottomPane,
+        Center,
+        DocumentContentHost,
+        DocumentHost,
+        Float,
+        Floating,
+        Left,
+        LeftTop,
+        MainTabControlRight,
+        NewTabBesideActiveTab,
+        Popup,
+        Top,
+        TradDoc
+    }
+
+    /// <summary>Which screen to show, for what subject, and where.</summary>
+    public partial class ShowScreenEventArgs : System.EventArgs
+    {
+        public string ScreenFactoryKey { get; set; }
+
+        public string PaneName { get; set; }
+
+        public ScreenSubject ScreenSubject { get; set; }
+
+        public ScreenState ScreenState { get; set; }
+
+        public bool CreateNewTab { get; set; }
+
+        public ScreenLocation InitialLocation { get; set; }
+
+        public System.Windows.Size InitialSize { get; set; }
+
+        public bool IsSuppressed { get; set; }
+
+        public ShowScreenReuseOptions ReuseExisting { get; set; }
+
+        public bool CreateNewWindow { get; set; }
+
+        public void ApplyShowScreenOptions(ShowScreenOptions options)
+        {
+            if (options == null)
+            {
+                return;
+            }
+            if (options.ReuseExisting.HasValue) ReuseExisting = options.ReuseExisting.Value;
+            if (options.PaneName != null) PaneName = options.PaneName;
+            if (options.InitialLocation.HasValue) InitialLocation = options.InitialLocation.Value;
+            if (options.CreateNewTab.HasValue) CreateNewTab = options.CreateNewTab.Value;
+            if (options.CreateNewWindow.HasValue) CreateNewWindow = options.CreateNewWindow.Value;
+        }
+    }
+
+    /// <summary>A module's addition to the shell's ribbon, registered by name in the container.</summary>
+    public partial interface IShellRibbonAddIn
+    {
+        void AddContentToRibbon(IShellMainWindow window, Infragistics.Windows.Ribbon.XamRibbon ribbon);
+    }
+
+    /// <summary>
+    /// A node of a navigator tree. Its children are built on first use by RefreshChildren and
+    /// built again by ResetChildren.
+    /// </summary>
+    public partial class NavigatorTreeNode : INotifyPropertyChanged
+    {
+        private string _text;
+
+        private ImageSource _image;
+
+        private string _tooltip;
+
+        private bool _isExpanded;
+
+        private bool _isSelected;
+
+        private bool _isVisible = true;
+
+        private NavigatorTreeNodeCollection _children;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected virtual void OnPropertyChanged(string propertyName)
+        {
+            var handler = PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
+
+        public NavigatorTreeNode Parent { get; set; }
+
+        public string NavigationGroupKey { get; set; }
+
+        public ScreenSubject ScreenSubject { get; set; }
+
+        public virtual string Text
+        {
+            get { return _text; }
+            set { _text = value; OnPropertyChanged("Text"); OnPropertyChanged("TextReadOnly"); }
+        }
+
+        public virtual string TextReadOnly
+        {
+            get { return Text; }
+        }
+
+        public virtual string KeyReadOnly
+        {
+            get { return TextReadOnly; }
+        }
+
+        public virtual ImageSource Image
+        {
+            get { return _image; }
+            set { _image = value; OnPropertyChanged("Image"); OnPropertyChanged("ImageReadOnly"); }
+        }
+
+        public virtual ImageSource ImageReadOnly
+        {
+            get { return Image; }
+        }
+
+        public virtual string Tooltip
+        {
+            get { return _tooltip; }
+            set { _tooltip = value; OnPropertyChanged("Tooltip"); OnPropertyChanged("TooltipReadOnly"); }
+        }
+
+        public virtual string TooltipReadOnly
+        {
+            get { return Tooltip; }
+        }
+
+        public virtual bool IsExpanded
+        {
+            get { return _isExpanded; }
+            set { _isExpanded = value; OnPropertyChanged("IsExpanded"); }
+        }
+
+        public bool IsVisible
+        {
+            get { return _isVisible; }
+            set { _isVisible = value; OnPropertyChanged("IsVisible"); }
+        }
+
+        /// <summary>Selecting a node shows its screen.</summary>
+        public virtual bool IsSelected
+        {
+            get { return _isSelected; }
+            set
+            {
+                SetSelectedWithoutSideEffects(value);
+                if (value && HasScreenToShow())
+                {
+                    ExecuteShowScreen(null);
+                }
+            }
+        }
+
+        public void SetSelectedWithoutSideEffects(bool value)
+        {
+            _isSelected = value;
+            OnPropertyChanged("IsSelected");
+        }
+
+        /// <summary>Whether the children have been built yet.</summary>
+        protected bool ChildrenCreated
+        {
+            get { return _children != null; }
+        }
+
+        public virtual NavigatorTreeNodeCollection Children
+        {
+            get
+            {
+                if (_children == null)
+                {
+                    _children = CreateChildrenCollection();
+                    RefreshChildren(_children);
+                }
+                return _children;
+            }
+        }
+
+        protected virtual NavigatorTreeNodeCollection CreateChildrenCollection()
+        {
+            return new NavigatorTreeNodeCollection();
+        }
+
+        protected virtual void RefreshChildren(NavigatorTreeNodeCollection children)
+        {
+        }
+
+        /// <summary>Drops the children built so far and builds them again.</summary>
+        public void ResetChildren()
+        {
+            if (_children == null)
+            {
+                return;
+            }
+            foreach (var child in _children.OfType<IDisposable>().ToList())
+            {
+                child.Dispose();
+            }
+            _children.Clear();
+            RefreshChildren(_children);
+            OnPropertyChanged("Children");
+        }
+
+        public virtual bool HasScreenToShow()
+        {
+            return false;
+        }
+
+        public virtual ScreenSubject CreateScreenSubject()
+        {
+            return null;
+        }
+
+        public void ExecuteShowScreen(ShowScreenOptions options)
+        {
+            InternalExecuteShowScreen(options);
+        }
+
+        protected virtual void InternalExecuteShowScreen(ShowScreenOptions options)
+        {
+        }
+    }
+
+    public partial class NavigatorTreeNodeCollection : ObservableCollection<NavigatorTreeNode>
+    {
+        public NavigatorTreeNodeCollection()
+        {
+        }
+
+        public NavigatorTreeNodeCollection(TreeNavigatorViewModel owner)
+        {
+            Owner = owner;
+        }
+
+        public TreeNavigatorViewModel Owner { get; private set; }
+    }
+
+    /// <summary>A node that takes a view filter by name.</summary>
+    public partial class SimpleNavigatorTreeNode : NavigatorTreeNode
+    {
+        public string ViewFilter { get; private set; }
+
+        public virtual void ApplyViewFilter(string filter)
+        {
+            ViewFilter = filter;
+        }
+    }
+
+    /// <summary>The view model of a navigator tree: its top nodes and its filter.</summary>
+    public abstract partial class TreeNavigatorViewModel : INotifyPropertyChanged
+    {
+        private string _selectedFilter;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected virtual void OnPropertyChanged(string propertyName)
+        {
+            var handler = PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
+
+        public abstract NavigatorTreeNodeCollection Children { get; }
+
+        public ObservableCollection<string> FilterOptions { get; } = new ObservableCollection<string>();
+
+        public bool IsFilterVisible { get; set; }
+
+        public string SelectedFilter
+        {
+            get { return _selectedFilter; }
+            set
+            {
+                string old = _selectedFilter;
+                if (old != value)
+                {
+                    _selectedFilter = value;
+                    OnSelectedFilterChanged(old, value);
+                }
+            }
+        }
+
+        protected virtual void OnSelectedFilterChanged(string oldValue, string newValue)
+        {
+            OnPropertyChanged("SelectedFilter");
+        }
+
+        /// <summary>Selects the node whose screen subject the screen shows.</summary>
+        public virtual bool SynchronizeWithScreen(ScreenContentControl screen)
+        {
+            var node = Find(Children, n => n.ScreenSubject != null && screen.ScreenSubject != null && n.ScreenSubject.SatisfiesScreenRequirements(screen.ScreenSubject));
+            if (node == null)
+            {
+                return false;
+            }
+            node.SetSelectedWithoutSideEffects(true);
+            return true;
+        }
+
+        public virtual void NavigateTo(string navigationPath, ShowScreenOptions options)
+        {
+        }
+
+        public virtual void SelectDefaultNode()
+        {
+        }
+
+        private static NavigatorTreeNode Find(NavigatorTreeNodeCollection nodes, Func<NavigatorTreeNode, bool> match)
+        {
+            if (nodes == null)
+            {
+                return null;
+            }
+            foreach (var node in nodes)
+            {
+                if (match(node))
+                {
+                    return node;
+                }
+                var found = node.IsExpanded ? Find(node.Children, match) : null;
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+    }
+
+    /// <summary>A navigator pane group that shows a tree.</summary>
+    public partial class TreeNavigatorView : NavigatorView
+    {
+        public TreeNavigatorViewModel ViewModel
+        {
+            get { return DataContext as TreeNavigatorViewModel; }
+            set { DataContext = value; }
+        }
+    }
+
+    /// <summary>A screen subject that names its node by a navigator path.</summary>
+    public partial interface IPathNavigatorScreenSubject
+    {
+        string NavigatorPath { get; }
+    }
+
+    public enum ShowScreenReuseOptions
+    {
+        ReuseExisting,
+        AlwaysReuse,
+        FocusIfOpen,
+        SameParametes,
+        NeverReuse,
+        Never,
+        ReuseSameSubject
+    }
+
+    /// <summary>How a node's screen is to be shown; unset values keep the request's own.</summary>
+    public partial class ShowScreenOptions
+    {
+        public ShowScreenReuseOptions? ReuseExisting { get; set; }
+
+        public string PaneName { get; set; }
+
+        public ScreenLocation? InitialLocation { get; set; }
+
+        public bool? CreateNewTab { get; set; }
+
+        public bool? CreateNewWindow { get; set; }
+    }
+
+    /// <summary>Keeps the views each region of the shell shows.</summary>
+    public partial interface ICommonShellViewRegistry
+    {
+        void RegisterViewWithRegion(string regionName, Type viewType);
+    }
+
+    public static partial class CommonShellRegions
+    {
+        public const string NavigatorRegion = "NavigatorRegion";
+    }
+
+    /// <summary>A screen that prints its content itself.</summary>
+    public partial interface IPrintSupport
+    {
+        bool CanPrint { get; }
+
+        bool CanPrintPreview { get; }
+
+        System.Collections.Generic.IEnumerable<System.Windows.FrameworkElement> GeneratePrintPages(System.Windows.Size availablePrintSize);
+
+        bool DoCustomPrintPreview();
+
+        bool DoCustomPrint();
+
+        bool DoCustomPrintSetup();
+    }
+
+    /// <summary>Helpers of the shell's screens.</summary>
+    public static partial class ShellHelpers
+    {
+        /// <summary>Scales the screen's content with the shell's zoom; the stand-in has no zoom.</summary>
+        public static void BindScreenZoomToScaleTransform(ScreenContentControl screen)
+        {
+        }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure
+{
+    /// <summary>What the shell asks the side-file handlers to do.</summary>
+    public enum AuxFileAction
+    {
+        CreateRecoveryFiles,
+        DeleteRecoveryFiles,
+        RestoreRecoveryFiles,
+        Save,
+        SaveAs,
+        Quit,
+        DeleteRecoveredFiles
+,        AFA_CASCADE_BACKUP,        AFA_CASEFILESAVED,        AFA_CREATERECOVERINFO,        AFA_DELETE_RECOVERED_FILES,        AFA_GETRECOVERYFILES,        AFA_QUIT,        AFA_SAVE,        AFA_SAVEAS
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    /// <summary>Keeps, region by region, the types of the views the modules register.</summary>
+    public partial class CommonShellViewRegistry : ICommonShellViewRegistry
+    {
+        private readonly Dictionary<string, List<Type>> _views = new Dictionary<string, List<Type>>();
+
+        public void RegisterViewWithRegion(string regionName, Type viewType)
+        {
+            List<Type> types;
+            if (!_views.TryGetValue(regionName, out types))
+            {
+                types = new List<Type>();
+                _views[regionName] = types;
+            }
+            types.Add(viewType);
+        }
+
+        public IEnumerable<Type> GetViewTypes(string regionName)
+        {
+            List<Type> types;
+            return _views.TryGetValue(regionName, out types) ? types.ToList() : new List<Type>();
+        }
+    }
+
+    public partial class CommonShellWindow
+    {
+        /// <summary>The navigator pane gets a view, made through the container, of each type registered for its region.</summary>
+        private void AddRegisteredNavigatorViews()
+        {
+            var registry = Container == null ? null : Container.Resolve<ICommonShellViewRegistry>() as CommonShellViewRegistry;
+            if (registry == null)
+                return;
+            foreach (Type viewType in registry.GetViewTypes(CommonShellRegions.NavigatorRegion))
+            {
+                var view = Container.Resolve(viewType) as NavigatorView;
+                if (view != null)
+                    NavigatorBar.NavigatorViews.Add(view);
+            }
+        }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Windows;
+
+    /// <summary>How the shell shows its navigation.</summary>
+    public enum ShellNavigationMode
+    {
+        Ribbon,
+        MenuButton
+    }
+
+    /// <summary>The shell's preferences; kept as set.</summary>
+    public static partial class CommonShellPreferences
+    {
+        public static bool MultipleMainWindowsEnabled { get; set; }
+        public static ShellNavigationMode NavigationMode { get; set; }
+    }
+
+    public abstract partial class CommonShellApplication
+    {
+        /// <summary>Where, how large and in which state the first main window opens; kept as set (no place or size: the default).</summary>
+        protected Point? FirstWindowPos { get; set; }
+        protected Size? FirstWindowSize { get; set; }
+        protected WindowState FirstWindowState { get; set; }
+
+        /// <summary>The saved quick-access toolbar layout; kept as set.</summary>
+        protected object RibbonQATCustomization { get; set; }
+
+        /// <summary>The root folder of the saved workspaces; none until one is loaded.</summary>
+        public BelneLia.Visualisation.CommonShell.Infrastructure.Wpf.ShellWorkspaceFolder RootWorkspaceFolder { get; protected set; }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.Generic;
+    using BelneLia.Visualisation.CommonShell.Infrastructure.Wpf;
+
+    public partial class ShellWorkspace
+    {
+        private readonly List<WorkspaceScreenData> _screens = new List<WorkspaceScreenData>();
+
+        /// <summary>The saved layout text of the workspace; kept as set.</summary>
+        public string Layout { get; set; }
+
+        /// <summary>The saved screens of the workspace.</summary>
+        public List<WorkspaceScreenData> Screens { get { return _screens; } }
+    }
+
+    public partial class CommonShellWindow
+    {
+        /// <summary>Selects the navigation group and goes to the address in it; the stand-in shell has no navigation pane.</summary>
+        public void NavigateTo(string navigationGroupKey, string url, object parameter = null) { }
+    }
+
+    public partial class NavigatorBar
+    {
+        /// <summary>Tells the navigator services that saved settings are being restored; none are registered in the stand-in.</summary>
+        public void NotifySettingsRestoringToNavigatorServices(CommonShellSettings settings) { }
+    }
+
+    public partial interface IApplication
+    {
+        string ApplicationTitle { get; set; }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
+{
+    using System.Collections.Generic;
+
+    public partial class WorkspaceScreenData
+    {
+        public object ScreenSubject { get; set; }
+        public object ScreenState { get; set; }
+    }
+
+    public partial class ShellWorkspaceFolder
+    {
+        private readonly List<ShellWorkspaceFolder> _folders = new List<ShellWorkspaceFolder>();
+        private readonly List<BelneLia.Visualisation.CommonShell.ShellWorkspace> _workspaces = new List<BelneLia.Visualisation.CommonShell.ShellWorkspace>();
+
+        public List<ShellWorkspaceFolder> Folders { get { return _folders; } }
+        public List<BelneLia.Visualisation.CommonShell.ShellWorkspace> Workspaces { get { return _workspaces; } }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows;
+    using System.Windows.Input;
+
+    public partial class ScreenContentControl
+    {
+        public static readonly DependencyProperty ZoomMinimumProperty =
+            DependencyProperty.Register("ZoomMinimum", typeof(double), typeof(ScreenContentControl), new PropertyMetadata(0.1));
+
+        public static readonly DependencyProperty ZoomMaximumProperty =
+            DependencyProperty.Register("ZoomMaximum", typeof(double), typeof(ScreenContentControl), new PropertyMetadata(10.0));
+
+        public static readonly DependencyProperty ZoomToFitCommandProperty =
+            DependencyProperty.Register("ZoomToFitCommand", typeof(ICommand), typeof(ScreenContentControl));
+
+        private readonly ObservableCollection<string> _requiredContextualTabs = new ObservableCollection<string>();
+
+        /// <summary>The smallest zoom the shell's zoom tools offer for this screen.</summary>
+        public double ZoomMinimum
+        {
+            get { return (double)GetValue(ZoomMinimumProperty); }
+            set { SetValue(ZoomMinimumProperty, value); }
+        }
+
+        /// <summary>The largest zoom the shell's zoom tools offer for this screen.</summary>
+        public double ZoomMaximum
+        {
+            get { return (double)GetValue(ZoomMaximumProperty); }
+            set { SetValue(ZoomMaximumProperty, value); }
+        }
+
+        /// <summary>The command of the shell's zoom-to-fit tool while this screen is active.</summary>
+        public ICommand ZoomToFitCommand
+        {
+            get { return (ICommand)GetValue(ZoomToFitCommandProperty); }
+            set { SetValue(ZoomToFitCommandProperty, value); }
+        }
+
+        /// <summary>The keys of the ribbon's contextual tabs the shell shows while this screen is active.</summary>
+        public ObservableCollection<string> RequiredContextualTabs
+        {
+            get { return _requiredContextualTabs; }
+        }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+    using System.ComponentModel;
+    using Infragistics.Windows.Ribbon;
+    using System;
+    using System.Linq;
+    using System.Windows;
+    using System.Windows.Input;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>
+    /// The Unity bootstrapper of a CommonShell program: registers the shell services where the
+    /// program has not, and shows the shell application's main window on request.
+    /// </summary>
+    public abstract partial class CommonShellBootstrapper : UnityBootstrapper
+    {
+        protected override void ConfigureContainer()
+        {
+            RegisterTypeIfMissing(typeof(IScreenFactoryCatalog), typeof(ScreenFactoryCatalog), true);
+            base.ConfigureContainer();
+        }
+
+        /// <summary>The shell window comes from the shell application when it is shown, not at start.</summary>
+        protected override object CreateShell()
+        {
+            return null;
+        }
+
+        /// <summary>Creates the shell application's main window, makes it the program's main window and shows it.</summary>
+        public void ShowMainWindow()
+        {
+            var window = Container.Resolve<IShellApplication>().CreateMainWindow();
+            if (Application.Current != null)
+                Application.Current.MainWindow = window;
+            window.Show();
+        }
+    }
+
+    public partial interface IShellApplication
+    {
+        IShellMainWindow ActiveWindow { get; }
+
+        IEnumerable<IShellMainWindow> MainWindows { get; }
+
+        Window CreateMainWindow();
+    }
+
+    /// <summary>The screens' layout saved for a navigation group.</summary>
+    public partial class ShellWorkspace
+    {
+        public string NavigationGroupToSelect { get; set; }
+    }
+
+    /// <summary>The shell's saved settings: the current workspace and one per navigation group.</summary>
+    public partial class CommonShellSettings
+    {
+        private List<ShellWorkspace> _navigatorGroupWorkspaces = new List<ShellWorkspace>();
+
+        public ShellWorkspace CurrentWorkspace { get; set; }
+
+        public List<ShellWorkspace> NavigatorGroupWorkspaces
+        {
+            get { return _navigatorGroupWorkspaces; }
+            set { _navigatorGroupWorkspaces = value; }
+        }
+    }
+
+    /// <summary>One navigation group of the shell's navigator bar.</summary>
+    public partial class NavigatorView : UserControl
+    {
+        public bool IsSelected { get; set; }
+
+        public ShellWorkspace DefaultWorkspace { get; set; }
+
+        public string Key { get; set; }
+
+        public object Header { get; set; }
+
+        public bool IsFavoritesAllowed { get; set; }
+
+        public ImageSource SmallImage { get; set; }
+
+        public ImageSource LargeImage { get; set; }
+    }
+
+    /// <summary>The shell's navigator bar with its navigation groups.</summary>
+    public partial class NavigatorBar : Control
+    {
+        private readonly System.Collections.ObjectModel.ObservableCollection<NavigatorView> _navigatorViews = new System.Collections.ObjectModel.ObservableCollection<NavigatorView>();
+
+        public System.Collections.ObjectModel.ObservableCollection<NavigatorView> NavigatorViews
+        {
+            get { return _navigatorViews; }
+        }
+
+        /// <summary>The navigator view whose group is open.</summary>
+        public NavigatorView SelectedGroup
+        {
+            get { return System.Linq.Enumerable.FirstOrDefault(_navigatorViews, view => view.IsSelected); }
+        }
+
+        /// <summary>The navigator view registered under a group key, or null.</summary>
+        public NavigatorView GetNavigatorView(string key)
+        {
+            return System.Linq.Enumerable.FirstOrDefault(_navigatorViews, view => view.Key == key);
+        }
+    }
+
+    public partial class SelectedNavigationGroupChangingEventArgs : CancelEventArgs
+    {
+        public bool IsFromScreenSynchronization { get; set; }
+    }
+
+    public partial class RestoringScreenLayoutFromWorkspaceEventArgs : CancelEventArgs
+    {
+        public ShellWorkspace Workspace { get; set; }
+    }
+
+    /// <summary>Creates the program's main windows (of ShellMainWindowType) and tracks the active one.</summary>
+    public abstract partial class CommonShellApplication : IShellApplication
+    {
+        private readonly List<IShellMainWindow> _mainWindows = new List<IShellMainWindow>();
+
+        protected CommonShellApplication(IUnityContainer container)
+        {
+            Container = container;
+        }
+
+        protected IUnityContainer Container { get; private set; }
+
+        protected abstract Type ShellMainWindowType { get; }
+
+        public IShellMainWindow ActiveWindow { get; private set; }
+
+        public IList<IShellMainWindow> MainWindows
+        {
+            get { return _mainWindows.ToList(); }
+        }
+
+        IEnumerable<IShellMainWindow> IShellApplication.MainWindows
+        {
+            get { return MainWindows; }
+        }
+
+        /// <summary>Builds a main window through the container; it becomes the active window and the container's IShellMainWindow.</summary>
+        public Window CreateMainWindow()
+        {
+            var window = (Window)Container.Resolve(ShellMainWindowType);
+            var shellWindow = window as IShellMainWindow;
+            var commonShellWindow = window as CommonShellWindow;
+            if (commonShellWindow != null)
+                commonShellWindow.Application = this;
+            if (shellWindow != null)
+            {
+                _mainWindows.Add(shellWindow);
+                ActiveWindow = shellWindow;
+                Container.RegisterInstance<IShellMainWindow>(shellWindow, new ExternallyControlledLifetimeManager());
+            }
+            window.Activated += OnShellMainWindowActivated;
+            window.Closed += OnShellMainWindowClosed;
+            return window;
+        }
+
+        protected virtual void OnShellMainWindowActivated(object sender, EventArgs e)
+        {
+            var window = sender as IShellMainWindow;
+            if (window != null)
+                ActiveWindow = window;
+        }
+
+        protected virtual void OnShellMainWindowClosed(object sender, EventArgs e)
+        {
+            var window = sender as IShellMainWindow;
+            _mainWindows.Remove(window);
+            if (ActiveWindow == window)
+                ActiveWindow = _mainWindows.LastOrDefault();
+        }
+
+        public virtual void RestoreShellSettings(CommonShellSettings settings)
+        {
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected void OnPropertyChanged(string propertyName)
+        {
+            PropertyChangedEventHandler handler = PropertyChanged;
+            if (handler != null)
+                handler(this, new PropertyChangedEventArgs(propertyName));
+        }
+    }
+
+    public partial interface IShellMainWindow
+    {
+        ScreenContentControl ActiveScreen { get; }
+
+        ScreenContentControl ActiveDocumentScreen { get; }
+
+        IEventAggregator EventAggregator { get; }
+
+        IEnumerable<ScreenContentControl> SelectScreens(Func<ScreenContentControl, bool> predicate);
+
+        ScreenContentControl ShowScreen(ShowScreenEventArgs args);
+
+        IShellApplication Application { get; }
+
+        void ShowStartupDialog(BelneLia.CommonShell.Controls.Startup.StartupDialogOptions options, bool activate);
+
+        void CloseStartupDialog();
+
+        ScreenContentControl FindScreen(Func<ScreenContentControl, bool> predicate = null);
+
+        void ActivateScreen(ScreenContentControl screen);
+
+        bool CloseScreen(ScreenContentControl screen);
+    }
+
+    /// <summary>The shell's main window: its container, application and open screens.</summary>
+    public partial class CommonShellWindow : Window, IShellMainWindow
+    {
+        private readonly List<ScreenContentControl> _screens = new List<ScreenContentControl>();
+
+        private ScreenContentControl _activeDocumentScreen;
+
+        private bool _loaded;
+
+        public CommonShellWindow()
+        {
+            Loaded += (sender, e) =>
+            {
+                if (_loaded)
+                    return;
+                _loaded = true;
+                OnFirstLoad();
+            };
+        }
+
+        private IUnityContainer _container;
+
+        /// <summary>The window's container; once it is set the window shows the screens that ShowScreenEvent asks for.</summary>
+        [Dependency]
+        public IUnityContainer Container
+        {
+            get { return _container; }
+            set
+            {
+                _container = value;
+                if (value != null)
+                    EventAggregator.GetEvent<ShowScreenEvent>().Subscribe(OnShowScreenEvent);
+            }
+        }
+
+        private void OnShowScreenEvent(ShowScreenEventArgs args)
+        {
+            ShowScreen(args);
+        }
+
+        /// <summary>
+        /// Activates the open screen that satisfies the key and subject, or (when there is none, or a
+        /// new tab is asked for) creates one through the screen factory catalog; null where no
+        /// screen can be made.
+        /// </summary>
+        public ScreenContentControl ShowScreen(ShowScreenEventArgs args)
+        {
+            if (args == null)
+                throw new ArgumentNullException("args");
+            var screen = args.CreateNewTab ? null : _screens.FirstOrDefault(s => s.SatisfiesScreenRequirements(args.ScreenFactoryKey, args.ScreenSubject));
+            if (screen == null)
+            {
+                screen = Container.Resolve<IScreenFactoryCatalog>().CreateScreen(Container, args.ScreenFactoryKey, args.ScreenSubject, args.ScreenState);
+                if (screen == null)
+                    return null;
+                _screens.Add(screen);
+            }
+            ActiveDocumentScreen = screen;
+            return screen;
+        }
+
+        public IShellApplication Application { get; set; }
+
+        public IEventAggregator EventAggregator
+        {
+            get { return Container.Resolve<IEventAggregator>(); }
+        }
+
+        public ScreenContentControl ActiveScreen { get; protected set; }
+
+        public ScreenContentControl ActiveDocumentScreen
+        {
+            get { return _activeDocumentScreen; }
+            protected set
+            {
+                var old = _activeDocumentScreen;
+                _activeDocumentScreen = value;
+                ActiveScreen = value;
+                if (old != value)
+                    OnActiveDocumentScreenChanged(old, value);
+            }
+        }
+
+        public IEnumerable<ScreenContentControl> SelectScreens(Func<ScreenContentControl, bool> predicate)
+        {
+            return _screens.Where(predicate).ToList();
+        }
+
+        protected virtual void OnFirstLoad()
+        {
+        }
+
+        protected virtual void OnActiveDocumentScreenChanged(ScreenContentControl oldScreen, ScreenContentControl newScreen)
+        {
+        }
+
+        /// <summary>Adds a screen to the window's screens and makes it the active document screen.</summary>
+        protected void AddScreen(ScreenContentControl screen)
+        {
+            _screens.Add(screen);
+            ActiveDocumentScreen = screen;
+        }
+
+        /// <summary>Asks the screen whether it may close, closes it and drops it from the window's screens.</summary>
+        public bool CloseScreen(ScreenContentControl screen)
+        {
+            var args = new CancelEventArgs();
+            screen.RaiseClosing(args);
+            if (args.Cancel)
+                return false;
+            _screens.Remove(screen);
+            if (ActiveDocumentScreen == screen)
+                ActiveDocumentScreen = _screens.LastOrDefault();
+            screen.RaiseClosed(EventArgs.Empty);
+            OnScreenClosed(screen);
+            return true;
+        }
+
+        protected virtual void OnScreenClosed(ScreenContentControl screen)
+        {
+        }
+
+        private NavigatorBar _navigatorBar = new NavigatorBar();
+
+        /// <summary>The window's navigator bar; an empty one until the window sets its own.</summary>
+        public NavigatorBar NavigatorBar
+        {
+            get { return _navigatorBar; }
+            protected set { _navigatorBar = value; }
+        }
+
+        /// <summary>The ribbon of the window's content.</summary>
+        public Infragistics.Windows.Ribbon.XamRibbon Ribbon
+        {
+            get { return FindLogicalChild<Infragistics.Windows.Ribbon.XamRibbon>(this); }
+        }
+
+        private static T FindLogicalChild<T>(DependencyObject parent) where T : DependencyObject
+        {
+            foreach (var child in LogicalTreeHelper.GetChildren(parent).OfType<DependencyObject>())
+            {
+                var found = child as T ?? FindLogicalChild<T>(child);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary>The quick access toolbar placeholder for a tool id; the base knows no tools.</summary>
+        protected virtual Infragistics.Windows.Ribbon.QatPlaceholderTool GetQATToolPlaceholderFromToolId(string toolId)
+        {
+            return null;
+        }
+
+        protected virtual void OnSelectedNavigationGroupChanging(SelectedNavigationGroupChangingEventArgs args)
+        {
+        }
+
+        protected virtual void OnSelectedNavigationGroupChanged(NavigatorView oldGroup, NavigatorView newGroup)
+        {
+        }
+
+        protected virtual void OnRestoringScreenLayoutFromWorkspace(RestoringScreenLayoutFromWorkspaceEventArgs eventArgs)
+        {
+        }
+
+        public virtual bool CanSynchronizeNavigationBar()
+        {
+            return true;
+        }
+
+        protected virtual void CustomizeRibbonPostTabContent(StackPanel panel)
+        {
+        }
+
+        protected virtual void SaveQATCustomization()
+        {
+        }
+
+        /// <summary>The options of the start-up dialog shown, or null when none is shown; the stand-in draws no dialog.</summary>
+        public BelneLia.CommonShell.Controls.Startup.StartupDialogOptions StartupDialogOptions { get; private set; }
+
+        public void ShowStartupDialog(BelneLia.CommonShell.Controls.Startup.StartupDialogOptions options, bool activate)
+        {
+            StartupDialogOptions = options;
+        }
+
+        public void CloseStartupDialog()
+        {
+            StartupDialogOptions = null;
+        }
+
+        /// <summary>The text of the status bar and its colours.</summary>
+        public string StatusText { get; set; }
+
+        public Brush StatusTextBackground { get; set; }
+
+        public Brush StatusTextForeground { get; set; }
+
+        public Visibility CloseDocumentButtonVisibility { get; set; }
+
+        /// <summary>The command behind the close button of the document area.</summary>
+        public ICommand CloseDocumentCommand { get; set; }
+
+        /// <summary>The element that lays out the screens; none until the window sets one.</summary>
+        public FrameworkElement ScreenManager { get; protected set; }
+
+        /// <summary>Run when the window first shows its screens.</summary>
+        public Action InitialScreenDisplayAction { get; set; }
+
+        public bool AutoSynchronizeNavigationBar { get; set; }
+
+        public bool SynchronizingNavigationBarWithActiveScreen { get; protected set; }
+
+        /// <summary>Brings the navigator bar in line with the active screen; the stand-in's bar has nothing to follow.</summary>
+        public void SynchronizeNavigationBar()
+        {
+        }
+
+        /// <summary>The first open screen that matches, or the first open screen at all.</summary>
+        public ScreenContentControl FindScreen(Func<ScreenContentControl, bool> predicate = null)
+        {
+            return SelectScreens(predicate ?? (screen => true)).FirstOrDefault();
+        }
+
+        /// <summary>The open screen made by the screen factory of that key.</summary>
+        public ScreenContentControl FindNamedPaneScreen(string paneName)
+        {
+            return FindScreen(screen => screen.ScreenFactoryKey == paneName);
+        }
+
+        public void ForEachScreen(Action<ScreenContentControl> action)
+        {
+            foreach (var screen in SelectScreens(s => true))
+                action(screen);
+        }
+
+        public void CloseScreens(Func<ScreenContentControl, bool> predicate)
+        {
+            foreach (var screen in SelectScreens(predicate))
+                CloseScreen(screen);
+        }
+
+        public void CloseAllScreens()
+        {
+            CloseScreens(screen => true);
+        }
+
+        public void CloseNamedPane(string paneName)
+        {
+            var screen = FindNamedPaneScreen(paneName);
+            if (screen != null)
+                CloseScreen(screen);
+        }
+
+        /// <summary>Makes an open screen the active document screen.</summary>
+        public void ActivateScreen(ScreenContentControl screen)
+        {
+            if (screen != null && SelectScreens(s => s == screen).Any())
+                ActiveDocumentScreen = screen;
+        }
+    }
+
+    public partial class ScreenSubject
+    {
+        public virtual bool SatisfiesScreenRequirements(ScreenSubject screenSubject)
+        {
+            return Equals(screenSubject);
+        }
+
+        public string NavigationGroupKey { get; set; }
+    }
+
+    /// <summary>The content of one screen of the shell, with its subject, zoom, print and close hooks.</summary>
+    public partial class ScreenContentControl : UserControl
+    {
+        private ICommand _zoomInCommand;
+
+        private ICommand _zoomOutCommand;
+
+        private bool _isActive;
+
+        public IUnityContainer UnityContainer { get; protected set; }
+
+        public ScreenSubject ScreenSubject { get; protected set; }
+
+        public string ScreenFactoryKey { get; set; }
+
+        public event EventHandler<CancelEventArgs> Closing;
+
+        public event EventHandler Closed;
+
+        public virtual void InitializeScreen(IUnityContainer container, ScreenSubject screenSubject, ScreenState screenState)
+        {
+            UnityContainer = container;
+            ScreenSubject = screenSubject;
+        }
+
+        public virtual ScreenState SaveState()
+        {
+            return null;
+        }
+
+        public virtual bool SatisfiesScreenRequirements(string screenFactoryKey, ScreenSubject screenSubject)
+        {
+            return screenFactoryKey == ScreenFactoryKey && ScreenSubject != null && ScreenSubject.SatisfiesScreenRequirements(screenSubject);
+        }
+
+        public virtual bool CanReplaceScreen()
+        {
+            return false;
+        }
+
+        public bool IsActive
+        {
+            get { return _isActive; }
+            set
+            {
+                var old = _isActive;
+                _isActive = value;
+                if (old != value)
+                    OnIsActiveChanged(old, value);
+            }
+        }
+
+        protected virtual void OnIsActiveChanged(bool oldValue, bool newValue)
+        {
+        }
+
+        public static readonly DependencyProperty ZoomProperty =
+            DependencyProperty.Register("Zoom", typeof(double), typeof(ScreenContentControl), new PropertyMetadata(1.0, (d, e) => ((ScreenContentControl)d).OnZoomChanged((double)e.OldValue, (double)e.NewValue)));
+
+        public static readonly DependencyProperty ZoomMinimumProperty =
+            DependencyProperty.Register("ZoomMinimum", typeof(double), typeof(ScreenContentControl), new PropertyMetadata(1.0));
+
+        public static readonly DependencyProperty ZoomMaximumProperty =
+            DependencyProperty.Register("ZoomMaximum", typeof(double), typeof(ScreenContentControl), new PropertyMetadata(1.0));
+
+        public static readonly DependencyProperty ZoomEnabledProperty =
+            DependencyProperty.Register("ZoomEnabled", typeof(bool), typeof(ScreenContentControl));
+
+        public static readonly DependencyProperty ZoomToFitCommandProperty =
+            DependencyProperty.Register("ZoomToFitCommand", typeof(ICommand), typeof(ScreenContentControl));
+
+        public double Zoom
+        {
+            get { return (double)GetValue(ZoomProperty); }
+            set { SetValue(ZoomProperty, value); }
+        }
+
+        protected virtual void OnZoomChanged(double oldValue, double newValue)
+        {
+        }
+
+        public ICommand ZoomInCommand
+        {
+            get { return _zoomInCommand ?? (_zoomInCommand = new DelegateCommand<object>(o => ExecuteZoomInCommand(), o => CanExecuteZoomInCommand())); }
+        }
+
+        public ICommand ZoomOutCommand
+        {
+            get { return _zoomOutCommand ?? (_zoomOutCommand = new DelegateCommand<object>(o => ExecuteZoomOutCommand(), o => CanExecuteZoomOutCommand())); }
+        }
+
+        protected virtual bool CanExecuteZoomInCommand()
+        {
+            return false;
+        }
+
+        protected virtual bool CanExecuteZoomOutCommand()
+        {
+            return false;
+        }
+
+        protected virtual void ExecuteZoomInCommand()
+        {
+        }
+
+        protected virtual void ExecuteZoomOutCommand()
+        {
+        }
+
+        public virtual IEnumerable<int> ListZoomDialogPercentages()
+        {
+            return Enumerable.Empty<int>();
+        }
+
+        public virtual bool CanPrint
+        {
+            get { return false; }
+        }
+
+        public virtual bool CanPrintPreview
+        {
+            get { return false; }
+        }
+
+        public virtual bool DoCustomPrint()
+        {
+            return false;
+        }
+
+        public virtual bool DoCustomPrintPreview()
+        {
+            return false;
+        }
+
+        public virtual bool DoCustomPrintSetup()
+        {
+            return false;
+        }
+
+        public virtual IEnumerable<FrameworkElement> GeneratePrintPages(Size availablePrintSize)
+        {
+            return Enumerable.Empty<FrameworkElement>();
+        }
+
+        internal void RaiseClosing(CancelEventArgs args)
+        {
+            OnClosing(args);
+        }
+
+        internal void RaiseClosed(EventArgs args)
+        {
+            OnClosed(args);
+        }
+
+        protected virtual void OnClosing(CancelEventArgs args)
+        {
+            var handler = Closing;
+            if (handler != null)
+                handler(this, args);
+        }
+
+        protected virtual void OnClosed(EventArgs args)
+        {
+            var handler = Closed;
+            if (handler != null)
+                handler(this, args);
+        }
+
+        public string NavigationGroupKey { get; set; }
+
+        /// <summary>The screen's title on its tab.</summary>
+        public string Header { get; set; }
+
+        /// <summary>Whether the screen may be docked outside the document area.</summary>
+        public bool AllowDocking { get; set; }
+
+        private readonly System.Collections.ObjectModel.ObservableCollection<string> _requiredContextualTabs = new System.Collections.ObjectModel.ObservableCollection<string>();
+
+        /// <summary>The keys of the ribbon's contextual tabs the screen shows while it is active.</summary>
+        public System.Collections.ObjectModel.ObservableCollection<string> RequiredContextualTabs
+        {
+            get { return _requiredContextualTabs; }
+        }
+
+        /// <summary>Brings the screen forward and gives it the focus.</summary>
+        public void Activate()
+        {
+            Focus();
+        }
+    }
+
+    /// <summary>A screen shown in the shell's document area.</summary>
+    public partial class ScreenDocumentControl : ScreenContentControl
+    {
+        /// <summary>The event aggregator registered in the screen's container; none without a container.</summary>
+        public IEventAggregator EventAggregator
+        {
+            get { return UnityContainer == null ? null : UnityContainer.Resolve<IEventAggregator>(); }
+        }
+    }
+
+    public partial interface IScreenFactory
+    {
+        string Key { get; }
+
+        ScreenContentControl CreateScreen(IUnityContainer container, ScreenSubject screenSubject, ScreenState screenState);
+    }
+
+    /// <summary>A screen factory that calls the given function.</summary>
+    public partial class DelegateScreenFactory : IScreenFactory
+    {
+        private readonly Func<IUnityContainer, ScreenSubject, ScreenState, ScreenContentControl> _createScreen;
+
+        public DelegateScreenFactory(string key, Func<IUnityContainer, ScreenSubject, ScreenState, ScreenContentControl> createScreenFunction)
+        {
+            if (createScreenFunction == null)
+                throw new ArgumentNullException("createScreenFunction");
+            Key = key;
+            _createScreen = createScreenFunction;
+        }
+
+        public string Key { get; private set; }
+
+        public ScreenContentControl CreateScreen(IUnityContainer container, ScreenSubject screenSubject, ScreenState screenState)
+        {
+            return _createScreen(container, screenSubject, screenState);
+        }
+    }
+
+    public partial interface IScreenFactoryCatalog
+    {
+        ScreenContentControl CreateScreen(IUnityContainer container, string screenKey, ScreenSubject screenSubject, ScreenState screenState);
+
+        IScreenFactory FindScreenFactory(string key);
+
+        void RegisterScreenFactory(string key, Type screenType);
+
+        void RegisterScreenFactory(string key, Func<IUnityContainer, ScreenSubject, ScreenState, ScreenContentControl> createScreenFunction);
+
+        void RegisterScreenFactory(IScreenFactory factory);
+    }
+
+    /// <summary>The screen factories by key; creating a screen asks the factory of its key.</summary>
+    public partial class ScreenFactoryCatalog : IScreenFactoryCatalog
+    {
+        private readonly Dictionary<string, IScreenFactory> _factories = new Dictionary<string, IScreenFactory>();
+
+        public ScreenContentControl CreateScreen(IUnityContainer container, string screenKey, ScreenSubject screenSubject, ScreenState screenState)
+        {
+            var factory = FindScreenFactory(screenKey);
+            if (factory == null)
+                return null;
+            var screen = factory.CreateScreen(container, screenSubject, screenState);
+            if (screen != null)
+                screen.ScreenFactoryKey = screenKey;
+            return screen;
+        }
+
+        public IScreenFactory FindScreenFactory(string key)
+        {
+            IScreenFactory factory;
+            return key != null && _factories.TryGetValue(key, out factory) ? factory : null;
+        }
+
+        /// <summary>The screen is built through the container, then initialized with its subject and state.</summary>
+        public void RegisterScreenFactory(string key, Type screenType)
+        {
+            RegisterScreenFactory(key, (container, subject, state) =>
+            {
+                var screen = (ScreenContentControl)container.Resolve(screenType);
+                screen.InitializeScreen(container, subject, state);
+                return screen;
+            });
+        }
+
+        public void RegisterScreenFactory(string key, Func<IUnityContainer, ScreenSubject, ScreenState, ScreenContentControl> createScreenFunction)
+        {
+            RegisterScreenFactory(new DelegateScreenFactory(key, createScreenFunction));
+        }
+
+        public void RegisterScreenFactory(IScreenFactory factory)
+        {
+            if (factory == null)
+                throw new ArgumentNullException("factory");
+            _factories[factory.Key] = factory;
+        }
+    }
+
+    public partial class ScreenState
+    {
+        public bool IsRestoreFromSavedLayout { get; set; }
+    }
+
+    /// <summary>A subject that is a plain string.</summary>
+    public partial class StringScreenSubject : ScreenSubject
+    {
+        public string subject { get; set; }
+    }
+
+    /// <summary>An event that can be published on the UI thread from any thread.</summary>
+    public partial class RoutedCompositePresentationEvent<TPayload> : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<TPayload>
+    {
+        public void DispatcherPublish(TPayload payload)
+        {
+            Application application = Application.Current;
+            if (application != null && !application.Dispatcher.CheckAccess())
+                application.Dispatcher.Invoke(new Action(() => Publish(payload)));
+            else
+                Publish(payload);
+        }
+    }
+
+    /// <summary>Where the shell places a screen.</summary>
+    public enum ScreenLocation
+    {
+        Default,
+        BottomDockArea,
+        BottomPane,
+        Center,
+        DocumentContentHost,
+        DocumentHost,
+        Float,
+        Floating,
+        Left,
+        LeftTop,
+        MainTabControlRight,
+        NewTabBesideActiveTab,
+        Popup,
+        Top,
+        TradDoc
+    }
+
+    /// <summary>Which screen to show, for what subject, and where.</summary>
+    public partial class ShowScreenEventArgs : System.EventArgs
+    {
+        public string ScreenFactoryKey { get; set; }
+
+        public string PaneName { get; set; }
+
+        public ScreenSubject ScreenSubject { get; set; }
+
+        public ScreenState ScreenState { get; set; }
+
+        public bool CreateNewTab { get; set; }
+
+        public ScreenLocation InitialLocation { get; set; }
+
+        public System.Windows.Size InitialSize { get; set; }
+
+        public bool IsSuppressed { get; set; }
+
+        public ShowScreenReuseOptions ReuseExisting { get; set; }
+
+        public bool CreateNewWindow { get; set; }
+
+        public void ApplyShowScreenOptions(ShowScreenOptions options)
+        {
+            if (options == null)
+            {
+                return;
+            }
+            if (options.ReuseExisting.HasValue) ReuseExisting = options.ReuseExisting.Value;
+            if (options.PaneName != null) PaneName = options.PaneName;
+            if (options.InitialLocation.HasValue) InitialLocation = options.InitialLocation.Value;
+            if (options.CreateNewTab.HasValue) CreateNewTab = options.CreateNewTab.Value;
+            if (options.CreateNewWindow.HasValue) CreateNewWindow = options.CreateNewWindow.Value;
+        }
+    }
+
+    /// <summary>A module's addition to the shell's ribbon, registered by name in the container.</summary>
+    public partial interface IShellRibbonAddIn
+    {
+        void AddContentToRibbon(IShellMainWindow window, Infragistics.Windows.Ribbon.XamRibbon ribbon);
+    }
+
+    /// <summary>
+    /// A node of a navigator tree. Its children are built on first use by RefreshChildren and
+    /// built again by ResetChildren.
+    /// </summary>
+    public partial class NavigatorTreeNode : INotifyPropertyChanged
+    {
+        private string _text;
+
+        private ImageSource _image;
+
+        private string _tooltip;
+
+        private bool _isExpanded;
+
+        private bool _isSelected;
+
+        private bool _isVisible = true;
+
+        private NavigatorTreeNodeCollection _children;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected virtual void OnPropertyChanged(string propertyName)
+        {
+            var handler = PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
+
+        public NavigatorTreeNode Parent { get; set; }
+
+        public string NavigationGroupKey { get; set; }
+
+        public ScreenSubject ScreenSubject { get; set; }
+
+        public virtual string Text
+        {
+            get { return _text; }
+            set { _text = value; OnPropertyChanged("Text"); OnPropertyChanged("TextReadOnly"); }
+        }
+
+        public virtual string TextReadOnly
+        {
+            get { return Text; }
+        }
+
+        public virtual string KeyReadOnly
+        {
+            get { return TextReadOnly; }
+        }
+
+        public virtual ImageSource Image
+        {
+            get { return _image; }
+            set { _image = value; OnPropertyChanged("Image"); OnPropertyChanged("ImageReadOnly"); }
+        }
+
+        public virtual ImageSource ImageReadOnly
+        {
+            get { return Image; }
+        }
+
+        public virtual string Tooltip
+        {
+            get { return _tooltip; }
+            set { _tooltip = value; OnPropertyChanged("Tooltip"); OnPropertyChanged("TooltipReadOnly"); }
+        }
+
+        public virtual string TooltipReadOnly
+        {
+            get { return Tooltip; }
+        }
+
+        public virtual bool IsExpanded
+        {
+            get { return _isExpanded; }
+            set { _isExpanded = value; OnPropertyChanged("IsExpanded"); }
+        }
+
+        public bool IsVisible
+        {
+            get { return _isVisible; }
+            set { _isVisible = value; OnPropertyChanged("IsVisible"); }
+        }
+
+        /// <summary>Selecting a node shows its screen.</summary>
+        public virtual bool IsSelected
+        {
+            get { return _isSelected; }
+            set
+            {
+                SetSelectedWithoutSideEffects(value);
+                if (value && HasScreenToShow())
+                {
+                    ExecuteShowScreen(null);
+                }
+            }
+        }
+
+        public void SetSelectedWithoutSideEffects(bool value)
+        {
+            _isSelected = value;
+            OnPropertyChanged("IsSelected");
+        }
+
+        /// <summary>Whether the children have been built yet.</summary>
+        protected bool ChildrenCreated
+        {
+            get { return _children != null; }
+        }
+
+        public virtual NavigatorTreeNodeCollection Children
+        {
+            get
+            {
+                if (_children == null)
+                {
+                    _children = CreateChildrenCollection();
+                    RefreshChildren(_children);
+                }
+                return _children;
+            }
+        }
+
+        protected virtual NavigatorTreeNodeCollection CreateChildrenCollection()
+        {
+            return new NavigatorTreeNodeCollection();
+        }
+
+        protected virtual void RefreshChildren(NavigatorTreeNodeCollection children)
+        {
+        }
+
+        /// <summary>Drops the children built so far and builds them again.</summary>
+        public void ResetChildren()
+        {
+            if (_children == null)
+            {
+                return;
+            }
+            foreach (var child in _children.OfType<IDisposable>().ToList())
+            {
+                child.Dispose();
+            }
+            _children.Clear();
+            RefreshChildren(_children);
+            OnPropertyChanged("Children");
+        }
+
+        public virtual bool HasScreenToShow()
+        {
+            return false;
+        }
+
+        public virtual ScreenSubject CreateScreenSubject()
+        {
+            return null;
+        }
+
+        public void ExecuteShowScreen(ShowScreenOptions options)
+        {
+            InternalExecuteShowScreen(options);
+        }
+
+        protected virtual void InternalExecuteShowScreen(ShowScreenOptions options)
+        {
+        }
+    }
+
+    public partial class NavigatorTreeNodeCollection : ObservableCollection<NavigatorTreeNode>
+    {
+        public NavigatorTreeNodeCollection()
+        {
+        }
+
+        public NavigatorTreeNodeCollection(TreeNavigatorViewModel owner)
+        {
+            Owner = owner;
+        }
+
+        public TreeNavigatorViewModel Owner { get; private set; }
+    }
+
+    /// <summary>A node that takes a view filter by name.</summary>
+    public partial class SimpleNavigatorTreeNode : NavigatorTreeNode
+    {
+        public string ViewFilter { get; private set; }
+
+        public virtual void ApplyViewFilter(string filter)
+        {
+            ViewFilter = filter;
+        }
+    }
+
+    /// <summary>The view model of a navigator tree: its top nodes and its filter.</summary>
+    public abstract partial class TreeNavigatorViewModel : INotifyPropertyChanged
+    {
+        private string _selectedFilter;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected virtual void OnPropertyChanged(string propertyName)
+        {
+            var handler = PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
+
+        public abstract NavigatorTreeNodeCollection Children { get; }
+
+        public ObservableCollection<string> FilterOptions { get; } = new ObservableCollection<string>();
+
+        public bool IsFilterVisible { get; set; }
+
+        public string SelectedFilter
+        {
+            get { return _selectedFilter; }
+            set
+            {
+                string old = _selectedFilter;
+                if (old != value)
+                {
+                    _selectedFilter = value;
+                    OnSelectedFilterChanged(old, value);
+                }
+            }
+        }
+
+        protected virtual void OnSelectedFilterChanged(string oldValue, string newValue)
+        {
+            OnPropertyChanged("SelectedFilter");
+        }
+
+        /// <summary>Selects the node whose screen subject the screen shows.</summary>
+        public virtual bool SynchronizeWithScreen(ScreenContentControl screen)
+        {
+            var node = Find(Children, n => n.ScreenSubject != null && screen.ScreenSubject != null && n.ScreenSubject.SatisfiesScreenRequirements(screen.ScreenSubject));
+            if (node == null)
+            {
+                return false;
+            }
+            node.SetSelectedWithoutSideEffects(true);
+            return true;
+        }
+
+        public virtual void NavigateTo(string navigationPath, ShowScreenOptions options)
+        {
+        }
+
+        public virtual void SelectDefaultNode()
+        {
+        }
+
+        private static NavigatorTreeNode Find(NavigatorTreeNodeCollection nodes, Func<NavigatorTreeNode, bool> match)
+        {
+            if (nodes == null)
+            {
+                return null;
+            }
+            foreach (var node in nodes)
+            {
+                if (match(node))
+                {
+                    return node;
+                }
+                var found = node.IsExpanded ? Find(node.Children, match) : null;
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+    }
+
+    /// <summary>A navigator pane group that shows a tree.</summary>
+    public partial class TreeNavigatorView : NavigatorView
+    {
+        public TreeNavigatorViewModel ViewModel
+        {
+            get { return DataContext as TreeNavigatorViewModel; }
+            set { DataContext = value; }
+        }
+    }
+
+    /// <summary>A screen subject that names its node by a navigator path.</summary>
+    public partial interface IPathNavigatorScreenSubject
+    {
+        string NavigatorPath { get; }
+    }
+
+    public enum ShowScreenReuseOptions
+    {
+        ReuseExisting,
+        AlwaysReuse,
+        FocusIfOpen,
+        SameParametes,
+        NeverReuse,
+        Never,
+        ReuseSameSubject
+    }
+
+    /// <summary>How a node's screen is to be shown; unset values keep the request's own.</summary>
+    public partial class ShowScreenOptions
+    {
+        public ShowScreenReuseOptions? ReuseExisting { get; set; }
+
+        public string PaneName { get; set; }
+
+        public ScreenLocation? InitialLocation { get; set; }
+
+        public bool? CreateNewTab { get; set; }
+
+        public bool? CreateNewWindow { get; set; }
+    }
+
+    /// <summary>Keeps the views each region of the shell shows.</summary>
+    public partial interface ICommonShellViewRegistry
+    {
+        void RegisterViewWithRegion(string regionName, Type viewType);
+    }
+
+    public static partial class CommonShellRegions
+    {
+        public const string NavigatorRegion = "NavigatorRegion";
+    }
+
+    /// <summary>A screen that prints its content itself.</summary>
+    public partial interface IPrintSupport
+    {
+        bool CanPrint { get; }
+
+        bool CanPrintPreview { get; }
+
+        System.Collections.Generic.IEnumerable<System.Windows.FrameworkElement> GeneratePrintPages(System.Windows.Size availablePrintSize);
+
+        bool DoCustomPrintPreview();
+
+        bool DoCustomPrint();
+
+        bool DoCustomPrintSetup();
+    }
+
+    /// <summary>Helpers of the shell's screens.</summary>
+    public static partial class ShellHelpers
+    {
+        /// <summary>Scales the screen's content with the shell's zoom; the stand-in has no zoom.</summary>
+        public static void BindScreenZoomToScaleTransform(ScreenContentControl screen)
+        {
+        }
     }
 }
 
@@ -1418,76 +5667,34 @@ namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
 
 namespace BelneLia.Visualisation.CommonShell
 {
-    using System.Collections.ObjectModel;
+    using System;
     using System.Windows;
-    using System.Windows.Controls;
-    using System.Windows.Input;
+    using Microsoft.Practices.Composite.Presentation.Events;
 
-    public partial class ScreenState
+    /// <summary>Another screen of the shell's document area became the active one.</summary>
+    public partial class ActiveDocumentScreenChangedEvent : CompositePresentationEvent<ActiveDocumentScreenChangedEventArgs> { }
+
+    public partial class ActiveDocumentScreenChangedEventArgs : EventArgs { }
+
+    /// <summary>The element a screen links to the ribbon changed.</summary>
+    public partial class RibbonLinkedElementChangedEvent : CompositePresentationEvent<RibbonLinkedElementChangedEventArgs> { }
+
+    public partial class RibbonLinkedElementChangedEventArgs : EventArgs { }
+
+    /// <summary>The element of a screen that the ribbon's contextual tabs work on.</summary>
+    public static partial class RibbonAwareness
     {
-        /// <summary>The screen's zoom when its state was saved.</summary>
-        public double Zoom { get; set; }
-    }
+        public static readonly DependencyProperty ActiveRibbonLinkedElementProperty =
+            DependencyProperty.RegisterAttached("ActiveRibbonLinkedElement", typeof(object), typeof(RibbonAwareness));
 
-    /// <summary>The content of the shell's main window: its ribbon above the screens.</summary>
-    public partial class CommonShellContentHost : ContentControl
-    {
-        public Infragistics.Windows.Ribbon.XamRibbon Ribbon { get; set; }
-    }
-
-    public partial class ScreenContentControl
-    {
-        public static readonly DependencyProperty ZoomMinimumProperty =
-            DependencyProperty.Register("ZoomMinimum", typeof(double), typeof(ScreenContentControl), new PropertyMetadata(0.1));
-
-        public static readonly DependencyProperty ZoomMaximumProperty =
-            DependencyProperty.Register("ZoomMaximum", typeof(double), typeof(ScreenContentControl), new PropertyMetadata(10.0));
-
-        public static readonly DependencyProperty ZoomSmallChangeProperty =
-            DependencyProperty.Register("ZoomSmallChange", typeof(double), typeof(ScreenContentControl), new PropertyMetadata(0.1));
-
-        public static readonly DependencyProperty ZoomLargeChangeProperty =
-            DependencyProperty.Register("ZoomLargeChange", typeof(double), typeof(ScreenContentControl), new PropertyMetadata(1.0));
-
-        public static readonly DependencyProperty ZoomToFitCommandProperty =
-            DependencyProperty.Register("ZoomToFitCommand", typeof(ICommand), typeof(ScreenContentControl));
-
-        private readonly ObservableCollection<string> _requiredContextualTabs = new ObservableCollection<string>();
-
-        public double ZoomMinimum
+        public static object GetActiveRibbonLinkedElement(DependencyObject element)
         {
-            get { return (double)GetValue(ZoomMinimumProperty); }
-            set { SetValue(ZoomMinimumProperty, value); }
+            return element == null ? null : element.GetValue(ActiveRibbonLinkedElementProperty);
         }
 
-        public double ZoomMaximum
+        public static void SetActiveRibbonLinkedElement(DependencyObject element, object value)
         {
-            get { return (double)GetValue(ZoomMaximumProperty); }
-            set { SetValue(ZoomMaximumProperty, value); }
-        }
-
-        public double ZoomSmallChange
-        {
-            get { return (double)GetValue(ZoomSmallChangeProperty); }
-            set { SetValue(ZoomSmallChangeProperty, value); }
-        }
-
-        public double ZoomLargeChange
-        {
-            get { return (double)GetValue(ZoomLargeChangeProperty); }
-            set { SetValue(ZoomLargeChangeProperty, value); }
-        }
-
-        public ICommand ZoomToFitCommand
-        {
-            get { return (ICommand)GetValue(ZoomToFitCommandProperty); }
-            set { SetValue(ZoomToFitCommandProperty, value); }
-        }
-
-        /// <summary>The keys of the contextual ribbon tab groups the shell shows while this screen is active.</summary>
-        public ObservableCollection<string> RequiredContextualTabs
-        {
-            get { return _requiredContextualTabs; }
+            element.SetValue(ActiveRibbonLinkedElementProperty, value);
         }
     }
 }

@@ -26,8 +26,57 @@ namespace BelneLia.AspenCxs.CxsViewModel
 
 namespace BelneLia.AspenCxs.CxsViewModel.ViewData
 {
+    using System.Collections.ObjectModel;
+
+    /// <summary>A list that a form shows and edits itself, with the prompts and options of the case list it copies.</summary>
     public partial class CxvManualListData
     {
+        public bool IsEnabled { get; set; }
+
+        public bool IsReadOnly { get; set; }
+
+        public bool IsCalculated { get; set; }
+
+        public bool IsEntered { get; set; }
+
+        public bool CanReorder { get; set; }
+
+        public object OptionPrompts { get; set; }
+
+        public object Options { get; set; }
+
+        public string VariablePrompt { get; set; }
+
+        public ObservableCollection<string> Value { get; set; }
+    }
+
+    /// <summary>A list variable of the case; changes between BeginEdit and EndEdit count as one edit.</summary>
+    public partial class CxvListVariableData
+    {
+        private readonly ObservableCollection<string> _value = new ObservableCollection<string>();
+
+        public ObservableCollection<string> Value
+        {
+            get { return _value; }
+        }
+
+        public object OptionPrompts { get; set; }
+
+        public object Options { get; set; }
+
+        public string VariablePrompt { get; set; }
+
+        public bool IsEditing { get; private set; }
+
+        public void BeginEdit()
+        {
+            IsEditing = true;
+        }
+
+        public void EndEdit()
+        {
+            IsEditing = false;
+        }
     }
 }
 
@@ -77,7 +126,7 @@ namespace BelneLia.AspenCxs.CxsViewModel
 
         public void ExpandDataPathAndSet(string path, string attribute, object value)
         {
-            ResolvedCxsProvider.BatchSet(path, attribute, value);
+            ResolvedCxsProvider.BatchSet(path, attribute, null, value);
         }
 
         public object InvokeAction(string path, string action, params object[] args)
@@ -94,7 +143,7 @@ namespace BelneLia.AspenCxs.CxsViewModel
         }
 
         /// <summary>Asks for the id of a new child; no engine here, so nothing is added.</summary>
-        public bool? ShowAddChildDialog(string path, out string childId, bool showCopyFrom)
+        public bool? ShowAddChildDialog(string path, out string childId, bool showCopyFrom = false, bool useReverseOrder = false)
         {
             childId = null;
             return false;
@@ -105,7 +154,7 @@ namespace BelneLia.AspenCxs.CxsViewModel
             return "ValvoTec";
         }
 
-        public void UpdateDisplay(object arg)
+        public void UpdateDisplay(object arg = null)
         {
         }
 
@@ -186,6 +235,14 @@ namespace BelneLia.AspenCxs.CxsViewModel.ViewData
     {
         public bool IsReadOnly { get; set; }
 
+        public bool IsCalculated { get; set; }
+
+        public bool IsEnabled { get; set; }
+
+        public object Value { get; set; }
+
+        public System.Type ValueType { get; set; }
+
         public bool IsEntered { get; set; }
     }
 }
@@ -219,7 +276,7 @@ namespace BelneLia.AspenCxs.CxsViewModel
             return new object[data.Requests.Count];
         }
 
-        public virtual bool BatchSet(string path, string type = "value", object value = null, string units = null)
+        public virtual bool BatchSet(string path, string type = "value", string units = null, object value = null)
         {
             return false;
         }
@@ -243,6 +300,48 @@ namespace BelneLia.AspenCxs.CxsViewModel
 
     public partial class CxvParameterCollection : Collection<CxvParameter>
     {
+        /// <summary>The parameter of that name, or null.</summary>
+        public CxvParameter Find(string name)
+        {
+            foreach (var parameter in this)
+            {
+                if (parameter.Name == name)
+                    return parameter;
+            }
+            return null;
+        }
+    }
+
+    /// <summary>The parameters a form's views share.</summary>
+    public partial class CxvSharedParameters
+    {
+        private readonly CxvParameterCollection _parameters = new CxvParameterCollection();
+
+        public CxvParameterCollection Parameters
+        {
+            get { return _parameters; }
+        }
+    }
+
+    public partial class CxvViewModel
+    {
+        private readonly CxvParameterCollection _localParameters = new CxvParameterCollection();
+
+        /// <summary>The parameters of this view model alone.</summary>
+        public CxvParameterCollection LocalParameters
+        {
+            get { return _localParameters; }
+        }
+    }
+
+    /// <summary>Texts of the view models' tooltips.</summary>
+    public static partial class CxvCustomTooltipHelper
+    {
+        /// <summary>The regression type as shown; no localized names here, so the type itself.</summary>
+        public static string LocalizeRegressionType(string regressionType)
+        {
+            return regressionType;
+        }
     }
 
 }
@@ -304,13 +403,66 @@ namespace BelneLia.AspenCxs.CxsViewModel
 
         public void ExpandDataPathAndSet(string path, string attribute, string units, object value)
         {
-            ResolvedCxsProvider.BatchSet(path, attribute, value, units);
+            ResolvedCxsProvider.BatchSet(path, attribute, units, value);
         }
 
         /// <summary>The value of a declared property: the value at its data path.</summary>
         public object GetValue(CxvPropertyDeclaration property)
         {
             return ExpandDataPathAndGet(property.Property.DataPath, "value");
+        }
+
+        /// <summary>The value at a path of property names of this view model ("Table.Name"); null where a name is not found.</summary>
+        public object ResolveViewPropertyPath(string path)
+        {
+            object current = this;
+            foreach (var name in path.Split('.'))
+            {
+                var property = current == null ? null : current.GetType().GetProperty(name);
+                if (property == null)
+                    return null;
+                current = property.GetValue(current, null);
+            }
+            return current;
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using Microsoft.Practices.Unity;
+
+    /// <summary>
+    /// Base of the form view models: reads and writes case data by path through its data provider,
+    /// and raises PropertyChanged. Without an engine the provider keeps what was set.
+    /// </summary>
+    public partial class CxvViewModel : INotifyPropertyChanged
+    {
+
+        /// <summary>Asks for the id and type of a new child; no engine here, so nothing is added.</summary>
+        public bool? ShowAddChildDialog(string path, out string childId, out string typeId, bool showObjectType, bool useReverseOrder)
+        {
+            typeId = null;
+            return ShowAddChildDialog(path, out childId, showObjectType, useReverseOrder);
+        }
+    }
+
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+    public partial class CxsDataProvider
+    {
+        /// <summary>The case the provider reads and writes; kept as set.</summary>
+        public BelneLia.AspenCxs.CxsCase Case { get; set; }
+
+        /// <summary>Writes a value of the given type; false, as no case takes it.</summary>
+        public bool BatchSet(string path, string type, BelneLia.AspenCxs.CxsTypes valueType, object value)
+        {
+            return false;
         }
     }
 }

@@ -81,6 +81,43 @@ namespace BelneLia.AspenCxs
         {
             get { return _requests.Count; }
         }
+
+        /// <summary>The paths of the requests.</summary>
+        public IEnumerable<string> CanonicalPaths
+        {
+            get { return _requests.Select(r => r.Path); }
+        }
+
+        public void AddRequests(IEnumerable<CxsBatchRequest> requests)
+        {
+            _requests.AddRange(requests);
+        }
+
+        public void Clear()
+        {
+            _requests.Clear();
+        }
+
+        /// <summary>The dotted path that all the requests' paths start with; empty where they share none.</summary>
+        public string CommonBasePath
+        {
+            get
+            {
+                if (_requests.Count == 0)
+                    return string.Empty;
+                string[] common = _requests[0].Path.Split('.');
+                int length = common.Length;
+                foreach (var request in _requests)
+                {
+                    string[] parts = request.Path.Split('.');
+                    int i = 0;
+                    while (i < length && i < parts.Length && parts[i] == common[i])
+                        i++;
+                    length = i;
+                }
+                return string.Join(".", common, 0, length);
+            }
+        }
     }
 
     /// <summary>Gives the data provider of the active case.</summary>
@@ -154,10 +191,10 @@ namespace BelneLia.AspenCxs
             return new[] { ValueToString(value) };
         }
 
-        public static List<string> ValueToStringCollection(object value)
+        public static Collection<string> ValueToStringCollection(object value)
         {
             var array = ValueToStringArray(value);
-            return array == null ? null : array.ToList();
+            return array == null ? null : new Collection<string>(array.ToList());
         }
     }
 
@@ -278,12 +315,8 @@ namespace BelneLia.AspenCxs
         SimulationCompleted,
         SimulationCanceled,
         AfterProcessSimErrored,
-        AfterProcessError,
-        InformationMessage,
-        ObjectManipulation,
-        ExecutionStatus,
-        Engine,
-        Output
+        AfterProcessError
+,        TextMessage,        BeginSolve,        EndSolve,        EndConvergence,        EndQuery,        InformationMessage,        ObjectManipulation,        ExecutionStatus,        Engine,        Output
     }
 
     /// <summary>One message of the engine: its kind, number, text and data items.</summary>
@@ -386,12 +419,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
     /// <summary>The case's view model; data paths it is given are already complete.</summary>
     public partial class CxvViewModel
     {
-        /// <summary>A watch of case values, read through the view model's provider.</summary>
-        public ICxsDataWatch CreateCxsWatch()
-        {
-            return ResolvedCxsProvider.CreateWatch();
-        }
-
         public virtual string ExpandDataPath(string path)
         {
             return path;
@@ -406,6 +433,36 @@ namespace BelneLia.AspenCxs
     {
         private readonly System.Collections.Generic.Dictionary<string, object> _values = new System.Collections.Generic.Dictionary<string, object>();
 
+        private readonly CxsSolver _solver = new CxsSolver();
+
+        /// <summary>The case's solver.</summary>
+        public CxsSolver Solver
+        {
+            get { return _solver; }
+        }
+    }
+
+    /// <summary>The solver of a case: its run state, kept as set, and its actions; no engine runs them.</summary>
+    public partial class CxsSolver
+    {
+        public CxsSolverRunState RunState { get; set; }
+
+        public object InvokeAction(string action, object[] args)
+        {
+            return null;
+        }
+    }
+
+    /// <summary>The states of a solver run.</summary>
+    public enum CxsSolverRunState
+    {
+        Active,
+        Completed,
+        ConvergenceError,
+        RunError,
+        Running,
+        State_Running,
+        Stopped
     }
 }
 
@@ -417,8 +474,28 @@ namespace BelneLia.AspenCxs
         public object Value { get; set; }
     }
 
+    /// <summary>The case's solver: its run state and actions. No engine is behind it, so it never runs and can do nothing.</summary>
+    public partial class CxsSolver
+    {
+
+        /// <summary>Whether the solver's run state is followed; kept as set.</summary>
+        public bool TrackRunState { get; set; }
+
+        public bool CanRun { get { return false; } }
+
+        public bool CanStep { get { return false; } }
+
+        public bool CanStop { get { return false; } }
+
+        public bool CanInitialize { get { return false; } }
+    }
+
     public partial class CxsCase : System.IDisposable
     {
+
+        /// <summary>The name of the application the case belongs to; kept as set.</summary>
+        public string ApplicationName { get; set; }
+
         /// <summary>The path of the case file; kept as set.</summary>
         public string CaseFilePath { get; set; }
 
@@ -463,6 +540,77 @@ namespace BelneLia.AspenCxs
 
 namespace BelneLia.AspenCxs
 {
+    using System.Collections.Generic;
+    using BelneLia.LanroVex.Infrastructure;
+
+    public partial class CxsNode
+    {
+        private readonly List<CxsNode> _childNodes = new List<CxsNode>();
+
+        public string Id { get; set; }
+
+        public string Name { get; set; }
+
+        /// <summary>The node's path in the case ("Top.appModelV8.Blocks.B1").</summary>
+        public string Path { get; set; }
+
+        public string ParentPath { get; set; }
+
+        /// <summary>The type of the block or object the node stands for ("HeatX").</summary>
+        public string NodeType { get; set; }
+
+        public string Units { get; set; }
+
+        public string StringValue
+        {
+            get { return CxsConverter.ValueToString(Value); }
+        }
+
+        public double? RealValue
+        {
+            get { return CxsConverter.ValueToDouble(Value); }
+        }
+
+        public IList<CxsNode> ChildNodes
+        {
+            get { return _childNodes; }
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs.CxsViewModel
+{
+
+    public partial class CxsDataProvider
+    {
+
+        private readonly CxsBatchRequestData _dataCacheRequestData = new CxsBatchRequestData();
+
+        /// <summary>The requests the cache holds the answers of.</summary>
+        public CxsBatchRequestData DataCacheRequestData
+        {
+            get { return _dataCacheRequestData; }
+        }
+
+        /// <summary>Reads again only the given requests; without an engine there is nothing to read.</summary>
+        public virtual void UpdateDataCacheSelective(CxsBatchRequestData requests)
+        {
+        }
+    }
+
+    /// <summary>The case's view model; data paths it is given are already complete.</summary>
+    public partial class CxvViewModel
+    {
+        /// <summary>A watch of case values, read through the view model's provider.</summary>
+        public ICxsDataWatch CreateCxsWatch()
+        {
+            return ResolvedCxsProvider.CreateWatch();
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
     /// <summary>Whether a path names a variable of the case.</summary>
     public enum CxsVerificationResult
     {
@@ -472,14 +620,9 @@ namespace BelneLia.AspenCxs
 
     public partial class CxsNode
     {
-        /// <summary>The path of the node's parent; no engine here, so none.</summary>
-        public string ParentPath { get { return null; } }
 
         /// <summary>The node's label; no engine here, so none.</summary>
         public string Label { get { return null; } }
-
-        /// <summary>The units of the node's value; no engine here, so none.</summary>
-        public string Units { get { return null; } }
     }
 
     public partial class CxsCase
@@ -488,6 +631,69 @@ namespace BelneLia.AspenCxs
         public CxsVerificationResult[] VerifyPaths(string[] paths)
         {
             return paths.Select(p => CxsVerificationResult.Failure).ToArray();
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
+    using System.Collections.Generic;
+
+    /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
+    public partial class CxsCase
+    {
+
+        public virtual object[] BatchGet(CxsBatchRequest[] requests)
+        {
+            return BatchGet(new CxsBatchRequestData(requests));
+        }
+
+        /// <summary>Writes all the requests in one batch; dropped without an engine.</summary>
+        public virtual void BatchSet(CxsBatchRequestData data)
+        {
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+
+    /// <summary>The type a value is written as.</summary>
+    public enum CxsTypes
+    {
+        String
+    }
+
+    /// <summary>Whether an action of a node may be invoked.</summary>
+    public partial class ActionStatusDetails
+    {
+        public bool CanInvoke { get; set; }
+    }
+
+    public static partial class CxsConverter
+    {
+        /// <summary>The action status a value holds; one that allows nothing when it holds none.</summary>
+        public static ActionStatusDetails ValueToActionStatusDetails(object value)
+        {
+            return value as ActionStatusDetails ?? new ActionStatusDetails();
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>Reads case paths from the clipboard's formats.</summary>
+    public static partial class ClipboardHelper
+    {
+        /// <summary>The case paths the text of the engine's clipboard format names, at most maxCount; the stand-in reads none.</summary>
+        public static List<string> ParseCxsPathFromAsiFormat(string asiText, string caseFilePath, int maxCount)
+        {
+            return null;
         }
     }
 }

@@ -81,6 +81,9 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     /// <summary>A component of the case as the engine lists it.</summary>
     public partial class ComponentItem
     {
+        public string Name { get; set; }
+
+        public string Casno { get; set; }
     }
 
     /// <summary>The engine's object lists and settings.</summary>
@@ -104,6 +107,10 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static int Purge_incomplete_params_M { get; set; }
 
         public static void MMLSfixsmg() { }
+        public static void SimBeginWaitCursorM() { }
+        public static void SimEndWaitCursorM() { }
+        public static void CleanIwpInputParametersM(int cleanType) { }
+        public static void SetReturnCurrent(int value) { }
         public static void SuspendMessageBox(int state) { }
         public static void SMCreateRecordM(int kind, string name, ref string id) { }
         public static string GetScalarValue(string field, string name, string component, int setno, int element, int attribute, int type) { return null; }
@@ -151,16 +158,44 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
             return 0;
         }
 
-        public static bool GetValueFromTDE(string name, string alias, string casn, int i1, int i2, int i3, int i4, int i5, int i6, int i7,
-            string s1, int i8, string s2, string s3, string s4, int i9, int i10, int i11, string s5, string s6, string s7,
-            int i12, int i13, int i14, string s8, string s9, string s10)
+        public static bool GetValueFromTDE(string name, string formula, string casn, int hasScale, double boilPoint, double molWeight, double liquidDensity,
+            double heatOfFormation, double gibbsOfFormation, int hasMolStructure, string molStructurePath, int hasVapPres, double[] vapPresValues, double[] vapPresT, double[] vapPresUncert,
+            int hasAntoine, int antoine, int hasCpData, double[] cpValues, double[] cpT, double[] cpUncert, int hasCpCoe, int cpCoe,
+            int hasLiqRho, double[] liqRhoValues, double[] liqRhoT, double[] liqRhoUncert)
         {
             return false;
         }
 
+        public static void GetUserDefinedScaleFromVaribaleExplorer(string component, out double boilPoint, out double molWeight, out double liquidDensity,
+            out double heatOfFormation, out double gibbsOfFormation, out string boilPointUnit, out string keyName, out string record)
+        {
+            boilPoint = molWeight = liquidDensity = heatOfFormation = gibbsOfFormation = 0;
+            boilPointUnit = keyName = record = null;
+        }
+
+        public static void CnvUserDefinedScaleUnitHelper(ref double boilPoint, string unit) { }
+
+        public static bool GetUserDefinedDataNumFromVaribaleExplorer(string component, string property, out int count, out double tmin, out string units)
+        {
+            count = 0;
+            tmin = 0;
+            units = null;
+            return false;
+        }
+
+        public static bool GetUserDefinedDataValueFromVaribaleExplorer(string property, double[] values, out string propId, double[] temperatures,
+            out string names, double[] uncertainties, out string type, double tmin, string units)
+        {
+            propId = names = type = null;
+            return false;
+        }
+
+        public static void CnvUserDefinedDataUnitHelper(string property, int count, double[] values, string propId, double[] temperatures,
+            string names, double[] uncertainties, string type) { }
+
         public static bool GetValueStatus() { return false; }
 
-        public static bool GetMixValueFromTDE(ref string name1, string alias1, ref string casn1, ref string name2, string alias2, ref string casn2, string s1, string s2)
+        public static bool GetMixValueFromTDE(ref string name1, string alias1, ref string casn1, ref string name2, string alias2, ref string casn2, int dataType, int dataId)
         {
             return false;
         }
@@ -168,7 +203,7 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static bool GetMixValueStatus() { return false; }
 
         public static bool GetTernaryValueFromTDE(ref string name1, string alias1, ref string casn1, ref string name2, string alias2, ref string casn2,
-            ref string name3, string alias3, ref string casn3, string s1, string s2)
+            ref string name3, string alias3, ref string casn3, int dataType, int dataId)
         {
             return false;
         }
@@ -298,7 +333,7 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         ADD,
         DELETE,
         Accessible
-    }
+,        Add     }
 
     /// <summary>The engine's model-editing helpers; no engine is loaded in the stand-in.</summary>
     public partial class SmgeHelper
@@ -318,19 +353,30 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         {
             return null;
         }
+
+        /// <summary>The reconcile values of the streams at a node (or of the blocks below it), by path; no engine here, so none.</summary>
+        public static System.Collections.Generic.Dictionary<string, string> FindNodeStreamsReconcile(object node)
+        {
+            return new System.Collections.Generic.Dictionary<string, string>();
+        }
+
+        public static System.Collections.Generic.Dictionary<string, string> TraversalBlocksReconcileNodes(object node)
+        {
+            return new System.Collections.Generic.Dictionary<string, string>();
+        }
     }
 }
 
 namespace BelneLia.LanroVex.UnmanagedWrapper
 {
-    /// <summary>The engine's flare analysis of a case.</summary>
-    public partial class FlareAnalysisHelp
-    {
-    }
 
     /// <summary>The engine's energy analysis of a case.</summary>
     public partial class EnergyAnalysisHelp
     {
+        /// <summary>Whether the energy analysis is installed, and enabled; no engine here, so not.</summary>
+        public bool IsInstalled() { return false; }
+
+        public bool IsEnabled() { return false; }
     }
 
     /// <summary>The engine's export of a case to dynamics.</summary>
@@ -366,11 +412,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public void UpdateDynamicsPressureDriven(string filePath)
         {
         }
-    }
-
-    /// <summary>The engine's equation-oriented options.</summary>
-    public partial class EOOptions
-    {
     }
 }
 
@@ -788,6 +829,18 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
             ecEvaluating = 6
         }
 
+        private static int _activeStatus;
+
+        /// <summary>Whether the economic analysis is active for the case, as last set.</summary>
+        public static object GetEcnomicActiveStatus() { return _activeStatus; }
+        public static void SetEcnomicActiveStatus(int status) { _activeStatus = status; }
+        public static void SetGRStatus(int status) { }
+
+        public bool IsConnected() { return false; }
+        public void SetInputChanged() { }
+        public bool SendAspenICARUSReportIsEnabled() { return false; }
+        public void SendAspenICARUSReport(long hwnd, string caseFileName) { }
+
         public static string CostRecordScenarioName() { return null; }
         public static string GetICFileName(string filePath) { return null; }
 
@@ -975,6 +1028,12 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static string GetHierarchyStreamList(string hierarchyPath) { return null; }
         public static string GetSelectedBlockListForCosting(BelneLia.LanroVex.Aosapfs.IAModel flowsheet, ref int reserved) { return null; }
         public static bool IsValidHierarchyModel2(object hierarchyNode) { return false; }
+        /// <summary>Whether the engine shows the model of the node; without the engine nothing is hidden.</summary>
+        public static bool IsModelVisible(object node) { return true; }
+        public static string GetBlockBaseTypeName(string blockPath) { return null; }
+        public static string GetNodeDescription(string nodePath, bool isSubObject) { return null; }
+        public static int GetNodeStatusCode(string nodePath) { return 0; }
+        public static string GetNodeStatusByPath(string activePath) { return null; }
         public static Dictionary<string, int> TraversalReconcileNodes() { return new Dictionary<string, int>(); }
     }
 }
@@ -1001,6 +1060,11 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     public static partial class ImportPackageHelp
     {
         public static void FinishImport() { }
+
+        /// <summary>The package being imported: its case, description and file; no import is under way here.</summary>
+        public static string GetCaseName() { return null; }
+        public static string GetPackageDescription() { return null; }
+        public static string GetFilePath() { return null; }
     }
 
     public static partial class MMVersionHelper
@@ -1081,6 +1145,139 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
 namespace BelneLia.LanroVex.UnmanagedWrapper
 {
+    using System.Collections.ObjectModel;
+
+    /// <summary>A variable the engine's find hands out: its name, its path alias and the units row of its type.</summary>
+    public partial class PropertyItem
+    {
+        public string Name { get; set; }
+
+        public string Alias { get; set; }
+
+        public int UnitRow { get; set; }
+    }
+
+    public partial class SmgeHelper
+    {
+        /// <summary>The variables of the node that the find attribute lists; none without the engine.</summary>
+        public static ObservableCollection<PropertyItem> SMFetchFindVariablesWithIds(string searchString, object node, int rowNum, string findAttribute, bool useAlias)
+        {
+            return new ObservableCollection<PropertyItem>();
+        }
+
+        /// <summary>The names of the unit types, one a units row; none without the engine.</summary>
+        public static ObservableCollection<string> SMGetUnitRowNames()
+        {
+            return new ObservableCollection<string>();
+        }
+
+        /// <summary>Creates the accessed variable in the container; 0, none created, without the engine.</summary>
+        public static int SMAutoCreateVariableAcessing(string containerType, string containerId, string dataPath, string containerName, string variableType, string variableName, string id, int row, int canFV, ref string outVariableId)
+        {
+            return 0;
+        }
+    }
+
+    public static partial class HelperFuncs
+    {
+        /// <summary>The engine's data tree node at the path; null without the engine.</summary>
+        public static object PathToIHNode(string path) { return null; }
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+
+    /// <summary>The engine's thermodynamic data engine (TDE) calls. No engine: nothing is loaded or found.</summary>
+    public static partial class TDEDialogHelp
+    {
+
+        public static bool GetValueFromTDE(string name, string alias, string casn, int i1, int i2, int i3, int i4, int i5, int i6, int i7,
+            string s1, int i8, string s2, string s3, string s4, int i9, int i10, int i11, string s5, string s6, string s7,
+            int i12, int i13, int i14, string s8, string s9, string s10)
+        {
+            return false;
+        }
+
+        public static bool GetMixValueFromTDE(ref string name1, string alias1, ref string casn1, ref string name2, string alias2, ref string casn2, string s1, string s2)
+        {
+            return false;
+        }
+
+        public static bool GetTernaryValueFromTDE(ref string name1, string alias1, ref string casn1, ref string name2, string alias2, ref string casn2,
+            ref string name3, string alias3, ref string casn3, string s1, string s2)
+        {
+            return false;
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    using System;
+    using System.Collections.Generic;
+
+    public static partial class SummaryGridWrapper
+    {
+        /// <summary>Maps the blocks to cost equipment; no cost engine here, so nothing is mapped.</summary>
+        public static bool MapUnitOps(List<string> unitOps, IntPtr callback, IntPtr window, out string errorMessage)
+        {
+            errorMessage = null;
+            return false;
+        }
+
+        public static bool UnMapUnitOps(List<string> unitOps, IntPtr callback, IntPtr window, out string errorMessage)
+        {
+            errorMessage = null;
+            return false;
+        }
+    }
+
+    public partial class EconomicAnalysisHelp
+    {
+        /// <summary>Whether the licence allows the cost evaluation; no licence server here, so refused.</summary>
+        public bool IsEnabled() { return false; }
+
+        public bool IsIcarusDirty() { return false; }
+    }
+
+    public partial class EnergyAnalysisHelp
+    {
+
+        /// <summary>Whether the licence allows activating the energy analysis; refused likewise.</summary>
+        public bool IsEnabledForActivation() { return false; }
+    }
+
+    public static partial class HelperFuncs
+    {
+        /// <summary>Checks out the licence feature for usage tracking; no licence server here, so refused (non-zero).</summary>
+        public static int TrackEDRFeature(string feature) { return -1; }
+
+        public static int UnTrackEDRFeature(string feature) { return -1; }
+    }
+
+    public static partial class MMPFSHelper
+    {
+        /// <summary>The blocks of a hierarchy with their types as item text; none without the engine.</summary>
+        public static string GetHierarchyBlockAndTypeList(string hierarchyPath) { return null; }
+
+        /// <summary>The streams of the given type in all hierarchies by name; none without the engine.</summary>
+        public static Dictionary<string, string> GetAllHierarchiesStreamList(string streamType, bool includeTopLevel) { return null; }
+    }
+
+    /// <summary>The engine's codes for the document's wait cursor.</summary>
+    public static partial class WaitCursorFlag
+    {
+        public const int NORMAL = 0;
+        public const int WAIT = 1;
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
     public static partial class HelperFuncs
     {
         /// <summary>The engine's mark of a missing value.</summary>
@@ -1146,5 +1343,412 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         {
             return string.Empty;
         }
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+
+    /// <summary>The engine's thermodynamic data engine (TDE) calls. No engine: nothing is loaded or found.</summary>
+    public static partial class TDEDialogHelp
+    {
+
+        public static bool IsAPEDdllSetUp() { return false; }
+        public static bool LoadAPED() { return false; }
+        public static bool InitAPEDFunctions() { return false; }
+        public static void TDEResizeForm(double width, double height) { }
+        public static void GetGlobalDefaultProperty(out string globalProperty) { globalProperty = null; }
+        /// <summary>Creates a data regression case of the data set's form with the property method; not created without the engine.</summary>
+        public static bool CreateRegressionCase(string caseId, string dataSetForm, string propertyMethod) { return false; }
+        public static void ChangeRunModeToDRS() { }
+
+        public static ObservableCollection<string> GetPurePropertiesList() { return new ObservableCollection<string>(); }
+        public static ObservableCollection<MixTureTreeNodes> LoadMixTureTreeNodesData(bool consistencyTest) { return new ObservableCollection<MixTureTreeNodes>(); }
+        public static ObservableCollection<MixTureTreeNodes> LoadMixTureTreeNodesDataForTernary(bool consistencyTest) { return new ObservableCollection<MixTureTreeNodes>(); }
+
+        /// <summary>Whether the pure property has data on the tab (1 parameters, 2 data, 3 values, 4 results), and how many records.</summary>
+        public static bool CheckPureTabAvalilable(string property, int tab, out int recordCount) { recordCount = 0; return false; }
+        public static bool RetrieveSinglePurePropDIPPRFamily(out string family, out string subFamily) { family = null; subFamily = null; return false; }
+
+        public static bool RetrieveSinglePureProp(string property, out string name, out string description, out string unit, out double nominalValue,
+            out int variables, double[] designParameterValues, ObservableCollection<string> designParameterDescriptions)
+        {
+            name = null;
+            description = null;
+            unit = null;
+            nominalValue = 0;
+            variables = 0;
+            return false;
+        }
+
+        public static bool RetrieveSinglePurePropDataInfo(string property, bool predictedValues, out string name, out string unit, out int recordCount, out int variables)
+        {
+            name = null;
+            unit = null;
+            recordCount = 0;
+            variables = 0;
+            return false;
+        }
+
+        public static void RetrieveSinglePurePropDataDetail(string property, bool predictedValues, double[] values, double[] values1, double[] values2,
+            double[] uncertainties, int[] status, ObservableCollection<string> citations) { }
+
+        public static bool RetrieveSinglePurePropCitation(string property, string citationKey, out string citation, out string propertyName, out int pairType)
+        {
+            citation = null;
+            propertyName = null;
+            pairType = 0;
+            return false;
+        }
+
+        public static bool RetrieveSinglePurePropEvaluatedResultsInfo(string property, out string citation, out string unit, out int pointCount, out int variables)
+        {
+            citation = null;
+            unit = null;
+            pointCount = 0;
+            variables = 0;
+            return false;
+        }
+
+        public static void RetrieveSinglePurePropEvaluatedResultsDetail(string property, double[] results, double[] results1, double[] results2) { }
+        public static void RetrieveSinglePurePropParamName(string property, out string parameterName) { parameterName = null; }
+        public static bool TDEReEvaluateHelper(string property, double lower, double upper, int points, double increment, double[] temperatures, double[] values) { return false; }
+
+        public static void RetrieveSingleDataSet(string nodeName, int resultType, out string nodeType, out int propertyNameCount, out int unitCount, out string type, out bool legalData)
+        {
+            nodeType = null;
+            propertyNameCount = 0;
+            unitCount = 0;
+            type = null;
+            legalData = false;
+        }
+
+        public static void RetrieveSingleDataSetNodeNameShort(string nodeName, int resultType, out string shortName) { shortName = null; }
+
+        /// <summary>Adds the points of a mixture data set to the caller's lists; no points without the engine.</summary>
+        public static void RetrieveSingleDataSetDetail(string nodeName, int resultType, System.Collections.ArrayList values, System.Collections.ArrayList x1,
+            System.Collections.ArrayList temperatures, System.Collections.ArrayList pressures, System.Collections.ArrayList uncertainties,
+            System.Collections.ArrayList uncertaintiesX1, System.Collections.ArrayList uncertaintiesT, System.Collections.ArrayList uncertaintiesP,
+            System.Collections.ArrayList x2, System.Collections.ArrayList y2, System.Collections.ArrayList uncertaintiesX2, System.Collections.ArrayList uncertaintiesY2) { }
+
+        public static void RetrieveNodesSummary(string nodeName, int resultType, out string nodeType, out string component1, out string component2, out string number)
+        {
+            nodeType = null;
+            component1 = null;
+            component2 = null;
+            number = null;
+        }
+
+        public static void RetrieveNodesSummary2(string nodeName, int resultType, out string points, out string year, out string isothermal, out string isobaric)
+        {
+            points = null;
+            year = null;
+            isothermal = null;
+            isobaric = null;
+        }
+
+        public static bool PureParamSaveToForm(string property) { return false; }
+        public static bool PureDataSaveToForm(string property, int resultType, bool replace) { return false; }
+        public static bool BinarySaveToForm(string nodeName, int resultType, string formName, bool replace) { return false; }
+        public static bool TernarySaveToForm(string nodeName, int resultType, string formName, bool replace) { return false; }
+
+        public static void PrepareConsistencyTestHelper() { }
+        public static void CallConsistencyTestHelper(string nodeName, int resultType) { }
+
+        public static void RetrieveConsistencyTestResult(string nodeName, int resultType, out double overall, out double herington, out double vanNess,
+            out double point, out double infinite, out double eos, out double endPoint, out int points)
+        {
+            overall = herington = vanNess = point = infinite = eos = endPoint = 0;
+            points = 0;
+        }
+
+        public static void RetrieveConsistencyTestResultHerington(string nodeName, int resultType, double[] result, out int testOption) { testOption = 0; }
+        public static void RetrieveConsistencyTestResultVanNess(string nodeName, int resultType, double[] result) { }
+        public static void RetrieveConsistencyTestResultPoint(string nodeName, int resultType, double[] result) { }
+        public static void RetrieveConsistencyTestResultInfinite(string nodeName, int resultType, double[] result) { }
+        public static void RetrieveConsistencyTestResultEOS(string nodeName, int resultType, double[] result) { }
+        public static void RetrieveConsistencyTestResultEND(string nodeName, int resultType, double[] result) { }
+        public static void RetrieveConsistencyTestErrorMessage(string nodeName, int resultType, int test, out string message) { message = null; }
+
+        /// <summary>Fills the caller's arrays with the points of every consistency-test plot; nothing to fill without the engine.</summary>
+        public static void RetrieveConsistencyTestPlotAllData(string nodeName, int resultType, double[] calcPoints, double[] exptPoints4, double[] heringtonArea,
+            double[] vanNessCalcs1, double[] vanNessCalcs2, double[] vanNessCalcs3, double[] vanNessCalcs4,
+            double[] calcPoints1, double[] calcPoints2, double[] calcPoints3, double[] calcPoints4, double[] calcPoints5, double[] calcPoints6, double[] calcPoints7,
+            double[] infiniteCalcs1, double[] infiniteCalcs2, double[] infiniteCalcs3, double[] exptPoints, double[] exptPoints2, double[] exptPoints3,
+            double[] exptPoints5, double[] exptPoints6, double[] exptPoints7, double[] exptPoints8, double[] calcPoints8, double[] calcPoints9,
+            double[] resultExpCoord, out int testOption)
+        {
+            testOption = 0;
+        }
+    }
+
+    /// <summary>The kinds of TDE results: pure component, binary and ternary mixture.</summary>
+    public enum TDEResultType { Pure = 1, Binary_Mixed = 2, Ternary_Mixed = 3 }
+
+    /// <summary>The tabs of the pure component results.</summary>
+    public enum TDEResultsTabType { ParametersTab = 1, ExperimentalDataTab = 2, PredictedValuesTab = 3, EvaluatedResultsTab = 4 }
+
+    /// <summary>One row of the save-to-database tree.</summary>
+    public partial class TdeSaveItemData : System.ComponentModel.INotifyPropertyChanged
+    {
+
+        public string Column1 { get; set; }
+
+        public string Column2 { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    /// <summary>One row of the TDE result grids: a row index and up to twelve column texts.</summary>
+    public partial class TdeConfigItemData
+    {
+        public string Column8 { get; set; }
+        public string Column9 { get; set; }
+        public string Column10 { get; set; }
+        public string Column11 { get; set; }
+        public string Column12 { get; set; }
+        public string TernaryColumn1 { get; set; }
+        public string TernaryColumn2 { get; set; }
+        public string TernaryColumn5 { get; set; }
+        public string TernaryColumn6 { get; set; }
+        public string TernaryColumn7 { get; set; }
+        public string TernaryColumn8 { get; set; }
+    }
+
+    /// <summary>A node of the TDE mixture trees: its name, level and description.</summary>
+    public partial class MixTureTreeNodes
+    {
+        public System.Collections.ObjectModel.ObservableCollection<MixTureTreeNodes> Children { get; } = new System.Collections.ObjectModel.ObservableCollection<MixTureTreeNodes>();
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    using System;
+    using System.Collections.Generic;
+
+    public static partial class MMPFSHelper
+    {
+        public static bool IsValidHierachyModel(BelneLia.LanroVex.Aosapfs.IAModel model) { return false; }
+        public static string GetNextSectionId(BelneLia.LanroVex.Aosapfs.IAModel model) { return null; }
+        public static bool IsStreamNameExisted(BelneLia.LanroVex.Aosapfs.IAModel model, string streamName, bool isHierarchy) { return false; }
+        public static bool IsModelTypeController(string modelType) { return false; }
+        /// <summary>Adds a block ("id!type") to the model; no engine here, so none is added.</summary>
+        public static bool AddBlock(BelneLia.LanroVex.Aosapfs.IAModel model, bool isHierarchy, string blockIdAndType, ref string errorMessage) { return false; }
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    public static partial class HelperFuncs
+    {
+        /// <summary>Whether the engine asks for every form to be refreshed; no engine here, so 0 (no).</summary>
+        public static int GetForceRefreshForms()
+        {
+            return 0;
+        }
+    }
+
+    public static partial class MmgSor
+    {
+        /// <summary>Whether the column analyzer is on; no engine here, so 0 (off).</summary>
+        public static int GRinqcolumnanalyzerM()
+        {
+            return 0;
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    using System.Collections.Generic;
+    using AxPFSCtrlLib;
+    using BelneLia.LanroVex.Aosapfs;
+
+    /// <summary>The flowsheet screen's calls into the engine; with no engine, nothing is found or changed.</summary>
+    public static partial class MMPFSHelper
+    {
+        public static void GetHierarchyModel(string nodePath, IAModel rootModel, ref object hierarchyModel) { }
+        public static void LoadHierarchyModelPFSVData(AxPfsctrl pfs, string hierarchyName) { }
+        public static void SaveHierarchyModelPFSVData(AxPfsctrl pfs, string hierarchyName) { }
+        public static void CapeOpenCOEditModel(IAModel model) { }
+        public static void CopyBirdcage(int beadNumber, ref object birdcage) { }
+        public static void SetModelTypeChanged(string dataPath, IAModel rootModel, string modelType) { }
+        public static void CopyObject(AxPfsctrl pfs, IAModel rootModel, bool copy) { }
+        public static int CanPaste() { return 0; }
+        public static void CheckConflict() { }
+
+        public static uint NodeGetReconcileOption(IAModel model, ref bool tpSpecified, ref bool cfSpecified, ref bool allVisitedSpecified) { return 0; }
+        public static void ReconcileModel(IAModel model, uint longCode) { }
+        public static bool GetGroupReconcileOption(IAModel rootModel, ref int modelType, ref bool tpSpecified, ref bool cfSpecified, ref bool allVisitedSpecified, ref bool arbitraryRecycleTear) { return false; }
+        public static void GroupReconcileModel(IAModel rootModel, uint longCode, List<string> nodesWithH2oMixSpec) { }
+        public static Dictionary<string, string> GetNodesGroupReconcileBeforeInformation() { return new Dictionary<string, string>(); }
+        public static Dictionary<string, string> GetNodesGroupReconcileAfterInformation() { return new Dictionary<string, string>(); }
+        public static uint GetReconcileAllOption(ref bool tpSpecified, ref bool cfSpecified, ref bool allVisitedSpecified) { return 0; }
+        public static void ReconcileAll(uint longCode) { }
+        public static bool IsStreamNeedReconcile(IAModel stream) { return false; }
+
+        public static bool IsInitSection(IAModel rootModel, ref string sectionName, ref bool isInitSection) { return false; }
+        public static bool NewAndChangeSection(IAModel rootModel, string sectionId, ref bool idSame) { return false; }
+        public static void ChangeSection(IAModel rootModel, string sectionId) { }
+        public static string GetSectionList(IAModel rootModel, ref string currentSection) { return string.Empty; }
+        public static void SetCurrentSection(IAModel rootModel, string section) { }
+
+        public static string GetStreamTypeName(IAModel stream) { return string.Empty; }
+        public static void GetStreamInfo(IAModel stream, ref int row, ref int column, ref int row1, ref int column1, ref int labelOffset, ref string streamRef, ref string productName, ref string direction, ref string portDatum, ref string typeName) { }
+        public static string GetDefaultBlockName(IAModel rootModel, bool isRootLevel) { return null; }
+        public static string GetDefaultStreamId(IAModel rootModel, bool hierarchy) { return null; }
+        public static bool IsPortAvailableForBlock(string blockPath) { return false; }
+        public static string CreateNewStream(IAModel rootModel, bool isRootLevel, string path, string productname = null, string parameterType = null) { return null; }
+        public static void BindStreamToBlock(int row, int column, int row1, int column1, int labelOffset, string streamRef, string productName, string direction, string portDatum, string blockId, string streamId, string path) { }
+        public static void HighlightNewBlock(IAModel rootModel, string blockId) { }
+        public static bool CanJoinStreams(IAModel rootModel, ref string message) { return false; }
+        public static void JoinStreams(IAModel rootModel) { }
+        public static void BreakStream(string streamId, string newName, string oldName, string prefix, IAModel rootModel) { }
+        public static void GetStreamClass(IAModel stream, out string streamClassName, out bool classNameExists) { streamClassName = null; classNameExists = false; }
+        public static void SaveStreamClass(IAModel stream, string streamClassId) { }
+        public static void ExportFileWizardHierarchy(IAModel selectedModel, IAModel rootModel) { }
+
+        public static bool GetBatchProcessFlag(string hierarchyPath) { return false; }
+        public static void SetBatchProcessFlag(string hierarchyPath, bool batch, bool children) { }
+        public static List<string> GetAllChildHierarchies(string hierarchyPath) { return new List<string>(); }
+        public static int GetModelProcessType(string modelName) { return 0; }
+
+        public static void AddBlock(IAModel rootModel, string blockType, string blockName) { }
+        public static void DeleteBlock(IAModel rootModel, string blockName) { }
+        public static void AddStream(IAModel rootModel, string streamType, string streamName) { }
+        public static void DeleteStream(IAModel rootModel, string streamName) { }
+        public static void AddConnection(IAModel rootModel, string streamId, string blockId, string portName) { }
+        public static void DeleteConnection(IAModel rootModel, string streamId, string blockId, string portName) { }
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    /// <summary>What a stream summary form on the flowsheet reports on.</summary>
+    public enum StreamReportType
+    {
+        FlowsheetReport = 0,
+        FlowsheetBlockReport = 1,
+        BLOCK = 2,
+        STREAM = 3
+    }
+}
+
+namespace BelneLia.LanroVex.UnmanagedWrapper
+{
+    using System.Collections.Generic;
+
+    /// <summary>The messages the host sends the engine's run.</summary>
+    public enum MessageFromAptsim
+    {
+        StopPending,
+        StopPoints
+    }
+
+    /// <summary>The kinds of the engine's iteration profile nodes.</summary>
+    public enum IterationProfileNodeType
+    {
+        Convergence = 2
+    }
+
+    /// <summary>The engine's equation-oriented variable import and export; no engine here.</summary>
+    public static partial class EoVariableIOHelp
+    {
+        public static bool CanEoVariableIO() { return false; }
+
+        public static int GetLocalHost() { return 0; }
+    }
+
+    /// <summary>The engine's ids of blocks in the calculation sequence; no engine here.</summary>
+    public static partial class IDHelper
+    {
+        /// <summary>Whether the block has input and results; none here.</summary>
+        public static bool GetBlockStatus(int nodeType, string id) { return false; }
+
+        /// <summary>The data path of the block; none here.</summary>
+        public static string GetBlockPath(int nodeType, string id) { return null; }
+    }
+
+    public partial class EOOptions
+    {
+        public string UpdateResultStatus() { return null; }
+        public string UpdateSynchStatus() { return null; }
+        public bool IsAbortEnable() { return false; }
+        public bool IsCloseEnable() { return false; }
+        public bool IsNoCreepEnable() { return false; }
+        public bool IsPresolveUseEnable() { return false; }
+        public bool IsPostsolveUseEnable() { return false; }
+        public void SetPresolveUseEnable(bool value) { }
+        public void SetPostsolveUseEnable(bool value) { }
+        public void EOOptionsAbort() { }
+        public void EOOptionsClose() { }
+        public void EOOptionsNoCreep() { }
+    }
+
+    public static partial class HelperFuncs
+    {
+        /// <summary>Whether a run goes ahead with incomplete input (1) or not (0); no engine here, so not.</summary>
+        public static int GetRunAnyWayValue() { return 0; }
+
+        public static void MMGetVarGrpIds(out IList<string> groupIds) { groupIds = null; }
+
+        public static void MMGetFVNVarIdNamesGivenGroupId(string groupId, out IList<string> variableIdNames) { variableIdNames = null; }
+
+        public static void MMGetVarAttrGivenGroupIdAndVarName(string groupId, string variableName, string attributeName, out string value) { value = null; }
+    }
+
+    public static partial class MmgSor
+    {
+        /// <summary>Whether the engine's yes/no dialog of a run is up (1) or not (0); no engine here, so not.</summary>
+        public static int MMGRInqIsSbSimYesNoDlgRaised() { return 0; }
+    }
+
+    public partial class ControlPanel
+    {
+        public static bool IsSimInEOMode() { return false; }
+
+        public string GetScopeFullName() { return null; }
+    }
+
+    public static partial class SimHelper
+    {
+        /// <summary>Whether the block is in a batch hierarchy (1) or not (0); no engine here, so not.</summary>
+        public static int SimIsBlockInBatchHierarchyM(string blockId) { return 0; }
+    }
+
+    public static partial class EOScript
+    {
+        /// <summary>Runs the equation-oriented command on the engine's thread; no engine here.</summary>
+        public static void EOCommandThreaded(string command) { }
+    }
+
+    public partial class FlareAnalysisHelp
+    {
+        public bool IsEnabled() { return false; }
+
+        public bool RunFlareAnalysis(string fileName) { return false; }
+    }
+
+    public partial class EDRHeatExchangerHelp
+    {
+        public bool IsEnabled() { return false; }
+
+        public void setRunStat(bool runBefore) { }
+
+        /// <summary>Runs the exchanger design on the case file; no engine here, so 0.</summary>
+        public int RunEDRHeatExchanger(string fileName) { return 0; }
+
+        public void GetBjacVer(out string iniFile) { iniFile = null; }
+    }
+
+    public static partial class MMPFSHelper
+    {
+
+        public static Dictionary<string, string> TraversalBlockReconcileNodes(object node) { return new Dictionary<string, string>(); }
     }
 }
