@@ -753,9 +753,9 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public string PathKey { get; set; }
 
-        public bool ResultsOnly { get; set; }
+        public bool? ResultsOnly { get; set; }
 
-        public bool CloseContentOnUnload { get; set; }
+        public bool? CloseContentOnUnload { get; set; }
 
         public System.Collections.Generic.Dictionary<string, object> Parameters { get; private set; }
     }
@@ -1664,16 +1664,6 @@ namespace BelneLia.LanroVex.Infrastructure
     }
 }
 
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System;
-    using BelneLia.LanroVex.Infrastructure;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
-    public partial class StoreValueEvent : CompositePresentationEvent<StoreValueEventArgs> { }
-
-    public partial class StoreValueEventArgs : EventArgs { }
-}
 
 namespace BelneLia.LanroVex.Infrastructure
 {
@@ -1848,7 +1838,7 @@ namespace BelneLia.LanroVex.Infrastructure
     {
 
         /// <summary>Opens the flowsheet screen of the hierarchy at the path.</summary>
-        void ShowHierarchyScreen(string hierarchyPath);
+        bool ShowHierarchyScreen(string hierarchyPath);
     }
 
     /// <summary>The user's settings of the program, kept for the session.</summary>

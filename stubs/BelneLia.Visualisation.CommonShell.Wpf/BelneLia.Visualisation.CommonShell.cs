@@ -1565,25 +1565,6 @@ namespace BelneLia.Visualisation.CommonShell
     using System.Windows.Input;
     using Microsoft.Practices.Composite.Presentation.Events;
 
-    /// <summary>A subject that is a plain string.</summary>
-    public partial class StringScreenSubject : ScreenSubject
-    {
-        public string subject { get; set; }
-    }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-    using System.ComponentModel;
-    using Infragistics.Windows.Ribbon;
-    using System;
-    using System.Linq;
-    using System.Windows;
-    using System.Windows.Input;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
     public partial interface IShellMainWindow
     {
 

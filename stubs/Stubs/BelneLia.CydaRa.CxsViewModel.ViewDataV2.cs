@@ -33,6 +33,13 @@ namespace BelneLia.CydaRa.CxsViewModel.ViewDataV2
         void ClearChildren();
     }
 
+    /// <summary>The program's configuration switches.</summary>
+    public partial interface IAppConfig
+    {
+        /// <summary>Whether the configuration key is switched on.</summary>
+        bool IsRegistryOpen(string registryKey);
+    }
+
     /// <summary>The attribute numbers of a data tree node that the forms read.</summary>
     public enum HappDataNodeAttribute : short
     {

@@ -83,12 +83,3 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
         public void ResetStreamForUnconnectedPSV(string scenarioPath) { }
     }
 }
-
-namespace BelneLia.EquipmentAnalysis.UserInterface.PSVBrowser.New
-{
-    public partial class PSVTreeNavigatorView
-    {
-        /// <summary>The view's model; kept as set.</summary>
-        public object ViewModel { get; set; }
-    }
-}

@@ -4,7 +4,7 @@ using Microsoft.Practices.Unity;
 using BelneLia.Visualisation.CommonShell;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.MMControls;
-using BelneLia.AspenCxs.CxsViewModel.ViewDataV2;
+using BelneLia.CydaRa.CxsViewModel.ViewDataV2;
 using System.Windows.Data;
 using BelneLia.LanroVex.Modules.UnitsProvider;
 using BelneLia.LanroVex.Modules.SimulationUnitsProvider;
