@@ -135,7 +135,7 @@ namespace BelneLia.AspenCxs
     /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
     public static partial class CxsConverter
     {
-        public static string ValueToString(object value)
+        public static string ValueToString(this object value)
         {
             return value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture);
         }
@@ -156,7 +156,7 @@ namespace BelneLia.AspenCxs
             }
         }
 
-        public static double? ValueToDouble(object value)
+        public static double? ValueToDouble(this object value)
         {
             if (value == null)
                 return null;
@@ -180,7 +180,7 @@ namespace BelneLia.AspenCxs
             return i.HasValue ? i.Value != 0 : (bool?)null;
         }
 
-        public static string[] ValueToStringArray(object value)
+        public static string[] ValueToStringArray(this object value)
         {
             if (value == null)
                 return null;
@@ -191,7 +191,7 @@ namespace BelneLia.AspenCxs
             return new[] { ValueToString(value) };
         }
 
-        public static Collection<string> ValueToStringCollection(object value)
+        public static Collection<string> ValueToStringCollection(this object value)
         {
             var array = ValueToStringArray(value);
             return array == null ? null : new Collection<string>(array.ToList());

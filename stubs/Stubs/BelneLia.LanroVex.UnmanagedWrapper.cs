@@ -112,7 +112,8 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static void CleanIwpInputParametersM(int cleanType) { }
         public static void SetReturnCurrent(int value) { }
         public static void SuspendMessageBox(int state) { }
-        public static void SMCreateRecordM(int kind, string name, ref string id) { }
+        /// <summary>Creates a record in the engine's data; 0 (failed) without an engine.</summary>
+        public static int SMCreateRecordM(int kind, string name, ref string id) { return 0; }
         public static string GetScalarValue(string field, string name, string component, int setno, int element, int attribute, int type) { return null; }
         public static void SetScalarValue(string field, string name, string component, string value, int setno, int element, int count, int attribute, int type) { }
         public static string GetPureComponentValue(string parameter, string field, string row, string component) { return null; }
@@ -1264,8 +1265,8 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         /// <summary>The blocks of a hierarchy with their types as item text; none without the engine.</summary>
         public static string GetHierarchyBlockAndTypeList(string hierarchyPath) { return null; }
 
-        /// <summary>The streams of the given type in all hierarchies by name; none without the engine.</summary>
-        public static Dictionary<string, string> GetAllHierarchiesStreamList(string streamType, bool includeTopLevel) { return null; }
+        /// <summary>The streams of the given type in all hierarchies ("a.b" to "s1;s2;"); none without the engine.</summary>
+        public static Dictionary<string, string> GetAllHierarchiesStreamList(string streamType, bool includeTopLevel) { return new Dictionary<string, string>(); }
     }
 
     /// <summary>The engine's codes for the document's wait cursor.</summary>
