@@ -199,7 +199,7 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public string ObjectNavigatorPath { get; set; }
 
-        public string ObjectType { get; set; }
+        public int ObjectType { get; set; }
     }
     public partial class ObjectSelectedEvent : CompositePresentationEvent<ObjectSelectedEventArgs> { }
     public partial class RequestSaveDataShareEvent : CompositePresentationEvent<EventArgs> { }
@@ -226,7 +226,7 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public string ObjectFullPath { get; private set; }
     }
-    public partial class ObjectDeletedAnywhereEvent : CompositePresentationEvent<ObjectDeletedAnywhereEventArgs> { }
+    public partial class ObjectDeletedAnywhereEvent : BelneLia.Visualisation.CommonShell.RoutedCompositePresentationEvent<ObjectDeletedAnywhereEventArgs> { }
     public partial class ObjectRenamedAnywhereEventArgs : EventArgs
     {
         /// <summary>The payload of a rename from the object's old and new full paths: the old path, and the last part of each as the names.</summary>
@@ -251,7 +251,7 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public string NewName { get; set; }
     }
-    public partial class ObjectRenamedAnywhereEvent : CompositePresentationEvent<ObjectRenamedAnywhereEventArgs> { }
+    public partial class ObjectRenamedAnywhereEvent : BelneLia.Visualisation.CommonShell.RoutedCompositePresentationEvent<ObjectRenamedAnywhereEventArgs> { }
     public partial class TDEMixDataEventArgs : EventArgs
     {
         public string Comp1 { get; set; }
@@ -337,7 +337,22 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public string UndoRedoScreenType { get; set; }
     }
     public partial class ModelLibraryUndoRedoEvent : CompositePresentationEvent<ModelLibraryUndoRedoEventArgs> { }
-    public partial class PFSContextMenuItemLoadedEventArgs : EventArgs { }
+    /// <summary>
+    /// A context menu item of a flowsheet was loaded: the flowsheet that handles its command says
+    /// whether it can run and what runs it.
+    /// </summary>
+    public partial class PFSContextMenuItemLoadedEventArgs : EventArgs
+    {
+        public string Subject { get; set; }
+
+        public int CommandID { get; set; }
+
+        public bool CanExecute { get; set; }
+
+        public Action<PFSContextMenuItemLoadedEventArgs> ExecutedAction { get; set; }
+
+        public bool Handled { get; set; }
+    }
     public partial class PFSContextMenuItemLoadedEvent : CompositePresentationEvent<PFSContextMenuItemLoadedEventArgs> { }
 }
 
@@ -352,22 +367,25 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     public partial class AOLShowAITrainingScreenEvent : CompositePresentationEvent<AOLShowAITrainingScreenEventArgs> { }
     public partial class FlowsheetControlUndoRedoExecuteEventArgs : EventArgs
     {
-        public FlowsheetControlUndoRedoExecuteEventArgs(string action, string mode, int index, object screen)
+        public FlowsheetControlUndoRedoExecuteEventArgs(string actionType, string stepType, int curIndex, object activeScreen)
         {
-            Action = action;
-            Mode = mode;
-            Index = index;
-            Screen = screen;
+            ActionType = actionType;
+            StepType = stepType;
+            CurIndex = curIndex;
+            ActiveScreen = activeScreen;
         }
 
-        public string Action { get; private set; }
+        /// <summary>"Undo" or "Redo".</summary>
+        public string ActionType { get; private set; }
 
-        public string Mode { get; private set; }
+        /// <summary>"OneStep", "Steps" or "ScreenChanged".</summary>
+        public string StepType { get; private set; }
 
-        public int Index { get; private set; }
+        public int CurIndex { get; private set; }
 
-        public object Screen { get; private set; }
+        public object ActiveScreen { get; private set; }
     }
+
     public partial class FlowsheetControlUndoRedoExecuteEvent : CompositePresentationEvent<FlowsheetControlUndoRedoExecuteEventArgs> { }
     public partial class ModelLibraryUndoRedoExecuteEventArgs : EventArgs
     {
@@ -392,12 +410,13 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     public partial class ModelLibrarySaveEvent : CompositePresentationEvent<ModelLibrarySaveEventArgs> { }
     public partial class NavigateTreeNodeActivateOrDeactivateEventArgs : EventArgs
     {
-        public NavigateTreeNodeActivateOrDeactivateEventArgs(object subject)
+        public NavigateTreeNodeActivateOrDeactivateEventArgs(string nodeFlowsheetSubject)
         {
-            Subject = subject;
+            NodeFlowsheetSubject = nodeFlowsheetSubject;
         }
 
-        public object Subject { get; private set; }
+        /// <summary>The flowsheet level of the node that was activated or deactivated.</summary>
+        public string NodeFlowsheetSubject { get; private set; }
     }
     public partial class NavigateTreeNodeActivateOrDeactivateEvent : CompositePresentationEvent<NavigateTreeNodeActivateOrDeactivateEventArgs> { }
     public partial class RequestingClosingEventArgs : EventArgs
@@ -407,12 +426,12 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     public partial class RequestingClosingEvent : CompositePresentationEvent<RequestingClosingEventArgs> { }
     public partial class RetrieveUndoRedoDataEventArgs : EventArgs
     {
-        public RetrieveUndoRedoDataEventArgs(object screen)
+        public RetrieveUndoRedoDataEventArgs(object activeScreen)
         {
-            Screen = screen;
+            ActiveScreen = activeScreen;
         }
 
-        public object Screen { get; private set; }
+        public object ActiveScreen { get; private set; }
     }
     public partial class RetrieveUndoRedoDataEvent : CompositePresentationEvent<RetrieveUndoRedoDataEventArgs> { }
     public partial class UpdateModelPaletteEvent : CompositePresentationEvent<EventArgs> { }
@@ -503,6 +522,15 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
     public partial class RMBObjectSelectedEventArgs
     {
+        public RMBObjectSelectedEventArgs() { }
+
+        public RMBObjectSelectedEventArgs(int objectType, string objectPath, string objectModelTypeName)
+        {
+            ObjectType = objectType;
+            ObjectPath = objectPath;
+            ObjectModelTypeName = objectModelTypeName;
+        }
+
         public string ObjectModelTypeName { get; set; }
         public string ObjectPath { get; set; }
         public int ObjectType { get; set; }
@@ -618,6 +646,14 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
     public partial class HierarchyBlockRenameEventArgs
     {
+        public HierarchyBlockRenameEventArgs() { }
+
+        public HierarchyBlockRenameEventArgs(string oldFlowsheetSubject, string newFlowsheetSubject)
+        {
+            OldFlowsheetSubject = oldFlowsheetSubject;
+            NewFlowsheetSubject = newFlowsheetSubject;
+        }
+
         public string OldFlowsheetSubject { get; set; }
         public string NewFlowsheetSubject { get; set; }
     }
@@ -646,7 +682,16 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
     public partial class PSVDeleteFromTreeViewEventArgs
     {
+        public PSVDeleteFromTreeViewEventArgs() { }
+
+        public PSVDeleteFromTreeViewEventArgs(string streamFullPath, string psvName)
+        {
+            StreamFullPath = streamFullPath;
+            PSVName = psvName;
+        }
+
         public string StreamFullPath { get; set; }
+        public string PSVName { get; set; }
     }
 }
 
@@ -668,30 +713,30 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     {
         public CustomFormDeleteEventArgs() { }
 
-        public CustomFormDeleteEventArgs(string flowsheetSubject, string name)
+        public CustomFormDeleteEventArgs(string flowsheetSubject, string customFormPath)
         {
             FlowsheetSubject = flowsheetSubject;
-            Name = name;
+            CustomFormPath = customFormPath;
         }
 
         public string FlowsheetSubject { get; set; }
-        public string Name { get; set; }
+        public string CustomFormPath { get; set; }
     }
 
     public partial class CustomFormRenameEventArgs
     {
         public CustomFormRenameEventArgs() { }
 
-        public CustomFormRenameEventArgs(string flowsheetSubject, string oldName, string newName)
+        public CustomFormRenameEventArgs(string flowsheetSubject, string customFormOldPath, string customFormNewPath)
         {
             FlowsheetSubject = flowsheetSubject;
-            OldName = oldName;
-            NewName = newName;
+            CustomFormOldPath = customFormOldPath;
+            CustomFormNewPath = customFormNewPath;
         }
 
         public string FlowsheetSubject { get; set; }
-        public string OldName { get; set; }
-        public string NewName { get; set; }
+        public string CustomFormOldPath { get; set; }
+        public string CustomFormNewPath { get; set; }
     }
 }
 
@@ -791,6 +836,9 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     {
         public string MoveToHierarchy { get; set; }
         public bool HierarchyIsRelative { get; set; }
+
+        /// <summary>Set by the flowsheet when safety scenario names clash, so the move is cancelled.</summary>
+        public bool ScenarioNameConflict { get; set; }
     }
 
     /// <summary>Blocks were moved from one hierarchy to another.</summary>

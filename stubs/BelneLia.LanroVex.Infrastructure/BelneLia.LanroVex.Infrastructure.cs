@@ -450,6 +450,7 @@ namespace BelneLia.LanroVex.Infrastructure
         Simulation,
         SimulationMode,
         SimulationWizard,
+        Setup,
         Sizeup,
         Standard,
         Steady_State,
@@ -478,6 +479,11 @@ namespace BelneLia.LanroVex.Infrastructure
             _canExecute = canExecute;
         }
 
+        public ApwnCommand(Action<T> execute)
+            : this(execute, null)
+        {
+        }
+
         public ApwnCommand(Action<T> execute, Func<T, bool> canExecute, UIElement target, KeyGesture gesture)
             : this(execute, canExecute)
         {
@@ -503,6 +509,15 @@ namespace BelneLia.LanroVex.Infrastructure
             EventHandler handler = CanExecuteChanged;
             if (handler != null)
                 handler(this, EventArgs.Empty);
+        }
+    }
+
+    /// <summary>A command of the program's menus that takes no parameter and can always run.</summary>
+    public partial class ApwnCommand : ApwnCommand<object>
+    {
+        public ApwnCommand(Action execute)
+            : base(parameter => execute())
+        {
         }
     }
 
@@ -1436,6 +1451,9 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial interface IStreamReportPresenter
     {
         IList<string> GetTemplates(bool includeDefault);
+
+        /// <summary>Opens the stream summary for the context (the flowsheet's context type), the node path and the stream group.</summary>
+        void OpenStreamSummaryReport(System.Enum context, string mainNodePath, object streamGroup);
     }
 
     public partial class StreamGroupInfo
@@ -1479,5 +1497,27 @@ namespace BelneLia.LanroVex.Infrastructure
     {
         /// <summary>Writes the document's shell settings to the file; the stand-in shell keeps none.</summary>
         public static void SaveDocumentShellSettings(IUnityContainer container, string fileName) { }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows.Input;
+    using Microsoft.Practices.Composite.Presentation.Commands;
+
+    public static partial class CommandExtensions
+    {
+        /// <summary>Has the command's sources ask it again whether it can run.</summary>
+        public static void RaiseCanExecuteChanged(this ICommand command)
+        {
+            var delegateCommand = command as DelegateCommand<object>;
+            var apwnCommand = command as ApwnCommand<object>;
+            if (delegateCommand != null)
+                delegateCommand.RaiseCanExecuteChanged();
+            else if (apwnCommand != null)
+                apwnCommand.RaiseCanExecuteChanged();
+            else
+                CommandManager.InvalidateRequerySuggested();
+        }
     }
 }

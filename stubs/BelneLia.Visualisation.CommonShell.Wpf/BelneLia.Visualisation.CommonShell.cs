@@ -1220,12 +1220,18 @@ namespace BelneLia.Visualisation.CommonShell
     /// <summary>A screen of the shell was closed.</summary>
     public partial class ScreenClosedEvent : CompositePresentationEvent<ScreenClosedEventArgs> { }
 
-    public partial class ScreenClosedEventArgs : EventArgs { }
+    public partial class ScreenClosedEventArgs : EventArgs
+    {
+        public ScreenContentControl Screen { get; set; }
+    }
 
     /// <summary>Another screen of the shell became the active one.</summary>
     public partial class ActiveScreenChangedEvent : CompositePresentationEvent<ActiveScreenChangedEventArgs> { }
 
-    public partial class ActiveScreenChangedEventArgs : EventArgs { }
+    public partial class ActiveScreenChangedEventArgs : EventArgs
+    {
+        public ScreenContentControl Screen { get; set; }
+    }
 }
 
 namespace BelneLia.Visualisation.CommonShell.Infrastructure

@@ -90,6 +90,9 @@ namespace AxPFSCtrlLib
         public event EventHandler UndoRedoChanged;
         public event EventHandler UpdateFlipRotateStatus;
 
+        /// <summary>The ActiveX object the control wraps; there is none behind the stand-in.</summary>
+        public object GetOcx() { return null; }
+
         public void LockFlowsheet(bool locked) { _locked = locked; }
         public bool FlowsheetLocked() { return _locked; }
         public void SetPSVMode(bool on) { _psvMode = on; }
@@ -109,7 +112,7 @@ namespace AxPFSCtrlLib
         }
 
         public void InvokeMenuItem(int menuId) { }
-        public void CheckMenuItem(int menuId, ref short isChecked) { }
+        public bool CheckMenuItem(int menuId, ref short isChecked) { return false; }
         public void KeyDown(int virtualKey, int repeat, int flags) { }
         public void PfsLButtonDown(int x, int y, int keys) { }
         public void PfsToolbar(bool show) { }
@@ -181,7 +184,14 @@ namespace AxPFSCtrlLib
         public bool GetFontBold() { return false; }
         public bool GetFontItalic() { return false; }
         public bool GetFontUnderScore() { return false; }
+        public bool GetAlignLeft() { return false; }
+        public bool GetAlignCenter() { return false; }
+        public bool GetAlignRight() { return false; }
+        public void SetFontName(string fontName) { }
+        public void SetFontSize(string fontSize) { }
         public string GetBookmarkList() { return string.Empty; }
+        public void RecallBookmark(string name) { }
+        public void DeleteBookmark(string name) { }
 
         public string GetUndoList() { return string.Empty; }
         public string GetRedoList() { return string.Empty; }

@@ -228,6 +228,11 @@ namespace BelneLia.AspenCxs.CxsViewModel
         {
             return new CxvActionResult { Succeeded = false };
         }
+
+        public CxvActionResult InvokeAction(string path, string action)
+        {
+            return InvokeAction(path, action, false);
+        }
     }
 }
 

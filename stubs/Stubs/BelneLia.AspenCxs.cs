@@ -278,7 +278,8 @@ namespace BelneLia.AspenCxs
         SimulationCompleted,
         SimulationCanceled,
         AfterProcessSimErrored,
-        AfterProcessError
+        AfterProcessError,
+        UserMessage
     }
 
     /// <summary>One message of the engine: its kind, number, text and data items.</summary>
@@ -404,6 +405,12 @@ namespace BelneLia.AspenCxs
     public partial class CxsNode
     {
         public object Value { get; set; }
+
+        /// <summary>An attribute of the node; the stand-in node has its value only.</summary>
+        public object GetAttribute(string attributeName)
+        {
+            return attributeName == "value" ? Value : null;
+        }
     }
 
     public partial class CxsCase : System.IDisposable

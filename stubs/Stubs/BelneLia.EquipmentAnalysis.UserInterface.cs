@@ -28,6 +28,9 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
     {
         public PSVCase ActiveCase { get; private set; }
 
+        /// <summary>Set when hierarchy blocks were moved, so the safety cases are checked again.</summary>
+        public bool IfAnyMoveHierarchyOperation { get; set; }
+
         public bool OpenNewPSVCase(BelneLia.Adb.Interfaces.IAdbTop top, string caseKey, string documentPath) { return false; }
         public void CloseDocument(string caseKey) { }
         public bool PsvDocumentIsDirty(string caseKey) { return false; }

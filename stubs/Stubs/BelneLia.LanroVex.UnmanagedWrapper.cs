@@ -1053,6 +1053,8 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         /// <summary>The files stored with the case; none are known without the engine.</summary>
         public static List<string> ExtractAssociatedFileList(string casePath) { return new List<string>(); }
         public static void SetFlowsheetModeGlobalPointer(string mode) { }
+        /// <summary>The engine's global text of the name; none without the engine.</summary>
+        public static string StringGetGlobalPointer(string name) { return null; }
     }
 
     /// <summary>How the engine's file dialog treats the current folder.</summary>

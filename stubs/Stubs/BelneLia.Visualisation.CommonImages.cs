@@ -16,5 +16,10 @@ namespace BelneLia.Visualisation.CommonImages
         {
             get { return null; }
         }
+
+        public ImageSource DataSheet_32
+        {
+            get { return null; }
+        }
     }
 }

@@ -24,9 +24,18 @@ namespace PfsContainer
         public void PageSetup(object sender, object args) { }
     }
 
-    /// <summary>The palette of model icons; drops go to the editor it points at.</summary>
-    public partial class IconPalette : UserControl
+    /// <summary>The window of model icons by category; drops go to the editor it points at.</summary>
+    public partial class IconPalette : System.Windows.Window
     {
         public PfsCtrl.PfsCtrl PFSCtrl { get; set; }
+
+        /// <summary>The category list the palette shows.</summary>
+        public System.Xml.XmlDocument Categories { get; private set; }
+
+        public void LoadCategory(System.Xml.XmlDocument categories, PfsCtrl.PfsCtrl pfsCtrl)
+        {
+            Categories = categories;
+            PFSCtrl = pfsCtrl;
+        }
     }
 }

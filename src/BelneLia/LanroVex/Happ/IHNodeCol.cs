@@ -8,7 +8,7 @@ namespace BelneLia.LanroVex.Happ
     {
         int Count { get; }
 
-        dynamic this[object location1, object location2, object location3, object location4, object location5] { get; }
+        dynamic this[object location1, object location2 = null, object location3 = null, object location4 = null, object location5 = null] { get; }
 
         /// <summary>Moves the elements into the engine's order, from the given position on.</summary>
         void Reorder(int start);

@@ -37,6 +37,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
     internal ToolMenuItem DisplayMeasureConnections;
     internal ToolMenuItem DisplayOtherConnections;
     internal ComboEditorTool CmbSection;
+    internal CheckBoxTool currentSelectionOnlyCheckBox;
     internal RibbonTabItem Format;
     internal RibbonGroup RGFont;
     internal ButtonGroup buttonGroupFonts;
@@ -203,6 +204,10 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
       CmbSection = new ComboEditorTool();
       CmbSection.ValueChanged += ComboEditorTool_ValueChanged;
       RGStreamResults.Items.Add(CmbSection);
+
+      currentSelectionOnlyCheckBox = new CheckBoxTool();
+      currentSelectionOnlyCheckBox.Command = CurrentSelectionOnlyCommand;
+      RGStreamResults.Items.Add(currentSelectionOnlyCheckBox);
       Build.RibbonGroups.Add(RGStreamResults);
 
       // Format tab
@@ -228,6 +233,8 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
       RGFont.Items.Add(nIconSizeCombo);
 
       CmbTextColorPicker = new XPickerComboBox();
+      CmbTextColorPicker.SelectedItemChanged += CmbTextColorPicker_SelectedItemChanged;
+      CmbTextColorPicker.DropDownOpened += CmbTextColorPicker_DropDownOpened;
       RGFont.Items.Add(CmbTextColorPicker);
       Format.RibbonGroups.Add(RGFont);
 

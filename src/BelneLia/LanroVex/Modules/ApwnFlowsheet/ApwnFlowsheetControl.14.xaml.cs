@@ -7,7 +7,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
     /// <summary>
     /// Interaction logic for ApwnFlowsheetControl.xaml
     /// </summary>
-    public partial class ApwnFlowsheetControl : ApwnDocumentControl, System.IDisposable, System.ComponentModel.INotifyPropertyChanged, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector
+    public partial class ApwnFlowsheetControl : ApwnDocumentControl, System.IDisposable, System.ComponentModel.INotifyPropertyChanged
     {
         /// <summary>
         /// Declares the standard OLE container-site interface by its well-known IID so COM can cast

@@ -124,7 +124,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
                 {
                     return null;
                 }
-                return ((System.Windows.Forms.AxHost)pfs).GetOcx();
+                return pfs.GetOcx();
             }
         }
 

@@ -329,7 +329,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
             StreamReportControl originalStreamReportCtrl = objStreamSummaryForm as StreamReportControl;
             //Get thumbnail image
             Image image = new Image();
-            image.Source = Images.ImageResources.StreamSummaryFine;
+            image.Source = ImageResources.StreamSummaryFine;
 
             string strNodePath = strMainNodePath;
             bool bLineModel = false;

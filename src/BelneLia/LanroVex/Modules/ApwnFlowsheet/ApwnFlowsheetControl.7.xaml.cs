@@ -858,6 +858,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
             };
 
             TextColorItems.Add(item1);
+            CmbTextColorPicker.ItemsSource = TextColorItems;
 
             Infragistics.Windows.Ribbon.ToolMenuItem toolMenu = new Infragistics.Windows.Ribbon.ToolMenuItem();
         }

@@ -104,8 +104,8 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
         private ICommand m_IAddBookmarkCommand;
         private ICommand m_IRecallBookmarkCommand;
         private ICommand m_IDeleteBookmarkCommand;
-        private ObservableCollection<ButtonTool> m_olRecallBookmarkItems;
-        private ObservableCollection<ButtonTool> m_olDeleteBookmarkItems;
+        private ObservableCollection<ButtonTool> m_olRecallBookmarkItems = new ObservableCollection<ButtonTool>();
+        private ObservableCollection<ButtonTool> m_olDeleteBookmarkItems = new ObservableCollection<ButtonTool>();
         private ICommand _openModelLibraryCommand;
         private ICommand _pfsDrawTextCommand;
         private ICommand _pfsDrawLineCommand;
