@@ -26,6 +26,7 @@ using DesktopColor = System.Drawing.Color;
 using WpfColor = System.Windows.Media.Color;
 using BelneLia.LanroVex.Localization;
 using BelneLia.LanroVex.Infrastructure.Events;
+using ATVInterfacesVB;
 
 namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
 {
