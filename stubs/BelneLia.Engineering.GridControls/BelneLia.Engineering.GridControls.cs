@@ -21,7 +21,7 @@ namespace BelneLia.Engineering.GridControls
         public event System.EventHandler<EventArgs.CellValueChangedEventArgs> CellValueChanged;
     }
 
-    public enum CellUIType { Simple, TextBox, CheckBox, CheckBoxCell }
+    public enum CellUIType { Simple, TextBox, CheckBox, CheckBoxCell, CustomContent }
 
     /// <summary>A column of a grid's data: its header, width and the type of its values.</summary>
     public partial class DataColumn : Column
@@ -39,7 +39,10 @@ namespace BelneLia.Engineering.GridControls
 
         public string Header { get; set; }
 
-        public double Width { get; set; }
+        /// <summary>The column's width; none where the grid sizes it.</summary>
+        public double? Width { get; set; }
+
+        public bool IsReadOnly { get; set; }
 
         public System.Windows.DataTemplate HeaderContentTemplate { get; set; }
 
@@ -61,7 +64,7 @@ namespace BelneLia.Engineering.GridControls
     /// <summary>The data a grid shows: its columns and its rows.</summary>
     public partial class DataTable
     {
-        private readonly System.Collections.Generic.List<DataRow> _rows = new System.Collections.Generic.List<DataRow>();
+        private DataRowCollection _rows;
 
         protected DataTable()
             : this(new System.Collections.Generic.List<DataColumn>())
@@ -77,9 +80,10 @@ namespace BelneLia.Engineering.GridControls
 
         public System.Collections.Generic.List<DataColumn> Columns { get; private set; }
 
-        public System.Collections.Generic.List<DataRow> Rows
+        /// <summary>The rows of the table; a row added here belongs to the table.</summary>
+        public DataRowCollection Rows
         {
-            get { return _rows; }
+            get { return _rows ?? (_rows = new DataRowCollection(this)); }
         }
     }
 
@@ -105,12 +109,30 @@ namespace BelneLia.Engineering.GridControls
                 _cells.Add(new DataCell());
         }
 
+        /// <summary>A row with a cell for each column of the table.</summary>
+        public DataRow(DataTable table)
+            : this(table.Columns)
+        {
+        }
+
         public object Tag { get; set; }
 
         public DataCell this[int index]
         {
             get { return _cells[index]; }
+            set
+            {
+                _cells[index] = value;
+                if (value != null)
+                {
+                    value.Row = this;
+                    value.Column = index < _columns.Count ? _columns[index] : null;
+                }
+            }
         }
+
+        /// <summary>The table the row was added to; none before.</summary>
+        public DataTable DataTable { get; internal set; }
 
         /// <summary>The cell of the row in the given column.</summary>
         public DataCell this[DataColumn column]
@@ -143,6 +165,11 @@ namespace BelneLia.Engineering.GridControls.EventArgs
         public DataRow Row { get; set; }
 
         public DataColumn Column { get; set; }
+
+        /// <summary>The cell whose value changed.</summary>
+        public DataCell Data { get; set; }
+
+        public object NewValue { get; set; }
     }
 }
 
@@ -197,6 +224,8 @@ namespace BelneLia.Engineering.GridControls
     /// <summary>A cell takes bound values (read-only state, background) from its row's item.</summary>
     public partial class DataCell : System.Windows.DependencyObject
     {
+        public System.Windows.HorizontalAlignment ContentHorizontalAlignment { get; set; }
+
         public System.Windows.Data.BindingExpressionBase SetBinding(System.Windows.DependencyProperty property, System.Windows.Data.BindingBase binding)
         {
             return System.Windows.Data.BindingOperations.SetBinding(this, property, binding);
@@ -211,6 +240,8 @@ namespace BelneLia.Engineering.GridControls
     public partial class DataColumn
     {
         public System.Windows.Visibility Visibility { get; set; }
+
+        public bool IsReadOnly { get; set; }
     }
 
     public partial class GridControl : Control
@@ -222,6 +253,56 @@ namespace BelneLia.Engineering.GridControls
         {
             get { return _selectedRows; }
         }
+
+        public bool HasSelection
+        {
+            get { return _selectedRows.Count > 0; }
+        }
+
+        public System.Windows.Controls.DataGridSelectionMode SelectionMode { get; set; }
+
+        public static readonly System.Windows.RoutedEvent SelectionChangedEvent = System.Windows.EventManager.RegisterRoutedEvent(
+            "SelectionChanged", System.Windows.RoutingStrategy.Bubble, typeof(System.Windows.RoutedEventHandler), typeof(GridControl));
+
+        /// <summary>The selected rows changed.</summary>
+        public event System.Windows.RoutedEventHandler SelectionChanged
+        {
+            add { AddHandler(SelectionChangedEvent, value); }
+            remove { RemoveHandler(SelectionChangedEvent, value); }
+        }
+
+        /// <summary>Shows the data source again; the stand-in draws no cells.</summary>
+        public void RefreshData()
+        {
+        }
+
+        /// <summary>Keeps the column in place while the others scroll; the stand-in does not scroll.</summary>
+        public void FreezeColumn(DataColumn column)
+        {
+        }
+    }
+
+    /// <summary>How a row shows the rows grouped under it.</summary>
+    [System.Flags]
+    public enum RowGroupingState
+    {
+        None = 0,
+        ExpandedGroupHeader = 1
+    }
+
+    public partial class DataRow
+    {
+        /// <summary>How many rows follow this one in its group.</summary>
+        public int GroupingRowsCount { get; set; }
+
+        public RowGroupingState GroupingState { get; set; }
+
+        public System.Windows.Visibility Visibility { get; set; }
+    }
+
+    public partial class DataCell
+    {
+        public object Tooltip { get; set; }
     }
 
     /// <summary>The properties a cell carries besides its value.</summary>
@@ -232,5 +313,67 @@ namespace BelneLia.Engineering.GridControls
 
         public static readonly System.Windows.DependencyProperty BackgroundProperty =
             System.Windows.DependencyProperty.RegisterAttached("Background", typeof(System.Windows.Media.Brush), typeof(IDataCellHelper));
+    }
+}
+
+namespace BelneLia.Engineering.GridControls
+{
+    /// <summary>The rows of a table; a row added here belongs to the table.</summary>
+    public partial class DataRowCollection : System.Collections.ObjectModel.Collection<DataRow>
+    {
+        private readonly DataTable _table;
+
+        public DataRowCollection(DataTable table)
+        {
+            _table = table;
+        }
+
+        protected override void InsertItem(int index, DataRow item)
+        {
+            item.DataTable = _table;
+            base.InsertItem(index, item);
+        }
+    }
+
+    public partial class DataCell
+    {
+        /// <summary>The row the cell is in; kept as set.</summary>
+        public DataRow Row { get; set; }
+
+        /// <summary>The column the cell is in; kept as set.</summary>
+        public DataColumn Column { get; set; }
+
+        public object Tag { get; set; }
+
+        public object Tooltip { get; set; }
+
+        /// <summary>How the cell shows custom content.</summary>
+        public System.Windows.DataTemplate Template { get; set; }
+
+        public bool IsReadOnly { get; set; }
+
+        /// <summary>Data the cell's template uses.</summary>
+        public object TempData { get; set; }
+    }
+
+    public partial class DataRow
+    {
+        /// <summary>A cell of the value, shown as the type says.</summary>
+        public static DataCell CreateDataCell(object value, bool isReadOnly, CellUIType uiType, object tempData = null)
+        {
+            return new DataCell { Value = value, IsReadOnly = isReadOnly, CellUIType = uiType, TempData = tempData };
+        }
+
+        /// <summary>A cell of the value, shown as the type says; not read-only.</summary>
+        public static DataCell CreateDataCell(object value, CellUIType uiType, object tempData = null)
+        {
+            return CreateDataCell(value, false, uiType, tempData);
+        }
+    }
+
+    public partial class DataColumn
+    {
+        /// <summary>Whether the column's cells may be dragged.</summary>
+        public bool AllowCellDrag { get; set; } = true;
     }
 }

@@ -56,10 +56,23 @@ namespace AxPFSPlotLib
     public partial class _DPfsplotEvents_PlotDrawnEvent : EventArgs { }
     public partial class _DPfsplotEvents_ScrolledEvent : EventArgs { }
     public partial class _DPfsplotEvents_ZoomedEvent : EventArgs { }
-    public partial class _DPfsplotEvents_ZoomDoneEvent : EventArgs { }
-    public partial class _DPfsplotEvents_OnLivePlotEvent : EventArgs { }
-    public partial class _DPfsplotEvents_OnDropFilesEvent : EventArgs { }
-    public partial class _DPfsplotEvents_OnDropTextEvent : EventArgs { }
+    public partial class _DPfsplotEvents_ZoomDoneEvent : EventArgs
+    {
+        public double fZoomVal;
+    }
+    public partial class _DPfsplotEvents_OnLivePlotEvent : EventArgs
+    {
+        public bool set;
+    }
+    public partial class _DPfsplotEvents_OnDropFilesEvent : EventArgs
+    {
+        public string varFiles;
+    }
+    public partial class _DPfsplotEvents_OnDropTextEvent : EventArgs
+    {
+        public int objectID;
+        public string text;
+    }
     public partial class _DPfsplotEvents_FlippedFlagChangedEvent : EventArgs
     {
         public bool bFlipped;
@@ -97,6 +110,11 @@ namespace AxPFSPlotLib
         public event _DPfsplotEvents_OnDropTextEventHandler OnDropText;
         public event _DPfsplotEvents_FlippedFlagChangedEventHandler FlippedFlagChanged;
         public event EventHandler Modified;
+
+        /// <summary>Adds the curves of an engine plot value object; the stand-in draws nothing.</summary>
+        public void MergePlotValObject(object plotVal)
+        {
+        }
 
         public short nvariables { get; set; }
         public short nxvariables { get; set; }

@@ -3,8 +3,8 @@
 // records keep what is set on them; no data base is behind them, so a top record has no flowsheet.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using BelneLia.Adb.Interfaces;
+using System.Linq;
 
 namespace BelneLia.Adb.Acs
 {
@@ -25,7 +25,7 @@ namespace BelneLia.Adb.Acs
     }
 
     /// <summary>A keyed list of records, read by position.</summary>
-    public partial class AcsRecordList<T> where T : class
+    public partial class AcsRecordList<T>
     {
         private readonly List<KeyValuePair<string, T>> _items = new List<KeyValuePair<string, T>>();
 
@@ -56,6 +56,21 @@ namespace BelneLia.Adb.Acs
     }
 
     /// <summary>The top record of a data base.</summary>
+    /// <summary>The column-analysis part of a column block's record.</summary>
+    public partial class AcsColumn
+    {
+        public AcsColumn(AcsBaseRecord record)
+        {
+            Record = record;
+        }
+
+        public AcsBaseRecord Record { get; private set; }
+
+        public void RenameCAResult(string oldName, string newName) { }
+
+        public void RenameCAOptionSection(string section, string oldName, string newName) { }
+    }
+
     public partial class AcsTopRecord : AcsBaseRecord
     {
         public AcsTopRecord(object topRecord)
@@ -283,25 +298,19 @@ namespace BelneLia.Adb.Acs
 
 namespace BelneLia.Adb.Acs
 {
-    /// <summary>A sensitivity study of the case: its varied and tabulated columns.</summary>
-    public partial class AcsSensitivity : AcsBaseRecord
-    {
-    }
-
-    /// <summary>The column headers of a sensitivity study's results.</summary>
-    public partial class AcsSensitivityColumnHeaders
-    {
-    }
-}
-
-namespace BelneLia.Adb.Acs
-{
     /// <summary>The cost results of a unit-operation block's record; no data base here, so none are known.</summary>
-    public partial class AcsUoBlock
+    public partial class AcsUoBlock : AcsBaseRecord
     {
-        public AcsUoBlock(AcsBaseRecord record)
+        public AcsUoBlock(AcsBaseRecord record) : base(record == null ? null : record.Top)
         {
             Record = record;
+            if (record != null)
+            {
+                ID = record.ID;
+                var block = record as AcsBlock;
+                var uoBlock = record as AcsUoBlock;
+                Parent = block != null ? block.Parent : uoBlock != null ? uoBlock.Parent : null;
+            }
         }
 
         public AcsBaseRecord Record { get; private set; }
@@ -371,7 +380,7 @@ namespace BelneLia.Adb.Acs
         public T ValueAt(string id)
         {
             int index = FindID(id);
-            return index < 0 ? null : _items[index].Value;
+            return index < 0 ? default(T) : _items[index].Value;
         }
     }
 
@@ -382,6 +391,131 @@ namespace BelneLia.Adb.Acs
         {
             return null;
         }
+    }
+}
+
+namespace BelneLia.Adb.Acs
+{
+    public partial class AcsTopRecord
+    {
+        /// <summary>How many of the costliest blocks the economics overlay shows; kept as set.</summary>
+        public int? EENumOverlayItems { get; set; }
+
+        /// <summary>What the economics overlay ranks blocks by ("Operating Cost", ...); kept as set.</summary>
+        public string EEOverlayCategory { get; set; }
+
+        public int? EENumberofEvaluationErrors { get; set; }
+
+        /// <summary>The cost of each utility of the case by its id; none without a data base.</summary>
+        public AcsRecordList<double> Utilities { get; set; }
+    }
+
+    public partial class AcsUoBlock
+    {
+        /// <summary>The flowsheet that holds the block; kept as set.</summary>
+        public AcsFlowsheet Parent { get; set; }
+
+        /// <summary>The cost of each utility the block uses by the utility's id; none without a data base.</summary>
+        public AcsRecordList<double> Utilitydata { get; set; }
+    }
+
+    public partial class AcsFlowsheet
+    {
+        /// <summary>A flowsheet over the same record.</summary>
+        public AcsFlowsheet(AcsBaseRecord record) : base(record == null ? null : record.Top)
+        {
+            var flowsheet = record as AcsFlowsheet;
+            Blocks = flowsheet != null ? flowsheet.Blocks : new AcsRecordList<AcsBlock>();
+            Streams = flowsheet != null ? flowsheet.Streams : new AcsRecordList<AcsStream>();
+            ParentBlock = flowsheet != null ? flowsheet.ParentBlock : null;
+            ID = record == null ? null : record.ID;
+        }
+
+        /// <summary>The block whose sub-flowsheet this is; kept as set.</summary>
+        public AcsBlock ParentBlock { get; set; }
+    }
+
+    public partial class AcsBlock
+    {
+        /// <summary>A block over the same record.</summary>
+        public AcsBlock(AcsBaseRecord record) : base(record == null ? null : record.Top)
+        {
+            var block = record as AcsBlock;
+            SubFlowsheets = block != null ? block.SubFlowsheets : new AcsRecordList<AcsFlowsheet>();
+            PfsBlock = block != null ? block.PfsBlock : new AcsPfsBlock();
+            ModelType = block != null ? block.ModelType : null;
+            Parent = block != null ? block.Parent : null;
+            ID = record == null ? null : record.ID;
+        }
+
+        /// <summary>The flowsheet that holds the block; kept as set.</summary>
+        public AcsFlowsheet Parent { get; set; }
+    }
+}
+
+namespace BelneLia.Adb.Acs
+{
+    public partial class AcsRecordList<T>
+    {
+        /// <summary>The record with the number as its id; null when there is none.</summary>
+        public T ValueAt(int id)
+        {
+            return ValueAt(id.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        }
+    }
+
+    public partial class AcsFlowsheet
+    {
+        private readonly AcsRecordList<AcsSensitivity> _sensitivity = new AcsRecordList<AcsSensitivity>();
+
+        /// <summary>The flowsheet's sensitivity studies by name.</summary>
+        public AcsRecordList<AcsSensitivity> Sensitivity { get { return _sensitivity; } }
+    }
+
+    public partial class AcsSensitivity
+    {
+        private readonly AcsRecordList<AcsSensitivityColumnHeaders> _columnHeaders = new AcsRecordList<AcsSensitivityColumnHeaders>();
+
+        private readonly AcsRecordList<AcsSensitivityRow> _rows = new AcsRecordList<AcsSensitivityRow>();
+
+        /// <summary>The headers of the result columns by column number.</summary>
+        public AcsRecordList<AcsSensitivityColumnHeaders> columnHeaders { get { return _columnHeaders; } }
+
+        /// <summary>The result rows by row number.</summary>
+        public AcsRecordList<AcsSensitivityRow> rows { get { return _rows; } }
+    }
+
+    public partial class AcsSensitivityColumnHeaders
+    {
+        public string line1 { get; set; }
+
+        public string line2 { get; set; }
+
+        public string line3 { get; set; }
+
+        public string line4 { get; set; }
+
+        public string line5 { get; set; }
+
+        public string line6 { get; set; }
+
+        public string line7 { get; set; }
+    }
+
+    /// <summary>One result row of a sensitivity study: its values by column number.</summary>
+    public partial class AcsSensitivityRow
+    {
+        private readonly AcsRecordList<object> _values = new AcsRecordList<object>();
+
+        public AcsRecordList<object> values { get { return _values; } }
+    }
+}
+
+namespace BelneLia.Adb.Acs
+{
+    /// <summary>A sensitivity study of the case: its varied and tabulated columns.</summary>
+    public partial class AcsSensitivity : AcsBaseRecord
+    {
     }
 }
 
@@ -434,19 +568,6 @@ namespace BelneLia.Adb.Acs
     {
         private AcsRecordList<AcsConnection> _inlets;
         private AcsRecordList<AcsConnection> _outlets;
-
-        /// <summary>The block of the record; the stand-in's records are blocks already, so their ports are taken over.</summary>
-        public AcsBlock(AcsBaseRecord record) : this()
-        {
-            var block = record as AcsBlock;
-            if (block != null)
-            {
-                ID = block.ID;
-                ModelType = block.ModelType;
-                _inlets = block.Inlets;
-                _outlets = block.Outlets;
-            }
-        }
 
         public AcsRecordList<AcsConnection> Inlets
         {

@@ -1,10 +1,38 @@
 // Stand-in for the maker's flowsheet overlay library (BelneLia.Engineering.FlowsheetOverlay): the
-// contracts between a flowsheet and the overlays drawn over it, and the transparent window that
-// carries them.
+// flyover contract and the event by which one overlay kind tells the others it was switched on.
 using System;
+using Microsoft.Practices.Composite.Presentation.Events;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
+
+namespace BelneLia.Engineering.FlowsheetOverlay
+{
+    /// <summary>Gives the text shown over a flowsheet item while an overlay is on.</summary>
+    public partial interface IFlyover { }
+
+    /// <summary>The kinds of flowsheet overlay.</summary>
+    public enum ActivateOverlaysType
+    {
+        ConditionalFormatting,
+        Economics
+    }
+
+    public partial class OverlayActivationDeactivationEventArgs : EventArgs
+    {
+        public bool _isActivating;
+
+        public ActivateOverlaysType _activeOverlayType;
+
+        public OverlayActivationDeactivationEventArgs(bool isActivating, ActivateOverlaysType activeOverlayType)
+        {
+            _isActivating = isActivating;
+            _activeOverlayType = activeOverlayType;
+        }
+    }
+
+    public partial class OverlayActivationDeactivationEvent : CompositePresentationEvent<OverlayActivationDeactivationEventArgs> { }
+}
 
 namespace BelneLia.Engineering.FlowsheetOverlay
 {

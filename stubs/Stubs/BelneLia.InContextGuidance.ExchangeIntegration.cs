@@ -39,5 +39,24 @@ namespace BelneLia.InContextGuidance.ExchangeIntegration
         public void Initialize(ProductName productName, ProductVersion productVersion, Action<ExchangeErrorInfo> errorHandler, int timeoutSeconds)
         {
         }
+
+        /// <summary>Opens a page of the exchange in the browser.</summary>
+        public void OpenBrowser(string url)
+        {
+            System.Diagnostics.Process.Start(url);
+        }
+    }
+}
+
+namespace BelneLia.InContextGuidance.ExchangeIntegration
+{
+
+    /// <summary>The connection to the guidance service; the stand-in connects to nothing.</summary>
+    public partial class ExchangeAdapter
+    {
+
+        public void Shutdown()
+        {
+        }
     }
 }

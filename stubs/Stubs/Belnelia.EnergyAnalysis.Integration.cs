@@ -3,11 +3,19 @@ using Microsoft.Practices.Composite.Modularity;
 
 namespace Belnelia.EnergyAnalysis.Integration
 {
-    /// <summary>The energy analysis module (the catalog's "EACModule"); a stand-in with nothing to start.</summary>
+    /// <summary>The energy analysis module (the catalog's "EACModule"); it registers itself as the energy analysis the shell and the dashboard resolve.</summary>
     public partial class StartEnergyAnalysis : IModule
     {
+        private readonly Microsoft.Practices.Unity.IUnityContainer _container;
+
+        public StartEnergyAnalysis(Microsoft.Practices.Unity.IUnityContainer container)
+        {
+            _container = container;
+        }
+
         public void Initialize()
         {
+            Microsoft.Practices.Unity.UnityContainerExtensions.RegisterInstance<IEnergyAnalysis>(_container, this);
         }
     }
 }
@@ -97,5 +105,30 @@ namespace Belnelia.EnergyAnalysis.Integration
     public partial interface IEnergyAnalysis
     {
         void RemoveClosedFile(string caseFilePath);
+    }
+}
+
+namespace Belnelia.EnergyAnalysis.Integration
+{
+    using BelneLia.ActivationDashboard.Infrastructure.Contracts;
+
+    public partial class StartEnergyAnalysis : IAuxiliaryFilesProvider
+    {
+        /// <summary>The case the analysis works on; kept as set.</summary>
+        public string CaseFilePath { get; set; }
+
+        /// <summary>Asks the host to mark the case changed; the stand-in has no host link.</summary>
+        public void SetDocumentDirty()
+        {
+        }
+
+        public string[] CreateRecoveryFiles(string casepath, string recoverycasepath) { return new string[0]; }
+        public void DeleteRecoveryFiles(string casepath, string recoverycasepath) { }
+        public string[] RestoreRecoveryFiles(string casepath, string recoverycasepath) { return new string[0]; }
+        public void OnSave(string casepath) { }
+        public void OnSaveAs(string casepath, string newcasepath) { }
+        public void OnQuit(string casepath) { }
+        public void DeleteRecoveredFiles(string casepath) { }
+        public void CascadeBackups(string casepath, int number_to_save) { }
     }
 }

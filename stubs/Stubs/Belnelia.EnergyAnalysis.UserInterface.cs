@@ -1,5 +1,4 @@
 // Stand-in for the energy analysis user interface (Belnelia.EnergyAnalysis.UserInterface): events, payloads and messages.
-
 namespace Belnelia.EnergyAnalysis.UserInterface
 {
     using System;
@@ -43,8 +42,41 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         public string State { get; set; }
     }
 
-    /// <summary>Makes the energy analysis forms.</summary>
-    public static partial class EACFormFactory { }
+    /// <summary>Makes the energy analysis forms and keeps the ribbon state of each project; no project is open here.</summary>
+    public static partial class EACFormFactory
+    {
+        public static int ProjectCount
+        {
+            get { return 0; }
+        }
+
+        public static bool CanCompareProjects
+        {
+            get { return false; }
+        }
+
+        /// <summary>The ribbon state of a project; null for a project that is not open.</summary>
+        public static EACTreeNodeRibbonInfo GetEACRibbonInfo(string projectName)
+        {
+            return null;
+        }
+
+        public enum EACTreeNodeRibbonStatus
+        {
+            AutoRun,
+            Disabled,
+            General,
+            Running,
+            Selected
+        }
+
+        public partial class EACTreeNodeRibbonInfo
+        {
+            public int ScenarioCount { get; set; }
+
+            public EACTreeNodeRibbonStatus Status { get; set; }
+        }
+    }
 }
 
 namespace Belnelia.EnergyAnalysis.UserInterface
@@ -113,7 +145,8 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         PROJECT,
         SAVINGPOTENTIAL,
         SCENARIO,
-        e33Bx
+        e33Bx,
+        Main
     }
 
     /// <summary>The controls of the energy analysis workflow.</summary>
@@ -175,15 +208,6 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         UseLogMeanT
     }
 
-    /// <summary>Values the shell reads.</summary>
-    public enum EACTreeNodeRibbonStatus
-    {
-        AutoRun,
-        General,
-        Running,
-        Selected
-    }
-
     /// <summary>The energy analysis's part of a case file; the stand-in holds no entries.</summary>
     public partial class CaseDocument
     {
@@ -201,35 +225,72 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         }
     }
 
-    public partial class EACTreeNodeRibbonInfo
+    /// <summary>The import and export of equation-oriented variables through the local server; none is running here.</summary>
+    public static partial class EoVariableIOHelp
     {
-        public int ScenarioCount { get; set; }
+        public static int GetLocalHost() { return 0; }
 
-        public EACTreeNodeRibbonStatus Status { get; set; }
+        public static bool CanEoVariableIO() { return false; }
     }
 
-    public static partial class EoVariableIOHelp { }
+    public partial interface IEOVariableListPresenter
+    {
+        bool CanExecuteListVariables(object editor);
 
-    public partial class UINavigtorView { }
+        bool? ExecuteListVariables(object editor);
+    }
 
-    public partial class ApplicationWrapper { }
+    public partial class FlowsheetDataSource
+    {
+        /// <summary>The flowsheets chosen for the energy analysis; kept as set.</summary>
+        public static System.Collections.Generic.List<string> SelectedItems { get; set; }
+    }
 
-    public partial interface IEOVariableListPresenter { }
+    /// <summary>The energy analysis tree's confirmations; no dialog here, so nothing is confirmed.</summary>
+    public static partial class UITreeNodeHelper
+    {
+        public static bool ConfirmDeleteProject() { return false; }
 
-    public partial class FlowsheetDataSource { }
+        public static bool ConfirmDeleteScenario() { return false; }
+    }
 
-    public static partial class UITreeNodeHelper { }
-
-    public partial interface IHybridVariableListPresenter { }
+    public partial interface IHybridVariableListPresenter
+    {
+        bool? ExecuteListVariables(object editor);
+    }
 
     public partial class UINavigatorViewModel
     {
-        public object CurrentProjectNode { get; set; }
+        public EACTreeNode CurrentProjectNode { get; set; }
 
-        public object SelectedNode { get; set; }
+        public EACTreeNode SelectedNode { get; set; }
     }
 
-    public static partial class EACTreeNode { }
+    /// <summary>A node of the energy analysis tree: its form, its children and whether it is selected.</summary>
+    public partial class EACTreeNode
+    {
+        public EACTreeNode()
+        {
+            Children = new System.Collections.ObjectModel.ObservableCollection<EACTreeNode>();
+        }
+
+        public FormCategory NodeForm { get; set; }
+
+        public System.Collections.ObjectModel.ObservableCollection<EACTreeNode> Children { get; private set; }
+
+        public bool IsSelected { get; set; }
+
+        /// <summary>Whether a node below the given one is selected.</summary>
+        public static bool HasChildNodeSelected(EACTreeNode node)
+        {
+            foreach (EACTreeNode child in node.Children)
+            {
+                if (child.IsSelected || HasChildNodeSelected(child))
+                    return true;
+            }
+            return false;
+        }
+    }
 
     /// <summary>Values the shell reads.</summary>
     public enum DataSourceTypeEnum
@@ -242,4 +303,37 @@ namespace Belnelia.EnergyAnalysis.UserInterface
     {
         Enabled
     }
+}
+
+namespace Belnelia.EnergyAnalysis.UserInterface
+{
+
+    /// <summary>Values the shell reads.</summary>
+    public enum EACTreeNodeRibbonStatus
+    {
+        AutoRun,
+        General,
+        Running,
+        Selected
+    }
+
+    /// <summary>The energy analysis's part of a case file; the stand-in holds no entries.</summary>
+    public partial class CaseDocument
+    {
+
+        public void Save(Microsoft.Practices.Unity.IUnityContainer container)
+        {
+        }
+    }
+
+    public partial class EACTreeNodeRibbonInfo
+    {
+        public int ScenarioCount { get; set; }
+
+        public EACTreeNodeRibbonStatus Status { get; set; }
+    }
+
+    public partial class UINavigtorView { }
+
+    public partial class ApplicationWrapper { }
 }

@@ -19,34 +19,20 @@ using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Infrastructure.Events;
 using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.MMControls.Plotting;
-using BelneLia.LanroVex.Modules.RibbonPlottingManager;
-using BelneLia.CommonShell.Controls.Utilities;
-using BelneLia.CommonShell.Controls.Utilities.ImageHelpers;
-using BelneLia.LanroVex.UnmanagedWrapper.ClassFactory;
 using Belnelia.EnergyAnalysis.Integration;
 using Microsoft.Practices.Unity;
 using Microsoft.Practices.Composite.Events;
-using ValvoTec.Commands;
 using System.Runtime.InteropServices;
 using BelneLia.Engineering.GridControls.Internal;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
-using Infragistics.Controls.Menus;
-using ValvoTec.ViewModels;
 using BelneLia.LanroVex.UnmanagedWrapper;
-using ValvoTec.Commands.Ribbon;
 using System.Windows.Documents;
 using BelneLia.WpfControls.Engineering;
 using Infragistics.Controls.Editors;
-using ValvoTec.Shell.Interface.Models;
-using ValvoTec.ViewModels.Ribbon;
 using BelneLia.LanroVex.Happ;
 using System.Windows.Input;
 using System.Windows.Controls.Primitives;
-using BelneLia.LanroVex.MMControls.DynamicView;
-using BelneLia.LanroVex.MMControls.IndependentPlot;
-using BelneLia.LanroVex.MMControls.RemoteLaunch;
-using BelneLia.LanroVex.MMControls.Crucible;
 using LanroVex.Modules.ApwnBrowser;
 
 namespace BelneLia.LanroVex.Modules.ApwnApplication
@@ -627,7 +613,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             return plotCount;
         }
 
-        public System.Windows.Media.ImageSource ConvertImagetoBitmapSource(
+        public System.Windows.Media.Imaging.BitmapSource ConvertImagetoBitmapSource(
             System.Drawing.Image imgBmp)
         {
             MemoryStream memory = new MemoryStream();

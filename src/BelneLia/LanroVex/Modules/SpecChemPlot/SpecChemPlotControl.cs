@@ -40,6 +40,8 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
             Content = panel;
 
             ChartUpdateBehavior = new RuntimeChartUpdateBehavior(this);
+            ContextMenuHelper = new SpecChemPlotContextMenuHelper(this);
+            plotControl.DefaultContextMenuOpening += (sender, args) => ContextMenuHelper.OnDefaultContextMenuOpening(args);
             _draggingMonitor = new PlotWindowDraggingMonitor(this);
             Loaded += (sender, args) => _draggingMonitor.OnPlotLoaded();
             _variables.CollectionChanged += (sender, args) => OnCurvesCollectionChanged();
@@ -50,6 +52,8 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
         public IUnityContainer UnityContainer { get; private set; }
 
         public RuntimeChartUpdateBehavior ChartUpdateBehavior { get; private set; }
+
+        public SpecChemPlotContextMenuHelper ContextMenuHelper { get; private set; }
 
         public SpecChemPlotMode Mode
         {
@@ -526,5 +530,13 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
             DependencyProperty.Register("CurrentProfilePlotTime", typeof(double?), typeof(SpecChemPlotControl));
 
         #endregion
+
+        private SpecChemPlotContextMenuHelper _contextMenuHelper;
+
+        /// <summary>The commands of the plot's context menu, made on first use.</summary>
+        public SpecChemPlotContextMenuHelper ContextMenuHelper
+        {
+            get { return _contextMenuHelper ?? (_contextMenuHelper = new SpecChemPlotContextMenuHelper(this)); }
+        }
     }
 }

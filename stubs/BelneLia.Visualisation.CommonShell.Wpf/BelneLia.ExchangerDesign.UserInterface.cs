@@ -1,0 +1,24 @@
+// Stand-in for the exchanger design user interface (BelneLia.ExchangerDesign.UserInterface): the
+// subject of its browser screen; here because it derives from the shell's screen subject.
+using BelneLia.Visualisation.CommonShell;
+
+namespace BelneLia.ExchangerDesign.UserInterface
+{
+    /// <summary>The subject of an exchanger design browser screen: the exchanger it shows.</summary>
+    public partial class EDRFormScreenSubject : ScreenSubject
+    {
+        public string ObjectName { get; set; }
+
+        public string ObjectKey { get; set; }
+    }
+}
+
+namespace BelneLia.ExchangerDesign.UserInterface
+{
+    /// <summary>The subject of the form screen of one exchanger.</summary>
+    public partial class EDRFormScreenSubject : ScreenSubject
+    {
+        /// <summary>The key of the exchanger the screen shows.</summary>
+        public string ObjectKey { get; set; }
+    }
+}
