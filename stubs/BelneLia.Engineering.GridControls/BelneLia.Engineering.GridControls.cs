@@ -240,8 +240,6 @@ namespace BelneLia.Engineering.GridControls
     public partial class DataColumn
     {
         public System.Windows.Visibility Visibility { get; set; }
-
-        public bool IsReadOnly { get; set; }
     }
 
     public partial class GridControl : Control
@@ -344,8 +342,6 @@ namespace BelneLia.Engineering.GridControls
         public DataColumn Column { get; set; }
 
         public object Tag { get; set; }
-
-        public object Tooltip { get; set; }
 
         /// <summary>How the cell shows custom content.</summary>
         public System.Windows.DataTemplate Template { get; set; }

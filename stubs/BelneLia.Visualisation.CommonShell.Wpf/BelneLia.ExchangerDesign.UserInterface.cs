@@ -12,13 +12,3 @@ namespace BelneLia.ExchangerDesign.UserInterface
         public string ObjectKey { get; set; }
     }
 }
-
-namespace BelneLia.ExchangerDesign.UserInterface
-{
-    /// <summary>The subject of the form screen of one exchanger.</summary>
-    public partial class EDRFormScreenSubject : ScreenSubject
-    {
-        /// <summary>The key of the exchanger the screen shows.</summary>
-        public string ObjectKey { get; set; }
-    }
-}

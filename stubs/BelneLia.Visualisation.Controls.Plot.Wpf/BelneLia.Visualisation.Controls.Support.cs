@@ -49,32 +49,3 @@ namespace BelneLia.Visualisation.Controls.Support
         }
     }
 }
-
-namespace BelneLia.Visualisation.Controls.Support
-{
-    /// <summary>A button that drops down a colour palette and keeps the colour chosen.</summary>
-    public partial class ColourPaletteButton : Button
-    {
-        public Color SelectedColour { get; set; }
-
-        public event EventHandler DropDownClosed;
-
-        protected override void OnClick()
-        {
-            base.OnClick();
-            EventHandler handler = DropDownClosed;
-            if (handler != null)
-                handler(this, EventArgs.Empty);
-        }
-    }
-
-    /// <summary>Visual tree look-ups.</summary>
-    public static partial class Utilities
-    {
-        /// <summary>The first element below the element (breadth first) of the given type.</summary>
-        public static System.Windows.DependencyObject GetDescendantFromType(System.Windows.DependencyObject descendant, Type type, bool allowSubclasses)
-        {
-            return Infragistics.Windows.Utilities.GetDescendantFromType(descendant, type, allowSubclasses);
-        }
-    }
-}

@@ -115,86 +115,6 @@ namespace BelneLia.WpfControls.Engineering
 
 namespace BelneLia.WpfControls.Engineering
 {
-
-    public partial class AesXamValueEdit : Control
-    {
-        public object Value { get; set; }
-    }
-}
-
-namespace BelneLia.WpfControls.Engineering
-{
-
-    /// <summary>Keeps the simulator's run state for the controls that show it.</summary>
-    public partial class SimulatorStatusHelperForControls
-    {
-        private static readonly SimulatorStatusHelperForControls _default = new SimulatorStatusHelperForControls();
-
-        public static SimulatorStatusHelperForControls Default
-        {
-            get { return _default; }
-        }
-
-        public bool IsRunning { get; private set; }
-
-        public bool IsCompleted { get; private set; }
-
-        public bool IsFailed { get; private set; }
-
-        public bool IsPaused { get; private set; }
-
-        public void UpdateStatuses(bool isRunning, bool isCompleted, bool isFailed, bool isPaused)
-        {
-            IsRunning = isRunning;
-            IsCompleted = isCompleted;
-            IsFailed = isFailed;
-            IsPaused = isPaused;
-        }
-    }
-}
-
-namespace BelneLia.WpfControls.Engineering
-{
-
-    /// <summary>Reaches the clipboard.</summary>
-    public static partial class ClipboardWrapper
-    {
-        public static bool ContainsData(string format)
-        {
-            return System.Windows.Clipboard.ContainsData(format);
-        }
-
-        public static System.Windows.IDataObject GetDataObject()
-        {
-            return System.Windows.Clipboard.GetDataObject();
-        }
-    }
-
-    /// <summary>Times the program's steps while it runs.</summary>
-    public static partial class AesPerformancTimer
-    {
-        public static bool Running { get; set; }
-
-        /// <summary>Writes what was timed; the stand-in times nothing.</summary>
-        public static void Report()
-        {
-        }
-    }
-}
-
-namespace BelneLia.WpfControls.Engineering
-{
-    public partial class AesXamValueEdit
-    {
-        /// <summary>Whether the value editors' commands are locked; kept as set.</summary>
-        public static bool IsCommandLocked { get; private set; }
-
-        public static void LockCommand(bool locked) { IsCommandLocked = locked; }
-    }
-}
-
-namespace BelneLia.WpfControls.Engineering
-{
     /// <summary>A ribbon combo whose drop-down holds a picker (a colour picker) as its one item.</summary>
     public partial class XPickerComboBox : Infragistics.Windows.Ribbon.ComboEditorTool
     {
@@ -204,84 +124,13 @@ namespace BelneLia.WpfControls.Engineering
 namespace BelneLia.WpfControls.Engineering
 {
 
-    public partial class AesXamValueEdit : Control
-    {
-        public object Value { get; set; }
-    }
-}
-
-namespace BelneLia.WpfControls.Engineering
-{
-
-    /// <summary>Keeps the simulator's run state for the controls that show it.</summary>
-    public partial class SimulatorStatusHelperForControls
-    {
-        private static readonly SimulatorStatusHelperForControls _default = new SimulatorStatusHelperForControls();
-
-        public static SimulatorStatusHelperForControls Default
-        {
-            get { return _default; }
-        }
-
-        public bool IsRunning { get; private set; }
-
-        public bool IsCompleted { get; private set; }
-
-        public bool IsFailed { get; private set; }
-
-        public bool IsPaused { get; private set; }
-
-        public void UpdateStatuses(bool isRunning, bool isCompleted, bool isFailed, bool isPaused)
-        {
-            IsRunning = isRunning;
-            IsCompleted = isCompleted;
-            IsFailed = isFailed;
-            IsPaused = isPaused;
-        }
-    }
-}
-
-namespace BelneLia.WpfControls.Engineering
-{
-
     /// <summary>Reaches the clipboard.</summary>
     public static partial class ClipboardWrapper
     {
-        public static bool ContainsData(string format)
-        {
-            return System.Windows.Clipboard.ContainsData(format);
-        }
-
-        public static System.Windows.IDataObject GetDataObject()
-        {
-            return System.Windows.Clipboard.GetDataObject();
-        }
 
         public static void SetText(string text)
         {
             System.Windows.Clipboard.SetText(text);
         }
-    }
-
-    /// <summary>Times the program's steps while it runs.</summary>
-    public static partial class AesPerformancTimer
-    {
-        public static bool Running { get; set; }
-
-        /// <summary>Writes what was timed; the stand-in times nothing.</summary>
-        public static void Report()
-        {
-        }
-    }
-}
-
-namespace BelneLia.WpfControls.Engineering
-{
-    public partial class AesXamValueEdit
-    {
-        /// <summary>Whether the value editors' commands are locked; kept as set.</summary>
-        public static bool IsCommandLocked { get; private set; }
-
-        public static void LockCommand(bool locked) { IsCommandLocked = locked; }
     }
 }
