@@ -1673,17 +1673,6 @@ namespace BelneLia.LanroVex.Infrastructure
     }
 }
 
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System;
-    using BelneLia.LanroVex.Infrastructure;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
-    public partial class StoreValueEvent : CompositePresentationEvent<StoreValueEventArgs> { }
-
-    public partial class StoreValueEventArgs : EventArgs { }
-}
-
 namespace BelneLia.LanroVex.Infrastructure
 {
 
@@ -1856,8 +1845,8 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial interface IApwnDocument
     {
 
-        /// <summary>Opens the flowsheet screen of the hierarchy at the path.</summary>
-        void ShowHierarchyScreen(string hierarchyPath);
+        /// <summary>Opens the flowsheet screen of the hierarchy at the path; false when none could be opened.</summary>
+        bool ShowHierarchyScreen(string hierarchyPath);
     }
 
     /// <summary>The user's settings of the program, kept for the session.</summary>

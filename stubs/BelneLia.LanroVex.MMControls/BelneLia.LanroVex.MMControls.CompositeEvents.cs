@@ -397,8 +397,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     }
     public partial class ExchangerRevertEvent : CompositePresentationEvent<ExchangerRevertEventArgs> { }
 
-    public partial class MoveHierarchyToHierarchyEventArgs : EventArgs { }
-    public partial class MoveHierarchyToHierarchyEvent : CompositePresentationEvent<MoveHierarchyToHierarchyEventArgs> { }
 }
 
 namespace BelneLia.LanroVex.MMControls.CompositeEvents

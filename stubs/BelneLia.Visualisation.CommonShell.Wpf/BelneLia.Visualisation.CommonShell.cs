@@ -1565,11 +1565,6 @@ namespace BelneLia.Visualisation.CommonShell
     using System.Windows.Input;
     using Microsoft.Practices.Composite.Presentation.Events;
 
-    /// <summary>A subject that is a plain string.</summary>
-    public partial class StringScreenSubject : ScreenSubject
-    {
-        public string subject { get; set; }
-    }
 }
 
 namespace BelneLia.Visualisation.CommonShell

@@ -1034,7 +1034,7 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static string GetNodeDescription(string nodePath, bool isSubObject) { return null; }
         public static int GetNodeStatusCode(string nodePath) { return 0; }
         public static string GetNodeStatusByPath(string activePath) { return null; }
-        public static Dictionary<string, int> TraversalReconcileNodes() { return new Dictionary<string, int>(); }
+        public static Dictionary<string, string> TraversalReconcileNodes() { return new Dictionary<string, string>(); }
     }
 }
 
