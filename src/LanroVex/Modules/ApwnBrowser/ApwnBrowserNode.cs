@@ -31,6 +31,14 @@ namespace LanroVex.Modules.ApwnBrowser
         private ShowFormEventArgs _showFormEventArgs;
         private string _nodeType;
 
+        /// <summary>
+        /// The last block or stream selected in the tree (its name, flowsheet and object type), which
+        /// a flowsheet opened later selects in its drawing.
+        /// </summary>
+        public static string m_staticTreeNodeName;
+        public static string m_staticTreeNodeSubject;
+        public static int m_staticTreeNodeType;
+
         public ApwnBrowserNode(IUnityContainer container)
         {
             if (container == null)
