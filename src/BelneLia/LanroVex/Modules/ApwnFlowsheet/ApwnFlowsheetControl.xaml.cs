@@ -50,8 +50,8 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
         private bool _bFlowsheetIsBatch;
         private string m_strRecordMoveToHierarchy;
         private int miRibFontSize;
-        protected int iMinFontSizeR1;
-        protected int iMaxFontSizeR30;
+        protected int iMinFontSizeR1 = 1;
+        protected int iMaxFontSizeR30 = 30;
         private const int ID_STREAM_BREAK = 37054;
         private const int ID_CHANGESTREAMCLASS = 37012;
         private const int ID_MODEL_RECONCILE = 37013;
@@ -140,7 +140,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
         protected bool m_bGridResolutionChangedFromOptionDialog;
         private DelegateCommand<object> _openStreamGroupsCommand;
         private DelegateCommand<object> _selectModeCommand;
-        protected Collection<double> m_colGridSize;
+        protected Collection<double> m_colGridSize = new Collection<double>();
         private ICommand _pfsSetTemperatureOptionCommand;
         private int m_iGlobalShowCalcError;
         private int m_iGlobalShowCalcWarning;
@@ -162,10 +162,10 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
         private DelegateCommand<object> _panCommand;
         private List<string> _sectionList;
         private string _curSection;
-        public ProcessTypeErrorWindow ptew;
+        public ProcessTypeErrorWindow ptew = ProcessTypeErrorWindow.GetInstance();
         private ICommand _pageBreakCommand;
         private ICommand _resetPageBreakCommand;
-        private Dictionary<KeyGesture, RoutedEventHandler> m_dicGests;
+        private Dictionary<KeyGesture, RoutedEventHandler> m_dicGests = new Dictionary<KeyGesture, RoutedEventHandler>();
         private bool m_bExecutePfsMission;
         private ICommand m_IPfsFlowsheetStreamBreakCommand;
         private ICommand m_IPfsFlowsheetStreamReconnectSourceCommand;
