@@ -1005,3 +1005,69 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
     public partial class UpdateShowDashboardCommandEventArgs : System.EventArgs { }
 }
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+    public partial class ObjectDeletedAnywhereEvent : CompositePresentationEvent<ObjectDeletedAnywhereEventArgs> { }
+    public partial class ObjectRenamedAnywhereEvent : CompositePresentationEvent<ObjectRenamedAnywhereEventArgs> { }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+    public partial class FlowsheetControlUndoRedoExecuteEventArgs : EventArgs
+    {
+
+        public string Action { get; private set; }
+
+        public string Mode { get; private set; }
+
+        public int Index { get; private set; }
+
+        public object Screen { get; private set; }
+    }
+    public partial class NavigateTreeNodeActivateOrDeactivateEventArgs : EventArgs
+    {
+        public NavigateTreeNodeActivateOrDeactivateEventArgs(object subject)
+        {
+            Subject = subject;
+        }
+
+        public object Subject { get; private set; }
+    }
+    public partial class RetrieveUndoRedoDataEventArgs : EventArgs
+    {
+
+        public object Screen { get; private set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System.Collections.Generic;
+    using System.Windows.Media;
+
+    public partial class PSVDeleteFromTreeViewEventArgs
+    {
+
+        public string PsvName { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+
+    public partial class CustomFormDeleteEventArgs
+    {
+        public string Name { get; set; }
+    }
+
+    public partial class CustomFormRenameEventArgs
+    {
+        public string OldName { get; set; }
+        public string NewName { get; set; }
+    }
+}
