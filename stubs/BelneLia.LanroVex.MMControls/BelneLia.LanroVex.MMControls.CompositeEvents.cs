@@ -113,6 +113,7 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 
     public partial class CxsCaseDataUpdatedEventArgs : EventArgs { }
 
+
     public partial class SimChangedEvent : CompositePresentationEvent<SimChangedEventArgs> { }
 
     public partial class SimChangedEventArgs : EventArgs { }

@@ -1565,6 +1565,20 @@ namespace BelneLia.Visualisation.CommonShell
     using System.Windows.Input;
     using Microsoft.Practices.Composite.Presentation.Events;
 
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+    using System.ComponentModel;
+    using Infragistics.Windows.Ribbon;
+    using System;
+    using System.Linq;
+    using System.Windows;
+    using System.Windows.Input;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
     public partial interface IShellMainWindow
     {
 
@@ -1593,6 +1607,26 @@ namespace BelneLia.Visualisation.CommonShell
         {
             get { return UnityContainer == null ? null : UnityContainer.Resolve<IEventAggregator>(); }
         }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+
+    /// <summary>A request to the shell to show a screen made by a screen factory.</summary>
+    public partial class ShowScreenEventArgs : EventArgs
+    {
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.ComponentModel;
+
+    public abstract partial class CommonShellApplication : INotifyPropertyChanged
+    {
     }
 }
 
@@ -1627,44 +1661,5 @@ namespace BelneLia.Visualisation.CommonShell
         {
             element.SetValue(ActiveRibbonLinkedElementProperty, value);
         }
-    }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-    using System.ComponentModel;
-    using Infragistics.Windows.Ribbon;
-    using System;
-    using System.Linq;
-    using System.Windows;
-    using System.Windows.Input;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>A subject that is a plain string.</summary>
-    public partial class StringScreenSubject : ScreenSubject
-    {
-        public string subject { get; set; }
-    }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-
-    /// <summary>A request to the shell to show a screen made by a screen factory.</summary>
-    public partial class ShowScreenEventArgs : EventArgs
-    {
-    }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.ComponentModel;
-
-    public abstract partial class CommonShellApplication : INotifyPropertyChanged
-    {
     }
 }
