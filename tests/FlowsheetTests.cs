@@ -1,7 +1,7 @@
 using BelneLia.Adb.Acs;
 using BelneLia.Adb.Interfaces;
 using BelneLia.LanroVex.Modules.SpecChemPlot;
-using BelneLia.LanroVex.Modules.TormedorFlowsheet;
+using BelneLia.LanroVex.Modules.ApwnFlowsheet;
 using Xunit;
 
 namespace Tests
