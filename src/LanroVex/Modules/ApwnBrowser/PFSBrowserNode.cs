@@ -45,6 +45,7 @@ namespace LanroVex.Modules.ApwnBrowser
             {
                 ScreenFactoryKey = ScreenFactoryKeys.FlowsheetScreenFactory,
                 PaneName = ScreenFactoryKeys.FlowsheetScreenFactory,
+                ScreenSubject = new BelneLia.LanroVex.Infrastructure.StringScreenSubject(),
                 InitialLocation = ScreenLocation.DocumentHost
             };
             // Caller options are applied after the defaults, so they can override the initial
