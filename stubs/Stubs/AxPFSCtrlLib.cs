@@ -104,12 +104,7 @@ namespace AxPFSCtrlLib
         public void SetSettings(string settings) { _settings = settings; }
         public float GetZoomLevel() { return _scale; }
 
-        public void ZoomToScale(float scale)
-        {
-            _scale = scale;
-            if (OnZoomChanged != null)
-                OnZoomChanged(this, new _DPfsctrlEvents_OnZoomChangedEvent { newScale = scale });
-        }
+        public void ZoomToScale(float scale) { _scale = scale; }
 
         public void InvokeMenuItem(int menuId) { }
         public bool CheckMenuItem(int menuId, ref short isChecked) { return false; }

@@ -43,12 +43,7 @@ namespace PfsCtrl
         public double ScaleFactor
         {
             get { return _scaleFactor; }
-            set
-            {
-                _scaleFactor = value;
-                if (FlowsheetEvent != null)
-                    FlowsheetEvent(this, new FlowsheetEventArgs { Event = "ZoomChanged" });
-            }
+            set { _scaleFactor = value; }
         }
 
         /// <summary>Shows the flowsheet; the stand-in only keeps it.</summary>
