@@ -2452,3 +2452,108 @@ namespace BelneLia.LanroVex.Infrastructure
         }
     }
 }
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+    using BelneLia.Visualisation.CommonShell;
+    using Microsoft.Practices.Unity;
+    using System.Collections.Generic;
+    using System.Windows.Input;
+    using System.Windows.Media;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>Marks a plot module: the name its ad hoc plot ribbon manager is found by, and the manager's type.</summary>
+    [System.AttributeUsage(System.AttributeTargets.Class)]
+    public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
+    {
+    }
+
+    /// <summary>Marks a plot wizard module: the name its ribbon manager is found by, and the manager's type.</summary>
+    [System.AttributeUsage(System.AttributeTargets.Class)]
+    public partial class RibbonPlotWizardMgrAttribute : System.Attribute
+    {
+    }
+
+    /// <summary>
+    /// A command of the program's menus: runs its delegate, asks its can-execute delegate, and
+    /// binds its key gesture on the target element where one is given.
+    /// </summary>
+    public partial class ApwnCommand<T> : ICommand
+    {
+
+        public ApwnCommand(Action<T> execute)
+            : this(execute, null)
+        {
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+
+    /// <summary>The stream report templates.</summary>
+    public partial interface IStreamReportPresenter
+    {
+
+        /// <summary>Opens the stream summary for the context (the flowsheet's context type), the node path and the stream group.</summary>
+        void OpenStreamSummaryReport(System.Enum context, string mainNodePath, object streamGroup);
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using System.Windows.Input;
+    using Microsoft.Practices.Composite.Logging;
+
+    public static partial class SystemEnvironment
+    {
+
+        /// <summary>A logger that writes each message as one line to its file.</summary>
+        public partial class DebugLogger : ILoggerFacade
+        {
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+    using System.Windows;
+
+    public static partial class SystemEnvironment
+    {
+
+        /// <summary>A logger that writes to a file, whose path the messages point the user to.</summary>
+        public partial class DebugLogger : ILoggerFacade
+        {
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows.Input;
+    using Microsoft.Practices.Composite.Presentation.Commands;
+
+    public static partial class CommandExtensions
+    {
+        /// <summary>Has the command's sources ask it again whether it can run.</summary>
+        public static void RaiseCanExecuteChanged(this ICommand command)
+        {
+            var delegateCommand = command as DelegateCommand<object>;
+            var apwnCommand = command as ApwnCommand<object>;
+            if (delegateCommand != null)
+                delegateCommand.RaiseCanExecuteChanged();
+            else if (apwnCommand != null)
+                apwnCommand.RaiseCanExecuteChanged();
+            else
+                CommandManager.InvalidateRequerySuggested();
+        }
+    }
+}

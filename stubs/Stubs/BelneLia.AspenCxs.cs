@@ -706,3 +706,17 @@ namespace BelneLia.AspenCxs
         Stopped
     }
 }
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>One node of the case tree; its value is kept as set.</summary>
+    public partial class CxsNode
+    {
+
+        /// <summary>An attribute of the node; the stand-in node has its value only.</summary>
+        public object GetAttribute(string attributeName)
+        {
+            return attributeName == "value" ? Value : null;
+        }
+    }
+}

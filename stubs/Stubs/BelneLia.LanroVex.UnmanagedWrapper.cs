@@ -1048,7 +1048,7 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static string GetNodeDescription(string nodePath, bool isSubObject) { return null; }
         public static int GetNodeStatusCode(string nodePath) { return 0; }
         public static string GetNodeStatusByPath(string activePath) { return null; }
-        public static Dictionary<string, int> TraversalReconcileNodes() { return new Dictionary<string, int>(); }
+        public static Dictionary<string, string> TraversalReconcileNodes() { return new Dictionary<string, string>(); }
     }
 }
 
@@ -1131,6 +1131,8 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         /// <summary>The files stored with the case; none are known without the engine.</summary>
         public static List<string> ExtractAssociatedFileList(string casePath) { return new List<string>(); }
         public static void SetFlowsheetModeGlobalPointer(string mode) { }
+        /// <summary>The engine's global text of the name; none without the engine.</summary>
+        public static string StringGetGlobalPointer(string name) { return null; }
     }
 
     /// <summary>How the engine's file dialog treats the current folder.</summary>
