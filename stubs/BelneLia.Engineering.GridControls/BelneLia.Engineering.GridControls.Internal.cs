@@ -11,6 +11,11 @@ namespace BelneLia.Engineering.GridControls.Internal
         {
             get { return null; }
         }
+
+        public static ImageSource Copy16
+        {
+            get { return null; }
+        }
     }
 
     public static partial class GridControlHelper

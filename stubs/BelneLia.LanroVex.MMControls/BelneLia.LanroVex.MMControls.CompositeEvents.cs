@@ -317,7 +317,9 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     {
         Add,
         Delete,
-        Rename
+        Rename,
+        Deleted = Delete,
+        Renamed = Rename
     }
 
     public partial class EOObjectiveEventArgs

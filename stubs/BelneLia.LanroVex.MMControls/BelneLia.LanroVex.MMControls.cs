@@ -1058,12 +1058,6 @@ namespace BelneLia.LanroVex.MMControls
         }
     }
 
-    /// <summary>The icons of the common menu items; the stand-in has no images.</summary>
-    public static partial class ImageSourceHelper
-    {
-        public static ImageSource Copy16 { get { return null; } }
-    }
-
     /// <summary>Finds elements in the visual tree.</summary>
     public static partial class MyVisualHelper
     {

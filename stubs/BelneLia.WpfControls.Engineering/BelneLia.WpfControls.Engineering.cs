@@ -134,3 +134,15 @@ namespace BelneLia.WpfControls.Engineering
         }
     }
 }
+
+namespace BelneLia.WpfControls.Engineering
+{
+    /// <summary>The icons of the common menu items; the stand-in has no art for them.</summary>
+    public static partial class ImageSourceHelper
+    {
+        public static System.Windows.Media.ImageSource Copy16
+        {
+            get { return null; }
+        }
+    }
+}

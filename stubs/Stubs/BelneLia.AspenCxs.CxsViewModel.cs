@@ -143,7 +143,7 @@ namespace BelneLia.AspenCxs.CxsViewModel
         }
 
         /// <summary>Asks for the id of a new child; no engine here, so nothing is added.</summary>
-        public bool? ShowAddChildDialog(string path, out string childId, bool showCopyFrom = false, bool useReverseOrder = false)
+        public bool? ShowAddChildDialog(string path, out string childId, bool showObjectType = false, bool useReverseOrder = false)
         {
             childId = null;
             return false;

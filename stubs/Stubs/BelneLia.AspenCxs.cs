@@ -447,7 +447,7 @@ namespace BelneLia.AspenCxs
     {
         public CxsSolverRunState RunState { get; set; }
 
-        public object InvokeAction(string action, object[] args)
+        public object InvokeAction(string action, params object[] args)
         {
             return null;
         }
@@ -541,7 +541,6 @@ namespace BelneLia.AspenCxs
 namespace BelneLia.AspenCxs
 {
     using System.Collections.Generic;
-    using BelneLia.LanroVex.Infrastructure;
 
     public partial class CxsNode
     {

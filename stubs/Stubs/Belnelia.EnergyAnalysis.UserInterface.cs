@@ -226,13 +226,6 @@ namespace Belnelia.EnergyAnalysis.UserInterface
     }
 
     /// <summary>The import and export of equation-oriented variables through the local server; none is running here.</summary>
-    public static partial class EoVariableIOHelp
-    {
-        public static int GetLocalHost() { return 0; }
-
-        public static bool CanEoVariableIO() { return false; }
-    }
-
     public partial interface IEOVariableListPresenter
     {
         bool CanExecuteListVariables(object editor);

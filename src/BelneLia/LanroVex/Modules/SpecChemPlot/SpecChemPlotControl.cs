@@ -40,7 +40,6 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
             Content = panel;
 
             ChartUpdateBehavior = new RuntimeChartUpdateBehavior(this);
-            ContextMenuHelper = new SpecChemPlotContextMenuHelper(this);
             plotControl.DefaultContextMenuOpening += (sender, args) => ContextMenuHelper.OnDefaultContextMenuOpening(args);
             _draggingMonitor = new PlotWindowDraggingMonitor(this);
             Loaded += (sender, args) => _draggingMonitor.OnPlotLoaded();
@@ -52,8 +51,6 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
         public IUnityContainer UnityContainer { get; private set; }
 
         public RuntimeChartUpdateBehavior ChartUpdateBehavior { get; private set; }
-
-        public SpecChemPlotContextMenuHelper ContextMenuHelper { get; private set; }
 
         public SpecChemPlotMode Mode
         {
