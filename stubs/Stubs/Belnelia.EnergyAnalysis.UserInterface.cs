@@ -321,3 +321,42 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         }
     }
 }
+
+namespace Belnelia.EnergyAnalysis.UserInterface
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>Makes the energy analysis forms and keeps the ribbon state of each project; no project is open here.</summary>
+    public static partial class EACFormFactory
+    {
+
+        public partial class EACTreeNodeRibbonInfo
+        {
+        }
+    }
+}
+
+namespace Belnelia.EnergyAnalysis.UserInterface
+{
+
+    /// <summary>Values the shell reads.</summary>
+    public enum EACTreeNodeRibbonStatus
+    {
+        AutoRun,
+        General,
+        Running,
+        Selected
+    }
+
+    public partial class EACTreeNodeRibbonInfo
+    {
+        public int ScenarioCount { get; set; }
+
+        public EACTreeNodeRibbonStatus Status { get; set; }
+    }
+
+    public partial class UINavigtorView { }
+
+    public partial class ApplicationWrapper { }
+}
