@@ -1948,7 +1948,7 @@ namespace BelneLia.LanroVex.Infrastructure
     {
 
         /// <summary>Opens the flowsheet screen of the hierarchy at the path.</summary>
-        void ShowHierarchyScreen(string hierarchyPath);
+        bool ShowHierarchyScreen(string hierarchyPath);
     }
 
     /// <summary>The user's settings of the program, kept for the session.</summary>
@@ -2231,17 +2231,6 @@ namespace BelneLia.LanroVex.Infrastructure
     {
         CA_REFRESH_PHD_UNITSET_CHANGE
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System;
-    using BelneLia.LanroVex.Infrastructure;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
-    public partial class StoreValueEvent : CompositePresentationEvent<StoreValueEventArgs> { }
-
-    public partial class StoreValueEventArgs : EventArgs { }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
