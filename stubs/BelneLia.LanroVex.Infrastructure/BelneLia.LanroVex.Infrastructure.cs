@@ -1796,15 +1796,6 @@ namespace BelneLia.LanroVex.Infrastructure
     }
 }
 
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System;
-    using BelneLia.LanroVex.Infrastructure;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
-
-}
-
 namespace BelneLia.LanroVex.Infrastructure
 {
 
@@ -1812,8 +1803,6 @@ namespace BelneLia.LanroVex.Infrastructure
     {
         public EAOperations opt { get; set; }
     }
-
-
 
 }
 
@@ -1836,11 +1825,6 @@ namespace BelneLia.LanroVex.Infrastructure
         /// <summary>Has every open form and plot update its values from the case.</summary>
         void UpdateAllForms();
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-
 }
 
 namespace BelneLia.LanroVex.Infrastructure
@@ -1964,7 +1948,7 @@ namespace BelneLia.LanroVex.Infrastructure
     {
 
         /// <summary>Opens the flowsheet screen of the hierarchy at the path.</summary>
-        void ShowHierarchyScreen(string hierarchyPath);
+        bool ShowHierarchyScreen(string hierarchyPath);
     }
 
     /// <summary>The user's settings of the program, kept for the session.</summary>
@@ -2236,5 +2220,211 @@ namespace BelneLia.LanroVex.Infrastructure
         bool CanAppendToTemplate(object rootModel, object node);
 
         void AppendToTemplate(object rootModel, object node);
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+
+    /// <summary>Values the shell reads.</summary>
+    public enum CARefreshEnum
+    {
+        CA_REFRESH_PHD_UNITSET_CHANGE
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+
+    public partial class RibbonWindowContentHost { }
+
+    public partial class NavigatorViewCollection { }
+
+    public partial class AcsColumn { }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using System.Windows.Input;
+    using Microsoft.Practices.Composite.Logging;
+
+    public static partial class SystemEnvironment
+    {
+
+        /// <summary>A logger that writes each message as one line to its file.</summary>
+        public partial class DebugLogger : ILoggerFacade
+        {
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+    using System.Windows;
+
+    public static partial class SystemEnvironment
+    {
+
+        /// <summary>A logger that writes to a file, whose path the messages point the user to.</summary>
+        public partial class DebugLogger : ILoggerFacade
+        {
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using System.Windows.Input;
+    using Microsoft.Practices.Composite.Logging;
+
+    public static partial class SystemEnvironment
+    {
+
+        /// <summary>A logger that writes each message as one line to its file.</summary>
+        public partial class DebugLogger : ILoggerFacade
+        {
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+    using System.Windows;
+
+    public static partial class SystemEnvironment
+    {
+
+        /// <summary>A logger that writes to a file, whose path the messages point the user to.</summary>
+        public partial class DebugLogger : ILoggerFacade
+        {
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using System.Windows.Input;
+    using Microsoft.Practices.Composite.Logging;
+
+    public static partial class SystemEnvironment
+    {
+
+        /// <summary>A logger that writes each message as one line to its file.</summary>
+        public partial class DebugLogger : ILoggerFacade
+        {
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+    using System.Windows;
+
+    public static partial class SystemEnvironment
+    {
+
+        /// <summary>A logger that writes to a file, whose path the messages point the user to.</summary>
+        public partial class DebugLogger : ILoggerFacade
+        {
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+    using BelneLia.Visualisation.CommonShell;
+    using Microsoft.Practices.Unity;
+    using System.Collections.Generic;
+    using System.Windows.Input;
+    using System.Windows.Media;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>
+    /// A command of the program's menus: runs its delegate, asks its can-execute delegate, and
+    /// binds its key gesture on the target element where one is given.
+    /// </summary>
+    public partial class ApwnCommand<T> : ICommand
+    {
+
+        public ApwnCommand(Action<T> execute)
+            : this(execute, null)
+        {
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+
+    /// <summary>The stream report templates.</summary>
+    public partial interface IStreamReportPresenter
+    {
+
+        /// <summary>Opens the stream summary for the context (the flowsheet's context type), the node path and the stream group.</summary>
+        void OpenStreamSummaryReport(System.Enum context, string mainNodePath, object streamGroup);
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using System.Windows.Input;
+    using Microsoft.Practices.Composite.Logging;
+
+    public static partial class SystemEnvironment
+    {
+
+        /// <summary>A logger that writes each message as one line to its file.</summary>
+        public partial class DebugLogger : ILoggerFacade
+        {
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+    using System.Windows;
+
+    public static partial class SystemEnvironment
+    {
+
+        /// <summary>A logger that writes to a file, whose path the messages point the user to.</summary>
+        public partial class DebugLogger : ILoggerFacade
+        {
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows.Input;
+    using Microsoft.Practices.Composite.Presentation.Commands;
+
+    public static partial class CommandExtensions
+    {
+        /// <summary>Has the command's sources ask it again whether it can run.</summary>
+        public static void RaiseCanExecuteChanged(this ICommand command)
+        {
+            var delegateCommand = command as DelegateCommand<object>;
+            var apwnCommand = command as ApwnCommand<object>;
+            if (delegateCommand != null)
+                delegateCommand.RaiseCanExecuteChanged();
+            else if (apwnCommand != null)
+                apwnCommand.RaiseCanExecuteChanged();
+            else
+                CommandManager.InvalidateRequerySuggested();
+        }
     }
 }

@@ -113,7 +113,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 
     public partial class CxsCaseDataUpdatedEventArgs : EventArgs { }
 
-
     public partial class SimChangedEvent : CompositePresentationEvent<SimChangedEventArgs> { }
 
     public partial class SimChangedEventArgs : EventArgs { }
@@ -305,7 +304,9 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     {
         Add,
         Delete,
-        Rename
+        Rename,
+        Deleted = Delete,
+        Renamed = Rename
     }
 
     public partial class EOObjectiveEventArgs
@@ -385,8 +386,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     }
     public partial class ExchangerRevertEvent : CompositePresentationEvent<ExchangerRevertEventArgs> { }
 
-    public partial class MoveHierarchyToHierarchyEventArgs : EventArgs { }
-    public partial class MoveHierarchyToHierarchyEvent : CompositePresentationEvent<MoveHierarchyToHierarchyEventArgs> { }
 }
 
 namespace BelneLia.LanroVex.MMControls.CompositeEvents

@@ -86,4 +86,3 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
         public void ResetStreamForUnconnectedPSV(string scenarioPath) { }
     }
 }
-

@@ -112,7 +112,8 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static void CleanIwpInputParametersM(int cleanType) { }
         public static void SetReturnCurrent(int value) { }
         public static void SuspendMessageBox(int state) { }
-        public static void SMCreateRecordM(int kind, string name, ref string id) { }
+        /// <summary>Creates a record in the engine's data; 0 (failed) without an engine.</summary>
+        public static int SMCreateRecordM(int kind, string name, ref string id) { return 0; }
         public static string GetScalarValue(string field, string name, string component, int setno, int element, int attribute, int type) { return null; }
         public static void SetScalarValue(string field, string name, string component, string value, int setno, int element, int count, int attribute, int type) { }
         public static string GetPureComponentValue(string parameter, string field, string row, string component) { return null; }
@@ -1047,7 +1048,7 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static string GetNodeDescription(string nodePath, bool isSubObject) { return null; }
         public static int GetNodeStatusCode(string nodePath) { return 0; }
         public static string GetNodeStatusByPath(string activePath) { return null; }
-        public static Dictionary<string, int> TraversalReconcileNodes() { return new Dictionary<string, int>(); }
+        public static Dictionary<string, string> TraversalReconcileNodes() { return new Dictionary<string, string>(); }
     }
 }
 
@@ -1130,6 +1131,8 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         /// <summary>The files stored with the case; none are known without the engine.</summary>
         public static List<string> ExtractAssociatedFileList(string casePath) { return new List<string>(); }
         public static void SetFlowsheetModeGlobalPointer(string mode) { }
+        /// <summary>The engine's global text of the name; none without the engine.</summary>
+        public static string StringGetGlobalPointer(string name) { return null; }
     }
 
     /// <summary>How the engine's file dialog treats the current folder.</summary>
@@ -1277,8 +1280,8 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         /// <summary>The blocks of a hierarchy with their types as item text; none without the engine.</summary>
         public static string GetHierarchyBlockAndTypeList(string hierarchyPath) { return null; }
 
-        /// <summary>The streams of the given type in all hierarchies by name; none without the engine.</summary>
-        public static Dictionary<string, string> GetAllHierarchiesStreamList(string streamType, bool includeTopLevel) { return null; }
+        /// <summary>The streams of the given type in all hierarchies ("a.b" to "s1;s2;"); none without the engine.</summary>
+        public static Dictionary<string, string> GetAllHierarchiesStreamList(string streamType, bool includeTopLevel) { return new Dictionary<string, string>(); }
     }
 
     /// <summary>The engine's codes for the document's wait cursor.</summary>

@@ -26,6 +26,7 @@ using DesktopColor = System.Drawing.Color;
 using WpfColor = System.Windows.Media.Color;
 using BelneLia.LanroVex.Localization;
 using BelneLia.LanroVex.Infrastructure.Events;
+using ATVInterfacesVB;
 
 namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
 {
@@ -1052,6 +1053,18 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
             if (pfs != null)
             {
                 pfs.CancelInsertMode();
+            }
+        }
+
+        /// <summary>
+        /// Start PSV block insert mode: the relief device kind ("PSV" or "RuptureDisk") becomes the
+        /// model type the flowsheet inserts, as a choice in the model palette does
+        /// </summary>
+        public void AddPSVBlock(string blockType)
+        {
+            if (pfs != null)
+            {
+                MMPFSHelper.SetModelTypeChanged("Data", (Aosapfs.IAModel)pfs.GetRootModel(), blockType);
             }
         }
 
