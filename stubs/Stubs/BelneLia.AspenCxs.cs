@@ -409,7 +409,8 @@ namespace BelneLia.AspenCxs
     /// <summary>The case's solver: its run state and actions. No engine is behind it, so it never runs and can do nothing.</summary>
     public partial class CxsSolver
     {
-        public CxsSolverRunState RunState { get { return CxsSolverRunState.Stopped; } }
+        /// <summary>No engine runs the solver, so its state stays Stopped whatever a caller sets.</summary>
+        public CxsSolverRunState RunState { get { return CxsSolverRunState.Stopped; } set { } }
 
         /// <summary>Whether the solver's run state is followed; kept as set.</summary>
         public bool TrackRunState { get; set; }
