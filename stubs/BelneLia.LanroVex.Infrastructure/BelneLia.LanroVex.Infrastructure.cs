@@ -818,9 +818,9 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public string PathKey { get; set; }
 
-        public bool ResultsOnly { get; set; }
+        public bool? ResultsOnly { get; set; }
 
-        public bool CloseContentOnUnload { get; set; }
+        public bool? CloseContentOnUnload { get; set; }
 
         public System.Collections.Generic.Dictionary<string, object> Parameters { get; private set; }
     }

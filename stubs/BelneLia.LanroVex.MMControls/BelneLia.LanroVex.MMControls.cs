@@ -489,7 +489,7 @@ namespace BelneLia.LanroVex.MMControls
     /// <summary>A form of tabs.</summary>
     public partial class MMTabTemplate : System.Windows.Controls.UserControl
     {
-        public object ActiveTabPage { get; set; }
+        public MMTabPage ActiveTabPage { get; set; }
 
         /// <summary>Selects the tab of that name; false where the form has none.</summary>
         public bool SetSelectedTab(string tabName)

@@ -272,6 +272,11 @@ namespace BelneLia.AspenCxs
         StopDisplayCalculationBarException,
         KillDisplayCalculationBar
 ,        CalcFully,
+        TextMessage,
+        BeginSolve,
+        EndSolve,
+        EndConvergence,
+        EndQuery,
         BeforeProcess,
         Data,
         Complete,
