@@ -98,7 +98,7 @@ namespace BelneLia.AspenCxs
     /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
     public static partial class CxsConverter
     {
-        public static string ValueToString(object value)
+        public static string ValueToString(this object value)
         {
             return value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture);
         }
@@ -119,7 +119,7 @@ namespace BelneLia.AspenCxs
             }
         }
 
-        public static double? ValueToDouble(object value)
+        public static double? ValueToDouble(this object value)
         {
             if (value == null)
                 return null;
@@ -143,7 +143,7 @@ namespace BelneLia.AspenCxs
             return i.HasValue ? i.Value != 0 : (bool?)null;
         }
 
-        public static string[] ValueToStringArray(object value)
+        public static string[] ValueToStringArray(this object value)
         {
             if (value == null)
                 return null;
@@ -154,7 +154,7 @@ namespace BelneLia.AspenCxs
             return new[] { ValueToString(value) };
         }
 
-        public static System.Collections.ObjectModel.Collection<string> ValueToStringCollection(object value)
+        public static System.Collections.ObjectModel.Collection<string> ValueToStringCollection(this object value)
         {
             var array = ValueToStringArray(value);
             return array == null ? null : new System.Collections.ObjectModel.Collection<string>(array.ToList());
