@@ -246,8 +246,11 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
       MTFill = new MenuTool();
       MTFill.Opening += MTFill_Opening;
       TMIFillColorPicker = new ToolMenuItem();
+      TMIFillColorPicker.Name = "TMIFillColorPicker";
+      TMIFillColorPicker.Template = ColorPickerTemplate("FillColorPicker");
       TMIFillColorPicker.Click += TMIFillColorPicker_Click;
       MTFill.Items.Add(TMIFillColorPicker);
+      MTFill.Items.Add(new Separator());
       TMIFillNoFill = new ToolMenuItem();
       TMIFillNoFill.Click += TMIFillColorPicker_Click;
       CheckBoxTool noFillCheckBox = new CheckBoxTool();
@@ -259,8 +262,11 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
       MTLine = new MenuTool();
       MTLine.Opening += MTLine_Opening;
       TMIColorPicker = new ToolMenuItem();
+      TMIColorPicker.Name = "TMIColorPicker";
+      TMIColorPicker.Template = ColorPickerTemplate("LineColorPicker");
       TMIColorPicker.Click += MTLineToolMenuItem_Click;
       MTLine.Items.Add(TMIColorPicker);
+      MTLine.Items.Add(new Separator());
 
       MTWeight = new MenuTool();
       MTWeight.Opened += MTWeight_Opened;
@@ -281,6 +287,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
         MTStyle.Items.Add(styleItem);
       }
       MTLine.Items.Add(MTStyle);
+      MTLine.Items.Add(new Separator());
 
       TMIOutline = new ToolMenuItem();
       CheckBox outlineCheckBox = new CheckBox();
@@ -305,6 +312,14 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
       Grid_2.Children.Add(panel);
 
       Content = Grid_2;
+    }
+
+    /// <summary>
+    /// The template of a colour menu item: the item is the colour picker, found by its name.
+    /// </summary>
+    private static ControlTemplate ColorPickerTemplate(string pickerName)
+    {
+      return new ControlTemplate(typeof(ToolMenuItem)) { VisualTree = new FrameworkElementFactory(typeof(TextColorPicker), pickerName) };
     }
 
     /// <summary>
