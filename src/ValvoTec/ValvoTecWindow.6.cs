@@ -40,6 +40,7 @@ using Infragistics.Windows.Ribbon;
 using Microsoft.Win32;
 using Belnelia.EnergyAnalysis.Integration;
 using ValvoTec.Infrastructure;
+using BelneLia.LanroVex.Modules.StartPage;
 
 namespace ValvoTec
 {
@@ -119,7 +120,7 @@ namespace ValvoTec
             }
             if (app != null && app.ActiveDocument != null)
             {
-                ((app.ActiveDocument as ApwnDocument).Import(pathName));
+                (app.ActiveDocument as ApwnDocument).Import(pathName);
             }
         }
 

@@ -25,9 +25,73 @@ namespace BelneLia.LanroVex.Infrastructure
         public string fatherNodePath { get; set; }
     }
 
+    /// <summary>The message boxes asked for from other threads: the context of the UI thread they are shown on.</summary>
+    public static partial class OpenMessageBox
+    {
+        public static System.Threading.SynchronizationContext _syncContext;
+    }
+
+    /// <summary>Runs an action on the dispatcher once for all the requests made before it runs.</summary>
+    public static partial class DispatcherExtensions
+    {
+        private static readonly HashSet<Delegate> _pending = new HashSet<Delegate>();
+
+        public static void BeginInvokeOnce(this System.Windows.Threading.Dispatcher dispatcher, Action action, System.Windows.Threading.DispatcherPriority priority)
+        {
+            lock (_pending)
+            {
+                if (!_pending.Add(action))
+                    return;
+            }
+            dispatcher.BeginInvoke(priority, new Action(() =>
+            {
+                lock (_pending)
+                {
+                    _pending.Remove(action);
+                }
+                action();
+            }));
+        }
+    }
+
+    /// <summary>The status bar's view of a simulation status: its text and background.</summary>
+    public partial class SimulationStatusView
+    {
+        public string StatusText { get; set; }
+
+        public Brush Background { get; set; }
+    }
+
+    /// <summary>Builds the status bar's view of a status; the stand-in knows no colours of the status codes.</summary>
+    public static partial class SimulationStatusViewBuilder
+    {
+        public static Brush GetBrush(int statusCode)
+        {
+            return Brushes.Transparent;
+        }
+
+        public static SimulationStatusView Build(string message)
+        {
+            return new SimulationStatusView { StatusText = message, Background = Brushes.Transparent };
+        }
+    }
+
     /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
     public partial class ApwnDocumentControl : ScreenContentControl
     {
+        /// <summary>Where the screen may be docked; kept as set.</summary>
+        public bool AllowDocking { get; set; } = true;
+
+        public bool AllowInDocumentHost { get; set; } = true;
+
+        /// <summary>Whether the screen is the active document screen; kept as set.</summary>
+        public bool IsActiveStatus { get; private set; }
+
+        public void SetIsActiveStatus(bool isActive)
+        {
+            IsActiveStatus = isActive;
+        }
+
         /// <summary>Whether the open model has a node at this path; no model is open in the stand-in.</summary>
         public static bool IsMainNodeExisting(Microsoft.Practices.Unity.IUnityContainer container, string path)
         {
@@ -170,7 +234,7 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public enum MMMessageBoxImage { None = 0, Hand = 16, Error = 16, Stop = 16, Question = 32, Exclamation = 48, Warning = 48, Asterisk = 64, Information = 64 ,        MMMB_None ,        MMMB_IconError ,        MMMB_IconQuestion ,        MMMB_IconWarning ,        MMMB_Information }
 
-    public enum MMMessageBoxResult { None = 0, OK = 1, Cancel = 2, Yes = 6, No = 7 ,        Abort ,        Retry ,        Ignore ,        MMMB_None ,        MMMB_OK ,        MMMB_CANCEL ,        MMMB_ABORT ,        MMMB_RETRY ,        MMMB_IGNORE ,        MMMB_YES ,        MMMB_NO }
+    public enum MMMessageBoxResult { None = 0, OK = 1, Cancel = 2, Abort = 3, Retry = 4, Ignore = 5, Yes = 6, No = 7, MMMB_None = 0, MMMB_OK = 1, MMMB_CANCEL = 2, MMMB_ABORT = 3, MMMB_RETRY = 4, MMMB_IGNORE = 5, MMMB_YES = 6, MMMB_NO = 7 }
 
     /// <summary>The program's message box: shows the text with WPF's message box (the help arguments have no help viewer here).</summary>
     public static partial class MMMessageBox
@@ -417,7 +481,6 @@ namespace BelneLia.LanroVex.Infrastructure
         Simulation,
         SimulationMode,
         SimulationWizard,
-        Setup,
         Sizeup,
         Standard,
         Steady_State,
@@ -444,11 +507,6 @@ namespace BelneLia.LanroVex.Infrastructure
         {
             _execute = execute;
             _canExecute = canExecute;
-        }
-
-        public ApwnCommand(Action<T> execute)
-            : this(execute, null)
-        {
         }
 
         public ApwnCommand(Action<T> execute, Func<T, bool> canExecute, UIElement target, KeyGesture gesture)
@@ -639,9 +697,10 @@ namespace BelneLia.LanroVex.Infrastructure
             set { _savedWindowSize = value; }
         }
 
-        public System.Windows.WindowState SavedWindowState
+        /// <summary>The window's last state; null where none was saved.</summary>
+        public System.Windows.WindowState? SavedWindowState
         {
-            get { return _savedWindowState is System.Windows.WindowState ? (System.Windows.WindowState)_savedWindowState : System.Windows.WindowState.Normal; }
+            get { return _savedWindowState as System.Windows.WindowState?; }
             set { _savedWindowState = value; }
         }
 
@@ -1431,6 +1490,14 @@ namespace BelneLia.LanroVex.Infrastructure
         public void Restart() { }
     }
 
+    /// <summary>A screen that brings ribbon groups of its own into a tab of the shell's ribbon while it is active.</summary>
+    public partial interface IRibbonEmbeddable
+    {
+        string TargetRibbonTab { get; }
+
+        System.Collections.Generic.IEnumerable<Infragistics.Windows.Ribbon.RibbonGroup> RibbonGroups { get; }
+    }
+
     /// <summary>The dialog that reorders the components.</summary>
     public partial class ReorderComp : System.Windows.Window
     {
@@ -1454,9 +1521,9 @@ namespace BelneLia.LanroVex.Infrastructure
     }
 
     /// <summary>Values the shell reads.</summary>
-    public enum SaveAsType
+    public static partial class SaveAsType
     {
-        NL
+        public const int NL = 0;
     }
 
     /// <summary>The program's own cursors; the stand-in has no cursor files, so the system's busy cursor stands for them.</summary>
@@ -1468,16 +1535,10 @@ namespace BelneLia.LanroVex.Infrastructure
         }
     }
 
-    /// <summary>Values the shell reads.</summary>
-    public enum CxsLookupActions
+    /// <summary>The look-up actions of the case.</summary>
+    public static partial class CxsLookupActions
     {
-        LookupFlowsheetFilename
-    }
-
-    /// <summary>Values the shell reads.</summary>
-    public enum CARefreshEnum
-    {
-        CA_REFRESH_PHD_UNITSET_CHANGE
+        public const string LookupFlowsheetFilename = "LookupFlowsheetFilename";
     }
 
     /// <summary>The embedded browser library of the help viewer; the stand-in has none to load.</summary>
@@ -1488,9 +1549,33 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public partial class ApwnPanelControl { }
 
-    public partial class PSVGroupIsEnabledToOpacityConverter { }
+    /// <summary>A disabled safety-analysis group is shown dimmed: full opacity when enabled, half when not.</summary>
+    public partial class PSVGroupIsEnabledToOpacityConverter : System.Windows.Data.IValueConverter
+    {
+        public object Convert(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            return value is bool && (bool)value ? 1.0 : 0.5;
+        }
 
-    public partial class PSVGroupIsEnabledSimulationEnvironmentToTooltipMultiConverter { }
+        public object ConvertBack(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            throw new System.NotSupportedException();
+        }
+    }
+
+    /// <summary>The tooltip of the safety-analysis group from whether it is enabled and whether the simulation group is selected; the stand-in has no tooltip texts, so none.</summary>
+    public partial class PSVGroupIsEnabledSimulationEnvironmentToTooltipMultiConverter : System.Windows.Data.IMultiValueConverter
+    {
+        public object Convert(object[] values, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            return null;
+        }
+
+        public object[] ConvertBack(object value, System.Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
+        {
+            throw new System.NotSupportedException();
+        }
+    }
 
     public static partial class MMProductCodeUnmanaged
     {
@@ -1520,7 +1605,41 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public partial class EmptyScreenContentControl { }
 
-    public partial interface IUnitProcedureResultSummaryPresenter { }
+    /// <summary>Moves the ribbon groups of the screen that stops being active out of the ribbon, and those of the new one in.</summary>
+    public static partial class RibbonEmbedHelper
+    {
+        public static void UpdateEmbeddedRibbon(IRibbonEmbeddable oldScreen, IRibbonEmbeddable newScreen, Infragistics.Windows.Ribbon.XamRibbon ribbon)
+        {
+            if (ribbon == null)
+                return;
+            if (oldScreen != null && oldScreen.RibbonGroups != null)
+            {
+                foreach (Infragistics.Windows.Ribbon.RibbonTabItem tab in ribbon.Tabs)
+                {
+                    foreach (Infragistics.Windows.Ribbon.RibbonGroup group in oldScreen.RibbonGroups)
+                        tab.RibbonGroups.Remove(group);
+                }
+            }
+            if (newScreen != null && newScreen.RibbonGroups != null)
+            {
+                foreach (Infragistics.Windows.Ribbon.RibbonTabItem tab in ribbon.Tabs)
+                {
+                    if (tab.Name != newScreen.TargetRibbonTab)
+                        continue;
+                    foreach (Infragistics.Windows.Ribbon.RibbonGroup group in newScreen.RibbonGroups)
+                    {
+                        if (!tab.RibbonGroups.Contains(group))
+                            tab.RibbonGroups.Add(group);
+                    }
+                }
+            }
+        }
+    }
+
+    public partial interface IUnitProcedureResultSummaryPresenter
+    {
+        void ShowResultSummaryScreen(string batchFlowsheetPath);
+    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
@@ -1575,8 +1694,12 @@ namespace BelneLia.LanroVex.Infrastructure
     {
         IList<string> GetTemplates(bool includeDefault);
 
-        /// <summary>Opens the stream summary for the context (the flowsheet's context type), the node path and the stream group.</summary>
-        void OpenStreamSummaryReport(System.Enum context, string mainNodePath, object streamGroup);
+        /// <summary>The stream groups: caption and key of each.</summary>
+        IEnumerable<System.Tuple<string, string>> GetStreamGroups();
+
+        bool CanOpenReport(object flowsheetContext, string streamGroup);
+
+        void OpenStreamSummaryReport(object flowsheetContext, string mainNodePath, object streamGroup);
     }
 
     public partial class StreamGroupInfo
@@ -1681,11 +1804,6 @@ namespace BelneLia.LanroVex.Infrastructure
         public EAOperations opt { get; set; }
     }
 
-    public partial class RibbonWindowContentHost { }
-
-    public partial class NavigatorViewCollection { }
-
-    public partial class AcsColumn { }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
@@ -1706,22 +1824,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
         /// <summary>Has every open form and plot update its values from the case.</summary>
         void UpdateAllForms();
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-
-    /// <summary>Values the shell reads.</summary>
-    public enum CxsSolverRunState
-    {
-        Active,
-        Completed,
-        ConvergenceError,
-        RunError,
-        Running,
-        State_Running,
-        Stopped
     }
 }
 
@@ -1845,8 +1947,8 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial interface IApwnDocument
     {
 
-        /// <summary>Opens the flowsheet screen of the hierarchy at the path; false when none could be opened.</summary>
-        bool ShowHierarchyScreen(string hierarchyPath);
+        /// <summary>Opens the flowsheet screen of the hierarchy at the path.</summary>
+        void ShowHierarchyScreen(string hierarchyPath);
     }
 
     /// <summary>The user's settings of the program, kept for the session.</summary>
@@ -1889,47 +1991,6 @@ namespace BelneLia.LanroVex.Infrastructure
             if (reset)
                 ClosingCause = FormClosingCause.ClosingCauseDefault;
             return cause;
-        }
-    }
-
-    /// <summary>A screen that puts ribbon groups of its own on a tab of the shell's ribbon while it is active.</summary>
-    public partial interface IRibbonEmbeddable
-    {
-        string TargetRibbonTab { get; }
-
-        System.Collections.Generic.IEnumerable<Infragistics.Windows.Ribbon.RibbonGroup> RibbonGroups { get; }
-    }
-
-    /// <summary>Swaps the ribbon groups that screens embed in the shell's ribbon.</summary>
-    public static partial class RibbonEmbedHelper
-    {
-        /// <summary>Takes the old screen's groups off the ribbon and adds the new screen's groups to the tab it names (by caption, else by header).</summary>
-        public static void UpdateEmbeddedRibbon(IRibbonEmbeddable oldScreen, IRibbonEmbeddable newScreen, Infragistics.Windows.Ribbon.XamRibbon ribbon)
-        {
-            if (ribbon == null)
-                return;
-            if (oldScreen != null && oldScreen.RibbonGroups != null)
-            {
-                foreach (var group in System.Linq.Enumerable.ToList(oldScreen.RibbonGroups))
-                {
-                    foreach (var tab in ribbon.Tabs)
-                        tab.RibbonGroups.Remove(group);
-                }
-            }
-            if (newScreen == null || newScreen.RibbonGroups == null)
-                return;
-            foreach (var tab in ribbon.Tabs)
-            {
-                if (tab.Caption == newScreen.TargetRibbonTab || (tab.Caption == null && Equals(tab.Header, newScreen.TargetRibbonTab)))
-                {
-                    foreach (var group in newScreen.RibbonGroups)
-                    {
-                        if (!tab.RibbonGroups.Contains(group))
-                            tab.RibbonGroups.Add(group);
-                    }
-                    return;
-                }
-            }
         }
     }
 }
@@ -2159,6 +2220,201 @@ namespace BelneLia.LanroVex.Infrastructure
         bool CanAppendToTemplate(object rootModel, object node);
 
         void AppendToTemplate(object rootModel, object node);
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+
+    /// <summary>Values the shell reads.</summary>
+    public enum CARefreshEnum
+    {
+        CA_REFRESH_PHD_UNITSET_CHANGE
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    public partial class StoreValueEvent : CompositePresentationEvent<StoreValueEventArgs> { }
+
+    public partial class StoreValueEventArgs : EventArgs { }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+
+    public partial class RibbonWindowContentHost { }
+
+    public partial class NavigatorViewCollection { }
+
+    public partial class AcsColumn { }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using System.Windows.Input;
+    using Microsoft.Practices.Composite.Logging;
+
+    public static partial class SystemEnvironment
+    {
+
+        /// <summary>A logger that writes each message as one line to its file.</summary>
+        public partial class DebugLogger : ILoggerFacade
+        {
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+    using System.Windows;
+
+    public static partial class SystemEnvironment
+    {
+
+        /// <summary>A logger that writes to a file, whose path the messages point the user to.</summary>
+        public partial class DebugLogger : ILoggerFacade
+        {
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using System.Windows.Input;
+    using Microsoft.Practices.Composite.Logging;
+
+    public static partial class SystemEnvironment
+    {
+
+        /// <summary>A logger that writes each message as one line to its file.</summary>
+        public partial class DebugLogger : ILoggerFacade
+        {
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+    using System.Windows;
+
+    public static partial class SystemEnvironment
+    {
+
+        /// <summary>A logger that writes to a file, whose path the messages point the user to.</summary>
+        public partial class DebugLogger : ILoggerFacade
+        {
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using System.Windows.Input;
+    using Microsoft.Practices.Composite.Logging;
+
+    public static partial class SystemEnvironment
+    {
+
+        /// <summary>A logger that writes each message as one line to its file.</summary>
+        public partial class DebugLogger : ILoggerFacade
+        {
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+    using System.Windows;
+
+    public static partial class SystemEnvironment
+    {
+
+        /// <summary>A logger that writes to a file, whose path the messages point the user to.</summary>
+        public partial class DebugLogger : ILoggerFacade
+        {
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Windows;
+    using System;
+    using BelneLia.AspenCxs;
+    using Microsoft.Practices.Composite.Logging;
+    using BelneLia.Visualisation.CommonShell;
+    using Microsoft.Practices.Unity;
+    using System.Collections.Generic;
+    using System.Windows.Input;
+    using System.Windows.Media;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>
+    /// A command of the program's menus: runs its delegate, asks its can-execute delegate, and
+    /// binds its key gesture on the target element where one is given.
+    /// </summary>
+    public partial class ApwnCommand<T> : ICommand
+    {
+
+        public ApwnCommand(Action<T> execute)
+            : this(execute, null)
+        {
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+
+    /// <summary>The stream report templates.</summary>
+    public partial interface IStreamReportPresenter
+    {
+
+        /// <summary>Opens the stream summary for the context (the flowsheet's context type), the node path and the stream group.</summary>
+        void OpenStreamSummaryReport(System.Enum context, string mainNodePath, object streamGroup);
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System;
+    using System.Windows.Input;
+    using Microsoft.Practices.Composite.Logging;
+
+    public static partial class SystemEnvironment
+    {
+
+        /// <summary>A logger that writes each message as one line to its file.</summary>
+        public partial class DebugLogger : ILoggerFacade
+        {
+        }
+    }
+}
+
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+    using System.Windows;
+
+    public static partial class SystemEnvironment
+    {
+
+        /// <summary>A logger that writes to a file, whose path the messages point the user to.</summary>
+        public partial class DebugLogger : ILoggerFacade
+        {
+        }
     }
 }
 

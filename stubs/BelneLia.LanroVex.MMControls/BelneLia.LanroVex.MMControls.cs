@@ -156,72 +156,6 @@ namespace BelneLia.LanroVex.MMControls
 
         /// <summary>A row was double-clicked.</summary>
         public event System.EventHandler<RowDoubleClickEventArgs> RowDoubleClick;
-
-        private readonly Infragistics.Windows.DataPresenter.XamDataGrid _dataGrid = new Infragistics.Windows.DataPresenter.XamDataGrid();
-
-        private readonly System.Collections.ObjectModel.ObservableCollection<MMScrollAreaField> _mmFields =
-            new System.Collections.ObjectModel.ObservableCollection<MMScrollAreaField>();
-
-        /// <summary>The grid that shows the rows.</summary>
-        public Infragistics.Windows.DataPresenter.XamDataGrid DataGrid
-        {
-            get { return _dataGrid; }
-        }
-
-        /// <summary>The columns the grid shows, in order.</summary>
-        public System.Collections.ObjectModel.ObservableCollection<MMScrollAreaField> MMFields
-        {
-            get { return _mmFields; }
-        }
-
-        public static readonly DependencyProperty DataSourceProperty =
-            DependencyProperty.Register("DataSource", typeof(System.Collections.IEnumerable), typeof(MMScrollArea),
-                new PropertyMetadata(null, (d, e) => ((MMScrollArea)d)._dataGrid.DataSource = (System.Collections.IEnumerable)e.NewValue));
-
-        /// <summary>The rows the grid shows; handed on to the grid.</summary>
-        public System.Collections.IEnumerable DataSource
-        {
-            get { return (System.Collections.IEnumerable)GetValue(DataSourceProperty); }
-            set { SetValue(DataSourceProperty, value); }
-        }
-
-        /// <summary>Whether the active cell stays where it is when a value is entered.</summary>
-        public bool doNotMoveCell { get; set; }
-
-        /// <summary>Shows or hides the row at the index.</summary>
-        public void SetRecordVisibility(Visibility visibility, int index)
-        {
-            if (index >= 0 && index < _dataGrid.Records.Count)
-            {
-                _dataGrid.Records[index].Visibility = visibility;
-            }
-        }
-    }
-
-    /// <summary>How a scroll area's column takes its width.</summary>
-    public enum FieldSizeMode { SizeToCells, Stretch, EqualShare, FitToWindow, Mixed }
-
-    /// <summary>A column of a scroll area: the row item property it shows, its label and width.</summary>
-    public partial class MMScrollAreaField
-    {
-        public string FieldName { get; set; }
-
-        public object Label { get; set; }
-
-        public string PropertyPath { get; set; }
-
-        public double Width { get; set; }
-
-        public FieldSizeMode WidthMode { get; set; }
-
-        public bool IsFieldFixed { get; set; }
-
-        public HorizontalAlignment HorizontalContentAlignment { get; set; }
-    }
-
-    /// <summary>A column whose cells can't be edited.</summary>
-    public partial class MMScrollAreaReadOnlyField : MMScrollAreaField
-    {
     }
 
     public partial class LineWeightPicker : Control
@@ -317,13 +251,6 @@ namespace BelneLia.LanroVex.MMControls
 
         public TextBox SearchTextBox { get; }
 
-        /// <summary>The text searched for: the text of the box.</summary>
-        public string SearchValue
-        {
-            get { return SearchTextBox.Text; }
-            set { SearchTextBox.Text = value; }
-        }
-
         public static readonly DependencyProperty IsPopupSuppressedProperty =
             DependencyProperty.Register("IsPopupSuppressed", typeof(bool), typeof(SearchBox), new PropertyMetadata(false));
 
@@ -408,7 +335,7 @@ namespace BelneLia.LanroVex.MMControls
 
         public static void SetHelpFile(DependencyObject element, string value) { element.SetValue(HelpFileProperty, value); }
 
-        public static int? GetHelpId(DependencyObject element) { return (int?)element.GetValue(HelpIdProperty); }
+        public static int GetHelpId(DependencyObject element) { return (int?)element.GetValue(HelpIdProperty) ?? 0; }
 
         public static void SetHelpId(DependencyObject element, int? value) { element.SetValue(HelpIdProperty, value); }
     }
@@ -549,12 +476,20 @@ namespace BelneLia.LanroVex.MMControls
 namespace BelneLia.LanroVex.MMControls
 {
 
-    public partial class MMTabPagePastable { }
+    /// <summary>A tab page whose grid takes the ribbon's copy and paste; the stand-in page has no grid, so nothing is handled.</summary>
+    public partial class MMTabPagePastable
+    {
+        public bool OnRibbonCopy() { return false; }
+
+        public bool OnRibbonPaste() { return false; }
+
+        public bool OnRibbonCanPaste() { return false; }
+    }
 
     /// <summary>A form of tabs.</summary>
     public partial class MMTabTemplate : System.Windows.Controls.UserControl
     {
-        public MMTabPage ActiveTabPage { get; set; }
+        public object ActiveTabPage { get; set; }
 
         /// <summary>Selects the tab of that name; false where the form has none.</summary>
         public bool SetSelectedTab(string tabName)
@@ -563,7 +498,111 @@ namespace BelneLia.LanroVex.MMControls
         }
     }
 
-    public partial interface IFlowsheetContextScreen { }
+    public partial interface IFlowsheetContextScreen
+    {
+        string ContextFlowsheetHierarchy { get; }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
+    public partial class MMViewModel : INotifyPropertyChanged
+    {
+        /// <summary>The form's assistant and its review of parameters; the stand-in form has neither.</summary>
+        public void AssistVw() { }
+
+        public void GxReviewParameterMenuItem() { }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    using System;
+    using System.Windows;
+    using System.Windows.Controls;
+
+    public partial class MMScrollArea : Control
+    {
+
+        private readonly Infragistics.Windows.DataPresenter.XamDataGrid _dataGrid = new Infragistics.Windows.DataPresenter.XamDataGrid();
+
+        private readonly System.Collections.ObjectModel.ObservableCollection<MMScrollAreaField> _mmFields =
+            new System.Collections.ObjectModel.ObservableCollection<MMScrollAreaField>();
+
+        /// <summary>The grid that shows the rows.</summary>
+        public Infragistics.Windows.DataPresenter.XamDataGrid DataGrid
+        {
+            get { return _dataGrid; }
+        }
+
+        /// <summary>The columns the grid shows, in order.</summary>
+        public System.Collections.ObjectModel.ObservableCollection<MMScrollAreaField> MMFields
+        {
+            get { return _mmFields; }
+        }
+
+        public static readonly DependencyProperty DataSourceProperty =
+            DependencyProperty.Register("DataSource", typeof(System.Collections.IEnumerable), typeof(MMScrollArea),
+                new PropertyMetadata(null, (d, e) => ((MMScrollArea)d)._dataGrid.DataSource = (System.Collections.IEnumerable)e.NewValue));
+
+        /// <summary>The rows the grid shows; handed on to the grid.</summary>
+        public System.Collections.IEnumerable DataSource
+        {
+            get { return (System.Collections.IEnumerable)GetValue(DataSourceProperty); }
+            set { SetValue(DataSourceProperty, value); }
+        }
+
+        /// <summary>Whether the active cell stays where it is when a value is entered.</summary>
+        public bool doNotMoveCell { get; set; }
+
+        /// <summary>Shows or hides the row at the index.</summary>
+        public void SetRecordVisibility(Visibility visibility, int index)
+        {
+            if (index >= 0 && index < _dataGrid.Records.Count)
+            {
+                _dataGrid.Records[index].Visibility = visibility;
+            }
+        }
+    }
+
+    /// <summary>How a scroll area's column takes its width.</summary>
+    public enum FieldSizeMode { SizeToCells, Stretch, EqualShare, FitToWindow, Mixed }
+
+    /// <summary>A column of a scroll area: the row item property it shows, its label and width.</summary>
+    public partial class MMScrollAreaField
+    {
+        public string FieldName { get; set; }
+
+        public object Label { get; set; }
+
+        public string PropertyPath { get; set; }
+
+        public double Width { get; set; }
+
+        public FieldSizeMode WidthMode { get; set; }
+
+        public bool IsFieldFixed { get; set; }
+
+        public HorizontalAlignment HorizontalContentAlignment { get; set; }
+    }
+
+    /// <summary>A column whose cells can't be edited.</summary>
+    public partial class MMScrollAreaReadOnlyField : MMScrollAreaField
+    {
+    }
+
+    /// <summary>A search field: a text box that reports each change of its text.</summary>
+    public partial class SearchBox : UserControl
+    {
+
+        /// <summary>The text searched for: the text of the box.</summary>
+        public string SearchValue
+        {
+            get { return SearchTextBox.Text; }
+            set { SearchTextBox.Text = value; }
+        }
+    }
 }
 
 namespace BelneLia.LanroVex.MMControls
@@ -987,14 +1026,6 @@ namespace BelneLia.LanroVex.MMControls
 
 namespace BelneLia.LanroVex.MMControls
 {
-    /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
-    public partial class MMViewModel : INotifyPropertyChanged
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
     using System.Collections.Generic;
     using System.Windows;
     using System.Windows.Controls;
@@ -1056,12 +1087,6 @@ namespace BelneLia.LanroVex.MMControls
                 box.RaiseEvent(new RoutedEventArgs(LineFormatChangedEvent, box));
             }
         }
-    }
-
-    /// <summary>The icons of the common menu items; the stand-in has no images.</summary>
-    public static partial class ImageSourceHelper
-    {
-        public static ImageSource Copy16 { get { return null; } }
     }
 
     /// <summary>Finds elements in the visual tree.</summary>

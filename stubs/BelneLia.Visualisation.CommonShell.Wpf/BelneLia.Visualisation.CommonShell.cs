@@ -1056,6 +1056,9 @@ namespace BelneLia.Visualisation.CommonShell
     /// <summary>A node that takes a view filter by name.</summary>
     public partial class SimpleNavigatorTreeNode : NavigatorTreeNode
     {
+        /// <summary>The node at the top of the node's tree; kept as set.</summary>
+        public NavigatorTreeNode RootOwner { get; set; }
+
         public string ViewFilter { get; private set; }
 
         public virtual void ApplyViewFilter(string filter)
@@ -1273,7 +1276,7 @@ namespace BelneLia.Visualisation.CommonShell.Infrastructure
         SaveAs,
         Quit,
         DeleteRecoveredFiles
-,        AFA_CASCADE_BACKUP,        AFA_CASEFILESAVED,        AFA_CREATERECOVERINFO,        AFA_DELETE_RECOVERED_FILES,        AFA_GETRECOVERYFILES,        AFA_QUIT,        AFA_SAVE,        AFA_SAVEAS
+,        DELETE_ALL_FOR_FILE,        AFA_CASCADE_BACKUP,        AFA_CASEFILESAVED,        AFA_CREATERECOVERINFO,        AFA_DELETE_RECOVERED_FILES,        AFA_GETRECOVERYFILES,        AFA_QUIT,        AFA_SAVE,        AFA_SAVEAS
     }
 }
 
@@ -1343,10 +1346,10 @@ namespace BelneLia.Visualisation.CommonShell
         /// <summary>Where, how large and in which state the first main window opens; kept as set (no place or size: the default).</summary>
         protected Point? FirstWindowPos { get; set; }
         protected Size? FirstWindowSize { get; set; }
-        protected WindowState FirstWindowState { get; set; }
+        protected WindowState? FirstWindowState { get; set; }
 
         /// <summary>The saved quick-access toolbar layout; kept as set.</summary>
-        protected object RibbonQATCustomization { get; set; }
+        public object RibbonQATCustomization { get; set; }
 
         /// <summary>The root folder of the saved workspaces; none until one is loaded.</summary>
         public BelneLia.Visualisation.CommonShell.Infrastructure.Wpf.ShellWorkspaceFolder RootWorkspaceFolder { get; protected set; }
@@ -1565,20 +1568,6 @@ namespace BelneLia.Visualisation.CommonShell
     using System.Windows.Input;
     using Microsoft.Practices.Composite.Presentation.Events;
 
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-    using System.ComponentModel;
-    using Infragistics.Windows.Ribbon;
-    using System;
-    using System.Linq;
-    using System.Windows;
-    using System.Windows.Input;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
     public partial interface IShellMainWindow
     {
 
@@ -1607,26 +1596,6 @@ namespace BelneLia.Visualisation.CommonShell
         {
             get { return UnityContainer == null ? null : UnityContainer.Resolve<IEventAggregator>(); }
         }
-    }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-
-    /// <summary>A request to the shell to show a screen made by a screen factory.</summary>
-    public partial class ShowScreenEventArgs : EventArgs
-    {
-    }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.ComponentModel;
-
-    public abstract partial class CommonShellApplication : INotifyPropertyChanged
-    {
     }
 }
 
@@ -1661,5 +1630,25 @@ namespace BelneLia.Visualisation.CommonShell
         {
             element.SetValue(ActiveRibbonLinkedElementProperty, value);
         }
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.Collections.ObjectModel;
+    using System.Windows.Media;
+
+    /// <summary>A request to the shell to show a screen made by a screen factory.</summary>
+    public partial class ShowScreenEventArgs : EventArgs
+    {
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell
+{
+    using System.ComponentModel;
+
+    public abstract partial class CommonShellApplication : INotifyPropertyChanged
+    {
     }
 }

@@ -81,43 +81,6 @@ namespace BelneLia.AspenCxs
         {
             get { return _requests.Count; }
         }
-
-        /// <summary>The paths of the requests.</summary>
-        public IEnumerable<string> CanonicalPaths
-        {
-            get { return _requests.Select(r => r.Path); }
-        }
-
-        public void AddRequests(IEnumerable<CxsBatchRequest> requests)
-        {
-            _requests.AddRange(requests);
-        }
-
-        public void Clear()
-        {
-            _requests.Clear();
-        }
-
-        /// <summary>The dotted path that all the requests' paths start with; empty where they share none.</summary>
-        public string CommonBasePath
-        {
-            get
-            {
-                if (_requests.Count == 0)
-                    return string.Empty;
-                string[] common = _requests[0].Path.Split('.');
-                int length = common.Length;
-                foreach (var request in _requests)
-                {
-                    string[] parts = request.Path.Split('.');
-                    int i = 0;
-                    while (i < length && i < parts.Length && parts[i] == common[i])
-                        i++;
-                    length = i;
-                }
-                return string.Join(".", common, 0, length);
-            }
-        }
     }
 
     /// <summary>Gives the data provider of the active case.</summary>
@@ -191,10 +154,10 @@ namespace BelneLia.AspenCxs
             return new[] { ValueToString(value) };
         }
 
-        public static Collection<string> ValueToStringCollection(object value)
+        public static System.Collections.ObjectModel.Collection<string> ValueToStringCollection(object value)
         {
             var array = ValueToStringArray(value);
-            return array == null ? null : new Collection<string>(array.ToList());
+            return array == null ? null : new System.Collections.ObjectModel.Collection<string>(array.ToList());
         }
     }
 
@@ -315,9 +278,7 @@ namespace BelneLia.AspenCxs
         SimulationCompleted,
         SimulationCanceled,
         AfterProcessSimErrored,
-        AfterProcessError,
-        UserMessage
-,        TextMessage,        BeginSolve,        EndSolve,        EndConvergence,        EndQuery,        InformationMessage,        ObjectManipulation,        ExecutionStatus,        Engine,        Output
+        AfterProcessError
     }
 
     /// <summary>One message of the engine: its kind, number, text and data items.</summary>
@@ -434,36 +395,6 @@ namespace BelneLia.AspenCxs
     {
         private readonly System.Collections.Generic.Dictionary<string, object> _values = new System.Collections.Generic.Dictionary<string, object>();
 
-        private readonly CxsSolver _solver = new CxsSolver();
-
-        /// <summary>The case's solver.</summary>
-        public CxsSolver Solver
-        {
-            get { return _solver; }
-        }
-    }
-
-    /// <summary>The solver of a case: its run state, kept as set, and its actions; no engine runs them.</summary>
-    public partial class CxsSolver
-    {
-        public CxsSolverRunState RunState { get; set; }
-
-        public object InvokeAction(string action, object[] args)
-        {
-            return null;
-        }
-    }
-
-    /// <summary>The states of a solver run.</summary>
-    public enum CxsSolverRunState
-    {
-        Active,
-        Completed,
-        ConvergenceError,
-        RunError,
-        Running,
-        State_Running,
-        Stopped
     }
 }
 
@@ -473,17 +404,12 @@ namespace BelneLia.AspenCxs
     public partial class CxsNode
     {
         public object Value { get; set; }
-
-        /// <summary>An attribute of the node; the stand-in node has its value only.</summary>
-        public object GetAttribute(string attributeName)
-        {
-            return attributeName == "value" ? Value : null;
-        }
     }
 
     /// <summary>The case's solver: its run state and actions. No engine is behind it, so it never runs and can do nothing.</summary>
     public partial class CxsSolver
     {
+        public CxsSolverRunState RunState { get { return CxsSolverRunState.Stopped; } }
 
         /// <summary>Whether the solver's run state is followed; kept as set.</summary>
         public bool TrackRunState { get; set; }
@@ -495,10 +421,18 @@ namespace BelneLia.AspenCxs
         public bool CanStop { get { return false; } }
 
         public bool CanInitialize { get { return false; } }
+
+        public object InvokeAction(string action, params object[] args)
+        {
+            return null;
+        }
     }
 
     public partial class CxsCase : System.IDisposable
     {
+        private readonly CxsSolver _solver = new CxsSolver();
+
+        public CxsSolver Solver { get { return _solver; } }
 
         /// <summary>The name of the application the case belongs to; kept as set.</summary>
         public string ApplicationName { get; set; }
@@ -547,8 +481,59 @@ namespace BelneLia.AspenCxs
 
 namespace BelneLia.AspenCxs
 {
+    using System;
+    using System.Collections;
+    using System.Collections.ObjectModel;
+    using System.Globalization;
+    using System.Linq;
     using System.Collections.Generic;
-    using BelneLia.LanroVex.Infrastructure;
+
+    /// <summary>A list of requests sent to the case in one batch.</summary>
+    public partial class CxsBatchRequestData
+    {
+
+        /// <summary>The paths of the requests.</summary>
+        public IEnumerable<string> CanonicalPaths
+        {
+            get { return _requests.Select(r => r.Path); }
+        }
+
+        public void AddRequests(IEnumerable<CxsBatchRequest> requests)
+        {
+            _requests.AddRange(requests);
+        }
+
+        public void Clear()
+        {
+            _requests.Clear();
+        }
+
+        /// <summary>The dotted path that all the requests' paths start with; empty where they share none.</summary>
+        public string CommonBasePath
+        {
+            get
+            {
+                if (_requests.Count == 0)
+                    return string.Empty;
+                string[] common = _requests[0].Path.Split('.');
+                int length = common.Length;
+                foreach (var request in _requests)
+                {
+                    string[] parts = request.Path.Split('.');
+                    int i = 0;
+                    while (i < length && i < parts.Length && parts[i] == common[i])
+                        i++;
+                    length = i;
+                }
+                return string.Join(".", common, 0, length);
+            }
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    using System.Collections.Generic;
 
     public partial class CxsNode
     {
@@ -701,6 +686,36 @@ namespace BelneLia.AspenCxs
         public static List<string> ParseCxsPathFromAsiFormat(string asiText, string caseFilePath, int maxCount)
         {
             return null;
+        }
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+
+    /// <summary>The states of a solver run.</summary>
+    public enum CxsSolverRunState
+    {
+        Active,
+        Completed,
+        ConvergenceError,
+        RunError,
+        Running,
+        State_Running,
+        Stopped
+    }
+}
+
+namespace BelneLia.AspenCxs
+{
+    /// <summary>One node of the case tree; its value is kept as set.</summary>
+    public partial class CxsNode
+    {
+
+        /// <summary>An attribute of the node; the stand-in node has its value only.</summary>
+        public object GetAttribute(string attributeName)
+        {
+            return attributeName == "value" ? Value : null;
         }
     }
 }

@@ -26,10 +26,10 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
     /// <summary>The safety (relief valve) application; no safety engine here: no case opens.</summary>
     public partial class PSVApplication
     {
-        public PSVCase ActiveCase { get; private set; }
-
-        /// <summary>Set when hierarchy blocks were moved, so the safety cases are checked again.</summary>
+        /// <summary>Whether a hierarchy was moved since the safety environment was last entered; kept as set.</summary>
         public bool IfAnyMoveHierarchyOperation { get; set; }
+
+        public PSVCase ActiveCase { get; private set; }
 
         public bool OpenNewPSVCase(BelneLia.Adb.Interfaces.IAdbTop top, string caseKey, string documentPath) { return false; }
         public void CloseDocument(string caseKey) { }
@@ -84,14 +84,5 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
     public partial class PSVApplication
     {
         public void ResetStreamForUnconnectedPSV(string scenarioPath) { }
-    }
-}
-
-namespace BelneLia.EquipmentAnalysis.UserInterface.PSVBrowser.New
-{
-    public partial class PSVTreeNavigatorView
-    {
-        /// <summary>The view's model; kept as set.</summary>
-        public object ViewModel { get; set; }
     }
 }

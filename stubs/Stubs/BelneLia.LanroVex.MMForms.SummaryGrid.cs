@@ -9,6 +9,13 @@ namespace BelneLia.LanroVex.MMForms.SummaryGrid
     {
         public MMSummaryGridFormViewModel ViewModel { get; set; }
 
+        /// <summary>The tab the form shows; kept as set.</summary>
+        public string SelectedTab { get; private set; }
+
+        public void SetSelectedTab(string tabName)
+        {
+            SelectedTab = tabName;
+        }
         /// <summary>Whether the grid shows the cached case data instead of reading it again.</summary>
         public bool UseCachedData { get; set; }
     }

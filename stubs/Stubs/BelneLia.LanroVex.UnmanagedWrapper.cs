@@ -112,7 +112,8 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static void CleanIwpInputParametersM(int cleanType) { }
         public static void SetReturnCurrent(int value) { }
         public static void SuspendMessageBox(int state) { }
-        public static void SMCreateRecordM(int kind, string name, ref string id) { }
+        /// <summary>Creates a record in the engine's data; 0 (failed) without an engine.</summary>
+        public static int SMCreateRecordM(int kind, string name, ref string id) { return 0; }
         public static string GetScalarValue(string field, string name, string component, int setno, int element, int attribute, int type) { return null; }
         public static void SetScalarValue(string field, string name, string component, string value, int setno, int element, int count, int attribute, int type) { }
         public static string GetPureComponentValue(string parameter, string field, string row, string component) { return null; }
@@ -221,8 +222,19 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     }
 
     /// <summary>The engine's helpers: profile strings and object lists.</summary>
+    /// <summary>Shows a help topic of a help file, as the engine asks.</summary>
+    public delegate void HtmlHelpCallback(string helpFile, int helpCode);
+
     public static partial class HelperFuncs
     {
+        private static HtmlHelpCallback _htmlHelpCallback;
+
+        /// <summary>Keeps the shell's handler the engine calls to show its help.</summary>
+        public static void SetHtmlHelpCallback(HtmlHelpCallback callback)
+        {
+            _htmlHelpCallback = callback;
+        }
+
         public static string GetProfileStringValue(string section, string key, string defaultValue) { return defaultValue; }
         public static Dictionary<string, string> MMGetListAllObjectsOfaGivenType(int type) { return new Dictionary<string, string>(); }
     }
@@ -547,14 +559,15 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         {
         }
 
-        public static int GRinquireexc()
+        /// <summary>The engine's hint for the next run step; no engine here, so none.</summary>
+        public static string GRinquireexc()
         {
-            return 0;
+            return null;
         }
 
-        public static int GRinquirenxt()
+        public static string GRinquirenxt()
         {
-            return 0;
+            return null;
         }
 
         public static int GRinquirerdy()
@@ -736,9 +749,10 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         {
         }
 
-        public static bool EmbeddedAIEnabled()
+        /// <summary>Whether the embedded AI is enabled (1) or not (0); no engine here, so not.</summary>
+        public static int EmbeddedAIEnabled()
         {
-            return false;
+            return 0;
         }
 
         public static string GetLMProfileString(string section, string key)
@@ -1266,8 +1280,8 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         /// <summary>The blocks of a hierarchy with their types as item text; none without the engine.</summary>
         public static string GetHierarchyBlockAndTypeList(string hierarchyPath) { return null; }
 
-        /// <summary>The streams of the given type in all hierarchies by name; none without the engine.</summary>
-        public static Dictionary<string, string> GetAllHierarchiesStreamList(string streamType, bool includeTopLevel) { return null; }
+        /// <summary>The streams of the given type in all hierarchies ("a.b" to "s1;s2;"); none without the engine.</summary>
+        public static Dictionary<string, string> GetAllHierarchiesStreamList(string streamType, bool includeTopLevel) { return new Dictionary<string, string>(); }
     }
 
     /// <summary>The engine's codes for the document's wait cursor.</summary>

@@ -30,7 +30,7 @@ namespace Belnelia.EnergyAnalysis.UserInterface
     {
         public WorkflowControl ControlType { get; set; }
 
-        public int State { get; set; }
+        public object State { get; set; }
     }
     public partial class WorkflowControlStateEvent : CompositePresentationEvent<WorkflowControlStateArgs> { }
 
@@ -39,7 +39,18 @@ namespace Belnelia.EnergyAnalysis.UserInterface
     {
         public BackDoorMessageTypeEnum MessageType { get; set; }
 
-        public string State { get; set; }
+        public object State { get; set; }
+    }
+
+    /// <summary>Asks whether the energy analyzer may start as an instance of its own, with a never-show-again option.</summary>
+    public partial class OpenFileDialog : System.Windows.Window
+    {
+        public OpenFileDialog(string applicationName)
+        {
+            Title = applicationName;
+        }
+
+        public bool IsNeverShowAgain { get; set; }
     }
 
     /// <summary>Makes the energy analysis forms and keeps the ribbon state of each project; no project is open here.</summary>
@@ -124,6 +135,7 @@ namespace Belnelia.EnergyAnalysis.UserInterface
     public enum OperationEnum
     {
         ADD,
+        AddSetup,
         EACStartCommand,
         Load,
         NodeColor,
@@ -211,7 +223,7 @@ namespace Belnelia.EnergyAnalysis.UserInterface
     /// <summary>The energy analysis's part of a case file; the stand-in holds no entries.</summary>
     public partial class CaseDocument
     {
-        public object GetValue(string path, bool isResultXmlSection)
+        public System.Collections.Generic.Dictionary<string, string> GetValue(string path, bool isResultXmlSection)
         {
             return null;
         }
@@ -223,14 +235,6 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         public void Restore(Microsoft.Practices.Unity.IUnityContainer container, string path, bool displayConfigurationError = false, bool forceRestoreResults = false)
         {
         }
-    }
-
-    /// <summary>The import and export of equation-oriented variables through the local server; none is running here.</summary>
-    public static partial class EoVariableIOHelp
-    {
-        public static int GetLocalHost() { return 0; }
-
-        public static bool CanEoVariableIO() { return false; }
     }
 
     public partial interface IEOVariableListPresenter
@@ -308,15 +312,6 @@ namespace Belnelia.EnergyAnalysis.UserInterface
 namespace Belnelia.EnergyAnalysis.UserInterface
 {
 
-    /// <summary>Values the shell reads.</summary>
-    public enum EACTreeNodeRibbonStatus
-    {
-        AutoRun,
-        General,
-        Running,
-        Selected
-    }
-
     /// <summary>The energy analysis's part of a case file; the stand-in holds no entries.</summary>
     public partial class CaseDocument
     {
@@ -324,6 +319,34 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         public void Save(Microsoft.Practices.Unity.IUnityContainer container)
         {
         }
+    }
+}
+
+namespace Belnelia.EnergyAnalysis.UserInterface
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>Makes the energy analysis forms and keeps the ribbon state of each project; no project is open here.</summary>
+    public static partial class EACFormFactory
+    {
+
+        public partial class EACTreeNodeRibbonInfo
+        {
+        }
+    }
+}
+
+namespace Belnelia.EnergyAnalysis.UserInterface
+{
+
+    /// <summary>Values the shell reads.</summary>
+    public enum EACTreeNodeRibbonStatus
+    {
+        AutoRun,
+        General,
+        Running,
+        Selected
     }
 
     public partial class EACTreeNodeRibbonInfo

@@ -33,6 +33,21 @@ namespace Infragistics.Windows.Ribbon
 
         private RibbonTabItem _selectedTab;
 
+        private RibbonTabItem _previousSelectedTab;
+
+        /// <summary>Selects again the tab that was selected before the selected one.</summary>
+        public void SelectPreviousTab()
+        {
+            if (_previousSelectedTab != null)
+                SelectedTab = _previousSelectedTab;
+        }
+
+        /// <summary>Where an element stands in the ribbon; the stand-in ribbon does not track it.</summary>
+        public static ToolLocation GetLocation(DependencyObject element)
+        {
+            return ToolLocation.Unknown;
+        }
+
         public ApplicationMenu2010 ApplicationMenu2010 { get; set; }
 
         public ApplicationMenu ApplicationMenu { get; set; }
@@ -50,6 +65,7 @@ namespace Infragistics.Windows.Ribbon
                 if (_selectedTab == value)
                     return;
                 RibbonTabItem previous = _selectedTab;
+                _previousSelectedTab = previous;
                 _selectedTab = value;
                 if (previous != null)
                     previous.IsSelected = false;
@@ -121,6 +137,19 @@ namespace Infragistics.Windows.Ribbon
 
     public partial class RibbonGroup : ItemsControl
     {
+        /// <summary>The largest size a tool may take in its group.</summary>
+        public static readonly DependencyProperty MaximumSizeProperty = DependencyProperty.RegisterAttached("MaximumSize", typeof(RibbonToolSizingMode), typeof(RibbonGroup));
+
+        public static void SetMaximumSize(DependencyObject element, RibbonToolSizingMode value)
+        {
+            element.SetValue(MaximumSizeProperty, value);
+        }
+
+        public static RibbonToolSizingMode GetMaximumSize(DependencyObject element)
+        {
+            return (RibbonToolSizingMode)element.GetValue(MaximumSizeProperty);
+        }
+
         public string Caption { get; set; }
 
         public RibbonGroupResizingMode ResizingMode { get; set; }
@@ -128,15 +157,6 @@ namespace Infragistics.Windows.Ribbon
         public ItemCollection Tools { get { return Items; } }
 
         public string Id { get; set; }
-
-        /// <summary>The largest size a tool of the group takes.</summary>
-        public static readonly DependencyProperty MaximumSizeProperty =
-            DependencyProperty.RegisterAttached("MaximumSize", typeof(RibbonToolSizingMode), typeof(RibbonGroup));
-
-        public static void SetMaximumSize(DependencyObject tool, RibbonToolSizingMode value)
-        {
-            tool.SetValue(MaximumSizeProperty, value);
-        }
     }
 
     public partial class ToolVerticalWrapPanel : WrapPanel
@@ -305,20 +325,11 @@ namespace Infragistics.Windows.Ribbon
         public TextAlignment HorizontalTextAlignment { get; set; }
 
         public GalleryItemTextDisplayMode TextDisplayMode { get; set; }
-
-        public Style GalleryItemPresenterStyle { get; set; }
-    }
-
-    /// <summary>Shows one item of a gallery.</summary>
-    public partial class GalleryItemPresenter : ContentControl
-    {
     }
 
     public partial class GalleryItem : DependencyObject
     {
         public string Key { get; set; }
-
-        public int ColumnSpan { get; set; }
 
         public string Text { get; set; }
 
@@ -413,6 +424,8 @@ namespace Infragistics.Windows.Ribbon
         private readonly ObservableCollection<object> _recentItems = new ObservableCollection<object>();
 
         public ObservableCollection<object> RecentItems { get { return _recentItems; } }
+
+        public object RecentItemsHeader { get; set; }
     }
 
     public partial class QuickAccessToolbar : ItemsControl
@@ -485,27 +498,12 @@ namespace Infragistics.Windows.Ribbon.Events
 namespace Infragistics.Windows.Ribbon
 {
 
-    public partial class ApplicationMenuPresenter { }
+    public partial class ApplicationMenuPresenter : Control { }
 
     /// <summary>Values the shell reads.</summary>
     public enum ToolLocation
     {
         Unknown
-    }
-
-    /// <summary>The items of a gallery, found by their keys.</summary>
-    public partial class GalleryItemCollection : ObservableCollection<GalleryItem>
-    {
-        public bool ContainsKey(string key)
-        {
-            return System.Linq.Enumerable.Any(this, i => i.Key == key);
-        }
-
-        public void AddRange(System.Collections.Generic.IEnumerable<GalleryItem> items)
-        {
-            foreach (var item in items)
-                Add(item);
-        }
     }
 
     /// <summary>Values the shell reads.</summary>
@@ -526,5 +524,44 @@ namespace Infragistics.Windows.Ribbon
     {
         Always,
         WhenActiveOrHot
+    }
+}
+
+namespace Infragistics.Windows.Ribbon
+{
+    public partial class GalleryItemSettings
+    {
+
+        public Style GalleryItemPresenterStyle { get; set; }
+    }
+
+    /// <summary>Shows one item of a gallery.</summary>
+    public partial class GalleryItemPresenter : ContentControl
+    {
+    }
+
+    public partial class GalleryItem : DependencyObject
+    {
+
+        public int ColumnSpan { get; set; }
+    }
+}
+
+namespace Infragistics.Windows.Ribbon
+{
+
+    /// <summary>The items of a gallery, found by their keys.</summary>
+    public partial class GalleryItemCollection : ObservableCollection<GalleryItem>
+    {
+        public bool ContainsKey(string key)
+        {
+            return System.Linq.Enumerable.Any(this, i => i.Key == key);
+        }
+
+        public void AddRange(System.Collections.Generic.IEnumerable<GalleryItem> items)
+        {
+            foreach (var item in items)
+                Add(item);
+        }
     }
 }

@@ -11,6 +11,9 @@ namespace ValvoTec.Infrastructure
         public const string SpecChemPlotScreenFactory = "SpecChemPlotScreenFactory";
         public const string BrowserScreenFactory = "BrowserScreenFactory";
         public const string AspenMarketPlaceScreenFactory = "AspenMarketPlaceScreenFactory";
+        public const string MessageViewFactory = "MessageViewFactory";
+        public const string PromptViewFactory = "PromptViewFactory";
+        public const string ViewModelDumpFactory = "ViewModelDumpFactory";
     }
 }
 
@@ -39,8 +42,5 @@ namespace ValvoTec.Infrastructure
         public const string ApwnPlotWizardScreenFactory = "ApwnPlotWizardScreenFactory";
         public const string Apwn3DPlotScreenFactory = "Apwn3DPlotScreenFactory";
         public const string ApwnTimePlotScreenFactory = "ApwnTimePlotScreenFactory";
-        public const string MessageViewFactory = "MessageViewFactory";
-        public const string ViewModelDumpFactory = "ViewModelDumpFactory";
-        public const string PromptViewFactory = "PromptViewFactory";
     }
 }
