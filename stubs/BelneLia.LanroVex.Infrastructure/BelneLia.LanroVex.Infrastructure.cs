@@ -481,6 +481,7 @@ namespace BelneLia.LanroVex.Infrastructure
         Simulation,
         SimulationMode,
         SimulationWizard,
+        Setup,
         Sizeup,
         Standard,
         Steady_State,
@@ -2231,17 +2232,6 @@ namespace BelneLia.LanroVex.Infrastructure
     {
         CA_REFRESH_PHD_UNITSET_CHANGE
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System;
-    using BelneLia.LanroVex.Infrastructure;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
-    public partial class StoreValueEvent : CompositePresentationEvent<StoreValueEventArgs> { }
-
-    public partial class StoreValueEventArgs : EventArgs { }
 }
 
 namespace BelneLia.LanroVex.Infrastructure

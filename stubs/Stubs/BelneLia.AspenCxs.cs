@@ -278,7 +278,8 @@ namespace BelneLia.AspenCxs
         SimulationCompleted,
         SimulationCanceled,
         AfterProcessSimErrored,
-        AfterProcessError
+        AfterProcessError,
+        UserMessage
     }
 
     /// <summary>One message of the engine: its kind, number, text and data items.</summary>
