@@ -1949,7 +1949,7 @@ namespace BelneLia.LanroVex.Infrastructure
     {
 
         /// <summary>Opens the flowsheet screen of the hierarchy at the path.</summary>
-        void ShowHierarchyScreen(string hierarchyPath);
+        bool ShowHierarchyScreen(string hierarchyPath);
     }
 
     /// <summary>The user's settings of the program, kept for the session.</summary>
