@@ -71,6 +71,18 @@ namespace Tests
             Assert.Null(PFSVDataConverter.GetADSFlowsheet(top, "X.H1"));
         }
 
+        [Fact]
+        public void DrawingDataIsFoundOnTheBlocksOrStreamsOfTheTopFlowsheet()
+        {
+            var main = new AcsFlowsheet();
+            main.Blocks.Append("B1", new AcsBlock { ID = "B1" });
+            var top = new Top(new AcsTopRecord(null) { Flowsheet = main });
+            Assert.False(PFSVDataConverter.CheckADSForPFSData(top));
+
+            main.Streams.Append("S1", new AcsStream { ID = "S1", PfsStream = new AcsPfsStream(top) });
+            Assert.True(PFSVDataConverter.CheckADSForPFSData(top));
+        }
+
         private class Top : IAdbTop
         {
             private readonly object _record;
