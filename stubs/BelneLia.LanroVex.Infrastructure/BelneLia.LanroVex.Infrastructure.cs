@@ -481,6 +481,7 @@ namespace BelneLia.LanroVex.Infrastructure
         Simulation,
         SimulationMode,
         SimulationWizard,
+        Setup,
         Sizeup,
         Standard,
         Steady_State,
