@@ -2408,22 +2408,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
 namespace BelneLia.LanroVex.Infrastructure
 {
-
-    /// <summary>Values the shell reads.</summary>
-    public enum CxsSolverRunState
-    {
-        Active,
-        Completed,
-        ConvergenceError,
-        RunError,
-        Running,
-        State_Running,
-        Stopped
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
     using System;
     using System.Windows.Input;
     using Microsoft.Practices.Composite.Logging;

@@ -409,7 +409,8 @@ namespace BelneLia.AspenCxs
     /// <summary>The case's solver: its run state and actions. No engine is behind it, so it never runs and can do nothing.</summary>
     public partial class CxsSolver
     {
-        public BelneLia.LanroVex.Infrastructure.CxsSolverRunState RunState { get { return BelneLia.LanroVex.Infrastructure.CxsSolverRunState.Stopped; } }
+        /// <summary>The state of the run; kept as set (stopped until something runs).</summary>
+        public CxsSolverRunState RunState { get; set; } = CxsSolverRunState.Stopped;
 
         /// <summary>Whether the solver's run state is followed; kept as set.</summary>
         public bool TrackRunState { get; set; }
@@ -534,7 +535,6 @@ namespace BelneLia.AspenCxs
 namespace BelneLia.AspenCxs
 {
     using System.Collections.Generic;
-    using BelneLia.LanroVex.Infrastructure;
 
     public partial class CxsNode
     {
