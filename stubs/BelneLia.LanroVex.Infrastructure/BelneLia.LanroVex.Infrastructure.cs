@@ -2225,44 +2225,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
 namespace BelneLia.LanroVex.Infrastructure
 {
-    using System.Windows;
-    using System;
-    using BelneLia.AspenCxs;
-    using Microsoft.Practices.Composite.Logging;
-    using BelneLia.Visualisation.CommonShell;
-    using Microsoft.Practices.Unity;
-    using System.Collections.Generic;
-    using System.Windows.Input;
-    using System.Windows.Media;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>Marks a plot module: the name its ad hoc plot ribbon manager is found by, and the manager's type.</summary>
-    [System.AttributeUsage(System.AttributeTargets.Class)]
-    public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
-    {
-    }
-
-    /// <summary>Marks a plot wizard module: the name its ribbon manager is found by, and the manager's type.</summary>
-    [System.AttributeUsage(System.AttributeTargets.Class)]
-    public partial class RibbonPlotWizardMgrAttribute : System.Attribute
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-
-    /// <summary>Values the shell reads.</summary>
-    public enum SaveAsType
-    {
-        NL
-    }
-
-    /// <summary>Values the shell reads.</summary>
-    public enum CxsLookupActions
-    {
-        LookupFlowsheetFilename
-    }
 
     /// <summary>Values the shell reads.</summary>
     public enum CARefreshEnum
@@ -2325,27 +2287,32 @@ namespace BelneLia.LanroVex.Infrastructure
 
 namespace BelneLia.LanroVex.Infrastructure
 {
-    using System.Windows;
     using System;
-    using BelneLia.AspenCxs;
-    using Microsoft.Practices.Composite.Logging;
-    using BelneLia.Visualisation.CommonShell;
-    using Microsoft.Practices.Unity;
-    using System.Collections.Generic;
     using System.Windows.Input;
-    using System.Windows.Media;
-    using Microsoft.Practices.Composite.Presentation.Events;
+    using Microsoft.Practices.Composite.Logging;
 
-    /// <summary>Marks a plot module: the name its ad hoc plot ribbon manager is found by, and the manager's type.</summary>
-    [System.AttributeUsage(System.AttributeTargets.Class)]
-    public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
+    public static partial class SystemEnvironment
     {
+
+        /// <summary>A logger that writes each message as one line to its file.</summary>
+        public partial class DebugLogger : ILoggerFacade
+        {
+        }
     }
+}
 
-    /// <summary>Marks a plot wizard module: the name its ribbon manager is found by, and the manager's type.</summary>
-    [System.AttributeUsage(System.AttributeTargets.Class)]
-    public partial class RibbonPlotWizardMgrAttribute : System.Attribute
+namespace BelneLia.LanroVex.Infrastructure
+{
+    using System.Collections.Generic;
+    using System.Windows;
+
+    public static partial class SystemEnvironment
     {
+
+        /// <summary>A logger that writes to a file, whose path the messages point the user to.</summary>
+        public partial class DebugLogger : ILoggerFacade
+        {
+        }
     }
 }
 
@@ -2392,75 +2359,6 @@ namespace BelneLia.LanroVex.Infrastructure
     using System.Windows.Input;
     using System.Windows.Media;
     using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>Marks a plot module: the name its ad hoc plot ribbon manager is found by, and the manager's type.</summary>
-    [System.AttributeUsage(System.AttributeTargets.Class)]
-    public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
-    {
-    }
-
-    /// <summary>Marks a plot wizard module: the name its ribbon manager is found by, and the manager's type.</summary>
-    [System.AttributeUsage(System.AttributeTargets.Class)]
-    public partial class RibbonPlotWizardMgrAttribute : System.Attribute
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System;
-    using System.Windows.Input;
-    using Microsoft.Practices.Composite.Logging;
-
-    public static partial class SystemEnvironment
-    {
-
-        /// <summary>A logger that writes each message as one line to its file.</summary>
-        public partial class DebugLogger : ILoggerFacade
-        {
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Collections.Generic;
-    using System.Windows;
-
-    public static partial class SystemEnvironment
-    {
-
-        /// <summary>A logger that writes to a file, whose path the messages point the user to.</summary>
-        public partial class DebugLogger : ILoggerFacade
-        {
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Windows;
-    using System;
-    using BelneLia.AspenCxs;
-    using Microsoft.Practices.Composite.Logging;
-    using BelneLia.Visualisation.CommonShell;
-    using Microsoft.Practices.Unity;
-    using System.Collections.Generic;
-    using System.Windows.Input;
-    using System.Windows.Media;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>Marks a plot module: the name its ad hoc plot ribbon manager is found by, and the manager's type.</summary>
-    [System.AttributeUsage(System.AttributeTargets.Class)]
-    public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
-    {
-    }
-
-    /// <summary>Marks a plot wizard module: the name its ribbon manager is found by, and the manager's type.</summary>
-    [System.AttributeUsage(System.AttributeTargets.Class)]
-    public partial class RibbonPlotWizardMgrAttribute : System.Attribute
-    {
-    }
 
     /// <summary>
     /// A command of the program's menus: runs its delegate, asks its can-execute delegate, and
@@ -2538,187 +2436,6 @@ namespace BelneLia.LanroVex.Infrastructure
                 apwnCommand.RaiseCanExecuteChanged();
             else
                 CommandManager.InvalidateRequerySuggested();
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Windows;
-    using System;
-    using BelneLia.AspenCxs;
-    using Microsoft.Practices.Composite.Logging;
-    using BelneLia.Visualisation.CommonShell;
-    using Microsoft.Practices.Unity;
-    using System.Collections.Generic;
-    using System.Windows.Input;
-    using System.Windows.Media;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>Marks a plot module: the name its ad hoc plot ribbon manager is found by, and the manager's type.</summary>
-    [System.AttributeUsage(System.AttributeTargets.Class)]
-    public partial class RibbonAdhocPlotMgrAttribute : System.Attribute
-    {
-    }
-
-    /// <summary>Marks a plot wizard module: the name its ribbon manager is found by, and the manager's type.</summary>
-    [System.AttributeUsage(System.AttributeTargets.Class)]
-    public partial class RibbonPlotWizardMgrAttribute : System.Attribute
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System;
-    using System.Windows.Input;
-    using Microsoft.Practices.Composite.Logging;
-
-    public static partial class SystemEnvironment
-    {
-
-        /// <summary>A logger that writes each message as one line to its file.</summary>
-        public partial class DebugLogger : ILoggerFacade
-        {
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Collections.Generic;
-    using System.Windows;
-
-    public static partial class SystemEnvironment
-    {
-
-        /// <summary>A logger that writes to a file, whose path the messages point the user to.</summary>
-        public partial class DebugLogger : ILoggerFacade
-        {
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System;
-    using System.Windows.Input;
-    using Microsoft.Practices.Composite.Logging;
-
-    public static partial class SystemEnvironment
-    {
-
-        /// <summary>A logger that writes each message as one line to its file.</summary>
-        public partial class DebugLogger : ILoggerFacade
-        {
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Collections.Generic;
-    using System.Windows;
-
-    public static partial class SystemEnvironment
-    {
-
-        /// <summary>A logger that writes to a file, whose path the messages point the user to.</summary>
-        public partial class DebugLogger : ILoggerFacade
-        {
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System;
-    using System.Windows.Input;
-    using Microsoft.Practices.Composite.Logging;
-
-    public static partial class SystemEnvironment
-    {
-
-        /// <summary>A logger that writes each message as one line to its file.</summary>
-        public partial class DebugLogger : ILoggerFacade
-        {
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Collections.Generic;
-    using System.Windows;
-
-    public static partial class SystemEnvironment
-    {
-
-        /// <summary>A logger that writes to a file, whose path the messages point the user to.</summary>
-        public partial class DebugLogger : ILoggerFacade
-        {
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System;
-    using System.Windows.Input;
-    using Microsoft.Practices.Composite.Logging;
-
-    public static partial class SystemEnvironment
-    {
-
-        /// <summary>A logger that writes each message as one line to its file.</summary>
-        public partial class DebugLogger : ILoggerFacade
-        {
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Collections.Generic;
-    using System.Windows;
-
-    public static partial class SystemEnvironment
-    {
-
-        /// <summary>A logger that writes to a file, whose path the messages point the user to.</summary>
-        public partial class DebugLogger : ILoggerFacade
-        {
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System;
-    using System.Windows.Input;
-    using Microsoft.Practices.Composite.Logging;
-
-    public static partial class SystemEnvironment
-    {
-
-        /// <summary>A logger that writes each message as one line to its file.</summary>
-        public partial class DebugLogger : ILoggerFacade
-        {
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Collections.Generic;
-    using System.Windows;
-
-    public static partial class SystemEnvironment
-    {
-
-        /// <summary>A logger that writes to a file, whose path the messages point the user to.</summary>
-        public partial class DebugLogger : ILoggerFacade
-        {
         }
     }
 }
