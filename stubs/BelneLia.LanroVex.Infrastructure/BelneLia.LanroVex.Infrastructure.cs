@@ -2226,21 +2226,10 @@ namespace BelneLia.LanroVex.Infrastructure
 namespace BelneLia.LanroVex.Infrastructure
 {
 
-    /// <summary>Values the shell reads.</summary>
-    public enum CARefreshEnum
-    {
-        CA_REFRESH_PHD_UNITSET_CHANGE
-    }
 }
 
 namespace BelneLia.LanroVex.Infrastructure
 {
-
-    public partial class RibbonWindowContentHost { }
-
-    public partial class NavigatorViewCollection { }
-
-    public partial class AcsColumn { }
 }
 
 namespace BelneLia.LanroVex.Infrastructure

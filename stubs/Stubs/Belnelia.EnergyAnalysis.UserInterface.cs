@@ -340,23 +340,4 @@ namespace Belnelia.EnergyAnalysis.UserInterface
 namespace Belnelia.EnergyAnalysis.UserInterface
 {
 
-    /// <summary>Values the shell reads.</summary>
-    public enum EACTreeNodeRibbonStatus
-    {
-        AutoRun,
-        General,
-        Running,
-        Selected
-    }
-
-    public partial class EACTreeNodeRibbonInfo
-    {
-        public int ScenarioCount { get; set; }
-
-        public EACTreeNodeRibbonStatus Status { get; set; }
-    }
-
-    public partial class UINavigtorView { }
-
-    public partial class ApplicationWrapper { }
 }
