@@ -481,6 +481,7 @@ namespace BelneLia.LanroVex.Infrastructure
         Simulation,
         SimulationMode,
         SimulationWizard,
+        Setup,
         Sizeup,
         Standard,
         Steady_State,
@@ -818,9 +819,9 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public string PathKey { get; set; }
 
-        public bool ResultsOnly { get; set; }
+        public bool? ResultsOnly { get; set; }
 
-        public bool CloseContentOnUnload { get; set; }
+        public bool? CloseContentOnUnload { get; set; }
 
         public System.Collections.Generic.Dictionary<string, object> Parameters { get; private set; }
     }
@@ -2221,15 +2222,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
         void AppendToTemplate(object rootModel, object node);
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
 }
 
 namespace BelneLia.LanroVex.Infrastructure

@@ -98,7 +98,7 @@ namespace BelneLia.AspenCxs
     /// <summary>Converts values read from the case into plain types; null where there is no value.</summary>
     public static partial class CxsConverter
     {
-        public static string ValueToString(object value)
+        public static string ValueToString(this object value)
         {
             return value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture);
         }
@@ -119,7 +119,7 @@ namespace BelneLia.AspenCxs
             }
         }
 
-        public static double? ValueToDouble(object value)
+        public static double? ValueToDouble(this object value)
         {
             if (value == null)
                 return null;
@@ -143,7 +143,7 @@ namespace BelneLia.AspenCxs
             return i.HasValue ? i.Value != 0 : (bool?)null;
         }
 
-        public static string[] ValueToStringArray(object value)
+        public static string[] ValueToStringArray(this object value)
         {
             if (value == null)
                 return null;
@@ -154,7 +154,7 @@ namespace BelneLia.AspenCxs
             return new[] { ValueToString(value) };
         }
 
-        public static System.Collections.ObjectModel.Collection<string> ValueToStringCollection(object value)
+        public static System.Collections.ObjectModel.Collection<string> ValueToStringCollection(this object value)
         {
             var array = ValueToStringArray(value);
             return array == null ? null : new System.Collections.ObjectModel.Collection<string>(array.ToList());
@@ -272,13 +272,19 @@ namespace BelneLia.AspenCxs
         StopDisplayCalculationBarException,
         KillDisplayCalculationBar
 ,        CalcFully,
+        TextMessage,
+        BeginSolve,
+        EndSolve,
+        EndConvergence,
+        EndQuery,
         BeforeProcess,
         Data,
         Complete,
         SimulationCompleted,
         SimulationCanceled,
         AfterProcessSimErrored,
-        AfterProcessError
+        AfterProcessError,
+        UserMessage
     }
 
     /// <summary>One message of the engine: its kind, number, text and data items.</summary>
@@ -409,7 +415,8 @@ namespace BelneLia.AspenCxs
     /// <summary>The case's solver: its run state and actions. No engine is behind it, so it never runs and can do nothing.</summary>
     public partial class CxsSolver
     {
-        public CxsSolverRunState RunState { get { return CxsSolverRunState.Stopped; } }
+        /// <summary>No engine runs the solver, so its state stays Stopped whatever a caller sets.</summary>
+        public CxsSolverRunState RunState { get { return CxsSolverRunState.Stopped; } set { } }
 
         /// <summary>Whether the solver's run state is followed; kept as set.</summary>
         public bool TrackRunState { get; set; }
