@@ -96,6 +96,10 @@ namespace Tests
             {
                 return _record;
             }
+
+            public void PurgeCache()
+            {
+            }
         }
     }
 }
