@@ -284,7 +284,12 @@ namespace BelneLia.AspenCxs
         SimulationCanceled,
         AfterProcessSimErrored,
         AfterProcessError,
-        UserMessage
+        UserMessage,
+        InformationMessage,
+        ObjectManipulation,
+        ExecutionStatus,
+        Engine,
+        Output
     }
 
     /// <summary>One message of the engine: its kind, number, text and data items.</summary>
