@@ -535,13 +535,5 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
             DependencyProperty.Register("CurrentProfilePlotTime", typeof(double?), typeof(SpecChemPlotControl));
 
         #endregion
-
-        private SpecChemPlotContextMenuHelper _contextMenuHelper;
-
-        /// <summary>The commands of the plot's context menu, made on first use.</summary>
-        public SpecChemPlotContextMenuHelper ContextMenuHelper
-        {
-            get { return _contextMenuHelper ?? (_contextMenuHelper = new SpecChemPlotContextMenuHelper(this)); }
-        }
     }
 }
