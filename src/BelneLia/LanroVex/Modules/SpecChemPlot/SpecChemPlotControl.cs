@@ -535,5 +535,6 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
             DependencyProperty.Register("CurrentProfilePlotTime", typeof(double?), typeof(SpecChemPlotControl));
 
         #endregion
+
     }
 }
