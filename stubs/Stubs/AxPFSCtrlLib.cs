@@ -58,6 +58,8 @@ namespace AxPFSCtrlLib
         private short _textColorIndex;
         private float _scale = 1.0f;
         private string _settings;
+        private string _fontName;
+        private int _fontSize = 10;
 
         public event _DPfsctrlEvents_BlockVisibleChangingEventHandler BlockVisibleChanging;
         public event _DPfsctrlEvents_CreateBlockEventHandler CreateBlock;
@@ -172,18 +174,34 @@ namespace AxPFSCtrlLib
         public int GetLineTypeCurIndex() { return 0; }
         public int GetColorCurIndex() { return 0; }
         public int GetColorFillCurIndex() { return 0; }
-        public string GetFontNameList() { return string.Empty; }
-        public string GetFontSizeList() { return string.Empty; }
-        public int GetFontSizeCurIndex() { return 0; }
-        public string GetFontName() { return string.Empty; }
+        /// <summary>The fonts installed on the machine, as the drawing lists them (each in an Item element).</summary>
+        public string GetFontNameList()
+        {
+            var names = new System.Collections.Generic.List<string>();
+            foreach (var family in System.Drawing.FontFamily.Families)
+                names.Add(family.Name);
+            return names.Count == 0 ? string.Empty : "<Item>" + string.Join("</Item><Item>", names) + "</Item>";
+        }
+
+        /// <summary>The text sizes of the drawing, 1 to 30 points, listed the same way.</summary>
+        public string GetFontSizeList()
+        {
+            var sizes = new string[30];
+            for (int i = 0; i < sizes.Length; i++)
+                sizes[i] = (i + 1).ToString();
+            return "<Item>" + string.Join("</Item><Item>", sizes) + "</Item>";
+        }
+
+        public int GetFontSizeCurIndex() { return _fontSize - 1; }
+        public string GetFontName() { return _fontName; }
         public bool GetFontBold() { return false; }
         public bool GetFontItalic() { return false; }
         public bool GetFontUnderScore() { return false; }
         public bool GetAlignLeft() { return false; }
         public bool GetAlignCenter() { return false; }
         public bool GetAlignRight() { return false; }
-        public void SetFontName(string fontName) { }
-        public void SetFontSize(string fontSize) { }
+        public void SetFontName(string fontName) { _fontName = fontName; }
+        public void SetFontSize(string fontSize) { int.TryParse(fontSize, out _fontSize); }
         public string GetBookmarkList() { return string.Empty; }
         public void RecallBookmark(string name) { }
         public void DeleteBookmark(string name) { }
