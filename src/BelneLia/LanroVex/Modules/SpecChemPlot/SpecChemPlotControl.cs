@@ -52,6 +52,14 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
 
         public RuntimeChartUpdateBehavior ChartUpdateBehavior { get; private set; }
 
+        private SpecChemPlotContextMenuHelper _contextMenuHelper;
+
+        /// <summary>The commands of the plot's context menu, made on first use.</summary>
+        public SpecChemPlotContextMenuHelper ContextMenuHelper
+        {
+            get { return _contextMenuHelper ?? (_contextMenuHelper = new SpecChemPlotContextMenuHelper(this)); }
+        }
+
         public SpecChemPlotMode Mode
         {
             get { return (SpecChemPlotMode)GetValue(ModeProperty); }
