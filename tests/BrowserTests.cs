@@ -10,6 +10,22 @@ namespace Tests
 {
     public class BrowserTests
     {
+        /// <summary>The application the browser's metadata asks the container for, with no document open.</summary>
+        private class NoDocumentApplication : BelneLia.LanroVex.Infrastructure.IApwnApplication
+        {
+            public BelneLia.LanroVex.Infrastructure.IApwnDocument ActiveDocument { get { return null; } }
+
+            public event System.EventHandler ActiveDocumentChanged { add { } remove { } }
+        }
+
+        /// <summary>A container as the application module leaves it: the application registered.</summary>
+        internal static IUnityContainer ContainerWithApplication()
+        {
+            var container = new UnityContainer();
+            container.RegisterInstance<BelneLia.LanroVex.Infrastructure.IApwnApplication>(new NoDocumentApplication());
+            return container;
+        }
+
         [Fact]
         public void BrowserNodeNamesSortWithNumberRunsByValueAndShorterNamesFirst()
         {
@@ -32,7 +48,7 @@ namespace Tests
         public void MetadataCatalogAnswersForABlockTypeWithItsFormsUnderTheBlocksFolder()
         {
             // The navigator trees take their nodes from the catalog the browser module registers.
-            var catalog = new ApwnBrowserMetadataCatalog(new UnityContainer());
+            var catalog = new ApwnBrowserMetadataCatalog(ContainerWithApplication());
             var heater = catalog.GetNodeMetadata("HEATER");
             var rule = heater.MatchingRules.Single();
             Assert.Equal("RootNode.Blocks", rule.ParentNodeId);

@@ -81,6 +81,8 @@ namespace Tests
             public void RemoveRow(int dimension, int location) { RemoveAt(location); }
 
             public void Reorder(int dimension) { }
+
+            public string GetItem(object index, object location1, object location2, object location3, object location4, object location5) { return this[(int)index].Name; }
         }
 
         [Fact]

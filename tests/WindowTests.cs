@@ -23,7 +23,7 @@ namespace Tests
         public void BrowserShowsOneUtilityNodePerUtilityWithItsForms()
         {
             // The shell's utilities metadata is registered with the browser's built-in catalog.
-            var catalog = new ApwnBrowserMetadataCatalog(new UnityContainer());
+            var catalog = new ApwnBrowserMetadataCatalog(BrowserTests.ContainerWithApplication());
             var utility = catalog.GetNodeMetadata("RootNode.Utilities.Child");
             var rule = utility.MatchingRules.Single();
             Assert.Equal("RootNode.Utilities", rule.ParentNodeId);

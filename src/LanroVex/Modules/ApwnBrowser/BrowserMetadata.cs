@@ -31,7 +31,13 @@ namespace LanroVex.Modules.ApwnBrowser {
   /// </summary>
   public class BrowserNodeMetadata {
     public BrowserNodeMetadata(string nodeId) {
-
+      // The registrations fill these with collection initializers, so they start empty.
+      MatchingRules = new System.Collections.ObjectModel.Collection<BrowserChildNodeMatchingRule>();
+      CCPaths = new System.Collections.ObjectModel.Collection<string>();
+      StatusPanes = new System.Collections.ObjectModel.Collection<string>();
+      ExtraFormParameters = new Dictionary<string, object>();
+      ExtraResultFormParameters = new Dictionary<string, object>();
+      StatusRelativePath = new System.Collections.ObjectModel.Collection<string>();
       NodeId = nodeId;
     }
 
