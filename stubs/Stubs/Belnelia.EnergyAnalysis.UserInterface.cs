@@ -340,4 +340,35 @@ namespace Belnelia.EnergyAnalysis.UserInterface
 namespace Belnelia.EnergyAnalysis.UserInterface
 {
 
+    public partial class ApplicationWrapper { }
+}
+
+namespace Belnelia.EnergyAnalysis.UserInterface
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>Makes the energy analysis forms and keeps the ribbon state of each project; no project is open here.</summary>
+    public static partial class EACFormFactory
+    {
+
+        public partial class EACTreeNodeRibbonInfo
+        {
+        }
+    }
+}
+
+namespace Belnelia.EnergyAnalysis.UserInterface
+{
+    using System;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>Makes the energy analysis forms and keeps the ribbon state of each project; no project is open here.</summary>
+    public static partial class EACFormFactory
+    {
+
+        public partial class EACTreeNodeRibbonInfo
+        {
+        }
+    }
 }
