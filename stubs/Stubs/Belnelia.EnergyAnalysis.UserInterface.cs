@@ -339,8 +339,6 @@ namespace Belnelia.EnergyAnalysis.UserInterface
 
 namespace Belnelia.EnergyAnalysis.UserInterface
 {
-
-    public partial class ApplicationWrapper { }
 }
 
 namespace Belnelia.EnergyAnalysis.UserInterface
