@@ -25,15 +25,6 @@ namespace BelneLia.LanroVex.Infrastructure
         public string fatherNodePath { get; set; }
     }
 
-    /// <summary>The data share's calls the shell makes on a document's data base.</summary>
-    public static partial class AdbTopExtensions
-    {
-        /// <summary>Drops the records read into memory; the stand-in data base keeps none.</summary>
-        public static void PurgeCache(this BelneLia.Adb.Interfaces.IAdbTop top)
-        {
-        }
-    }
-
     /// <summary>The message boxes asked for from other threads: the context of the UI thread they are shown on.</summary>
     public static partial class OpenMessageBox
     {

@@ -6,5 +6,8 @@ namespace BelneLia.Adb.Interfaces
     {
         /// <summary>The data base's top record.</summary>
         object TopRecord();
+
+        /// <summary>Drops the records read into memory.</summary>
+        void PurgeCache();
     }
 }
