@@ -1604,7 +1604,8 @@ namespace BelneLia.LanroVex.Infrastructure
         RemovePane
     }
 
-    public partial class EmptyScreenContentControl { }
+    /// <summary>A placeholder screen that shows nothing.</summary>
+    public partial class EmptyScreenContentControl : ScreenContentControl { }
 
     /// <summary>Moves the ribbon groups of the screen that stops being active out of the ribbon, and those of the new one in.</summary>
     public static partial class RibbonEmbedHelper
@@ -1999,21 +2000,6 @@ namespace BelneLia.LanroVex.Infrastructure
 namespace BelneLia.LanroVex.Infrastructure
 {
     using System.Collections.Generic;
-    using System.Windows;
-
-    public static partial class SystemEnvironment
-    {
-
-        /// <summary>A logger that writes to a file, whose path the messages point the user to.</summary>
-        public partial class DebugLogger : ILoggerFacade
-        {
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Collections.Generic;
 
     /// <summary>The stream report templates.</summary>
     public partial interface IStreamReportPresenter
@@ -2226,99 +2212,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
 namespace BelneLia.LanroVex.Infrastructure
 {
-    using System;
-    using System.Windows.Input;
-    using Microsoft.Practices.Composite.Logging;
-
-    public static partial class SystemEnvironment
-    {
-
-        /// <summary>A logger that writes each message as one line to its file.</summary>
-        public partial class DebugLogger : ILoggerFacade
-        {
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Collections.Generic;
-    using System.Windows;
-
-    public static partial class SystemEnvironment
-    {
-
-        /// <summary>A logger that writes to a file, whose path the messages point the user to.</summary>
-        public partial class DebugLogger : ILoggerFacade
-        {
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System;
-    using System.Windows.Input;
-    using Microsoft.Practices.Composite.Logging;
-
-    public static partial class SystemEnvironment
-    {
-
-        /// <summary>A logger that writes each message as one line to its file.</summary>
-        public partial class DebugLogger : ILoggerFacade
-        {
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Collections.Generic;
-    using System.Windows;
-
-    public static partial class SystemEnvironment
-    {
-
-        /// <summary>A logger that writes to a file, whose path the messages point the user to.</summary>
-        public partial class DebugLogger : ILoggerFacade
-        {
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System;
-    using System.Windows.Input;
-    using Microsoft.Practices.Composite.Logging;
-
-    public static partial class SystemEnvironment
-    {
-
-        /// <summary>A logger that writes each message as one line to its file.</summary>
-        public partial class DebugLogger : ILoggerFacade
-        {
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Collections.Generic;
-    using System.Windows;
-
-    public static partial class SystemEnvironment
-    {
-
-        /// <summary>A logger that writes to a file, whose path the messages point the user to.</summary>
-        public partial class DebugLogger : ILoggerFacade
-        {
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
     using System.Windows;
     using System;
     using BelneLia.AspenCxs;
@@ -2354,37 +2247,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
         /// <summary>Opens the stream summary for the context (the flowsheet's context type), the node path and the stream group.</summary>
         void OpenStreamSummaryReport(System.Enum context, string mainNodePath, object streamGroup);
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System;
-    using System.Windows.Input;
-    using Microsoft.Practices.Composite.Logging;
-
-    public static partial class SystemEnvironment
-    {
-
-        /// <summary>A logger that writes each message as one line to its file.</summary>
-        public partial class DebugLogger : ILoggerFacade
-        {
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Collections.Generic;
-    using System.Windows;
-
-    public static partial class SystemEnvironment
-    {
-
-        /// <summary>A logger that writes to a file, whose path the messages point the user to.</summary>
-        public partial class DebugLogger : ILoggerFacade
-        {
-        }
     }
 }
 
