@@ -19,8 +19,5 @@ namespace BelneLia.LanroVex.Happ
 
         /// <summary>The element at up to five location indexes (Type.Missing where unused).</summary>
         dynamic this[object location1, object location2, object location3, object location4, object location5] { get; }
-
-        /// <summary>The id of the element at the index and up to five more locations (Type.Missing where unused).</summary>
-        string GetItem(object index, object location1, object location2, object location3, object location4, object location5);
     }
 }

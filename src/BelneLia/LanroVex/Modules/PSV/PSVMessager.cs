@@ -2,6 +2,7 @@ using ValvoTec;
 using BelneLia.AspenCxs;
 using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Infrastructure.Events;
+using BelneLia.LanroVex.Happ;
 using BelneLia.LanroVex.Modules.ApwnApplication;
 using BelneLia.LanroVex.Modules.ApwnDialogs;
 using BelneLia.LanroVex.Modules.ApwnFlowsheet;
