@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Modules.ApwnBrowser;
 using BelneLia.LanroVex.Modules.SpecChemPlot;
 using LanroVex.Modules.ApwnBrowser;
@@ -32,7 +33,9 @@ namespace Tests
         public void MetadataCatalogAnswersForABlockTypeWithItsFormsUnderTheBlocksFolder()
         {
             // The navigator trees take their nodes from the catalog the browser module registers.
-            var catalog = new ApwnBrowserMetadataCatalog(new UnityContainer());
+            var container = new UnityContainer();
+            container.RegisterInstance<IApwnApplication>(new NoDocumentApplication());
+            var catalog = new ApwnBrowserMetadataCatalog(container);
             var heater = catalog.GetNodeMetadata("HEATER");
             var rule = heater.MatchingRules.Single();
             Assert.Equal("RootNode.Blocks", rule.ParentNodeId);
@@ -40,6 +43,17 @@ namespace Tests
             Assert.Equal("HEATER", rule.ChildKey);
             Assert.Same(heater.CCPaths, catalog.GetNodeMetadata("HEATER.Input").CCPaths);
             Assert.Null(catalog.GetNodeMetadata("NO-SUCH-BLOCK"));
+        }
+
+        /// <summary>The application as the catalog's metadata asks for it, with no document open.</summary>
+        private class NoDocumentApplication : IApwnApplication
+        {
+            public IApwnDocument ActiveDocument
+            {
+                get { return null; }
+            }
+
+            public event System.EventHandler ActiveDocumentChanged;
         }
 
         [Fact]

@@ -308,7 +308,7 @@ namespace LanroVex.Modules.ApwnBrowser
                 {
                     continue;
                 }
-                if (metadata.MatchingRules == null)
+                if (metadata.MatchingRules == null || metadata.MatchingRules.Count == 0)
                 {
                     // Sections of a root without rules are found by their relative data path.
                     if (metadata.RelativeDataPath != null && metadata.NodeId == parentId + "." + CxsPath.LeafId(metadata.RelativeDataPath))

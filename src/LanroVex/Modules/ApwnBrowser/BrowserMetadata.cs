@@ -31,7 +31,10 @@ namespace LanroVex.Modules.ApwnBrowser {
   /// </summary>
   public class BrowserNodeMetadata {
     public BrowserNodeMetadata(string nodeId) {
-
+      MatchingRules = new System.Collections.ObjectModel.Collection<BrowserChildNodeMatchingRule>();
+      CCPaths = new System.Collections.ObjectModel.Collection<string>();
+      ExtraFormParameters = new Dictionary<string, object>();
+      StatusRelativePath = new System.Collections.ObjectModel.Collection<string>();
       NodeId = nodeId;
     }
 
