@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using BelneLia.LanroVex.Infrastructure;
 using BelneLia.LanroVex.Modules.ApwnBrowser;
 using BelneLia.LanroVex.Modules.SpecChemPlot;
 using LanroVex.Modules.ApwnBrowser;
@@ -11,6 +10,22 @@ namespace Tests
 {
     public class BrowserTests
     {
+        /// <summary>The application the browser's metadata asks the container for, with no document open.</summary>
+        private class NoDocumentApplication : BelneLia.LanroVex.Infrastructure.IApwnApplication
+        {
+            public BelneLia.LanroVex.Infrastructure.IApwnDocument ActiveDocument { get { return null; } }
+
+            public event System.EventHandler ActiveDocumentChanged { add { } remove { } }
+        }
+
+        /// <summary>A container as the application module leaves it: the application registered.</summary>
+        internal static IUnityContainer ContainerWithApplication()
+        {
+            var container = new UnityContainer();
+            container.RegisterInstance<BelneLia.LanroVex.Infrastructure.IApwnApplication>(new NoDocumentApplication());
+            return container;
+        }
+
         [Fact]
         public void BrowserNodeNamesSortWithNumberRunsByValueAndShorterNamesFirst()
         {
@@ -33,9 +48,7 @@ namespace Tests
         public void MetadataCatalogAnswersForABlockTypeWithItsFormsUnderTheBlocksFolder()
         {
             // The navigator trees take their nodes from the catalog the browser module registers.
-            var container = new UnityContainer();
-            container.RegisterInstance<IApwnApplication>(new NoDocumentApplication());
-            var catalog = new ApwnBrowserMetadataCatalog(container);
+            var catalog = new ApwnBrowserMetadataCatalog(ContainerWithApplication());
             var heater = catalog.GetNodeMetadata("HEATER");
             var rule = heater.MatchingRules.Single();
             Assert.Equal("RootNode.Blocks", rule.ParentNodeId);
@@ -43,17 +56,6 @@ namespace Tests
             Assert.Equal("HEATER", rule.ChildKey);
             Assert.Same(heater.CCPaths, catalog.GetNodeMetadata("HEATER.Input").CCPaths);
             Assert.Null(catalog.GetNodeMetadata("NO-SUCH-BLOCK"));
-        }
-
-        /// <summary>The application as the catalog's metadata asks for it, with no document open.</summary>
-        private class NoDocumentApplication : IApwnApplication
-        {
-            public IApwnDocument ActiveDocument
-            {
-                get { return null; }
-            }
-
-            public event System.EventHandler ActiveDocumentChanged;
         }
 
         [Fact]
