@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using BelneLia.LanroVex.MMControls.Plotting;
@@ -21,6 +23,28 @@ namespace Tests
             Assert.DoesNotContain("\n", text);
             Assert.Empty(ApwnPfsPlotScreenState.TryParsePlotValues("not xml"));
             Assert.Empty(ApwnPfsPlotScreenState.TryParsePlotValues(null));
+        }
+
+        [Fact]
+        public void OpeningACompoundFileMakesAWorkingFolderNamedAfterItAndAnotherWhileThatHoldsNoBackup()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "apwn-hosts-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                string rootFile;
+                string work = dir;
+                ApwnCompoundFile.OpenCompoundFile(Path.Combine(dir, "Plant .apwz"), out rootFile, ref work);
+                Assert.True(Directory.Exists(Path.Combine(dir, "Plant")));
+
+                work = dir;
+                ApwnCompoundFile.OpenCompoundFile(Path.Combine(dir, "Plant .apwz"), out rootFile, ref work);
+                Assert.True(Directory.Exists(Path.Combine(dir, "Plant_1")));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
         }
     }
 }
