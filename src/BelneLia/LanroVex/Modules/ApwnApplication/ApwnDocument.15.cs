@@ -222,13 +222,13 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
         public void OnWaitCursor(int nCode)
         {
-            // Codes 0 and 2 show the wait cursor and 1 restores the default. Any other code leaves
-            // the cursor as it is.
-            if (nCode == 0 || nCode == 2)
+            // Codes 1 and 2 show the wait cursor and 0 restores the default, as the callers pass
+            // them. Any other code leaves the cursor as it is.
+            if (nCode == 1 || nCode == 2)
             {
                 Mouse.OverrideCursor = Cursors.Wait;
             }
-            else if (nCode == 1)
+            else if (nCode == 0)
             {
                 Mouse.OverrideCursor = null;
             }
