@@ -17,12 +17,23 @@ namespace BelneLia.LanroVex.Infrastructure
     using System.Windows.Media;
     using Microsoft.Practices.Composite.Presentation.Events;
 
-    /// <summary>A subject that is a plain string, with the path of the node above it where there is one.</summary>
+    /// <summary>A subject that is a plain string, with the path of the node above it where there is one; two subjects with the same string are equal.</summary>
     public partial class StringScreenSubject : ScreenSubject
     {
         public string subject { get; set; }
 
         public string fatherNodePath { get; set; }
+
+        public override bool Equals(object obj)
+        {
+            var other = obj as StringScreenSubject;
+            return other != null && other.subject == subject;
+        }
+
+        public override int GetHashCode()
+        {
+            return subject == null ? 0 : subject.GetHashCode();
+        }
     }
 
     /// <summary>The message boxes asked for from other threads: the context of the UI thread they are shown on.</summary>

@@ -806,7 +806,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         {
             if (show)
             {
-                EventAggregator.GetEvent<ShowScreenEvent>().Publish(new ShowScreenEventArgs() { ScreenFactoryKey = ValvoTec.Infrastructure.ScreenFactoryKeys.FlowsheetScreenFactory, PaneName = ValvoTec.Infrastructure.ScreenFactoryKeys.FlowsheetScreenFactory, InitialLocation = ScreenLocation.Default });
+                EventAggregator.GetEvent<ShowScreenEvent>().Publish(new ShowScreenEventArgs() { ScreenFactoryKey = ValvoTec.Infrastructure.ScreenFactoryKeys.FlowsheetScreenFactory, PaneName = ValvoTec.Infrastructure.ScreenFactoryKeys.FlowsheetScreenFactory, ScreenSubject = new StringScreenSubject(), InitialLocation = ScreenLocation.Default });
             }
         }
 

@@ -365,8 +365,8 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
 
     /// <summary>
     /// Zooms the canvas so its zoom factor becomes z. The scale sent is DefaultScaleLevel divided
-    /// by z, so a larger z gives a smaller scale value. For example, a DefaultScaleLevel of 100 and
-    /// z of 2 send 50.0f.
+    /// by z, so a larger z gives a smaller scale value. For example, a DefaultScaleLevel of 1.0 and
+    /// z of 2 send 0.5f.
     /// </summary>
     private void mc(double z)
     { 

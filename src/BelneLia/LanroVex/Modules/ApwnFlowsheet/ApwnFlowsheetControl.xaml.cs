@@ -41,9 +41,9 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
     /// </summary> 
     public partial class ApwnFlowsheetControl : ApwnDocumentControl, IDisposable, INotifyPropertyChanged
     {
-        protected double DefaultScaleLevel;
-        protected double MinimumScaleLevel;
-        protected double MaximumScaleLevel;
+        protected double DefaultScaleLevel = 1.0;
+        protected double MinimumScaleLevel = 0.05;
+        protected double MaximumScaleLevel = 20.0;
         private const uint AOSAEC_SET_MODELTYPE = 0x50000001;
         private string _subject;
         private IAModel _hierRootModel;
