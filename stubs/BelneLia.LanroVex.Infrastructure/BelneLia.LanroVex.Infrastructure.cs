@@ -17,7 +17,7 @@ namespace BelneLia.LanroVex.Infrastructure
     using System.Windows.Media;
     using Microsoft.Practices.Composite.Presentation.Events;
 
-    /// <summary>A subject that is a plain string, with the path of the node above it where there is one; two subjects with the same string are equal.</summary>
+    /// <summary>A subject that is a plain string, with the path of the node above it where there is one; two subjects with the same string are equal, no string and an empty one both meaning the main flowsheet.</summary>
     public partial class StringScreenSubject : ScreenSubject
     {
         public string subject { get; set; }
@@ -27,12 +27,12 @@ namespace BelneLia.LanroVex.Infrastructure
         public override bool Equals(object obj)
         {
             var other = obj as StringScreenSubject;
-            return other != null && other.subject == subject;
+            return other != null && (other.subject ?? "") == (subject ?? "");
         }
 
         public override int GetHashCode()
         {
-            return subject == null ? 0 : subject.GetHashCode();
+            return (subject ?? "").GetHashCode();
         }
     }
 
