@@ -93,6 +93,21 @@ namespace Tests
                 new ModuleManager(new ModuleInitializer(container, new TextLogger(new StringWriter())), catalog).Run());
         }
 
+        [Fact]
+        public void Start_registers_what_the_program_modules_take_in_their_constructors()
+        {
+            var start = new StartWithoutModules(new TextLogger(new StringWriter()));
+            start.Run();
+
+            var modules = new[] { typeof(BelneLia.LanroVex.Modules.ApwnApplication.ApwnApplicationModule), typeof(LanroVex.Modules.ApwnBrowser.ApwnBrowserModule),
+                typeof(LanroVex.Modules.ApwnSimulation.ControlPanelModule), typeof(BelneLia.LanroVex.Modules.ApwnFlowsheet.ApwnFlowsheetModule),
+                typeof(BelneLia.LanroVex.Modules.StartPage.StartPageModule), typeof(BelneLia.LanroVex.Modules.MarketPlace.MarketPlaceModule) };
+            var taken = modules.SelectMany(m => m.GetConstructors().Single().GetParameters()).Select(p => p.ParameterType).Distinct().ToList();
+
+            Assert.Contains(typeof(BelneLia.Visualisation.CommonShell.ICommonShellViewRegistry), taken);
+            Assert.All(taken, t => Assert.True(t == typeof(IUnityContainer) || start.Container.IsRegistered(t), t.Name));
+        }
+
         private static string Lookup(string currentDirectory, string xeqDirectory, string assemblyFile)
         {
             var method = typeof(ValvoTecModuleCatalog).GetMethod("GetAssemblyFilePathForConfigurationNode", BindingFlags.NonPublic | BindingFlags.Static);

@@ -729,18 +729,6 @@ namespace BelneLia.LanroVex.Infrastructure
         public bool HideInContextGuidanceButtons { get; set; }
     }
 
-    /// <summary>The application of the batch-process (Tormedor) variant: its active document.</summary>
-    public partial interface ITormedorApplication
-    {
-        IApwnDocument ActiveDocument { get; }
-    }
-
-    /// <summary>The batch-process variant's simulation control panel.</summary>
-    public partial interface ITormedorSimulationViewModel
-    {
-        void WriteLine(string text);
-    }
-
     /// <summary>Settings kept with the case file.</summary>
     public partial class CaseFileSettings
     {

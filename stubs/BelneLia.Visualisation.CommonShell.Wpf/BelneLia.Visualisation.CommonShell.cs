@@ -34,6 +34,7 @@ namespace BelneLia.Visualisation.CommonShell
         protected override void ConfigureContainer()
         {
             RegisterTypeIfMissing(typeof(IScreenFactoryCatalog), typeof(ScreenFactoryCatalog), true);
+            RegisterTypeIfMissing(typeof(ICommonShellViewRegistry), typeof(CommonShellViewRegistry), true);
             base.ConfigureContainer();
         }
 
@@ -164,7 +165,7 @@ namespace BelneLia.Visualisation.CommonShell
             get { return MainWindows; }
         }
 
-        /// <summary>Builds a main window through the container; it becomes the active window and the container's IShellMainWindow.</summary>
+        /// <summary>Builds a main window through the container; it becomes the active window and the container's IShellMainWindow and window of its type.</summary>
         public Window CreateMainWindow()
         {
             var window = (Window)Container.Resolve(ShellMainWindowType);
@@ -177,6 +178,7 @@ namespace BelneLia.Visualisation.CommonShell
                 _mainWindows.Add(shellWindow);
                 ActiveWindow = shellWindow;
                 Container.RegisterInstance<IShellMainWindow>(shellWindow, new ExternallyControlledLifetimeManager());
+                Container.RegisterInstance(ShellMainWindowType, null, window, new ExternallyControlledLifetimeManager());
             }
             window.Activated += OnShellMainWindowActivated;
             window.Closed += OnShellMainWindowClosed;
@@ -259,6 +261,8 @@ namespace BelneLia.Visualisation.CommonShell
                 if (_loaded)
                     return;
                 _loaded = true;
+                AddRegisteredNavigatorViews();
+                AddRibbonAddIns();
                 OnFirstLoad();
             };
         }
@@ -1319,6 +1323,15 @@ namespace BelneLia.Visualisation.CommonShell
                 if (view != null)
                     NavigatorBar.NavigatorViews.Add(view);
             }
+        }
+
+        /// <summary>Each ribbon add-in the modules registered (by name) adds its content to the window's ribbon.</summary>
+        private void AddRibbonAddIns()
+        {
+            if (Container == null || Ribbon == null)
+                return;
+            foreach (var addIn in Container.ResolveAll<IShellRibbonAddIn>())
+                addIn.AddContentToRibbon(this, Ribbon);
         }
     }
 }

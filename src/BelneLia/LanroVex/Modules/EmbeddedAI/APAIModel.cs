@@ -133,7 +133,7 @@ namespace BelneLia.LanroVex.Modules.EmbeddedAI
             GenerateTrainedVariablesCsvFile(Path.Combine(_model.WorkingDirectory, _model.OUTDESCDATA), trainedVariables);
             _model.GENOUTDATA = ModelName + "Results.csv";
 
-            ITormedorApplication tormedorApplication = _container.Resolve<ITormedorApplication>();
+            IApwnApplication tormedorApplication = _container.Resolve<IApwnApplication>();
             string caseName = Path.GetFileNameWithoutExtension(tormedorApplication.ActiveDocument.Case.CaseFileName);
             if (string.IsNullOrEmpty(fnnFileName))
             {
@@ -725,7 +725,7 @@ namespace BelneLia.LanroVex.Modules.EmbeddedAI
 
         void WriteToControlPanel(string s)
         {
-            ITormedorSimulationViewModel simCP = _container.Resolve<ITormedorSimulationViewModel>();
+            IApwnSimulationViewModel simCP = _container.Resolve<IApwnSimulationViewModel>();
             if (simCP != null)
             {
                 simCP.WriteLine(s);
