@@ -3,6 +3,7 @@ using System.IO;
 using System.Threading;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
 using BelneLia.LanroVex.Modules.ActivationDashboard;
+using BelneLia.LanroVex.Modules.EmbeddedAI;
 using BelneLia.LanroVex.Modules.PSV;
 using BelneLia.LanroVex.Modules.TurboStart;
 using BelneLia.LanroVex.Modules.UnitsProvider;
@@ -101,6 +102,26 @@ namespace Tests
             finally
             {
                 Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void StoppingTheTrainerLeavesAStopFileBesideItsConfigurationAndResultsComeFromTheCompFile()
+        {
+            var model = new APTrainModel(null, null) { AIModelName = "M1", GENOUTDATA = "M1Results.csv" };
+            Assert.Null(model.CreateWorkingDirectory());
+            try
+            {
+                Assert.Equal("", model.GetResultsTable());
+                File.WriteAllLines(Path.Combine(model.WorkingDirectory, "M1Results-comp.csv"), new[] { "x,y", "1,2" });
+                Assert.Equal("x,y\n1,2\n", model.GetResultsTable().Replace("\r", ""));
+
+                Assert.Null(model.KillMergeNN());
+                Assert.True(File.Exists(Path.Combine(model.WorkingDirectory, "M1Config.stop")));
+            }
+            finally
+            {
+                Assert.Null(model.DeleteWorkingDirectory());
             }
         }
 

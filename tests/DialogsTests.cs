@@ -93,5 +93,22 @@ namespace Tests
             Assert.True(row.Column2Ex.IsReadOnly);
             Assert.False(row.Column2Ex.IsEntered);
         }
+
+        [Fact]
+        public void PlotOptionsOfferAMarkerSizeOnlyForStylesWithMarkers()
+        {
+            var cxsCase = new KeepingCase();
+            foreach (string setting in new[] { "gridstyle", "linestyle", "plotmarkersize", "showlegend", "plottimestamp" })
+                cxsCase.Values[Settings + setting] = 0;
+            var viewModel = new PlotsDialogViewModel(Container(cxsCase));
+            Assert.False(viewModel.IsLineSizeEnabled);
+
+            viewModel.LINESTYLE = 2;
+            Assert.True(viewModel.IsLineSizeEnabled);
+            Assert.True(viewModel.Changed);
+
+            cxsCase.Values[Settings + "linestyle"] = 1;
+            Assert.True(new PlotsDialogViewModel(Container(cxsCase)).IsLineSizeEnabled);
+        }
     }
 }
