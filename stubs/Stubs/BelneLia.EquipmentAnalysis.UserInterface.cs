@@ -1,13 +1,22 @@
 // Stand-in for the equipment analysis (PSV) user interface library (BelneLia.EquipmentAnalysis.UserInterface).
 using Microsoft.Practices.Composite.Modularity;
+using Microsoft.Practices.Unity;
 
 namespace BelneLia.EquipmentAnalysis.UserInterface
 {
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    /// <summary>A stand-in module: the program's module catalog names it; it registers the one safety application the program resolves.</summary>
     public partial class PSVPlusModule : IModule
     {
+        private readonly IUnityContainer _container;
+
+        public PSVPlusModule(IUnityContainer container)
+        {
+            _container = container;
+        }
+
         public void Initialize()
         {
+            _container.RegisterType<PSVApplication>(new ContainerControlledLifetimeManager());
         }
     }
 }

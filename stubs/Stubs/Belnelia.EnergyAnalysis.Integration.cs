@@ -3,7 +3,7 @@ using Microsoft.Practices.Composite.Modularity;
 
 namespace Belnelia.EnergyAnalysis.Integration
 {
-    /// <summary>The energy analysis module (the catalog's "EACModule"); it registers itself as the energy analysis the shell and the dashboard resolve.</summary>
+    /// <summary>The energy analysis module (the catalog's "EACModule"); it registers itself as the energy analysis the shell and the dashboard resolve, and the one set of analysis parameters they share.</summary>
     public partial class StartEnergyAnalysis : IModule
     {
         private readonly Microsoft.Practices.Unity.IUnityContainer _container;
@@ -16,6 +16,7 @@ namespace Belnelia.EnergyAnalysis.Integration
         public void Initialize()
         {
             Microsoft.Practices.Unity.UnityContainerExtensions.RegisterInstance<IEnergyAnalysis>(_container, this);
+            Microsoft.Practices.Unity.UnityContainerExtensions.RegisterType<Belnelia.EnergyAnalysis.ClassLibrary.HYSYSParameters>(_container, new Microsoft.Practices.Unity.ContainerControlledLifetimeManager());
         }
     }
 }
