@@ -118,11 +118,41 @@ namespace BelneLia.LanroVex.Infrastructure
         }
     }
 
-    /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
+    /// <summary>A stand-in module: the program's module catalog names it; it registers the column
+    /// analyzer and the model library that the document and the shell ask for after a run and
+    /// while a document is open. Neither library is here: they hold no column and no palette.</summary>
     public partial class InfrastructureModule : IModule
     {
+        private readonly Microsoft.Practices.Unity.IUnityContainer _container;
+
+        public InfrastructureModule(Microsoft.Practices.Unity.IUnityContainer container)
+        {
+            _container = container;
+        }
+
         public void Initialize()
         {
+            _container.RegisterInstance<IColumnAnalyzerModel>(new NoColumnAnalyzer());
+            _container.RegisterInstance<IModelLibraryPresenter>(new NoModelLibrary());
+        }
+
+        private sealed class NoColumnAnalyzer : IColumnAnalyzerModel
+        {
+            public bool IsColumnRegistered(string columnPath) { return false; }
+            public int NumofRegisteredSections() { return 0; }
+            public void PartialRun(bool showDialog) { }
+            public void RefreshHydraulicPlot(BelneLia.ColumnAnalysis.UserInterfaces.Contracts.CADataType.CARefreshEnum refresh, string name, string section, string option) { }
+            public void Run(bool showDialog) { }
+            public void UpdateColumnInternalLevelResultData(string columnInternalPath) { }
+        }
+
+        private sealed class NoModelLibrary : IModelLibraryPresenter
+        {
+            public object ActivePalette { get { return null; } }
+            public void ShowModelLibraryPalette() { }
+            public void CloseModelLibraryPalette() { }
+            public bool CanAppendToTemplate(object rootModel, object node) { return false; }
+            public void AppendToTemplate(object rootModel, object node) { }
         }
     }
 
