@@ -5,6 +5,7 @@ using BelneLia.ActivationDashboard.Infrastructure.Contracts;
 using BelneLia.LanroVex.Modules.ActivationDashboard;
 using BelneLia.LanroVex.Modules.EmbeddedAI;
 using BelneLia.LanroVex.Modules.PSV;
+using BelneLia.LanroVex.Modules.SimulationUnitsProvider;
 using BelneLia.LanroVex.Modules.TurboStart;
 using BelneLia.LanroVex.Modules.UnitsProvider;
 using Microsoft.Practices.Unity;
@@ -122,6 +123,19 @@ namespace Tests
             finally
             {
                 Assert.Null(model.DeleteWorkingDirectory());
+            }
+        }
+
+        [Fact]
+        public void UnitsProviderKnowsNoUnitsForAnUnknownUnitType()
+        {
+            var provider = new APlusUnitsProvider(new UnityContainer());
+            foreach (object unitType in new object[] { null, 2.5, "0" })
+            {
+                Assert.Null(provider.GetSIUnits(unitType));
+                Assert.Null(provider.GetUnitsList(unitType));
+                Assert.Null(provider.Convert(unitType, 1.0, "C", "F"));
+                Assert.Null(provider.ConvertFromSI(unitType, 1.0, "F"));
             }
         }
 
