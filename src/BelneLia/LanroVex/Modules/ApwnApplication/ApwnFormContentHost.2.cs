@@ -162,9 +162,9 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         {
           var arg = new ShowScreenEventArgs
           {
-            ScreenFactoryKey = ValvoTec.Infrastructure.ScreenFactoryKeys.ApwnPlotWizardScreenFactory,
+            ScreenFactoryKey = ValvoTec.Infrastructure.ScreenFactoryKeys.Apwn3DPlotScreenFactory,
             InitialLocation = _showPlotAsFloat ? ScreenLocation.Float : ScreenLocation.LeftTop,
-            ScreenSubject = new Apwn3DPlotScreenSubject { PlotID = plotTagID, Title = title, PlotData = null },
+            ScreenSubject = new Apwn3DPlotScreenSubject { PlotID = plotTagID, Title = title, PlotData = null, DisplayPlotArgs = new MMControls.CompositeEvents.DisplayPlotEventArgs { Title = title } },
             CreateNewTab = true
           };
           UnityContainer.Resolve<IEventAggregator>()
