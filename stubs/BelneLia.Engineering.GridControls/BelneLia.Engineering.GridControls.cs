@@ -19,6 +19,45 @@ namespace BelneLia.Engineering.GridControls
         public event System.EventHandler<EventArgs.CellValueQueriedEventArgs> CellValueQueried;
 
         public event System.EventHandler<EventArgs.CellValueChangedEventArgs> CellValueChanged;
+
+        public event System.EventHandler<EventArgs.DataRowEventArgs> RowLoading;
+
+        public event System.EventHandler<EventArgs.DefaultContextMenuEventArgs> DefaultContextMenuOpening;
+
+        private readonly System.Collections.Generic.List<DataRow> _selectedRows = new System.Collections.Generic.List<DataRow>();
+
+        /// <summary>The rows the user has selected.</summary>
+        public System.Collections.Generic.IList<DataRow> SelectedRows
+        {
+            get { return _selectedRows; }
+        }
+
+        public bool HasSelection
+        {
+            get { return _selectedRows.Count > 0; }
+        }
+
+        public System.Windows.Controls.DataGridSelectionMode SelectionMode { get; set; }
+
+        public static readonly System.Windows.RoutedEvent SelectionChangedEvent = System.Windows.EventManager.RegisterRoutedEvent(
+            "SelectionChanged", System.Windows.RoutingStrategy.Bubble, typeof(System.Windows.RoutedEventHandler), typeof(GridControl));
+
+        /// <summary>The selected rows changed.</summary>
+        public event System.Windows.RoutedEventHandler SelectionChanged
+        {
+            add { AddHandler(SelectionChangedEvent, value); }
+            remove { RemoveHandler(SelectionChangedEvent, value); }
+        }
+
+        /// <summary>Shows the data source again; the stand-in draws no cells.</summary>
+        public void RefreshData()
+        {
+        }
+
+        /// <summary>Keeps the column in place while the others scroll; the stand-in does not scroll.</summary>
+        public void FreezeColumn(DataColumn column)
+        {
+        }
     }
 
     public enum CellUIType { Simple, TextBox, CheckBox, CheckBoxCell, CustomContent }
@@ -47,6 +86,11 @@ namespace BelneLia.Engineering.GridControls
         public System.Windows.DataTemplate HeaderContentTemplate { get; set; }
 
         public int DisplayIndex { get; set; }
+
+        public System.Windows.Visibility Visibility { get; set; }
+
+        /// <summary>Whether the column's cells may be dragged.</summary>
+        public bool AllowCellDrag { get; set; } = true;
     }
 
     /// <summary>A column as the grid shows it: header, place and width.</summary>
@@ -85,14 +129,46 @@ namespace BelneLia.Engineering.GridControls
         {
             get { return _rows ?? (_rows = new DataRowCollection(this)); }
         }
+
+        public DataTable(System.Collections.Generic.IEnumerable<DataColumn> columns)
+        {
+            Columns = new System.Collections.Generic.List<DataColumn>(columns);
+            for (int i = 0; i < Columns.Count; i++)
+                Columns[i].DisplayIndex = i;
+        }
     }
 
     /// <summary>One cell of a row: its value and how it is shown.</summary>
-    public partial class DataCell
+    public partial class DataCell : System.Windows.DependencyObject
     {
         public object Value { get; set; }
 
         public CellUIType CellUIType { get; set; }
+
+        public System.Windows.HorizontalAlignment ContentHorizontalAlignment { get; set; }
+
+        public System.Windows.Data.BindingExpressionBase SetBinding(System.Windows.DependencyProperty property, System.Windows.Data.BindingBase binding)
+        {
+            return System.Windows.Data.BindingOperations.SetBinding(this, property, binding);
+        }
+
+        public object Tooltip { get; set; }
+
+        /// <summary>The row the cell is in; kept as set.</summary>
+        public DataRow Row { get; set; }
+
+        /// <summary>The column the cell is in; kept as set.</summary>
+        public DataColumn Column { get; set; }
+
+        public object Tag { get; set; }
+
+        /// <summary>How the cell shows custom content.</summary>
+        public System.Windows.DataTemplate Template { get; set; }
+
+        public bool IsReadOnly { get; set; }
+
+        /// <summary>Data the cell's template uses.</summary>
+        public object TempData { get; set; }
     }
 
     /// <summary>A row of a grid's data: one cell per column and a tag for its owner.</summary>
@@ -144,6 +220,64 @@ namespace BelneLia.Engineering.GridControls
         {
             return new DataCell { Value = value, CellUIType = cellUIType };
         }
+
+        /// <summary>How many rows follow this one in its group.</summary>
+        public int GroupingRowsCount { get; set; }
+
+        public RowGroupingState GroupingState { get; set; }
+
+        public System.Windows.Visibility Visibility { get; set; }
+
+        /// <summary>A cell of the value, shown as the type says.</summary>
+        public static DataCell CreateDataCell(object value, bool isReadOnly, CellUIType uiType, object tempData = null)
+        {
+            return new DataCell { Value = value, IsReadOnly = isReadOnly, CellUIType = uiType, TempData = tempData };
+        }
+
+        /// <summary>A cell of the value, shown as the type says; not read-only.</summary>
+        public static DataCell CreateDataCell(object value, CellUIType uiType, object tempData = null)
+        {
+            return CreateDataCell(value, false, uiType, tempData);
+        }
+    }
+
+    /// <summary>A cell that shows its value as text.</summary>
+    public partial class DataCellText : DataCell
+    {
+    }
+
+    /// <summary>How a row shows the rows grouped under it.</summary>
+    [System.Flags]
+    public enum RowGroupingState
+    {
+        None = 0,
+        ExpandedGroupHeader = 1
+    }
+
+    /// <summary>The properties a cell carries besides its value.</summary>
+    public static partial class IDataCellHelper
+    {
+        public static readonly System.Windows.DependencyProperty IsReadOnlyProperty =
+            System.Windows.DependencyProperty.RegisterAttached("IsReadOnly", typeof(bool), typeof(IDataCellHelper), new System.Windows.PropertyMetadata(false));
+
+        public static readonly System.Windows.DependencyProperty BackgroundProperty =
+            System.Windows.DependencyProperty.RegisterAttached("Background", typeof(System.Windows.Media.Brush), typeof(IDataCellHelper));
+    }
+    /// <summary>The rows of a table; a row added here belongs to the table.</summary>
+    public partial class DataRowCollection : System.Collections.ObjectModel.Collection<DataRow>
+    {
+        private readonly DataTable _table;
+
+        public DataRowCollection(DataTable table)
+        {
+            _table = table;
+        }
+
+        protected override void InsertItem(int index, DataRow item)
+        {
+            item.DataTable = _table;
+            base.InsertItem(index, item);
+        }
     }
 }
 
@@ -171,27 +305,6 @@ namespace BelneLia.Engineering.GridControls.EventArgs
 
         public object NewValue { get; set; }
     }
-}
-
-namespace BelneLia.Engineering.GridControls
-{
-
-    /// <summary>The data a grid shows: its columns and its rows.</summary>
-    public partial class DataTable
-    {
-
-        public DataTable(System.Collections.Generic.IEnumerable<DataColumn> columns)
-        {
-            Columns = new System.Collections.Generic.List<DataColumn>(columns);
-            for (int i = 0; i < Columns.Count; i++)
-                Columns[i].DisplayIndex = i;
-        }
-
-    }
-}
-
-namespace BelneLia.Engineering.GridControls.EventArgs
-{
     /// <summary>A row of the grid is being loaded.</summary>
     public partial class DataRowEventArgs : System.EventArgs
     {
@@ -206,170 +319,5 @@ namespace BelneLia.Engineering.GridControls.EventArgs
         public bool IsOpenFromColumnHeader { get; set; }
 
         public DataColumn SourceColumn { get; set; }
-    }
-}
-
-namespace BelneLia.Engineering.GridControls
-{
-    public partial class GridControl : Control
-    {
-        public event System.EventHandler<EventArgs.DataRowEventArgs> RowLoading;
-
-        public event System.EventHandler<EventArgs.DefaultContextMenuEventArgs> DefaultContextMenuOpening;
-    }
-}
-
-namespace BelneLia.Engineering.GridControls
-{
-    /// <summary>A cell takes bound values (read-only state, background) from its row's item.</summary>
-    public partial class DataCell : System.Windows.DependencyObject
-    {
-        public System.Windows.HorizontalAlignment ContentHorizontalAlignment { get; set; }
-
-        public System.Windows.Data.BindingExpressionBase SetBinding(System.Windows.DependencyProperty property, System.Windows.Data.BindingBase binding)
-        {
-            return System.Windows.Data.BindingOperations.SetBinding(this, property, binding);
-        }
-    }
-
-    /// <summary>A cell that shows its value as text.</summary>
-    public partial class DataCellText : DataCell
-    {
-    }
-
-    public partial class DataColumn
-    {
-        public System.Windows.Visibility Visibility { get; set; }
-    }
-
-    public partial class GridControl : Control
-    {
-        private readonly System.Collections.Generic.List<DataRow> _selectedRows = new System.Collections.Generic.List<DataRow>();
-
-        /// <summary>The rows the user has selected.</summary>
-        public System.Collections.Generic.IList<DataRow> SelectedRows
-        {
-            get { return _selectedRows; }
-        }
-
-        public bool HasSelection
-        {
-            get { return _selectedRows.Count > 0; }
-        }
-
-        public System.Windows.Controls.DataGridSelectionMode SelectionMode { get; set; }
-
-        public static readonly System.Windows.RoutedEvent SelectionChangedEvent = System.Windows.EventManager.RegisterRoutedEvent(
-            "SelectionChanged", System.Windows.RoutingStrategy.Bubble, typeof(System.Windows.RoutedEventHandler), typeof(GridControl));
-
-        /// <summary>The selected rows changed.</summary>
-        public event System.Windows.RoutedEventHandler SelectionChanged
-        {
-            add { AddHandler(SelectionChangedEvent, value); }
-            remove { RemoveHandler(SelectionChangedEvent, value); }
-        }
-
-        /// <summary>Shows the data source again; the stand-in draws no cells.</summary>
-        public void RefreshData()
-        {
-        }
-
-        /// <summary>Keeps the column in place while the others scroll; the stand-in does not scroll.</summary>
-        public void FreezeColumn(DataColumn column)
-        {
-        }
-    }
-
-    /// <summary>How a row shows the rows grouped under it.</summary>
-    [System.Flags]
-    public enum RowGroupingState
-    {
-        None = 0,
-        ExpandedGroupHeader = 1
-    }
-
-    public partial class DataRow
-    {
-        /// <summary>How many rows follow this one in its group.</summary>
-        public int GroupingRowsCount { get; set; }
-
-        public RowGroupingState GroupingState { get; set; }
-
-        public System.Windows.Visibility Visibility { get; set; }
-    }
-
-    public partial class DataCell
-    {
-        public object Tooltip { get; set; }
-    }
-
-    /// <summary>The properties a cell carries besides its value.</summary>
-    public static partial class IDataCellHelper
-    {
-        public static readonly System.Windows.DependencyProperty IsReadOnlyProperty =
-            System.Windows.DependencyProperty.RegisterAttached("IsReadOnly", typeof(bool), typeof(IDataCellHelper), new System.Windows.PropertyMetadata(false));
-
-        public static readonly System.Windows.DependencyProperty BackgroundProperty =
-            System.Windows.DependencyProperty.RegisterAttached("Background", typeof(System.Windows.Media.Brush), typeof(IDataCellHelper));
-    }
-}
-
-namespace BelneLia.Engineering.GridControls
-{
-    /// <summary>The rows of a table; a row added here belongs to the table.</summary>
-    public partial class DataRowCollection : System.Collections.ObjectModel.Collection<DataRow>
-    {
-        private readonly DataTable _table;
-
-        public DataRowCollection(DataTable table)
-        {
-            _table = table;
-        }
-
-        protected override void InsertItem(int index, DataRow item)
-        {
-            item.DataTable = _table;
-            base.InsertItem(index, item);
-        }
-    }
-
-    public partial class DataCell
-    {
-        /// <summary>The row the cell is in; kept as set.</summary>
-        public DataRow Row { get; set; }
-
-        /// <summary>The column the cell is in; kept as set.</summary>
-        public DataColumn Column { get; set; }
-
-        public object Tag { get; set; }
-
-        /// <summary>How the cell shows custom content.</summary>
-        public System.Windows.DataTemplate Template { get; set; }
-
-        public bool IsReadOnly { get; set; }
-
-        /// <summary>Data the cell's template uses.</summary>
-        public object TempData { get; set; }
-    }
-
-    public partial class DataRow
-    {
-        /// <summary>A cell of the value, shown as the type says.</summary>
-        public static DataCell CreateDataCell(object value, bool isReadOnly, CellUIType uiType, object tempData = null)
-        {
-            return new DataCell { Value = value, IsReadOnly = isReadOnly, CellUIType = uiType, TempData = tempData };
-        }
-
-        /// <summary>A cell of the value, shown as the type says; not read-only.</summary>
-        public static DataCell CreateDataCell(object value, CellUIType uiType, object tempData = null)
-        {
-            return CreateDataCell(value, false, uiType, tempData);
-        }
-    }
-
-    public partial class DataColumn
-    {
-        /// <summary>Whether the column's cells may be dragged.</summary>
-        public bool AllowCellDrag { get; set; } = true;
     }
 }

@@ -18,13 +18,7 @@ namespace BelneLia.LanroVex.ColumnAnalysisIntegration.Contracts
 
         public static void CARegisterSection(IUnityContainer container, string fullBlockPath, string option, string section) { }
         public static void CAUnregisterSection(IUnityContainer container, string fullBlockPath, string option, string section) { }
-    }
-}
 
-namespace BelneLia.LanroVex.ColumnAnalysisIntegration.Contracts
-{
-    public static partial class SimulatorCADataProvider
-    {
         /// <summary>Whether the column's hydraulic data is there; no analysis here, so not.</summary>
         public static bool isHydraulicDataAvailableFn(string path, BelneLia.AspenCxs.CxsViewModel.CxsDataProvider provider) { return false; }
 

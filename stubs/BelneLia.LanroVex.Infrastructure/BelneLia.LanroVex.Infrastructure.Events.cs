@@ -8,6 +8,8 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 {
     using System;
     using Microsoft.Practices.Composite.Presentation.Events;
+    using System.Collections.Generic;
+    using System.Windows.Media;
 
     /// <summary>The document's dirty flag is to be set or cleared.</summary>
     public partial class SetDocumentDirtyEvent : CompositePresentationEvent<SetDocumentDirtyEventArg> { }
@@ -68,6 +70,8 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public object Data { get; private set; }
 
         public object Sender { get; set; }
+
+        public string Path { get; set; }
     }
 
     /// <summary>An object of the model was deleted.</summary>
@@ -161,12 +165,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public int? HelpCode { get; set; }
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
 
     public partial class CostingStatusUpdatedEvent : CompositePresentationEvent<EventArgs> { }
     /// <summary>The simulation's data share has new values (after a run step, a load or a change).</summary>
@@ -236,6 +234,17 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         }
 
         public string ObjectFullPath { get; private set; }
+
+        public string DeletedObjectPath
+        {
+            get { return ObjectFullPath; }
+        }
+
+        /// <summary>Whether the path is the deleted object's or lies below it.</summary>
+        public bool IsCxsPathImpacted(string path)
+        {
+            return path != null && ObjectFullPath != null && (path == ObjectFullPath || path.StartsWith(ObjectFullPath + ".", StringComparison.Ordinal));
+        }
     }
     public partial class ObjectDeletedAnywhereEvent : BelneLia.Visualisation.CommonShell.RoutedCompositePresentationEvent<ObjectDeletedAnywhereEventArgs> { }
     public partial class ObjectRenamedAnywhereEventArgs : EventArgs
@@ -261,6 +270,21 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public string OldName { get; set; }
 
         public string NewName { get; set; }
+
+        /// <summary>Whether the path is the renamed object's or lies below it.</summary>
+        public bool IsCxsPathImpacted(string path)
+        {
+            return path != null && OldPath != null && (path == OldPath || path.StartsWith(OldPath + ".", StringComparison.Ordinal));
+        }
+
+        /// <summary>The path with the renamed object's old name replaced by its new one.</summary>
+        public string GetNewPathAfterRenamed(string path)
+        {
+            if (!IsCxsPathImpacted(path))
+                return path;
+            string newObjectPath = OldPath.Substring(0, OldPath.Length - OldName.Length) + NewName;
+            return newObjectPath + path.Substring(OldPath.Length);
+        }
     }
     public partial class ObjectRenamedAnywhereEvent : BelneLia.Visualisation.CommonShell.RoutedCompositePresentationEvent<ObjectRenamedAnywhereEventArgs> { }
     public partial class TDEMixDataEventArgs : EventArgs
@@ -365,12 +389,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public bool Handled { get; set; }
     }
     public partial class PFSContextMenuItemLoadedEvent : CompositePresentationEvent<PFSContextMenuItemLoadedEventArgs> { }
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
 
     public partial class AOLExitEventArgs : EventArgs { }
     public partial class AOLExitEvent : CompositePresentationEvent<AOLExitEventArgs> { }
@@ -448,10 +466,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     public partial class UpdateModelPaletteEvent : CompositePresentationEvent<EventArgs> { }
     public partial class FlowsheetOptionChangedEventArgs : EventArgs { }
     public partial class FlowsheetOptionChangedEvent : CompositePresentationEvent<FlowsheetOptionChangedEventArgs> { }
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
     public partial class SetDataGridCageEventArgs
     {
         public string CageKey { get; set; }
@@ -476,10 +490,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
     {
         public string CageKey { get; set; }
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
     public partial class BirdcageEventArgs
     {
         public object CustomForm { get; set; }
@@ -488,10 +498,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public string Path { get; set; }
         public bool ShowAsIcon { get; set; }
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
     /// <summary>What is asked of the cost blocks of a partial flowsheet.</summary>
     public enum CostAction
     {
@@ -575,11 +581,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public string NavigationPath { get; set; }
         public string ObjectName { get; set; }
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System.Collections.Generic;
 
     public partial class RefreshPFSStreamEventArgs : EventArgs
     {
@@ -592,12 +593,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public string ObjectName { get; set; }
         public int ObjectClass { get; set; }
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System.Collections.Generic;
-    using System.Windows.Media;
 
     public partial class AOLBeforeOpenCompoundFileEventArgs
     {
@@ -687,11 +682,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public bool IsNormalRun { get; set; }
     }
 
-    public partial class ObjectRenameEventArgs
-    {
-        public string Path { get; set; }
-    }
-
     public partial class PFSContextMenuItemIconRetrieveEventArgs
     {
         public string ItemType { get; set; }
@@ -711,10 +701,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public string StreamFullPath { get; set; }
         public string PSVName { get; set; }
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
     public partial class AOLSaveAsEventArgs
     {
         public AOLSaveAsEventArgs() { }
@@ -756,45 +742,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
         public string CustomFormOldPath { get; set; }
         public string CustomFormNewPath { get; set; }
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System;
-    using System.Collections.Generic;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
-    public partial class ObjectDeletedAnywhereEventArgs
-    {
-        public string DeletedObjectPath
-        {
-            get { return ObjectFullPath; }
-        }
-
-        /// <summary>Whether the path is the deleted object's or lies below it.</summary>
-        public bool IsCxsPathImpacted(string path)
-        {
-            return path != null && ObjectFullPath != null && (path == ObjectFullPath || path.StartsWith(ObjectFullPath + ".", StringComparison.Ordinal));
-        }
-    }
-
-    public partial class ObjectRenamedAnywhereEventArgs
-    {
-        /// <summary>Whether the path is the renamed object's or lies below it.</summary>
-        public bool IsCxsPathImpacted(string path)
-        {
-            return path != null && OldPath != null && (path == OldPath || path.StartsWith(OldPath + ".", StringComparison.Ordinal));
-        }
-
-        /// <summary>The path with the renamed object's old name replaced by its new one.</summary>
-        public string GetNewPathAfterRenamed(string path)
-        {
-            if (!IsCxsPathImpacted(path))
-                return path;
-            string newObjectPath = OldPath.Substring(0, OldPath.Length - OldName.Length) + NewName;
-            return newObjectPath + path.Substring(OldPath.Length);
-        }
-    }
 
     /// <summary>Asks for the scope of the equipment to size.</summary>
     public partial class SizeScopeEvent : CompositePresentationEvent<SizeScopeEventArgs> { }
@@ -817,13 +764,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
         public IEnumerable<string> SelectedEquipments { get; set; }
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System;
-    using System.Collections.Generic;
-    using Microsoft.Practices.Composite.Presentation.Events;
 
     /// <summary>The flowsheet was locked or unlocked.</summary>
     public partial class LockFlowsheetEvent : CompositePresentationEvent<LockFlowsheetEventArgs> { }
@@ -999,10 +939,6 @@ namespace BelneLia.LanroVex.Infrastructure.Events
 
     /// <summary>The flowsheet left its insert mode.</summary>
     public partial class FlowsheetCancelInsertModeEvent : CompositePresentationEvent<EventArgs> { }
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
     /// <summary>The run commands changed; the dashboard command looks again whether it may run.</summary>
     public partial class UpdateShowDashboardCommandEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<UpdateShowDashboardCommandEventArgs> { }
 

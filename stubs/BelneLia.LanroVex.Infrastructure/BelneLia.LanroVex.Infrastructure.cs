@@ -16,6 +16,7 @@ namespace BelneLia.LanroVex.Infrastructure
     using System.Windows.Input;
     using System.Windows.Media;
     using Microsoft.Practices.Composite.Presentation.Events;
+    using Microsoft.Practices.Composite.Presentation.Commands;
 
     /// <summary>A subject that is a plain string, with the path of the node above it where there is one; two subjects with the same string are equal, no string and an empty one both meaning the main flowsheet.</summary>
     public partial class StringScreenSubject : ScreenSubject
@@ -115,6 +116,30 @@ namespace BelneLia.LanroVex.Infrastructure
         public System.Collections.Generic.IList<Infragistics.Windows.Ribbon.XamRibbon> ContextualRibbons
         {
             get { return _contextualRibbons; }
+        }
+
+        public string Header { get; set; }
+
+        /// <summary>The active document of the application registered in the screen's container; null where there is none.</summary>
+        public IApwnDocument ActiveDocument
+        {
+            get
+            {
+                if (UnityContainer == null || !UnityContainer.IsRegistered<IApwnApplication>())
+                    return null;
+                return UnityContainer.Resolve<IApwnApplication>().ActiveDocument;
+            }
+        }
+
+        /// <summary>The screen's container, under the short name the document screens use.</summary>
+        public IUnityContainer Unity
+        {
+            get { return UnityContainer; }
+        }
+
+        public Microsoft.Practices.Composite.Events.IEventAggregator EventAggregator
+        {
+            get { return UnityContainer.Resolve<Microsoft.Practices.Composite.Events.IEventAggregator>(); }
         }
     }
 
@@ -269,6 +294,51 @@ namespace BelneLia.LanroVex.Infrastructure
 
         /// <summary>The files the user opened last, newest first.</summary>
         public static System.Collections.Specialized.StringCollection MostRecentlyUsedFiles { get; set; }
+
+        public static string AMSystemHelp { get { return null; } }
+        public static string ConfigurationFile { get { return null; } }
+        /// <summary>Whether the dynamics product is installed; nothing is installed here.</summary>
+        public static int DynamicsInstalled { get { return 0; } }
+
+        /// <summary>The same variant flag under the name the start reads.</summary>
+        public static bool IsBravilioProperties
+        {
+            get { return IsAspenProperties; }
+        }
+
+        /// <summary>The data base top of the active document, as the engine hands it out.</summary>
+        public static object GetActiveDocAdbTop()
+        {
+            return BelneLia.LanroVex.UnmanagedWrapper.MmgSor.GetActiveDocAdbTop();
+        }
+
+        /// <summary>A logger that writes each message as one line to its file.</summary>
+        public partial class DebugLogger : ILoggerFacade
+        {
+            public DebugLogger(string filePath)
+            {
+                FilePath = filePath;
+            }
+
+            public string FilePath { get; private set; }
+
+            public void Log(string message, Category category, Priority priority)
+            {
+                System.IO.File.AppendAllText(FilePath, category + " (" + priority + "): " + message + Environment.NewLine);
+            }
+        }
+
+        private static readonly System.Collections.Specialized.StringCollection _mostRecentlyUsedTemplates =
+            new System.Collections.Specialized.StringCollection();
+
+        /// <summary>The templates last picked for a new file, most recent first; callers edit it in place.</summary>
+        public static System.Collections.Specialized.StringCollection MostRecentlyUsedTemplates
+        {
+            get { return _mostRecentlyUsedTemplates; }
+        }
+
+        /// <summary>Whether the program runs as the engine's second product; it does not here.</summary>
+        public static bool IsCalvoVan { get { return false; } }
     }
 
     public enum MMMessageBoxButton { OK = 0, OKCancel = 1, YesNoCancel = 3, YesNo = 4 ,        RetryCancel ,        Ok ,        MMMB_OK ,        MMMB_OKCANCEL ,        MMMB_YESNOCANCEL ,        MMMB_YESNO }
@@ -309,11 +379,37 @@ namespace BelneLia.LanroVex.Infrastructure
         {
             return Show(null, message, string.Empty, MMMessageBoxButton.OK, MMMessageBoxImage.None);
         }
+
+        /// <summary>The same box with a help topic to open from it.</summary>
+        public static MMMessageBoxResult Show(string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image, string helpTopic)
+        {
+            return Show(null, text, caption, button, image);
+        }
+
+        /// <summary>As the other form, with the default button given unsigned.</summary>
+        public static MMMessageBoxResult Show(Window owner, string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
+            bool isExportableToExcel, uint inDefaultButton, string helpFile, int contextId)
+        {
+            return Show(owner, text, caption, button, image, isExportableToExcel, (int)inDefaultButton, helpFile, contextId);
+        }
     }
 
     public partial interface IApwnDocument
     {
         CxsCase Case { get; }
+
+        IApwnApplication Application { get; }
+        ProblemModes ActiveMode { get; set; }
+        void OnActivateShell();
+        void OnAutomationOpen(string fileName);
+
+        /// <summary>Has every open form and plot update its values from the case.</summary>
+        void UpdateAllForms();
+
+        /// <summary>Opens the flowsheet screen of the hierarchy at the path.</summary>
+        bool ShowHierarchyScreen(string hierarchyPath);
+
+        bool IsCurrentFlowsheetBatch { get; }
     }
 
     public partial interface IApwnApplication
@@ -407,6 +503,8 @@ namespace BelneLia.LanroVex.Infrastructure
         void ShowHydraulicPlotsScreen(IUnityContainer container, string columnOptionPath, string header, ShowScreenOptions options);
 
         void CloseHydraulicPlotsScreen(IUnityContainer container, string columnOptionPath);
+
+        bool TryAttachColumnInternalsContextualRibbon(object screen);
     }
 
     /// <summary>Writes an exception to the program's log.</summary>
@@ -576,6 +674,11 @@ namespace BelneLia.LanroVex.Infrastructure
             EventHandler handler = CanExecuteChanged;
             if (handler != null)
                 handler(this, EventArgs.Empty);
+        }
+
+        public ApwnCommand(Action<T> execute)
+            : this(execute, null)
+        {
         }
     }
 
@@ -778,317 +881,6 @@ namespace BelneLia.LanroVex.Infrastructure
     public partial interface IMarketPlaceControl
     {
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System;
-    using BelneLia.LanroVex.Infrastructure;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>The document's global unit set changed.</summary>
-    public partial class GlobalUnitSetChangedEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
-    {
-    }
-
-    public partial class GlobalUnitSetChangedEventArgs : EventArgs
-    {
-        public GlobalUnitSetChangedEventArgs(string oldUnitSet, string newUnitSet)
-        {
-            OldUnitSet = oldUnitSet;
-            NewUnitSet = newUnitSet;
-        }
-
-        public string OldUnitSet { get; private set; }
-
-        public string NewUnitSet { get; private set; }
-    }
-
-    /// <summary>A navigator's filter changed from one option to another.</summary>
-    public partial class ViewFilterChangedEventArgs : EventArgs
-    {
-        public ViewFilterChangedEventArgs(string navigationGroupKey, ViewsFilterOption oldOption, ViewsFilterOption newOption)
-        {
-            NavigationGroupKey = navigationGroupKey;
-            OldOption = oldOption;
-            NewOption = newOption;
-        }
-
-        public string NavigationGroupKey { get; private set; }
-
-        public ViewsFilterOption OldOption { get; private set; }
-
-        public ViewsFilterOption NewOption { get; private set; }
-    }
-
-    public partial class ViewFilterChangedEvent : CompositePresentationEvent<ViewFilterChangedEventArgs>
-    {
-    }
-
-    /// <summary>A request to open a form: which form, on which data, under which header.</summary>
-    public partial class ShowFormEventArgs : EventArgs
-    {
-        public ShowFormEventArgs()
-        {
-            Parameters = new System.Collections.Generic.Dictionary<string, object>();
-        }
-
-        public ShowFormEventArgs(System.Collections.Generic.IDictionary<string, object> parameters)
-        {
-            Parameters = new System.Collections.Generic.Dictionary<string, object>(parameters ?? new System.Collections.Generic.Dictionary<string, object>());
-        }
-
-        public Type FormType { get; set; }
-
-        public string FormProgId { get; set; }
-
-        public string FormKey { get; set; }
-
-        public string Header { get; set; }
-
-        public string PathKey { get; set; }
-
-        public bool? ResultsOnly { get; set; }
-
-        public bool? CloseContentOnUnload { get; set; }
-
-        public System.Collections.Generic.Dictionary<string, object> Parameters { get; private set; }
-    }
-
-    public partial class ShowFormEvent : CompositePresentationEvent<ShowFormEventArgs>
-    {
-    }
-
-    public partial class DocumentClosedEventArgs : EventArgs
-    {
-    }
-
-    public partial class DocumentClosedEvent : CompositePresentationEvent<DocumentClosedEventArgs>
-    {
-    }
-
-    public partial class ColumnInternalsInvoked : CompositePresentationEvent<object>
-    {
-    }
-
-    public partial class ABEIntegrationEvent : CompositePresentationEvent<EventArgs> { }
-
-    public partial class AOLAfterOpenCompoundFileEvent : CompositePresentationEvent<AOLAfterOpenCompoundFileEventArgs> { }
-
-    public partial class AOLAfterOpenCompoundFileEventArgs : EventArgs { }
-
-    public partial class AOLAfterSaveCompoundFileEvent : CompositePresentationEvent<AOLAfterSaveCompoundFileEventArgs> { }
-
-    public partial class AOLAfterSaveCompoundFileEventArgs : EventArgs { }
-
-    public partial class AOLBeforeOpenCompoundFileEvent : CompositePresentationEvent<AOLBeforeOpenCompoundFileEventArgs> { }
-
-    public partial class AOLBeforeOpenCompoundFileEventArgs : EventArgs { }
-
-    public partial class AOLBeforeSaveCompoundFileEvent : CompositePresentationEvent<AOLBeforeSaveCompoundFileEventArgs> { }
-
-    public partial class AOLBeforeSaveCompoundFileEventArgs : EventArgs { }
-
-    public partial class AOLCloseEvent : CompositePresentationEvent<AOLCloseEventArgs> { }
-
-    public partial class AOLCloseEventArgs : EventArgs { }
-
-    public partial class AOLSaveAsEvent : CompositePresentationEvent<AOLSaveAsEventArgs> { }
-
-    public partial class AOLSaveAsEventArgs : EventArgs { }
-
-    public partial class AOLSaveEvent : CompositePresentationEvent<AOLSaveEventArgs> { }
-
-    public partial class AOLSaveEventArgs : EventArgs { }
-
-    public partial class ActiveModeChangedEvent : CompositePresentationEvent<ActiveModeChangedEventArg> { }
-
-    public partial class ActiveModeChangedEventArg : EventArgs { }
-
-    public partial class AddFlowsheetSectionEvent : CompositePresentationEvent<AddFlowsheetSectionEventArgs> { }
-
-    public partial class AddFlowsheetSectionEventArgs : EventArgs { }
-
-    public partial class AspenProcessManualEvent : CompositePresentationEvent<AspenProcessManualEventArgs> { }
-
-    public partial class AspenProcessManualEventArgs : EventArgs { }
-
-    public partial class BatchSetCompletedEvent : CompositePresentationEvent<BatchSetCompletedEventArgs> { }
-
-    public partial class BeforeSavingEvent : CompositePresentationEvent<BeforeSavingEventArgs> { }
-
-    public partial class BeforeSavingEventArgs : EventArgs { }
-
-    public partial class BirdcageEvent : CompositePresentationEvent<BirdcageEventArgs> { }
-
-    public partial class BirdcageEventArgs : EventArgs { }
-
-    public partial class CancelOpenDocumentEvent : CompositePresentationEvent<CancelOpenDocumentEventArgs> { }
-
-    public partial class CancelOpenDocumentEventArgs : EventArgs { }
-
-    public partial class CustomFormDeleteEvent : CompositePresentationEvent<CustomFormDeleteEventArgs> { }
-
-    public partial class CustomFormDeleteEventArgs : EventArgs { }
-
-    public partial class CustomFormPlaceOnFlowsheetEvent : CompositePresentationEvent<CustomFormPlaceOnFlowsheetEventArgs> { }
-
-    public partial class CustomFormPlaceOnFlowsheetEventArgs : EventArgs { }
-
-    public partial class CustomFormRenameEvent : CompositePresentationEvent<CustomFormRenameEventArgs> { }
-
-    public partial class CustomFormRenameEventArgs : EventArgs { }
-
-    public partial class DisposeDataGridCageEvent : CompositePresentationEvent<DisposeDataGridCageEventArgs> { }
-
-    public partial class DisposeDataGridCageEventArgs : EventArgs { }
-
-    public partial class EnergyAnalysisAutoCompleteEvent : CompositePresentationEvent<EventArgs> { }
-
-    public partial class FODFindObjectInFlowsheetEvent : CompositePresentationEvent<FODFindObjectInFlowsheetEventArgs> { }
-
-    public partial class FODFindObjectInFlowsheetEventArgs : EventArgs { }
-
-    public partial class FODOpenFormInPSVEvent : CompositePresentationEvent<FODOpenFormInPSVEventArgs> { }
-
-    public partial class FODOpenFormInPSVEventArgs : EventArgs { }
-
-    public partial class FlowsheetSectionChangedEvent : CompositePresentationEvent<FlowsheetSectionChangedEventArgs> { }
-
-    public partial class FlowsheetSectionChangedEventArgs : EventArgs { }
-
-    public partial class GetAllSectionNamesEvent : CompositePresentationEvent<GetAllSectionNamesEventArgs> { }
-
-    public partial class GetAllSectionNamesEventArgs : EventArgs { }
-
-    public partial class GetPropertySIUnitsEvent : CompositePresentationEvent<GetPropertySIUnitsEventArgs> { }
-
-    public partial class GetPropertySIUnitsEventArgs : EventArgs { }
-
-    public partial class GetSelectedStreamsInStreamGroupEvent : CompositePresentationEvent<GetSelectedStreamsInStreamGroupEventArgs> { }
-
-    public partial class GetSelectedStreamsInStreamGroupEventArgs : EventArgs { }
-
-    public partial class GetStreamSummaryTemplateNamesEvent : CompositePresentationEvent<GetStreamSummaryTemplateNamesEventArgs> { }
-
-    public partial class GetStreamSummaryTemplateNamesEventArgs : EventArgs { }
-
-    public partial class HierarchyBlockRenameEvent : CompositePresentationEvent<HierarchyBlockRenameEventArgs> { }
-
-    public partial class HierarchyBlockRenameEventArgs : EventArgs { }
-
-    public partial class ImportAssayEvent : CompositePresentationEvent<ImportAssayEventArgs> { }
-
-    public partial class ImportAssayEventArgs : EventArgs { }
-
-    public partial class IsIPEInstalledRetrieveEvent : CompositePresentationEvent<IsIPEInstalledRetrieveEventArgs> { }
-
-    public partial class IsIPEInstalledRetrieveEventArgs : EventArgs { }
-
-    public partial class IsNormalRunEvent : CompositePresentationEvent<IsNormalRunEventArgs> { }
-
-    public partial class IsNormalRunEventArgs : EventArgs { }
-
-    public partial class PFSContextMenuItemBlockTypeRetrieveEvent : CompositePresentationEvent<PFSContextMenuItemBlockTypeRetrieveEventArgs> { }
-
-    public partial class PFSContextMenuItemBlockTypeRetrieveEventArgs : EventArgs { }
-
-    public partial class PFSContextMenuItemIconRetrieveEvent : CompositePresentationEvent<PFSContextMenuItemIconRetrieveEventArgs> { }
-
-    public partial class PFSContextMenuItemIconRetrieveEventArgs : EventArgs { }
-
-    public partial class PSVDeleteFromTreeViewEvent : CompositePresentationEvent<PSVDeleteFromTreeViewEventArgs> { }
-
-    public partial class PSVDeleteFromTreeViewEventArgs : EventArgs { }
-
-    public partial class PSVGetObjectStatusCodeEvent : CompositePresentationEvent<PSVGetObjectStatusCodeEventArgs> { }
-
-    public partial class PSVGetObjectStatusCodeEventArgs : EventArgs { }
-
-    public partial class RMBObjectSelectedEvent : CompositePresentationEvent<RMBObjectSelectedEventArgs> { }
-
-    public partial class RMBObjectSelectedEventArgs : EventArgs { }
-
-    public partial class RefreshEDRDataEvent : CompositePresentationEvent<RefreshEDRDataEventArgs> { }
-
-    public partial class RefreshEDRDataEventArgs : EventArgs { }
-
-    public partial class RenameFlowsheetSectionEvent : CompositePresentationEvent<RenameFlowsheetSectionEventArgs> { }
-
-    public partial class RenameFlowsheetSectionEventArgs : EventArgs { }
-
-    public partial class SelectedModelLibrariesChangedEvent : CompositePresentationEvent<SelectedModelLibrariesChangedEventArgs> { }
-
-    public partial class SelectedModelLibrariesChangedEventArgs : EventArgs { }
-
-    public partial class SetDataGridCageEvent : CompositePresentationEvent<SetDataGridCageEventArgs> { }
-
-    public partial class SetDataGridCageEventArgs : EventArgs { }
-
-    public partial class SetDocumentOpenedEvent : CompositePresentationEvent<SetDocumentOpenedEventArg> { }
-
-    public partial class SetDocumentOpenedEventArg : EventArgs { }
-
-    public partial class SetupDataGridCageEvent : CompositePresentationEvent<SetupDataGridCageEventArgs> { }
-
-    public partial class SetupDataGridCageEventArgs : EventArgs { }
-
-    public partial class ShowABEvent : CompositePresentationEvent<ShowABEventArgs> { }
-
-    public partial class ShowABEventArgs : EventArgs { }
-
-    public partial class ShowPartialFlowsheetCostBlocksEvent : CompositePresentationEvent<ShowPartialFlowsheetCostBlocksEventArgs> { }
-
-    public partial class ShowPartialFlowsheetCostBlocksEventArgs : EventArgs { }
-
-    public partial class StreamGroupsPriorityReorderEvent : CompositePresentationEvent<StreamGroupsPriorityReorderEventArgs> { }
-
-    public partial class StreamGroupsPriorityReorderEventArgs : EventArgs { }
-
-    public partial class StreamSummaryFormPlaceOnFlowsheetEvent : CompositePresentationEvent<StreamSummaryFormPlaceOnFlowsheetEventArgs> { }
-
-    public partial class StreamSummaryFormPlaceOnFlowsheetEventArgs : EventArgs { }
-
-    public partial class PrepareForCheckpointEvent : CompositePresentationEvent<PrepareForCheckpointEventArgs> { }
-
-    public partial class PrepareForCheckpointEventArgs : EventArgs { }
-
-    /// <summary>Asks whether a node can be reconciled; the handler sets CanReconcile.</summary>
-    public partial class CanNodeReconcileEvent : CompositePresentationEvent<CanNodeReconcileEventArgs> { }
-
-    public partial class CanNodeReconcileEventArgs : EventArgs
-    {
-        public string Path { get; set; }
-
-        public bool CanReconcile { get; set; }
-    }
-
-    /// <summary>A node is to be reconciled.</summary>
-    public partial class DoReconcileEvent : CompositePresentationEvent<DoReconcileEventArgs> { }
-
-    public partial class DoReconcileEventArgs : EventArgs
-    {
-        public string Path { get; set; }
-    }
-
-    /// <summary>The help of a model of the model library is to be shown.</summary>
-    public partial class ShowACMModelHelpEvent : CompositePresentationEvent<ShowACMModelHelpEventArg> { }
-
-    public partial class ShowACMModelHelpEventArg : EventArgs
-    {
-        public string ModelType { get; set; }
-    }
-
-    /// <summary>A context menu is to be shown for a flowsheet or plot object.</summary>
-    public partial class PFSContextMenuShowEvent : CompositePresentationEvent<PFSContextMenuShowEventArgs> { }
-
-    public partial class PFSContextMenuShowEventArgs : EventArgs { }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
 
     /// <summary>The shell's service that shows the dialogs the modules ask for.</summary>
     public partial interface IDialogManager { }
@@ -1138,10 +930,6 @@ namespace BelneLia.LanroVex.Infrastructure
             return _values.TryGetValue(name, out value);
         }
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
 
     /// <summary>Shows the engine's own dialogs; the stand-in has none to show, so each returns the cancelled result.</summary>
     public partial class DialogDriver
@@ -1671,21 +1459,6 @@ namespace BelneLia.LanroVex.Infrastructure
     {
         void ShowResultSummaryScreen(string batchFlowsheetPath);
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Collections.Generic;
-    using System.Windows;
-
-    public static partial class SystemEnvironment
-    {
-
-        public static string AMSystemHelp { get { return null; } }
-        public static string ConfigurationFile { get { return null; } }
-        /// <summary>Whether the dynamics product is installed; nothing is installed here.</summary>
-        public static int DynamicsInstalled { get { return 0; } }
-    }
 
     /// <summary>The column analysis of a simulation; no analysis engine here.</summary>
     public partial interface IColumnAnalyzerModel
@@ -1697,27 +1470,10 @@ namespace BelneLia.LanroVex.Infrastructure
         void Run(bool showDialog);
         void UpdateColumnInternalLevelResultData(string columnInternalPath);
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
     /// <summary>A failure of the application to start or reach its engine.</summary>
     public partial class ApwnException : System.Exception
     {
         public ApwnException(string message) : base(message) { }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Collections.Generic;
-
-    public partial interface IApwnDocument
-    {
-        IApwnApplication Application { get; }
-        ProblemModes ActiveMode { get; set; }
-        void OnActivateShell();
-        void OnAutomationOpen(string fileName);
     }
 
     /// <summary>The stream report templates.</summary>
@@ -1737,11 +1493,6 @@ namespace BelneLia.LanroVex.Infrastructure
     {
         public bool Active { get; set; }
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using Microsoft.Practices.Unity;
 
     public partial class DialogDriver
     {
@@ -1783,86 +1534,11 @@ namespace BelneLia.LanroVex.Infrastructure
         /// <summary>Reads the document's shell settings from the file; the stand-in shell keeps none, so nothing is read.</summary>
         public static bool LoadDocumentShellSettings(IUnityContainer container, string fileName) { return false; }
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Windows;
-    using System;
-    using BelneLia.AspenCxs;
-    using Microsoft.Practices.Composite.Logging;
-    using BelneLia.Visualisation.CommonShell;
-    using Microsoft.Practices.Unity;
-    using System.Collections.Generic;
-    using System.Windows.Input;
-    using System.Windows.Media;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
-    public partial class ApwnDocumentControl : ScreenContentControl
-    {
-        public string Header { get; set; }
-    }
-
-    /// <summary>The program's environment: its variant, folders and logger.</summary>
-    public static partial class SystemEnvironment
-    {
-
-        /// <summary>The same variant flag under the name the start reads.</summary>
-        public static bool IsBravilioProperties
-        {
-            get { return IsAspenProperties; }
-        }
-    }
-
-    /// <summary>The program's message box: shows the text with WPF's message box (the help arguments have no help viewer here).</summary>
-    public static partial class MMMessageBox
-    {
-
-        /// <summary>The same box with a help topic to open from it.</summary>
-        public static MMMessageBoxResult Show(string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image, string helpTopic)
-        {
-            return Show(null, text, caption, button, image);
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
 
     public partial class EAUpdateEventArgs : System.EventArgs
     {
         public EAOperations opt { get; set; }
     }
-
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Windows;
-    using System;
-    using BelneLia.AspenCxs;
-    using Microsoft.Practices.Composite.Logging;
-    using BelneLia.Visualisation.CommonShell;
-    using Microsoft.Practices.Unity;
-    using System.Collections.Generic;
-    using System.Windows.Input;
-    using System.Windows.Media;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
-    public partial interface IApwnDocument
-    {
-
-        /// <summary>Has every open form and plot update its values from the case.</summary>
-        void UpdateAllForms();
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System;
-    using System.Windows.Input;
-    using Microsoft.Practices.Composite.Logging;
 
     /// <summary>
     /// A command of the program's menus without a parameter: runs its delegate, asks its can-execute
@@ -1895,93 +1571,6 @@ namespace BelneLia.LanroVex.Infrastructure
         }
     }
 
-    public static partial class SystemEnvironment
-    {
-        /// <summary>The data base top of the active document, as the engine hands it out.</summary>
-        public static object GetActiveDocAdbTop()
-        {
-            return BelneLia.LanroVex.UnmanagedWrapper.MmgSor.GetActiveDocAdbTop();
-        }
-
-        /// <summary>A logger that writes each message as one line to its file.</summary>
-        public partial class DebugLogger : ILoggerFacade
-        {
-            public DebugLogger(string filePath)
-            {
-                FilePath = filePath;
-            }
-
-            public string FilePath { get; private set; }
-
-            public void Log(string message, Category category, Priority priority)
-            {
-                System.IO.File.AppendAllText(FilePath, category + " (" + priority + "): " + message + Environment.NewLine);
-            }
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Windows;
-    using System;
-    using BelneLia.AspenCxs;
-    using Microsoft.Practices.Composite.Logging;
-    using BelneLia.Visualisation.CommonShell;
-    using Microsoft.Practices.Unity;
-    using System.Collections.Generic;
-    using System.Windows.Input;
-    using System.Windows.Media;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>The base of the program's document screens (XAML of several views uses it).</summary>
-    public partial class ApwnDocumentControl : ScreenContentControl
-    {
-
-        /// <summary>The active document of the application registered in the screen's container; null where there is none.</summary>
-        public IApwnDocument ActiveDocument
-        {
-            get
-            {
-                if (UnityContainer == null || !UnityContainer.IsRegistered<IApwnApplication>())
-                    return null;
-                return UnityContainer.Resolve<IApwnApplication>().ActiveDocument;
-            }
-        }
-
-        /// <summary>The screen's container, under the short name the document screens use.</summary>
-        public IUnityContainer Unity
-        {
-            get { return UnityContainer; }
-        }
-
-        public Microsoft.Practices.Composite.Events.IEventAggregator EventAggregator
-        {
-            get { return UnityContainer.Resolve<Microsoft.Practices.Composite.Events.IEventAggregator>(); }
-        }
-    }
-
-    /// <summary>The program's environment: its variant, folders and logger.</summary>
-    public static partial class SystemEnvironment
-    {
-
-        private static readonly System.Collections.Specialized.StringCollection _mostRecentlyUsedTemplates =
-            new System.Collections.Specialized.StringCollection();
-
-        /// <summary>The templates last picked for a new file, most recent first; callers edit it in place.</summary>
-        public static System.Collections.Specialized.StringCollection MostRecentlyUsedTemplates
-        {
-            get { return _mostRecentlyUsedTemplates; }
-        }
-    }
-
-    public partial interface IApwnDocument
-    {
-
-        /// <summary>Opens the flowsheet screen of the hierarchy at the path.</summary>
-        bool ShowHierarchyScreen(string hierarchyPath);
-    }
-
     /// <summary>The user's settings of the program, kept for the session.</summary>
     public partial class ApplicationSettings
     {
@@ -1989,27 +1578,6 @@ namespace BelneLia.LanroVex.Infrastructure
         /// <summary>The stream report template a new stream summary starts from.</summary>
         public string DefaultStreamSummaryTemplate { get; set; }
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure.Events
-{
-    using System;
-    using BelneLia.LanroVex.Infrastructure;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
-    public partial class BatchSetCompletedEventArgs : EventArgs
-    {
-        /// <summary>The values that were set.</summary>
-        public BelneLia.AspenCxs.CxsBatchRequestData Request { get; set; }
-    }
-
-    public partial class FODSelectObjectInFlowsheetEvent : CompositePresentationEvent<FODSelectObjectInFlowsheetEventArgs> { }
-
-    public partial class RefreshPFSStreamEvent : CompositePresentationEvent<RefreshPFSStreamEventArgs> { }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
 
     /// <summary>Keeps why the open forms are being closed.</summary>
     public static partial class FormClosingCauseHelper
@@ -2024,11 +1592,6 @@ namespace BelneLia.LanroVex.Infrastructure
             return cause;
         }
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Collections.Generic;
 
     /// <summary>The stream report templates.</summary>
     public partial interface IStreamReportPresenter
@@ -2036,11 +1599,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
         string GetDefaultTemplate();
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using Microsoft.Practices.Unity;
 
     public partial class NodeHelper : System.IDisposable
     {
@@ -2055,13 +1613,6 @@ namespace BelneLia.LanroVex.Infrastructure
         /// <summary>The time stamp text for the case file; without the engine, the current time.</summary>
         public void GetTimeStamp(ref string timeStamp, string caseFileName) { timeStamp = System.DateTime.Now.ToString(); }
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Collections.Generic;
-    using BelneLia.Visualisation.CommonShell;
-    using Microsoft.Practices.Unity;
 
     /// <summary>A screen that holds its own container.</summary>
     public partial interface IUnityContainerHost
@@ -2122,46 +1673,6 @@ namespace BelneLia.LanroVex.Infrastructure
         }
     }
 
-    public partial interface IColumnAnalysisPresenter
-    {
-        bool TryAttachColumnInternalsContextualRibbon(object screen);
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Windows;
-    using System;
-    using BelneLia.AspenCxs;
-    using Microsoft.Practices.Composite.Logging;
-    using BelneLia.Visualisation.CommonShell;
-    using Microsoft.Practices.Unity;
-    using System.Collections.Generic;
-    using System.Windows.Input;
-    using System.Windows.Media;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>The program's message box: shows the text with WPF's message box (the help arguments have no help viewer here).</summary>
-    public static partial class MMMessageBox
-    {
-
-        /// <summary>As the other form, with the default button given unsigned.</summary>
-        public static MMMessageBoxResult Show(Window owner, string text, string caption, MMMessageBoxButton button, MMMessageBoxImage image,
-            bool isExportableToExcel, uint inDefaultButton, string helpFile, int contextId)
-        {
-            return Show(owner, text, caption, button, image, isExportableToExcel, (int)inDefaultButton, helpFile, contextId);
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    public partial interface IApwnDocument
-    {
-
-        bool IsCurrentFlowsheetBatch { get; }
-    }
-
     public partial interface IApwnSimulationViewModel
     {
         /// <summary>A stop of the run was asked for.</summary>
@@ -2200,12 +1711,6 @@ namespace BelneLia.LanroVex.Infrastructure
         public bool SequenceViewShown { get; set; }
     }
 
-    public static partial class SystemEnvironment
-    {
-        /// <summary>Whether the program runs as the engine's second product; it does not here.</summary>
-        public static bool IsCalvoVan { get { return false; } }
-    }
-
     /// <summary>The engine's operations on the nodes of its data tree (node arguments are the engine's nodes); no engine here.</summary>
     public partial class NodeHelper
     {
@@ -2237,38 +1742,6 @@ namespace BelneLia.LanroVex.Infrastructure
 
         void AppendToTemplate(object rootModel, object node);
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Windows;
-    using System;
-    using BelneLia.AspenCxs;
-    using Microsoft.Practices.Composite.Logging;
-    using BelneLia.Visualisation.CommonShell;
-    using Microsoft.Practices.Unity;
-    using System.Collections.Generic;
-    using System.Windows.Input;
-    using System.Windows.Media;
-    using Microsoft.Practices.Composite.Presentation.Events;
-
-    /// <summary>
-    /// A command of the program's menus: runs its delegate, asks its can-execute delegate, and
-    /// binds its key gesture on the target element where one is given.
-    /// </summary>
-    public partial class ApwnCommand<T> : ICommand
-    {
-
-        public ApwnCommand(Action<T> execute)
-            : this(execute, null)
-        {
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Collections.Generic;
 
     /// <summary>The stream report templates.</summary>
     public partial interface IStreamReportPresenter
@@ -2277,12 +1750,6 @@ namespace BelneLia.LanroVex.Infrastructure
         /// <summary>Opens the stream summary for the context (the flowsheet's context type), the node path and the stream group.</summary>
         void OpenStreamSummaryReport(System.Enum context, string mainNodePath, object streamGroup);
     }
-}
-
-namespace BelneLia.LanroVex.Infrastructure
-{
-    using System.Windows.Input;
-    using Microsoft.Practices.Composite.Presentation.Commands;
 
     public static partial class CommandExtensions
     {
@@ -2299,4 +1766,319 @@ namespace BelneLia.LanroVex.Infrastructure
                 CommandManager.InvalidateRequerySuggested();
         }
     }
+}
+
+namespace BelneLia.LanroVex.Infrastructure.Events
+{
+    using System;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Composite.Presentation.Events;
+
+    /// <summary>The document's global unit set changed.</summary>
+    public partial class GlobalUnitSetChangedEvent : Microsoft.Practices.Composite.Presentation.Events.CompositePresentationEvent<GlobalUnitSetChangedEventArgs>
+    {
+    }
+
+    public partial class GlobalUnitSetChangedEventArgs : EventArgs
+    {
+        public GlobalUnitSetChangedEventArgs(string oldUnitSet, string newUnitSet)
+        {
+            OldUnitSet = oldUnitSet;
+            NewUnitSet = newUnitSet;
+        }
+
+        public string OldUnitSet { get; private set; }
+
+        public string NewUnitSet { get; private set; }
+    }
+
+    /// <summary>A navigator's filter changed from one option to another.</summary>
+    public partial class ViewFilterChangedEventArgs : EventArgs
+    {
+        public ViewFilterChangedEventArgs(string navigationGroupKey, ViewsFilterOption oldOption, ViewsFilterOption newOption)
+        {
+            NavigationGroupKey = navigationGroupKey;
+            OldOption = oldOption;
+            NewOption = newOption;
+        }
+
+        public string NavigationGroupKey { get; private set; }
+
+        public ViewsFilterOption OldOption { get; private set; }
+
+        public ViewsFilterOption NewOption { get; private set; }
+    }
+
+    public partial class ViewFilterChangedEvent : CompositePresentationEvent<ViewFilterChangedEventArgs>
+    {
+    }
+
+    /// <summary>A request to open a form: which form, on which data, under which header.</summary>
+    public partial class ShowFormEventArgs : EventArgs
+    {
+        public ShowFormEventArgs()
+        {
+            Parameters = new System.Collections.Generic.Dictionary<string, object>();
+        }
+
+        public ShowFormEventArgs(System.Collections.Generic.IDictionary<string, object> parameters)
+        {
+            Parameters = new System.Collections.Generic.Dictionary<string, object>(parameters ?? new System.Collections.Generic.Dictionary<string, object>());
+        }
+
+        public Type FormType { get; set; }
+
+        public string FormProgId { get; set; }
+
+        public string FormKey { get; set; }
+
+        public string Header { get; set; }
+
+        public string PathKey { get; set; }
+
+        public bool? ResultsOnly { get; set; }
+
+        public bool? CloseContentOnUnload { get; set; }
+
+        public System.Collections.Generic.Dictionary<string, object> Parameters { get; private set; }
+    }
+
+    public partial class ShowFormEvent : CompositePresentationEvent<ShowFormEventArgs>
+    {
+    }
+
+    public partial class DocumentClosedEventArgs : EventArgs
+    {
+    }
+
+    public partial class DocumentClosedEvent : CompositePresentationEvent<DocumentClosedEventArgs>
+    {
+    }
+
+    public partial class ColumnInternalsInvoked : CompositePresentationEvent<object>
+    {
+    }
+
+    public partial class ABEIntegrationEvent : CompositePresentationEvent<EventArgs> { }
+
+    public partial class AOLAfterOpenCompoundFileEvent : CompositePresentationEvent<AOLAfterOpenCompoundFileEventArgs> { }
+
+    public partial class AOLAfterOpenCompoundFileEventArgs : EventArgs { }
+
+    public partial class AOLAfterSaveCompoundFileEvent : CompositePresentationEvent<AOLAfterSaveCompoundFileEventArgs> { }
+
+    public partial class AOLAfterSaveCompoundFileEventArgs : EventArgs { }
+
+    public partial class AOLBeforeOpenCompoundFileEvent : CompositePresentationEvent<AOLBeforeOpenCompoundFileEventArgs> { }
+
+    public partial class AOLBeforeOpenCompoundFileEventArgs : EventArgs { }
+
+    public partial class AOLBeforeSaveCompoundFileEvent : CompositePresentationEvent<AOLBeforeSaveCompoundFileEventArgs> { }
+
+    public partial class AOLBeforeSaveCompoundFileEventArgs : EventArgs { }
+
+    public partial class AOLCloseEvent : CompositePresentationEvent<AOLCloseEventArgs> { }
+
+    public partial class AOLCloseEventArgs : EventArgs { }
+
+    public partial class AOLSaveAsEvent : CompositePresentationEvent<AOLSaveAsEventArgs> { }
+
+    public partial class AOLSaveAsEventArgs : EventArgs { }
+
+    public partial class AOLSaveEvent : CompositePresentationEvent<AOLSaveEventArgs> { }
+
+    public partial class AOLSaveEventArgs : EventArgs { }
+
+    public partial class ActiveModeChangedEvent : CompositePresentationEvent<ActiveModeChangedEventArg> { }
+
+    public partial class ActiveModeChangedEventArg : EventArgs { }
+
+    public partial class AddFlowsheetSectionEvent : CompositePresentationEvent<AddFlowsheetSectionEventArgs> { }
+
+    public partial class AddFlowsheetSectionEventArgs : EventArgs { }
+
+    public partial class AspenProcessManualEvent : CompositePresentationEvent<AspenProcessManualEventArgs> { }
+
+    public partial class AspenProcessManualEventArgs : EventArgs { }
+
+    public partial class BatchSetCompletedEvent : CompositePresentationEvent<BatchSetCompletedEventArgs> { }
+
+    public partial class BeforeSavingEvent : CompositePresentationEvent<BeforeSavingEventArgs> { }
+
+    public partial class BeforeSavingEventArgs : EventArgs { }
+
+    public partial class BirdcageEvent : CompositePresentationEvent<BirdcageEventArgs> { }
+
+    public partial class BirdcageEventArgs : EventArgs { }
+
+    public partial class CancelOpenDocumentEvent : CompositePresentationEvent<CancelOpenDocumentEventArgs> { }
+
+    public partial class CancelOpenDocumentEventArgs : EventArgs { }
+
+    public partial class CustomFormDeleteEvent : CompositePresentationEvent<CustomFormDeleteEventArgs> { }
+
+    public partial class CustomFormDeleteEventArgs : EventArgs { }
+
+    public partial class CustomFormPlaceOnFlowsheetEvent : CompositePresentationEvent<CustomFormPlaceOnFlowsheetEventArgs> { }
+
+    public partial class CustomFormPlaceOnFlowsheetEventArgs : EventArgs { }
+
+    public partial class CustomFormRenameEvent : CompositePresentationEvent<CustomFormRenameEventArgs> { }
+
+    public partial class CustomFormRenameEventArgs : EventArgs { }
+
+    public partial class DisposeDataGridCageEvent : CompositePresentationEvent<DisposeDataGridCageEventArgs> { }
+
+    public partial class DisposeDataGridCageEventArgs : EventArgs { }
+
+    public partial class EnergyAnalysisAutoCompleteEvent : CompositePresentationEvent<EventArgs> { }
+
+    public partial class FODFindObjectInFlowsheetEvent : CompositePresentationEvent<FODFindObjectInFlowsheetEventArgs> { }
+
+    public partial class FODFindObjectInFlowsheetEventArgs : EventArgs { }
+
+    public partial class FODOpenFormInPSVEvent : CompositePresentationEvent<FODOpenFormInPSVEventArgs> { }
+
+    public partial class FODOpenFormInPSVEventArgs : EventArgs { }
+
+    public partial class FlowsheetSectionChangedEvent : CompositePresentationEvent<FlowsheetSectionChangedEventArgs> { }
+
+    public partial class FlowsheetSectionChangedEventArgs : EventArgs { }
+
+    public partial class GetAllSectionNamesEvent : CompositePresentationEvent<GetAllSectionNamesEventArgs> { }
+
+    public partial class GetAllSectionNamesEventArgs : EventArgs { }
+
+    public partial class GetPropertySIUnitsEvent : CompositePresentationEvent<GetPropertySIUnitsEventArgs> { }
+
+    public partial class GetPropertySIUnitsEventArgs : EventArgs { }
+
+    public partial class GetSelectedStreamsInStreamGroupEvent : CompositePresentationEvent<GetSelectedStreamsInStreamGroupEventArgs> { }
+
+    public partial class GetSelectedStreamsInStreamGroupEventArgs : EventArgs { }
+
+    public partial class GetStreamSummaryTemplateNamesEvent : CompositePresentationEvent<GetStreamSummaryTemplateNamesEventArgs> { }
+
+    public partial class GetStreamSummaryTemplateNamesEventArgs : EventArgs { }
+
+    public partial class HierarchyBlockRenameEvent : CompositePresentationEvent<HierarchyBlockRenameEventArgs> { }
+
+    public partial class HierarchyBlockRenameEventArgs : EventArgs { }
+
+    public partial class ImportAssayEvent : CompositePresentationEvent<ImportAssayEventArgs> { }
+
+    public partial class ImportAssayEventArgs : EventArgs { }
+
+    public partial class IsIPEInstalledRetrieveEvent : CompositePresentationEvent<IsIPEInstalledRetrieveEventArgs> { }
+
+    public partial class IsIPEInstalledRetrieveEventArgs : EventArgs { }
+
+    public partial class IsNormalRunEvent : CompositePresentationEvent<IsNormalRunEventArgs> { }
+
+    public partial class IsNormalRunEventArgs : EventArgs { }
+
+    public partial class PFSContextMenuItemBlockTypeRetrieveEvent : CompositePresentationEvent<PFSContextMenuItemBlockTypeRetrieveEventArgs> { }
+
+    public partial class PFSContextMenuItemBlockTypeRetrieveEventArgs : EventArgs { }
+
+    public partial class PFSContextMenuItemIconRetrieveEvent : CompositePresentationEvent<PFSContextMenuItemIconRetrieveEventArgs> { }
+
+    public partial class PFSContextMenuItemIconRetrieveEventArgs : EventArgs { }
+
+    public partial class PSVDeleteFromTreeViewEvent : CompositePresentationEvent<PSVDeleteFromTreeViewEventArgs> { }
+
+    public partial class PSVDeleteFromTreeViewEventArgs : EventArgs { }
+
+    public partial class PSVGetObjectStatusCodeEvent : CompositePresentationEvent<PSVGetObjectStatusCodeEventArgs> { }
+
+    public partial class PSVGetObjectStatusCodeEventArgs : EventArgs { }
+
+    public partial class RMBObjectSelectedEvent : CompositePresentationEvent<RMBObjectSelectedEventArgs> { }
+
+    public partial class RMBObjectSelectedEventArgs : EventArgs { }
+
+    public partial class RefreshEDRDataEvent : CompositePresentationEvent<RefreshEDRDataEventArgs> { }
+
+    public partial class RefreshEDRDataEventArgs : EventArgs { }
+
+    public partial class RenameFlowsheetSectionEvent : CompositePresentationEvent<RenameFlowsheetSectionEventArgs> { }
+
+    public partial class RenameFlowsheetSectionEventArgs : EventArgs { }
+
+    public partial class SelectedModelLibrariesChangedEvent : CompositePresentationEvent<SelectedModelLibrariesChangedEventArgs> { }
+
+    public partial class SelectedModelLibrariesChangedEventArgs : EventArgs { }
+
+    public partial class SetDataGridCageEvent : CompositePresentationEvent<SetDataGridCageEventArgs> { }
+
+    public partial class SetDataGridCageEventArgs : EventArgs { }
+
+    public partial class SetDocumentOpenedEvent : CompositePresentationEvent<SetDocumentOpenedEventArg> { }
+
+    public partial class SetDocumentOpenedEventArg : EventArgs { }
+
+    public partial class SetupDataGridCageEvent : CompositePresentationEvent<SetupDataGridCageEventArgs> { }
+
+    public partial class SetupDataGridCageEventArgs : EventArgs { }
+
+    public partial class ShowABEvent : CompositePresentationEvent<ShowABEventArgs> { }
+
+    public partial class ShowABEventArgs : EventArgs { }
+
+    public partial class ShowPartialFlowsheetCostBlocksEvent : CompositePresentationEvent<ShowPartialFlowsheetCostBlocksEventArgs> { }
+
+    public partial class ShowPartialFlowsheetCostBlocksEventArgs : EventArgs { }
+
+    public partial class StreamGroupsPriorityReorderEvent : CompositePresentationEvent<StreamGroupsPriorityReorderEventArgs> { }
+
+    public partial class StreamGroupsPriorityReorderEventArgs : EventArgs { }
+
+    public partial class StreamSummaryFormPlaceOnFlowsheetEvent : CompositePresentationEvent<StreamSummaryFormPlaceOnFlowsheetEventArgs> { }
+
+    public partial class StreamSummaryFormPlaceOnFlowsheetEventArgs : EventArgs { }
+
+    public partial class PrepareForCheckpointEvent : CompositePresentationEvent<PrepareForCheckpointEventArgs> { }
+
+    public partial class PrepareForCheckpointEventArgs : EventArgs { }
+
+    /// <summary>Asks whether a node can be reconciled; the handler sets CanReconcile.</summary>
+    public partial class CanNodeReconcileEvent : CompositePresentationEvent<CanNodeReconcileEventArgs> { }
+
+    public partial class CanNodeReconcileEventArgs : EventArgs
+    {
+        public string Path { get; set; }
+
+        public bool CanReconcile { get; set; }
+    }
+
+    /// <summary>A node is to be reconciled.</summary>
+    public partial class DoReconcileEvent : CompositePresentationEvent<DoReconcileEventArgs> { }
+
+    public partial class DoReconcileEventArgs : EventArgs
+    {
+        public string Path { get; set; }
+    }
+
+    /// <summary>The help of a model of the model library is to be shown.</summary>
+    public partial class ShowACMModelHelpEvent : CompositePresentationEvent<ShowACMModelHelpEventArg> { }
+
+    public partial class ShowACMModelHelpEventArg : EventArgs
+    {
+        public string ModelType { get; set; }
+    }
+
+    /// <summary>A context menu is to be shown for a flowsheet or plot object.</summary>
+    public partial class PFSContextMenuShowEvent : CompositePresentationEvent<PFSContextMenuShowEventArgs> { }
+
+    public partial class PFSContextMenuShowEventArgs : EventArgs { }
+
+    public partial class BatchSetCompletedEventArgs : EventArgs
+    {
+        /// <summary>The values that were set.</summary>
+        public BelneLia.AspenCxs.CxsBatchRequestData Request { get; set; }
+    }
+
+    public partial class FODSelectObjectInFlowsheetEvent : CompositePresentationEvent<FODSelectObjectInFlowsheetEventArgs> { }
+
+    public partial class RefreshPFSStreamEvent : CompositePresentationEvent<RefreshPFSStreamEventArgs> { }
 }

@@ -9,6 +9,7 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     using Microsoft.Practices.Composite.Presentation.Events;
     using System.Windows;
     using System.Collections.Generic;
+    using BelneLia.LanroVex.UnmanagedWrapper;
 
     /// <summary>Open editors are to store the values being typed.</summary>
     public partial class StoreValueEvent : CompositePresentationEvent<StoreValueEventArgs> { }
@@ -49,6 +50,8 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     public partial class DisplayPlotEventArgs : EventArgs
     {
         public BelneLia.LanroVex.MMControls.Plotting.IPlotValue PlotValue { get; set; }
+
+        public string Title { get; set; }
     }
 
     public partial class SimulationRunStartedEvent : CompositePresentationEvent<SimulationRunStartedEventArgs> { }
@@ -257,12 +260,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     public partial class RefreshModelLibraryEventArgs : System.EventArgs
     {
     }
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
 
     public partial class NextButtonClickedEventArgs : EventArgs
     {
@@ -278,12 +275,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     public partial class EOVariableQueryCanExecuteEvent : CompositePresentationEvent<EOVariableQueryCanExecuteEventArgs> { }
     public partial class HybridVariableListingEvent : CompositePresentationEvent<HybridVariableListingEventArgs> { }
     public partial class LoadBlockResultsEvent : CompositePresentationEvent<LoadBlockResultsEventArgs> { }
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
 
     public partial class EOVariableImportedEventArgs : EventArgs { }
     public partial class EOVariableImportedEvent : CompositePresentationEvent<EOVariableImportedEventArgs> { }
@@ -295,10 +286,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     /// <summary>A form or tab that a script waits for has loaded.</summary>
     public partial class UnblockScriptingEventArgs : EventArgs { }
     public partial class UnblockScriptingEvent : CompositePresentationEvent<UnblockScriptingEventArgs> { }
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
     /// <summary>What happened to an equation-oriented objective.</summary>
     public enum EOEventOperation
     {
@@ -309,28 +296,20 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         Renamed = Rename
     }
 
-    public partial class EOObjectiveEventArgs
-    {
+    public partial class EOObjectiveEventArgs : EventArgs     {
         public EOEventOperation Operation { get; set; }
         public string Name { get; set; }
         public string Scope { get; set; }
         public string RunMode { get; set; }
     }
 
-    public partial class LocalUnintsChangedEventArgs
-    {
+    public partial class LocalUnintsChangedEventArgs : EventArgs     {
         public bool IsSet { get; set; }
         public string NodePath { get; set; }
         public object Value { get; set; }
     }
-}
 
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using BelneLia.LanroVex.UnmanagedWrapper;
-
-    public partial class AOLSolutionMethodChangedEventArgs
-    {
+    public partial class AOLSolutionMethodChangedEventArgs : EventArgs     {
         public AOLSolutionMethodChangedEventArgs() { }
 
         public AOLSolutionMethodChangedEventArgs(APlusSolutionMethod solutionMethod)
@@ -340,12 +319,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
 
         public APlusSolutionMethod SolutionMethod { get; set; }
     }
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
 
     /// <summary>Which dialog the exchanger form shows when it sizes a converted exchanger.</summary>
     public enum HeatXConvertRigorousDialogType
@@ -386,41 +359,14 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     }
     public partial class ExchangerRevertEvent : CompositePresentationEvent<ExchangerRevertEventArgs> { }
 
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
-    using System.Windows;
-    using System.Collections.Generic;
-
-    /// <summary>Asks for a plot to be shown.</summary>
-    public partial class DisplayPlotEventArgs : EventArgs
-    {
-        public string Title { get; set; }
-    }
-
     public partial class ViewDataRefreshQueryEvent : CompositePresentationEvent<ViewDataRefreshQueryEventArgs> { }
 
     public partial class ViewDataRefreshQueryEventArgs : EventArgs
     {
         public static new readonly ViewDataRefreshQueryEventArgs Empty = new ViewDataRefreshQueryEventArgs();
     }
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
     public partial class RefreshPlotWizardRibbonEvent : CompositePresentationEvent<RefreshPlotWizardRibbonEventArgs> { }
     public partial class RefreshPlotWizardRibbonEventArgs : EventArgs { }
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
 
     public partial class ViewUpdateDisplayEvent : CompositePresentationEvent<UpdateDisplayEventArgs> { }
 
@@ -566,20 +512,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     {
         public bool? Available { get; set; }
     }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    /// <summary>The event aggregator of one form: its events are its own.</summary>
-    public partial class RoutingEventAggregator : Microsoft.Practices.Composite.Presentation.Events.EventAggregator
-    {
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
     public partial class EOModeChangedEventArgs : EventArgs
     {
         public string Scope { get; set; }
@@ -622,25 +554,6 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
     {
         public string[] BlockIDs { get; set; }
     }
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
-    using System.Windows;
-    using System.Collections.Generic;
-
-    public partial class LocalUnintsChangedEventArgs : EventArgs { }
-
-    public partial class AOLSolutionMethodChangedEventArgs : EventArgs { }
-
-    public partial class EOObjectiveEventArgs : EventArgs { }
-}
-
-namespace BelneLia.LanroVex.MMControls.CompositeEvents
-{
-    using Microsoft.Practices.Composite.Presentation.Events;
 
     /// <summary>How a composite event reaches its subscribers.</summary>
     public enum CompositeEventRoutingStrategy
@@ -655,5 +568,13 @@ namespace BelneLia.LanroVex.MMControls.CompositeEvents
         {
             compositeEvent.Publish(payload);
         }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls
+{
+    /// <summary>The event aggregator of one form: its events are its own.</summary>
+    public partial class RoutingEventAggregator : Microsoft.Practices.Composite.Presentation.Events.EventAggregator
+    {
     }
 }

@@ -13,6 +13,8 @@ using System.Xml.Linq;
 
 namespace BelneLia.LanroVex.MMControls.Plotting
 {
+    using System.Collections.Generic;
+    using System.Windows.Input;
     public enum SpecPlotAxisType
     {
         SpecPlotAxisType_Linear,
@@ -387,6 +389,11 @@ namespace BelneLia.LanroVex.MMControls.Plotting
         public void InvalidateLegend()
         {
         }
+
+        /// <summary>Prints the plot; printing is not available in the stand-in.</summary>
+        public void Print()
+        {
+        }
     }
 
     /// <summary>The data of a plot: records, series, title and the shown range.</summary>
@@ -429,6 +436,17 @@ namespace BelneLia.LanroVex.MMControls.Plotting
         public void ClearValuesInCache()
         {
         }
+
+        /// <summary>The header of the record column of the grid view.</summary>
+        public string RecordIndexerColumnHeader { get; set; }
+
+        public void InvalidateData(SpecPlotDataSeries series)
+        {
+        }
+
+        public void InvalidateData(SpecPlotDataSeries series, SpecPlotLocationRange range, bool keepZoomRange = false)
+        {
+        }
     }
 
     public partial class SpecPlotZoomer
@@ -444,6 +462,22 @@ namespace BelneLia.LanroVex.MMControls.Plotting
         public void ZoomToFull()
         {
             _data.ZoomRange = _data.ExtentRange;
+        }
+
+        public void ZoomIn()
+        {
+        }
+
+        public void ZoomOut()
+        {
+        }
+
+        public void ZoomInXAxis()
+        {
+        }
+
+        public void ZoomOutXAxis()
+        {
         }
     }
 
@@ -529,6 +563,14 @@ namespace BelneLia.LanroVex.MMControls.Plotting
         public bool ShowYAxisTicks { get; set; }
 
         public bool ShowYAxisLabels { get; set; }
+
+        public bool ShowZeroLine { get; set; }
+
+        public Color ZeroLineColor { get; set; }
+
+        public double ZeroLineWidth { get; set; }
+
+        public bool ShowTrackerLine { get; set; }
     }
 
     /// <summary>The font of one kind of text on the plot, written as XML text.</summary>
@@ -612,6 +654,18 @@ namespace BelneLia.LanroVex.MMControls.Plotting
         public object Tag { get; set; }
 
         public SpecPlotCurveFormat CurveFormat { get; set; }
+
+        public bool AutoAdjustRange
+        {
+            get { return (bool)GetValue(AutoAdjustRangeProperty); }
+            set { SetValue(AutoAdjustRangeProperty, value); }
+        }
+
+        public SpecPlotValueRange YAxisRange
+        {
+            get { return (SpecPlotValueRange)GetValue(YAxisRangeProperty); }
+            set { SetValue(YAxisRangeProperty, value); }
+        }
     }
 
     /// <summary>Hands out curve colours, preferring ones not yet used.</summary>
@@ -765,6 +819,14 @@ namespace BelneLia.LanroVex.MMControls.Plotting
         bool SquarePlot { get; }
 
         bool ShowDiagonalLine { get; }
+
+        string Title { get; }
+
+        string ZAxisTitle { get; }
+
+        bool Live { get; set; }
+
+        bool CanLive { get; set; }
     }
 
     /// <summary>A plot value as kept: settings and curve styles; its settings are written as XML text, with no points.</summary>
@@ -972,6 +1034,11 @@ namespace BelneLia.LanroVex.MMControls.Plotting
         void ForceUpdatePlotValue(IPlotValue plotValue);
 
         void ClearVariableLists();
+
+        /// <summary>Whether the variables chosen so far make a plot.</summary>
+        bool ReadyToPlot { get; }
+
+        bool IsIndependentVarReady { get; }
     }
 
     /// <summary>One variable of a plot.</summary>
@@ -1027,31 +1094,6 @@ namespace BelneLia.LanroVex.MMControls.Plotting
             }
         }
     }
-}
-
-namespace BelneLia.LanroVex.MMControls.Plotting
-{
-    using System.Collections.Generic;
-    using System.Windows.Input;
-
-    public partial interface IPlotValue
-    {
-        string Title { get; }
-
-        string ZAxisTitle { get; }
-
-        bool Live { get; set; }
-
-        bool CanLive { get; set; }
-    }
-
-    public partial interface IAdhocPlot
-    {
-        /// <summary>Whether the variables chosen so far make a plot.</summary>
-        bool ReadyToPlot { get; }
-
-        bool IsIndependentVarReady { get; }
-    }
 
     /// <summary>The commands that pick a form's variables for a plot and show it.</summary>
     public static partial class PlotCommands
@@ -1062,11 +1104,6 @@ namespace BelneLia.LanroVex.MMControls.Plotting
         public static readonly RoutedUICommand SetParametricVariable = new RoutedUICommand("Set Parametric Variable", "SetParametricVariable", typeof(PlotCommands));
         public static readonly RoutedUICommand SetDefaultIndependentVariable = new RoutedUICommand("Set Default Independent Variable", "SetDefaultIndependentVariable", typeof(PlotCommands));
     }
-}
-
-namespace BelneLia.LanroVex.MMControls.Plotting
-{
-    using System.Collections.Generic;
 
     /// <summary>A plot made up from the variables chosen on a form: it keeps the chosen lists.</summary>
     public partial class AdhocPlot : IAdhocPlot
@@ -1153,31 +1190,6 @@ namespace BelneLia.LanroVex.MMControls.Plotting
             DependentVariableParent.Clear();
         }
     }
-}
-
-namespace BelneLia.LanroVex.MMControls.Plotting
-{
-
-    /// <summary>One curve of the plot.</summary>
-    public partial class SpecPlotDataSeries : DependencyObject
-    {
-
-        public bool AutoAdjustRange
-        {
-            get { return (bool)GetValue(AutoAdjustRangeProperty); }
-            set { SetValue(AutoAdjustRangeProperty, value); }
-        }
-
-        public SpecPlotValueRange YAxisRange
-        {
-            get { return (SpecPlotValueRange)GetValue(YAxisRangeProperty); }
-            set { SetValue(YAxisRangeProperty, value); }
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls.Plotting
-{
     /// <summary>A range of record positions, from first to last.</summary>
     public partial struct SpecPlotLocationRange
     {
@@ -1194,57 +1206,5 @@ namespace BelneLia.LanroVex.MMControls.Plotting
         public int First { get { return _first; } }
 
         public int Last { get { return _last; } }
-    }
-
-    public partial class SpecPlotAttributes
-    {
-        public bool ShowZeroLine { get; set; }
-
-        public Color ZeroLineColor { get; set; }
-
-        public double ZeroLineWidth { get; set; }
-
-        public bool ShowTrackerLine { get; set; }
-    }
-
-    public partial class SpecPlotData
-    {
-        /// <summary>The header of the record column of the grid view.</summary>
-        public string RecordIndexerColumnHeader { get; set; }
-
-        public void InvalidateData(SpecPlotDataSeries series)
-        {
-        }
-
-        public void InvalidateData(SpecPlotDataSeries series, SpecPlotLocationRange range, bool keepZoomRange = false)
-        {
-        }
-    }
-
-    public partial class SpecPlotZoomer
-    {
-        public void ZoomIn()
-        {
-        }
-
-        public void ZoomOut()
-        {
-        }
-
-        public void ZoomInXAxis()
-        {
-        }
-
-        public void ZoomOutXAxis()
-        {
-        }
-    }
-
-    public partial class SpecPlotControl
-    {
-        /// <summary>Prints the plot; printing is not available in the stand-in.</summary>
-        public void Print()
-        {
-        }
     }
 }

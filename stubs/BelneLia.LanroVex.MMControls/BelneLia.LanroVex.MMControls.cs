@@ -17,6 +17,14 @@ namespace BelneLia.LanroVex.MMControls
     using System;
     using System.Windows;
     using System.Windows.Controls;
+    using System.Linq;
+    using BelneLia.AspenCxs.CxsViewModel;
+    using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+    using BelneLia.LanroVex.Infrastructure;
+    using BelneLia.LanroVex.Infrastructure.Events;
+    using Microsoft.Practices.Unity;
+    using System.Windows.Media;
 
     /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
     public partial class MMControlsModule : IModule
@@ -156,6 +164,46 @@ namespace BelneLia.LanroVex.MMControls
 
         /// <summary>A row was double-clicked.</summary>
         public event System.EventHandler<RowDoubleClickEventArgs> RowDoubleClick;
+
+        private readonly Infragistics.Windows.DataPresenter.XamDataGrid _dataGrid = new Infragistics.Windows.DataPresenter.XamDataGrid();
+
+        private readonly System.Collections.ObjectModel.ObservableCollection<MMScrollAreaField> _mmFields =
+            new System.Collections.ObjectModel.ObservableCollection<MMScrollAreaField>();
+
+        /// <summary>The grid that shows the rows.</summary>
+        public Infragistics.Windows.DataPresenter.XamDataGrid DataGrid
+        {
+            get { return _dataGrid; }
+        }
+
+        /// <summary>The columns the grid shows, in order.</summary>
+        public System.Collections.ObjectModel.ObservableCollection<MMScrollAreaField> MMFields
+        {
+            get { return _mmFields; }
+        }
+
+        public static readonly DependencyProperty DataSourceProperty =
+            DependencyProperty.Register("DataSource", typeof(System.Collections.IEnumerable), typeof(MMScrollArea),
+                new PropertyMetadata(null, (d, e) => ((MMScrollArea)d)._dataGrid.DataSource = (System.Collections.IEnumerable)e.NewValue));
+
+        /// <summary>The rows the grid shows; handed on to the grid.</summary>
+        public System.Collections.IEnumerable DataSource
+        {
+            get { return (System.Collections.IEnumerable)GetValue(DataSourceProperty); }
+            set { SetValue(DataSourceProperty, value); }
+        }
+
+        /// <summary>Whether the active cell stays where it is when a value is entered.</summary>
+        public bool doNotMoveCell { get; set; }
+
+        /// <summary>Shows or hides the row at the index.</summary>
+        public void SetRecordVisibility(Visibility visibility, int index)
+        {
+            if (index >= 0 && index < _dataGrid.Records.Count)
+            {
+                _dataGrid.Records[index].Visibility = visibility;
+            }
+        }
     }
 
     public partial class LineWeightPicker : Control
@@ -209,6 +257,35 @@ namespace BelneLia.LanroVex.MMControls
 
         /// <summary>Reads every value of the view again from the case; nothing to read without an engine.</summary>
         public void UpdateAll()
+        {
+        }
+
+        /// <summary>Adds or removes a variable of the variable group named by the "main" parameter; no engine is loaded in the stand-in, so nothing is added.</summary>
+        public virtual bool SMVariableAccessingParse(string cxsPath, BelneLia.LanroVex.UnmanagedWrapper.VarAcessType accessType, ref bool nonIncreaseVarType)
+        {
+            return false;
+        }
+
+        /// <summary>Tells the equation-oriented objectives that one was added, deleted or renamed; no engine here.</summary>
+        public void EOObjective(CompositeEvents.EOEventOperation operation, string name, string scope, string runMode, string oldName)
+        {
+        }
+
+        /// <summary>Asks for a new id of the child; no dialog here, so the id is kept.</summary>
+        public bool? ShowRenameChildDialog(string parentPath, ref string id)
+        {
+            return false;
+        }
+
+        public void HideNodeChildren(string parentPath, IList<string> ids)
+        {
+        }
+
+        public void ShowRevealNodeDialog(string path)
+        {
+        }
+
+        public void CopyChildren(string parentPath, IList<string> ids)
         {
         }
     }
@@ -355,81 +432,10 @@ namespace BelneLia.LanroVex.MMControls
     {
         public object DataItem { get; set; }
     }
-}
-
-namespace BelneLia.LanroVex.MMControls.Scripting
-{
-    using System.Collections.Generic;
-
-    /// <summary>One named value that a script hands to the dialog it drives.</summary>
-    public partial class DialogArg
-    {
-        public DialogArg(string name, object value)
-        {
-            Name = name;
-            Value = value;
-        }
-
-        public string Name { get; private set; }
-
-        public object Value { get; set; }
-    }
-
-    /// <summary>The values a script hands to a dialog; Find gives the index of a name, or -1.</summary>
-    public partial class DialogArgList : List<DialogArg>
-    {
-        public int Find(string name)
-        {
-            return FindIndex(arg => arg.Name == name);
-        }
-    }
-
-    /// <summary>The scripting state the forms and dialogs consult while a script drives them.</summary>
-    public static partial class ScriptingSupport
-    {
-        public static bool Enabled { get; set; }
-
-        public static bool ScriptRunning { get; set; }
-
-        public static bool IsModalForm { get; set; }
-
-        public static DialogArgList DialogArgs { get; set; } = new DialogArgList();
-
-        public static object Result { get; set; }
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
-{
-    using BelneLia.AspenCxs;
-    using BelneLia.LanroVex.Infrastructure;
-    using Microsoft.Practices.Unity;
-
-    public static partial class UnityContainerExtensions
-    {
-        /// <summary>The case of the active document of the registered application; null when there is none.</summary>
-        public static CxsCase GetActiveCxsCase(this IUnityContainer container)
-        {
-            if (container == null || !container.IsRegistered<IApwnApplication>())
-            {
-                return null;
-            }
-            var document = container.Resolve<IApwnApplication>().ActiveDocument;
-            return document == null ? null : document.Case;
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
     /// <summary>A tab of a form.</summary>
     public partial class MMTabItem : System.Windows.Controls.TabItem
     {
     }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
 
     /// <summary>A ribbon label tool whose image keeps its size.</summary>
     public partial class LabelToolWithFixedImageSize : Infragistics.Windows.Ribbon.LabelTool
@@ -471,10 +477,6 @@ namespace BelneLia.LanroVex.MMControls
 
         public int SolutionNumber { get; set; }
     }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
 
     /// <summary>A tab page whose grid takes the ribbon's copy and paste; the stand-in page has no grid, so nothing is handled.</summary>
     public partial class MMTabPagePastable
@@ -502,10 +504,6 @@ namespace BelneLia.LanroVex.MMControls
     {
         string ContextFlowsheetHierarchy { get; }
     }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
     /// <summary>Base of the screens' view models: raises PropertyChanged.</summary>
     public partial class MMViewModel : INotifyPropertyChanged
     {
@@ -513,57 +511,6 @@ namespace BelneLia.LanroVex.MMControls
         public void AssistVw() { }
 
         public void GxReviewParameterMenuItem() { }
-    }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    using System;
-    using System.Windows;
-    using System.Windows.Controls;
-
-    public partial class MMScrollArea : Control
-    {
-
-        private readonly Infragistics.Windows.DataPresenter.XamDataGrid _dataGrid = new Infragistics.Windows.DataPresenter.XamDataGrid();
-
-        private readonly System.Collections.ObjectModel.ObservableCollection<MMScrollAreaField> _mmFields =
-            new System.Collections.ObjectModel.ObservableCollection<MMScrollAreaField>();
-
-        /// <summary>The grid that shows the rows.</summary>
-        public Infragistics.Windows.DataPresenter.XamDataGrid DataGrid
-        {
-            get { return _dataGrid; }
-        }
-
-        /// <summary>The columns the grid shows, in order.</summary>
-        public System.Collections.ObjectModel.ObservableCollection<MMScrollAreaField> MMFields
-        {
-            get { return _mmFields; }
-        }
-
-        public static readonly DependencyProperty DataSourceProperty =
-            DependencyProperty.Register("DataSource", typeof(System.Collections.IEnumerable), typeof(MMScrollArea),
-                new PropertyMetadata(null, (d, e) => ((MMScrollArea)d)._dataGrid.DataSource = (System.Collections.IEnumerable)e.NewValue));
-
-        /// <summary>The rows the grid shows; handed on to the grid.</summary>
-        public System.Collections.IEnumerable DataSource
-        {
-            get { return (System.Collections.IEnumerable)GetValue(DataSourceProperty); }
-            set { SetValue(DataSourceProperty, value); }
-        }
-
-        /// <summary>Whether the active cell stays where it is when a value is entered.</summary>
-        public bool doNotMoveCell { get; set; }
-
-        /// <summary>Shows or hides the row at the index.</summary>
-        public void SetRecordVisibility(Visibility visibility, int index)
-        {
-            if (index >= 0 && index < _dataGrid.Records.Count)
-            {
-                _dataGrid.Records[index].Visibility = visibility;
-            }
-        }
     }
 
     /// <summary>How a scroll area's column takes its width.</summary>
@@ -603,14 +550,6 @@ namespace BelneLia.LanroVex.MMControls
             set { SearchTextBox.Text = value; }
         }
     }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    using System;
-    using System.Linq;
-    using System.Windows.Controls;
-    using BelneLia.AspenCxs.CxsViewModel;
 
     /// <summary>The tabs of a form; the active tab is the selected one.</summary>
     public partial class MMTabStrip : TabControl
@@ -661,17 +600,6 @@ namespace BelneLia.LanroVex.MMControls
     {
         public string VariablePath { get; set; }
     }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    using System.Collections.Generic;
-    using System.Collections.ObjectModel;
-    using System.Linq;
-    using System.Windows;
-    using System.Windows.Controls;
-    using BelneLia.LanroVex.Infrastructure;
-    using BelneLia.LanroVex.Infrastructure.Events;
 
     /// <summary>A screen whose form has tab pages.</summary>
     public partial interface ITabPageScreen
@@ -911,12 +839,6 @@ namespace BelneLia.LanroVex.MMControls
         {
         }
     }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    using System.Windows;
-    using Microsoft.Practices.Unity;
 
     /// <summary>Asks the user for the id of a new object; no dialog here, so none is given.</summary>
     public partial class OneIdDialog : Window
@@ -936,10 +858,6 @@ namespace BelneLia.LanroVex.MMControls
         /// <summary>The id the user gave.</summary>
         public string NewID { get; private set; }
     }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
     /// <summary>Kinds of model the flowsheet drawing reports.</summary>
     public enum ModelTypeEnum
     {
@@ -1022,14 +940,6 @@ namespace BelneLia.LanroVex.MMControls
         public const string EO_TreeViewNode = "EO Variables";
         public const string THISHIERARCHY_KEY = "THISHIERARCHY";
     }
-}
-
-namespace BelneLia.LanroVex.MMControls
-{
-    using System.Collections.Generic;
-    using System.Windows;
-    using System.Windows.Controls;
-    using System.Windows.Media;
 
     /// <summary>Shows a line's colour, style and weight, with a button to edit them; raises LineFormatChanged when they change.</summary>
     public partial class MMLineFormatBox : Control
@@ -1114,36 +1024,67 @@ namespace BelneLia.LanroVex.MMControls
             return TryFindParent<T>(element);
         }
     }
+}
 
-    public partial class MMViewModel
+namespace BelneLia.LanroVex.MMControls.Scripting
+{
+    using System.Collections.Generic;
+
+    /// <summary>One named value that a script hands to the dialog it drives.</summary>
+    public partial class DialogArg
     {
-        /// <summary>Adds or removes a variable of the variable group named by the "main" parameter; no engine is loaded in the stand-in, so nothing is added.</summary>
-        public virtual bool SMVariableAccessingParse(string cxsPath, BelneLia.LanroVex.UnmanagedWrapper.VarAcessType accessType, ref bool nonIncreaseVarType)
+        public DialogArg(string name, object value)
         {
-            return false;
+            Name = name;
+            Value = value;
         }
 
-        /// <summary>Tells the equation-oriented objectives that one was added, deleted or renamed; no engine here.</summary>
-        public void EOObjective(CompositeEvents.EOEventOperation operation, string name, string scope, string runMode, string oldName)
-        {
-        }
+        public string Name { get; private set; }
 
-        /// <summary>Asks for a new id of the child; no dialog here, so the id is kept.</summary>
-        public bool? ShowRenameChildDialog(string parentPath, ref string id)
-        {
-            return false;
-        }
+        public object Value { get; set; }
+    }
 
-        public void HideNodeChildren(string parentPath, IList<string> ids)
+    /// <summary>The values a script hands to a dialog; Find gives the index of a name, or -1.</summary>
+    public partial class DialogArgList : List<DialogArg>
+    {
+        public int Find(string name)
         {
+            return FindIndex(arg => arg.Name == name);
         }
+    }
 
-        public void ShowRevealNodeDialog(string path)
-        {
-        }
+    /// <summary>The scripting state the forms and dialogs consult while a script drives them.</summary>
+    public static partial class ScriptingSupport
+    {
+        public static bool Enabled { get; set; }
 
-        public void CopyChildren(string parentPath, IList<string> ids)
+        public static bool ScriptRunning { get; set; }
+
+        public static bool IsModalForm { get; set; }
+
+        public static DialogArgList DialogArgs { get; set; } = new DialogArgList();
+
+        public static object Result { get; set; }
+    }
+}
+
+namespace BelneLia.LanroVex.MMControls.ViewModelExtensions
+{
+    using BelneLia.AspenCxs;
+    using BelneLia.LanroVex.Infrastructure;
+    using Microsoft.Practices.Unity;
+
+    public static partial class UnityContainerExtensions
+    {
+        /// <summary>The case of the active document of the registered application; null when there is none.</summary>
+        public static CxsCase GetActiveCxsCase(this IUnityContainer container)
         {
+            if (container == null || !container.IsRegistered<IApwnApplication>())
+            {
+                return null;
+            }
+            var document = container.Resolve<IApwnApplication>().ActiveDocument;
+            return document == null ? null : document.Case;
         }
     }
 }

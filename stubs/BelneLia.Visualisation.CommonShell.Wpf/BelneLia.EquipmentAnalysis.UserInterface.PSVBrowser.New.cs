@@ -45,10 +45,6 @@ namespace BelneLia.EquipmentAnalysis.UserInterface.PSVBrowser.New
 
         public StreamInformation StreamInfo { get; set; }
     }
-}
-
-namespace BelneLia.EquipmentAnalysis.UserInterface.PSVBrowser.New
-{
     public partial class PSVTreeNavigatorView : NavigatorView
     {
         /// <summary>The view's model; kept as set.</summary>

@@ -24,6 +24,9 @@ namespace BelneLia.Visualisation.CommonShell
     using System.Windows;
     using System.Windows.Input;
     using Microsoft.Practices.Composite.Presentation.Events;
+    using System.Collections.Generic;
+    using BelneLia.Visualisation.CommonShell.Infrastructure.Wpf;
+    using System.Windows.Controls;
 
     /// <summary>
     /// The Unity bootstrapper of a CommonShell program: registers the shell services where the
@@ -67,6 +70,14 @@ namespace BelneLia.Visualisation.CommonShell
     public partial class ShellWorkspace
     {
         public string NavigationGroupToSelect { get; set; }
+
+        private readonly List<WorkspaceScreenData> _screens = new List<WorkspaceScreenData>();
+
+        /// <summary>The saved layout text of the workspace; kept as set.</summary>
+        public string Layout { get; set; }
+
+        /// <summary>The saved screens of the workspace.</summary>
+        public List<WorkspaceScreenData> Screens { get { return _screens; } }
     }
 
     /// <summary>The shell's saved settings: the current workspace and one per navigation group.</summary>
@@ -124,6 +135,9 @@ namespace BelneLia.Visualisation.CommonShell
         {
             return System.Linq.Enumerable.FirstOrDefault(_navigatorViews, view => view.Key == key);
         }
+
+        /// <summary>Tells the navigator services that saved settings are being restored; none are registered in the stand-in.</summary>
+        public void NotifySettingsRestoringToNavigatorServices(CommonShellSettings settings) { }
     }
 
     public partial class SelectedNavigationGroupChangingEventArgs : CancelEventArgs
@@ -212,6 +226,17 @@ namespace BelneLia.Visualisation.CommonShell
             if (handler != null)
                 handler(this, new PropertyChangedEventArgs(propertyName));
         }
+
+        /// <summary>Where, how large and in which state the first main window opens; kept as set (no place or size: the default).</summary>
+        protected Point? FirstWindowPos { get; set; }
+        protected Size? FirstWindowSize { get; set; }
+        protected WindowState? FirstWindowState { get; set; }
+
+        /// <summary>The saved quick-access toolbar layout; kept as set.</summary>
+        public object RibbonQATCustomization { get; set; }
+
+        /// <summary>The root folder of the saved workspaces; none until one is loaded.</summary>
+        public BelneLia.Visualisation.CommonShell.Infrastructure.Wpf.ShellWorkspaceFolder RootWorkspaceFolder { get; protected set; }
     }
 
     public partial interface IShellMainWindow
@@ -1266,26 +1291,6 @@ namespace BelneLia.Visualisation.CommonShell
 
         public ScreenContentControl Screen { get; private set; }
     }
-}
-
-namespace BelneLia.Visualisation.CommonShell.Infrastructure
-{
-    /// <summary>What the shell asks the side-file handlers to do.</summary>
-    public enum AuxFileAction
-    {
-        CreateRecoveryFiles,
-        DeleteRecoveryFiles,
-        RestoreRecoveryFiles,
-        Save,
-        SaveAs,
-        Quit,
-        DeleteRecoveredFiles
-,        DELETE_ALL_FOR_FILE,        AFA_CASCADE_BACKUP,        AFA_CASEFILESAVED,        AFA_CREATERECOVERINFO,        AFA_DELETE_RECOVERED_FILES,        AFA_GETRECOVERYFILES,        AFA_QUIT,        AFA_SAVE,        AFA_SAVEAS
-    }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
     /// <summary>Keeps, region by region, the types of the views the modules register.</summary>
     public partial class CommonShellViewRegistry : ICommonShellViewRegistry
     {
@@ -1334,11 +1339,6 @@ namespace BelneLia.Visualisation.CommonShell
                 addIn.AddContentToRibbon(this, Ribbon);
         }
     }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Windows;
 
     /// <summary>How the shell shows its navigation.</summary>
     public enum ShellNavigationMode
@@ -1354,81 +1354,16 @@ namespace BelneLia.Visualisation.CommonShell
         public static ShellNavigationMode NavigationMode { get; set; }
     }
 
-    public abstract partial class CommonShellApplication
-    {
-        /// <summary>Where, how large and in which state the first main window opens; kept as set (no place or size: the default).</summary>
-        protected Point? FirstWindowPos { get; set; }
-        protected Size? FirstWindowSize { get; set; }
-        protected WindowState? FirstWindowState { get; set; }
-
-        /// <summary>The saved quick-access toolbar layout; kept as set.</summary>
-        public object RibbonQATCustomization { get; set; }
-
-        /// <summary>The root folder of the saved workspaces; none until one is loaded.</summary>
-        public BelneLia.Visualisation.CommonShell.Infrastructure.Wpf.ShellWorkspaceFolder RootWorkspaceFolder { get; protected set; }
-    }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.Generic;
-    using BelneLia.Visualisation.CommonShell.Infrastructure.Wpf;
-
-    public partial class ShellWorkspace
-    {
-        private readonly List<WorkspaceScreenData> _screens = new List<WorkspaceScreenData>();
-
-        /// <summary>The saved layout text of the workspace; kept as set.</summary>
-        public string Layout { get; set; }
-
-        /// <summary>The saved screens of the workspace.</summary>
-        public List<WorkspaceScreenData> Screens { get { return _screens; } }
-    }
-
     public partial class CommonShellWindow
     {
         /// <summary>Selects the navigation group and goes to the address in it; the stand-in shell has no navigation pane.</summary>
         public void NavigateTo(string navigationGroupKey, string url, object parameter = null) { }
     }
 
-    public partial class NavigatorBar
-    {
-        /// <summary>Tells the navigator services that saved settings are being restored; none are registered in the stand-in.</summary>
-        public void NotifySettingsRestoringToNavigatorServices(CommonShellSettings settings) { }
-    }
-
     public partial interface IApplication
     {
         string ApplicationTitle { get; set; }
     }
-}
-
-namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
-{
-    using System.Collections.Generic;
-
-    public partial class WorkspaceScreenData
-    {
-        public object ScreenSubject { get; set; }
-        public object ScreenState { get; set; }
-    }
-
-    public partial class ShellWorkspaceFolder
-    {
-        private readonly List<ShellWorkspaceFolder> _folders = new List<ShellWorkspaceFolder>();
-        private readonly List<BelneLia.Visualisation.CommonShell.ShellWorkspace> _workspaces = new List<BelneLia.Visualisation.CommonShell.ShellWorkspace>();
-
-        public List<ShellWorkspaceFolder> Folders { get { return _folders; } }
-        public List<BelneLia.Visualisation.CommonShell.ShellWorkspace> Workspaces { get { return _workspaces; } }
-    }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows;
-    using System.Windows.Controls;
-    using System.Windows.Input;
 
     public partial class ScreenState
     {
@@ -1497,14 +1432,6 @@ namespace BelneLia.Visualisation.CommonShell
             get { return _requiredContextualTabs; }
         }
     }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System;
-    using System.Collections.Generic;
-    using System.Collections.ObjectModel;
-    using System.Windows;
 
     public partial interface IShellMainWindow
     {
@@ -1567,19 +1494,6 @@ namespace BelneLia.Visualisation.CommonShell
 
         void RestoreFormSettings(string settings);
     }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
-    using System.ComponentModel;
-    using Infragistics.Windows.Ribbon;
-    using System;
-    using System.Linq;
-    using System.Windows;
-    using System.Windows.Input;
-    using Microsoft.Practices.Composite.Presentation.Events;
 
     public partial interface IShellMainWindow
     {
@@ -1610,13 +1524,6 @@ namespace BelneLia.Visualisation.CommonShell
             get { return UnityContainer == null ? null : UnityContainer.Resolve<IEventAggregator>(); }
         }
     }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System;
-    using System.Windows;
-    using Microsoft.Practices.Composite.Presentation.Events;
 
     /// <summary>Another screen of the shell's document area became the active one.</summary>
     public partial class ActiveDocumentScreenChangedEvent : CompositePresentationEvent<ActiveDocumentScreenChangedEventArgs> { }
@@ -1644,24 +1551,49 @@ namespace BelneLia.Visualisation.CommonShell
             element.SetValue(ActiveRibbonLinkedElementProperty, value);
         }
     }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.Collections.ObjectModel;
-    using System.Windows.Media;
 
     /// <summary>A request to the shell to show a screen made by a screen factory.</summary>
     public partial class ShowScreenEventArgs : EventArgs
     {
     }
-}
-
-namespace BelneLia.Visualisation.CommonShell
-{
-    using System.ComponentModel;
 
     public abstract partial class CommonShellApplication : INotifyPropertyChanged
     {
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure
+{
+    /// <summary>What the shell asks the side-file handlers to do.</summary>
+    public enum AuxFileAction
+    {
+        CreateRecoveryFiles,
+        DeleteRecoveryFiles,
+        RestoreRecoveryFiles,
+        Save,
+        SaveAs,
+        Quit,
+        DeleteRecoveredFiles
+,        DELETE_ALL_FOR_FILE,        AFA_CASCADE_BACKUP,        AFA_CASEFILESAVED,        AFA_CREATERECOVERINFO,        AFA_DELETE_RECOVERED_FILES,        AFA_GETRECOVERYFILES,        AFA_QUIT,        AFA_SAVE,        AFA_SAVEAS
+    }
+}
+
+namespace BelneLia.Visualisation.CommonShell.Infrastructure.Wpf
+{
+    using System.Collections.Generic;
+
+    public partial class WorkspaceScreenData
+    {
+        public object ScreenSubject { get; set; }
+        public object ScreenState { get; set; }
+    }
+
+    public partial class ShellWorkspaceFolder
+    {
+        private readonly List<ShellWorkspaceFolder> _folders = new List<ShellWorkspaceFolder>();
+        private readonly List<BelneLia.Visualisation.CommonShell.ShellWorkspace> _workspaces = new List<BelneLia.Visualisation.CommonShell.ShellWorkspace>();
+
+        public List<ShellWorkspaceFolder> Folders { get { return _folders; } }
+        public List<BelneLia.Visualisation.CommonShell.ShellWorkspace> Workspaces { get { return _workspaces; } }
     }
 }

@@ -10,15 +10,16 @@ namespace BelneLia.WpfControls.Engineering
     public partial class AesXamValueEdit : Control
     {
         public object Value { get; set; }
+
+        /// <summary>Whether the value editors' commands are locked; kept as set.</summary>
+        public static bool IsCommandLocked { get; private set; }
+
+        public static void LockCommand(bool locked) { IsCommandLocked = locked; }
     }
 
     public partial class AesSpinBox : Control
     {
     }
-}
-
-namespace BelneLia.WpfControls.Engineering
-{
     public partial class AesXamComboEdit : System.Windows.Controls.ComboBox
     {
     }
@@ -49,18 +50,10 @@ namespace BelneLia.WpfControls.Engineering
             IsPaused = isPaused;
         }
     }
-}
-
-namespace BelneLia.WpfControls.Engineering
-{
     /// <summary>A label of the engineering forms: shows its text.</summary>
     public partial class AesLabel : System.Windows.Controls.TextBlock
     {
     }
-}
-
-namespace BelneLia.WpfControls.Engineering
-{
 
     /// <summary>Reaches the clipboard.</summary>
     public static partial class ClipboardWrapper
@@ -79,6 +72,11 @@ namespace BelneLia.WpfControls.Engineering
         {
             return System.Windows.Clipboard.GetText();
         }
+
+        public static void SetText(string text)
+        {
+            System.Windows.Clipboard.SetText(text);
+        }
     }
 
     /// <summary>Times the program's steps while it runs.</summary>
@@ -91,52 +89,15 @@ namespace BelneLia.WpfControls.Engineering
         {
         }
     }
-}
-
-namespace BelneLia.WpfControls.Engineering
-{
-    public partial class AesXamValueEdit
-    {
-        /// <summary>Whether the value editors' commands are locked; kept as set.</summary>
-        public static bool IsCommandLocked { get; private set; }
-
-        public static void LockCommand(bool locked) { IsCommandLocked = locked; }
-    }
-}
-
-namespace BelneLia.WpfControls.Engineering
-{
     /// <summary>A control told of the simulator's status.</summary>
     public partial interface ISimulatorStatusReceiver
     {
         SimulatorStatusHelperForControls SimulatorStatus { get; }
     }
-}
-
-namespace BelneLia.WpfControls.Engineering
-{
     /// <summary>A ribbon combo whose drop-down holds a picker (a colour picker) as its one item.</summary>
     public partial class XPickerComboBox : Infragistics.Windows.Ribbon.ComboEditorTool
     {
     }
-}
-
-namespace BelneLia.WpfControls.Engineering
-{
-
-    /// <summary>Reaches the clipboard.</summary>
-    public static partial class ClipboardWrapper
-    {
-
-        public static void SetText(string text)
-        {
-            System.Windows.Clipboard.SetText(text);
-        }
-    }
-}
-
-namespace BelneLia.WpfControls.Engineering
-{
     /// <summary>The icons of the common menu items; the stand-in has no art for them.</summary>
     public static partial class ImageSourceHelper
     {

@@ -87,13 +87,7 @@ namespace AxAdvancedFileDialogLib
         {
             return 0;
         }
-    }
-}
 
-namespace AxAdvancedFileDialogLib
-{
-    public partial class AxAdvancedFileDialog
-    {
         public void SetDefaultExt(string extension) { }
         public void SetFilterIndex(int index) { }
     }

@@ -1,6 +1,8 @@
 // Stand-in for the maker's activation dashboard contracts (BelneLia.ActivationDashboard.Infrastructure.Contracts).
 namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 {
+    using System;
+    using System.Collections.Generic;
     /// <summary>The economics overlay of the flowsheet: how many items it highlights and by which category.</summary>
     public partial interface IEconomicsOverlay
     {
@@ -12,10 +14,6 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
         bool IsOverlaysDisplayChecked { get; set; }
         void DisplayOverlays(bool bDisplay);
     }
-}
-
-namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
-{
     /// <summary>Keeps a document's side files in step when it is saved, recovered or closed.</summary>
     public partial interface IAuxiliaryFilesProvider
     {
@@ -26,6 +24,8 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
         void OnSaveAs(string casepath, string newcasepath);
         void OnQuit(string casepath);
         void DeleteRecoveredFiles(string casepath);
+
+        void CascadeBackups(string casepath, int number_to_save);
     }
 
     /// <summary>Holds the side-file handlers and calls them for the document.</summary>
@@ -40,10 +40,6 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     {
         void ShowHelp(int helpId);
     }
-}
-
-namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
-{
 
     /// <summary>One equipment item of a cost evaluation.</summary>
     public partial class EquipmentCostItem
@@ -61,22 +57,13 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
         public string UtilityCostUnits { get; set; }
         public string SizingError { get; set; }
         public string EvaluationError { get; set; }
-    }
-}
 
-namespace BelneLia.ActivationDashboard.EconomicAnalysis
-{
-    /// <summary>The window that shows the cost of the chosen flowsheet blocks.</summary>
-    public partial class EquipmentCostWindow : System.Windows.Window
-    {
-        public EquipmentCostWindow(bool partialFlowsheet, Microsoft.Practices.Unity.IUnityContainer container, object blocksToCost)
-        {
-        }
-    }
-}
+        /// <summary>The colour the overlay draws the item in (0x00BBGGRR).</summary>
+        public int ColorFormat { get; set; }
 
-namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
-{
+        /// <summary>The flowsheet unit the item is drawn on.</summary>
+        public string Handle { get; set; }
+    }
 
     /// <summary>The energy analysis as the dashboard drives it.</summary>
     public partial interface IEnergyAnalysisAgent
@@ -88,16 +75,16 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
         bool IsAutoRun();
 
         void TurnOnAutoRunMode();
+
+        void EndRunningSimulation();
+
+        void UpdateDashboardStatus(UpdateDashboardStatusArgs args);
     }
 
     public partial interface IEnergyAnalysisMessenger
     {
         bool IsActivationDone { get; }
     }
-}
-
-namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
-{
     /// <summary>The states of an activation dashboard.</summary>
     public enum DashboardState
     {
@@ -122,30 +109,17 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
         bool IsStopEconomicAnalysisOnMidRun { get; set; }
         void CloseDashboard();
         void RefreshDashboard(bool isRunning, string statusMessage, int statusCode);
-    }
-}
 
-namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
-{
+        void SynchronizeApplicationAndDashboard(SynchronizeApplicationAndDashboardEventArgs args);
+    }
     /// <summary>Where the exchanger design product is installed.</summary>
     public partial interface IEDRActivationParams
     {
         string BJacTop();
 
         void SetBjacVersion(string version);
-    }
-}
 
-namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
-{
-    public partial interface IAuxiliaryFilesProvider
-    {
-        void CascadeBackups(string casepath, int number_to_save);
-    }
-
-    public partial interface IEnergyAnalysisAgent
-    {
-        void EndRunningSimulation();
+        bool IsExchangerComponentInstalled { get; }
     }
 
     public partial interface IEconomicDashboardItem
@@ -154,26 +128,6 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
         bool IsOnOffButtonCanBeUsed { get; }
         event System.EventHandler IsOnOffButtonCanBeUsedChanged;
     }
-}
-
-namespace BelneLia.ActivationDashboard.EconomicAnalysis
-{
-    using System.Collections.Generic;
-    using BelneLia.ActivationDashboard.Infrastructure.Contracts;
-
-    public partial class EquipmentCostWindow
-    {
-        /// <summary>The cost rows the window shows; kept as given.</summary>
-        public List<EquipmentCostItem> DataSource { get; private set; }
-
-        public void InitializeDataSource(List<EquipmentCostItem> items) { DataSource = items; }
-    }
-}
-
-namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
-{
-    using System;
-    using System.Collections.Generic;
 
     /// <summary>What the dashboard asks the host application for.</summary>
     public partial interface IDashboardPanelAgent { }
@@ -185,15 +139,6 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     {
         Win32,
         XLWebApplication
-    }
-
-    public partial class EquipmentCostItem
-    {
-        /// <summary>The colour the overlay draws the item in (0x00BBGGRR).</summary>
-        public int ColorFormat { get; set; }
-
-        /// <summary>The flowsheet unit the item is drawn on.</summary>
-        public string Handle { get; set; }
     }
 
     /// <summary>One named utility value of a block.</summary>
@@ -323,17 +268,6 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
 
         public bool RefreshView { get; private set; }
     }
-}
-
-namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
-{
-    using System;
-    using System.Collections.Generic;
-
-    public partial interface IEDRActivationParams
-    {
-        bool IsExchangerComponentInstalled { get; }
-    }
 
     /// <summary>The simulators an exchanger activation works with.</summary>
     public enum Simulator
@@ -453,15 +387,20 @@ namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
     public delegate void SimulatorStatusChangedEvent(object sender, SimulatorStatusChangedEventArgs e);
 }
 
-namespace BelneLia.ActivationDashboard.Infrastructure.Contracts
+namespace BelneLia.ActivationDashboard.EconomicAnalysis
 {
-    public partial interface IEconomicAnalysisAgent
+    using System.Collections.Generic;
+    using BelneLia.ActivationDashboard.Infrastructure.Contracts;
+    /// <summary>The window that shows the cost of the chosen flowsheet blocks.</summary>
+    public partial class EquipmentCostWindow : System.Windows.Window
     {
-        void SynchronizeApplicationAndDashboard(SynchronizeApplicationAndDashboardEventArgs args);
-    }
+        public EquipmentCostWindow(bool partialFlowsheet, Microsoft.Practices.Unity.IUnityContainer container, object blocksToCost)
+        {
+        }
 
-    public partial interface IEnergyAnalysisAgent
-    {
-        void UpdateDashboardStatus(UpdateDashboardStatusArgs args);
+        /// <summary>The cost rows the window shows; kept as given.</summary>
+        public List<EquipmentCostItem> DataSource { get; private set; }
+
+        public void InitializeDataSource(List<EquipmentCostItem> items) { DataSource = items; }
     }
 }

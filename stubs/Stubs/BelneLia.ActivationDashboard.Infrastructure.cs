@@ -40,10 +40,6 @@ namespace BelneLia.ActivationDashboard.Infrastructure
             return string.Empty;
         }
     }
-}
-
-namespace BelneLia.ActivationDashboard.Infrastructure
-{
 
     /// <summary>The activation dashboard panel of the shell.</summary>
     public partial class DashboardPanel : System.Windows.Controls.UserControl

@@ -22,6 +22,17 @@ namespace BelneLia.Adb.Acs
         public IAdbTop Top { get; private set; }
 
         public string ID { get; set; }
+
+        /// <summary>The data-base record behind this one; null while no data base is behind it.</summary>
+        public AcsBaseRecord Record { get { return Top != null ? this : null; } }
+
+        private readonly string _recordGuid = System.Guid.NewGuid().ToString();
+
+        /// <summary>The record's unique id in the data base.</summary>
+        public string RecordGuid()
+        {
+            return _recordGuid;
+        }
     }
 
     /// <summary>A keyed list of records, read by position.</summary>
@@ -53,6 +64,25 @@ namespace BelneLia.Adb.Acs
         {
             _items.RemoveAt(index);
         }
+
+        /// <summary>The location of the record with the id; -1 when there is none.</summary>
+        public int FindID(string id)
+        {
+            return _items.FindIndex(item => item.Key == id);
+        }
+
+        /// <summary>The record with the id; null when there is none.</summary>
+        public T ValueAt(string id)
+        {
+            int index = FindID(id);
+            return index < 0 ? default(T) : _items[index].Value;
+        }
+
+        /// <summary>The record with the number as its id; null when there is none.</summary>
+        public T ValueAt(int id)
+        {
+            return ValueAt(id.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        }
     }
 
     /// <summary>The top record of a data base.</summary>
@@ -80,6 +110,42 @@ namespace BelneLia.Adb.Acs
         }
 
         public AcsFlowsheet Flowsheet { get; set; }
+
+        public AcsTopRecord(IAdbTop top)
+        {
+            Top = top;
+        }
+
+        public IAdbTop Top { get; private set; }
+
+        /// <summary>Whether the safety environment's data was transferred; false without a data base.</summary>
+        public bool AbeSeTransfer { get; set; }
+
+        /// <summary>Whether the simulation's data was transferred; false without a data base.</summary>
+        public bool AbeSimTransfer { get; set; }
+
+        private UnitConverter _unitsConverter;
+
+        public string EEProjectCurrency { get; set; }
+        public string EEUtilityCostUnit { get; set; }
+        public string EEWeightUnits { get; set; }
+
+        /// <summary>Keeps the converter the record's unit values go through.</summary>
+        public void SetUnitsConverter(UnitConverter converter) { _unitsConverter = converter; }
+
+        /// <summary>How many of the costliest blocks the economics overlay shows; kept as set.</summary>
+        public int? EENumOverlayItems { get; set; }
+
+        /// <summary>What the economics overlay ranks blocks by ("Operating Cost", ...); kept as set.</summary>
+        public string EEOverlayCategory { get; set; }
+
+        public int? EENumberofEvaluationErrors { get; set; }
+
+        /// <summary>The cost of each utility of the case by its id; none without a data base.</summary>
+        public AcsRecordList<double> Utilities { get; set; }
+
+        /// <summary>The components of the case; none without a data base.</summary>
+        public object ComponentList { get; set; }
     }
 
     public partial class AcsFlowsheet : AcsBaseRecord
@@ -93,6 +159,30 @@ namespace BelneLia.Adb.Acs
         public AcsRecordList<AcsBlock> Blocks { get; private set; }
 
         public AcsRecordList<AcsStream> Streams { get; private set; }
+
+        /// <summary>The simulation block at the path; the stand-in reads no simulation data base, so none.</summary>
+        public AcsBlock SimulationBlockFromPath(string path)
+        {
+            return null;
+        }
+
+        /// <summary>A flowsheet over the same record.</summary>
+        public AcsFlowsheet(AcsBaseRecord record) : base(record == null ? null : record.Top)
+        {
+            var flowsheet = record as AcsFlowsheet;
+            Blocks = flowsheet != null ? flowsheet.Blocks : new AcsRecordList<AcsBlock>();
+            Streams = flowsheet != null ? flowsheet.Streams : new AcsRecordList<AcsStream>();
+            ParentBlock = flowsheet != null ? flowsheet.ParentBlock : null;
+            ID = record == null ? null : record.ID;
+        }
+
+        /// <summary>The block whose sub-flowsheet this is; kept as set.</summary>
+        public AcsBlock ParentBlock { get; set; }
+
+        private readonly AcsRecordList<AcsSensitivity> _sensitivity = new AcsRecordList<AcsSensitivity>();
+
+        /// <summary>The flowsheet's sensitivity studies by name.</summary>
+        public AcsRecordList<AcsSensitivity> Sensitivity { get { return _sensitivity; } }
     }
 
     public partial class AcsBlock : AcsBaseRecord
@@ -112,6 +202,33 @@ namespace BelneLia.Adb.Acs
         public string ObjectType()
         {
             return ModelType;
+        }
+
+        /// <summary>A block over the same record.</summary>
+        public AcsBlock(AcsBaseRecord record) : base(record == null ? null : record.Top)
+        {
+            var block = record as AcsBlock;
+            SubFlowsheets = block != null ? block.SubFlowsheets : new AcsRecordList<AcsFlowsheet>();
+            PfsBlock = block != null ? block.PfsBlock : new AcsPfsBlock();
+            ModelType = block != null ? block.ModelType : null;
+            Parent = block != null ? block.Parent : null;
+            ID = record == null ? null : record.ID;
+        }
+
+        /// <summary>The flowsheet that holds the block; kept as set.</summary>
+        public AcsFlowsheet Parent { get; set; }
+
+        private AcsRecordList<AcsConnection> _inlets;
+        private AcsRecordList<AcsConnection> _outlets;
+
+        public AcsRecordList<AcsConnection> Inlets
+        {
+            get { return _inlets ?? (_inlets = new AcsRecordList<AcsConnection>()); }
+        }
+
+        public AcsRecordList<AcsConnection> Outlets
+        {
+            get { return _outlets ?? (_outlets = new AcsRecordList<AcsConnection>()); }
         }
     }
 
@@ -137,6 +254,13 @@ namespace BelneLia.Adb.Acs
         public AcsStreamEnd Destination { get; private set; }
 
         public AcsPfsStream PfsStream { get; set; }
+
+        public string ModelType { get; set; }
+
+        public string ObjectType()
+        {
+            return ModelType;
+        }
     }
 
     public partial class AcsCoordinate : AcsBaseRecord
@@ -244,6 +368,11 @@ namespace BelneLia.Adb.Acs
     public partial interface IAcsChange
     {
         string Description { get; }
+
+        AcsChangeType changeType { get; }
+
+        /// <summary>The variable of the record that changed ("Blocks", "Streams", "Inlets", ...).</summary>
+        string VariableName { get; }
     }
 
     public partial interface IAcsNotification
@@ -251,6 +380,9 @@ namespace BelneLia.Adb.Acs
         IAcsChange Change { get; }
 
         object notifyTag { get; }
+
+        /// <summary>The record the change was reported on.</summary>
+        AcsBaseRecord Record { get; }
     }
 
     public partial interface IAcsNotificationHolder
@@ -274,30 +406,6 @@ namespace BelneLia.Adb.Acs
             _records.Add(new KeyValuePair<AcsBaseRecord, object>(record, tag));
         }
     }
-}
-
-namespace BelneLia.Adb.Acs
-{
-    /// <summary>The top record of the data base of a document.</summary>
-    public partial class AcsTopRecord
-    {
-        public AcsTopRecord(IAdbTop top)
-        {
-            Top = top;
-        }
-
-        public IAdbTop Top { get; private set; }
-
-        /// <summary>Whether the safety environment's data was transferred; false without a data base.</summary>
-        public bool AbeSeTransfer { get; set; }
-
-        /// <summary>Whether the simulation's data was transferred; false without a data base.</summary>
-        public bool AbeSimTransfer { get; set; }
-    }
-}
-
-namespace BelneLia.Adb.Acs
-{
     /// <summary>The cost results of a unit-operation block's record; no data base here, so none are known.</summary>
     public partial class AcsUoBlock : AcsBaseRecord
     {
@@ -320,6 +428,12 @@ namespace BelneLia.Adb.Acs
         public double? InstalledWeight { get { return null; } }
         public double? Weight { get { return null; } }
         public double? UtilityCost { get { return null; } }
+
+        /// <summary>The flowsheet that holds the block; kept as set.</summary>
+        public AcsFlowsheet Parent { get; set; }
+
+        /// <summary>The cost of each utility the block uses by the utility's id; none without a data base.</summary>
+        public AcsRecordList<double> Utilitydata { get; set; }
     }
 
     /// <summary>The cost results of one project equipment record; no data base here, so none are known.</summary>
@@ -340,139 +454,10 @@ namespace BelneLia.Adb.Acs
         public double? Weight { get { return null; } }
         public double? UtilityCost { get { return null; } }
     }
-}
-
-namespace BelneLia.Adb.Acs
-{
     /// <summary>Converts a value between two units of one unit row.</summary>
     public delegate int UnitConverter(int unitsRow, double valueFrom, string unitsFrom, string unitsTo, out double valueTo);
 
-    public partial class AcsTopRecord
-    {
-        private UnitConverter _unitsConverter;
-
-        public string EEProjectCurrency { get; set; }
-        public string EEUtilityCostUnit { get; set; }
-        public string EEWeightUnits { get; set; }
-
-        /// <summary>Keeps the converter the record's unit values go through.</summary>
-        public void SetUnitsConverter(UnitConverter converter) { _unitsConverter = converter; }
-    }
-}
-
-namespace BelneLia.Adb.Acs
-{
-    public partial class AcsBaseRecord
-    {
-        /// <summary>The data-base record behind this one; null while no data base is behind it.</summary>
-        public AcsBaseRecord Record { get { return Top != null ? this : null; } }
-    }
-
-    public partial class AcsRecordList<T>
-    {
-        /// <summary>The location of the record with the id; -1 when there is none.</summary>
-        public int FindID(string id)
-        {
-            return _items.FindIndex(item => item.Key == id);
-        }
-
-        /// <summary>The record with the id; null when there is none.</summary>
-        public T ValueAt(string id)
-        {
-            int index = FindID(id);
-            return index < 0 ? default(T) : _items[index].Value;
-        }
-    }
-
-    public partial class AcsFlowsheet
-    {
-        /// <summary>The simulation block at the path; the stand-in reads no simulation data base, so none.</summary>
-        public AcsBlock SimulationBlockFromPath(string path)
-        {
-            return null;
-        }
-    }
-}
-
-namespace BelneLia.Adb.Acs
-{
-    public partial class AcsTopRecord
-    {
-        /// <summary>How many of the costliest blocks the economics overlay shows; kept as set.</summary>
-        public int? EENumOverlayItems { get; set; }
-
-        /// <summary>What the economics overlay ranks blocks by ("Operating Cost", ...); kept as set.</summary>
-        public string EEOverlayCategory { get; set; }
-
-        public int? EENumberofEvaluationErrors { get; set; }
-
-        /// <summary>The cost of each utility of the case by its id; none without a data base.</summary>
-        public AcsRecordList<double> Utilities { get; set; }
-    }
-
-    public partial class AcsUoBlock
-    {
-        /// <summary>The flowsheet that holds the block; kept as set.</summary>
-        public AcsFlowsheet Parent { get; set; }
-
-        /// <summary>The cost of each utility the block uses by the utility's id; none without a data base.</summary>
-        public AcsRecordList<double> Utilitydata { get; set; }
-    }
-
-    public partial class AcsFlowsheet
-    {
-        /// <summary>A flowsheet over the same record.</summary>
-        public AcsFlowsheet(AcsBaseRecord record) : base(record == null ? null : record.Top)
-        {
-            var flowsheet = record as AcsFlowsheet;
-            Blocks = flowsheet != null ? flowsheet.Blocks : new AcsRecordList<AcsBlock>();
-            Streams = flowsheet != null ? flowsheet.Streams : new AcsRecordList<AcsStream>();
-            ParentBlock = flowsheet != null ? flowsheet.ParentBlock : null;
-            ID = record == null ? null : record.ID;
-        }
-
-        /// <summary>The block whose sub-flowsheet this is; kept as set.</summary>
-        public AcsBlock ParentBlock { get; set; }
-    }
-
-    public partial class AcsBlock
-    {
-        /// <summary>A block over the same record.</summary>
-        public AcsBlock(AcsBaseRecord record) : base(record == null ? null : record.Top)
-        {
-            var block = record as AcsBlock;
-            SubFlowsheets = block != null ? block.SubFlowsheets : new AcsRecordList<AcsFlowsheet>();
-            PfsBlock = block != null ? block.PfsBlock : new AcsPfsBlock();
-            ModelType = block != null ? block.ModelType : null;
-            Parent = block != null ? block.Parent : null;
-            ID = record == null ? null : record.ID;
-        }
-
-        /// <summary>The flowsheet that holds the block; kept as set.</summary>
-        public AcsFlowsheet Parent { get; set; }
-    }
-}
-
-namespace BelneLia.Adb.Acs
-{
-    public partial class AcsRecordList<T>
-    {
-        /// <summary>The record with the number as its id; null when there is none.</summary>
-        public T ValueAt(int id)
-        {
-            return ValueAt(id.ToString(System.Globalization.CultureInfo.InvariantCulture));
-        }
-    }
-
-    public partial class AcsFlowsheet
-    {
-        private readonly AcsRecordList<AcsSensitivity> _sensitivity = new AcsRecordList<AcsSensitivity>();
-
-        /// <summary>The flowsheet's sensitivity studies by name.</summary>
-        public AcsRecordList<AcsSensitivity> Sensitivity { get { return _sensitivity; } }
-    }
-
-    public partial class AcsSensitivity
+    public partial class AcsSensitivity : AcsBaseRecord
     {
         private readonly AcsRecordList<AcsSensitivityColumnHeaders> _columnHeaders = new AcsRecordList<AcsSensitivityColumnHeaders>();
 
@@ -509,49 +494,12 @@ namespace BelneLia.Adb.Acs
 
         public AcsRecordList<object> values { get { return _values; } }
     }
-}
-
-namespace BelneLia.Adb.Acs
-{
-    /// <summary>A sensitivity study of the case: its varied and tabulated columns.</summary>
-    public partial class AcsSensitivity : AcsBaseRecord
-    {
-    }
-}
-
-namespace BelneLia.Adb.Acs
-{
     /// <summary>The kinds of change the data base reports on a record.</summary>
     public enum AcsChangeType
     {
         addVariable,
         deleteVariable,
         deleteRecordCompletely
-    }
-
-    public partial interface IAcsChange
-    {
-        AcsChangeType changeType { get; }
-
-        /// <summary>The variable of the record that changed ("Blocks", "Streams", "Inlets", ...).</summary>
-        string VariableName { get; }
-    }
-
-    public partial interface IAcsNotification
-    {
-        /// <summary>The record the change was reported on.</summary>
-        AcsBaseRecord Record { get; }
-    }
-
-    public partial class AcsBaseRecord
-    {
-        private readonly string _recordGuid = System.Guid.NewGuid().ToString();
-
-        /// <summary>The record's unique id in the data base.</summary>
-        public string RecordGuid()
-        {
-            return _recordGuid;
-        }
     }
 
     /// <summary>A stream's connection to a port of a block.</summary>
@@ -562,37 +510,5 @@ namespace BelneLia.Adb.Acs
         public AcsBlock Block { get; set; }
 
         public string PortName { get; set; }
-    }
-
-    public partial class AcsBlock
-    {
-        private AcsRecordList<AcsConnection> _inlets;
-        private AcsRecordList<AcsConnection> _outlets;
-
-        public AcsRecordList<AcsConnection> Inlets
-        {
-            get { return _inlets ?? (_inlets = new AcsRecordList<AcsConnection>()); }
-        }
-
-        public AcsRecordList<AcsConnection> Outlets
-        {
-            get { return _outlets ?? (_outlets = new AcsRecordList<AcsConnection>()); }
-        }
-    }
-
-    public partial class AcsStream
-    {
-        public string ModelType { get; set; }
-
-        public string ObjectType()
-        {
-            return ModelType;
-        }
-    }
-
-    public partial class AcsTopRecord
-    {
-        /// <summary>The components of the case; none without a data base.</summary>
-        public object ComponentList { get; set; }
     }
 }

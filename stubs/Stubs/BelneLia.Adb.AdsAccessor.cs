@@ -37,10 +37,6 @@ namespace BelneLia.Adb.AdsAccessor
         {
         }
     }
-}
-
-namespace BelneLia.Adb.AdsAccessor
-{
     /// <summary>Walks the result tree: a node by path or by index below another, and a node's child count.</summary>
     public partial interface IAccessor
     {

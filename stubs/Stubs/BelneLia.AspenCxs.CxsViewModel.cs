@@ -5,6 +5,10 @@ using System.Collections.ObjectModel;
 
 namespace BelneLia.AspenCxs.CxsViewModel
 {
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using Microsoft.Practices.Unity;
     /// <summary>Container look-ups of the view-model library.</summary>
     public static partial class CxvUnityContainerExtensions
     {
@@ -22,70 +26,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
         {
         }
     }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel.ViewData
-{
-    using System.Collections.ObjectModel;
-
-    /// <summary>A list that a form shows and edits itself, with the prompts and options of the case list it copies.</summary>
-    public partial class CxvManualListData
-    {
-        public bool IsEnabled { get; set; }
-
-        public bool IsReadOnly { get; set; }
-
-        public bool IsCalculated { get; set; }
-
-        public bool IsEntered { get; set; }
-
-        public bool CanReorder { get; set; }
-
-        public object OptionPrompts { get; set; }
-
-        public object Options { get; set; }
-
-        public string VariablePrompt { get; set; }
-
-        public ObservableCollection<string> Value { get; set; }
-    }
-
-    /// <summary>A list variable of the case; changes between BeginEdit and EndEdit count as one edit.</summary>
-    public partial class CxvListVariableData
-    {
-        private readonly ObservableCollection<string> _value = new ObservableCollection<string>();
-
-        public ObservableCollection<string> Value
-        {
-            get { return _value; }
-        }
-
-        public object OptionPrompts { get; set; }
-
-        public object Options { get; set; }
-
-        public string VariablePrompt { get; set; }
-
-        public bool IsEditing { get; private set; }
-
-        public void BeginEdit()
-        {
-            IsEditing = true;
-        }
-
-        public void EndEdit()
-        {
-            IsEditing = false;
-        }
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel;
-    using Microsoft.Practices.Unity;
 
     /// <summary>
     /// Base of the form view models: reads and writes case data by path through its data provider,
@@ -161,6 +101,51 @@ namespace BelneLia.AspenCxs.CxsViewModel
         public void Run()
         {
         }
+
+        private readonly CxvParameterCollection _localParameters = new CxvParameterCollection();
+
+        /// <summary>The parameters of this view model alone.</summary>
+        public CxvParameterCollection LocalParameters
+        {
+            get { return _localParameters; }
+        }
+
+        public object ExpandDataPathAndGet(string path, string attribute, string units, CxvPropertyWatch watch = null)
+        {
+            return ResolvedCxsProvider.BatchGet(path, attribute, units);
+        }
+
+        public void ExpandDataPathAndSet(string path, string attribute, string units, object value)
+        {
+            ResolvedCxsProvider.BatchSet(path, attribute, units, value);
+        }
+
+        /// <summary>The value of a declared property: the value at its data path.</summary>
+        public object GetValue(CxvPropertyDeclaration property)
+        {
+            return ExpandDataPathAndGet(property.Property.DataPath, "value");
+        }
+
+        /// <summary>The value at a path of property names of this view model ("Table.Name"); null where a name is not found.</summary>
+        public object ResolveViewPropertyPath(string path)
+        {
+            object current = this;
+            foreach (var name in path.Split('.'))
+            {
+                var property = current == null ? null : current.GetType().GetProperty(name);
+                if (property == null)
+                    return null;
+                current = property.GetValue(current, null);
+            }
+            return current;
+        }
+
+        /// <summary>Asks for the id and type of a new child; no engine here, so nothing is added.</summary>
+        public bool? ShowAddChildDialog(string path, out string childId, out string typeId, bool showObjectType, bool useReverseOrder)
+        {
+            typeId = null;
+            return ShowAddChildDialog(path, out childId, showObjectType, useReverseOrder);
+        }
     }
 
     /// <summary>The case data the forms read and write; the stand-in keeps what was set.</summary>
@@ -179,13 +164,41 @@ namespace BelneLia.AspenCxs.CxsViewModel
         public void UpdateDataCache(string path)
         {
         }
+
+        public virtual object BatchGet(string path, string type = "value", string units = null)
+        {
+            return null;
+        }
+
+        public virtual object[] BatchGet(CxsBatchRequestData data)
+        {
+            return new object[data.Requests.Count];
+        }
+
+        public virtual bool BatchSet(string path, string type = "value", string units = null, object value = null)
+        {
+            return false;
+        }
+
+        public CxvActionResult InvokeAction(string path, string action)
+        {
+            return InvokeAction(path, action, true);
+        }
+
+        public virtual CxvActionResult InvokeAction(string path, string action, bool refresh, params object[] args)
+        {
+            return new CxvActionResult { Succeeded = false };
+        }
+
+        /// <summary>The case the provider reads and writes; kept as set.</summary>
+        public BelneLia.AspenCxs.CxsCase Case { get; set; }
+
+        /// <summary>Writes a value of the given type; false, as no case takes it.</summary>
+        public bool BatchSet(string path, string type, BelneLia.AspenCxs.CxsTypes valueType, object value)
+        {
+            return false;
+        }
     }
-
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    using System;
 
     public enum CxvVariableTypeCode { Default, List_manual, NS_REAL_10, Numeric, Parametric }
 
@@ -227,28 +240,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
         {
         }
     }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel.ViewData
-{
-    public partial class CxvManualVariableData
-    {
-        public bool IsReadOnly { get; set; }
-
-        public bool IsCalculated { get; set; }
-
-        public bool IsEnabled { get; set; }
-
-        public object Value { get; set; }
-
-        public System.Type ValueType { get; set; }
-
-        public bool IsEntered { get; set; }
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
     /// <summary>The outcome of an action invoked on a case node.</summary>
     public partial class CxvActionResult
     {
@@ -262,39 +253,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
         /// <summary>What the action handed back.</summary>
         public object Result { get; set; }
     }
-
-    /// <summary>Reads, writes and invokes actions on the case.</summary>
-    public partial class CxsDataProvider
-    {
-        public virtual object BatchGet(string path, string type = "value", string units = null)
-        {
-            return null;
-        }
-
-        public virtual object[] BatchGet(CxsBatchRequestData data)
-        {
-            return new object[data.Requests.Count];
-        }
-
-        public virtual bool BatchSet(string path, string type = "value", string units = null, object value = null)
-        {
-            return false;
-        }
-
-        public CxvActionResult InvokeAction(string path, string action)
-        {
-            return InvokeAction(path, action, true);
-        }
-
-        public virtual CxvActionResult InvokeAction(string path, string action, bool refresh, params object[] args)
-        {
-            return new CxvActionResult { Succeeded = false };
-        }
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
     /// <summary>One named parameter of a form.</summary>
     public partial class CxvParameter
     {
@@ -328,17 +286,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
         }
     }
 
-    public partial class CxvViewModel
-    {
-        private readonly CxvParameterCollection _localParameters = new CxvParameterCollection();
-
-        /// <summary>The parameters of this view model alone.</summary>
-        public CxvParameterCollection LocalParameters
-        {
-            get { return _localParameters; }
-        }
-    }
-
     /// <summary>Texts of the view models' tooltips.</summary>
     public static partial class CxvCustomTooltipHelper
     {
@@ -348,11 +295,6 @@ namespace BelneLia.AspenCxs.CxsViewModel
             return regressionType;
         }
     }
-
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
 
     /// <summary>A command that runs a delegate, when its optional condition allows.</summary>
     public partial class CxvDelegateCommand<T> : System.Windows.Input.ICommand
@@ -387,87 +329,72 @@ namespace BelneLia.AspenCxs.CxsViewModel
     }
 }
 
-namespace BelneLia.AspenCxs.CxsViewModel
+namespace BelneLia.AspenCxs.CxsViewModel.ViewData
 {
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel;
-    using Microsoft.Practices.Unity;
+    using System.Collections.ObjectModel;
 
-    /// <summary>
-    /// Base of the form view models: reads and writes case data by path through its data provider,
-    /// and raises PropertyChanged. Without an engine the provider keeps what was set.
-    /// </summary>
-    public partial class CxvViewModel : INotifyPropertyChanged
+    /// <summary>A list that a form shows and edits itself, with the prompts and options of the case list it copies.</summary>
+    public partial class CxvManualListData
     {
+        public bool IsEnabled { get; set; }
 
-        public object ExpandDataPathAndGet(string path, string attribute, string units, CxvPropertyWatch watch = null)
-        {
-            return ResolvedCxsProvider.BatchGet(path, attribute, units);
-        }
+        public bool IsReadOnly { get; set; }
 
-        public void ExpandDataPathAndSet(string path, string attribute, string units, object value)
-        {
-            ResolvedCxsProvider.BatchSet(path, attribute, units, value);
-        }
+        public bool IsCalculated { get; set; }
 
-        /// <summary>The value of a declared property: the value at its data path.</summary>
-        public object GetValue(CxvPropertyDeclaration property)
-        {
-            return ExpandDataPathAndGet(property.Property.DataPath, "value");
-        }
+        public bool IsEntered { get; set; }
 
-        /// <summary>The value at a path of property names of this view model ("Table.Name"); null where a name is not found.</summary>
-        public object ResolveViewPropertyPath(string path)
-        {
-            object current = this;
-            foreach (var name in path.Split('.'))
-            {
-                var property = current == null ? null : current.GetType().GetProperty(name);
-                if (property == null)
-                    return null;
-                current = property.GetValue(current, null);
-            }
-            return current;
-        }
-    }
-}
+        public bool CanReorder { get; set; }
 
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    using System;
-    using System.Collections.Generic;
-    using System.ComponentModel;
-    using Microsoft.Practices.Unity;
+        public object OptionPrompts { get; set; }
 
-    /// <summary>
-    /// Base of the form view models: reads and writes case data by path through its data provider,
-    /// and raises PropertyChanged. Without an engine the provider keeps what was set.
-    /// </summary>
-    public partial class CxvViewModel : INotifyPropertyChanged
-    {
+        public object Options { get; set; }
 
-        /// <summary>Asks for the id and type of a new child; no engine here, so nothing is added.</summary>
-        public bool? ShowAddChildDialog(string path, out string childId, out string typeId, bool showObjectType, bool useReverseOrder)
-        {
-            typeId = null;
-            return ShowAddChildDialog(path, out childId, showObjectType, useReverseOrder);
-        }
+        public string VariablePrompt { get; set; }
+
+        public ObservableCollection<string> Value { get; set; }
     }
 
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-    public partial class CxsDataProvider
+    /// <summary>A list variable of the case; changes between BeginEdit and EndEdit count as one edit.</summary>
+    public partial class CxvListVariableData
     {
-        /// <summary>The case the provider reads and writes; kept as set.</summary>
-        public BelneLia.AspenCxs.CxsCase Case { get; set; }
+        private readonly ObservableCollection<string> _value = new ObservableCollection<string>();
 
-        /// <summary>Writes a value of the given type; false, as no case takes it.</summary>
-        public bool BatchSet(string path, string type, BelneLia.AspenCxs.CxsTypes valueType, object value)
+        public ObservableCollection<string> Value
         {
-            return false;
+            get { return _value; }
         }
+
+        public object OptionPrompts { get; set; }
+
+        public object Options { get; set; }
+
+        public string VariablePrompt { get; set; }
+
+        public bool IsEditing { get; private set; }
+
+        public void BeginEdit()
+        {
+            IsEditing = true;
+        }
+
+        public void EndEdit()
+        {
+            IsEditing = false;
+        }
+    }
+    public partial class CxvManualVariableData
+    {
+        public bool IsReadOnly { get; set; }
+
+        public bool IsCalculated { get; set; }
+
+        public bool IsEnabled { get; set; }
+
+        public object Value { get; set; }
+
+        public System.Type ValueType { get; set; }
+
+        public bool IsEntered { get; set; }
     }
 }

@@ -81,6 +81,43 @@ namespace BelneLia.AspenCxs
         {
             get { return _requests.Count; }
         }
+
+        /// <summary>The paths of the requests.</summary>
+        public IEnumerable<string> CanonicalPaths
+        {
+            get { return _requests.Select(r => r.Path); }
+        }
+
+        public void AddRequests(IEnumerable<CxsBatchRequest> requests)
+        {
+            _requests.AddRange(requests);
+        }
+
+        public void Clear()
+        {
+            _requests.Clear();
+        }
+
+        /// <summary>The dotted path that all the requests' paths start with; empty where they share none.</summary>
+        public string CommonBasePath
+        {
+            get
+            {
+                if (_requests.Count == 0)
+                    return string.Empty;
+                string[] common = _requests[0].Path.Split('.');
+                int length = common.Length;
+                foreach (var request in _requests)
+                {
+                    string[] parts = request.Path.Split('.');
+                    int i = 0;
+                    while (i < length && i < parts.Length && parts[i] == common[i])
+                        i++;
+                    length = i;
+                }
+                return string.Join(".", common, 0, length);
+            }
+        }
     }
 
     /// <summary>Gives the data provider of the active case.</summary>
@@ -159,10 +196,16 @@ namespace BelneLia.AspenCxs
             var array = ValueToStringArray(value);
             return array == null ? null : new System.Collections.ObjectModel.Collection<string>(array.ToList());
         }
+
+        /// <summary>The action status a value holds; one that allows nothing when it holds none.</summary>
+        public static ActionStatusDetails ValueToActionStatusDetails(object value)
+        {
+            return value as ActionStatusDetails ?? new ActionStatusDetails();
+        }
     }
 
     /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
-    public partial class CxsCase
+    public partial class CxsCase : System.IDisposable
     {
         public virtual object BatchGet(string path, string attribute, string units = null)
         {
@@ -197,6 +240,51 @@ namespace BelneLia.AspenCxs
 
         /// <summary>The full path of the case's file; null when it has none.</summary>
         public string CaseFullFilePath { get; set; }
+
+        private readonly System.Collections.Generic.Dictionary<string, object> _values = new System.Collections.Generic.Dictionary<string, object>();
+
+        private readonly CxsSolver _solver = new CxsSolver();
+
+        public CxsSolver Solver { get { return _solver; } }
+
+        /// <summary>The name of the application the case belongs to; kept as set.</summary>
+        public string ApplicationName { get; set; }
+
+        /// <summary>The path of the case file; kept as set.</summary>
+        public string CaseFilePath { get; set; }
+
+        /// <summary>The working folder of the case; kept as set.</summary>
+        public string CaseWorkingDirectory { get; set; }
+
+        public bool CaseFileExists { get { return !string.IsNullOrEmpty(CaseFilePath) && System.IO.File.Exists(CaseFilePath); } }
+
+        /// <summary>Whether the case is attached to a running engine; no engine here, so never.</summary>
+        public bool IsConnected { get { return false; } }
+
+        public void AttachToRunningCase(object documentObject) { }
+
+        public void CloseCase() { }
+
+        public void Dispose() { }
+
+        /// <summary>The node at the path; no engine here, so none.</summary>
+        public CxsNode ResolveNode(string path) { return null; }
+
+        /// <summary>Verifies each path against the case; no engine here, so none resolves.</summary>
+        public CxsVerificationResult[] VerifyPaths(string[] paths)
+        {
+            return paths.Select(p => CxsVerificationResult.Failure).ToArray();
+        }
+
+        public virtual object[] BatchGet(CxsBatchRequest[] requests)
+        {
+            return BatchGet(new CxsBatchRequestData(requests));
+        }
+
+        /// <summary>Writes all the requests in one batch; dropped without an engine.</summary>
+        public virtual void BatchSet(CxsBatchRequestData data)
+        {
+        }
     }
 
     /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
@@ -307,6 +395,12 @@ namespace BelneLia.AspenCxs
         {
             get { return MessageData == null ? 0 : MessageData.Count; }
         }
+
+        /// <summary>The data item at the index; null when there is none.</summary>
+        public object MessageDataItem(int index)
+        {
+            return MessageData != null && index >= 0 && index < MessageData.Count ? MessageData[index] : null;
+        }
     }
 
     public partial class CxsMessageEventArgs : EventArgs
@@ -324,6 +418,118 @@ namespace BelneLia.AspenCxs
             : this(new CxsMessage[0])
         {
         }
+    }
+    /// <summary>One node of the case tree; its value is kept as set.</summary>
+    public partial class CxsNode
+    {
+        public object Value { get; set; }
+
+        /// <summary>The node at the path below this one; no engine here, so none.</summary>
+        public CxsNode ResolveNode(string path) { return null; }
+
+        public void SetAttribute(string attribute, object value) { }
+
+        private readonly List<CxsNode> _childNodes = new List<CxsNode>();
+
+        public string Id { get; set; }
+
+        public string Name { get; set; }
+
+        /// <summary>The node's path in the case ("Top.appModelV8.Blocks.B1").</summary>
+        public string Path { get; set; }
+
+        public string ParentPath { get; set; }
+
+        /// <summary>The type of the block or object the node stands for ("HeatX").</summary>
+        public string NodeType { get; set; }
+
+        public string Units { get; set; }
+
+        public string StringValue
+        {
+            get { return CxsConverter.ValueToString(Value); }
+        }
+
+        public double? RealValue
+        {
+            get { return CxsConverter.ValueToDouble(Value); }
+        }
+
+        public IList<CxsNode> ChildNodes
+        {
+            get { return _childNodes; }
+        }
+
+        /// <summary>The node's label; no engine here, so none.</summary>
+        public string Label { get { return null; } }
+
+        /// <summary>An attribute of the node; the stand-in node has its value only.</summary>
+        public object GetAttribute(string attributeName)
+        {
+            return attributeName == "value" ? Value : null;
+        }
+    }
+
+    /// <summary>The case's solver: its run state and actions. No engine is behind it, so it never runs and can do nothing.</summary>
+    public partial class CxsSolver
+    {
+        /// <summary>No engine runs the solver, so its state stays Stopped whatever a caller sets.</summary>
+        public CxsSolverRunState RunState { get { return CxsSolverRunState.Stopped; } set { } }
+
+        /// <summary>Whether the solver's run state is followed; kept as set.</summary>
+        public bool TrackRunState { get; set; }
+
+        public bool CanRun { get { return false; } }
+
+        public bool CanStep { get { return false; } }
+
+        public bool CanStop { get { return false; } }
+
+        public bool CanInitialize { get { return false; } }
+
+        public object InvokeAction(string action, params object[] args)
+        {
+            return null;
+        }
+    }
+    /// <summary>Whether a path names a variable of the case.</summary>
+    public enum CxsVerificationResult
+    {
+        Success,
+        Failure
+    }
+
+    /// <summary>The type a value is written as.</summary>
+    public enum CxsTypes
+    {
+        String
+    }
+
+    /// <summary>Whether an action of a node may be invoked.</summary>
+    public partial class ActionStatusDetails
+    {
+        public bool CanInvoke { get; set; }
+    }
+    /// <summary>Reads case paths from the clipboard's formats.</summary>
+    public static partial class ClipboardHelper
+    {
+        /// <summary>The case paths the text of the engine's clipboard format names, at most maxCount; the stand-in reads none.</summary>
+        public static List<string> ParseCxsPathFromAsiFormat(string asiText, string caseFilePath, int maxCount)
+        {
+            return null;
+        }
+    }
+
+    /// <summary>The states of a solver run.</summary>
+    public enum CxsSolverRunState
+    {
+        Active,
+        Completed,
+        ConvergenceError,
+        RunError,
+        Running,
+        State_Running,
+        Stopped
     }
 }
 
@@ -354,6 +560,19 @@ namespace BelneLia.AspenCxs.CxsViewModel
         }
 
         public virtual void PurgeDataCache()
+        {
+        }
+
+        private readonly CxsBatchRequestData _dataCacheRequestData = new CxsBatchRequestData();
+
+        /// <summary>The requests the cache holds the answers of.</summary>
+        public CxsBatchRequestData DataCacheRequestData
+        {
+            get { return _dataCacheRequestData; }
+        }
+
+        /// <summary>Reads again only the given requests; without an engine there is nothing to read.</summary>
+        public virtual void UpdateDataCacheSelective(CxsBatchRequestData requests)
         {
         }
     }
@@ -396,338 +615,11 @@ namespace BelneLia.AspenCxs.CxsViewModel
         {
             return path;
         }
-    }
-}
 
-namespace BelneLia.AspenCxs
-{
-    /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
-    public partial class CxsCase
-    {
-        private readonly System.Collections.Generic.Dictionary<string, object> _values = new System.Collections.Generic.Dictionary<string, object>();
-
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>One node of the case tree; its value is kept as set.</summary>
-    public partial class CxsNode
-    {
-        public object Value { get; set; }
-    }
-
-    /// <summary>The case's solver: its run state and actions. No engine is behind it, so it never runs and can do nothing.</summary>
-    public partial class CxsSolver
-    {
-        /// <summary>No engine runs the solver, so its state stays Stopped whatever a caller sets.</summary>
-        public CxsSolverRunState RunState { get { return CxsSolverRunState.Stopped; } set { } }
-
-        /// <summary>Whether the solver's run state is followed; kept as set.</summary>
-        public bool TrackRunState { get; set; }
-
-        public bool CanRun { get { return false; } }
-
-        public bool CanStep { get { return false; } }
-
-        public bool CanStop { get { return false; } }
-
-        public bool CanInitialize { get { return false; } }
-
-        public object InvokeAction(string action, params object[] args)
-        {
-            return null;
-        }
-    }
-
-    public partial class CxsCase : System.IDisposable
-    {
-        private readonly CxsSolver _solver = new CxsSolver();
-
-        public CxsSolver Solver { get { return _solver; } }
-
-        /// <summary>The name of the application the case belongs to; kept as set.</summary>
-        public string ApplicationName { get; set; }
-
-        /// <summary>The path of the case file; kept as set.</summary>
-        public string CaseFilePath { get; set; }
-
-        /// <summary>The working folder of the case; kept as set.</summary>
-        public string CaseWorkingDirectory { get; set; }
-
-        public bool CaseFileExists { get { return !string.IsNullOrEmpty(CaseFilePath) && System.IO.File.Exists(CaseFilePath); } }
-
-        /// <summary>Whether the case is attached to a running engine; no engine here, so never.</summary>
-        public bool IsConnected { get { return false; } }
-
-        public void AttachToRunningCase(object documentObject) { }
-
-        public void CloseCase() { }
-
-        public void Dispose() { }
-
-        /// <summary>The node at the path; no engine here, so none.</summary>
-        public CxsNode ResolveNode(string path) { return null; }
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    public partial class CxsNode
-    {
-        /// <summary>The node at the path below this one; no engine here, so none.</summary>
-        public CxsNode ResolveNode(string path) { return null; }
-
-        public void SetAttribute(string attribute, object value) { }
-    }
-
-    public partial class CxsMessage
-    {
-        /// <summary>The data item at the index; null when there is none.</summary>
-        public object MessageDataItem(int index)
-        {
-            return MessageData != null && index >= 0 && index < MessageData.Count ? MessageData[index] : null;
-        }
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    using System;
-    using System.Collections;
-    using System.Collections.ObjectModel;
-    using System.Globalization;
-    using System.Linq;
-    using System.Collections.Generic;
-
-    /// <summary>A list of requests sent to the case in one batch.</summary>
-    public partial class CxsBatchRequestData
-    {
-
-        /// <summary>The paths of the requests.</summary>
-        public IEnumerable<string> CanonicalPaths
-        {
-            get { return _requests.Select(r => r.Path); }
-        }
-
-        public void AddRequests(IEnumerable<CxsBatchRequest> requests)
-        {
-            _requests.AddRange(requests);
-        }
-
-        public void Clear()
-        {
-            _requests.Clear();
-        }
-
-        /// <summary>The dotted path that all the requests' paths start with; empty where they share none.</summary>
-        public string CommonBasePath
-        {
-            get
-            {
-                if (_requests.Count == 0)
-                    return string.Empty;
-                string[] common = _requests[0].Path.Split('.');
-                int length = common.Length;
-                foreach (var request in _requests)
-                {
-                    string[] parts = request.Path.Split('.');
-                    int i = 0;
-                    while (i < length && i < parts.Length && parts[i] == common[i])
-                        i++;
-                    length = i;
-                }
-                return string.Join(".", common, 0, length);
-            }
-        }
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    using System.Collections.Generic;
-
-    public partial class CxsNode
-    {
-        private readonly List<CxsNode> _childNodes = new List<CxsNode>();
-
-        public string Id { get; set; }
-
-        public string Name { get; set; }
-
-        /// <summary>The node's path in the case ("Top.appModelV8.Blocks.B1").</summary>
-        public string Path { get; set; }
-
-        public string ParentPath { get; set; }
-
-        /// <summary>The type of the block or object the node stands for ("HeatX").</summary>
-        public string NodeType { get; set; }
-
-        public string Units { get; set; }
-
-        public string StringValue
-        {
-            get { return CxsConverter.ValueToString(Value); }
-        }
-
-        public double? RealValue
-        {
-            get { return CxsConverter.ValueToDouble(Value); }
-        }
-
-        public IList<CxsNode> ChildNodes
-        {
-            get { return _childNodes; }
-        }
-    }
-}
-
-namespace BelneLia.AspenCxs.CxsViewModel
-{
-
-    public partial class CxsDataProvider
-    {
-
-        private readonly CxsBatchRequestData _dataCacheRequestData = new CxsBatchRequestData();
-
-        /// <summary>The requests the cache holds the answers of.</summary>
-        public CxsBatchRequestData DataCacheRequestData
-        {
-            get { return _dataCacheRequestData; }
-        }
-
-        /// <summary>Reads again only the given requests; without an engine there is nothing to read.</summary>
-        public virtual void UpdateDataCacheSelective(CxsBatchRequestData requests)
-        {
-        }
-    }
-
-    /// <summary>The case's view model; data paths it is given are already complete.</summary>
-    public partial class CxvViewModel
-    {
         /// <summary>A watch of case values, read through the view model's provider.</summary>
         public ICxsDataWatch CreateCxsWatch()
         {
             return ResolvedCxsProvider.CreateWatch();
-        }
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>Whether a path names a variable of the case.</summary>
-    public enum CxsVerificationResult
-    {
-        Success,
-        Failure
-    }
-
-    public partial class CxsNode
-    {
-
-        /// <summary>The node's label; no engine here, so none.</summary>
-        public string Label { get { return null; } }
-    }
-
-    public partial class CxsCase
-    {
-        /// <summary>Verifies each path against the case; no engine here, so none resolves.</summary>
-        public CxsVerificationResult[] VerifyPaths(string[] paths)
-        {
-            return paths.Select(p => CxsVerificationResult.Failure).ToArray();
-        }
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    using System;
-    using System.Collections;
-    using System.Collections.ObjectModel;
-    using System.Globalization;
-    using System.Linq;
-    using System.Collections.Generic;
-
-    /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
-    public partial class CxsCase
-    {
-
-        public virtual object[] BatchGet(CxsBatchRequest[] requests)
-        {
-            return BatchGet(new CxsBatchRequestData(requests));
-        }
-
-        /// <summary>Writes all the requests in one batch; dropped without an engine.</summary>
-        public virtual void BatchSet(CxsBatchRequestData data)
-        {
-        }
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-
-    /// <summary>The type a value is written as.</summary>
-    public enum CxsTypes
-    {
-        String
-    }
-
-    /// <summary>Whether an action of a node may be invoked.</summary>
-    public partial class ActionStatusDetails
-    {
-        public bool CanInvoke { get; set; }
-    }
-
-    public static partial class CxsConverter
-    {
-        /// <summary>The action status a value holds; one that allows nothing when it holds none.</summary>
-        public static ActionStatusDetails ValueToActionStatusDetails(object value)
-        {
-            return value as ActionStatusDetails ?? new ActionStatusDetails();
-        }
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>Reads case paths from the clipboard's formats.</summary>
-    public static partial class ClipboardHelper
-    {
-        /// <summary>The case paths the text of the engine's clipboard format names, at most maxCount; the stand-in reads none.</summary>
-        public static List<string> ParseCxsPathFromAsiFormat(string asiText, string caseFilePath, int maxCount)
-        {
-            return null;
-        }
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-
-    /// <summary>The states of a solver run.</summary>
-    public enum CxsSolverRunState
-    {
-        Active,
-        Completed,
-        ConvergenceError,
-        RunError,
-        Running,
-        State_Running,
-        Stopped
-    }
-}
-
-namespace BelneLia.AspenCxs
-{
-    /// <summary>One node of the case tree; its value is kept as set.</summary>
-    public partial class CxsNode
-    {
-
-        /// <summary>An attribute of the node; the stand-in node has its value only.</summary>
-        public object GetAttribute(string attributeName)
-        {
-            return attributeName == "value" ? Value : null;
         }
     }
 }

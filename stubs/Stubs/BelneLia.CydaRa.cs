@@ -18,13 +18,7 @@ namespace BelneLia.CydaRa
                 ? result
                 : (int?)null;
         }
-    }
-}
 
-namespace BelneLia.CydaRa
-{
-    public static partial class CxsConverter
-    {
         public static string ValueToString(object value)
         {
             return value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture);

@@ -32,10 +32,6 @@ namespace BelneLia.Engineering.FlowsheetOverlay
     }
 
     public partial class OverlayActivationDeactivationEvent : CompositePresentationEvent<OverlayActivationDeactivationEventArgs> { }
-}
-
-namespace BelneLia.Engineering.FlowsheetOverlay
-{
     /// <summary>Where one block stands on the flowsheet.</summary>
     public partial interface IOverlayLocationInfo
     {

@@ -39,6 +39,10 @@ namespace BelneLia.EquipmentAnalysis.Infrastructure
         void PSVAddRibbonToHost();
 
         void PSVRefreshUI();
+
+        void UpdateTreeView(UpdateTreeViewEventArgs args);
+
+        void LeavePSVEnvironment();
     }
 
     /// <summary>What the relief-sizing tool asks the host for to show in-context guidance in its views.</summary>
@@ -48,32 +52,11 @@ namespace BelneLia.EquipmentAnalysis.Infrastructure
 
         void SetHelpId(UIElement element, int helpId);
     }
-}
-
-namespace BelneLia.EquipmentAnalysis.Infrastructure
-{
     public partial class UpdateTreeViewEventArgs : System.EventArgs
     {
         public bool IsFromRestoring { get; set; }
         public bool IfAnyMoveHierarchyOperation { get; set; }
     }
-
-    public partial interface IPSVMessager
-    {
-        void UpdateTreeView(UpdateTreeViewEventArgs args);
-    }
-}
-
-namespace BelneLia.EquipmentAnalysis.Infrastructure
-{
-    public partial interface IPSVMessager
-    {
-        void LeavePSVEnvironment();
-    }
-}
-
-namespace BelneLia.EquipmentAnalysis.Infrastructure
-{
     /// <summary>A stream of the host case as the relief-sizing tool lists it.</summary>
     public partial class StreamInformation
     {
@@ -100,10 +83,6 @@ namespace BelneLia.EquipmentAnalysis.Infrastructure
         Valve,
         RuptureDisk
     }
-}
-
-namespace BelneLia.EquipmentAnalysis.Infrastructure
-{
     /// <summary>The relief-sizing tool's settings shared by its views: the unit set they show values in.</summary>
     public static partial class Common
     {

@@ -12,10 +12,6 @@ namespace BelneLia.EquipmentAnalysis.PSVControlLibrary
             return null;
         }
     }
-}
-
-namespace BelneLia.EquipmentAnalysis.PSVControlLibrary
-{
     /// <summary>The base of the relief-sizing tool's views.</summary>
     public partial class BaseUserControl : UserControl
     {

@@ -4,6 +4,10 @@ using Microsoft.Practices.Unity;
 
 namespace BelneLia.EquipmentAnalysis.UserInterface
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Windows;
+    using Infragistics.Windows.Ribbon;
     /// <summary>A stand-in module: the program's module catalog names it; it registers the one safety application the program resolves.</summary>
     public partial class PSVPlusModule : IModule
     {
@@ -19,12 +23,6 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
             _container.RegisterType<PSVApplication>(new ContainerControlledLifetimeManager());
         }
     }
-}
-
-namespace BelneLia.EquipmentAnalysis.UserInterface
-{
-    using System;
-    using System.Collections.Generic;
 
     /// <summary>One open safety case.</summary>
     public partial class PSVCase
@@ -50,26 +48,9 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
 
         /// <summary>Shows the safety form of the given name; no safety engine here, so none.</summary>
         public void ViewPSVForm(string formName) { }
+
+        public void ResetStreamForUnconnectedPSV(string scenarioPath) { }
     }
-}
-
-namespace BelneLia.EquipmentAnalysis.UserInterface.PSVBrowser.New
-{
-    /// <summary>The model of the pressure relief navigator.</summary>
-    public partial class PSVTreeNavigatorViewModel
-    {
-        /// <summary>Whether the navigator's items are enabled; follows the active document.</summary>
-        public bool IsNavigatorItemEnabled { get; private set; }
-
-        public void ActiveDocumentChanged(bool enableNavigatorItem) { IsNavigatorItemEnabled = enableNavigatorItem; }
-    }
-}
-
-namespace BelneLia.EquipmentAnalysis.UserInterface
-{
-    using System.Collections.Generic;
-    using System.Windows;
-    using Infragistics.Windows.Ribbon;
 
     /// <summary>The relief-sizing tool's home tab of the ribbon.</summary>
     public partial class PSVHomeRibbon : RibbonTabItem
@@ -84,14 +65,14 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
     }
 }
 
-namespace BelneLia.EquipmentAnalysis.UserInterface
+namespace BelneLia.EquipmentAnalysis.UserInterface.PSVBrowser.New
 {
-    using System;
-    using System.Collections.Generic;
-
-    /// <summary>The safety (relief valve) application; no safety engine here: no case opens.</summary>
-    public partial class PSVApplication
+    /// <summary>The model of the pressure relief navigator.</summary>
+    public partial class PSVTreeNavigatorViewModel
     {
-        public void ResetStreamForUnconnectedPSV(string scenarioPath) { }
+        /// <summary>Whether the navigator's items are enabled; follows the active document.</summary>
+        public bool IsNavigatorItemEnabled { get; private set; }
+
+        public void ActiveDocumentChanged(bool enableNavigatorItem) { IsNavigatorItemEnabled = enableNavigatorItem; }
     }
 }

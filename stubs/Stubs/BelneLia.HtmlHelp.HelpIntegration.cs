@@ -35,10 +35,6 @@ namespace BelneLia.HtmlHelp.HelpIntegration
 
         public void SetVisible(bool visible) { }
     }
-}
-
-namespace BelneLia.HtmlHelp.HelpIntegration
-{
 
     /// <summary>Opens the help topics.</summary>
     public partial interface IHtmlHelpHelper
@@ -52,13 +48,7 @@ namespace BelneLia.HtmlHelp.HelpIntegration
         void CloseOpenedHelpWindow();
 
         void HtmlHelpDispose();
-    }
-}
 
-namespace BelneLia.HtmlHelp.HelpIntegration
-{
-    public partial interface IHtmlHelpHelper
-    {
         void SetVisible(bool visible);
     }
 }

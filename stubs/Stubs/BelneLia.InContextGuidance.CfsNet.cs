@@ -94,10 +94,6 @@ namespace BelneLia.InContextGuidance.CfsNet
             return Task.FromResult<CfsResponse<IndexedContent>>(null);
         }
     }
-}
-
-namespace BelneLia.InContextGuidance.CfsNet
-{
 
     /// <summary>The application-wide settings of the guidance controls.</summary>
     public partial class AppLevelControlSettings : DependencyObject

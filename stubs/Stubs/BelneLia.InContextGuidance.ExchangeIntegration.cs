@@ -45,15 +45,6 @@ namespace BelneLia.InContextGuidance.ExchangeIntegration
         {
             System.Diagnostics.Process.Start(url);
         }
-    }
-}
-
-namespace BelneLia.InContextGuidance.ExchangeIntegration
-{
-
-    /// <summary>The connection to the guidance service; the stand-in connects to nothing.</summary>
-    public partial class ExchangeAdapter
-    {
 
         public void Shutdown()
         {

@@ -184,10 +184,6 @@ namespace BelneLia.LanroVex.AddInContracts
 
         public bool IsLicensed { get; private set; }
     }
-}
-
-namespace BelneLia.LanroVex.AddInContracts
-{
     /// <summary>What the safety add-in asks the host about the simulation.</summary>
     public partial interface IABEIntegration
     {
@@ -205,10 +201,6 @@ namespace BelneLia.LanroVex.AddInContracts
 
         public string DescriptionInModel { get; set; }
     }
-}
-
-namespace BelneLia.LanroVex.AddInContracts
-{
     /// <summary>The products that host an add-in call.</summary>
     public enum Sim
     {

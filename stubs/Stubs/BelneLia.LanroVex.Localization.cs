@@ -10,10 +10,6 @@ namespace BelneLia.LanroVex.Localization
         {
         }
     }
-}
-
-namespace BelneLia.LanroVex.Localization
-{
     public partial class SORRes
     {
         public string GetString(uint id)

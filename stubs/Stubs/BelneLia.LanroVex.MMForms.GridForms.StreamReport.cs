@@ -10,10 +10,6 @@ namespace BelneLia.LanroVex.MMForms.GridForms.StreamReport
             return false;
         }
     }
-}
-
-namespace BelneLia.LanroVex.MMForms.GridForms.StreamReport
-{
 
     public partial class StreamReportForm { }
 

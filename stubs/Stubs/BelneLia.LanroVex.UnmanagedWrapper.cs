@@ -8,6 +8,8 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
+    using AxPFSCtrlLib;
+    using BelneLia.LanroVex.Aosapfs;
 
     /// <summary>The product's name and version as the engine reports them.</summary>
     public static partial class MMVersionHelper
@@ -16,6 +18,53 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
 
         /// <summary>Whether this is the properties-only variant; the stand-in is the full program.</summary>
         public static bool MVIsAspenProperties() { return false; }
+
+        public static string DCGetLicenceInfoM()
+        {
+            return string.Empty;
+        }
+
+        public static string MDgetudefM()
+        {
+            return string.Empty;
+        }
+
+        public static string MVGetBuildNumberM()
+        {
+            return string.Empty;
+        }
+
+        public static string MVGetCopyRightYear()
+        {
+            return string.Empty;
+        }
+
+        public static string MVGetDashM()
+        {
+            return string.Empty;
+        }
+
+        public static string MVGetProductNameM()
+        {
+            return string.Empty;
+        }
+
+        public static string MVGetVersionDescriptionM()
+        {
+            return string.Empty;
+        }
+
+        public static string MVGetVersionStringM()
+        {
+            return string.Empty;
+        }
+
+        public static int MVGetProductCodeM()
+        {
+            return 0;
+        }
+
+        public static int MVGetCaseVersion() { return 0; }
     }
 
     /// <summary>The engine's summary grid calls: evaluate and size equipment. No engine: nothing is done.</summary>
@@ -28,6 +77,19 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         }
 
         public static bool SizeEquipment(List<string> equipments, IntPtr callback, IntPtr window, out string errorMessage)
+        {
+            errorMessage = null;
+            return false;
+        }
+
+        /// <summary>Maps the blocks to cost equipment; no cost engine here, so nothing is mapped.</summary>
+        public static bool MapUnitOps(List<string> unitOps, IntPtr callback, IntPtr window, out string errorMessage)
+        {
+            errorMessage = null;
+            return false;
+        }
+
+        public static bool UnMapUnitOps(List<string> unitOps, IntPtr callback, IntPtr window, out string errorMessage)
         {
             errorMessage = null;
             return false;
@@ -47,6 +109,13 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static string GetProIdFromStr(string clsid) { return null; }
         public static void GetDatasFromInterface(string package, string thermoSystem, string path) { }
         public static void GetDatasFromInterface1(string package, string thermoSystem, string path) { }
+
+        public static void FinishImport() { }
+
+        /// <summary>The package being imported: its case, description and file; no import is under way here.</summary>
+        public static string GetCaseName() { return null; }
+        public static string GetPackageDescription() { return null; }
+        public static string GetFilePath() { return null; }
     }
 
     /// <summary>A component or property of a property package.</summary>
@@ -96,457 +165,15 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static void MMsetcpt(int value) { }
         public static void MMsetpgc(int value) { }
         public static void MMsetnec(int value) { }
-    }
 
-    /// <summary>The engine's parameter data calls. No engine: reads give nothing, writes do nothing.</summary>
-    public partial class SmgeHelper
-    {
-        public static int Load_estimation_result_M { get; set; }
-        public static int Load_reg_result_M { get; set; }
-        public static int Load_retrieved_result_M { get; set; }
-        public static int Purge_incomplete_params_M { get; set; }
-
-        public static void MMLSfixsmg() { }
-        public static void SimBeginWaitCursorM() { }
-        public static void SimEndWaitCursorM() { }
-        public static void CleanIwpInputParametersM(int cleanType) { }
-        public static void SetReturnCurrent(int value) { }
-        public static void SuspendMessageBox(int state) { }
-        /// <summary>Creates a record in the engine's data; 0 (failed) without an engine.</summary>
-        public static int SMCreateRecordM(int kind, string name, ref string id) { return 0; }
-        public static string GetScalarValue(string field, string name, string component, int setno, int element, int attribute, int type) { return null; }
-        public static void SetScalarValue(string field, string name, string component, string value, int setno, int element, int count, int attribute, int type) { }
-        public static string GetPureComponentValue(string parameter, string field, string row, string component) { return null; }
-        public static bool CheckRowIsEmpty(string parameter, string row, string component) { return true; }
-        public static void SetPureComponentValue(string parameter, string field, string row, string component, string value, bool overwrite, int paramSet) { }
-        public static void SetRegressionDBValue(string regression, string parameter, string componentI, string componentJ, string[] values) { }
-
-        public IList<StreamPropertyInfo> GetAllPhysicalProperties() { return new List<StreamPropertyInfo>(); }
-        public IList<string> GetPropertyAllowedComponents(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPropertyAllowedSubstreams(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPropertyAllowedPhases(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPropertyAllowedBaseComponents(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPropertyAllowedBasis(StreamPropertyInfo property) { return new List<string>(); }
-        public IList<string> GetPressureUnitsList() { return new List<string>(); }
-        public IList<string> GetTemperatureUnitsList() { return new List<string>(); }
-        public string GetDefaultPressureUnits() { return null; }
-        public string GetDefaultTemperatureUnits() { return null; }
-
-        /// <summary>Creates (or updates) the property set for global data; no engine, so none is made and the id stays.</summary>
-        public string CreatePropSetForGlobalData(string propSetId, string property, string component, string substream, string phase,
-            string waterBasis, string baseComponent, string liquid2Component, double? temperature, string temperatureUnits,
-            double? pressure, string pressureUnits)
-        {
-            return propSetId;
-        }
-
-        public void SMSetGlobalPropsetM() { }
-    }
-
-    /// <summary>The engine's thermodynamic data engine (TDE) calls. No engine: nothing is loaded or found.</summary>
-    public static partial class TDEDialogHelp
-    {
-        public static bool IsTDEdllSetUp() { return false; }
-        public static bool LoadTDE() { return false; }
-        public static bool InitTDEFunctions() { return false; }
-        public static void RetrieveTDEVersion(out string version, out string build) { version = null; build = null; }
-
-        public static int GetComponentInfos(ref int seek, out string name, out string alias, out string casn)
-        {
-            name = null;
-            alias = null;
-            casn = null;
-            return 0;
-        }
-
-        public static bool GetValueFromTDE(string name, string formula, string casn, int hasScale, double boilPoint, double molWeight, double liquidDensity,
-            double heatOfFormation, double gibbsOfFormation, int hasMolStructure, string molStructurePath, int hasVapPres, double[] vapPresValues, double[] vapPresT, double[] vapPresUncert,
-            int hasAntoine, int antoine, int hasCpData, double[] cpValues, double[] cpT, double[] cpUncert, int hasCpCoe, int cpCoe,
-            int hasLiqRho, double[] liqRhoValues, double[] liqRhoT, double[] liqRhoUncert)
-        {
-            return false;
-        }
-
-        public static void GetUserDefinedScaleFromVaribaleExplorer(string component, out double boilPoint, out double molWeight, out double liquidDensity,
-            out double heatOfFormation, out double gibbsOfFormation, out string boilPointUnit, out string keyName, out string record)
-        {
-            boilPoint = molWeight = liquidDensity = heatOfFormation = gibbsOfFormation = 0;
-            boilPointUnit = keyName = record = null;
-        }
-
-        public static void CnvUserDefinedScaleUnitHelper(ref double boilPoint, string unit) { }
-
-        public static bool GetUserDefinedDataNumFromVaribaleExplorer(string component, string property, out int count, out double tmin, out string units)
-        {
-            count = 0;
-            tmin = 0;
-            units = null;
-            return false;
-        }
-
-        public static bool GetUserDefinedDataValueFromVaribaleExplorer(string property, double[] values, out string propId, double[] temperatures,
-            out string names, double[] uncertainties, out string type, double tmin, string units)
-        {
-            propId = names = type = null;
-            return false;
-        }
-
-        public static void CnvUserDefinedDataUnitHelper(string property, int count, double[] values, string propId, double[] temperatures,
-            string names, double[] uncertainties, string type) { }
-
-        public static bool GetValueStatus() { return false; }
-
-        public static bool GetMixValueFromTDE(ref string name1, string alias1, ref string casn1, ref string name2, string alias2, ref string casn2, int dataType, int dataId)
-        {
-            return false;
-        }
-
-        public static bool GetMixValueStatus() { return false; }
-
-        public static bool GetTernaryValueFromTDE(ref string name1, string alias1, ref string casn1, ref string name2, string alias2, ref string casn2,
-            ref string name3, string alias3, ref string casn3, int dataType, int dataId)
-        {
-            return false;
-        }
-
-        public static bool GetTernaryValueStatus() { return false; }
-
-        public static void GetMolefileFromVaribaleExplorer(string component, ref string molefileName) { }
-    }
-
-    /// <summary>The engine's property database helpers.</summary>
-    public static partial class APEDHelpers
-    {
-        /// <summary>Which database the registry key names; 0 when none is installed.</summary>
-        public static int GetAspenDB(string registryPath) { return 0; }
-    }
-
-    /// <summary>The engine's helpers: profile strings and object lists.</summary>
-    /// <summary>Shows a help topic of a help file, as the engine asks.</summary>
-    public delegate void HtmlHelpCallback(string helpFile, int helpCode);
-
-    public static partial class HelperFuncs
-    {
-        private static HtmlHelpCallback _htmlHelpCallback;
-
-        /// <summary>Keeps the shell's handler the engine calls to show its help.</summary>
-        public static void SetHtmlHelpCallback(HtmlHelpCallback callback)
-        {
-            _htmlHelpCallback = callback;
-        }
-
-        public static string GetProfileStringValue(string section, string key, string defaultValue) { return defaultValue; }
-        public static Dictionary<string, string> MMGetListAllObjectsOfaGivenType(int type) { return new Dictionary<string, string>(); }
-    }
-
-    /// <summary>One row of the save-to-database tree.</summary>
-    public partial class TdeSaveItemData : System.ComponentModel.INotifyPropertyChanged
-    {
-        private bool _save;
-
-        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
-
-        public bool Save
-        {
-            get { return _save; }
-            set
-            {
-                _save = value;
-                var handler = PropertyChanged;
-                if (handler != null)
-                    handler(this, new System.ComponentModel.PropertyChangedEventArgs("Save"));
-            }
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.UnmanagedWrapper
-{
-    public static partial class HelperFuncs
-    {
-        /// <summary>The units row of a unit type name; 0 when the engine knows none.</summary>
-        public static int Fnduntrow(string unitType) { return 0; }
-
-        public static string MMGRInqSIUnit(int unitsRow) { return null; }
-
-        public static string GetUserUnit(int unitsRow) { return null; }
-
-        public static string GetUnitList(int unitsRow) { return null; }
-
-        public static string GetUnitRowName(int unitsRow) { return null; }
-
-        public static int ConvertValue(int unitsRow, double valueFrom, string unitsFrom, string unitsTo, out double valueTo)
-        {
-            valueTo = 0;
-            return 0;
-        }
-
-        public static double ConvertValueSIToName(int unitsRow, string unitsTo, double siValue) { return 0; }
-
-        /// <summary>The web-help address of a help id of a help file; null without the engine's help map.</summary>
-        public static void GetHtml5HelpMapUrlMM(string helpFileName, string helpId, out string fullUrl)
-        {
-            fullUrl = null;
-        }
-    }
-
-    /// <summary>The component list of the case's component specification.</summary>
-    public static partial class ComponentSpecificationWrapper
-    {
-        public static bool IsReady { get { return false; } }
-
-        public static string GetComponentID(int row) { return null; }
-        public static string GetComponentType(int row) { return null; }
-        public static string GetComponentName(int row) { return null; }
-        public static string GetComponentAlias(int row) { return null; }
-        public static string GetComponentCASN(int row) { return null; }
-
-        public static bool IsDefaultedComponentID(int row) { return false; }
-        public static bool IsDefaultedComponentType(int row) { return false; }
-        public static bool IsDefaultedComponentName(int row) { return false; }
-        public static bool IsDefaultedComponentAlias(int row) { return false; }
-        public static bool IsDefaultedComponentCASN(int row) { return false; }
-
-        public static bool UpdateComponentID(int row, string value, ref string errorMessage) { return false; }
-        public static bool UpdateComponentID(int row, string value, bool fromGrid, ref string errorMessage) { return false; }
-        public static bool UpdateComponentType(int row, string value, ref string errorMessage) { return false; }
-        public static bool UpdateComponentName(int row, string value, ref string errorMessage) { return false; }
-        public static bool UpdateComponentAlias(int row, string value, ref string errorMessage) { return false; }
-        public static bool UpdateComponentCASN(int row, string value, ref string errorMessage) { return false; }
-
-        public static bool DeleteComponents(IEnumerable<int> rows, ref string errorMessage) { return false; }
-    }
-}
-
-namespace BelneLia.LanroVex.UnmanagedWrapper
-{
-    /// <summary>The engine's flowsheet helpers.</summary>
-    public static partial class MMPFSHelper
-    {
-        /// <summary>The user's favourites folder of the file dialogs; null without the engine.</summary>
-        public static string GetFavoritesPath() { return null; }
-    }
-
-    public static partial class MmgSor
-    {
         public static IAdbTop GetActiveDocAdbTop() { return null; }
-    }
 
-    /// <summary>The engine's cost evaluation of a case.</summary>
-    public partial class EconomicAnalysisHelp
-    {
-        /// <summary>Writes the results of one block to a file and gives its path; null without an engine.</summary>
-        public string GenerateBlockResults(string blockId) { return null; }
-    }
-
-    /// <summary>How a variable is accessed in a variable group.</summary>
-    public enum VarAcessType
-    {
-        ADD,
-        DELETE,
-        Accessible
-,        Add     }
-
-    /// <summary>The engine's model-editing helpers; no engine is loaded in the stand-in.</summary>
-    public partial class SmgeHelper
-    {
-        /// <summary>The one-based row of the definition removed from the plot variable group; 0 when none was found.</summary>
-        public static int RemoveDefineFromPLOTVG(string definedVariableId)
-        {
-            return 0;
-        }
-    }
-
-    /// <summary>The engine's flowsheet-drawing helpers; no engine is loaded in the stand-in.</summary>
-    public static partial class MMPFSHelper
-    {
-        /// <summary>The stored drawing text of the flowsheet at the hierarchy path; null when there is none.</summary>
-        public static string GetHierarchyModelPFSVData(string hierarchyName)
-        {
-            return null;
-        }
-
-        /// <summary>The reconcile values of the streams at a node (or of the blocks below it), by path; no engine here, so none.</summary>
-        public static System.Collections.Generic.Dictionary<string, string> FindNodeStreamsReconcile(object node)
-        {
-            return new System.Collections.Generic.Dictionary<string, string>();
-        }
-
-        public static System.Collections.Generic.Dictionary<string, string> TraversalBlocksReconcileNodes(object node)
-        {
-            return new System.Collections.Generic.Dictionary<string, string>();
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.UnmanagedWrapper
-{
-
-    /// <summary>The engine's energy analysis of a case.</summary>
-    public partial class EnergyAnalysisHelp
-    {
-        /// <summary>Whether the energy analysis is installed, and enabled; no engine here, so not.</summary>
-        public bool IsInstalled() { return false; }
-
-        public bool IsEnabled() { return false; }
-    }
-
-    /// <summary>The engine's export of a case to dynamics.</summary>
-    public partial class DynamcisHelper
-    {
-        /// <summary>Whether the case can go to dynamics (non-zero) or not; the stand-in has no engine, so not.</summary>
-        public static int CanExportDynamicsFlowDriven()
-        {
-            return 0;
-        }
-
-        public static int CanRunPressureChecker()
-        {
-            return 0;
-        }
-
-        public static void RunPressureChecker()
-        {
-        }
-
-        public void ExportDynamicsFlowDriven(string filePath)
-        {
-        }
-
-        public void ExportDynamicsPressureDriven(string filePath)
-        {
-        }
-
-        public void UpdateDynamicsFlowDriven(string filePath)
-        {
-        }
-
-        public void UpdateDynamicsPressureDriven(string filePath)
-        {
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.UnmanagedWrapper
-{
-    public static partial class HelperFuncs
-    {
-        /// <summary>The current date and time as a compact text, for names that must be unique per run.</summary>
-        public static string GenerateDateString()
-        {
-            return System.DateTime.Now.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
-        }
-    }
-
-    /// <summary>The engine's simulation calls.</summary>
-    public static partial class SimHelper
-    {
-        public static void SimBndopt(int option)
-        {
-        }
-
-        public static void SimReportSum()
-        {
-        }
-    }
-
-    /// <summary>Reads the status a batch run of the engine left in its status file; 0 without the engine.</summary>
-    public static partial class JobStatus
-    {
-        public static int GetAPRunStatus(string statusFilePath)
-        {
-            return 0;
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.UnmanagedWrapper
-{
-    public static partial class MmgSor
-    {
         public static int MMinqrsl() { return 0; }
         public static int MMinqgpd() { return 0; }
         public static void MMsetrsl(int value) { }
         public static int MMGetVisibleSuppressM() { return 0; }
         public static void MMSetVisibleSuppressM(int value) { }
-    }
 
-    public static partial class HelperFuncs
-    {
-        public static string GetACEString() { return null; }
-        public static void SetACEString(string value) { }
-        public static int MMGRGetEmerBkpDlgOption() { return 0; }
-        public static void MMRunFromPlantData(bool isRunFromPlantData) { }
-
-        /// <summary>A new temporary file name; the stand-in takes it from the system.</summary>
-        public static string GetTempName() { return System.IO.Path.GetFileNameWithoutExtension(System.IO.Path.GetRandomFileName()); }
-    }
-}
-
-namespace BelneLia.LanroVex.UnmanagedWrapper
-{
-    /// <summary>One row of the TDE result grids: a row index and up to seven column texts.</summary>
-    public partial class TdeConfigItemData
-    {
-        public string RowIndex { get; set; }
-        public string Column1 { get; set; }
-        public string Column2 { get; set; }
-        public string Column3 { get; set; }
-        public string Column4 { get; set; }
-        public string Column5 { get; set; }
-        public string Column6 { get; set; }
-        public string Column7 { get; set; }
-    }
-
-    /// <summary>A node of the TDE mixture trees: its name, level and description.</summary>
-    public partial class MixTureTreeNodes
-    {
-        public string Name { get; set; }
-        public int Level { get; set; }
-        public string About { get; set; }
-    }
-}
-
-namespace BelneLia.LanroVex.UnmanagedWrapper
-{
-
-    /// <summary>The engine's application functions; the stand-in has no engine behind it.</summary>
-    public static partial class HappFuncs
-    {
-        public static bool HappCanExecuteEOSyncErrorsCommandM()
-        {
-            return false;
-        }
-
-        public static void HappDialogM(string dialogName)
-        {
-        }
-
-        public static string HappNameM()
-        {
-            return string.Empty;
-        }
-
-        public static void HappRunM(int command)
-        {
-        }
-    }
-
-    /// <summary>Runs equation-oriented script commands in the engine; the stand-in has no engine.</summary>
-    public static partial class EOScript
-    {
-        public static void EOCommand(string command)
-        {
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.UnmanagedWrapper
-{
-    using System.Collections.Generic;
-
-    public static partial class MmgSor
-    {
         public static void CreateAnalysisSumbuf()
         {
         }
@@ -683,235 +310,7 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         {
             return false;
         }
-    }
-}
 
-namespace BelneLia.LanroVex.UnmanagedWrapper
-{
-    using System.Collections.Generic;
-
-    public static partial class MMVersionHelper
-    {
-        public static string DCGetLicenceInfoM()
-        {
-            return string.Empty;
-        }
-
-        public static string MDgetudefM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetBuildNumberM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetCopyRightYear()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetDashM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetProductNameM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetVersionDescriptionM()
-        {
-            return string.Empty;
-        }
-
-        public static string MVGetVersionStringM()
-        {
-            return string.Empty;
-        }
-
-        public static int MVGetProductCodeM()
-        {
-            return 0;
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.UnmanagedWrapper
-{
-    using System.Collections.Generic;
-
-    public static partial class HelperFuncs
-    {
-        public static void AddWaitItem(int kind, bool first, bool second)
-        {
-        }
-
-        /// <summary>Whether the embedded AI is enabled (1) or not (0); no engine here, so not.</summary>
-        public static int EmbeddedAIEnabled()
-        {
-            return 0;
-        }
-
-        public static string GetLMProfileString(string section, string key)
-        {
-            return string.Empty;
-        }
-
-        public static int IsInputNotComplete()
-        {
-            return 0;
-        }
-
-        public static int MMGRinqmod()
-        {
-            return 0;
-        }
-
-        public static void SetDialogsSuppressed(bool suppressed)
-        {
-        }
-
-        public static void SetForceRefreshForms(int value)
-        {
-        }
-
-        public static void SetGlobalError(int value)
-        {
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.UnmanagedWrapper
-{
-    using System.Collections.Generic;
-
-    public static partial class MMPFSHelper
-    {
-        public static bool CanReconcileObjects()
-        {
-            return false;
-        }
-
-        public static List<string> GetAllHierarchies()
-        {
-            return new List<string>();
-        }
-
-        public static Dictionary<string, Dictionary<string, string>> GetAllPSVScenarios()
-        {
-            return new Dictionary<string, Dictionary<string, string>>();
-        }
-
-        public static Dictionary<string, string> GetDisconnectedPSVBlocks(bool all)
-        {
-            return new Dictionary<string, string>();
-        }
-
-        public static bool IsBlockHierarchy(string path)
-        {
-            return false;
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.UnmanagedWrapper
-{
-    using System;
-
-    /// <summary>The engine's callback when a column-analysis section is registered or unregistered.</summary>
-    public delegate void CASectionCallback(string fullBlockPath, string option, string section);
-
-    /// <summary>The engine's callback for an action on the side files of a case.</summary>
-    public delegate void AuxFileActionCallback(int code, string caseFile, string recoveryFile);
-
-    /// <summary>The engine's callbacks while it waits for a document.</summary>
-    public delegate int WaitCallback(int code, ValueType arg);
-    public delegate void SplashScreenCloseCallback();
-    public delegate int WaitErrorCallback(string message, string key);
-
-    /// <summary>The cost engine's calls; no cost engine here: nothing is installed, activated or evaluated.</summary>
-    public partial class EconomicAnalysisHelp
-    {
-        /// <summary>The cost engine's states.</summary>
-        public enum ECStatus
-        {
-            ecNone = 0,
-            ecValidated = 5,
-            ecEvaluating = 6
-        }
-
-        private static int _activeStatus;
-
-        /// <summary>Whether the economic analysis is active for the case, as last set.</summary>
-        public static object GetEcnomicActiveStatus() { return _activeStatus; }
-        public static void SetEcnomicActiveStatus(int status) { _activeStatus = status; }
-        public static void SetGRStatus(int status) { }
-
-        public bool IsConnected() { return false; }
-        public void SetInputChanged() { }
-        public bool SendAspenICARUSReportIsEnabled() { return false; }
-        public void SendAspenICARUSReport(long hwnd, string caseFileName) { }
-
-        public static string CostRecordScenarioName() { return null; }
-        public static string GetICFileName(string filePath) { return null; }
-
-        public bool CanExecute() { return false; }
-        public string CloseScenario() { return null; }
-        public int DeleteScenario() { return 0; }
-        public int Evaluate(IntPtr callback, int mode) { return 0; }
-        public bool GetIsDone() { return false; }
-        public void GetStatus(out int status, out string reason) { status = 0; reason = null; }
-        public bool IsIcariusInstalled() { return false; }
-        public bool IsPartialFlowsCostingEnabled() { return false; }
-        public void LMSEBlock(string[] blockIds, string path, int automatic, out int retc, out string errMsg, IntPtr callback) { retc = 0; errMsg = null; }
-        public int Load(IntPtr callback) { return 0; }
-        public int Map(IntPtr callback) { return 0; }
-        public void MapSizeEvaluteUnitOpsSilent(string[] blockIds, out int retc, out string errMsg, IntPtr callback) { retc = 0; errMsg = null; }
-        public bool NeedsLoading() { return false; }
-        public void OpenInvestmentAnalysis() { }
-        public int RestoreCosting(int hwnd, string fullPath, ref int status, out string errMsg, string newFile, string previousScenario) { errMsg = null; return 0; }
-        public void SaveScenarioAs(string fileName, out int ret, out string output) { ret = 0; output = null; }
-        public string ScenarioName() { return null; }
-        public void SetStopEvaluating(bool stop) { }
-        public void SetWndPtr(int hwnd) { }
-        public int Size(IntPtr callback) { return 0; }
-        public void UpdateIcarusStatus() { }
-        public void UpdateShellStatus() { }
-    }
-
-    public static partial class HelperFuncs
-    {
-        public static void CAInitCBFuncsM(CASectionCallback register, CASectionCallback unregister) { }
-        public static void CheckInTrackingKeysAll() { }
-        /// <summary>Whether the folder is an engine run folder; no engine, so none is.</summary>
-        public static bool CheckMMDir(string directory, bool showMessage) { return false; }
-        public static void DisposeDataGridCage(string cageKey) { }
-        public static bool GetDialogsSuppressed() { return _dialogsSuppressed; }
-        private static bool _dialogsSuppressed;
-        public static int GetProfileIntValue(string section, string key, int defaultValue) { return defaultValue; }
-        public static string GetShellSettingsFile() { return null; }
-        public static void InitializeWaitStruct() { }
-        public static int MMHierClrflag() { return 0; }
-        public static int MMPauseRefresh() { return 0; }
-        public static void ReleaseWait(int item) { }
-        public static void ReleaseWaitStruct() { }
-        public static void RemoveCostDir(string directory, bool recursive) { }
-        public static string ReplaceEnvironmentVariables(string text) { return text == null ? null : Environment.ExpandEnvironmentVariables(text); }
-        public static void SESetStringSetting(string key, string value, bool persist) { }
-        public static void SetAuxFileCB(AuxFileActionCallback callback) { }
-        public static bool SetDataGridCage(string cageKey, int rows, int columns, int headerHeight, int[] rowsHeight, int[] columnsWidth, string[] columnsLabel, string[] contents, int[] align, int[] style) { return false; }
-        public static void SetupDataGridCage(string cageKey) { }
-        public static void SetGlobalTableValue(string key, object value) { }
-        /// <summary>Checks the licence out and waits for the engine's document. No licence server here:
-        /// the check-out always fails (false), whatever is passed.</summary>
-        public static bool WaitForDocumentM(WaitCallback wait, SplashScreenCloseCallback splashClose, WaitErrorCallback waitError, bool automated) { return false; }
-    }
-
-    public static partial class MmgSor
-    {
         private static int _autoRun;
         private static int _edt;
         public static int HasErrorRunStatus(int lastRunCode, bool overlaysShown) { return 0; }
@@ -922,259 +321,69 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static int MMinqedt() { return _edt; }
         public static void MMsetedt(int value) { _edt = value; }
         public static int MMinqeorsl() { return 0; }
-    }
-}
 
-namespace BelneLia.LanroVex.UnmanagedWrapper
-{
-    using System;
-    using System.Collections.Generic;
-
-    /// <summary>The numbers of the engine's messages.</summary>
-    public enum MessageId
-    {
-        StatusMessage = 1,
-        RefreshMessage,
-        ClosedocViaAutomation,
-        FileOpen,
-        FileSave,
-        ObjectSolving,
-        OpenPSVEntry,
-        ShowDataBrowser,
-        ShowStreamPlot,
-        SpecialSimulationSeparator,
-        TaskError,
-        TdeVisualize,
-        WaitProcessBegin,
-        WaitProcessEnd,
-        DataShareMessage
-    }
-
-    /// <summary>The engine's run status bits.</summary>
-    [Flags]
-    public enum enum_RUNSTATUS
-    {
-        RUNSTATUS_GOOD = 0x1,
-        RUNSTATUS_CONVERGED = 0x2,
-        RUNSTATUS_RESULTS_AVAILABLE = 0x4,
-        RUNSTATUS_RETURN_LICENSE = 0x8
-    }
-
-    /// <summary>The parts of the column analysis a refresh message names.</summary>
-    public enum AnalysisComponents
-    {
-        Convergence = 1,
-        Summary,
-        Properties,
-        Hydraulics
-    }
-
-    /// <summary>The engine's run classes.</summary>
-    public enum RunClass
-    {
-        RUN_CLASS_FLOWSHEET,
-        RUN_CLASS_ESTIMATION,
-        RUN_CLASS_REGRESSION,
-        RUN_CLASS_ECON,
-        RUN_CLASS_UTILITY,
-        RUN_CLASS_ENVIRO
-    }
-
-    /// <summary>How the engine solves a flowsheet.</summary>
-    public enum APlusSolutionMethod
-    {
-        Undefined,
-        SM,
-        EO,
-        Mixed
-    }
-
-    /// <summary>When the cost engine is asked to work.</summary>
-    public enum FRMode
-    {
-        feRun = 1,
-        feEcon = 2
-    }
-
-    /// <summary>The kinds of file the engine exports.</summary>
-    public enum ExportFileType
-    {
-        ControlPanel
-    }
-
-    /// <summary>The styles of the engine's file dialog.</summary>
-    public enum FileDialogStyle
-    {
-        APFileSaveAs
-    }
-
-    /// <summary>The engine's run control panel; no engine here: nothing runs and every query gives the default.</summary>
-    public partial class ControlPanel : IDisposable
-    {
-        public ControlPanel(EOOptions options) { }
-
-        public static void AllowPopInputMsg(bool allow) { }
-        public static void EORun() { }
-        public static int GetRunClass() { return 0; }
-        /// <summary>Whether the engine runs in its normal (not equation-oriented) mode; with no engine, the normal mode.</summary>
-        public static bool IsNormalRun() { return true; }
-        public static void RunAuto(bool inOpenOrNew) { }
-        public static void RunNormal() { }
-
-        public void Dispose() { }
-        public string GetComBoxItemList(int combo) { return null; }
-        public int GetParadigm() { return 0; }
-        public int GetStrategy() { return 0; }
-        public void InitializeRunMode(int mode) { }
-        public void OnChangeObjCombo(int combo, string key) { }
-        public void OnChangeRunModeCombo(string key) { }
-        public string RefreshComboItem(int combo) { return null; }
-        public void SetFlowsheetClass() { }
-        public void SetRunMode(int mode) { }
-        public void SetScope(string scope, string tag, bool hadScope) { }
-        public void SetStrategy(int strategy) { }
-    }
-
-    public static partial class MMPFSHelper
-    {
-        public static string GetHierarchyBlockList(string hierarchyPath) { return null; }
-        public static string GetHierarchyList() { return null; }
-        public static string GetHierarchyStreamList(string hierarchyPath) { return null; }
-        public static string GetSelectedBlockListForCosting(BelneLia.LanroVex.Aosapfs.IAModel flowsheet, ref int reserved) { return null; }
-        public static bool IsValidHierarchyModel2(object hierarchyNode) { return false; }
-        /// <summary>Whether the engine shows the model of the node; without the engine nothing is hidden.</summary>
-        public static bool IsModelVisible(object node) { return true; }
-        public static string GetBlockBaseTypeName(string blockPath) { return null; }
-        public static string GetNodeDescription(string nodePath, bool isSubObject) { return null; }
-        public static int GetNodeStatusCode(string nodePath) { return 0; }
-        public static string GetNodeStatusByPath(string activePath) { return null; }
-        public static Dictionary<string, string> TraversalReconcileNodes() { return new Dictionary<string, string>(); }
-    }
-}
-
-namespace BelneLia.LanroVex.UnmanagedWrapper
-{
-    public static partial class APEDHelpers
-    {
-        /// <summary>Reads the property database editor's configuration; no configuration here: 0, and no check asked.</summary>
-        public static int ReadAPEDConfigurationFile(string registryKey, out bool isLicenseCheck) { isLicenseCheck = false; return 0; }
-    }
-
-    public partial class EDRHeatExchangerHelp
-    {
-        /// <summary>Ends the exchanger design session; none runs here.</summary>
-        public void endBjac() { }
-    }
-
-    public static partial class HappFuncs
-    {
-        public static void HappFireCalculationCompleted() { }
-    }
-
-    public static partial class ImportPackageHelp
-    {
-        public static void FinishImport() { }
-
-        /// <summary>The package being imported: its case, description and file; no import is under way here.</summary>
-        public static string GetCaseName() { return null; }
-        public static string GetPackageDescription() { return null; }
-        public static string GetFilePath() { return null; }
-    }
-
-    public static partial class MMVersionHelper
-    {
-        public static int MVGetCaseVersion() { return 0; }
-    }
-
-    public static partial class SimHelper
-    {
-        /// <summary>Writes the text to the engine's control panel; no engine here.</summary>
-        public static void Echo(string text) { }
-    }
-
-    public partial class SmgeHelper
-    {
-        public static void SMSetIsFlowsheetMoveSelection(bool value) { }
-    }
-}
-
-namespace BelneLia.LanroVex.UnmanagedWrapper
-{
-    using System;
-    using System.Collections.Generic;
-
-    /// <summary>The property database editor's set-up; no editor is installed here.</summary>
-    public static partial class APEDInstalled
-    {
-        public static int GetAPEDInstalled() { return 0; }
-        public static void GetAPEDMessage(int code, out string message) { message = null; }
-        public static void InitializeAped(out int code, out bool startEditor, out string message, out string messagePath)
+        /// <summary>Whether the column analyzer is on; no engine here, so 0 (off).</summary>
+        public static int GRinqcolumnanalyzerM()
         {
-            code = 0;
-            startEditor = false;
-            message = null;
-            messagePath = null;
+            return 0;
         }
+
+        /// <summary>Whether the engine's yes/no dialog of a run is up (1) or not (0); no engine here, so not.</summary>
+        public static int MMGRInqIsSbSimYesNoDlgRaised() { return 0; }
     }
 
-    /// <summary>The "don't ask again" answers the engine keeps; none are kept here.</summary>
-    public static partial class DontAskAgain
-    {
-        public static int? GetSettingValue(string key, int defaultValue) { return null; }
-        public static void SetSettingValue(string key, int value, int scope, int flags, IntPtr owner) { }
-    }
-
-    /// <summary>The engine's registry and global helpers; no engine here.</summary>
-    public static partial class UtilityHelper
-    {
-        public static void CreateStartupdirEntryInRegistor() { }
-        /// <summary>The files stored with the case; none are known without the engine.</summary>
-        public static List<string> ExtractAssociatedFileList(string casePath) { return new List<string>(); }
-        public static void SetFlowsheetModeGlobalPointer(string mode) { }
-        /// <summary>The engine's global text of the name; none without the engine.</summary>
-        public static string StringGetGlobalPointer(string name) { return null; }
-    }
-
-    /// <summary>How the engine's file dialog treats the current folder.</summary>
-    public enum FileDialogChangeDir
-    {
-        ChangeDir,
-        NoChangeDir
-    }
-}
-
-namespace BelneLia.LanroVex.UnmanagedWrapper
-{
-    /// <summary>The codes of the engine's wait cursor.</summary>
-    public static partial class AppProgressIndicator
-    {
-        public const int Clear = 0;
-        public const int Set = 1;
-    }
-
-    /// <summary>The engine's product codes.</summary>
-    public enum ProductCodeConstants
-    {
-        PC_APIWEB = 1
-    }
-}
-
-namespace BelneLia.LanroVex.UnmanagedWrapper
-{
-    using System.Collections.ObjectModel;
-
-    /// <summary>A variable the engine's find hands out: its name, its path alias and the units row of its type.</summary>
-    public partial class PropertyItem
-    {
-        public string Name { get; set; }
-
-        public string Alias { get; set; }
-
-        public int UnitRow { get; set; }
-    }
-
+    /// <summary>The engine's parameter data calls. No engine: reads give nothing, writes do nothing.</summary>
     public partial class SmgeHelper
     {
+        public static int Load_estimation_result_M { get; set; }
+        public static int Load_reg_result_M { get; set; }
+        public static int Load_retrieved_result_M { get; set; }
+        public static int Purge_incomplete_params_M { get; set; }
+
+        public static void MMLSfixsmg() { }
+        public static void SimBeginWaitCursorM() { }
+        public static void SimEndWaitCursorM() { }
+        public static void CleanIwpInputParametersM(int cleanType) { }
+        public static void SetReturnCurrent(int value) { }
+        public static void SuspendMessageBox(int state) { }
+        /// <summary>Creates a record in the engine's data; 0 (failed) without an engine.</summary>
+        public static int SMCreateRecordM(int kind, string name, ref string id) { return 0; }
+        public static string GetScalarValue(string field, string name, string component, int setno, int element, int attribute, int type) { return null; }
+        public static void SetScalarValue(string field, string name, string component, string value, int setno, int element, int count, int attribute, int type) { }
+        public static string GetPureComponentValue(string parameter, string field, string row, string component) { return null; }
+        public static bool CheckRowIsEmpty(string parameter, string row, string component) { return true; }
+        public static void SetPureComponentValue(string parameter, string field, string row, string component, string value, bool overwrite, int paramSet) { }
+        public static void SetRegressionDBValue(string regression, string parameter, string componentI, string componentJ, string[] values) { }
+
+        public IList<StreamPropertyInfo> GetAllPhysicalProperties() { return new List<StreamPropertyInfo>(); }
+        public IList<string> GetPropertyAllowedComponents(StreamPropertyInfo property) { return new List<string>(); }
+        public IList<string> GetPropertyAllowedSubstreams(StreamPropertyInfo property) { return new List<string>(); }
+        public IList<string> GetPropertyAllowedPhases(StreamPropertyInfo property) { return new List<string>(); }
+        public IList<string> GetPropertyAllowedBaseComponents(StreamPropertyInfo property) { return new List<string>(); }
+        public IList<string> GetPropertyAllowedBasis(StreamPropertyInfo property) { return new List<string>(); }
+        public IList<string> GetPressureUnitsList() { return new List<string>(); }
+        public IList<string> GetTemperatureUnitsList() { return new List<string>(); }
+        public string GetDefaultPressureUnits() { return null; }
+        public string GetDefaultTemperatureUnits() { return null; }
+
+        /// <summary>Creates (or updates) the property set for global data; no engine, so none is made and the id stays.</summary>
+        public string CreatePropSetForGlobalData(string propSetId, string property, string component, string substream, string phase,
+            string waterBasis, string baseComponent, string liquid2Component, double? temperature, string temperatureUnits,
+            double? pressure, string pressureUnits)
+        {
+            return propSetId;
+        }
+
+        public void SMSetGlobalPropsetM() { }
+
+        /// <summary>The one-based row of the definition removed from the plot variable group; 0 when none was found.</summary>
+        public static int RemoveDefineFromPLOTVG(string definedVariableId)
+        {
+            return 0;
+        }
+
+        public static void SMSetIsFlowsheetMoveSelection(bool value) { }
+
         /// <summary>The variables of the node that the find attribute lists; none without the engine.</summary>
         public static ObservableCollection<PropertyItem> SMFetchFindVariablesWithIds(string searchString, object node, int rowNum, string findAttribute, bool useAlias)
         {
@@ -1194,22 +403,75 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         }
     }
 
-    public static partial class HelperFuncs
-    {
-        /// <summary>The engine's data tree node at the path; null without the engine.</summary>
-        public static object PathToIHNode(string path) { return null; }
-    }
-}
-
-namespace BelneLia.LanroVex.UnmanagedWrapper
-{
-    using System;
-    using System.Collections.Generic;
-    using System.Collections.ObjectModel;
-
     /// <summary>The engine's thermodynamic data engine (TDE) calls. No engine: nothing is loaded or found.</summary>
     public static partial class TDEDialogHelp
     {
+        public static bool IsTDEdllSetUp() { return false; }
+        public static bool LoadTDE() { return false; }
+        public static bool InitTDEFunctions() { return false; }
+        public static void RetrieveTDEVersion(out string version, out string build) { version = null; build = null; }
+
+        public static int GetComponentInfos(ref int seek, out string name, out string alias, out string casn)
+        {
+            name = null;
+            alias = null;
+            casn = null;
+            return 0;
+        }
+
+        public static bool GetValueFromTDE(string name, string formula, string casn, int hasScale, double boilPoint, double molWeight, double liquidDensity,
+            double heatOfFormation, double gibbsOfFormation, int hasMolStructure, string molStructurePath, int hasVapPres, double[] vapPresValues, double[] vapPresT, double[] vapPresUncert,
+            int hasAntoine, int antoine, int hasCpData, double[] cpValues, double[] cpT, double[] cpUncert, int hasCpCoe, int cpCoe,
+            int hasLiqRho, double[] liqRhoValues, double[] liqRhoT, double[] liqRhoUncert)
+        {
+            return false;
+        }
+
+        public static void GetUserDefinedScaleFromVaribaleExplorer(string component, out double boilPoint, out double molWeight, out double liquidDensity,
+            out double heatOfFormation, out double gibbsOfFormation, out string boilPointUnit, out string keyName, out string record)
+        {
+            boilPoint = molWeight = liquidDensity = heatOfFormation = gibbsOfFormation = 0;
+            boilPointUnit = keyName = record = null;
+        }
+
+        public static void CnvUserDefinedScaleUnitHelper(ref double boilPoint, string unit) { }
+
+        public static bool GetUserDefinedDataNumFromVaribaleExplorer(string component, string property, out int count, out double tmin, out string units)
+        {
+            count = 0;
+            tmin = 0;
+            units = null;
+            return false;
+        }
+
+        public static bool GetUserDefinedDataValueFromVaribaleExplorer(string property, double[] values, out string propId, double[] temperatures,
+            out string names, double[] uncertainties, out string type, double tmin, string units)
+        {
+            propId = names = type = null;
+            return false;
+        }
+
+        public static void CnvUserDefinedDataUnitHelper(string property, int count, double[] values, string propId, double[] temperatures,
+            string names, double[] uncertainties, string type) { }
+
+        public static bool GetValueStatus() { return false; }
+
+        public static bool GetMixValueFromTDE(ref string name1, string alias1, ref string casn1, ref string name2, string alias2, ref string casn2, int dataType, int dataId)
+        {
+            return false;
+        }
+
+        public static bool GetMixValueStatus() { return false; }
+
+        public static bool GetTernaryValueFromTDE(ref string name1, string alias1, ref string casn1, ref string name2, string alias2, ref string casn2,
+            ref string name3, string alias3, ref string casn3, int dataType, int dataId)
+        {
+            return false;
+        }
+
+        public static bool GetTernaryValueStatus() { return false; }
+
+        public static void GetMolefileFromVaribaleExplorer(string component, ref string molefileName) { }
 
         public static bool GetValueFromTDE(string name, string alias, string casn, int i1, int i2, int i3, int i4, int i5, int i6, int i7,
             string s1, int i8, string s2, string s3, string s4, int i9, int i10, int i11, string s5, string s6, string s7,
@@ -1228,149 +490,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         {
             return false;
         }
-    }
-}
-
-namespace BelneLia.LanroVex.UnmanagedWrapper
-{
-    using System;
-    using System.Collections.Generic;
-
-    public static partial class SummaryGridWrapper
-    {
-        /// <summary>Maps the blocks to cost equipment; no cost engine here, so nothing is mapped.</summary>
-        public static bool MapUnitOps(List<string> unitOps, IntPtr callback, IntPtr window, out string errorMessage)
-        {
-            errorMessage = null;
-            return false;
-        }
-
-        public static bool UnMapUnitOps(List<string> unitOps, IntPtr callback, IntPtr window, out string errorMessage)
-        {
-            errorMessage = null;
-            return false;
-        }
-    }
-
-    public partial class EconomicAnalysisHelp
-    {
-        /// <summary>Whether the licence allows the cost evaluation; no licence server here, so refused.</summary>
-        public bool IsEnabled() { return false; }
-
-        public bool IsIcarusDirty() { return false; }
-    }
-
-    public partial class EnergyAnalysisHelp
-    {
-
-        /// <summary>Whether the licence allows activating the energy analysis; refused likewise.</summary>
-        public bool IsEnabledForActivation() { return false; }
-    }
-
-    public static partial class HelperFuncs
-    {
-        /// <summary>Checks out the licence feature for usage tracking; no licence server here, so refused (non-zero).</summary>
-        public static int TrackEDRFeature(string feature) { return -1; }
-
-        public static int UnTrackEDRFeature(string feature) { return -1; }
-    }
-
-    public static partial class MMPFSHelper
-    {
-        /// <summary>The blocks of a hierarchy with their types as item text; none without the engine.</summary>
-        public static string GetHierarchyBlockAndTypeList(string hierarchyPath) { return null; }
-
-        /// <summary>The streams of the given type in all hierarchies ("a.b" to "s1;s2;"); none without the engine.</summary>
-        public static Dictionary<string, string> GetAllHierarchiesStreamList(string streamType, bool includeTopLevel) { return new Dictionary<string, string>(); }
-    }
-
-    /// <summary>The engine's codes for the document's wait cursor.</summary>
-    public static partial class WaitCursorFlag
-    {
-        public const int NORMAL = 0;
-        public const int WAIT = 1;
-    }
-}
-
-namespace BelneLia.LanroVex.UnmanagedWrapper
-{
-    public static partial class HelperFuncs
-    {
-        /// <summary>The engine's mark of a missing value.</summary>
-        public static double DNan()
-        {
-            return double.NaN;
-        }
-
-        /// <summary>A parameter value as a legend shows it.</summary>
-        public static void HelperFormatParamValue(double value, out string text)
-        {
-            text = value.ToString("G6", System.Globalization.CultureInfo.CurrentCulture);
-        }
-
-        /// <summary>The streams of a user-defined stream group; no engine here, so none.</summary>
-        public static IEnumerable<string> MMGetSelectedStreamsByGroupName(string groupName)
-        {
-            return new List<string>();
-        }
-
-        /// <summary>The name of the engine's cost backup file; no engine here, so none.</summary>
-        public static string GetEmrBkpFile()
-        {
-            return null;
-        }
-
-        /// <summary>The name of the engine's cost folder; no engine here, so none.</summary>
-        public static string GetEmrCostDir()
-        {
-            return null;
-        }
-    }
-
-    public partial class EconomicAnalysisHelp
-    {
-        /// <summary>Marks the cost scenario as modified (nonzero) or not; no cost engine here.</summary>
-        public void SetIsDirty(int isDirty)
-        {
-        }
-    }
-
-    /// <summary>The engine's stream summary.</summary>
-    public static partial class StreamSummaryWrapper
-    {
-        /// <summary>The unit rows of a property; no engine here, so none.</summary>
-        public static List<int> GetUnitRows(string propertyEngineName)
-        {
-            return new List<int>();
-        }
-    }
-
-    /// <summary>The engine's equation-oriented variables of a block.</summary>
-    public static partial class EOVariableUtils
-    {
-        /// <summary>The EO parameter of the block that the variable path names; no engine here, so none.</summary>
-        public static string GetEOBlockParameters(string blockName, string variablePath)
-        {
-            return string.Empty;
-        }
-
-        /// <summary>The EO variable of the block that the variable path names; no engine here, so none.</summary>
-        public static string GetEOBlockVariables(string blockName, string variablePath)
-        {
-            return string.Empty;
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.UnmanagedWrapper
-{
-    using System;
-    using System.Collections.Generic;
-    using System.Collections.ObjectModel;
-
-    /// <summary>The engine's thermodynamic data engine (TDE) calls. No engine: nothing is loaded or found.</summary>
-    public static partial class TDEDialogHelp
-    {
 
         public static bool IsAPEDdllSetUp() { return false; }
         public static bool LoadAPED() { return false; }
@@ -1501,93 +620,312 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         }
     }
 
-    /// <summary>The kinds of TDE results: pure component, binary and ternary mixture.</summary>
-    public enum TDEResultType { Pure = 1, Binary_Mixed = 2, Ternary_Mixed = 3 }
+    /// <summary>The engine's property database helpers.</summary>
+    public static partial class APEDHelpers
+    {
+        /// <summary>Which database the registry key names; 0 when none is installed.</summary>
+        public static int GetAspenDB(string registryPath) { return 0; }
 
-    /// <summary>The tabs of the pure component results.</summary>
-    public enum TDEResultsTabType { ParametersTab = 1, ExperimentalDataTab = 2, PredictedValuesTab = 3, EvaluatedResultsTab = 4 }
+        /// <summary>Reads the property database editor's configuration; no configuration here: 0, and no check asked.</summary>
+        public static int ReadAPEDConfigurationFile(string registryKey, out bool isLicenseCheck) { isLicenseCheck = false; return 0; }
+    }
+
+    /// <summary>The engine's helpers: profile strings and object lists.</summary>
+    /// <summary>Shows a help topic of a help file, as the engine asks.</summary>
+    public delegate void HtmlHelpCallback(string helpFile, int helpCode);
+
+    public static partial class HelperFuncs
+    {
+        private static HtmlHelpCallback _htmlHelpCallback;
+
+        /// <summary>Keeps the shell's handler the engine calls to show its help.</summary>
+        public static void SetHtmlHelpCallback(HtmlHelpCallback callback)
+        {
+            _htmlHelpCallback = callback;
+        }
+
+        public static string GetProfileStringValue(string section, string key, string defaultValue) { return defaultValue; }
+        public static Dictionary<string, string> MMGetListAllObjectsOfaGivenType(int type) { return new Dictionary<string, string>(); }
+
+        /// <summary>The units row of a unit type name; 0 when the engine knows none.</summary>
+        public static int Fnduntrow(string unitType) { return 0; }
+
+        public static string MMGRInqSIUnit(int unitsRow) { return null; }
+
+        public static string GetUserUnit(int unitsRow) { return null; }
+
+        public static string GetUnitList(int unitsRow) { return null; }
+
+        public static string GetUnitRowName(int unitsRow) { return null; }
+
+        public static int ConvertValue(int unitsRow, double valueFrom, string unitsFrom, string unitsTo, out double valueTo)
+        {
+            valueTo = 0;
+            return 0;
+        }
+
+        public static double ConvertValueSIToName(int unitsRow, string unitsTo, double siValue) { return 0; }
+
+        /// <summary>The web-help address of a help id of a help file; null without the engine's help map.</summary>
+        public static void GetHtml5HelpMapUrlMM(string helpFileName, string helpId, out string fullUrl)
+        {
+            fullUrl = null;
+        }
+
+        /// <summary>The current date and time as a compact text, for names that must be unique per run.</summary>
+        public static string GenerateDateString()
+        {
+            return System.DateTime.Now.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        public static string GetACEString() { return null; }
+        public static void SetACEString(string value) { }
+        public static int MMGRGetEmerBkpDlgOption() { return 0; }
+        public static void MMRunFromPlantData(bool isRunFromPlantData) { }
+
+        /// <summary>A new temporary file name; the stand-in takes it from the system.</summary>
+        public static string GetTempName() { return System.IO.Path.GetFileNameWithoutExtension(System.IO.Path.GetRandomFileName()); }
+
+        public static void AddWaitItem(int kind, bool first, bool second)
+        {
+        }
+
+        /// <summary>Whether the embedded AI is enabled (1) or not (0); no engine here, so not.</summary>
+        public static int EmbeddedAIEnabled()
+        {
+            return 0;
+        }
+
+        public static string GetLMProfileString(string section, string key)
+        {
+            return string.Empty;
+        }
+
+        public static int IsInputNotComplete()
+        {
+            return 0;
+        }
+
+        public static int MMGRinqmod()
+        {
+            return 0;
+        }
+
+        public static void SetDialogsSuppressed(bool suppressed)
+        {
+        }
+
+        public static void SetForceRefreshForms(int value)
+        {
+        }
+
+        public static void SetGlobalError(int value)
+        {
+        }
+
+        public static void CAInitCBFuncsM(CASectionCallback register, CASectionCallback unregister) { }
+        public static void CheckInTrackingKeysAll() { }
+        /// <summary>Whether the folder is an engine run folder; no engine, so none is.</summary>
+        public static bool CheckMMDir(string directory, bool showMessage) { return false; }
+        public static void DisposeDataGridCage(string cageKey) { }
+        public static bool GetDialogsSuppressed() { return _dialogsSuppressed; }
+        private static bool _dialogsSuppressed;
+        public static int GetProfileIntValue(string section, string key, int defaultValue) { return defaultValue; }
+        public static string GetShellSettingsFile() { return null; }
+        public static void InitializeWaitStruct() { }
+        public static int MMHierClrflag() { return 0; }
+        public static int MMPauseRefresh() { return 0; }
+        public static void ReleaseWait(int item) { }
+        public static void ReleaseWaitStruct() { }
+        public static void RemoveCostDir(string directory, bool recursive) { }
+        public static string ReplaceEnvironmentVariables(string text) { return text == null ? null : Environment.ExpandEnvironmentVariables(text); }
+        public static void SESetStringSetting(string key, string value, bool persist) { }
+        public static void SetAuxFileCB(AuxFileActionCallback callback) { }
+        public static bool SetDataGridCage(string cageKey, int rows, int columns, int headerHeight, int[] rowsHeight, int[] columnsWidth, string[] columnsLabel, string[] contents, int[] align, int[] style) { return false; }
+        public static void SetupDataGridCage(string cageKey) { }
+        public static void SetGlobalTableValue(string key, object value) { }
+        /// <summary>Checks the licence out and waits for the engine's document. No licence server here:
+        /// the check-out always fails (false), whatever is passed.</summary>
+        public static bool WaitForDocumentM(WaitCallback wait, SplashScreenCloseCallback splashClose, WaitErrorCallback waitError, bool automated) { return false; }
+
+        /// <summary>The engine's data tree node at the path; null without the engine.</summary>
+        public static object PathToIHNode(string path) { return null; }
+
+        /// <summary>Checks out the licence feature for usage tracking; no licence server here, so refused (non-zero).</summary>
+        public static int TrackEDRFeature(string feature) { return -1; }
+
+        public static int UnTrackEDRFeature(string feature) { return -1; }
+
+        /// <summary>The engine's mark of a missing value.</summary>
+        public static double DNan()
+        {
+            return double.NaN;
+        }
+
+        /// <summary>A parameter value as a legend shows it.</summary>
+        public static void HelperFormatParamValue(double value, out string text)
+        {
+            text = value.ToString("G6", System.Globalization.CultureInfo.CurrentCulture);
+        }
+
+        /// <summary>The streams of a user-defined stream group; no engine here, so none.</summary>
+        public static IEnumerable<string> MMGetSelectedStreamsByGroupName(string groupName)
+        {
+            return new List<string>();
+        }
+
+        /// <summary>The name of the engine's cost backup file; no engine here, so none.</summary>
+        public static string GetEmrBkpFile()
+        {
+            return null;
+        }
+
+        /// <summary>The name of the engine's cost folder; no engine here, so none.</summary>
+        public static string GetEmrCostDir()
+        {
+            return null;
+        }
+
+        /// <summary>Whether the engine asks for every form to be refreshed; no engine here, so 0 (no).</summary>
+        public static int GetForceRefreshForms()
+        {
+            return 0;
+        }
+
+        /// <summary>Whether a run goes ahead with incomplete input (1) or not (0); no engine here, so not.</summary>
+        public static int GetRunAnyWayValue() { return 0; }
+
+        public static void MMGetVarGrpIds(out IList<string> groupIds) { groupIds = null; }
+
+        public static void MMGetFVNVarIdNamesGivenGroupId(string groupId, out IList<string> variableIdNames) { variableIdNames = null; }
+
+        public static void MMGetVarAttrGivenGroupIdAndVarName(string groupId, string variableName, string attributeName, out string value) { value = null; }
+    }
 
     /// <summary>One row of the save-to-database tree.</summary>
     public partial class TdeSaveItemData : System.ComponentModel.INotifyPropertyChanged
     {
+        private bool _save;
+
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+        public bool Save
+        {
+            get { return _save; }
+            set
+            {
+                _save = value;
+                var handler = PropertyChanged;
+                if (handler != null)
+                    handler(this, new System.ComponentModel.PropertyChangedEventArgs("Save"));
+            }
+        }
 
         public string Column1 { get; set; }
 
         public string Column2 { get; set; }
     }
-}
 
-namespace BelneLia.LanroVex.UnmanagedWrapper
-{
-    /// <summary>One row of the TDE result grids: a row index and up to twelve column texts.</summary>
-    public partial class TdeConfigItemData
+    /// <summary>The component list of the case's component specification.</summary>
+    public static partial class ComponentSpecificationWrapper
     {
-        public string Column8 { get; set; }
-        public string Column9 { get; set; }
-        public string Column10 { get; set; }
-        public string Column11 { get; set; }
-        public string Column12 { get; set; }
-        public string TernaryColumn1 { get; set; }
-        public string TernaryColumn2 { get; set; }
-        public string TernaryColumn5 { get; set; }
-        public string TernaryColumn6 { get; set; }
-        public string TernaryColumn7 { get; set; }
-        public string TernaryColumn8 { get; set; }
+        public static bool IsReady { get { return false; } }
+
+        public static string GetComponentID(int row) { return null; }
+        public static string GetComponentType(int row) { return null; }
+        public static string GetComponentName(int row) { return null; }
+        public static string GetComponentAlias(int row) { return null; }
+        public static string GetComponentCASN(int row) { return null; }
+
+        public static bool IsDefaultedComponentID(int row) { return false; }
+        public static bool IsDefaultedComponentType(int row) { return false; }
+        public static bool IsDefaultedComponentName(int row) { return false; }
+        public static bool IsDefaultedComponentAlias(int row) { return false; }
+        public static bool IsDefaultedComponentCASN(int row) { return false; }
+
+        public static bool UpdateComponentID(int row, string value, ref string errorMessage) { return false; }
+        public static bool UpdateComponentID(int row, string value, bool fromGrid, ref string errorMessage) { return false; }
+        public static bool UpdateComponentType(int row, string value, ref string errorMessage) { return false; }
+        public static bool UpdateComponentName(int row, string value, ref string errorMessage) { return false; }
+        public static bool UpdateComponentAlias(int row, string value, ref string errorMessage) { return false; }
+        public static bool UpdateComponentCASN(int row, string value, ref string errorMessage) { return false; }
+
+        public static bool DeleteComponents(IEnumerable<int> rows, ref string errorMessage) { return false; }
     }
-
-    /// <summary>A node of the TDE mixture trees: its name, level and description.</summary>
-    public partial class MixTureTreeNodes
-    {
-        public System.Collections.ObjectModel.ObservableCollection<MixTureTreeNodes> Children { get; } = new System.Collections.ObjectModel.ObservableCollection<MixTureTreeNodes>();
-    }
-}
-
-namespace BelneLia.LanroVex.UnmanagedWrapper
-{
-    using System;
-    using System.Collections.Generic;
-
+    /// <summary>The engine's flowsheet helpers.</summary>
     public static partial class MMPFSHelper
     {
+        /// <summary>The user's favourites folder of the file dialogs; null without the engine.</summary>
+        public static string GetFavoritesPath() { return null; }
+
+        /// <summary>The stored drawing text of the flowsheet at the hierarchy path; null when there is none.</summary>
+        public static string GetHierarchyModelPFSVData(string hierarchyName)
+        {
+            return null;
+        }
+
+        /// <summary>The reconcile values of the streams at a node (or of the blocks below it), by path; no engine here, so none.</summary>
+        public static System.Collections.Generic.Dictionary<string, string> FindNodeStreamsReconcile(object node)
+        {
+            return new System.Collections.Generic.Dictionary<string, string>();
+        }
+
+        public static System.Collections.Generic.Dictionary<string, string> TraversalBlocksReconcileNodes(object node)
+        {
+            return new System.Collections.Generic.Dictionary<string, string>();
+        }
+
+        public static bool CanReconcileObjects()
+        {
+            return false;
+        }
+
+        public static List<string> GetAllHierarchies()
+        {
+            return new List<string>();
+        }
+
+        public static Dictionary<string, Dictionary<string, string>> GetAllPSVScenarios()
+        {
+            return new Dictionary<string, Dictionary<string, string>>();
+        }
+
+        public static Dictionary<string, string> GetDisconnectedPSVBlocks(bool all)
+        {
+            return new Dictionary<string, string>();
+        }
+
+        public static bool IsBlockHierarchy(string path)
+        {
+            return false;
+        }
+
+        public static string GetHierarchyBlockList(string hierarchyPath) { return null; }
+        public static string GetHierarchyList() { return null; }
+        public static string GetHierarchyStreamList(string hierarchyPath) { return null; }
+        public static string GetSelectedBlockListForCosting(BelneLia.LanroVex.Aosapfs.IAModel flowsheet, ref int reserved) { return null; }
+        public static bool IsValidHierarchyModel2(object hierarchyNode) { return false; }
+        /// <summary>Whether the engine shows the model of the node; without the engine nothing is hidden.</summary>
+        public static bool IsModelVisible(object node) { return true; }
+        public static string GetBlockBaseTypeName(string blockPath) { return null; }
+        public static string GetNodeDescription(string nodePath, bool isSubObject) { return null; }
+        public static int GetNodeStatusCode(string nodePath) { return 0; }
+        public static string GetNodeStatusByPath(string activePath) { return null; }
+        public static Dictionary<string, string> TraversalReconcileNodes() { return new Dictionary<string, string>(); }
+
+        /// <summary>The blocks of a hierarchy with their types as item text; none without the engine.</summary>
+        public static string GetHierarchyBlockAndTypeList(string hierarchyPath) { return null; }
+
+        /// <summary>The streams of the given type in all hierarchies ("a.b" to "s1;s2;"); none without the engine.</summary>
+        public static Dictionary<string, string> GetAllHierarchiesStreamList(string streamType, bool includeTopLevel) { return new Dictionary<string, string>(); }
+
         public static bool IsValidHierachyModel(BelneLia.LanroVex.Aosapfs.IAModel model) { return false; }
         public static string GetNextSectionId(BelneLia.LanroVex.Aosapfs.IAModel model) { return null; }
         public static bool IsStreamNameExisted(BelneLia.LanroVex.Aosapfs.IAModel model, string streamName, bool isHierarchy) { return false; }
         public static bool IsModelTypeController(string modelType) { return false; }
         /// <summary>Adds a block ("id!type") to the model; no engine here, so none is added.</summary>
         public static bool AddBlock(BelneLia.LanroVex.Aosapfs.IAModel model, bool isHierarchy, string blockIdAndType, ref string errorMessage) { return false; }
-    }
-}
 
-namespace BelneLia.LanroVex.UnmanagedWrapper
-{
-    public static partial class HelperFuncs
-    {
-        /// <summary>Whether the engine asks for every form to be refreshed; no engine here, so 0 (no).</summary>
-        public static int GetForceRefreshForms()
-        {
-            return 0;
-        }
-    }
-
-    public static partial class MmgSor
-    {
-        /// <summary>Whether the column analyzer is on; no engine here, so 0 (off).</summary>
-        public static int GRinqcolumnanalyzerM()
-        {
-            return 0;
-        }
-    }
-}
-
-namespace BelneLia.LanroVex.UnmanagedWrapper
-{
-    using System.Collections.Generic;
-    using AxPFSCtrlLib;
-    using BelneLia.LanroVex.Aosapfs;
-
-    /// <summary>The flowsheet screen's calls into the engine; with no engine, nothing is found or changed.</summary>
-    public static partial class MMPFSHelper
-    {
         public static void GetHierarchyModel(string nodePath, IAModel rootModel, ref object hierarchyModel) { }
         public static void LoadHierarchyModelPFSVData(AxPfsctrl pfs, string hierarchyName) { }
         public static void SaveHierarchyModelPFSVData(AxPfsctrl pfs, string hierarchyName) { }
@@ -1640,11 +978,458 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public static void DeleteStream(IAModel rootModel, string streamName) { }
         public static void AddConnection(IAModel rootModel, string streamId, string blockId, string portName) { }
         public static void DeleteConnection(IAModel rootModel, string streamId, string blockId, string portName) { }
-    }
-}
 
-namespace BelneLia.LanroVex.UnmanagedWrapper
-{
+        public static Dictionary<string, string> TraversalBlockReconcileNodes(object node) { return new Dictionary<string, string>(); }
+    }
+
+    /// <summary>The engine's cost evaluation of a case.</summary>
+    public partial class EconomicAnalysisHelp
+    {
+        /// <summary>Writes the results of one block to a file and gives its path; null without an engine.</summary>
+        public string GenerateBlockResults(string blockId) { return null; }
+
+        /// <summary>The cost engine's states.</summary>
+        public enum ECStatus
+        {
+            ecNone = 0,
+            ecValidated = 5,
+            ecEvaluating = 6
+        }
+
+        private static int _activeStatus;
+
+        /// <summary>Whether the economic analysis is active for the case, as last set.</summary>
+        public static object GetEcnomicActiveStatus() { return _activeStatus; }
+        public static void SetEcnomicActiveStatus(int status) { _activeStatus = status; }
+        public static void SetGRStatus(int status) { }
+
+        public bool IsConnected() { return false; }
+        public void SetInputChanged() { }
+        public bool SendAspenICARUSReportIsEnabled() { return false; }
+        public void SendAspenICARUSReport(long hwnd, string caseFileName) { }
+
+        public static string CostRecordScenarioName() { return null; }
+        public static string GetICFileName(string filePath) { return null; }
+
+        public bool CanExecute() { return false; }
+        public string CloseScenario() { return null; }
+        public int DeleteScenario() { return 0; }
+        public int Evaluate(IntPtr callback, int mode) { return 0; }
+        public bool GetIsDone() { return false; }
+        public void GetStatus(out int status, out string reason) { status = 0; reason = null; }
+        public bool IsIcariusInstalled() { return false; }
+        public bool IsPartialFlowsCostingEnabled() { return false; }
+        public void LMSEBlock(string[] blockIds, string path, int automatic, out int retc, out string errMsg, IntPtr callback) { retc = 0; errMsg = null; }
+        public int Load(IntPtr callback) { return 0; }
+        public int Map(IntPtr callback) { return 0; }
+        public void MapSizeEvaluteUnitOpsSilent(string[] blockIds, out int retc, out string errMsg, IntPtr callback) { retc = 0; errMsg = null; }
+        public bool NeedsLoading() { return false; }
+        public void OpenInvestmentAnalysis() { }
+        public int RestoreCosting(int hwnd, string fullPath, ref int status, out string errMsg, string newFile, string previousScenario) { errMsg = null; return 0; }
+        public void SaveScenarioAs(string fileName, out int ret, out string output) { ret = 0; output = null; }
+        public string ScenarioName() { return null; }
+        public void SetStopEvaluating(bool stop) { }
+        public void SetWndPtr(int hwnd) { }
+        public int Size(IntPtr callback) { return 0; }
+        public void UpdateIcarusStatus() { }
+        public void UpdateShellStatus() { }
+
+        /// <summary>Whether the licence allows the cost evaluation; no licence server here, so refused.</summary>
+        public bool IsEnabled() { return false; }
+
+        public bool IsIcarusDirty() { return false; }
+
+        /// <summary>Marks the cost scenario as modified (nonzero) or not; no cost engine here.</summary>
+        public void SetIsDirty(int isDirty)
+        {
+        }
+    }
+
+    /// <summary>How a variable is accessed in a variable group.</summary>
+    public enum VarAcessType
+    {
+        ADD,
+        DELETE,
+        Accessible
+,        Add     }
+
+    /// <summary>The engine's energy analysis of a case.</summary>
+    public partial class EnergyAnalysisHelp
+    {
+        /// <summary>Whether the energy analysis is installed, and enabled; no engine here, so not.</summary>
+        public bool IsInstalled() { return false; }
+
+        public bool IsEnabled() { return false; }
+
+        /// <summary>Whether the licence allows activating the energy analysis; refused likewise.</summary>
+        public bool IsEnabledForActivation() { return false; }
+    }
+
+    /// <summary>The engine's export of a case to dynamics.</summary>
+    public partial class DynamcisHelper
+    {
+        /// <summary>Whether the case can go to dynamics (non-zero) or not; the stand-in has no engine, so not.</summary>
+        public static int CanExportDynamicsFlowDriven()
+        {
+            return 0;
+        }
+
+        public static int CanRunPressureChecker()
+        {
+            return 0;
+        }
+
+        public static void RunPressureChecker()
+        {
+        }
+
+        public void ExportDynamicsFlowDriven(string filePath)
+        {
+        }
+
+        public void ExportDynamicsPressureDriven(string filePath)
+        {
+        }
+
+        public void UpdateDynamicsFlowDriven(string filePath)
+        {
+        }
+
+        public void UpdateDynamicsPressureDriven(string filePath)
+        {
+        }
+    }
+
+    /// <summary>The engine's simulation calls.</summary>
+    public static partial class SimHelper
+    {
+        public static void SimBndopt(int option)
+        {
+        }
+
+        public static void SimReportSum()
+        {
+        }
+
+        /// <summary>Writes the text to the engine's control panel; no engine here.</summary>
+        public static void Echo(string text) { }
+
+        /// <summary>Whether the block is in a batch hierarchy (1) or not (0); no engine here, so not.</summary>
+        public static int SimIsBlockInBatchHierarchyM(string blockId) { return 0; }
+    }
+
+    /// <summary>Reads the status a batch run of the engine left in its status file; 0 without the engine.</summary>
+    public static partial class JobStatus
+    {
+        public static int GetAPRunStatus(string statusFilePath)
+        {
+            return 0;
+        }
+    }
+    /// <summary>One row of the TDE result grids: a row index and up to seven column texts.</summary>
+    public partial class TdeConfigItemData
+    {
+        public string RowIndex { get; set; }
+        public string Column1 { get; set; }
+        public string Column2 { get; set; }
+        public string Column3 { get; set; }
+        public string Column4 { get; set; }
+        public string Column5 { get; set; }
+        public string Column6 { get; set; }
+        public string Column7 { get; set; }
+
+        public string Column8 { get; set; }
+        public string Column9 { get; set; }
+        public string Column10 { get; set; }
+        public string Column11 { get; set; }
+        public string Column12 { get; set; }
+        public string TernaryColumn1 { get; set; }
+        public string TernaryColumn2 { get; set; }
+        public string TernaryColumn5 { get; set; }
+        public string TernaryColumn6 { get; set; }
+        public string TernaryColumn7 { get; set; }
+        public string TernaryColumn8 { get; set; }
+    }
+
+    /// <summary>A node of the TDE mixture trees: its name, level and description.</summary>
+    public partial class MixTureTreeNodes
+    {
+        public string Name { get; set; }
+        public int Level { get; set; }
+        public string About { get; set; }
+
+        public System.Collections.ObjectModel.ObservableCollection<MixTureTreeNodes> Children { get; } = new System.Collections.ObjectModel.ObservableCollection<MixTureTreeNodes>();
+    }
+
+    /// <summary>The engine's application functions; the stand-in has no engine behind it.</summary>
+    public static partial class HappFuncs
+    {
+        public static bool HappCanExecuteEOSyncErrorsCommandM()
+        {
+            return false;
+        }
+
+        public static void HappDialogM(string dialogName)
+        {
+        }
+
+        public static string HappNameM()
+        {
+            return string.Empty;
+        }
+
+        public static void HappRunM(int command)
+        {
+        }
+
+        public static void HappFireCalculationCompleted() { }
+    }
+
+    /// <summary>Runs equation-oriented script commands in the engine; the stand-in has no engine.</summary>
+    public static partial class EOScript
+    {
+        public static void EOCommand(string command)
+        {
+        }
+
+        /// <summary>Runs the equation-oriented command on the engine's thread; no engine here.</summary>
+        public static void EOCommandThreaded(string command) { }
+    }
+
+    /// <summary>The engine's callback when a column-analysis section is registered or unregistered.</summary>
+    public delegate void CASectionCallback(string fullBlockPath, string option, string section);
+
+    /// <summary>The engine's callback for an action on the side files of a case.</summary>
+    public delegate void AuxFileActionCallback(int code, string caseFile, string recoveryFile);
+
+    /// <summary>The engine's callbacks while it waits for a document.</summary>
+    public delegate int WaitCallback(int code, ValueType arg);
+    public delegate void SplashScreenCloseCallback();
+    public delegate int WaitErrorCallback(string message, string key);
+
+    /// <summary>The numbers of the engine's messages.</summary>
+    public enum MessageId
+    {
+        StatusMessage = 1,
+        RefreshMessage,
+        ClosedocViaAutomation,
+        FileOpen,
+        FileSave,
+        ObjectSolving,
+        OpenPSVEntry,
+        ShowDataBrowser,
+        ShowStreamPlot,
+        SpecialSimulationSeparator,
+        TaskError,
+        TdeVisualize,
+        WaitProcessBegin,
+        WaitProcessEnd,
+        DataShareMessage
+    }
+
+    /// <summary>The engine's run status bits.</summary>
+    [Flags]
+    public enum enum_RUNSTATUS
+    {
+        RUNSTATUS_GOOD = 0x1,
+        RUNSTATUS_CONVERGED = 0x2,
+        RUNSTATUS_RESULTS_AVAILABLE = 0x4,
+        RUNSTATUS_RETURN_LICENSE = 0x8
+    }
+
+    /// <summary>The parts of the column analysis a refresh message names.</summary>
+    public enum AnalysisComponents
+    {
+        Convergence = 1,
+        Summary,
+        Properties,
+        Hydraulics
+    }
+
+    /// <summary>The engine's run classes.</summary>
+    public enum RunClass
+    {
+        RUN_CLASS_FLOWSHEET,
+        RUN_CLASS_ESTIMATION,
+        RUN_CLASS_REGRESSION,
+        RUN_CLASS_ECON,
+        RUN_CLASS_UTILITY,
+        RUN_CLASS_ENVIRO
+    }
+
+    /// <summary>How the engine solves a flowsheet.</summary>
+    public enum APlusSolutionMethod
+    {
+        Undefined,
+        SM,
+        EO,
+        Mixed
+    }
+
+    /// <summary>When the cost engine is asked to work.</summary>
+    public enum FRMode
+    {
+        feRun = 1,
+        feEcon = 2
+    }
+
+    /// <summary>The kinds of file the engine exports.</summary>
+    public enum ExportFileType
+    {
+        ControlPanel
+    }
+
+    /// <summary>The styles of the engine's file dialog.</summary>
+    public enum FileDialogStyle
+    {
+        APFileSaveAs
+    }
+
+    /// <summary>The engine's run control panel; no engine here: nothing runs and every query gives the default.</summary>
+    public partial class ControlPanel : IDisposable
+    {
+        public ControlPanel(EOOptions options) { }
+
+        public static void AllowPopInputMsg(bool allow) { }
+        public static void EORun() { }
+        public static int GetRunClass() { return 0; }
+        /// <summary>Whether the engine runs in its normal (not equation-oriented) mode; with no engine, the normal mode.</summary>
+        public static bool IsNormalRun() { return true; }
+        public static void RunAuto(bool inOpenOrNew) { }
+        public static void RunNormal() { }
+
+        public void Dispose() { }
+        public string GetComBoxItemList(int combo) { return null; }
+        public int GetParadigm() { return 0; }
+        public int GetStrategy() { return 0; }
+        public void InitializeRunMode(int mode) { }
+        public void OnChangeObjCombo(int combo, string key) { }
+        public void OnChangeRunModeCombo(string key) { }
+        public string RefreshComboItem(int combo) { return null; }
+        public void SetFlowsheetClass() { }
+        public void SetRunMode(int mode) { }
+        public void SetScope(string scope, string tag, bool hadScope) { }
+        public void SetStrategy(int strategy) { }
+
+        public static bool IsSimInEOMode() { return false; }
+
+        public string GetScopeFullName() { return null; }
+    }
+
+    public partial class EDRHeatExchangerHelp
+    {
+        /// <summary>Ends the exchanger design session; none runs here.</summary>
+        public void endBjac() { }
+
+        public bool IsEnabled() { return false; }
+
+        public void setRunStat(bool runBefore) { }
+
+        /// <summary>Runs the exchanger design on the case file; no engine here, so 0.</summary>
+        public int RunEDRHeatExchanger(string fileName) { return 0; }
+
+        public void GetBjacVer(out string iniFile) { iniFile = null; }
+    }
+
+    /// <summary>The property database editor's set-up; no editor is installed here.</summary>
+    public static partial class APEDInstalled
+    {
+        public static int GetAPEDInstalled() { return 0; }
+        public static void GetAPEDMessage(int code, out string message) { message = null; }
+        public static void InitializeAped(out int code, out bool startEditor, out string message, out string messagePath)
+        {
+            code = 0;
+            startEditor = false;
+            message = null;
+            messagePath = null;
+        }
+    }
+
+    /// <summary>The "don't ask again" answers the engine keeps; none are kept here.</summary>
+    public static partial class DontAskAgain
+    {
+        public static int? GetSettingValue(string key, int defaultValue) { return null; }
+        public static void SetSettingValue(string key, int value, int scope, int flags, IntPtr owner) { }
+    }
+
+    /// <summary>The engine's registry and global helpers; no engine here.</summary>
+    public static partial class UtilityHelper
+    {
+        public static void CreateStartupdirEntryInRegistor() { }
+        /// <summary>The files stored with the case; none are known without the engine.</summary>
+        public static List<string> ExtractAssociatedFileList(string casePath) { return new List<string>(); }
+        public static void SetFlowsheetModeGlobalPointer(string mode) { }
+        /// <summary>The engine's global text of the name; none without the engine.</summary>
+        public static string StringGetGlobalPointer(string name) { return null; }
+    }
+
+    /// <summary>How the engine's file dialog treats the current folder.</summary>
+    public enum FileDialogChangeDir
+    {
+        ChangeDir,
+        NoChangeDir
+    }
+    /// <summary>The codes of the engine's wait cursor.</summary>
+    public static partial class AppProgressIndicator
+    {
+        public const int Clear = 0;
+        public const int Set = 1;
+    }
+
+    /// <summary>The engine's product codes.</summary>
+    public enum ProductCodeConstants
+    {
+        PC_APIWEB = 1
+    }
+
+    /// <summary>A variable the engine's find hands out: its name, its path alias and the units row of its type.</summary>
+    public partial class PropertyItem
+    {
+        public string Name { get; set; }
+
+        public string Alias { get; set; }
+
+        public int UnitRow { get; set; }
+    }
+
+    /// <summary>The engine's codes for the document's wait cursor.</summary>
+    public static partial class WaitCursorFlag
+    {
+        public const int NORMAL = 0;
+        public const int WAIT = 1;
+    }
+
+    /// <summary>The engine's stream summary.</summary>
+    public static partial class StreamSummaryWrapper
+    {
+        /// <summary>The unit rows of a property; no engine here, so none.</summary>
+        public static List<int> GetUnitRows(string propertyEngineName)
+        {
+            return new List<int>();
+        }
+    }
+
+    /// <summary>The engine's equation-oriented variables of a block.</summary>
+    public static partial class EOVariableUtils
+    {
+        /// <summary>The EO parameter of the block that the variable path names; no engine here, so none.</summary>
+        public static string GetEOBlockParameters(string blockName, string variablePath)
+        {
+            return string.Empty;
+        }
+
+        /// <summary>The EO variable of the block that the variable path names; no engine here, so none.</summary>
+        public static string GetEOBlockVariables(string blockName, string variablePath)
+        {
+            return string.Empty;
+        }
+    }
+
+    /// <summary>The kinds of TDE results: pure component, binary and ternary mixture.</summary>
+    public enum TDEResultType { Pure = 1, Binary_Mixed = 2, Ternary_Mixed = 3 }
+
+    /// <summary>The tabs of the pure component results.</summary>
+    public enum TDEResultsTabType { ParametersTab = 1, ExperimentalDataTab = 2, PredictedValuesTab = 3, EvaluatedResultsTab = 4 }
     /// <summary>What a stream summary form on the flowsheet reports on.</summary>
     public enum StreamReportType
     {
@@ -1653,11 +1438,6 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         BLOCK = 2,
         STREAM = 3
     }
-}
-
-namespace BelneLia.LanroVex.UnmanagedWrapper
-{
-    using System.Collections.Generic;
 
     /// <summary>The messages the host sends the engine's run.</summary>
     public enum MessageFromAptsim
@@ -1706,65 +1486,10 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         public void EOOptionsNoCreep() { }
     }
 
-    public static partial class HelperFuncs
-    {
-        /// <summary>Whether a run goes ahead with incomplete input (1) or not (0); no engine here, so not.</summary>
-        public static int GetRunAnyWayValue() { return 0; }
-
-        public static void MMGetVarGrpIds(out IList<string> groupIds) { groupIds = null; }
-
-        public static void MMGetFVNVarIdNamesGivenGroupId(string groupId, out IList<string> variableIdNames) { variableIdNames = null; }
-
-        public static void MMGetVarAttrGivenGroupIdAndVarName(string groupId, string variableName, string attributeName, out string value) { value = null; }
-    }
-
-    public static partial class MmgSor
-    {
-        /// <summary>Whether the engine's yes/no dialog of a run is up (1) or not (0); no engine here, so not.</summary>
-        public static int MMGRInqIsSbSimYesNoDlgRaised() { return 0; }
-    }
-
-    public partial class ControlPanel
-    {
-        public static bool IsSimInEOMode() { return false; }
-
-        public string GetScopeFullName() { return null; }
-    }
-
-    public static partial class SimHelper
-    {
-        /// <summary>Whether the block is in a batch hierarchy (1) or not (0); no engine here, so not.</summary>
-        public static int SimIsBlockInBatchHierarchyM(string blockId) { return 0; }
-    }
-
-    public static partial class EOScript
-    {
-        /// <summary>Runs the equation-oriented command on the engine's thread; no engine here.</summary>
-        public static void EOCommandThreaded(string command) { }
-    }
-
     public partial class FlareAnalysisHelp
     {
         public bool IsEnabled() { return false; }
 
         public bool RunFlareAnalysis(string fileName) { return false; }
-    }
-
-    public partial class EDRHeatExchangerHelp
-    {
-        public bool IsEnabled() { return false; }
-
-        public void setRunStat(bool runBefore) { }
-
-        /// <summary>Runs the exchanger design on the case file; no engine here, so 0.</summary>
-        public int RunEDRHeatExchanger(string fileName) { return 0; }
-
-        public void GetBjacVer(out string iniFile) { iniFile = null; }
-    }
-
-    public static partial class MMPFSHelper
-    {
-
-        public static Dictionary<string, string> TraversalBlockReconcileNodes(object node) { return new Dictionary<string, string>(); }
     }
 }

@@ -3,6 +3,8 @@ using Microsoft.Practices.Composite.Modularity;
 
 namespace BelneLia.LanroVex.WpfSimdll
 {
+    using System.Collections.Generic;
+    using System.Windows;
     /// <summary>A stand-in module: the program's module catalog names it; it has nothing to start.</summary>
     public partial class SimdllModule : IModule
     {
@@ -10,12 +12,6 @@ namespace BelneLia.LanroVex.WpfSimdll
         {
         }
     }
-}
-
-namespace BelneLia.LanroVex.WpfSimdll
-{
-    using System.Collections.Generic;
-    using System.Windows;
 
     /// <summary>The engine's prompt before reinitializing a run; the stand-in has no text of its own.</summary>
     public static partial class Reinit

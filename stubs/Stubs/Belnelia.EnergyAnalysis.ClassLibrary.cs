@@ -6,10 +6,6 @@ namespace Belnelia.EnergyAnalysis.ClassLibrary
     public partial interface ISimulationServices
     {
     }
-}
-
-namespace Belnelia.EnergyAnalysis.ClassLibrary
-{
     /// <summary>The flowsheet and utility names the energy analysis reads from the simulation; kept as set.</summary>
     public partial class HYSYSParameters
     {

@@ -3,6 +3,7 @@ using Microsoft.Practices.Composite.Modularity;
 
 namespace Belnelia.EnergyAnalysis.Integration
 {
+    using BelneLia.ActivationDashboard.Infrastructure.Contracts;
     /// <summary>The energy analysis module (the catalog's "EACModule"); it registers itself as the energy analysis the shell and the dashboard resolve, and the one set of analysis parameters they share.</summary>
     public partial class StartEnergyAnalysis : IModule
     {
@@ -19,10 +20,6 @@ namespace Belnelia.EnergyAnalysis.Integration
             Microsoft.Practices.Unity.UnityContainerExtensions.RegisterType<Belnelia.EnergyAnalysis.ClassLibrary.HYSYSParameters>(_container, new Microsoft.Practices.Unity.ContainerControlledLifetimeManager());
         }
     }
-}
-
-namespace Belnelia.EnergyAnalysis.Integration
-{
 
     /// <summary>The energy analysis as the shell drives it.</summary>
     public partial interface IEnergyAnalysis
@@ -102,19 +99,10 @@ namespace Belnelia.EnergyAnalysis.Integration
         {
         }
     }
-}
-
-namespace Belnelia.EnergyAnalysis.Integration
-{
     public partial interface IEnergyAnalysis
     {
         void RemoveClosedFile(string caseFilePath);
     }
-}
-
-namespace Belnelia.EnergyAnalysis.Integration
-{
-    using BelneLia.ActivationDashboard.Infrastructure.Contracts;
 
     public partial class StartEnergyAnalysis : IAuxiliaryFilesProvider
     {

@@ -88,12 +88,6 @@ namespace Belnelia.EnergyAnalysis.UserInterface
             public EACTreeNodeRibbonStatus Status { get; set; }
         }
     }
-}
-
-namespace Belnelia.EnergyAnalysis.UserInterface
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
 
     public partial class DataSourceChangedEventArgs : EventArgs
     {
@@ -126,10 +120,6 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         public object State { get; set; }
     }
     public partial class UpdateTreeEvent : CompositePresentationEvent<UpdateTreeEventArgs> { }
-}
-
-namespace Belnelia.EnergyAnalysis.UserInterface
-{
 
     /// <summary>Values the shell reads.</summary>
     public enum OperationEnum
@@ -235,6 +225,10 @@ namespace Belnelia.EnergyAnalysis.UserInterface
         public void Restore(Microsoft.Practices.Unity.IUnityContainer container, string path, bool displayConfigurationError = false, bool forceRestoreResults = false)
         {
         }
+
+        public void Save(Microsoft.Practices.Unity.IUnityContainer container)
+        {
+        }
     }
 
     public partial interface IEOVariableListPresenter
@@ -306,18 +300,5 @@ namespace Belnelia.EnergyAnalysis.UserInterface
     public enum WorkflowControlState
     {
         Enabled
-    }
-}
-
-namespace Belnelia.EnergyAnalysis.UserInterface
-{
-
-    /// <summary>The energy analysis's part of a case file; the stand-in holds no entries.</summary>
-    public partial class CaseDocument
-    {
-
-        public void Save(Microsoft.Practices.Unity.IUnityContainer container)
-        {
-        }
     }
 }

@@ -19,12 +19,6 @@ namespace Belnelia.ExchangerDesign.Infrastructure.Events
     public partial class RenameEvent : CompositePresentationEvent<RenameEventArgs>
     {
     }
-}
-
-namespace Belnelia.ExchangerDesign.Infrastructure.Events
-{
-    using System;
-    using Microsoft.Practices.Composite.Presentation.Events;
 
     public partial class ConsoleEventArgs : EventArgs
     {

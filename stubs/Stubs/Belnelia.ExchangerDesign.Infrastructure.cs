@@ -5,10 +5,6 @@ namespace Belnelia.ExchangerDesign.Infrastructure
     public partial interface IExchangerDesignProvider
     {
     }
-}
-
-namespace Belnelia.ExchangerDesign.Infrastructure
-{
     public static partial class ExchangerDesignProviderExtensions
     {
         /// <summary>The design object of the given kind for a block, as a COM interface pointer; without the design program there is none (zero).</summary>

@@ -10,10 +10,6 @@ namespace FimmtopForManaged
         {
         }
     }
-}
-
-namespace FimmtopForManaged
-{
     /// <summary>Rewrites a complex case path before the native side reads it.</summary>
     public partial interface IComplexCxsPathPreprocessor
     {

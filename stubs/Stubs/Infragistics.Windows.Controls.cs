@@ -14,6 +14,8 @@ namespace Infragistics.Windows.Controls
         VerticalOnly,
         Both
     }
+
+    public partial class TabItemEx { }
 }
 
 namespace Infragistics.Windows
@@ -43,10 +45,4 @@ namespace Infragistics.Windows
             return null;
         }
     }
-}
-
-namespace Infragistics.Windows.Controls
-{
-
-    public partial class TabItemEx { }
 }

@@ -103,10 +103,6 @@ namespace Infragistics.Windows.DataPresenter
 
         public object Label { get; set; }
     }
-}
-
-namespace Infragistics.Windows.DataPresenter
-{
 
     public partial class DataRecordCellArea { }
 

@@ -331,6 +331,8 @@ namespace Infragistics.Windows.Ribbon
         public TextAlignment HorizontalTextAlignment { get; set; }
 
         public GalleryItemTextDisplayMode TextDisplayMode { get; set; }
+
+        public Style GalleryItemPresenterStyle { get; set; }
     }
 
     public partial class GalleryItem : DependencyObject
@@ -344,6 +346,8 @@ namespace Infragistics.Windows.Ribbon
         public GalleryItemSettings Settings { get; set; }
 
         public object Tag { get; set; }
+
+        public int ColumnSpan { get; set; }
     }
 
     /// <summary>A gallery of items; clicking one raises ItemClicked.</summary>
@@ -489,6 +493,54 @@ namespace Infragistics.Windows.Ribbon
 
         public System.Windows.Visibility FooterSeparatorVisibility { get; set; }
     }
+
+    public partial class ApplicationMenuPresenter : Control { }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum ToolLocation
+    {
+        Unknown
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum RibbonToolSizingMode
+    {
+        ImageAndTextLarge
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum TextPlacement
+    {
+        Below,
+        BelowImage
+    }
+
+    /// <summary>Values the shell reads.</summary>
+    public enum GalleryItemTextDisplayMode
+    {
+        Always,
+        WhenActiveOrHot
+    }
+
+    /// <summary>Shows one item of a gallery.</summary>
+    public partial class GalleryItemPresenter : ContentControl
+    {
+    }
+
+    /// <summary>The items of a gallery, found by their keys.</summary>
+    public partial class GalleryItemCollection : ObservableCollection<GalleryItem>
+    {
+        public bool ContainsKey(string key)
+        {
+            return System.Linq.Enumerable.Any(this, i => i.Key == key);
+        }
+
+        public void AddRange(System.Collections.Generic.IEnumerable<GalleryItem> items)
+        {
+            foreach (var item in items)
+                Add(item);
+        }
+    }
 }
 
 namespace Infragistics.Windows.Ribbon.Events
@@ -521,76 +573,5 @@ namespace Infragistics.Windows.Ribbon.Events
         public RibbonTabItem NewSelectedRibbonTabItem { get; private set; }
 
         public RibbonTabItem PreviousSelectedRibbonTabItem { get; private set; }
-    }
-}
-
-namespace Infragistics.Windows.Ribbon
-{
-
-    public partial class ApplicationMenuPresenter : Control { }
-
-    /// <summary>Values the shell reads.</summary>
-    public enum ToolLocation
-    {
-        Unknown
-    }
-
-    /// <summary>Values the shell reads.</summary>
-    public enum RibbonToolSizingMode
-    {
-        ImageAndTextLarge
-    }
-
-    /// <summary>Values the shell reads.</summary>
-    public enum TextPlacement
-    {
-        Below,
-        BelowImage
-    }
-
-    /// <summary>Values the shell reads.</summary>
-    public enum GalleryItemTextDisplayMode
-    {
-        Always,
-        WhenActiveOrHot
-    }
-}
-
-namespace Infragistics.Windows.Ribbon
-{
-    public partial class GalleryItemSettings
-    {
-
-        public Style GalleryItemPresenterStyle { get; set; }
-    }
-
-    /// <summary>Shows one item of a gallery.</summary>
-    public partial class GalleryItemPresenter : ContentControl
-    {
-    }
-
-    public partial class GalleryItem : DependencyObject
-    {
-
-        public int ColumnSpan { get; set; }
-    }
-}
-
-namespace Infragistics.Windows.Ribbon
-{
-
-    /// <summary>The items of a gallery, found by their keys.</summary>
-    public partial class GalleryItemCollection : ObservableCollection<GalleryItem>
-    {
-        public bool ContainsKey(string key)
-        {
-            return System.Linq.Enumerable.Any(this, i => i.Key == key);
-        }
-
-        public void AddRange(System.Collections.Generic.IEnumerable<GalleryItem> items)
-        {
-            foreach (var item in items)
-                Add(item);
-        }
     }
 }

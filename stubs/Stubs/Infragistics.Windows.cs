@@ -53,17 +53,6 @@ namespace Infragistics.Windows
             }
             return null;
         }
-    }
-}
-
-namespace Infragistics.Windows
-{
-    using System;
-    using System.Windows;
-    using System.Windows.Media;
-
-    public static partial class Utilities
-    {
 
         /// <summary>The first element below the element (breadth first) of the given type, in the visual tree.</summary>
         public static DependencyObject GetDescendantFromType(DependencyObject descendant, Type type, bool allowSubclasses)

@@ -14,30 +14,12 @@ namespace ValvoTec.Infrastructure
         public const string MessageViewFactory = "MessageViewFactory";
         public const string PromptViewFactory = "PromptViewFactory";
         public const string ViewModelDumpFactory = "ViewModelDumpFactory";
-    }
-}
 
-namespace ValvoTec.Infrastructure
-{
-    public static partial class ScreenFactoryKeys
-    {
         public const string TDEDialogScreenFactory = "TDEDialogScreenFactory";
         public const string TdeEvaluateResultScreenFactory = "TdeEvaluateResultScreenFactory";
-    }
-}
 
-namespace ValvoTec.Infrastructure
-{
-    public static partial class ScreenFactoryKeys
-    {
         public const string NewFlowsheetScreenFactory = "NewFlowsheetScreenFactory";
-    }
-}
 
-namespace ValvoTec.Infrastructure
-{
-    public static partial class ScreenFactoryKeys
-    {
         public const string ApwnPlotScreenFactory = "ApwnPlotScreenFactory";
         public const string ApwnPlotWizardScreenFactory = "ApwnPlotWizardScreenFactory";
         public const string Apwn3DPlotScreenFactory = "Apwn3DPlotScreenFactory";

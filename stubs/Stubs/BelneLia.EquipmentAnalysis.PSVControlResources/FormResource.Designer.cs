@@ -10,8 +10,7 @@
 
 namespace BelneLia.EquipmentAnalysis.PSVControlResources {
     using System;
-    
-    
+
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
     /// </summary>

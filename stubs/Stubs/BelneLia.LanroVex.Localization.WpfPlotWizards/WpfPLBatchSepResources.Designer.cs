@@ -10,8 +10,7 @@
 
 namespace BelneLia.LanroVex.Localization.WpfPlotWizards {
     using System;
-    
-    
+
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
     /// </summary>
