@@ -468,21 +468,25 @@ namespace Infragistics.Windows.Ribbon
     /// <summary>A text editor tool of the ribbon: its text shows its value in its format.</summary>
     public partial class TextEditorTool : TextBox
     {
-        private object _value;
+        public static readonly DependencyProperty ValueProperty = DependencyProperty.Register("Value", typeof(object), typeof(TextEditorTool),
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, null, (d, value) => ((TextEditorTool)d).ShowValue(value)));
 
         public string Format { get; set; }
 
         public object Value
         {
-            get { return _value; }
-            set
-            {
-                _value = value;
-                var formattable = value as IFormattable;
-                Text = value == null ? string.Empty
-                    : formattable != null ? formattable.ToString(Format, System.Globalization.CultureInfo.CurrentCulture)
-                    : value.ToString();
-            }
+            get { return GetValue(ValueProperty); }
+            set { SetValue(ValueProperty, value); }
+        }
+
+        // Each value set, even an unchanged one, shows the value again in the editor's text.
+        private object ShowValue(object value)
+        {
+            var formattable = value as IFormattable;
+            Text = value == null ? string.Empty
+                : formattable != null ? formattable.ToString(Format, System.Globalization.CultureInfo.CurrentCulture)
+                : value.ToString();
+            return value;
         }
     }
 
