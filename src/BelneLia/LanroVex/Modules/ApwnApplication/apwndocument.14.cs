@@ -374,6 +374,8 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                                            {
                                                var vm = this.UnityContainer.Resolve<IApwnSimulationViewModel>();
                                                vm.OnSimStopped();
+                                               // The prompt: its Activate button activates economics, and its check box keeps it from showing again.
+                                               new BelneLia.LanroVex.Modules.ApwnDialogs.EconomicAnalysisDialog { Owner = System.Windows.Application.Current.MainWindow }.ShowDialog();
                                                // Show Economics tab if Economics Screen docked in application.
                                                if (this.IsEconomicsAnalysisActivated)
                                                {
