@@ -58,6 +58,93 @@ namespace Tests
             Assert.Null(catalog.GetNodeMetadata("NO-SUCH-BLOCK"));
         }
 
+        /// <summary>A case that answers the values set in it, by path and attribute.</summary>
+        private class CaseProvider : BelneLia.AspenCxs.CxsViewModel.CxsDataProvider
+        {
+            public readonly Dictionary<string, object> Values = new Dictionary<string, object>();
+
+            public override object BatchGet(string path, string type = "value", string units = null)
+            {
+                object value;
+                return Values.TryGetValue(path + "|" + type, out value) ? value : null;
+            }
+        }
+
+        private static List<string> Children(ApwnBrowserMetadataCatalog catalog, string parentId, string parentPath, string[] childPaths, CaseProvider provider)
+        {
+            return ApwnBrowserNodeData.MatchChildren(catalog, parentId, parentPath, childPaths, provider, m => true)
+                .Select(c => c.Key.NodeId + "@" + c.Value).ToList();
+        }
+
+        [Fact]
+        public void SimulationTreeHasItsSectionsAndARecordAddedAfterItsFolderOpened()
+        {
+            // The flowsheet root's child paths; Setup and Convergence have no matching rules.
+            var catalog = new ApwnBrowserMetadataCatalog(ContainerWithApplication());
+            var provider = new CaseProvider();
+            var top = Children(catalog, "RootNode", "Top.appModelV8",
+                new[] { "Top.appModelV8.Setup", "Top.appModelV8.Properties.Prop-Sets", "Top.appModelV8.Blocks", "Top.appModelV8.Convergence" }, provider);
+            Assert.Contains("RootNode.Setup@Top.appModelV8.Setup", top);
+            Assert.Contains("RootNode.Convergence@Top.appModelV8.Convergence", top);
+            Assert.Contains("RootNode.Prop-Sets@Top.appModelV8.Properties.Prop-Sets", top);
+            Assert.Contains("RootNode.Blocks@Top.appModelV8.Blocks", top);
+
+            // The engine writes block types in mixed case; a block added later changes the child paths.
+            provider.Values["Top.appModelV8.Blocks|child_ids"] = new[] { "B1" };
+            provider.Values["Top.appModelV8.Blocks.B1|type"] = "RadFrac";
+            var opened = ApwnBrowserNodeData.ChildIdPaths(provider, "Top.appModelV8.Blocks");
+            Assert.Equal(new[] { "RADFRAC@Top.appModelV8.Blocks.B1" }, Children(catalog, "RootNode.Blocks", "Top.appModelV8.Blocks", opened, provider));
+
+            provider.Values["Top.appModelV8.Blocks|child_ids"] = new[] { "B1", "B2" };
+            provider.Values["Top.appModelV8.Blocks.B2|type"] = "Heater";
+            var now = ApwnBrowserNodeData.ChildIdPaths(provider, "Top.appModelV8.Blocks");
+            Assert.False(now.SequenceEqual(opened));
+            Assert.Equal(new[] { "HEATER@Top.appModelV8.Blocks.B2", "RADFRAC@Top.appModelV8.Blocks.B1" },
+                Children(catalog, "RootNode.Blocks", "Top.appModelV8.Blocks", now, provider).OrderBy(c => c));
+        }
+
+        [Fact]
+        public void NodeStatusIsReadAtItsStatusPathsAndItsBitsGiveImageAndCompleteness()
+        {
+            var catalog = new ApwnBrowserMetadataCatalog(ContainerWithApplication());
+            var provider = new CaseProvider();
+
+            // Setup's status joins Setup's, Comp-Groups' and Comp-Lists' ("@parent.Setup" is Setup itself).
+            var setup = catalog.GetNodeMetadata("RootNode.Setup");
+            provider.Values["Top.appModelV8.Setup|status_code"] = 0;
+            provider.Values["Top.appModelV8.Components.Comp-Groups|status_code"] = 64;
+            object status = ApwnBrowserNodeData.ReadStatus(provider, "Top.appModelV8.Setup", setup);
+            Assert.Equal(64, status);
+            Assert.Equal(NodeStatus.InputIncomplete, ApwnBrowserNodeData.ImageState(status, setup.FormFilter));
+            Assert.False(ApwnBrowserNodeData.IsComplete(provider, "Top.appModelV8.Setup", setup, status));
+            Assert.Equal(NodeStatus.Neutral, ApwnBrowserNodeData.ImageState(ApwnBrowserNodeData.ReadStatus(provider, "Top.appModelV8.Blocks.B9", null), BrowserFormType.Mixed));
+
+            // A heat stream's input is complete when its checks MN1 and LOAD are met and its status is.
+            var heatInput = catalog.GetNodeMetadata("HEAT.Input");
+            provider.Values["Top.appModelV8.Streams.Q1.CC Nodes.MN1|value"] = 1;
+            provider.Values["Top.appModelV8.Streams.Q1.CC Nodes.LOAD|value"] = 0;
+            Assert.False(ApwnBrowserNodeData.IsComplete(provider, "Top.appModelV8.Streams.Q1", heatInput, 0));
+            provider.Values["Top.appModelV8.Streams.Q1.CC Nodes.LOAD|value"] = 1;
+            Assert.True(ApwnBrowserNodeData.IsComplete(provider, "Top.appModelV8.Streams.Q1", heatInput, 0));
+            Assert.False(ApwnBrowserNodeData.IsComplete(provider, "Top.appModelV8.Streams.Q1", heatInput, 64));
+
+            // Results: an error over a warning, no results on a results form, complete input on a mixed node.
+            Assert.Equal(NodeStatus.ResultsError, ApwnBrowserNodeData.ImageState(32 | 4, BrowserFormType.Results));
+            Assert.Equal(NodeStatus.NoResults, ApwnBrowserNodeData.ImageState(2, BrowserFormType.Results));
+            Assert.Equal(NodeStatus.InputComplete, ApwnBrowserNodeData.ImageState(8, BrowserFormType.Mixed));
+            Assert.Equal(NodeStatus.Deactivated, ApwnBrowserNodeData.ImageState(4096 | 64, BrowserFormType.Input));
+        }
+
+        [Fact]
+        public void SelectingABlockOrStreamNamesItAndItsFlowsheetForTheDrawing()
+        {
+            var block = ApwnBrowserNodeData.TreeSelection("Top.appModelV8.Blocks.H1.Data.Blocks.B1");
+            Assert.Equal(new object[] { "B1", "H1", 1 }, new object[] { block.TreeNodeName, block.TreeNodeSubject, block.TreeNodeType });
+            var stream = ApwnBrowserNodeData.TreeSelection("Top.appModelV8.Streams.S1");
+            Assert.Equal(new object[] { "S1", "", 2 }, new object[] { stream.TreeNodeName, stream.TreeNodeSubject, stream.TreeNodeType });
+            Assert.Null(ApwnBrowserNodeData.TreeSelection("Top.appModelV8.Blocks"));
+        }
+
         [Fact]
         public void BatchSepPlotRecordsKeepTheirAttributesPerPlotId()
         {

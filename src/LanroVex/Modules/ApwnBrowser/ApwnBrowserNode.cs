@@ -30,6 +30,7 @@ namespace LanroVex.Modules.ApwnBrowser
         private ViewsFilterOption _filterOption = ViewsFilterOption.None;
         private ShowFormEventArgs _showFormEventArgs;
         private string _nodeType;
+        private string[] _childPaths;
 
         /// <summary>
         /// The last block or stream selected in the tree (its name, flowsheet and object type), which
@@ -167,14 +168,37 @@ namespace LanroVex.Modules.ApwnBrowser
         public object StatusCode { get; set; }
 
         /// <summary>
-        /// A node counts as complete unless its status says its required input is incomplete.
+        /// A node is complete when its completion checks (CCPaths) are met, and its status too where
+        /// the metadata says so; a node without completion checks, when its status is.
         /// </summary>
         public bool IsComplete
         {
             get
             {
                 UpdateStatus();
-                return CxsConverter.ValueToInt32(StatusCode) != (int)NodeStatus.InputIncomplete;
+                return ApwnBrowserNodeData.IsComplete(Provider, DataPathResolved, NodeMetadata, StatusCode);
+            }
+        }
+
+        /// <summary>
+        /// A block or stream selected in the tree is selected in the open flowsheets, and in those
+        /// opened later; one of its forms is not.
+        /// </summary>
+        public override bool IsSelected
+        {
+            get { return base.IsSelected; }
+            set
+            {
+                var selection = value && (Parent == null || Parent.DataPathResolved != DataPathResolved)
+                    ? ApwnBrowserNodeData.TreeSelection(DataPathResolved) : null;
+                if (selection != null)
+                {
+                    m_staticTreeNodeName = selection.TreeNodeName;
+                    m_staticTreeNodeSubject = selection.TreeNodeSubject;
+                    m_staticTreeNodeType = selection.TreeNodeType;
+                    EventAggregator.GetEvent<NavigatorPanelTreeSelectedChangedEvent>().Publish(selection);
+                }
+                base.IsSelected = value;
             }
         }
 
@@ -260,6 +284,7 @@ namespace LanroVex.Modules.ApwnBrowser
             }
             Text = KeyReadOnly;
             UpdateShowFormEventArgs();
+            UpdateStatus();
             UpdateImage();
             InitializeVisibility();
         }
@@ -269,16 +294,15 @@ namespace LanroVex.Modules.ApwnBrowser
         /// </summary>
         protected virtual string[] GetChildPaths()
         {
-            if (Provider == null || DataPathResolved == null)
-            {
-                return new string[0];
-            }
-            var ids = CxsConverter.ValueToStringArray(Provider.BatchGet(DataPathResolved, "child_ids"));
-            if (ids == null)
-            {
-                return new string[0];
-            }
-            return ids.Select(id => CxsPath.CombinePaths(DataPathResolved, id)).ToArray();
+            return ApwnBrowserNodeData.ChildIdPaths(Provider, DataPathResolved);
+        }
+
+        /// <summary>
+        /// The child paths the children are matched against: none where the metadata ignores them.
+        /// </summary>
+        private string[] MatchedChildPaths()
+        {
+            return NodeMetadata.IgnoreChildPaths ? new string[0] : GetChildPaths();
         }
 
         /// <summary>
@@ -292,89 +316,22 @@ namespace LanroVex.Modules.ApwnBrowser
                 old.Dispose();
             }
             children.Clear();
+            _childPaths = null;
             if (NodeMetadata == null || Provider == null)
             {
                 return;
             }
 
-            var catalog = UnityContainer.Resolve<IApwnBrowserMetadataCatalog>();
-            string parentId = NodeMetadata.NodeId;
-            string[] childPaths = NodeMetadata.IgnoreChildPaths ? new string[0] : GetChildPaths();
-            var created = new List<ApwnBrowserNode>();
-
-            foreach (var metadata in catalog.EnumerateNodeMetadata())
-            {
-                if (metadata.IsHidden || !metadata.IsOkayToAddIntoNode(this))
-                {
-                    continue;
-                }
-                if (metadata.MatchingRules == null || metadata.MatchingRules.Count == 0)
-                {
-                    // Sections of a root without rules are found by their relative data path.
-                    if (metadata.RelativeDataPath != null && metadata.NodeId == parentId + "." + CxsPath.LeafId(metadata.RelativeDataPath))
-                    {
-                        string path = ResolveRelativePath(metadata.RelativeDataPath);
-                        if (childPaths.Contains(path))
-                        {
-                            created.Add(CreateChild(metadata, path));
-                        }
-                    }
-                    continue;
-                }
-                foreach (var rule in metadata.MatchingRules.Where(r => r.ParentNodeId == parentId))
-                {
-                    if (rule.MatchMethod == BrowserChildNodeMatchMethod.Always)
-                    {
-                        string path = metadata.RelativeDataPath != null ? ResolveRelativePath(metadata.RelativeDataPath) : DataPathResolved;
-                        created.Add(CreateChild(metadata, path));
-                        continue;
-                    }
-                    foreach (string path in childPaths)
-                    {
-                        if (IsMatch(rule, path))
-                        {
-                            created.Add(CreateChild(metadata, path));
-                        }
-                    }
-                }
-            }
+            _childPaths = MatchedChildPaths();
+            var created = ApwnBrowserNodeData.MatchChildren(UnityContainer.Resolve<IApwnBrowserMetadataCatalog>(), NodeMetadata.NodeId,
+                DataPathResolved, _childPaths, Provider, metadata => metadata.IsOkayToAddIntoNode(this))
+                .Select(child => CreateChild(child.Key, child.Value)).ToList();
 
             // Fixed sections by their ordinal, records by their names in natural order.
             foreach (var node in created.OrderBy(n => n.NodeMetadata.Ordinal)
                 .ThenBy(n => n.KeyReadOnly, Comparer<string>.Create(NaturalOrder.Compare)))
             {
                 children.Add(node);
-            }
-        }
-
-        /// <summary>
-        /// A path relative to this node's record; each leading "@parent." steps up one record, so
-        /// "@parent.Properties.X" under "Top.appModelV8.Components" is "Top.appModelV8.Properties.X".
-        /// </summary>
-        private string ResolveRelativePath(string relativePath)
-        {
-            string basePath = DataPathResolved;
-            while (relativePath.StartsWith("@parent."))
-            {
-                relativePath = relativePath.Substring("@parent.".Length);
-                basePath = CxsPath.ParentPath(basePath);
-            }
-            return CxsPath.CombinePaths(basePath, relativePath);
-        }
-
-        private bool IsMatch(BrowserChildNodeMatchingRule rule, string childPath)
-        {
-            switch (rule.MatchMethod)
-            {
-                case BrowserChildNodeMatchMethod.PerCxsChild:
-                    return true;
-                case BrowserChildNodeMatchMethod.PerCxsChildByName:
-                    return CxsPath.LeafId(childPath) == rule.ChildKey;
-                case BrowserChildNodeMatchMethod.PerCxsChildByType:
-                case BrowserChildNodeMatchMethod.ActiveColumnRating:
-                    return CxsConverter.ValueToString(Provider.BatchGet(childPath, "type")) == rule.ChildKey;
-                default:
-                    return false;
             }
         }
 
@@ -499,31 +456,12 @@ namespace LanroVex.Modules.ApwnBrowser
 
         #region Status and image
 
-        private enum NodeStatus
-        {
-            Neutral = 0,
-            InputIncomplete = 1,
-            InputComplete = 2,
-            ResultsOk = 3,
-            ResultsWarning = 4,
-            ResultsError = 5,
-            InputChanged = 6,
-            NoResults = 7,
-            Deactivated = 8
-        }
-
         private void UpdateStatus()
         {
-            if (Provider == null || DataPathResolved == null)
+            if (Provider != null && DataPathResolved != null)
             {
-                return;
+                StatusCode = ApwnBrowserNodeData.ReadStatus(Provider, DataPathResolved, NodeMetadata);
             }
-            string statusPath = DataPathResolved;
-            if (NodeMetadata != null && NodeMetadata.StatusRelativePath != null && NodeMetadata.StatusRelativePath.Count > 0)
-            {
-                statusPath = CxsPath.CombinePaths(DataPathResolved, NodeMetadata.StatusRelativePath[0]);
-            }
-            StatusCode = Provider.BatchGet(statusPath, "status_code");
         }
 
         /// <summary>
@@ -533,7 +471,7 @@ namespace LanroVex.Modules.ApwnBrowser
         {
             bool folder = NodeMetadata == null || NodeMetadata.ImageSet == BrowserNodeImageSet.Folder
                 || (NodeMetadata.ImageSet == BrowserNodeImageSet.Default && !NodeMetadata.IsLeafResolved);
-            switch ((NodeStatus)CxsConverter.ValueToInt32(StatusCode).GetValueOrDefault())
+            switch (ApwnBrowserNodeData.ImageState(StatusCode, NodeMetadata != null ? NodeMetadata.FormFilter : BrowserFormType.Mixed))
             {
                 case NodeStatus.InputIncomplete:
                     Image = folder ? ImageResources.FolderClosedIncomplete : ImageResources.FormInputIncomplete;
@@ -566,8 +504,8 @@ namespace LanroVex.Modules.ApwnBrowser
         }
 
         /// <summary>
-        /// On a display update the node reads its status again and passes the event to the
-        /// children built so far.
+        /// On a display update the node reads its status again, builds its children again when
+        /// records were added, deleted or renamed under it, and passes the event to its children.
         /// </summary>
         protected internal virtual void OnUpdateDisplayEvent(UpdateDisplayEventArgs args)
         {
@@ -576,6 +514,10 @@ namespace LanroVex.Modules.ApwnBrowser
             InitializeVisibility();
             if (ChildrenCreated)
             {
+                if (_childPaths != null && !MatchedChildPaths().SequenceEqual(_childPaths))
+                {
+                    ResetChildren();
+                }
                 foreach (var child in Children.OfType<ApwnBrowserNode>())
                 {
                     child.OnUpdateDisplayEvent(args);
@@ -746,5 +688,205 @@ namespace LanroVex.Modules.ApwnBrowser
         }
 
         #endregion
+    }
+
+    /// <summary>
+    /// What a node's image shows of its status.
+    /// </summary>
+    internal enum NodeStatus
+    {
+        Neutral,
+        InputIncomplete,
+        InputComplete,
+        ResultsOk,
+        ResultsWarning,
+        ResultsError,
+        InputChanged,
+        NoResults,
+        Deactivated
+    }
+
+    /// <summary>
+    /// What a browser node reads from the metadata catalog and the case: the nodes under it, its
+    /// status and completeness, and the block or stream it stands for. Kept apart from the node,
+    /// whose tree types are WPF's.
+    /// </summary>
+    internal static class ApwnBrowserNodeData
+    {
+        /// <summary>
+        /// The bits of a record's status code, as the flowsheet's object menu reads them
+        /// (_ApwnDocument.POFLowDS.cs); 2 and 8 both mean no results.
+        /// </summary>
+        [Flags]
+        private enum StatusBits
+        {
+            NoResults = 2 | 8,
+            ResultsWarning = 4,
+            InputChanged = 16,
+            ResultsError = 32,
+            InputIncomplete = 64,
+            Deactivated = 4096
+        }
+
+        /// <summary>
+        /// Data paths of the records under a record, from its child ids.
+        /// </summary>
+        public static string[] ChildIdPaths(CxsDataProvider provider, string dataPath)
+        {
+            var ids = provider == null || dataPath == null ? null : CxsConverter.ValueToStringArray(provider.BatchGet(dataPath, "child_ids"));
+            return ids == null ? new string[0] : ids.Select(id => CxsPath.CombinePaths(dataPath, id)).ToArray();
+        }
+
+        /// <summary>
+        /// The nodes under a node, with their data paths: every metadata whose matching rule names
+        /// the node's id as parent, once, or once per child path the rule accepts; a section
+        /// without rules, once, at the child path ending in its relative data path, or else in the
+        /// last part of its id ("RootNode.Setup" at "Top.appModelV8.Setup").
+        /// </summary>
+        public static List<KeyValuePair<BrowserNodeMetadata, string>> MatchChildren(IApwnBrowserMetadataCatalog catalog, string parentId,
+            string parentPath, string[] childPaths, CxsDataProvider provider, Func<BrowserNodeMetadata, bool> accept)
+        {
+            var found = new List<KeyValuePair<BrowserNodeMetadata, string>>();
+            foreach (var metadata in catalog.EnumerateNodeMetadata().Where(m => !m.IsHidden && accept(m)))
+            {
+                if (metadata.MatchingRules == null || metadata.MatchingRules.Count == 0)
+                {
+                    string tail = "." + (metadata.RelativeDataPath ?? CxsPath.LeafId(metadata.NodeId));
+                    string path = CxsPath.ParentPath(metadata.NodeId) == parentId
+                        ? childPaths.FirstOrDefault(p => p.EndsWith(tail, StringComparison.Ordinal)) : null;
+                    if (path != null)
+                    {
+                        found.Add(new KeyValuePair<BrowserNodeMetadata, string>(metadata, path));
+                    }
+                    continue;
+                }
+                foreach (var rule in metadata.MatchingRules.Where(r => r.ParentNodeId == parentId))
+                {
+                    if (rule.MatchMethod == BrowserChildNodeMatchMethod.Always)
+                    {
+                        string path = metadata.RelativeDataPath != null ? ResolveRelativePath(parentPath, metadata.RelativeDataPath) : parentPath;
+                        found.Add(new KeyValuePair<BrowserNodeMetadata, string>(metadata, path));
+                        continue;
+                    }
+                    found.AddRange(childPaths.Where(path => IsMatch(provider, rule, path))
+                        .Select(path => new KeyValuePair<BrowserNodeMetadata, string>(metadata, path)));
+                }
+            }
+            return found;
+        }
+
+        /// <summary>
+        /// A path relative to a record; each leading "@parent." steps up one record, so
+        /// "@parent.Properties.X" under "Top.appModelV8.Components" is "Top.appModelV8.Properties.X".
+        /// </summary>
+        public static string ResolveRelativePath(string basePath, string relativePath)
+        {
+            while (relativePath.StartsWith("@parent."))
+            {
+                relativePath = relativePath.Substring("@parent.".Length);
+                basePath = CxsPath.ParentPath(basePath);
+            }
+            return CxsPath.CombinePaths(basePath, relativePath);
+        }
+
+        /// <summary>
+        /// Types are compared as the engine writes them ("RadFrac" for the "RADFRAC" node), ignoring case.
+        /// </summary>
+        private static bool IsMatch(CxsDataProvider provider, BrowserChildNodeMatchingRule rule, string childPath)
+        {
+            switch (rule.MatchMethod)
+            {
+                case BrowserChildNodeMatchMethod.PerCxsChild:
+                    return true;
+                case BrowserChildNodeMatchMethod.PerCxsChildByName:
+                    return CxsPath.LeafId(childPath) == rule.ChildKey;
+                case BrowserChildNodeMatchMethod.PerCxsChildByType:
+                case BrowserChildNodeMatchMethod.ActiveColumnRating:
+                    return string.Equals(CxsConverter.ValueToString(provider.BatchGet(childPath, "type")), rule.ChildKey, StringComparison.InvariantCultureIgnoreCase);
+                default:
+                    return false;
+            }
+        }
+
+        /// <summary>
+        /// The status code of a node's record, or of the records its metadata's status paths name,
+        /// all of their bits together; null when none has one.
+        /// </summary>
+        public static object ReadStatus(CxsDataProvider provider, string dataPath, BrowserNodeMetadata metadata)
+        {
+            var paths = metadata != null && metadata.StatusRelativePath != null && metadata.StatusRelativePath.Count > 0
+                ? metadata.StatusRelativePath.Select(p => ResolveRelativePath(dataPath, p)) : new[] { dataPath };
+            var codes = paths.Select(p => CxsConverter.ValueToInt32(provider.BatchGet(p, "status_code"))).Where(c => c.HasValue).ToList();
+            return codes.Count == 0 ? null : (object)codes.Aggregate(0, (all, c) => all | c.Value);
+        }
+
+        /// <summary>
+        /// Complete when no completion check reads 0 (a check named without "CC Nodes" lies in the
+        /// record's "CC Nodes", as the navigator's search for incomplete input reads them) and,
+        /// where the metadata uses the status for completion, the status is; without checks, when
+        /// the status is.
+        /// </summary>
+        public static bool IsComplete(CxsDataProvider provider, string dataPath, BrowserNodeMetadata metadata, object statusCode)
+        {
+            bool statusComplete = !Has(statusCode, StatusBits.InputIncomplete);
+            if (provider == null || dataPath == null || metadata == null || metadata.CCPaths == null || metadata.CCPaths.Count == 0)
+            {
+                return statusComplete;
+            }
+            return (statusComplete || metadata.UseStatusForCompletion != true) && metadata.CCPaths.All(cc =>
+            {
+                int at = cc.LastIndexOf("@parent.", StringComparison.Ordinal);
+                string path = cc.Contains(".CC Nodes.") || cc.Contains(".CC_Nodes.") ? cc : cc.Insert(at < 0 ? 0 : at + "@parent.".Length, "CC Nodes.");
+                return CxsConverter.ValueToInt32(provider.BatchGet(ResolveRelativePath(dataPath, path), "value")) != 0;
+            });
+        }
+
+        /// <summary>
+        /// What the image shows: deactivated, then incomplete input; an input node, complete input;
+        /// a results node without results, none, another node, complete input; then changed input,
+        /// an error, a warning or results. Neutral without a status.
+        /// </summary>
+        public static NodeStatus ImageState(object statusCode, BrowserFormType filter)
+        {
+            if (CxsConverter.ValueToInt32(statusCode) == null)
+            {
+                return NodeStatus.Neutral;
+            }
+            if (Has(statusCode, StatusBits.Deactivated))
+            {
+                return NodeStatus.Deactivated;
+            }
+            if (filter != BrowserFormType.Results && Has(statusCode, StatusBits.InputIncomplete))
+            {
+                return NodeStatus.InputIncomplete;
+            }
+            if (filter == BrowserFormType.Input || Has(statusCode, StatusBits.NoResults))
+            {
+                return filter == BrowserFormType.Results ? NodeStatus.NoResults : NodeStatus.InputComplete;
+            }
+            return Has(statusCode, StatusBits.InputChanged) ? NodeStatus.InputChanged
+                : Has(statusCode, StatusBits.ResultsError) ? NodeStatus.ResultsError
+                : Has(statusCode, StatusBits.ResultsWarning) ? NodeStatus.ResultsWarning : NodeStatus.ResultsOk;
+        }
+
+        private static bool Has(object statusCode, StatusBits bits)
+        {
+            return (CxsConverter.ValueToInt32(statusCode).GetValueOrDefault() & (int)bits) != 0;
+        }
+
+        /// <summary>
+        /// The flowsheet selection of a block (type 1) or stream (type 2) record: its id and the
+        /// flowsheet it is drawn in; null for any other record.
+        /// </summary>
+        public static NavigatorPanelTreeSelectedChangedEventArgs TreeSelection(string dataPath)
+        {
+            int type = BelneLia.LanroVex.UtilitiesHelper.ObjectIsBlock(dataPath) ? 1 : BelneLia.LanroVex.UtilitiesHelper.ObjectIsStream(dataPath) ? 2 : 0;
+            return type == 0 ? null : new NavigatorPanelTreeSelectedChangedEventArgs
+            {
+                TreeNodeName = CxsPath.LeafId(dataPath),
+                TreeNodeSubject = BelneLia.LanroVex.UtilitiesHelper.RetrieveFlowshetSubjectFromPath(dataPath),
+                TreeNodeType = type
+            };
+        }
     }
 }
