@@ -377,12 +377,37 @@ namespace BelneLia.LanroVex.MMControls
         }
     }
 
-    /// <summary>The catalog of the program's form controls by prog id; the stand-in holds no forms.</summary>
+    /// <summary>
+    /// The catalog of form controls by prog id: the form classes of the form assemblies that
+    /// FormsManager names (its folder and file filter), each under the prog id its ProgId attribute
+    /// gives, read once.
+    /// </summary>
     public partial class MMFormsCatalog
     {
+        private static Dictionary<string, Type> _forms;
+
+        /// <summary>The form registered under the prog id; null when no form assembly holds one.</summary>
         public virtual Type LookupControlType(string progId)
         {
-            return null;
+            if (_forms == null)
+            {
+                _forms = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
+                if (FormsManager.FormsFolder != null && System.IO.Directory.Exists(FormsManager.FormsFolder))
+                {
+                    foreach (string file in System.IO.Directory.GetFiles(FormsManager.FormsFolder, FormsManager.FormsAssemblyFileFilter ?? "*.dll"))
+                    {
+                        foreach (Type type in System.Reflection.Assembly.LoadFrom(file).GetExportedTypes())
+                        {
+                            foreach (System.Runtime.InteropServices.ProgIdAttribute form in type.GetCustomAttributes(typeof(System.Runtime.InteropServices.ProgIdAttribute), false))
+                            {
+                                _forms[form.Value] = type;
+                            }
+                        }
+                    }
+                }
+            }
+            Type control;
+            return progId != null && _forms.TryGetValue(progId, out control) ? control : null;
         }
     }
 
