@@ -456,6 +456,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
                 this.CreateFontNameList();
 
                 IsSelectMode = this.pfs.GetSelectMode();
+                SelectModelInFlowsheetInitialization();
             }
 
             IsEnableDisplayAids = true;
