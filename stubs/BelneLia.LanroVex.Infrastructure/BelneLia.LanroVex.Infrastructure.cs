@@ -118,8 +118,6 @@ namespace BelneLia.LanroVex.Infrastructure
             get { return _contextualRibbons; }
         }
 
-        public string Header { get; set; }
-
         /// <summary>The active document of the application registered in the screen's container; null where there is none.</summary>
         public IApwnDocument ActiveDocument
         {
