@@ -45,8 +45,16 @@ namespace BelneLia.EquipmentAnalysis.UserInterface.PSVBrowser.New
 
         public StreamInformation StreamInfo { get; set; }
     }
+    /// <summary>The safety navigator view, the group "PSVPlus" of the shell's navigator bar.</summary>
     public partial class PSVTreeNavigatorView : NavigatorView
     {
+        public PSVTreeNavigatorView(PSVTreeNavigatorViewModel viewModel)
+        {
+            Header = "Safety Analysis";
+            Key = "PSVPlus";
+            ViewModel = viewModel;
+        }
+
         /// <summary>The view's model; kept as set.</summary>
         public object ViewModel { get; set; }
     }

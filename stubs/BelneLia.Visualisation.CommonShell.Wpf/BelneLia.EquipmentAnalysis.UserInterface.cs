@@ -1,10 +1,33 @@
-// Stand-in for the screens of the equipment analysis (PSV) user interface library
-// (BelneLia.EquipmentAnalysis.UserInterface) that are subjects of the shell's screens.
+// Stand-in for the parts of the equipment analysis (PSV) user interface library
+// (BelneLia.EquipmentAnalysis.UserInterface) that use the shell: its module, which registers the
+// safety navigator view, and the subjects of its screens.
 using BelneLia.Visualisation.CommonShell;
+using Microsoft.Practices.Composite.Modularity;
+using Microsoft.Practices.Unity;
 using PSVSizingEngine;
 
 namespace BelneLia.EquipmentAnalysis.UserInterface
 {
+    /// <summary>
+    /// A stand-in module: the program's module catalog names it; it registers the one safety
+    /// application the program resolves and the safety navigator view ("PSVPlus").
+    /// </summary>
+    public partial class PSVPlusModule : IModule
+    {
+        private readonly IUnityContainer _container;
+
+        public PSVPlusModule(IUnityContainer container)
+        {
+            _container = container;
+        }
+
+        public void Initialize()
+        {
+            _container.RegisterType<PSVApplication>(new ContainerControlledLifetimeManager());
+            _container.Resolve<ICommonShellViewRegistry>().RegisterViewWithRegion(CommonShellRegions.NavigatorRegion, typeof(PSVBrowser.New.PSVTreeNavigatorView));
+        }
+    }
+
     /// <summary>The ids of the relief library's views.</summary>
     public static partial class PSVctrlIDs
     {

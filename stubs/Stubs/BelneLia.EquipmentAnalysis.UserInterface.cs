@@ -8,22 +8,6 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
     using System.Collections.Generic;
     using System.Windows;
     using Infragistics.Windows.Ribbon;
-    /// <summary>A stand-in module: the program's module catalog names it; it registers the one safety application the program resolves.</summary>
-    public partial class PSVPlusModule : IModule
-    {
-        private readonly IUnityContainer _container;
-
-        public PSVPlusModule(IUnityContainer container)
-        {
-            _container = container;
-        }
-
-        public void Initialize()
-        {
-            _container.RegisterType<PSVApplication>(new ContainerControlledLifetimeManager());
-        }
-    }
-
     /// <summary>One open safety case.</summary>
     public partial class PSVCase
     {
