@@ -94,10 +94,26 @@ namespace BelneLia.Visualisation.CommonShell
         }
     }
 
-    /// <summary>One navigation group of the shell's navigator bar.</summary>
+    /// <summary>One navigation group of the shell's navigator bar; selecting it asks its bar to open it.</summary>
     public partial class NavigatorView : UserControl
     {
-        public bool IsSelected { get; set; }
+        public static readonly DependencyProperty IsSelectedProperty = DependencyProperty.Register("IsSelected", typeof(bool), typeof(NavigatorView),
+            new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((NavigatorView)d).OnIsSelectedChanged((bool)e.NewValue)));
+
+        public bool IsSelected
+        {
+            get { return (bool)GetValue(IsSelectedProperty); }
+            set { SetValue(IsSelectedProperty, value); }
+        }
+
+        /// <summary>The bar that holds the view.</summary>
+        internal NavigatorBar Owner { get; set; }
+
+        private void OnIsSelectedChanged(bool isSelected)
+        {
+            if (Owner != null)
+                Owner.OnViewIsSelectedChanged(this, isSelected);
+        }
 
         public ShellWorkspace DefaultWorkspace { get; set; }
 
@@ -114,10 +130,30 @@ namespace BelneLia.Visualisation.CommonShell
 
     public partial class NavigatorViewCollection : System.Collections.ObjectModel.ObservableCollection<NavigatorView> { }
 
-    /// <summary>The shell's navigator bar with its navigation groups.</summary>
+    /// <summary>
+    /// The shell's navigator bar: its template holds an outlook bar (PART_OutlookBar) with a group
+    /// for each navigator view. Selecting a view asks the window (SelectedGroupChanging, which may
+    /// cancel), then deselects the others and tells the window (SelectedGroupChanged).
+    /// </summary>
     public partial class NavigatorBar : Control
     {
         private readonly NavigatorViewCollection _navigatorViews = new NavigatorViewCollection();
+
+        private static readonly DependencyPropertyKey SelectedGroupPropertyKey =
+            DependencyProperty.RegisterReadOnly("SelectedGroup", typeof(NavigatorView), typeof(NavigatorBar), new PropertyMetadata(null));
+
+        public static readonly DependencyProperty SelectedGroupProperty = SelectedGroupPropertyKey.DependencyProperty;
+
+        public NavigatorBar()
+        {
+            Template = new ControlTemplate(typeof(NavigatorBar)) { VisualTree = new FrameworkElementFactory(typeof(Infragistics.Windows.OutlookBar.XamOutlookBar), "PART_OutlookBar") };
+            _navigatorViews.CollectionChanged += (sender, e) =>
+            {
+                foreach (NavigatorView view in e.NewItems ?? new NavigatorView[0])
+                    view.Owner = this;
+                AddOutlookBarGroups();
+            };
+        }
 
         public NavigatorViewCollection NavigatorViews
         {
@@ -127,7 +163,55 @@ namespace BelneLia.Visualisation.CommonShell
         /// <summary>The navigator view whose group is open.</summary>
         public NavigatorView SelectedGroup
         {
-            get { return System.Linq.Enumerable.FirstOrDefault(_navigatorViews, view => view.IsSelected); }
+            get { return (NavigatorView)GetValue(SelectedGroupProperty); }
+        }
+
+        internal event EventHandler<SelectedNavigationGroupChangingEventArgs> SelectedGroupChanging;
+
+        internal event Action<NavigatorView, NavigatorView> SelectedGroupChanged;
+
+        internal void OnViewIsSelectedChanged(NavigatorView view, bool isSelected)
+        {
+            var oldGroup = SelectedGroup;
+            if (!isSelected || oldGroup == view)
+            {
+                if (!isSelected && oldGroup == view)
+                    SetValue(SelectedGroupPropertyKey, null);
+                return;
+            }
+            var args = new SelectedNavigationGroupChangingEventArgs { NewGroup = view };
+            if (SelectedGroupChanging != null)
+                SelectedGroupChanging(this, args);
+            if (args.Cancel)
+            {
+                view.IsSelected = false;
+                return;
+            }
+            SetValue(SelectedGroupPropertyKey, view);
+            foreach (var other in _navigatorViews.Where(other => other != view && other.IsSelected).ToList())
+                other.IsSelected = false;
+            if (SelectedGroupChanged != null)
+                SelectedGroupChanged(oldGroup, view);
+        }
+
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            AddOutlookBarGroups();
+        }
+
+        /// <summary>Each navigator view not yet in the outlook bar becomes a group of it, selected together with the view.</summary>
+        private void AddOutlookBarGroups()
+        {
+            var outlookBar = Template.FindName("PART_OutlookBar", this) as Infragistics.Windows.OutlookBar.XamOutlookBar;
+            if (outlookBar == null)
+                return;
+            foreach (var view in _navigatorViews.Where(view => !outlookBar.Groups.Any(group => group.Content == view)).ToList())
+            {
+                var group = new Infragistics.Windows.OutlookBar.OutlookBarGroup { Header = view.Header, Content = view };
+                group.SetBinding(Infragistics.Windows.OutlookBar.OutlookBarGroup.IsSelectedProperty, new System.Windows.Data.Binding("IsSelected") { Source = view, Mode = System.Windows.Data.BindingMode.TwoWay });
+                outlookBar.Groups.Add(group);
+            }
         }
 
         /// <summary>The navigator view registered under a group key, or null.</summary>
@@ -179,10 +263,30 @@ namespace BelneLia.Visualisation.CommonShell
             get { return MainWindows; }
         }
 
-        /// <summary>Builds a main window through the container; it becomes the active window and the container's IShellMainWindow and window of its type.</summary>
+        /// <summary>
+        /// Builds a main window in a child container of the application's; it becomes the active
+        /// window and the container's IShellMainWindow and window of its type. The first window
+        /// opens where, as large and in the state FirstWindowPos/Size/State say.
+        /// </summary>
         public Window CreateMainWindow()
         {
-            var window = (Window)Container.Resolve(ShellMainWindowType);
+            var window = (Window)Container.CreateChildContainer().Resolve(ShellMainWindowType);
+            if (_mainWindows.Count == 0)
+            {
+                if (FirstWindowPos.HasValue)
+                {
+                    window.WindowStartupLocation = WindowStartupLocation.Manual;
+                    window.Left = FirstWindowPos.Value.X;
+                    window.Top = FirstWindowPos.Value.Y;
+                }
+                if (FirstWindowSize.HasValue)
+                {
+                    window.Width = FirstWindowSize.Value.Width;
+                    window.Height = FirstWindowSize.Value.Height;
+                }
+                if (FirstWindowState.HasValue)
+                    window.WindowState = FirstWindowState.Value;
+            }
             var shellWindow = window as IShellMainWindow;
             var commonShellWindow = window as CommonShellWindow;
             if (commonShellWindow != null)
@@ -227,7 +331,7 @@ namespace BelneLia.Visualisation.CommonShell
                 handler(this, new PropertyChangedEventArgs(propertyName));
         }
 
-        /// <summary>Where, how large and in which state the first main window opens; kept as set (no place or size: the default).</summary>
+        /// <summary>Where, how large and in which state the first main window opens (no place or size: the default).</summary>
         protected Point? FirstWindowPos { get; set; }
         protected Size? FirstWindowSize { get; set; }
         protected WindowState? FirstWindowState { get; set; }
@@ -281,6 +385,13 @@ namespace BelneLia.Visualisation.CommonShell
 
         public CommonShellWindow()
         {
+            _navigatorBar.SelectedGroupChanging += (sender, args) =>
+            {
+                args.IsFromScreenSynchronization = SynchronizingNavigationBarWithActiveScreen;
+                OnSelectedNavigationGroupChanging(args);
+            };
+            _navigatorBar.SelectedGroupChanged += (oldGroup, newGroup) => OnSelectedNavigationGroupChanged(oldGroup, newGroup);
+            ScreenManager = CreateDocumentArea();
             Loaded += (sender, e) =>
             {
                 if (_loaded)
@@ -288,7 +399,15 @@ namespace BelneLia.Visualisation.CommonShell
                 _loaded = true;
                 AddRegisteredNavigatorViews();
                 AddRibbonAddIns();
+                UpdateContextualTabGroups();
                 OnFirstLoad();
+                var postTabContent = new StackPanel { Orientation = Orientation.Horizontal };
+                CustomizeRibbonPostTabContent(postTabContent);
+                var contentHost = Content as CommonShellContentHost;
+                if (contentHost != null)
+                    contentHost.RibbonPostTabContent = postTabContent;
+                if (InitialScreenDisplayAction != null)
+                    InitialScreenDisplayAction();
             };
         }
 
@@ -314,22 +433,29 @@ namespace BelneLia.Visualisation.CommonShell
 
         /// <summary>
         /// Activates the open screen that satisfies the key and subject, or (when there is none, or a
-        /// new tab is asked for) creates one through the screen factory catalog; null where no
-        /// screen can be made.
+        /// new tab is asked for) creates one through the screen factory catalog and shows it in the
+        /// document area; null where no screen can be made. A screen asked for in a named pane
+        /// takes the place of the screen that pane held.
         /// </summary>
         public ScreenContentControl ShowScreen(ShowScreenEventArgs args)
         {
             if (args == null)
                 throw new ArgumentNullException("args");
-            var screen = args.CreateNewTab ? null : _screens.FirstOrDefault(s => s.SatisfiesScreenRequirements(args.ScreenFactoryKey, args.ScreenSubject));
+            var screen = args.CreateNewTab ? null : _screens.FirstOrDefault(s => s.SatisfiesScreenRequirements(args.ScreenFactoryKey, args.ScreenSubject)
+                && (args.PaneName == null || s.PaneName == args.PaneName));
             if (screen == null)
             {
+                var paneScreen = args.PaneName == null ? null : FindNamedPaneScreen(args.PaneName);
+                if (paneScreen != null && !CloseScreen(paneScreen))
+                    return null;
                 screen = Container.Resolve<IScreenFactoryCatalog>().CreateScreen(Container, args.ScreenFactoryKey, args.ScreenSubject, args.ScreenState);
                 if (screen == null)
                     return null;
-                _screens.Add(screen);
+                screen.PaneName = args.PaneName;
+                AddScreen(screen);
             }
-            ActiveDocumentScreen = screen;
+            else
+                ActiveDocumentScreen = screen;
             return screen;
         }
 
@@ -352,11 +478,40 @@ namespace BelneLia.Visualisation.CommonShell
                 ActiveScreen = value;
                 if (old != value)
                 {
+                    _documentTabs.SelectedItem = value == null ? null : _documentTabs.Items.OfType<TabItem>().FirstOrDefault(tab => tab.Content == value);
+                    if (old != null)
+                    {
+                        old.IsActive = false;
+                        old.RequiredContextualTabs.CollectionChanged -= OnRequiredContextualTabsChanged;
+                    }
+                    if (value != null)
+                    {
+                        value.IsActive = true;
+                        value.RequiredContextualTabs.CollectionChanged += OnRequiredContextualTabsChanged;
+                    }
+                    UpdateContextualTabGroups();
                     OnActiveDocumentScreenChanged(old, value);
                     if (Container != null)
+                    {
                         EventAggregator.GetEvent<ActiveScreenChangedEvent>().Publish(new ActiveScreenChangedEventArgs(value));
+                        EventAggregator.GetEvent<ActiveDocumentScreenChangedEvent>().Publish(new ActiveDocumentScreenChangedEventArgs());
+                    }
                 }
             }
+        }
+
+        private void OnRequiredContextualTabsChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            UpdateContextualTabGroups();
+        }
+
+        /// <summary>The ribbon shows the contextual tab groups whose keys the active document screen requires, and no other.</summary>
+        private void UpdateContextualTabGroups()
+        {
+            if (Ribbon == null)
+                return;
+            foreach (var group in Ribbon.ContextualTabGroups)
+                group.Visibility = _activeDocumentScreen != null && _activeDocumentScreen.RequiredContextualTabs.Contains(group.Key) ? Visibility.Visible : Visibility.Collapsed;
         }
 
         public IEnumerable<ScreenContentControl> SelectScreens(Func<ScreenContentControl, bool> predicate)
@@ -372,11 +527,43 @@ namespace BelneLia.Visualisation.CommonShell
         {
         }
 
-        /// <summary>Adds a screen to the window's screens and makes it the active document screen.</summary>
+        /// <summary>Adds a screen to the window's screens, as a tab of the document area whose close button closes it, and makes it the active document screen.</summary>
         protected void AddScreen(ScreenContentControl screen)
         {
             _screens.Add(screen);
+            var title = new TextBlock { VerticalAlignment = VerticalAlignment.Center };
+            title.SetBinding(TextBlock.TextProperty, new System.Windows.Data.Binding("Header") { Source = screen });
+            var closeButton = new Button { Content = "\u00D7", Margin = new Thickness(6, 0, 0, 0), Padding = new Thickness(3, 0, 3, 0) };
+            closeButton.Click += (sender, e) => CloseScreen(screen);
+            var header = new StackPanel { Orientation = Orientation.Horizontal };
+            header.Children.Add(title);
+            header.Children.Add(closeButton);
+            _documentTabs.Items.Add(new TabItem { Header = header, Content = screen });
             ActiveDocumentScreen = screen;
+        }
+
+        private readonly TabControl _documentTabs = new TabControl();
+
+        /// <summary>The document area: a header strip with the close-document button above the open screens as tabs; selecting a tab activates its screen.</summary>
+        private FrameworkElement CreateDocumentArea()
+        {
+            var closeDocumentButton = new Infragistics.Windows.Ribbon.ButtonTool { Name = "PART_CloseDocumentButton", Caption = "Close", Content = "Close" };
+            closeDocumentButton.SetBinding(System.Windows.Controls.Primitives.ButtonBase.CommandProperty, new System.Windows.Data.Binding("CloseDocumentCommand") { Source = this });
+            closeDocumentButton.SetBinding(VisibilityProperty, new System.Windows.Data.Binding("CloseDocumentButtonVisibility") { Source = this });
+            DockPanel.SetDock(closeDocumentButton, Dock.Right);
+            var header = new DockPanel { Name = "PART_HeaderArea", LastChildFill = false };
+            header.Children.Add(closeDocumentButton);
+            DockPanel.SetDock(header, Dock.Top);
+            var area = new DockPanel();
+            area.Children.Add(header);
+            area.Children.Add(_documentTabs);
+            _documentTabs.SelectionChanged += (sender, e) =>
+            {
+                var tab = _documentTabs.SelectedItem as TabItem;
+                if (e.OriginalSource == _documentTabs && tab != null)
+                    ActiveDocumentScreen = (ScreenContentControl)tab.Content;
+            };
+            return area;
         }
 
         /// <summary>Asks the screen whether it may close, closes it and drops it from the window's screens.</summary>
@@ -387,6 +574,9 @@ namespace BelneLia.Visualisation.CommonShell
             if (args.Cancel)
                 return false;
             _screens.Remove(screen);
+            var screenTab = _documentTabs.Items.OfType<TabItem>().FirstOrDefault(tab => tab.Content == screen);
+            if (screenTab != null)
+                _documentTabs.Items.Remove(screenTab);
             if (ActiveDocumentScreen == screen)
                 ActiveDocumentScreen = _screens.LastOrDefault();
             screen.RaiseClosed(EventArgs.Empty);
@@ -470,17 +660,47 @@ namespace BelneLia.Visualisation.CommonShell
             StartupDialogOptions = null;
         }
 
+        public static readonly DependencyProperty StatusTextProperty = DependencyProperty.Register("StatusText", typeof(string), typeof(CommonShellWindow));
+
+        public static readonly DependencyProperty StatusTextBackgroundProperty = DependencyProperty.Register("StatusTextBackground", typeof(Brush), typeof(CommonShellWindow));
+
+        public static readonly DependencyProperty StatusTextForegroundProperty = DependencyProperty.Register("StatusTextForeground", typeof(Brush), typeof(CommonShellWindow));
+
+        public static readonly DependencyProperty CloseDocumentButtonVisibilityProperty = DependencyProperty.Register("CloseDocumentButtonVisibility", typeof(Visibility), typeof(CommonShellWindow));
+
+        public static readonly DependencyProperty CloseDocumentCommandProperty = DependencyProperty.Register("CloseDocumentCommand", typeof(ICommand), typeof(CommonShellWindow));
+
         /// <summary>The text of the status bar and its colours.</summary>
-        public string StatusText { get; set; }
+        public string StatusText
+        {
+            get { return (string)GetValue(StatusTextProperty); }
+            set { SetValue(StatusTextProperty, value); }
+        }
 
-        public Brush StatusTextBackground { get; set; }
+        public Brush StatusTextBackground
+        {
+            get { return (Brush)GetValue(StatusTextBackgroundProperty); }
+            set { SetValue(StatusTextBackgroundProperty, value); }
+        }
 
-        public Brush StatusTextForeground { get; set; }
+        public Brush StatusTextForeground
+        {
+            get { return (Brush)GetValue(StatusTextForegroundProperty); }
+            set { SetValue(StatusTextForegroundProperty, value); }
+        }
 
-        public Visibility CloseDocumentButtonVisibility { get; set; }
+        public Visibility CloseDocumentButtonVisibility
+        {
+            get { return (Visibility)GetValue(CloseDocumentButtonVisibilityProperty); }
+            set { SetValue(CloseDocumentButtonVisibilityProperty, value); }
+        }
 
         /// <summary>The command behind the close button of the document area.</summary>
-        public ICommand CloseDocumentCommand { get; set; }
+        public ICommand CloseDocumentCommand
+        {
+            get { return (ICommand)GetValue(CloseDocumentCommandProperty); }
+            set { SetValue(CloseDocumentCommandProperty, value); }
+        }
 
         /// <summary>The element that lays out the screens; none until the window sets one.</summary>
         public FrameworkElement ScreenManager { get; protected set; }
@@ -503,10 +723,10 @@ namespace BelneLia.Visualisation.CommonShell
             return SelectScreens(predicate ?? (screen => true)).FirstOrDefault();
         }
 
-        /// <summary>The open screen made by the screen factory of that key.</summary>
+        /// <summary>The open screen shown in the pane of that name.</summary>
         public ScreenContentControl FindNamedPaneScreen(string paneName)
         {
-            return FindScreen(screen => screen.ScreenFactoryKey == paneName);
+            return FindScreen(screen => screen.PaneName == paneName);
         }
 
         public void ForEachScreen(Action<ScreenContentControl> action)
@@ -554,8 +774,18 @@ namespace BelneLia.Visualisation.CommonShell
     /// <summary>The content of one screen of the shell, with its subject, zoom, print and close hooks.</summary>
     public partial class ScreenContentControl : UserControl
     {
+        public static readonly DependencyProperty HeaderProperty =
+            DependencyProperty.Register("Header", typeof(string), typeof(ScreenContentControl));
+
         /// <summary>The screen's title, as its tab shows it.</summary>
-        public string Header { get; set; }
+        public string Header
+        {
+            get { return (string)GetValue(HeaderProperty); }
+            set { SetValue(HeaderProperty, value); }
+        }
+
+        /// <summary>The name of the pane the shell shows the screen in; null outside a named pane.</summary>
+        internal string PaneName { get; set; }
 
         private ICommand _zoomInCommand;
 
@@ -588,7 +818,7 @@ namespace BelneLia.Visualisation.CommonShell
 
         public virtual bool SatisfiesScreenRequirements(string screenFactoryKey, ScreenSubject screenSubject)
         {
-            return screenFactoryKey == ScreenFactoryKey && ScreenSubject != null && ScreenSubject.SatisfiesScreenRequirements(screenSubject);
+            return screenFactoryKey == ScreenFactoryKey && (ScreenSubject == null ? screenSubject == null : ScreenSubject.SatisfiesScreenRequirements(screenSubject));
         }
 
         public virtual bool CanReplaceScreen()
@@ -1183,9 +1413,35 @@ namespace BelneLia.Visualisation.CommonShell
     {
     }
 
-    /// <summary>A navigator pane group that shows a tree.</summary>
+    /// <summary>A navigator pane group that shows a tree of its view model's nodes (selecting a node shows its screen).</summary>
     public partial class TreeNavigatorView : NavigatorView
     {
+        public TreeNavigatorView()
+        {
+            var text = new FrameworkElementFactory(typeof(TextBlock));
+            text.SetBinding(TextBlock.TextProperty, new System.Windows.Data.Binding("TextReadOnly"));
+            var item = new Style(typeof(TreeViewItem));
+            item.Setters.Add(new Setter(TreeViewItem.IsExpandedProperty, new System.Windows.Data.Binding("IsExpanded") { Mode = System.Windows.Data.BindingMode.TwoWay }));
+            item.Setters.Add(new Setter(TreeViewItem.IsSelectedProperty, new System.Windows.Data.Binding("IsSelected") { Mode = System.Windows.Data.BindingMode.TwoWay }));
+            item.Setters.Add(new Setter(VisibilityProperty, new System.Windows.Data.Binding("IsVisible") { Converter = new BooleanToVisibilityConverter() }));
+            var tree = new NavigatorTreeView
+            {
+                ItemTemplate = new HierarchicalDataTemplate { ItemsSource = new System.Windows.Data.Binding("Children"), VisualTree = text },
+                ItemContainerStyle = item
+            };
+            tree.SetBinding(ItemsControl.ItemsSourceProperty, new System.Windows.Data.Binding("Children"));
+            Content = tree;
+        }
+
+        /// <summary>The tree of the view, whose items are TreeNavigatorViewTreeViewItems.</summary>
+        private class NavigatorTreeView : TreeView
+        {
+            protected override DependencyObject GetContainerForItemOverride()
+            {
+                return new TreeNavigatorViewTreeViewItem();
+            }
+        }
+
         public TreeNavigatorViewModel ViewModel
         {
             get { return DataContext as TreeNavigatorViewModel; }
@@ -1195,6 +1451,10 @@ namespace BelneLia.Visualisation.CommonShell
 
     public partial class TreeNavigatorViewTreeViewItem : TreeViewItem
     {
+        protected override DependencyObject GetContainerForItemOverride()
+        {
+            return new TreeNavigatorViewTreeViewItem();
+        }
     }
 
     /// <summary>A screen subject that names its node by a navigator path.</summary>
@@ -1356,8 +1616,20 @@ namespace BelneLia.Visualisation.CommonShell
 
     public partial class CommonShellWindow
     {
-        /// <summary>Selects the navigation group and goes to the address in it; the stand-in shell has no navigation pane.</summary>
-        public void NavigateTo(string navigationGroupKey, string url, object parameter = null) { }
+        /// <summary>
+        /// Selects the navigator view of the group and, when it is selected and an address is
+        /// given, hands the address and the show options to its tree view model.
+        /// </summary>
+        public void NavigateTo(string navigationGroupKey, string url, object parameter = null)
+        {
+            var view = NavigatorBar.GetNavigatorView(navigationGroupKey);
+            if (view == null)
+                return;
+            view.IsSelected = true;
+            var treeView = view as TreeNavigatorView;
+            if (view.IsSelected && url != null && treeView != null && treeView.ViewModel != null)
+                treeView.ViewModel.NavigateTo(url, parameter as ShowScreenOptions);
+        }
     }
 
     public partial interface IApplication
@@ -1371,10 +1643,69 @@ namespace BelneLia.Visualisation.CommonShell
         public double Zoom { get; set; }
     }
 
-    /// <summary>The content of the shell's main window: its ribbon above the screens.</summary>
-    public partial class CommonShellContentHost : ContentControl
+    /// <summary>
+    /// The content of the shell's main window: its ribbon (with the content the window puts after
+    /// the tabs) above the content, and the status bar below it. The ribbon and the status bar are
+    /// its logical children.
+    /// </summary>
+    public partial class CommonShellContentHost : Infragistics.Windows.Ribbon.RibbonWindowContentHost
     {
+        internal static readonly DependencyProperty RibbonPostTabContentProperty =
+            DependencyProperty.Register("RibbonPostTabContent", typeof(object), typeof(CommonShellContentHost));
+
+        public CommonShellContentHost()
+        {
+            var ribbon = new FrameworkElementFactory(typeof(ContentPresenter));
+            ribbon.SetBinding(ContentPresenter.ContentProperty, new System.Windows.Data.Binding("Ribbon") { RelativeSource = System.Windows.Data.RelativeSource.TemplatedParent });
+            var postTabContent = new FrameworkElementFactory(typeof(ContentPresenter));
+            postTabContent.SetValue(HorizontalAlignmentProperty, HorizontalAlignment.Right);
+            postTabContent.SetValue(VerticalAlignmentProperty, VerticalAlignment.Top);
+            postTabContent.SetBinding(ContentPresenter.ContentProperty, new System.Windows.Data.Binding { Path = new PropertyPath(RibbonPostTabContentProperty), RelativeSource = System.Windows.Data.RelativeSource.TemplatedParent });
+            var top = new FrameworkElementFactory(typeof(Grid));
+            top.SetValue(DockPanel.DockProperty, Dock.Top);
+            top.AppendChild(ribbon);
+            top.AppendChild(postTabContent);
+            var statusBar = new FrameworkElementFactory(typeof(ContentPresenter));
+            statusBar.SetValue(DockPanel.DockProperty, Dock.Bottom);
+            statusBar.SetBinding(ContentPresenter.ContentProperty, new System.Windows.Data.Binding("StatusBar") { RelativeSource = System.Windows.Data.RelativeSource.TemplatedParent });
+            var content = new FrameworkElementFactory(typeof(ContentPresenter));
+            content.SetValue(ContentPresenter.ContentProperty, new TemplateBindingExtension(ContentProperty));
+            var root = new FrameworkElementFactory(typeof(DockPanel));
+            root.AppendChild(top);
+            root.AppendChild(statusBar);
+            root.AppendChild(content);
+            Template = new ControlTemplate(typeof(CommonShellContentHost)) { VisualTree = root };
+        }
+
         public Infragistics.Windows.Ribbon.XamRibbon Ribbon { get; set; }
+
+        /// <summary>What the window puts after the ribbon's tabs.</summary>
+        internal object RibbonPostTabContent
+        {
+            get { return GetValue(RibbonPostTabContentProperty); }
+            set { SetValue(RibbonPostTabContentProperty, value); }
+        }
+
+        protected override void OnInitialized(EventArgs e)
+        {
+            if (Ribbon != null)
+                AddLogicalChild(Ribbon);
+            if (StatusBar != null)
+                AddLogicalChild(StatusBar);
+            base.OnInitialized(e);
+        }
+
+        protected override System.Collections.IEnumerator LogicalChildren
+        {
+            get
+            {
+                var children = new List<object>(new object[] { Ribbon, StatusBar }.Where(child => child != null));
+                var baseChildren = base.LogicalChildren;
+                while (baseChildren != null && baseChildren.MoveNext())
+                    children.Add(baseChildren.Current);
+                return children.GetEnumerator();
+            }
+        }
     }
 
     public partial class ScreenContentControl

@@ -7,6 +7,9 @@ namespace Infragistics.Windows.OutlookBar
     /// <summary>The bar that holds the navigator's groups.</summary>
     public partial class XamOutlookBar : Control
     {
+        private readonly System.Collections.ObjectModel.ObservableCollection<OutlookBarGroup> _groups = new System.Collections.ObjectModel.ObservableCollection<OutlookBarGroup>();
+
+        public System.Collections.ObjectModel.ObservableCollection<OutlookBarGroup> Groups { get { return _groups; } }
     }
 
     /// <summary>One group of the outlook bar.</summary>
