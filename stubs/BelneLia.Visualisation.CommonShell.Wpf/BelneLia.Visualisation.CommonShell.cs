@@ -478,7 +478,9 @@ namespace BelneLia.Visualisation.CommonShell
                 ActiveScreen = value;
                 if (old != value)
                 {
-                    _documentTabs.SelectedItem = value == null ? null : _documentTabs.Items.OfType<TabItem>().FirstOrDefault(tab => tab.Content == value);
+                    _documentTabs.SelectedItem = value == null ? null : _documentTabs.Items.OfType<TabItem>().FirstOrDefault(tab => tab.Tag == value);
+                    foreach (var screenSite in _documentSites.Children.OfType<Border>())
+                        screenSite.Visibility = screenSite.Child == value ? Visibility.Visible : Visibility.Collapsed;
                     if (old != null)
                     {
                         old.IsActive = false;
@@ -527,7 +529,11 @@ namespace BelneLia.Visualisation.CommonShell
         {
         }
 
-        /// <summary>Adds a screen to the window's screens, as a tab of the document area whose close button closes it, and makes it the active document screen.</summary>
+        /// <summary>
+        /// Adds a screen to the window's screens, with a tab in the document area whose close button
+        /// closes it, and makes it the active document screen. The screens stay in the document
+        /// area (so they stay loaded); only the active one is visible.
+        /// </summary>
         protected void AddScreen(ScreenContentControl screen)
         {
             _screens.Add(screen);
@@ -538,30 +544,34 @@ namespace BelneLia.Visualisation.CommonShell
             var header = new StackPanel { Orientation = Orientation.Horizontal };
             header.Children.Add(title);
             header.Children.Add(closeButton);
-            _documentTabs.Items.Add(new TabItem { Header = header, Content = screen });
+            _documentSites.Children.Add(new Border { Child = screen, Visibility = Visibility.Collapsed });
+            _documentTabs.Items.Add(new TabItem { Header = header, Tag = screen });
             ActiveDocumentScreen = screen;
         }
 
         private readonly TabControl _documentTabs = new TabControl();
 
-        /// <summary>The document area: a header strip with the close-document button above the open screens as tabs; selecting a tab activates its screen.</summary>
+        private readonly Grid _documentSites = new Grid();
+
+        /// <summary>The document area: a header strip with the screens' tabs and the close-document button above the screens; selecting a tab activates its screen.</summary>
         private FrameworkElement CreateDocumentArea()
         {
             var closeDocumentButton = new Infragistics.Windows.Ribbon.ButtonTool { Name = "PART_CloseDocumentButton", Caption = "Close", Content = "Close" };
             closeDocumentButton.SetBinding(System.Windows.Controls.Primitives.ButtonBase.CommandProperty, new System.Windows.Data.Binding("CloseDocumentCommand") { Source = this });
             closeDocumentButton.SetBinding(VisibilityProperty, new System.Windows.Data.Binding("CloseDocumentButtonVisibility") { Source = this });
             DockPanel.SetDock(closeDocumentButton, Dock.Right);
-            var header = new DockPanel { Name = "PART_HeaderArea", LastChildFill = false };
+            var header = new DockPanel { Name = "PART_HeaderArea" };
             header.Children.Add(closeDocumentButton);
+            header.Children.Add(_documentTabs);
             DockPanel.SetDock(header, Dock.Top);
             var area = new DockPanel();
             area.Children.Add(header);
-            area.Children.Add(_documentTabs);
+            area.Children.Add(_documentSites);
             _documentTabs.SelectionChanged += (sender, e) =>
             {
                 var tab = _documentTabs.SelectedItem as TabItem;
                 if (e.OriginalSource == _documentTabs && tab != null)
-                    ActiveDocumentScreen = (ScreenContentControl)tab.Content;
+                    ActiveDocumentScreen = (ScreenContentControl)tab.Tag;
             };
             return area;
         }
@@ -574,9 +584,15 @@ namespace BelneLia.Visualisation.CommonShell
             if (args.Cancel)
                 return false;
             _screens.Remove(screen);
-            var screenTab = _documentTabs.Items.OfType<TabItem>().FirstOrDefault(tab => tab.Content == screen);
+            var screenTab = _documentTabs.Items.OfType<TabItem>().FirstOrDefault(tab => tab.Tag == screen);
             if (screenTab != null)
                 _documentTabs.Items.Remove(screenTab);
+            var screenSite = _documentSites.Children.OfType<Border>().FirstOrDefault(site => site.Child == screen);
+            if (screenSite != null)
+            {
+                screenSite.Child = null;
+                _documentSites.Children.Remove(screenSite);
+            }
             if (ActiveDocumentScreen == screen)
                 ActiveDocumentScreen = _screens.LastOrDefault();
             screen.RaiseClosed(EventArgs.Empty);
