@@ -155,6 +155,15 @@ namespace BelneLia.LanroVex.MMControls
 
     public partial class MMValueEdit : Control
     {
+        public static readonly DependencyProperty ValueProperty =
+            DependencyProperty.Register("Value", typeof(object), typeof(MMValueEdit));
+
+        /// <summary>The value the box shows.</summary>
+        public object Value
+        {
+            get { return GetValue(ValueProperty); }
+            set { SetValue(ValueProperty, value); }
+        }
     }
 
     public partial class MMScrollArea : Control
@@ -226,7 +235,7 @@ namespace BelneLia.LanroVex.MMControls
         /// <summary>Reads an attribute at a data path of the model.</summary>
         public virtual object ExpandDataPathAndGet(string path, string attribute)
         {
-            return null;
+            return base.ExpandDataPathAndGet(path, attribute);
         }
 
         private readonly BelneLia.AspenCxs.CxsViewModel.CxvParameterCollection _parameters = new BelneLia.AspenCxs.CxsViewModel.CxvParameterCollection();
