@@ -1,6 +1,11 @@
 using System;
 using System.IO;
+using BelneLia.AspenCxs;
 using BelneLia.LanroVex.Modules.ApwnApplication;
+using BelneLia.LanroVex.Modules.ApwnDialogs;
+using Microsoft.Practices.Composite.Events;
+using Microsoft.Practices.Composite.Presentation.Events;
+using Microsoft.Practices.Unity;
 using Xunit;
 
 namespace Tests
@@ -33,6 +38,36 @@ namespace Tests
             File.WriteAllText(Path.Combine(_dir, "new.dbs"), "kept");
             provider.OnSaveAs(oldCase, newCase);
             Assert.Equal("kept", File.ReadAllText(Path.Combine(_dir, "new.dbs")));
+        }
+
+        private static IUnityContainer DocumentContainer(CxsCase cxsCase)
+        {
+            IUnityContainer container = new UnityContainer();
+            container.RegisterInstance<CxsCase>(cxsCase);
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            return container;
+        }
+
+        [Fact]
+        public void AnOptionSavedWithTheCaseIsReadBackWhenTheFileIsOpenedAgain()
+        {
+            const string actions = "Top.appModelV8.Custom Actions";
+            string file = Path.Combine(_dir, "run.bkp");
+            var cxsCase = new CxsCase();
+            cxsCase.AttachToRunningCase(new object());
+            Assert.Equal(0, cxsCase.InvokeAction(actions, "NewDocument"));
+            var options = new StartupDialogViewModel(DocumentContainer(cxsCase));
+            Assert.Equal(0, options.DOWNLOADMINUTES);
+
+            options.DOWNLOADMINUTES = 15;
+            options.SaveValues();
+            cxsCase.InvokeAction(actions, "SaveAsDocument", file);
+            Assert.Equal(file, cxsCase.CaseFullFilePath);
+
+            var reopened = new CxsCase();
+            reopened.AttachToRunningCase(new object());
+            Assert.Equal(0, reopened.InvokeAction(actions, "OpenDocument", file, false, 0));
+            Assert.Equal(15, new StartupDialogViewModel(DocumentContainer(reopened)).DOWNLOADMINUTES);
         }
     }
 }

@@ -148,17 +148,21 @@ namespace BelneLia.AspenCxs.CxsViewModel
         }
     }
 
-    /// <summary>The case data the forms read and write; the stand-in keeps what was set.</summary>
+    /// <summary>The case data the forms read and write: read from and written to its case, which keeps what was set.</summary>
     public partial class CxsDataProvider
     {
-        /// <summary>Writes all the requests; false, as no case takes them.</summary>
+        /// <summary>Writes all the requests to the case; false when it has none.</summary>
         public bool BatchSet(CxsBatchRequestData data)
         {
-            return false;
+            if (Case == null)
+                return false;
+            Case.BatchSet(data);
+            return true;
         }
 
         public void BatchSetNoRefresh(CxsBatchRequestData data)
         {
+            BatchSet(data);
         }
 
         public void UpdateDataCache(string path)
@@ -167,17 +171,20 @@ namespace BelneLia.AspenCxs.CxsViewModel
 
         public virtual object BatchGet(string path, string type = "value", string units = null)
         {
-            return null;
+            return Case == null ? null : Case.BatchGet(path, type, units);
         }
 
         public virtual object[] BatchGet(CxsBatchRequestData data)
         {
-            return new object[data.Requests.Count];
+            return Case == null ? new object[data.Requests.Count] : Case.BatchGet(data);
         }
 
         public virtual bool BatchSet(string path, string type = "value", string units = null, object value = null)
         {
-            return false;
+            if (Case == null)
+                return false;
+            Case.BatchSet(path, type, units, value);
+            return true;
         }
 
         public CxvActionResult InvokeAction(string path, string action)
@@ -185,18 +192,21 @@ namespace BelneLia.AspenCxs.CxsViewModel
             return InvokeAction(path, action, true);
         }
 
+        /// <summary>The case's action; it succeeded where the case answered.</summary>
         public virtual CxvActionResult InvokeAction(string path, string action, bool refresh, params object[] args)
         {
-            return new CxvActionResult { Succeeded = false };
+            object result = Case == null ? null : Case.InvokeAction(path, action, args);
+            return new CxvActionResult { Succeeded = result != null, Result = result, Value = result };
         }
 
-        /// <summary>The case the provider reads and writes; kept as set.</summary>
+        /// <summary>The case the provider reads and writes: the one the container holds (the open document's).</summary>
+        [Dependency]
         public BelneLia.AspenCxs.CxsCase Case { get; set; }
 
-        /// <summary>Writes a value of the given type; false, as no case takes it.</summary>
+        /// <summary>Writes a value of the given type to the case; false when it has none.</summary>
         public bool BatchSet(string path, string type, BelneLia.AspenCxs.CxsTypes valueType, object value)
         {
-            return false;
+            return BatchSet(path, type, null, value);
         }
     }
 

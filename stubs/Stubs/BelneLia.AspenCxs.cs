@@ -204,46 +204,109 @@ namespace BelneLia.AspenCxs
         }
     }
 
-    /// <summary>The open case: its values by path and attribute. The stand-in keeps what is set and hands it back.</summary>
+    /// <summary>
+    /// The open case: its values by path and attribute (paths compared without case, as the
+    /// program spells "Top.appModelV8" both ways). The stand-in keeps what is set and hands it
+    /// back; a new case starts at the settings of CaseDefaults.txt, save and export write the
+    /// values kept to the file named and open reads back a file written so.
+    /// </summary>
     public partial class CxsCase : System.IDisposable
     {
+        private const string FileHeader = "# case values: path, attribute, type, value (tab-separated)";
+
+        private bool _connected;
+
+        public CxsCase()
+        {
+            _solver = new CxsSolver(this);
+        }
+
         public virtual object BatchGet(string path, string attribute, string units = null)
         {
+            object value;
+            if (_values.TryGetValue(path + "|" + attribute, out value))
+                return value;
+            // The case's tree is the paths of the values kept: a node's children are the next ids below it.
+            if (attribute == "child_count" || attribute == "has_children")
+                return ChildIds(path).Length;
+            if (attribute == "child_ids")
+                return ChildIds(path);
             return null;
         }
 
         public virtual void BatchSet(string path, string attribute, object value)
         {
+            _values[path + "|" + attribute] = value;
         }
 
+        /// <summary>
+        /// The document actions of the custom actions folder (new, open, save, save as, export,
+        /// close) on a connected case, and the solver's actions under "Top.Solver"; null for the
+        /// rest, which need an engine. Open answers -1 when the file is not one written so.
+        /// </summary>
         public virtual object InvokeAction(string path, string action, params object[] args)
         {
+            if (path == "Top.Solver")
+                return _solver.InvokeAction(action, args);
+            if (!IsConnected)
+                return null;
+            switch (action)
+            {
+                case "NewDocument":
+                    Reset();
+                    return 0;
+                case "OpenDocument":
+                    return Load(args[0] as string) ? 0 : -1;
+                case "SaveDocument":
+                    Write(args.Length > 0 && args[0] is string ? (string)args[0] : CaseFullFilePath);
+                    return 0;
+                case "SaveAsDocument":
+                    Write((string)args[0]);
+                    CaseFilePath = (string)args[0];
+                    return 0;
+                case "Export":
+                    Write((string)args[1]);
+                    return true;
+                case "CloseDocument":
+                    _values.Clear();
+                    _solver.RunState = CxsSolverRunState.Stopped;
+                    return 0;
+            }
             return null;
         }
 
         /// <summary>Raised with the messages the engine sends for this case; no engine runs here.</summary>
         public event EventHandler<CxsMessageEventArgs> Message;
 
-        /// <summary>The values of a batch of reads, in order; null without an engine.</summary>
+        /// <summary>The values of a batch of reads, in order.</summary>
         public virtual object[] BatchGet(CxsBatchRequestData requests)
         {
-            return null;
+            return requests.Requests.Select(r => BatchGet(r.Path, r.Type ?? "value", r.Units)).ToArray();
         }
 
-        /// <summary>The file the case was opened from; null when it has none.</summary>
-        public string CaseFileName { get; set; }
+        /// <summary>The name of the case's file, without its folder; null when it has none.</summary>
+        public string CaseFileName { get { return CaseFilePath == null ? null : System.IO.Path.GetFileName(CaseFilePath); } }
 
-        /// <summary>Writes the value, given in the units named, to the attribute at the path; dropped without an engine.</summary>
+        /// <summary>Writes the value, given in the units named, to the attribute at the path (kept as given: no units are converted here).</summary>
         public virtual void BatchSet(string path, string attribute, string units, object value)
         {
+            BatchSet(path, attribute, value);
         }
 
-        /// <summary>The full path of the case's file; null when it has none.</summary>
-        public string CaseFullFilePath { get; set; }
+        /// <summary>The full path of the case's file: its path, taken from the working folder where it is relative; null when it has none.</summary>
+        public string CaseFullFilePath
+        {
+            get
+            {
+                if (string.IsNullOrEmpty(CaseFilePath))
+                    return null;
+                return System.IO.Path.GetFullPath(System.IO.Path.Combine(CaseWorkingDirectory ?? System.IO.Directory.GetCurrentDirectory(), CaseFilePath));
+            }
+        }
 
-        private readonly System.Collections.Generic.Dictionary<string, object> _values = new System.Collections.Generic.Dictionary<string, object>();
+        private readonly System.Collections.Generic.Dictionary<string, object> _values = new System.Collections.Generic.Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
-        private readonly CxsSolver _solver = new CxsSolver();
+        private readonly CxsSolver _solver;
 
         public CxsSolver Solver { get { return _solver; } }
 
@@ -258,14 +321,26 @@ namespace BelneLia.AspenCxs
 
         public bool CaseFileExists { get { return !string.IsNullOrEmpty(CaseFilePath) && System.IO.File.Exists(CaseFilePath); } }
 
-        /// <summary>Whether the case is attached to a running engine; no engine here, so never.</summary>
-        public bool IsConnected { get { return false; } }
+        /// <summary>Whether the case is attached to the engine's document object; from attaching until disposed.</summary>
+        public bool IsConnected { get { return _connected; } }
 
-        public void AttachToRunningCase(object documentObject) { }
+        /// <summary>Attaches to the engine's document object: the case is connected and starts as a new one.</summary>
+        public void AttachToRunningCase(object documentObject)
+        {
+            _connected = true;
+            Reset();
+        }
 
-        public void CloseCase() { }
+        /// <summary>Closes the case's content: no values are kept.</summary>
+        public void CloseCase()
+        {
+            _values.Clear();
+        }
 
-        public void Dispose() { }
+        public void Dispose()
+        {
+            _connected = false;
+        }
 
         /// <summary>The node at the path; no engine here, so none.</summary>
         public CxsNode ResolveNode(string path) { return null; }
@@ -281,12 +356,115 @@ namespace BelneLia.AspenCxs
             return BatchGet(new CxsBatchRequestData(requests));
         }
 
-        /// <summary>Writes all the requests in one batch; dropped without an engine.</summary>
+        /// <summary>Writes all the requests in one batch.</summary>
         public virtual void BatchSet(CxsBatchRequestData data)
         {
+            foreach (var request in data.Requests)
+                BatchSet(request.Path, request.Type ?? "value", request.Units, request.Value);
+        }
+
+        private string[] ChildIds(string path)
+        {
+            string prefix = path + ".";
+            return _values.Keys.Select(k => k.Substring(0, k.LastIndexOf('|')))
+                .Where(p => p.StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
+                .Select(p => p.Substring(prefix.Length).Split('.')[0])
+                .Distinct(StringComparer.OrdinalIgnoreCase).ToArray();
+        }
+
+        /// <summary>A new case: the settings of the stand-ins' data file CaseDefaults.txt, nothing else, and a solver that has not run.</summary>
+        private void Reset()
+        {
+            _values.Clear();
+            _solver.RunState = CxsSolverRunState.Stopped;
+            using (var stream = typeof(CxsCase).Assembly.GetManifestResourceStream("CaseDefaults.txt"))
+            using (var reader = new System.IO.StreamReader(stream))
+                Read(reader);
+        }
+
+        /// <summary>Opens a file written by save: a new case, then the file's values; false (nothing read) when it is missing or not such a file.</summary>
+        private bool Load(string fileName)
+        {
+            if (string.IsNullOrEmpty(fileName) || !System.IO.File.Exists(fileName))
+                return false;
+            using (var reader = new System.IO.StreamReader(fileName))
+            {
+                if (reader.ReadLine() != FileHeader)
+                    return false;
+                Reset();
+                Read(reader);
+            }
+            return true;
+        }
+
+        private void Read(System.IO.TextReader reader)
+        {
+            string line;
+            while ((line = reader.ReadLine()) != null)
+            {
+                if (line.Length == 0 || line[0] == '#')
+                    continue;
+                string[] parts = line.Split(new[] { '\t' }, 4);
+                object value = null;
+                if (parts[2] == "String[]")
+                    value = parts[3].Length == 0 ? new string[0] : parts[3].Split('\t').Select(Unescape).ToArray();
+                else if (parts[2] != "Empty")
+                    value = Convert.ChangeType(Unescape(parts[3]), (TypeCode)Enum.Parse(typeof(TypeCode), parts[2]), CultureInfo.InvariantCulture);
+                _values[parts[0] + "|" + parts[1]] = value;
+            }
+        }
+
+        /// <summary>Writes the values kept (those of plain types and string lists) to the file; a failure to write is the case's.</summary>
+        private void Write(string fileName)
+        {
+            try
+            {
+                using (var writer = new System.IO.StreamWriter(fileName))
+                {
+                    writer.WriteLine(FileHeader);
+                    foreach (var pair in _values)
+                    {
+                        int bar = pair.Key.LastIndexOf('|');
+                        string text;
+                        if (pair.Value == null)
+                            text = "Empty\t";
+                        else if (pair.Value is string[])
+                            text = "String[]\t" + string.Join("\t", ((string[])pair.Value).Select(Escape));
+                        else if (pair.Value is IConvertible)
+                            text = Convert.GetTypeCode(pair.Value) + "\t" + Escape(Convert.ToString(pair.Value, CultureInfo.InvariantCulture));
+                        else
+                            continue;
+                        writer.WriteLine(pair.Key.Substring(0, bar) + "\t" + pair.Key.Substring(bar + 1) + "\t" + text);
+                    }
+                }
+            }
+            catch (Exception e) when (e is System.IO.IOException || e is UnauthorizedAccessException || e is ArgumentException)
+            {
+                throw new CxsException(e.Message);
+            }
+        }
+
+        private static string Escape(string text)
+        {
+            return text.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\r", "\\r").Replace("\n", "\\n");
+        }
+
+        private static string Unescape(string text)
+        {
+            var result = new System.Text.StringBuilder();
+            for (int i = 0; i < text.Length; i++)
+            {
+                char c = text[i];
+                if (c == '\\' && i + 1 < text.Length)
+                {
+                    c = text[++i];
+                    c = c == 't' ? '\t' : c == 'r' ? '\r' : c == 'n' ? '\n' : c;
+                }
+                result.Append(c);
+            }
+            return result.ToString();
         }
     }
-
     /// <summary>The AVCA add-on's entry point; the stand-in has no AVCA installed.</summary>
     public static partial class AVCAEntryPoint
     {
@@ -470,25 +648,61 @@ namespace BelneLia.AspenCxs
         }
     }
 
-    /// <summary>The case's solver: its run state and actions. No engine is behind it, so it never runs and can do nothing.</summary>
+    /// <summary>
+    /// The case's solver: its run state and actions. No engine is behind it, so there is nothing
+    /// to calculate: on a connected case a run or a step ends at once (Completed), stop leaves it
+    /// Stopped and reinitializing clears the results (Active, not yet run).
+    /// </summary>
     public partial class CxsSolver
     {
-        /// <summary>No engine runs the solver, so its state stays Stopped whatever a caller sets.</summary>
-        public CxsSolverRunState RunState { get { return CxsSolverRunState.Stopped; } set { } }
+        private readonly CxsCase _case;
+
+        public CxsSolver()
+        {
+        }
+
+        internal CxsSolver(CxsCase owner)
+        {
+            _case = owner;
+        }
+
+        private bool Connected { get { return _case != null && _case.IsConnected; } }
+
+        private CxsSolverRunState _runState = CxsSolverRunState.Stopped;
+
+        /// <summary>The state of the last run; moved by the actions and kept as a caller sets it.</summary>
+        public CxsSolverRunState RunState { get { return _runState; } set { _runState = value; } }
 
         /// <summary>Whether the solver's run state is followed; kept as set.</summary>
         public bool TrackRunState { get; set; }
 
-        public bool CanRun { get { return false; } }
+        public bool CanRun { get { return Connected && RunState != CxsSolverRunState.Running; } }
 
-        public bool CanStep { get { return false; } }
+        public bool CanStep { get { return CanRun; } }
 
-        public bool CanStop { get { return false; } }
+        public bool CanStop { get { return Connected && RunState == CxsSolverRunState.Running; } }
 
-        public bool CanInitialize { get { return false; } }
+        public bool CanInitialize { get { return CanRun; } }
 
+        /// <summary>Run, Step, Stop and Initialize (or Reinitialize) on a connected case move the run state and answer true; anything else, or no case, null.</summary>
         public object InvokeAction(string action, params object[] args)
         {
+            if (!Connected)
+                return null;
+            switch (action)
+            {
+                case "Run":
+                case "Step":
+                    RunState = CxsSolverRunState.Completed;
+                    return true;
+                case "Stop":
+                    RunState = CxsSolverRunState.Stopped;
+                    return true;
+                case "Initialize":
+                case "Reinitialize":
+                    RunState = CxsSolverRunState.Active;
+                    return true;
+            }
             return null;
         }
     }
