@@ -215,18 +215,6 @@ namespace BelneLia.LanroVex.MMControls
         }
     }
 
-    public partial class LineWeightPicker : Control
-    {
-    }
-
-    public partial class LineStylePicker : Control
-    {
-    }
-
-    public partial class ColorPicker : Control
-    {
-    }
-
     /// <summary>Base of the screens' view models; keeps the view it serves.</summary>
     public partial class MMViewModel : BelneLia.AspenCxs.CxsViewModel.CxvViewModel
     {

@@ -42,7 +42,7 @@ namespace BelneLia.AspenCxs.CxsViewModel
 
         public CxsDataProvider ResolvedCxsProvider
         {
-            get { return _resolvedCxsProvider ?? (_resolvedCxsProvider = new CxsDataProvider()); }
+            get { return _resolvedCxsProvider ?? (_resolvedCxsProvider = UnityContainer != null ? UnityContainer.Resolve<CxsDataProvider>() : new CxsDataProvider()); }
             set { _resolvedCxsProvider = value; }
         }
 
