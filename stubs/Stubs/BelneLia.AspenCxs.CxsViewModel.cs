@@ -120,10 +120,13 @@ namespace BelneLia.AspenCxs.CxsViewModel
             ResolvedCxsProvider.BatchSet(path, attribute, units, value);
         }
 
-        /// <summary>The value of a declared property: the value at its data path.</summary>
+        /// <summary>The value of a declared property: the value at its data path, each "@name" in it replaced by the parameter of that name.</summary>
         public object GetValue(CxvPropertyDeclaration property)
         {
-            return ExpandDataPathAndGet(property.Property.DataPath, "value");
+            string path = property.Property.DataPath;
+            foreach (var parameter in _parameters)
+                path = path.Replace("@" + parameter.Key + ".", parameter.Value + ".");
+            return ExpandDataPathAndGet(path, "value");
         }
 
         /// <summary>The value at a path of property names of this view model ("Table.Name"); null where a name is not found.</summary>
