@@ -5,6 +5,8 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Data;
+using System.Windows.Input;
 using System.Windows.Markup;
 using System.Windows.Media;
 
@@ -21,8 +23,23 @@ namespace Infragistics.Windows.Ribbon
         public System.Windows.Controls.Primitives.StatusBar StatusBar { get; set; }
     }
 
+    /// <summary>
+    /// The ribbon: a header row with the application menu and the quick-access toolbar, then the
+    /// tabs (PART_RibbonTabControlSite holds a tab control whose content part is ContentPanel).
+    /// </summary>
     public partial class XamRibbon : Control
     {
+        private static readonly ControlTemplate RibbonTemplate = CreateRibbonTemplate();
+
+        private Infragistics.Windows.Controls.XamTabControl _tabControl;
+
+        private ApplicationMenuMode _applicationMenuMode;
+
+        public XamRibbon()
+        {
+            Template = RibbonTemplate;
+        }
+
         private readonly ObservableCollection<RibbonTabItem> _tabs = new ObservableCollection<RibbonTabItem>();
 
         private readonly ObservableCollection<ContextualTabGroup> _contextualTabGroups = new ObservableCollection<ContextualTabGroup>();
@@ -54,7 +71,131 @@ namespace Infragistics.Windows.Ribbon
 
         public QuickAccessToolbar QuickAccessToolbar { get; set; }
 
-        public ApplicationMenuMode ApplicationMenuMode { get; set; }
+        /// <summary>Which application menu shows: the Office 2010 one or the Office 2007 one.</summary>
+        public ApplicationMenuMode ApplicationMenuMode
+        {
+            get { return _applicationMenuMode; }
+            set
+            {
+                _applicationMenuMode = value;
+                if (ApplicationMenu2010 != null)
+                    ApplicationMenu2010.Visibility = value == ApplicationMenuMode.Office2010 ? Visibility.Visible : Visibility.Collapsed;
+                if (ApplicationMenu != null)
+                    ApplicationMenu.Visibility = value == ApplicationMenuMode.Office2007 ? Visibility.Visible : Visibility.Collapsed;
+            }
+        }
+
+        private static ControlTemplate CreateRibbonTemplate()
+        {
+            var root = new FrameworkElementFactory(typeof(DockPanel));
+            var header = new FrameworkElementFactory(typeof(StackPanel), "PART_Header");
+            header.SetValue(StackPanel.OrientationProperty, Orientation.Horizontal);
+            header.SetValue(DockPanel.DockProperty, Dock.Top);
+            root.AppendChild(header);
+            var tabSite = new FrameworkElementFactory(typeof(ContentControl), "PART_RibbonTabControlSite");
+            tabSite.SetValue(FocusableProperty, false);
+            root.AppendChild(tabSite);
+            return new ControlTemplate(typeof(XamRibbon)) { VisualTree = root };
+        }
+
+        private static ControlTemplate CreateTabControlTemplate()
+        {
+            var root = new FrameworkElementFactory(typeof(DockPanel));
+            var strip = new FrameworkElementFactory(typeof(TabPanel));
+            strip.SetValue(Panel.IsItemsHostProperty, true);
+            strip.SetValue(DockPanel.DockProperty, Dock.Top);
+            root.AppendChild(strip);
+            var contentPanel = new FrameworkElementFactory(typeof(Border), "ContentPanel");
+            contentPanel.SetValue(Border.BorderBrushProperty, SystemColors.ActiveBorderBrush);
+            contentPanel.SetValue(Border.BorderThicknessProperty, new Thickness(1));
+            var content = new FrameworkElementFactory(typeof(ContentPresenter));
+            content.SetValue(ContentPresenter.ContentProperty, new TemplateBindingExtension(TabControl.SelectedContentProperty));
+            content.SetValue(ContentPresenter.ContentTemplateProperty, new TemplateBindingExtension(TabControl.SelectedContentTemplateProperty));
+            contentPanel.AppendChild(content);
+            root.AppendChild(contentPanel);
+            return new ControlTemplate(typeof(TabControl)) { VisualTree = root };
+        }
+
+        /// <summary>Puts the application menus and the toolbar in the header and the tabs in their site.</summary>
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            var header = GetTemplateChild("PART_Header") as Panel;
+            if (header != null)
+            {
+                foreach (UIElement part in new UIElement[] { ApplicationMenu2010, ApplicationMenu, QuickAccessToolbar })
+                {
+                    if (part != null && VisualTreeHelper.GetParent(part) == null)
+                        header.Children.Add(part);
+                }
+            }
+            var tabSite = GetTemplateChild("PART_RibbonTabControlSite") as ContentControl;
+            if (tabSite != null)
+            {
+                if (_tabControl == null)
+                {
+                    _tabControl = new Infragistics.Windows.Controls.XamTabControl { Template = CreateTabControlTemplate(), ItemsSource = _tabs };
+                    _tabControl.SelectionChanged += TabControl_SelectionChanged;
+                    if (_selectedTab != null)
+                        _tabControl.SelectedItem = _selectedTab;
+                }
+                tabSite.Content = _tabControl;
+            }
+        }
+
+        private void TabControl_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            // Selectors inside the tabs' tools raise the same event; only the tabs' own counts.
+            if (e.OriginalSource == _tabControl)
+                SelectedTab = _tabControl.SelectedItem as RibbonTabItem;
+        }
+
+        /// <summary>The first tool of the tabs, the application menus or the tools not in the ribbon whose Id is the id.</summary>
+        public FrameworkElement FindToolById(string id)
+        {
+            foreach (RibbonTabItem tab in _tabs)
+            {
+                foreach (RibbonGroup group in tab.RibbonGroups)
+                {
+                    FrameworkElement found = FindToolById(group, id);
+                    if (found != null)
+                        return found;
+                }
+            }
+            foreach (object scope in new object[] { ApplicationMenu2010, ApplicationMenu })
+            {
+                FrameworkElement found = FindToolById(scope, id);
+                if (found != null)
+                    return found;
+            }
+            foreach (object tool in _toolsNotInRibbon)
+            {
+                FrameworkElement found = FindToolById(tool, id);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        private static FrameworkElement FindToolById(object scope, string id)
+        {
+            if (scope == null)
+                return null;
+            System.Reflection.PropertyInfo idProperty = scope.GetType().GetProperty("Id", typeof(string));
+            if (idProperty != null && string.Equals(idProperty.GetValue(scope, null) as string, id, StringComparison.OrdinalIgnoreCase))
+                return scope as FrameworkElement;
+            var itemsControl = scope as ItemsControl;
+            if (itemsControl != null)
+            {
+                foreach (object item in itemsControl.Items)
+                {
+                    FrameworkElement found = FindToolById(item, id);
+                    if (found != null)
+                        return found;
+                }
+            }
+            return null;
+        }
 
         /// <summary>The selected tab; setting another one selects it and raises RibbonTabItemSelected.</summary>
         public RibbonTabItem SelectedTab
@@ -85,16 +226,36 @@ namespace Infragistics.Windows.Ribbon
         public ObservableCollection<object> ToolsNotInRibbon { get { return _toolsNotInRibbon; } }
     }
 
+    /// <summary>A tab of the ribbon: its content shows its groups side by side.</summary>
     [ContentProperty("RibbonGroups")]
     public partial class RibbonTabItem : TabItem
     {
         private readonly ObservableCollection<RibbonGroup> _ribbonGroups = new ObservableCollection<RibbonGroup>();
 
+        private string _caption;
+
+        public RibbonTabItem()
+        {
+            var groups = new ItemsControl { ItemsSource = _ribbonGroups, Focusable = false };
+            groups.ItemsPanel = RibbonGroup.CreatePanel(Orientation.Horizontal);
+            Content = groups;
+        }
+
         public ObservableCollection<RibbonGroup> RibbonGroups { get { return _ribbonGroups; } }
 
         public ObservableCollection<RibbonGroup> Groups { get { return _ribbonGroups; } }
 
-        public string Caption { get; set; }
+        /// <summary>The tab's caption; it is the header unless another header was given.</summary>
+        public string Caption
+        {
+            get { return _caption; }
+            set
+            {
+                if (Header == null || Equals(Header, _caption))
+                    Header = value;
+                _caption = value;
+            }
+        }
 
         public string ContextualTabGroupKey { get; set; }
 
@@ -135,8 +296,48 @@ namespace Infragistics.Windows.Ribbon
         TextOnly
     }
 
+    /// <summary>A group of tools: the tools in columns of up to three, the caption below them.</summary>
     public partial class RibbonGroup : ItemsControl
     {
+        public static readonly DependencyProperty CaptionProperty = DependencyProperty.Register("Caption", typeof(string), typeof(RibbonGroup));
+
+        private static readonly ControlTemplate GroupTemplate = CreateGroupTemplate();
+
+        public RibbonGroup()
+        {
+            Template = GroupTemplate;
+            ItemsPanel = CreatePanel(Orientation.Vertical);
+            Focusable = false;
+        }
+
+        /// <summary>A wrapping panel of the orientation; a vertical one wraps after about three tools.</summary>
+        internal static ItemsPanelTemplate CreatePanel(Orientation orientation)
+        {
+            var panel = new FrameworkElementFactory(orientation == Orientation.Vertical ? typeof(WrapPanel) : typeof(StackPanel));
+            panel.SetValue(orientation == Orientation.Vertical ? WrapPanel.OrientationProperty : StackPanel.OrientationProperty, orientation);
+            if (orientation == Orientation.Vertical)
+                panel.SetValue(MaxHeightProperty, 72.0);
+            return new ItemsPanelTemplate(panel);
+        }
+
+        private static ControlTemplate CreateGroupTemplate()
+        {
+            var border = new FrameworkElementFactory(typeof(Border));
+            border.SetValue(Border.BorderBrushProperty, SystemColors.ActiveBorderBrush);
+            border.SetValue(Border.BorderThicknessProperty, new Thickness(0, 0, 1, 0));
+            border.SetValue(Border.PaddingProperty, new Thickness(3, 2, 3, 0));
+            var dock = new FrameworkElementFactory(typeof(DockPanel));
+            var caption = new FrameworkElementFactory(typeof(TextBlock));
+            caption.SetValue(DockPanel.DockProperty, Dock.Bottom);
+            caption.SetValue(HorizontalAlignmentProperty, HorizontalAlignment.Center);
+            caption.SetValue(TextBlock.ForegroundProperty, SystemColors.GrayTextBrush);
+            caption.SetValue(TextBlock.TextProperty, new TemplateBindingExtension(CaptionProperty));
+            dock.AppendChild(caption);
+            dock.AppendChild(new FrameworkElementFactory(typeof(ItemsPresenter)));
+            border.AppendChild(dock);
+            return new ControlTemplate(typeof(RibbonGroup)) { VisualTree = border };
+        }
+
         /// <summary>The largest size a tool may take in its group.</summary>
         public static readonly DependencyProperty MaximumSizeProperty = DependencyProperty.RegisterAttached("MaximumSize", typeof(RibbonToolSizingMode), typeof(RibbonGroup));
 
@@ -150,7 +351,11 @@ namespace Infragistics.Windows.Ribbon
             return (RibbonToolSizingMode)element.GetValue(MaximumSizeProperty);
         }
 
-        public string Caption { get; set; }
+        public string Caption
+        {
+            get { return (string)GetValue(CaptionProperty); }
+            set { SetValue(CaptionProperty, value); }
+        }
 
         public RibbonGroupResizingMode ResizingMode { get; set; }
 
@@ -181,7 +386,19 @@ namespace Infragistics.Windows.Ribbon
 
         public Style CollapsedDropDownStyle { get; set; }
 
-        public string Caption { get; set; }
+        private string _caption;
+
+        /// <summary>The tool's caption; it is the content unless another content was given.</summary>
+        public string Caption
+        {
+            get { return _caption; }
+            set
+            {
+                if (Content == null || Equals(Content, _caption))
+                    Content = value;
+                _caption = value;
+            }
+        }
 
         public string Id { get; set; }
 
@@ -194,7 +411,19 @@ namespace Infragistics.Windows.Ribbon
 
     public partial class CheckBoxTool : CheckBox
     {
-        public string Caption { get; set; }
+        private string _caption;
+
+        /// <summary>The tool's caption; it is the content unless another content was given.</summary>
+        public string Caption
+        {
+            get { return _caption; }
+            set
+            {
+                if (Content == null || Equals(Content, _caption))
+                    Content = value;
+                _caption = value;
+            }
+        }
 
         public string Id { get; set; }
     }
@@ -227,7 +456,19 @@ namespace Infragistics.Windows.Ribbon
 
     public partial class ToggleButtonTool : ToggleButton
     {
-        public string Caption { get; set; }
+        private string _caption;
+
+        /// <summary>The tool's caption; it is the content unless another content was given.</summary>
+        public string Caption
+        {
+            get { return _caption; }
+            set
+            {
+                if (Content == null || Equals(Content, _caption))
+                    Content = value;
+                _caption = value;
+            }
+        }
 
         public string Id { get; set; }
 
@@ -238,7 +479,14 @@ namespace Infragistics.Windows.Ribbon
 
     public partial class RadioButtonTool : RadioButton
     {
-        public static readonly DependencyProperty CaptionProperty = DependencyProperty.Register("Caption", typeof(string), typeof(RadioButtonTool));
+        /// <summary>The tool's caption; it is the content unless another content was given.</summary>
+        public static readonly DependencyProperty CaptionProperty = DependencyProperty.Register("Caption", typeof(string), typeof(RadioButtonTool),
+            new PropertyMetadata(null, (d, e) =>
+            {
+                var tool = (RadioButtonTool)d;
+                if (tool.Content == null || Equals(tool.Content, e.OldValue))
+                    tool.Content = e.NewValue;
+            }));
 
         public string Caption
         {
@@ -251,7 +499,19 @@ namespace Infragistics.Windows.Ribbon
 
     public partial class LabelTool : Label
     {
-        public string Caption { get; set; }
+        private string _caption;
+
+        /// <summary>The tool's caption; it is the content unless another content was given.</summary>
+        public string Caption
+        {
+            get { return _caption; }
+            set
+            {
+                if (Content == null || Equals(Content, _caption))
+                    Content = value;
+                _caption = value;
+            }
+        }
 
         public string Id { get; set; }
     }
@@ -270,7 +530,19 @@ namespace Infragistics.Windows.Ribbon
 
     public partial class MenuTool : MenuToolBase
     {
-        public string Caption { get; set; }
+        private string _caption;
+
+        /// <summary>The tool's caption; it is the header unless another header was given.</summary>
+        public string Caption
+        {
+            get { return _caption; }
+            set
+            {
+                if (Header == null || Equals(Header, _caption))
+                    Header = value;
+                _caption = value;
+            }
+        }
 
         public string Id { get; set; }
 
@@ -285,9 +557,103 @@ namespace Infragistics.Windows.Ribbon
         public MenuToolButtonType ButtonType { get; set; }
     }
 
-    /// <summary>The base of the ribbon's menu tools: raises Opening, Opened and Closed with its submenu.</summary>
+    /// <summary>
+    /// The base of the ribbon's menu tools: raises Opening, Opened and Closed with its submenu.
+    /// It shows as a button with its header and a drop-down button; the submenu is a popup
+    /// (PART_Popup) of its items, closed again when one of them is clicked. The header button runs
+    /// the tool's Command and Click; on a drop-down tool with a menu it opens the menu instead.
+    /// </summary>
     public partial class MenuToolBase : MenuItem
     {
+        private static readonly ControlTemplate ToolTemplate = CreateToolTemplate();
+
+        public MenuToolBase()
+        {
+            Template = ToolTemplate;
+            AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler(OnItemClicked));
+            AddHandler(MenuItem.ClickEvent, new RoutedEventHandler(OnItemClicked));
+        }
+
+        private static ControlTemplate CreateToolTemplate()
+        {
+            var root = new FrameworkElementFactory(typeof(StackPanel));
+            root.SetValue(StackPanel.OrientationProperty, Orientation.Horizontal);
+            var notOpen = new Binding("IsSubmenuOpen") { RelativeSource = RelativeSource.TemplatedParent, Converter = new NegationConverter() };
+            var header = new FrameworkElementFactory(typeof(Button), "PART_HeaderButton");
+            header.SetValue(ContentControl.ContentProperty, new TemplateBindingExtension(HeaderProperty));
+            header.SetValue(ContentControl.ContentTemplateProperty, new TemplateBindingExtension(HeaderTemplateProperty));
+            header.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler(OnHeaderButtonClick));
+            root.AppendChild(header);
+            var dropDown = new FrameworkElementFactory(typeof(Button), "PART_DropDownButton");
+            dropDown.SetValue(ContentControl.ContentProperty, "\u25BE");
+            dropDown.SetBinding(IsHitTestVisibleProperty, notOpen);
+            dropDown.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler(OnDropDownButtonClick));
+            root.AppendChild(dropDown);
+            var popup = new FrameworkElementFactory(typeof(Popup), "PART_Popup");
+            popup.SetValue(Popup.StaysOpenProperty, false);
+            popup.SetValue(Popup.PlacementProperty, PlacementMode.Bottom);
+            popup.SetBinding(Popup.IsOpenProperty, new Binding("IsSubmenuOpen") { RelativeSource = RelativeSource.TemplatedParent, Mode = BindingMode.TwoWay });
+            var border = new FrameworkElementFactory(typeof(Border));
+            border.SetValue(Border.BackgroundProperty, SystemColors.MenuBrush);
+            border.SetValue(Border.BorderBrushProperty, SystemColors.ActiveBorderBrush);
+            border.SetValue(Border.BorderThicknessProperty, new Thickness(1));
+            border.AppendChild(new FrameworkElementFactory(typeof(ItemsPresenter)));
+            popup.AppendChild(border);
+            root.AppendChild(popup);
+            return new ControlTemplate(typeof(MenuToolBase)) { VisualTree = root };
+        }
+
+        /// <summary>Whether the tool has a menu to drop down: items, or a handler that fills them when it opens.</summary>
+        private bool HasMenu
+        {
+            get { return HasItems || Opening != null || Opened != null; }
+        }
+
+        private static void OnHeaderButtonClick(object sender, RoutedEventArgs e)
+        {
+            var tool = ((FrameworkElement)sender).TemplatedParent as MenuToolBase;
+            if (tool == null)
+                return;
+            e.Handled = true;
+            var menuTool = tool as MenuTool;
+            bool segmented = menuTool != null && menuTool.ButtonType != MenuToolButtonType.DropDown;
+            if (tool.HasMenu && !segmented)
+                tool.IsSubmenuOpen = true;
+            else
+                tool.OnClick();
+        }
+
+        private static void OnDropDownButtonClick(object sender, RoutedEventArgs e)
+        {
+            var tool = ((FrameworkElement)sender).TemplatedParent as MenuToolBase;
+            if (tool == null)
+                return;
+            e.Handled = true;
+            tool.IsSubmenuOpen = true;
+        }
+
+        /// <summary>A click on one of the menu's items closes the menu.</summary>
+        private void OnItemClicked(object sender, RoutedEventArgs e)
+        {
+            var source = e.OriginalSource as FrameworkElement;
+            if (source != null && source.TemplatedParent == this)
+                return;
+            IsSubmenuOpen = false;
+        }
+
+        private sealed class NegationConverter : IValueConverter
+        {
+            public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+            {
+                return !(value is bool && (bool)value);
+            }
+
+            public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+            {
+                return !(value is bool && (bool)value);
+            }
+        }
+
         public event RoutedEventHandler Opened;
 
         public event RoutedEventHandler Closed;
@@ -350,10 +716,37 @@ namespace Infragistics.Windows.Ribbon
         public int ColumnSpan { get; set; }
     }
 
-    /// <summary>A gallery of items; clicking one raises ItemClicked.</summary>
+    /// <summary>A gallery of items, each shown as a button with its text; clicking one raises ItemClicked.</summary>
     public partial class GalleryTool : Control
     {
+        private static readonly ControlTemplate GalleryTemplate = CreateGalleryTemplate();
+
         private readonly GalleryItemCollection _items = new GalleryItemCollection();
+
+        public GalleryTool()
+        {
+            Template = GalleryTemplate;
+            AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler(OnItemButtonClick));
+        }
+
+        private static ControlTemplate CreateGalleryTemplate()
+        {
+            var list = new FrameworkElementFactory(typeof(ItemsControl));
+            list.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("Items") { RelativeSource = RelativeSource.TemplatedParent });
+            var itemButton = new FrameworkElementFactory(typeof(Button));
+            itemButton.SetBinding(ContentControl.ContentProperty, new Binding("Text"));
+            itemButton.SetBinding(ToolTipProperty, new Binding("Key"));
+            list.SetValue(ItemsControl.ItemTemplateProperty, new DataTemplate { VisualTree = itemButton });
+            return new ControlTemplate(typeof(GalleryTool)) { VisualTree = list };
+        }
+
+        private void OnItemButtonClick(object sender, RoutedEventArgs e)
+        {
+            var button = e.OriginalSource as FrameworkElement;
+            var item = button == null ? null : button.DataContext as GalleryItem;
+            if (item != null && _items.Contains(item))
+                RaiseItemClicked(item);
+        }
 
         public string Caption { get; set; }
 
@@ -382,11 +775,70 @@ namespace Infragistics.Windows.Ribbon
     {
     }
 
-    /// <summary>A quick-access toolbar entry that stands for a ribbon tool.</summary>
+    /// <summary>
+    /// A quick-access toolbar entry that stands for a ribbon tool: a button with the tool's caption
+    /// that runs the tool's command (bound as the tool binds it) with its parameter, or its Click.
+    /// </summary>
     public partial class QatPlaceholderTool : Control
     {
+        private static readonly ControlTemplate PlaceholderTemplate = CreatePlaceholderTemplate();
+
         public QatPlaceholderTool()
         {
+            Template = PlaceholderTemplate;
+            Loaded += (sender, e) => LinkToTarget();
+        }
+
+        private static ControlTemplate CreatePlaceholderTemplate()
+        {
+            var button = new FrameworkElementFactory(typeof(Button), "PART_Button");
+            button.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler(OnButtonClick));
+            return new ControlTemplate(typeof(QatPlaceholderTool)) { VisualTree = button };
+        }
+
+        private FrameworkElement FindTarget()
+        {
+            for (DependencyObject node = this; node != null; node = VisualTreeHelper.GetParent(node) ?? LogicalTreeHelper.GetParent(node))
+            {
+                var ribbon = node as XamRibbon;
+                if (ribbon != null)
+                    return ribbon.FindToolById(TargetId);
+            }
+            return null;
+        }
+
+        /// <summary>Takes the target tool's caption, command and parameter (its bindings where it has them).</summary>
+        private void LinkToTarget()
+        {
+            ApplyTemplate();
+            var button = GetTemplateChild("PART_Button") as Button;
+            FrameworkElement target = FindTarget();
+            if (button == null || target == null)
+                return;
+            System.Reflection.PropertyInfo caption = target.GetType().GetProperty("Caption", typeof(string));
+            button.Content = (caption != null ? caption.GetValue(target, null) as string : null) ?? TargetId;
+            bool isMenuItem = target is MenuItem;
+            CopyValue(target, isMenuItem ? MenuItem.CommandProperty : ButtonBase.CommandProperty, button, ButtonBase.CommandProperty);
+            CopyValue(target, isMenuItem ? MenuItem.CommandParameterProperty : ButtonBase.CommandParameterProperty, button, ButtonBase.CommandParameterProperty);
+            button.Tag = target;
+        }
+
+        private static void CopyValue(DependencyObject source, DependencyProperty sourceProperty, DependencyObject target, DependencyProperty targetProperty)
+        {
+            BindingBase binding = BindingOperations.GetBindingBase(source, sourceProperty);
+            if (binding != null)
+                BindingOperations.SetBinding(target, targetProperty, binding);
+            else
+                target.SetValue(targetProperty, source.GetValue(sourceProperty));
+        }
+
+        /// <summary>A target without a command is clicked instead.</summary>
+        private static void OnButtonClick(object sender, RoutedEventArgs e)
+        {
+            var button = (Button)sender;
+            var target = button.Tag as UIElement;
+            if (button.Command == null && target != null)
+                target.RaiseEvent(new RoutedEventArgs(target is MenuItem ? MenuItem.ClickEvent : ButtonBase.ClickEvent, target));
         }
 
         public QatPlaceholderTool(string targetId, QatPlaceholderToolType targetType)
@@ -419,14 +871,25 @@ namespace Infragistics.Windows.Ribbon
         SegmentedState
     }
 
-    /// <summary>The file menu of the Office 2010 style: a list of items, one of them shown.</summary>
-    public partial class ApplicationMenu2010 : ItemsControl
+    /// <summary>
+    /// The file menu of the Office 2010 style, as a menu bar of its items: it is open while one of
+    /// its items shows its submenu; opening it shows the selected item's submenu.
+    /// </summary>
+    public partial class ApplicationMenu2010 : Menu
     {
         public event RoutedEventHandler Opened;
 
         public event RoutedEventHandler Closed;
 
         private bool _isOpen;
+
+        private object _selectedTabItem;
+
+        public ApplicationMenu2010()
+        {
+            AddHandler(MenuItem.SubmenuOpenedEvent, new RoutedEventHandler(OnItemSubmenuOpened));
+            AddHandler(MenuItem.SubmenuClosedEvent, new RoutedEventHandler(OnItemSubmenuClosed));
+        }
 
         /// <summary>Whether the menu is open; opening and closing it raise Opened and Closed.</summary>
         public bool IsOpen
@@ -437,13 +900,50 @@ namespace Infragistics.Windows.Ribbon
                 if (_isOpen == value)
                     return;
                 _isOpen = value;
+                if (value)
+                    OpenSelectedTabItem();
+                else
+                    foreach (MenuItem item in System.Linq.Enumerable.OfType<MenuItem>(Items))
+                        item.IsSubmenuOpen = false;
                 RoutedEventHandler handler = value ? Opened : Closed;
                 if (handler != null)
                     handler(this, new RoutedEventArgs());
             }
         }
 
-        public object SelectedTabItem { get; set; }
+        /// <summary>The item whose submenu shows while the menu is open.</summary>
+        public object SelectedTabItem
+        {
+            get { return _selectedTabItem; }
+            set
+            {
+                _selectedTabItem = value;
+                if (_isOpen)
+                    OpenSelectedTabItem();
+            }
+        }
+
+        private void OpenSelectedTabItem()
+        {
+            var item = _selectedTabItem as MenuItem;
+            if (item != null && item.HasItems)
+                item.IsSubmenuOpen = true;
+        }
+
+        private void OnItemSubmenuOpened(object sender, RoutedEventArgs e)
+        {
+            if (Items.Contains(e.OriginalSource))
+            {
+                _selectedTabItem = e.OriginalSource;
+                IsOpen = true;
+            }
+        }
+
+        private void OnItemSubmenuClosed(object sender, RoutedEventArgs e)
+        {
+            if (Items.Contains(e.OriginalSource) && !System.Linq.Enumerable.Any(System.Linq.Enumerable.OfType<MenuItem>(Items), i => i.IsSubmenuOpen))
+                IsOpen = false;
+        }
     }
 
     public partial class ApplicationMenu2010Item : MenuItem
@@ -461,8 +961,14 @@ namespace Infragistics.Windows.Ribbon
         public object RecentItemsHeader { get; set; }
     }
 
+    /// <summary>The quick-access toolbar: its tools side by side.</summary>
     public partial class QuickAccessToolbar : ItemsControl
     {
+        public QuickAccessToolbar()
+        {
+            ItemsPanel = RibbonGroup.CreatePanel(Orientation.Horizontal);
+            Focusable = false;
+        }
     }
 
     /// <summary>A text editor tool of the ribbon: its text shows its value in its format.</summary>
