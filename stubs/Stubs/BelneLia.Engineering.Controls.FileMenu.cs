@@ -5,6 +5,8 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 
@@ -87,9 +89,49 @@ namespace BelneLia.Engineering.Controls.FileMenu
         }
     }
 
-    /// <summary>Shows a file-menu page built of items.</summary>
+    /// <summary>
+    /// Shows a file-menu page built of items: each entry a button with its title that runs its
+    /// command with its parameter, each container a list of its children (side by side for a
+    /// horizontal container, under its title for a tab or a section).
+    /// </summary>
     public partial class FileMenuControl : ItemsControl
     {
+        protected override void PrepareContainerForItemOverride(DependencyObject element, object item)
+        {
+            base.PrepareContainerForItemOverride(element, item);
+            var presenter = element as ContentPresenter;
+            var data = item as FileMenuItemData;
+            if (presenter != null && data != null)
+                presenter.Content = CreateEntry(data);
+        }
+
+        private static FrameworkElement CreateEntry(FileMenuItemData data)
+        {
+            switch (data.Type)
+            {
+                case FileMenuItemData.FileMenuItemType.HorizontalContainer:
+                case FileMenuItemData.FileMenuItemType.TabControlContainer:
+                case FileMenuItemData.FileMenuItemType.TabControlItem:
+                case FileMenuItemData.FileMenuItemType.Section:
+                    var list = new FileMenuControl { ItemsSource = data.Children, Focusable = false };
+                    if (data.Type == FileMenuItemData.FileMenuItemType.HorizontalContainer)
+                    {
+                        var panel = new FrameworkElementFactory(typeof(StackPanel));
+                        panel.SetValue(StackPanel.OrientationProperty, Orientation.Horizontal);
+                        list.ItemsPanel = new ItemsPanelTemplate(panel);
+                    }
+                    if (data.Type == FileMenuItemData.FileMenuItemType.TabControlItem || data.Type == FileMenuItemData.FileMenuItemType.Section)
+                        return new GroupBox { Header = data.Title, Content = list, ToolTip = data.Tooltip };
+                    return list;
+                default:
+                    var button = new Button { HorizontalContentAlignment = HorizontalAlignment.Left, Margin = new Thickness(2), ToolTip = data.Tooltip ?? data.Description };
+                    button.SetBinding(ContentControl.ContentProperty, new Binding("Title") { Source = data });
+                    button.SetBinding(ButtonBase.CommandProperty, new Binding("Command") { Source = data });
+                    button.SetBinding(ButtonBase.CommandParameterProperty, new Binding("CommandParameter") { Source = data });
+                    return button;
+            }
+        }
+
         public void SetData(IEnumerable<FileMenuItemData> items)
         {
             ItemsSource = items;
