@@ -52,10 +52,28 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
         public void ResetStreamForUnconnectedPSV(string scenarioPath) { }
     }
 
-    /// <summary>The relief-sizing tool's home tab of the ribbon.</summary>
+    /// <summary>
+    /// The relief-sizing tool's home tab of the ribbon (named PSVHome): a group with the named
+    /// toggle tools that add a relief valve or a rupture disk, found in the tab's name scope.
+    /// </summary>
     public partial class PSVHomeRibbon : RibbonTabItem
     {
         private readonly List<FrameworkElement> _qatControls = new List<FrameworkElement>();
+
+        public PSVHomeRibbon()
+        {
+            Name = "PSVHome";
+            Header = "Home";
+            var names = new NameScope();
+            NameScope.SetNameScope(this, names);
+            var group = new RibbonGroup { Caption = "Add" };
+            foreach (ToggleButtonTool tool in new[] { new ToggleButtonTool { Name = "tbt_AddPSV", Caption = "Add PSV" }, new ToggleButtonTool { Name = "tbt_AddRuptureDisk", Caption = "Add Rupture Disk" } })
+            {
+                group.Items.Add(tool);
+                names.RegisterName(tool.Name, tool);
+            }
+            RibbonGroups.Add(group);
+        }
 
         /// <summary>The tab's tools placed on the quick access toolbar; the stand-in tab places none.</summary>
         public List<FrameworkElement> GetQatControls()
