@@ -316,6 +316,8 @@ namespace ValvoTec {
             BelneLia.LanroVex.Infrastructure.RibbonEmbedHelper.UpdateEmbeddedRibbon(oldScreen as BelneLia.LanroVex.Infrastructure.IRibbonEmbeddable, newScreen as BelneLia.LanroVex.Infrastructure.IRibbonEmbeddable
                                                                                       , this.xamRibbon);
             base.OnActiveDocumentScreenChanged(oldScreen, newScreen);
+            // The ribbon's zoom, scale and hierarchy tools are bound to the active screen's commands.
+            OnPropertyChanged("ActiveDocumentScreen");
 
             bool isBatchSepPlotScreen;
             string curFlowsheet = GetCurrentFlowsheetPath(newScreen, out isBatchSepPlotScreen);
