@@ -520,9 +520,68 @@ namespace Infragistics.Windows.Ribbon
     {
     }
 
-    /// <summary>A combo box of the ribbon.</summary>
+    /// <summary>
+    /// A combo box of the ribbon: its caption, then a drop-down list of its items (read again each
+    /// time it drops down); choosing one makes it the selected item.
+    /// </summary>
     public partial class ComboEditorTool : Infragistics.Windows.Editors.XamComboEditor
     {
+        private static readonly ControlTemplate ComboTemplate = CreateComboTemplate();
+
+        private ComboBox _comboBox;
+
+        public ComboEditorTool()
+        {
+            Template = ComboTemplate;
+        }
+
+        private static ControlTemplate CreateComboTemplate()
+        {
+            var root = new FrameworkElementFactory(typeof(StackPanel));
+            root.SetValue(StackPanel.OrientationProperty, Orientation.Horizontal);
+            var caption = new FrameworkElementFactory(typeof(TextBlock));
+            caption.SetBinding(TextBlock.TextProperty, new Binding("Caption") { RelativeSource = RelativeSource.TemplatedParent });
+            caption.SetValue(MarginProperty, new Thickness(0, 0, 4, 0));
+            caption.SetValue(VerticalAlignmentProperty, VerticalAlignment.Center);
+            root.AppendChild(caption);
+            var combo = new FrameworkElementFactory(typeof(ComboBox), "PART_ComboBox");
+            combo.SetValue(MinWidthProperty, 100.0);
+            root.AppendChild(combo);
+            return new ControlTemplate(typeof(ComboEditorTool)) { VisualTree = root };
+        }
+
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            _comboBox = GetTemplateChild("PART_ComboBox") as ComboBox;
+            if (_comboBox != null)
+            {
+                _comboBox.DropDownOpened += (sender, e) => ShowItems();
+                _comboBox.SelectionChanged += ComboBox_SelectionChanged;
+                ShowItems();
+            }
+        }
+
+        private void ShowItems()
+        {
+            _comboBox.ItemsSource = ItemsSource ?? (ItemsProvider == null ? null : ItemsProvider.Items);
+            _comboBox.SelectedItem = SelectedItem;
+        }
+
+        private void ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (_comboBox.SelectedItem != null && !Equals(_comboBox.SelectedItem, SelectedItem))
+                SelectedItem = _comboBox.SelectedItem;
+        }
+
+        /// <summary>The text follows the selected item; the list shows it too.</summary>
+        protected override void OnTextChanged(TextChangedEventArgs e)
+        {
+            base.OnTextChanged(e);
+            if (_comboBox != null && !Equals(_comboBox.SelectedItem, SelectedItem))
+                ShowItems();
+        }
+
         public string Caption { get; set; }
 
         public string Id { get; set; }
