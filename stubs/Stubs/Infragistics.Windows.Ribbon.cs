@@ -35,6 +35,8 @@ namespace Infragistics.Windows.Ribbon
 
         private ApplicationMenuMode _applicationMenuMode;
 
+        private bool _selectingTab;
+
         public XamRibbon()
         {
             Template = RibbonTemplate;
@@ -145,8 +147,9 @@ namespace Infragistics.Windows.Ribbon
 
         private void TabControl_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // Selectors inside the tabs' tools raise the same event; only the tabs' own counts.
-            if (e.OriginalSource == _tabControl)
+            // Selectors inside the tabs' tools raise the same event; only the tabs' own counts, and
+            // not while SelectedTab itself moves the selection.
+            if (e.OriginalSource == _tabControl && !_selectingTab && _tabControl.SelectedItem != null)
                 SelectedTab = _tabControl.SelectedItem as RibbonTabItem;
         }
 
@@ -208,10 +211,18 @@ namespace Infragistics.Windows.Ribbon
                 RibbonTabItem previous = _selectedTab;
                 _previousSelectedTab = previous;
                 _selectedTab = value;
-                if (previous != null)
-                    previous.IsSelected = false;
-                if (value != null)
-                    value.IsSelected = true;
+                _selectingTab = true;
+                try
+                {
+                    if (previous != null)
+                        previous.IsSelected = false;
+                    if (value != null)
+                        value.IsSelected = true;
+                }
+                finally
+                {
+                    _selectingTab = false;
+                }
                 EventHandler<RibbonTabItemSelectedEventArgs> handler = RibbonTabItemSelected;
                 if (handler != null)
                     handler(this, new RibbonTabItemSelectedEventArgs(value, previous));
