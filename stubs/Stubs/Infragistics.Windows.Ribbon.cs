@@ -1021,10 +1021,27 @@ namespace Infragistics.Windows.Ribbon
         public string KeyTip { get; set; }
     }
 
-    /// <summary>The file menu of the Office 2007 style, with its list of recent files.</summary>
+    /// <summary>The file menu of the Office 2007 style, with its list of recent files after its own items.</summary>
     public partial class ApplicationMenu : MenuTool
     {
         private readonly ObservableCollection<object> _recentItems = new ObservableCollection<object>();
+
+        private readonly System.Collections.Generic.List<object> _shownRecentItems = new System.Collections.Generic.List<object>();
+
+        public ApplicationMenu()
+        {
+            _recentItems.CollectionChanged += (sender, e) =>
+            {
+                foreach (object item in _shownRecentItems)
+                    Items.Remove(item);
+                _shownRecentItems.Clear();
+                foreach (object item in _recentItems)
+                {
+                    Items.Add(item);
+                    _shownRecentItems.Add(item);
+                }
+            };
+        }
 
         public ObservableCollection<object> RecentItems { get { return _recentItems; } }
 
