@@ -59,12 +59,12 @@ namespace Infragistics.Windows.OutlookBar
                 foreach (OutlookBarGroup group in e.NewItems)
                 {
                     group.OutlookBar = this;
-                    if (group.IsSelected || SelectedGroup == null)
+                    if (group.IsSelected)
                         SelectedGroup = group;
                 }
             }
             if (SelectedGroup != null && !_groups.Contains(SelectedGroup))
-                SelectedGroup = _groups.Count > 0 ? _groups[0] : null;
+                SelectedGroup = null;
         }
 
         private static void OnSelectedGroupChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -82,7 +82,7 @@ namespace Infragistics.Windows.OutlookBar
         }
     }
 
-    /// <summary>One group of the outlook bar: it shows as a button of its header; its content shows in the bar while it is selected.</summary>
+    /// <summary>One group of the outlook bar: it shows as an option of its header; its content shows in the bar while it is selected.</summary>
     public partial class OutlookBarGroup : HeaderedContentControl
     {
         public static readonly DependencyProperty IsSelectedProperty =
@@ -100,7 +100,7 @@ namespace Infragistics.Windows.OutlookBar
 
         private static ControlTemplate CreateGroupTemplate()
         {
-            var header = new FrameworkElementFactory(typeof(ToggleButton));
+            var header = new FrameworkElementFactory(typeof(RadioButton));
             header.SetValue(ContentControl.ContentProperty, new TemplateBindingExtension(HeaderProperty));
             header.SetValue(HorizontalContentAlignmentProperty, HorizontalAlignment.Left);
             header.SetBinding(ToggleButton.IsCheckedProperty, new Binding("IsSelected") { RelativeSource = RelativeSource.TemplatedParent, Mode = BindingMode.TwoWay });
@@ -115,7 +115,7 @@ namespace Infragistics.Windows.OutlookBar
             if ((bool)e.NewValue)
                 group.OutlookBar.SelectedGroup = group;
             else if (group.OutlookBar.SelectedGroup == group)
-                group.IsSelected = true;
+                group.OutlookBar.SelectedGroup = null;
         }
 
         public bool IsSelected

@@ -2,6 +2,7 @@
 // and tools as plain WPF controls of the nearest kind, with the members the program uses.
 using System;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -37,9 +38,46 @@ namespace Infragistics.Windows.Ribbon
 
         private bool _selectingTab;
 
+        private readonly CompositeCollection _shownTabs;
+
+        private Panel _header;
+
         public XamRibbon()
         {
             Template = RibbonTemplate;
+            _shownTabs = new CompositeCollection { new CollectionContainer { Collection = _tabs } };
+            _contextualTabGroups.CollectionChanged += ContextualTabGroups_CollectionChanged;
+        }
+
+        /// <summary>
+        /// A contextual group's tabs show after the ribbon's own, each visible while its group is;
+        /// the group itself stands (without size) in the header, so that it is visible while shown.
+        /// </summary>
+        private void ContextualTabGroups_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (e.NewItems == null)
+                return;
+            foreach (ContextualTabGroup group in e.NewItems)
+            {
+                foreach (RibbonTabItem tab in group.Tabs)
+                    JoinContextualTab(group, tab);
+                ContextualTabGroup tabGroup = group;
+                group.Tabs.CollectionChanged += (tabs, args) =>
+                {
+                    if (args.NewItems != null)
+                        foreach (RibbonTabItem tab in args.NewItems)
+                            JoinContextualTab(tabGroup, tab);
+                };
+                _shownTabs.Add(new CollectionContainer { Collection = group.Tabs });
+                if (_header != null && VisualTreeHelper.GetParent(group) == null)
+                    _header.Children.Add(group);
+            }
+        }
+
+        private static void JoinContextualTab(ContextualTabGroup group, RibbonTabItem tab)
+        {
+            tab.ContextualTabGroup = group;
+            tab.SetBinding(VisibilityProperty, new Binding("Visibility") { Source = group });
         }
 
         private readonly ObservableCollection<RibbonTabItem> _tabs = new ObservableCollection<RibbonTabItem>();
@@ -123,9 +161,12 @@ namespace Infragistics.Windows.Ribbon
         {
             base.OnApplyTemplate();
             var header = GetTemplateChild("PART_Header") as Panel;
+            _header = header;
             if (header != null)
             {
-                foreach (UIElement part in new UIElement[] { ApplicationMenu2010, ApplicationMenu, QuickAccessToolbar })
+                var parts = new System.Collections.Generic.List<UIElement> { ApplicationMenu2010, ApplicationMenu, QuickAccessToolbar };
+                parts.AddRange(_contextualTabGroups);
+                foreach (UIElement part in parts)
                 {
                     if (part != null && VisualTreeHelper.GetParent(part) == null)
                         header.Children.Add(part);
@@ -136,7 +177,7 @@ namespace Infragistics.Windows.Ribbon
             {
                 if (_tabControl == null)
                 {
-                    _tabControl = new Infragistics.Windows.Controls.XamTabControl { Template = CreateTabControlTemplate(), ItemsSource = _tabs };
+                    _tabControl = new Infragistics.Windows.Controls.XamTabControl { Template = CreateTabControlTemplate(), ItemsSource = _shownTabs };
                     _tabControl.SelectionChanged += TabControl_SelectionChanged;
                     if (_selectedTab != null)
                         _tabControl.SelectedItem = _selectedTab;
