@@ -9,7 +9,15 @@ namespace BelneLia.WpfControls.Engineering
 
     public partial class AesXamValueEdit : Control
     {
-        public object Value { get; set; }
+        /// <summary>The edited value; a dependency property, so that it can be bound (two-way by default).</summary>
+        public static readonly System.Windows.DependencyProperty ValueProperty = System.Windows.DependencyProperty.Register("Value", typeof(object), typeof(AesXamValueEdit),
+            new System.Windows.FrameworkPropertyMetadata(null, System.Windows.FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+
+        public object Value
+        {
+            get { return GetValue(ValueProperty); }
+            set { SetValue(ValueProperty, value); }
+        }
 
         /// <summary>Whether the value editors' commands are locked; kept as set.</summary>
         public static bool IsCommandLocked { get; private set; }
@@ -19,6 +27,15 @@ namespace BelneLia.WpfControls.Engineering
 
     public partial class AesSpinBox : Control
     {
+        /// <summary>The number shown; a dependency property, so that it can be bound (two-way by default).</summary>
+        public static readonly System.Windows.DependencyProperty ValueProperty = System.Windows.DependencyProperty.Register("Value", typeof(int), typeof(AesSpinBox),
+            new System.Windows.FrameworkPropertyMetadata(0, System.Windows.FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+
+        public int Value
+        {
+            get { return (int)GetValue(ValueProperty); }
+            set { SetValue(ValueProperty, value); }
+        }
     }
     public partial class AesXamComboEdit : System.Windows.Controls.ComboBox
     {

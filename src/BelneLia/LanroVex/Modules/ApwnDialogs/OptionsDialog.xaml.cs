@@ -53,7 +53,27 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                 // The view model gets a back reference to this window as well as serving as its
                 // DataContext.
                 target.DataContext = args.NewValue;
-                ((OptionsDialogViewModel)args.NewValue).View = target;
+                var viewModel = (OptionsDialogViewModel)args.NewValue;
+                viewModel.View = target;
+                // The pages are built by this window's XAML, not by the container, so each page
+                // in this mode's list gets its page view model here.
+                if (SystemEnvironment.IsAspenProperties)
+                {
+                    target.calculationDialogAP.ViewModel = viewModel.SimulationDialogViewModel;
+                    target.filesDialogAP.ViewModel = viewModel.FilesDialogViewModel;
+                    target.advancedDialogAP.ViewModel = viewModel.AdvancedDialogViewModel;
+                }
+                else
+                {
+                    target.simulationDialog.ViewModel = viewModel.SimulationDialogViewModel;
+                    target.filesDialog.ViewModel = viewModel.FilesDialogViewModel;
+                    target.flowsheetDialog.ViewModel = viewModel.FlowsheetDialogViewModel;
+                    target.advancedDialog.ViewModel = viewModel.AdvancedDialogViewModel;
+                }
+                target.propertiesBasisDialog.ViewModel = viewModel.PropertiesBasisDialogViewModel;
+                target.plotsDialog.ViewModel = viewModel.PlotsDialogViewModel;
+                target.upwardCompatibilityDialog.ViewModel = viewModel.UpwardCompatibilityDialogViewModel;
+                target.startupDialog.ViewModel = viewModel.StartupDialogViewModel;
             }
         }
 

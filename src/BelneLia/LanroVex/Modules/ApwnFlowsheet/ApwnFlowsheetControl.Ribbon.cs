@@ -6,6 +6,7 @@ using BelneLia.LanroVex.MMControls;
 using BelneLia.LanroVex.Modules.ApwnDialogs;
 using Infragistics.Windows.Ribbon;
 using Microsoft.Practices.Composite.Presentation.Commands;
+using Microsoft.Practices.Unity;
 
 namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
 {
@@ -274,8 +275,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
         /// <summary>Opens the options dialog on its flowsheet page, where the stream results are set.</summary>
         private void LanuchFlowsheetOptionDialog()
         {
-            OptionsDialog dialog = new OptionsDialog();
-            dialog.ViewModel = new OptionsDialogViewModel(UnityContainer);
+            OptionsDialog dialog = UnityContainer.Resolve<OptionsDialog>();
             dialog.IsInvokedByOpeningFlowsheetStream = true;
             dialog.IsWorkSingleMode = true;
             dialog.SingleModeParameter = typeof(FlowsheetDialog);
