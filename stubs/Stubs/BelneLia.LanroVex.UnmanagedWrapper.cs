@@ -11,6 +11,21 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
     using AxPFSCtrlLib;
     using BelneLia.LanroVex.Aosapfs;
 
+    /// <summary>
+    /// The engine's document object, which the application creates by its ProgID
+    /// ("Apwn.Document.IP." + the internal version) and attaches its case to. COM-visible, so that
+    /// Windows registers it from this assembly (regasm, see the README); it holds nothing itself.
+    /// </summary>
+    [System.Runtime.InteropServices.ComVisible(true)]
+    [System.Runtime.InteropServices.ProgId("Apwn.Document.IP." + InternalVersion)]
+    [System.Runtime.InteropServices.Guid("89a323c5-de36-4910-b1e7-3e567466f3b0")]
+    [System.Runtime.InteropServices.ClassInterface(System.Runtime.InteropServices.ClassInterfaceType.AutoDispatch)]
+    public partial class ApwnDocumentObject
+    {
+        /// <summary>The engine's internal version, which the program's InternalVersionString gives.</summary>
+        public const string InternalVersion = "1.0";
+    }
+
     /// <summary>The product's name and version as the engine reports them.</summary>
     public static partial class MMVersionHelper
     {
@@ -1273,10 +1288,10 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         feEcon = 2
     }
 
-    /// <summary>The kinds of file the engine exports.</summary>
+    /// <summary>The kinds of file the engine exports (the program's save-file types: ControlPanel = 6).</summary>
     public enum ExportFileType
     {
-        ControlPanel
+        ControlPanel = 6
     }
 
     /// <summary>The styles of the engine's file dialog.</summary>
