@@ -281,7 +281,7 @@ namespace BelneLia.LanroVex.Infrastructure
 
         public static string InternalVersionString
         {
-            get { return "1.0"; }
+            get { return BelneLia.LanroVex.UnmanagedWrapper.ApwnDocumentObject.InternalVersion; }
         }
 
         private static readonly ApplicationSettings _applicationSettings = new ApplicationSettings();
@@ -292,8 +292,14 @@ namespace BelneLia.LanroVex.Infrastructure
             get { return _applicationSettings; }
         }
 
-        /// <summary>The files the user opened last, newest first.</summary>
-        public static System.Collections.Specialized.StringCollection MostRecentlyUsedFiles { get; set; }
+        private static readonly System.Collections.Specialized.StringCollection _mostRecentlyUsedFiles =
+            new System.Collections.Specialized.StringCollection();
+
+        /// <summary>The files the user opened last, newest first; kept with the application settings, as the templates are; callers edit it in place.</summary>
+        public static System.Collections.Specialized.StringCollection MostRecentlyUsedFiles
+        {
+            get { return _mostRecentlyUsedFiles; }
+        }
 
         public static string AMSystemHelp { get { return null; } }
         public static string ConfigurationFile { get { return null; } }
@@ -560,77 +566,82 @@ namespace BelneLia.LanroVex.Infrastructure
     public enum ProblemModes
     {
         APE,
-        APWN_PROPERTY,
         ApwnModeData,
         ApwnModeRun,
         BCHSCHSTATUS,
         Batch,
         Blocks,
         Check,
-        ColumnAnalysis,
         DISTILLATIONMODE,
         Default,
         Dynamic,
         EDR,
         EO,
         EnergyAnalysis,
-        EnergyAnalysisMode,
         EquationOriented,
         Evolution,
         FLOWSHEETINGMODE,
         Flowsheet,
         Generate,
         Input,
-        InputMode,
         Inputs,
-        Internal_EnergyAnalysis,
-        Internal_Properties,
-        Internal_Safety,
-        Internal_Simulation,
         Normal,
         Optimization,
-        PP,
         PROBLEM_INIT,
-        PROPERTYMODE,
-        PSV,
         PSVExcelMode,
-        PSVMODE,
-        PSVPlus,
         PlantData,
         PlotWizard,
         Plus,
-        Prop,
         Properties,
-        PropertiesMode,
-        PropertiesTab,
-        Property,
-        PropertyMode,
         PropertySetMode,
         PsPlotting,
-        Psv,
-        PsvMode,
         Results,
         Run,
         SA,
-        SIMULATION,
-        SIMULATIONMODE,
         STANDALONEC,
         Safety,
-        Sim,
         Simulation,
-        SimulationMode,
         SimulationWizard,
         Setup,
         Sizeup,
-        Standard,
         Steady_State,
         Synthesis,
-        UM,
         UserModel,
-        pmACMTool,
-        pmDesignSpecFunc,
-        pmMS,
-        pmProperties
+
+        // The names the program uses for the same mode, one value each: the window sets the
+        // Internal_ names, the document UM or PP after the run class (FLOWSHEET or the properties
+        // one) and gives the flowsheet run class to pmMS, pmACMTool and pmDesignSpecFunc, the three
+        // modes that are not properties; the rest are tested where another name makes the same decision.
+        Internal_Simulation = Simulation,
+        UM = Simulation,
+        Sim = Simulation,
+        SimulationMode = Simulation,
+        SIMULATIONMODE = Simulation,
+        SIMULATION = Simulation,
+        Standard = Simulation,
+        InputMode = Simulation,
+        pmMS = Simulation,
+        Internal_Properties = Properties,
+        PP = Properties,
+        PropertyMode = Properties,
+        PropertiesMode = Properties,
+        PROPERTYMODE = Properties,
+        Prop = Properties,
+        Property = Properties,
+        PropertiesTab = Properties,
+        pmProperties = Properties,
+        APWN_PROPERTY = Properties,
+        Internal_Safety = Safety,
+        PSV = Safety,
+        PSVMODE = Safety,
+        PsvMode = Safety,
+        Psv = Safety,
+        PSVPlus = Safety,
+        ColumnAnalysis = Safety,
+        pmACMTool = Safety,
+        Internal_EnergyAnalysis = EnergyAnalysis,
+        EnergyAnalysisMode = EnergyAnalysis,
+        pmDesignSpecFunc = EnergyAnalysis
     }
 
     /// <summary>
@@ -1091,7 +1102,8 @@ namespace BelneLia.LanroVex.Infrastructure
     {
         public static void CheckNavigatorServices(SelectedNavigationGroupChangingEventArgs args) { }
 
-        public static bool SetupNavigatorServicesForInitialization(NavigatorBar navigatorBar, string groupKey) { return true; }
+        /// <summary>Whether a navigator service set up the group for the first showing; none is registered here, so none did.</summary>
+        public static bool SetupNavigatorServicesForInitialization(NavigatorBar navigatorBar, string groupKey) { return false; }
 
         public static void NotifyGroupChangedToNavigatorServices(NavigatorBar navigatorBar, NavigatorView oldGroup, NavigatorView newGroup, bool beforeModeChange) { }
     }

@@ -64,6 +64,7 @@ namespace BelneLia.LanroVex
                     string.Compare(args, "/Automation", true, CultureInfo.InvariantCulture) == 0)
                 {
                     _automation = true;
+                    SystemEnvironment.IsLaunchedByAutomation = true;
 
                     break;
                 }
