@@ -15,7 +15,8 @@ namespace ValvoTec
         public static void Main()
         {
             var app = new App();
-            ApplicationHelper.Run(app, null, null);
+            // No splash screen is shown, so closing it and reporting to it do nothing.
+            ApplicationHelper.Run(app, () => { }, message => { });
             app.Run();
         }
 
