@@ -14,12 +14,17 @@ namespace Tests
         public void ConsoleRunsAScriptLineByLineAndABracedBlockAsOnePiece()
         {
             var script = Path.GetTempFileName();
-            File.WriteAllLines(script, new[] { "{def twice(a):", "    return 2 * a}", "", "y = twice(21)", "z = y + missing" });
+            File.WriteAllLines(script, new[] { "{def twice(a):", "    return 2 * a}", "", "y = twice(21)", "print(y)", "z = y + missing" });
             using (var console = new ConsoleModel())
             {
-                // The console's writer is its output box's; a plain writer takes its place here.
+                // The console's writer is its output box's; a plain writer takes its place here,
+                // and Python's output reaches it through the console's own stream, as SetupIO sets it.
                 var output = new StringWriter();
                 typeof(ConsoleModel).GetField("_writer", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(console, output);
+                var runtime = (Microsoft.Scripting.Hosting.ScriptRuntime)typeof(ConsoleModel).GetField("_pythonRuntime", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(console);
+                var stream = (Stream)System.Activator.CreateInstance(typeof(ConsoleModel).Assembly.GetType("BelneLia.LanroVex.ConsoleWriterStream", true), output);
+                runtime.IO.SetOutput(stream, output);
+                runtime.IO.SetErrorOutput(stream, output);
 
                 Assert.True(console.RunScript(script));
 
@@ -27,6 +32,7 @@ namespace Tests
                 string text = output.ToString();
                 Assert.Contains(">>> def twice(a):\r\n    return 2 * a\r\n", text);
                 Assert.Contains(">>> y = twice(21)", text);
+                Assert.Contains(">>> print(y)\r\n42", text);
                 Assert.Contains("missing", text.Substring(text.IndexOf(">>> z = y + missing") + 20));
             }
             File.Delete(script);

@@ -24,7 +24,7 @@ namespace BelneLia.LanroVex
         private ScriptEngine _scriptEngine;
         private TextWriter _writer;
         private readonly CommandHistory _commandHistory = new CommandHistory();
-        private string _commandText;
+        private string _commandText = "";
         private string _commandOutput;
         private string _multilineCode;
         private string _sTransFile = string.Empty;

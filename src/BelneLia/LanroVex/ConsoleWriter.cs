@@ -63,8 +63,8 @@ namespace BelneLia.LanroVex
     }
 
     /// <summary>
-    /// Adapts a byte stream to a TextWriter. Only Write is implemented; every other member throws
-    /// NotImplementedException.
+    /// Adapts a byte stream to a TextWriter. Only Write and Flush (which IronPython calls after
+    /// each write) are implemented; every other member throws NotImplementedException.
     /// </summary>
     internal class ConsoleWriterStream : Stream
     {
@@ -93,7 +93,7 @@ namespace BelneLia.LanroVex
 
         public override void Flush()
         {
-            throw new NotImplementedException();
+            Writer.Flush();
         }
 
         public override long Length
