@@ -336,7 +336,8 @@ namespace ValvoTec
         DelegateCommand<object> _steamAnalysisChooseCommand = null;
         DelegateCommand<object> _showAnalysisFormCommand = null;
         //For the whole Report analysis in property mode.
-        public static DependencyProperty IsEnabledStreamAnalysisProperty;
+        public static DependencyProperty IsEnabledStreamAnalysisProperty =
+            DependencyProperty.Register("IsEnabledStreamAnalysis", typeof(bool), typeof(ValvoTecWindow), new PropertyMetadata(false));
 
         /// <summary>
         /// Holds the full tree path of the selected node, escaped as in the example.
@@ -643,7 +644,7 @@ namespace ValvoTec
 
         #region MultiCase Demo code
 
-        static DispatcherTimer MultiCaseCheckUpdatetimer;
+        static DispatcherTimer MultiCaseCheckUpdatetimer = new DispatcherTimer();
 
         public static readonly RoutedUICommand MultiCaseNewProjectCommand = new RoutedUICommand(Localization.NewProject, Localization.NewProject, typeof(ValvoTecWindow));
 
