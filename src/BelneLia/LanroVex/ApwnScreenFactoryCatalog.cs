@@ -137,7 +137,7 @@ namespace BelneLia.LanroVex
                 MMInContextGuidance.SetHelpId(screen, 16);
                 MMInContextGuidanceButton.SetUsedInTemplate(screen, true);
             }
-            else if (screen.GetType().Assembly.FullName.StartsWith("BelneLia.AspenOnLine.", StringComparison.CurrentCultureIgnoreCase))
+            else if (screen.GetType().Assembly.FullName.StartsWith("BelneLia.BravilioOnLine.", StringComparison.CurrentCultureIgnoreCase))
             {
                 AOLInContextGuidanceAgent.CheckScreenForInjection(screen);
             }

@@ -821,7 +821,7 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard
 
                 // A failed or missing integer read falls back to -1, the same value as "unknown"
                 // at start, so it counts as no change from an unread status.
-                statusCode = CxsConverter.ValueToInt32(CxsCase.BatchGet("Top.appModelV8", "status_code")) ?? -1;
+                statusCode = CxsConverter.ValueToInt32(CxsCase.BatchGet("Top.appmodelV8", "status_code")) ?? -1;
             }
             return CxsCasesStatus;
         }
