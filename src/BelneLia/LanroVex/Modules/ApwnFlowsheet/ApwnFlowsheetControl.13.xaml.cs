@@ -5,10 +5,12 @@ using BelneLia.WpfControls.Engineering;
 using Infragistics.Windows.Ribbon;
 using Microsoft.Practices.Unity;
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Input;
 
 namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
@@ -142,6 +144,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
 
       RGFlowsheet = new RibbonGroup();
       rbRotate = new ButtonTool();
+      rbRotate.Command = PFSRotateCommand;
       RGFlowsheet.Items.Add(rbRotate);
       Build.RibbonGroups.Add(RGFlowsheet);
 
@@ -216,6 +219,9 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
 
       RGFont = new RibbonGroup();
       ComboEditorTool fontNameCombo = new ComboEditorTool();
+      FontNameList = new List<string>();
+      fontNameCombo.ItemsSource = FontNameList;
+      fontNameCombo.SetBinding(TextBox.TextProperty, new Binding("FontNameValue") { Source = this, Mode = BindingMode.TwoWay });
       fontNameCombo.SelectedItemChanged += fontName_SelectedItemChanged;
       RGFont.Items.Add(fontNameCombo);
 
@@ -229,6 +235,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
       RGFont.Items.Add(buttonGroupFonts);
 
       nIconSizeCombo = new ComboEditorTool();
+      nIconSizeCombo.SetBinding(TextBox.TextProperty, new Binding("FontSizeValue") { Source = this, Mode = BindingMode.TwoWay });
       nIconSizeCombo.SelectedItemChanged += fontSize_SelectedItemChanged;
       RGFont.Items.Add(nIconSizeCombo);
 
@@ -273,6 +280,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
       for (int i = 0; i < 5; i++)
       {
         ToolMenuItem weightItem = new ToolMenuItem();
+        weightItem.Tag = i;
         weightItem.PreviewMouseDown += LineWeightToolMenuItem_PreviewMouseDown;
         MTWeight.Items.Add(weightItem);
       }
@@ -283,6 +291,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
       for (int i = 0; i < 5; i++)
       {
         ToolMenuItem styleItem = new ToolMenuItem();
+        styleItem.Tag = i;
         styleItem.PreviewMouseDown += LineStyleToolMenuItem_PreviewMouseDown;
         MTStyle.Items.Add(styleItem);
       }

@@ -485,6 +485,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
             if (pfs != null)
             {
                 FontSizeList = GetDataItemList(pfs.GetFontSizeList());
+                nIconSizeCombo.ItemsSource = FontSizeList;
                 UpdateFontSizeValue();
             }
         }
