@@ -174,6 +174,16 @@ namespace AxPFSCtrlLib
         public int GetLineTypeCurIndex() { return 0; }
         public int GetColorCurIndex() { return 0; }
         public int GetColorFillCurIndex() { return 0; }
+        public int GetLineType() { return 0; }
+        public int GetLineWeight() { return 0; }
+        public int GetFillColors() { return 0; }
+        public int GetLineColor() { return 0; }
+
+        /// <summary>The attribute record of the selection; nothing is ever selected here.</summary>
+        public ATVInterfacesVB.ATVProp GetSelectedObjAttributes()
+        {
+            return new ATVInterfacesVB.ATVProp { AType = (int)ATVInterfacesVB.ApwnDrawResultTypes.adrtNoSelection };
+        }
         /// <summary>The fonts installed on the machine, as the drawing lists them (each in an Item element).</summary>
         public string GetFontNameList()
         {

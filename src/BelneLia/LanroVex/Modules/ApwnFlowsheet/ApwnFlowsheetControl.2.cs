@@ -166,9 +166,11 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
 
 		/// <summary>
 		/// Same attribute gathering as InitializeLineAndFill, but it only updates the flags and the
-		/// Line and Fill tags; it does not touch the colour pickers. Unlike InitializeLineAndFill,
+		/// Line, Weight and Fill tags; it does not touch the colour pickers. Unlike InitializeLineAndFill,
 		/// it does not reset m_iUseDefault, so a value from an earlier selection can remain when no
-		/// streams are selected.
+		/// streams are selected. The drawing's attribute record of the selection then sets the
+		/// attribute its last gesture changed, as the library sends the selection change after the
+		/// gesture.
 		/// </summary>
 		private void GetSelectedItemAttributes()
 		{
@@ -232,6 +234,20 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
 				// The fill colour is used only when the filled flag is exactly 1; any other value
 				// gives -1.
 				MTFill.Tag = (m_iFilled == 1) ? (m_iColorFill) : (-1);
+
+				ATVInterfacesVB.ATVProp propAttribute = pfs.GetSelectedObjAttributes();
+				if ((propAttribute.AType == (int)ATVInterfacesVB.ApwnDrawResultTypes.adrtMultipleDrawItems)
+					|| (propAttribute.AType == (int)ATVInterfacesVB.ApwnDrawResultTypes.adrtMultipleStreamTypes))
+				{
+					// Multiple selections carry no single attribute to show, so the indicators are cleared.
+					MTLine.Tag = null;
+					MTWeight.Tag = null;
+					MTFill.Tag = null;
+				}
+				else if (propAttribute.AType != (int)ATVInterfacesVB.ApwnDrawResultTypes.adrtNoSelection)
+				{
+					Attribu2InfAtrribute(propAttribute, "Selected", propAttribute.AAttribute);
+				}
 			}
 
 		}

@@ -50,10 +50,23 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
         #region Methods - Private
 
         /// <summary>
-        /// Get initial display options
+        /// Get initial display options: the line type, line weight, fill and line colour of the
+        /// flowsheet control, and the display items as the case stores them
         /// </summary>
         private void GetInitialDisplayOptions()
         {
+            if (pfs != null)
+            {
+                m_iLineType = (int)pfs.GetLineType();
+                m_iLineWeight = (int)pfs.GetLineWeight();
+                m_iColorFill = (int)pfs.GetFillColors();
+                m_iLineColor = (int)pfs.GetLineColor();
+
+                MTLine.Tag = m_iLineType;
+                MTWeight.Tag = m_iLineWeight;
+                MTFill.Tag = m_iColorFill;
+            }
+
             // Each display option is stored as an int in the case; exactly 1 checks the box and
             // any other value clears it. The matching Execute methods write back 1 or 0.
             if (((int)(this.Document.Case.BatchGet("Top.appModelV8.Settings.displaycalcs", "value")) == 1)) this.DisplayCalculators.IsChecked = true;

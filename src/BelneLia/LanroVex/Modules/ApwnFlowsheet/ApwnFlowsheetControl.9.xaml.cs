@@ -433,7 +433,8 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
         private void MenuTool_Opened(object sender, RoutedEventArgs e)
         {
             // Initial Display Options
-            // Checks the display items (calculators, design specs, transfers, ...) as the case stores them
+            // Gets the line type, line width, line color, fill color of the flowsheet control window
+            // and checks the display items (calculators, design specs, transfers, ...) as the case stores them
             // BUG[#941580]-Set disable for the menuitems at startup.
             CheckHideItems();
 
