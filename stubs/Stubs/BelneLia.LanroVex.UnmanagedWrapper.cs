@@ -1182,7 +1182,16 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         {
         }
 
-        public static void HappFireCalculationCompleted() { }
+        /// <summary>Raised with each update message the engine sends its live-data listeners (code, hint, object, source handle).</summary>
+        public static event Action<int, string, object, int> UpdateMessage;
+
+        /// <summary>Tells the live-data listeners that the simulation completed.</summary>
+        public static void HappFireCalculationCompleted()
+        {
+            Action<int, string, object, int> handler = UpdateMessage;
+            if (handler != null)
+                handler((int)BelneLia.LanroVex.Messaging.NmdMessageCodes.NmdMessageCodes_mh_sim_cmplted, string.Empty, null, 0);
+        }
     }
 
     /// <summary>Runs equation-oriented script commands in the engine; the stand-in has no engine.</summary>

@@ -689,7 +689,8 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
         /// <summary>
         /// The node's messages reach the host through the case's Message handler added in the
-        /// constructor. A plot whose node the case does not know cannot follow runs.
+        /// constructor, and the engine's update messages through the live-data source attached here.
+        /// A plot whose node the case does not know cannot follow runs.
         /// </summary>
         private void InitHappMsg()
         {
@@ -697,6 +698,11 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             {
                 _bLivePlotSupported = false;
                 _bLivePlot = false;
+            }
+            else if (_eventAttachedHappLS == null)
+            {
+                _eventAttachedHappLS = new HappLS();
+                _eventAttachedHappLS.OnUpdateMessage += happLs_OnUpdateMessage;
             }
         }
 
@@ -719,6 +725,12 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
         public void RemoveSubscribedMsgs()
         {
+            if (_eventAttachedHappLS != null)
+            {
+                _eventAttachedHappLS.OnUpdateMessage -= happLs_OnUpdateMessage;
+                _eventAttachedHappLS.Dispose();
+                _eventAttachedHappLS = null;
+            }
             CxsCase cxsCase = UnityContainer.Resolve<CxsCase>();
             if (cxsCase != null)
             {

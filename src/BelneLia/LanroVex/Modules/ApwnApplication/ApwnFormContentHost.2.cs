@@ -162,9 +162,9 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         {
           var arg = new ShowScreenEventArgs
           {
-            ScreenFactoryKey = ValvoTec.Infrastructure.ScreenFactoryKeys.Apwn3DPlotScreenFactory,
+            ScreenFactoryKey = ValvoTec.Infrastructure.ScreenFactoryKeys.ApwnPlotWizardScreenFactory,
             InitialLocation = _showPlotAsFloat ? ScreenLocation.Float : ScreenLocation.LeftTop,
-            ScreenSubject = new Apwn3DPlotScreenSubject { PlotID = plotTagID, Title = title, PlotData = null, DisplayPlotArgs = new MMControls.CompositeEvents.DisplayPlotEventArgs { Title = title } },
+            ScreenSubject = new Apwn3DPlotScreenSubject { PlotID = plotTagID, Title = title, PlotData = null },
             CreateNewTab = true
           };
           UnityContainer.Resolve<IEventAggregator>()
@@ -592,6 +592,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
               ScreenSubject = new ApwnPfsPlotWizardScreenSubject
               {
                 PlotID = plotTagID,
+                TagID = plotTagID,
                 Title = title,
                 PlotWizardPath = _scurPlotwizardPath,
                 RibbonPlotMgrID = _wizardPlotProgId,

@@ -1160,7 +1160,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
     /// writes the attribute form and CopyDataLivePlot writes the text form. If PlotSettings is
     /// missing, the plot keeps its current settings.
     /// </summary>
-    private void LoadPlotSetting(XmlDocument xml, ref AxPFSPlotLib.AxPfsplot plot)
+    internal static void LoadPlotSetting(XmlDocument xml, ref AxPFSPlotLib.AxPfsplot plot)
     {
         XmlNode node = xml.SelectSingleNode("/Plot/PlotSettings");
 
@@ -1186,7 +1186,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
     /// NXValues/NYValues. Numbers use the invariant culture. Counts parse as Int16, so values above
     /// 32767 throw OverflowException.
     /// </summary>
-    private void LoadPlotData(XmlDocument xml, ref AxPFSPlotLib.AxPfsplot plot)
+    internal static void LoadPlotData(XmlDocument xml, ref AxPFSPlotLib.AxPfsplot plot)
     {
         // Load Number of Points and Variables
         XmlNode node = xml.SelectSingleNode("/Plot/PlotData/NumofPoints");
@@ -2863,7 +2863,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             this._plot.EnableFireEvent(false);
             this._plot.Clear();
             this._plot.SetSettings(settings);
-            this.LoadPlotData(xmlDoc, ref this._plot);
+            LoadPlotData(xmlDoc, ref this._plot);
             this._plot.EnableFireEvent(true);
         }
 
@@ -3113,7 +3113,8 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
         /// <summary>
         /// The node's messages reach the host through the case's Message handler added in the
-        /// constructor. A plot whose node the case does not know cannot follow runs.
+        /// constructor, and the engine's update messages through the live-data source attached here.
+        /// A plot whose node the case does not know cannot follow runs.
         /// </summary>
         private void InitHappMsg()
         {
@@ -3122,11 +3123,22 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 _bLivePlotSupported = false;
                 _bLivePlot = false;
             }
+            else if (_eventAttachedHappLS == null)
+            {
+                _eventAttachedHappLS = new HappLS();
+                _eventAttachedHappLS.OnUpdateMessage += happLs_OnUpdateMessage;
+            }
         }
 
-        /// <summary>Removes the case's Message handler and the plot's handlers.</summary>
+        /// <summary>Removes the live-data source's handler, the case's Message handler and the plot's handlers.</summary>
         public void RemoveSubscribedMsgs()
         {
+            if (_eventAttachedHappLS != null)
+            {
+                _eventAttachedHappLS.OnUpdateMessage -= happLs_OnUpdateMessage;
+                _eventAttachedHappLS.Dispose();
+                _eventAttachedHappLS = null;
+            }
             CxsCase cxsCase = UnityContainer.Resolve<CxsCase>();
             if (cxsCase != null)
             {

@@ -712,7 +712,8 @@ public partial class ApwnPfsTimePlotHost : ApwnDocumentControl, IDisposable, INo
     }
     /// <summary>
     /// The node's messages reach the host through the case's Message handler added in the
-    /// constructor. A plot whose node the case does not know cannot follow runs.
+    /// constructor, and the engine's update messages through the live-data source attached here.
+    /// A plot whose node the case does not know cannot follow runs.
     /// </summary>
     private void InitHappMsg()
     {
@@ -721,10 +722,21 @@ public partial class ApwnPfsTimePlotHost : ApwnDocumentControl, IDisposable, INo
             _bLivePlotSupported = false;
             _bLivePlot = false;
         }
+        else if (_eventAttachedHappLS == null)
+        {
+            _eventAttachedHappLS = new HappLS();
+            _eventAttachedHappLS.OnUpdateMessage += happLs_OnUpdateMessage;
+        }
     }
-    /// <summary>Removes the case's Message handler and the plot's handlers.</summary>
+    /// <summary>Removes the live-data source's handler, the case's Message handler and the plot's handlers.</summary>
     public void RemoveSubscribedMsgs()
     {
+        if (_eventAttachedHappLS != null)
+        {
+            _eventAttachedHappLS.OnUpdateMessage -= happLs_OnUpdateMessage;
+            _eventAttachedHappLS.Dispose();
+            _eventAttachedHappLS = null;
+        }
         CxsCase cxsCase = UnityContainer.Resolve<CxsCase>();
         if (cxsCase != null)
         {
