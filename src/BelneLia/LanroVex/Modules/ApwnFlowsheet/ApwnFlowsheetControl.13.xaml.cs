@@ -26,6 +26,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
     internal RibbonGroup RGFlowsheet;
     internal ButtonTool rbRotate;
     internal RibbonGroup RGUnitOperations;
+    internal MenuTool MTUnitOperations;
     internal RibbonGroup RGStreamResults;
     internal ToolMenuItem ObjectID;
     internal ToolMenuItem GlobalData;
@@ -150,6 +151,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
 
       RGUnitOperations = new RibbonGroup();
       MenuTool unitOperationsMenu = new MenuTool();
+      MTUnitOperations = unitOperationsMenu;
       unitOperationsMenu.Opened += MenuTool_Opened;
       RGUnitOperations.Items.Add(unitOperationsMenu);
       Build.RibbonGroups.Add(RGUnitOperations);

@@ -160,6 +160,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
             }
 
             LoadSectionList();
+            LoadUnitOperationList();
             LoadBookmarkList();
             SetContextMenuShortcutFunction();
             SetTextColorPicker();

@@ -1012,6 +1012,46 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
         }
 
         /// <summary>
+        /// Fills the Unit Operations menu with the block types the case allows in this flowsheet,
+        /// as the insert block dialog lists them (no relief valve, no controller). Choosing one
+        /// publishes it as the model palette does, which starts its insert in the drawing.
+        /// </summary>
+        private void LoadUnitOperationList()
+        {
+            MTUnitOperations.Items.Clear();
+            string blocksPath = "Top.appModelV8.Blocks";
+            if (!string.IsNullOrEmpty(FlowsheetSubject))
+            {
+                blocksPath = "Top.appModel";
+                foreach (string item in FlowsheetSubject.Split('.'))
+                {
+                    blocksPath = blocksPath + ".Blocks." + item + ".Data";
+                }
+                blocksPath = blocksPath + ".Blocks";
+            }
+            string[] blockTypes = CxsConverter.ValueToStringArray(this.Document.Case.BatchGet(blocksPath, "child_ids_options"));
+            if (blockTypes == null)
+            {
+                return;
+            }
+            List<string> typeList = blockTypes.Where(t => String.Compare(t, "PSValve", true) != 0 && !MMPFSHelper.IsModelTypeController(t)).ToList();
+            typeList.Sort();
+            foreach (string blockType in typeList)
+            {
+                Infragistics.Windows.Ribbon.ToolMenuItem menuItem = new Infragistics.Windows.Ribbon.ToolMenuItem();
+                menuItem.Header = blockType;
+                menuItem.Click += UnitOperationMenuItem_Click;
+                MTUnitOperations.Items.Add(menuItem);
+            }
+        }
+
+        private void UnitOperationMenuItem_Click(object sender, RoutedEventArgs e)
+        {
+            UnityContainer.Resolve<IEventAggregator>().GetEvent<SelecetedModelTypeChangedEvent>().Publish(
+                new SelecetedModelTypeChangedEventArgs { SelectedModelType = (string)((Infragistics.Windows.Ribbon.ToolMenuItem)sender).Header });
+        }
+
+        /// <summary>
         /// sets the currently selected section into the pfs.
         /// </summary>
         /// <param name="section">The section.</param>
