@@ -61,7 +61,6 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                     Title = subject3D.Title,
                     PlotID = subject3D.PlotID,
                     TagID = subject3D.PlotID,
-                    PlotWizardPath = subject3D.PlotPath,
                     PersistXML = subject3D.PersistXML,
                     PlotData = subject3D.PlotData,
                     LivePlot = subject3D.LivePlot,
@@ -85,6 +84,8 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         private void LoadFromSubject(IUnityContainer container, ApwnPfsPlotWizardScreenSubject subject)
         {
             _bIsLoading = true;
+            // The plot's window must exist before data is given to it, as in the plot host.
+            _plot.CreateControl();
             _plotID = subject.PlotID;
             _plotWizardPath = subject.PlotWizardPath;
             _ribbonPlotMgrID = subject.RibbonPlotMgrID;
