@@ -50,10 +50,23 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
         #region Methods - Private
 
         /// <summary>
-        /// Get initial display options
+        /// Get initial display options: the line type, line weight, fill and line colour of the
+        /// flowsheet control, and the display items as the case stores them
         /// </summary>
         private void GetInitialDisplayOptions()
         {
+            if (pfs != null)
+            {
+                m_iLineType = (int)pfs.GetLineType();
+                m_iLineWeight = (int)pfs.GetLineWeight();
+                m_iColorFill = (int)pfs.GetFillColors();
+                m_iLineColor = (int)pfs.GetLineColor();
+
+                MTLine.Tag = m_iLineType;
+                MTWeight.Tag = m_iLineWeight;
+                MTFill.Tag = m_iColorFill;
+            }
+
             // Each display option is stored as an int in the case; exactly 1 checks the box and
             // any other value clears it. The matching Execute methods write back 1 or 0.
             if (((int)(this.Document.Case.BatchGet("Top.appModelV8.Settings.displaycalcs", "value")) == 1)) this.DisplayCalculators.IsChecked = true;
@@ -996,6 +1009,46 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
                 // false, and any other value sets it true.
                 ShowAllCheck = (isShowAll == 1 ? false : true);
             }
+        }
+
+        /// <summary>
+        /// Fills the Unit Operations menu with the block types the case allows in this flowsheet,
+        /// as the insert block dialog lists them (no relief valve, no controller). Choosing one
+        /// publishes it as the model palette does, which starts its insert in the drawing.
+        /// </summary>
+        private void LoadUnitOperationList()
+        {
+            MTUnitOperations.Items.Clear();
+            string blocksPath = "Top.appModelV8.Blocks";
+            if (!string.IsNullOrEmpty(FlowsheetSubject))
+            {
+                blocksPath = "Top.appModel";
+                foreach (string item in FlowsheetSubject.Split('.'))
+                {
+                    blocksPath = blocksPath + ".Blocks." + item + ".Data";
+                }
+                blocksPath = blocksPath + ".Blocks";
+            }
+            string[] blockTypes = CxsConverter.ValueToStringArray(this.Document.Case.BatchGet(blocksPath, "child_ids_options"));
+            if (blockTypes == null)
+            {
+                return;
+            }
+            List<string> typeList = blockTypes.Where(t => String.Compare(t, "PSValve", true) != 0 && !MMPFSHelper.IsModelTypeController(t)).ToList();
+            typeList.Sort();
+            foreach (string blockType in typeList)
+            {
+                Infragistics.Windows.Ribbon.ToolMenuItem menuItem = new Infragistics.Windows.Ribbon.ToolMenuItem();
+                menuItem.Header = blockType;
+                menuItem.Click += UnitOperationMenuItem_Click;
+                MTUnitOperations.Items.Add(menuItem);
+            }
+        }
+
+        private void UnitOperationMenuItem_Click(object sender, RoutedEventArgs e)
+        {
+            UnityContainer.Resolve<IEventAggregator>().GetEvent<SelecetedModelTypeChangedEvent>().Publish(
+                new SelecetedModelTypeChangedEventArgs { SelectedModelType = (string)((Infragistics.Windows.Ribbon.ToolMenuItem)sender).Header });
         }
 
         /// <summary>
