@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using BelneLia.AspenCxs;
+using BelneLia.CompositeDoc;
 using BelneLia.LanroVex.Modules.ApwnApplication;
 using BelneLia.LanroVex.Modules.ApwnDialogs;
 using Microsoft.Practices.Composite.Events;
@@ -10,6 +11,7 @@ using Xunit;
 
 namespace Tests
 {
+    [Collection("Compound files")] // ApwnCompoundFile keeps one package for all callers
     public class ApplicationTests : IDisposable
     {
         private readonly string _dir = Path.Combine(Path.GetTempPath(), "apwn-app-" + Guid.NewGuid().ToString("N"));
@@ -68,6 +70,40 @@ namespace Tests
             reopened.AttachToRunningCase(new object());
             Assert.Equal(0, reopened.InvokeAction(actions, "OpenDocument", file, false, 0));
             Assert.Equal(15, new StartupDialogViewModel(DocumentContainer(reopened)).DOWNLOADMINUTES);
+        }
+
+        [Fact]
+        public void ACompoundFileKeepsTheCaseAndTheFileTheUserAddedAcrossASave()
+        {
+            const string actions = "Top.appModelV8.Custom Actions";
+            const string setting = "Top.appModelV8.Settings.RSSRefeshRate";
+            string apwz = Path.Combine(_dir, "plant.apwz");
+            var cxsCase = new CxsCase();
+            cxsCase.AttachToRunningCase(new object());
+            cxsCase.InvokeAction(actions, "NewDocument");
+            cxsCase.BatchSet(setting, "value", 15);
+            cxsCase.InvokeAction(actions, "SaveAsDocument", apwz);
+            string notes = Path.Combine(_dir, "notes.txt");
+            File.WriteAllText(notes, "kept");
+            var package = new AspenPackage();
+            Assert.True(package.Open(apwz, FileMode.Open));
+            package.CreateEmbeddedPart(notes, "", false, "notes.txt").AddedByUser = true;
+            package.Close();
+
+            // Opened, then saved again: the case writes the package anew and the program puts the user's file back.
+            string work = _dir;
+            string root;
+            Assert.True(ApwnCompoundFile.OpenCompoundFile(apwz, out root, ref work));
+            cxsCase.InvokeAction(actions, "SaveAsDocument", apwz);
+            ApwnCompoundFile.AddFilesAddedByUser(apwz);
+
+            work = _dir;
+            Assert.True(ApwnCompoundFile.OpenCompoundFile(apwz, out root, ref work));
+            Assert.Equal("kept", File.ReadAllText(Path.Combine(work, "notes.txt")));
+            var reopened = new CxsCase();
+            reopened.AttachToRunningCase(new object());
+            Assert.Equal(0, reopened.InvokeAction(actions, "OpenDocument", root, false, 0, apwz));
+            Assert.Equal(15, reopened.BatchGet(setting, "value"));
         }
     }
 }

@@ -8,6 +8,7 @@ using Xunit;
 
 namespace Tests
 {
+    [Collection("Compound files")] // ApwnCompoundFile keeps one package for all callers
     public class HostsTests
     {
         [Fact]

@@ -259,11 +259,11 @@ namespace BelneLia.AspenCxs
                     return Load(args[0] as string) ? 0 : -1;
                 case "SaveDocument":
                     Write(args.Length > 0 && args[0] is string ? (string)args[0] : CaseFullFilePath);
-                    return 0;
+                    return true;
                 case "SaveAsDocument":
                     Write((string)args[0]);
                     CaseFilePath = (string)args[0];
-                    return 0;
+                    return true;
                 case "Export":
                     Write((string)args[1]);
                     return true;
@@ -414,8 +414,38 @@ namespace BelneLia.AspenCxs
             }
         }
 
-        /// <summary>Writes the values kept (those of plain types and string lists) to the file; a failure to write is the case's.</summary>
+        /// <summary>
+        /// Writes the values kept (those of plain types and string lists) to the file; a compound
+        /// file (.apwz, .apropz) is a package whose root part is the case file, named after it
+        /// (.bkp, .aprbkp). A failure to write is the case's.
+        /// </summary>
         private void Write(string fileName)
+        {
+            string extension = System.IO.Path.GetExtension(fileName).ToLowerInvariant();
+            if (extension != ".apwz" && extension != ".apropz")
+            {
+                WriteValues(fileName);
+                return;
+            }
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            string root = System.IO.Path.Combine(folder, System.IO.Path.GetFileNameWithoutExtension(fileName) + (extension == ".apwz" ? ".bkp" : ".aprbkp"));
+            System.IO.Directory.CreateDirectory(folder);
+            try
+            {
+                WriteValues(root);
+                var package = new BelneLia.CompositeDoc.AspenPackage();
+                bool written = package.Open(fileName, System.IO.FileMode.Create) && package.CreateEmbeddedPart(root, "", true, System.IO.Path.GetFileName(root)) != null;
+                package.Close();
+                if (!written)
+                    throw new CxsException("Cannot write " + fileName);
+            }
+            finally
+            {
+                System.IO.Directory.Delete(folder, true);
+            }
+        }
+
+        private void WriteValues(string fileName)
         {
             try
             {
