@@ -1,5 +1,7 @@
 // Stand-in for the maker's case data access library (BelneLia.AspenCxs): the shared data
-// provider, batch requests and value conversions the program uses.
+// provider, batch requests and value conversions the program uses, and the case as a plain store
+// of values (new cases start at the settings of CaseDefaults.txt) with a solver that has nothing
+// to calculate.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,7 +1,11 @@
 // Stand-in for the simulation engine wrapper (BelneLia.LanroVex.UnmanagedWrapper): the calls into
-// the native engine. No engine here: each call returns the default.
+// the native engine. No engine here: each call returns the default. The engine's document object,
+// which the application creates by its ProgID, is COM-visible so that Windows can register it.
 using System.Collections.Generic;
 using BelneLia.Adb.Interfaces;
+
+// Only the engine's document object below is registered for COM from this assembly.
+[assembly: System.Runtime.InteropServices.ComVisible(false)]
 
 namespace BelneLia.LanroVex.UnmanagedWrapper
 {
