@@ -423,7 +423,7 @@ namespace BelneLia.AspenCxs
         /// </summary>
         private void Write(string fileName)
         {
-            string extension = System.IO.Path.GetExtension(fileName).ToLowerInvariant();
+            string extension = (System.IO.Path.GetExtension(fileName) ?? string.Empty).ToLowerInvariant();
             if (extension != ".apwz" && extension != ".apropz")
             {
                 WriteValues(fileName);
