@@ -19,6 +19,19 @@ namespace BelneLia.WpfControls.Engineering
             set { SetValue(ValueProperty, value); }
         }
 
+        public AesXamValueEdit()
+        {
+            Template = CreateTextTemplate(typeof(AesXamValueEdit));
+        }
+
+        /// <summary>The plainest editor: a text box bound two-way to the control's Value.</summary>
+        internal static ControlTemplate CreateTextTemplate(System.Type owner)
+        {
+            var box = new System.Windows.FrameworkElementFactory(typeof(TextBox));
+            box.SetBinding(TextBox.TextProperty, new System.Windows.Data.Binding("Value") { RelativeSource = System.Windows.Data.RelativeSource.TemplatedParent, Mode = System.Windows.Data.BindingMode.TwoWay });
+            return new ControlTemplate(owner) { VisualTree = box };
+        }
+
         /// <summary>Whether the value editors' commands are locked; kept as set.</summary>
         public static bool IsCommandLocked { get; private set; }
 
@@ -35,6 +48,11 @@ namespace BelneLia.WpfControls.Engineering
         {
             get { return (int)GetValue(ValueProperty); }
             set { SetValue(ValueProperty, value); }
+        }
+
+        public AesSpinBox()
+        {
+            Template = AesXamValueEdit.CreateTextTemplate(typeof(AesSpinBox));
         }
     }
     public partial class AesXamComboEdit : System.Windows.Controls.ComboBox
