@@ -658,8 +658,10 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             if (MMDocumentObject != null)
             {
                 // The COM object is released last, after the case and the document that used it
-                // are gone.
-                Marshal.ReleaseComObject(MMDocumentObject);
+                // are gone. A .NET class registered for COM (the engine's stand-in) comes back as
+                // itself, not as a COM wrapper, and has nothing to release.
+                if (Marshal.IsComObject(MMDocumentObject))
+                    Marshal.ReleaseComObject(MMDocumentObject);
                 MMDocumentObject = null;
             }
             _isClosing = false;
