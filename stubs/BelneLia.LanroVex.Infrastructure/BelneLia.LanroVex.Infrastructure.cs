@@ -1700,10 +1700,10 @@ namespace BelneLia.LanroVex.Infrastructure
             return null;
         }
 
-        /// <summary>Asks whether to reinitialize the run; no dialog here, so no.</summary>
+        /// <summary>The engine's reinitialize dialog; no dialog here: the case's whole simulation is reinitialized, as its OK does.</summary>
         public bool ShowSimReinitDlg(System.Windows.Window owner, Microsoft.Practices.Unity.IUnityContainer container)
         {
-            return false;
+            return container.Resolve<BelneLia.AspenCxs.CxsCase>().InvokeAction("Top.Solver", "Reinitialize") != null;
         }
 
         public void ShowStopPointManagerDlg(System.Windows.Window owner, Microsoft.Practices.Unity.IUnityContainer container)

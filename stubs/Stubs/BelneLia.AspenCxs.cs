@@ -242,8 +242,9 @@ namespace BelneLia.AspenCxs
         }
 
         /// <summary>
-        /// The document actions of the custom actions folder (new, open, save, save as, export,
-        /// close) on a connected case, and the solver's actions under "Top.Solver"; null for the
+        /// The document actions of the custom actions folder (new, blank or from a template file,
+        /// open, save, save as, export, close, and the control panel's state kept with the case) on
+        /// a connected case, and the solver's actions under "Top.Solver"; null for the
         /// rest, which need an engine. Open answers -1 when the file is not one written so.
         /// </summary>
         public virtual object InvokeAction(string path, string action, params object[] args)
@@ -255,7 +256,9 @@ namespace BelneLia.AspenCxs
             switch (action)
             {
                 case "NewDocument":
-                    Reset();
+                    // From a template ("file|PROP"): its values where it is a file written so; else a blank case.
+                    if (!(args.Length > 0 && args[0] is string && Load(((string)args[0]).Split('|')[0])))
+                        Reset();
                     return 0;
                 case "OpenDocument":
                     return Load(args[0] as string) ? 0 : -1;
@@ -269,6 +272,11 @@ namespace BelneLia.AspenCxs
                 case "Export":
                     Write((string)args[1]);
                     return true;
+                case "SetControlPanelPersist":
+                    _values["Top.appModelV8|controlpanelpersist"] = args[0];
+                    return null;
+                case "GetControlPanelPersist":
+                    return BatchGet("Top.appModelV8", "controlpanelpersist");
                 case "CloseDocument":
                     _values.Clear();
                     _solver.RunState = CxsSolverRunState.Stopped;
