@@ -1506,8 +1506,11 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public partial class DialogDriver
     {
-        /// <summary>Asks a question the user may choose not to be asked again; no dialog here, so the answer is 0 (not OK).</summary>
-        public int DontAskMB(string message, string settingKey, int buttons) { return 0; }
+        /// <summary>Asks a question the user may choose not to be asked again (buttons 1: OK and Cancel); 1 for OK, else 0. The stand-in asks every time.</summary>
+        public int DontAskMB(string message, string settingKey, int buttons)
+        {
+            return MMMessageBox.Show(message, SystemEnvironment.ApplicationName, buttons == 1 ? MMMessageBoxButton.OKCancel : MMMessageBoxButton.OK, MMMessageBoxImage.Question) == MMMessageBoxResult.OK ? 1 : 0;
+        }
     }
 
     public partial class NodeHelper : System.IDisposable

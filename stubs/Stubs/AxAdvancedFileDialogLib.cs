@@ -1,5 +1,6 @@
 // Stand-in for the ActiveX interop of the maker's advanced file dialog (AxAdvancedFileDialogLib):
-// a plain Windows Forms control with the dialog's calls; no dialog is shown and no file is picked.
+// a plain Windows Forms control with the dialog's calls, which shows the Windows Forms open and save
+// dialogs with what it was given (no hierarchies are picked).
 using System.Windows.Forms;
 
 namespace AxAdvancedFileDialogLib
@@ -54,14 +55,35 @@ namespace AxAdvancedFileDialogLib
             return null;
         }
 
-        /// <summary>Shows the save dialog; the stand-in has none, so the user never confirms.</summary>
+        private string _filter, _pathName = string.Empty, _defaultExt;
+
+        private int _filterIndex;
+
+        /// <summary>Shows the save dialog: 1 and the file picked when the user confirms, else 0.</summary>
         public int ShowSaveFileDialog(int flags)
         {
-            return 0;
+            using (var dialog = new SaveFileDialog { DefaultExt = _defaultExt })
+                return Show(dialog);
+        }
+
+        /// <summary>Shows the dialog with the filter ("text|pattern|...||"), folder, name and title given.</summary>
+        private int Show(FileDialog dialog)
+        {
+            dialog.Filter = (_filter ?? string.Empty).TrimEnd('|');
+            dialog.FilterIndex = _filterIndex > 0 ? _filterIndex : 1;
+            dialog.InitialDirectory = InitialDir;
+            dialog.FileName = FileName;
+            dialog.Title = Title;
+            if (dialog.ShowDialog() != DialogResult.OK)
+                return 0;
+            _pathName = dialog.FileName;
+            _filterIndex = dialog.FilterIndex;
+            return 1;
         }
 
         public void SetFilter(string filter)
         {
+            _filter = filter;
         }
 
         public void SetFavoritesPath(string path)
@@ -72,23 +94,26 @@ namespace AxAdvancedFileDialogLib
         {
         }
 
-        /// <summary>Shows the open dialog; no dialog control here, so it is always cancelled (0).</summary>
+        /// <summary>Shows the open dialog: 1 and the file picked when the user confirms, else 0.</summary>
         public int ShowOpenFileDialog(int flags)
         {
-            return 0;
+            using (var dialog = new OpenFileDialog())
+                return Show(dialog);
         }
 
+        /// <summary>The file picked; empty until one is.</summary>
         public string GetPathName()
         {
-            return string.Empty;
+            return _pathName;
         }
 
+        /// <summary>The filter (from 1) the file was picked with.</summary>
         public int GetFilterIndex()
         {
-            return 0;
+            return _filterIndex;
         }
 
-        public void SetDefaultExt(string extension) { }
-        public void SetFilterIndex(int index) { }
+        public void SetDefaultExt(string extension) { _defaultExt = extension; }
+        public void SetFilterIndex(int index) { _filterIndex = index; }
     }
 }
