@@ -427,7 +427,8 @@ namespace BelneLia.AspenCxs
         /// <summary>
         /// Writes the values kept (those of plain types and string lists) to the file; a compound
         /// file (.apwz, .apropz) is a package whose root part is the case file, named after it
-        /// (.bkp, .aprbkp). A failure to write is the case's.
+        /// (.bkp, .aprbkp), and which keeps the other parts of the package it replaces. A failure
+        /// to write is the case's.
         /// </summary>
         private void Write(string fileName)
         {
@@ -444,7 +445,25 @@ namespace BelneLia.AspenCxs
             {
                 WriteValues(root);
                 var package = new BelneLia.CompositeDoc.AspenPackage();
+                // The package's other parts (files the user added or linked) are kept across the save.
+                var kept = new List<Tuple<string, BelneLia.CompositeDoc.IPart>>();
+                if (System.IO.File.Exists(fileName) && package.Open(fileName, System.IO.FileMode.Open))
+                {
+                    foreach (var part in package.GetParts().Skip(1))
+                    {
+                        string file = System.IO.Path.Combine(part.IsLinkOnly ? part.FilePath : System.IO.Path.Combine(folder, "parts", part.FilePath), part.Name);
+                        if (part.IsLinkOnly || part.SaveToFile(file))
+                            kept.Add(Tuple.Create(file, part));
+                    }
+                    package.Close();
+                }
                 bool written = package.Open(fileName, System.IO.FileMode.Create) && package.CreateEmbeddedPart(root, "", true, System.IO.Path.GetFileName(root)) != null;
+                foreach (var k in kept)
+                {
+                    var part = k.Item2.IsLinkOnly ? package.CreatePart(k.Item1, "", false, true) : package.CreateEmbeddedPart(k.Item1, k.Item2.FilePath, false, k.Item2.Name);
+                    if (part != null)
+                        part.AddedByUser = k.Item2.AddedByUser;
+                }
                 package.Close();
                 if (!written)
                     throw new CxsException("Cannot write " + fileName);
