@@ -788,7 +788,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         {
             try
             {
-                string mutextId = Convert.ToBase64String(Encoding.UTF8.GetBytes(@"LanroVex" + filePath));
+                string mutextId = Convert.ToBase64String(Encoding.UTF8.GetBytes(@"LanroVex" + filePath.ToLowerInvariant()));
                 System.Threading.Mutex mObj = Mutex.OpenExisting(mutextId);
                 if (mObj != null)
                 {
