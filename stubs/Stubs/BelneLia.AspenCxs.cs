@@ -261,7 +261,9 @@ namespace BelneLia.AspenCxs
                         Reset();
                     return 0;
                 case "OpenDocument":
-                    return Load(args[0] as string) ? 0 : -1;
+                    bool opened = Load(args[0] as string);
+                    BelneLia.LanroVex.UnmanagedWrapper.MmgSor.InvalidFormatOpened = !opened && System.IO.File.Exists(args[0] as string);
+                    return opened ? 0 : -1;
                 case "SaveDocument":
                     Write(args.Length > 0 && args[0] is string ? (string)args[0] : CaseFullFilePath);
                     return true;

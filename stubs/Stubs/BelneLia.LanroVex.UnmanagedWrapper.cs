@@ -333,7 +333,9 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
         private static int _autoRun;
         private static int _edt;
         public static int HasErrorRunStatus(int lastRunCode, bool overlaysShown) { return 0; }
-        public static bool InvalidFormat() { return false; }
+        /// <summary>Whether the last file the case was asked to open was there but in no format it reads (the case sets it).</summary>
+        public static bool InvalidFormat() { return InvalidFormatOpened; }
+        internal static bool InvalidFormatOpened;
         public static int MMInqAutoRun() { return _autoRun; }
         public static void MMSetAutorun(int value) { _autoRun = value; }
         public static void MMReconnectDataShare() { }
