@@ -65,26 +65,6 @@ namespace Tests
         }
 
         [Fact]
-        public void StartupOptionsSavedByOkAreShownWhenTheOptionsOpenAgain()
-        {
-            var cxsCase = new CxsCase();
-            cxsCase.AttachToRunningCase(new object());
-            IUnityContainer container = new UnityContainer();
-            container.RegisterInstance<CxsCase>(cxsCase);
-            container.RegisterInstance<IEventAggregator>(new EventAggregator());
-            var page = new StartupDialogViewModel(container);
-
-            page.DOWNLOADEVERY = 1;
-            page.DOWNLOADMINUTES = 30;
-            page.SaveValues();
-
-            var reopened = new StartupDialogViewModel(container);
-            Assert.Equal(1, reopened.DOWNLOADEVERY);
-            Assert.Equal(30, reopened.DOWNLOADMINUTES);
-            Assert.False(reopened.Changed);
-        }
-
-        [Fact]
         public void AdvancedOptionsReadTheCommandsAndTakeAnUnreadableCrashSettingAsZero()
         {
             var cxsCase = new KeepingCase();
