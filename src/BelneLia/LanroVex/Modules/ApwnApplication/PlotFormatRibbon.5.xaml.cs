@@ -481,6 +481,8 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             DisplayListComboVarLine.SelectedItemChanged += DisplayListComboVarLine_SelectedItemChanged;
             MTLine = new MenuTool();
             TMIColorPicker = new ToolMenuItem();
+            TMIColorPicker.Name = "TMIColorPicker";
+            TMIColorPicker.Template = new ControlTemplate(typeof(ToolMenuItem)) { VisualTree = new FrameworkElementFactory(typeof(PlotColorPicker), "LineColorPicker") };
             TMIColorPicker.Click += MTLineToolMenuItem_Click;
             AddItems(MTLine, TMIColorPicker);
             TLine = new MenuTool();
