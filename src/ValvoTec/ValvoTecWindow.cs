@@ -656,7 +656,7 @@ namespace ValvoTec
             DependencyProperty.Register("NotCreatingMulticaseProject", typeof(bool), typeof(ValvoTecWindow), new UIPropertyMetadata(true, OnCreatingMulticaseChanged));
 
         public static readonly DependencyProperty MultiCaseImageProperty =
-            DependencyProperty.Register("MultiCaseImage", typeof(System.Drawing.Bitmap), typeof(ValvoTecWindow), new UIPropertyMetadata(null, null));
+            DependencyProperty.Register("MultiCaseImage", typeof(System.Windows.Media.ImageSource), typeof(ValvoTecWindow), new UIPropertyMetadata(null, null));
 
         /// <summary>
         /// Static, so the counter is shared by every window instance rather than kept per window.
