@@ -182,12 +182,13 @@ namespace BelneLia.AspenCxs
             return i.HasValue ? i.Value != 0 : (bool?)null;
         }
 
+        /// <summary>The strings a value holds: the items of a list, or the lines of a text (a record's child ids).</summary>
         public static string[] ValueToStringArray(this object value)
         {
             if (value == null)
                 return null;
             if (value is string s)
-                return new[] { s };
+                return s.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
             if (value is System.Collections.IEnumerable items)
                 return items.Cast<object>().Select(ValueToString).ToArray();
             return new[] { ValueToString(value) };
@@ -228,11 +229,12 @@ namespace BelneLia.AspenCxs
             object value;
             if (_values.TryGetValue(path + "|" + attribute, out value))
                 return value;
-            // The case's tree is the paths of the values kept: a node's children are the next ids below it.
+            // The case's tree is the paths of the values kept: a node's children are the next ids below it,
+            // handed as one id a line, as the program splits them.
             if (attribute == "child_count" || attribute == "has_children")
                 return ChildIds(path).Length;
             if (attribute == "child_ids")
-                return ChildIds(path);
+                return string.Join("\n", ChildIds(path));
             return null;
         }
 
