@@ -140,7 +140,8 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
         protected bool m_bGridResolutionChangedFromOptionDialog;
         private DelegateCommand<object> _openStreamGroupsCommand;
         private DelegateCommand<object> _selectModeCommand;
-        protected Collection<double> m_colGridSize = new Collection<double>();
+        /// <summary>The grid sizes, in the order the flowsheet options page lists them (its grid size index).</summary>
+        protected Collection<double> m_colGridSize = new Collection<double> { 1, 0.5, 0.2, 0.1, 0.05, 0.025, 0.0125 };
         private ICommand _pfsSetTemperatureOptionCommand;
         private int m_iGlobalShowCalcError;
         private int m_iGlobalShowCalcWarning;
