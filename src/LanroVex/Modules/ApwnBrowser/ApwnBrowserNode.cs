@@ -579,6 +579,7 @@ namespace LanroVex.Modules.ApwnBrowser
         {
             return new ApwnFormScreenSubject
             {
+                NavigationGroupKey = NavigationGroupKey,
                 ShowFormArgs = ShowFormEventArgs,
                 Key = ConstructFullPath(),
                 PlotwizardRule = NodeMetadata != null ? ResolvePlotwizardRule(NodeMetadata.PlotwizardRules) : null
