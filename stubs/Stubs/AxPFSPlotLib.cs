@@ -96,6 +96,8 @@ namespace AxPFSPlotLib
         private readonly Dictionary<short, string> _labels = new Dictionary<short, string>();
         private readonly Dictionary<short, short> _axisMap = new Dictionary<short, short>();
         private readonly Dictionary<short, short> _xVariables = new Dictionary<short, short>();
+        private readonly Dictionary<short, string> _legends = new Dictionary<short, string>();
+        private readonly HashSet<short> _hiddenLines = new HashSet<short>();
         private string _settings;
         private bool _isLive;
         private bool _fireEvents = true;
@@ -165,6 +167,7 @@ namespace AxPFSPlotLib
             _data.Clear();
             _xData.Clear();
             _labels.Clear();
+            _legends.Clear();
             _axisMap.Clear();
             _xVariables.Clear();
         }
@@ -180,7 +183,7 @@ namespace AxPFSPlotLib
         public void InvokeMenuItem(int menuId) { }
         public void SetFont(short objectIndex, string name, short height, short style) { }
         public string GetFont(short objectIndex, ref short height, ref short style) { return null; }
-        public void SetLegend(short variable, string legend) { }
+        public void SetLegend(short variable, string legend) { _legends[variable] = legend; }
         public void GetAttribute(short variable, ref short lineColor, ref short symbolColor, ref short plotStyle) { }
         public void SetAttribute(short variable, short lineColor, short symbolColor, short plotStyle) { }
         public void Zoom(int mode) { }
@@ -215,8 +218,15 @@ namespace AxPFSPlotLib
         public void SetVarLineInfo(short color, short width, short style, short marker, short size, short interval) { }
         public void GetVarLineAttributes(short variable, ref short order, ref short color, ref short style, ref short width, ref short leftSymbol, ref short rightSymbol) { }
         public void SetVarLineAttributes(short variable, short color, short width, short style, short marker, short size, short interval) { }
-        public void HideShowVariable(short variable, int show) { }
-        public string GetVariableLineState(short variable, ref short hidden) { return null; }
+        /// <summary>Hides (1) or shows (0) the line at the index, counted from 0 as the format menus count them.</summary>
+        public void HideShowVariable(short variable, int hide) { if (hide != 0) _hiddenLines.Add(variable); else _hiddenLines.Remove(variable); }
+        /// <summary>The legend of the line at the index (counted from 0; its variable is the next number) and 1 while it is shown.</summary>
+        public string GetVariableLineState(short variable, ref short shown)
+        {
+            string legend;
+            shown = (short)(_hiddenLines.Contains(variable) ? 0 : 1);
+            return _legends.TryGetValue((short)(variable + 1), out legend) && legend != null ? legend : string.Empty;
+        }
         public short GetLabelColorIndex() { return 0; }
         public void SetLabelColorIndex(short color) { }
         public void GetIndexSelLabel(ref short index) { }
