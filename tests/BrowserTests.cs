@@ -66,7 +66,7 @@ namespace Tests
             public override object BatchGet(string path, string type = "value", string units = null)
             {
                 object value;
-                return Values.TryGetValue(path + "|" + type, out value) ? value : null;
+                return Values.TryGetValue(path + "|" + type, out value) ? value : base.BatchGet(path, type, units);
             }
         }
 
@@ -89,14 +89,15 @@ namespace Tests
             Assert.Contains("RootNode.Prop-Sets@Top.appModelV8.Properties.Prop-Sets", top);
             Assert.Contains("RootNode.Blocks@Top.appModelV8.Blocks", top);
 
-            // The engine writes block types in mixed case; a block added later changes the child paths.
-            provider.Values["Top.appModelV8.Blocks|child_ids"] = new[] { "B1" };
-            provider.Values["Top.appModelV8.Blocks.B1|type"] = "RadFrac";
+            // The engine writes block types in mixed case; a block added later changes the child
+            // paths, read from the case as the provider reads it.
+            var cxsCase = new BelneLia.AspenCxs.CxsCase();
+            provider.Case = cxsCase;
+            cxsCase.BatchSet("Top.appModelV8.Blocks.B1", "type", "RadFrac");
             var opened = ApwnBrowserNodeData.ChildIdPaths(provider, "Top.appModelV8.Blocks");
             Assert.Equal(new[] { "RADFRAC@Top.appModelV8.Blocks.B1" }, Children(catalog, "RootNode.Blocks", "Top.appModelV8.Blocks", opened, provider));
 
-            provider.Values["Top.appModelV8.Blocks|child_ids"] = new[] { "B1", "B2" };
-            provider.Values["Top.appModelV8.Blocks.B2|type"] = "Heater";
+            cxsCase.BatchSet("Top.appModelV8.Blocks.B2", "type", "Heater");
             var now = ApwnBrowserNodeData.ChildIdPaths(provider, "Top.appModelV8.Blocks");
             Assert.False(now.SequenceEqual(opened));
             Assert.Equal(new[] { "HEATER@Top.appModelV8.Blocks.B2", "RADFRAC@Top.appModelV8.Blocks.B1" },
