@@ -951,7 +951,7 @@ namespace Infragistics.Windows.Ribbon
                 target.RaiseEvent(new RoutedEventArgs(target is MenuItem ? MenuItem.ClickEvent : ButtonBase.ClickEvent, target));
         }
 
-        public QatPlaceholderTool(string targetId, QatPlaceholderToolType targetType)
+        public QatPlaceholderTool(string targetId, QatPlaceholderToolType targetType) : this()
         {
             TargetId = targetId;
             TargetType = targetType;
@@ -983,7 +983,8 @@ namespace Infragistics.Windows.Ribbon
 
     /// <summary>
     /// The file menu of the Office 2010 style, as a menu bar of its items: it is open while one of
-    /// its items shows its submenu; opening it shows the selected item's submenu.
+    /// its items shows its submenu; opening it shows the selected item's submenu; a button clicked
+    /// on one of its pages (a file menu entry) closes it.
     /// </summary>
     public partial class ApplicationMenu2010 : Menu
     {
@@ -999,6 +1000,7 @@ namespace Infragistics.Windows.Ribbon
         {
             AddHandler(MenuItem.SubmenuOpenedEvent, new RoutedEventHandler(OnItemSubmenuOpened));
             AddHandler(MenuItem.SubmenuClosedEvent, new RoutedEventHandler(OnItemSubmenuClosed));
+            AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler((sender, e) => { if (e.OriginalSource is Button) IsOpen = false; }));
         }
 
         /// <summary>Whether the menu is open; opening and closing it raise Opened and Closed.</summary>
