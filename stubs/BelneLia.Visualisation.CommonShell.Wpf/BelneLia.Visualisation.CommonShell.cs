@@ -397,6 +397,9 @@ namespace BelneLia.Visualisation.CommonShell
                 if (_loaded)
                     return;
                 _loaded = true;
+                // The ribbon's tools (the quick-access placeholders' visibility) bind to the window's members.
+                if (Ribbon != null)
+                    Ribbon.DataContext = this;
                 AddRegisteredNavigatorViews();
                 AddRibbonAddIns();
                 UpdateContextualTabGroups();
