@@ -43,6 +43,9 @@ namespace BelneLia.EquipmentAnalysis.Infrastructure
         void UpdateTreeView(UpdateTreeViewEventArgs args);
 
         void LeavePSVEnvironment();
+
+        /// <summary>Raised when the host's data the tool shows (its ribbon's states) changed.</summary>
+        event System.EventHandler HostDataChangedEvent;
     }
 
     /// <summary>What the relief-sizing tool asks the host for to show in-context guidance in its views.</summary>

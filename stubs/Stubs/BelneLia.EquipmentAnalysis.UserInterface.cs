@@ -38,14 +38,17 @@ namespace BelneLia.EquipmentAnalysis.UserInterface
 
     /// <summary>
     /// The relief-sizing tool's home tab of the ribbon (named PSVHome): a group with the named
-    /// toggle tools that add a relief valve or a rupture disk, found in the tab's name scope.
+    /// toggle tools that add a relief valve or a rupture disk, found in the tab's name scope. Its
+    /// data is the host (the tools' bindings read it), read again when the host's data changes.
     /// </summary>
     public partial class PSVHomeRibbon : RibbonTabItem
     {
         private readonly List<FrameworkElement> _qatControls = new List<FrameworkElement>();
 
-        public PSVHomeRibbon()
+        public PSVHomeRibbon(BelneLia.EquipmentAnalysis.Infrastructure.IPSVMessager host)
         {
+            DataContext = host;
+            host.HostDataChangedEvent += (sender, e) => { DataContext = null; DataContext = host; };
             Name = "PSVHome";
             Header = "Home";
             var names = new NameScope();
