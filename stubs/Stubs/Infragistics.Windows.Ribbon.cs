@@ -46,6 +46,11 @@ namespace Infragistics.Windows.Ribbon
             Template = RibbonTemplate;
             _shownTabs = new CompositeCollection { new CollectionContainer { Collection = _tabs } };
             _contextualTabGroups.CollectionChanged += ContextualTabGroups_CollectionChanged;
+            _tabs.CollectionChanged += (sender, e) =>
+            {
+                foreach (RibbonTabItem tab in e.NewItems ?? new RibbonTabItem[0])
+                    tab.Ribbon = this;
+            };
         }
 
         /// <summary>
@@ -73,8 +78,9 @@ namespace Infragistics.Windows.Ribbon
             }
         }
 
-        private static void JoinContextualTab(ContextualTabGroup group, RibbonTabItem tab)
+        private void JoinContextualTab(ContextualTabGroup group, RibbonTabItem tab)
         {
+            tab.Ribbon = this;
             tab.ContextualTabGroup = group;
             tab.SetBinding(VisibilityProperty, new Binding("Visibility") { Source = group });
         }
@@ -254,6 +260,8 @@ namespace Infragistics.Windows.Ribbon
                 _selectingTab = true;
                 try
                 {
+                    if (_tabControl != null)
+                        _tabControl.SelectedItem = value;
                     if (previous != null)
                         previous.IsSelected = false;
                     if (value != null)
@@ -270,6 +278,13 @@ namespace Infragistics.Windows.Ribbon
         }
 
         public event EventHandler<RibbonTabItemSelectedEventArgs> RibbonTabItemSelected;
+
+        /// <summary>A tab whose IsSelected was set (also one not shown yet) becomes the selected tab.</summary>
+        internal void OnTabSelected(RibbonTabItem tab)
+        {
+            if (!_selectingTab)
+                SelectedTab = tab;
+        }
 
         private readonly ObservableCollection<object> _toolsNotInRibbon = new ObservableCollection<object>();
 
@@ -311,6 +326,16 @@ namespace Infragistics.Windows.Ribbon
         public string ContextualTabGroupKey { get; set; }
 
         public ContextualTabGroup ContextualTabGroup { get; set; }
+
+        /// <summary>The ribbon whose tabs hold this one.</summary>
+        internal XamRibbon Ribbon { get; set; }
+
+        protected override void OnSelected(RoutedEventArgs e)
+        {
+            base.OnSelected(e);
+            if (Ribbon != null)
+                Ribbon.OnTabSelected(this);
+        }
     }
 
     [ContentProperty("Tabs")]
