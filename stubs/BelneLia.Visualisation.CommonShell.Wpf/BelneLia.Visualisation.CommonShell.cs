@@ -455,6 +455,8 @@ namespace BelneLia.Visualisation.CommonShell
                 if (screen == null)
                     return null;
                 screen.PaneName = args.PaneName;
+                if (screen.NavigationGroupKey == null && args.ScreenSubject != null)
+                    screen.NavigationGroupKey = args.ScreenSubject.NavigationGroupKey;
                 AddScreen(screen);
             }
             else
@@ -731,9 +733,28 @@ namespace BelneLia.Visualisation.CommonShell
 
         public bool SynchronizingNavigationBarWithActiveScreen { get; protected set; }
 
-        /// <summary>Brings the navigator bar in line with the active screen; the stand-in's bar has nothing to follow.</summary>
+        /// <summary>
+        /// Brings the navigator bar in line with the active screen, where the window allows it: its
+        /// group is selected (as a synchronization) and its tree selects the screen's node.
+        /// </summary>
         public void SynchronizeNavigationBar()
         {
+            var screen = ActiveDocumentScreen;
+            var view = screen == null || !CanSynchronizeNavigationBar() ? null : NavigatorBar.GetNavigatorView(screen.NavigationGroupKey);
+            if (view == null)
+                return;
+            SynchronizingNavigationBarWithActiveScreen = true;
+            try
+            {
+                view.IsSelected = true;
+                var treeView = view as TreeNavigatorView;
+                if (view.IsSelected && treeView != null && treeView.ViewModel != null)
+                    treeView.ViewModel.SynchronizeWithScreen(screen);
+            }
+            finally
+            {
+                SynchronizingNavigationBarWithActiveScreen = false;
+            }
         }
 
         /// <summary>The first open screen that matches, or the first open screen at all.</summary>
@@ -810,8 +831,6 @@ namespace BelneLia.Visualisation.CommonShell
 
         private ICommand _zoomOutCommand;
 
-        private double _zoom = 1.0;
-
         private bool _isActive;
 
         public IUnityContainer UnityContainer { get; protected set; }
@@ -861,16 +880,11 @@ namespace BelneLia.Visualisation.CommonShell
         {
         }
 
+        /// <summary>The screen's zoom (ZoomProperty, which screens bind); a change calls OnZoomChanged.</summary>
         public double Zoom
         {
-            get { return _zoom; }
-            set
-            {
-                var old = _zoom;
-                _zoom = value;
-                if (old != value)
-                    OnZoomChanged(old, value);
-            }
+            get { return (double)GetValue(ZoomProperty); }
+            set { SetValue(ZoomProperty, value); }
         }
 
         protected virtual void OnZoomChanged(double oldValue, double newValue)
@@ -1793,8 +1807,12 @@ namespace BelneLia.Visualisation.CommonShell
     public partial class ScreenContentControl
     {
 
-        /// <summary>Whether the screen's content can be zoomed.</summary>
-        public bool ZoomEnabled { get; set; }
+        /// <summary>Whether the screen's content can be zoomed (ZoomEnabledProperty, which screens bind).</summary>
+        public bool ZoomEnabled
+        {
+            get { return (bool)GetValue(ZoomEnabledProperty); }
+            set { SetValue(ZoomEnabledProperty, value); }
+        }
     }
 
     /// <summary>Content of a screen that prints itself.</summary>
