@@ -519,6 +519,9 @@ namespace BelneLia.Visualisation.CommonShell
                 return;
             foreach (var group in Ribbon.ContextualTabGroups)
                 group.Visibility = _activeDocumentScreen != null && _activeDocumentScreen.RequiredContextualTabs.Contains(group.Key) ? Visibility.Visible : Visibility.Collapsed;
+            // A contextual tab that is hidden while selected gives the selection back to the tab selected before it.
+            if (Ribbon.SelectedTab != null && Ribbon.SelectedTab.ContextualTabGroup != null && Ribbon.SelectedTab.ContextualTabGroup.Visibility != Visibility.Visible)
+                Ribbon.SelectPreviousTab();
         }
 
         public IEnumerable<ScreenContentControl> SelectScreens(Func<ScreenContentControl, bool> predicate)
