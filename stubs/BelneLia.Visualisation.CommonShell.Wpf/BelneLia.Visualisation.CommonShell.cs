@@ -983,9 +983,12 @@ namespace BelneLia.Visualisation.CommonShell
 
         public string NavigationGroupKey { get; set; }
 
-        /// <summary>Brings the screen forward and gives it the focus.</summary>
+        /// <summary>Brings the screen forward (the active screen of its window) and gives it the focus.</summary>
         public void Activate()
         {
+            var window = Window.GetWindow(this) as IShellMainWindow;
+            if (window != null)
+                window.ActivateScreen(this);
             Focus();
         }
     }
