@@ -46,6 +46,11 @@ namespace Infragistics.Windows.Ribbon
             Template = RibbonTemplate;
             _shownTabs = new CompositeCollection { new CollectionContainer { Collection = _tabs } };
             _contextualTabGroups.CollectionChanged += ContextualTabGroups_CollectionChanged;
+            _tabs.CollectionChanged += (sender, e) =>
+            {
+                foreach (RibbonTabItem tab in e.NewItems ?? new RibbonTabItem[0])
+                    tab.Ribbon = this;
+            };
         }
 
         /// <summary>
@@ -73,8 +78,9 @@ namespace Infragistics.Windows.Ribbon
             }
         }
 
-        private static void JoinContextualTab(ContextualTabGroup group, RibbonTabItem tab)
+        private void JoinContextualTab(ContextualTabGroup group, RibbonTabItem tab)
         {
+            tab.Ribbon = this;
             tab.ContextualTabGroup = group;
             tab.SetBinding(VisibilityProperty, new Binding("Visibility") { Source = group });
         }
@@ -254,6 +260,8 @@ namespace Infragistics.Windows.Ribbon
                 _selectingTab = true;
                 try
                 {
+                    if (_tabControl != null)
+                        _tabControl.SelectedItem = value;
                     if (previous != null)
                         previous.IsSelected = false;
                     if (value != null)
@@ -270,6 +278,13 @@ namespace Infragistics.Windows.Ribbon
         }
 
         public event EventHandler<RibbonTabItemSelectedEventArgs> RibbonTabItemSelected;
+
+        /// <summary>A tab whose IsSelected was set (also one not shown yet) becomes the selected tab.</summary>
+        internal void OnTabSelected(RibbonTabItem tab)
+        {
+            if (!_selectingTab)
+                SelectedTab = tab;
+        }
 
         private readonly ObservableCollection<object> _toolsNotInRibbon = new ObservableCollection<object>();
 
@@ -311,6 +326,16 @@ namespace Infragistics.Windows.Ribbon
         public string ContextualTabGroupKey { get; set; }
 
         public ContextualTabGroup ContextualTabGroup { get; set; }
+
+        /// <summary>The ribbon whose tabs hold this one.</summary>
+        internal XamRibbon Ribbon { get; set; }
+
+        protected override void OnSelected(RoutedEventArgs e)
+        {
+            base.OnSelected(e);
+            if (Ribbon != null)
+                Ribbon.OnTabSelected(this);
+        }
     }
 
     [ContentProperty("Tabs")]
@@ -951,7 +976,7 @@ namespace Infragistics.Windows.Ribbon
                 target.RaiseEvent(new RoutedEventArgs(target is MenuItem ? MenuItem.ClickEvent : ButtonBase.ClickEvent, target));
         }
 
-        public QatPlaceholderTool(string targetId, QatPlaceholderToolType targetType)
+        public QatPlaceholderTool(string targetId, QatPlaceholderToolType targetType) : this()
         {
             TargetId = targetId;
             TargetType = targetType;
@@ -983,7 +1008,8 @@ namespace Infragistics.Windows.Ribbon
 
     /// <summary>
     /// The file menu of the Office 2010 style, as a menu bar of its items: it is open while one of
-    /// its items shows its submenu; opening it shows the selected item's submenu.
+    /// its items shows its submenu; opening it shows the selected item's submenu; a button clicked
+    /// on one of its pages (a file menu entry) closes it.
     /// </summary>
     public partial class ApplicationMenu2010 : Menu
     {
@@ -999,6 +1025,7 @@ namespace Infragistics.Windows.Ribbon
         {
             AddHandler(MenuItem.SubmenuOpenedEvent, new RoutedEventHandler(OnItemSubmenuOpened));
             AddHandler(MenuItem.SubmenuClosedEvent, new RoutedEventHandler(OnItemSubmenuClosed));
+            AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler((sender, e) => { if (e.OriginalSource is Button) IsOpen = false; }));
         }
 
         /// <summary>Whether the menu is open; opening and closing it raise Opened and Closed.</summary>
