@@ -1,6 +1,7 @@
 // Stand-in for Infragistics' data presenter (XamDataGrid) as far as the program uses it.
 using System.Collections;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
@@ -17,10 +18,113 @@ namespace Infragistics.Windows.DataPresenter
 
     public enum ItemContainerGenerationMode { Virtualize, Recycle, PreLoad, LazyLoad }
 
-    public partial class XamDataGrid : Control
+    /// <summary>
+    /// A WPF data grid: a row per item of the data source, a column per field of the first field
+    /// layout (the items' public properties where none is given); edits are written to the items.
+    /// </summary>
+    public partial class XamDataGrid : DataGrid
     {
         public static readonly DependencyProperty DataSourceProperty =
-            DependencyProperty.Register("DataSource", typeof(IEnumerable), typeof(XamDataGrid));
+            DependencyProperty.Register("DataSource", typeof(IEnumerable), typeof(XamDataGrid),
+                new PropertyMetadata(null, (d, e) => ((XamDataGrid)d).OnDataSourceChanged((IEnumerable)e.OldValue, (IEnumerable)e.NewValue)));
+
+        public XamDataGrid()
+        {
+            AutoGenerateColumns = false;
+            CanUserAddRows = false;
+            CanUserDeleteRows = false;
+            FieldLayouts.CollectionChanged += (sender, e) =>
+            {
+                foreach (FieldLayout layout in FieldLayouts)
+                {
+                    layout.Fields.CollectionChanged -= OnFieldsChanged;
+                    layout.Fields.CollectionChanged += OnFieldsChanged;
+                }
+                ShowFields();
+            };
+            Initialized += (sender, e) => ShowFields();
+            base.SelectionChanged += (sender, e) =>
+            {
+                SelectedItems.Records.Clear();
+                foreach (object item in base.SelectedItems)
+                    SelectedItems.Records.Add(Records.OfType<DataRecord>().FirstOrDefault(r => r.DataItem == item) ?? new DataRecord { DataItem = item });
+            };
+            LoadingRow += (sender, e) =>
+            {
+                int index = e.Row.GetIndex();
+                e.Row.Visibility = index >= 0 && index < Records.Count ? Records[index].Visibility : Visibility.Visible;
+            };
+        }
+
+        private void OnFieldsChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            ShowFields();
+        }
+
+        private void OnDataSourceChanged(IEnumerable oldSource, IEnumerable newSource)
+        {
+            var oldChanges = oldSource as System.Collections.Specialized.INotifyCollectionChanged;
+            if (oldChanges != null)
+                oldChanges.CollectionChanged -= OnDataSourceItemsChanged;
+            var newChanges = newSource as System.Collections.Specialized.INotifyCollectionChanged;
+            if (newChanges != null)
+                newChanges.CollectionChanged += OnDataSourceItemsChanged;
+            ItemsSource = newSource;
+            ShowFields();
+        }
+
+        private void OnDataSourceItemsChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            FillRecords();
+        }
+
+        /// <summary>The fields of the first layout as columns, or the items' own properties where it has none.</summary>
+        private void ShowFields()
+        {
+            var fields = FieldLayouts.Count > 0 ? FieldLayouts[0].Fields : null;
+            bool readOnly = FieldSettings != null && FieldSettings.AllowEdit == false;
+            IsReadOnly = readOnly;
+            if (FieldLayoutSettings != null && FieldLayoutSettings.SelectionTypeRecord == SelectionType.Single)
+                SelectionMode = DataGridSelectionMode.Single;
+            Columns.Clear();
+            AutoGenerateColumns = (fields == null || fields.Count == 0) && (FieldLayoutSettings == null || FieldLayoutSettings.AutoGenerateFields != false);
+            if (fields != null)
+            {
+                foreach (Field field in fields)
+                {
+                    bool fieldReadOnly = readOnly || (field.Settings != null && field.Settings.AllowEdit == false);
+                    var style = new Style(typeof(TextBlock));
+                    style.Setters.Add(new Setter(TextBlock.TextAlignmentProperty, field.HorizontalContentAlignment == HorizontalAlignment.Right ? TextAlignment.Right : TextAlignment.Left));
+                    Columns.Add(new DataGridTextColumn
+                    {
+                        Header = field.Label ?? field.Name,
+                        Binding = new System.Windows.Data.Binding(field.BindingPath ?? field.Name) { Mode = fieldReadOnly ? System.Windows.Data.BindingMode.OneWay : System.Windows.Data.BindingMode.Default },
+                        IsReadOnly = fieldReadOnly,
+                        ElementStyle = style
+                    });
+                }
+            }
+            FillRecords();
+        }
+
+        /// <summary>A record per item of the data source, with a cell per field.</summary>
+        private void FillRecords()
+        {
+            Records.Clear();
+            if (DataSource == null)
+                return;
+            var fields = FieldLayouts.Count > 0 ? FieldLayouts[0].Fields : new ObservableCollection<Field>();
+            foreach (object item in DataSource)
+            {
+                var record = new DataRecord { DataItem = item };
+                foreach (Field field in fields)
+                {
+                    var property = item == null ? null : item.GetType().GetProperty(field.BindingPath ?? field.Name ?? string.Empty);
+                    record.Cells.Add(new Cell { Field = field, Value = property == null ? null : property.GetValue(item, null) });
+                }
+                Records.Add(record);
+            }
+        }
 
         public IEnumerable DataSource
         {
@@ -32,9 +136,10 @@ namespace Infragistics.Windows.DataPresenter
 
         public FieldSettings FieldSettings { get; set; }
 
-        public Collection<FieldLayout> FieldLayouts { get; } = new Collection<FieldLayout>();
+        public ObservableCollection<FieldLayout> FieldLayouts { get; } = new ObservableCollection<FieldLayout>();
 
-        public SelectedItemHolder SelectedItems { get; } = new SelectedItemHolder();
+        /// <summary>The selected records (the grid's own selected items, as records).</summary>
+        public new SelectedItemHolder SelectedItems { get; } = new SelectedItemHolder();
 
         /// <summary>The grid's records, one per item of the data source.</summary>
         public Collection<Record> Records { get; } = new Collection<Record>();
@@ -92,7 +197,7 @@ namespace Infragistics.Windows.DataPresenter
     [ContentProperty("Fields")]
     public partial class FieldLayout
     {
-        public Collection<Field> Fields { get; } = new Collection<Field>();
+        public ObservableCollection<Field> Fields { get; } = new ObservableCollection<Field>();
     }
 
     public partial class Field
@@ -102,6 +207,12 @@ namespace Infragistics.Windows.DataPresenter
         public HorizontalAlignment HorizontalContentAlignment { get; set; }
 
         public object Label { get; set; }
+
+        /// <summary>The item property the field shows; its Name where none is given.</summary>
+        public string BindingPath { get; set; }
+
+        /// <summary>The field's own settings; AllowEdit false makes its cells read-only.</summary>
+        public FieldSettings Settings { get; set; }
     }
 
     public partial class DataRecordCellArea { }
@@ -111,7 +222,7 @@ namespace Infragistics.Windows.DataPresenter
     {
         public object Value { get; set; }
 
-        /// <summary>The presenter of a cell; none while the stand-in grid draws no cells.</summary>
+        /// <summary>The presenter of a cell; none, as the stand-in grid draws its cells with WPF's own.</summary>
         public static CellValuePresenter FromCell(Cell cell)
         {
             return null;
