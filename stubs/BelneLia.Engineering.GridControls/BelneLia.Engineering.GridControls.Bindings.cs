@@ -13,7 +13,23 @@ namespace BelneLia.Engineering.GridControls.Bindings
         {
         }
 
-        public System.Collections.IEnumerable ItemsSource { get; set; }
+        private System.Collections.IEnumerable _itemsSource;
+
+        /// <summary>The items; setting it makes the table's rows, one per item.</summary>
+        public System.Collections.IEnumerable ItemsSource
+        {
+            get { return _itemsSource; }
+            set
+            {
+                _itemsSource = value;
+                Rows.Clear();
+                if (value != null)
+                {
+                    foreach (object item in value)
+                        Rows.Add(new BindingDataRow(Columns, item));
+                }
+            }
+        }
     }
 
     /// <summary>A column that shows one property of each item, by its path.</summary>

@@ -3,9 +3,66 @@ using System.Windows.Controls;
 
 namespace BelneLia.Engineering.GridControls
 {
+    /// <summary>
+    /// A WPF data grid of the data source's rows and columns; each cell is asked of CellValueQueried
+    /// once and kept in its row, shown as text, check box, list or its template, and edits are
+    /// written to the cell (or to the item of a bound column) and raise CellValueChanged.
+    /// </summary>
     public partial class GridControl : Control
     {
-        public DataTable DataSource { get; set; }
+        private static readonly ControlTemplate GridTemplate = CreateGridTemplate();
+
+        private DataTable _dataSource;
+
+        private DataGrid _grid;
+
+        private readonly System.Collections.Generic.List<DataColumn> _shownColumns = new System.Collections.Generic.List<DataColumn>();
+
+        private readonly System.Collections.Generic.HashSet<DataRow> _queriedRows = new System.Collections.Generic.HashSet<DataRow>();
+
+        private int _frozenColumns;
+
+        private DataGridSelectionMode _selectionMode = DataGridSelectionMode.Extended;
+
+        public GridControl()
+        {
+            Template = GridTemplate;
+            AddHandler(System.Windows.Data.Binding.SourceUpdatedEvent, new System.EventHandler<System.Windows.Data.DataTransferEventArgs>(OnCellEdited));
+        }
+
+        private static ControlTemplate CreateGridTemplate()
+        {
+            var grid = new System.Windows.FrameworkElementFactory(typeof(DataGrid), "PART_Grid");
+            grid.SetValue(DataGrid.AutoGenerateColumnsProperty, false);
+            grid.SetValue(DataGrid.CanUserAddRowsProperty, false);
+            grid.SetValue(DataGrid.CanUserDeleteRowsProperty, false);
+            grid.SetValue(DataGrid.IsReadOnlyProperty, true);
+            return new ControlTemplate(typeof(GridControl)) { VisualTree = grid };
+        }
+
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            _grid = GetTemplateChild("PART_Grid") as DataGrid;
+            if (_grid == null)
+                return;
+            _grid.SelectionChanged += OnGridSelectionChanged;
+            _grid.LoadingRow += OnGridLoadingRow;
+            _grid.ContextMenu = new ContextMenu();
+            _grid.ContextMenuOpening += OnGridContextMenuOpening;
+            RefreshData();
+        }
+
+        /// <summary>The columns and rows the grid shows; setting it shows them again.</summary>
+        public DataTable DataSource
+        {
+            get { return _dataSource; }
+            set
+            {
+                _dataSource = value;
+                RefreshData();
+            }
+        }
 
         /// <summary>The row whose cell is being edited; none without a grid on screen.</summary>
         public DataRow CurrentDataRow { get; set; }
@@ -37,7 +94,16 @@ namespace BelneLia.Engineering.GridControls
             get { return _selectedRows.Count > 0; }
         }
 
-        public System.Windows.Controls.DataGridSelectionMode SelectionMode { get; set; }
+        public System.Windows.Controls.DataGridSelectionMode SelectionMode
+        {
+            get { return _selectionMode; }
+            set
+            {
+                _selectionMode = value;
+                if (_grid != null)
+                    _grid.SelectionMode = value;
+            }
+        }
 
         public static readonly System.Windows.RoutedEvent SelectionChangedEvent = System.Windows.EventManager.RegisterRoutedEvent(
             "SelectionChanged", System.Windows.RoutingStrategy.Bubble, typeof(System.Windows.RoutedEventHandler), typeof(GridControl));
@@ -49,14 +115,162 @@ namespace BelneLia.Engineering.GridControls
             remove { RemoveHandler(SelectionChangedEvent, value); }
         }
 
-        /// <summary>Shows the data source again; the stand-in draws no cells.</summary>
+        /// <summary>Shows the data source again: a column per data column in display order, a row per row.</summary>
         public void RefreshData()
         {
+            if (_grid == null)
+                return;
+            _grid.SelectionMode = _selectionMode;
+            _grid.ItemsSource = null;
+            _grid.Columns.Clear();
+            _shownColumns.Clear();
+            if (_dataSource == null)
+                return;
+            foreach (DataColumn column in System.Linq.Enumerable.OrderBy(_dataSource.Columns, c => c.DisplayIndex))
+            {
+                string cellPath = "[" + _dataSource.Columns.IndexOf(column) + "]";
+                var cell = new System.Windows.FrameworkElementFactory(typeof(ContentPresenter));
+                cell.SetBinding(ContentPresenter.ContentProperty, new System.Windows.Data.Binding(cellPath));
+                cell.SetBinding(ToolTipProperty, new System.Windows.Data.Binding(cellPath + ".Tooltip"));
+                cell.SetValue(ContentPresenter.ContentTemplateSelectorProperty, new CellTemplateSelector(column));
+                var gridColumn = new DataGridTemplateColumn
+                {
+                    Header = column.Header,
+                    HeaderTemplate = column.HeaderContentTemplate,
+                    CellTemplate = new System.Windows.DataTemplate { VisualTree = cell },
+                    Visibility = column.Visibility
+                };
+                if (column.Width.HasValue)
+                    gridColumn.Width = new DataGridLength(column.Width.Value);
+                _grid.Columns.Add(gridColumn);
+                _shownColumns.Add(column);
+            }
+            _grid.FrozenColumnCount = System.Math.Min(_frozenColumns, _grid.Columns.Count);
+            _grid.ItemsSource = _dataSource.Rows;
         }
 
-        /// <summary>Keeps the column in place while the others scroll; the stand-in does not scroll.</summary>
+        /// <summary>Keeps the column, and those before it, in place while the others scroll.</summary>
         public void FreezeColumn(DataColumn column)
         {
+            _frozenColumns = _dataSource == null ? 0 : System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderBy(_dataSource.Columns, c => c.DisplayIndex)).IndexOf(column) + 1;
+            if (_grid != null)
+                _grid.FrozenColumnCount = System.Math.Min(_frozenColumns, _grid.Columns.Count);
+        }
+
+        /// <summary>A row is shown: its cells are asked of CellValueQueried once and kept in the row, then RowLoading is raised.</summary>
+        private void OnGridLoadingRow(object sender, DataGridRowEventArgs e)
+        {
+            var row = e.Row.Item as DataRow;
+            if (row == null || _dataSource == null)
+                return;
+            var queried = CellValueQueried;
+            if (queried != null && _queriedRows.Add(row))
+            {
+                for (int i = 0; i < _dataSource.Columns.Count; i++)
+                {
+                    var args = new EventArgs.CellValueQueriedEventArgs { Row = row, Column = _dataSource.Columns[i], Data = row[i] };
+                    queried(this, args);
+                    if (args.Data != null && args.Data != row[i])
+                        row[i] = args.Data;
+                }
+            }
+            var loading = RowLoading;
+            if (loading != null)
+                loading(this, new EventArgs.DataRowEventArgs { Row = row });
+            e.Row.Visibility = row.Visibility;
+        }
+
+        /// <summary>A cell's editor wrote its value: the row is the current one and CellValueChanged is raised.</summary>
+        private void OnCellEdited(object sender, System.Windows.Data.DataTransferEventArgs e)
+        {
+            var element = e.TargetObject as System.Windows.FrameworkElement;
+            var cell = element == null ? null : element.DataContext as DataCell;
+            if (cell == null || cell.Row == null)
+                return;
+            CurrentDataRow = cell.Row;
+            var changed = CellValueChanged;
+            if (changed != null)
+                changed(this, new EventArgs.CellValueChangedEventArgs { Row = cell.Row, Column = cell.Column, Data = cell, NewValue = e.TargetObject.GetValue(e.Property) });
+        }
+
+        private void OnGridSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (e.OriginalSource != _grid)
+                return;
+            e.Handled = true;
+            _selectedRows.Clear();
+            _selectedRows.AddRange(System.Linq.Enumerable.OfType<DataRow>(_grid.SelectedItems));
+            RaiseEvent(new System.Windows.RoutedEventArgs(SelectionChangedEvent, this));
+        }
+
+        /// <summary>Opens a menu of what DefaultContextMenuOpening puts in it; none when it stays empty.</summary>
+        private void OnGridContextMenuOpening(object sender, ContextMenuEventArgs e)
+        {
+            var source = e.OriginalSource as System.Windows.DependencyObject;
+            var header = Internal.GridControlHelper.GetAncestor<System.Windows.Controls.Primitives.DataGridColumnHeader>(source, _grid);
+            var gridCell = Internal.GridControlHelper.GetAncestor<DataGridCell>(source, _grid);
+            var gridColumn = header != null ? header.Column : gridCell != null ? gridCell.Column : null;
+            int index = gridColumn == null ? -1 : _grid.Columns.IndexOf(gridColumn);
+            var menu = new ContextMenu();
+            var opening = DefaultContextMenuOpening;
+            if (opening != null)
+                opening(this, new EventArgs.DefaultContextMenuEventArgs { DefaultContextMenu = menu, IsOpenFromColumnHeader = header != null, SourceColumn = index >= 0 ? _shownColumns[index] : null });
+            if (menu.Items.Count == 0)
+                e.Handled = true;
+            else
+                _grid.ContextMenu = menu;
+        }
+
+        /// <summary>Draws a cell of one column: its template, a check box, a list, or its text (a box where it can be edited).</summary>
+        private sealed class CellTemplateSelector : DataTemplateSelector
+        {
+            private readonly DataColumn _column;
+
+            public CellTemplateSelector(DataColumn column)
+            {
+                _column = column;
+            }
+
+            public override System.Windows.DataTemplate SelectTemplate(object item, System.Windows.DependencyObject container)
+            {
+                var cell = item as DataCell;
+                if (cell == null)
+                    return null;
+                var bound = _column as Bindings.BindingDataColumn;
+                if (cell.Template != null || (bound != null && bound.Template != null))
+                    return cell.Template ?? bound.Template;
+                bool readOnly = cell.IsReadOnly || _column.IsReadOnly || (bound != null && bound.IsReadOnly);
+                var binding = new System.Windows.Data.Binding(bound != null ? "Row.DataItem." + bound.Path : "Value")
+                {
+                    Mode = readOnly ? System.Windows.Data.BindingMode.OneWay : bound != null ? bound.BindingMode : System.Windows.Data.BindingMode.TwoWay,
+                    NotifyOnSourceUpdated = true
+                };
+                System.Windows.FrameworkElementFactory editor;
+                if (cell.CellUIType == CellUIType.CheckBox || cell.CellUIType == CellUIType.CheckBoxCell || _column.DefaultDataType == typeof(bool))
+                {
+                    editor = new System.Windows.FrameworkElementFactory(typeof(CheckBox));
+                    editor.SetBinding(System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty, binding);
+                    editor.SetValue(IsEnabledProperty, !readOnly);
+                }
+                else if (cell.CellUIType == CellUIType.CustomContent)
+                {
+                    editor = new System.Windows.FrameworkElementFactory(typeof(ContentPresenter));
+                    editor.SetBinding(ContentPresenter.ContentProperty, new System.Windows.Data.Binding("TempData"));
+                }
+                else if (bound != null && bound.CellsItemsSource != null && !readOnly)
+                {
+                    editor = new System.Windows.FrameworkElementFactory(typeof(ComboBox));
+                    editor.SetValue(ItemsControl.ItemsSourceProperty, bound.CellsItemsSource);
+                    editor.SetBinding(System.Windows.Controls.Primitives.Selector.SelectedItemProperty, binding);
+                }
+                else
+                {
+                    editor = new System.Windows.FrameworkElementFactory(readOnly ? typeof(TextBlock) : typeof(TextBox));
+                    editor.SetBinding(readOnly ? TextBlock.TextProperty : TextBox.TextProperty, binding);
+                    editor.SetValue(System.Windows.FrameworkElement.HorizontalAlignmentProperty, bound != null ? bound.CellContentHorizontalAlignment : cell.ContentHorizontalAlignment);
+                }
+                return new System.Windows.DataTemplate { VisualTree = editor };
+            }
         }
     }
 
@@ -172,8 +386,11 @@ namespace BelneLia.Engineering.GridControls
     }
 
     /// <summary>A row of a grid's data: one cell per column and a tag for its owner.</summary>
-    public partial class DataRow
+    public partial class DataRow : System.ComponentModel.INotifyPropertyChanged
     {
+        /// <summary>A cell of the row was replaced.</summary>
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
         private readonly System.Collections.Generic.List<DataCell> _cells = new System.Collections.Generic.List<DataCell>();
 
         private readonly System.Collections.Generic.List<DataColumn> _columns;
@@ -182,7 +399,7 @@ namespace BelneLia.Engineering.GridControls
         {
             _columns = columns;
             foreach (DataColumn column in columns)
-                _cells.Add(new DataCell());
+                _cells.Add(new DataCell { Row = this, Column = column });
         }
 
         /// <summary>A row with a cell for each column of the table.</summary>
@@ -204,6 +421,8 @@ namespace BelneLia.Engineering.GridControls
                     value.Row = this;
                     value.Column = index < _columns.Count ? _columns[index] : null;
                 }
+                if (PropertyChanged != null)
+                    PropertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs("Item[]"));
             }
         }
 
@@ -264,7 +483,7 @@ namespace BelneLia.Engineering.GridControls
             System.Windows.DependencyProperty.RegisterAttached("Background", typeof(System.Windows.Media.Brush), typeof(IDataCellHelper));
     }
     /// <summary>The rows of a table; a row added here belongs to the table.</summary>
-    public partial class DataRowCollection : System.Collections.ObjectModel.Collection<DataRow>
+    public partial class DataRowCollection : System.Collections.ObjectModel.ObservableCollection<DataRow>
     {
         private readonly DataTable _table;
 
