@@ -146,7 +146,20 @@ namespace BelneLia.LanroVex.MMControls
 
     public partial class NumericSpinBox : Control
     {
-        public int? Value { get; set; }
+        public static readonly DependencyProperty ValueProperty =
+            DependencyProperty.Register("Value", typeof(int?), typeof(NumericSpinBox));
+
+        /// <summary>The number the box shows and the user types; none while the box is blank.</summary>
+        public int? Value
+        {
+            get { return (int?)GetValue(ValueProperty); }
+            set { SetValue(ValueProperty, value); }
+        }
+
+        public NumericSpinBox()
+        {
+            Template = MMValueEdit.CreateTextTemplate(typeof(NumericSpinBox));
+        }
 
         public int LowerLimit { get; set; }
 
@@ -163,6 +176,19 @@ namespace BelneLia.LanroVex.MMControls
         {
             get { return GetValue(ValueProperty); }
             set { SetValue(ValueProperty, value); }
+        }
+
+        public MMValueEdit()
+        {
+            Template = CreateTextTemplate(typeof(MMValueEdit));
+        }
+
+        /// <summary>The plainest editor: a text box bound two-way to the control's Value; a blank box is no value.</summary>
+        internal static ControlTemplate CreateTextTemplate(Type owner)
+        {
+            var box = new FrameworkElementFactory(typeof(TextBox));
+            box.SetBinding(TextBox.TextProperty, new System.Windows.Data.Binding("Value") { RelativeSource = System.Windows.Data.RelativeSource.TemplatedParent, Mode = System.Windows.Data.BindingMode.TwoWay, TargetNullValue = string.Empty });
+            return new ControlTemplate(owner) { VisualTree = box };
         }
     }
 
@@ -191,6 +217,53 @@ namespace BelneLia.LanroVex.MMControls
             get { return _mmFields; }
         }
 
+        /// <summary>Shows its grid; the fields are handed on to the grid as its field layout, and the grid's mouse presses and double-clicks are raised as the area's own events.</summary>
+        public MMScrollArea()
+        {
+            Template = CreateGridHostTemplate(typeof(MMScrollArea));
+            _mmFields.CollectionChanged += (sender, e) =>
+            {
+                var layout = new Infragistics.Windows.DataPresenter.FieldLayout();
+                foreach (MMScrollAreaField field in _mmFields)
+                {
+                    layout.Fields.Add(new Infragistics.Windows.DataPresenter.Field
+                    {
+                        Name = field.FieldName,
+                        Label = field.Label,
+                        BindingPath = field.PropertyPath,
+                        HorizontalContentAlignment = field.HorizontalContentAlignment,
+                        Settings = field is MMScrollAreaReadOnlyField ? new Infragistics.Windows.DataPresenter.FieldSettings { AllowEdit = false } : null
+                    });
+                }
+                _dataGrid.FieldLayouts.Clear();
+                _dataGrid.FieldLayouts.Add(layout);
+            };
+            _dataGrid.PreviewMouseDown += (sender, e) =>
+            {
+                var cell = BelneLia.Engineering.GridControls.Internal.GridControlHelper.GetAncestor<DataGridCell>(e.OriginalSource as DependencyObject, _dataGrid);
+                var column = cell == null ? null : cell.Column as DataGridBoundColumn;
+                var binding = column == null ? null : column.Binding as System.Windows.Data.Binding;
+                var item = cell == null ? null : cell.DataContext;
+                var property = item == null || binding == null ? null : item.GetType().GetProperty(binding.Path.Path);
+                if (cell != null && CellMouseDown != null)
+                    CellMouseDown(this, new CellMouseEventArgs { DataItem = item, CellValue = property == null ? null : property.GetValue(item, null), EventArg = e });
+            };
+            _dataGrid.MouseDoubleClick += (sender, e) =>
+            {
+                var row = BelneLia.Engineering.GridControls.Internal.GridControlHelper.GetAncestor<DataGridRow>(e.OriginalSource as DependencyObject, _dataGrid);
+                if (row != null && RowDoubleClick != null)
+                    RowDoubleClick(this, new RowDoubleClickEventArgs { DataItem = row.Item });
+            };
+        }
+
+        /// <summary>A template that shows the control's DataGrid.</summary>
+        internal static ControlTemplate CreateGridHostTemplate(Type owner)
+        {
+            var host = new FrameworkElementFactory(typeof(ContentPresenter));
+            host.SetBinding(ContentPresenter.ContentProperty, new System.Windows.Data.Binding("DataGrid") { RelativeSource = System.Windows.Data.RelativeSource.TemplatedParent });
+            return new ControlTemplate(owner) { VisualTree = host };
+        }
+
         public static readonly DependencyProperty DataSourceProperty =
             DependencyProperty.Register("DataSource", typeof(System.Collections.IEnumerable), typeof(MMScrollArea),
                 new PropertyMetadata(null, (d, e) => ((MMScrollArea)d)._dataGrid.DataSource = (System.Collections.IEnumerable)e.NewValue));
@@ -211,6 +284,9 @@ namespace BelneLia.LanroVex.MMControls
             if (index >= 0 && index < _dataGrid.Records.Count)
             {
                 _dataGrid.Records[index].Visibility = visibility;
+                var row = _dataGrid.ItemContainerGenerator.ContainerFromIndex(index) as DataGridRow;
+                if (row != null)
+                    row.Visibility = visibility;
             }
         }
     }
@@ -363,7 +439,13 @@ namespace BelneLia.LanroVex.MMControls
     /// <summary>A scroll area of a form, showing a vector property in a grid.</summary>
     public partial class MMScrollAreaMS : Control
     {
-        public GridControl DataGrid { get; set; }
+        /// <summary>The grid the area shows; its retriever fills the grid's data source.</summary>
+        public GridControl DataGrid { get; set; } = new GridControl();
+
+        public MMScrollAreaMS()
+        {
+            Template = MMScrollArea.CreateGridHostTemplate(typeof(MMScrollAreaMS));
+        }
     }
 
     /// <summary>Reads and writes the spec plot's records in the simulation's result data; no results are loaded in the stand-in.</summary>
