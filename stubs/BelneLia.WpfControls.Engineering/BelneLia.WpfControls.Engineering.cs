@@ -3,8 +3,69 @@ using System.Windows.Controls;
 
 namespace BelneLia.WpfControls.Engineering
 {
+    /// <summary>
+    /// Picks a list from its DataContext (a list data object): its options on the left, the chosen
+    /// list (Value) on the right; buttons add the marked option, remove the marked entry and, where
+    /// the list may be reordered, move it up or down. A read-only list is not changed.
+    /// </summary>
     public partial class AesListPicker : Control
     {
+        private static readonly ControlTemplate PickerTemplate = CreatePickerTemplate();
+
+        public AesListPicker()
+        {
+            Template = PickerTemplate;
+            AddHandler(System.Windows.Controls.Primitives.ButtonBase.ClickEvent, new System.Windows.RoutedEventHandler(OnButtonClick));
+        }
+
+        private static ControlTemplate CreatePickerTemplate()
+        {
+            var root = new System.Windows.FrameworkElementFactory(typeof(DockPanel));
+            var prompt = new System.Windows.FrameworkElementFactory(typeof(TextBlock));
+            prompt.SetValue(DockPanel.DockProperty, Dock.Top);
+            prompt.SetBinding(TextBlock.TextProperty, new System.Windows.Data.Binding("VariablePrompt"));
+            root.AppendChild(prompt);
+            var available = new System.Windows.FrameworkElementFactory(typeof(ListBox), "PART_Available");
+            available.SetValue(DockPanel.DockProperty, Dock.Left);
+            available.SetValue(MinWidthProperty, 120.0);
+            available.SetBinding(ItemsControl.ItemsSourceProperty, new System.Windows.Data.Binding("Options"));
+            root.AppendChild(available);
+            var buttons = new System.Windows.FrameworkElementFactory(typeof(StackPanel));
+            buttons.SetValue(DockPanel.DockProperty, Dock.Left);
+            foreach (var part in new[] { new[] { "PART_Add", ">" }, new[] { "PART_Remove", "<" }, new[] { "PART_Up", "Up" }, new[] { "PART_Down", "Down" } })
+            {
+                var button = new System.Windows.FrameworkElementFactory(typeof(Button), part[0]);
+                button.SetValue(ContentControl.ContentProperty, part[1]);
+                button.SetValue(MarginProperty, new System.Windows.Thickness(4, 2, 4, 2));
+                buttons.AppendChild(button);
+            }
+            root.AppendChild(buttons);
+            var selected = new System.Windows.FrameworkElementFactory(typeof(ListBox), "PART_Selected");
+            selected.SetValue(MinWidthProperty, 120.0);
+            selected.SetBinding(ItemsControl.ItemsSourceProperty, new System.Windows.Data.Binding("Value"));
+            root.AppendChild(selected);
+            return new ControlTemplate(typeof(AesListPicker)) { VisualTree = root };
+        }
+
+        private void OnButtonClick(object sender, System.Windows.RoutedEventArgs e)
+        {
+            var button = e.OriginalSource as Button;
+            var data = DataContext as BelneLia.AspenCxs.CxsViewModel.ViewData.CxvManualListData;
+            var available = GetTemplateChild("PART_Available") as ListBox;
+            var selected = GetTemplateChild("PART_Selected") as ListBox;
+            if (button == null || data == null || data.Value == null || data.IsReadOnly || available == null || selected == null)
+                return;
+            var list = data.Value;
+            int index = selected.SelectedItem == null ? -1 : list.IndexOf(selected.SelectedItem.ToString());
+            if (button.Name == "PART_Add" && available.SelectedItem != null && !list.Contains(available.SelectedItem.ToString()))
+                list.Add(available.SelectedItem.ToString());
+            else if (button.Name == "PART_Remove" && index >= 0)
+                list.RemoveAt(index);
+            else if (button.Name == "PART_Up" && data.CanReorder && index > 0)
+                list.Move(index, index - 1);
+            else if (button.Name == "PART_Down" && data.CanReorder && index >= 0 && index < list.Count - 1)
+                list.Move(index, index + 1);
+        }
     }
 
     public partial class AesXamValueEdit : Control
