@@ -486,9 +486,44 @@ namespace Infragistics.Windows.Ribbon
         public ToolbarKeyDisplayMode ToolbarKeyDisplayMode { get; set; }
     }
 
-    /// <summary>A tool that drops down a gallery of items drawn by PopupItemTemplate.</summary>
-    public partial class PopupGalleryTool : Control
+    /// <summary>A tool that drops down a gallery of items drawn by PopupItemTemplate; a click on an item closes it.</summary>
+    public partial class PopupGalleryTool : ItemsControl
     {
+        private static readonly ControlTemplate PopupGalleryTemplate = CreatePopupGalleryTemplate();
+
+        public PopupGalleryTool()
+        {
+            Template = PopupGalleryTemplate;
+        }
+
+        private static ControlTemplate CreatePopupGalleryTemplate()
+        {
+            var root = new FrameworkElementFactory(typeof(StackPanel));
+            var dropDown = new FrameworkElementFactory(typeof(ToggleButton), "PART_DropDownButton");
+            dropDown.SetValue(ContentControl.ContentProperty, "\u25BE");
+            root.AppendChild(dropDown);
+            var popup = new FrameworkElementFactory(typeof(Popup), "PART_Popup");
+            popup.SetValue(Popup.StaysOpenProperty, false);
+            popup.SetValue(Popup.PlacementProperty, PlacementMode.Bottom);
+            popup.SetBinding(Popup.IsOpenProperty, new Binding("IsChecked") { ElementName = "PART_DropDownButton", Mode = BindingMode.TwoWay });
+            var border = new FrameworkElementFactory(typeof(Border));
+            border.SetValue(Border.BackgroundProperty, SystemColors.MenuBrush);
+            border.SetValue(Border.BorderBrushProperty, SystemColors.ActiveBorderBrush);
+            border.SetValue(Border.BorderThicknessProperty, new Thickness(1));
+            border.AddHandler(UIElement.MouseLeftButtonUpEvent, new System.Windows.Input.MouseButtonEventHandler(OnGalleryItemClick));
+            border.AppendChild(new FrameworkElementFactory(typeof(ItemsPresenter)));
+            popup.AppendChild(border);
+            root.AppendChild(popup);
+            return new ControlTemplate(typeof(PopupGalleryTool)) { VisualTree = root };
+        }
+
+        private static void OnGalleryItemClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            var tool = ((FrameworkElement)sender).TemplatedParent as PopupGalleryTool;
+            var dropDown = tool == null ? null : tool.GetTemplateChild("PART_DropDownButton") as ToggleButton;
+            if (dropDown != null)
+                dropDown.IsChecked = false;
+        }
         public static readonly DependencyProperty PopupGalleryContentStyleProperty =
             DependencyProperty.Register("PopupGalleryContentStyle", typeof(Style), typeof(PopupGalleryTool));
 
@@ -502,7 +537,12 @@ namespace Infragistics.Windows.Ribbon
 
         public ToolbarKeyDisplayMode ToolbarKeyDisplayMode { get; set; }
 
-        public DataTemplate PopupItemTemplate { get; set; }
+        /// <summary>Draws each item of the gallery: the items' template.</summary>
+        public DataTemplate PopupItemTemplate
+        {
+            get { return ItemTemplate; }
+            set { ItemTemplate = value; }
+        }
     }
 
     public partial class ToggleButtonTool : ToggleButton
