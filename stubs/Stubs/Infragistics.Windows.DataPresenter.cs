@@ -86,8 +86,10 @@ namespace Infragistics.Windows.DataPresenter
             IsReadOnly = readOnly;
             if (FieldLayoutSettings != null && FieldLayoutSettings.SelectionTypeRecord == SelectionType.Single)
                 SelectionMode = DataGridSelectionMode.Single;
-            Columns.Clear();
-            AutoGenerateColumns = (fields == null || fields.Count == 0) && (FieldLayoutSettings == null || FieldLayoutSettings.AutoGenerateFields != false);
+            bool generated = (fields == null || fields.Count == 0) && (FieldLayoutSettings == null || FieldLayoutSettings.AutoGenerateFields != false);
+            if (!generated || !AutoGenerateColumns)
+                Columns.Clear();
+            AutoGenerateColumns = generated;
             if (fields != null)
             {
                 foreach (Field field in fields)
