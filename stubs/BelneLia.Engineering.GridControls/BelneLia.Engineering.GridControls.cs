@@ -268,6 +268,9 @@ namespace BelneLia.Engineering.GridControls
                     editor = new System.Windows.FrameworkElementFactory(readOnly ? typeof(TextBlock) : typeof(TextBox));
                     editor.SetBinding(readOnly ? TextBlock.TextProperty : TextBox.TextProperty, binding);
                     editor.SetValue(System.Windows.FrameworkElement.HorizontalAlignmentProperty, bound != null ? bound.CellContentHorizontalAlignment : cell.ContentHorizontalAlignment);
+                    editor.SetBinding(readOnly ? TextBlock.BackgroundProperty : BackgroundProperty, new System.Windows.Data.Binding { Path = new System.Windows.PropertyPath(IDataCellHelper.BackgroundProperty) });
+                    if (!readOnly)
+                        editor.SetBinding(TextBox.IsReadOnlyProperty, new System.Windows.Data.Binding { Path = new System.Windows.PropertyPath(IDataCellHelper.IsReadOnlyProperty) });
                 }
                 return new System.Windows.DataTemplate { VisualTree = editor };
             }
