@@ -73,9 +73,18 @@ namespace Infragistics.Windows.DataPresenter
             ShowFields();
         }
 
+        /// <summary>Items added at the end get their records; any other change makes the records anew.</summary>
         private void OnDataSourceItemsChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
-            FillRecords();
+            if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add && e.NewStartingIndex == Records.Count)
+            {
+                foreach (object item in e.NewItems)
+                    Records.Add(CreateRecord(item));
+            }
+            else
+            {
+                FillRecords();
+            }
         }
 
         /// <summary>The fields of the first layout as columns, or the items' own properties where it has none.</summary>
@@ -115,17 +124,19 @@ namespace Infragistics.Windows.DataPresenter
             Records.Clear();
             if (DataSource == null)
                 return;
-            var fields = FieldLayouts.Count > 0 ? FieldLayouts[0].Fields : new ObservableCollection<Field>();
             foreach (object item in DataSource)
+                Records.Add(CreateRecord(item));
+        }
+
+        private DataRecord CreateRecord(object item)
+        {
+            var record = new DataRecord { DataItem = item };
+            foreach (Field field in FieldLayouts.Count > 0 ? FieldLayouts[0].Fields : new ObservableCollection<Field>())
             {
-                var record = new DataRecord { DataItem = item };
-                foreach (Field field in fields)
-                {
-                    var property = item == null ? null : item.GetType().GetProperty(field.BindingPath ?? field.Name ?? string.Empty);
-                    record.Cells.Add(new Cell { Field = field, Value = property == null ? null : property.GetValue(item, null) });
-                }
-                Records.Add(record);
+                var property = item == null ? null : item.GetType().GetProperty(field.BindingPath ?? field.Name ?? string.Empty);
+                record.Cells.Add(new Cell { Field = field, Value = property == null ? null : property.GetValue(item, null) });
             }
+            return record;
         }
 
         public IEnumerable DataSource
