@@ -397,6 +397,9 @@ namespace BelneLia.Visualisation.CommonShell
                 if (_loaded)
                     return;
                 _loaded = true;
+                // The ribbon's tools (the quick-access placeholders' visibility) bind to the window's members.
+                if (Ribbon != null)
+                    Ribbon.DataContext = this;
                 AddRegisteredNavigatorViews();
                 AddRibbonAddIns();
                 UpdateContextualTabGroups();
@@ -452,6 +455,8 @@ namespace BelneLia.Visualisation.CommonShell
                 if (screen == null)
                     return null;
                 screen.PaneName = args.PaneName;
+                if (screen.NavigationGroupKey == null && args.ScreenSubject != null)
+                    screen.NavigationGroupKey = args.ScreenSubject.NavigationGroupKey;
                 AddScreen(screen);
             }
             else
@@ -514,6 +519,9 @@ namespace BelneLia.Visualisation.CommonShell
                 return;
             foreach (var group in Ribbon.ContextualTabGroups)
                 group.Visibility = _activeDocumentScreen != null && _activeDocumentScreen.RequiredContextualTabs.Contains(group.Key) ? Visibility.Visible : Visibility.Collapsed;
+            // A contextual tab that is hidden while selected gives the selection back to the tab selected before it.
+            if (Ribbon.SelectedTab != null && Ribbon.SelectedTab.ContextualTabGroup != null && Ribbon.SelectedTab.ContextualTabGroup.Visibility != Visibility.Visible)
+                Ribbon.SelectPreviousTab();
         }
 
         public IEnumerable<ScreenContentControl> SelectScreens(Func<ScreenContentControl, bool> predicate)
@@ -728,9 +736,28 @@ namespace BelneLia.Visualisation.CommonShell
 
         public bool SynchronizingNavigationBarWithActiveScreen { get; protected set; }
 
-        /// <summary>Brings the navigator bar in line with the active screen; the stand-in's bar has nothing to follow.</summary>
+        /// <summary>
+        /// Brings the navigator bar in line with the active screen, where the window allows it: its
+        /// group is selected (as a synchronization) and its tree selects the screen's node.
+        /// </summary>
         public void SynchronizeNavigationBar()
         {
+            var screen = ActiveDocumentScreen;
+            var view = screen == null || !CanSynchronizeNavigationBar() ? null : NavigatorBar.GetNavigatorView(screen.NavigationGroupKey);
+            if (view == null)
+                return;
+            SynchronizingNavigationBarWithActiveScreen = true;
+            try
+            {
+                view.IsSelected = true;
+                var treeView = view as TreeNavigatorView;
+                if (view.IsSelected && treeView != null && treeView.ViewModel != null)
+                    treeView.ViewModel.SynchronizeWithScreen(screen);
+            }
+            finally
+            {
+                SynchronizingNavigationBarWithActiveScreen = false;
+            }
         }
 
         /// <summary>The first open screen that matches, or the first open screen at all.</summary>
@@ -807,8 +834,6 @@ namespace BelneLia.Visualisation.CommonShell
 
         private ICommand _zoomOutCommand;
 
-        private double _zoom = 1.0;
-
         private bool _isActive;
 
         public IUnityContainer UnityContainer { get; protected set; }
@@ -858,16 +883,11 @@ namespace BelneLia.Visualisation.CommonShell
         {
         }
 
+        /// <summary>The screen's zoom (ZoomProperty, which screens bind); a change calls OnZoomChanged.</summary>
         public double Zoom
         {
-            get { return _zoom; }
-            set
-            {
-                var old = _zoom;
-                _zoom = value;
-                if (old != value)
-                    OnZoomChanged(old, value);
-            }
+            get { return (double)GetValue(ZoomProperty); }
+            set { SetValue(ZoomProperty, value); }
         }
 
         protected virtual void OnZoomChanged(double oldValue, double newValue)
@@ -963,9 +983,12 @@ namespace BelneLia.Visualisation.CommonShell
 
         public string NavigationGroupKey { get; set; }
 
-        /// <summary>Brings the screen forward and gives it the focus.</summary>
+        /// <summary>Brings the screen forward (the active screen of its window) and gives it the focus.</summary>
         public void Activate()
         {
+            var window = Window.GetWindow(this) as IShellMainWindow;
+            if (window != null)
+                window.ActivateScreen(this);
             Focus();
         }
     }
@@ -1790,8 +1813,12 @@ namespace BelneLia.Visualisation.CommonShell
     public partial class ScreenContentControl
     {
 
-        /// <summary>Whether the screen's content can be zoomed.</summary>
-        public bool ZoomEnabled { get; set; }
+        /// <summary>Whether the screen's content can be zoomed (ZoomEnabledProperty, which screens bind).</summary>
+        public bool ZoomEnabled
+        {
+            get { return (bool)GetValue(ZoomEnabledProperty); }
+            set { SetValue(ZoomEnabledProperty, value); }
+        }
     }
 
     /// <summary>Content of a screen that prints itself.</summary>

@@ -46,6 +46,11 @@ namespace Infragistics.Windows.Ribbon
             Template = RibbonTemplate;
             _shownTabs = new CompositeCollection { new CollectionContainer { Collection = _tabs } };
             _contextualTabGroups.CollectionChanged += ContextualTabGroups_CollectionChanged;
+            _tabs.CollectionChanged += (sender, e) =>
+            {
+                foreach (RibbonTabItem tab in e.NewItems ?? new RibbonTabItem[0])
+                    tab.Ribbon = this;
+            };
         }
 
         /// <summary>
@@ -73,8 +78,9 @@ namespace Infragistics.Windows.Ribbon
             }
         }
 
-        private static void JoinContextualTab(ContextualTabGroup group, RibbonTabItem tab)
+        private void JoinContextualTab(ContextualTabGroup group, RibbonTabItem tab)
         {
+            tab.Ribbon = this;
             tab.ContextualTabGroup = group;
             tab.SetBinding(VisibilityProperty, new Binding("Visibility") { Source = group });
         }
@@ -254,6 +260,8 @@ namespace Infragistics.Windows.Ribbon
                 _selectingTab = true;
                 try
                 {
+                    if (_tabControl != null)
+                        _tabControl.SelectedItem = value;
                     if (previous != null)
                         previous.IsSelected = false;
                     if (value != null)
@@ -270,6 +278,13 @@ namespace Infragistics.Windows.Ribbon
         }
 
         public event EventHandler<RibbonTabItemSelectedEventArgs> RibbonTabItemSelected;
+
+        /// <summary>A tab whose IsSelected was set (also one not shown yet) becomes the selected tab.</summary>
+        internal void OnTabSelected(RibbonTabItem tab)
+        {
+            if (!_selectingTab)
+                SelectedTab = tab;
+        }
 
         private readonly ObservableCollection<object> _toolsNotInRibbon = new ObservableCollection<object>();
 
@@ -311,6 +326,16 @@ namespace Infragistics.Windows.Ribbon
         public string ContextualTabGroupKey { get; set; }
 
         public ContextualTabGroup ContextualTabGroup { get; set; }
+
+        /// <summary>The ribbon whose tabs hold this one.</summary>
+        internal XamRibbon Ribbon { get; set; }
+
+        protected override void OnSelected(RoutedEventArgs e)
+        {
+            base.OnSelected(e);
+            if (Ribbon != null)
+                Ribbon.OnTabSelected(this);
+        }
     }
 
     [ContentProperty("Tabs")]
@@ -486,9 +511,44 @@ namespace Infragistics.Windows.Ribbon
         public ToolbarKeyDisplayMode ToolbarKeyDisplayMode { get; set; }
     }
 
-    /// <summary>A tool that drops down a gallery of items drawn by PopupItemTemplate.</summary>
-    public partial class PopupGalleryTool : Control
+    /// <summary>A tool that drops down a gallery of items drawn by PopupItemTemplate; a click on an item closes it.</summary>
+    public partial class PopupGalleryTool : ItemsControl
     {
+        private static readonly ControlTemplate PopupGalleryTemplate = CreatePopupGalleryTemplate();
+
+        public PopupGalleryTool()
+        {
+            Template = PopupGalleryTemplate;
+        }
+
+        private static ControlTemplate CreatePopupGalleryTemplate()
+        {
+            var root = new FrameworkElementFactory(typeof(StackPanel));
+            var dropDown = new FrameworkElementFactory(typeof(ToggleButton), "PART_DropDownButton");
+            dropDown.SetValue(ContentControl.ContentProperty, "\u25BE");
+            root.AppendChild(dropDown);
+            var popup = new FrameworkElementFactory(typeof(Popup), "PART_Popup");
+            popup.SetValue(Popup.StaysOpenProperty, false);
+            popup.SetValue(Popup.PlacementProperty, PlacementMode.Bottom);
+            popup.SetBinding(Popup.IsOpenProperty, new Binding("IsChecked") { ElementName = "PART_DropDownButton", Mode = BindingMode.TwoWay });
+            var border = new FrameworkElementFactory(typeof(Border));
+            border.SetValue(Border.BackgroundProperty, SystemColors.MenuBrush);
+            border.SetValue(Border.BorderBrushProperty, SystemColors.ActiveBorderBrush);
+            border.SetValue(Border.BorderThicknessProperty, new Thickness(1));
+            border.AddHandler(UIElement.MouseLeftButtonUpEvent, new System.Windows.Input.MouseButtonEventHandler(OnGalleryItemClick));
+            border.AppendChild(new FrameworkElementFactory(typeof(ItemsPresenter)));
+            popup.AppendChild(border);
+            root.AppendChild(popup);
+            return new ControlTemplate(typeof(PopupGalleryTool)) { VisualTree = root };
+        }
+
+        private static void OnGalleryItemClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            var tool = ((FrameworkElement)sender).TemplatedParent as PopupGalleryTool;
+            var dropDown = tool == null ? null : tool.GetTemplateChild("PART_DropDownButton") as ToggleButton;
+            if (dropDown != null)
+                dropDown.IsChecked = false;
+        }
         public static readonly DependencyProperty PopupGalleryContentStyleProperty =
             DependencyProperty.Register("PopupGalleryContentStyle", typeof(Style), typeof(PopupGalleryTool));
 
@@ -502,7 +562,12 @@ namespace Infragistics.Windows.Ribbon
 
         public ToolbarKeyDisplayMode ToolbarKeyDisplayMode { get; set; }
 
-        public DataTemplate PopupItemTemplate { get; set; }
+        /// <summary>Draws each item of the gallery: the items' template.</summary>
+        public DataTemplate PopupItemTemplate
+        {
+            get { return ItemTemplate; }
+            set { ItemTemplate = value; }
+        }
     }
 
     public partial class ToggleButtonTool : ToggleButton
@@ -951,7 +1016,7 @@ namespace Infragistics.Windows.Ribbon
                 target.RaiseEvent(new RoutedEventArgs(target is MenuItem ? MenuItem.ClickEvent : ButtonBase.ClickEvent, target));
         }
 
-        public QatPlaceholderTool(string targetId, QatPlaceholderToolType targetType)
+        public QatPlaceholderTool(string targetId, QatPlaceholderToolType targetType) : this()
         {
             TargetId = targetId;
             TargetType = targetType;
@@ -983,7 +1048,8 @@ namespace Infragistics.Windows.Ribbon
 
     /// <summary>
     /// The file menu of the Office 2010 style, as a menu bar of its items: it is open while one of
-    /// its items shows its submenu; opening it shows the selected item's submenu.
+    /// its items shows its submenu; opening it shows the selected item's submenu; a button clicked
+    /// on one of its pages (a file menu entry) closes it.
     /// </summary>
     public partial class ApplicationMenu2010 : Menu
     {
@@ -999,6 +1065,7 @@ namespace Infragistics.Windows.Ribbon
         {
             AddHandler(MenuItem.SubmenuOpenedEvent, new RoutedEventHandler(OnItemSubmenuOpened));
             AddHandler(MenuItem.SubmenuClosedEvent, new RoutedEventHandler(OnItemSubmenuClosed));
+            AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler((sender, e) => { if (e.OriginalSource is Button) IsOpen = false; }));
         }
 
         /// <summary>Whether the menu is open; opening and closing it raise Opened and Closed.</summary>
