@@ -1506,8 +1506,11 @@ namespace BelneLia.LanroVex.Infrastructure
 
     public partial class DialogDriver
     {
-        /// <summary>Asks a question the user may choose not to be asked again; no dialog here, so the answer is 0 (not OK).</summary>
-        public int DontAskMB(string message, string settingKey, int buttons) { return 0; }
+        /// <summary>Asks a question the user may choose not to be asked again (buttons 1: OK and Cancel); 1 for OK, else 0. The stand-in asks every time.</summary>
+        public int DontAskMB(string message, string settingKey, int buttons)
+        {
+            return MMMessageBox.Show(message, SystemEnvironment.ApplicationName, buttons == 1 ? MMMessageBoxButton.OKCancel : MMMessageBoxButton.OK, MMMessageBoxImage.Question) == MMMessageBoxResult.OK ? 1 : 0;
+        }
     }
 
     public partial class NodeHelper : System.IDisposable
@@ -1700,10 +1703,10 @@ namespace BelneLia.LanroVex.Infrastructure
             return null;
         }
 
-        /// <summary>Asks whether to reinitialize the run; no dialog here, so no.</summary>
+        /// <summary>The engine's reinitialize dialog; no dialog here: the case's whole simulation is reinitialized, as its OK does.</summary>
         public bool ShowSimReinitDlg(System.Windows.Window owner, Microsoft.Practices.Unity.IUnityContainer container)
         {
-            return false;
+            return container.Resolve<BelneLia.AspenCxs.CxsCase>().InvokeAction("Top.Solver", "Reinitialize") != null;
         }
 
         public void ShowStopPointManagerDlg(System.Windows.Window owner, Microsoft.Practices.Unity.IUnityContainer container)

@@ -244,8 +244,9 @@ namespace BelneLia.AspenCxs
         }
 
         /// <summary>
-        /// The document actions of the custom actions folder (new, open, save, save as, export,
-        /// close) on a connected case, and the solver's actions under "Top.Solver"; null for the
+        /// The document actions of the custom actions folder (new, blank or from a template file,
+        /// open, save, save as, export, close, and the control panel's state kept with the case) on
+        /// a connected case, and the solver's actions under "Top.Solver"; null for the
         /// rest, which need an engine. Open answers -1 when the file is not one written so.
         /// </summary>
         public virtual object InvokeAction(string path, string action, params object[] args)
@@ -257,10 +258,14 @@ namespace BelneLia.AspenCxs
             switch (action)
             {
                 case "NewDocument":
-                    Reset();
+                    // From a template ("file|PROP"): its values where it is a file written so; else a blank case.
+                    if (!(args.Length > 0 && args[0] is string && Load(((string)args[0]).Split('|')[0])))
+                        Reset();
                     return 0;
                 case "OpenDocument":
-                    return Load(args[0] as string) ? 0 : -1;
+                    bool opened = Load(args[0] as string);
+                    BelneLia.LanroVex.UnmanagedWrapper.MmgSor.InvalidFormatOpened = !opened && System.IO.File.Exists(args[0] as string);
+                    return opened ? 0 : -1;
                 case "SaveDocument":
                     Write(args.Length > 0 && args[0] is string ? (string)args[0] : CaseFullFilePath);
                     return true;
@@ -271,6 +276,11 @@ namespace BelneLia.AspenCxs
                 case "Export":
                     Write((string)args[1]);
                     return true;
+                case "SetControlPanelPersist":
+                    _values["Top.appModelV8|controlpanelpersist"] = args[0];
+                    return null;
+                case "GetControlPanelPersist":
+                    return BatchGet("Top.appModelV8", "controlpanelpersist");
                 case "CloseDocument":
                     _values.Clear();
                     _solver.RunState = CxsSolverRunState.Stopped;
@@ -421,7 +431,8 @@ namespace BelneLia.AspenCxs
         /// <summary>
         /// Writes the values kept (those of plain types and string lists) to the file; a compound
         /// file (.apwz, .apropz) is a package whose root part is the case file, named after it
-        /// (.bkp, .aprbkp). A failure to write is the case's.
+        /// (.bkp, .aprbkp), and which keeps the other parts of the package it replaces. A failure
+        /// to write is the case's.
         /// </summary>
         private void Write(string fileName)
         {
@@ -438,7 +449,25 @@ namespace BelneLia.AspenCxs
             {
                 WriteValues(root);
                 var package = new BelneLia.CompositeDoc.AspenPackage();
+                // The package's other parts (files the user added or linked) are kept across the save.
+                var kept = new List<Tuple<string, BelneLia.CompositeDoc.IPart>>();
+                if (System.IO.File.Exists(fileName) && package.Open(fileName, System.IO.FileMode.Open))
+                {
+                    foreach (var part in package.GetParts().Skip(1))
+                    {
+                        string file = System.IO.Path.Combine(part.IsLinkOnly ? part.FilePath : System.IO.Path.Combine(folder, "parts", part.FilePath), part.Name);
+                        if (part.IsLinkOnly || part.SaveToFile(file))
+                            kept.Add(Tuple.Create(file, part));
+                    }
+                    package.Close();
+                }
                 bool written = package.Open(fileName, System.IO.FileMode.Create) && package.CreateEmbeddedPart(root, "", true, System.IO.Path.GetFileName(root)) != null;
+                foreach (var k in kept)
+                {
+                    var part = k.Item2.IsLinkOnly ? package.CreatePart(k.Item1, "", false, true) : package.CreateEmbeddedPart(k.Item1, k.Item2.FilePath, false, k.Item2.Name);
+                    if (part != null)
+                        part.AddedByUser = k.Item2.AddedByUser;
+                }
                 package.Close();
                 if (!written)
                     throw new CxsException("Cannot write " + fileName);
