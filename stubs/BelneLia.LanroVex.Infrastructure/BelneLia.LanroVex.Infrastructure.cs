@@ -110,14 +110,6 @@ namespace BelneLia.LanroVex.Infrastructure
             return false;
         }
 
-        private readonly System.Collections.Generic.List<Infragistics.Windows.Ribbon.XamRibbon> _contextualRibbons = new System.Collections.Generic.List<Infragistics.Windows.Ribbon.XamRibbon>();
-
-        /// <summary>The ribbons the shell shows while this screen is active.</summary>
-        public System.Collections.Generic.IList<Infragistics.Windows.Ribbon.XamRibbon> ContextualRibbons
-        {
-            get { return _contextualRibbons; }
-        }
-
         /// <summary>The active document of the application registered in the screen's container; null where there is none.</summary>
         public IApwnDocument ActiveDocument
         {

@@ -400,9 +400,12 @@ namespace BelneLia.Visualisation.CommonShell
                 // The ribbon's tools (the quick-access placeholders' visibility) bind to the window's members.
                 if (Ribbon != null)
                     Ribbon.DataContext = this;
+                if (Ribbon != null)
+                    Ribbon.RibbonTabItemSelected += OnRibbonTabItemSelected;
                 AddRegisteredNavigatorViews();
                 AddRibbonAddIns();
                 UpdateContextualTabGroups();
+                UpdateContextualRibbons();
                 OnFirstLoad();
                 var postTabContent = new StackPanel { Orientation = Orientation.Horizontal };
                 CustomizeRibbonPostTabContent(postTabContent);
@@ -490,13 +493,16 @@ namespace BelneLia.Visualisation.CommonShell
                     {
                         old.IsActive = false;
                         old.RequiredContextualTabs.CollectionChanged -= OnRequiredContextualTabsChanged;
+                        ((System.Collections.Specialized.INotifyCollectionChanged)old.ContextualRibbons).CollectionChanged -= OnContextualRibbonsChanged;
                     }
                     if (value != null)
                     {
                         value.IsActive = true;
                         value.RequiredContextualTabs.CollectionChanged += OnRequiredContextualTabsChanged;
+                        ((System.Collections.Specialized.INotifyCollectionChanged)value.ContextualRibbons).CollectionChanged += OnContextualRibbonsChanged;
                     }
                     UpdateContextualTabGroups();
+                    UpdateContextualRibbons();
                     OnActiveDocumentScreenChanged(old, value);
                     if (Container != null)
                     {
@@ -522,6 +528,68 @@ namespace BelneLia.Visualisation.CommonShell
             // A contextual tab that is hidden while selected gives the selection back to the tab selected before it.
             if (Ribbon.SelectedTab != null && Ribbon.SelectedTab.ContextualTabGroup != null && Ribbon.SelectedTab.ContextualTabGroup.Visibility != Visibility.Visible)
                 Ribbon.SelectPreviousTab();
+            // That tab may be a screen's tab gone back to the screen's ribbon: the main tab selected last takes its place.
+            if (Ribbon.SelectedTab != null && Ribbon.SelectedTab.ContextualTabGroup == null && !Ribbon.Tabs.Contains(Ribbon.SelectedTab))
+                SelectMainRibbonTab(Ribbon);
+        }
+
+        /// <summary>The tabs the ribbon shows for the active document screen, each with the screen's ribbon it came from.</summary>
+        private readonly List<KeyValuePair<Infragistics.Windows.Ribbon.RibbonTabItem, Infragistics.Windows.Ribbon.XamRibbon>> _lentRibbonTabs = new List<KeyValuePair<Infragistics.Windows.Ribbon.RibbonTabItem, Infragistics.Windows.Ribbon.XamRibbon>>();
+
+        private Infragistics.Windows.Ribbon.RibbonTabItem _lastMainRibbonTab;
+
+        private void OnContextualRibbonsChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            UpdateContextualRibbons();
+        }
+
+        /// <summary>
+        /// The ribbon shows after its own tabs those of the active document screen's contextual
+        /// ribbons: each tab moves from its screen's ribbon into this one, and goes back to it (in its
+        /// order) when the screen stops being active or drops that ribbon, so that the screen's own
+        /// code finds it there again. A screen's tab selected as it goes back gives the selection to
+        /// the main tab selected last.
+        /// </summary>
+        private void UpdateContextualRibbons()
+        {
+            var ribbon = Ribbon;
+            if (ribbon == null)
+                return;
+            var screenRibbons = _activeDocumentScreen == null ? new List<Infragistics.Windows.Ribbon.XamRibbon>() : _activeDocumentScreen.ContextualRibbons.ToList();
+            var leaving = _lentRibbonTabs.Where(lent => !screenRibbons.Contains(lent.Value)).ToList();
+            if (leaving.Any(lent => lent.Key == ribbon.SelectedTab))
+                SelectMainRibbonTab(ribbon);
+            foreach (var lent in leaving)
+            {
+                _lentRibbonTabs.Remove(lent);
+                ribbon.Tabs.Remove(lent.Key);
+                lent.Value.Tabs.Add(lent.Key);
+            }
+            foreach (var screenRibbon in screenRibbons.Where(screenRibbon => screenRibbon != ribbon))
+            {
+                foreach (var tab in screenRibbon.Tabs.ToList())
+                {
+                    screenRibbon.Tabs.Remove(tab);
+                    // A tab selected in its screen's ribbon comes unselected: the ribbon's selection stays.
+                    tab.IsSelected = false;
+                    ribbon.Tabs.Add(tab);
+                    _lentRibbonTabs.Add(new KeyValuePair<Infragistics.Windows.Ribbon.RibbonTabItem, Infragistics.Windows.Ribbon.XamRibbon>(tab, screenRibbon));
+                }
+            }
+        }
+
+        /// <summary>Selects the main tab (one of the ribbon's own) selected last, or where it is gone or hidden the first visible one.</summary>
+        private void SelectMainRibbonTab(Infragistics.Windows.Ribbon.XamRibbon ribbon)
+        {
+            ribbon.SelectedTab = _lastMainRibbonTab != null && _lastMainRibbonTab.Visibility == Visibility.Visible && ribbon.Tabs.Contains(_lastMainRibbonTab) ? _lastMainRibbonTab
+                : ribbon.Tabs.FirstOrDefault(tab => tab.Visibility == Visibility.Visible && !_lentRibbonTabs.Any(lent => lent.Key == tab));
+        }
+
+        private void OnRibbonTabItemSelected(object sender, Infragistics.Windows.Ribbon.Events.RibbonTabItemSelectedEventArgs e)
+        {
+            var tab = e.NewSelectedRibbonTabItem;
+            if (tab != null && ((Infragistics.Windows.Ribbon.XamRibbon)sender).Tabs.Contains(tab) && !_lentRibbonTabs.Any(lent => lent.Key == tab))
+                _lastMainRibbonTab = tab;
         }
 
         public IEnumerable<ScreenContentControl> SelectScreens(Func<ScreenContentControl, bool> predicate)
@@ -1800,6 +1868,14 @@ namespace BelneLia.Visualisation.CommonShell
         public ObservableCollection<string> RequiredContextualTabs
         {
             get { return _requiredContextualTabs; }
+        }
+
+        private readonly ObservableCollection<Infragistics.Windows.Ribbon.XamRibbon> _contextualRibbons = new ObservableCollection<Infragistics.Windows.Ribbon.XamRibbon>();
+
+        /// <summary>The ribbons whose tabs the shell shows in its own ribbon while this screen is active (an observable list, which the shell follows).</summary>
+        public IList<Infragistics.Windows.Ribbon.XamRibbon> ContextualRibbons
+        {
+            get { return _contextualRibbons; }
         }
     }
 
