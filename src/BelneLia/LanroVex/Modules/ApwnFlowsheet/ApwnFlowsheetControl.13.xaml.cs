@@ -141,6 +141,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
 
       // Build tab
       Build = new RibbonTabItem();
+      Build.Name = "Build";
       ribbonFlowsheet.Tabs.Add(Build);
 
       RGFlowsheet = new RibbonGroup();
@@ -217,6 +218,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
 
       // Format tab
       Format = new RibbonTabItem();
+      Format.Name = "Format";
       ribbonFlowsheet.Tabs.Add(Format);
 
       RGFont = new RibbonGroup();
