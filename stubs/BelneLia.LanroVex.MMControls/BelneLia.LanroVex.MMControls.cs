@@ -161,9 +161,10 @@ namespace BelneLia.LanroVex.MMControls
             Template = MMValueEdit.CreateTextTemplate(typeof(NumericSpinBox));
         }
 
-        public int LowerLimit { get; set; }
+        /// <summary>The least value the box takes; a box given no limits takes any value.</summary>
+        public int LowerLimit { get; set; } = int.MinValue;
 
-        public int UpperLimit { get; set; }
+        public int UpperLimit { get; set; } = int.MaxValue;
     }
 
     public partial class MMValueEdit : Control
