@@ -141,9 +141,9 @@ namespace BelneLia.LanroVex.Scripting
         public bool SetCurrentFormAndPage()
         {
             // The exact type is compared, so a subclass of ApwnFormContentHost does not count as a
-            // form here.
+            // form here; with no screen open there is no form either.
             object x = _shell.ActiveScreen;
-            if (x.GetType() != typeof(ApwnFormContentHost))
+            if (x == null || x.GetType() != typeof(ApwnFormContentHost))
             {
                 _form = null;
                 _strip = null;
