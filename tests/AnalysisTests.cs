@@ -127,6 +127,28 @@ namespace Tests
         }
 
         [Fact]
+        public void TrainerLayersListEachHiddenLayerThenTheOutputNeuronsWithThresholdsUnderACommaCulture()
+        {
+            var config = new BelneLia.LanroVex.AddInContracts.NeuralNetworkConfiguration();
+            config.HiddenLayers.Add(new BelneLia.LanroVex.AddInContracts.NNHiddenLayer { NumberOfNeurons = 10, ActivationFunction = BelneLia.LanroVex.AddInContracts.ActivationFunction.Tanh });
+            config.HiddenLayers.Add(new BelneLia.LanroVex.AddInContracts.NNHiddenLayer { NumberOfNeurons = 4, ActivationFunction = BelneLia.LanroVex.AddInContracts.ActivationFunction.Threshold, ActivationParameter = 0.5 });
+            config.OutputLayer.Neurons.Add(new BelneLia.LanroVex.AddInContracts.NNOutputLayerNeuron { ActivationFunction = BelneLia.LanroVex.AddInContracts.ActivationFunction.Linear });
+            config.OutputLayer.Neurons.Add(new BelneLia.LanroVex.AddInContracts.NNOutputLayerNeuron { ActivationFunction = BelneLia.LanroVex.AddInContracts.ActivationFunction.Threshold, ActivationParameter = 0.25 });
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var layers = typeof(APAIModel).GetMethod("GetNNLayerString", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(new APAIModel(null, null), new object[] { config });
+                Assert.Equal("nLayer 3\n   Layer 10 Tanh\n   Layer 4 Threshold 0.5\n   Layer 2 Linear Threshold 0.25", ((string)layers).Replace("\r", ""));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void UnitsProviderKnowsNoUnitsForAnUnknownUnitType()
         {
             var provider = new APlusUnitsProvider(new UnityContainer());
