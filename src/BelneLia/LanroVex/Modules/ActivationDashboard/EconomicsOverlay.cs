@@ -18,8 +18,7 @@ using System.Drawing;
 namespace BelneLia.LanroVex.Modules.ActivationDashboard
 {
     /// <summary>
-    /// Holds the economics overlay state for the document that was active at construction; the
-    /// document and shell window are fixed in readonly fields and never refreshed.
+    /// Holds the economics overlay state for the application's active document.
     /// </summary>
     public class EconomicsOverlay : IEconomicsOverlay
     {
@@ -31,10 +30,9 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard
             _container = container;
             _apwnapp = _container.Resolve<IApwnApplication>();
             _shellWindow = _apwnapp == null ? null : _apwnapp.ActiveDocument as ValvoTecWindow;
-            _activeDocument = _apwnapp == null ? null : _apwnapp.ActiveDocument as ApwnDocument;
             _cfOverlays = new ConditionalFormatting();
             // Called before the unit strings are set; it returns false and leaves the data handle
-            // unset when no document was active at construction.
+            // unset when no document is active.
             Initialize();
             CostUnits = String.Empty;
             WeightUnits = String.Empty;
@@ -622,7 +620,7 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard
         private readonly IUnityContainer _container;
         private readonly IApwnApplication _apwnapp;
         private readonly ValvoTecWindow _shellWindow;
-        private readonly ApwnDocument _activeDocument;
+        private ApwnDocument _activeDocument { get { return _apwnapp == null ? null : _apwnapp.ActiveDocument as ApwnDocument; } }
         private IAdbTop _acsTop;
         private AcsTopRecord _acsTopRecord;
         private List<EquipmentCostItem> _overlayitems;
