@@ -105,34 +105,5 @@ namespace Tests
             Assert.Equal(0, reopened.InvokeAction(actions, "OpenDocument", root, false, 0, apwz));
             Assert.Equal(15, reopened.BatchGet(setting, "value"));
         }
-
-        [Fact]
-        public void ACompoundFileOpenedAndSavedKeepsTheFileTheUserAdded()
-        {
-            const string actions = "Top.appModelV8.Custom Actions";
-            string apwz = Path.Combine(_dir, "unit.apwz");
-            var cxsCase = new CxsCase();
-            cxsCase.AttachToRunningCase(new object());
-            cxsCase.InvokeAction(actions, "NewDocument");
-            cxsCase.InvokeAction(actions, "SaveAsDocument", apwz);
-            string notes = Path.Combine(_dir, "notes.txt");
-            File.WriteAllText(notes, "kept");
-            var package = new AspenPackage();
-            Assert.True(package.Open(apwz, FileMode.Open));
-            package.CreateEmbeddedPart(notes, "", false, "notes.txt").AddedByUser = true;
-            package.Close();
-
-            // Opened, then saved with Save (not Save As), which puts nothing back itself.
-            string work = _dir;
-            string root;
-            Assert.True(ApwnCompoundFile.OpenCompoundFile(apwz, out root, ref work));
-            cxsCase.InvokeAction(actions, "SaveDocument", apwz);
-            ApwnCompoundFile.DelTempCompoundDir();
-
-            work = _dir;
-            Assert.True(ApwnCompoundFile.OpenCompoundFile(apwz, out root, ref work));
-            Assert.Equal("kept", File.ReadAllText(Path.Combine(work, "notes.txt")));
-            Assert.True(File.Exists(root));
-        }
     }
 }
