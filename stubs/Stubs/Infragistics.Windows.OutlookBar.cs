@@ -113,7 +113,19 @@ namespace Infragistics.Windows.OutlookBar
             if (group.OutlookBar == null)
                 return;
             if ((bool)e.NewValue)
+            {
+                // A group bound to its owner's state (the shell's navigator view) asks it first, while
+                // the old group is still selected; the owner may refuse, which the group then takes.
+                var expression = BindingOperations.GetBindingExpression(group, IsSelectedProperty);
+                if (expression != null)
+                {
+                    expression.UpdateSource();
+                    expression.UpdateTarget();
+                    if (!group.IsSelected)
+                        return;
+                }
                 group.OutlookBar.SelectedGroup = group;
+            }
             else if (group.OutlookBar.SelectedGroup == group)
                 group.OutlookBar.SelectedGroup = null;
         }
