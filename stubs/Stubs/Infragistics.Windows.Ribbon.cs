@@ -48,8 +48,13 @@ namespace Infragistics.Windows.Ribbon
             _contextualTabGroups.CollectionChanged += ContextualTabGroups_CollectionChanged;
             _tabs.CollectionChanged += (sender, e) =>
             {
+                foreach (RibbonTabItem tab in e.OldItems ?? new RibbonTabItem[0])
+                    RemoveLogicalChild(tab);
                 foreach (RibbonTabItem tab in e.NewItems ?? new RibbonTabItem[0])
+                {
                     tab.Ribbon = this;
+                    AddLogicalChild(tab);
+                }
             };
         }
 
