@@ -83,6 +83,14 @@ namespace Infragistics.Windows.Editors
         public event EventHandler<RoutedEventArgs> DropDownOpened;
         public event EventHandler<RoutedEventArgs> DropDownClosed;
 
+        /// <summary>Raises DropDownOpened or DropDownClosed, as the editor's list opened or closed.</summary>
+        internal void RaiseDropDownEvent(bool opened)
+        {
+            EventHandler<RoutedEventArgs> handler = opened ? DropDownOpened : DropDownClosed;
+            if (handler != null)
+                handler(this, new RoutedEventArgs());
+        }
+
         private System.Collections.Generic.List<object> ItemList
         {
             get

@@ -677,7 +677,8 @@ namespace Infragistics.Windows.Ribbon
             _comboBox = GetTemplateChild("PART_ComboBox") as ComboBox;
             if (_comboBox != null)
             {
-                _comboBox.DropDownOpened += (sender, e) => ShowItems();
+                _comboBox.DropDownOpened += (sender, e) => { ShowItems(); RaiseDropDownEvent(true); };
+                _comboBox.DropDownClosed += (sender, e) => RaiseDropDownEvent(false);
                 _comboBox.SelectionChanged += ComboBox_SelectionChanged;
                 ShowItems();
             }
