@@ -48,8 +48,13 @@ namespace Infragistics.Windows.Ribbon
             _contextualTabGroups.CollectionChanged += ContextualTabGroups_CollectionChanged;
             _tabs.CollectionChanged += (sender, e) =>
             {
+                foreach (RibbonTabItem tab in e.OldItems ?? new RibbonTabItem[0])
+                    RemoveLogicalChild(tab);
                 foreach (RibbonTabItem tab in e.NewItems ?? new RibbonTabItem[0])
+                {
                     tab.Ribbon = this;
+                    AddLogicalChild(tab);
+                }
             };
         }
 
@@ -672,7 +677,8 @@ namespace Infragistics.Windows.Ribbon
             _comboBox = GetTemplateChild("PART_ComboBox") as ComboBox;
             if (_comboBox != null)
             {
-                _comboBox.DropDownOpened += (sender, e) => ShowItems();
+                _comboBox.DropDownOpened += (sender, e) => { ShowItems(); RaiseDropDownEvent(true); };
+                _comboBox.DropDownClosed += (sender, e) => RaiseDropDownEvent(false);
                 _comboBox.SelectionChanged += ComboBox_SelectionChanged;
                 ShowItems();
             }
