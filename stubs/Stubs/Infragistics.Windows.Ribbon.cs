@@ -322,8 +322,7 @@ namespace Infragistics.Windows.Ribbon
             get { return _caption; }
             set
             {
-                if (Header == null || Equals(Header, _caption))
-                    Header = value;
+                ToolCaption.Show(this, HeaderProperty, _caption, value);
                 _caption = value;
             }
         }
@@ -475,8 +474,7 @@ namespace Infragistics.Windows.Ribbon
             get { return _caption; }
             set
             {
-                if (Content == null || Equals(Content, _caption))
-                    Content = value;
+                ToolCaption.Show(this, ContentProperty, _caption, value);
                 _caption = value;
             }
         }
@@ -500,8 +498,7 @@ namespace Infragistics.Windows.Ribbon
             get { return _caption; }
             set
             {
-                if (Content == null || Equals(Content, _caption))
-                    Content = value;
+                ToolCaption.Show(this, ContentProperty, _caption, value);
                 _caption = value;
             }
         }
@@ -585,8 +582,7 @@ namespace Infragistics.Windows.Ribbon
             get { return _caption; }
             set
             {
-                if (Content == null || Equals(Content, _caption))
-                    Content = value;
+                ToolCaption.Show(this, ContentProperty, _caption, value);
                 _caption = value;
             }
         }
@@ -628,8 +624,7 @@ namespace Infragistics.Windows.Ribbon
             get { return _caption; }
             set
             {
-                if (Content == null || Equals(Content, _caption))
-                    Content = value;
+                ToolCaption.Show(this, ContentProperty, _caption, value);
                 _caption = value;
             }
         }
@@ -719,8 +714,7 @@ namespace Infragistics.Windows.Ribbon
             get { return _caption; }
             set
             {
-                if (Header == null || Equals(Header, _caption))
-                    Header = value;
+                ToolCaption.Show(this, HeaderProperty, _caption, value);
                 _caption = value;
             }
         }
@@ -1283,5 +1277,17 @@ namespace Infragistics.Windows.Ribbon.Events
         public RibbonTabItem NewSelectedRibbonTabItem { get; private set; }
 
         public RibbonTabItem PreviousSelectedRibbonTabItem { get; private set; }
+    }
+
+    /// <summary>A tool's or tab's caption: it shows as the content (header) unless another was given.</summary>
+    internal static class ToolCaption
+    {
+        /// <summary>Shows the new caption where the old one, or nothing, was shown.</summary>
+        internal static void Show(DependencyObject tool, DependencyProperty shownProperty, string oldCaption, string caption)
+        {
+            object shown = tool.GetValue(shownProperty);
+            if (shown == null || Equals(shown, oldCaption))
+                tool.SetValue(shownProperty, caption);
+        }
     }
 }
