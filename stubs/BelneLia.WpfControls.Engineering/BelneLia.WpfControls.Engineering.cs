@@ -85,11 +85,11 @@ namespace BelneLia.WpfControls.Engineering
             Template = CreateTextTemplate(typeof(AesXamValueEdit));
         }
 
-        /// <summary>The plainest editor: a text box bound two-way to the control's Value.</summary>
+        /// <summary>The plainest editor: a text box bound two-way to the control's Value; a blank box is no value.</summary>
         internal static ControlTemplate CreateTextTemplate(System.Type owner)
         {
             var box = new System.Windows.FrameworkElementFactory(typeof(TextBox));
-            box.SetBinding(TextBox.TextProperty, new System.Windows.Data.Binding("Value") { RelativeSource = System.Windows.Data.RelativeSource.TemplatedParent, Mode = System.Windows.Data.BindingMode.TwoWay });
+            box.SetBinding(TextBox.TextProperty, new System.Windows.Data.Binding("Value") { RelativeSource = System.Windows.Data.RelativeSource.TemplatedParent, Mode = System.Windows.Data.BindingMode.TwoWay, TargetNullValue = string.Empty });
             return new ControlTemplate(owner) { VisualTree = box };
         }
 
