@@ -183,11 +183,29 @@ namespace BelneLia.LanroVex.Infrastructure
             get { return _configurationInfo; }
         }
 
-        public static bool IsLaunchedByAutomation { get; set; }
+        public static bool IsLaunchedByAutomation { get { return HasLaunchArgument("/Automation") || HasLaunchArgument("-Automation"); } }
 
-        public static bool IsLaunchedByOpenFile { get; set; }
+        public static bool IsLaunchedByOpenFile { get { return HasLaunchArgument(null); } }
 
-        public static bool IsLaunchedByCreateNew { get; set; }
+        public static bool IsLaunchedByCreateNew { get { return HasLaunchArgument("/new"); } }
+
+        /// <summary>
+        /// Whether the command line holds the switch named (in any case) or, given null, a file: an
+        /// argument after the program's own that starts with neither '/' nor '-', the script after
+        /// /py aside (as the application reads its command line).
+        /// </summary>
+        private static bool HasLaunchArgument(string name)
+        {
+            string[] args = System.Environment.GetCommandLineArgs();
+            for (int i = 1; i < args.Length; i++)
+            {
+                if (name == null ? args[i].Length > 0 && args[i][0] != '/' && args[i][0] != '-' : string.Equals(args[i], name, System.StringComparison.OrdinalIgnoreCase))
+                    return true;
+                if (string.Equals(args[i], "/py", System.StringComparison.OrdinalIgnoreCase) || string.Equals(args[i], "-py", System.StringComparison.OrdinalIgnoreCase))
+                    i++;
+            }
+            return false;
+        }
 
         public static bool IsOpenFromExistingSession { get; set; }
 

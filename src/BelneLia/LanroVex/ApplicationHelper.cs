@@ -64,7 +64,6 @@ namespace BelneLia.LanroVex
                     string.Compare(args, "/Automation", true, CultureInfo.InvariantCulture) == 0)
                 {
                     _automation = true;
-                    SystemEnvironment.IsLaunchedByAutomation = true;
 
                     break;
                 }
