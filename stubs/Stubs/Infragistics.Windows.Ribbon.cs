@@ -855,8 +855,16 @@ namespace Infragistics.Windows.Ribbon
         }
     }
 
+    /// <summary>
+    /// A menu item whose content may hold buttons (as a colour picker's swatches in its template):
+    /// a click on one of them clicks the item, as the button keeps the mouse-up a menu item clicks on.
+    /// </summary>
     public partial class ToolMenuItem : MenuItem
     {
+        public ToolMenuItem()
+        {
+            AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler((sender, e) => OnClick()));
+        }
     }
 
     public enum GalleryToolItemBehavior
