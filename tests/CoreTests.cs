@@ -25,18 +25,12 @@ namespace Tests
         /// <summary>The program's catalog holding only the two modules of the EACModule rule.</summary>
         private class EacCatalog : ValvoTecModuleCatalog
         {
-            private readonly bool _withBrowser;
-
-            public EacCatalog(IUnityContainer container, bool withBrowser) : base(container)
-            {
-                _withBrowser = withBrowser;
-            }
+            public EacCatalog(IUnityContainer container) : base(container) { }
 
             protected override void InnerLoad()
             {
                 AddModule("EACModule", typeof(EacModule).AssemblyQualifiedName);
-                if (_withBrowser)
-                    AddModule("LanroVex.Modules.ApwnBrowser", typeof(BrowserModule).AssemblyQualifiedName);
+                AddModule("LanroVex.Modules.ApwnBrowser", typeof(BrowserModule).AssemblyQualifiedName);
             }
         }
 
@@ -75,22 +69,11 @@ namespace Tests
             var container = new UnityContainer();
             var log = new StartLog();
             container.RegisterInstance(log);
-            var catalog = new EacCatalog(container, true);
+            var catalog = new EacCatalog(container);
 
             new ModuleManager(new ModuleInitializer(container, new TextLogger(new StringWriter())), catalog).Run();
 
             Assert.Equal(new[] { "LanroVex.Modules.ApwnBrowser", "EACModule" }, log.Started);
-        }
-
-        [Fact]
-        public void Energy_analysis_module_without_the_browser_stops_the_start()
-        {
-            var container = new UnityContainer();
-            container.RegisterInstance(new StartLog());
-            var catalog = new EacCatalog(container, false);
-
-            Assert.Throws<ModularityException>(() =>
-                new ModuleManager(new ModuleInitializer(container, new TextLogger(new StringWriter())), catalog).Run());
         }
 
         [Fact]

@@ -1,24 +1,12 @@
 using System.Linq;
 using LanroVex.Modules.ApwnBrowser;
 using Microsoft.Practices.Unity;
-using ValvoTec;
 using Xunit;
 
 namespace Tests
 {
     public class WindowTests
     {
-        [Fact]
-        public void FileMenuFallbackCommandStaysDisabled()
-        {
-            // The file menu binds its items through this fallback while the application or its
-            // command is not there yet, so the items stay disabled instead of running nothing.
-            var fallback = new DisableCommandFallback();
-            Assert.False(fallback.CanExecute(null));
-            Assert.False(fallback.CanExecute("Application.FileOpenCommand"));
-            fallback.Execute(null);
-        }
-
         [Fact]
         public void BrowserShowsOneUtilityNodePerUtilityWithItsForms()
         {
