@@ -1525,15 +1525,23 @@ namespace BelneLia.Visualisation.CommonShell
     {
         public TreeNavigatorView()
         {
+            var row = new FrameworkElementFactory(typeof(StackPanel));
+            row.SetValue(StackPanel.OrientationProperty, Orientation.Horizontal);
+            var image = new FrameworkElementFactory(typeof(Image));
+            image.SetBinding(Image.SourceProperty, new System.Windows.Data.Binding("ImageReadOnly"));
+            image.SetValue(WidthProperty, 16.0);
+            image.SetValue(HeightProperty, 16.0);
+            row.AppendChild(image);
             var text = new FrameworkElementFactory(typeof(TextBlock));
             text.SetBinding(TextBlock.TextProperty, new System.Windows.Data.Binding("TextReadOnly"));
+            row.AppendChild(text);
             var item = new Style(typeof(TreeViewItem));
             item.Setters.Add(new Setter(TreeViewItem.IsExpandedProperty, new System.Windows.Data.Binding("IsExpanded") { Mode = System.Windows.Data.BindingMode.TwoWay }));
             item.Setters.Add(new Setter(TreeViewItem.IsSelectedProperty, new System.Windows.Data.Binding("IsSelected") { Mode = System.Windows.Data.BindingMode.TwoWay }));
             item.Setters.Add(new Setter(VisibilityProperty, new System.Windows.Data.Binding("IsVisible") { Converter = new BooleanToVisibilityConverter() }));
             var tree = new NavigatorTreeView
             {
-                ItemTemplate = new HierarchicalDataTemplate { ItemsSource = new System.Windows.Data.Binding("Children"), VisualTree = text },
+                ItemTemplate = new HierarchicalDataTemplate { ItemsSource = new System.Windows.Data.Binding("Children"), VisualTree = row },
                 ItemContainerStyle = item
             };
             tree.SetBinding(ItemsControl.ItemsSourceProperty, new System.Windows.Data.Binding("Children"));
