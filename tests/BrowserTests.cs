@@ -105,6 +105,19 @@ namespace Tests
         }
 
         [Fact]
+        public void SectionsAreNamedAsTheProgramsNavigationPathsSpellThem()
+        {
+            // The window navigates to "Unit Procedures" and closes the "Results Summary.Equipment"
+            // screen; a section's node key is its metadata's display text.
+            var catalog = new ApwnBrowserMetadataCatalog(ContainerWithApplication());
+            var keys = ApwnBrowserNodeData.MatchChildren(catalog, "RootNode", "Top.appModelV8",
+                new[] { "Top.appModelV8.Unit Procedures", "Top.appModelV8.Results Summary" }, new CaseProvider(), m => true)
+                .Select(c => c.Key.DisplayText).ToList();
+            Assert.Contains("Unit Procedures", keys);
+            Assert.Contains("Results Summary", keys);
+        }
+
+        [Fact]
         public void NodeStatusIsReadAtItsStatusPathsAndItsBitsGiveImageAndCompleteness()
         {
             var catalog = new ApwnBrowserMetadataCatalog(ContainerWithApplication());

@@ -398,7 +398,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Batch options.
+        ///   Looks up a localized string similar to Batch-Options.
         /// </summary>
         public static string Browser_BatchOptions {
             get {
@@ -497,7 +497,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Assay blend.
+        ///   Looks up a localized string similar to Assay/Blend.
         /// </summary>
         public static string BrowserAssayBlend {
             get {
@@ -623,7 +623,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to CAPEOPEN packages.
+        ///   Looks up a localized string similar to CAPE-OPEN Packages.
         /// </summary>
         public static string BrowserCAPEOPENPackages {
             get {
@@ -677,7 +677,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Column internals.
+        ///   Looks up a localized string similar to Column Internals.
         /// </summary>
         public static string BrowserColumnInternals {
             get {
@@ -740,7 +740,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Condenser hcurves.
+        ///   Looks up a localized string similar to Condenser Hcurves.
         /// </summary>
         public static string BrowserCondenserHcurves {
             get {
@@ -776,7 +776,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Connect stream h curves.
+        ///   Looks up a localized string similar to Connect Stream HCurves.
         /// </summary>
         public static string BrowserConnectStreamHCurves {
             get {
@@ -785,7 +785,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Connect streams.
+        ///   Looks up a localized string similar to Connect Streams.
         /// </summary>
         public static string BrowserConnectStreams {
             get {
@@ -983,7 +983,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Design specs.
+        ///   Looks up a localized string similar to Design Specs.
         /// </summary>
         public static string BrowserDesignSpecs {
             get {
@@ -1190,7 +1190,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to EO configuration.
+        ///   Looks up a localized string similar to EO Configuration.
         /// </summary>
         public static string BrowserEOConfiguration {
             get {
@@ -1199,7 +1199,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to EO conv options.
+        ///   Looks up a localized string similar to EO Conv Options.
         /// </summary>
         public static string BrowserEOConvOptions {
             get {
@@ -1208,7 +1208,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to EO input.
+        ///   Looks up a localized string similar to EO Input.
         /// </summary>
         public static string BrowserEOInput {
             get {
@@ -1217,7 +1217,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to EO modeling.
+        ///   Looks up a localized string similar to EO Modeling.
         /// </summary>
         public static string BrowserEOModeling {
             get {
@@ -1235,7 +1235,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to EO sensitivity.
+        ///   Looks up a localized string similar to EO Sensitivity.
         /// </summary>
         public static string BrowserEOSensitivity {
             get {
@@ -1244,7 +1244,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to EO variables.
+        ///   Looks up a localized string similar to EO Variables.
         /// </summary>
         public static string BrowserEOVariables {
             get {
@@ -1316,7 +1316,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Flowsheeting options.
+        ///   Looks up a localized string similar to Flowsheeting Options.
         /// </summary>
         public static string BrowserFlowsheetingOptions {
             get {
@@ -1388,7 +1388,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Global scripts.
+        ///   Looks up a localized string similar to Global Scripts.
         /// </summary>
         public static string BrowserGlobalScripts {
             get {
@@ -1397,7 +1397,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to H curves.
+        ///   Looks up a localized string similar to HCurves.
         /// </summary>
         public static string BrowserHCurves {
             get {
@@ -1433,7 +1433,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Hydraulic plots.
+        ///   Looks up a localized string similar to Hydraulic Plots.
         /// </summary>
         public static string BrowserHydraulicPlots {
             get {
@@ -1523,7 +1523,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Local scripts.
+        ///   Looks up a localized string similar to Local Scripts.
         /// </summary>
         public static string BrowserLocalScripts {
             get {
@@ -1622,7 +1622,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Molecular structure.
+        ///   Looks up a localized string similar to Molecular Structure.
         /// </summary>
         public static string BrowserMolecularStructure {
             get {
@@ -1802,7 +1802,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Petro characterization.
+        ///   Looks up a localized string similar to Petro Characterization.
         /// </summary>
         public static string BrowserPetroCharacterization {
             get {
@@ -1910,7 +1910,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Property sets.
+        ///   Looks up a localized string similar to Property Sets.
         /// </summary>
         public static string BrowserPropSets {
             get {
@@ -1955,7 +1955,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Pure components.
+        ///   Looks up a localized string similar to Pure Components.
         /// </summary>
         public static string BrowserPureComponents {
             get {
@@ -2018,7 +2018,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Reboiler hcurves.
+        ///   Looks up a localized string similar to Reboiler Hcurves.
         /// </summary>
         public static string BrowserReboilerHcurves {
             get {
@@ -2081,7 +2081,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Results summary.
+        ///   Looks up a localized string similar to Results Summary.
         /// </summary>
         public static string BrowserResultsSummary {
             get {
@@ -2135,7 +2135,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Script methods.
+        ///   Looks up a localized string similar to Script Methods.
         /// </summary>
         public static string BrowserScriptMethods {
             get {
@@ -2198,7 +2198,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Sizing and rating.
+        ///   Looks up a localized string similar to Sizing and Rating.
         /// </summary>
         public static string BrowserSizingAndRating {
             get {
@@ -2225,7 +2225,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Spec groups.
+        ///   Looks up a localized string similar to Spec Groups.
         /// </summary>
         public static string BrowserSpecGroups {
             get {
@@ -2306,7 +2306,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Stream results.
+        ///   Looks up a localized string similar to Stream Results.
         /// </summary>
         public static string BrowserStreamResults {
             get {
@@ -2396,7 +2396,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Thermal results.
+        ///   Looks up a localized string similar to Thermal Results.
         /// </summary>
         public static string BrowserThermalResults {
             get {
@@ -2441,7 +2441,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Tray rating.
+        ///   Looks up a localized string similar to Tray Rating.
         /// </summary>
         public static string BrowserTrayRating {
             get {
@@ -2450,7 +2450,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Tray sizing.
+        ///   Looks up a localized string similar to Tray Sizing.
         /// </summary>
         public static string BrowserTraySizing {
             get {
@@ -2504,7 +2504,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Unit procedures.
+        ///   Looks up a localized string similar to Unit Procedures.
         /// </summary>
         public static string BrowserUnitProcedures {
             get {
@@ -2531,7 +2531,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to User parameters.
+        ///   Looks up a localized string similar to User Parameters.
         /// </summary>
         public static string BrowserUserParameters {
             get {
@@ -2558,7 +2558,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to User properties.
+        ///   Looks up a localized string similar to User Properties.
         /// </summary>
         public static string BrowserUserProperties {
             get {
@@ -2612,7 +2612,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Variable groups.
+        ///   Looks up a localized string similar to Variable-Groups.
         /// </summary>
         public static string BrowserVarGroups {
             get {
