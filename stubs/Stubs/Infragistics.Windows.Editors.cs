@@ -79,7 +79,15 @@ namespace Infragistics.Windows.Editors
         public bool IsInEditMode { get; set; }
         public Infragistics.Windows.Controls.PopupResizeMode DropDownResizeMode { get; set; }
 
-        public event RoutedPropertyChangedEventHandler<object> SelectedItemChanged;
+        public static readonly RoutedEvent SelectedItemChangedEvent = EventManager.RegisterRoutedEvent(
+            "SelectedItemChanged", RoutingStrategy.Bubble, typeof(RoutedPropertyChangedEventHandler<object>), typeof(XamComboEditor));
+
+        /// <summary>Raised from the editor (its Source) when its selected item changes.</summary>
+        public event RoutedPropertyChangedEventHandler<object> SelectedItemChanged
+        {
+            add { AddHandler(SelectedItemChangedEvent, value); }
+            remove { RemoveHandler(SelectedItemChangedEvent, value); }
+        }
         public event EventHandler<RoutedEventArgs> DropDownOpened;
         public event EventHandler<RoutedEventArgs> DropDownClosed;
 
@@ -113,9 +121,8 @@ namespace Infragistics.Windows.Editors
                 _selectedItem = value;
                 ComboBoxDataItem dataItem = value as ComboBoxDataItem;
                 Text = dataItem != null ? dataItem.DisplayText : (value == null ? string.Empty : value.ToString());
-                RoutedPropertyChangedEventHandler<object> handler = SelectedItemChanged;
-                if (handler != null && !Equals(oldItem, value))
-                    handler(this, new RoutedPropertyChangedEventArgs<object>(oldItem, value));
+                if (!Equals(oldItem, value))
+                    RaiseEvent(new RoutedPropertyChangedEventArgs<object>(oldItem, value, SelectedItemChangedEvent));
             }
         }
 
