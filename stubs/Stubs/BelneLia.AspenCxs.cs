@@ -241,6 +241,9 @@ namespace BelneLia.AspenCxs
         public virtual void BatchSet(string path, string attribute, object value)
         {
             _values[path + "|" + attribute] = value;
+            Action<string, string> written = ValueWritten;
+            if (written != null)
+                written(path, attribute);
         }
 
         /// <summary>
@@ -319,6 +322,9 @@ namespace BelneLia.AspenCxs
         }
 
         private readonly System.Collections.Generic.Dictionary<string, object> _values = new System.Collections.Generic.Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>Raised with the path and attribute of each value written through the case; the data watches follow it.</summary>
+        internal event Action<string, string> ValueWritten;
 
         private readonly CxsSolver _solver;
 
@@ -854,19 +860,47 @@ namespace BelneLia.AspenCxs.CxsViewModel
         }
     }
 
-    /// <summary>Keeps the watched (path, attribute) pairs and reads them through its provider.</summary>
+    /// <summary>
+    /// Keeps the watched (path, attribute) pairs and reads them through its provider; while it has
+    /// listeners, a watched pair written through the provider's case raises ValuesChanged.
+    /// </summary>
     internal partial class CxsDataWatch : ICxsDataWatch
     {
         private readonly CxsDataProvider _provider;
 
         private readonly List<KeyValuePair<string, string>> _watches = new List<KeyValuePair<string, string>>();
 
+        private EventHandler _valuesChanged;
+
+        private BelneLia.AspenCxs.CxsCase _case;
+
         public CxsDataWatch(CxsDataProvider provider)
         {
             _provider = provider;
         }
 
-        public event EventHandler ValuesChanged;
+        public event EventHandler ValuesChanged
+        {
+            add
+            {
+                if (_valuesChanged == null && (_case = _provider.Case) != null)
+                    _case.ValueWritten += OnValueWritten;
+                _valuesChanged += value;
+            }
+            remove
+            {
+                _valuesChanged -= value;
+                if (_valuesChanged == null && _case != null)
+                    _case.ValueWritten -= OnValueWritten;
+            }
+        }
+
+        private void OnValueWritten(string path, string attribute)
+        {
+            EventHandler handler = _valuesChanged;
+            if (handler != null && _watches.Any(w => string.Equals(w.Key, path, StringComparison.OrdinalIgnoreCase) && w.Value == attribute))
+                handler(this, EventArgs.Empty);
+        }
 
         public object[] Values
         {
@@ -881,7 +915,9 @@ namespace BelneLia.AspenCxs.CxsViewModel
         public void Unload()
         {
             _watches.Clear();
-            ValuesChanged = null;
+            if (_valuesChanged != null && _case != null)
+                _case.ValueWritten -= OnValueWritten;
+            _valuesChanged = null;
         }
     }
 
