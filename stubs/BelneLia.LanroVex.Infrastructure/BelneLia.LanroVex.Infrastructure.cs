@@ -104,10 +104,11 @@ namespace BelneLia.LanroVex.Infrastructure
             IsActiveStatus = isActive;
         }
 
-        /// <summary>Whether the open model has a node at this path; no model is open in the stand-in.</summary>
+        /// <summary>Whether the container's case holds a node at this path: its id is among its parent's children.</summary>
         public static bool IsMainNodeExisting(Microsoft.Practices.Unity.IUnityContainer container, string path)
         {
-            return false;
+            string ids = CxsConverter.ValueToString(container.Resolve<CxsCase>().BatchGet(CxsPath.ParentPath(path), "child_ids"));
+            return ids != null && Array.Exists(ids.Split('\n'), id => string.Equals(id, CxsPath.LeafId(path), StringComparison.OrdinalIgnoreCase));
         }
 
         /// <summary>The active document of the application registered in the screen's container; null where there is none.</summary>
