@@ -274,8 +274,6 @@ namespace BelneLia.LanroVex.Infrastructure
             get { return BelneLia.LanroVex.UnmanagedWrapper.ApwnDocumentObject.InternalVersion; }
         }
 
-        private static readonly ApplicationSettings _applicationSettings = new ApplicationSettings();
-
         /// <summary>The user's settings of the program.</summary>
         public static ApplicationSettings ApplicationSettings
         {
@@ -332,6 +330,9 @@ namespace BelneLia.LanroVex.Infrastructure
         {
             get { return _mostRecentlyUsedTemplates; }
         }
+
+        // After the recent lists, as the settings file read for the default settings fills them.
+        private static readonly ApplicationSettings _applicationSettings = new ApplicationSettings();
 
         /// <summary>Whether the program runs as the engine's second product; it does not here.</summary>
         public static bool IsCalvoVan { get { return false; } }
@@ -636,7 +637,8 @@ namespace BelneLia.LanroVex.Infrastructure
 
     /// <summary>
     /// A command of the program's menus: runs its delegate, asks its can-execute delegate, and
-    /// binds its key gesture on the target element where one is given.
+    /// binds its key gesture on the target element where one is given; its sources ask again when
+    /// it is raised and whenever WPF suggests a requery.
     /// </summary>
     public partial class ApwnCommand<T> : ICommand
     {
@@ -657,7 +659,13 @@ namespace BelneLia.LanroVex.Infrastructure
                 target.InputBindings.Add(new KeyBinding(this, gesture));
         }
 
-        public event EventHandler CanExecuteChanged;
+        private EventHandler _canExecuteChanged;
+
+        public event EventHandler CanExecuteChanged
+        {
+            add { _canExecuteChanged += value; CommandManager.RequerySuggested += value; }
+            remove { _canExecuteChanged -= value; CommandManager.RequerySuggested -= value; }
+        }
 
         public bool CanExecute(object parameter)
         {
@@ -672,7 +680,7 @@ namespace BelneLia.LanroVex.Infrastructure
 
         public void RaiseCanExecuteChanged()
         {
-            EventHandler handler = CanExecuteChanged;
+            EventHandler handler = _canExecuteChanged;
             if (handler != null)
                 handler(this, EventArgs.Empty);
         }
@@ -813,9 +821,15 @@ namespace BelneLia.LanroVex.Infrastructure
     {
     }
 
-    /// <summary>The user's settings of the program, kept for the session.</summary>
+    /// <summary>The user's settings of the program, kept in the settings file of the user's application data folder.</summary>
     public partial class ApplicationSettings
     {
+        /// <summary>The default settings start at what the settings file holds.</summary>
+        public ApplicationSettings()
+        {
+            Read(this);
+        }
+
         public bool EnergyAnalyzerIndependencyInstanceDialog { get; set; }
 
         public FileOptionDashboardState InitialDashboardState { get; set; }
@@ -850,14 +864,62 @@ namespace BelneLia.LanroVex.Infrastructure
             set { _savedWindowState = value; }
         }
 
-        /// <summary>Writes the settings back; the stand-in keeps them in memory only.</summary>
-        public void Save()
+        private static string SettingsFile
         {
+            get { return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), SystemEnvironment.ApplicationName, "settings.txt"); }
         }
 
-        /// <summary>Reads the settings again from where they are kept; the stand-in keeps them in memory only.</summary>
+        /// <summary>
+        /// Writes the settings (each value a type's converter reads back: name, type, value), the
+        /// recent files and the recent templates to the settings file, one a line, tab-separated.
+        /// </summary>
+        public void Save()
+        {
+            var lines = new List<string>();
+            foreach (var field in typeof(ApplicationSettings).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
+            {
+                object value = field.GetValue(this);
+                var converter = value == null ? null : System.ComponentModel.TypeDescriptor.GetConverter(value);
+                if (converter != null && converter.CanConvertFrom(typeof(string)))
+                    lines.Add(field.Name + "\t" + value.GetType().AssemblyQualifiedName + "\t" + converter.ConvertToInvariantString(value));
+            }
+            foreach (string file in SystemEnvironment.MostRecentlyUsedFiles)
+                lines.Add("MostRecentlyUsedFiles\t\t" + file);
+            foreach (string file in SystemEnvironment.MostRecentlyUsedTemplates)
+                lines.Add("MostRecentlyUsedTemplates\t\t" + file);
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(SettingsFile));
+            System.IO.File.WriteAllLines(SettingsFile, lines);
+        }
+
+        /// <summary>Reads the settings file again into the default settings.</summary>
         public static void ReloadDefault()
         {
+            Read(SystemEnvironment.ApplicationSettings);
+        }
+
+        /// <summary>Reads the settings file into the settings and the recent lists; nothing where there is none yet.</summary>
+        private static void Read(ApplicationSettings settings)
+        {
+            if (!System.IO.File.Exists(SettingsFile))
+                return;
+            SystemEnvironment.MostRecentlyUsedFiles.Clear();
+            SystemEnvironment.MostRecentlyUsedTemplates.Clear();
+            foreach (string line in System.IO.File.ReadAllLines(SettingsFile))
+            {
+                string[] parts = line.Split(new[] { '\t' }, 3);
+                if (parts[0] == "MostRecentlyUsedFiles")
+                    SystemEnvironment.MostRecentlyUsedFiles.Add(parts[2]);
+                else if (parts[0] == "MostRecentlyUsedTemplates")
+                    SystemEnvironment.MostRecentlyUsedTemplates.Add(parts[2]);
+                else
+                {
+                    // A value whose type cannot be loaded here (the window's place without WPF) is left out.
+                    var field = typeof(ApplicationSettings).GetField(parts[0], System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                    Type type = Type.GetType(parts[1]);
+                    if (field != null && type != null)
+                        field.SetValue(settings, System.ComponentModel.TypeDescriptor.GetConverter(type).ConvertFromInvariantString(parts[2]));
+                }
+            }
         }
 
         public bool HideInContextGuidanceButtons { get; set; }
@@ -1576,7 +1638,7 @@ namespace BelneLia.LanroVex.Infrastructure
         }
     }
 
-    /// <summary>The user's settings of the program, kept for the session.</summary>
+    /// <summary>The user's settings of the program.</summary>
     public partial class ApplicationSettings
     {
 

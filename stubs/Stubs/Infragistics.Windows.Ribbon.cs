@@ -1048,8 +1048,9 @@ namespace Infragistics.Windows.Ribbon
 
     /// <summary>
     /// The file menu of the Office 2010 style, as a menu bar of its items: it is open while one of
-    /// its items shows its submenu; opening it shows the selected item's submenu; a button clicked
-    /// on one of its pages (a file menu entry) closes it.
+    /// its items shows its submenu; opening it raises Loaded again (its pages load each time they
+    /// show) and shows the selected item's submenu; a button clicked on one of its pages (a file
+    /// menu entry) closes it.
     /// </summary>
     public partial class ApplicationMenu2010 : Menu
     {
@@ -1078,7 +1079,10 @@ namespace Infragistics.Windows.Ribbon
                     return;
                 _isOpen = value;
                 if (value)
+                {
+                    RaiseEvent(new RoutedEventArgs(LoadedEvent, this));
                     OpenSelectedTabItem();
+                }
                 else
                     foreach (MenuItem item in System.Linq.Enumerable.OfType<MenuItem>(Items))
                         item.IsSubmenuOpen = false;
