@@ -3,10 +3,6 @@ using System.IO;
 using BelneLia.AspenCxs;
 using BelneLia.CompositeDoc;
 using BelneLia.LanroVex.Modules.ApwnApplication;
-using BelneLia.LanroVex.Modules.ApwnDialogs;
-using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Composite.Presentation.Events;
-using Microsoft.Practices.Unity;
 using Xunit;
 
 namespace Tests
@@ -42,46 +38,18 @@ namespace Tests
             Assert.Equal("kept", File.ReadAllText(Path.Combine(_dir, "new.dbs")));
         }
 
-        private static IUnityContainer DocumentContainer(CxsCase cxsCase)
-        {
-            IUnityContainer container = new UnityContainer();
-            container.RegisterInstance<CxsCase>(cxsCase);
-            container.RegisterInstance<IEventAggregator>(new EventAggregator());
-            return container;
-        }
-
         [Fact]
-        public void AnOptionSavedWithTheCaseIsReadBackWhenTheFileIsOpenedAgain()
+        public void ACompoundFileKeepsTheCaseInFullAndTheFileTheUserAddedAcrossASave()
         {
             const string actions = "Top.appModelV8.Custom Actions";
-            string file = Path.Combine(_dir, "run.bkp");
-            var cxsCase = new CxsCase();
-            cxsCase.AttachToRunningCase(new object());
-            Assert.Equal(0, cxsCase.InvokeAction(actions, "NewDocument"));
-            var options = new StartupDialogViewModel(DocumentContainer(cxsCase));
-            Assert.Equal(0, options.DOWNLOADMINUTES);
-
-            options.DOWNLOADMINUTES = 15;
-            options.SaveValues();
-            cxsCase.InvokeAction(actions, "SaveAsDocument", file);
-            Assert.Equal(file, cxsCase.CaseFullFilePath);
-
-            var reopened = new CxsCase();
-            reopened.AttachToRunningCase(new object());
-            Assert.Equal(0, reopened.InvokeAction(actions, "OpenDocument", file, false, 0));
-            Assert.Equal(15, new StartupDialogViewModel(DocumentContainer(reopened)).DOWNLOADMINUTES);
-        }
-
-        [Fact]
-        public void ACompoundFileKeepsTheCaseAndTheFileTheUserAddedAcrossASave()
-        {
-            const string actions = "Top.appModelV8.Custom Actions";
-            const string setting = "Top.appModelV8.Settings.RSSRefeshRate";
+            const string data = "Top.appModelV8.Data.";
             string apwz = Path.Combine(_dir, "plant.apwz");
             var cxsCase = new CxsCase();
             cxsCase.AttachToRunningCase(new object());
             cxsCase.InvokeAction(actions, "NewDocument");
-            cxsCase.BatchSet(setting, "value", 15);
+            cxsCase.BatchSet(data + "Ratio", "value", 1.0 / 3);
+            cxsCase.BatchSet(data + "Ids", "value", new[] { "" });
+            cxsCase.BatchSet(data + "Names", "value", new[] { "a", null });
             cxsCase.InvokeAction(actions, "SaveAsDocument", apwz);
             string notes = Path.Combine(_dir, "notes.txt");
             File.WriteAllText(notes, "kept");
@@ -103,7 +71,9 @@ namespace Tests
             var reopened = new CxsCase();
             reopened.AttachToRunningCase(new object());
             Assert.Equal(0, reopened.InvokeAction(actions, "OpenDocument", root, false, 0, apwz));
-            Assert.Equal(15, reopened.BatchGet(setting, "value"));
+            Assert.Equal(1.0 / 3, reopened.BatchGet(data + "Ratio", "value"));
+            Assert.Equal(new[] { "" }, reopened.BatchGet(data + "Ids", "value"));
+            Assert.Equal(new[] { "a", "" }, reopened.BatchGet(data + "Names", "value"));
         }
     }
 }

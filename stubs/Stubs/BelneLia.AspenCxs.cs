@@ -245,9 +245,9 @@ namespace BelneLia.AspenCxs
 
         /// <summary>
         /// The document actions of the custom actions folder (new, blank or from a template file,
-        /// open, save, save as, export, close, and the control panel's state kept with the case) on
-        /// a connected case, and the solver's actions under "Top.Solver"; null for the
-        /// rest, which need an engine. Open answers -1 when the file is not one written so.
+        /// open, save, save as, export, import, close, and the control panel's state kept with the
+        /// case) on a connected case, and the solver's actions under "Top.Solver"; null for the
+        /// rest, which need an engine. Open and import answer -1 when the file is not one written so.
         /// </summary>
         public virtual object InvokeAction(string path, string action, params object[] args)
         {
@@ -276,6 +276,11 @@ namespace BelneLia.AspenCxs
                 case "Export":
                     Write((string)args[1]);
                     return true;
+                case "Import":
+                    // A file written by save or export is read over the values kept; another sets the unknown-format flag, as open does.
+                    bool imported = Load(args[0] as string, false);
+                    BelneLia.LanroVex.UnmanagedWrapper.MmgSor.InvalidFormatOpened = !imported && System.IO.File.Exists(args[0] as string);
+                    return imported ? 0 : -1;
                 case "SetControlPanelPersist":
                     _values["Top.appModelV8|controlpanelpersist"] = args[0];
                     return null;
@@ -396,8 +401,8 @@ namespace BelneLia.AspenCxs
                 Read(reader);
         }
 
-        /// <summary>Opens a file written by save: a new case, then the file's values; false (nothing read) when it is missing or not such a file.</summary>
-        private bool Load(string fileName)
+        /// <summary>Opens a file written by save: a new case (unless kept, for an import), then the file's values; false (nothing read) when it is missing or not such a file.</summary>
+        private bool Load(string fileName, bool reset = true)
         {
             if (string.IsNullOrEmpty(fileName) || !System.IO.File.Exists(fileName))
                 return false;
@@ -405,7 +410,8 @@ namespace BelneLia.AspenCxs
             {
                 if (reader.ReadLine() != FileHeader)
                     return false;
-                Reset();
+                if (reset)
+                    Reset();
                 Read(reader);
             }
             return true;
@@ -421,7 +427,7 @@ namespace BelneLia.AspenCxs
                 string[] parts = line.Split(new[] { '\t' }, 4);
                 object value = null;
                 if (parts[2] == "String[]")
-                    value = parts[3].Length == 0 ? new string[0] : parts[3].Split('\t').Select(Unescape).ToArray();
+                    value = parts.Length < 4 ? new string[0] : parts[3].Split('\t').Select(Unescape).ToArray();
                 else if (parts[2] != "Empty")
                     value = Convert.ChangeType(Unescape(parts[3]), (TypeCode)Enum.Parse(typeof(TypeCode), parts[2]), CultureInfo.InvariantCulture);
                 _values[parts[0] + "|" + parts[1]] = value;
@@ -492,7 +498,9 @@ namespace BelneLia.AspenCxs
                         if (pair.Value == null)
                             text = "Empty\t";
                         else if (pair.Value is string[])
-                            text = "String[]\t" + string.Join("\t", ((string[])pair.Value).Select(Escape));
+                            text = "String[]" + string.Concat(((string[])pair.Value).Select(item => "\t" + Escape(item ?? string.Empty)));
+                        else if (pair.Value is double || pair.Value is float)
+                            text = Convert.GetTypeCode(pair.Value) + "\t" + ((IFormattable)pair.Value).ToString("R", CultureInfo.InvariantCulture);
                         else if (pair.Value is IConvertible)
                             text = Convert.GetTypeCode(pair.Value) + "\t" + Escape(Convert.ToString(pair.Value, CultureInfo.InvariantCulture));
                         else
