@@ -4,6 +4,7 @@ using BelneLia.AspenCxs;
 using BelneLia.AspenCxs.CxsViewModel.ViewData;
 using BelneLia.LanroVex.Infrastructure.Events;
 using BelneLia.LanroVex.Modules.ApwnDialogs;
+using BelneLia.LanroVex.Modules.SpecChemPlot;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Composite.Presentation.Events;
 using Microsoft.Practices.Unity;
@@ -109,6 +110,37 @@ namespace Tests
 
             cxsCase.Values[Settings + "linestyle"] = 1;
             Assert.True(new PlotsDialogViewModel(Container(cxsCase)).IsLineSizeEnabled);
+        }
+
+        private static IUnityContainer AttachedContainer(CxsCase cxsCase)
+        {
+            cxsCase.AttachToRunningCase(new object());
+            IUnityContainer container = new UnityContainer();
+            container.RegisterInstance<CxsCase>(cxsCase);
+            container.RegisterInstance<IEventAggregator>(new EventAggregator());
+            return container;
+        }
+
+        [Fact]
+        public void TheVariableFinderAddsThePlotVariableGroupToTheCase()
+        {
+            // Asked again, the group is there already and the case refuses a second one.
+            var cxsCase = new CxsCase();
+            var groups = new VariableGroupManager(AttachedContainer(cxsCase));
+            groups.EnsurePlotVariableGroup();
+            groups.EnsurePlotVariableGroup();
+            Assert.Equal("$PLOTVG", cxsCase.BatchGet("Top.appModelV8.Setup.Variable-Groups", "child_ids"));
+        }
+
+        [Fact]
+        public void TheCopyResultsDialogListsTheResultPropertiesOfTheCase()
+        {
+            // Its view model is the one the container gives, which reads the container's case.
+            var cxsCase = new CxsCase();
+            var copy = new OperationForCopyHelp(AttachedContainer(cxsCase));
+            cxsCase.BatchSet("Top.appModelV8.Properties.Parameters.Results.Output.USPROP.1", "value", "TC");
+            cxsCase.BatchSet("Top.appModelV8.Properties.Parameters.Results.Output.USPROP.2", "value", "PC");
+            Assert.Equal(new[] { "TC", "PC" }, copy.GetParameterList());
         }
     }
 }

@@ -345,10 +345,25 @@ namespace BelneLia.LanroVex.MMControls
         {
         }
 
-        /// <summary>Asks for a new id of the child; no dialog here, so the id is kept.</summary>
+        /// <summary>
+        /// Asks for a new id of the child under the parent (its id offered) and renames it in the
+        /// case, updating the display as the rename; false, the id kept, when cancelled or refused.
+        /// </summary>
         public bool? ShowRenameChildDialog(string parentPath, ref string id)
         {
-            return false;
+            string newId = AskChildId("Rename", id, parentPath);
+            if (newId == null || !InvokeAction(parentPath, "RenameChild", true, id, newId).Succeeded)
+                return false;
+            id = newId;
+            UpdateDisplay("MMViewModel.ShowRenameChildDialog");
+            return true;
+        }
+
+        /// <summary>Publishes the display update, with the sender given, to every view.</summary>
+        public override void UpdateDisplay(object arg = null)
+        {
+            if (UnityContainer != null)
+                UnityContainer.Resolve<Microsoft.Practices.Composite.Events.IEventAggregator>().GetEvent<CompositeEvents.UpdateDisplayEvent>().Publish(new CompositeEvents.UpdateDisplayEventArgs { Sender = arg });
         }
 
         public void HideNodeChildren(string parentPath, IList<string> ids)

@@ -38,6 +38,7 @@ namespace BelneLia.AspenCxs.CxsViewModel
 
         public event PropertyChangedEventHandler PropertyChanged;
 
+        [Dependency]
         public IUnityContainer UnityContainer { get; set; }
 
         public CxsDataProvider ResolvedCxsProvider
@@ -69,24 +70,65 @@ namespace BelneLia.AspenCxs.CxsViewModel
             ResolvedCxsProvider.BatchSet(path, attribute, null, value);
         }
 
-        public object InvokeAction(string path, string action, params object[] args)
+        /// <summary>The action of the case at the path, through the data provider.</summary>
+        public CxvActionResult InvokeAction(string path, string action, bool refresh, params object[] args)
         {
-            return null;
+            return ResolvedCxsProvider.InvokeAction(path, action, refresh, args);
         }
 
+        /// <summary>Inserts the list entry at the position.</summary>
         public void AddChild(string path, int position)
         {
+            InvokeAction(path, "InsertChild", true, position);
         }
 
+        /// <summary>Deletes the list entry at the position.</summary>
         public void DeleteChild(string path, int position)
         {
+            InvokeAction(path, "DeleteChild", true, position);
         }
 
-        /// <summary>Asks for the id of a new child; no engine here, so nothing is added.</summary>
-        public bool? ShowAddChildDialog(string path, out string childId, bool showObjectType = false, bool useReverseOrder = false)
+        /// <summary>
+        /// Asks for the id of a new child (the case's next free id offered, or taken as it is when
+        /// told to add silently), inserts it at the path and updates the display; false when
+        /// cancelled or the case refuses it. No object types are known here to be shown.
+        /// </summary>
+        public bool? ShowAddChildDialog(string path, out string childId, bool addSilently = false, bool showObjectType = false, bool useReverseOrder = false)
         {
-            childId = null;
-            return false;
+            childId = CxsConverter.ValueToString(ResolvedCxsProvider.BatchGet(path, "default_name"));
+            if (!addSilently)
+                childId = AskChildId("New", childId, path);
+            if (childId == null || !InvokeAction(path, "InsertChild", true, childId).Succeeded)
+                return false;
+            UpdateDisplay();
+            return true;
+        }
+
+        /// <summary>
+        /// The plainest dialog asking for a child's id under the path, the id given offered: OK
+        /// refuses an empty id or one of the path's children; null when cancelled.
+        /// </summary>
+        protected string AskChildId(string title, string id, string path)
+        {
+            var taken = CxsConverter.ValueToStringArray(ResolvedCxsProvider.BatchGet(path, "child_ids")) ?? new string[0];
+            var box = new System.Windows.Controls.TextBox { Text = id, Margin = new System.Windows.Thickness(8) };
+            var ok = new System.Windows.Controls.Button { Content = "OK", IsDefault = true, Width = 75, Margin = new System.Windows.Thickness(8) };
+            var cancel = new System.Windows.Controls.Button { Content = "Cancel", IsCancel = true, Width = 75, Margin = new System.Windows.Thickness(8) };
+            var buttons = new System.Windows.Controls.StackPanel { Orientation = System.Windows.Controls.Orientation.Horizontal, HorizontalAlignment = System.Windows.HorizontalAlignment.Right, Children = { ok, cancel } };
+            var window = new System.Windows.Window
+            {
+                Title = title, Width = 300, SizeToContent = System.Windows.SizeToContent.Height, WindowStartupLocation = System.Windows.WindowStartupLocation.CenterScreen,
+                Content = new System.Windows.Controls.StackPanel { Children = { new System.Windows.Controls.TextBlock { Text = "ID:", Margin = new System.Windows.Thickness(8, 8, 8, 0) }, box, buttons } }
+            };
+            ok.Click += (s, e) =>
+            {
+                if (box.Text.Length == 0 || System.Linq.Enumerable.Contains(taken, box.Text, StringComparer.OrdinalIgnoreCase))
+                    System.Windows.MessageBox.Show(window, "The ID is empty or already used under " + path + ".", title);
+                else
+                    window.DialogResult = true;
+            };
+            window.Loaded += (s, e) => { box.SelectAll(); box.Focus(); };
+            return window.ShowDialog() == true ? box.Text : null;
         }
 
         public string GetProductName()
@@ -94,7 +136,8 @@ namespace BelneLia.AspenCxs.CxsViewModel
             return "ValvoTec";
         }
 
-        public void UpdateDisplay(object arg = null)
+        /// <summary>Asks the views to show the case's values again; the screens' view model publishes it.</summary>
+        public virtual void UpdateDisplay(object arg = null)
         {
         }
 
@@ -143,11 +186,11 @@ namespace BelneLia.AspenCxs.CxsViewModel
             return current;
         }
 
-        /// <summary>Asks for the id and type of a new child; no engine here, so nothing is added.</summary>
+        /// <summary>Asks for the id and type of a new child and inserts it; no object types are known here, so the type is none.</summary>
         public bool? ShowAddChildDialog(string path, out string childId, out string typeId, bool showObjectType, bool useReverseOrder)
         {
             typeId = null;
-            return ShowAddChildDialog(path, out childId, showObjectType, useReverseOrder);
+            return ShowAddChildDialog(path, out childId, false, showObjectType, useReverseOrder);
         }
     }
 
@@ -195,10 +238,18 @@ namespace BelneLia.AspenCxs.CxsViewModel
             return InvokeAction(path, action, true);
         }
 
-        /// <summary>The case's action; it succeeded where the case answered.</summary>
+        /// <summary>The case's action; it succeeded where the case answered, and a refusal of the case is its error.</summary>
         public virtual CxvActionResult InvokeAction(string path, string action, bool refresh, params object[] args)
         {
-            object result = Case == null ? null : Case.InvokeAction(path, action, args);
+            object result;
+            try
+            {
+                result = Case == null ? null : Case.InvokeAction(path, action, args);
+            }
+            catch (BelneLia.AspenCxs.CxsException e)
+            {
+                return new CxvActionResult { Error = e.Message };
+            }
             return new CxvActionResult { Succeeded = result != null, Result = result, Value = result };
         }
 

@@ -235,6 +235,19 @@ namespace BelneLia.AspenCxs
                 return ChildIds(path).Length;
             if (attribute == "child_ids")
                 return string.Join("\n", ChildIds(path));
+            // The child actions the case performs are allowed on a connected case (the action is named where units are).
+            if (attribute == "action_status")
+                return new ActionStatusDetails { CanInvoke = IsConnected && (units == "InsertChild" || units == "DeleteChild" || units == "RenameChild") };
+            // A new child's id: the first letter of the record's id and the first number not taken ("B1" under Blocks).
+            if (attribute == "default_name")
+            {
+                string[] ids = ChildIds(path);
+                string prefix = CxsPath.LeafId(path).Substring(0, 1).ToUpperInvariant();
+                int n = 1;
+                while (ids.Contains(prefix + n, StringComparer.OrdinalIgnoreCase))
+                    n++;
+                return prefix + n;
+            }
             return null;
         }
 
@@ -245,8 +258,9 @@ namespace BelneLia.AspenCxs
 
         /// <summary>
         /// The document actions of the custom actions folder (new, blank or from a template file,
-        /// open, save, save as, export, close, and the control panel's state kept with the case) on
-        /// a connected case, and the solver's actions under "Top.Solver"; null for the
+        /// open, save, save as, export, close, and the control panel's state kept with the case) and
+        /// the children's insert, delete and rename at the path (true; a refusal is a CxsException)
+        /// on a connected case, and the solver's actions under "Top.Solver"; null for the
         /// rest, which need an engine. Open answers -1 when the file is not one written so.
         /// </summary>
         public virtual object InvokeAction(string path, string action, params object[] args)
@@ -281,6 +295,12 @@ namespace BelneLia.AspenCxs
                     return null;
                 case "GetControlPanelPersist":
                     return BatchGet("Top.appModelV8", "controlpanelpersist");
+                case "InsertChild":
+                    return InsertChild(path, args[0]);
+                case "DeleteChild":
+                    return DeleteChild(path, args[0]);
+                case "RenameChild":
+                    return RenameChild(path, args[0] as string, args[1] as string);
                 case "CloseDocument":
                     _values.Clear();
                     _solver.RunState = CxsSolverRunState.Stopped;
@@ -383,7 +403,78 @@ namespace BelneLia.AspenCxs
             return _values.Keys.Select(k => k.Substring(0, k.LastIndexOf('|')))
                 .Where(p => p.StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
                 .Select(p => p.Substring(prefix.Length).Split('.')[0])
-                .Distinct(StringComparer.OrdinalIgnoreCase).ToArray();
+                .Distinct(StringComparer.OrdinalIgnoreCase).OrderBy(Position).ToArray();
+        }
+
+        /// <summary>The position of a list entry "#k", in order; -1 for a named child.</summary>
+        private static int Position(string id)
+        {
+            int k;
+            return id.StartsWith("#") && int.TryParse(id.Substring(1), out k) ? k : -1;
+        }
+
+        /// <summary>The child a caller names: an id, or a list's entry "#k" by its position k.</summary>
+        private static string ChildId(object child)
+        {
+            return child is int ? "#" + child : Convert.ToString(child, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Inserts a child: an id ("id!TYPE" gives its type too), or at a position, the entries from
+        /// there on moving one place up. Its type is kept (null where none is given), so it is a
+        /// child before it holds values. An empty id or one taken is refused.
+        /// </summary>
+        private object InsertChild(string path, object child)
+        {
+            if (child is int)
+                Shift(path, (int)child, 1);
+            string[] parts = ChildId(child).Split('!');
+            if (parts[0].Length == 0 || ChildIds(path).Contains(parts[0], StringComparer.OrdinalIgnoreCase))
+                throw new CxsException("Cannot insert '" + parts[0] + "' under " + path + ": the id is empty or taken.");
+            _values[path + "." + parts[0] + "|type"] = parts.Length > 1 ? parts[1] : null;
+            return true;
+        }
+
+        /// <summary>Deletes a child (by id or position) and every value below it; the entries after a position move one place down.</summary>
+        private object DeleteChild(string path, object child)
+        {
+            string id = ChildId(child);
+            if (!ChildIds(path).Contains(id, StringComparer.OrdinalIgnoreCase))
+                throw new CxsException("'" + id + "' is not a child of " + path + ".");
+            MoveChild(path, id, null);
+            if (child is int)
+                Shift(path, (int)child + 1, -1);
+            return true;
+        }
+
+        /// <summary>Gives a child a new id, with every value below it; a missing child, or an empty or taken new id, is refused.</summary>
+        private object RenameChild(string path, string id, string newId)
+        {
+            string[] ids = ChildIds(path);
+            if (!ids.Contains(id, StringComparer.OrdinalIgnoreCase) || string.IsNullOrEmpty(newId) || ids.Contains(newId, StringComparer.OrdinalIgnoreCase))
+                throw new CxsException("Cannot rename '" + id + "' under " + path + " to '" + newId + "'.");
+            MoveChild(path, id, newId);
+            return true;
+        }
+
+        /// <summary>Moves the values at and below the child to the new id; drops them where the new id is null.</summary>
+        private void MoveChild(string path, string id, string newId)
+        {
+            string from = path + "." + id;
+            foreach (var key in _values.Keys.Where(k => k.StartsWith(from + "|", StringComparison.OrdinalIgnoreCase) || k.StartsWith(from + ".", StringComparison.OrdinalIgnoreCase)).ToList())
+            {
+                object value = _values[key];
+                _values.Remove(key);
+                if (newId != null)
+                    _values[path + "." + newId + key.Substring(from.Length)] = value;
+            }
+        }
+
+        /// <summary>Moves a list's entries "#k" from position k = from on one place up (by 1) or down (by -1), the far end first.</summary>
+        private void Shift(string path, int from, int by)
+        {
+            foreach (int k in ChildIds(path).Select(Position).Where(k => k >= from).OrderBy(k => -by * k).ToList())
+                MoveChild(path, "#" + k, "#" + (k + by));
         }
 
         /// <summary>A new case: the settings of the stand-ins' data file CaseDefaults.txt, nothing else, and a solver that has not run.</summary>
