@@ -1367,7 +1367,14 @@ namespace BelneLia.LanroVex.Infrastructure
             get { return _existingIds; }
         }
 
-        public string CurrentPropertySetID { get; set; }
+        private string _currentPropertySetID;
+
+        /// <summary>The id chosen in the wizard; no wizard is shown here, so the default id it was given.</summary>
+        public string CurrentPropertySetID
+        {
+            get { return _currentPropertySetID ?? DefaultPropertySetID; }
+            set { _currentPropertySetID = value; }
+        }
 
         public string DefaultPropertySetID { get; set; }
 

@@ -369,11 +369,12 @@ namespace BelneLia.AspenCxs
         /// <summary>Whether the case is attached to the engine's document object; from attaching until disposed.</summary>
         public bool IsConnected { get { return _connected; } }
 
-        /// <summary>Attaches to the engine's document object: the case is connected and starts as a new one.</summary>
+        /// <summary>Attaches to the engine's document object: the case is connected, starts as a new one and is the active case of CxsCaseHelper.</summary>
         public void AttachToRunningCase(object documentObject)
         {
             _connected = true;
             Reset();
+            CxsCaseHelper.MyDataProvider = new CxsDataProvider { Case = this };
         }
 
         /// <summary>Closes the case's content: no values are kept.</summary>
@@ -458,11 +459,11 @@ namespace BelneLia.AspenCxs
             return true;
         }
 
-        /// <summary>Gives a child a new id, with every value below it; a missing child, or an empty or taken new id, is refused.</summary>
+        /// <summary>Gives a child a new id (or its own again), with every value below it; a missing child, or an empty or taken new id, is refused.</summary>
         private object RenameChild(string path, string id, string newId)
         {
             string[] ids = ChildIds(path);
-            if (!ids.Contains(id, StringComparer.OrdinalIgnoreCase) || string.IsNullOrEmpty(newId) || ids.Contains(newId, StringComparer.OrdinalIgnoreCase))
+            if (!ids.Contains(id, StringComparer.OrdinalIgnoreCase) || string.IsNullOrEmpty(newId) || (ids.Contains(newId, StringComparer.OrdinalIgnoreCase) && !string.Equals(id, newId, StringComparison.OrdinalIgnoreCase)))
                 throw new CxsException("Cannot rename '" + id + "' under " + path + " to '" + newId + "'.");
             MoveChild(path, id, newId);
             return true;
