@@ -598,7 +598,7 @@ namespace BelneLia.AspenCxs
                         else if (pair.Value is string[])
                             text = "String[]" + string.Concat(((string[])pair.Value).Select(item => "\t" + Escape(item ?? string.Empty)));
                         else if (pair.Value is double || pair.Value is float)
-                            text = Convert.GetTypeCode(pair.Value) + "\t" + ((IFormattable)pair.Value).ToString("R", CultureInfo.InvariantCulture);
+                            text = Convert.GetTypeCode(pair.Value) + "\t" + ((IFormattable)pair.Value).ToString(pair.Value is double ? "G17" : "G9", CultureInfo.InvariantCulture);
                         else if (pair.Value is IConvertible)
                             text = Convert.GetTypeCode(pair.Value) + "\t" + Escape(Convert.ToString(pair.Value, CultureInfo.InvariantCulture));
                         else
