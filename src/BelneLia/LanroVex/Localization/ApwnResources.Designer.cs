@@ -1604,7 +1604,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Model analysis tools.
+        ///   Looks up a localized string similar to Model Analysis Tools.
         /// </summary>
         public static string BrowserModelAnalysisTools {
             get {
