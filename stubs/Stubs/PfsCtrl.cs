@@ -40,10 +40,17 @@ namespace PfsCtrl
 
         public bool ShowPageBreaks { get; private set; }
 
+        /// <summary>The editor's scale; a new scale is told as the "ZoomChanged" flowsheet event.</summary>
         public double ScaleFactor
         {
             get { return _scaleFactor; }
-            set { _scaleFactor = value; }
+            set
+            {
+                _scaleFactor = value;
+                var handler = FlowsheetEvent;
+                if (handler != null)
+                    handler(this, new FlowsheetEventArgs { Event = "ZoomChanged" });
+            }
         }
 
         /// <summary>Shows the flowsheet; the stand-in only keeps it.</summary>
