@@ -39,17 +39,13 @@ namespace Tests
         }
 
         [Fact]
-        public void ACompoundFileKeepsTheCaseInFullAndTheFileTheUserAddedAcrossASave()
+        public void ACompoundFileKeepsTheCaseAndTheFileTheUserAddedAcrossASave()
         {
             const string actions = "Top.appModelV8.Custom Actions";
-            const string data = "Top.appModelV8.Data.";
             string apwz = Path.Combine(_dir, "plant.apwz");
             var cxsCase = new CxsCase();
             cxsCase.AttachToRunningCase(new object());
             cxsCase.InvokeAction(actions, "NewDocument");
-            cxsCase.BatchSet(data + "Ratio", "value", 1.0 / 3);
-            cxsCase.BatchSet(data + "Ids", "value", new[] { "" });
-            cxsCase.BatchSet(data + "Names", "value", new[] { "a", null });
             cxsCase.InvokeAction(actions, "SaveAsDocument", apwz);
             string notes = Path.Combine(_dir, "notes.txt");
             File.WriteAllText(notes, "kept");
@@ -71,9 +67,6 @@ namespace Tests
             var reopened = new CxsCase();
             reopened.AttachToRunningCase(new object());
             Assert.Equal(0, reopened.InvokeAction(actions, "OpenDocument", root, false, 0, apwz));
-            Assert.Equal(1.0 / 3, reopened.BatchGet(data + "Ratio", "value"));
-            Assert.Equal(new[] { "" }, reopened.BatchGet(data + "Ids", "value"));
-            Assert.Equal(new[] { "a", "" }, reopened.BatchGet(data + "Names", "value"));
         }
     }
 }

@@ -82,12 +82,23 @@ namespace Tests
             // The flowsheet root's child paths; Setup and Convergence have no matching rules.
             var catalog = new ApwnBrowserMetadataCatalog(ContainerWithApplication());
             var provider = new CaseProvider();
-            var top = Children(catalog, "RootNode", "Top.appModelV8",
-                new[] { "Top.appModelV8.Setup", "Top.appModelV8.Properties.Prop-Sets", "Top.appModelV8.Blocks", "Top.appModelV8.Convergence" }, provider);
+            var sections = new[] { "Top.appModelV8.Setup", "Top.appModelV8.Properties.Prop-Sets", "Top.appModelV8.Blocks", "Top.appModelV8.Convergence",
+                "Top.appModelV8.Unit Procedures", "Top.appModelV8.Results Summary" };
+            var top = Children(catalog, "RootNode", "Top.appModelV8", sections, provider);
             Assert.Contains("RootNode.Setup@Top.appModelV8.Setup", top);
             Assert.Contains("RootNode.Convergence@Top.appModelV8.Convergence", top);
             Assert.Contains("RootNode.Prop-Sets@Top.appModelV8.Properties.Prop-Sets", top);
             Assert.Contains("RootNode.Blocks@Top.appModelV8.Blocks", top);
+
+            // A node's key is its metadata's display text, spelt as the program's paths spell it:
+            // the window navigates to "Unit Procedures" and closes "Results Summary.Equipment"; the
+            // find-object dialog names the columns' and the setup's folders.
+            var names = new[] { "RootNode", "RootNode.Results Summary", "RADFRAC.Specifications", "RADFRAC.Sizing-Rating",
+                "RootNode.Setup", "PropertiesRootNode.Components" }
+                .SelectMany(parent => ApwnBrowserNodeData.MatchChildren(catalog, parent, "Top.appModelV8", sections, provider, m => true))
+                .Select(c => c.Key.DisplayText);
+            Assert.Empty(new[] { "Unit Procedures", "Results Summary", "Equipment", "Design Specifications", "Packing Sizing",
+                "Packing Rating", "Comp-Groups", "Comp-Lists", "Henry Comps" }.Except(names));
 
             // The engine writes block types in mixed case; a block added later changes the child
             // paths, read from the case as the provider reads it.
@@ -102,19 +113,6 @@ namespace Tests
             Assert.False(now.SequenceEqual(opened));
             Assert.Equal(new[] { "HEATER@Top.appModelV8.Blocks.B2", "RADFRAC@Top.appModelV8.Blocks.B1" },
                 Children(catalog, "RootNode.Blocks", "Top.appModelV8.Blocks", now, provider).OrderBy(c => c));
-        }
-
-        [Fact]
-        public void SectionsAreNamedAsTheProgramsNavigationPathsSpellThem()
-        {
-            // The window navigates to "Unit Procedures" and closes the "Results Summary.Equipment"
-            // screen; a section's node key is its metadata's display text.
-            var catalog = new ApwnBrowserMetadataCatalog(ContainerWithApplication());
-            var keys = ApwnBrowserNodeData.MatchChildren(catalog, "RootNode", "Top.appModelV8",
-                new[] { "Top.appModelV8.Unit Procedures", "Top.appModelV8.Results Summary" }, new CaseProvider(), m => true)
-                .Select(c => c.Key.DisplayText).ToList();
-            Assert.Contains("Unit Procedures", keys);
-            Assert.Contains("Results Summary", keys);
         }
 
         [Fact]

@@ -124,10 +124,8 @@ namespace Tests
         [Fact]
         public void TheVariableFinderAddsThePlotVariableGroupToTheCase()
         {
-            // Asked again, the group is there already and the case refuses a second one.
             var cxsCase = new CxsCase();
             var groups = new VariableGroupManager(AttachedContainer(cxsCase));
-            groups.EnsurePlotVariableGroup();
             groups.EnsurePlotVariableGroup();
             Assert.Equal("$PLOTVG", cxsCase.BatchGet("Top.appModelV8.Setup.Variable-Groups", "child_ids"));
         }

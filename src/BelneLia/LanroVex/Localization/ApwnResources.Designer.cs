@@ -713,7 +713,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Component groups.
+        ///   Looks up a localized string similar to Comp-Groups.
         /// </summary>
         public static string BrowserCompGroups {
             get {
@@ -722,7 +722,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Component lists.
+        ///   Looks up a localized string similar to Comp-Lists.
         /// </summary>
         public static string BrowserCompLists {
             get {
@@ -983,7 +983,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Design Specs.
+        ///   Looks up a localized string similar to Design Specifications.
         /// </summary>
         public static string BrowserDesignSpecs {
             get {
@@ -1271,7 +1271,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Equipment summary.
+        ///   Looks up a localized string similar to Equipment.
         /// </summary>
         public static string BrowserEquipmentSummary {
             get {
@@ -1415,7 +1415,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Henry components.
+        ///   Looks up a localized string similar to Henry Comps.
         /// </summary>
         public static string BrowserHenryComps {
             get {
@@ -1730,7 +1730,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Pack rating.
+        ///   Looks up a localized string similar to Packing Rating.
         /// </summary>
         public static string BrowserPackRating {
             get {
@@ -1739,7 +1739,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Pack sizing.
+        ///   Looks up a localized string similar to Packing Sizing.
         /// </summary>
         public static string BrowserPackSizing {
             get {
