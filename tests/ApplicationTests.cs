@@ -1,6 +1,10 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
 using BelneLia.AspenCxs;
+using BelneLia.AspenCxs.CxsViewModel;
 using BelneLia.CompositeDoc;
 using BelneLia.LanroVex.Modules.ApwnApplication;
 using Xunit;
@@ -74,6 +78,40 @@ namespace Tests
             Assert.Equal(1.0 / 3, reopened.BatchGet(data + "Ratio", "value"));
             Assert.Equal(new[] { "" }, reopened.BatchGet(data + "Ids", "value"));
             Assert.Equal(new[] { "a", "" }, reopened.BatchGet(data + "Names", "value"));
+        }
+
+        [Fact]
+        public void AStreamGroupTheBrowserAddsSelectsItsStreamsWhenTheFlowsheetReadsTheGroups()
+        {
+            // The browser's New inserts the group and writes only its priority; the flowsheet's line
+            // styles then read every group (the presenter built bare on the case: its application is WPF's).
+            var cxsCase = new CxsCase();
+            cxsCase.AttachToRunningCase(new object());
+            var provider = new CxsDataProvider { Case = cxsCase };
+            Assert.True(provider.InvokeAction("Top.appModelV8.Setup.Stream-Groups", "InsertChild", true, "G1").Succeeded);
+            provider.BatchSet("Top.appModelV8.Setup.Stream-Groups.G1.Input.PRIORITY", "value", null, 1);
+            var presenter = (StreamGroupPresenter)FormatterServices.GetUninitializedObject(typeof(StreamGroupPresenter));
+            typeof(StreamGroupPresenter).GetField("_case", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(presenter, cxsCase);
+
+            var group = presenter.GetAllGroupsOrderByPriority().Single();
+            Assert.Equal("G1", group.Name);
+            Assert.False(group.IsConditional);
+        }
+
+        [Fact]
+        public void AUnitSetAddedUnderUnitsSetsIsOfferedWithTheBuiltInOnes()
+        {
+            // The browser's New inserts it; the window fills its unit set combos from INSET's options,
+            // read through a watch as ValvoTecWindow.UnitsSetLoaded reads them.
+            var cxsCase = new CxsCase();
+            cxsCase.AttachToRunningCase(new object());
+            var provider = new CxsDataProvider { Case = cxsCase };
+            Assert.True(provider.InvokeAction("Top.appModelV8.Setup.Units-Sets", "InsertChild", true, "US-1").Succeeded);
+
+            var watch = provider.CreateWatch();
+            watch.AddWatch("Top.appModelV8.Setup.Global.Input.INSET", "value");
+            watch.AddWatch("Top.appModelV8.Setup.Global.Input.INSET", "option_list");
+            Assert.Equal(new[] { "ENG", "MET", "SI", "US-1" }, CxsConverter.ValueToStringArray(watch.Values[1]));
         }
     }
 }

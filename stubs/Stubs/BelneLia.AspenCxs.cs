@@ -228,7 +228,7 @@ namespace BelneLia.AspenCxs
         {
             object value;
             if (_values.TryGetValue(path + "|" + attribute, out value))
-                return value;
+                return value is ChildIdsOf ? ChildIds(((ChildIdsOf)value).Path) : value;
             // The case's tree is the paths of the values kept: a node's children are the next ids below it,
             // handed as one id a line, as the program splits them.
             if (attribute == "child_count" || attribute == "has_children")
@@ -348,6 +348,9 @@ namespace BelneLia.AspenCxs
 
         private readonly System.Collections.Generic.Dictionary<string, object> _values = new System.Collections.Generic.Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
+        /// <summary>The defaults of a new child by folder, as "Folder.*.rest|attribute" (from CaseDefaults.txt).</summary>
+        private readonly System.Collections.Generic.Dictionary<string, object> _childDefaults = new System.Collections.Generic.Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+
         /// <summary>Raised with the path and attribute of each value written through the case; the data watches follow it.</summary>
         internal event Action<string, string> ValueWritten;
 
@@ -434,7 +437,8 @@ namespace BelneLia.AspenCxs
         /// <summary>
         /// Inserts a child: an id ("id!TYPE" gives its type too), or at a position, the entries from
         /// there on moving one place up. Its type is kept (null where none is given), so it is a
-        /// child before it holds values. An empty id or one taken is refused.
+        /// child before it holds values, and it gets the input defaults CaseDefaults.txt names for
+        /// a child of the path. An empty id or one taken is refused.
         /// </summary>
         private object InsertChild(string path, object child)
         {
@@ -444,6 +448,9 @@ namespace BelneLia.AspenCxs
             if (parts[0].Length == 0 || ChildIds(path).Contains(parts[0], StringComparer.OrdinalIgnoreCase))
                 throw new CxsException("Cannot insert '" + parts[0] + "' under " + path + ": the id is empty or taken.");
             _values[path + "." + parts[0] + "|type"] = parts.Length > 1 ? parts[1] : null;
+            string any = path + ".*";
+            foreach (var pair in _childDefaults.Where(d => d.Key.StartsWith(any + ".", StringComparison.OrdinalIgnoreCase)))
+                _values[path + "." + parts[0] + pair.Key.Substring(any.Length)] = pair.Value;
             return true;
         }
 
@@ -515,6 +522,11 @@ namespace BelneLia.AspenCxs
             return true;
         }
 
+        /// <summary>
+        /// Reads values, one a line; a "ChildIds" value is the child ids of the record it names, read
+        /// when asked, and a path with "*" for a child's id ("Folder.*.Input.X") is a default of each
+        /// child inserted under that folder.
+        /// </summary>
         private void Read(System.IO.TextReader reader)
         {
             string line;
@@ -526,10 +538,23 @@ namespace BelneLia.AspenCxs
                 object value = null;
                 if (parts[2] == "String[]")
                     value = parts.Length < 4 ? new string[0] : parts[3].Split('\t').Select(Unescape).ToArray();
+                else if (parts[2] == "ChildIds")
+                    value = new ChildIdsOf(parts[3]);
                 else if (parts[2] != "Empty")
                     value = Convert.ChangeType(Unescape(parts[3]), (TypeCode)Enum.Parse(typeof(TypeCode), parts[2]), CultureInfo.InvariantCulture);
-                _values[parts[0] + "|" + parts[1]] = value;
+                (parts[0].Contains(".*.") ? _childDefaults : _values)[parts[0] + "|" + parts[1]] = value;
             }
+        }
+
+        /// <summary>A value that is the child ids of the record at the path (a list's options that are a folder's records); it is not saved.</summary>
+        private sealed class ChildIdsOf
+        {
+            public ChildIdsOf(string path)
+            {
+                Path = path;
+            }
+
+            public string Path { get; private set; }
         }
 
         /// <summary>
