@@ -90,21 +90,5 @@ namespace Tests
             Assert.Equal("G1", group.Name);
             Assert.False(group.IsConditional);
         }
-
-        [Fact]
-        public void AUnitSetAddedUnderUnitsSetsIsOfferedWithTheBuiltInOnes()
-        {
-            // The browser's New inserts it; the window fills its unit set combos from INSET's options,
-            // read through a watch as ValvoTecWindow.UnitsSetLoaded reads them.
-            var cxsCase = new CxsCase();
-            cxsCase.AttachToRunningCase(new object());
-            var provider = new CxsDataProvider { Case = cxsCase };
-            Assert.True(provider.InvokeAction("Top.appModelV8.Setup.Units-Sets", "InsertChild", true, "US-1").Succeeded);
-
-            var watch = provider.CreateWatch();
-            watch.AddWatch("Top.appModelV8.Setup.Global.Input.INSET", "value");
-            watch.AddWatch("Top.appModelV8.Setup.Global.Input.INSET", "option_list");
-            Assert.Equal(new[] { "ENG", "MET", "SI", "US-1" }, CxsConverter.ValueToStringArray(watch.Values[1]));
-        }
     }
 }

@@ -974,7 +974,7 @@ namespace BelneLia.LanroVex.Localization {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Design spec.
+        ///   Looks up a localized string similar to Design Specs.
         /// </summary>
         public static string BrowserDesignSpec {
             get {

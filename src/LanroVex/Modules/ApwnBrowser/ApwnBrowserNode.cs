@@ -148,12 +148,12 @@ namespace LanroVex.Modules.ApwnBrowser
 
         public bool IsDesignSpecInRadfrac
         {
-            get { return IsUnderRadfracFolder("Design Specifications"); }
+            get { return IsUnderRadfracFolder("Specifications.Design Specs"); }
         }
 
         public bool IsVaryInRadfrac
         {
-            get { return IsUnderRadfracFolder("Vary"); }
+            get { return IsUnderRadfracFolder("Specifications.Vary"); }
         }
 
         private bool IsUnderRadfracFolder(string folder)
