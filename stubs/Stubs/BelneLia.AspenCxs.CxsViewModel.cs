@@ -106,7 +106,8 @@ namespace BelneLia.AspenCxs.CxsViewModel
 
         /// <summary>
         /// The plainest dialog asking for a child's id under the path, the id given offered: OK
-        /// refuses an empty id or one of the path's children; null when cancelled.
+        /// refuses an empty id or one of the path's children other than the id offered (on a rename,
+        /// the child's own); null when cancelled.
         /// </summary>
         protected string AskChildId(string title, string id, string path)
         {
@@ -122,7 +123,7 @@ namespace BelneLia.AspenCxs.CxsViewModel
             };
             ok.Click += (s, e) =>
             {
-                if (box.Text.Length == 0 || System.Linq.Enumerable.Contains(taken, box.Text, StringComparer.OrdinalIgnoreCase))
+                if (box.Text.Length == 0 || !string.Equals(box.Text, id, StringComparison.OrdinalIgnoreCase) && System.Linq.Enumerable.Contains(taken, box.Text, StringComparer.OrdinalIgnoreCase))
                     System.Windows.MessageBox.Show(window, "The ID is empty or already used under " + path + ".", title);
                 else
                     window.DialogResult = true;

@@ -294,10 +294,8 @@ namespace BelneLia.AspenCxs
                     Write((string)args[1]);
                     return true;
                 case "Import":
-                    // A file written by save or export is read over the values kept; another sets the unknown-format flag, as open does.
-                    bool imported = Load(args[0] as string, false);
-                    BelneLia.LanroVex.UnmanagedWrapper.MmgSor.InvalidFormatOpened = !imported && System.IO.File.Exists(args[0] as string);
-                    return imported ? 0 : -1;
+                    // A file written by save or export is read over the values kept, each value it changes written as through the case.
+                    return Load(args[0] as string, false) ? 0 : -1;
                 case "SetControlPanelPersist":
                     _values["Top.appModelV8|controlpanelpersist"] = args[0];
                     return null;
@@ -510,12 +508,13 @@ namespace BelneLia.AspenCxs
                     return false;
                 if (reset)
                     Reset();
-                Read(reader);
+                Read(reader, !reset);
             }
             return true;
         }
 
-        private void Read(System.IO.TextReader reader)
+        /// <summary>Reads the values of a file written so; where writeChanges is set, a value that differs from the one kept is written as through the case (raising the data watches).</summary>
+        private void Read(System.IO.TextReader reader, bool writeChanges = false)
         {
             string line;
             while ((line = reader.ReadLine()) != null)
@@ -528,7 +527,12 @@ namespace BelneLia.AspenCxs
                     value = parts.Length < 4 ? new string[0] : parts[3].Split('\t').Select(Unescape).ToArray();
                 else if (parts[2] != "Empty")
                     value = Convert.ChangeType(Unescape(parts[3]), (TypeCode)Enum.Parse(typeof(TypeCode), parts[2]), CultureInfo.InvariantCulture);
-                _values[parts[0] + "|" + parts[1]] = value;
+                object kept;
+                _values.TryGetValue(parts[0] + "|" + parts[1], out kept);
+                if (writeChanges && !(Equals(kept, value) || kept is string[] && value is string[] && ((string[])kept).SequenceEqual((string[])value)))
+                    BatchSet(parts[0], parts[1], value);
+                else
+                    _values[parts[0] + "|" + parts[1]] = value;
             }
         }
 
