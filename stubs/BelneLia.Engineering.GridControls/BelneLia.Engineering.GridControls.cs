@@ -293,16 +293,7 @@ namespace BelneLia.Engineering.GridControls
 
         public System.Type DefaultDataType { get; set; }
 
-        public string Header { get; set; }
-
-        /// <summary>The column's width; none where the grid sizes it.</summary>
-        public double? Width { get; set; }
-
         public bool IsReadOnly { get; set; }
-
-        public System.Windows.DataTemplate HeaderContentTemplate { get; set; }
-
-        public int DisplayIndex { get; set; }
 
         public System.Windows.Visibility Visibility { get; set; }
 
@@ -315,7 +306,8 @@ namespace BelneLia.Engineering.GridControls
     {
         public string Header { get; set; }
 
-        public double Width { get; set; }
+        /// <summary>The column's width; none where the grid sizes it.</summary>
+        public double? Width { get; set; }
 
         public System.Windows.DataTemplate HeaderContentTemplate { get; set; }
 

@@ -1633,37 +1633,6 @@ namespace BelneLia.LanroVex.Infrastructure
         public EAOperations opt { get; set; }
     }
 
-    /// <summary>
-    /// A command of the program's menus without a parameter: runs its delegate, asks its can-execute
-    /// delegate where one is given, and binds its key gesture on the target element where one is given.
-    /// </summary>
-    public partial class ApwnCommand : ICommand
-    {
-        private readonly Action _execute;
-
-        private readonly Func<bool> _canExecute;
-
-        public event EventHandler CanExecuteChanged;
-
-        public bool CanExecute(object parameter)
-        {
-            return _canExecute == null || _canExecute();
-        }
-
-        public void Execute(object parameter)
-        {
-            if (_execute != null)
-                _execute();
-        }
-
-        public void RaiseCanExecuteChanged()
-        {
-            EventHandler handler = CanExecuteChanged;
-            if (handler != null)
-                handler(this, EventArgs.Empty);
-        }
-    }
-
     /// <summary>The user's settings of the program.</summary>
     public partial class ApplicationSettings
     {

@@ -1290,7 +1290,7 @@ namespace BelneLia.Visualisation.CommonShell
         public virtual ImageSource Image
         {
             get { return _image; }
-            set { _image = value; OnPropertyChanged("Image"); OnPropertyChanged("ImageReadOnly"); }
+            set { if (_image != value) { _image = value; OnPropertyChanged("Image"); OnPropertyChanged("ImageReadOnly"); } }
         }
 
         public virtual ImageSource ImageReadOnly
@@ -1301,7 +1301,7 @@ namespace BelneLia.Visualisation.CommonShell
         public virtual string Tooltip
         {
             get { return _tooltip; }
-            set { _tooltip = value; OnPropertyChanged("Tooltip"); OnPropertyChanged("TooltipReadOnly"); }
+            set { if (_tooltip != value) { _tooltip = value; OnPropertyChanged("Tooltip"); OnPropertyChanged("TooltipReadOnly"); } }
         }
 
         public virtual string TooltipReadOnly
