@@ -302,11 +302,11 @@ namespace BelneLia.AspenCxs
                 case "GetControlPanelPersist":
                     return BatchGet("Top.appModelV8", "controlpanelpersist");
                 case "InsertChild":
-                    return InsertChild(path, args[0]);
+                    return ChildIdsChanged(path, InsertChild(path, args[0]));
                 case "DeleteChild":
-                    return DeleteChild(path, args[0]);
+                    return ChildIdsChanged(path, DeleteChild(path, args[0]));
                 case "RenameChild":
-                    return RenameChild(path, args[0] as string, args[1] as string);
+                    return ChildIdsChanged(path, RenameChild(path, args[0] as string, args[1] as string));
                 case "CloseDocument":
                     _values.Clear();
                     _solver.RunState = CxsSolverRunState.Stopped;
@@ -474,6 +474,20 @@ namespace BelneLia.AspenCxs
             return true;
         }
 
+        /// <summary>
+        /// Raises the data watches on the values that are the child ids of a folder at or above the
+        /// path (a list's options, as INSET's are the unit sets), as the folder's children changed;
+        /// hands on the result.
+        /// </summary>
+        private object ChildIdsChanged(string path, object result)
+        {
+            Action<string, string> written = ValueWritten;
+            if (written != null)
+                foreach (string key in _values.Where(v => v.Value is ChildIdsOf && (path + ".").StartsWith(((ChildIdsOf)v.Value).Path + ".", StringComparison.OrdinalIgnoreCase)).Select(v => v.Key).ToList())
+                    written(key.Substring(0, key.LastIndexOf('|')), key.Substring(key.LastIndexOf('|') + 1));
+            return result;
+        }
+
         /// <summary>Moves the values at and below the child to the new id; drops them where the new id is null.</summary>
         private void MoveChild(string path, string id, string newId)
         {
@@ -542,13 +556,15 @@ namespace BelneLia.AspenCxs
                 else if (parts[2] != "Empty")
                     value = Convert.ChangeType(Unescape(parts[3]), (TypeCode)Enum.Parse(typeof(TypeCode), parts[2]), CultureInfo.InvariantCulture);
                 object kept;
-                _values.TryGetValue(parts[0] + "|" + parts[1], out kept);
+                bool added = !_values.TryGetValue(parts[0] + "|" + parts[1], out kept);
                 if (parts[0].Contains(".*."))
                     _childDefaults[parts[0] + "|" + parts[1]] = value;
                 else if (writeChanges && !(Equals(kept, value) || kept is string[] && value is string[] && ((string[])kept).SequenceEqual((string[])value)))
                     BatchSet(parts[0], parts[1], value);
                 else
                     _values[parts[0] + "|" + parts[1]] = value;
+                if (writeChanges && added)
+                    ChildIdsChanged(parts[0], null);
             }
         }
 
