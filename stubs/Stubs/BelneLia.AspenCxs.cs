@@ -302,11 +302,11 @@ namespace BelneLia.AspenCxs
                 case "GetControlPanelPersist":
                     return BatchGet("Top.appModelV8", "controlpanelpersist");
                 case "InsertChild":
-                    return ChildIdsChanged(path, InsertChild(path, args[0]));
+                    return ChildIdsChanged(InsertChild(path, args[0]), path);
                 case "DeleteChild":
-                    return ChildIdsChanged(path, DeleteChild(path, args[0]));
+                    return ChildIdsChanged(DeleteChild(path, args[0]), path);
                 case "RenameChild":
-                    return ChildIdsChanged(path, RenameChild(path, args[0] as string, args[1] as string));
+                    return ChildIdsChanged(RenameChild(path, args[0] as string, args[1] as string), path);
                 case "CloseDocument":
                     _values.Clear();
                     _solver.RunState = CxsSolverRunState.Stopped;
@@ -475,15 +475,15 @@ namespace BelneLia.AspenCxs
         }
 
         /// <summary>
-        /// Raises the data watches on the values that are the child ids of a folder at or above the
-        /// path (a list's options, as INSET's are the unit sets), as the folder's children changed;
-        /// hands on the result.
+        /// Raises the data watches, once each, on the values that are the child ids of a folder at or
+        /// above one of the paths (a list's options, as INSET's are the unit sets), as the folder's
+        /// children changed; hands on the result.
         /// </summary>
-        private object ChildIdsChanged(string path, object result)
+        private object ChildIdsChanged(object result, params string[] paths)
         {
             Action<string, string> written = ValueWritten;
             if (written != null)
-                foreach (string key in _values.Where(v => v.Value is ChildIdsOf && (path + ".").StartsWith(((ChildIdsOf)v.Value).Path + ".", StringComparison.OrdinalIgnoreCase)).Select(v => v.Key).ToList())
+                foreach (string key in _values.Where(v => v.Value is ChildIdsOf && paths.Any(p => (p + ".").StartsWith(((ChildIdsOf)v.Value).Path + ".", StringComparison.OrdinalIgnoreCase))).Select(v => v.Key).ToList())
                     written(key.Substring(0, key.LastIndexOf('|')), key.Substring(key.LastIndexOf('|') + 1));
             return result;
         }
@@ -538,10 +538,12 @@ namespace BelneLia.AspenCxs
         /// Reads values, one a line; a "ChildIds" value is the child ids of the record it names, read
         /// when asked, and a path with "*" for a child's id ("Folder.*.Input.X") is a default of each
         /// child inserted under that folder. Where writeChanges is set, a value that differs from the
-        /// one kept is written as through the case (raising the data watches).
+        /// one kept is written as through the case (raising the data watches), and once all are read
+        /// the options that are the child ids of a folder the values added fall under are raised.
         /// </summary>
         private void Read(System.IO.TextReader reader, bool writeChanges = false)
         {
+            var addedPaths = new System.Collections.Generic.List<string>();
             string line;
             while ((line = reader.ReadLine()) != null)
             {
@@ -564,8 +566,10 @@ namespace BelneLia.AspenCxs
                 else
                     _values[parts[0] + "|" + parts[1]] = value;
                 if (writeChanges && added)
-                    ChildIdsChanged(parts[0], null);
+                    addedPaths.Add(parts[0]);
             }
+            if (addedPaths.Count > 0)
+                ChildIdsChanged(null, addedPaths.ToArray());
         }
 
         /// <summary>A value that is the child ids of the record at the path (a list's options that are a folder's records); it is not saved.</summary>
