@@ -76,19 +76,22 @@ namespace Tests
         [Fact]
         public void AStreamGroupTheBrowserAddsSelectsItsStreamsWhenTheFlowsheetReadsTheGroups()
         {
-            // The browser's New inserts the group and writes only its priority; the flowsheet's line
-            // styles then read every group (the presenter built bare on the case: its application is WPF's).
+            // The browser's New inserts the group and writes its priority, the options its activity; the
+            // flowsheet's line styles then read every group (the presenter built bare on the case: its
+            // application is WPF's).
             var cxsCase = new CxsCase();
             cxsCase.AttachToRunningCase(new object());
             var provider = new CxsDataProvider { Case = cxsCase };
             Assert.True(provider.InvokeAction("Top.appModelV8.Setup.Stream-Groups", "InsertChild", true, "G1").Succeeded);
             provider.BatchSet("Top.appModelV8.Setup.Stream-Groups.G1.Input.PRIORITY", "value", null, 1);
+            provider.BatchSet("Top.appModelV8.Setup.Stream-Groups.G1.Input.ACTIVE", "value", null, 1);
             var presenter = (StreamGroupPresenter)FormatterServices.GetUninitializedObject(typeof(StreamGroupPresenter));
             typeof(StreamGroupPresenter).GetField("_case", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(presenter, cxsCase);
 
             var group = presenter.GetAllGroupsOrderByPriority().Single();
             Assert.Equal("G1", group.Name);
             Assert.False(group.IsConditional);
+            Assert.True(group.Active);
         }
     }
 }

@@ -357,13 +357,13 @@ namespace BelneLia.LanroVex.Infrastructure
         public static bool IsCalvoVan { get { return false; } }
     }
 
-    public enum MMMessageBoxButton { OK = 0, OKCancel = 1, YesNoCancel = 3, YesNo = 4 ,        RetryCancel ,        Ok ,        MMMB_OK ,        MMMB_OKCANCEL ,        MMMB_YESNOCANCEL ,        MMMB_YESNO }
+    public enum MMMessageBoxButton { OK = 0, OKCancel = 1, YesNoCancel = 3, YesNo = 4, RetryCancel = 5, Ok = OK, MMMB_OK = OK, MMMB_OKCANCEL = OKCancel, MMMB_YESNOCANCEL = YesNoCancel, MMMB_YESNO = YesNo }
 
-    public enum MMMessageBoxImage { None = 0, Hand = 16, Error = 16, Stop = 16, Question = 32, Exclamation = 48, Warning = 48, Asterisk = 64, Information = 64 ,        MMMB_None ,        MMMB_IconError ,        MMMB_IconQuestion ,        MMMB_IconWarning ,        MMMB_Information }
+    public enum MMMessageBoxImage { None = 0, Hand = 16, Error = 16, Stop = 16, Question = 32, Exclamation = 48, Warning = 48, Asterisk = 64, Information = 64, MMMB_None = None, MMMB_IconError = Error, MMMB_IconQuestion = Question, MMMB_IconWarning = Warning, MMMB_Information = Information }
 
     public enum MMMessageBoxResult { None = 0, OK = 1, Cancel = 2, Abort = 3, Retry = 4, Ignore = 5, Yes = 6, No = 7, MMMB_None = 0, MMMB_OK = 1, MMMB_CANCEL = 2, MMMB_ABORT = 3, MMMB_RETRY = 4, MMMB_IGNORE = 5, MMMB_YES = 6, MMMB_NO = 7 }
 
-    /// <summary>The program's message box: shows the text with WPF's message box (the help arguments have no help viewer here).</summary>
+    /// <summary>The program's message box: shows the text with WPF's message box, or the Windows Forms one for the buttons WPF lacks (Retry and Cancel; Abort, Retry and Ignore) (the help arguments have no help viewer here).</summary>
     public static partial class MMMessageBox
     {
         public static MMMessageBoxResult Show(string text, string caption)
@@ -385,6 +385,8 @@ namespace BelneLia.LanroVex.Infrastructure
         public static MMMessageBoxResult Show(Window owner, string text, string caption, MMMessageBoxButton button = MMMessageBoxButton.OK, MMMessageBoxImage image = MMMessageBoxImage.None,
             bool isExportableToExcel = false, int inDefaultButton = 0, string helpFile = null, int contextId = -1)
         {
+            if (!Enum.IsDefined(typeof(MessageBoxButton), (int)button))
+                return (MMMessageBoxResult)System.Windows.Forms.MessageBox.Show(text, caption, (System.Windows.Forms.MessageBoxButtons)button, (System.Windows.Forms.MessageBoxIcon)image);
             MessageBoxResult result = owner != null
                 ? MessageBox.Show(owner, text, caption, (MessageBoxButton)button, (MessageBoxImage)image)
                 : MessageBox.Show(text, caption, (MessageBoxButton)button, (MessageBoxImage)image);
@@ -742,7 +744,7 @@ namespace BelneLia.LanroVex.Infrastructure
             IsOnProperty = isOnProperty;
             LineStyle = lineStyle;
             IsBuiltIn = isBuiltIn;
-            IsActive = isActive;
+            Active = isActive;
             Priority = priority;
         }
 
@@ -760,7 +762,7 @@ namespace BelneLia.LanroVex.Infrastructure
 
         public bool IsBuiltIn { get; private set; }
 
-        public bool IsActive { get; private set; }
+        public bool Active { get; private set; }
 
         public int Priority { get; private set; }
     }
@@ -1577,11 +1579,6 @@ namespace BelneLia.LanroVex.Infrastructure
         bool CanOpenReport(object flowsheetContext, string streamGroup);
 
         void OpenStreamSummaryReport(object flowsheetContext, string mainNodePath, object streamGroup);
-    }
-
-    public partial class StreamGroupInfo
-    {
-        public bool Active { get; set; }
     }
 
     public partial class DialogDriver
