@@ -113,6 +113,15 @@ namespace Tests
             Assert.False(now.SequenceEqual(opened));
             Assert.Equal(new[] { "HEATER@Top.appModelV8.Blocks.B2", "RADFRAC@Top.appModelV8.Blocks.B1" },
                 Children(catalog, "RootNode.Blocks", "Top.appModelV8.Blocks", now, provider).OrderBy(c => c));
+
+            // Customize > Add Properties inserts a property set by the id the case offers, with no
+            // type; the browser lists it under Prop-Sets by its type MAIN, so the window can go to it.
+            cxsCase.AttachToRunningCase(new object());
+            var propSets = "Top.appModelV8.Properties.Prop-Sets";
+            var defaultName = provider.BatchGet(propSets, "default_name") as string;
+            Assert.True(provider.InvokeAction(propSets, "InsertChild", true, new object[] { defaultName }).Succeeded);
+            Assert.Equal(new[] { "PropertiesRootNode.Prop-Sets.MAIN@" + propSets + ".P1" },
+                Children(catalog, "RootNode.Prop-Sets", propSets, ApwnBrowserNodeData.ChildIdPaths(provider, propSets), provider));
         }
 
         [Fact]

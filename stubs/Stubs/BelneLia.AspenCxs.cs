@@ -346,7 +346,7 @@ namespace BelneLia.AspenCxs
 
         private readonly System.Collections.Generic.Dictionary<string, object> _values = new System.Collections.Generic.Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
-        /// <summary>The defaults of a new child by folder, as "Folder.*.rest|attribute" (from CaseDefaults.txt).</summary>
+        /// <summary>The defaults of a new child by folder, as "Folder.*.rest|attribute", or "Folder.*|attribute" for the child's own (from CaseDefaults.txt).</summary>
         private readonly System.Collections.Generic.Dictionary<string, object> _childDefaults = new System.Collections.Generic.Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>Raised with the path and attribute of each value written through the case; the data watches follow it.</summary>
@@ -434,9 +434,10 @@ namespace BelneLia.AspenCxs
 
         /// <summary>
         /// Inserts a child: an id ("id!TYPE" gives its type too), or at a position, the entries from
-        /// there on moving one place up. Its type is kept (null where none is given), so it is a
-        /// child before it holds values, and it gets the input defaults CaseDefaults.txt names for
-        /// a child of the path. An empty id or one taken is refused.
+        /// there on moving one place up. Its type is kept (where none is given, the type
+        /// CaseDefaults.txt names for a child of the path, else null), so it is a child before it
+        /// holds values, and it gets the input defaults CaseDefaults.txt names for a child of the
+        /// path. An empty id or one taken is refused.
         /// </summary>
         private object InsertChild(string path, object child)
         {
@@ -447,7 +448,7 @@ namespace BelneLia.AspenCxs
                 throw new CxsException("Cannot insert '" + parts[0] + "' under " + path + ": the id is empty or taken.");
             _values[path + "." + parts[0] + "|type"] = parts.Length > 1 ? parts[1] : null;
             string any = path + ".*";
-            foreach (var pair in _childDefaults.Where(d => d.Key.StartsWith(any + ".", StringComparison.OrdinalIgnoreCase)))
+            foreach (var pair in _childDefaults.Where(d => d.Key.StartsWith(any + ".", StringComparison.OrdinalIgnoreCase) || parts.Length == 1 && d.Key.StartsWith(any + "|", StringComparison.OrdinalIgnoreCase)))
                 _values[path + "." + parts[0] + pair.Key.Substring(any.Length)] = pair.Value;
             return true;
         }
@@ -536,10 +537,11 @@ namespace BelneLia.AspenCxs
 
         /// <summary>
         /// Reads values, one a line; a "ChildIds" value is the child ids of the record it names, read
-        /// when asked, and a path with "*" for a child's id ("Folder.*.Input.X") is a default of each
-        /// child inserted under that folder. Where writeChanges is set, a value that differs from the
-        /// one kept is written as through the case (raising the data watches), and once all are read
-        /// the options that are the child ids of a folder the values added fall under are raised.
+        /// when asked, and a path with "*" for a child's id ("Folder.*.Input.X", or "Folder.*" for the
+        /// child's own type) is a default of each child inserted under that folder. Where
+        /// writeChanges is set, a value that differs from the one kept is written as through the
+        /// case (raising the data watches), and once all are read the options that are the child
+        /// ids of a folder the values added fall under are raised.
         /// </summary>
         private void Read(System.IO.TextReader reader, bool writeChanges = false)
         {
@@ -559,7 +561,7 @@ namespace BelneLia.AspenCxs
                     value = Convert.ChangeType(Unescape(parts[3]), (TypeCode)Enum.Parse(typeof(TypeCode), parts[2]), CultureInfo.InvariantCulture);
                 object kept;
                 bool added = !_values.TryGetValue(parts[0] + "|" + parts[1], out kept);
-                if (parts[0].Contains(".*."))
+                if (parts[0].Contains(".*.") || parts[0].EndsWith(".*"))
                     _childDefaults[parts[0] + "|" + parts[1]] = value;
                 else if (writeChanges && !(Equals(kept, value) || kept is string[] && value is string[] && ((string[])kept).SequenceEqual((string[])value)))
                     BatchSet(parts[0], parts[1], value);
