@@ -150,6 +150,7 @@ namespace BelneLia.LanroVex.Infrastructure
         {
             _container.RegisterInstance<IColumnAnalyzerModel>(new NoColumnAnalyzer());
             _container.RegisterInstance<IModelLibraryPresenter>(new NoModelLibrary());
+            _container.RegisterInstance<IPrintPresenter>(new PrintPresenter(_container));
         }
 
         private sealed class NoColumnAnalyzer : IColumnAnalyzerModel
@@ -1061,6 +1062,124 @@ namespace BelneLia.LanroVex.Infrastructure
         void DoPrintPreview();
 
         void DoPrintSetup();
+    }
+
+    /// <summary>
+    /// Prints the active screen of the shell's active window. Each job is the screen's own where it
+    /// does it (through IPrintSupport where the screen implements it); otherwise WPF's print dialog
+    /// prints the screen's pages for the printable area (the screen itself where it gives none), on
+    /// the printer and page that Page Setup chose last.
+    /// </summary>
+    public partial class PrintPresenter : IPrintPresenter
+    {
+        private readonly IUnityContainer _container;
+
+        // Kept from job to job, so the queue and ticket chosen in Page Setup serve the next print.
+        private readonly System.Windows.Controls.PrintDialog _printDialog = new System.Windows.Controls.PrintDialog();
+
+        public PrintPresenter(IUnityContainer container)
+        {
+            _container = container;
+        }
+
+        public bool CanPrint
+        {
+            get
+            {
+                ScreenContentControl screen = ActiveScreen;
+                return screen != null && (screen is IPrintSupport support ? support.CanPrint : screen.CanPrint);
+            }
+        }
+
+        public bool CanPrintPreview
+        {
+            get
+            {
+                ScreenContentControl screen = ActiveScreen;
+                return screen != null && (screen is IPrintSupport support ? support.CanPrintPreview : screen.CanPrintPreview);
+            }
+        }
+
+        public bool CanPrintSetup
+        {
+            get { return ActiveScreen != null; }
+        }
+
+        public void DoPrint()
+        {
+            ScreenContentControl screen = ActiveScreen;
+            if (screen == null || (screen is IPrintSupport support ? support.DoCustomPrint() : screen.DoCustomPrint()))
+                return;
+            if (_printDialog.ShowDialog() != true)
+                return;
+            System.Windows.Documents.FixedDocument document = CreateDocument(screen);
+            if (document != null)
+                _printDialog.PrintDocument(document.DocumentPaginator, screen.Header);
+            else
+                _printDialog.PrintVisual(screen, screen.Header);
+        }
+
+        public void DoPrintPreview()
+        {
+            ScreenContentControl screen = ActiveScreen;
+            if (screen == null || (screen is IPrintSupport support ? support.DoCustomPrintPreview() : screen.DoCustomPrintPreview()))
+                return;
+            // Where the screen gives no pages, the preview shows the screen as it is printed, on one page.
+            System.Windows.Documents.FixedDocument document = CreateDocument(screen)
+                ?? CreateDocument(new FrameworkElement[] { new System.Windows.Shapes.Rectangle { Width = screen.ActualWidth, Height = screen.ActualHeight, Fill = new VisualBrush(screen) } });
+            var preview = new Window
+            {
+                Title = screen.Header,
+                Owner = Window.GetWindow(screen),
+                Content = new System.Windows.Controls.DocumentViewer { Document = document }
+            };
+            preview.ShowDialog();
+        }
+
+        public void DoPrintSetup()
+        {
+            ScreenContentControl screen = ActiveScreen;
+            if (screen == null || (screen is IPrintSupport support ? support.DoCustomPrintSetup() : screen.DoCustomPrintSetup()))
+                return;
+            _printDialog.ShowDialog();
+        }
+
+        private ScreenContentControl ActiveScreen
+        {
+            get
+            {
+                IShellMainWindow window = _container.Resolve<IShellApplication>().ActiveWindow;
+                return window == null ? null : window.ActiveScreen;
+            }
+        }
+
+        /// <summary>The screen's pages for the printable area as one fixed document; null where it gives none.</summary>
+        private System.Windows.Documents.FixedDocument CreateDocument(ScreenContentControl screen)
+        {
+            var size = new Size(_printDialog.PrintableAreaWidth, _printDialog.PrintableAreaHeight);
+            return CreateDocument(screen is IPrintSupport support ? support.GeneratePrintPages(size) : screen.GeneratePrintPages(size));
+        }
+
+        /// <summary>The elements given, each on a page of the printable area; null where there are none.</summary>
+        private System.Windows.Documents.FixedDocument CreateDocument(IEnumerable<FrameworkElement> pages)
+        {
+            var size = new Size(_printDialog.PrintableAreaWidth, _printDialog.PrintableAreaHeight);
+            System.Windows.Documents.FixedDocument document = null;
+            foreach (FrameworkElement page in pages)
+            {
+                if (document == null)
+                {
+                    document = new System.Windows.Documents.FixedDocument();
+                    document.DocumentPaginator.PageSize = size;
+                }
+                var fixedPage = new System.Windows.Documents.FixedPage { Width = size.Width, Height = size.Height };
+                fixedPage.Children.Add(page);
+                fixedPage.Measure(size);
+                fixedPage.Arrange(new Rect(size));
+                document.Pages.Add(new System.Windows.Documents.PageContent { Child = fixedPage });
+            }
+            return document;
+        }
     }
 
     public partial class RibbonButtonChrome : System.Windows.Controls.ContentControl
