@@ -150,6 +150,7 @@ namespace BelneLia.LanroVex.Infrastructure
         {
             _container.RegisterInstance<IColumnAnalyzerModel>(new NoColumnAnalyzer());
             _container.RegisterInstance<IModelLibraryPresenter>(new NoModelLibrary());
+            _container.RegisterInstance<IMolecularEditorPresenter>(new EmptyMolecularEditor());
         }
 
         private sealed class NoColumnAnalyzer : IColumnAnalyzerModel
@@ -169,6 +170,15 @@ namespace BelneLia.LanroVex.Infrastructure
             public void CloseModelLibraryPalette() { }
             public bool CanAppendToTemplate(object rootModel, object node) { return false; }
             public void AppendToTemplate(object rootModel, object node) { }
+        }
+
+        /// <summary>The molecular drawing program is not here: its editor opens as an empty window titled as the ribbon's command, owned by the main window.</summary>
+        private sealed class EmptyMolecularEditor : IMolecularEditorPresenter
+        {
+            public void SimplyOpenMolecularEditor()
+            {
+                new Window { Title = "Molecular Editor", Owner = Application.Current.MainWindow, Width = 640, Height = 480, WindowStartupLocation = WindowStartupLocation.CenterOwner }.Show();
+            }
         }
     }
 
