@@ -13,6 +13,7 @@ namespace BelneLia.LanroVex.Infrastructure
     using BelneLia.Visualisation.CommonShell;
     using Microsoft.Practices.Unity;
     using System.Collections.Generic;
+    using System.Linq;
     using System.Windows.Input;
     using System.Windows.Media;
     using Microsoft.Practices.Composite.Presentation.Events;
@@ -150,6 +151,7 @@ namespace BelneLia.LanroVex.Infrastructure
         {
             _container.RegisterInstance<IColumnAnalyzerModel>(new NoColumnAnalyzer());
             _container.RegisterInstance<IModelLibraryPresenter>(new NoModelLibrary());
+            _container.RegisterInstance<IStreamReportPresenter>(new StreamReportPresenter(_container));
         }
 
         private sealed class NoColumnAnalyzer : IColumnAnalyzerModel
@@ -1575,8 +1577,6 @@ namespace BelneLia.LanroVex.Infrastructure
         IEnumerable<System.Tuple<string, string>> GetStreamGroups();
 
         bool CanOpenReport(object flowsheetContext, string streamGroup);
-
-        void OpenStreamSummaryReport(object flowsheetContext, string mainNodePath, object streamGroup);
     }
 
     public partial class StreamGroupInfo
@@ -1811,6 +1811,87 @@ namespace BelneLia.LanroVex.Infrastructure
 
         /// <summary>Opens the stream summary for the context (the flowsheet's context type), the node path and the stream group.</summary>
         void OpenStreamSummaryReport(System.Enum context, string mainNodePath, object streamGroup);
+    }
+
+    /// <summary>
+    /// The stream report library's presenter (the library is not here): the stream groups the
+    /// browser's Stream Groups folder shows, no templates of its own beyond the default the settings
+    /// keep, and the stream summary form opened through the document as a browser click opens it.
+    /// </summary>
+    public partial class StreamReportPresenter : IStreamReportPresenter
+    {
+        private readonly IUnityContainer _container;
+
+        public StreamReportPresenter(IUnityContainer container)
+        {
+            _container = container;
+        }
+
+        /// <summary>The default template the settings keep, where one is kept.</summary>
+        public IList<string> GetTemplates(bool includeDefault)
+        {
+            var templates = new List<string>();
+            string template = GetDefaultTemplate();
+            if (!string.IsNullOrEmpty(template))
+                templates.Add(template);
+            return templates;
+        }
+
+        public string GetDefaultTemplate()
+        {
+            return SystemEnvironment.ApplicationSettings.DefaultStreamSummaryTemplate;
+        }
+
+        /// <summary>The built-in groups, then the case's own (from the program's stream group presenter): caption and key.</summary>
+        public IEnumerable<Tuple<string, string>> GetStreamGroups()
+        {
+            var groups = new List<Tuple<string, string>>
+            {
+                Tuple.Create(BelneLia.LanroVex.Localization.GridFormsResources.StreamReport_StreamGroup_BuiltIn_All, "ALL"),
+                Tuple.Create(BelneLia.LanroVex.Localization.GridFormsResources.StreamReport_StreamGroup_BuiltIn_Feeds, "FEEDS"),
+                Tuple.Create(BelneLia.LanroVex.Localization.GridFormsResources.StreamReport_StreamGroup_BuiltIn_Initialized, "INITIAL"),
+                Tuple.Create(BelneLia.LanroVex.Localization.GridFormsResources.StreamReport_StreamGroup_BuiltIn_Products, "PRODUCTS"),
+                Tuple.Create(BelneLia.LanroVex.Localization.GridFormsResources.StreamReport_StreamGroup_BuiltIn_Tears, "TEARS"),
+                Tuple.Create(BelneLia.LanroVex.Localization.GridFormsResources.StreamReport_StreamGroup_BuiltIn_Boundary, "BOUNDARY"),
+                Tuple.Create(BelneLia.LanroVex.Localization.GridFormsResources.StreamReport_StreamGroup_BuiltIn_Charge, "CHARGE")
+            };
+            foreach (StreamGroupInfo group in _container.Resolve<IStreamGroupPresenter>().GetAllUserDefinedGroups())
+                groups.Add(Tuple.Create(group.Name, group.Name));
+            return groups;
+        }
+
+        /// <summary>Holds in a flowsheet context (any but None).</summary>
+        public bool CanOpenReport(object flowsheetContext, string streamGroup)
+        {
+            return flowsheetContext != null && flowsheetContext.ToString() != "None";
+        }
+
+        /// <summary>
+        /// Publishes the stream summary form that Results Summary > Streams names, on the data path
+        /// of the main node ("Blocks.H1.Blocks.B1" is "Top.appModelV8.Blocks.H1.Data.Blocks.B1", none
+        /// the main flowsheet); a flowsheet or hierarchy context shows its Results Summary record, as
+        /// the browser does. The group chosen names the form's tab.
+        /// </summary>
+        public void OpenStreamSummaryReport(System.Enum context, string mainNodePath, object streamGroup)
+        {
+            string main = "Top.appModelV8";
+            if (!string.IsNullOrEmpty(mainNodePath))
+                main += "." + mainNodePath.Replace(".Blocks.", ".Data.Blocks.").Replace(".Streams.", ".Data.Streams.");
+            if (context.ToString() == "Flowsheet" || context.ToString() == "Hierarchy")
+                main += string.IsNullOrEmpty(mainNodePath) ? ".Results Summary" : ".Data.Results Summary";
+            string group = streamGroup as string;
+            string caption = string.IsNullOrEmpty(group) ? null : GetStreamGroups().Where(g => g.Item2 == group).Select(g => g.Item1).FirstOrDefault() ?? group;
+            var args = new BelneLia.LanroVex.Infrastructure.Events.ShowFormEventArgs
+            {
+                FormProgId = "MMStreamSum.MMStreamSum_Summar",
+                FormKey = caption == null ? main : main + "." + group,
+                Header = caption == null ? "Stream Summary" : "Stream Summary - " + caption,
+                PathKey = main,
+                ResultsOnly = true
+            };
+            args.Parameters["main"] = main;
+            _container.Resolve<Microsoft.Practices.Composite.Events.IEventAggregator>().GetEvent<BelneLia.LanroVex.Infrastructure.Events.ShowFormEvent>().Publish(args);
+        }
     }
 
     public static partial class CommandExtensions
