@@ -528,7 +528,9 @@ namespace ValvoTec
                         dataProvider.BatchSet(descriptionPath, "value", null, createPropertyDialog.Description);
 
                         // The browser navigates to the renamed node, for example BrowserPropSets
-                        // followed by a dot and the chosen id.
+                        // followed by a dot and the chosen id, once the display update has rebuilt
+                        // its children, as the browser's own New does.
+                        UnityContainer.Resolve<MMViewModel>().UpdateDisplay();
                         NavigateTo(this.NavigatorBar.SelectedGroup.Key, $"{ApwnResources.BrowserPropSets}.{currentID}");
                     }
                 }

@@ -398,6 +398,9 @@ namespace BelneLia.LanroVex.Infrastructure
         public static MMMessageBoxResult Show(Window owner, string text, string caption, MMMessageBoxButton button = MMMessageBoxButton.OK, MMMessageBoxImage image = MMMessageBoxImage.None,
             bool isExportableToExcel = false, int inDefaultButton = 0, string helpFile = null, int contextId = -1)
         {
+            // The platform's own button sets past Retry/Cancel (13 to 15), which neither box has, show as Yes, No and Cancel.
+            if ((int)button > (int)MMMessageBoxButton.RetryCancel)
+                button = MMMessageBoxButton.YesNoCancel;
             if (!Enum.IsDefined(typeof(MessageBoxButton), (int)button))
                 return (MMMessageBoxResult)System.Windows.Forms.MessageBox.Show(text, caption, (System.Windows.Forms.MessageBoxButtons)button, (System.Windows.Forms.MessageBoxIcon)image);
             MessageBoxResult result = owner != null

@@ -789,10 +789,18 @@ namespace BelneLia.LanroVex.UnmanagedWrapper
             text = value.ToString("G6", System.Globalization.CultureInfo.CurrentCulture);
         }
 
-        /// <summary>The streams of a user-defined stream group; no engine here, so none.</summary>
+        /// <summary>
+        /// The streams of a user-defined stream group: the entries of its stream list in the active
+        /// case, as the stream groups dialog writes them (no engine here to evaluate a condition).
+        /// </summary>
         public static IEnumerable<string> MMGetSelectedStreamsByGroupName(string groupName)
         {
-            return new List<string>();
+            var provider = BelneLia.AspenCxs.CxsCaseHelper.MyDataProvider;
+            string path = "Top.appModelV8.Setup.Stream-Groups." + groupName + ".Input.STREAM_LIST";
+            var streams = new List<string>();
+            foreach (string id in BelneLia.AspenCxs.CxsConverter.ValueToStringCollection(provider.BatchGet(path, "child_ids")) ?? new Collection<string>())
+                streams.Add(BelneLia.AspenCxs.CxsConverter.ValueToString(provider.BatchGet(path + "." + id, "value")));
+            return streams;
         }
 
         /// <summary>The name of the engine's cost backup file; no engine here, so none.</summary>
