@@ -155,7 +155,8 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 ScreenFactoryKey = ScreenFactoryKeys.ApwnFormContentFactory,
                 ScreenSubject = new ApwnFormScreenSubject
                 {
-                    ShowFormArgs = eventArgs
+                    ShowFormArgs = eventArgs,
+                    Key = eventArgs.FormKey
                 }
             });
         }
