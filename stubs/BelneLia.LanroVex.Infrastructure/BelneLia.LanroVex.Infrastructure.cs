@@ -1083,9 +1083,9 @@ namespace BelneLia.LanroVex.Infrastructure
 
     /// <summary>
     /// Prints the active screen of the shell's active window. Each job is the screen's own where it
-    /// does it (through IPrintSupport where the screen implements it); otherwise WPF's print dialog
-    /// prints the screen's pages for the printable area (the screen itself where it gives none), on
-    /// the printer and page that Page Setup chose last.
+    /// does it (asked through IPrintSupport, which a screen may implement again); otherwise WPF's
+    /// print dialog prints the screen's pages for the printable area (the screen itself where it
+    /// gives none), on the printer and page that Page Setup chose last.
     /// </summary>
     public partial class PrintPresenter : IPrintPresenter
     {
@@ -1103,8 +1103,8 @@ namespace BelneLia.LanroVex.Infrastructure
         {
             get
             {
-                ScreenContentControl screen = ActiveScreen;
-                return screen != null && (screen is IPrintSupport support ? support.CanPrint : screen.CanPrint);
+                IPrintSupport screen = ActiveScreen;
+                return screen != null && screen.CanPrint;
             }
         }
 
@@ -1112,8 +1112,8 @@ namespace BelneLia.LanroVex.Infrastructure
         {
             get
             {
-                ScreenContentControl screen = ActiveScreen;
-                return screen != null && (screen is IPrintSupport support ? support.CanPrintPreview : screen.CanPrintPreview);
+                IPrintSupport screen = ActiveScreen;
+                return screen != null && screen.CanPrintPreview;
             }
         }
 
@@ -1125,7 +1125,7 @@ namespace BelneLia.LanroVex.Infrastructure
         public void DoPrint()
         {
             ScreenContentControl screen = ActiveScreen;
-            if (screen == null || (screen is IPrintSupport support ? support.DoCustomPrint() : screen.DoCustomPrint()))
+            if (screen == null || ((IPrintSupport)screen).DoCustomPrint())
                 return;
             if (_printDialog.ShowDialog() != true)
                 return;
@@ -1139,11 +1139,11 @@ namespace BelneLia.LanroVex.Infrastructure
         public void DoPrintPreview()
         {
             ScreenContentControl screen = ActiveScreen;
-            if (screen == null || (screen is IPrintSupport support ? support.DoCustomPrintPreview() : screen.DoCustomPrintPreview()))
+            if (screen == null || ((IPrintSupport)screen).DoCustomPrintPreview())
                 return;
             // Where the screen gives no pages, the preview shows the screen as it is printed, on one page.
             System.Windows.Documents.FixedDocument document = CreateDocument(screen)
-                ?? CreateDocument(new FrameworkElement[] { new System.Windows.Shapes.Rectangle { Width = screen.ActualWidth, Height = screen.ActualHeight, Fill = new VisualBrush(screen) } });
+                ?? CreateDocument(new FrameworkElement[] { new System.Windows.Shapes.Rectangle { Width = screen.ActualWidth, Height = screen.ActualHeight, Fill = new VisualBrush(screen) } }, PrintableArea);
             var preview = new Window
             {
                 Title = screen.Header,
@@ -1155,8 +1155,8 @@ namespace BelneLia.LanroVex.Infrastructure
 
         public void DoPrintSetup()
         {
-            ScreenContentControl screen = ActiveScreen;
-            if (screen == null || (screen is IPrintSupport support ? support.DoCustomPrintSetup() : screen.DoCustomPrintSetup()))
+            IPrintSupport screen = ActiveScreen;
+            if (screen == null || screen.DoCustomPrintSetup())
                 return;
             _printDialog.ShowDialog();
         }
@@ -1170,17 +1170,21 @@ namespace BelneLia.LanroVex.Infrastructure
             }
         }
 
-        /// <summary>The screen's pages for the printable area as one fixed document; null where it gives none.</summary>
-        private System.Windows.Documents.FixedDocument CreateDocument(ScreenContentControl screen)
+        private Size PrintableArea
         {
-            var size = new Size(_printDialog.PrintableAreaWidth, _printDialog.PrintableAreaHeight);
-            return CreateDocument(screen is IPrintSupport support ? support.GeneratePrintPages(size) : screen.GeneratePrintPages(size));
+            get { return new Size(_printDialog.PrintableAreaWidth, _printDialog.PrintableAreaHeight); }
         }
 
-        /// <summary>The elements given, each on a page of the printable area; null where there are none.</summary>
-        private System.Windows.Documents.FixedDocument CreateDocument(IEnumerable<FrameworkElement> pages)
+        /// <summary>The screen's pages for the printable area as one fixed document; null where it gives none.</summary>
+        private System.Windows.Documents.FixedDocument CreateDocument(IPrintSupport screen)
         {
-            var size = new Size(_printDialog.PrintableAreaWidth, _printDialog.PrintableAreaHeight);
+            Size size = PrintableArea;
+            return CreateDocument(screen.GeneratePrintPages(size), size);
+        }
+
+        /// <summary>The elements given, each on a page of the given size; null where there are none.</summary>
+        private static System.Windows.Documents.FixedDocument CreateDocument(IEnumerable<FrameworkElement> pages, Size size)
+        {
             System.Windows.Documents.FixedDocument document = null;
             foreach (FrameworkElement page in pages)
             {

@@ -883,7 +883,7 @@ namespace BelneLia.Visualisation.CommonShell
     }
 
     /// <summary>The content of one screen of the shell, with its subject, zoom, print and close hooks.</summary>
-    public partial class ScreenContentControl : UserControl
+    public partial class ScreenContentControl : UserControl, IPrintSupport
     {
         public static readonly DependencyProperty HeaderProperty =
             DependencyProperty.Register("Header", typeof(string), typeof(ScreenContentControl));
