@@ -337,11 +337,18 @@ namespace BelneLia.LanroVex
                 else if (command.Contains("wss"))
                 {
                     var arr = command.Split(' ');
-                    SaveTranscript(arr[1]);
+                    if (arr.Length > 1)
+                    {
+                        SaveTranscript(arr[1]);
+                    }
                 }
                 else if (command.Contains("wsc"))
                 {
                     var arr = command.Split(' ');
+                    if (arr.Length < 2)
+                    {
+                        return true;
+                    }
                     TextWriter tw = new StreamWriter(ResolveFilename(arr[1]));
                     foreach (string s in this.CommandHistory)
                     {
@@ -409,8 +416,8 @@ namespace BelneLia.LanroVex
                 // whole buffer is then parsed again.
                 if (s.StartsWith("..."))
                 {
-                    s = s.Substring(4);
-                    _multilineCode += Environment.NewLine + s;
+                    _multilineCode += Environment.NewLine + s.Substring(4);
+                    s = _multilineCode;
                     source = _scriptEngine.CreateScriptSourceFromString(_multilineCode, SourceCodeKind.AutoDetect);
                 }
                 else
