@@ -28,6 +28,11 @@ namespace BelneLia.LanroVex
             this._textBox.Dispatcher.BeginInvoke(new UiSwitcherFromIoRedirects(this.UpdateUiFromDispatcherForWrite), value);
         }
 
+        public override void Write(char value)
+        {
+            this.Write(value.ToString());
+        }
+
         private void UpdateUiFromDispatcherForWrite(string value)
         {
             // Line feeds are stripped from plain writes, so line breaks reach the box only through
