@@ -461,8 +461,15 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard.EDR
             // DTDs are ignored and no resolver is set, so parsing never fetches external
             // references.
             var settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null };
-            using (var reader = XmlReader.Create(filePath, settings))
-                doc = XDocument.Load(reader).Root;
+            try
+            {
+                using (var reader = XmlReader.Create(filePath, settings))
+                    doc = XDocument.Load(reader).Root;
+            }
+            catch (XmlException)
+            {
+                doc = null;
+            }
             if (doc != null)
             {
                 XElement eleApp;
