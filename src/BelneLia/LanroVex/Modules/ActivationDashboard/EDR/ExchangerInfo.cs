@@ -269,9 +269,7 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard.EDR
         {
             get
             {
-                // This reads the type through _case, which is null for a .bkp, so this property
-                // needs a loaded case.
-                string nodeType = CxsConverter.ValueToString(_case.BatchGet(_block.Path, "type"));
+                string nodeType = _case != null ? CxsConverter.ValueToString(_case.BatchGet(_block.Path, "type")) : _block.NodeType;
                 if (!EdrActivationAgent.Models.ContainsKey(nodeType))
                 {
                     return false;
@@ -876,11 +874,13 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard.EDR
         /// </summary>
         void ResolveBlockNames(string cxsParentPath, List<string> list)
         {
-            IList<string> children = CxsConverter.ValueToStringCollection(_case.BatchGet(cxsParentPath, "child_ids"));
+            IList<string> children = _case != null
+                ? CxsConverter.ValueToStringCollection(_case.BatchGet(cxsParentPath, "child_ids"))
+                : ChildIdsFromBlock(cxsParentPath);
             foreach (string name in children)
             {
                 string cxsPath = cxsParentPath + "." + name;
-                CxsNode node = _case.ResolveNode(cxsPath);
+                CxsNode node = _case != null ? _case.ResolveNode(cxsPath) : _block.ResolveNode(cxsPath.Substring(_block.Path.Length + 1));
                 string nodeType = node.NodeType;
                 if (EdrActivationAgent.Models.ContainsKey(nodeType))
                 {
@@ -907,6 +907,20 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard.EDR
             }
         }
 
+        private IList<string> ChildIdsFromBlock(string cxsPath)
+        {
+            List<string> ids = new List<string>();
+            CxsNode parent = _block.ResolveNode(cxsPath.Substring(_block.Path.Length + 1));
+            if (parent != null && parent.ChildNodes != null)
+            {
+                foreach (var child in parent.ChildNodes)
+                {
+                    ids.Add(child.Id.ToString());
+                }
+            }
+            return ids;
+        }
+
         /// <summary>
         /// This converts an EDR SI value into the current unit set's unit for area or enthalpy
         /// flow. convertedVar stays null when there is no case, when either unit is unmapped, or
@@ -915,11 +929,10 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard.EDR
         /// </summary>
         public void ConvertUnit(EDRActivateVariable sourceVar, out EDRActivateVariable convertedVar)
         {
-            UpdateUserDefinedUOMToMap();
-
             convertedVar = null;
             if (sourceVar != null && _case != null)
             {
+                UpdateUserDefinedUOMToMap();
                 try
                 {
                     Dictionary<EDRActivateQuantityType, string> dic = GetCurrentUnitDic();
