@@ -417,11 +417,9 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard
                 AcsBlock block = flowsheet.Blocks.ValueAtLocation(nBlock);
                 if (block != null)
                 {
-                    if (block.SubFlowsheets != null)
-                    {
                         // Columns are reported as single blocks even when they hold a Simulation
                         // sub-flowsheet; other hierarchy blocks are expanded.
-                        if ((block.SubFlowsheets.FindID("Simulation") != -1) && (string.Compare(block.ObjectType(), "Column") != 0))
+                        if ((block.SubFlowsheets != null) && (block.SubFlowsheets.FindID("Simulation") != -1) && (string.Compare(block.ObjectType(), "Column") != 0))
                         {
                             AcsFlowsheet sub = block.SubFlowsheets.ValueAt("Simulation");
                             if (sub != null && sub.Record != null)
@@ -457,7 +455,6 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard
                                     break;
                             }
                         }
-                    }
                 }
             }
         }
