@@ -348,7 +348,7 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard
                     continue;
                 }
 
-                if (blk.SubFlowsheets.FindID("Simulation") != -1)
+                if (blk.SubFlowsheets != null && blk.SubFlowsheets.FindID("Simulation") != -1)
                 {
                     AcsFlowsheet fssim = blk.SubFlowsheets.ValueAt("Simulation");
                     if (fssim.Record == null)
@@ -668,8 +668,8 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard
         }
 
         /// <summary>
-        /// Never returns 0: equal values give 1. A missing value makes the nullable "&lt;" false
-        /// and so also gives 1. An unknown category sorts by utility cost.
+        /// Equal values give 0. A missing value sorts before any present value. An unknown
+        /// category sorts by utility cost.
         /// </summary>
         public int Compare(AcsUoBlock x, AcsUoBlock y)
         {
@@ -678,34 +678,19 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard
             switch (_category)
             {
                 case OverlayDataCategory._opcost:
-                    if (x.UtilityCost < y.UtilityCost)
-                    {
-                        icompare = -1;
-                    }
+                    icompare = Nullable.Compare(x.UtilityCost, y.UtilityCost);
                     break;
                 case OverlayDataCategory._capcost:
-                    if (x.EquipmentCost < y.EquipmentCost)
-                    {
-                        icompare = -1;
-                    }
+                    icompare = Nullable.Compare(x.EquipmentCost, y.EquipmentCost);
                     break;
                 case OverlayDataCategory._installcost:
-                    if (x.InstalledCost < y.InstalledCost)
-                    {
-                        icompare = -1;
-                    }
+                    icompare = Nullable.Compare(x.InstalledCost, y.InstalledCost);
                     break;
                 case OverlayDataCategory._weight:
-                    if (x.Weight < y.Weight)
-                    {
-                        icompare = -1;
-                    }
+                    icompare = Nullable.Compare(x.Weight, y.Weight);
                     break;
                 default:
-                    if (x.UtilityCost < y.UtilityCost)
-                    {
-                        icompare = -1;
-                    }
+                    icompare = Nullable.Compare(x.UtilityCost, y.UtilityCost);
                     break;
             }
             return icompare;
