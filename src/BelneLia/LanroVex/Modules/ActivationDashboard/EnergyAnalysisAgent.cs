@@ -944,7 +944,7 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard
             }
             set
             {
-                _isActivationDone = true;
+                _isActivationDone = value;
             }
         }
 
@@ -956,7 +956,7 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard
             }
             set
             {
-                _isGenerationDone = true;
+                _isGenerationDone = value;
             }
         }
     }
