@@ -2522,15 +2522,15 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         /// <summary>
         /// Reads "a,b)" starting at pos, the star position in the mask, so the name must share the
         /// mask's prefix length. Mask "X(*,*)" with name "X(12,3)" gives 12 and 3. An index that
-        /// fails to parse stays at 99999. Returns false when no ')' follows the first character
-        /// after pos, or when an index parses as -99999.
+        /// fails to parse stays at -99999. Returns false when no ')' follows the first character
+        /// after pos, or when an index fails to parse or parses as -99999.
         /// </summary>
         private bool FindPairIdexes(string sName, int pos, ref int iIndx1, ref int iIndx2)
         {
             bool retval = false;
             int firsterr = (int) (-99999);
-            iIndx1 = - firsterr; 
-            iIndx2 = - firsterr; 
+            iIndx1 = firsterr; 
+            iIndx2 = firsterr; 
             int iRpos = 0;
             string sleft2 = "";
 
