@@ -1598,6 +1598,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                         (_activeDocument as ApwnDocument).OnWaitCursor(0); // wait cursor off
                         oldCompoundWorkingDir = (_activeDocument as ApwnDocument).CompoundDocWorkingDirectory;
                         CloseDocument(_activeDocument, true);
+                        ActiveDocument = null;
                     }
                     if (!String.IsNullOrEmpty(oldCompoundWorkingDir))
                     {
@@ -1948,6 +1949,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                         (_activeDocument as ApwnDocument).OnWaitCursor(0); // wait cursor off
                         oldCompoundWorkingDir = (_activeDocument as ApwnDocument).CompoundDocWorkingDirectory;
                         CloseDocument(_activeDocument, true);
+                        ActiveDocument = null;
                     }
                     if (!String.IsNullOrEmpty(oldCompoundWorkingDir))
                     {
@@ -2852,6 +2854,8 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 }
                 if (string.IsNullOrEmpty(strSourceFilePath) || !File.Exists(strSourceFilePath))
                 {
+                    document.Dispose();
+                    _inOpenOrNew = false; // Enable the command when copying the case fails
                     return false;
                 }
 
@@ -2901,7 +2905,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
             // When the loaded case path differs from the single tracked temp entry, that path is
             // tracked too, so both are deleted on close unless saved.
-            if (DictionaryCopiedTempFileOrDirectory != null && DictionaryCopiedTempFileOrDirectory.Count == 1 && DictionaryCopiedTempFileOrDirectory.Any(kvp => document.Case != null && !string.Equals(document.Case.CaseFullFilePath, kvp.Key, StringComparison.InvariantCultureIgnoreCase)))
+            if (bCopyToTemp && DictionaryCopiedTempFileOrDirectory != null && DictionaryCopiedTempFileOrDirectory.Count == 1 && DictionaryCopiedTempFileOrDirectory.Any(kvp => document.Case != null && !string.Equals(document.Case.CaseFullFilePath, kvp.Key, StringComparison.InvariantCultureIgnoreCase)))
             {
                 DictionaryCopiedTempFileOrDirectory.Add(document.Case.CaseFullFilePath, false);
             }
