@@ -214,6 +214,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             catch (Exception)
             {
                 //Ignore exception  
+                Package_Close();
             }//END try - catch
 
             if (bOpened == true)
