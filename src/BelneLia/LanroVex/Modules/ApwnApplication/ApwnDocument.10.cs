@@ -314,12 +314,16 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             string strHappBlockNodePath = string.Empty;
 
             // iBgn moves past ".Blocks." (8 characters) on each pass, so the next search starts
-            // after it. A path with no '.' after the last block name gives an iEnd of -1, and
-            // Substring then throws.
+            // after it. A path with no '.' after the last block name ends that name at the end of
+            // the path.
             for (int iBgn = strBlockPath.IndexOf(".Blocks.", 0); iBgn >= 0; iBgn = strBlockPath.IndexOf(".Blocks.", iBgn))
             {
                 iBgn += 8;
                 int iEnd = strBlockPath.IndexOf('.', iBgn);
+                if (iEnd < 0)
+                {
+                    iEnd = strBlockPath.Length;
+                }
                 if (sHierPath != string.Empty)
                 {
                     sHierPath += ".";
@@ -455,6 +459,10 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             {
                 iBgn += 8;
                 int iEnd = strBlockPath.IndexOf('.', iBgn);
+                if (iEnd < 0)
+                {
+                    iEnd = strBlockPath.Length;
+                }
                 if (sHierPath != string.Empty)
                 {
                     sHierPath += ".";
