@@ -497,7 +497,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             sSizingError = equip.SizingErrors;
             sEvaluationError = equip.EvaluationErrors;
             //Parentname.tag changes
-            if (!string.IsNullOrEmpty(block.ID))
+            if (!string.IsNullOrEmpty(sTag))
             {
                 string strTag = sTag;
                 // Only the "ID-" form is stripped here, not "ID - ". With a tag "B1-E1" and ID
@@ -652,7 +652,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             foreach (var sBlockID in arrayOfPartialFlowsheetBlocksToCost)
             {
                 AcsBlock acsBlock = acsFlowsheet.SimulationBlockFromPath(sBlockID);
-                if (acsBlock != null && acsBlock.SubFlowsheets != null && acsBlock.Record != null)
+                if (acsBlock != null && acsBlock.Record != null)
                 {
                     EquipmentCostItem topCostItem = GetBlockCostData(acsBlock, sBlockID); 
                     if (topCostItem != null)
@@ -711,9 +711,9 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             foreach (var sBlockID in lstSelectedBlocks)
             {
                 AcsBlock acsBlock = acsFlowsheet.SimulationBlockFromPath(sBlockID);
-                if (acsBlock == null || acsBlock.Record == null || acsBlock.SubFlowsheets == null)
+                if (acsBlock == null || acsBlock.Record == null)
                     continue; 
-                int xyz = acsBlock.SubFlowsheets.FindID("Simulation");
+                int xyz = acsBlock.SubFlowsheets == null ? -1 : acsBlock.SubFlowsheets.FindID("Simulation");
                 string typeofBlock = acsBlock.ObjectType();
                 bool bIsDumeyBlock = false;
                 if (typeofBlock.ToString() == "APRadFrac" || typeofBlock.ToString() == "APPetroFrac")
@@ -758,12 +758,12 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             for (int index = 0; index < nNumberofBlocks; ++index)
             {
                 AcsBlock block = flowsheet.Blocks.ValueAtLocation(index);
-                if (null == block || block.Record == null || block.SubFlowsheets == null)
+                if (null == block || block.Record == null)
                 {
                     continue;
                 }
 
-                int hasSimulation = block.SubFlowsheets.FindID("Simulation");
+                int hasSimulation = block.SubFlowsheets == null ? -1 : block.SubFlowsheets.FindID("Simulation");
                 // Once the type equals "Hierarchy", the "Column" test always holds as well.
                 if (hasSimulation != -1 && string.Compare(block.ObjectType(), "Hierarchy") == 0 && string.Compare(block.ObjectType(), "Column") != 0)
                 {
