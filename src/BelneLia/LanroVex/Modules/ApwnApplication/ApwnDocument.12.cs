@@ -66,9 +66,8 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 }
             }
 
-            // No active group: the method returns before the reset pass, so styles left by groups
-            // that are now inactive stay as they are.
-            if (dicGroupNameToStreamDictionary.Count <= 0)
+            // No active group and no stream: there is nothing to style or clear.
+            if (dicGroupNameToStreamDictionary.Count <= 0 && lstAllStreams.Count <= 0)
             {
                 return;
             }
