@@ -37,7 +37,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         {
 
             // A return inside the loop drops every later message in the same batch. The
-            // ObjectSolving branches and the early returns for IsAspenProperties and null
+            // early returns for IsAspenProperties and null
             // MessageData do this, so put new handlers that must always run ahead of them.
             foreach (CxsMessage msg in e.Messages)
             {
@@ -80,21 +80,21 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                     {
                         // With two or more items the object name is the second item. With one item
                         // it is the first. With none, the solving object is cleared. Each case
-                        // returns, so the rest of the batch is dropped.
+                        // then moves on to the next message in the batch.
                         if (msg.MessageDataCount == 0)
                         {
                             ObjectSolving = null;
-                            return;
+                            continue;
                         }
                         else if (msg.MessageDataCount > 1)
                         {
                             ObjectSolving = msg.MessageData[1] as string;
-                            return;
+                            continue;
                         }
                         else
                         {
                             ObjectSolving = msg.MessageData[0] as string;
-                            return;
+                            continue;
                         }
                     }
                     else if (msg.Number == (int)MessageId.StatusMessage)
@@ -270,9 +270,15 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                             {
                                 try
                                 {
-                                    (Application as ApwnApplication).OnSaveEvent(strFileName);
-                                    resetModifyFlag();
-                                    _case.InvokeAction("Top.appModelV8.Custom Actions", "WaitForEventFinished", true);
+                                    try
+                                    {
+                                        (Application as ApwnApplication).OnSaveEvent(strFileName);
+                                    }
+                                    finally
+                                    {
+                                        resetModifyFlag();
+                                        _case.InvokeAction("Top.appModelV8.Custom Actions", "WaitForEventFinished", true);
+                                    }
                                 }
                                 catch (System.Exception)
                                 {
