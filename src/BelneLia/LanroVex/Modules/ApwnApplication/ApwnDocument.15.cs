@@ -112,7 +112,10 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             // broadcast below. Remove(0, 8) strips the 8-character prefix.
             if (message.StartsWith("BatchRun"))
             {
-                window.UpdateBatchStatus(message);
+                if (window != null)
+                {
+                    window.UpdateBatchStatus(message);
+                }
                 message = message.Remove(0, 8);
             }
             else
