@@ -362,8 +362,11 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication {
                                 // The flag is raised only around this write, so a run class change
                                 // caused by a mode switch is kept apart from user input changes.
                                 SuppressEAHelperInputChanged = true;
-                                _provider.BatchSet(@"Top.appModelV8.Setup.Main.Input.RUN_CLASS", @"value", null, ProperitesRunclass);
-                                SuppressEAHelperInputChanged = false;
+                                try {
+                                    _provider.BatchSet(@"Top.appModelV8.Setup.Main.Input.RUN_CLASS", @"value", null, ProperitesRunclass);
+                                } finally {
+                                    SuppressEAHelperInputChanged = false;
+                                }
                             }
                         } catch (Exception) {
                             //no need to catch, since most Apwn file doesn't allow access to RunClass
