@@ -72,7 +72,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                         var dataCollect = new System.Runtime.InteropServices.ComTypes.CONNECTDATA[1];
                         // Returns the first connected sink that implements IAPFSAdviseSink, or
                         // null when there is none.
-                        while (enumConnections.Next(1, dataCollect, IntPtr.Zero) >= 0)
+                        while (enumConnections.Next(1, dataCollect, IntPtr.Zero) == 0)
                         {
                             if (dataCollect[0].pUnk is IAPFSAdviseSink provider)
                             {
@@ -839,6 +839,10 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                     if ((!isCostCaculationAllowed) && (EconomicAnalysisAgent != null))
                     {
                         EconomicAnalysisAgent.IsEconomicEvaluationBusy = false;
+                    }
+                    if (!isCostCaculationAllowed)
+                    {
+                        economicsRunning = false;
                     }
 
                     if (isCostCaculationAllowed)
