@@ -787,11 +787,17 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 this.SolutionMode = ApwnResources.EoRibSmMode;
             }
 
-            // Refresh stays suspended only for the import call. If Import throws, it is left set
-            // to true.
+            // Refresh stays suspended only for the import call. If Import throws, it is still
+            // reset to false.
             this.SuspendRefresh = true;
-            this._case.InvokeAction("Top.appModelV8.Custom Actions", "Import", fileName);
-            this.SuspendRefresh = false;
+            try
+            {
+                this._case.InvokeAction("Top.appModelV8.Custom Actions", "Import", fileName);
+            }
+            finally
+            {
+                this.SuspendRefresh = false;
+            }
 
             SetDocumentFlag(false, "Form");
             this.UpdateAllForms(new UpdateAllEventArgs(), (object)this);
@@ -867,12 +873,18 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
             this.SuspendRefresh = true;
             // The helper is disposed before refresh resumes. If the import throws, SuspendRefresh
-            // stays true.
-            using (NodeHelper nodeImporHelper = new NodeHelper())
+            // is still reset to false.
+            try
             {
-                nodeImporHelper.ImportToHierarchy(fileName, strHierarchy);
+                using (NodeHelper nodeImporHelper = new NodeHelper())
+                {
+                    nodeImporHelper.ImportToHierarchy(fileName, strHierarchy);
+                }
             }
-            this.SuspendRefresh = false;
+            finally
+            {
+                this.SuspendRefresh = false;
+            }
             
             this.UpdateAllForms(new UpdateAllEventArgs(), (object)this);
             return true;
