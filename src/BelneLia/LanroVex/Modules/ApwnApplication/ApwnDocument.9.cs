@@ -176,8 +176,10 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
        public object GetActivePFS()
       {
             var app = Application as ApwnApplication;
-            if (app != null)
-                return ((app.ActiveWindow as ValvoTecWindow).ActiveScreen as ApwnFlowsheetControl).PFSOCX;
+            var window = app != null ? app.ActiveWindow as ValvoTecWindow : null;
+            var flowsheet = window != null ? window.ActiveScreen as ApwnFlowsheetControl : null;
+            if (flowsheet != null)
+                return flowsheet.PFSOCX;
             else
                 return null;
        }
