@@ -186,7 +186,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
           {
             // The manager is picked by its runtime type name, so a renamed type falls through to
             // common handling. When _curRibbonMgr is null, every flag stays false and the special
-            // block below still runs.
+            // block below is skipped.
             switch (_curRibbonMgr.GetType().FullName)
             {
               case "WpfPLBatchSep.RibbonPlotWizardMgr":
@@ -213,7 +213,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
           #region Special Processing for some plots.
           // Get Plot Details
-          if (!plotCommonHandling)
+          if (!plotCommonHandling && _curRibbonMgr != null)
           {
             IRibbonPlotWizardType plotType = null;
             _curRibbonMgr.GetPlotType(plotTagID, ref plotType);
@@ -412,9 +412,8 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                   var.AxisGroupWithoutUnit = varSeriesVec[ic];
                 }
 
-                // cxsVarVecNames must be at least as long as cxsVarVec, or indexing throws and the
-                // outer catch swallows the error.
-                if (!string.IsNullOrWhiteSpace(cxsVarVecNames[ic]))
+                // A variable without a matching entry in cxsVarVecNames keeps its default name.
+                if (ic < cxsVarVecNames.Count && !string.IsNullOrWhiteSpace(cxsVarVecNames[ic]))
                 {
                   var.Name = cxsVarVecNames[ic];
                 }
@@ -505,7 +504,10 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                   v.DataPoints.Add(i);
                 }
 
-                v.Name = cxsVarVecNames[ic];
+                if (ic < cxsVarVecNames.Count)
+                {
+                  v.Name = cxsVarVecNames[ic];
+                }
                 factorySettings.YAxisVectors.Add(v);
               }
 
