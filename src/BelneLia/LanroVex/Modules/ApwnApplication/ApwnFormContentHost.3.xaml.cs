@@ -268,7 +268,8 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             // Results-only forms skip the refresh when both MmgSor inquiries return a positive
             // value and no forced refresh is set, unless the form is one of the two
             // column-internals results forms, which always refresh.
-            if (_eventArgs.FormProgId != "Radfrac.ColumnInternals_HydraulicResults" &&
+            if (_eventArgs != null &&
+                _eventArgs.FormProgId != "Radfrac.ColumnInternals_HydraulicResults" &&
                 _eventArgs.FormProgId !=
                     "MMRadfrac.MMRadfrac_ColumnInternals_Results" &&
                 MmgSor.MMinqrsl() > 0 && MmgSor.MMinqpgc() > 0)
