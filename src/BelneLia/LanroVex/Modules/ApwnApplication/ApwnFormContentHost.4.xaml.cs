@@ -617,10 +617,9 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
       {
            bool bRet = false;
            int iErr = -99999;
-           // The outputs start at +99999, not at iErr. So the iErr check below can never fail, and
-           // this returns true whenever a ')' is found.
-           iIndx1 = -iErr;
-           iIndx2 = -iErr;
+           // The outputs start at iErr, so an index that fails to parse makes this return false.
+           iIndx1 = iErr;
+           iIndx2 = iErr;
            int endPos = 0;
            string stemp = "";
            // This throws if pos is past the end of sName.
@@ -951,7 +950,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                  {
                     // The last Var block has no following marker, so only the next five lines are
                     // searched.
-                    p11 = p10 + 5;
+                    p11 = Math.Min(p10 + 5, len_sa);
                  }
                  else
                  {
