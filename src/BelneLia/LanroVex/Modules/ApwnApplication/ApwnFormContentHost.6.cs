@@ -232,7 +232,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             string original = args.Request.CommonBasePath;
             foreach (string skipPath in skipCommonBasePaths)
             {
-                if (original.IndexOf(skipPath) != 1)
+                if (original.IndexOf(skipPath) != -1)
                 {
                     return true;
                 }
