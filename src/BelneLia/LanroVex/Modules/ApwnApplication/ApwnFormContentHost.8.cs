@@ -763,7 +763,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 }
                 if (Plot3d & TreeVisible) {
                     plotList.Add(FormName);
-                    if (iPlot3d > 0)
+                    if (iPlot3d >= 0)
                     {
                         // Convert.ToInt32 throws FormatException if the Plot3d value is not an
                         // integer, which aborts the whole list.
