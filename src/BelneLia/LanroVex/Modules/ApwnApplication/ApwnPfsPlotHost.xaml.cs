@@ -1519,7 +1519,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
                 for (int i = 1; i < nVar; i++)
                 {
-                    string lablel = plotValue.GetInterpretedLabel(0);
+                    string lablel = plotValue.GetInterpretedLabel(i);
 
                     if (!string.IsNullOrEmpty(lablel))
                     {
@@ -2123,7 +2123,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
                 // This is built in the form that LoadPlotSetting and LoadPlotData read. Settings
                 // go in as element text, so LoadPlotSetting takes its text branch.
-                string strplotdata = "<Plot><PlotSettings>\n" + setting + "</PlotSettings>";
+                string strplotdata = "<Plot><PlotSettings>\n" + System.Security.SecurityElement.Escape(setting) + "</PlotSettings>";
                 strplotdata = strplotdata + "<PlotData>\n" + XYdata + "</PlotData></Plot>";
 
                 // The control is cleared before reloading, so no columns or points from the
@@ -2300,7 +2300,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
             for (int i = 0; i < plotValue.Variables; i++)
             {
-                plot.SetXVariable((short)(i + 1), (short)(i > plotValue.XVariables ? plotValue.XVariables : i));
+                plot.SetXVariable((short)(i + 1), (short)(i >= plotValue.XVariables ? plotValue.XVariables : i + 1));
             }
 
             for (int i = 0; i < plotValue.Variables; i++)
@@ -2421,7 +2421,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
         for (i = 0; i < y; i++)
         {
-                _plot.SetXVariable((short)(y_start + i), (short)(((i > x) ? x : i) + x_start));
+                _plot.SetXVariable((short)(y_start + i + 1), (short)(((i >= x) ? x : i + 1) + x_start));
             }
 
         for (i = 0; i < y; i++)
@@ -2480,11 +2480,11 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             {
                 ielem1++;
                 _plot.SetLabel((short)(ielem1 + jAxis), ystr);
-            ystr = pPlotVal.GetInterpretedYAxisTitle(ielem1);
             }
             catch (Exception)
             {
             }
+            ystr = pPlotVal.GetInterpretedYAxisTitle(ielem1);
         }
     }
 
@@ -2563,7 +2563,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             // Parametric overlays use the same curve layout as LoadPlotValues, offset by x_start
             // and y_start.
             ParametricData parData = new ParametricData();
-            for (int iP = 0; iP < tt_npoints; iP++)
+            for (int iP = 0; iP < new_npoints; iP++)
             {
                 double fVal = pPlotVal.YDataValue(0, iP);
                 parData.AddData(iP, fVal);
@@ -2693,7 +2693,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 long iAxis = pPlotVal.GetAxisMap(i);
                 for (int j = 0; j < ncurves; j++)
                 {
-                    _plot.SetAxisMap((short)((i - 1) * ncurves + j + iY_Var), (short)(iY_Var + iAxis + 1));
+                    _plot.SetAxisMap((short)((i - 1) * ncurves + j + iY_Var), (short)(jAxis + iAxis + 1));
                 }
 
                 long lineStyle = pPlotVal.GetCurveStyle(i);
@@ -3650,7 +3650,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 try
                 {
                     // The first mask sets the number of points, and each mask adds one Y column.
-                    // With no expanded mask, respathlist[0] throws, the catch swallows it, and the
+                    // With no expanded mask, respathlist[0] throws, the catch logs it, and the
                     // result stays empty.
                     int numsets = respathlist.Count;
                     isv = ((Collection<string>)(respathlist[0])).Count;
@@ -3663,7 +3663,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                         // otherwise the point index is used.
                         if (xVars.Count == ((Collection<string>)(respathlist[0])).Count)
                         {
-                            XYdata += xVars[num];
+                            XYdata += System.Security.SecurityElement.Escape(xVars[num]);
                         }
                         else
                         {
@@ -3673,7 +3673,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
                         for (int s = 0; s < numsets; s++)
                         {
-                            XYdata += ((Collection<string>)(blk_synlist[s]))[num];
+                            XYdata += System.Security.SecurityElement.Escape(((Collection<string>)(blk_synlist[s]))[num]);
 
                             if (s < numsets - 1)
                             {
@@ -3689,8 +3689,10 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                     XYdata = "<NumofPoints npoint=\"" + isv.ToString() + "\" nxvar=\"1\" nvar=\"" + numsets.ToString() + "\" />\n<Points>\n" + XYdata;
                     XYdata += "</Points>\n<XVariables Value=\"1\" />\n";
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    LogAndDisplayErrorMessage(ex, false);
+                    XYdata = "";
                 }
             }
             return XYdata;
