@@ -699,6 +699,8 @@ public partial class ApwnPfsTimePlotHost : ApwnDocumentControl, IDisposable, INo
         }
         _plot.Modified += plot_OnModified;
         _plot.OnLivePlot += plot_OnLivePlot;
+        _plot.OnDropText -= _plot_OnDropText;
+        _plot.OnDropText += _plot_OnDropText;
     }
     public void RemovePfsPlotMsgs()
     {
@@ -1461,6 +1463,7 @@ public partial class ApwnPfsTimePlotHost : ApwnDocumentControl, IDisposable, INo
             }
         }
         _formatRibbon.SetPlotToFormat(_plot);
+        _plot.OnDropText -= _plot_OnDropText;
         _plot.OnDropText += _plot_OnDropText;
         UpdateContextualRibbonGroup(_formatRibbon);
         // _cxsCase is first available here; the drop handler and the EO lookups depend on it.
@@ -1594,9 +1597,9 @@ public partial class ApwnPfsTimePlotHost : ApwnDocumentControl, IDisposable, INo
             }
 
             // Set Variable Labels
-            for (int i = 0; i < y_size; i++)
+            for (int i = 0; i < y_size - 1; i++)
             {
-                string tmp = plotValue.GetInterpretedLabel(0);
+                string tmp = plotValue.GetInterpretedLabel(i + 1);
                 if (!string.IsNullOrEmpty(tmp))
                 {
                     int prm_idx = tmp.IndexOf("%param%");
@@ -2080,7 +2083,7 @@ public partial class ApwnPfsTimePlotHost : ApwnDocumentControl, IDisposable, INo
             }
             // Settings become the inner text of PlotSettings, so LoadPlotSetting reads them
             // through its inner-text path.
-            temp = "<Plot><PlotSettings>\n" + settings + "</PlotSettings>";
+            temp = "<Plot><PlotSettings>\n" + System.Security.SecurityElement.Escape(settings) + "</PlotSettings>";
             temp = temp + "<PlotData>\n" + p2 + "</PlotData></Plot>";
             // Cleared before loading so series from the previous layout do not remain.
             _plot.Clear();
@@ -2223,8 +2226,8 @@ public partial class ApwnPfsTimePlotHost : ApwnDocumentControl, IDisposable, INo
             int i = 0;
             for (; i < plotValue.Variables; i++)
             {
-                // With XVariables 1 and Variables 3, series 1, 2 and 3 get X variables 0, 1 and 1.
-                plot.SetXVariable((short)(i + 1), (short)((i > plotValue.XVariables) ? plotValue.XVariables : i));
+                // With XVariables 1 and Variables 3, series 1, 2 and 3 get X variables 1, 1 and 1.
+                plot.SetXVariable((short)(i + 1), (short)((i >= plotValue.XVariables) ? plotValue.XVariables : i + 1));
             }
             i = 0;
             for (; i < plotValue.Variables; i++)
@@ -2339,7 +2342,7 @@ public partial class ApwnPfsTimePlotHost : ApwnDocumentControl, IDisposable, INo
             }
             for (var i = 0; i < yvars; i++)
             {
-                this._plot.SetXVariable((short)(y_start + i), ((i > xvars) ? (short)(xvars + x_start) : (short)(x_start + i)));
+                this._plot.SetXVariable((short)(y_start + i + 1), ((i >= xvars) ? (short)(xvars + x_start) : (short)(x_start + i + 1)));
             }
             //Legend stuff
             for (var i = 0; i < yvars; i++)
@@ -2464,7 +2467,7 @@ public partial class ApwnPfsTimePlotHost : ApwnDocumentControl, IDisposable, INo
         else
         {
             ParametricData pdata = new ParametricData();
-            for (int i = 0; i < p; i++)
+            for (int i = 0; i < nextpoints; i++)
             {
                 value = pPlotVal.YDataValue(0, i);
                 pdata.AddData((long)i, value);
@@ -2541,7 +2544,7 @@ public partial class ApwnPfsTimePlotHost : ApwnDocumentControl, IDisposable, INo
                 var pMap = pPlotVal.GetAxisMap(j);
                 for (int k = 0; k < ncurve; k++)
                 {
-                    _plot.SetAxisMap((short)((j - 1) * ncurve + k + y1_start), (short)(y1_start + pMap + 1));
+                    _plot.SetAxisMap((short)((j - 1) * ncurve + k + y1_start), (short)(ymap_size + pMap + 1));
                 }
                 style = pPlotVal.GetCurveStyle(j);
                 if ((style & 15L) == 15 || (style & 240L) == 240)
@@ -2563,6 +2566,7 @@ public partial class ApwnPfsTimePlotHost : ApwnDocumentControl, IDisposable, INo
                     }
                 }
             }
+            value = 1e28;
             for (int i = 0; i < Math.Max(points, nextpoints); i++)
             {
 
@@ -3432,8 +3436,10 @@ public partial class ApwnPfsTimePlotHost : ApwnDocumentControl, IDisposable, INo
                         "<Points>" + "\n" + sDataPoint;
                     sDataPoint += "</Points>\n" + "<XVariables Value=\"1\" />" + "\n" + "";
             }
-                catch (System.Exception)
+                catch (System.Exception ex)
                 {
+                    LogAndDisplayErrorMessage(ex, false);
+                    sDataPoint = "";
                 }
             }
             return sDataPoint;
