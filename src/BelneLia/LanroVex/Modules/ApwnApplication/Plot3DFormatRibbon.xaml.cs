@@ -952,38 +952,38 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             double w = q.W;
             // This value measures how close the rotation is to gimbal lock. Near ±0.5 the general
             // formulas lose one degree of freedom, so the pole branches fix one angle at ±90
-            // degrees and put all the remaining rotation into dX.
-            double test = x * y + z * w;
+            // degrees and put all the remaining rotation into dZ.
+            double test = w * y - x * z;
             // Singularity test
             if (test > 0 && Math.Abs(test - 0.5) < 1e-4)// north pole
             {
-                dX = 2 * Math.Atan2(x, w);
-                dY = (Math.PI / 2);
-                dZ = 0;
+                dX = (Math.PI / 2);
+                dY = 0;
+                dZ = 2 * Math.Atan2(x, w);
             }
             else if (test < 0 && Math.Abs(-test - 0.5) < 1e-4)// south pole
             {
-                dX = -2 * Math.Atan2(x, w);
-                dY = -Math.PI / 2;
-                dZ = 0;
+                dX = -Math.PI / 2;
+                dY = 0;
+                dZ = 2 * Math.Atan2(x, w);
             }
             else
             {
                 //General solution
-                dX = Math.Atan2(2 * y * w - 2 * x * z, 1 - 2 * y * y - 2 * z * z);
-                double sgj = 2 * x * y + 2 * z * w;
+                dZ = Math.Atan2(2 * x * w + 2 * y * z, 1 - 2 * x * x - 2 * y * y);
+                double sgj = 2 * y * w - 2 * x * z;
                 // Rounding error can leave the Asin argument slightly outside [-1, 1], where
                 // Math.Asin returns NaN, so such values are clamped to ±π/2.
                 if (Math.Abs(sgj) < 1)
-                    dY = Math.Asin(2 * x * y + 2 * z * w);
+                    dX = Math.Asin(sgj);
                 else
                 {
                     if (sgj >= 1)
-                        dY = Math.PI / 2;
+                        dX = Math.PI / 2;
                     else
-                        dY = -Math.PI / 2;
+                        dX = -Math.PI / 2;
                 }
-                dZ = Math.Atan2(2 * x * w - 2 * y * z, 1 - 2 * x * x - 2 * z * z);
+                dY = Math.Atan2(2 * z * w + 2 * x * y, 1 - 2 * y * y - 2 * z * z);
             }
             //pitch is about x-axis, yaw is about y-axis and roll is about z-axis
             double pi2 = Math.PI * 2;
