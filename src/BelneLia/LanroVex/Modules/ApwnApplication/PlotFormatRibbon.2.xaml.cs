@@ -477,7 +477,18 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 sH = iAnnoFontSize.ToString();
             }
 
-            iH = System.Convert.ToInt32(sH);
+            try
+            {
+                iH = System.Convert.ToInt32(sH);
+            }
+            catch (System.FormatException)
+            {
+                iH = iAnnoFontSize;
+            }
+            catch (System.OverflowException)
+            {
+                iH = iAnnoFontSize;
+            }
             // Bits are combined the same way they are decoded on load: bold 2, italic 1, underline
             // 4.
             if (BoldAnno.IsChecked == true)
@@ -894,7 +905,19 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
             short iCurLabel = 1;
             string sLabelFont = AxisLabelFontListCombo.DisplayText;
-            int iLabelSize = System.Convert.ToInt32(AxisLabelFontSizeCombo.DisplayText);
+            int iLabelSize;
+            try
+            {
+                iLabelSize = System.Convert.ToInt32(AxisLabelFontSizeCombo.DisplayText);
+            }
+            catch (System.FormatException)
+            {
+                return;
+            }
+            catch (System.OverflowException)
+            {
+                return;
+            }
             int iLabelAttrib = 0;
 
             if (AxisLabelBoldBtn.IsChecked == true)
@@ -1111,7 +1134,19 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
             short iCurAxis = 2;
             string sAxisFont = AxisScaleFontListCombo.DisplayText;
-            int iFontSize = System.Convert.ToInt32(AxisScaleFontSizeCombo.DisplayText);
+            int iFontSize;
+            try
+            {
+                iFontSize = System.Convert.ToInt32(AxisScaleFontSizeCombo.DisplayText);
+            }
+            catch (System.FormatException)
+            {
+                return;
+            }
+            catch (System.OverflowException)
+            {
+                return;
+            }
             int iFontAttrib = 0;
 
             if (AxisScaleBoldBtn.IsChecked == true)
