@@ -338,6 +338,8 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             if (!bIsCreated) { return; }
             if (!isAxisScaleTabInit) { return; }
 
+            bSelectedAxisRangeModified = true;
+
             if (e.Key == Key.Return)
             {
                 string strTxtBoxInput = AxisScaleExponentTextEditBox.DisplayText;
@@ -358,6 +360,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                         // below are scaled by the new exponent. For example, a stored max of 2
                         // with an exponent of -1 displays as 0.2.
                         _plot.SetMultiplier(indX, miScaleExponent);
+                        bSelectedAxisRangeModified = false;
                         double impvar_min = 0;
                         double impvar_max = 0;
                         double expvar_min = 0;
