@@ -812,7 +812,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             if (!bIsCreated)
                 return;
 
-            // Reset takes the first pair returned by GetAxisHighLows and applies it with mode 2,
+            // Reset takes the initial pair returned by GetAxisHighLows and applies it with mode 2,
             // not the mode 0 used for typed Y ranges.
             double dVMin = 0, dVMax = 0, dDataMin = 0, dDataMax = 0, dIMin = 0, dIMax = 0;
 
@@ -822,7 +822,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             _plot.GetAxisHighLows(iAxis, ref dVMin, ref dVMax, ref dDataMin, ref dDataMax,
                                   ref dIMin, ref dIMax);
 
-            _plot.SetAxisRangeR(iAxis, dVMin, dVMax, 2);
+            _plot.SetAxisRangeR(iAxis, dIMin, dIMax, 2);
         }
 
         private void AxisScaleVarDescendsCheckBox_Click(object sender, RoutedEventArgs e)
