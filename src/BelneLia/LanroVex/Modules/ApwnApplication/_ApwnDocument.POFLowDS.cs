@@ -290,6 +290,9 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
                     var args = ((BelneLia.LanroVex.Modules.ApwnDialogs.PartialProcessCostInProcessDialog)
                                 (sender)).ShowPartialFlowsheetCostBlocksEventArgs;
+                    // The dialog's block list is stored, so the load callback and the summary
+                    // grid use it too.
+                    arrayOfPartialFlowsheetBlocksToCost = args.ArrayofBlockIds;
                     try
                     {
                         int iStatus;
