@@ -202,7 +202,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                 (doc as ApwnDocument).UpdateAllForms(new UpdateAllEventArgs(), this);
             }
 
-            MMMessageBox.Show(ApwnResources.ResetDefaultValueFailed, ApwnResources.LanroVex, MMMessageBoxButton.OK, MMMessageBoxImage.None, false, 1, "apwn.chm");
+            MMMessageBox.Show(ApwnResources.ResetDefaultValueSuc, ApwnResources.LanroVex, MMMessageBoxButton.OK, MMMessageBoxImage.None, false, 1, "apwn.chm");
         }
         #endregion
         #region Browse editor command
