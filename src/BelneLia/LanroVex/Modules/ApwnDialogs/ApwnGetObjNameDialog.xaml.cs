@@ -140,10 +140,10 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
         private void Paste_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             string newValue = ClipboardWrapper.GetText();
-            int start = tbxObjectName.CaretIndex;
+            int start = tbxObjectName.SelectionStart;
             try
             {
-                string concatVal = tbxObjectName.Text.Insert(start, newValue);
+                string concatVal = tbxObjectName.Text.Remove(start, tbxObjectName.SelectionLength).Insert(start, newValue);
                 // The pasted result is cut to MaxLength when a limit is set. With MaxLength 8,
                 // pasting "ABCDE" into "ABC12" gives "ABC12ABC".
                 tbxObjectName.Text = tbxObjectName.MaxLength > 0 && concatVal.Length > tbxObjectName.MaxLength ? concatVal.Substring(0, tbxObjectName.MaxLength) : concatVal;
