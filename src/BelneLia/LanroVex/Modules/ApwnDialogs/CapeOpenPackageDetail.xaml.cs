@@ -176,9 +176,9 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
 				AllComponentsDetail = AllComponentsDetailWithoutOrder.ToIEnumerable().OrderBy(x => x.Name).ToObservableCollection();
 			}
 
-			// Assumes AllPhases, SinglePhaseProperties and TwoPhaseProperties are all non-null
-			// here. With no phases Label stays null and the summary line is blank.
-			if( AllPhases.Count > 0 )
+			// With no phases, or when any of the three lists is missing, Label stays null and the
+			// summary line is blank.
+			if( AllPhases != null && SinglePhaseProperties != null && TwoPhaseProperties != null && AllPhases.Count > 0 )
 			{
 				// Load the detail header.
 				if( SinglePhaseProperties.Count != 1 )
