@@ -250,6 +250,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
             if(listToCopy.Count == 0)
             {
                 this.Close();
+                return;
             }
             OperationForDialog operationForDialog = new OperationForDialog(this.UnityContainer);
             // Kept so the previous override cursor can be restored once the copy finishes.
