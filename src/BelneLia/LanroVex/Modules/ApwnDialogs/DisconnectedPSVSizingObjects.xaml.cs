@@ -21,12 +21,12 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
         private readonly IUnityContainer _container;
         /// <summary>
         /// Keyed by the display name built in the constructor; the value is the caller's original
-        /// key, which is what GetCxsPath and PSVsToBeDeleted receive.
+        /// path, which is what GetCxsPath and PSVsToBeDeleted receive.
         /// </summary>
         private readonly Dictionary<string, string> _dicPSVNameToPath = new Dictionary<string, string>();
         /// <summary>
         /// Filled by the delete buttons and read by the caller after the dialog closes; keys are
-        /// display names, values are the caller's original keys.
+        /// display names, values are the caller's original paths.
         /// </summary>
         private readonly Dictionary<string, string> _PSVsToBeDeleted = new Dictionary<string, string>();
 
@@ -69,7 +69,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
 				key = key.Replace("!Data!Blocks!", ".");
                 // Two paths that reduce to the same display name overwrite each other, so only the
                 // last one is listed.
-                _dicPSVNameToPath[key] = pair.Key;
+                _dicPSVNameToPath[key] = pair.Value;
             }
             
 			// Listed in ordinal-independent sorted order so the user sees a stable list.
@@ -519,14 +519,14 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                                 string streamPath = parentPath;
                                 string[] ids = refStream.Split(new [] { '.' }, StringSplitOptions.RemoveEmptyEntries);
                                 // A reference like "H1.H2.S1" gives
-                                // parent.Blocks.H1.Data.Blocks.H2.Data.Streams.H1.H2.S1: every
+                                // parent.Blocks.H1.Data.Blocks.H2.Data.Streams.S1: every
                                 // segment except the last becomes a nested block level, and the
-                                // whole reference is still appended after ".Streams.".
+                                // last segment is appended after ".Streams.".
                                 for (int i = 0; i < ids.Length - 1; i++)
                                 {
                                     streamPath = streamPath + ".Blocks." + ids[i] + ".Data";
                                 }
-                                streamPath = streamPath + ".Streams." + refStream;
+                                streamPath = streamPath + ".Streams." + ids[ids.Length - 1];
                                 tempScenInfo.OverrideStreamFullPath = streamPath;
                             }
                         }
