@@ -22,6 +22,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
 
         private void btnOK_Click(object sender, RoutedEventArgs e)
         {
+            ((IEditableObject)_content).EndEdit();
             DialogResult = true;
         }
 
