@@ -179,6 +179,8 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                     if (objParser != null)
                     {
                         m_strSelectedPackage = ImportPackageHelp.GetProIdFromStr(objParser.m_CLSID);
+                        m_strSelectedPath = null;
+                        m_strSelectedCOVer = null;
                         // When no ProgID resolves from the CLSID, fall back to the node's name,
                         // path and CAPE-OPEN version.
                         if (string.IsNullOrEmpty(m_strSelectedPackage))
@@ -201,7 +203,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                     if (objParser != null)
                     {
                         m_strSelectedThermoSystem = ImportPackageHelp.GetProIdFromStr(objParser.m_CLSID);
-                        if (string.IsNullOrEmpty(m_strSelectedPackage))
+                        if (string.IsNullOrEmpty(m_strSelectedThermoSystem))
                         {
                             m_strSelectedThermoSystem = objParser.PackName;
                             m_strSelectedCOVer = objParser.COVersion;
