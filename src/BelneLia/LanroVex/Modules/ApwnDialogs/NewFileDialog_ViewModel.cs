@@ -373,7 +373,10 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                     {
                         // Picking a template clears the recent-list selection so that only one
                         // choice is active.
-                        RecentTemplateSelection = null;
+                        if (!ReferenceEquals(_selection, _recentTemplateSelection))
+                        {
+                            RecentTemplateSelection = null;
+                        }
                         SetPreview(_selection);
                     }
 
@@ -493,18 +496,21 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
 
                 // Removing the path before inserting it keeps each path in the list once and moves
                 // a reused template to the front.
-                if (_mru.Contains(SelectedTemplate))
+                if (_mru != null)
                 {
-                    _mru.Remove(SelectedTemplate);
-                }
+                    if (_mru.Contains(SelectedTemplate))
+                    {
+                        _mru.Remove(SelectedTemplate);
+                    }
 
-                _mru.Insert(0, SelectedTemplate);
+                    _mru.Insert(0, SelectedTemplate);
 
-                // Caps the list at MostRecentlyUsedTemplateLimit entries by dropping from the end.
-                // With 10 entries, inserting an 11th removes index 10, the oldest.
-                while (_mru.Count > MostRecentlyUsedTemplateLimit)
-                {
-                    _mru.RemoveAt(MostRecentlyUsedTemplateLimit);
+                    // Caps the list at MostRecentlyUsedTemplateLimit entries by dropping from the end.
+                    // With 10 entries, inserting an 11th removes index 10, the oldest.
+                    while (_mru.Count > MostRecentlyUsedTemplateLimit)
+                    {
+                        _mru.RemoveAt(MostRecentlyUsedTemplateLimit);
+                    }
                 }
 
                 // Saves the application settings after the recent list has been changed.
