@@ -135,22 +135,18 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                     }
                     if (hasvalueFlag == false)
                     {
-                        if (deletedFlag == false)
-                        {
-                            deletedFlag = true;
-                            // Since the loop runs downward, the first empty row found has the
-                            // highest index. Only that one position is passed to DeleteChild, even
-                            // when several rows were removed from the list.
-                            deletePosition[0] = i;
-                        }
+                        deletedFlag = true;
+                        // Since the loop runs downward, deleting this row does not shift the
+                        // rows still to be visited. Each empty row is passed to DeleteChild.
+                        deletePosition[0] = i;
+                        _viewModel.InvokeAction(unitlabel, "DeleteChild", true, deletePosition);
                         existingParameterList.RemoveAt(i);
                     }
                 }
             }
-            if (deletePosition[0] != null)
+            if (deletedFlag)
             {
-                _viewModel.InvokeAction(unitlabel, "DeleteChild", true, deletePosition);
-                // The cached data is purged after the delete so later path reads see the changed
+                // The cached data is purged after the deletes so later path reads see the changed
                 // grid rather than stale values.
                 cxsDataProvider.PurgeDataCache();
             }
@@ -179,8 +175,8 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
             string valueGridPath = $"{prePath}VALUE";
             string setValue = $"{prePath}SETNO";
             string[] dicStrComponents = null;
-            // Both component arrays are fetched lazily on first need. They are never reset between
-            // scalar items, so later items reuse the first item's lists.
+            // Both component arrays are fetched lazily on first need. They are reset for each
+            // scalar item, so every item uses its own row's lists.
             string[] dicArrayComponent = null;
             int setno, type;
             int updateFlag;
@@ -202,6 +198,8 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                 attribute = 0;
                 element = 0;
                 type = 2;
+                dicStrComponents = null;
+                dicArrayComponent = null;
                 var nameforrow = scalarList[i].Parameter;
                 // A parameter with no row yet gets a new record, but only if its name is among the
                 // UNITLABEL options. Otherwise a warning is shown (unless in auto copy) and the
