@@ -56,7 +56,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                 string[] elementIDs = CxsConverter.ValueToStringArray(((CxvViewModel)_viewModel).ExpandDataPathAndGet(path, "child_ids"));
                 if (elementIDs == null)
                 {
-                    return;
+                    continue;
                 }
 
                 for (int i = 1; i <= elementIDs.Length; i++)
@@ -628,7 +628,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                         {
                             var id = para.itemElement[i];
                             //only import it only when the given group ID exists in U/T Group table.
-                            if (!string.IsNullOrEmpty(id) && allGroupIDsForComponent.Contains(id))
+                            if (!string.IsNullOrEmpty(id) && allGroupIDsForComponent != null && allGroupIDsForComponent.Contains(id))
                             {
                                 var value = para.itemElement[i + 1];
                                 path = pathForComponent + ".Input.NOCCUR." + groupModelMethod + ".All.#" + iter;
