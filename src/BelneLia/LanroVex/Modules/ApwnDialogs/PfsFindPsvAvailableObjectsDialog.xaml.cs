@@ -234,9 +234,9 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                 string[] arrInputTokens = _dicHierarchyStreams[strGUID].TrimEnd(';').Split(';');
                 if (sSelectedItem != null && arrInputTokens != null && arrInputTokens.Length > 0)
                 {
-                    // Matches the full token by suffix, because the list shows only the part after
-                    // the last '!'. The first token ending with that text wins.
-                    string sTargetItem = arrInputTokens.FirstOrDefault(p => p.EndsWith(sSelectedItem));
+                    // Matches the full token by its displayed part, because the list shows only the part after
+                    // the last '!'. The first token whose displayed part equals that text wins.
+                    string sTargetItem = arrInputTokens.FirstOrDefault(p => p.Substring(p.LastIndexOf('!') + 1) == sSelectedItem);
                     _selectedStreamPath = DisconnectedPSVSizingObjects.GetCxsPath(sTargetItem);
                 }
             }
