@@ -62,9 +62,9 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                 MMMessageBox.Show(this, string.Format(ApwDlgRes.IDExistsForScenario, txtNewName.Text.Trim()), SystemEnvironment.ApplicationName, MMMessageBoxButton.OK, MMMessageBoxImage.Warning);
                 return;
             }
-            // Closing without setting DialogResult means callers cannot tell OK from Cancel and
-            // must read NewID or the text box instead.
-            Close();
+            // Setting DialogResult closes the dialog and lets callers tell OK from Cancel;
+            // the new name is read from NewID.
+            DialogResult = true;
         }
 
         /// <summary>
