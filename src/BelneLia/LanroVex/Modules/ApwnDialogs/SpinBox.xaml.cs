@@ -67,7 +67,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
         }
         // Using a DependencyProperty as the backing store for Value.  This enables animation, style, binding, etc...
         public static readonly DependencyProperty ValueProperty =
-            DependencyProperty.Register("Value", typeof(int), typeof(SpinBox), new FrameworkPropertyMetadata(0));
+            DependencyProperty.Register("Value", typeof(int), typeof(SpinBox), new FrameworkPropertyMetadata(0, (d, e) => ((SpinBox)d).OnPropertyChanged("spinText")));
 
 
         public string Caption
