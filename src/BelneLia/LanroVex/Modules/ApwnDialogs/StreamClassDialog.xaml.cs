@@ -224,9 +224,9 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
             this.UnityContainer = container;
             this.NewStreamClass = streamClass;
 
-            // The view model is always given a null path, so it reads and saves the global
-            // setting. It does not use streamFullPath.
-            this.ViewModel = new StreamClassDialogViewModel(container, null);
+            // The view model is given the stream path; an empty path makes it read and save the
+            // global setting.
+            this.ViewModel = new StreamClassDialogViewModel(container, streamPath);
             // This runs after DataContext is set, so the binding already reflects the initial
             // class. It also sets Changed to true.
             this.ViewModel.SelectedStreamClass = streamClass;
