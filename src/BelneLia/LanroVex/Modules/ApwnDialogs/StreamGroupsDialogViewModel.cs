@@ -119,6 +119,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                         UpdateStreamsTree();
                         UpdateFormat();
                         UpdateTemplate();
+                        InitConditionalStreams();
                     }
                 }
             }
@@ -1439,7 +1440,8 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
             var oper = CxsConverter.ValueToString(ExpandDataPathAndGet(nodePath + "OPERATOR", "value"));
             // The stored value is a key of _propertyOperatorMap, and the combo shows the matching
             // label.
-            SelectedOperator = _propertyOperatorMap[oper];
+            string operLabel;
+            SelectedOperator = oper != null && _propertyOperatorMap.TryGetValue(oper, out operLabel) ? operLabel : null;
             Value1 = CxsConverter.ValueToString(ExpandDataPathAndGet(nodePath + "VALUE1", "value"));
             Value2 = CxsConverter.ValueToString(ExpandDataPathAndGet(nodePath + "VALUE2", "value"));
         }
