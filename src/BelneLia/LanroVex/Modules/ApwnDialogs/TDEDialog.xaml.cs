@@ -394,7 +394,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                     bw.RunWorkerCompleted += delegate (object s, RunWorkerCompletedEventArgs e)
                     {
                         IsRetrievingData = false;
-                        if ((bool)e.Result)
+                        if (e.Error != null || (bool)e.Result)
                         {
                             StatusEva = string.Empty;
                             if (TDEDialogHelp.GetValueStatus() == false)
@@ -483,7 +483,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                     bw.RunWorkerCompleted += delegate (object s, RunWorkerCompletedEventArgs e)
                     {
                         IsRetrievingData = false;
-                        if ((bool)e.Result)
+                        if (e.Error != null || (bool)e.Result)
                         {
                             StatusEva = string.Empty;
                             if (TDEDialogHelp.GetMixValueStatus() == false)
@@ -538,7 +538,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
             #region 三元混合物
             if (RadioSelected == 3)
             {
-                if (string.IsNullOrEmpty(SelectedTdeCom1) || string.IsNullOrEmpty(SelectedTdeCom2) || string.IsNullOrEmpty(SelectedTdeCom3))
+                if (string.IsNullOrEmpty(SelectedTdeCom1) || string.IsNullOrEmpty(SelectedTdeCom2) || string.IsNullOrEmpty(SelectedTdeCom3) || !m_szaComps.Contains(SelectedTdeCom3))
                 {
                     MMMessageBox.Show(ApwnResources.TdeMsg2, MMVersionHelper.MVGetI18nProductNameM(), MMMessageBoxButton.OK, MMMessageBoxImage.Information);
                     return;
@@ -572,7 +572,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                     bw.RunWorkerCompleted += delegate (object s, RunWorkerCompletedEventArgs e)
                     {
                         IsRetrievingData = false;
-                        if ((bool)e.Result)
+                        if (e.Error != null || (bool)e.Result)
                         {
                             StatusEva = string.Empty;
                             if (TDEDialogHelp.GetTernaryValueStatus() == false)
