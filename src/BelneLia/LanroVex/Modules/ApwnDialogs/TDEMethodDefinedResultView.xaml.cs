@@ -830,9 +830,9 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                 AllDataOverviewPlot.Add(null);
             }
 
-            // The Van Ness calculated curves are passed only when the EOS test cannot be plotted.
-            // The EOS curves take priority in the last slots.
-            if (CanPlotT2VanNess && !CanPlotT7EOS)
+            // The Van Ness calculated curves are passed whenever the Van Ness test can be plotted.
+            // The EOS curves use their own last slots.
+            if (CanPlotT2VanNess)
             {
                 AllDataOverviewPlot.Add(CalcPoints1_list);
                 AllDataOverviewPlot.Add(CalcPoints2_list);
