@@ -273,8 +273,8 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
             else
             {
                 // Once several properties are selected, the "all" entry is dropped from the
-                // selection. Only the first match is removed, after which the loop breaks, because
-                // removing an item shifts the indexes that follow.
+                // selection. Only the first match is removed, after which the handler returns,
+                // because the nested call below handles the reduced selection.
                 for (int i = 0; i < PurePropList.SelectedItems.Count; i++)
                 {
                     if (PurePropList.SelectedItems[i] != null && PurePropList.SelectedItems[i].ToString() == _StrAll)
@@ -282,7 +282,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                         // Removing from SelectedItems can raise SelectionChanged again. That
                         // nested call runs the whole handler on the reduced selection.
                         PurePropList.SelectedItems.RemoveAt(i);
-                        break;
+                        return;
                     }
                 }
 
