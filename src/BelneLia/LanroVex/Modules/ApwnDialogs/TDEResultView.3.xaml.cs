@@ -425,7 +425,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                                                     + TDEModelData.Column1.ToString()
                                                     + " (K) and " + TDEModelData.Column2.ToString() + " (Pa)";
                         }
-                        CitationPreValue = TDEModelData.Column7;
+                        CitationPreValue = CitationData;
                     }
                     else
                     {
