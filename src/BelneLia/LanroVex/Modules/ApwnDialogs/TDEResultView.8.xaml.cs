@@ -416,12 +416,12 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
 
                     // Small positive values would print as "0.0000" and trim to "0." in fixed
                     // format, so values between 1E-20 and 1E-4 switch to exponent form; 0.00001234
-                    // gives "1.2340e-005" before trimming. Negative and zero values stay fixed.
+                    // gives "1.2340e-005". Negative and zero values stay fixed.
                     if (doubleNumber < 1E-4 && doubleNumber > 1E-20)
                     {
-                        // TrimEnd only strips zeros at the very end, so the exponent digits keep
-                        // the mantissa zeros in place here.
-                        str = doubleNumber.ToString("e4").TrimEnd('0');
+                        // The exponent form is kept whole, so the mantissa zeros and the exponent
+                        // digits stay in place here.
+                        str = doubleNumber.ToString("e4");
                     }
 
                     return base.Add(str);
