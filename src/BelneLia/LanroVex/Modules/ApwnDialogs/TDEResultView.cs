@@ -303,9 +303,9 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                         // rather than showing 100.
                         int num2 = Convert.ToInt32((i / (decimal)num * 100));
                         // The worker thread must not touch UI-bound properties, so the update is
-                        // queued to the dispatcher. The same list instance is passed each time, so
-                        // the UI reads whatever the worker has added by the time the update runs.
-                        base.Dispatcher.BeginInvoke(method, new object[] { text, num2, this.AvailableConsistencyResults });
+                        // queued to the dispatcher. A copy of the list is passed each time, so the
+                        // UI reads the sets completed when the update was queued.
+                        base.Dispatcher.BeginInvoke(method, new object[] { text, num2, new ArrayList(this.AvailableConsistencyResults) });
                     }
                 };
                 // RunWorkerCompleted is raised on the thread that called RunWorkerAsync. Under WPF
@@ -326,8 +326,12 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                 };
                 worker.RunWorkerAsync();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                this.spTestProgress.Visibility = Visibility.Hidden;
+                Mouse.SetCursor(Cursors.Arrow);
+                MMMessageBox.Show(System.Windows.Application.Current.MainWindow, ex.Message, ApwnResources.NIST_TDE_Consistency_Test_Title, MMMessageBoxButton.OK, MMMessageBoxImage.Asterisk, false, 1, "apwn.chm", -1);
+                return;
             }
             // This runs as soon as the worker is started, not when it finishes. The button is
             // therefore disabled while the test runs and stays disabled afterwards. Answering No
