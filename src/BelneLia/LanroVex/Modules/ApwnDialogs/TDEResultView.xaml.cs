@@ -410,9 +410,9 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                 }
             }
             // Every point after the first matched the run reference in x1, so the composition is
-            // treated as fixed. For example, 4 entries all within 0.01 give fixXDataCount = 3 =
-            // NumberTotalSets - 1.
-            if ((fixXDataCount == NumberTotalSets - 1) && System.Convert.ToDouble(expX1[0]) >= 0)
+            // treated as fixed. For example, 4 entries all within 0.01 give fixXDataCount = 4 =
+            // NumberTotalSets.
+            if ((fixXDataCount == NumberTotalSets) && System.Convert.ToDouble(expX1[0]) >= 0)
             {
                 PlotType = 3;
                 return;
