@@ -523,9 +523,10 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                 //exist a number in parameterName,keep number and string
                 int index = parameterValue.IndexOf('/');
                 // A name such as NAME/3 splits into NAME and element 3. Without a slash, or with
-                // the slash as the first character, valueIndex stays -1. A suffix that is not an
-                // integer drops the whole output row: no grid row and no package.
-                int valueIndex = -1;
+                // the slash as the first character, valueIndex stays 1, the first element. A
+                // suffix that is not an integer drops the whole output row: no grid row and no
+                // package.
+                int valueIndex = 1;
                 //when the number doesn't exist,index=-1 or when the number exit but it is not at the index,break the judgment sentence 
                 if (index > 0)
                 {
@@ -3920,7 +3921,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
             public double? NewValue { get; set; }
 
             /// <summary>
-            /// Element number from the /n suffix, 1 or more, or -1 when the name has no suffix.
+            /// Element number from the /n suffix, 1 or more, or 1 when the name has no suffix.
             /// </summary>
             public int ValueIndex { get; set; }
 
