@@ -181,6 +181,10 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
 
             IHNode node = Document.Case.InvokeAction(@"Top.appModelV8.Custom Actions", "HappNode", (object)(strPath + ".Input.PRDTYPE"))
                 as IHNode;
+            if (node == null)
+            {
+                return;
+            }
 
             // Type code 1 stores "PSV" and 2 stores "RD". Any other code leaves PRDTYPE unchanged.
             if (args.iNewType == 1)
