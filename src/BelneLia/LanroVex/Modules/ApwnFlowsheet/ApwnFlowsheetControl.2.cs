@@ -568,7 +568,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
 				// currently selected grid size.
 				if (gridSnapNew == 1 || gridSnapNew == 3)
 				{
-					if (pfs != null)
+					if (pfs != null && GridMenuSelectedIndex != -1)
 						pfs.VerifyGrid((float)m_colGridSize[GridMenuSelectedIndex], true);
 				}
 
@@ -624,7 +624,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
 					{
 						if (pfs != null)
 						{
-							if (IsActiveScreen())
+							if (IsActiveScreen() && GridMenuSelectedIndex != -1)
 							{
 								pfs.VerifyGrid((float)m_colGridSize[GridMenuSelectedIndex], true);
 							}
@@ -880,7 +880,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
 				}
 				if (IsActiveScreen())
 				{
-					if (pfs != null)
+					if (pfs != null && GridMenuSelectedIndex != -1)
 					{
 						pfs.VerifyGrid((float)m_colGridSize[GridMenuSelectedIndex], false);
 					}
