@@ -439,7 +439,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
             if (nModelType != 2)
                 return;
 
-            if (String.Compare(MMPFSHelper.GetStreamTypeName((IAModel)pCurModel), "Material", true) == 1)
+            if (String.Compare(MMPFSHelper.GetStreamTypeName((IAModel)pCurModel), "Material", true) != 0)
                 return;
            
 			// The user is offered a reconcile before insertion, and only Yes runs it.
