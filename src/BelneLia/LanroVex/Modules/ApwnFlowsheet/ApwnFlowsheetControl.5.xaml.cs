@@ -68,7 +68,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
                     if (mop_cxsCase != null)
                         mop_cxsCase.Message -= new EventHandler<CxsMessageEventArgs>(cxsCase_Message);
                 }
-                if (m_pfsctrl != null)
+                if (disposing && m_pfsctrl != null)
                 {
                     // Every handler is detached before the control is disposed, so events raised
                     // during the control's own teardown do not call back into this view.
@@ -225,7 +225,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
         ~ApwnFlowsheetControl()
         {
             // Passing false marks a call from the finalizer. Which steps run is decided by the
-            // Dispatcher.CheckAccess checks inside Dispose, and on this thread they are false.
+            // disposing flag and the Dispatcher.CheckAccess checks inside Dispose, and on this thread they are false.
             Dispose(false);
         }
 
