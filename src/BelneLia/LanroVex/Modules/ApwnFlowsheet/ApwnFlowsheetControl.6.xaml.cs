@@ -1209,6 +1209,8 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
             // Check the current hierarchy which has "Plot wizards" or "Unit Procedures"
             List<string> hierarchiesHavingBatchPlots = new List<string>();
             List<string> hierarchiesHavingUnitProcedures = new List<string>();
+            List<string> unitProcedureNodes = new List<string>();
+            List<string> batchPlotNodes = new List<string>();
             string nodeModel = "";
 
             // With no paths, for example no child hierarchies, the scan and prompt are skipped and
@@ -1235,9 +1237,17 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
                     // child_ids comes back as one newline-separated string. Null or empty means no
                     // children and adds nothing; otherwise each line becomes one id.
                     if (fileToolBatchPlots != null && fileToolBatchPlots.ToString() != "")
-                        hierarchiesHavingBatchPlots.AddRange(fileToolBatchPlots.ToString().Split('\n'));
+                    {
+                        string[] batchPlotIds = fileToolBatchPlots.ToString().Split('\n');
+                        hierarchiesHavingBatchPlots.AddRange(batchPlotIds);
+                        batchPlotNodes.AddRange(Enumerable.Repeat(nodeModel, batchPlotIds.Length));
+                    }
                     if (sectionBatchPlots != null && sectionBatchPlots.ToString() != "")
-                        hierarchiesHavingUnitProcedures.AddRange(sectionBatchPlots.ToString().Split('\n'));
+                    {
+                        string[] unitProcedureIds = sectionBatchPlots.ToString().Split('\n');
+                        hierarchiesHavingUnitProcedures.AddRange(unitProcedureIds);
+                        unitProcedureNodes.AddRange(Enumerable.Repeat(nodeModel, unitProcedureIds.Length));
+                    }
                 }
 
                 // Post dialog box asking if the user is willing to continue
@@ -1338,20 +1348,20 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
             if (pfs != null) pfs.SetBatchMode(bBatchProcFlag);
 
             // Remove Unit Procedures
-            foreach (string hier in hierarchiesHavingUnitProcedures)
+            for (int i = 0; i < hierarchiesHavingUnitProcedures.Count; i++)
             {
-                // Uses nodeModel from the last loop iteration above, so every Unit Procedure child
-                // is deleted under that one node path. The ids in hierarchiesHavingUnitProcedures
-                // were gathered from every entry in parentHierarchyPaths.
-                Document.Case.InvokeAction(nodeModel + ".Unit Procedures", "DeleteChild", new object[] { hier });
+                // Each Unit Procedure child is deleted under the node path it was read from. The
+                // ids in hierarchiesHavingUnitProcedures were gathered from every entry in
+                // parentHierarchyPaths.
+                Document.Case.InvokeAction(unitProcedureNodes[i] + ".Unit Procedures", "DeleteChild", new object[] { hierarchiesHavingUnitProcedures[i] });
             }
 
             // Remove Plot wizards 
-            foreach (string hier in hierarchiesHavingBatchPlots)
+            for (int i = 0; i < hierarchiesHavingBatchPlots.Count; i++)
             {
-                // Same rule as the Unit Procedures loop: the delete target is the node path left
-                // by the last loop iteration, and each id is passed as the DeleteChild argument.
-                Document.Case.InvokeAction(nodeModel + ".Flowsheet.Batch Process Plots", "DeleteChild", new object[] { hier });
+                // Each plot wizard is deleted under the node path it was read from, and each id
+                // is passed as the DeleteChild argument.
+                Document.Case.InvokeAction(batchPlotNodes[i] + ".Flowsheet.Batch Process Plots", "DeleteChild", new object[] { hierarchiesHavingBatchPlots[i] });
             }
 
             // Refresh the hierarchy icon in the Model Library palette
