@@ -481,12 +481,12 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
                 {
                    nodeRetrieve.CurrentModelIsHierarchy(objModel as IAModel, ref bIsHierarchyModel);
 
-                    // strModel and objModel are the same object, so its COM reference count is
-                    // decreased twice.
+                    // strModel and objModel are the same object, so it is released once here and
+                    // not again below.
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(strModel);
                 }
                 nodeRetrieve.Dispose();
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(objModel);
+                if (strModel == null) System.Runtime.InteropServices.Marshal.ReleaseComObject(objModel);
             }
             return bIsHierarchyModel;
         }
@@ -682,8 +682,8 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
                 movedObjs.Add(Object);
             }
             ApwnDocument document = null;
-            // IsFlowsheetMoveSelection stays true while the move runs. It is only reset at the end
-            // of a run that gets past the early return below.
+            // IsFlowsheetMoveSelection stays true while the move runs. It is reset when the run
+            // ends.
             if (base.ActiveDocument != null)
             {
                 document = base.ActiveDocument as ApwnDocument;
@@ -694,10 +694,8 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
             foreach (var item in movedObjs)
             {
                 var nodePath = item;
-                // TrimStart takes a set of characters, not a prefix. It removes any leading run of
-                // 'D', 'a', 't' and '.', so a name that starts with those letters loses more than
-                // "Data.".
-                nodePath = nodePath.TrimStart("Data.".ToCharArray());
+                // Only a leading "Data." prefix is removed.
+                if (nodePath.StartsWith("Data.")) nodePath = nodePath.Substring("Data.".Length);
                 nodePath = "Top.appModelV8." + nodePath;
                 // The block counts as having had children only if its node has a "Data\Blocks"
                 // child. When the node is missing, the value is recorded as false.
@@ -724,10 +722,11 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
             pfs.InvokeMenuItem(MSCommand);
             var succeededCount = UtilityHelper.StringGetGlobalPointer("MoveSelectionSucceeded");
             var strhierarchyType = UtilityHelper.StringGetGlobalPointer("MoveSelectionType");
-            // If no success count is posted, the method returns before IsFlowsheetMoveSelection is
-            // set back to false.
+            // If no success count is posted, IsFlowsheetMoveSelection is set back to false and the
+            // method returns.
             if (string.IsNullOrEmpty(succeededCount))
             {
+                if (document != null) document.IsFlowsheetMoveSelection = false;
                 return;
             }
             int iSuccessCount = 0, hirarchyType = 0;
