@@ -183,9 +183,9 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
             {
                 (mtWeightMenu.Items[i] as ToolMenuItem).Background = System.Windows.Media.Brushes.Transparent;
             }
-            // Only negative weights are skipped. A weight above 4 would index past the five
-            // entries.
-            if (m_iLineWeight < 0)
+            // InitializeLineAndFill has shifted the weight to the menu's list, so it is the
+            // entry's index; weights outside the five entries leave no entry highlighted.
+            if ((m_iLineWeight < 0) || (m_iLineWeight > 4))
             {
                 return;
             }
