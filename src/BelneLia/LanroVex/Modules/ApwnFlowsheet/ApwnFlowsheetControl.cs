@@ -316,7 +316,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
                                 string strFs = iDot < 0 ? string.Empty : theId.Substring(0, iDot);
                                 string sBlockId = iDot < 0 ? theId : theId.Substring(iDot + 1);
                                 if (strFs != HierarchyModelPath)
-                                    return;
+                                    continue;
                                 // MessageDataItem(0) is the enable flag; any nonzero value enables
                                 // the block.
                                 int iDisableOrEnbale = (int)message.MessageDataItem(0);
