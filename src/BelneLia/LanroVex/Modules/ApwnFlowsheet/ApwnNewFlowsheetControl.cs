@@ -108,11 +108,12 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            if (_pfs != null)
+            if (disposing && _pfs != null)
             {
                 _pfs.pfsctrl.FlowsheetEvent -= _pfsctrl_FlowsheetEvent;
                 _pfs.pfsctrl.Loaded -= _pfsctrl_Loaded;
                 _pfs = null;
+                PFSNotification = null;
                 bPFSCtrlLoaded = false;
             }
             base.Dispose(disposing);
@@ -242,6 +243,10 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
 
         void OnPFSUpdated(IAcsNotificationHolder notification)
         {
+
+            // Notifications arriving after the screen has been disposed are ignored.
+            if (PFSNotification == null)
+                return;
 
             // An empty or missing batch is ignored.
             if (notification.Notifications == null || notification.Notifications.Count() <= 0)
@@ -606,7 +611,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
                 // active.
                 if (!m_bGridResolutionChangedFromOptionDialog && IsActiveScreen())
                 {
-                    if (_pfs != null)
+                    if (_pfs != null && GridMenuSelectedIndex != -1)
                     {
                         _pfs.pfsctrl.GridValue(m_colGridSize[GridMenuSelectedIndex].ToString());
                     }
