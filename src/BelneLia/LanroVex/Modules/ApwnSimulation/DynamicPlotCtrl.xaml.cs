@@ -383,22 +383,12 @@ namespace BelneLia.LanroVex.Modules.ApwnSimulation
         {
             plotGrid.DataSource = CreateGridDataSource();
             var columns = plotGrid.DataSource.Columns;
-            // A row is added only when X exceeds the largest X already given a row, starting from
-            // 0, across the lists in order. Example: A at 1,2,3 and B at 2,4,5 give rows
-            // 1,2,3,4,5.
-            double lastIteration = 0d;
-            foreach (KeyValuePair<string, List<PlotDataPoint>> pair in _dataSource)
+            // One row is added for each distinct X across all the lists, in ascending order.
+            // Example: A at 1,2,3 and B at 2,4,5 give rows 1,2,3,4,5.
+            foreach (double iteration in _dataSource.Values.SelectMany(l => l.Select(p => p.X)).Distinct().OrderBy(x => x))
             {
-                for (int i = 0; i < pair.Value.Count; i++)
-                {
-                    PlotDataPoint point = pair.Value[i];
-                    if (lastIteration < point.X)
-                    {
-                        DataRow row = new DataRow(columns) { Tag = point.X };
-                        plotGrid.DataSource.Rows.Add(row);
-                        lastIteration = point.X;
-                    }
-                }
+                DataRow row = new DataRow(columns) { Tag = iteration };
+                plotGrid.DataSource.Rows.Add(row);
             }
         }
 
