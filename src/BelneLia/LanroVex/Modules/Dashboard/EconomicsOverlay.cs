@@ -347,7 +347,7 @@ namespace BelneLia.LanroVex.Modules.Dashboard
 
                 // A block with a "Simulation" sub-flowsheet is treated as a hierarchy container
                 // and searched, not ranked itself.
-                if (blk.SubFlowsheets.FindID("Simulation") != -1)
+                if (blk.SubFlowsheets != null && blk.SubFlowsheets.FindID("Simulation") != -1)
                 {
                     AcsFlowsheet blkfs = blk.SubFlowsheets.ValueAt("Simulation");
                     if (blkfs.Record != null)
@@ -603,35 +603,28 @@ namespace BelneLia.LanroVex.Modules.Dashboard
         /// </summary>
         public int Compare(AcsUoBlock x, AcsUoBlock y)
         {
-            // Equal values return 1, never 0, so the comparer is not consistent; tie order in
-            // List.Sort is undefined and the sort may throw.
+            // Equal values return 0, so tie order in List.Sort is unspecified but consistent.
             int retval = 1;
 
             switch (_category)
             {
                 case OverlayDataCategory._opcost:
-                    // Lifted comparison with nulls is false, so a null value never sorts below
-                    // another.
-                    if (x.UtilityCost < y.UtilityCost)
-                        retval = -1;
+                    // A null value sorts below any other value.
+                    retval = Nullable.Compare(x.UtilityCost, y.UtilityCost);
                     break;
                 case OverlayDataCategory._capcost:
-                    if (x.EquipmentCost < y.EquipmentCost)
-                        retval = -1;
+                    retval = Nullable.Compare(x.EquipmentCost, y.EquipmentCost);
                     break;
                 case OverlayDataCategory._installcost:
-                    if (x.InstalledCost < y.InstalledCost)
-                        retval = -1;
+                    retval = Nullable.Compare(x.InstalledCost, y.InstalledCost);
                     break;
                 case OverlayDataCategory._weight:
-                    if (x.Weight < y.Weight)
-                        retval = -1;
+                    retval = Nullable.Compare(x.Weight, y.Weight);
                     break;
                 default:
                     // _none sorts like operating cost, but GetBlockCostData then skips its
                     // zero-value filter.
-                    if (x.UtilityCost < y.UtilityCost)
-                        retval = -1;
+                    retval = Nullable.Compare(x.UtilityCost, y.UtilityCost);
                     break;
             }
 
