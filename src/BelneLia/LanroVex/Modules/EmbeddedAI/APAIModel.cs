@@ -656,7 +656,7 @@ namespace BelneLia.LanroVex.Modules.EmbeddedAI
                     {
                         estimateBuilder.Append("\r\n   estimate ");
                     }
-                    estimateBuilder.Append(String.Format("{0} {1} ", trainedVariable.Name, trainedVariable.Initial));
+                    estimateBuilder.Append(String.Format(CultureInfo.InvariantCulture, "{0} {1} ", trainedVariable.Name, trainedVariable.Initial));
                 }
             }
             // The count includes trained variables that were skipped for a null path, so it can
