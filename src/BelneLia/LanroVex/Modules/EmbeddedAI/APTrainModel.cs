@@ -667,6 +667,7 @@ namespace BelneLia.LanroVex.Modules.EmbeddedAI
                     LanroVexProcess.OutputDataReceived += APOutputHandler.Invoke;
                 LanroVexProcess.Start();
                 LanroVexProcess.BeginOutputReadLine();
+                LanroVexProcess.BeginErrorReadLine();
                 // Blocks until the simulator exits, so call this off the UI thread. KillLanroVex
                 // is the only way to end it early.
                 LanroVexProcess.WaitForExit();
@@ -723,6 +724,7 @@ namespace BelneLia.LanroVex.Modules.EmbeddedAI
                 MergeNNProcess.Start();
                 MergeNNProcessStarted = true;
                 MergeNNProcess.BeginOutputReadLine();
+                MergeNNProcess.BeginErrorReadLine();
                 MergeNNProcess.WaitForExit();
             }
             catch
@@ -863,7 +865,7 @@ namespace BelneLia.LanroVex.Modules.EmbeddedAI
             string rawDlopt = (string)((_application as IApwnApplication).ActiveDocument as ApwnDocument).Case.BatchGet("Top.Solver.Dlopt","value");
 
             String dllfilename = null;
-            if (rawDlopt.StartsWith("\""))
+            if (rawDlopt != null && rawDlopt.StartsWith("\""))
                 rawDlopt = rawDlopt.Substring(1);
 
             if (string.IsNullOrEmpty(rawDlopt))
