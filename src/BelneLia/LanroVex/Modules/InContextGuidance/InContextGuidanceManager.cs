@@ -26,8 +26,8 @@ namespace BelneLia.LanroVex.Modules.InContextGuidance
     internal static class InContextGuidanceManager
     {
         /// <summary>
-        /// Cache keyed by "helpPath:helpId"; a null result is stored too, so a lookup that failed
-        /// once is not retried for the rest of the process.
+        /// Cache keyed by "helpPath:helpId"; only resolved ids are stored, so a lookup that failed
+        /// is tried again on the next request.
         /// </summary>
         private static readonly Dictionary<string, string> _contextIdMaps = new Dictionary<string, string>();
 
@@ -175,7 +175,7 @@ namespace BelneLia.LanroVex.Modules.InContextGuidance
 
         /// <summary>
         /// Returns null for the standalone properties application, a blank path or a missing id.
-        /// Otherwise the result for a given path and id is cached after the first attempt.
+        /// Otherwise the result for a given path and id is cached once it has been resolved.
         /// </summary>
         public static string CreateInContextGuidanceContextId(
             int? helpId, string helpPath)
@@ -231,7 +231,10 @@ namespace BelneLia.LanroVex.Modules.InContextGuidance
             }
 
             // save to cache
-            _contextIdMaps[key] = result;
+            if (result != null)
+            {
+                _contextIdMaps[key] = result;
+            }
 
             return result;
         }
