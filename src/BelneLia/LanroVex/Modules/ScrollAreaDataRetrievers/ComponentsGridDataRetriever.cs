@@ -176,9 +176,9 @@ namespace BelneLia.LanroVex.Modules.ScrollAreaDataRetrievers
         #region IMMScrollAreaMSDataRetriever
         public bool UpdatePropertyValue(int rowIndex, CxvPropertyBase cxvProperty, string subPropertyName, object oldValue, object newValue)
         {
-            // Rows at index 200 or below are reported as not handled, so no wrapper update runs
+            // Rows with a negative index are reported as not handled, so no wrapper update runs
             // for them.
-            if (rowIndex <= 200)
+            if (rowIndex < 0)
             {
                 return false;
             }
