@@ -90,11 +90,11 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
                 // New variables go only to the active shell window's screen, and only when that
                 // screen is a SpecChemPlotScreen. In any other case the dialog result is dropped.
                 SpecChemPlotScreen screenWpf = ((_owner.UnityContainer.Resolve<IShellApplication>() as ApwnApplication.ApwnApplication)?.ActiveWindow as ValvoTec.ValvoTecWindow)?.ActiveScreen as SpecChemPlotScreen;
-                if (screenWpf != null)
+                if (screenWpf != null && happNode != null)
                 {
                     // GetVariablesAndSettings returns a tuple and only its first item, the
-                    // variable list, is used. happNode is dereferenced here with no null check, so
-                    // this branch relies on the "HappNode" action returning an IHNode.
+                    // variable list, is used. This branch runs only when the "HappNode" action
+                    // returned an IHNode.
                     var variables = SpecChemPlotScreenHelper.GetVariablesAndSettings(newNodePath, cxsCase, _owner.UniqueId, (string)happNode.get_AttributeValue(65, Type.Missing)).Item1;
                     for (int i = 0; i < variables.Count; i++)
                     {
