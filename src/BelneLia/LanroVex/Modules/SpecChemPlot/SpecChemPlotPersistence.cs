@@ -191,6 +191,7 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
                                 .IsPropertyEqualsToXElement(scpc.plotControl.PlotData.YAxisTitle, otherSettings, "YAxisTitle")
                                 .IsPropertyEqualsToXElement(scpc.ShowTitle, otherSettings, "ShowTitle")
                                 .IsPropertyEqualsToXElement(scpc.ShowLegend, otherSettings, "ShowLegend")
+                                .IsPropertyEqualsToXElement(scpc.ShowHorizontalGridLines, otherSettings, "ShowHorizontalGridLines")
                                 .IsPropertyEqualsToXElement(scpc.ShowVerticalGridLines, otherSettings, "ShowVerticalGridLines")
                                 .IsPropertyEqualsToXElement(plotAttributes.TitleFontAttributes, otherSettings, "TitleFontAttributes")
                                 .IsPropertyEqualsToXElement(plotAttributes.LegendFontAttributes, otherSettings, "LegendFontAttributes")
