@@ -467,7 +467,7 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
                 // full-width colon); otherwise a name that is only part of a longer segment is
                 // left alone.
                 int decimalPointIndex = nameIndex + oldSimpleName.Length;
-                string separatorSymbol = subject.TabTitle.Substring(decimalPointIndex, 1);
+                string separatorSymbol = decimalPointIndex < subject.TabTitle.Length ? subject.TabTitle.Substring(decimalPointIndex, 1) : string.Empty;
                 if (!separatorSymbol.Equals(".") && !separatorSymbol.Equals(":") && !separatorSymbol.Equals("："))
                 {
                     //If the TabTitle is "Sensitivity.S-1.Test", oldSimpleName is "S-1", this replace method will recognize segment "S-1" 
