@@ -279,7 +279,7 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
                     // The dialog returns an empty string when the wizard manager, the node or the
                     // case cannot be resolved.
                     string pConfigString = SpecChemPlotScreenHelper.ShowFindVariablesDialog(plotWizardMgr, pHNode, pCxsCase, path);
-                    (List<SpecChemPlotVariable>, string, string) result = SpecChemPlotScreenHelper.GetVariablesAndSettings(pConfigString, pCxsCase, path, (string)pHNode.AttributeValue[eATTRIBUTE.ATTRIBUTE_PATH]);
+                    (List<SpecChemPlotVariable>, string, string) result = SpecChemPlotScreenHelper.GetVariablesAndSettings(pConfigString, pCxsCase, path, pHNode == null ? null : (string)pHNode.AttributeValue[eATTRIBUTE.ATTRIBUTE_PATH]);
                     for (int i = 0; i < result.Item1.Count; i++)
                     {
                         subject.InitialVariables.Add(result.Item1[i]);
@@ -1047,9 +1047,9 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
                 }
 
                 SpecChemPlotVariable xvar = new SpecChemPlotVariable() { CxsPath = pCxsVariablesPath, DefinedVariableId = variableId, IsControllersVar = false };
-                // The Y-axis name list is indexed in parallel with the variable paths, so each
-                // variable path needs a matching entry at the same position.
-                if (!string.IsNullOrWhiteSpace(vYAxisNamesList[i]))
+                // The Y-axis name list is indexed in parallel with the variable paths; a variable
+                // path without a matching entry at the same position keeps its default name.
+                if (i < vYAxisNamesList.Count && !string.IsNullOrWhiteSpace(vYAxisNamesList[i]))
                 {
                     xvar.Name = vYAxisNamesList[i];
                 }
