@@ -170,7 +170,7 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot {
         public static readonly DependencyProperty IgnoreUnitsForAxisGroupProperty =
             DependencyProperty.Register("IgnoreUnitsForAxisGroup", typeof(bool), typeof(SpecChemPlotVariable), new PropertyMetadata(OnIgnoreUnitsForAxisGroupPropertyChanged));
         public static readonly DependencyProperty AxisGroupWithoutUnitProperty =
-            DependencyProperty.Register("AxisGroupWithoutUnit", typeof(string), typeof(SpecChemPlotVariable), new PropertyMetadata(string.Empty));
+            DependencyProperty.Register("AxisGroupWithoutUnit", typeof(string), typeof(SpecChemPlotVariable), new PropertyMetadata(string.Empty, OnAxisGroupWithoutUnitPropertyChanged));
 
         private static readonly DependencyPropertyKey ResolvedAxisGroupPropertyKey =
             DependencyProperty.RegisterReadOnly("ResolvedAxisGroup", typeof(string), typeof(SpecChemPlotVariable), new PropertyMetadata());
@@ -189,6 +189,9 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot {
 
         private static void OnIgnoreUnitsForAxisGroupPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) {
             (d as SpecChemPlotVariable).RefreshResolvedAxisGroup();
+        }
+        private static void OnAxisGroupWithoutUnitPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) {
+            (d as SpecChemPlotVariable).RefreshResolvedAxisGroupWithoutUnit();
         }
         private static void OnResolvedAxisGroupWithoutUnitPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) {
             (d as SpecChemPlotVariable).OnResolvedAxisGroupWithoutUnitChanged((string)e.OldValue, (string)e.NewValue);
