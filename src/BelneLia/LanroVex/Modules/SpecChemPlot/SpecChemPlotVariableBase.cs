@@ -403,8 +403,10 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
                             .Subscribe(OnGlobalUnitSetChangedEvent);
                     }
 
-                    // The display name is rebuilt from the current ResolvedNameWithoutUnit and
-                    // DisplayUnit whenever the container changes, including when it is cleared.
+                    // The display unit is looked up again, and the display name is rebuilt from the
+                    // current ResolvedNameWithoutUnit and DisplayUnit whenever the container changes,
+                    // including when it is cleared.
+                    RefreshDisplayUnit();
                     RefreshDisplayName();
                 }
             }
@@ -666,7 +668,7 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
         /// <returns>True if the settings defined are equal to information of this instance</returns>
         protected virtual bool EqualsToSettingsOverride(XElement xml)
         {
-            return EqualsToSettings((String)xml).Result;
+            return EqualsToSettings(xml != null ? xml.ToString(SaveOptions.DisableFormatting) : null).Result;
         }
 
         #endregion
