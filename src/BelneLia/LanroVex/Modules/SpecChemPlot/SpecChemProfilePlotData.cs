@@ -162,8 +162,8 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
                             if (point.PhysicalType != 0)
                             {
                                 // TryResolve can return null when no units provider is registered,
-                                // and this call makes no check for that.
-                                string displayUnit = point.UnityContainer.TryResolve<IAdbUnitsProvider>().GetDefaultDisplayUnits(point.PhysicalType);
+                                // in which case no unit is added.
+                                string displayUnit = point.UnityContainer.TryResolve<IAdbUnitsProvider>()?.GetDefaultDisplayUnits(point.PhysicalType);
                                 if (!string.IsNullOrWhiteSpace(displayUnit))
                                 {
                                     // Example: axis group "Temperature" with display unit "K"
