@@ -116,7 +116,7 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
                 return settings;
             }
             XElement nstagePath = otherSettings.Element("NStagePath");
-            if (nstagePath == null)
+            if (nstagePath == null && !IsProfileStageBatchOpPlot(ref settings))
             {
                 return settings;
             }
