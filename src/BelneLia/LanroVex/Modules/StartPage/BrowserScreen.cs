@@ -168,6 +168,7 @@ namespace BelneLia.LanroVex.Modules.StartPage
         #endregion Public Methods
         protected override void OnClosed(EventArgs eventArgs)
         {
+            _timer.Stop();
             if (this.WebBrowser != null)
             {
                 // Frees the hosted browser when the screen closes.
