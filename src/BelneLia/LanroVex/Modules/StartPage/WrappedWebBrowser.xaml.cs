@@ -110,7 +110,13 @@ namespace BelneLia.LanroVex.Modules.StartPage
                         {
                             for (int i = 0; i < WB.Document.Window.Frames.Count; i++)
                             {
-                                WB.Document.Window.Frames[i].Document.ContextMenuShowing += Document_ContextMenuShowing;
+                                try
+                                {
+                                    WB.Document.Window.Frames[i].Document.ContextMenuShowing += Document_ContextMenuShowing;
+                                }
+                                catch (UnauthorizedAccessException)
+                                {
+                                }
                                 //To handle mouse context menu inside iframe
                             }
                         }
@@ -183,7 +189,7 @@ namespace BelneLia.LanroVex.Modules.StartPage
             }
             catch (Exception)
             {
-                href = new Uri(WB.StatusText);
+                Uri.TryCreate(WB.StatusText, UriKind.Absolute, out href);
             }
 
             ValvoTecWindow valvoTecWindow = Infragistics.Windows.Utilities.GetAncestorFromType(this, typeof(ValvoTecWindow), false) as ValvoTecWindow;
@@ -241,14 +247,17 @@ namespace BelneLia.LanroVex.Modules.StartPage
             {
                 // The flag is set first, so a repeated call does nothing.
                 _disposed = true;
-                if (WB != null)
+                if (diposing)
                 {
-                    WB.Dispose();
+                    if (WB != null)
+                    {
+                        WB.Dispose();
+                    }
+                    // The child is detached first, so the host is disposed without a reference to the
+                    // browser disposed above.
+                    theWindowsFormsHost.Child = null;
+                    theWindowsFormsHost.Dispose();
                 }
-                // The child is detached first, so the host is disposed without a reference to the
-                // browser disposed above.
-                theWindowsFormsHost.Child = null;
-                theWindowsFormsHost.Dispose();
 
             }
         }
