@@ -7,6 +7,7 @@ using System.Text;
 using BelneLia.LanroVex.UnmanagedWrapper;
 using System.IO;
 using System.Reflection;
+using System.Globalization;
 using System.Xml;
 using System.Windows;
 
@@ -108,7 +109,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
             {
                 pos++;
             }
-            return float.Parse(line.Substring(len, pos - len));
+            return float.Parse(line.Substring(len, pos - len), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -358,10 +359,14 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
                         line = sr.ReadLine();
                     }
                     // Skips ahead to the next recognised section keyword. A null line (end of
-                    // text) makes StartsWith throw here.
-                    while (MatchLine(line, "# of PFS Objects") == 0 && MatchLine(line, "VIEWPORT") == 0 && MatchLine(line, "BLOCK") == 0 && MatchLine(line, "STREAM") == 0 && MatchLine(line, "GROUP") == 0 && MatchLine(line, "DISPLAY") == 0 && MatchLine(line, "TABLE") == 0 && MatchLine(line, "LEGEND") == 0 && MatchLine(line, "OLEOBJECT") == 0 && MatchLine(line, "AXOBJECT") == 0)
+                    // text) ends the parse.
+                    while (line != null && MatchLine(line, "# of PFS Objects") == 0 && MatchLine(line, "VIEWPORT") == 0 && MatchLine(line, "BLOCK") == 0 && MatchLine(line, "STREAM") == 0 && MatchLine(line, "GROUP") == 0 && MatchLine(line, "DISPLAY") == 0 && MatchLine(line, "TABLE") == 0 && MatchLine(line, "LEGEND") == 0 && MatchLine(line, "OLEOBJECT") == 0 && MatchLine(line, "AXOBJECT") == 0)
                     {
                         line = sr.ReadLine();
+                    }
+                    if (line == null)
+                    {
+                        break;
                     }
                     bGetPFSBlockLineRead = true;
                 }
