@@ -409,8 +409,9 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
                         if (pfs.GetMultipleBlockObjectSelected())
                         {
                             // An early return here skips the assignment at the end, so with
-                            // several blocks selected SingleSelectedModelTypeName keeps its
-                            // previous value.
+                            // several blocks selected SingleSelectedModelTypeName is cleared
+                            // before returning.
+                            SingleSelectedModelTypeName = strModelTypeName;
                             return;
                         }
 
