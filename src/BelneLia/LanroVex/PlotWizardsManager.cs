@@ -51,7 +51,20 @@ namespace BelneLia.LanroVex
                 if (asm == null)
                     continue;
 
-                foreach (var type in asm.GetExportedTypes())
+                Type[] exportedTypes = null;
+                try
+                {
+                    // Assemblies whose exported types cannot be loaded are skipped silently.
+                    exportedTypes = asm.GetExportedTypes();
+                }
+                catch (Exception)
+                {
+                    // ignored
+                }
+                if (exportedTypes == null)
+                    continue;
+
+                foreach (var type in exportedTypes)
                 {
                     // Only the first exported IModule type in each assembly is inspected, and only
                     // its first custom attribute; the loop always stops at that type.
