@@ -318,8 +318,8 @@ namespace BelneLia.LanroVex.Scripting
         }
 
         /// <summary>
-        /// Blocking run. Returns only once the solver reports Completed or Stopped, and always
-        /// returns true.
+        /// Blocking run. Returns once the solver reports Completed or Stopped, or at once when the
+        /// run command cannot execute, and always returns true.
         /// </summary>
         public bool Run(int completeOption)
         {
@@ -330,15 +330,18 @@ namespace BelneLia.LanroVex.Scripting
             _shell.ScriptingRunCompleteOption = completeOption;
             bool bWasRunning = Doc.ScriptRunning;
              Doc.ScriptRunning = true;
-            // Marked Active before the run command executes, so the wait loop below does not end
-            // at once on the Completed state left by an earlier run.
-            Doc.Case.Solver.RunState = CxsSolverRunState.Active;
             var cmd = _shell.SimulationCommands as ApwnSimulationCommands;
-            cmd.RunCommand.Execute(null);
-            // Wait for completion
-            while (Doc.Case.Solver.RunState != CxsSolverRunState.Completed &&
-                Doc.Case.Solver.RunState != CxsSolverRunState.Stopped)
-                _shell.Dispatcher.Invoke(EmptyDelegate, DispatcherPriority.ApplicationIdle, null);
+            if (cmd.RunCommand.CanExecute(null))
+            {
+                // Marked Active before the run command executes, so the wait loop below does not end
+                // at once on the Completed state left by an earlier run.
+                Doc.Case.Solver.RunState = CxsSolverRunState.Active;
+                cmd.RunCommand.Execute(null);
+                // Wait for completion
+                while (Doc.Case.Solver.RunState != CxsSolverRunState.Completed &&
+                    Doc.Case.Solver.RunState != CxsSolverRunState.Stopped)
+                    _shell.Dispatcher.Invoke(EmptyDelegate, DispatcherPriority.ApplicationIdle, null);
+            }
             Doc.ScriptRunning = bWasRunning;
             _shell.ScriptingRunCompleteOption = formerComleteOption;
             return true;
@@ -590,9 +593,9 @@ namespace BelneLia.LanroVex.Scripting
         /// If the view cannot resolve the path and the page hosts other content, the path is tried
         /// again on that content's view model.
         /// </summary>
-        private object ResolveVariable(string variablePath)
+        private object ResolveVariable(CxvViewModel view, string variablePath)
         {
-            var result = _view.ResolveViewPropertyPath(variablePath);
+            var result = view.ResolveViewPropertyPath(variablePath);
             if (result == null && _page != null && !string.IsNullOrEmpty(_page.ContentProgId))
             {
                 var mmTabPage = _page.Content as MMTabPage;
@@ -686,7 +689,8 @@ namespace BelneLia.LanroVex.Scripting
         public bool UnsetTable()
         {
             _table = null;
-            _view = viewTableParent;
+            if (viewTableParent != null)
+                _view = viewTableParent;
             viewTableParent = null;
             return true;
         }
@@ -809,7 +813,7 @@ namespace BelneLia.LanroVex.Scripting
         {
             if (_view == null)
                 return null;
-            var prop = ResolveVariable(propName);
+            var prop = ResolveVariable(_view, propName);
             if (prop == null)
             {
                 ShowErrorMessage("Property <" + propName + "> not found");
@@ -1197,7 +1201,7 @@ namespace BelneLia.LanroVex.Scripting
                 doc.BatchSet("Top.appModelV8.Flowsheet.Section.GLOBAL.Input.MDLTYPE.#" + cnt.ToString(CultureInfo.InvariantCulture), "value", blockType);
                 // The view is refreshed only if it is an MMViewModel-derived view.
                 if (_view != null)
-                    (_view as MMViewModel).UpdateDisplay(null);
+                    (_view as MMViewModel)?.UpdateDisplay(null);
             }
             catch (CxsException)
             {
@@ -1218,7 +1222,7 @@ namespace BelneLia.LanroVex.Scripting
                 int cnt = (doc.BatchGet(name, "child_count") as int?) ?? 0;
                 doc.BatchSet(name + ".#" + cnt.ToString(CultureInfo.InvariantCulture), "value", streamName);
                 if (_view != null)
-                    (_view as MMViewModel).UpdateDisplay(null);
+                    (_view as MMViewModel)?.UpdateDisplay(null);
             }
             catch (CxsException)
             {
@@ -1235,7 +1239,7 @@ namespace BelneLia.LanroVex.Scripting
                 var name = "Top.appModelV8.Flowsheet.Section.GLOBAL.Input.INPORT." + blockName + "." + inletStreamName;
                 doc.BatchSet(name, "value", newPortName);
                 if (_view != null)
-                    (_view as MMViewModel).UpdateDisplay(null);
+                    (_view as MMViewModel)?.UpdateDisplay(null);
             }
             catch (CxsException)
             {
@@ -1256,7 +1260,7 @@ namespace BelneLia.LanroVex.Scripting
                 int cnt = (doc.BatchGet(name, "child_count") as int?) ?? 0;
                 doc.BatchSet(name + ".#" + cnt.ToString(CultureInfo.InvariantCulture), "value", streamName);
                 if (_view != null)
-                    (_view as MMViewModel).UpdateDisplay(null);
+                    (_view as MMViewModel)?.UpdateDisplay(null);
             }
             catch (CxsException)
             {
@@ -1273,7 +1277,7 @@ namespace BelneLia.LanroVex.Scripting
                 var name = "Top.appModelV8.Flowsheet.Section.GLOBAL.Input.OUTPORT." + blockName + "." + outletStreamName;
                 doc.BatchSet(name, "value", newPortName);
                 if (_view != null)
-                    (_view as MMViewModel).UpdateDisplay(null);
+                    (_view as MMViewModel)?.UpdateDisplay(null);
             }
             catch (CxsException)
             {
@@ -1352,14 +1356,12 @@ namespace BelneLia.LanroVex.Scripting
 
         /// <summary>
         /// Returns null, with a message, when the path does not resolve to a usable type.
-        /// ResolveVariable always uses _view, not the view argument, which is only checked for
-        /// null.
         /// </summary>
         private object Variable(CxvViewModel view, string sVarName)
         {
             if (view == null)
                 return null;
-            var variable = ResolveVariable(sVarName);
+            var variable = ResolveVariable(view, sVarName);
             if (VariableType(variable) != ScriptingVariableType.NotValid)
                 return variable;
             ShowErrorMessage("Variable <" + sVarName + "> not found");
