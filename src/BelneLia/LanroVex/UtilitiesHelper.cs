@@ -109,6 +109,11 @@ namespace BelneLia.LanroVex
             strName = strName.Replace(".Streams.", ".");
             strName = strName.Replace("Top.appModelV8.", "");
 
+            if (!strName.Contains("."))
+            {
+                return "Top.appModelV8.Blocks." + strName;
+            }
+
             /*  if case1: strName = "Data.Blocks.B1.Blocks.B2.Blocks.B3", strBlock = "B1.B2"*/
             strPath = strName.Substring(0, strName.LastIndexOf("."));
 
@@ -126,7 +131,7 @@ namespace BelneLia.LanroVex
 
             // Worked example: "Blocks.B1.Blocks.B2.Blocks.B3" becomes "B1.B2.B3". The parent is
             // "B1.B2", which becomes "B1.Data.Blocks.B2". The result is
-            // "Top.appModelV8.Blocks.B1.Data.Blocks.B2.B3".
+            // "Top.appModelV8.Blocks.B1.Data.Blocks.B2.Data.Blocks.B3".
             strPath = strPath.Replace(".", ".Data.Blocks.");
 
             if (strPath.StartsWith("Data."))
@@ -135,7 +140,7 @@ namespace BelneLia.LanroVex
             }
 
             /*  if case2: strName = "Data.Blocks.B1.Data.Blocks.B2.Blocks.B3", strPath = "Blocks.B1.B2.B3" */
-            strPath = "Top.appModelV8.Blocks." + strPath + "." + strShortName;
+            strPath = "Top.appModelV8.Blocks." + strPath + ".Data.Blocks." + strShortName;
 
             return strPath;
         }
@@ -182,6 +187,11 @@ namespace BelneLia.LanroVex
             strName = strName.Replace(".Blocks.", ".");
             strName = strName.Replace(".Streams.", ".");
             strName = strName.Replace("Top.appModelV8.", "");
+
+            if (!strName.Contains("."))
+            {
+                return "Top.appModelV8.Streams." + strName;
+            }
 
             /*  if case1: strName = "Data.Blocks.B1.Blocks.B2.Blocks.B3", strPath = "B1.B2/s" */
             strPath = strName.Substring(0, strName.LastIndexOf("."));
