@@ -132,7 +132,8 @@ namespace BelneLia.LanroVex
                 int trimIndex = formsCxsPath.ToUpper().IndexOf(".INPUT.SHOWDLG");
                 // The path is cut just before the first ".INPUT.SHOWDLG", found
                 // case-insensitively, so "T1.Input.SHOWDLGVARY" becomes "T1".
-                formsCxsPath = formsCxsPath.Substring(0, trimIndex);
+                if (trimIndex >= 0)
+                    formsCxsPath = formsCxsPath.Substring(0, trimIndex);
             }
             else
             {
@@ -1397,6 +1398,7 @@ namespace BelneLia.LanroVex
             catch (Exception ex)
             {
                 SystemEnvironment.Logger.Log(ex.ToString(), Category.Exception, Priority.Medium);
+                return;
             }
 
             if (this.unitTypes == null)
@@ -1455,7 +1457,7 @@ namespace BelneLia.LanroVex
                     FSOVariable lastParent = parentVar;
                     foreach (string ID in variable.AppendedIds.Split('.'))
                     {
-                        lastParent = ((from v2 in parentVar.SubVariables where v2.Name == ID select v2).Count() == 0) ? new FSOVariable(ID, item.Alias, fso, varType, ihnode, _variableUnitType, lastParent) : (from v2 in parentVar.SubVariables where v2.Name == ID select v2).First();
+                        lastParent = ((from v2 in lastParent.SubVariables where v2.Name == ID select v2).Count() == 0) ? new FSOVariable(ID, item.Alias, fso, varType, ihnode, _variableUnitType, lastParent) : (from v2 in lastParent.SubVariables where v2.Name == ID select v2).First();
                     }
                     // Contains compares by reference here, so a reused parent is not added a
                     // second time.
