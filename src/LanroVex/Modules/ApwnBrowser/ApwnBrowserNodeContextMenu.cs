@@ -288,9 +288,9 @@ namespace LanroVex.Modules.ApwnBrowser
                     return;
                 }
                 // m_staticContextMenu is assigned only by AppendContextMenuItemsToNode. A
-                // CanExecute query that arrives before any menu has been built would dereference
-                // null here.
-                if (m_staticContextMenu.IsOpen)
+                // CanExecute query that arrives before any menu has been built is treated as a
+                // closed menu.
+                if (m_staticContextMenu != null && m_staticContextMenu.IsOpen)
                 {
                     var targetNode = args.Parameter as ApwnBrowserNode;
                     // _bIndelete disables every menu command while the delete confirmation is
