@@ -343,8 +343,8 @@ namespace LanroVex.Modules.ApwnBrowser
                         SelectedFilter = FilterOptions[(int)ViewsFilterOption.None];
                     }
                     openingResultsForm = true;
-                    // The shortened copy is kept in splittedPath but not read again; the lookup
-                    // that follows still uses the full navigationPath.
+                    // The shortened copy is kept in splittedPath and the lookup that follows
+                    // uses it, so the parent node is found.
                     string[] tempList = new string[splittedPath.Length - 1];
                     for (int i = 0; i < tempList.Length; i++) { tempList[i] = splittedPath[i]; }
                     splittedPath = tempList;
@@ -355,7 +355,7 @@ namespace LanroVex.Modules.ApwnBrowser
                     SelectedFilter = FilterOptions[(int)ViewsFilterOption.None];
                 }
             }
-            var targetNode = RootNode.FindChildByPath(navigationPath);
+            var targetNode = RootNode.FindChildByPath(string.Join(".", splittedPath));
 
             if (targetNode == null)
             {
@@ -661,7 +661,8 @@ namespace LanroVex.Modules.ApwnBrowser
                             }
                         }
                         bool hideOpStepValue = false;
-                        if (CxsPath.LeafId(node.NodeMetadata.NodeId) == "Operating Steps")
+                        if (CxsPath.LeafId(node.NodeMetadata.NodeId) == "Operating Steps" &&
+                            node.NodeMetadata.CCPaths != null)
                         {
                             // The expanded path does not depend on CCPath, so the loop only checks
                             // the same OP1ACTIVE flag once for each entry.
