@@ -201,7 +201,7 @@ namespace LanroVex.Modules.ApwnBrowser
             {
                 DisplayText = ApwnResources.BrowserResults,
                 Ordinal = 34,
-                DefaultFormProgId = "MMCOMPR.MMCOMPR_RESULTS",
+                DefaultFormProgId = comprNodeMetadata.DefaultResultsFormProgId,
                 CCPaths = new Collection<string> { "ResultsOnly" },
                 FormFilter = BrowserFormType.Results
             });
