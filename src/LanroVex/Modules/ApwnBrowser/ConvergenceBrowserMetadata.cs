@@ -323,7 +323,7 @@ namespace LanroVex.Modules.ApwnBrowser
             // Folder for user-created convergence blocks. Its children are generated per data
             // child by type, through the rules below. They all take this node's NodeId as their
             // parent, so whatever id it gets is carried into theirs.
-            var convergenceNode = new NonBatchProcessMetadata("convNode.NodeId" + ".Convergence")
+            var convergenceNode = new NonBatchProcessMetadata(convNode.NodeId + ".Convergence")
             {
                 DefaultFormProgId = "MMGeneric.MMGeneric_List2D",
                 FormFilter = BrowserFormType.Mixed,
