@@ -374,7 +374,7 @@ namespace LanroVex.Modules.ApwnSimulation
             if (value != this._type)
             {
                 this._type = value;
-                this.OnTextChanged();
+                this.OnNodeTypeChanged();
             }
         }
         public event EventHandler NodeTypeChanged;
