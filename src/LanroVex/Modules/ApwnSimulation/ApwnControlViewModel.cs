@@ -362,14 +362,17 @@ namespace LanroVex.Modules.ApwnSimulation
                     // The whole buffer is reloaded from the start after a run, and with the larger
                     // 200000-byte limit, since simIsRunning is already false here. The position is
                     // then returned to the end for further appends.
-                    _msOut.Seek(0, SeekOrigin.Begin);
-                    if (ctrlPanelView != null)
+                    lock (_msOut)
                     {
-                        LoadViewMessageFrom_msOut();
-                        ctrlPanelView.messageView.VerticalScrollBarVisibility = ScrollBarVisibility.Auto;
-                        RollVerticalScroll();
+                        _msOut.Seek(0, SeekOrigin.Begin);
+                        if (ctrlPanelView != null)
+                        {
+                            LoadViewMessageFrom_msOut();
+                            ctrlPanelView.messageView.VerticalScrollBarVisibility = ScrollBarVisibility.Auto;
+                            RollVerticalScroll();
+                        }
+                        _msOut.Seek(0, SeekOrigin.End);
                     }
-                    _msOut.Seek(0, SeekOrigin.End);
                 }
                 // Flushes the last node recorded by the timer-driven animation. It is done after
                 // simIsRunning is cleared so OnAnimateSequence animates the node right away
@@ -675,7 +678,7 @@ namespace LanroVex.Modules.ApwnSimulation
                                     // Only clear all when reseting simulation, NOT setting convergence, 
                                     // reinitialization, or some other resets
                                     if (mode == 118)
-                                        _msOut.SetLength(0);
+                                        lock (_msOut) _msOut.SetLength(0);
                                     else if (mode == 109)
                                     {
                                         _SyncContext.Post((obj) =>
@@ -1073,41 +1076,44 @@ namespace LanroVex.Modules.ApwnSimulation
             {
                 return;
             }
-            _msOut.Seek(0, SeekOrigin.Begin);
-            TextRange range = new TextRange(ctrlPanelView.messageView.Document.ContentStart, ctrlPanelView.messageView.Document.ContentEnd);
-            // During a run, at most 5000 bytes are shown so each timer tick reloads little text.
-            // When idle, up to 200000 bytes are shown.
-            int maxMsgLength = simIsRunning ? MessageMaxLengthAtRunning : MessageMaxLength;
-            if (_msOut.Length > maxMsgLength)
+            lock (_msOut)
             {
-                byte[] buf = new byte[maxMsgLength];
-                lock (_msOut)
+                _msOut.Seek(0, SeekOrigin.Begin);
+                TextRange range = new TextRange(ctrlPanelView.messageView.Document.ContentStart, ctrlPanelView.messageView.Document.ContentEnd);
+                // During a run, at most 5000 bytes are shown so each timer tick reloads little text.
+                // When idle, up to 200000 bytes are shown.
+                int maxMsgLength = simIsRunning ? MessageMaxLengthAtRunning : MessageMaxLength;
+                if (_msOut.Length > maxMsgLength)
                 {
-                    // Reads only the last maxMsgLength bytes. With 12000 bytes stored during a
-                    // run, the window is bytes 7000 to 11999. It is locked because worker threads
-                    // append to the stream through OnMessage.
-                    _msOut.Seek(-maxMsgLength, SeekOrigin.End);
-                    _msOut.Read(buf, 0, maxMsgLength);
+                    byte[] buf = new byte[maxMsgLength];
+                    lock (_msOut)
+                    {
+                        // Reads only the last maxMsgLength bytes. With 12000 bytes stored during a
+                        // run, the window is bytes 7000 to 11999. It is locked because worker threads
+                        // append to the stream through OnMessage.
+                        _msOut.Seek(-maxMsgLength, SeekOrigin.End);
+                        _msOut.Read(buf, 0, maxMsgLength);
+                    }
+                    // Cuts the window at the first carriage return inside it so the display starts on
+                    // a whole message. If the window holds no '\r', the text is shown from the
+                    // window's first byte even though that may fall mid-message.
+                    int startPos = Array.IndexOf(buf, (byte)'\r'); // Message is overflowed from the first '\r', show from there.
+                    if (startPos < 0)
+                        startPos = 0;
+                    using (MemoryStream mem = new MemoryStream(buf, startPos, maxMsgLength - startPos))
+                    {
+                        mem.Position = 0;
+                        range.Load(mem, DataFormats.Text);
+                    }
                 }
-                // Cuts the window at the first carriage return inside it so the display starts on
-                // a whole message. If the window holds no '\r', the text is shown from the
-                // window's first byte even though that may fall mid-message.
-                int startPos = Array.IndexOf(buf, (byte)'\r'); // Message is overflowed from the first '\r', show from there.
-                if (startPos < 0)
-                    startPos = 0;
-                using (MemoryStream mem = new MemoryStream(buf, startPos, maxMsgLength - startPos))
+                else
                 {
-                    mem.Position = 0;
-                    range.Load(mem, DataFormats.Text);
+                    range.Load(_msOut, DataFormats.Text);
                 }
+                // Leaves the stream positioned at the end so the next StreamWriter write appends
+                // rather than overwrites.
+                _msOut.Seek(0, SeekOrigin.End);
             }
-            else
-            {
-                range.Load(_msOut, DataFormats.Text);
-            }
-            // Leaves the stream positioned at the end so the next StreamWriter write appends
-            // rather than overwrites.
-            _msOut.Seek(0, SeekOrigin.End);
         }
 
         private void AppendNewToViewMessage(string newMsg)
