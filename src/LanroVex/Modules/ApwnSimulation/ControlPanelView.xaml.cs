@@ -830,7 +830,7 @@ namespace LanroVex.Modules.ApwnSimulation
 					{
 						path = path.Replace("Data!", "");
 						path = path.Replace('!', '.');
-						winShell.NavigateTo("Simulation", path);
+						winShell?.NavigateTo("Simulation", path);
 					}
 				}
 			}, sequenceView.SelectedItem);
@@ -849,7 +849,7 @@ namespace LanroVex.Modules.ApwnSimulation
 						path = path.Replace("Data!", "");
 						path = path.Replace('!', '.');
 						path += ".Results";
-						winShell.NavigateTo("Simulation", path);
+						winShell?.NavigateTo("Simulation", path);
 					}
 				}
 			}, sequenceView.SelectedItem);
