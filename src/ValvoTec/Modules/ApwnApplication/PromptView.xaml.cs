@@ -62,7 +62,7 @@ namespace ValvoTec.Modules.ApwnApplication
 		private void OnClearPrompt(ClearPromptEventArgs args)
 		{
 			if (_owner == args.owner ||
-			    _owner != null && args.owner != null && _owner.IsAncestorOf(args.owner))
+			    _owner != null && args.owner != null && args.owner.IsAncestorOf(_owner))
 			{
 				Prompt = null;
 				_owner = null;
