@@ -217,12 +217,11 @@ namespace ValvoTec
                                 (_activeDocument.Application as ApwnApplication).SplitAzeotropeSearch();
                                 return;
 
-                            // Unlike the ResCurve case this choice falls through after starting
-                            // the ternary map, so the "don't show" setting and the
-                            // DistillationContinue check still apply.
+                            // As in the ResCurve case this choice returns after starting
+                            // the ternary map.
                             case ((int)DistillationChooseType.TernaryMaps):
                                 (_activeDocument.Application as ApwnApplication).SplitTenaryMap();
-                                break;
+                                return;
                             default:
                                 break;
                         }
@@ -400,11 +399,20 @@ namespace ValvoTec
             // MiAnalysis use "SID", the Stm_ cases use "STREAMNAME".
             if (strStreamName != null)
             {
-                // With no selection the method returns after the node was already inserted, so the
-                // node stays in the model without a form, and _analysisNodePath still points at
-                // it.
+                // With no selection the node already inserted is deleted again before returning.
                 if (CurrentSelection == null || String.IsNullOrEmpty(CurrentSelection.ObjectName))
                 {
+                    try
+                    {
+                        dataProvider.InvokeAction(strCxsPath, "DeleteChild", false, new object[] { nodeName });
+                    }
+                    catch (CxsException)
+                    { }
+                    _analysisNodePath = null;
+                    if (_partialResultsOnAnalysis == 1)
+                    {
+                        InteractiveLoadResultsOnOff(1);
+                    }
                     MmgSor.SetCanned(0);
                     MmgSor.MMsetpgc(partialEnabled);
                     MmgSor.MMsetnec(limitEnabled);
