@@ -756,6 +756,11 @@ namespace ValvoTec
             }
             catch (Exception)
             {
+                // Restore Autorun
+                if (1 == iAutoRun)
+                {
+                    MmgSor.MMsetautorun(iAutoRun);
+                }
             }
         }
 
