@@ -50,7 +50,7 @@ namespace ValvoTec
             double value2 = 0.9;
             // Tries the current culture first and then the invariant culture, so "1,0" and "1.0"
             // both parse on a comma-decimal machine.
-            if (!double.TryParse(tryGetCaseValue(DataMoniker.BuildMoniker(DataMonikerType.HeateExchangerMinDeltaT, projectKey), false), NumberStyles.Any, CultureInfo.CurrentCulture, out value))
+            if (!double.TryParse(tryGetCaseValue(DataMoniker.BuildMoniker(DataMonikerType.HeateExchangerMinDeltaT, projectKey), false), NumberStyles.Float, CultureInfo.CurrentCulture, out value))
             {
                 if (!double.TryParse(tryGetCaseValue(DataMoniker.BuildMoniker(DataMonikerType.HeateExchangerMinDeltaT, projectKey), false), NumberStyles.Any, CultureInfo.InvariantCulture, out value))
                 {
@@ -70,7 +70,7 @@ namespace ValvoTec
                 State = value
             });
 
-            if (!double.TryParse(tryGetCaseValue(DataMoniker.BuildMoniker(DataMonikerType.HEXCoef, projectKey), false), NumberStyles.Any, CultureInfo.CurrentCulture, out value2))
+            if (!double.TryParse(tryGetCaseValue(DataMoniker.BuildMoniker(DataMonikerType.HEXCoef, projectKey), false), NumberStyles.Float, CultureInfo.CurrentCulture, out value2))
             {
                 if (!double.TryParse(tryGetCaseValue(DataMoniker.BuildMoniker(DataMonikerType.HEXCoef, projectKey), false), NumberStyles.Any, CultureInfo.InvariantCulture, out value2))
                 {
@@ -119,23 +119,33 @@ namespace ValvoTec
                     });
                 }
 
-                // Falls back to "20" only when the value is absent. A present but non-numeric
-                // value makes double.Parse throw.
+                // Falls back to 20 when the value is absent or not a number in either culture.
                 msgCollection.Add(new BackDoorMessage
                 {
                     MessageType = BackDoorMessageTypeEnum.DeltaTDegree,
-                    State = double.Parse(tryGetCaseValue(DataMoniker.BuildMoniker(DataMonikerType.DeltaTDegrees, projectKey), false) ?? "20")
+                    State = ParseCaseDouble(tryGetCaseValue(DataMoniker.BuildMoniker(DataMonikerType.DeltaTDegrees, projectKey), false), 20.0)
                 });
             }
 
             string projectKey2 = DataMoniker.BuildMoniker(DataMonikerType.AnnualHours, projectKey);
             // The output comes from the AnnualHours setting, with a default of "10" when the
             // setting is absent.
-            deltTemp = double.Parse(tryGetCaseValue(projectKey2, false) ?? "10");
+            deltTemp = ParseCaseDouble(tryGetCaseValue(projectKey2, false), 10.0);
             projectKey2 = DataMoniker.BuildMoniker(DataMonikerType.SelectedFlowsheets, projectKey);
             // The list comes from the data source's current selection, not from the case value
             // built on the line above.
             selectedFlowsheets = FlowsheetDataSource.SelectedItems;
+        }
+
+        private static double ParseCaseDouble(string text, double fallback)
+        {
+            double result;
+            if (text != null && (double.TryParse(text, NumberStyles.Float, CultureInfo.CurrentCulture, out result) || double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out result)))
+            {
+                return result;
+            }
+
+            return fallback;
         }
     }
 }
