@@ -357,11 +357,12 @@ namespace ValvoTec
                 // process. Only the first matching flowsheet is reset.
                 if (lastProcessName != null && processName != lastProcessName)
                 {
+                    String lastProcessFlowsheetName = lastProcessName.Contains('.') ? lastProcessName.Substring(0, lastProcessName.LastIndexOf(".")) : String.Empty;
                     var oldProcessFlowsheets = SelectScreens(ssc => (ssc.ScreenFactoryKey == Infrastructure.ScreenFactoryKeys.FlowsheetScreenFactory)); // Reset flowsheets
                     foreach (var ssc in oldProcessFlowsheets)
                     {
                         var flowsheetControl = ssc as ApwnFlowsheetControl;
-                        if (flowsheetControl != null && flowsheetControl.FlowsheetSubject == lastProcessName)
+                        if (flowsheetControl != null && flowsheetControl.FlowsheetSubject == lastProcessFlowsheetName)
                         {
                             flowsheetControl.DoAnimate(string.Empty);
                             break;
