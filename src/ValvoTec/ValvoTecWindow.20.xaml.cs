@@ -330,11 +330,11 @@ namespace ValvoTec
                           }
 
                           fileName = currentDoc.Case.CaseFullFilePath;
-                          // Write permission is tested by creating and then deleting a .txt file
+                          // Write permission is tested by creating and then deleting a temporary file
                           // next to the case file. Any IO or permission failure lands in the catch
                           // block.
-                          string tempFilePath = Path.ChangeExtension(fileName, "txt");
-                          File.Create(tempFilePath).Dispose();
+                          string tempFilePath = Path.Combine(Path.GetDirectoryName(fileName), Path.GetRandomFileName());
+                          new FileStream(tempFilePath, FileMode.CreateNew).Dispose();
                           File.Delete(tempFilePath);
                       }
                       catch
@@ -381,8 +381,8 @@ namespace ValvoTec
                           }
                      
                           fileName = currentDoc.Case.CaseFullFilePath;
-                          string tempFilePath = Path.ChangeExtension(fileName, "txt");
-                          File.Create(tempFilePath).Dispose();
+                          string tempFilePath = Path.Combine(Path.GetDirectoryName(fileName), Path.GetRandomFileName());
+                          new FileStream(tempFilePath, FileMode.CreateNew).Dispose();
                           File.Delete(tempFilePath);
                           return true;
                       }
