@@ -616,7 +616,7 @@ namespace ValvoTec
         private void AutoRun_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             var document = this._activeDocument;
-            if (document != null && !document.IsNormalRun)
+            if (document != null && document.IsNormalRun)
             {
                 document.IsNormalRun = false;
             }
