@@ -57,8 +57,9 @@ namespace ValvoTec
                         HttpWebRequest hrq = (HttpWebRequest)WebRequest.Create(urlroot + "api/MultiCaseProjectAction/GetStatus");
                         using (HttpWebResponse hrs = (HttpWebResponse)hrq.GetResponse())
                         {
+                            HttpStatusCode status = hrs.StatusCode;
                             hrs.Close();
-                            if (hrs.StatusCode == HttpStatusCode.OK)
+                            if (status == HttpStatusCode.OK)
                             {
                                 isMultiCaseRunning = "Good";
                                 e.CanExecute = true;
@@ -122,14 +123,14 @@ namespace ValvoTec
 
             string result = "";
             bool succeeded = false;
-            var fileStream = new ByteArrayContent(File.ReadAllBytes((string)currentOpenedFile));
-            var content = new MultipartFormDataContent
-                    {
-                        {fileStream, "file", Path.GetFileName((string)currentOpenedFile) }
-                    };
 
             try
             {
+                var fileStream = new ByteArrayContent(File.ReadAllBytes((string)currentOpenedFile));
+                var content = new MultipartFormDataContent
+                    {
+                        {fileStream, "file", Path.GetFileName((string)currentOpenedFile) }
+                    };
                 using (var client = new HttpClient())
                 {
                     // Creating the project may take longer than HttpClient's default 100-second
