@@ -51,11 +51,15 @@ namespace ValvoTec
 
         protected override void OnRestoringScreenLayoutFromWorkspace(BelneLia.Visualisation.CommonShell.RestoringScreenLayoutFromWorkspaceEventArgs eventArgs)
         {
-            // With no open document there is nothing to restore a layout onto, so every restore is
-            // cancelled. This also keeps the later checks from dereferencing a null document.
+            // With no open document there are no results to check and no mode to preset, so the
+            // requested group is recorded and the base restore runs directly.
             if (_activeDocument == null)
             {
-                eventArgs.Cancel = true;
+                if (eventArgs != null && eventArgs.Workspace != null)
+                {
+                    this.NavigationGroupToSelect = eventArgs.Workspace.NavigationGroupToSelect;
+                }
+                base.OnRestoringScreenLayoutFromWorkspace(eventArgs);
                 return;
             }
 
@@ -624,6 +628,7 @@ namespace ValvoTec
                 SystemEnvironment.Logger.Log("Received TurboStartEvent. This turbo application will be activated.", Microsoft.Practices.Composite.Logging.Category.Info, Microsoft.Practices.Composite.Logging.Priority.Medium);
 
                 TurboStartEventWaitHandle.Close();
+                TurboCloseEventWaitHandle.Close();
 
                 if (sc != null)
                 {
