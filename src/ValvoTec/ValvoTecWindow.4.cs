@@ -68,6 +68,11 @@ using BelneLia.ActivationDashboard.Infrastructure.Events;
                 applicationWrapper = this.Container.Parent.TryResolve<IApplicationWrapper>();
             }
 
+            if (applicationWrapper == null)
+            {
+                return;
+            }
+
             applicationWrapper.SyncWithSimulatorUnits();
             // Unit settings are synchronised before the energy-analysis component starts on the
             // active case file.
