@@ -110,12 +110,13 @@ namespace ValvoTec
         /// </summary>
         private void delayOpen_Tick(object sender, EventArgs e)
         {
+            DispatcherTimer timer = (DispatcherTimer)sender;
             ApwnApplication apwnApp = this.Application as ApwnApplication;
             if (apwnApp == null)
             {
                 // Unload should catch this case. Something is horribly wrong with the ValvoTec so stop listening
-                delayOpen.Stop();
-                delayOpen.Tick -= new EventHandler(delayOpen_Tick);
+                timer.Stop();
+                timer.Tick -= new EventHandler(delayOpen_Tick);
                 return;
             }
             lock (apwnApp)
@@ -125,14 +126,15 @@ namespace ValvoTec
                     // Stop the timer and unhook the handler before calling OpenWhenReady. By now
                     // the application is ready, so that call queues the open instead of creating
                     // another timer, and only one open is posted.
-                    delayOpen.Stop();
-                    delayOpen.Tick -= new EventHandler(delayOpen_Tick);
+                    timer.Stop();
+                    timer.Tick -= new EventHandler(delayOpen_Tick);
                     // OpenWhenReady returns early if the window is no longer loaded, so in that
                     // case the pending open is dropped.
-                    OpenWhenReady(delayOpen.Tag as string);
-                    // Clear the field only after OpenWhenReady has read the tag. This is safe here
+                    OpenWhenReady(timer.Tag as string);
+                    // Clear the field only if it still refers to this timer. This is safe here
                     // because the ready branch of OpenWhenReady never assigns delayOpen.
-                    delayOpen = null;
+                    if (delayOpen == timer)
+                        delayOpen = null;
                 }
             }
         }
