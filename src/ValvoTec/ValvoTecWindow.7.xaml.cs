@@ -46,7 +46,7 @@ namespace ValvoTec
                 UpdateDashboardApplicable();
 
                 var wrapper = Application as ApwnApplication;
-                var activeDocument = wrapper.ActiveDocument;
+                var activeDocument = wrapper != null ? wrapper.ActiveDocument : null;
 
                 // The simulation state is saved before the suppression check, so it is saved
                 // whenever PSVPlus becomes the new group, even if the rest of the processing is
@@ -109,14 +109,20 @@ namespace ValvoTec
                                 RestoreSimEnvironment();
                             }
 
-                            activeDocument.ActiveMode = ProblemModes.Internal_Simulation;
+                            if (activeDocument != null)
+                            {
+                                activeDocument.ActiveMode = ProblemModes.Internal_Simulation;
+                            }
 
                             IsSimulation = true;
                         }
                         else if (string.Equals(newGroup.Key, NavigationGroupKeys.PropertiesGroup,
                             StringComparison.InvariantCultureIgnoreCase))
                         {
-                            activeDocument.ActiveMode = ProblemModes.Internal_Properties;
+                            if (activeDocument != null)
+                            {
+                                activeDocument.ActiveMode = ProblemModes.Internal_Properties;
+                            }
 
                             IsSimulation = false;
                         }
@@ -131,14 +137,17 @@ namespace ValvoTec
                                 RestoreSimEnvironment();
                             }
 
-                            activeDocument.ActiveMode = ProblemModes.Internal_EnergyAnalysis;
+                            if (activeDocument != null)
+                            {
+                                activeDocument.ActiveMode = ProblemModes.Internal_EnergyAnalysis;
+                            }
 
                             IsSimulation = false;
 
                             // The analyzer is initialized only when it has never been initialized
                             // for this document or its engine is no longer alive. The Aspen
                             // Properties product skips this entirely.
-                            if (!SystemEnvironment.IsAspenProperties && (!((ApwnDocument)activeDocument).IsEnergyAnalyzerInit || !((Belnelia.EnergyAnalysis.Integration.StartEnergyAnalysis)StartEnergyAnalysis).IsEnginAlive))
+                            if (!SystemEnvironment.IsAspenProperties && activeDocument != null && (!((ApwnDocument)activeDocument).IsEnergyAnalyzerInit || !((Belnelia.EnergyAnalysis.Integration.StartEnergyAnalysis)StartEnergyAnalysis).IsEnginAlive))
                             {
                                 InitializeEnergyAnalysisDocument(activeDocument, true, false);
                             }
@@ -163,7 +172,10 @@ namespace ValvoTec
                                 NavigationGroupToSelect = "PSVPlus";
 
                                 Mouse.OverrideCursor = Cursors.Wait;
-                                (activeDocument as ApwnDocument).EnterSafetyEnvironment(false);
+                                if (activeDocument != null)
+                                {
+                                    (activeDocument as ApwnDocument).EnterSafetyEnvironment(false);
+                                }
                             }
                             finally
                             {
@@ -217,7 +229,7 @@ namespace ValvoTec
                     }
                 });
 
-                if (oldGroup != null && string.Equals(newGroup.Key,
+                if (oldGroup != null && newGroup != null && string.Equals(newGroup.Key,
                     NavigationGroupKeys.PropertiesGroup, StringComparison.InvariantCultureIgnoreCase))
                 {
                     ReloadTDEResultView = true;
@@ -229,7 +241,7 @@ namespace ValvoTec
                 {
                     document.ExitSafetyEnvironment();
                 }
-                if (string.Equals(newGroup.Key,
+                if (newGroup != null && string.Equals(newGroup.Key,
                     NavigationGroupKeys.EnergyAnalysisGroup,
                     StringComparison.InvariantCultureIgnoreCase))
                 {
@@ -267,7 +279,10 @@ namespace ValvoTec
                             {
                                 ifAnyMoveHierarchyOperation = psvApplication.IfAnyMoveHierarchyOperation;
                             }
-                            document.EnterSafetyEnvironment(ifAnyMoveHierarchyOperation);
+                            if (document != null)
+                            {
+                                document.EnterSafetyEnvironment(ifAnyMoveHierarchyOperation);
+                            }
                             if (psvApplication != null)
                             {
                                 psvApplication.IfAnyMoveHierarchyOperation = false;
