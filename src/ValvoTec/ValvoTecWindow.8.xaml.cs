@@ -95,8 +95,9 @@ namespace ValvoTec
             if (hit_test)
             {
                 // EconomicDashboardItem can be null, in the properties-only environment or when
-                // resolution failed, so this line would throw in that case.
-                hit_test = EconomicDashboardItem.IsOnOffButtonCanBeUsed;
+                // resolution failed, and the command is then disabled.
+                var dashboardItem = EconomicDashboardItem;
+                hit_test = dashboardItem != null && dashboardItem.IsOnOffButtonCanBeUsed;
             }
             return hit_test;
         }
