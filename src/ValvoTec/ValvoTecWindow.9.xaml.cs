@@ -216,10 +216,13 @@ namespace ValvoTec
         private void ExecuteDifferentReportCommand(object sender, RoutedEventArgs e)
 		{
             ApwnApplication app = Application as ApwnApplication;
-            // ActiveDocument is not null-checked here, so this shortcut assumes a document is
-            // open. Simulation mode runs the normal report; every other mode runs the
-            // properties-mode report.
+            // This shortcut does nothing when no document is open. Simulation mode runs the
+            // normal report; every other mode runs the properties-mode report.
             ApwnDocument doc = app.ActiveDocument as ApwnDocument;
+            if (doc == null)
+            {
+                return;
+            }
             if (doc.ActiveMode == ProblemModes.Simulation)
             {
                 ReportCommand.Execute(null);
