@@ -43,6 +43,26 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void ConsoleTakesASaveCommandWithoutAFileNameAndKeepsAStatementContinuedOverSeveralLines()
+        {
+            var script = Path.GetTempFileName();
+            File.WriteAllLines(script, new[] { "wss", "wsc", "x = (1,", "... 2,", "... 3)", "print(x)" });
+            using (var console = new ConsoleModel())
+            {
+                var output = new StringWriter();
+                typeof(ConsoleModel).GetField("_writer", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(console, output);
+                var runtime = (Microsoft.Scripting.Hosting.ScriptRuntime)typeof(ConsoleModel).GetField("_pythonRuntime", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(console);
+                var stream = (Stream)System.Activator.CreateInstance(typeof(ConsoleModel).Assembly.GetType("BelneLia.LanroVex.ConsoleWriterStream", true), output);
+                runtime.IO.SetOutput(stream, output);
+
+                Assert.True(console.RunScript(script));
+
+                Assert.Contains(">>> print(x)\r\n(1, 2, 3)", output.ToString());
+            }
+            File.Delete(script);
+        }
+
         private class Node : IHNode
         {
             public readonly Rows Rows = new Rows();
