@@ -2,6 +2,7 @@ using System.Globalization;
 using System.IO;
 using System.Threading;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
+using BelneLia.Adb.Acs;
 using BelneLia.LanroVex.Modules.ActivationDashboard;
 using BelneLia.LanroVex.Modules.EmbeddedAI;
 using BelneLia.LanroVex.Modules.PSV;
@@ -21,6 +22,14 @@ namespace Tests
             Assert.Equal(OverlayDataCategory._installcost, new OverlayComparator("Installed Cost").SortCategory());
             Assert.Equal(OverlayDataCategory._weight, new OverlayComparator("Weight").SortCategory());
             Assert.Equal(OverlayDataCategory._none, new OverlayComparator("weight").SortCategory());
+        }
+
+        [Fact]
+        public void EconomicsOverlayRanksABlockEqualToItself()
+        {
+            var block = new AcsUoBlock(new AcsBlock());
+            Assert.Equal(0, new OverlayComparator("Weight").Compare(block, block));
+            Assert.Equal(0, new OverlayComparator("Operating Cost").Compare(block, new AcsUoBlock(new AcsBlock())));
         }
 
         [Fact]
