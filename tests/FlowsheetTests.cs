@@ -17,6 +17,14 @@ namespace Tests
         }
 
         [Fact]
+        public void StreamReportPathsOfTopLevelAndNestedBlocksAndStreams()
+        {
+            Assert.Equal("Top.appModelV8.Blocks.B1", BelneLia.LanroVex.UtilitiesHelper.GetBlockObjectFullPath("Top.appModelV8.Blocks.B1"));
+            Assert.Equal("Top.appModelV8.Blocks.H1.Data.Blocks.B2", BelneLia.LanroVex.UtilitiesHelper.GetBlockObjectFullPath("H1.B2"));
+            Assert.Equal("Top.appModelV8.Streams.S1", BelneLia.LanroVex.UtilitiesHelper.GetStreamObjectFullPath("Top.appModelV8.Streams.S1"));
+        }
+
+        [Fact]
         public void PlottedVariablePathSplitsIntoRecordAndVariable()
         {
             const string path = "Cxs:Top.appModelV8.Blocks.H.Data.Blocks.B1.Input.TEMP";
