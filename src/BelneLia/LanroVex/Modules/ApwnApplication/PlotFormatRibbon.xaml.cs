@@ -37,7 +37,11 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
             string sFontName = FontListComboU.Value.ToString();
 
-            int iFontSize = Convert.ToInt32(FontSizeComboU.DisplayText);
+            int iFontSize;
+            if (!int.TryParse(FontSizeComboU.DisplayText, out iFontSize))
+            {
+                return;
+            }
             int iAttribute = 0;
             // Attribute bits: bold 2, italic 1, underline 4. Bold and underline together give 6.
             if (BoldU.IsChecked == true)
@@ -241,9 +245,13 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
             short iObjsIndex = 3;
             string sFontName = LegendFontListCombo.Value.ToString();
-            // The size comes from the displayed text, which must parse as an integer. It is
-            // narrowed to short for SetFont.
-            int iFontSize = Convert.ToInt32(LegendFontSizeCombo.DisplayText);
+            // The size comes from the displayed text; text that is not an integer changes
+            // nothing. It is narrowed to short for SetFont.
+            int iFontSize;
+            if (!int.TryParse(LegendFontSizeCombo.DisplayText, out iFontSize))
+            {
+                return;
+            }
             int iAttribute = 0;
             // Same bits as in the initialization: bold 2, italic 1, underline 4. Bold and italic
             // together give 3.
@@ -489,7 +497,11 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             }
             short iObjsIndex = 0;
             string sFontName = TitleFontListCombo.Value.ToString();
-            int iFontSize = Convert.ToInt32(TitleFontSizeCombo.DisplayText);
+            int iFontSize;
+            if (!int.TryParse(TitleFontSizeCombo.DisplayText, out iFontSize))
+            {
+                return;
+            }
             int iAttribute = 0;
             if (TitleBoldBtn.IsChecked == true)
             {
