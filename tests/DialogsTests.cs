@@ -140,5 +140,19 @@ namespace Tests
             cxsCase.BatchSet("Top.appModelV8.Properties.Parameters.Results.Output.USPROP.2", "value", "PC");
             Assert.Equal(new[] { "TC", "PC" }, copy.GetParameterList());
         }
+
+        [Fact]
+        public void CopyingPureComponentParametersReadsThoseAfterOneWithoutElements()
+        {
+            var cxsCase = new KeepingCase();
+            var operation = new OperationForDialog(AttachedContainer(cxsCase));
+            cxsCase.Values["Top.appModelV8.Properties.Parameters.Results.Output.UTCID.CPIG"] = "1";
+            cxsCase.Values["Top.appModelV8.Properties.Parameters.Results.Output.UT_VAL.CPIG.1"] = "1";
+
+            operation.GetDataFromADS(new List<string> { "PLXANT", "CPIG" });
+
+            Assert.Single(operation.needToCopy);
+            Assert.Equal("CPIG", operation.needToCopy[0].parameterName);
+        }
     }
 }
