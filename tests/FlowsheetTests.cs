@@ -63,6 +63,24 @@ namespace Tests
         }
 
         [Fact]
+        public void PfsLayoutCoordinatesAreReadWithADotUnderAnyLocale()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                const string at = "At 1.5 -2.25";
+                int pos = PFSVDataConverter.MatchLine(at, "At");
+                Assert.Equal(1.5f, PFSVDataConverter.GetFloat(at, ref pos));
+                Assert.Equal(-2.25f, PFSVDataConverter.GetFloat(at, ref pos));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void HierarchyPathFindsTheSimulationFlowsheetOfEachLevel()
         {
             var main = new AcsFlowsheet();
