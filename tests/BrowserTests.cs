@@ -177,5 +177,13 @@ namespace Tests
             Assert.Equal("X.Plots.P2.Input.PLOTXML", SpecChemPlotScreenHelper.GetPathPLOTXML("X.Plots.P2", false));
             Assert.Equal("P1", SpecChemPlotScreenHelper.GetPlotIDFromPath(record));
         }
+
+        [Fact]
+        public void BatchSepPlotVariablesWithoutYAxisNamesKeepTheirDefaultNames()
+        {
+            // The find-variables dialog may hand back variable paths and no Y-axis names.
+            var variables = SpecChemPlotScreenHelper.GetVariablesAndSettings("Type:$TimePlot!VarPaths:$TEMP$PRES", null, "Top.appModelV8.Blocks.B1", "Top.appModelV8.Blocks.B1").Item1;
+            Assert.Equal(new[] { "TEMP", "PRES" }, variables.Select(v => v.DefinedVariableId));
+        }
     }
 }
