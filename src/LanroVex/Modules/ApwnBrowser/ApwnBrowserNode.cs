@@ -716,7 +716,7 @@ namespace LanroVex.Modules.ApwnBrowser
     {
         /// <summary>
         /// The bits of a record's status code, as the flowsheet's object menu reads them
-        /// (_ApwnDocument.POFLowDS.cs); 2 and 8 both mean no results.
+        /// (ApwnDocument.PartialFlowsheetCost.cs); 2 and 8 both mean no results.
         /// </summary>
         [Flags]
         private enum StatusBits
