@@ -528,7 +528,7 @@ namespace LanroVex.Modules.ApwnSimulation
                             var seqNodeEnum = _sequence.GetEnumerator();
                             while (seqNodeEnum.MoveNext())
                             {
-                                ApwnControlSequenceNode node = (ApwnControlSequenceNode)seqNodeEnum.Current;
+                                ApwnControlSequenceNode node = seqNodeEnum.Current;
                                 node.Save(writer);
                             }
                             writer.WriteEndElement();
@@ -601,7 +601,7 @@ namespace LanroVex.Modules.ApwnSimulation
             {
                 return;
             }
-            double maxPosition = (double)ctrlPanelView.messageView.Document.ContentStart.GetOffsetToPosition(ctrlPanelView.messageView.Document.ContentEnd);
+            double maxPosition = ctrlPanelView.messageView.Document.ContentStart.GetOffsetToPosition(ctrlPanelView.messageView.Document.ContentEnd);
             ctrlPanelView.messageViewScrollViewer.ScrollToVerticalOffset(maxPosition);
         }
 

@@ -1413,7 +1413,7 @@ namespace LanroVex.Modules.ApwnSimulation
 			// Measure and Arrange lay out the view at the printable size, offset by 5 on each
 			// axis. InvalidateMeasure afterwards lets the next layout pass restore the normal
 			// size. The method returns true even if the dialog is cancelled.
-			if ((Boolean)printDlg.ShowDialog().GetValueOrDefault())
+			if (printDlg.ShowDialog().GetValueOrDefault())
 			{
 				// Determine the size of the Visual to print - Make sure it fits on the printed page
 				Size sz = new Size(

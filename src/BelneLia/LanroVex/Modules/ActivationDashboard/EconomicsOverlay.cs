@@ -86,7 +86,7 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard
             }
 
             // Ignored when there is no data handle or its record is missing.
-            tr.EENumOverlayItems = (int?)val;
+            tr.EENumOverlayItems = val;
         }
 
         public void SetEEOverlayCategory(string s)

@@ -143,7 +143,7 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard
             // _eac is registered as an auxiliary file handler before the messenger and helper are
             // resolved, so it is in place before either can be used.
             _eac = _container.Resolve<Belnelia.EnergyAnalysis.Integration.IEnergyAnalysis>() as Belnelia.EnergyAnalysis.Integration.StartEnergyAnalysis;
-            ((IAuxiliaryFileManager)_app).RegisterHandler(_eac);
+            _app.RegisterHandler(_eac);
 
             _appInfo = _container.Resolve<IHostApplicationInfoMessenger>();
             _agentHelper = _container.Resolve<EnergyAnalysisAgentHelper>();

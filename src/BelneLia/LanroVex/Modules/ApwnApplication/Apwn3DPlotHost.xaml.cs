@@ -147,7 +147,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         {
             var screen = container.Resolve<Apwn3DPlotHost>();
             screen.InitializeScreen(container, screenSubject, screenState);
-            return (screen as ScreenContentControl);
+            return screen;
         }
 
         /// <summary>
@@ -2133,7 +2133,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 mRibbonState.bfSave = true;
                 sAllPlotRibbonValues += mRibbonState.bfSave.ToString() + sD;
 
-                mRibbonState.bfCSetLimitX = (_Plot3DFormatRibbon.cbSetLimitU3DXN.IsChecked as System.Nullable<System.Boolean>).Value;
+                mRibbonState.bfCSetLimitX = _Plot3DFormatRibbon.cbSetLimitU3DXN.IsChecked.Value;
                 sAllPlotRibbonValues += mRibbonState.bfCSetLimitX.ToString() + sD;
 
                 mRibbonState.dLowLimitX = Convert.ToDouble(_Plot3DFormatRibbon.XAxisLowLimitTextEditBoxU3DN.Value);
@@ -2142,7 +2142,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 mRibbonState.dUpperLimitX = Convert.ToDouble(_Plot3DFormatRibbon.XAxisUpperLimitTextEditBoxU3DN.Value);
                 sAllPlotRibbonValues += mRibbonState.dUpperLimitX.ToString("g6", CultureInfo.InvariantCulture) + sD;
 
-                mRibbonState.bfCSetLimitY = (_Plot3DFormatRibbon.cbSetLimitU3DYN.IsChecked as System.Nullable<System.Boolean>).Value;
+                mRibbonState.bfCSetLimitY = _Plot3DFormatRibbon.cbSetLimitU3DYN.IsChecked.Value;
                 sAllPlotRibbonValues += mRibbonState.bfCSetLimitY.ToString() + sD;
 
                 mRibbonState.dLowLimitY = Convert.ToDouble(_Plot3DFormatRibbon.YAxisLowLimitTextEditBoxU3DN.Value);
@@ -2151,7 +2151,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 mRibbonState.dUpperLimitY = Convert.ToDouble(_Plot3DFormatRibbon.YAxisUpperLimitTextEditBoxU3DN.Value);
                 sAllPlotRibbonValues += mRibbonState.dUpperLimitY.ToString("g6", CultureInfo.InvariantCulture) + sD;
 
-                mRibbonState.bfCSetLimitZ = (_Plot3DFormatRibbon.cbSetLimitU3DZN.IsChecked as System.Nullable<System.Boolean>).Value;
+                mRibbonState.bfCSetLimitZ = _Plot3DFormatRibbon.cbSetLimitU3DZN.IsChecked.Value;
                 sAllPlotRibbonValues += mRibbonState.bfCSetLimitZ.ToString() + sD;
 
                 mRibbonState.dLowLimitZ = Convert.ToDouble(_Plot3DFormatRibbon.ZAxisLowLimitTextEditBoxU3DN.Value);
@@ -2160,13 +2160,13 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 mRibbonState.dUpperLimitZ = Convert.ToDouble(_Plot3DFormatRibbon.ZAxisUpperLimitTextEditBoxU3DN.Value);
                 sAllPlotRibbonValues += mRibbonState.dUpperLimitZ.ToString("g6", CultureInfo.InvariantCulture) + sD;
 
-                mRibbonState.bfCTitle = (_Plot3DFormatRibbon.cbTitleS3DN.IsChecked as System.Nullable<System.Boolean>).Value;
+                mRibbonState.bfCTitle = _Plot3DFormatRibbon.cbTitleS3DN.IsChecked.Value;
                 sAllPlotRibbonValues += mRibbonState.bfCTitle.ToString() + sD;
 
-                mRibbonState.bfCLegend = (_Plot3DFormatRibbon.cbLegendS3DN.IsChecked as System.Nullable<System.Boolean>).Value; ;
+                mRibbonState.bfCLegend = _Plot3DFormatRibbon.cbLegendS3DN.IsChecked.Value; ;
                 sAllPlotRibbonValues += mRibbonState.bfCLegend.ToString() + sD;
 
-                mRibbonState.bfCAutoupdate = (_Plot3DFormatRibbon.cbAutoUpdateU3D.IsChecked as System.Nullable<System.Boolean>).Value;
+                mRibbonState.bfCAutoupdate = _Plot3DFormatRibbon.cbAutoUpdateU3D.IsChecked.Value;
                 sAllPlotRibbonValues += mRibbonState.bfCAutoupdate.ToString();
             }
             else
@@ -2528,7 +2528,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         private bool FindPairIdexes(string sName, int pos, ref int iIndx1, ref int iIndx2)
         {
             bool retval = false;
-            int firsterr = (int) (-99999);
+            int firsterr = -99999;
             iIndx1 = firsterr; 
             iIndx2 = firsterr; 
             int iRpos = 0;

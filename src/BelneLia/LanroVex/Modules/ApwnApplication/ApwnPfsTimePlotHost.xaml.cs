@@ -1235,7 +1235,7 @@ public partial class ApwnPfsTimePlotHost : ApwnDocumentControl, IDisposable, INo
         i = 0;
         foreach (XmlNode pointsNode in pointsNodes)
         {
-            var xDataString = (string)pointsNode.Attributes["XData"].Value;
+            var xDataString = pointsNode.Attributes["XData"].Value;
             // An X token must be a number, while an empty Y token is allowed and stored as 1e28.
             var xData = xDataString.Split(' ');
             j = 0;
@@ -1244,7 +1244,7 @@ public partial class ApwnPfsTimePlotHost : ApwnDocumentControl, IDisposable, INo
                 plot.SetXData((short)(j + 1), (short)i, Convert.ToDouble(d));
                 j++;
             }
-            var yDataString = (string)pointsNode.Attributes["YData"].Value;
+            var yDataString = pointsNode.Attributes["YData"].Value;
             var yData = yDataString.Split(' ');
             j = 0;
             foreach (var d in yData)
@@ -1263,7 +1263,7 @@ public partial class ApwnPfsTimePlotHost : ApwnDocumentControl, IDisposable, INo
         var xVariablesNode = xml.SelectSingleNode("/Plot/PlotData/XVariables");
         if (xVariablesNode != null)
         {
-            var xVariablesString = (string)xVariablesNode.Attributes["Value"].Value;
+            var xVariablesString = xVariablesNode.Attributes["Value"].Value;
             if (!string.IsNullOrEmpty(xVariablesString))
             {
                 var xVariables = xVariablesString.Split(' ');
@@ -2036,8 +2036,8 @@ public partial class ApwnPfsTimePlotHost : ApwnDocumentControl, IDisposable, INo
                             {
                                 iNextIndex = settingsSize - 1;
                             }
-                            oldYVarUOM = yVarUOMCollection[(int)i];
-                            newYVarUOM = sVarYUomList[(int)i];
+                            oldYVarUOM = yVarUOMCollection[i];
+                            newYVarUOM = sVarYUomList[i];
                             oldYVarUOM = oldYVarUOM.Trim();
                             newYVarUOM = newYVarUOM.Trim();
                             if (string.IsNullOrEmpty(oldYVarUOM))
@@ -2498,7 +2498,7 @@ public partial class ApwnPfsTimePlotHost : ApwnDocumentControl, IDisposable, INo
             // Same series layout as LoadPlotValues, shifted by x1_start and y1_start.
             for (int i = 1; i <= (yvars - 1) * ncurve; i++)
             {
-                _plot.SetXVariable((short)(i + (long)y1_start), (short)(((i - 1) % (xvars * ncurve)) + 1 + x1_start));
+                _plot.SetXVariable((short)(i + y1_start), (short)(((i - 1) % (xvars * ncurve)) + 1 + x1_start));
             }
             for (int j = 1; j < yvars; j++)
             {
@@ -2520,11 +2520,11 @@ public partial class ApwnPfsTimePlotHost : ApwnDocumentControl, IDisposable, INo
                         if (tmp_idx != -1)
                         {
                             var ns = tmp.Replace("%param%", s);
-                            _plot.SetLegend((short)((j - 1) * ncurve + k + (long)y1_start + 1), ns);
+                            _plot.SetLegend((short)((j - 1) * ncurve + k + y1_start + 1), ns);
                         }
                         else
                         {
-                            _plot.SetLegend((short)((j - 1) * ncurve + k + (long)y1_start + 1), tmp);
+                            _plot.SetLegend((short)((j - 1) * ncurve + k + y1_start + 1), tmp);
                         }
                     }
                 }

@@ -156,7 +156,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 //改变原选中线状态
                 strName = "Line" + m_LineSelect.ToString();
                 rect = (Rectangle)this.FindName(strName);
-                this.UnHighlightRectangle((Rectangle)rect);
+                this.UnHighlightRectangle(rect);
 
                 // 改变现在选中线状态
                 strName = "Line" + iTag.ToString();

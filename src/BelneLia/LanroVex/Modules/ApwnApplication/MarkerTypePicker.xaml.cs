@@ -156,7 +156,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 //改变原选中符号状态
                 strName = "Marker" + m_MarkerSelect.ToString();
                 rect = (Rectangle)this.FindName(strName);
-                this.UnHighlightRectangle((Rectangle)rect);
+                this.UnHighlightRectangle(rect);
 
                 // 改变现在选中符号状态
                 strName = "Marker" + iTag.ToString();

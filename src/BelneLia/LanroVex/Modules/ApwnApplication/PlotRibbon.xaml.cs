@@ -545,14 +545,14 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
             short size = 0;
             short style = 0;
-            String fname = _plot.GetFont((short)o, ref size, ref style);
+            String fname = _plot.GetFont(o, ref size, ref style);
             // Style bits: 0x01 is italic, 0x02 is bold, 0x04 is underline.
             // SetChageForFontUnselectedGroup builds the style with the same bits. For example,
             // style 3 means bold and italic.
             short bold = (Int16)(style & 0x02);
             short italic = (Int16)(style & 0x01);       //actually: 1 << 0;
             short underscore = (Int16)(style & 0x04);   //actually: 1 << 2;
-            if (((int)bold) != 0)
+            if (bold != 0)
             {
                 BoldU.IsChecked = true;
             }
@@ -560,7 +560,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             {
                 BoldU.IsChecked = false;
             }
-            if (((int)italic) != 0)
+            if (italic != 0)
             {
                 ItalicU.IsChecked = true;
             }
@@ -568,7 +568,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             {
                 ItalicU.IsChecked = false;
             }
-            if (((int)underscore) != 0)
+            if (underscore != 0)
             {
                 UnderScoreU.IsChecked = true;
             }
@@ -596,7 +596,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 string str = "Tahoma";
                 FontListComboU.Value = str;
                 //update object
-                _plot.SetFont((short)o, str, size, style);
+                _plot.SetFont(o, str, size, style);
             }
             //Set marker controls
             SizeSpinU.Value = _plot.MarkerSize;
@@ -760,7 +760,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             }
 
             //update plot object
-            _plot.SetFont((short)o, fname, (short)size, (short)style);
+            _plot.SetFont(o, fname, (short)size, (short)style);
         }//end 
          //
         #region ComboBox, Button , text ....    events

@@ -59,7 +59,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
             get
             {
                 // Created on first access, so every binding gets the same command instance.
-                if ((object)_commandOnOK == null)
+                if (_commandOnOK == null)
                     _commandOnOK = new DelegateCommand<object>(this.ExecuteCommandOnOK);
 
                 return _commandOnOK;
@@ -87,7 +87,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
         {
             get
             {
-                if ((object)_commandOnCancel == null)
+                if (_commandOnCancel == null)
                     _commandOnCancel = new DelegateCommand<object>(this.ExecuteCommandOnCancel);
 
                 return _commandOnCancel;

@@ -436,8 +436,8 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard.EDR
 
                 fileDLG.SetFilter(strFilter);
                 fileDLG.SetFavoritesPath(MMPFSHelper.GetFavoritesPath());
-                fileDLG.SetChangeDir((int)0);
-                fileDLG.ShowOpenFileDialog((int)0);
+                fileDLG.SetChangeDir(0);
+                fileDLG.ShowOpenFileDialog(0);
                 strPathName = fileDLG.GetPathName();
                 fileDLG.GetFilterIndex();
 
