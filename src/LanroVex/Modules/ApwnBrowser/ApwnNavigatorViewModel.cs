@@ -741,8 +741,7 @@ namespace LanroVex.Modules.ApwnBrowser
                     testPath = testPath + "." + field;
                 }
             }
-            ApwnBrowserNode node = FindNodeByDataPathResolved(RootNode, testPath);
-            return node;
+            return FindNodeByDataPathResolved(RootNode, testPath);
         }
 
         /// <summary>

@@ -29,8 +29,7 @@ namespace LanroVex.Modules.ApwnBrowser
             // "CustomForm_A_B_C_D".
             string suffix = key.Replace('.', '_').Replace('-', '_').Replace(' ', '_').Replace(',', '_');
 
-            string name = "CustomForm_" + suffix;
-            return name;
+            return "CustomForm_" + suffix;
         }
     }
 }

@@ -1793,8 +1793,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 }
             }
 
-            string strNewFilePath = Path.Combine(strCurrentWorkingFolder, string.Format(strSourceFileNameNoExt + strFormat, maxRevisionNum + 1) + strExtension);
-            return strNewFilePath;
+            return Path.Combine(strCurrentWorkingFolder, string.Format(strSourceFileNameNoExt + strFormat, maxRevisionNum + 1) + strExtension);
         }
         /// <summary>
         /// Reload opened file.

@@ -245,8 +245,7 @@ namespace BelneLia.LanroVex.Modules.InContextGuidance
             {
                 // Prefixes the product root and turns URL slashes into backslashes: "a/b.htm"
                 // becomes "\LanroVex V12.0\a\b.htm".
-                string newLink = "\\LanroVex V12.0\\" + link.Replace('/', '\\');
-                return newLink;
+                return "\\LanroVex V12.0\\" + link.Replace('/', '\\');
             }
 
             // A null or empty link is passed back unchanged.

@@ -115,8 +115,7 @@ namespace BelneLia.LanroVex.Modules.ScreenAddIn
                 apwnDoc.GetSelectedObjects();
             }));
             
-            var ObjectListFromFlowsheet = apwnDoc.arrayOfPartialFlowsheetBlocksToCost;
-            return ObjectListFromFlowsheet;
+            return apwnDoc.arrayOfPartialFlowsheetBlocksToCost;
             
         }
 

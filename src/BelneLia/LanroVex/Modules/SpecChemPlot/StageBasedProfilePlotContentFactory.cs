@@ -81,8 +81,7 @@ namespace BelneLia.LanroVex.Modules.SpecChemPlot
             if (IsProfileStagePlot(ref settings))
             {
                 string nStagePath = GetNstagePath(ref settings);
-                int? nStage = CxsConverter.ValueToInt32(unityContainer.Resolve<MMViewModel>().ExpandDataPathAndGet(nStagePath, "value"));
-                return nStage;
+                return CxsConverter.ValueToInt32(unityContainer.Resolve<MMViewModel>().ExpandDataPathAndGet(nStagePath, "value"));
             }
             return null;
         }

@@ -289,8 +289,7 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard.EDR
                 // This strips the data-tree prefixes from the parent path to get the hierarchy
                 // name. For example, "Top.appModelV8.Blocks.H1.Data.Blocks" gives "H1", and a
                 // top-level block gives an empty string.
-                string name = _block.ParentPath.Replace(_dataPath, "").Replace(_dataBlock, "").Trim('.');
-                return name;
+                return _block.ParentPath.Replace(_dataPath, "").Replace(_dataBlock, "").Trim('.');
             }
         }
 
@@ -841,8 +840,7 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard.EDR
         {
             get
             {
-                List<IEDRConvertOption> options = new List<IEDRConvertOption>();
-                return options;
+                return new List<IEDRConvertOption>();
             }
         }
 
