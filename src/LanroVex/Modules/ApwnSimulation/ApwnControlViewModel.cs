@@ -1121,7 +1121,7 @@ namespace LanroVex.Modules.ApwnSimulation
             // Once the buffer exceeds 200000 bytes, the first message line is removed from the
             // view before each append. This keeps the view from growing without limit while idle.
             // The check uses the stream length, not the view's length.
-            if (_msOut != null && _msOut.Length > 200000)
+            if (_msOut != null && _msOut.Length > MessageMaxLength)
             {
                 //remove lines from the first to the second "<return>", and delete the first "<return>"
                 TextPointer p0 = ctrlPanelView.messageView.Document.ContentStart;

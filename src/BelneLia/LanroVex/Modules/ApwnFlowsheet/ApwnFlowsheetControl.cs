@@ -185,7 +185,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
                                 }), i);
                             break;
 
-                        case 37054:
+                        case ID_STREAM_BREAK:
                             //Break stream
                             if (SystemEnvironment.IsAspenProperties)
                                 break;
@@ -201,7 +201,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
                                 }));
                             break;
 
-                        case 37012:
+                        case ID_CHANGESTREAMCLASS:
                             if (SystemEnvironment.IsAspenProperties)
                                 break;
                             Application.Current.Dispatcher.BeginInvoke(
@@ -213,7 +213,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
                                 }));
                             break;
 
-                        case 37013:
+                        case ID_MODEL_RECONCILE:
                             //Concile stream
                             if (SystemEnvironment.IsAspenProperties)
                                 break;
@@ -226,7 +226,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
                                 }));
                             break;
 
-                        case 37014:
+                        case ID_GROUP_RECONCILE:
                             //Group reconcile flowsheet
                             if (SystemEnvironment.IsAspenProperties)
                                 break;
@@ -239,7 +239,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
                                 }));
                             break;
 
-                        case 56074:
+                        case ID_CHANGESECTION:
                             //Change Section
                             if (SystemEnvironment.IsAspenProperties)
                                 break;
@@ -252,7 +252,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
                                 }));
                             break;
 
-                        case 37057:
+                        case ID_INSERT_BLOCK:
                             //Insert Block
                             if (SystemEnvironment.IsAspenProperties)
                                 break;
@@ -265,7 +265,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
                                 }));
                             break;
 
-                        case 37021:
+                        case ID_EXPROT_FILE_WIZARD:
                             if (SystemEnvironment.IsAspenProperties)
                                 break;
                             Application.Current.Dispatcher.BeginInvoke(
@@ -278,7 +278,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
                             );
                             break;
 
-                        case 37015:
+                        case ID_MODEL_ENABLE:
                             if (SystemEnvironment.IsAspenProperties)
                                 break;
                             Application.Current.Dispatcher.BeginInvoke(
@@ -290,7 +290,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
                                 }));
                             break;
 
-                        case 37055:
+                        case ID_STREAM_SPLICE:
                             //Join stream
                             if (SystemEnvironment.IsAspenProperties)
                                 break;
@@ -303,7 +303,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
                                 }));
                             break;
 
-                        case 1358:
+                        case RWN_ENABLEBLOCK:
                             if (SystemEnvironment.IsAspenProperties)
                                 break;
                             string[] objectId = ((Object)message.MessageDataItem(1)).ToString().Split(new char[] { ',' });
@@ -333,7 +333,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
                             }
                             break;
                         // close one subsystem 
-                        case 1265:
+                        case WM_APWNAPP_PFSCLOSE:
                             if (SystemEnvironment.IsAspenProperties)
                                 break;
 
@@ -357,7 +357,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
                                     }));
                             }
                             break;
-                        case 1266:
+                        case WM_APWNAPP_PFSREDRAW:
                             // request to refresh the view
                             if (SystemEnvironment.IsAspenProperties)
                                 break;
@@ -369,7 +369,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
                                             pfs.OnViewUpdate(HINT_PFS_REDRAW, null);
                                     }));
                             break;
-                        case 1274: //sRunID
+                        case WM_APWNAPP_PFSREFRESHBLOCK: //sRunID
                             if (SystemEnvironment.IsAspenProperties)
                                 break;
                             var text = message.Text;
@@ -395,7 +395,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
                                         pfs.RefreshBlock(blockID);
                                 }));
                             break;
-                        case 1275: //blockId
+                        case WM_APWNAPP_PFSRENAME: //blockId
                             // This case needs MessageData[1], the new path, so messages with fewer
                             // than two items are ignored.
                             if (SystemEnvironment.IsAspenProperties || message.MessageDataCount <= 1)
@@ -456,7 +456,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
 
                             break;
 
-                        case 37016:
+                        case ID_CO_EDIT_MODEL:
                             //Edit Block
                             if (SystemEnvironment.IsAspenProperties)
                                 break;
@@ -469,7 +469,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
                                 }));
                             break;
 
-                        case 56053:
+                        case ID_DATA_EXPAND:
                             //Expand numbers and graphics
                             if (SystemEnvironment.IsAspenProperties)
                                 break;
