@@ -497,7 +497,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         {
             // The case file lock is released for the save and retaken at the end. Untitled cases
             // are retaken as well.
-            bool belneliaeckoutboollock = unlockCaseFile() || IsUntitled;
+            bool relockCaseFile = unlockCaseFile() || IsUntitled;
 
             Mouse.OverrideCursor = Cursors.Wait;
             SaveFlag = true;
@@ -751,7 +751,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             #endregion
             Mouse.OverrideCursor = null;
 
-            if (belneliaeckoutboollock == true)
+            if (relockCaseFile == true)
             {
                 lockCaseFile();
             }
