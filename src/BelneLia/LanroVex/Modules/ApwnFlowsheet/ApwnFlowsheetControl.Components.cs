@@ -339,7 +339,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
     /// Turns arrow keys and the context-menu key into canvas keystrokes; every other key passes
     /// through untouched for normal WPF handling.
     /// </summary>
-    void mb(object o, KeyEventArgs e)
+    void ForwardArrowKeysToCanvas(object o, KeyEventArgs e)
     {
       // Only these five keys are taken over. Adding a key here needs a matching case below, or it
       // is forwarded with a code of 0.
@@ -381,7 +381,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
     /// by z, so a larger z gives a smaller scale value. For example, a DefaultScaleLevel of 1.0 and
     /// z of 2 send 0.5f.
     /// </summary>
-    private void mc(double z)
+    private void ZoomTo(double z)
     { 
       // Skips the call when the zoom is already z, so no redundant rescale reaches the canvas.
       // This is an exact double comparison, so a value that differs only by rounding still
