@@ -119,7 +119,7 @@ namespace ValvoTec
                 }
                 if (newScreen is SpecChemPlotScreen)
                 {
-                    var temp = ((ScreenContentControl)newScreen).ScreenSubject as SpecChemPlotScreenSubject;
+                    var temp = newScreen.ScreenSubject as SpecChemPlotScreenSubject;
                     if (temp != null)
                     {
                         if (temp.IsBatchSep)

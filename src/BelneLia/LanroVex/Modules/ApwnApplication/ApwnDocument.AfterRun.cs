@@ -765,7 +765,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
                 hysysParameters.OperatingLifeOfPlant = operatingLifeOfPlant;
                 hysysParameters.OperationHoursPerYear = operatingHourperYear;
-                hysysParameters.UtilityDeltaMinTemprature = (object)UtilityMinTAPP;
+                hysysParameters.UtilityDeltaMinTemprature = UtilityMinTAPP;
                 hysysParameters.UtilityFactors = UtilityCarbonFactors;
                 hysysParameters.CarbonFee = carbonFee;
             }

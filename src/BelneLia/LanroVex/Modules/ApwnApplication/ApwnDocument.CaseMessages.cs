@@ -194,7 +194,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                         // while this handler is still running for it.
                         _SyncContext.Post((a) =>
                         {
-                            (Application as ApwnApplication).AutomationClose((object)this);
+                            (Application as ApwnApplication).AutomationClose(this);
                         }, this);
                     }
                     else if (msg.Number == (int)MessageId.FileOpen)

@@ -1140,7 +1140,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 int retc = 0;
                 string errMsg = null;
 
-                _economicsAnalysisHelperNew.LMSEBlock(blockIds, path, (int)automatic, out retc, out errMsg, Marshal.GetFunctionPointerForDelegate(this.EconCallBackPtrNew));
+                _economicsAnalysisHelperNew.LMSEBlock(blockIds, path, automatic, out retc, out errMsg, Marshal.GetFunctionPointerForDelegate(this.EconCallBackPtrNew));
                 
                 if (errMsg !=null)
                 {

@@ -48,7 +48,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 // A return of 1 means the cost evaluation needs a fresh simulation run first. The
                 // solver is started and the request is remembered so it can continue after the
                 // run.
-                if (1 == _economicsAnalysisHelperNew.Evaluate((IntPtr)Marshal.GetFunctionPointerForDelegate(EconCallBackPtrNew), 0))
+                if (1 == _economicsAnalysisHelperNew.Evaluate(Marshal.GetFunctionPointerForDelegate(EconCallBackPtrNew), 0))
                 {
                     Case.InvokeAction("Top.Solver", "Run");
                     _economicsAnalysisAfterRun = (Int32)FRMode.feRun;

@@ -490,8 +490,8 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         internal bool GenerateInputSetup()
         {
             ApwnApplication app = (Application as IShellApplication) as ApwnApplication;
-            _case.CaseFilePath = (string)app.GenFile;
-            string dir = Path.GetDirectoryName((string)app.GenFile);
+            _case.CaseFilePath = app.GenFile;
+            string dir = Path.GetDirectoryName(app.GenFile);
             // A bare file name with no directory uses the current directory.
             if (!String.IsNullOrEmpty(dir))
                 Directory.SetCurrentDirectory(dir);

@@ -270,8 +270,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             BelneLia.LanroVex.Modules.ApwnApplication.ApwnApplication app =
                 (BelneLia.LanroVex.Modules.ApwnApplication.ApwnApplication)Application;
 
-            ValvoTec.ValvoTecWindow mainWnd = ((BelneLia.LanroVex.Modules.ApwnApplication.
-                     ApwnApplication)app).ActiveWindow as ValvoTec.ValvoTecWindow;
+            ValvoTec.ValvoTecWindow mainWnd = app.ActiveWindow as ValvoTec.ValvoTecWindow;
             // Queued at SystemIdle so loading or evaluating begins only after the dialog has
             // finished loading and rendered. The dialog's ShowDialog call is still blocking the
             // caller at this point.

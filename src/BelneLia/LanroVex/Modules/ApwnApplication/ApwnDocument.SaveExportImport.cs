@@ -800,7 +800,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             }
 
             SetDocumentFlag(false, "Form");
-            this.UpdateAllForms(new UpdateAllEventArgs(), (object)this);
+            this.UpdateAllForms(new UpdateAllEventArgs(), this);
 
             int runClass = ControlPanel.GetRunClass();
             // The imported run class switches on the matching mode flag. Flags are only ever
@@ -886,7 +886,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 this.SuspendRefresh = false;
             }
             
-            this.UpdateAllForms(new UpdateAllEventArgs(), (object)this);
+            this.UpdateAllForms(new UpdateAllEventArgs(), this);
             return true;
         }
 

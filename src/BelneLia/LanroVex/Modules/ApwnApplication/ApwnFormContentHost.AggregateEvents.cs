@@ -433,7 +433,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 {
                     // Used as the header start when the node has no input method attribute.
                     var strHeader = "PlotWizard";
-                    var strMain = (string)showFormArgs.Parameters["main"].ToString();
+                    var strMain = showFormArgs.Parameters["main"].ToString();
                     // Only this exact lower-case spelling is rewritten, so the path matches the
                     // "appModelV8" casing used in the action path below.
                     strMain = strMain.Replace("appmodelV8", "appModelV8");

@@ -438,7 +438,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             {
                 // Widths start at 1, so width w is the item at position w-1. Widths above 5 would
                 // be out of range.
-                ToolMenuItem item = widthMenu.Items[(int)this.miLineWidth - 1] as ToolMenuItem;
+                ToolMenuItem item = widthMenu.Items[this.miLineWidth - 1] as ToolMenuItem;
                 item.Background = Brushes.White; 
             }
 

@@ -63,7 +63,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         {
             // bIsCreated is a nullable flag. When it is null or false the tab is not ready, and
             // the handler returns without touching the plot.
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -74,7 +74,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
         private void FontListComboU_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -83,7 +83,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
         private void FontSizeComboU_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -92,7 +92,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
         private void AddText_Click(object sender, RoutedEventArgs e)
         {
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -102,7 +102,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
         private void BoldU_Click(object sender, RoutedEventArgs e)
         {
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -112,7 +112,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
         private void ItalicU_Click(object sender, RoutedEventArgs e)
         {
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -121,7 +121,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
         private void UnderScoreU_Click(object sender, RoutedEventArgs e)
         {
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -276,7 +276,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         /// </summary>
         private void LegendFontListCombo_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -288,7 +288,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         /// </summary>
         private void LegendFontSizeCombo_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -297,7 +297,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
         private void BoldLegnd_Click(object sender, RoutedEventArgs e)
         {
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -307,7 +307,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
         private void ItalicLegend_Click(object sender, RoutedEventArgs e)
         {
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -316,7 +316,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
         private void UnderscoreLegend_Click(object sender, RoutedEventArgs e)
         {
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -325,7 +325,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
         private void HideLegendCheckBox_Checked(object sender, RoutedEventArgs e)
         {
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -352,7 +352,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
         private void EditLegend_Click_L(object sender, RoutedEventArgs e)
         {
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -362,7 +362,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
         private void EditLegendU_Click_U(object sender, RoutedEventArgs e)
         {
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -372,7 +372,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
         private void AutoUpdateU_Click(object sender, RoutedEventArgs e)
         {
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -491,7 +491,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         private void SetChageForFontTitleGroup()
         {
             // Skips the change events raised while InitializedTitleTab fills the controls.
-            if (false == (bool)isTitleTabInit)
+            if (false == isTitleTabInit)
             {
                 return;
             }
@@ -525,7 +525,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         /// </summary>
         private void TitleFontListCombo_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -537,7 +537,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         /// </summary>
         private void TitleFontSizeCombo_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -546,7 +546,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
         private void TitleBoldBtn_Click(object sender, RoutedEventArgs e)
         {
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -555,7 +555,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
         private void TitleItalicBtn_Click(object sender, RoutedEventArgs e)
         {
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -564,7 +564,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
         private void TitleUndescoreBtn_Click(object sender, RoutedEventArgs e)
         {
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -573,7 +573,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
         private void HideTitleCheckBox_Checked(object sender, RoutedEventArgs e)
         {
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -610,7 +610,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         private void SizeSpinU_ValueChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
 
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -641,7 +641,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         private void IntervalSpinU_ValueChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
 
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -671,7 +671,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         /// </summary>
         private void FlipCoordinatesU_Click(object sender, RoutedEventArgs e)
         {
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -705,7 +705,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         /// <param name="e"></param>
         private void SquarePlotU_Click(object sender, RoutedEventArgs e)
         {
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -718,7 +718,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         /// </summary>
         private void ZeroLineU_Click(object sender, RoutedEventArgs e)
         {
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -731,7 +731,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         /// </summary>
         private void TypeListComboU_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -758,7 +758,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         /// </summary>
         private void DisplayListComboU_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -778,7 +778,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             // The display type is set on the plot before the per-variable reset, which uses the
             // same value.
             _plot.DisplayType = (short)iNewDisplayType;
-            GlobalLinesMarkersReset((int)iNewDisplayType);
+            GlobalLinesMarkersReset(iNewDisplayType);
         }
 
         /// <summary>
@@ -864,7 +864,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         /// </summary>
         private void XScaleListComboU_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -882,7 +882,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         /// </summary>
         private void YScaleListComboU_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
-            if (null == bIsCreated || false == (bool)bIsCreated)
+            if (null == bIsCreated || false == bIsCreated)
             {
                 return;
             }
@@ -907,7 +907,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         {
             // Unlike the other handlers, this one proceeds when either bIsCreated or
             // bfOrgnlAxisValues is true.
-            if (!((bool)bIsCreated || (bool)bfOrgnlAxisValues))
+            if (!(bIsCreated || bfOrgnlAxisValues))
             {
                 return;
             }
@@ -975,7 +975,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         /// </summary>
         private void XAxisMaxTextEditBoxU_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            if (!((bool)bIsCreated || (bool)bfOrgnlAxisValues))
+            if (!(bIsCreated || bfOrgnlAxisValues))
             {
                 return;
             }
@@ -1029,7 +1029,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         /// </summary>
         private void YAxisMinTextEditBoxU_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            if (!((bool)bIsCreated || (bool)bfOrgnlAxisValues))
+            if (!(bIsCreated || bfOrgnlAxisValues))
             {
                 return;
             }
@@ -1085,7 +1085,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         /// </summary>
         private void YAxisMaxTextEditBoxU_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            if (!((bool)bIsCreated || (bool)bfOrgnlAxisValues))
+            if (!(bIsCreated || bfOrgnlAxisValues))
             {
                 return;
             }

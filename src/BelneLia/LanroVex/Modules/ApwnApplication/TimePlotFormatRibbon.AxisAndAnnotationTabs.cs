@@ -126,7 +126,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             // Font size is clamped to 6..ifontSizeMax30, so a size of 0 or a negative size from
             // the plot shows as 6.
             if (siFontSize < 6) siFontSize = 6;
-            if (siFontSize > ifontSizeMax30) siFontSize = (short)ifontSizeMax30;
+            if (siFontSize > ifontSizeMax30) siFontSize = ifontSizeMax30;
 
             iAnnoFontSize = siFontSize;
 
@@ -151,13 +151,13 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             // unattached annotation has no arrow to style.
             if (siStickiness == 0)
             {
-                lblArrow.Visibility = (Visibility) Visibility.Hidden;
-                ArrowCombo.Visibility = (Visibility) Visibility.Hidden;
+                lblArrow.Visibility = Visibility.Hidden;
+                ArrowCombo.Visibility = Visibility.Hidden;
             }
             else
             {
-                lblArrow.Visibility = (Visibility) Visibility.Visible;
-                ArrowCombo.Visibility = (Visibility) Visibility.Visible;
+                lblArrow.Visibility = Visibility.Visible;
+                ArrowCombo.Visibility = Visibility.Visible;
             }
 
             SetTextColorPicker();
@@ -317,13 +317,13 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 // before the change is sent.
                 if (Convert.ToInt16(((ValueEditor)AttachmentCombo).Value.ToString()) == 0)
                 {
-                    lblArrow.Visibility = (Visibility) Visibility.Hidden;
-                    ArrowCombo.Visibility = (Visibility) Visibility.Hidden;
+                    lblArrow.Visibility = Visibility.Hidden;
+                    ArrowCombo.Visibility = Visibility.Hidden;
                 }
                 else
                 {
-                    lblArrow.Visibility = (Visibility) Visibility.Visible;
-                    ArrowCombo.Visibility = (Visibility) Visibility.Visible;
+                    lblArrow.Visibility = Visibility.Visible;
+                    ArrowCombo.Visibility = Visibility.Visible;
                 }
 
                 SetChangeForAnnoText();
@@ -348,10 +348,10 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             isVarLineTabInit = false;
 
             int siValType = _plot.DisplayType;
-            nVarLineGrid1.Visibility = (Visibility)Visibility.Visible;
-            VarLinePreview.Visibility = (Visibility)Visibility.Visible;
+            nVarLineGrid1.Visibility = Visibility.Visible;
+            VarLinePreview.Visibility = Visibility.Visible;
 
-            HideVarLineCheckBox.Visibility = (Visibility)Visibility.Visible;
+            HideVarLineCheckBox.Visibility = Visibility.Visible;
             HideVarLineCheckBox.IsChecked = false;
 
             short siIndex = -1;
@@ -468,7 +468,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             if ((bool)HideVarLineCheckBox.IsChecked)
             {
                 _plot.HideShowVariable(index, 1);
-                FormatGroupVisualization((short)0, false);
+                FormatGroupVisualization(0, false);
                 _plot.Focus();
             }
             else
@@ -479,7 +479,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
         {
             isdAxisLabelTabInit = false;
 
-            HideAxisLabelCheckBox.Visibility = (Visibility)Visibility.Visible;
+            HideAxisLabelCheckBox.Visibility = Visibility.Visible;
             HideAxisLabelCheckBox.IsChecked = false;
             
             string sFont;
@@ -511,7 +511,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 ((ToggleButton)AxisLabelUnderscoreBtn).IsChecked = false;
 
             if (siFontSize < 6) siFontSize = 6;
-            if (siFontSize > ifontSizeMax30) siFontSize = (short)ifontSizeMax30;
+            if (siFontSize > ifontSizeMax30) siFontSize = ifontSizeMax30;
             
             ((ValueEditor)AxisLabelFontSizeCombo).Text = siFontSize.ToString();
 
@@ -604,7 +604,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 // As with variable lines, hiding collapses the format group and showing does not
                 // reopen it.
                 _plot.HideShowLabel(index, 1);
-                FormatGroupVisualization((short)0, false);
+                FormatGroupVisualization(0, false);
                 _plot.Focus();
             }
             else
@@ -648,7 +648,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 ((ToggleButton)AxisScaleIUnderscoreBtn).IsChecked = false;
 
             if (siFontSize < 6) siFontSize = 6;
-            if (siFontSize > ifontSizeMax30) siFontSize = (short)ifontSizeMax30;
+            if (siFontSize > ifontSizeMax30) siFontSize = ifontSizeMax30;
 
             ((ValueEditor)AxisScaleFontSizeCombo).Text = siFontSize.ToString();
             

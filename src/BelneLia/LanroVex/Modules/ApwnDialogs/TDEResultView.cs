@@ -379,7 +379,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
             if (myTempPoint >= 2 && !isIncrementSelected)
             {
                 num3 = myTempPoint;
-                num4 = (myTempUpper - myTempLower) / (double)(num3 - 1);
+                num4 = (myTempUpper - myTempLower) / (num3 - 1);
             }
             else
             {

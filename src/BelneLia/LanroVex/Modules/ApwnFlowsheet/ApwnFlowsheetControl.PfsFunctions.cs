@@ -589,7 +589,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
             // Converts the control's scale to a percentage rounded to the nearest whole number.
             // The scale is inversely related to zoom, so with newScale at half of
             // DefaultScaleLevel, nValue = (int)(200 + 0.5) = 200 and Zoom becomes 2.000001.
-            int nValue = (int)(((double)100 * DefaultScaleLevel) / e.newScale + 0.5);
+            int nValue = (int)((100 * DefaultScaleLevel) / e.newScale + 0.5);
 
             // This flag makes OnZoomChanged skip calling ZoomToScale while the zoom is being taken
             // from the control, so the change is not sent back to the control it came from. It

@@ -365,7 +365,7 @@ namespace BelneLia.LanroVex.Modules.ApwnFlowsheet
                 this.pfs.SetSymbol("VERSION", "LanroVex " + ApwnApplication.ApwnApplication.InternalVersionString);
 
                 var viewModel = this.RootIAModel;
-                object v = (object)viewModel;
+                object v = viewModel;
                 // The root model and the document pointer must be set on the control before the
                 // PFS data is loaded below, because loading draws against them.
                 this.pfs.SetRootModel(v);
