@@ -364,8 +364,7 @@ namespace ValvoTec
             var path = ApwnFlowsheetControl.GetBatchProcessRoot(cxsCase, document.CurrentFlowsheetPath);
             if (path == null)
                 return null;
-            var cxsModelNodePath = ApwnFlowsheetControl.GetCxsModelNodePath(path);
-            return cxsModelNodePath;
+            return ApwnFlowsheetControl.GetCxsModelNodePath(path);
         }
 
         private void CreateBatchPlotWatcher(string containerPath)

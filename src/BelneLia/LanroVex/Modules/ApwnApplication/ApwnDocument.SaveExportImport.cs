@@ -738,8 +738,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             // The extension is replaced with ext while the folder is kept. For example,
             // "C:\x\run.txt" with ".cpm" becomes "C:\x\run.cpm". A bare file name with no folder
             // results in a leading backslash.
-            string processedFileName = Path.GetDirectoryName(filename) + "\\" + Path.GetFileNameWithoutExtension(filename) + ext;
-            return processedFileName;
+            return Path.GetDirectoryName(filename) + "\\" + Path.GetFileNameWithoutExtension(filename) + ext;
         }
 
         /// <summary>
