@@ -411,8 +411,8 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
             // Font height is clamped to 6..ifontSizeMax30 before it is shown and stored as the
             // annotation fallback size.
-            if (iHeight < 6)
-                iHeight = 6;
+            if (iHeight < ifontSizeMin6)
+                iHeight = ifontSizeMin6;
 
 
             if (iHeight > ifontSizeMax30)
@@ -865,8 +865,8 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 AxisLabelUnderscoreBtn.IsChecked = false;
             }
             // Height is clamped to 6..ifontSizeMax30, the same range used for annotations.
-            if (iHeight < 6)
-                iHeight = 6;
+            if (iHeight < ifontSizeMin6)
+                iHeight = ifontSizeMin6;
 
 
             if (iHeight > ifontSizeMax30)
@@ -1057,8 +1057,8 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                 AxisScaleIUnderscoreBtn.IsChecked = false;
             }
 
-            if (iHeight < 6)
-                iHeight = 6;
+            if (iHeight < ifontSizeMin6)
+                iHeight = ifontSizeMin6;
 
 
             if (iHeight > ifontSizeMax30)

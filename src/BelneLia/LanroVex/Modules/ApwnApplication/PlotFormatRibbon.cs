@@ -583,9 +583,9 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             }
             // The shown size is clamped to the range 6..ifontSizeMax30. The plot's stored size is
             // not changed by this.
-            if (isize < 6)
+            if (isize < ifontSizeMin6)
             {
-                isize = 6;
+                isize = ifontSizeMin6;
             }
             if (isize > ifontSizeMax30)
             {

@@ -206,9 +206,9 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             // The size is clamped to the range 6 through ifontSizeMax30 for the combo, so a size
             // of 4 shows as 6. The plot receives the clamped size only in the default-font branch
             // below, or later when a font control changes.
-            if (sFontsize < 6)
+            if (sFontsize < ifontSizeMin6)
             {
-                sFontsize = 6;
+                sFontsize = ifontSizeMin6;
             }
             if (sFontsize > ifontSizeMax30)
             {
@@ -460,9 +460,9 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
             // Clamped to the range 6 through ifontSizeMax30 for the combo. The plot receives the
             // clamped size only in the default-font branch below.
-            if (sFontsize < 6)
+            if (sFontsize < ifontSizeMin6)
             {
-                sFontsize = 6;
+                sFontsize = ifontSizeMin6;
             }
             if (sFontsize > ifontSizeMax30)
             {

@@ -125,7 +125,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
             // Font size is clamped to 6..ifontSizeMax30, so a size of 0 or a negative size from
             // the plot shows as 6.
-            if (siFontSize < 6) siFontSize = 6;
+            if (siFontSize < ifontSizeMin6) siFontSize = ifontSizeMin6;
             if (siFontSize > ifontSizeMax30) siFontSize = ifontSizeMax30;
 
             iAnnoFontSize = siFontSize;
@@ -510,7 +510,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             else
                 ((ToggleButton)AxisLabelUnderscoreBtn).IsChecked = false;
 
-            if (siFontSize < 6) siFontSize = 6;
+            if (siFontSize < ifontSizeMin6) siFontSize = ifontSizeMin6;
             if (siFontSize > ifontSizeMax30) siFontSize = ifontSizeMax30;
             
             ((ValueEditor)AxisLabelFontSizeCombo).Text = siFontSize.ToString();
@@ -647,7 +647,7 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             else
                 ((ToggleButton)AxisScaleIUnderscoreBtn).IsChecked = false;
 
-            if (siFontSize < 6) siFontSize = 6;
+            if (siFontSize < ifontSizeMin6) siFontSize = ifontSizeMin6;
             if (siFontSize > ifontSizeMax30) siFontSize = ifontSizeMax30;
 
             ((ValueEditor)AxisScaleFontSizeCombo).Text = siFontSize.ToString();

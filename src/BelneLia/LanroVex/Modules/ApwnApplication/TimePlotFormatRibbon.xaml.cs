@@ -66,9 +66,9 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 			}
 			// The size is clamped to 6..ifontSizeMax30, so a stored size of 2 shows as 6. The plot
 			// itself only receives the clamped size in the fallback branch below.
-			if (iFontSize < 6)
+			if (iFontSize < ifontSizeMin6)
 			{
-				iFontSize = 6;
+				iFontSize = ifontSizeMin6;
 			}
 			if (iFontSize > ifontSizeMax30)
 			{
@@ -279,9 +279,9 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 			{
 				TitleUndescoreBtn.IsChecked = false;
 			}
-			if (iFontSize < 6)
+			if (iFontSize < ifontSizeMin6)
 			{
-				iFontSize = 6;
+				iFontSize = ifontSizeMin6;
 			}
 			if (iFontSize > ifontSizeMax30)
 			{
