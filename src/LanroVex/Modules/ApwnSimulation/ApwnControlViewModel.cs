@@ -1086,14 +1086,11 @@ namespace LanroVex.Modules.ApwnSimulation
                 if (_msOut.Length > maxMsgLength)
                 {
                     byte[] buf = new byte[maxMsgLength];
-                    lock (_msOut)
-                    {
-                        // Reads only the last maxMsgLength bytes. With 12000 bytes stored during a
-                        // run, the window is bytes 7000 to 11999. It is locked because worker threads
-                        // append to the stream through OnMessage.
-                        _msOut.Seek(-maxMsgLength, SeekOrigin.End);
-                        _msOut.Read(buf, 0, maxMsgLength);
-                    }
+                    // Reads only the last maxMsgLength bytes. With 12000 bytes stored during a
+                    // run, the window is bytes 7000 to 11999. The lock above covers it, because
+                    // worker threads append to the stream through OnMessage.
+                    _msOut.Seek(-maxMsgLength, SeekOrigin.End);
+                    _msOut.Read(buf, 0, maxMsgLength);
                     // Cuts the window at the first carriage return inside it so the display starts on
                     // a whole message. If the window holds no '\r', the text is shown from the
                     // window's first byte even though that may fall mid-message.
