@@ -3,6 +3,8 @@ using System.IO;
 using System.Threading;
 using BelneLia.ActivationDashboard.Infrastructure.Contracts;
 using BelneLia.Adb.Acs;
+using BelneLia.AspenCxs;
+using BelneLia.AspenCxs.CxsViewModel;
 using BelneLia.LanroVex.Modules.ActivationDashboard;
 using BelneLia.LanroVex.Modules.EmbeddedAI;
 using BelneLia.LanroVex.Modules.PSV;
@@ -90,6 +92,26 @@ namespace Tests
             var strings = new LanroVexPSVNavigationStrings();
             Assert.Equal("Top.A.Streams.S1.B", strings.ExtractPsvNodeKey("Top.A.Streams.S1.B.Streams.S2"));
             Assert.Equal("Top.A", strings.ExtractPsvNodeKey("Top.A"));
+        }
+
+        private const string ReliefScenario = "Top.appModelV8.PSVScenario.SC1";
+
+        private static CxsCase ReliefCase()
+        {
+            var cxsCase = new CxsCase();
+            CxsCaseHelper.MyDataProvider = new CxsDataProvider { Case = cxsCase };
+            return cxsCase;
+        }
+
+        [Theory]
+        [InlineData(0, "Top.appModelV8.Streams.S1")]
+        public void ReliefScenarioReferenceStreamIsReadUnderTheScenario(int overridden, string expected)
+        {
+            var cxsCase = ReliefCase();
+            cxsCase.BatchSet(ReliefScenario + ".Input.OVRIDESTREAM", "value", overridden);
+            cxsCase.BatchSet(ReliefScenario + ".Input.STREAMID", "value", "S1");
+            cxsCase.BatchSet(ReliefScenario + ".Input.REFSTREAMID", "value", "B1.B2.S2");
+            Assert.Equal(expected, new LanroVexPSVNavigationStrings().ScenarioReferenceStreamPath(ReliefScenario));
         }
 
         [Fact]

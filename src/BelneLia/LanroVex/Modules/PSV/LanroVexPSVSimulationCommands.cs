@@ -149,13 +149,12 @@ namespace BelneLia.LanroVex.Modules.PSV
 
         /// <summary>
         /// Reads the override stream id when the override flag is set, and otherwise the plain
-        /// stream id. The key is appended with no dot, so scenarioDataPath must end with a
-        /// separator.
+        /// stream id.
         /// </summary>
         public string ScenarioReferenceStreamName(string scenarioDataPath)
         {
             bool flag = OverrideStreamReference(scenarioDataPath);
-            string key = scenarioDataPath + (flag ? ScenarioOverrideStreamID : ScenarioRefStream);
+            string key = scenarioDataPath + "." + (flag ? ScenarioOverrideStreamID : ScenarioRefStream);
             return CxsConverter.ValueToString(CxsCaseHelper.MyDataProvider.BatchGet(key));
         }
 
