@@ -5,6 +5,7 @@ using BelneLia.ActivationDashboard.Infrastructure.Contracts;
 using BelneLia.Adb.Acs;
 using BelneLia.AspenCxs;
 using BelneLia.AspenCxs.CxsViewModel;
+using BelneLia.EquipmentAnalysis.Infrastructure;
 using BelneLia.LanroVex.Modules.ActivationDashboard;
 using BelneLia.LanroVex.Modules.EmbeddedAI;
 using BelneLia.LanroVex.Modules.PSV;
@@ -112,6 +113,28 @@ namespace Tests
             cxsCase.BatchSet(ReliefScenario + ".Input.STREAMID", "value", "S1");
             cxsCase.BatchSet(ReliefScenario + ".Input.REFSTREAMID", "value", "B1.B2.S2");
             Assert.Equal(expected, new LanroVexPSVNavigationStrings().ScenarioReferenceStreamPath(ReliefScenario));
+        }
+
+        private class StreamPicker : IPSVMessager
+        {
+            public string Picked;
+            public string ShowSelectReferenceStreamDialog(string plantStreamsPath) { return Picked; }
+            public void Initialize() { }
+            public void PSVAddRibbonToHost() { }
+            public void PSVRefreshUI() { }
+            public void UpdateTreeView(UpdateTreeViewEventArgs args) { }
+            public void LeavePSVEnvironment() { }
+            public event System.EventHandler HostDataChangedEvent { add { } remove { } }
+        }
+
+        [Theory]
+        [InlineData("Top.appModelV8.Streams.S1", "S1")]
+        public void ReliefScenarioStoresThePickedOverrideStreamByItsBlocksAndId(string picked, string expected)
+        {
+            var cxsCase = ReliefCase();
+            cxsCase.BatchSet(picked, "id", "S1");
+            new LanroVexPSVNavigationStrings().OverrideStreamReference(ReliefScenario, true, new StreamPicker { Picked = picked });
+            Assert.Equal(expected, cxsCase.BatchGet(ReliefScenario + ".Input.REFSTREAMID", "value"));
         }
 
         [Fact]

@@ -201,7 +201,7 @@ namespace BelneLia.LanroVex.Modules.PSV
 
                 //ok, we need to ascertain the UID for this stream.
                 var streamId = CxsCaseHelper.MyDataProvider.BatchGet(overrideSelection, type: "id");
-                string overrideRefPath = scenarioDataPath + ScenarioOverrideStreamID;
+                string overrideRefPath = scenarioDataPath + "." + ScenarioOverrideStreamID;
                 // A stream nested in blocks is stored as its dotted block path, and any other
                 // stream falls back to its id.
                 string fullPath = FullPathWithId(overrideSelection, overrideRefPath, (string) streamId);
