@@ -116,10 +116,12 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
             {
                 string psvPath = GetCxsPath(_dicPSVNameToPath[selectedPsvName]);
                 var cxsCase = _container.Resolve<CxsCase>();
-                ReConnectToNewStream(cxsCase, psvPath, dlg.SelectedStreamPath);
-                // Removed from the list even if the reconnection logged an error internally, since
-                // ReConnectToNewStream reports failures only through the logger.
-                lstBoxPSVBlocks.Items.Remove(selectedPsvName);
+                // Removed from the list only when the reconnection succeeded, so a failed one
+                // keeps the PSV listed and the dialog does not report success.
+                if (ReConnectToNewStream(cxsCase, psvPath, dlg.SelectedStreamPath))
+                {
+                    lstBoxPSVBlocks.Items.Remove(selectedPsvName);
+                }
             }
         }
 
@@ -163,10 +165,11 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
         /// <param name="cxsCase"></param>
         /// <param name="psvPath">Cxs psv path</param>
         /// <param name="streamPath">Cxs stream path</param>
+        /// <returns>false if the reconnection failed (the error is logged)</returns>
         /// <exception cref="ArgumentException">if cxsCase is null</exception>
         /// <exception cref="ArgumentException">if psvPath is null or empty</exception>
         /// <exception cref="ArgumentException">if streamPath is null or empty</exception>
-        private void ReConnectToNewStream(CxsCase cxsCase, string psvPath, string streamPath)
+        private bool ReConnectToNewStream(CxsCase cxsCase, string psvPath, string streamPath)
         {
             if (cxsCase == null)
             {
@@ -190,12 +193,12 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
             if (string.Equals(psvPath.Substring(0, psvPath1), streamPath.Substring(0, streamPath1)))
             {
 				//If the PSV and the stream are in the same hierarchy, then we can just update the PSValve.Input.strem id
-                ReConnectToNewStreamInSameHier(cxsCase, psvPath, streamPath);
+                return ReConnectToNewStreamInSameHier(cxsCase, psvPath, streamPath);
             }
             else
             {
                 //If they are not in the same hierarchy, then we could not update PSValve.Input.stream id directly. In this case, we have to delete the PSV node and then re-create a new one.
-                ReConnectToNewStreamInDifferentHier(cxsCase, psvPath, streamPath);
+                return ReConnectToNewStreamInDifferentHier(cxsCase, psvPath, streamPath);
             }
         }
 
@@ -204,7 +207,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
         /// Moves a PSV to a stream in another hierarchy by deleting it and its scenarios here and
         /// re-creating them under the stream's hierarchy, keeping row numbers and override streams.
         /// </summary>
-        private void ReConnectToNewStreamInDifferentHier(CxsCase cxsCase, string psvPath, string streamPath)
+        private bool ReConnectToNewStreamInDifferentHier(CxsCase cxsCase, string psvPath, string streamPath)
         {
             //Get psv name and number
             CxsBatchRequestData requestDataForPsvName = new CxsBatchRequestData();
@@ -342,9 +345,10 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                 }
                 catch (Exception ex)
                 {
-                    // Errors are logged, not rethrown, so the caller cannot tell a partial move
-                    // from a complete one.
+                    // Errors are logged, not rethrown, and reported as false, so the caller keeps
+                    // the PSV listed.
                     SystemEnvironment.Logger.Log(ex.Message, Microsoft.Practices.Composite.Logging.Category.Exception, Microsoft.Practices.Composite.Logging.Priority.Medium);
+                    return false;
                 }
                 finally
                 {
@@ -353,7 +357,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                     MmgSor.MMsetnec(nec);
                 }
             }
-
+            return true;
         }
 
         /// <summary>
@@ -362,7 +366,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
         /// <param name="cxsCase"></param>
         /// <param name="psvPath"></param>
         /// <param name="streamPath"></param>
-        private void ReConnectToNewStreamInSameHier(CxsCase cxsCase, string psvPath, string streamPath)
+        private bool ReConnectToNewStreamInSameHier(CxsCase cxsCase, string psvPath, string streamPath)
         {
             // Engine states are saved and restored as in the cross-hierarchy case.
             int iscp = MmgSor.MMinqcpt();
@@ -420,6 +424,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
             catch (Exception ex)
             {
                 SystemEnvironment.Logger.Log(ex.Message, Microsoft.Practices.Composite.Logging.Category.Exception, Microsoft.Practices.Composite.Logging.Priority.Medium);
+                return false;
             }
             finally
             {
@@ -427,6 +432,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                 MmgSor.MMsetpgc(ipgc);
                 MmgSor.MMsetnec(nec);
             }
+            return true;
         }
 
         /// <summary>
