@@ -129,6 +129,7 @@ namespace Tests
 
         [Theory]
         [InlineData("Top.appModelV8.Streams.S1", "S1")]
+        [InlineData("Top.appModelV8.Blocks.B1.Data.Streams.S1", "B1.S1")]
         public void ReliefScenarioStoresThePickedOverrideStreamByItsBlocksAndId(string picked, string expected)
         {
             var cxsCase = ReliefCase();

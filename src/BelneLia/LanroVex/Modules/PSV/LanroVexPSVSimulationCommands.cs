@@ -202,8 +202,8 @@ namespace BelneLia.LanroVex.Modules.PSV
                 //ok, we need to ascertain the UID for this stream.
                 var streamId = CxsCaseHelper.MyDataProvider.BatchGet(overrideSelection, type: "id");
                 string overrideRefPath = scenarioDataPath + "." + ScenarioOverrideStreamID;
-                // A stream nested in blocks is stored as its dotted block path, and any other
-                // stream falls back to its id.
+                // A stream nested in blocks is stored as its dotted block path and id, and any
+                // other stream as its id.
                 string fullPath = FullPathWithId(overrideSelection, overrideRefPath, (string) streamId);
                 CxsCaseHelper.MyDataProvider.BatchSet(overrideRefPath, type: "value", value: fullPath);
             }
@@ -211,9 +211,9 @@ namespace BelneLia.LanroVex.Modules.PSV
 
         /// <summary>
         /// Collects each block name found between ".Blocks." and the following ".Data." and joins
-        /// them with dots. For example, ".Blocks.B1.Data.Blocks.B2.Data" gives "B1.B2". If there
-        /// are no blocks, the result is null and streamId is returned. The offset 8 is the length
-        /// of ".Blocks.".
+        /// them and streamId with dots. For example, ".Blocks.B1.Data.Blocks.B2.Data.Streams.S1"
+        /// with streamId "S1" gives "B1.B2.S1". If there are no blocks, streamId alone is returned.
+        /// The offset 8 is the length of ".Blocks.".
         /// </summary>
         protected string FullPathWithId(string fullStreamPath, string fullScenarioPath, string streamId)
         {
@@ -240,7 +240,7 @@ namespace BelneLia.LanroVex.Modules.PSV
                 start = aspenpath.IndexOf(".Blocks.");
             }
 
-            return path ?? streamId;
+            return path == null ? streamId : path + "." + streamId;
         }
 
         public bool StreamOverrideRequiresForceCalc
