@@ -130,6 +130,7 @@ namespace Tests
         [Theory]
         [InlineData("Top.appModelV8.Streams.S1", "S1")]
         [InlineData("Top.appModelV8.Blocks.B1.Data.Streams.S1", "B1.S1")]
+        [InlineData("Top.appModelV8.Blocks.B1.Data.Blocks.B2.Data.Streams.S1", "B1.B2.S1")]
         public void ReliefScenarioStoresThePickedOverrideStreamByItsBlocksAndId(string picked, string expected)
         {
             var cxsCase = ReliefCase();

@@ -227,7 +227,7 @@ namespace BelneLia.LanroVex.Modules.PSV
             while (start != -1)
             {
                 start += 8; //get past the 'blocks' part.
-                int mid = aspenpath.IndexOf(".Data.");
+                int mid = aspenpath.IndexOf(".Data.", start);
                 if (path == null)
                 {
                     path = aspenpath.Substring(start, mid - start);
