@@ -106,6 +106,7 @@ namespace Tests
 
         [Theory]
         [InlineData(0, "Top.appModelV8.Streams.S1")]
+        [InlineData(1, "Top.appModelV8.Blocks.B1.Data.Blocks.B2.Data.Streams.S2")]
         public void ReliefScenarioReferenceStreamIsReadUnderTheScenario(int overridden, string expected)
         {
             var cxsCase = ReliefCase();

@@ -263,10 +263,10 @@ namespace BelneLia.LanroVex.Modules.PSV
 
 
         /// <summary>
-        /// Rebuilds a full case path from a dotted name. Every piece except the last two becomes a
+        /// Rebuilds a full case path from a dotted name. Every piece except the last becomes a
         /// block, and the last piece is the stream. For example, "B1.X.S1" gives
-        /// "Top.appModelV8.Blocks.B1.Data.Streams.S1", so the middle piece is dropped. Empty input
-        /// gives an empty string.
+        /// "Top.appModelV8.Blocks.B1.Data.Blocks.X.Data.Streams.S1". Empty input gives an empty
+        /// string.
         /// </summary>
         protected string ReferenceStreamFullPath(string dataPath)
         {
@@ -276,7 +276,7 @@ namespace BelneLia.LanroVex.Modules.PSV
             var pieces = dataPath.Split('.');
 
             int i = 0;
-            for (; i < pieces.Length - 2; i++)
+            for (; i < pieces.Length - 1; i++)
             {
                 result = result + ".Blocks." + pieces[i] + ".Data";
             }
