@@ -742,9 +742,13 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
             //Selected font/size/style checkbox.
             string fname = FontListComboU.Value.ToString();
-            // The size is read from the combo's display text, so typed text that is not a number
-            // throws a FormatException here.
-            int size = Convert.ToInt32(FontSizeComboU.DisplayText);
+            // The size is read from the combo's display text; typed text that is not a number
+            // leaves the plot unchanged.
+            int size;
+            if (!int.TryParse(FontSizeComboU.DisplayText, out size))
+            {
+                return;
+            }
             int style = 0x00;
             if (BoldU.IsChecked == true)
             {
