@@ -113,14 +113,22 @@ namespace BelneLia.LanroVex.Modules.EmbeddedAI
             // as PARAMn for unnamed parameters, that the replacement then writes into the data.
             AddAccessibleVariablesToTrainModel(_model, taggedVariableDictionary, trainedVariables);
 
+            // Rewrites each column name of the header line that is a dictionary key to the
+            // variable's Name, so the data columns match the names registered on the train set.
+            // Only whole names are matched, so a key inside another key or in a data value stays.
+            int headerLength = csvConditionedData.IndexOfAny(new[] { '\r', '\n' });
+            if (headerLength < 0)
+                headerLength = csvConditionedData.Length;
+            string[] columns = csvConditionedData.Substring(0, headerLength).Split(',');
             foreach (var kv in taggedVariableDictionary)
             {
-                // Rewrites every dictionary key in the CSV text to the variable's Name, so the
-                // data columns match the names registered on the train set. This is a plain
-                // substring replace, so a key that is contained in another key or in a data value
-                // is replaced there as well.
-                csvConditionedData = csvConditionedData.Replace(kv.Key, kv.Value.Name);
+                for (int i = 0; i < columns.Length; i++)
+                {
+                    if (columns[i].Trim('"') == kv.Key)
+                        columns[i] = columns[i].Replace(kv.Key, kv.Value.Name);
+                }
             }
+            csvConditionedData = string.Join(",", columns) + csvConditionedData.Substring(headerLength);
 
             _model.CreateWorkingDirectory();
             _model.SetupDllOpt();
