@@ -176,11 +176,107 @@ namespace BelneLia.LanroVex.Happ
 
     /// <summary>
     /// The extension interface is dual, so it binds through both the vtable and IDispatch. It
-    /// inherits every IHPlotVal member ahead of its own slots.
+    /// redeclares every IHPlotVal member ahead of its own slots.
     /// </summary>
     [ComImport, Guid("EE89DDB7-133D-4657-A64A-4A36E3564C89"), InterfaceType(ComInterfaceType.InterfaceIsDual)]
     public interface IHPlotVal2 : IHPlotVal
     {
+        /// <summary>
+        /// The IHPlotVal members again, in its slot order and with its DispIds, so that the
+        /// early-bound slots of the members below come after them. The YAxisTitle indexer is
+        /// declared by its accessors, as this interface already has an indexer named LineColor.
+        /// </summary>
+        [DispId(1610743808)]
+        new IHNode Context { [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743808)][return: MarshalAs(UnmanagedType.Interface)]get;[MethodImpl(MethodImplOptions.InternalCall), DispId(1610743808)][param: In] [param: MarshalAs(UnmanagedType.Interface)]set; }
+        [DispId(1610743810)]
+        new string Title { [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743810)][return: MarshalAs(UnmanagedType.BStr)]get;[MethodImpl(MethodImplOptions.InternalCall), DispId(1610743810)][param: In] [param: MarshalAs(UnmanagedType.BStr)]set; }
+        [DispId(1610743811)]
+        new string TitleInt { [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743811)][return: MarshalAs(UnmanagedType.BStr)]get; }
+        [DispId(1610743813)]
+        new string XAxisTitle { [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743813)][return: MarshalAs(UnmanagedType.BStr)]get;[MethodImpl(MethodImplOptions.InternalCall), DispId(1610743813)][param: In] [param: MarshalAs(UnmanagedType.BStr)]set; }
+        [DispId(1610743814)]
+        new string XAxisTitleInt { [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743814)][return: MarshalAs(UnmanagedType.BStr)]get; }
+        [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743816), SpecialName]
+        [return: MarshalAs(UnmanagedType.BStr)]
+        string get_YAxisTitle([In, Optional, MarshalAs(UnmanagedType.Struct)] object nAxis);
+        [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743816), SpecialName]
+        void set_YAxisTitle([In, Optional, MarshalAs(UnmanagedType.Struct)] object nAxis, [In, MarshalAs(UnmanagedType.BStr)] string pVal);
+        [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743817), SpecialName]
+        [return: MarshalAs(UnmanagedType.BStr)]
+        new string get_YAxisTitleInt([In, Optional, MarshalAs(UnmanagedType.Struct)] object nAxis);
+        [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743819), SpecialName]
+        [return: MarshalAs(UnmanagedType.BStr)]
+        new string get_Label([In] int index);
+        [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743820), SpecialName]
+        [return: MarshalAs(UnmanagedType.BStr)]
+        new string get_LabelInt([In] int index);
+        [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743819), SpecialName]
+        new void set_Label([In] int index, [In, MarshalAs(UnmanagedType.BStr)] string Label);
+        [DispId(1610743822)]
+        new int NPoints { [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743822)]get; [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743822)][param: In]set; }
+        [DispId(1610743824)]
+        new int NVariables { [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743824)]get; [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743824)][param: In]set; }
+        [DispId(1610743826)]
+        new int NXVariables { [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743826)]get; [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743826)][param: In]set; }
+        [MethodImpl(MethodImplOptions.InternalCall), SpecialName, DispId(1610743828)]
+        new double get_XDataValue([In] int index, [In] int datano);
+        [MethodImpl(MethodImplOptions.InternalCall), SpecialName, DispId(1610743829)]
+        new void set_XData([In] int index, [In] int datano, [In] short attr, [In, MarshalAs(UnmanagedType.Struct)] object p3);
+        [MethodImpl(MethodImplOptions.InternalCall), SpecialName, DispId(1610743830)]
+        new double get_YDataValue([In] int index, [In] int datano);
+        [MethodImpl(MethodImplOptions.InternalCall), SpecialName, DispId(1610743831)]
+        new void set_YData([In] int index, [In]  int datano, [In] short attr, [In, MarshalAs(UnmanagedType.Struct)] object p3);
+        [DispId(1610743835)]
+        new bool SwapAxises { [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743835)]get; [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743835)][param: In]set; }
+        [DispId(1610743837)]
+        new bool ReverseXAxis { [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743837)]get; [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743837)][param: In]set; }
+        [DispId(1610743839)]
+        new bool AddTimeStamp { [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743839)]get; [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743839)][param: In]set; }
+        [DispId(1610743841)]
+        new bool ShowLegend { [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743841)]get; [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743841)][param: In]set; }
+        [DispId(1610743843)]
+        new int PlotType { [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743843)]get; [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743843)][param: In]set; }
+        [DispId(1610743845)]
+        new bool Parametric { [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743845)]get; [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743845)][param: In]set; }
+        [DispId(1610743847)]
+        new string ZAxisTitle { [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743847)][return: MarshalAs(UnmanagedType.BStr)]get; [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743847)][param: In][param: MarshalAs(UnmanagedType.BStr)]set; }
+        [DispId(1610743848)]
+        new string ZAxisTitleInt { [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743848)][return: MarshalAs(UnmanagedType.BStr)]get; }
+        [DispId(1610743850)]
+        new bool Live { [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743850)]get; [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743850)][param: In]set; }
+        [DispId(1610743853)]
+        new int AnnotationCount { [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743853)]get; }
+        [MethodImpl(MethodImplOptions.InternalCall), SpecialName, DispId(1610743854)]
+        new PLOTTEXT get_AnnotationText([In] int index);
+        [DispId(1610743855)]
+        new short GridType { [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743855)]get; [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743855)][param: In]set; }
+        [DispId(1610743857)]
+        new short MarkerSize { [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743857)]get; [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743857)][param: In]set; }
+        [DispId(1610743859)]
+        new bool ShowDiagonalLine { [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743859)]get; [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743859)][param: In]set; }
+        [DispId(1610743861)]
+        new short LineStyle { [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743861)]get; [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743861)][param: In]set; }
+        [MethodImpl(MethodImplOptions.InternalCall), SpecialName, DispId(1610743863)]
+        new bool get_XDataInteger([In] int index);
+        [DispId(1610743864)]
+        new bool ShowZeroLine { [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743864)]get; [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743864)][param: In]set; }
+        [MethodImpl(MethodImplOptions.InternalCall), SpecialName, DispId(1610743866)]
+        new int get_AxisMap([In] int index);
+        [MethodImpl(MethodImplOptions.InternalCall), SpecialName, DispId(1610743866)]
+        new void set_AxisMap([In] int index, [In] int pAxis);
+        [MethodImpl(MethodImplOptions.InternalCall), SpecialName, DispId(1610743868)]
+        new int get_CurveStyle([In] int index);
+        [MethodImpl(MethodImplOptions.InternalCall), SpecialName, DispId(1610743868)]
+        new void set_CurveStyle([In] int index, [In] int pStyle);
+        [DispId(1610743871)]
+        new bool SquarePlot { [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743871)]get; [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743871)][param: In]set; }
+        [DispId(1610743873)]
+        new bool CanLive { [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743873)]get; [MethodImpl(MethodImplOptions.InternalCall), DispId(1610743873)][param: In]set; }
+        [MethodImpl(MethodImplOptions.InternalCall), SpecialName, DispId(1610743875)]
+        new int get_AxisScale([In] int VarNo);
+        [MethodImpl(MethodImplOptions.InternalCall), SpecialName, DispId(1610743875)]
+        new void set_AxisScale([In] int VarNo, [In] int pScale);
+
         /// <summary>
         /// Indexer named LineColor, keyed by a short index, unlike the int indexes in the base
         /// interface.
@@ -197,7 +293,7 @@ namespace BelneLia.LanroVex.Happ
         [MethodImpl(MethodImplOptions.InternalCall), SpecialName, DispId(1610809350)]
         void set_MarkerType([In] short index, [In] short type);
         /// <summary>
-        /// This per-index MarkerSize sits alongside the scalar MarkerSize property inherited from
+        /// This per-index MarkerSize sits alongside the scalar MarkerSize property redeclared from
         /// the base interface. The two have different DispIds.
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall), SpecialName, DispId(1610809352)]
