@@ -631,15 +631,14 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                                     {                                    
                                         // A field that fails to parse leaves colorInd at 0, so it
                                         // maps to the first colour rather than to none. A number
-                                        // outside 0..15 throws in the lookup and is caught by the
-                                        // outer handler.
+                                        // outside 0..15 gives no colour, like "-1".
                                         Int32.TryParse(color, out colorInd);
                                     }
-                                    m_lstCustomColor[i - 1].value = colorInd == -1 ? null : m_dicColorsIntToString[colorInd];
+                                    m_lstCustomColor[i - 1].value = m_dicColorsIntToString.TryGetValue(colorInd, out string colorName) ? colorName : null;
                                 }
 
                                 // The shape is the last field, so it has only a leading space. A
-                                // number outside 6..11 throws in the lookup below.
+                                // number outside 6..11 gives no shape, like "-1".
                                 if (!String.IsNullOrEmpty(values1[5]) && values1[5].Length >= 2 && values1[5].StartsWith(" ", StringComparison.Ordinal))
                                 {
                                     string shape = values1[5].Substring(1);
@@ -648,7 +647,7 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                                     {
                                         Int32.TryParse(shape, out shapeInd);
                                     }
-                                    m_lstCustomShape[i - 1].value = shapeInd == -1 ? null : m_dicShapesIntToString[shapeInd];
+                                    m_lstCustomShape[i - 1].value = m_dicShapesIntToString.TryGetValue(shapeInd, out string shapeName) ? shapeName : null;
                                 }
                             }
                         }
