@@ -1894,7 +1894,7 @@ namespace BelneLia.LanroVex
                         isVar = "BLOCK-VAR";
                     }
 
-                    int canFV = -1;
+                    int canFV = 0;
                     // Set canFV value for some cases.
                     if (fso.Category == FSOCategory.Block || fso.Category == FSOCategory.Stream)
                     {
@@ -1934,7 +1934,6 @@ namespace BelneLia.LanroVex
                             canFV = 11;
                             break;
                         default:
-                            canFV = 0;
                             break;
                     }
 
