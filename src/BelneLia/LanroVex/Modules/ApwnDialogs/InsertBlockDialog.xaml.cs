@@ -57,9 +57,9 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                     m_BlocksPath = m_BlocksPath + ".Data";
                 }
                 m_BlocksPath = m_BlocksPath + ".Blocks";
-                // The flowsheeting options path is built from the finished blocks path, so it has
-                // to come after the loop.
-                m_FlosheetingOptionsPath = m_BlocksPath + ".FFlowsheeting Options";
+                // The flowsheeting options sit beside Blocks under the innermost ".Data", so
+                // "H1.H2" gives "Top.appModel.Blocks.H1.Data.Blocks.H2.Data.Flowsheeting Options".
+                m_FlosheetingOptionsPath = m_BlocksPath.Substring(0, m_BlocksPath.Length - ".Blocks".Length) + ".Flowsheeting Options";
                 m_IsHierarchy = true;
             }
 
