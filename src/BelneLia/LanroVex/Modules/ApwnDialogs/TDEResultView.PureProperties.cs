@@ -166,16 +166,16 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                 {
                     this.ShowPurePropParameter(SinglePurePropName, tempGridDataPara);
 
-                    int iRecordNum;
+                    int iRecordNum, iExptRecordNum, iPredRecordNum;
                     bool experimentalDataAvalilable = TDEDialogHelp.
-                        CheckPureTabAvalilable(SinglePurePropName, (int)TDEResultsTabType.ExperimentalDataTab, out iRecordNum);
+                        CheckPureTabAvalilable(SinglePurePropName, (int)TDEResultsTabType.ExperimentalDataTab, out iExptRecordNum);
                     if (experimentalDataAvalilable)
                     {
                         ShowPurePropExpData(SinglePurePropName, false);
                     }
 
                     bool predictedValueAvailable = TDEDialogHelp.
-                        CheckPureTabAvalilable(SinglePurePropName, (int)TDEResultsTabType.PredictedValuesTab, out iRecordNum);
+                        CheckPureTabAvalilable(SinglePurePropName, (int)TDEResultsTabType.PredictedValuesTab, out iPredRecordNum);
                     if (predictedValueAvailable)
                     {
                         ShowPurePropExpData(SinglePurePropName, true);
@@ -188,10 +188,9 @@ namespace BelneLia.LanroVex.Modules.ApwnDialogs
                         ShowPurePropEvaluatedResults(SinglePurePropName);
                     }
 
-                    // iRecordNum holds the count from the last check made, the evaluated-results
-                    // tab, not from the experimental or predicted checks. A plot is built only
-                    // when that last count is above one.
-                    if ((experimentalDataAvalilable || predictedValueAvailable || evaluatedResultsAvailable) && iRecordNum > 1)
+                    // A plot is built when any of the experimental, predicted or evaluated tabs
+                    // has more than one record.
+                    if ((experimentalDataAvalilable || predictedValueAvailable || evaluatedResultsAvailable) && Math.Max(iRecordNum, Math.Max(iExptRecordNum, iPredRecordNum)) > 1)
                     {
                         _AllDataArray.Clear();
                         var screenSubject = ScreenSubject as TDEResultViewScreenSubject;
