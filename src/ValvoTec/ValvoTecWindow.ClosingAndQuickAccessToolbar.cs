@@ -275,6 +275,8 @@ namespace ValvoTec
               }
               catch (Exception)
               {
+                // A failed prompt or save keeps the window open rather than losing the changes.
+                e.Cancel = true;
               }
             }
           }
