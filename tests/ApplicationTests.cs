@@ -74,6 +74,32 @@ namespace Tests
         }
 
         [Fact]
+        public void PuttingBackTheUserFilesReportsAFileThatCannotBeRead()
+        {
+            string apwz = Path.Combine(_dir, "plant.apwz");
+            string bkp = Path.Combine(_dir, "plant.bkp");
+            File.WriteAllText(bkp, "case");
+            File.WriteAllText(Path.Combine(_dir, "notes.txt"), "kept");
+            var package = new AspenPackage();
+            package.Open(apwz, FileMode.Create);
+            package.CreatePart(bkp, "", false, false);
+            package.CreateEmbeddedPart(Path.Combine(_dir, "notes.txt"), "", false, "notes.txt").AddedByUser = true;
+            package.Close();
+            string work = _dir;
+            string root;
+            Assert.True(ApwnCompoundFile.OpenCompoundFile(apwz, out root, ref work));
+            package.Open(apwz, FileMode.Create); // the case writes the package anew, without the user's file
+            package.CreatePart(bkp, "", false, false);
+            package.Close();
+
+            // The user's file is held open elsewhere while the program puts it back.
+            using (File.Open(Path.Combine(work, "notes.txt"), FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+                Assert.False(ApwnCompoundFile.AddFilesAddedByUser(apwz));
+            }
+        }
+
+        [Fact]
         public void AStreamGroupTheBrowserAddsSelectsItsStreamsWhenTheFlowsheetReadsTheGroups()
         {
             // The browser's New inserts the group and writes its priority, the options its activity; the

@@ -175,14 +175,16 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
 
         /// <summary>
         /// Called before saving the package, to ensure all files added by users before opening the package and not in package will be packaged this time.
+        /// Returns false when adding them throws.
         /// </summary>
-        static public void AddFilesAddedByUser(String apwzfile)
+        static public bool AddFilesAddedByUser(String apwzfile)
         {
             // Returns early when there is nothing to add, so the package is never opened.
             if (ApwnCompoundFile.FilesAddedByUser == null || ApwnCompoundFile.FilesAddedByUser.Count == 0)
             {
-                return;
+                return true;
             }
+            bool bResult = true;
             bool bOpened = false;
 
             if (aspenPackage == null)
@@ -213,12 +215,13 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
             }
             catch (Exception)
             {
-                //Ignore exception  
                 Package_Close();
+                bResult = false;
             }//END try - catch
 
             if (bOpened == true)
                 ReleaseCompositeDoc();
+            return bResult;
         }
 
         /// <summary>

@@ -366,7 +366,10 @@ namespace BelneLia.LanroVex.Modules.ApwnApplication
                         // If the save on disk is successful, then we update the files added by user dictionary
                         if (saveOK == true)
                         {
-                            ApwnCompoundFile.AddFilesAddedByUser(filename);
+                            if (!ApwnCompoundFile.AddFilesAddedByUser(filename))
+                            {
+                                SaveFlag = false;
+                            }
                             if (costCompareFile != null) // remove the old cost directory if we moved and things were saved
                             {
                                 try
