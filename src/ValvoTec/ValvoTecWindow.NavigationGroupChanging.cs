@@ -67,8 +67,8 @@ namespace ValvoTec
 
         /// <summary>
         /// Vetoes a workspace switch by setting args.Cancel. The closing cause is set to
-        /// NavigationGroupChange for the duration and reset to None only when the switch goes
-        /// ahead; on a cancel it stays as NavigationGroupChange.
+        /// NavigationGroupChange for the duration and reset to None afterwards, whether the switch
+        /// goes ahead or is cancelled.
         /// </summary>
         protected override void OnSelectedNavigationGroupChanging(SelectedNavigationGroupChangingEventArgs args)
         {
@@ -279,10 +279,7 @@ namespace ValvoTec
             }
             finally
             {
-                if (!args.Cancel)
-                {
-                    FormClosingCauseHelper.UpdateClosingCause(FormClosingCause.None);
-                }
+                FormClosingCauseHelper.UpdateClosingCause(FormClosingCause.None);
             }
         }
 
