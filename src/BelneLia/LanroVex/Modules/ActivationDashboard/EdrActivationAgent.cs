@@ -651,8 +651,7 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard
                 if (this.BlockRemovedEvent != null)
                     this.BlockRemovedEvent(this, removeArgs);
 
-                // Only the first added name raises an added event; further additions in the same
-                // update are absorbed into the new snapshot without their own events.
+                // Each added name raises its own added event.
                 foreach (var name in exchangerNames)
                 {
 
@@ -662,7 +661,6 @@ namespace BelneLia.LanroVex.Modules.ActivationDashboard
                         var addedArgs = new BlockAddedEventArgs(new KeyValuePair<string, IEDRActivatedExchanger>(name, info));
                         if (this.BlockAddedEvent != null)
                             this.BlockAddedEvent(this, addedArgs);
-                        break;
                     }
                 }
                 _lastExchangerNames = exchangerNames;
